@@ -1,0 +1,50 @@
+using PaintDotNet.Animation;
+
+namespace PaintDotNet.SystemLayer.Native.x86.Animation
+{
+    /// <summary>
+    /// Holds a raw Windows Animation Manager interpolator pointer.
+    /// </summary>
+    internal class UIAInterpolator
+        : UIAObject,
+          IAnimationInterpolator
+    {
+        private unsafe IUIAnimationInterpolator* m_pInterpolator;
+    }
+}
+
+namespace PaintDotNet.SystemLayer.Native.x86.Animation
+{
+    /// <summary>
+    /// Holds a raw Windows Animation Manager transition pointer.
+    /// </summary>
+    internal class UIATransition
+        : UIAObject, IAnimationTransition
+    {
+        private unsafe IUIAnimationTransition* m_pTransition;
+    }
+}
+
+namespace PaintDotNet.SystemLayer.Native.x86.Animation
+{
+    /// <summary>
+    /// Holds a raw transition factory pointer.
+    /// </summary>
+    internal class UIATransitionFactory
+        : UIAObject, IAnimationTransitionFactory
+    {
+        private unsafe IUIAnimationTransitionFactory* m_pTransitionFactory;
+    }
+}
+
+namespace PaintDotNet.SystemLayer.Native.x86.Animation
+{
+    /// <summary>
+    /// Holds a raw transition library pointer.
+    /// </summary>
+    internal class UIATransitionLibrary
+        : UIAObject, IAnimationTransitionLibrary
+    {
+        private unsafe IUIAnimationTransitionLibrary* m_pTransitionLibrary;
+    }
+}

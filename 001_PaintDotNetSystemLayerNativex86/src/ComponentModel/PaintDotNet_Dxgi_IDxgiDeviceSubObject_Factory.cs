@@ -1,0 +1,43 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Dxgi;
+using System;
+
+namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
+{
+    /// <summary>
+    /// Factory for IDxgiDeviceSubObject; only its own helpers are used, with no other interface
+    /// tried first.
+    /// </summary>
+    public sealed unsafe class PaintDotNet_Dxgi_IDxgiDeviceSubObject_Factory
+        : ComObjectRefFactory
+    {
+        /// <summary>
+        /// Returns the helper's result unchanged, including null.
+        /// </summary>
+        public sealed override IObjectRefProxy? TryCreateProxy(
+            IObjectRef innerRef,
+            IUnknown* pUnknown,
+            Type interfaceType,
+            ObjectRefProxyOptions proxyOptions)
+        {
+            IObjectRefProxy? proxy = ComObjectRef.TryCreateProxy_IDxgiDeviceSubObject(
+                innerRef,
+                pUnknown,
+                proxyOptions);
+
+            return proxy;
+        }
+
+        /// <summary>
+        /// Returns the helper's result unchanged, including null.
+        /// </summary>
+        public sealed override IObjectRef? TryCreateWrapper(
+            IUnknown* pUnknown,
+            Type interfaceType)
+        {
+            IObjectRef? wrapper = ComObjectRef.TryCreateWrapper_IDxgiDeviceSubObject(pUnknown);
+
+            return wrapper;
+        }
+    }
+}

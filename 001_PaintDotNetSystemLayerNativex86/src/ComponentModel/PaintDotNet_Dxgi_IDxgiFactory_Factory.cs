@@ -1,0 +1,66 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Dxgi;
+using System;
+
+namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
+{
+    /// <summary>
+    /// Factory for IDxgiFactory that tries IDxgiFactory1 first, one version up rather than the
+    /// highest one, then falls back to IDxgiFactory.
+    /// </summary>
+    public sealed unsafe class PaintDotNet_Dxgi_IDxgiFactory_Factory
+        : ComObjectRefFactory
+    {
+        /// <summary>
+        /// Order matters: only a null IDxgiFactory1 result falls through, and null from both
+        /// versions is returned.
+        /// </summary>
+        public sealed override IObjectRefProxy? TryCreateProxy(
+            IObjectRef innerRef,
+            IUnknown* pUnknown,
+            Type interfaceType,
+            ObjectRefProxyOptions proxyOptions)
+        {
+            IObjectRefProxy? proxy;
+            proxy = ComObjectRef.TryCreateProxy2(
+                innerRef,
+                pUnknown,
+                typeof(IDxgiFactory1),
+                proxyOptions);
+
+            if (proxy is not null)
+            {
+                return proxy;
+            }
+
+            proxy = ComObjectRef.TryCreateProxy_IDxgiFactory(
+                innerRef,
+                pUnknown,
+                proxyOptions);
+
+            return proxy;
+        }
+
+        /// <summary>
+        /// Same order as TryCreateProxy.
+        /// </summary>
+        public sealed override IObjectRef? TryCreateWrapper(
+            IUnknown* pUnknown,
+            Type interfaceType)
+        {
+            IObjectRef? wrapper;
+            wrapper = ComObjectRef.TryCreateWrapper2(
+                pUnknown,
+                typeof(IDxgiFactory1));
+
+            if (wrapper is not null)
+            {
+                return wrapper;
+            }
+
+            wrapper = ComObjectRef.TryCreateWrapper_IDxgiFactory(pUnknown);
+
+            return wrapper;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using PaintDotNet.DirectWrite;
+
+namespace PaintDotNet.SystemLayer.Native.x86.DirectWrite
+{
+    internal unsafe class DWNumberSubstitution : DWObject, INumberSubstitution
+    {
+        /// <summary>
+        /// Unmanaged pointer that the garbage collector neither tracks nor releases.
+        /// </summary>
+        private global::IDWriteNumberSubstitution* m_pNumberSubstitution;
+    }
+}

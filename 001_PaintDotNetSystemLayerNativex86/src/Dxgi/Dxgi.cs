@@ -1,0 +1,12 @@
+using System.Runtime.Versioning;
+
+namespace PaintDotNet.SystemLayer.Native.x86.Dxgi
+{
+    public static class Dxgi
+    {
+        /// <summary>
+        /// Module handle for the loaded DXGI library.
+        /// </summary>
+        private static unsafe HINSTANCE__* s_hDxgiDLL;
+    }
+}

@@ -1,0 +1,10 @@
+namespace PaintDotNet.Animation;
+
+internal enum AnimationSlope
+{
+    /// <summary>
+    /// Increasing is 0, the value an unset field holds.
+    /// </summary>
+    Increasing = 0,
+    Decreasing = 1,
+}

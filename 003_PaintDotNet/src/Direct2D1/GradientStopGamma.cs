@@ -1,0 +1,10 @@
+namespace PaintDotNet.Direct2D1;
+
+/// <summary>
+/// No explicit values: Srgb is 0 and Linear is 1.
+/// </summary>
+public enum GradientStopGamma
+{
+    Srgb,
+    Linear
+}

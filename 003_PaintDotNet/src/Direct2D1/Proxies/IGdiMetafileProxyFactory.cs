@@ -1,0 +1,14 @@
+using PaintDotNet.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.Direct2D1.Proxies;
+
+/// <summary>
+/// Builds the proxy for a vector picture file; the cast throws if the reference given is of another
+/// kind.
+/// </summary>
+internal sealed class IGdiMetafileProxyFactory : ObjectRefProxyFactory
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions) => new IGdiMetafileProxy((IGdiMetafile)objectRef, proxyOptions);
+}

@@ -1,0 +1,100 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Direct3D11.Proxies;
+using PaintDotNet.Interop;
+using System;
+using System.Runtime.CompilerServices;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
+
+namespace PaintDotNet.Direct3D11
+{
+    /// <summary>
+    /// Wraps an ID3D11Texture1D pointer, passed to the base class as ID3D11Resource, which the
+    /// texture interface derives from.
+    /// </summary>
+    [ComObjectRefImpl<ID3D11Texture1D>]
+    internal unsafe class D3D11Texture1D
+        : D3D11Resource,
+          ID3D11Texture1D
+    {
+        public D3D11Texture1D(ID3D11Texture1D* pObject)
+            : base((ID3D11Resource*)pObject)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        protected new SelfHandle AcquireSelfHandle() => new(this);
+
+        /// <summary>
+        /// Always returns a new wrapper; the nullable return type only matches the hiding
+        /// signature.
+        /// </summary>
+        internal static new D3D11Texture1D? Create(ID3D11Texture1D* pObject)
+        {
+            return new D3D11Texture1D(pObject);
+        }
+
+        /// <summary>
+        /// Returns null when the object is not a 1D texture, instead of throwing.
+        /// </summary>
+        internal static new D3D11Texture1D? TryCreate(IUnknown* pUnknown)
+        {
+            using ComPtr<ID3D11Texture1D> d3d11Texture1D = default;
+            // The ComPtr releases its reference at scope exit, so the wrapper must take its own
+            // reference.
+            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Texture1D>(), (void**)d3d11Texture1D.GetAddressOf());
+
+            return hr.SUCCEEDED
+                ? Create(d3d11Texture1D.Get())
+                : null;
+        }
+
+        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, ID3D11Texture1D* pObject, ObjectRefProxyOptions proxyOptions)
+        {
+            return new D3D11Texture1DProxy(innerRef, pObject, proxyOptions);
+        }
+
+        internal static new IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
+        {
+            using ComPtr<ID3D11Texture1D> d3d11Texture1D = default;
+            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Texture1D>(), (void**)d3d11Texture1D.GetAddressOf());
+
+            return hr.SUCCEEDED
+                ? CreateProxy(innerRef, d3d11Texture1D.Get(), proxyOptions)
+                : null;
+        }
+
+        /// <summary>
+        /// Valid only inside a using block: the constructor rejects disposed wrappers, and Dispose
+        /// keeps the wrapper reachable until the native call is done.
+        /// </summary>
+        protected readonly ref struct SelfHandle
+            : IDisposable
+        {
+            private readonly D3D11Texture1D self;
+
+            /// <summary>
+            /// Borrowed pointer with no AddRef; it must not outlive the handle.
+            /// </summary>
+            public ID3D11Texture1D* pD3D11Texture1D
+            {
+                [MethodImpl(MethodImplOptions.AggressiveInlining)]
+                get => (ID3D11Texture1D*)self.DangerousGetNativeObjectNoAddRef();
+            }
+
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            public SelfHandle(D3D11Texture1D self)
+            {
+                self.VerifyNotDisposed();
+                this.self = self;
+            }
+
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            public void Dispose()
+            {
+                // Stops the pointer being released by finalization during the native call.
+                GC.KeepAlive(self);
+            }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
+using System.Diagnostics.CodeAnalysis;
+using TerraFX.Interop.DirectX;
+
+namespace PaintDotNet.Direct3D11.Proxies;
+
+/// <summary>
+/// Wrapper for the Device2 interface that uses the same lifetime pattern.
+/// </summary>
+internal sealed unsafe class D3D11Device2Proxy
+    : D3D11Device2
+    , IObjectRefProxy
+{
+    private IObjectRef? innerRef;
+    private IObjectRef? cleanupRef;
+    private readonly ObjectRefProxyOptions proxyOptions;
+
+    public D3D11Device2Proxy(IObjectRef innerRef, TerraFX.Interop.DirectX.ID3D11Device2* pObject, ObjectRefProxyOptions proxyOptions)
+        : base(pObject)
+    {
+        this.proxyOptions = proxyOptions;
+        // Fills both reference fields through ref parameters.
+        ComObjectRefProxyHelper.Initialize(this, innerRef, ref this.innerRef, proxyOptions, ref cleanupRef);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        // Releases the proxy's references first, then disposes the base.
+        ComObjectRefProxyHelper.OnDispose(this, ref innerRef, proxyOptions, ref cleanupRef, disposing);
+        base.Dispose(disposing);
+    }
+
+    public IObjectRef InnerRef
+    {
+        get => innerRef!;
+    }
+
+    public ObjectRefProxyOptions ProxyOptions => proxyOptions;
+}

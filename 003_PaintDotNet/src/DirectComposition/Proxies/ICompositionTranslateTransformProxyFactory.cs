@@ -1,0 +1,17 @@
+using System.Numerics;
+using System.Runtime.CompilerServices;
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Rendering;
+
+namespace PaintDotNet.DirectComposition.Proxies;
+
+#if ALLOW_DRAW_AND_COPY_DEVICE_CONTEXT
+internal sealed class ICompositionTranslateTransformProxyFactory : ObjectRefProxyFactory
+{
+    [MethodImpl (MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions)
+    {
+        return new ICompositionTranslateTransformProxy((ICompositionTranslateTransform) objectRef, proxyOptions);
+    }
+}
+#endif

@@ -1,0 +1,14 @@
+using DXGI_GPU_PREFERENCE = TerraFX.Interop.DirectX.DXGI_GPU_PREFERENCE;
+using static TerraFX.Interop.DirectX.DXGI_GPU_PREFERENCE;
+
+namespace PaintDotNet.Dxgi;
+
+/// <summary>
+/// Preference order used when enumerating adapters by GPU preference.
+/// </summary>
+public enum DxgiGpuPreference
+{
+    Unspecified = (int)DXGI_GPU_PREFERENCE_UNSPECIFIED,
+    MinimumPower = (int)DXGI_GPU_PREFERENCE_MINIMUM_POWER,
+    HighPerformance = (int)DXGI_GPU_PREFERENCE_HIGH_PERFORMANCE,
+};

@@ -1,0 +1,12 @@
+using static TerraFX.Interop.DirectX.DXGI_MEMORY_SEGMENT_GROUP;
+
+namespace PaintDotNet.Dxgi;
+
+/// <summary>
+/// Local is dedicated video memory and NonLocal is system memory shared with the GPU.
+/// </summary>
+internal enum DxgiMemorySegmentGroup
+{
+    Local = (int)DXGI_MEMORY_SEGMENT_GROUP_LOCAL,
+    NonLocal = (int)DXGI_MEMORY_SEGMENT_GROUP_NON_LOCAL
+};

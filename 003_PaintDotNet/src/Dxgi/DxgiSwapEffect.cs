@@ -1,0 +1,14 @@
+using static TerraFX.Interop.DirectX.DXGI_SWAP_EFFECT;
+
+namespace PaintDotNet.Dxgi;
+
+/// <summary>
+/// The Flip effects require at least two buffers and cannot be used with multisampled back buffers.
+/// </summary>
+internal enum DxgiSwapEffect
+{
+    Discard = (int)DXGI_SWAP_EFFECT_DISCARD,
+    Sequential = (int)DXGI_SWAP_EFFECT_SEQUENTIAL,
+    FlipSequential = (int)DXGI_SWAP_EFFECT_FLIP_SEQUENTIAL,
+    FlipDiscard = (int)DXGI_SWAP_EFFECT_FLIP_DISCARD
+};

@@ -1,0 +1,17 @@
+using System.Runtime.CompilerServices;
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.Dxgi.Proxies;
+
+/// <summary>
+/// Creates the IDxgiOutput5 proxy. The cast throws if the object does not implement that interface.
+/// </summary>
+internal sealed class IDxgiOutput5ProxyFactory
+    : ObjectRefProxyFactory
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions)
+    {
+        return new IDxgiOutput5Proxy((IDxgiOutput5)objectRef, proxyOptions);
+    }
+}

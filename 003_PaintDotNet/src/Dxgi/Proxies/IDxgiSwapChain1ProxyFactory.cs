@@ -1,0 +1,22 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using PaintDotNet.ComponentModel;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
+
+namespace PaintDotNet.Dxgi.Proxies;
+
+/// <summary>
+/// Builds an IDxgiSwapChain1Proxy. The cast throws if the object does not implement
+/// IDxgiSwapChain1.
+/// </summary>
+[EditorBrowsable(EditorBrowsableState.Never)]
+internal sealed class IDxgiSwapChain1ProxyFactory : ObjectRefProxyFactory
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions)
+    {
+        return new IDxgiSwapChain1Proxy((IDxgiSwapChain1)objectRef, proxyOptions);
+    }
+}

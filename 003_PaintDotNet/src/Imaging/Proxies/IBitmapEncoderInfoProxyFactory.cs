@@ -1,0 +1,18 @@
+using PaintDotNet.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.Imaging.Proxies;
+
+internal sealed class IBitmapEncoderInfoProxyFactory
+    : ObjectRefProxyFactory
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(
+        IObjectRef objectRef,
+        ObjectRefProxyOptions proxyOptions)
+    {
+        // The explicit cast throws InvalidCastException when objectRef is not an
+        // IBitmapEncoderInfo.
+        return new IBitmapEncoderInfoProxy((IBitmapEncoderInfo)objectRef, proxyOptions);
+    }
+}

@@ -1,0 +1,17 @@
+using PaintDotNet.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.Imaging.Proxies;
+
+internal sealed class IBitmapEncoderProxyFactory
+    : ObjectRefProxyFactory
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(
+        IObjectRef objectRef,
+        ObjectRefProxyOptions proxyOptions)
+    {
+        // The explicit cast throws InvalidCastException when objectRef is not an IBitmapEncoder.
+        return new IBitmapEncoderProxy((IBitmapEncoder)objectRef, proxyOptions);
+    }
+}

@@ -1,0 +1,18 @@
+using PaintDotNet.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.Imaging.Proxies;
+
+internal sealed class IBitmapFrameChainWriterProxyFactory
+    : ObjectRefProxyFactory
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(
+        IObjectRef objectRef,
+        ObjectRefProxyOptions proxyOptions)
+    {
+        // The explicit cast throws InvalidCastException when objectRef is not an
+        // IBitmapFrameChainWriter.
+        return new IBitmapFrameChainWriterProxy((IBitmapFrameChainWriter)objectRef, proxyOptions);
+    }
+}

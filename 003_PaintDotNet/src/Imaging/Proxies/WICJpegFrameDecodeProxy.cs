@@ -1,0 +1,37 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
+using TerraFX.Interop.Windows;
+
+namespace PaintDotNet.Imaging.Proxies;
+
+/// <summary>
+/// Wraps a JPEG frame decoder as a shared reference. ComObjectRefProxyHelper ties its lifetime to
+/// innerRef according to proxyOptions.
+/// </summary>
+internal sealed unsafe class WICJpegFrameDecodeProxy
+    : WICJpegFrameDecode
+    , IObjectRefProxy
+{
+    private IObjectRef? innerRef;
+    private IObjectRef? cleanupRef;
+    private readonly ObjectRefProxyOptions proxyOptions;
+
+    public WICJpegFrameDecodeProxy(IObjectRef? innerRef, IWICJpegFrameDecode* pObject, ObjectRefProxyOptions proxyOptions)
+        : base(pObject)
+    {
+        this.proxyOptions = proxyOptions;
+        ComObjectRefProxyHelper.Initialize(this, innerRef, ref this.innerRef, this.proxyOptions, ref this.cleanupRef);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        // The helper runs before base.Dispose, so the inner and cleanup references are handled
+        // while the frame wrapper is still live.
+        ComObjectRefProxyHelper.OnDispose(this, ref this.innerRef, this.proxyOptions, ref this.cleanupRef, disposing);
+        base.Dispose(disposing);
+    }
+
+    public IObjectRef? InnerRef => this.innerRef;
+
+    public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
+}

@@ -1,0 +1,33 @@
+using PaintDotNet.ComponentModel;
+using TerraFX.Interop.Windows;
+
+#pragma warning disable IDE0060
+#pragma warning disable CS9191
+
+namespace Internal
+{
+    /// <summary>
+    /// Factory for the SVG stroke dash array interface. There is only one wrapper type, so each
+    /// method makes a single attempt.
+    /// </summary>
+    internal sealed class PaintDotNet_Direct2D1_ISvgStrokeDashArray_Factory
+        : PaintDotNet.Interop.ComObjectRefFactory
+    {
+        /// <summary>
+        /// interfaceType is not used. A null result is returned to the caller unchanged.
+        /// </summary>
+        public sealed override unsafe IObjectRef? TryCreateWrapper(void* pUnknown, Type interfaceType)
+        {
+            return PaintDotNet.Direct2D1.D2D1SvgStrokeDashArray.TryCreate((IUnknown*)pUnknown);
+        }
+
+        /// <summary>
+        /// innerRef and proxyOptions are forwarded unchanged. A null result means no proxy was
+        /// made.
+        /// </summary>
+        public sealed override unsafe IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, void* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        {
+            return PaintDotNet.Direct2D1.D2D1SvgStrokeDashArray.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
+        }
+    }
+}

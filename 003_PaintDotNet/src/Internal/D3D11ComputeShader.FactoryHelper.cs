@@ -1,0 +1,31 @@
+using PaintDotNet.ComponentModel;
+using TerraFX.Interop.Windows;
+
+#pragma warning disable IDE0060
+#pragma warning disable CS9191
+
+namespace Internal
+{
+    /// <summary>
+    /// Factory for the compute shader interface. It has one wrapper type and no fallback chain.
+    /// </summary>
+    internal sealed class PaintDotNet_Direct3D11_ID3D11ComputeShader_Factory
+        : PaintDotNet.Interop.ComObjectRefFactory
+    {
+        /// <summary>
+        /// interfaceType is not used. A null result means this pointer is not wrapped.
+        /// </summary>
+        public sealed override unsafe IObjectRef? TryCreateWrapper(void* pUnknown, Type interfaceType)
+        {
+            return PaintDotNet.Direct3D11.D3D11ComputeShader.TryCreate((IUnknown*)pUnknown);
+        }
+
+        /// <summary>
+        /// innerRef and proxyOptions are forwarded unchanged. A null result means no proxy.
+        /// </summary>
+        public sealed override unsafe IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, void* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        {
+            return PaintDotNet.Direct3D11.D3D11ComputeShader.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Imaging;
+using PaintDotNet.Interop;
+using System;
+using TerraFX.Interop.Windows;
+
+namespace Internal
+{
+    /// <summary>
+    /// Single wrapper type with no fallback.
+    /// </summary>
+    internal sealed unsafe class PaintDotNet_Imaging_IBitmapEncoder_Factory
+        : ComObjectRefFactory
+    {
+        public sealed override IObjectRef? TryCreateWrapper(void* pUnknown, Type interfaceType)
+        {
+            // Null when the object is not an encoder.
+            return WICBitmapEncoder.TryCreate((IUnknown*)pUnknown);
+        }
+
+        public sealed override IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, void* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        {
+            // Null when the object is not an encoder.
+            return
+                WICBitmapEncoder.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
+        }
+    }
+}

@@ -1,0 +1,1 @@
+global using PixelFormat = PaintDotNet.Windows.PixelFormat2;

@@ -1,0 +1,64 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Imaging;
+
+namespace PaintDotNet.Data;
+
+internal sealed class GifExifDecoder
+    : Disposable,
+      IExifDecoder
+{
+    private IBitmapDecoder? source;
+
+    public GifExifDecoder(IBitmapDecoder source)
+    {
+        this.source = source.CreateRef();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        DisposableUtil.Free(ref this.source, disposing);
+        base.Dispose(disposing);
+    }
+
+    /// <summary>
+    /// Yields one UserComment item for each metadata reader that has a readable TextEntry, so
+    /// several GIF comments give several items.
+    /// </summary>
+    public IEnumerable<ExifPropertyItem> GetExifPropertyItems()
+    {
+        // A GIF with no frames gives no items.
+        if (source.Frames.Count >= 1)
+        {
+            if (source.Metadata is null)
+            {
+                yield break;
+            }
+
+            foreach (var metadataQueryReader in source.Metadata.FindReaders(r => true))
+            {
+                // Metadata comments appear like any other metadata item in GIF, e.g. the query path for the first metadata comment item is "/Comment/TextEntry"
+                ExifValue? commentProperty = null;
+                try
+                {
+                    if (metadataQueryReader.TryGetMetadataByName("/TextEntry", out object? textEntryObj)
+                        && textEntryObj.TryAsOrToString(out string? textEntry))
+                    {
+                        // The comment is stored as UTF-8 whatever its encoding in the file.
+                        commentProperty = ExifConverter.EncodeUtf8(textEntry);
+                    }
+                }
+                catch (Exception ex) when (!ex.IsCriticalException())
+                {
+                    // Some versions of Windows throw an exception for missing query paths like this one
+                }
+
+                if (commentProperty is not null)
+                {
+                    // GIF comments go in as Exif UserComment so they can be carried to other
+                    // formats and back.
+                    yield return new ExifPropertyItem(ExifPropertyKeys.Photo.UserComment.Path, commentProperty);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using PaintDotNet.Imaging;
+
+namespace PaintDotNet.Data
+{
+    /// <summary>
+    /// Returns null when no XMP packet is present.
+    /// </summary>
+    internal interface IXmpDecoder
+        : IDisposable
+    {
+        XmpPacket? TryGetXmpPacket();
+    }
+}

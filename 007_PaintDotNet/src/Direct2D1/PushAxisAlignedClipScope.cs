@@ -1,0 +1,29 @@
+using PaintDotNet.Rendering;
+using System;
+
+namespace PaintDotNet.Direct2D1;
+
+internal struct PushAxisAlignedClipScope
+    : IDisposable
+{
+    private IRenderTarget renderTarget;
+
+    /// <summary>
+    /// Every push needs exactly one pop. Disposing twice is harmless because the field is cleared,
+    /// but a default instance pops nothing.
+    /// </summary>
+    internal PushAxisAlignedClipScope(IRenderTarget renderTarget, RectFloat clipRect, AntialiasMode aaMode)
+    {
+        this.renderTarget = renderTarget;
+        this.renderTarget.PushAxisAlignedClip(clipRect, aaMode);
+    }
+
+    public void Dispose()
+    {
+        if (renderTarget is not null)
+        {
+            renderTarget.PopAxisAlignedClip();
+            renderTarget = null;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using PaintDotNet.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.Imaging.Proxies;
+
+/// <summary>
+/// Creates the scan-based mask source proxy. The cast fails if the interface is not implemented.
+/// </summary>
+internal sealed class IMaskFromScansBitmapSourceProxyFactory
+    : ObjectRefProxyFactory
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions)
+    {
+        return new IMaskFromScansBitmapSourceProxy((IMaskFromScansBitmapSource)objectRef, proxyOptions);
+    }
+}

@@ -1,0 +1,12 @@
+namespace PaintDotNet.Threading.Tasks
+{
+    internal enum PdnTaskState
+    {
+        /// <summary>
+        /// NotYetRunning is zero, which matches the documented default State of an iterative task.
+        /// </summary>
+        NotYetRunning,
+        Running,
+        Finished
+    }
+}

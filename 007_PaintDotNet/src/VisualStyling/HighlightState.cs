@@ -1,0 +1,15 @@
+namespace PaintDotNet.VisualStyling
+{
+    // EnumBoss auto-generated code
+    internal enum HighlightState
+        : int
+    {
+        /// <summary>
+        /// Default is zero, so an unset field reads as Default.
+        /// </summary>
+        Default = 0,
+        Checked = 1,
+        Hover = 2,
+        Disabled = 3,
+    }
+}

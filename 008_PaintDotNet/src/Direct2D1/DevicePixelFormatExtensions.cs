@@ -1,0 +1,78 @@
+using System;
+using PaintDotNet.Dxgi;
+using PaintDotNet.Imaging;
+
+namespace PaintDotNet.Direct2D1
+{
+    public static class DevicePixelFormatExtensions
+    {
+        /// <summary>
+        /// This maps a DXGI format and alpha mode to the matching imaging pixel format. Unsupported
+        /// combinations throw instead of guessing.
+        /// </summary>
+        public static PixelFormat GetPixelFormat(this DevicePixelFormat devicePixelFormat)
+        {
+            DxgiFormat dxgiFormat = devicePixelFormat.DxgiFormat;
+            AlphaMode alphaMode = devicePixelFormat.AlphaMode;
+
+            // Any alpha mode not matched in a nested switch breaks out to the throw below.
+            switch (dxgiFormat)
+            {
+                case DxgiFormat.DXGI_FORMAT_R32G32B32A32_FLOAT:
+                    switch (alphaMode)
+                    {
+                        case AlphaMode.Premultiplied: return PixelFormats.Prgba128Float;
+                        case AlphaMode.Straight: return PixelFormats.Rgba128Float;
+                        case AlphaMode.Ignore: return PixelFormats.Rgb128Float;
+                    }
+                    break;
+
+                case DxgiFormat.DXGI_FORMAT_R16G16B16A16_FLOAT:
+                    switch (alphaMode)
+                    {
+                        case AlphaMode.Premultiplied: return PixelFormats.Prgba64Half;
+                        case AlphaMode.Straight: return PixelFormats.Rgba64Half;
+                        case AlphaMode.Ignore: return PixelFormats.Rgb64Half;
+                    }
+                    break;
+
+                case DxgiFormat.DXGI_FORMAT_R16G16B16A16_UNORM:
+                    switch (alphaMode)
+                    {
+                        case AlphaMode.Premultiplied: return PixelFormats.Prgba64;
+                        case AlphaMode.Straight: return PixelFormats.Rgba64;
+                        case AlphaMode.Ignore: return PixelFormats.Rgb64;
+                    }
+                    break;
+
+                case DxgiFormat.DXGI_FORMAT_B8G8R8A8_UNORM:
+                // The sRGB variants share the same pixel layout, so they map to the same imaging
+                // formats as their linear counterparts.
+                case DxgiFormat.DXGI_FORMAT_B8G8R8A8_UNORM_SRGB:
+                    switch (alphaMode)
+                    {
+                        case AlphaMode.Premultiplied: return PixelFormats.Pbgra32;
+                        case AlphaMode.Straight: return PixelFormats.Bgra32;
+                        case AlphaMode.Ignore: return PixelFormats.Bgr32;
+                    }
+                    break;
+
+                case DxgiFormat.DXGI_FORMAT_R8G8B8A8_UNORM:
+                case DxgiFormat.DXGI_FORMAT_R8G8B8A8_UNORM_SRGB:
+                    switch (alphaMode)
+                    {
+                        case AlphaMode.Premultiplied: return PixelFormats.Prgba32;
+                        case AlphaMode.Straight: return PixelFormats.Rgba32;
+                        case AlphaMode.Ignore: return PixelFormats.Rgb32;
+                    }
+                    break;
+
+                case DxgiFormat.DXGI_FORMAT_A8_UNORM:
+                    // Alpha-only data maps the same way for every alpha mode.
+                    return PixelFormats.Alpha8;
+            }
+
+            throw new ArgumentException($"Don't know which WIC pixel format this corresponds to: {nameof(DxgiFormat)}={dxgiFormat}, {nameof(AlphaMode)}={alphaMode}");
+        }
+    }
+}

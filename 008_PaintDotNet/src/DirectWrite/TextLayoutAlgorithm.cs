@@ -1,0 +1,23 @@
+namespace PaintDotNet.DirectWrite
+{
+    /// <summary>
+    /// Specifies a text layout algorithm.
+    /// </summary>
+    internal enum TextLayoutAlgorithm
+    {
+        /// <summary>
+        /// Normal DirectWrite.
+        /// </summary>
+        DirectWrite = 0,
+
+        /// <summary>
+        /// GDI classic mode.
+        /// </summary>
+        Gdi = 1,
+
+        /// <summary>
+        /// GDI natural mode.
+        /// </summary>
+        GdiNatural = 2
+    }
+}

@@ -1,0 +1,5 @@
+namespace PaintDotNet.Imaging;
+
+internal sealed partial class ColorProfile
+{
+}

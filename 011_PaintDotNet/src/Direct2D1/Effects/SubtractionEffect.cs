@@ -1,0 +1,68 @@
+using PaintDotNet.Direct2D1;
+using PaintDotNet.Rendering;
+
+namespace PaintDotNet.Direct2D1.Effects
+{
+    /// <summary>
+    /// Performs pixel-wise subtraction.
+    /// </summary>
+    internal sealed class SubtractionEffect
+        : CustomEffect<SubtractionEffect.Props, SubtractionEffect.Impl>
+    {
+        /// <summary>
+        /// Specifies the properties of the effect.
+        /// </summary>
+        public sealed class Props
+            : CustomEffectProperties
+        {
+            public EffectInputAccessor Minuend => this.CreateInputAccessor(0);
+
+            public EffectInputAccessor Subtrahend => this.CreateInputAccessor(1);
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SubtractionEffect"/> class.
+        /// </summary>
+        /// <param name="factory">The effect factory that is being used to create the effect.</param>
+        public SubtractionEffect(IEffectFactory factory)
+            : base(factory)
+        {
+        }
+
+        /// <summary>
+        /// Implements the graph that represents the effect.
+        /// </summary>
+        public sealed class Impl
+            : CustomEffectImpl<Props>
+        {
+            private SubtractionTransform? transform;
+
+            /// <summary>
+            /// Initializes a new instance of the <see cref="Impl"/> class.
+            /// </summary>
+            public Impl()
+            {
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                DisposableUtil.Free(ref this.transform, disposing);
+                base.Dispose(disposing);
+            }
+
+            /// <summary>
+            /// Called once to allow the effect to initialize itself after it is created.
+            /// </summary>
+            protected override void OnInitialize()
+            {
+                // The transform is created and installed once, rather than the graph being rebuilt
+                // on each prepare.
+                this.transform = new SubtractionTransform(this.EffectContext);
+                // A single transform node connects effect input i to transform input i, so Minuend
+                // is input 0 and Subtrahend is input 1.
+                base.TransformGraph.SetSingleTransformNode(this.transform);
+                base.OnInitialize();
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace PaintDotNet.Direct2D1
+{
+    public enum SampleMapEdgeMode
+    {
+        Clamp,
+        Wrap,
+        Mirror,
+        Transparent,
+    }
+}

@@ -1,0 +1,35 @@
+using PaintDotNet.Data;
+using PaintDotNet.Fundamentals;
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Settings;
+
+namespace PaintDotNet.AppModel
+{
+    /// <summary>
+    /// Wrapper around the settings system so that plugins can use it.
+    /// </summary>
+    internal class SettingWrapper<TValue>
+        : SettingWrapper
+        , ISetting<TValue>
+    {
+        private readonly Setting<TValue> setting;
+
+        public TValue DefaultValue => this.setting.DefaultValue;
+
+        /// <summary>
+        /// Reads and writes go straight to the wrapped setting. forceReadOnly is handed to the
+        /// base, and this class adds no check of its own.
+        /// </summary>
+        public TValue Value
+        {
+            get => this.setting.Value;
+            set => this.setting.Value = value;
+        }
+
+        internal SettingWrapper(Setting<TValue> setting, bool forceReadOnly)
+            : base(setting, forceReadOnly)
+        {
+            this.setting = setting;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace PaintDotNet.Dialogs;
+
+internal enum ImageSizeDialogType
+{
+    /// <summary>
+    /// One dialog serves new image, resize and canvas size.
+    /// </summary>
+    FileNew,
+    ImageResize,
+    ImageCanvasSize
+}

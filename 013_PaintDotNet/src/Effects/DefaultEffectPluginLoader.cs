@@ -1,0 +1,11 @@
+namespace PaintDotNet.Effects
+{
+    internal sealed class DefaultEffectPluginLoader
+        : EffectPluginLoader
+    {
+        public DefaultEffectPluginLoader()
+            : base(true)
+        {
+        }
+    }
+}

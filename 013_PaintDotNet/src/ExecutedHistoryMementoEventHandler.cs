@@ -1,0 +1,6 @@
+namespace PaintDotNet;
+
+/// <summary>
+/// This pairs with the Executing handler and receives ExecutedHistoryMementoEventArgs.
+/// </summary>
+internal delegate void ExecutedHistoryMementoEventHandler(object sender, ExecutedHistoryMementoEventArgs e);

@@ -1,0 +1,11 @@
+namespace PaintDotNet.FileTypes
+{
+    internal sealed class DefaultFileTypePluginLoader
+        : FileTypePluginLoader
+    {
+        public DefaultFileTypePluginLoader()
+            : base(printLoadMessage: true)
+        {
+        }
+    }
+}

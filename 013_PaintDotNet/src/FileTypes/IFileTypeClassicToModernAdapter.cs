@@ -1,0 +1,13 @@
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.FileTypes;
+
+internal interface IFileTypeClassicToModernAdapter
+    : IObjectRef,
+      IIsDisposed
+{
+    /// <summary>
+    /// Exposes the classic FileType wrapped behind this adapter.
+    /// </summary>
+    FileType FileTypeClassic { get; }
+}

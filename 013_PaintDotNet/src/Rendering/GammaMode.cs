@@ -1,0 +1,11 @@
+namespace PaintDotNet.Rendering
+{
+    /// <summary>
+    /// Whether pixel values are in linear light or gamma-companded.
+    /// </summary>
+    internal enum GammaMode
+    {
+        Linear,
+        Companded,
+    }
+}

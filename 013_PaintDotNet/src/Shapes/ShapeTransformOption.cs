@@ -1,0 +1,11 @@
+namespace PaintDotNet.Shapes;
+
+internal enum ShapeTransformOption
+{
+    None,
+    /// <summary>
+    /// Only the endpoints move, unlike FullTransform's complete transform.
+    /// </summary>
+    MoveStartAndEndPoints,
+    FullTransform
+}

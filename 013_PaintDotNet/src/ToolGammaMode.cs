@@ -1,0 +1,10 @@
+namespace PaintDotNet;
+
+internal enum ToolGammaMode
+{
+    Linear,
+    /// <summary>
+    /// Companded works on gamma-encoded values; Linear works on linear light.
+    /// </summary>
+    Companded
+}

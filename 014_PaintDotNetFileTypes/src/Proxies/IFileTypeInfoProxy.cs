@@ -1,0 +1,154 @@
+using PaintDotNet.AppModel;
+using PaintDotNet.ComponentModel;
+using System;
+using System.Collections.Generic;
+
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.FileTypes.Proxies;
+
+internal sealed class IFileTypeInfoProxy
+    : ObjectRefProxy<IFileTypeInfo>,
+      IFileTypeInfo
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public IFileTypeInfoProxy(IFileTypeInfo objectRef, ObjectRefProxyOptions proxyOptions)
+        : base(objectRef, proxyOptions)
+    {
+        objectRef.VerifyNotDisposed();
+    }
+
+    public string OptionsSerializationKey
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return InnerRef.OptionsSerializationKey;
+        }
+    }
+
+    public PluginBlockReason PluginBlockReason
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return InnerRef.PluginBlockReason;
+        }
+    }
+
+    public string AssemblyLocation
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IPluginInfo)InnerRef).AssemblyLocation;
+        }
+    }
+    public bool IsBuiltIn
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IPluginInfo)InnerRef).IsBuiltIn;
+        }
+    }
+    public string Name
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IPluginInfo)InnerRef).Name;
+        }
+    }
+    public PluginType PluginType
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IPluginInfo)InnerRef).PluginType;
+        }
+    }
+    public IPluginSupportInfo SupportInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IPluginInfo)InnerRef).SupportInfo;
+        }
+    }
+    public Type Type
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IPluginInfo)InnerRef).Type;
+        }
+    }
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public bool Equals(IPluginInfo other)
+    {
+        VerifyNotDisposed();
+        return ((IEquatable<IPluginInfo>)InnerRef).Equals(other);
+    }
+    [Obsolete("", true)]
+    void IInternalImpl.InternalImplementationOnly()
+    {
+        VerifyNotDisposed();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
+    }
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public IFileType CreateInstance()
+    {
+        VerifyNotDisposed();
+        return ((IFileTypeInfo1)InnerRef).CreateInstance();
+    }
+    public bool IsSavingConfigurable
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IFileTypeInfoOptionsCommon1)InnerRef).IsSavingConfigurable;
+        }
+    }
+    public IReadOnlyList<string> LoadExtensions
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IFileTypeInfoOptionsCommon1)InnerRef).LoadExtensions;
+        }
+    }
+    public IReadOnlyList<string> SaveExtensions
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IFileTypeInfoOptionsCommon1)InnerRef).SaveExtensions;
+        }
+    }
+    public bool SupportsCancellationExceptions
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IFileTypeInfoOptionsCommon1)InnerRef).SupportsCancellationExceptions;
+        }
+    }
+    public bool SupportsSavingLayers
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)] get
+        {
+            VerifyNotDisposed();
+            return ((IFileTypeInfoOptionsCommon1)InnerRef).SupportsSavingLayers;
+        }
+    }
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public bool Equals(IFileTypeInfo other)
+    {
+        VerifyNotDisposed();
+        return ((IEquatable<IFileTypeInfo>)InnerRef).Equals(other);
+    }
+}

@@ -1,0 +1,76 @@
+using PaintDotNet.ComponentModel;
+using System;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.ObjectModel.Proxies
+{
+    internal sealed class IResourceProviderRefProxyFactory<TResource> : ObjectRefProxyFactory
+        where TResource : IObjectRef
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions) =>
+            new IResourceProviderRefProxy<TResource>((IResourceProviderRef<TResource>)objectRef, proxyOptions);
+    }
+
+    internal sealed class IResourceProviderRefProxy<TResource>
+        : ObjectRefProxy<IResourceProviderRef<TResource>>,
+        IResourceProviderRef<TResource>
+        where TResource : IObjectRef
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public IResourceProviderRefProxy(IResourceProviderRef<TResource> objectRef, ObjectRefProxyOptions proxyOptions)
+            : base(objectRef, proxyOptions)
+        {
+            // Rejects wrapping a provider that is already disposed, matching the non-generic
+            // proxy.
+            objectRef.VerifyNotDisposed();
+        }
+
+        #region IResourceProviderRef
+
+        public ResourceID ResourceID
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get
+            {
+                // Every member checks the proxy's disposal first so the inner provider is never
+                // reached after disposal.
+                VerifyNotDisposed();
+                return InnerRef.ResourceID;
+            }
+        }
+
+        public long ResourceVersion
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get
+            {
+                VerifyNotDisposed();
+                return InnerRef.ResourceVersion;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public bool CanUpdateResource(IObjectRef resource, long oldVersion)
+        {
+            VerifyNotDisposed();
+            return InnerRef.CanUpdateResource(resource, oldVersion);
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public IObjectRef CreateResource(IServiceProvider services)
+        {
+            VerifyNotDisposed();
+            return InnerRef.CreateResource(services);
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void UpdateResource(IServiceProvider services, IObjectRef resource, long oldVersion)
+        {
+            VerifyNotDisposed();
+            InnerRef.UpdateResource(services, resource, oldVersion);
+        }
+
+        #endregion IResourceProviderRef
+    }
+}

@@ -1,0 +1,10 @@
+namespace PaintDotNet.Imaging;
+
+/// <summary>
+/// Linear values scale with light intensity; companded values carry a transfer curve.
+/// </summary>
+internal enum GammaMode
+{
+    Linear,
+    Companded,
+}

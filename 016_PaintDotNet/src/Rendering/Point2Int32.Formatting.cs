@@ -1,0 +1,22 @@
+using CommunityToolkit.Diagnostics;
+using PaintDotNet.Globalization;
+using System;
+using System.Buffers;
+
+namespace PaintDotNet.Rendering;
+
+partial struct Point2Int32
+{
+    /// <summary>
+    /// Passes this by readonly reference. Because the method is readonly, no defensive copy is
+    /// needed.
+    /// </summary>
+    public override readonly string ToString() =>
+        Point2Impl<Point2Int32, int>.ToString(in this);
+
+    public readonly string ToString(IFormatProvider? provider) =>
+        Point2Impl<Point2Int32, int>.ToString(in this, provider);
+
+    public readonly string ToString(string? format, IFormatProvider? provider) =>
+        Point2Impl<Point2Int32, int>.ToString(in this, format, provider);
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace PaintDotNet.ComponentModel
+{
+    [Flags]
+    internal enum ObjectRefProxyOptions
+    {
+        Default = 0,
+        DoNotCreateRef = 0x00000001,
+        DisposeInnerRef = 0x00000002,
+        /// <summary>
+        /// Combined flag: take over an existing reference without adding one, and dispose it with
+        /// the proxy.
+        /// </summary>
+        AssumeOwnership = DisposeInnerRef | DoNotCreateRef,
+        ProhibitDispose = 0x00000004,
+        IgnoreDispose = 0x00000008
+    }
+}

@@ -1,0 +1,15 @@
+using PaintDotNet.Imaging;
+
+namespace PaintDotNet.Effects
+{
+    public static partial class BitmapJalsaNexutputExtensions
+    {
+        /// <summary>
+        /// Shorthand for locking the output as 32-bit BGRA pixels.
+        /// </summary>
+        public static IBitmapLock<ColorBgra32> LockBgra32(this IBitmapJalsaNexutput output)
+        {
+            return output.Lock<ColorBgra32>();
+        }
+    }
+}

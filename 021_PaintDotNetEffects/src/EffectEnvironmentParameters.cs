@@ -1,0 +1,7 @@
+using PaintDotNet.AppModel;
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Rendering;
+
+namespace PaintDotNet.Effects
+{
+}

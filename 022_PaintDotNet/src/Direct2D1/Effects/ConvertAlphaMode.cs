@@ -1,0 +1,12 @@
+namespace PaintDotNet.Direct2D1.Effects
+{
+    public enum ConvertAlphaMode
+    {
+        /// <summary>
+        /// Numbering starts at 1.
+        /// </summary>
+        Premultiply = 1,
+        UnPremultiply = 2,
+        Passthrough = 3
+    }
+}

@@ -1,0 +1,12 @@
+namespace PaintDotNet.Direct2D1.Effects
+{
+    // D2D1_GAUSSIANBLURMAP_ALPHA_MODE
+    public enum GaussianBlurMapAlphaMode
+    {
+        /// <summary>
+        /// Numbering starts at 1, matching the native enum.
+        /// </summary>
+        Premultiplied = 1,
+        Straight = 2
+    }
+}

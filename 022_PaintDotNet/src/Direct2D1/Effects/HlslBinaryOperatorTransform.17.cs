@@ -1,0 +1,5 @@
+namespace PaintDotNet.Direct2D1.Effects;
+
+internal sealed partial class HlslBinaryOperatorTransform : HlslTransform
+{
+}

@@ -1,0 +1,6 @@
+namespace PaintDotNet.Direct2D1.Effects;
+
+internal sealed partial class HlslTernaryFunctionTransform
+    : HlslTransform
+{
+}

@@ -1,0 +1,13 @@
+namespace PaintDotNet.HighDpi
+{
+    /// <summary>
+    /// Direction of conversion between DPI-scaled logical coordinates and physical pixels for a
+    /// window.
+    /// </summary>
+    internal enum HwndCoordinateConversion
+    {
+        LogicalToPhysical,
+
+        PhysicalToLogical,
+    }
+}

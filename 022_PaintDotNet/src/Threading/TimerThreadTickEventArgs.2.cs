@@ -1,0 +1,7 @@
+namespace PaintDotNet.Threading
+{
+    /// <summary>
+    /// Handler signature for ITimerThread.Tick.
+    /// </summary>
+    internal delegate void TimerThreadTickEventHandler(object? sender, TimerThreadTickEventArgs e);
+}

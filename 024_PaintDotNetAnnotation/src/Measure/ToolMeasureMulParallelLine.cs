@@ -1,0 +1,137 @@
+using System;
+
+namespace PaintDotNet.Annotation.Measure
+{
+    /// <summary>
+    /// Tool that draws a multi-point parallel-line mark with every point following the cursor
+    /// freely. Static state allows only one shape in progress at a time.
+    /// </summary>
+    public class ToolMeasureMulParallelLine : ToolMeasureObject
+    {
+        /// <summary>
+        /// Shape being drawn; null between shapes.
+        /// </summary>
+        static MeasureMulParallelLine newPLine = null;
+        /// <summary>
+        /// Left clicks taken for the current shape; zero means nothing is in progress.
+        /// </summary>
+        static int clickCount = 0;
+        public static new void OnMouseDown(ISurfaceBox drawArea, System.Windows.Forms.MouseEventArgs e)
+        {
+            // A double-click (Clicks == 2) never adds a point; it ends the shape below.
+            if (e.Button == System.Windows.Forms.MouseButtons.Left && e.Clicks != 2)
+            {
+                clickCount++;
+                System.Drawing.Point eventPoint = GetEventPointInArea(drawArea, e.Location);
+                if (newPLine == null)
+                {
+                    newPLine = new MeasureMulParallelLine(drawArea, eventPoint.X, eventPoint.Y, true);
+                    newPLine.ISurfaceBox = drawArea;
+                    AddNewObject(drawArea, newPLine);
+
+                    // Six empty rectangles are reserved on creation and six more on every
+                    // mouse-up.
+                    for (int i = 0; i < 6; i++)
+                        newPLine.RectangleFList.Add(new System.Drawing.RectangleF());
+                }
+                drawArea.Refresh();
+            }
+            else if ((e.Clicks == 1 && clickCount == 1) || (e.Clicks == 2 && clickCount < 3))
+            {
+                if (newPLine != null)
+                {
+                    // Removes the first object of this tool type, which assumes it is the one just
+                    // added.
+                    for (int i = 0; i < drawArea.GraphicsList.Count; i++)
+                    {
+                        if (drawArea.GraphicsList[i].drawToolType == newPLine.drawToolType)
+                        {
+                            drawArea.GraphicsList.RemoveAt(i);
+                            break;
+                        }
+                    }
+                }
+                if (newPLine != null)
+                    newPLine.pointChange = false;
+                clickCount = 0;
+                newPLine = null;
+                // State is cleared before the tool may switch back to Pointer, so the next click
+                // always starts a new shape.
+                ToolObject.OnMouseUpTwo(drawArea, e);
+
+                if (drawArea.ContinuousDrawingMeasure() == false)
+                    drawArea.ActiveTool = Enum.DrawToolType.Pointer;
+            }
+            else
+            {
+                if (newPLine != null)
+                    newPLine.pointChange = false;
+                clickCount = 0;
+                newPLine = null;
+                ToolObject.OnMouseUpTwo(drawArea, e);
+
+                if (drawArea.ContinuousDrawingMeasure() == false)
+                    drawArea.ActiveTool = Enum.DrawToolType.Pointer;
+            }
+        }
+        public static new void OnMouseMove(ISurfaceBox drawArea, System.Windows.Forms.MouseEventArgs e)
+        {
+            System.Drawing.Point eventPoint = GetEventPointInArea(drawArea, e.Location);
+            if (newPLine != null)
+            {
+                if (drawArea.GraphicsList[0] != null)
+                {
+                    if (clickCount == 1)
+                    {
+                        // The trailing point is appended once and then moved in place, so the list
+                        // holds clickCount + 1 points while drawing.
+                        if (newPLine.pointArray.Count == 1)
+                            newPLine.setNextPoint(eventPoint);
+                        else
+                            newPLine.pointArray[1] = eventPoint;
+                    }
+                    if (clickCount > 1)
+                    {
+                        if (newPLine.pointArray.Count == clickCount)
+                            newPLine.setNextPoint(eventPoint);
+                        else
+                            newPLine.pointArray[clickCount] = eventPoint;
+                    }
+
+                    drawArea.Refresh();
+                    drawArea.GraphicsList.Dirty = true;
+                }
+            }
+        }
+
+        public static new void OnMouseUp(ISurfaceBox drawArea, System.Windows.Forms.MouseEventArgs e)
+        {
+            if (newPLine != null)
+            {
+                for (int i = 0; i < 6; i++)
+                    newPLine.RectangleFList.Add(new System.Drawing.RectangleF());
+            }
+        }
+
+        public static new void OnMouseClick(ISurfaceBox drawArea, System.Windows.Forms.MouseEventArgs e)
+        {
+        }
+
+        public static new void OnMouseLeftDoubleClick(ISurfaceBox surfacebox, System.Windows.Forms.MouseEventArgs e)
+        {
+        }
+        public static new void OnDelKeyDown(ISurfaceBox surfacebox, System.Windows.Forms.MouseEventArgs e)
+        {
+        }
+
+        public static new void OnDel2KeyDown(ISurfaceBox surfacebox, System.Windows.Forms.MouseEventArgs e)
+        {
+        }
+
+        public static new void beginWithNewObject()
+        {
+            newPLine = null;
+            clickCount = 0;
+        }
+    }
+}

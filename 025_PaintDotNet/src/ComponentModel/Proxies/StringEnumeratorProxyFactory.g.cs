@@ -1,0 +1,15 @@
+using System.Runtime.CompilerServices;
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Threading.Tasks;
+
+namespace PaintDotNet.ComponentModel.Proxies
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("ObjectRefCodeGen", "4.19.0.0")]
+    internal sealed class StringEnumeratorProxyFactory
+        : ObjectRefProxyFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions) =>
+            new StringEnumeratorProxy((IStringEnumerator)objectRef, proxyOptions);
+    }
+}

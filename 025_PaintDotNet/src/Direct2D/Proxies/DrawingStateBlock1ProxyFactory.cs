@@ -1,0 +1,19 @@
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.Direct2D.Proxies
+{
+    [GeneratedCode("ObjectRefCodeGen", "4.19.0.0")]
+    internal sealed class DrawingStateBlock1ProxyFactory
+        : ObjectRefProxyFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions)
+        {
+            return new DrawingStateBlock1Proxy(
+                (IDrawingStateBlock1)objectRef,
+                proxyOptions);
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+#pragma warning disable // if not disabled, there will be lots of useless warnings
+
+namespace PaintDotNet.Direct2D.Proxies
+{
+    [System.CodeDom.Compiler.GeneratedCode("ObjectRefCodeGen", "4.19.0.0")]
+    public class GeometryGroupProxy : PaintDotNet.ComponentModel.ObjectRefProxy<IGeometryGroup>, PaintDotNet.Direct2D.IGeometryGroup
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public GeometryGroupProxy(PaintDotNet.Direct2D.IGeometryGroup objectRef, PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions)
+            : base(objectRef, proxyOptions)
+        {
+        }
+
+        public FillMode FillMode
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get => innerRefT.FillMode;
+        }
+        public IReadOnlyList<PaintDotNet.Direct2D.IGeometry> SourceGeometries
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get => innerRefT.SourceGeometries;
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void CombineWithGeometry(PaintDotNet.Direct2D.ISimplifiedGeometrySink geometrySink, PaintDotNet.Direct2D.IGeometry inputGeometry, PaintDotNet.Rendering.GeometryCombineMode combineMode, PaintDotNet.Rendering.Matrix3x2Float? inputGeometryTransform, float? flatteningTolerance)
+        {
+            ((PaintDotNet.Direct2D.IGeometry)innerRefT).CombineWithGeometry(geometrySink, inputGeometry, combineMode, inputGeometryTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public GeometryRelation CompareWithGeometry(PaintDotNet.Direct2D.IGeometry inputGeometry, PaintDotNet.Rendering.Matrix3x2Float? inputGeometryTransform, float? flatteningTolerance)
+        {
+            return ((PaintDotNet.Direct2D.IGeometry)innerRefT).CompareWithGeometry(inputGeometry, inputGeometryTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public float ComputeArea(PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            return ((PaintDotNet.Direct2D.IGeometry)innerRefT).ComputeArea(worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public float ComputeLength(PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            return ((PaintDotNet.Direct2D.IGeometry)innerRefT).ComputeLength(worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public PaintDotNet.Rendering.PointAndTangentFloat ComputePointAtLength(float length, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            return ((PaintDotNet.Direct2D.IGeometry)innerRefT).ComputePointAtLength(length, worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public bool FillContainsPoint(PaintDotNet.Rendering.PointFloat point, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            return ((PaintDotNet.Direct2D.IGeometry)innerRefT).FillContainsPoint(point, worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public PaintDotNet.Rendering.RectFloat GetBounds(PaintDotNet.Rendering.Matrix3x2Float? worldTransform)
+        {
+            return ((PaintDotNet.Direct2D.IGeometry)innerRefT).GetBounds(worldTransform);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public PaintDotNet.Rendering.RectFloat GetWidenedBounds(float strokeWidth, PaintDotNet.Direct2D.IStrokeStyle strokeStyle, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            return ((PaintDotNet.Direct2D.IGeometry)innerRefT).GetWidenedBounds(strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void Outline(PaintDotNet.Direct2D.ISimplifiedGeometrySink geometrySink, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            ((PaintDotNet.Direct2D.IGeometry)innerRefT).Outline(geometrySink, worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void Simplify(PaintDotNet.Direct2D.ISimplifiedGeometrySink geometrySink, GeometrySimplificationOption simplificationOption, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            ((PaintDotNet.Direct2D.IGeometry)innerRefT).Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public bool StrokeContainsPoint(PaintDotNet.Rendering.PointFloat point, float strokeWidth, PaintDotNet.Direct2D.IStrokeStyle strokeStyle, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            return ((PaintDotNet.Direct2D.IGeometry)innerRefT).StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void Tessellate(PaintDotNet.Direct2D.ITessellationSink tessellationSink, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            ((PaintDotNet.Direct2D.IGeometry)innerRefT).Tessellate(tessellationSink, worldTransform, flatteningTolerance);
+        }
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void Widen(PaintDotNet.Direct2D.ISimplifiedGeometrySink geometrySink, float strokeWidth, PaintDotNet.Direct2D.IStrokeStyle strokeStyle, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        {
+            ((PaintDotNet.Direct2D.IGeometry)innerRefT).Widen(geometrySink, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+        }
+
+        public IDirect2DFactory Factory
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get => innerRefT.Factory;
+        }
+    }
+}

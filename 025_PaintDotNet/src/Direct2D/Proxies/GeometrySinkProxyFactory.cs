@@ -1,0 +1,16 @@
+using System.Runtime.CompilerServices;
+
+#pragma warning disable // if not disabled, there will be lots of useless warnings
+
+namespace PaintDotNet.Direct2D.Proxies
+{
+    [System.CodeDom.Compiler.GeneratedCode("ObjectRefCodeGen", "4.19.0.0")]
+    internal sealed class GeometrySinkProxyFactory : PaintDotNet.ComponentModel.ObjectRefProxyFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public override PaintDotNet.ComponentModel.ObjectRefProxy CreateProxy(PaintDotNet.ComponentModel.IObjectRef objectRef, PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions)
+        {
+            return new GeometrySinkProxy((PaintDotNet.Direct2D.IGeometrySink)objectRef, proxyOptions);;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+namespace PaintDotNet.Direct2D1
+{
+    /// <summary>
+    /// Passed to the IProperties getters and setters, where it must match GetPropertyType for the
+    /// property being read or written.
+    /// </summary>
+    public enum PropertyType
+        : int
+    {
+        Unknown = 0,
+        String = 1,
+        Boolean = 2,
+        UInt32 = 3,
+        Int32 = 4,
+        Float = 5,
+        Vector2Float = 6,
+        Vector3Float = 7,
+        Vector4Float = 8,
+        Blob = 9,
+        IObjectRef = 10,
+        Enum = 11,
+        Array = 12,
+        ClassID = 13,
+        Matrix3x2Float = 14,
+        Matrix4x3Float = 15,
+        Matrix4x4Float = 16,
+        Matrix5x4Float = 17,
+        ColorContext = 18,
+    }
+}

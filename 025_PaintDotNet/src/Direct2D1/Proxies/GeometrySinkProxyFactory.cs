@@ -1,0 +1,20 @@
+using System.Runtime.CompilerServices;
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.Direct2D1.Proxies;
+
+internal sealed class GeometrySinkProxyFactory
+    : ObjectRefProxyFactory
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override ObjectRefProxy CreateProxy(
+        IObjectRef objectRef,
+        ObjectRefProxyOptions proxyOptions)
+    {
+        // Throws InvalidCastException when objectRef is not an IGeometrySink, because the cast
+        // selects the proxy type.
+        return new GeometrySinkProxy(
+            (IGeometrySink)objectRef,
+            proxyOptions);
+    }
+}

@@ -1,0 +1,23 @@
+using PaintDotNet;
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Direct3D11.Proxies;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.Direct3D11.Proxies
+{
+    internal sealed class Device3DContextProxyFactory
+        : ObjectRefProxyFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public override ObjectRefProxy CreateProxy(
+            IObjectRef objectRef,
+            ObjectRefProxyOptions proxyOptions)
+        {
+            // The cast throws InvalidCastException if objectRef does not implement
+            // IDevice3DContext.
+            return new Device3DContextProxy(
+                (IDevice3DContext)objectRef,
+                proxyOptions);
+        }
+    }
+}

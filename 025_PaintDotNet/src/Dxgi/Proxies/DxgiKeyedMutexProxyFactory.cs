@@ -1,0 +1,21 @@
+using PaintDotNet.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.Dxgi.Proxies
+{
+    /// <summary>
+    /// Creates the DxgiKeyedMutexProxy for an object that is already known to be an
+    /// IDxgiKeyedMutex.
+    /// </summary>
+    internal sealed class DxgiKeyedMutexProxyFactory
+        : ObjectRefProxyFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public override ObjectRefProxy CreateProxy(IObjectRef? objectRef, ObjectRefProxyOptions proxyOptions)
+        {
+            // A null objectRef casts to null and goes to the constructor; an object of any other
+            // type throws InvalidCastException here.
+            return new DxgiKeyedMutexProxy((IDxgiKeyedMutex)objectRef!, proxyOptions);
+        }
+    }
+}

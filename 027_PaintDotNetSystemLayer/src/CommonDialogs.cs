@@ -1,0 +1,23 @@
+#nullable enable
+
+
+namespace PaintDotNet.SystemLayer;
+
+/// <summary>
+/// Single place that chooses which dialog implementation callers get; both return the classic
+/// WinForms dialogs.
+/// </summary>
+internal static class CommonDialogs
+{
+    public static IFileOpenDialog CreateFileOpenDialog()
+    {
+        IFileOpenDialog result = new ClassicFileOpenDialog();
+        return result;
+    }
+
+    public static IFileSaveDialog CreateFileSaveDialog()
+    {
+        IFileSaveDialog result = new ClassicFileSaveDialog();
+        return result;
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    /// <summary>
+    /// Each wrapped interface has one factory subclass, found by name through
+    /// ComObjectRefFactoryMap.
+    /// </summary>
+    public abstract class ComObjectRefFactory
+    {
+        public ComObjectRefFactory()
+        {
+        }
+
+        /// <summary>
+        /// Builds a proxy over an existing reference; returns null when the interface is not
+        /// handled.
+        /// </summary>
+        public abstract unsafe PaintDotNet.ComponentModel.IObjectRefProxy TryCreateProxy(
+            PaintDotNet.ComponentModel.IObjectRef innerRef,
+            global::IUnknown* pUnknown,
+            Type interfaceType,
+            PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions);
+
+        public abstract unsafe PaintDotNet.ComponentModel.IObjectRef TryCreateWrapper(
+            global::IUnknown* pUnknown,
+            Type interfaceType);
+    }
+}

@@ -1,0 +1,32 @@
+using PaintDotNet.ComponentModel;
+using System;
+using System.Runtime.CompilerServices;
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    /// <summary>
+    /// End of the device chain. Each path makes a single IDevice2 attempt with nothing to fall back
+    /// to.
+    /// </summary>
+    public sealed class PaintDotNet_Direct2D1_IDevice2_Factory : ComObjectRefFactory
+    {
+        public sealed override unsafe IObjectRefProxy TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        {
+            IObjectRefProxy __res = default(IObjectRefProxy);
+            if (__res is null)
+            {
+                // Null means the object could not be proxied as IDevice2.
+                __res = ComObjectRef.TryCreateProxy3<PaintDotNet.Direct2D1.IDevice2>(innerRef, pUnknown, proxyOptions);
+            }
+            return __res;
+        }
+        public sealed override unsafe IObjectRef TryCreateWrapper(IUnknown* pUnknown, Type interfaceType)
+        {
+            IObjectRef __res = default(IObjectRef);
+            if (__res is null)
+            {
+                __res = ComObjectRef.TryCreateWrapper3<PaintDotNet.Direct2D1.IDevice2>(pUnknown);
+            }
+            return __res;
+        }
+    }
+}

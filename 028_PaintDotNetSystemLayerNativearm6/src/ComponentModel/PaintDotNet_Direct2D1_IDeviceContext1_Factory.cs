@@ -1,0 +1,44 @@
+using PaintDotNet.ComponentModel;
+using System;
+using System.Runtime.CompilerServices;
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    /// <summary>
+    /// Tries IDeviceContext2 before IDeviceContext1. This is one link in a chain of factories that
+    /// each probe only the next version up.
+    /// </summary>
+    public sealed class PaintDotNet_Direct2D1_IDeviceContext1_Factory : ComObjectRefFactory
+    {
+        public sealed override unsafe IObjectRefProxy TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        {
+            IObjectRefProxy __res = default(IObjectRefProxy);
+            if (__res is null)
+            {
+                __res = ComObjectRef.TryCreateProxy2(innerRef, pUnknown, typeof(PaintDotNet.Direct2D1.IDeviceContext2), proxyOptions);
+                if (__res is null)
+                {
+                    // Fallback used only when the IDeviceContext2 attempt yields null. If this
+                    // fails too, the caller gets null.
+                    __res = ComObjectRef.TryCreateProxy3<PaintDotNet.Direct2D1.IDeviceContext1>(innerRef, pUnknown, proxyOptions);
+                }
+            }
+            return __res;
+        }
+        /// <summary>
+        /// Keep this order in step with TryCreateProxy so both paths settle on the same version.
+        /// </summary>
+        public sealed override unsafe IObjectRef TryCreateWrapper(IUnknown* pUnknown, Type interfaceType)
+        {
+            IObjectRef __res = default(IObjectRef);
+            if (__res is null)
+            {
+                __res = ComObjectRef.TryCreateWrapper2(pUnknown, typeof(PaintDotNet.Direct2D1.IDeviceContext2));
+                if (__res is null)
+                {
+                    __res = ComObjectRef.TryCreateWrapper3<PaintDotNet.Direct2D1.IDeviceContext1>(pUnknown);
+                }
+            }
+            return __res;
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using PaintDotNet.ComponentModel;
+using System;
+using System.Runtime.CompilerServices;
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    /// <summary>
+    /// Tries IDirect2DFactory1 before IDirect2DFactory, so an object that supports the newer
+    /// interface is exposed through it.
+    /// </summary>
+    public sealed class PaintDotNet_Direct2D1_IDirect2DFactory_Factory : ComObjectRefFactory
+    {
+        public sealed override unsafe IObjectRefProxy TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        {
+            IObjectRefProxy __res = default(IObjectRefProxy);
+            if (__res is null)
+            {
+                __res = ComObjectRef.TryCreateProxy2(innerRef, pUnknown, typeof(PaintDotNet.Direct2D1.IDirect2DFactory1), proxyOptions);
+                if (__res is null)
+                {
+                    // Fallback used only when the IDirect2DFactory1 attempt yields null. If this
+                    // fails too, the caller gets null.
+                    __res = ComObjectRef.TryCreateProxy3<PaintDotNet.Direct2D1.IDirect2DFactory>(innerRef, pUnknown, proxyOptions);
+                }
+            }
+            return __res;
+        }
+        /// <summary>
+        /// Keep this order in step with TryCreateProxy so proxies and wrappers settle on the same
+        /// version.
+        /// </summary>
+        public sealed override unsafe IObjectRef TryCreateWrapper(IUnknown* pUnknown, Type interfaceType)
+        {
+            IObjectRef __res = default(IObjectRef);
+            if (__res is null)
+            {
+                __res = ComObjectRef.TryCreateWrapper2(pUnknown, typeof(PaintDotNet.Direct2D1.IDirect2DFactory1));
+                if (__res is null)
+                {
+                    __res = ComObjectRef.TryCreateWrapper3<PaintDotNet.Direct2D1.IDirect2DFactory>(pUnknown);
+                }
+            }
+            return __res;
+        }
+    }
+}

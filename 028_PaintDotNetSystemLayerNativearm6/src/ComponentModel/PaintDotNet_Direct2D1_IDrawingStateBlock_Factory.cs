@@ -1,0 +1,45 @@
+using PaintDotNet.ComponentModel;
+using System;
+using System.Runtime.CompilerServices;
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    /// <summary>
+    /// Tries IDrawingStateBlock1 before IDrawingStateBlock, so an object that supports the newer
+    /// interface is exposed through it.
+    /// </summary>
+    public sealed class PaintDotNet_Direct2D1_IDrawingStateBlock_Factory : ComObjectRefFactory
+    {
+        public sealed override unsafe IObjectRefProxy TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        {
+            IObjectRefProxy __res = default(IObjectRefProxy);
+            if (__res is null)
+            {
+                __res = ComObjectRef.TryCreateProxy2(innerRef, pUnknown, typeof(PaintDotNet.Direct2D1.IDrawingStateBlock1), proxyOptions);
+                if (__res is null)
+                {
+                    // Fallback used only when the IDrawingStateBlock1 attempt yields null. If this
+                    // fails too, the caller gets null and must handle it.
+                    __res = ComObjectRef.TryCreateProxy3<PaintDotNet.Direct2D1.IDrawingStateBlock>(innerRef, pUnknown, proxyOptions);
+                }
+            }
+            return __res;
+        }
+        /// <summary>
+        /// Keep this order in step with TryCreateProxy so proxies and wrappers settle on the same
+        /// version.
+        /// </summary>
+        public sealed override unsafe IObjectRef TryCreateWrapper(IUnknown* pUnknown, Type interfaceType)
+        {
+            IObjectRef __res = default(IObjectRef);
+            if (__res is null)
+            {
+                __res = ComObjectRef.TryCreateWrapper2(pUnknown, typeof(PaintDotNet.Direct2D1.IDrawingStateBlock1));
+                if (__res is null)
+                {
+                    __res = ComObjectRef.TryCreateWrapper3<PaintDotNet.Direct2D1.IDrawingStateBlock>(pUnknown);
+                }
+            }
+            return __res;
+        }
+    }
+}

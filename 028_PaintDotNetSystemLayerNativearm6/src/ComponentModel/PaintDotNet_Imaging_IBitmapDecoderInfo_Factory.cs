@@ -1,0 +1,39 @@
+using System;
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    /// <summary>
+    /// Decoder-info factory with no further form to try first, so each method makes one attempt.
+    /// </summary>
+    public sealed class PaintDotNet_Imaging_IBitmapDecoderInfo_Factory
+        : ComObjectRefFactory
+    {
+        public sealed override unsafe IObjectRefProxy? TryCreateProxy(
+            IObjectRef innerRef,
+            IUnknown* pUnknown,
+            Type? interfaceType,
+            ObjectRefProxyOptions proxyOptions)
+        {
+            IObjectRefProxy? result = null;
+
+            // Returned unchanged. Null means this object could not be proxied as decoder info.
+            if (!(result is not null)) result = ComObjectRef.TryCreateBitmapDecoderInfoProxy(
+                innerRef,
+                pUnknown,
+                proxyOptions);
+            return result;
+        }
+
+        public sealed override unsafe IObjectRef? TryCreateWrapper(
+            IUnknown* pUnknown,
+            Type? interfaceType)
+        {
+            IObjectRef? result = null;
+
+            if (!(result is not null)) result = ComObjectRef.TryCreateBitmapDecoderInfoWrapper(
+                pUnknown);
+            return result;
+        }
+    }
+}

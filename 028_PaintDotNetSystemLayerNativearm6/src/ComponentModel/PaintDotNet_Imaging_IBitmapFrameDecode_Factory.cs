@@ -1,0 +1,39 @@
+using System;
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    /// <summary>
+    /// Frame-decode factory with a single attempt per method. interfaceType is not used.
+    /// </summary>
+    public sealed class PaintDotNet_Imaging_IBitmapFrameDecode_Factory
+        : ComObjectRefFactory
+    {
+        public sealed override unsafe IObjectRefProxy? TryCreateProxy(
+            IObjectRef innerRef,
+            IUnknown* pUnknown,
+            Type? interfaceType,
+            ObjectRefProxyOptions proxyOptions)
+        {
+            IObjectRefProxy? result = null;
+
+            // Null from this call passes straight back. No other interface is tried afterwards.
+            if (!(result is not null)) result = ComObjectRef.TryCreateBitmapFrameDecodeProxy(
+                innerRef,
+                pUnknown,
+                proxyOptions);
+            return result;
+        }
+
+        public sealed override unsafe IObjectRef? TryCreateWrapper(
+            IUnknown* pUnknown,
+            Type? interfaceType)
+        {
+            IObjectRef? result = null;
+
+            if (!(result is not null)) result = ComObjectRef.TryCreateBitmapFrameDecodeWrapper(
+                pUnknown);
+            return result;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using PaintDotNet.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    internal class PropertyBag2
+        : ComObjectRef
+        , PaintDotNet.ComponentModel.IPropertyBag2
+    {
+        /// <summary>
+        /// Does not add a reference. It is valid only while this wrapper is alive.
+        /// </summary>
+        private unsafe global::IPropertyBag2* m_pPropertyBag2
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get { return (global::IPropertyBag2*)GetNativeObjectNoAddRef(); }
+        }
+
+        /// <summary>
+        /// The base class takes over the given interface pointer.
+        /// </summary>
+        internal unsafe PropertyBag2(global::IPropertyBag2* pPropertyBag2)
+            : base((global::IUnknown*)pPropertyBag2)
+        {
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using PaintDotNet.Direct2D1;
+using D2D1 = PaintDotNet.Direct2D1;
+using D3D11 = PaintDotNet.Direct3D11;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
+{
+    /// <summary>
+    /// Wraps a native geometry realization as a Direct2D resource.
+    /// </summary>
+    internal class D2DGeometryRealization
+        : D2DResource
+        , IGeometryRealization
+    {
+        /// <summary>
+        /// The base wrapper holds the pointer as a plain resource.
+        /// </summary>
+        internal unsafe D2DGeometryRealization(ID2D1GeometryRealization* pGeometryRealization)
+            : base((ID2D1Resource*)pGeometryRealization)
+        {
+        }
+
+        /// <summary>
+        /// Reads the held pointer without adding a reference; it is valid only while this wrapper
+        /// lives.
+        /// </summary>
+        private unsafe ID2D1GeometryRealization* m_pGeometryRealization
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get => (ID2D1GeometryRealization*)GetNativeObjectNoAddRef();
+        }
+    }
+}

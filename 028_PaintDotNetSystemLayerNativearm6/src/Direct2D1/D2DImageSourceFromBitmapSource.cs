@@ -1,0 +1,62 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows;
+using PaintDotNet.Direct2D1;
+using D2D1 = PaintDotNet.Direct2D1;
+using D3D11 = PaintDotNet.Direct3D11;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
+{
+    /// <summary>
+    /// Wraps a native image source created from an imaging-component bitmap, and owns the managed
+    /// bitmap source behind it.
+    /// </summary>
+    internal class D2DImageSourceFromBitmapSource
+        : D2DImageSource
+        , IImageSourceFromBitmapSource
+    {
+        internal unsafe D2DImageSourceFromBitmapSource(ID2D1ImageSourceFromWic* pImageSourceFromWic)
+            : base((ID2D1ImageSource*)pImageSourceFromWic)
+        {
+        }
+
+        /// <summary>
+        /// Reads the held pointer without adding a reference; it is valid only while this wrapper
+        /// lives.
+        /// </summary>
+        private unsafe ID2D1ImageSourceFromWic* m_pImageSourceFromWic
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get => (ID2D1ImageSourceFromWic*)GetNativeObjectNoAddRef();
+        }
+        private PaintDotNet.Imaging.IBitmapSource? m_source = null;
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // The managed source is released only on explicit dispose, never from the finalizer
+            // path.
+            if (disposing)
+            {
+                try
+                {
+                    // Frees the source and clears the field, so repeated disposal does nothing
+                    // more.
+                    DisposableUtil.Free(ref this.m_source);
+
+                    // Keeps this wrapper alive until the managed cleanup has finished.
+                    GC.KeepAlive(this);
+                }
+                finally
+                {
+                    // Runs even if freeing the source throws, so the native object is always
+                    // released.
+                    base.Dispose(disposing: true);
+                }
+            }
+            else
+            {
+                base.Dispose(disposing: false);
+            }
+        }
+    }
+}

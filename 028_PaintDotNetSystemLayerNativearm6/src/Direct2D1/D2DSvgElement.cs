@@ -1,0 +1,38 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using PaintDotNet.Direct2D1;
+using D2D1 = PaintDotNet.Direct2D1;
+using D3D11 = PaintDotNet.Direct3D11;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
+{
+    /// <summary>
+    /// Wraps a native SVG element resource.
+    /// </summary>
+    internal class D2DSvgElement
+        : D2DResource
+        , ISvgElement
+    {
+        /// <summary>
+        /// This parameter has the same name as the property below; inside the constructor it refers
+        /// to the parameter.
+        /// </summary>
+        internal unsafe D2DSvgElement(ID2D1SvgElement* m_pSvgElement)
+            : base((ID2D1Resource*)m_pSvgElement)
+        {
+        }
+
+        /// <summary>
+        /// Reads the held pointer without adding a reference; it is valid only while this wrapper
+        /// lives.
+        /// </summary>
+        private unsafe ID2D1SvgElement* m_pSvgElement
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get => (ID2D1SvgElement*)GetNativeObjectNoAddRef();
+        }
+#region Fields
+        private string? m_tagName = null;
+#endregion
+    }
+}

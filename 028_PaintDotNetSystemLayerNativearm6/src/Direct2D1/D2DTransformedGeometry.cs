@@ -1,0 +1,61 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows;
+using PaintDotNet.Direct2D1;
+using D2D1 = PaintDotNet.Direct2D1;
+using D3D11 = PaintDotNet.Direct3D11;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
+{
+    /// <summary>
+    /// Wraps a native transformed geometry and owns the managed wrapper of the geometry it
+    /// transforms.
+    /// </summary>
+    internal class D2DTransformedGeometry
+        : D2DGeometry
+        , ITransformedGeometry
+    {
+        internal unsafe D2DTransformedGeometry(ID2D1TransformedGeometry* pTransformedGeometry)
+            : base((ID2D1Geometry*)pTransformedGeometry)
+        {
+        }
+
+        /// <summary>
+        /// Reads the held pointer without adding a reference; it is valid only while this wrapper
+        /// lives.
+        /// </summary>
+        private unsafe ID2D1TransformedGeometry* m_pTransformedGeometry
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get => (ID2D1TransformedGeometry*)GetNativeObjectNoAddRef();
+        }
+        private IGeometry? m_sourceGeometry = null;
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            // The source is released only on explicit dispose, never from the finalizer path.
+            if (disposing)
+            {
+                try
+                {
+                    // Frees the source geometry and clears the field, so a second Dispose does
+                    // nothing more.
+                    DisposableUtil.Free(ref this.m_sourceGeometry);
+
+                    // Keeps this wrapper alive until the managed cleanup has finished.
+                    GC.KeepAlive(this);
+                }
+                finally
+                {
+                    // Runs even if freeing the source throws, so the native geometry is always
+                    // released.
+                    base.Dispose(disposing: true);
+                }
+            }
+            else
+            {
+                base.Dispose(disposing: false);
+            }
+        }
+    }
+}
