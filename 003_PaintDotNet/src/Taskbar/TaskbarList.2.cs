@@ -1,4 +1,4 @@
-global using TerraFX.Interop.Windows;
+using TerraFX.Interop.Windows;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
