@@ -1,6 +1,6 @@
 namespace PaintDotNet.Direct2D1;
 
-internal static unsafe class DeviceColorContextExtensions
+internal static unsafe partial class DeviceColorContextExtensions
 {
     /// <summary>
     /// Either check is enough: a context counts as sRGB when its own color space or its DXGI color

@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1;
 /// <summary>
 /// Provides extension methods for the <see cref="IDeviceContext"/> type.
 /// </summary>
-public static class DeviceContextExtensions
+public static partial class DeviceContextExtensions
 {
 #pragma warning disable CA1062
     /// <summary>

@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace PaintDotNet.Direct2D1;
 
 [SuppressMessage("Naming", "CA1720:Identifier contains type name", Justification = "While it does, it's no a datatype and contains no datatypes")]
-public static class GeometryExtensions
+public static partial class GeometryExtensions
 {
     public static Point2Float ComputePointAtLength(this IGeometry geometry, float length)
     {

@@ -2,7 +2,7 @@ using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.Dxgi;
 
-internal static class DxgiFactory6Extensions
+internal static partial class DxgiFactory6Extensions
 {
     /// <summary>
     /// Lazily yields adapters at index 0, 1, 2 and so on until the factory returns null; for

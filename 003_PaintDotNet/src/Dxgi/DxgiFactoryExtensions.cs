@@ -3,7 +3,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 
-internal static class DxgiFactoryExtensions
+internal static partial class DxgiFactoryExtensions
 {
     /// <summary>
     /// Counts adapters by asking for indices 0, 1, 2, … until the factory returns null; with two

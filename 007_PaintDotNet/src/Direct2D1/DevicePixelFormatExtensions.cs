@@ -4,7 +4,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1
 {
-    internal static class DevicePixelFormatExtensions
+    static partial class DevicePixelFormatExtensions
     {
         /// <summary>
         /// Maps a device pixel format to the matching imaging pixel format. Only the DXGI format

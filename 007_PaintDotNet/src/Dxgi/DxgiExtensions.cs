@@ -140,7 +140,7 @@ namespace PaintDotNet.Dxgi
         }
     }
 
-    internal static class DxgiFactoryExtensions
+    internal static partial class DxgiFactoryExtensions
     {
         public static IEnumerable<IDxgiAdapter> EnumerateAdapters(this IDxgiFactory factory)
         {

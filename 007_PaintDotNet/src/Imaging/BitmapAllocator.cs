@@ -13,7 +13,7 @@ namespace PaintDotNet.Imaging
     /// Gives one shared allocator per pixel type. The five common types are held in fields and the
     /// others are created once and cached.
     /// </summary>
-    internal static class BitmapAllocator
+    internal static partial class BitmapAllocator
     {
         public static IBitmapAllocator<TPixel> Get<TPixel>()
             where TPixel : unmanaged, INaturalPixelInfo

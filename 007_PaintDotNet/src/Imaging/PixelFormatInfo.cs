@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace PaintDotNet.Imaging
 {
-    internal static class PixelFormatInfo
+    internal static partial class PixelFormatInfo
     {
         private static readonly Dictionary<PixelFormat, IPixelFormatInfo2> cache;
 

@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1;
 /// <summary>
 /// Helpers for cloning device colour contexts and checking whether they are sRGB or scRGB.
 /// </summary>
-internal static class DeviceColorContextExtensions
+internal static partial class DeviceColorContextExtensions
 {
     /// <summary>
     /// Builds a new context of the same kind through the given factory, so the result belongs to

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Imaging
 {
-    internal static class BitmapAllocator
+    internal static partial class BitmapAllocator
     {
         /// <summary>
         /// Every static call goes through this single pooled allocator shared by the whole process.

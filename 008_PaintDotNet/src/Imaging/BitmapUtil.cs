@@ -6,7 +6,7 @@ using PaintDotNet.Interop;
 
 namespace PaintDotNet.Imaging
 {
-    public static class BitmapUtil
+    public static partial class BitmapUtil
     {
         internal static int DefaultAlignment
         {

@@ -6,7 +6,7 @@ namespace PaintDotNet.Imaging
     /// Builds a single-channel view of one channel of a source bitmap; the 4-channel 32/64/128 bpp
     /// layouts take dedicated paths and everything else goes through the generic N-channel table.
     /// </summary>
-    internal static class ChannelExtractedBitmap
+    internal static partial class ChannelExtractedBitmap
     {
         public static IBitmapSource Create(
             IBitmapSource source,

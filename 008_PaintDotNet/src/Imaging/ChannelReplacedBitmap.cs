@@ -6,7 +6,7 @@ namespace PaintDotNet.Imaging
     /// Mirror of ChannelExtractedBitmap: writes a one-channel bitmap into one channel of the source
     /// and keeps the source's pixel format.
     /// </summary>
-    internal static class ChannelReplacedBitmap
+    internal static partial class ChannelReplacedBitmap
     {
         public static IBitmapSource Create(
             IBitmapSource source,

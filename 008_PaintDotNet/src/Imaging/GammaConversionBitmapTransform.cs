@@ -8,7 +8,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;
 
-internal static class GammaConversionBitmapTransform
+internal static partial class GammaConversionBitmapTransform
 {
     public static IBitmapSource<ColorPrgba128Float> Create(
         IBitmapSource<ColorPrgba128Float> source,

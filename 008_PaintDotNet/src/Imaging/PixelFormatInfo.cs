@@ -9,7 +9,7 @@ namespace PaintDotNet.Imaging;
 /// Process-wide caches of format info and default color profiles, keyed by pixel format. A null
 /// entry records an unsupported format, so a failed lookup is not retried.
 /// </summary>
-internal static class PixelFormatInfo
+internal static partial class PixelFormatInfo
 {
     private static readonly ConcurrentDictionary<PixelFormat, IPixelFormatInfo?> formatToInfoCache =
         ConcurrentDictionaryUtil.Create<PixelFormat, IPixelFormatInfo?>(ConcurrencyLevel.Medium);

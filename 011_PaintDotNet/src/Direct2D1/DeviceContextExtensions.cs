@@ -2,7 +2,7 @@ using PaintDotNet.Imaging;
 
 namespace PaintDotNet.Direct2D1
 {
-    public static class DeviceContextExtensions
+    public static partial class DeviceContextExtensions
     {
         /// <summary>
         /// A single shared bitmap for all callers, created on demand.

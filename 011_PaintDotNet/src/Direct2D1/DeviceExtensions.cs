@@ -1,6 +1,6 @@
 namespace PaintDotNet.Direct2D1
 {
-    internal static class DeviceExtensions
+    static partial class DeviceExtensions
     {
         public static bool IsAdvancedEnough(this IDevice device)
         {

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Dxgi;
 
-internal static class DxgiFactory6Extensions
+internal static partial class DxgiFactory6Extensions
 {
     /// <summary>
     /// Walks adapters in preference order and returns the first one the selector accepts; the

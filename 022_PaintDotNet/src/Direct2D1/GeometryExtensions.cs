@@ -3,7 +3,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1
 {
-    public static class GeometryExtensions
+    public static partial class GeometryExtensions
     {
         /// <summary>
         /// Throws on a null geometry before conversion.

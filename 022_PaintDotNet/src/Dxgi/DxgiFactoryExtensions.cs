@@ -7,7 +7,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi
 {
-    internal static class DxgiFactoryExtensions
+    internal static partial class DxgiFactoryExtensions
     {
         public static IDxgiOutput6? GetOutputForHwnd(
             this IDxgiFactory7 factory,

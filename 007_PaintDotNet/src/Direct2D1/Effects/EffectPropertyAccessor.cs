@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    internal static class EffectPropertyAccessor
+    internal static partial class EffectPropertyAccessor
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal static EffectPropertyAccessor<T> Create<T>(int index, IProperties storage, EffectPropertyConverter<T> converter)

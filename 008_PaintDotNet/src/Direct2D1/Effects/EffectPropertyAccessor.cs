@@ -5,7 +5,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// <summary>
 /// Factory helper so callers need not spell out the generic constructor arguments.
 /// </summary>
-internal static class EffectPropertyAccessor
+internal static partial class EffectPropertyAccessor
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     internal static unsafe EffectPropertyAccessor<T> Create<T>(

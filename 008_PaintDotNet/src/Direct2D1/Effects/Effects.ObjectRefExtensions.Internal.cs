@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Internal twin of CreateRef for generic device effects, keeping the properties type in the
 /// returned reference.
 /// </summary>
-internal static class EffectsObjectRefExtensionsInternal
+internal static partial class EffectsObjectRefExtensionsInternal
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IDeviceEffect<TProperties> CreateRefT<TProperties>(this IDeviceEffect<TProperties> objectRef)

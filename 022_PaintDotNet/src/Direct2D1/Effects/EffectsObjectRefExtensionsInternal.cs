@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Each passes the interface type so the proxy made for it exposes that interface, and each casts
 /// the result back to it.
 /// </summary>
-internal static class EffectsObjectRefExtensionsInternal
+internal static partial class EffectsObjectRefExtensionsInternal
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static HistogramEffect2.Impl.IPass1GatherTransform? CreateRef(this HistogramEffect2.Impl.IPass1GatherTransform? objectRef) => (HistogramEffect2.Impl.IPass1GatherTransform?)ObjectRefExtensions.CreateRef(objectRef, typeof(HistogramEffect2.Impl.IPass1GatherTransform));

@@ -7,7 +7,7 @@ using ComputeSharp.D2D1.Interop;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
-internal sealed class HlslBinaryFunctionTransform
+internal sealed partial class HlslBinaryFunctionTransform
     : HlslTransform
 {
     [D2DGeneratedPixelShaderDescriptor]

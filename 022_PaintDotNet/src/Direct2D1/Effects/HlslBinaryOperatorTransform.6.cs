@@ -15,7 +15,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// <summary>
 /// Multiplies its two operands together. Either can be an input image or a constant value.
 /// </summary>
-internal sealed class HlslBinaryOperatorTransform
+internal sealed partial class HlslBinaryOperatorTransform
     : HlslTransform
 {
     /// <summary>

@@ -8,7 +8,7 @@ using static ComputeSharp.Hlsl;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
-internal static class HlslUnaryFunctionTransform
+internal static partial class HlslUnaryFunctionTransform
 {
     [D2DInputCount(1)]
     [D2DInputSimple(0)]

@@ -12,7 +12,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// computed on the GPU across neighbouring pixels; the three differ only in the precision of
     /// the derivative.
     /// </summary>
-    internal static class HlslUnaryFunctionTransform
+    internal static partial class HlslUnaryFunctionTransform
     {
         [D2DInputCount(1)]
         [D2DInputSimple(0)]

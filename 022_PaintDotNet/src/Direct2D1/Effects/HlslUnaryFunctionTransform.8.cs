@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Each shader reads exactly one simple input with point sampling and applies one HLSL
     /// intrinsic per component, so alpha is transformed along with color.
     /// </summary>
-    internal static class HlslUnaryFunctionTransform
+    internal static partial class HlslUnaryFunctionTransform
     {
         [D2DInputCount(1)]
         [D2DInputSimple(0)]

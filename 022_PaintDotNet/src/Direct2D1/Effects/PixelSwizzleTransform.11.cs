@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Each nested struct is a single-input pixel shader whose output is a fixed reordering of the
 /// input's four channels; the source generator fills in the descriptor from the attributes.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DInputCount(1)]
     [D2DInputSimple(0)]

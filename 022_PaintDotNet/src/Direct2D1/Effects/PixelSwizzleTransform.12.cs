@@ -13,7 +13,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// trivial sampling). That keeps the swizzle a pure per-pixel channel copy with no blending of
 /// neighbours. Only the WXZX and XYZX shaders expose native effect factories.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DInputCount(1)]
     [D2DInputSimple(0)]

@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Each nested shader reads one input at its own pixel position and returns a reordered copy of
     /// its four channels, so output size and bounds match the input.
     /// </summary>
-    internal static class PixelSwizzleTransform
+    internal static partial class PixelSwizzleTransform
     {
         [D2DInputCount(1)]
         [D2DInputSimple(0)]

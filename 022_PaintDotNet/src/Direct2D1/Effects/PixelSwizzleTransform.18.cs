@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Each shader reads only the input pixel at its own position, under trivial sampling with point
 /// filtering, so no neighbouring pixels are blended in.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DInputCount(1)]
     [D2DInputSimple(0)]

@@ -11,7 +11,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Holds three single-input channel-reordering shaders. Each reads the input only at the output
     /// pixel's own position, so point filtering and trivial sampling apply.
     /// </summary>
-    internal static class PixelSwizzleTransform
+    internal static partial class PixelSwizzleTransform
     {
         [D2DInputCount(1)]
         [D2DInputSimple(0)]

@@ -11,7 +11,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// the input pixel at the same position, which is why every shader declares simple input and
 /// trivial sampling.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DGeneratedPixelShaderDescriptor]
     [D2DInputCount(1)]

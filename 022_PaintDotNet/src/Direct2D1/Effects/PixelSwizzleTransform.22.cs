@@ -12,7 +12,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Each nested shader reads one input with point filtering and trivial sampling, so every output
 /// pixel depends only on the input pixel at the same position.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DInputCount(1)]
     [D2DInputSimple(0)]

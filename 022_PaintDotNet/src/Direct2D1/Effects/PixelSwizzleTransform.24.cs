@@ -16,7 +16,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Each nested shader reads one input and returns a reordered Float4; the second channel is always
 /// red and the third and fourth always green, so only the first channel differs between them.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     /// <summary>
     /// A typed transform that swizzles a <see cref="Float4"/> as <c>y.x.y.y</c>

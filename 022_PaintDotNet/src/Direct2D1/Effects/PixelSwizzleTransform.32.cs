@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Point filtering and trivial sampling mean each output pixel reads only the input pixel at its
 /// own position, so channels are copied, never blended.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DInputCount(1)]
     [D2DInputSimple(index: 0)]

@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Each shader reorders the channels of a single input pixel, with X, Y, Z and W as the input's
     /// four channels.
     /// </summary>
-    internal static class PixelSwizzleTransform
+    internal static partial class PixelSwizzleTransform
     {
         [D2DGeneratedPixelShaderDescriptor]
         [D2DInputCount(1)]

@@ -17,7 +17,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Each shader reads one input pixel at the output's own position and returns its channels in a
     /// fixed order, so no neighbouring pixels are sampled.
     /// </summary>
-    internal static class PixelSwizzleTransform
+    internal static partial class PixelSwizzleTransform
     {
         [D2DInputCount(1)]
         [D2DInputSimple(0)]

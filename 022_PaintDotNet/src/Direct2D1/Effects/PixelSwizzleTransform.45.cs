@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DInputCount(1), D2DInputSimple(0), D2DInputDescription(0, D2D1Filter.MinMagMipPoint), D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
     [D2DGeneratedPixelShaderDescriptor]

@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Each nested shader copies input channels into the output pixel at the same position. Simple
 /// input with trivial sampling means no neighbouring pixels are read.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DInputSimple(0)]
     [D2DInputCount(1)]

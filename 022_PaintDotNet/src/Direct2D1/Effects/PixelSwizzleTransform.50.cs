@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 {
     [D2DInputCount(1)]
     [D2DInputSimple(0)]

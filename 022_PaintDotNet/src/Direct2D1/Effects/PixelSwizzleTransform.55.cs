@@ -11,7 +11,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Each shader reads only its own input pixel with point sampling, so channels are moved as-is
     /// and no neighbouring values are blended in.
     /// </summary>
-    internal static class PixelSwizzleTransform
+    internal static partial class PixelSwizzleTransform
     {
         [D2DInputCount(1)]
         [D2DInputSimple(0)]

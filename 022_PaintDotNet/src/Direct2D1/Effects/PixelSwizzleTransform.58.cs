@@ -9,7 +9,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Each shader builds output (X, Y, Z, W) from one input pixel. Green fills the last two color
     /// slots, and alpha always stays in W.
     /// </summary>
-    internal static class PixelSwizzleTransform
+    internal static partial class PixelSwizzleTransform
     {
         [D2DInputCount(1)]
         [D2DInputSimple(0)]

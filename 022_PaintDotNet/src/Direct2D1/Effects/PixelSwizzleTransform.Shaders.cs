@@ -11,7 +11,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Single-input Direct2D pixel shaders that only reorder or duplicate the four channels of the
 /// input pixel at the same position, so point filtering and trivial sampling are enough.
 /// </summary>
-internal static class PixelSwizzleTransform
+internal static partial class PixelSwizzleTransform
 #pragma warning restore SA1201 // Elements should appear in the correct order
 {
     [D2DInputCount(1)]
