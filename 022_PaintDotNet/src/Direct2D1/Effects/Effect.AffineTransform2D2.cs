@@ -12,7 +12,7 @@ namespace PaintDotNet.Direct2D1.Effects
     internal sealed partial class AffineTransform2DEffect2
         : CustomEffect<AffineTransform2DEffect2.Props>
     {
-        internal sealed class NearestNeighborUpLinearDownDrawTransform
+        internal sealed partial class NearestNeighborUpLinearDownDrawTransform
             : BaseDrawTransform
         {
             [D2DInputComplex(0)]

@@ -9,7 +9,7 @@ namespace PaintDotNet.Effects.Gpu
     public sealed partial class PdnMosaicEffect
         : CustomEffect<PdnMosaicEffect.Props>
     {
-        private static class VersaillesPacker
+        private static partial class VersaillesPacker
         {
             public static RentedArray<Vector4Float> Pack()
             {
