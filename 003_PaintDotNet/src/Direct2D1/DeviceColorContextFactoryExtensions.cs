@@ -5,7 +5,7 @@ namespace PaintDotNet.Direct2D1;
 /// <summary>
 /// Provides extensions methods for the <see cref="IDeviceColorContextFactory"/> type.
 /// </summary>
-public static class DeviceColorContextFactoryExtensions
+public static partial class DeviceColorContextFactoryExtensions
 {
     /// <summary>
     /// Creates a color context from ICC profile data.

@@ -2,7 +2,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1
 {
-    internal static class DrawInfoExtensions
+    static partial class DrawInfoExtensions
     {
         public static void SetPixelShader(this IDrawInfo drawInfo, Shader shader, PixelOptions options)
         {

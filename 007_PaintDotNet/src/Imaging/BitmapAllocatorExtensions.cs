@@ -3,7 +3,7 @@ namespace PaintDotNet.Imaging
     using PaintDotNet.MemoryManagement;
     using PaintDotNet.Rendering;
 
-    internal static class BitmapAllocatorExtensions
+    internal static partial class BitmapAllocatorExtensions
     {
         /// <summary>
         /// Convenience overload that packs the width and height into a SizeInt32.

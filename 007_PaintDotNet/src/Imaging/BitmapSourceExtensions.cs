@@ -5,7 +5,7 @@ using PaintDotNet.Threading;
 
 namespace PaintDotNet.Imaging;
 
-internal static partial class BitmapSourceExtensions
+static partial class BitmapSourceExtensions
 {
     public static IRenderer<TPixel> AsRenderer<TPixel>(this IBitmapSource<TPixel> source)
         where TPixel : unmanaged, INaturalPixelInfo

@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1
     /// can lose precision, so values beyond float range or with fine fractional parts will not
     /// round-trip exactly.
     /// </summary>
-    internal static class DrawingContextExtensions
+    internal static partial class DrawingContextExtensions
     {
         public static void DrawBitmap(
             this IDrawingContext dc, IResourceProvider<IDeviceBitmap> bitmap,

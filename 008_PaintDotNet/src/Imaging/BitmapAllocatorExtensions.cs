@@ -8,7 +8,7 @@ namespace PaintDotNet.Imaging
     /// <summary>
     /// These overloads only pack width and height into a SizeInt32 and forward to the interface.
     /// </summary>
-    internal static class BitmapAllocatorExtensions
+    internal static partial class BitmapAllocatorExtensions
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static ILockedBitmap Allocate(this IBitmapAllocator allocator, int width, int height, in PixelFormat pixelFormat, BitmapAllocationOptions options = BitmapAllocationOptions.None) =>

@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1;
 /// Extension helpers that build device colour contexts from EXIF colour-space tags and derive
 /// linear-light variants of existing contexts.
 /// </summary>
-public static class DeviceColorContextFactoryExtensions
+public static partial class DeviceColorContextFactoryExtensions
 {
     public static IDeviceColorContext CreateColorContext(this IDeviceColorContextFactory factory, ExifColorSpace colorSpace)
     {

@@ -3,7 +3,7 @@ using PaintDotNet.ObjectModel;
 
 namespace PaintDotNet.Direct2D1
 {
-    internal static class DrawingContextExtensions
+    internal static partial class DrawingContextExtensions
     {
         public static IBitmapImage CreateImageFromBitmap(
             this IDrawingContext dc,
