@@ -1,5 +1,4 @@
 using CommunityToolkit.Diagnostics;
-using PaintDotNet.Globalization;
 using System;
 using System.Buffers;
 

@@ -1,0 +1,30 @@
+using System;
+using System.Windows.Markup;
+
+namespace PaintDotNet.Markup;
+
+/// <summary>
+/// A XAML value serializer for a value type that parses and formats itself, always in the
+/// invariant English culture so that saved markup reads the same on every machine.
+/// </summary>
+public sealed class ParsableValueSerializer<T>
+    : ValueSerializer
+    where T : IParsable<T>, IFormattable
+{
+    public override bool CanConvertFromString(string value, IValueSerializerContext context) => true;
+
+    public override bool CanConvertToString(object value, IValueSerializerContext context) => value is T;
+
+    public override object ConvertFromString(string value, IValueSerializerContext context) =>
+        T.Parse(value, TypeConverterHelper.InvariantEnglishUS);
+
+    public override string ConvertToString(object value, IValueSerializerContext context)
+    {
+        if (value is T t)
+        {
+            return t.ToString(null, TypeConverterHelper.InvariantEnglishUS);
+        }
+
+        return base.ConvertToString(value, context);
+    }
+}
