@@ -148,3 +148,22 @@ internal static partial class Vector4Impl<TVector4, T>
         return false;
     }
 }
+
+internal static partial class Vector2Impl<TVector2, T>
+{
+    public static bool TryParse([NotNullWhen(true)] string? s, IFormatProvider? provider, [MaybeNullWhen(false)] out TVector2 result)
+    {
+        TokenizerHelper th = new(s, provider);
+        if (s is not null
+            && th.TryParseNextToken(provider, out T x)
+            && th.TryParseNextToken(provider, out T y)
+            && th.TryLastTokenRequired())
+        {
+            result = TVector2.Create(x, y);
+            return true;
+        }
+
+        result = default;
+        return false;
+    }
+}

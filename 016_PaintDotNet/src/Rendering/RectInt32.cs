@@ -713,7 +713,7 @@ public struct RectInt32
     /// of determining if this rectangle has any area. This property will return
     /// zero if <see cref="HasArea"/> is <b>false</b>.
     /// </summary>
-    public readonly int Area
+    public readonly long Area
     {
         // Area is long because the product of two int sizes can need up to 62 bits: (2^31 -
         // 1)² is below 2^62. HasArea guards the product so zero or negative sizes, including

@@ -423,7 +423,7 @@ namespace PaintDotNet.Rendering
 
         #region GetHashCode
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public override readonly long GetHashCode()
+        public override readonly int GetHashCode()
         {
             // The hash is built only from the three components that operator == compares, so equal
             // vectors hash equally.
