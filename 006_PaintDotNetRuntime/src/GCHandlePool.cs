@@ -15,7 +15,7 @@ internal sealed class GCHandlePool
 {
     private readonly ConcurrentQueue<GCHandle>[] pools;
 
-    private readonly GCHandle<ConcurrentQueue<GCHandle>>[] poolHandles;
+    private readonly GCHandleT<ConcurrentQueue<GCHandle>>[] poolHandles;
 
     /// <summary>
     /// The pools are indexed by casting the handle kind to int, so exactly four kinds with values 0
@@ -88,10 +88,10 @@ internal sealed class GCHandlePool
         }
     }
 
-    public GCHandle<T> Rent<T>(T target, GCHandleType type) where T : class
+    public GCHandleT<T> Rent<T>(T target, GCHandleType type) where T : class
     {
         var gcHandle = this.Rent((object)target, type);
-        return (GCHandle<T>)gcHandle;
+        return (GCHandleT<T>)gcHandle;
     }
 
     /// <summary>
@@ -120,13 +120,13 @@ internal sealed class GCHandlePool
         this.Return(h, type);
     }
 
-    public void Return<T>(GCHandle<T> handle, GCHandleType type)
+    public void Return<T>(GCHandleT<T> handle, GCHandleType type)
         where T : class
     {
         this.Return((GCHandle)handle, type);
     }
 
-    public void Return<T>(ref GCHandle<T> handle, GCHandleType type)
+    public void Return<T>(ref GCHandleT<T> handle, GCHandleType type)
         where T : class
     {
         var h = handle;
@@ -171,7 +171,7 @@ internal sealed class GCHandlePool
     {
         public GCHandlePool Pool { get; private set; } = pool;
 
-        public GCHandle<T> Handle { get; private set; } = pool.Rent(target, type);
+        public GCHandleT<T> Handle { get; private set; } = pool.Rent(target, type);
 
         public GCHandleType Type { get; private set; } = type;
 
@@ -184,7 +184,7 @@ internal sealed class GCHandlePool
             }
         }
 
-        public GCHandle<T> Detach()
+        public GCHandleT<T> Detach()
         {
             var result = this.Handle;
             this.Handle = default;

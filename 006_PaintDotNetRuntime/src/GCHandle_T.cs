@@ -8,24 +8,24 @@ namespace PaintDotNet.Runtime;
 
 internal static class GCHandleT
 {
-    public static GCHandle<T> Alloc<T>(T value, GCHandleType type)
+    public static GCHandleT<T> Alloc<T>(T value, GCHandleType type)
         where T : class
     {
-        return GCHandle<T>.Alloc(value, type);
+        return GCHandleT<T>.Alloc(value, type);
     }
 
-    public static GCHandle<T> Alloc<T>(T value)
+    public static GCHandleT<T> Alloc<T>(T value)
         where T : class
     {
-        return GCHandle<T>.Alloc(value);
+        return GCHandleT<T>.Alloc(value);
     }
 }
 
 /// <summary>
 /// Wraps a GC handle with a target typed as T; the default value holds no handle.
 /// </summary>
-internal struct GCHandle<T>
-    : IEquatable<GCHandle<T>>,
+internal struct GCHandleT<T>
+    : IEquatable<GCHandleT<T>>,
       IDisposable
     where T : class
 {
@@ -33,20 +33,20 @@ internal struct GCHandle<T>
     private GCHandle gcHandle;
 #pragma warning restore IDE1006 // Naming Styles
 
-    public static GCHandle<T> Alloc(T value, GCHandleType type)
+    public static GCHandleT<T> Alloc(T value, GCHandleType type)
     {
-        return new GCHandle<T>(GCHandle.Alloc(value, type));
+        return new GCHandleT<T>(GCHandle.Alloc(value, type));
     }
 
-    public static GCHandle<T> Alloc(T value)
+    public static GCHandleT<T> Alloc(T value)
     {
         return Alloc(value, GCHandleType.Normal);
     }
 
-    public static GCHandle<T> FromIntPtr(IntPtr value)
+    public static GCHandleT<T> FromIntPtr(IntPtr value)
     {
         var gcHandle = GCHandle.FromIntPtr(value);
-        return (GCHandle<T>)gcHandle;
+        return (GCHandleT<T>)gcHandle;
     }
 
     public readonly bool IsAllocated => this.gcHandle.IsAllocated;
@@ -66,7 +66,7 @@ internal struct GCHandle<T>
         }
     }
 
-    private GCHandle(GCHandle gcHandle)
+    private GCHandleT(GCHandle gcHandle)
     {
         this.gcHandle = gcHandle;
     }
@@ -85,7 +85,7 @@ internal struct GCHandle<T>
     /// <summary>
     /// Equality compares the underlying handles, not the targets.
     /// </summary>
-    public readonly bool Equals(GCHandle<T> other)
+    public readonly bool Equals(GCHandleT<T> other)
     {
         return this == other;
     }
@@ -100,12 +100,12 @@ internal struct GCHandle<T>
         return this.gcHandle.GetHashCode();
     }
 
-    public static bool operator ==(GCHandle<T> a, GCHandle<T> b)
+    public static bool operator ==(GCHandleT<T> a, GCHandleT<T> b)
     {
         return a.gcHandle == b.gcHandle;
     }
 
-    public static bool operator !=(GCHandle<T> a, GCHandle<T> b)
+    public static bool operator !=(GCHandleT<T> a, GCHandleT<T> b)
     {
         return !(a == b);
     }
@@ -114,12 +114,12 @@ internal struct GCHandle<T>
     /// Converting to the untyped handle never fails, so the typed check only happens going the
     /// other way.
     /// </summary>
-    public static implicit operator GCHandle(GCHandle<T> gcHandle)
+    public static implicit operator GCHandle(GCHandleT<T> gcHandle)
     {
         return gcHandle.gcHandle;
     }
 
-    public static explicit operator GCHandle<T>(GCHandle gcHandle)
+    public static explicit operator GCHandleT<T>(GCHandle gcHandle)
     {
         // A null target passes, since a handle with a cleared target can hold any type later.
         var target = gcHandle.Target;
@@ -130,7 +130,7 @@ internal struct GCHandle<T>
             throw new InvalidCastException($"cannot cast {target.GetType().FullName} to {typeof(T).FullName}");
         }
 
-        return new GCHandle<T>(gcHandle);
+        return new GCHandleT<T>(gcHandle);
     }
 
     public readonly IntPtr AddrOfPinnedObject()

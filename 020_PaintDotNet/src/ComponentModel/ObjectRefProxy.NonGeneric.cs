@@ -1,0 +1,76 @@
+using System;
+using System.Threading;
+
+namespace PaintDotNet.ComponentModel
+{
+    /// <summary>
+    /// A reference of its own to an inner object: calls are forwarded to the inner reference, and
+    /// the proxy's lifetime holds the inner object alive as the options say.
+    /// </summary>
+    internal abstract class ObjectRefProxy
+        : RefTrackedObject,
+          IObjectRefProxy
+    {
+        private IObjectRef? innerRef;
+        private readonly ObjectRefProxyOptions proxyOptions;
+        private int holdsAddedRef;
+
+        public IObjectRef InnerRef => this.innerRef!;
+
+        public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
+
+        protected ObjectRefProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions)
+        {
+            ArgumentNullException.ThrowIfNull(objectRef);
+            this.proxyOptions = proxyOptions;
+            OnInnerRefSet(objectRef);
+
+            if ((proxyOptions & ObjectRefProxyOptions.DoNotCreateRef) == 0)
+            {
+                // The proxy takes a reference of its own, released when the proxy is disposed.
+                if (objectRef is IRefCountedObject refCounted)
+                {
+                    ObjectDisposedException.ThrowIf(!refCounted.TryAddRef(out _), objectRef);
+                    this.holdsAddedRef = 1;
+                }
+                else
+                {
+                    objectRef.VerifyNotDisposed();
+                }
+            }
+
+            this.innerRef = objectRef;
+        }
+
+        /// <summary>
+        /// Called with the inner reference before it is stored; derived proxies check its type.
+        /// </summary>
+        protected virtual void OnInnerRefSet(IObjectRef innerRef)
+        {
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (this.proxyOptions & ObjectRefProxyOptions.ProhibitDispose) != 0)
+            {
+                throw new InvalidOperationException("This object may not be disposed");
+            }
+
+            IObjectRef? innerRef = this.innerRef;
+            if (innerRef is not null)
+            {
+                if (Interlocked.Exchange(ref this.holdsAddedRef, 0) != 0)
+                {
+                    ((IRefCountedObject)innerRef).ReleaseRef(disposing);
+                }
+
+                if (disposing && (this.proxyOptions & ObjectRefProxyOptions.DisposeInnerRef) != 0)
+                {
+                    innerRef.Dispose();
+                }
+            }
+
+            base.Dispose(disposing);
+        }
+    }
+}
