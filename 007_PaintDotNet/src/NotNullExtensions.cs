@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet
+{
+    /// <summary>
+    /// <c>value.NotNull()</c> passes a value on and throws where it is null, naming the expression
+    /// (or the name given) in the exception.
+    /// </summary>
+    internal static class NotNullExtensions
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static T NotNull<T>([NotNull] this T? value, [CallerArgumentExpression(nameof(value))] string? name = null)
+            where T : class
+        {
+            if (value is null)
+            {
+                ThrowNull(name);
+            }
+
+            return value;
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static T NotNull<T>([NotNull] this T? value, [CallerArgumentExpression(nameof(value))] string? name = null)
+            where T : struct
+        {
+            if (!value.HasValue)
+            {
+                ThrowNull(name);
+            }
+
+            return value.Value;
+        }
+
+        [DoesNotReturn]
+        private static void ThrowNull(string? name)
+        {
+            throw new ArgumentNullException(name);
+        }
+    }
+}
