@@ -1,0 +1,497 @@
+// Stand-in for the TerraFX.Interop.Windows / TerraFX.Interop.DirectX / TerraFX.Interop.WinRT
+// packages (not served by any registry here): the hand-written base that the generated files
+// (Generated/*.g.cs, made by gen/gen.py from the Windows SDK headers) stand on. Only what the
+// program's files use. On a machine without the Windows DLLs the native calls fail when made.
+#pragma warning disable CS0660, CS0661
+
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace TerraFX.Interop
+{
+    /// <summary>A COM type that knows its interface or class id.</summary>
+    public unsafe interface INativeGuid
+    {
+        static abstract Guid* NativeGuid { get; }
+    }
+
+    /// <summary>The vtable slot a COM method calls through.</summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
+    public sealed class VtblIndexAttribute(uint index) : Attribute
+    {
+        public uint Index { get; } = index;
+    }
+
+    /// <summary>The native name of a type or member.</summary>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
+    public sealed class NativeTypeNameAttribute(string name) : Attribute
+    {
+        public string Name { get; } = name;
+    }
+
+    /// <summary>The native base interface of a COM interface struct.</summary>
+    [AttributeUsage(AttributeTargets.Struct | AttributeTargets.Interface, AllowMultiple = false, Inherited = true)]
+    public sealed class NativeInheritanceAttribute(string name) : Attribute
+    {
+        public string Name { get; } = name;
+    }
+}
+
+namespace TerraFX.Interop.Windows
+{
+    /// <summary>The address of an interface id, convertible to the id itself or to its pointer.</summary>
+    public readonly unsafe struct UuidOfType
+    {
+        private readonly Guid* value;
+
+        internal UuidOfType(Guid* value)
+        {
+            this.value = value;
+        }
+
+        public static implicit operator Guid*(UuidOfType value) => value.value;
+
+        public static implicit operator Guid(UuidOfType value) => *value.value;
+    }
+
+    public static unsafe partial class Windows
+    {
+        public const int TRUE = 1;
+        public const int FALSE = 0;
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static UuidOfType __uuidof<T>() where T : unmanaged, INativeGuid => new UuidOfType(T.NativeGuid);
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static UuidOfType __uuidof<T>(T value) where T : unmanaged, INativeGuid => new UuidOfType(T.NativeGuid);
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static UuidOfType __uuidof<T>(T* value) where T : unmanaged, INativeGuid => new UuidOfType(T.NativeGuid);
+
+        public static bool SUCCEEDED(HRESULT hr) => hr.Value >= 0;
+
+        public static bool FAILED(HRESULT hr) => hr.Value < 0;
+
+        /// <summary>Win32 error code to HRESULT (FACILITY_WIN32), as the macro in winerror.h.</summary>
+        public static HRESULT HRESULT_FROM_WIN32(int x) => x <= 0 ? x : unchecked((int)(((uint)x & 0x0000FFFF) | (7u << 16) | 0x80000000));
+
+        public static HRESULT HRESULT_FROM_WIN32(uint x) => HRESULT_FROM_WIN32(unchecked((int)x));
+
+        public static void ThrowIfFailed(HRESULT value)
+        {
+            if (value.FAILED)
+            {
+                Marshal.ThrowExceptionForHR(value.Value);
+            }
+        }
+    }
+
+    /// <summary>A COM status code.</summary>
+    public readonly partial struct HRESULT : IComparable, IComparable<HRESULT>, IEquatable<HRESULT>, IFormattable
+    {
+        public readonly int Value;
+
+        public HRESULT(int value)
+        {
+            Value = value;
+        }
+
+        public bool SUCCEEDED => Value >= 0;
+
+        public bool FAILED => Value < 0;
+
+        public static bool operator ==(HRESULT left, HRESULT right) => left.Value == right.Value;
+        public static bool operator !=(HRESULT left, HRESULT right) => left.Value != right.Value;
+        public static bool operator <(HRESULT left, HRESULT right) => left.Value < right.Value;
+        public static bool operator <=(HRESULT left, HRESULT right) => left.Value <= right.Value;
+        public static bool operator >(HRESULT left, HRESULT right) => left.Value > right.Value;
+        public static bool operator >=(HRESULT left, HRESULT right) => left.Value >= right.Value;
+
+        public static implicit operator HRESULT(int value) => new HRESULT(value);
+        public static implicit operator int(HRESULT value) => value.Value;
+        public static explicit operator HRESULT(uint value) => new HRESULT(unchecked((int)value));
+        public static explicit operator uint(HRESULT value) => unchecked((uint)value.Value);
+
+        public int CompareTo(object obj) => obj is HRESULT other ? CompareTo(other) : throw new ArgumentException("obj is not an instance of HRESULT.");
+        public int CompareTo(HRESULT other) => Value.CompareTo(other.Value);
+        public override bool Equals(object obj) => obj is HRESULT other && Equals(other);
+        public bool Equals(HRESULT other) => Value == other.Value;
+        public override int GetHashCode() => Value.GetHashCode();
+        public override string ToString() => "0x" + Value.ToString("X8");
+        public string ToString(string format, IFormatProvider formatProvider) => Value.ToString(format, formatProvider);
+    }
+
+    /// <summary>The Win32 4-byte boolean.</summary>
+    public readonly partial struct BOOL : IComparable, IComparable<BOOL>, IEquatable<BOOL>, IFormattable
+    {
+        public readonly int Value;
+
+        public BOOL(int value)
+        {
+            Value = value;
+        }
+
+        public static BOOL FALSE => new BOOL(0);
+        public static BOOL TRUE => new BOOL(1);
+
+        public static bool operator ==(BOOL left, BOOL right) => left.Value == right.Value;
+        public static bool operator !=(BOOL left, BOOL right) => left.Value != right.Value;
+        public static bool operator true(BOOL value) => value.Value != 0;
+        public static bool operator false(BOOL value) => value.Value == 0;
+        public static BOOL operator !(BOOL value) => new BOOL(value.Value == 0 ? 1 : 0);
+
+        public static implicit operator bool(BOOL value) => value.Value != 0;
+        public static implicit operator BOOL(bool value) => new BOOL(value ? 1 : 0);
+        public static implicit operator BOOL(int value) => new BOOL(value);
+        public static implicit operator int(BOOL value) => value.Value;
+        public static explicit operator uint(BOOL value) => unchecked((uint)value.Value);
+
+        public int CompareTo(object obj) => obj is BOOL other ? CompareTo(other) : throw new ArgumentException("obj is not an instance of BOOL.");
+        public int CompareTo(BOOL other) => Value.CompareTo(other.Value);
+        public override bool Equals(object obj) => obj is BOOL other && Equals(other);
+        public bool Equals(BOOL other) => Value == other.Value;
+        public override int GetHashCode() => Value.GetHashCode();
+        public override string ToString() => Value.ToString();
+        public string ToString(string format, IFormatProvider formatProvider) => Value.ToString(format, formatProvider);
+    }
+
+    /// <summary>A pointer-sized message parameter.</summary>
+    public readonly unsafe partial struct LPARAM : IEquatable<LPARAM>
+    {
+        public readonly nint Value;
+
+        public LPARAM(nint value)
+        {
+            Value = value;
+        }
+
+        public static bool operator ==(LPARAM left, LPARAM right) => left.Value == right.Value;
+        public static bool operator !=(LPARAM left, LPARAM right) => left.Value != right.Value;
+        public static implicit operator LPARAM(nint value) => new LPARAM(value);
+        public static implicit operator nint(LPARAM value) => value.Value;
+        public static implicit operator LPARAM(int value) => new LPARAM(value);
+        public static explicit operator int(LPARAM value) => (int)value.Value;
+        public static explicit operator LPARAM(void* value) => new LPARAM((nint)value);
+        public static explicit operator void*(LPARAM value) => (void*)value.Value;
+        public static explicit operator LPARAM(long value) => new LPARAM((nint)value);
+        public static explicit operator long(LPARAM value) => value.Value;
+        public static explicit operator uint(LPARAM value) => unchecked((uint)value.Value);
+        public override bool Equals(object obj) => obj is LPARAM other && Equals(other);
+        public bool Equals(LPARAM other) => Value == other.Value;
+        public override int GetHashCode() => Value.GetHashCode();
+        public override string ToString() => Value.ToString();
+    }
+
+    /// <summary>A pointer-sized unsigned message parameter.</summary>
+    public readonly unsafe partial struct WPARAM : IEquatable<WPARAM>
+    {
+        public readonly nuint Value;
+
+        public WPARAM(nuint value)
+        {
+            Value = value;
+        }
+
+        public static bool operator ==(WPARAM left, WPARAM right) => left.Value == right.Value;
+        public static bool operator !=(WPARAM left, WPARAM right) => left.Value != right.Value;
+        public static implicit operator WPARAM(nuint value) => new WPARAM(value);
+        public static implicit operator nuint(WPARAM value) => value.Value;
+        public static implicit operator WPARAM(uint value) => new WPARAM(value);
+        public static explicit operator WPARAM(int value) => new WPARAM(unchecked((nuint)value));
+        public static explicit operator uint(WPARAM value) => (uint)value.Value;
+        public static explicit operator int(WPARAM value) => unchecked((int)value.Value);
+        public static explicit operator WPARAM(nint value) => new WPARAM(unchecked((nuint)value));
+        public static explicit operator nint(WPARAM value) => unchecked((nint)value.Value);
+        public static explicit operator WPARAM(void* value) => new WPARAM((nuint)value);
+        public static explicit operator void*(WPARAM value) => (void*)value.Value;
+        public static explicit operator ulong(WPARAM value) => value.Value;
+        public override bool Equals(object obj) => obj is WPARAM other && Equals(other);
+        public bool Equals(WPARAM other) => Value == other.Value;
+        public override int GetHashCode() => Value.GetHashCode();
+        public override string ToString() => Value.ToString();
+    }
+
+    /// <summary>A pointer-sized message result.</summary>
+    public readonly unsafe partial struct LRESULT : IEquatable<LRESULT>
+    {
+        public readonly nint Value;
+
+        public LRESULT(nint value)
+        {
+            Value = value;
+        }
+
+        public static bool operator ==(LRESULT left, LRESULT right) => left.Value == right.Value;
+        public static bool operator !=(LRESULT left, LRESULT right) => left.Value != right.Value;
+        public static implicit operator LRESULT(nint value) => new LRESULT(value);
+        public static implicit operator nint(LRESULT value) => value.Value;
+        public static implicit operator LRESULT(int value) => new LRESULT(value);
+        public static explicit operator int(LRESULT value) => (int)value.Value;
+        public static explicit operator LRESULT(void* value) => new LRESULT((nint)value);
+        public static explicit operator void*(LRESULT value) => (void*)value.Value;
+        public override bool Equals(object obj) => obj is LRESULT other && Equals(other);
+        public bool Equals(LRESULT other) => Value == other.Value;
+        public override int GetHashCode() => Value.GetHashCode();
+        public override string ToString() => Value.ToString();
+    }
+
+    /// <summary>64-bit signed integer as the Win32 union (winnt.h).</summary>
+    [StructLayout(LayoutKind.Explicit)]
+    public partial struct LARGE_INTEGER
+    {
+        [FieldOffset(0)] public uint LowPart;
+        [FieldOffset(4)] public int HighPart;
+        [FieldOffset(0)] public long QuadPart;
+    }
+
+    /// <summary>64-bit unsigned integer as the Win32 union (winnt.h).</summary>
+    [StructLayout(LayoutKind.Explicit)]
+    public partial struct ULARGE_INTEGER
+    {
+        [FieldOffset(0)] public uint LowPart;
+        [FieldOffset(4)] public uint HighPart;
+        [FieldOffset(0)] public ulong QuadPart;
+    }
+
+    /// <summary>Counted byte buffer (wtypes.h).</summary>
+    public unsafe partial struct BLOB
+    {
+        public uint cbSize;
+        public byte* pBlobData;
+    }
+
+    /// <summary>
+    /// The tagged value of propidlbase.h: the 8-byte header (vt and three reserved words) and the
+    /// value union, 16 bytes on 64-bit (24 in all). Only the union's members the program reads.
+    /// </summary>
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct PROPVARIANT
+    {
+        [FieldOffset(0)] public ushort vt;
+        [FieldOffset(2)] public ushort wReserved1;
+        [FieldOffset(4)] public ushort wReserved2;
+        [FieldOffset(6)] public ushort wReserved3;
+        [FieldOffset(8)] public sbyte cVal;
+        [FieldOffset(8)] public byte bVal;
+        [FieldOffset(8)] public short iVal;
+        [FieldOffset(8)] public ushort uiVal;
+        [FieldOffset(8)] public int lVal;
+        [FieldOffset(8)] public uint ulVal;
+        [FieldOffset(8)] public int intVal;
+        [FieldOffset(8)] public uint uintVal;
+        [FieldOffset(8)] public LARGE_INTEGER hVal;
+        [FieldOffset(8)] public ULARGE_INTEGER uhVal;
+        [FieldOffset(8)] public float fltVal;
+        [FieldOffset(8)] public double dblVal;
+        [FieldOffset(8)] public short boolVal;
+        [FieldOffset(8)] public int scode;
+        [FieldOffset(8)] public double date;
+        [FieldOffset(8)] public char* bstrVal;
+        [FieldOffset(8)] public sbyte* pszVal;
+        [FieldOffset(8)] public char* pwszVal;
+        [FieldOffset(8)] public IUnknown* punkVal;
+        [FieldOffset(8)] public IStream* pStream;
+        [FieldOffset(8)] public Guid* puuid;
+        [FieldOffset(8)] public BLOB blob;
+        [FieldOffset(8)] public void* parray;
+        [FieldOffset(8)] public void* byref;
+    }
+
+    /// <summary>The automation VARIANT of oaidl.h, read with the same header and value layout.</summary>
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct VARIANT
+    {
+        [FieldOffset(0)] public ushort vt;
+        [FieldOffset(2)] public ushort wReserved1;
+        [FieldOffset(4)] public ushort wReserved2;
+        [FieldOffset(6)] public ushort wReserved3;
+        [FieldOffset(8)] public long llVal;
+        [FieldOffset(8)] public int lVal;
+        [FieldOffset(8)] public byte bVal;
+        [FieldOffset(8)] public short iVal;
+        [FieldOffset(8)] public float fltVal;
+        [FieldOffset(8)] public double dblVal;
+        [FieldOffset(8)] public short boolVal;
+        [FieldOffset(8)] public char* bstrVal;
+        [FieldOffset(8)] public IUnknown* punkVal;
+        [FieldOffset(8)] public void* byref;
+        [FieldOffset(8)] public uint ulVal;
+        [FieldOffset(8)] public int intVal;
+        [FieldOffset(8)] public uint uintVal;
+        [FieldOffset(16)] private nint recordInfo;
+    }
+
+    /// <summary>
+    /// Owning COM pointer (the shape of WRL's ComPtr): releases its reference on Dispose.
+    /// </summary>
+    public unsafe struct ComPtr<T> : IDisposable
+        where T : unmanaged, IUnknown.Interface
+    {
+        internal T* ptr_;
+
+        public ComPtr(T* other)
+        {
+            ptr_ = other;
+            InternalAddRef();
+        }
+
+        public ComPtr(ComPtr<T> other)
+            : this(other.ptr_)
+        {
+        }
+
+        public static implicit operator ComPtr<T>(T* other) => new ComPtr<T>(other);
+
+        public static implicit operator T*(ComPtr<T> other) => other.Get();
+
+        public readonly HRESULT As<U>(ComPtr<U>* p)
+            where U : unmanaged, IUnknown.Interface, INativeGuid
+        {
+            return ((IUnknown*)ptr_)->QueryInterface(U.NativeGuid, (void**)p->ReleaseAndGetAddressOf());
+        }
+
+        public readonly HRESULT As<U>(ref ComPtr<U> other)
+            where U : unmanaged, IUnknown.Interface, INativeGuid
+        {
+            U* ptr;
+            HRESULT result = ((IUnknown*)ptr_)->QueryInterface(U.NativeGuid, (void**)&ptr);
+            other.Attach(ptr);
+            return result;
+        }
+
+        public readonly HRESULT AsIID(Guid* riid, ComPtr<IUnknown>* p)
+        {
+            return ((IUnknown*)ptr_)->QueryInterface(riid, (void**)p->ReleaseAndGetAddressOf());
+        }
+
+        public void Attach(T* other)
+        {
+            if (ptr_ != null)
+            {
+                var @ref = ((IUnknown*)ptr_)->Release();
+                Debug.Assert((@ref != 0) || (ptr_ != other));
+            }
+
+            ptr_ = other;
+        }
+
+        public readonly HRESULT CopyTo(T** ptr)
+        {
+            InternalAddRef();
+            *ptr = ptr_;
+            return 0;
+        }
+
+        public readonly HRESULT CopyTo<U>(U** ptr)
+            where U : unmanaged, INativeGuid
+        {
+            return ((IUnknown*)ptr_)->QueryInterface(U.NativeGuid, (void**)ptr);
+        }
+
+        public readonly HRESULT CopyTo(Guid* riid, void** ptr)
+        {
+            return ((IUnknown*)ptr_)->QueryInterface(riid, ptr);
+        }
+
+        public T* Detach()
+        {
+            T* ptr = ptr_;
+            ptr_ = null;
+            return ptr;
+        }
+
+        public void Dispose()
+        {
+            T* pointer = ptr_;
+
+            if (pointer != null)
+            {
+                ptr_ = null;
+                _ = ((IUnknown*)pointer)->Release();
+            }
+        }
+
+        public readonly T* Get() => ptr_;
+
+        [UnscopedRef]
+        public T** GetAddressOf() => (T**)Unsafe.AsPointer(ref Unsafe.AsRef(in this));
+
+        [UnscopedRef]
+        public readonly ref T* GetPinnableReference() => ref Unsafe.AsRef(in this).ptr_;
+
+        [UnscopedRef]
+        public T** ReleaseAndGetAddressOf()
+        {
+            _ = InternalRelease();
+            return GetAddressOf();
+        }
+
+        public uint Reset() => InternalRelease();
+
+        public void Swap(ComPtr<T>* r)
+        {
+            T* tmp = ptr_;
+            ptr_ = r->ptr_;
+            r->ptr_ = tmp;
+        }
+
+        public void Swap(ref ComPtr<T> other)
+        {
+            T* tmp = ptr_;
+            ptr_ = other.ptr_;
+            other.ptr_ = tmp;
+        }
+
+        private readonly void InternalAddRef()
+        {
+            T* temp = ptr_;
+
+            if (temp != null)
+            {
+                _ = ((IUnknown*)temp)->AddRef();
+            }
+        }
+
+        private uint InternalRelease()
+        {
+            uint @ref = 0;
+            T* temp = ptr_;
+
+            if (temp != null)
+            {
+                ptr_ = null;
+                @ref = ((IUnknown*)temp)->Release();
+            }
+
+            return @ref;
+        }
+    }
+
+    file static class Debug
+    {
+        [System.Diagnostics.Conditional("DEBUG")]
+        public static void Assert(bool condition) => System.Diagnostics.Debug.Assert(condition);
+    }
+}
+
+namespace TerraFX.Interop.DirectX
+{
+    /// <summary>Colour with four float channels (D3DCOLORVALUE, D2D1_COLOR_F of the headers).</summary>
+    public partial struct DXGI_RGBA
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public DXGI_RGBA(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+    }
+}
