@@ -13,9 +13,28 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.DirectX;
 
+public static unsafe partial class Constants
+{
+}
+
+public static unsafe partial class D2D1
+{
+    public const uint D2D1_INVALID_PROPERTY_INDEX = 0xFFFFFFFF;
+}
+
 public static unsafe partial class D2DERR
 {
+    public const int D2DERR_INSUFFICIENT_DEVICE_CAPABILITIES = -2003238874;
+
     public const int D2DERR_WRONG_STATE = -2003238911;
+}
+
+public static unsafe partial class DIRECTX_MATH
+{
+}
+
+public static unsafe partial class DWRITE
+{
 }
 
 public static unsafe partial class DXGI
@@ -23,11 +42,6 @@ public static unsafe partial class DXGI
     public const int DXGI_ERROR_INVALID_CALL = -2005270527;
 
     public const int DXGI_ERROR_NOT_FOUND = -2005270526;
-}
-
-public static unsafe partial class DirectX
-{
-    public const uint D2D1_INVALID_PROPERTY_INDEX = 0xFFFFFFFF;
 
     public static ref readonly Guid DXGI_DEBUG_ALL
     {
@@ -49,12 +63,32 @@ public static unsafe partial class DirectX
         }
     }
 
+    public static ref readonly Guid DXGI_DEBUG_D3D10
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x52, 0x4C, 0x3B, 0x24, 0x06, 0x36, 0x3A, 0x4D, 0x99, 0xD7, 0xA7, 0xE7, 0xB3, 0x3E, 0xD7, 0x06];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid DXGI_DEBUG_D3D11
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x7B, 0x31, 0x99, 0x4B, 0x39, 0xAC, 0xA6, 0x4A, 0xBB, 0x0B, 0xBA, 0xA0, 0x47, 0x84, 0x79, 0x8F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid DXGI_DEBUG_D3D12
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x8C, 0xA9, 0x59, 0xCF, 0x50, 0xA9, 0x26, 0x43, 0x91, 0xEF, 0x9B, 0xBA, 0xA1, 0x7B, 0xFD, 0x95];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -78,7 +112,14 @@ public static unsafe partial class DirectX
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
+}
 
+public static unsafe partial class Pointers
+{
+}
+
+public static unsafe partial class DirectX
+{
     /// <summary>DCompositionWaitForCompositorClock, from dcomp (dcomp.h).</summary>
     [DllImport("dcomp", ExactSpelling = true)]
     public static extern uint DCompositionWaitForCompositorClock(uint count, HANDLE* handles, uint timeoutInMs);

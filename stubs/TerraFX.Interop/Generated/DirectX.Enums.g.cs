@@ -13,151 +13,6 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.DirectX;
 
-/// <summary>The <c>Enum</c> enumeration (d2d1helper.h).</summary>
-public enum Enum
-{
-    AliceBlue = 15792383,
-    AntiqueWhite = 16444375,
-    Aqua = 65535,
-    Aquamarine = 8388564,
-    Azure = 15794175,
-    Beige = 16119260,
-    Bisque = 16770244,
-    Black = 0,
-    BlanchedAlmond = 16772045,
-    Blue = 255,
-    BlueViolet = 9055202,
-    Brown = 10824234,
-    BurlyWood = 14596231,
-    CadetBlue = 6266528,
-    Chartreuse = 8388352,
-    Chocolate = 13789470,
-    Coral = 16744272,
-    CornflowerBlue = 6591981,
-    Cornsilk = 16775388,
-    Crimson = 14423100,
-    Cyan = 65535,
-    DarkBlue = 139,
-    DarkCyan = 35723,
-    DarkGoldenrod = 12092939,
-    DarkGray = 11119017,
-    DarkGreen = 25600,
-    DarkKhaki = 12433259,
-    DarkMagenta = 9109643,
-    DarkOliveGreen = 5597999,
-    DarkOrange = 16747520,
-    DarkOrchid = 10040012,
-    DarkRed = 9109504,
-    DarkSalmon = 15308410,
-    DarkSeaGreen = 9419919,
-    DarkSlateBlue = 4734347,
-    DarkSlateGray = 3100495,
-    DarkTurquoise = 52945,
-    DarkViolet = 9699539,
-    DeepPink = 16716947,
-    DeepSkyBlue = 49151,
-    DimGray = 6908265,
-    DodgerBlue = 2003199,
-    Firebrick = 11674146,
-    FloralWhite = 16775920,
-    ForestGreen = 2263842,
-    Fuchsia = 16711935,
-    Gainsboro = 14474460,
-    GhostWhite = 16316671,
-    Gold = 16766720,
-    Goldenrod = 14329120,
-    Gray = 8421504,
-    Green = 32768,
-    GreenYellow = 11403055,
-    Honeydew = 15794160,
-    HotPink = 16738740,
-    IndianRed = 13458524,
-    Indigo = 4915330,
-    Ivory = 16777200,
-    Khaki = 15787660,
-    Lavender = 15132410,
-    LavenderBlush = 16773365,
-    LawnGreen = 8190976,
-    LemonChiffon = 16775885,
-    LightBlue = 11393254,
-    LightCoral = 15761536,
-    LightCyan = 14745599,
-    LightGoldenrodYellow = 16448210,
-    LightGreen = 9498256,
-    LightGray = 13882323,
-    LightPink = 16758465,
-    LightSalmon = 16752762,
-    LightSeaGreen = 2142890,
-    LightSkyBlue = 8900346,
-    LightSlateGray = 7833753,
-    LightSteelBlue = 11584734,
-    LightYellow = 16777184,
-    Lime = 65280,
-    LimeGreen = 3329330,
-    Linen = 16445670,
-    Magenta = 16711935,
-    Maroon = 8388608,
-    MediumAquamarine = 6737322,
-    MediumBlue = 205,
-    MediumOrchid = 12211667,
-    MediumPurple = 9662683,
-    MediumSeaGreen = 3978097,
-    MediumSlateBlue = 8087790,
-    MediumSpringGreen = 64154,
-    MediumTurquoise = 4772300,
-    MediumVioletRed = 13047173,
-    MidnightBlue = 1644912,
-    MintCream = 16121850,
-    MistyRose = 16770273,
-    Moccasin = 16770229,
-    NavajoWhite = 16768685,
-    Navy = 128,
-    OldLace = 16643558,
-    Olive = 8421376,
-    OliveDrab = 7048739,
-    Orange = 16753920,
-    OrangeRed = 16729344,
-    Orchid = 14315734,
-    PaleGoldenrod = 15657130,
-    PaleGreen = 10025880,
-    PaleTurquoise = 11529966,
-    PaleVioletRed = 14381203,
-    PapayaWhip = 16773077,
-    PeachPuff = 16767673,
-    Peru = 13468991,
-    Pink = 16761035,
-    Plum = 14524637,
-    PowderBlue = 11591910,
-    Purple = 8388736,
-    Red = 16711680,
-    RosyBrown = 12357519,
-    RoyalBlue = 4286945,
-    SaddleBrown = 9127187,
-    Salmon = 16416882,
-    SandyBrown = 16032864,
-    SeaGreen = 3050327,
-    SeaShell = 16774638,
-    Sienna = 10506797,
-    Silver = 12632256,
-    SkyBlue = 8900331,
-    SlateBlue = 6970061,
-    SlateGray = 7372944,
-    Snow = 16775930,
-    SpringGreen = 65407,
-    SteelBlue = 4620980,
-    Tan = 13808780,
-    Teal = 32896,
-    Thistle = 14204888,
-    Tomato = 16737095,
-    Turquoise = 4251856,
-    Violet = 15631086,
-    Wheat = 16113331,
-    White = 16777215,
-    WhiteSmoke = 16119285,
-    Yellow = 16776960,
-    YellowGreen = 10145074,
-}
-
 /// <summary>The <c>D2D1_PROPERTY</c> enumeration (d2d1_1.h).</summary>
 public enum D2D1_PROPERTY : uint
 {
@@ -494,6 +349,7 @@ public enum DXGI_COLOR_SPACE_TYPE : uint
     DXGI_COLOR_SPACE_YCBCR_STUDIO_G24_LEFT_P709 = 22,
     DXGI_COLOR_SPACE_YCBCR_STUDIO_G24_LEFT_P2020 = 23,
     DXGI_COLOR_SPACE_YCBCR_STUDIO_G24_TOPLEFT_P2020 = 24,
+    DXGI_COLOR_SPACE_RGB_FULL_G10_NONE_P2020 = 25,
     DXGI_COLOR_SPACE_CUSTOM = 0xFFFFFFFF,
 }
 
@@ -1316,6 +1172,7 @@ public enum DXGI_SWAP_CHAIN_FLAG
     DXGI_SWAP_CHAIN_FLAG_HW_PROTECTED = 1024,
     DXGI_SWAP_CHAIN_FLAG_ALLOW_TEARING = 2048,
     DXGI_SWAP_CHAIN_FLAG_RESTRICTED_TO_ALL_HOLOGRAPHIC_DISPLAYS = 4096,
+    DXGI_SWAP_CHAIN_FLAG_USE_DEFAULT_COLOR_SPACE = 32768,
 }
 
 /// <summary>The <c>DXGI_COMPUTE_PREEMPTION_GRANULARITY</c> enumeration (dxgi1_2.h).</summary>
@@ -1552,6 +1409,61 @@ public enum D2D1_FILTER : uint
     D2D1_FILTER_FORCE_DWORD = 0xFFFFFFFF,
 }
 
+/// <summary>The <c>DWRITE_FLOW_DIRECTION</c> enumeration (dwrite.h).</summary>
+public enum DWRITE_FLOW_DIRECTION
+{
+    DWRITE_FLOW_DIRECTION_TOP_TO_BOTTOM = 0,
+    DWRITE_FLOW_DIRECTION_BOTTOM_TO_TOP = 1,
+    DWRITE_FLOW_DIRECTION_LEFT_TO_RIGHT = 2,
+    DWRITE_FLOW_DIRECTION_RIGHT_TO_LEFT = 3,
+}
+
+/// <summary>The <c>DWRITE_FONT_WEIGHT</c> enumeration (dwrite.h).</summary>
+public enum DWRITE_FONT_WEIGHT
+{
+    DWRITE_FONT_WEIGHT_THIN = 100,
+    DWRITE_FONT_WEIGHT_EXTRA_LIGHT = 200,
+    DWRITE_FONT_WEIGHT_ULTRA_LIGHT = 200,
+    DWRITE_FONT_WEIGHT_LIGHT = 300,
+    DWRITE_FONT_WEIGHT_SEMI_LIGHT = 350,
+    DWRITE_FONT_WEIGHT_NORMAL = 400,
+    DWRITE_FONT_WEIGHT_REGULAR = 400,
+    DWRITE_FONT_WEIGHT_MEDIUM = 500,
+    DWRITE_FONT_WEIGHT_DEMI_BOLD = 600,
+    DWRITE_FONT_WEIGHT_SEMI_BOLD = 600,
+    DWRITE_FONT_WEIGHT_BOLD = 700,
+    DWRITE_FONT_WEIGHT_EXTRA_BOLD = 800,
+    DWRITE_FONT_WEIGHT_ULTRA_BOLD = 800,
+    DWRITE_FONT_WEIGHT_BLACK = 900,
+    DWRITE_FONT_WEIGHT_HEAVY = 900,
+    DWRITE_FONT_WEIGHT_EXTRA_BLACK = 950,
+    DWRITE_FONT_WEIGHT_ULTRA_BLACK = 950,
+}
+
+/// <summary>The <c>DWRITE_FONT_STYLE</c> enumeration (dwrite.h).</summary>
+public enum DWRITE_FONT_STYLE
+{
+    DWRITE_FONT_STYLE_NORMAL = 0,
+    DWRITE_FONT_STYLE_OBLIQUE = 1,
+    DWRITE_FONT_STYLE_ITALIC = 2,
+}
+
+/// <summary>The <c>DWRITE_FONT_STRETCH</c> enumeration (dwrite.h).</summary>
+public enum DWRITE_FONT_STRETCH
+{
+    DWRITE_FONT_STRETCH_UNDEFINED = 0,
+    DWRITE_FONT_STRETCH_ULTRA_CONDENSED = 1,
+    DWRITE_FONT_STRETCH_EXTRA_CONDENSED = 2,
+    DWRITE_FONT_STRETCH_CONDENSED = 3,
+    DWRITE_FONT_STRETCH_SEMI_CONDENSED = 4,
+    DWRITE_FONT_STRETCH_NORMAL = 5,
+    DWRITE_FONT_STRETCH_MEDIUM = 5,
+    DWRITE_FONT_STRETCH_SEMI_EXPANDED = 6,
+    DWRITE_FONT_STRETCH_EXPANDED = 7,
+    DWRITE_FONT_STRETCH_EXTRA_EXPANDED = 8,
+    DWRITE_FONT_STRETCH_ULTRA_EXPANDED = 9,
+}
+
 /// <summary>The <c>D2D1_LAYER_OPTIONS</c> enumeration (d2d1.h).</summary>
 public enum D2D1_LAYER_OPTIONS : uint
 {
@@ -1604,6 +1516,14 @@ public enum D2D1_PRINT_FONT_SUBSET_MODE : uint
     D2D1_PRINT_FONT_SUBSET_MODE_FORCE_DWORD = 0xFFFFFFFF,
 }
 
+/// <summary>The <c>D2D1_DC_INITIALIZE_MODE</c> enumeration (d2d1.h).</summary>
+public enum D2D1_DC_INITIALIZE_MODE : uint
+{
+    D2D1_DC_INITIALIZE_MODE_COPY = 0,
+    D2D1_DC_INITIALIZE_MODE_CLEAR = 1,
+    D2D1_DC_INITIALIZE_MODE_FORCE_DWORD = 0xFFFFFFFF,
+}
+
 /// <summary>The <c>DWRITE_GRID_FIT_MODE</c> enumeration (dwrite_2.h).</summary>
 public enum DWRITE_GRID_FIT_MODE
 {
@@ -1635,6 +1555,44 @@ public enum D2D1_ARC_SIZE : uint
     D2D1_ARC_SIZE_SMALL = 0,
     D2D1_ARC_SIZE_LARGE = 1,
     D2D1_ARC_SIZE_FORCE_DWORD = 0xFFFFFFFF,
+}
+
+/// <summary>The <c>DWRITE_FONT_FACE_TYPE</c> enumeration (dwrite.h).</summary>
+public enum DWRITE_FONT_FACE_TYPE
+{
+    DWRITE_FONT_FACE_TYPE_CFF = 0,
+    DWRITE_FONT_FACE_TYPE_TRUETYPE = 1,
+    DWRITE_FONT_FACE_TYPE_OPENTYPE_COLLECTION = 2,
+    DWRITE_FONT_FACE_TYPE_TYPE1 = 3,
+    DWRITE_FONT_FACE_TYPE_VECTOR = 4,
+    DWRITE_FONT_FACE_TYPE_BITMAP = 5,
+    DWRITE_FONT_FACE_TYPE_UNKNOWN = 6,
+    DWRITE_FONT_FACE_TYPE_RAW_CFF = 7,
+    DWRITE_FONT_FACE_TYPE_TRUETYPE_COLLECTION = 2,
+}
+
+/// <summary>The <c>DWRITE_FONT_SIMULATIONS</c> enumeration (dwrite.h).</summary>
+public enum DWRITE_FONT_SIMULATIONS
+{
+    DWRITE_FONT_SIMULATIONS_NONE = 0,
+    DWRITE_FONT_SIMULATIONS_BOLD = 1,
+    DWRITE_FONT_SIMULATIONS_OBLIQUE = 2,
+}
+
+/// <summary>The <c>DWRITE_RENDERING_MODE</c> enumeration (dwrite.h).</summary>
+public enum DWRITE_RENDERING_MODE
+{
+    DWRITE_RENDERING_MODE_DEFAULT = 0,
+    DWRITE_RENDERING_MODE_ALIASED = 1,
+    DWRITE_RENDERING_MODE_GDI_CLASSIC = 2,
+    DWRITE_RENDERING_MODE_GDI_NATURAL = 3,
+    DWRITE_RENDERING_MODE_NATURAL = 4,
+    DWRITE_RENDERING_MODE_NATURAL_SYMMETRIC = 5,
+    DWRITE_RENDERING_MODE_OUTLINE = 6,
+    DWRITE_RENDERING_MODE_CLEARTYPE_GDI_CLASSIC = 2,
+    DWRITE_RENDERING_MODE_CLEARTYPE_GDI_NATURAL = 3,
+    DWRITE_RENDERING_MODE_CLEARTYPE_NATURAL = 4,
+    DWRITE_RENDERING_MODE_CLEARTYPE_NATURAL_SYMMETRIC = 5,
 }
 
 /// <summary>The <c>D3D11_DEVICE_CONTEXT_TYPE</c> enumeration (d3d11.h).</summary>
@@ -1700,61 +1658,6 @@ public enum D3D11_FEATURE
     D3D11_FEATURE_D3D11_OPTIONS6 = 21,
 }
 
-/// <summary>The <c>DWRITE_FLOW_DIRECTION</c> enumeration (dwrite.h).</summary>
-public enum DWRITE_FLOW_DIRECTION
-{
-    DWRITE_FLOW_DIRECTION_TOP_TO_BOTTOM = 0,
-    DWRITE_FLOW_DIRECTION_BOTTOM_TO_TOP = 1,
-    DWRITE_FLOW_DIRECTION_LEFT_TO_RIGHT = 2,
-    DWRITE_FLOW_DIRECTION_RIGHT_TO_LEFT = 3,
-}
-
-/// <summary>The <c>DWRITE_FONT_WEIGHT</c> enumeration (dwrite.h).</summary>
-public enum DWRITE_FONT_WEIGHT
-{
-    DWRITE_FONT_WEIGHT_THIN = 100,
-    DWRITE_FONT_WEIGHT_EXTRA_LIGHT = 200,
-    DWRITE_FONT_WEIGHT_ULTRA_LIGHT = 200,
-    DWRITE_FONT_WEIGHT_LIGHT = 300,
-    DWRITE_FONT_WEIGHT_SEMI_LIGHT = 350,
-    DWRITE_FONT_WEIGHT_NORMAL = 400,
-    DWRITE_FONT_WEIGHT_REGULAR = 400,
-    DWRITE_FONT_WEIGHT_MEDIUM = 500,
-    DWRITE_FONT_WEIGHT_DEMI_BOLD = 600,
-    DWRITE_FONT_WEIGHT_SEMI_BOLD = 600,
-    DWRITE_FONT_WEIGHT_BOLD = 700,
-    DWRITE_FONT_WEIGHT_EXTRA_BOLD = 800,
-    DWRITE_FONT_WEIGHT_ULTRA_BOLD = 800,
-    DWRITE_FONT_WEIGHT_BLACK = 900,
-    DWRITE_FONT_WEIGHT_HEAVY = 900,
-    DWRITE_FONT_WEIGHT_EXTRA_BLACK = 950,
-    DWRITE_FONT_WEIGHT_ULTRA_BLACK = 950,
-}
-
-/// <summary>The <c>DWRITE_FONT_STYLE</c> enumeration (dwrite.h).</summary>
-public enum DWRITE_FONT_STYLE
-{
-    DWRITE_FONT_STYLE_NORMAL = 0,
-    DWRITE_FONT_STYLE_OBLIQUE = 1,
-    DWRITE_FONT_STYLE_ITALIC = 2,
-}
-
-/// <summary>The <c>DWRITE_FONT_STRETCH</c> enumeration (dwrite.h).</summary>
-public enum DWRITE_FONT_STRETCH
-{
-    DWRITE_FONT_STRETCH_UNDEFINED = 0,
-    DWRITE_FONT_STRETCH_ULTRA_CONDENSED = 1,
-    DWRITE_FONT_STRETCH_EXTRA_CONDENSED = 2,
-    DWRITE_FONT_STRETCH_CONDENSED = 3,
-    DWRITE_FONT_STRETCH_SEMI_CONDENSED = 4,
-    DWRITE_FONT_STRETCH_NORMAL = 5,
-    DWRITE_FONT_STRETCH_MEDIUM = 5,
-    DWRITE_FONT_STRETCH_SEMI_EXPANDED = 6,
-    DWRITE_FONT_STRETCH_EXPANDED = 7,
-    DWRITE_FONT_STRETCH_EXTRA_EXPANDED = 8,
-    DWRITE_FONT_STRETCH_ULTRA_EXPANDED = 9,
-}
-
 /// <summary>The <c>DWRITE_COLOR_COMPOSITE_MODE</c> enumeration (dwrite_3.h).</summary>
 public enum DWRITE_COLOR_COMPOSITE_MODE
 {
@@ -1795,44 +1698,6 @@ public enum DWRITE_GLYPH_ORIENTATION_ANGLE
     DWRITE_GLYPH_ORIENTATION_ANGLE_90_DEGREES = 1,
     DWRITE_GLYPH_ORIENTATION_ANGLE_180_DEGREES = 2,
     DWRITE_GLYPH_ORIENTATION_ANGLE_270_DEGREES = 3,
-}
-
-/// <summary>The <c>DWRITE_FONT_FACE_TYPE</c> enumeration (dwrite.h).</summary>
-public enum DWRITE_FONT_FACE_TYPE
-{
-    DWRITE_FONT_FACE_TYPE_CFF = 0,
-    DWRITE_FONT_FACE_TYPE_TRUETYPE = 1,
-    DWRITE_FONT_FACE_TYPE_OPENTYPE_COLLECTION = 2,
-    DWRITE_FONT_FACE_TYPE_TYPE1 = 3,
-    DWRITE_FONT_FACE_TYPE_VECTOR = 4,
-    DWRITE_FONT_FACE_TYPE_BITMAP = 5,
-    DWRITE_FONT_FACE_TYPE_UNKNOWN = 6,
-    DWRITE_FONT_FACE_TYPE_RAW_CFF = 7,
-    DWRITE_FONT_FACE_TYPE_TRUETYPE_COLLECTION = 2,
-}
-
-/// <summary>The <c>DWRITE_FONT_SIMULATIONS</c> enumeration (dwrite.h).</summary>
-public enum DWRITE_FONT_SIMULATIONS
-{
-    DWRITE_FONT_SIMULATIONS_NONE = 0,
-    DWRITE_FONT_SIMULATIONS_BOLD = 1,
-    DWRITE_FONT_SIMULATIONS_OBLIQUE = 2,
-}
-
-/// <summary>The <c>DWRITE_RENDERING_MODE</c> enumeration (dwrite.h).</summary>
-public enum DWRITE_RENDERING_MODE
-{
-    DWRITE_RENDERING_MODE_DEFAULT = 0,
-    DWRITE_RENDERING_MODE_ALIASED = 1,
-    DWRITE_RENDERING_MODE_GDI_CLASSIC = 2,
-    DWRITE_RENDERING_MODE_GDI_NATURAL = 3,
-    DWRITE_RENDERING_MODE_NATURAL = 4,
-    DWRITE_RENDERING_MODE_NATURAL_SYMMETRIC = 5,
-    DWRITE_RENDERING_MODE_OUTLINE = 6,
-    DWRITE_RENDERING_MODE_CLEARTYPE_GDI_CLASSIC = 2,
-    DWRITE_RENDERING_MODE_CLEARTYPE_GDI_NATURAL = 3,
-    DWRITE_RENDERING_MODE_CLEARTYPE_NATURAL = 4,
-    DWRITE_RENDERING_MODE_CLEARTYPE_NATURAL_SYMMETRIC = 5,
 }
 
 /// <summary>The <c>DWRITE_TEXT_ANTIALIAS_MODE</c> enumeration (dwrite_1.h).</summary>
@@ -2133,19 +1998,6 @@ public enum DWRITE_FONT_PROPERTY_ID
     DWRITE_FONT_PROPERTY_ID_FACE_NAME = 3,
 }
 
-/// <summary>The <c>D3D11_STENCIL_OP</c> enumeration (d3d11.h).</summary>
-public enum D3D11_STENCIL_OP
-{
-    D3D11_STENCIL_OP_KEEP = 1,
-    D3D11_STENCIL_OP_ZERO = 2,
-    D3D11_STENCIL_OP_REPLACE = 3,
-    D3D11_STENCIL_OP_INCR_SAT = 4,
-    D3D11_STENCIL_OP_DECR_SAT = 5,
-    D3D11_STENCIL_OP_INVERT = 6,
-    D3D11_STENCIL_OP_INCR = 7,
-    D3D11_STENCIL_OP_DECR = 8,
-}
-
 /// <summary>The <c>DWRITE_FONT_FEATURE_TAG</c> enumeration (dwrite.h).</summary>
 public enum DWRITE_FONT_FEATURE_TAG
 {
@@ -2230,4 +2082,17 @@ public enum DWRITE_FONT_FEATURE_TAG
     DWRITE_FONT_FEATURE_TAG_VERTICAL_WRITING = 1953654134,
     DWRITE_FONT_FEATURE_TAG_VERTICAL_ALTERNATES_AND_ROTATION = 846492278,
     DWRITE_FONT_FEATURE_TAG_SLASHED_ZERO = 1869768058,
+}
+
+/// <summary>The <c>D3D11_STENCIL_OP</c> enumeration (d3d11.h).</summary>
+public enum D3D11_STENCIL_OP
+{
+    D3D11_STENCIL_OP_KEEP = 1,
+    D3D11_STENCIL_OP_ZERO = 2,
+    D3D11_STENCIL_OP_REPLACE = 3,
+    D3D11_STENCIL_OP_INCR_SAT = 4,
+    D3D11_STENCIL_OP_DECR_SAT = 5,
+    D3D11_STENCIL_OP_INVERT = 6,
+    D3D11_STENCIL_OP_INCR = 7,
+    D3D11_STENCIL_OP_DECR = 8,
 }

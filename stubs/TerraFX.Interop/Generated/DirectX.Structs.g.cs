@@ -927,6 +927,44 @@ public unsafe partial struct DWRITE_FONT_METRICS
     public ushort strikethroughThickness;
 }
 
+/// <summary>The <c>DXGI_SURFACE_DESC</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_SURFACE_DESC
+{
+    public uint Width;
+    public uint Height;
+    public DXGI_FORMAT Format;
+    public DXGI_SAMPLE_DESC SampleDesc;
+}
+
+/// <summary>The <c>DXGI_SWAP_CHAIN_DESC</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_SWAP_CHAIN_DESC
+{
+    public DXGI_MODE_DESC BufferDesc;
+    public DXGI_SAMPLE_DESC SampleDesc;
+    public uint BufferUsage;
+    public uint BufferCount;
+    public HWND OutputWindow;
+    public BOOL Windowed;
+    public DXGI_SWAP_EFFECT SwapEffect;
+    public uint Flags;
+}
+
+/// <summary>The <c>DXGI_SWAP_CHAIN_DESC1</c> struct (dxgi1_2.h).</summary>
+public unsafe partial struct DXGI_SWAP_CHAIN_DESC1
+{
+    public uint Width;
+    public uint Height;
+    public DXGI_FORMAT Format;
+    public BOOL Stereo;
+    public DXGI_SAMPLE_DESC SampleDesc;
+    public uint BufferUsage;
+    public uint BufferCount;
+    public DXGI_SCALING Scaling;
+    public DXGI_SWAP_EFFECT SwapEffect;
+    public DXGI_ALPHA_MODE AlphaMode;
+    public uint Flags;
+}
+
 /// <summary>The <c>DXGI_OUTDUPL_DESC</c> struct (dxgi1_2.h).</summary>
 public unsafe partial struct DXGI_OUTDUPL_DESC
 {
@@ -944,6 +982,15 @@ public unsafe partial struct DXGI_MODE_DESC
     public DXGI_FORMAT Format;
     public DXGI_MODE_SCANLINE_ORDER ScanlineOrdering;
     public DXGI_MODE_SCALING Scaling;
+}
+
+/// <summary>The <c>DXGI_SWAP_CHAIN_FULLSCREEN_DESC</c> struct (dxgi1_2.h).</summary>
+public unsafe partial struct DXGI_SWAP_CHAIN_FULLSCREEN_DESC
+{
+    public DXGI_RATIONAL RefreshRate;
+    public DXGI_MODE_SCANLINE_ORDER ScanlineOrdering;
+    public DXGI_MODE_SCALING Scaling;
+    public BOOL Windowed;
 }
 
 /// <summary>The <c>DXGI_QUERY_VIDEO_MEMORY_INFO</c> struct (dxgi1_4.h).</summary>
@@ -987,6 +1034,109 @@ public unsafe partial struct D2D1_EFFECT_INPUT_DESCRIPTION
     public D2D_RECT_F inputRectangle;
 }
 
+/// <summary>The <c>DXGI_MAPPED_RECT</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_MAPPED_RECT
+{
+    public int Pitch;
+    public byte* pBits;
+}
+
+/// <summary>The <c>DWRITE_TEXT_RANGE</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_TEXT_RANGE
+{
+    public uint startPosition;
+    public uint length;
+}
+
+/// <summary>The <c>DWRITE_LINE_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_LINE_METRICS
+{
+    public uint length;
+    public uint trailingWhitespaceLength;
+    public uint newlineLength;
+    public float height;
+    public float baseline;
+    public BOOL isTrimmed;
+}
+
+/// <summary>The <c>DWRITE_TEXT_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_TEXT_METRICS
+{
+    public float left;
+    public float top;
+    public float width;
+    public float widthIncludingTrailingWhitespace;
+    public float height;
+    public float layoutWidth;
+    public float layoutHeight;
+    public uint maxBidiReorderingDepth;
+    public uint lineCount;
+}
+
+/// <summary>The <c>DWRITE_CLUSTER_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_CLUSTER_METRICS
+{
+    public float width;
+    public ushort length;
+    public ushort _bitfield1;
+
+    public ushort canWrapLineAfter
+    {
+        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 0) & 0x1u));
+        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 0)) | (((uint)value & 0x1u) << 0)));
+    }
+
+    public ushort isWhitespace
+    {
+        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 1) & 0x1u));
+        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 1)) | (((uint)value & 0x1u) << 1)));
+    }
+
+    public ushort isNewline
+    {
+        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 2) & 0x1u));
+        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 2)) | (((uint)value & 0x1u) << 2)));
+    }
+
+    public ushort isSoftHyphen
+    {
+        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 3) & 0x1u));
+        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 3)) | (((uint)value & 0x1u) << 3)));
+    }
+
+    public ushort isRightToLeft
+    {
+        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 4) & 0x1u));
+        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 4)) | (((uint)value & 0x1u) << 4)));
+    }
+
+    public ushort padding
+    {
+        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 5) & 0x7FFu));
+        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x7FFu << 5)) | (((uint)value & 0x7FFu) << 5)));
+    }
+}
+
+/// <summary>The <c>DWRITE_HIT_TEST_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_HIT_TEST_METRICS
+{
+    public uint textPosition;
+    public uint length;
+    public float left;
+    public float top;
+    public float width;
+    public float height;
+    public uint bidiLevel;
+    public BOOL isText;
+    public BOOL isTrimmed;
+}
+
+/// <summary>The <c>DXGI_SHARED_RESOURCE</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_SHARED_RESOURCE
+{
+    public HANDLE Handle;
+}
+
 /// <summary>The <c>D2D1_INPUT_ELEMENT_DESC</c> struct (d2d1effectauthor.h).</summary>
 public unsafe partial struct D2D1_INPUT_ELEMENT_DESC
 {
@@ -995,6 +1145,20 @@ public unsafe partial struct D2D1_INPUT_ELEMENT_DESC
     public DXGI_FORMAT format;
     public uint inputSlot;
     public uint alignedByteOffset;
+}
+
+/// <summary>The <c>DXGI_ADAPTER_DESC</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_ADAPTER_DESC
+{
+    public fixed char Description[128];
+    public uint VendorId;
+    public uint DeviceId;
+    public uint SubSysId;
+    public uint Revision;
+    public nuint DedicatedVideoMemory;
+    public nuint DedicatedSystemMemory;
+    public nuint SharedSystemMemory;
+    public LUID AdapterLuid;
 }
 
 /// <summary>The <c>D3D11_SHADER_RESOURCE_VIEW_DESC</c> struct (d3d11.h).</summary>
@@ -1315,96 +1479,6 @@ public unsafe partial struct D3D11_INPUT_ELEMENT_DESC
     public uint InstanceDataStepRate;
 }
 
-/// <summary>The <c>DWRITE_TEXT_RANGE</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_TEXT_RANGE
-{
-    public uint startPosition;
-    public uint length;
-}
-
-/// <summary>The <c>DWRITE_LINE_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_LINE_METRICS
-{
-    public uint length;
-    public uint trailingWhitespaceLength;
-    public uint newlineLength;
-    public float height;
-    public float baseline;
-    public BOOL isTrimmed;
-}
-
-/// <summary>The <c>DWRITE_TEXT_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_TEXT_METRICS
-{
-    public float left;
-    public float top;
-    public float width;
-    public float widthIncludingTrailingWhitespace;
-    public float height;
-    public float layoutWidth;
-    public float layoutHeight;
-    public uint maxBidiReorderingDepth;
-    public uint lineCount;
-}
-
-/// <summary>The <c>DWRITE_CLUSTER_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_CLUSTER_METRICS
-{
-    public float width;
-    public ushort length;
-    public ushort _bitfield1;
-
-    public ushort canWrapLineAfter
-    {
-        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 0) & 0x1u));
-        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 0)) | (((uint)value & 0x1u) << 0)));
-    }
-
-    public ushort isWhitespace
-    {
-        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 1) & 0x1u));
-        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 1)) | (((uint)value & 0x1u) << 1)));
-    }
-
-    public ushort isNewline
-    {
-        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 2) & 0x1u));
-        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 2)) | (((uint)value & 0x1u) << 2)));
-    }
-
-    public ushort isSoftHyphen
-    {
-        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 3) & 0x1u));
-        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 3)) | (((uint)value & 0x1u) << 3)));
-    }
-
-    public ushort isRightToLeft
-    {
-        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 4) & 0x1u));
-        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x1u << 4)) | (((uint)value & 0x1u) << 4)));
-    }
-
-    public ushort padding
-    {
-        readonly get => unchecked((ushort)(((uint)_bitfield1 >> 5) & 0x7FFu));
-        set => _bitfield1 = unchecked((ushort)(((uint)_bitfield1 & ~(0x7FFu << 5)) | (((uint)value & 0x7FFu) << 5)));
-    }
-}
-
-/// <summary>The <c>DWRITE_HIT_TEST_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_HIT_TEST_METRICS
-{
-    public uint textPosition;
-    public uint length;
-    public float left;
-    public float top;
-    public float width;
-    public float height;
-    public uint bidiLevel;
-    public BOOL isText;
-    public BOOL isTrimmed;
-}
-
 /// <summary>The <c>DWRITE_TEXT_METRICS1</c> struct (dwrite_2.h).</summary>
 public unsafe partial struct DWRITE_TEXT_METRICS1
 {
@@ -1476,6 +1550,15 @@ public unsafe partial struct DWRITE_FONT_AXIS_VALUE
     public float @value;
 }
 
+/// <summary>The <c>DWRITE_INLINE_OBJECT_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_INLINE_OBJECT_METRICS
+{
+    public float width;
+    public float height;
+    public float baseline;
+    public BOOL supportsSideways;
+}
+
 /// <summary>The <c>DWRITE_FONT_METRICS1</c> struct (dwrite_1.h).</summary>
 public unsafe partial struct DWRITE_FONT_METRICS1
 {
@@ -1526,58 +1609,35 @@ public unsafe partial struct DWRITE_FONT_PROPERTY
     public char* localeName;
 }
 
-/// <summary>The <c>DXGI_SURFACE_DESC</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_SURFACE_DESC
+/// <summary>The <c>DWRITE_FONT_FEATURE</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_FONT_FEATURE
 {
-    public uint Width;
-    public uint Height;
-    public DXGI_FORMAT Format;
-    public DXGI_SAMPLE_DESC SampleDesc;
+    public DWRITE_FONT_FEATURE_TAG nameTag;
+    public uint parameter;
 }
 
-/// <summary>The <c>DXGI_MAPPED_RECT</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_MAPPED_RECT
+/// <summary>The <c>DXGI_PRESENT_PARAMETERS</c> struct (dxgi1_2.h).</summary>
+public unsafe partial struct DXGI_PRESENT_PARAMETERS
 {
-    public int Pitch;
-    public byte* pBits;
+    public uint DirtyRectsCount;
+    public RECT* pDirtyRects;
+    public RECT* pScrollRect;
+    public POINT* pScrollOffset;
 }
 
-/// <summary>The <c>DXGI_SWAP_CHAIN_DESC</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_SWAP_CHAIN_DESC
+/// <summary>The <c>DXGI_ADAPTER_DESC1</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_ADAPTER_DESC1
 {
-    public DXGI_MODE_DESC BufferDesc;
-    public DXGI_SAMPLE_DESC SampleDesc;
-    public uint BufferUsage;
-    public uint BufferCount;
-    public HWND OutputWindow;
-    public BOOL Windowed;
-    public DXGI_SWAP_EFFECT SwapEffect;
+    public fixed char Description[128];
+    public uint VendorId;
+    public uint DeviceId;
+    public uint SubSysId;
+    public uint Revision;
+    public nuint DedicatedVideoMemory;
+    public nuint DedicatedSystemMemory;
+    public nuint SharedSystemMemory;
+    public LUID AdapterLuid;
     public uint Flags;
-}
-
-/// <summary>The <c>DXGI_SWAP_CHAIN_DESC1</c> struct (dxgi1_2.h).</summary>
-public unsafe partial struct DXGI_SWAP_CHAIN_DESC1
-{
-    public uint Width;
-    public uint Height;
-    public DXGI_FORMAT Format;
-    public BOOL Stereo;
-    public DXGI_SAMPLE_DESC SampleDesc;
-    public uint BufferUsage;
-    public uint BufferCount;
-    public DXGI_SCALING Scaling;
-    public DXGI_SWAP_EFFECT SwapEffect;
-    public DXGI_ALPHA_MODE AlphaMode;
-    public uint Flags;
-}
-
-/// <summary>The <c>DXGI_SWAP_CHAIN_FULLSCREEN_DESC</c> struct (dxgi1_2.h).</summary>
-public unsafe partial struct DXGI_SWAP_CHAIN_FULLSCREEN_DESC
-{
-    public DXGI_RATIONAL RefreshRate;
-    public DXGI_MODE_SCANLINE_ORDER ScanlineOrdering;
-    public DXGI_MODE_SCALING Scaling;
-    public BOOL Windowed;
 }
 
 /// <summary>The <c>DXGI_OUTPUT_DESC</c> struct (dxgi.h).</summary>
@@ -1607,21 +1667,6 @@ public unsafe partial struct DXGI_OUTPUT_DESC1
     public float MinLuminance;
     public float MaxLuminance;
     public float MaxFullFrameLuminance;
-}
-
-/// <summary>The <c>DXGI_PRESENT_PARAMETERS</c> struct (dxgi1_2.h).</summary>
-public unsafe partial struct DXGI_PRESENT_PARAMETERS
-{
-    public uint DirtyRectsCount;
-    public RECT* pDirtyRects;
-    public RECT* pScrollRect;
-    public POINT* pScrollOffset;
-}
-
-/// <summary>The <c>DXGI_SHARED_RESOURCE</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_SHARED_RESOURCE
-{
-    public HANDLE Handle;
 }
 
 /// <summary>The <c>DXGI_RATIONAL</c> struct (dxgicommon.h).</summary>
@@ -1935,49 +1980,4 @@ public unsafe partial struct D3D11_TEX2DMS_ARRAY_DSV
 {
     public uint FirstArraySlice;
     public uint ArraySize;
-}
-
-/// <summary>The <c>DWRITE_INLINE_OBJECT_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_INLINE_OBJECT_METRICS
-{
-    public float width;
-    public float height;
-    public float baseline;
-    public BOOL supportsSideways;
-}
-
-/// <summary>The <c>DWRITE_FONT_FEATURE</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_FONT_FEATURE
-{
-    public DWRITE_FONT_FEATURE_TAG nameTag;
-    public uint parameter;
-}
-
-/// <summary>The <c>DXGI_ADAPTER_DESC</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_ADAPTER_DESC
-{
-    public fixed char Description[128];
-    public uint VendorId;
-    public uint DeviceId;
-    public uint SubSysId;
-    public uint Revision;
-    public nuint DedicatedVideoMemory;
-    public nuint DedicatedSystemMemory;
-    public nuint SharedSystemMemory;
-    public LUID AdapterLuid;
-}
-
-/// <summary>The <c>DXGI_ADAPTER_DESC1</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_ADAPTER_DESC1
-{
-    public fixed char Description[128];
-    public uint VendorId;
-    public uint DeviceId;
-    public uint SubSysId;
-    public uint Revision;
-    public nuint DedicatedVideoMemory;
-    public nuint DedicatedSystemMemory;
-    public nuint SharedSystemMemory;
-    public LUID AdapterLuid;
-    public uint Flags;
 }

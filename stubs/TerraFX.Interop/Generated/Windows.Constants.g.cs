@@ -30,6 +30,34 @@ public static unsafe partial class CF
     public const int CF_BITMAP = 2;
 
     public const int CF_ENHMETAFILE = 14;
+
+    public const int CF_TEXT = 1;
+
+    public const int CF_METAFILEPICT = 3;
+
+    public const int CF_SYLK = 4;
+
+    public const int CF_DIF = 5;
+
+    public const int CF_TIFF = 6;
+
+    public const int CF_OEMTEXT = 7;
+
+    public const int CF_DIB = 8;
+
+    public const int CF_PALETTE = 9;
+
+    public const int CF_PENDATA = 10;
+
+    public const int CF_RIFF = 11;
+
+    public const int CF_WAVE = 12;
+
+    public const int CF_UNICODETEXT = 13;
+
+    public const int CF_LOCALE = 16;
+
+    public const int CF_DIBV5 = 17;
 }
 
 public static unsafe partial class CLSID
@@ -685,6 +713,14 @@ public static unsafe partial class CLSID
     }
 }
 
+public static unsafe partial class D2D_DRAW_TEXT_OPTIONS
+{
+}
+
+public static unsafe partial class D3D11
+{
+}
+
 public static unsafe partial class DIB
 {
     public const int DIB_RGB_COLORS = 0;
@@ -713,9 +749,17 @@ public static unsafe partial class ERROR
 
     public const int ERROR_INSUFFICIENT_BUFFER = 122;
 
+    public const int ERROR_OLD_WIN_VERSION = 1150;
+
+    public const int ERROR_NOT_FOUND = 1168;
+
     public const int ERROR_INVALID_DATA = 13;
 
     public const int ERROR_BUFFER_OVERFLOW = 111;
+
+    public const int ERROR_KEY_DELETED = 1018;
+
+    public const int ERROR_BAD_LENGTH = 24;
 }
 
 public static unsafe partial class GUID
@@ -1038,6 +1082,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ITaskbarList
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x42, 0xF3, 0xFD, 0x56, 0x6D, 0xFD, 0xD0, 0x11, 0x95, 0x8A, 0x00, 0x60, 0x97, 0xC9, 0xA0, 0x90];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IWICColorContext
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1218,6 +1272,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IPropertyBag2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x82, 0x58, 0xF5, 0x22, 0x0B, 0x28, 0xD0, 0x11, 0xA8, 0xA9, 0x00, 0xA0, 0xC9, 0x0C, 0x20, 0x04];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IWICComponentFactory
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1308,6 +1372,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IEnumString
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x01, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IWICMetadataReader
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1384,6 +1458,16 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x4F, 0x03, 0x6F, 0xB6, 0xE2, 0xD0, 0xAB, 0x40, 0xB4, 0x36, 0x6D, 0xE3, 0x9E, 0x32, 0x1A, 0x94];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IEnumUnknown
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x00, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1508,22 +1592,22 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IErrorLog
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x40, 0xCA, 0x27, 0x31, 0x6E, 0x44, 0xCE, 0x11, 0x81, 0x35, 0x00, 0xAA, 0x00, 0x4B, 0xB8, 0x51];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IFont
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x02, 0xE0, 0xF6, 0xBE, 0x74, 0xA8, 0x1A, 0x10, 0x8B, 0xBA, 0x00, 0xAA, 0x00, 0x30, 0x0C, 0xAB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IServiceProvider
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC1, 0x40, 0x51, 0x6D, 0x36, 0x74, 0xCE, 0x11, 0x80, 0x34, 0x00, 0xAA, 0x00, 0x60, 0x09, 0xFA];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1578,62 +1662,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IEnumUnknown
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x00, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IEnumString
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x01, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IPropertyBag2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x82, 0x58, 0xF5, 0x22, 0x0B, 0x28, 0xD0, 0x11, 0xA8, 0xA9, 0x00, 0xA0, 0xC9, 0x0C, 0x20, 0x04];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ITaskbarList2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x95, 0x49, 0x2D, 0x60, 0x3A, 0xB1, 0x9B, 0x42, 0xA6, 0x6E, 0x19, 0x35, 0xE4, 0x4F, 0x43, 0x17];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IErrorLog
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x40, 0xCA, 0x27, 0x31, 0x6E, 0x44, 0xCE, 0x11, 0x81, 0x35, 0x00, 0xAA, 0x00, 0x4B, 0xB8, 0x51];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ITaskbarList
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x42, 0xF3, 0xFD, 0x56, 0x6D, 0xFD, 0xD0, 0x11, 0x95, 0x8A, 0x00, 0x60, 0x97, 0xC9, 0xA0, 0x90];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2078,12 +2112,92 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1Multithread
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBC, 0xE7, 0xE6, 0x31, 0xFF, 0xE0, 0x46, 0x4D, 0x8C, 0x64, 0xA0, 0xA8, 0xC4, 0x1C, 0x15, 0xD3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DrawInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x32, 0xE6, 0x3C, 0x69, 0x2F, 0x7F, 0xDE, 0x45, 0x93, 0xFE, 0x18, 0xD8, 0x8B, 0x37, 0xAA, 0x21];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Effect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x43, 0x1A, 0x21, 0x28, 0x89, 0x7D, 0x6F, 0x47, 0x81, 0x81, 0x2D, 0x61, 0x59, 0xB2, 0x20, 0xAD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Properties
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD7, 0x73, 0x34, 0x48, 0x46, 0xCD, 0x9D, 0x4F, 0x9D, 0x3A, 0x31, 0x12, 0xAA, 0x80, 0x15, 0x9D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Image
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x75, 0x9F, 0x01, 0x65, 0xA2, 0x8D, 0x7C, 0x49, 0xB3, 0x2C, 0xDF, 0xA3, 0x4E, 0x48, 0xED, 0xE6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DCRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x64, 0xBC, 0x51, 0x1C, 0x61, 0xDE, 0xFD, 0x46, 0x98, 0x99, 0x63, 0xA5, 0xD8, 0xF0, 0x39, 0x50];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1DeviceContext6
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x37, 0x7E, 0x5F, 0x98, 0xD0, 0x4E, 0x19, 0x4A, 0x98, 0xA3, 0x15, 0xB0, 0xED, 0xFD, 0xE3, 0x06];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformedImageSource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE5, 0x79, 0x1F, 0x7F, 0x96, 0x27, 0x6C, 0x41, 0x8F, 0x55, 0x70, 0x0F, 0x91, 0x14, 0x45, 0xE5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ImageSource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE5, 0x64, 0xB6, 0xC9, 0xA1, 0x74, 0x78, 0x43, 0x9A, 0xC2, 0xEE, 0xFC, 0x37, 0xA3, 0xF4, 0xD8];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2104,6 +2218,136 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0xBF, 0x83, 0xC5, 0x4D, 0x10, 0x3A, 0x8A, 0x43, 0x87, 0x22, 0xE9, 0x76, 0x52, 0x24, 0xF1, 0xF1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Factory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x47, 0x22, 0x15, 0x06, 0x50, 0x6F, 0x5A, 0x46, 0x92, 0x45, 0x11, 0x8B, 0xFD, 0x3B, 0x60, 0x07];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Resource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x91, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Geometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SimplifiedGeometrySink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9E, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1StrokeStyle
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9D, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TessellationSink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BitmapBrush1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x53, 0x3A, 0x34, 0x41, 0x1A, 0xE4, 0xA2, 0x49, 0x91, 0xCD, 0x21, 0x79, 0x3B, 0xBB, 0x62, 0xE5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Brush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA8, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Bitmap
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x57, 0x60, 0x29, 0xA2, 0x42, 0xEA, 0x99, 0x40, 0x98, 0x3B, 0x53, 0x9F, 0xB6, 0x50, 0x54, 0x26];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Bitmap1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4C, 0xA8, 0x98, 0xA8, 0x73, 0x38, 0x88, 0x45, 0xB0, 0x8B, 0xEB, 0xBF, 0x97, 0x8D, 0xF0, 0x41];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformNode
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE7, 0xE1, 0xEF, 0xB2, 0x9F, 0x72, 0x02, 0x41, 0x94, 0x9F, 0x50, 0x5F, 0xA2, 0x1B, 0xF6, 0x66];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgDocument
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4D, 0x8E, 0xB8, 0x86, 0xA4, 0xAF, 0x7B, 0x4D, 0x88, 0xE4, 0x68, 0xA5, 0x1C, 0x4A, 0x0A, 0xEC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgElement
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA6, 0x67, 0x7B, 0xAC, 0x3E, 0x18, 0xC1, 0x49, 0xA8, 0x23, 0x0E, 0xBE, 0x40, 0xB0, 0xDB, 0x29];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2138,12 +2382,92 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1Layer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9B, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RadialGradientBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xAC, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1PathGeometry1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD2, 0xA2, 0xBA, 0x62, 0x54, 0xAB, 0xB7, 0x41, 0xB8, 0x72, 0x78, 0x7E, 0x01, 0x06, 0xA4, 0x21];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometryGroup
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA6, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1EffectContext2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xA0, 0xD2, 0x7A, 0x57, 0xC7, 0x9F, 0xDA, 0x4D, 0x8B, 0x18, 0xDA, 0xB8, 0x10, 0x14, 0x00, 0x52];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BlendTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x32, 0x0B, 0xAC, 0x63, 0x44, 0xBA, 0x0F, 0x45, 0x88, 0x06, 0x7F, 0x4C, 0xA1, 0xFF, 0x2F, 0x1B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BorderTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5C, 0x73, 0x98, 0x49, 0x19, 0x3A, 0x3C, 0x47, 0x97, 0x81, 0x65, 0x68, 0x47, 0xE3, 0xA3, 0x47];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BoundsAdjustmentTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE2, 0x32, 0xF7, 0x90, 0x92, 0x50, 0x06, 0x46, 0xA8, 0x19, 0x86, 0x51, 0x97, 0x0B, 0xAC, 0xCD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ColorContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBB, 0x20, 0x48, 0x1C, 0x71, 0x57, 0x18, 0x45, 0xA5, 0x81, 0x2F, 0xE4, 0xDD, 0x0E, 0xC6, 0x57];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2168,12 +2492,52 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1OffsetTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEA, 0xAD, 0xE6, 0x3F, 0x43, 0x76, 0x53, 0x4F, 0xBD, 0x14, 0xA0, 0xCE, 0x63, 0xF2, 0x40, 0x42];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1ResourceTexture
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xC3, 0x15, 0x8D, 0x68, 0xB0, 0x02, 0x8D, 0x43, 0xB1, 0x3A, 0xD1, 0xB4, 0x4C, 0x32, 0xC3, 0x9A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1PathGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA5, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometrySink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9F, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RenderInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBD, 0xE1, 0x9A, 0x51, 0x9A, 0xD1, 0x0D, 0x42, 0xB8, 0x49, 0x36, 0x4F, 0x59, 0x47, 0x76, 0xB7];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2218,6 +2582,166 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1RectangleGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometryRealization
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD7, 0x07, 0x69, 0xA1, 0x02, 0xBC, 0x01, 0x48, 0x99, 0xE8, 0x8C, 0xF7, 0xF4, 0x85, 0xF7, 0x74];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISurface
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6C, 0xB5, 0xFC, 0xCA, 0xC3, 0x6A, 0x89, 0x48, 0xBF, 0x47, 0x9E, 0x23, 0xBB, 0xD2, 0x60, 0xEC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x94, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ImageBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4D, 0x98, 0x9E, 0xFE, 0x95, 0x3F, 0x7C, 0x40, 0xB5, 0xDB, 0xCB, 0x94, 0xD4, 0xE8, 0xF8, 0x7C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformGraph
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x38, 0x90, 0xD2, 0x13, 0xE6, 0xC3, 0x34, 0x40, 0x90, 0x81, 0x13, 0xB5, 0x3A, 0x41, 0x79, 0x92];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BitmapBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xAA, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SolidColorBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA9, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GradientStopCollection
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA7, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1LinearGradientBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xAB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BitmapRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x95, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Mesh
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTextFormat
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x18, 0x68, 0x90, 0x9C, 0xD7, 0x31, 0xD3, 0x4F, 0xA1, 0x51, 0x7C, 0x5E, 0x22, 0x5D, 0xB5, 0x5A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTextLayout
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x37, 0x70, 0x73, 0x53, 0x14, 0x6D, 0x0B, 0x41, 0x9B, 0xFE, 0x0B, 0x18, 0x2B, 0xB7, 0x09, 0x61];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteRenderingParams
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x3A, 0xA5, 0x0D, 0x2F, 0xDD, 0x2A, 0xCD, 0x47, 0x82, 0xEE, 0xD9, 0xEC, 0x34, 0x68, 0x8E, 0x75];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DrawingStateBlock
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x39, 0x6E, 0x50, 0x28, 0xF6, 0xEB, 0xA1, 0x46, 0xBB, 0x47, 0xFD, 0x85, 0x56, 0x5A, 0xB9, 0x57];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1Ink
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2248,12 +2772,52 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDXGIDevice
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xFA, 0x77, 0xEC, 0x54, 0x77, 0x13, 0xE6, 0x44, 0x8C, 0x32, 0x88, 0xFD, 0x5F, 0x44, 0xC8, 0x4C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1GradientMesh
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x01, 0xE4, 0x92, 0xF2, 0x50, 0xC0, 0xDE, 0x4C, 0x83, 0xD7, 0x04, 0x96, 0x2D, 0x3B, 0x23, 0xC2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1EllipseGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA4, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformedGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ConcreteTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x8A, 0x9D, 0x79, 0x1A, 0xF7, 0x69, 0x4C, 0x4E, 0x9F, 0xED, 0x43, 0x7C, 0xCC, 0x66, 0x84, 0xCC];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2278,6 +2842,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1EffectContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6B, 0x91, 0x9F, 0x3D, 0xDC, 0x27, 0xD7, 0x4A, 0xB4, 0xF1, 0x64, 0x94, 0x53, 0x40, 0xF5, 0x63];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1GdiMetafile1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2298,12 +2872,72 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1DeviceContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x7A, 0xFE, 0xF7, 0xE8, 0x1C, 0x19, 0x6D, 0x46, 0xAD, 0x95, 0x97, 0x56, 0x78, 0xBD, 0xA9, 0x98];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1PrintControl
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x7D, 0x86, 0x1D, 0x2C, 0x90, 0xC2, 0xC8, 0x41, 0xAE, 0x7E, 0x34, 0xA9, 0x87, 0x02, 0xE9, 0xA5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE4, 0x57, 0x7F, 0xD3, 0x08, 0x69, 0x9F, 0x45, 0xA1, 0x99, 0xE7, 0x2F, 0x24, 0xF7, 0x99, 0x87];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA3, 0xA6, 0x4E, 0x39, 0x34, 0x0C, 0x21, 0x43, 0x95, 0x0B, 0x6C, 0xA2, 0x0F, 0x0B, 0xE6, 0xC7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x96, 0x74, 0x5A, 0x23, 0x51, 0x83, 0x4C, 0x41, 0xBC, 0xD4, 0x66, 0x72, 0xAB, 0x2D, 0x8E, 0x00];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x31, 0x78, 0x42, 0x8C, 0x90, 0x3D, 0x76, 0x44, 0xB6, 0x47, 0xC4, 0xFA, 0xE3, 0x49, 0xE4, 0xDB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext5
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x48, 0xD2, 0x36, 0x78, 0xCC, 0x68, 0xF6, 0x4D, 0xB9, 0xE8, 0xDE, 0x99, 0x1B, 0xF6, 0x2E, 0xB7];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2338,6 +2972,86 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1Device2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE1, 0x72, 0x44, 0xA4, 0xFB, 0x8D, 0x60, 0x4E, 0x84, 0x92, 0x6E, 0x28, 0x61, 0xC9, 0xCA, 0x8B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Device1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE1, 0x68, 0x17, 0xD2, 0xA4, 0x23, 0x23, 0x48, 0xA1, 0x4B, 0x7C, 0x3E, 0xBA, 0x85, 0xD6, 0x58];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Device
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5D, 0x57, 0xDD, 0x47, 0x05, 0xAC, 0xDD, 0x4C, 0x80, 0x49, 0x9B, 0x02, 0xCD, 0x16, 0xF4, 0x4C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RoundedRectangleGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA3, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Transform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x7D, 0x28, 0x1A, 0xEF, 0x2A, 0x34, 0x76, 0x4F, 0x8F, 0xDB, 0xDA, 0x0D, 0x6E, 0xA9, 0xF9, 0x2B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ImageSourceFromWic
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x41, 0x54, 0x39, 0x77, 0x8F, 0x1C, 0x55, 0x45, 0x86, 0x83, 0xF5, 0x0D, 0xAB, 0x0F, 0xE7, 0x92];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DrawingStateBlock1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x85, 0x1F, 0x9F, 0x68, 0x2E, 0xC7, 0x33, 0x4E, 0x8F, 0x19, 0x85, 0x75, 0x4E, 0xFD, 0x5A, 0xCE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GradientStopCollection1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF4, 0x72, 0x15, 0xAE, 0xD0, 0x5D, 0x77, 0x47, 0x99, 0x8B, 0x92, 0x79, 0x47, 0x2A, 0xE6, 0x3B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1EffectImpl
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2354,6 +3068,16 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x4B, 0xB1, 0x98, 0x55, 0xD7, 0x9F, 0xB7, 0x48, 0x9B, 0xDB, 0x8F, 0x09, 0x64, 0xEB, 0x38, 0xBC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GdiInteropRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC3, 0x51, 0xDB, 0xE0, 0x77, 0x6F, 0xAE, 0x4B, 0xB3, 0xD5, 0xE4, 0x75, 0x09, 0xB3, 0x58, 0x38];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2378,12 +3102,42 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1StrokeStyle1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x66, 0x2A, 0xA7, 0x10, 0x1C, 0xE9, 0xF4, 0x43, 0x99, 0x3F, 0xDD, 0xF4, 0xB8, 0x2B, 0x0B, 0x4A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1GdiMetafile
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xC3, 0x3D, 0x54, 0x2F, 0xC1, 0xCF, 0x11, 0x42, 0x86, 0x4F, 0xCF, 0xD9, 0x1C, 0x6F, 0x33, 0x95];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1HwndRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x98, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Factory1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x62, 0xD3, 0x12, 0xBB, 0xEE, 0xDA, 0x9A, 0x4B, 0xAA, 0x1D, 0x14, 0xBA, 0x40, 0x1C, 0xFA, 0x1F];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2404,6 +3158,16 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x3C, 0x57, 0x85, 0x0D, 0xE3, 0x01, 0x7D, 0x4F, 0xBF, 0xD9, 0x0D, 0x60, 0x60, 0x8B, 0xF3, 0xC3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1CommandList
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x19, 0x4A, 0xF3, 0xB4, 0x83, 0x23, 0x76, 0x4D, 0x94, 0xF6, 0xEC, 0x34, 0x36, 0x57, 0xC3, 0xDC];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2478,12 +3242,42 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDXGIAdapter
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE1, 0xE7, 0x11, 0x24, 0xAC, 0x12, 0xCF, 0x4C, 0xBD, 0x14, 0x97, 0x98, 0xE8, 0x53, 0x4D, 0xC0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontFace
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4D, 0x80, 0x49, 0x5F, 0x24, 0x70, 0x43, 0x4D, 0xBF, 0xA9, 0xD2, 0x59, 0x84, 0xF5, 0x38, 0x49];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID3D11DeviceContext2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x32, 0x5B, 0x0D, 0x42, 0x0C, 0xB9, 0xA4, 0x4D, 0xBE, 0xF0, 0x35, 0x9F, 0x6A, 0x24, 0xA8, 0x3A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11DeviceContext1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xAA, 0x6F, 0x2C, 0xBB, 0xFB, 0xB5, 0x82, 0x40, 0x8E, 0x6B, 0x38, 0x8B, 0x8C, 0xFA, 0x90, 0xE1];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2498,6 +3292,26 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID3D11DeviceContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6C, 0xA9, 0xBF, 0xC0, 0x89, 0xE0, 0xFB, 0x44, 0x8E, 0xAF, 0x26, 0xF8, 0x79, 0x61, 0x90, 0xDA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Multithread
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x00, 0x4E, 0x7E, 0x9B, 0x2C, 0x34, 0x06, 0x41, 0xA1, 0x9F, 0x4F, 0x27, 0x04, 0xF6, 0x89, 0xF0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID3D11DeviceContext4
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2508,12 +3322,32 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID3D11DeviceContext3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1D, 0xC0, 0xE3, 0xB4, 0x9E, 0xE7, 0x37, 0x46, 0x91, 0xB2, 0x51, 0x0E, 0x9F, 0x4C, 0x9B, 0x8F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID3D11ShaderResourceView
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xE0, 0x6F, 0xE0, 0xB0, 0x92, 0x81, 0x1A, 0x4E, 0xB1, 0xCA, 0x36, 0xD7, 0x41, 0x47, 0x10, 0xB2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11DeviceChild
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC8, 0xE5, 0x41, 0x18, 0xB0, 0x16, 0x9B, 0x48, 0xBC, 0xC8, 0x44, 0xCF, 0xB0, 0xD5, 0xDE, 0xAE];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2574,6 +3408,16 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x09, 0xF5, 0xAC, 0x28, 0x5C, 0x7F, 0xF6, 0x48, 0x86, 0x11, 0xF3, 0x16, 0x01, 0x0A, 0x63, 0x80];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Texture2D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF2, 0xAA, 0x15, 0x6F, 0x08, 0xD2, 0x89, 0x4E, 0x9A, 0xB4, 0x48, 0x95, 0x35, 0xD3, 0x4F, 0x9C];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2708,6 +3552,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID3D11Device
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDB, 0x6D, 0x6F, 0xDB, 0x77, 0xAC, 0x88, 0x4E, 0x82, 0x53, 0x81, 0x9D, 0xF9, 0xBB, 0xF1, 0x40];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID3D11Device2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2724,6 +3578,26 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x16, 0x12, 0x9D, 0x83, 0x2E, 0xBB, 0x2B, 0x41, 0xB7, 0xF4, 0xA9, 0xDB, 0xEB, 0xE0, 0x8E, 0xD1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontCollection
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0xEE, 0x4C, 0xA8, 0xEA, 0x3E, 0xEE, 0x4E, 0xA8, 0x27, 0x87, 0xC1, 0xA0, 0x2A, 0x0F, 0xCC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontFamily
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEF, 0xD8, 0x20, 0xDA, 0x2A, 0x81, 0x43, 0x4C, 0x98, 0x02, 0x62, 0xEC, 0x4A, 0xBD, 0x7A, 0xDD];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2768,6 +3642,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDWriteInlineObject
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE3, 0xFD, 0x39, 0x83, 0x6F, 0x10, 0xAB, 0x47, 0x83, 0x73, 0x1C, 0x62, 0x95, 0xEB, 0x10, 0xB3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IDWriteFontFallback
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2784,6 +3668,56 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x06, 0x2D, 0x88, 0xFD, 0xBA, 0x8A, 0xB8, 0x4F, 0xB8, 0x49, 0x8B, 0xE8, 0xB7, 0x3E, 0x14, 0xDE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFont
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x96, 0x66, 0xD1, 0xAC, 0x14, 0x8C, 0x5D, 0x4F, 0x87, 0x7E, 0xFE, 0x3F, 0xC1, 0xD3, 0x27, 0x37];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteLocalizedStrings
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x09, 0x62, 0x25, 0x08, 0x9A, 0x09, 0x34, 0x4B, 0xB8, 0x6D, 0xC2, 0x2B, 0x11, 0x0E, 0x77, 0x71];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontList
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x38, 0x84, 0x0D, 0x1A, 0x97, 0x1D, 0xC1, 0x4E, 0xAE, 0xF9, 0xA2, 0xFB, 0x86, 0xED, 0x6A, 0xCB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteNumberSubstitution
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC9, 0x5C, 0x88, 0x14, 0xB0, 0xBA, 0x90, 0x4F, 0xB6, 0xED, 0x5C, 0x36, 0x6A, 0x2C, 0xD0, 0x3D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWritePixelSnapping
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDA, 0xA2, 0xF3, 0xEA, 0xF4, 0xEC, 0x24, 0x4D, 0xB6, 0x44, 0xB3, 0x4F, 0x68, 0x42, 0x02, 0x4B];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2928,12 +3862,32 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDWriteTypography
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x2B, 0x11, 0xF1, 0x55, 0xC2, 0x1D, 0x3C, 0x4B, 0x95, 0x41, 0xF4, 0x68, 0x94, 0xED, 0x85, 0xB6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IDWriteFontFileLoader
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x4E, 0xAD, 0x7C, 0x72, 0xAF, 0xD6, 0x9E, 0x4C, 0x8A, 0x08, 0xD6, 0x95, 0xB1, 0x1C, 0xAA, 0x49];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIDeviceSubObject
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x79, 0x03, 0x3E, 0x3D, 0xDE, 0xF9, 0x58, 0x4D, 0xBB, 0x6C, 0x18, 0xD6, 0x29, 0x92, 0xF1, 0xA6];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2954,6 +3908,66 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0xDD, 0x96, 0xA4, 0xAB, 0x17, 0xB6, 0xB8, 0x4C, 0xA8, 0x66, 0xBC, 0x44, 0xD7, 0xEB, 0x1F, 0xA2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA0, 0x36, 0x0D, 0x31, 0xE7, 0xD2, 0x0A, 0x4C, 0xAA, 0x04, 0x6A, 0x9D, 0x23, 0xB8, 0x88, 0x6A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF7, 0x45, 0x0A, 0x79, 0x42, 0x0D, 0x76, 0x48, 0x98, 0x3A, 0x0A, 0x55, 0xCF, 0xE6, 0xF4, 0xAA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEC, 0x66, 0x71, 0x7B, 0xC7, 0x21, 0xAE, 0x44, 0xB2, 0x1A, 0xC9, 0xAE, 0x32, 0x1A, 0xE3, 0x69];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIObject
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xB8, 0x2F, 0xC2, 0xAE, 0xF3, 0x76, 0x39, 0x46, 0x9B, 0xE0, 0x28, 0xEB, 0x43, 0xA6, 0x7A, 0x2E];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x78, 0xAE, 0x0A, 0x77, 0x6F, 0xF2, 0xBA, 0x4D, 0xA8, 0x29, 0x25, 0x3C, 0x83, 0xD1, 0xB3, 0x87];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIAdapter1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x61, 0x8F, 0x03, 0x29, 0x39, 0x38, 0x26, 0x46, 0x91, 0xFD, 0x08, 0x68, 0x79, 0x01, 0x1A, 0x05];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3098,6 +4112,36 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDXGIOutput
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDB, 0xEE, 0x02, 0xAE, 0x35, 0xC7, 0x90, 0x46, 0x8D, 0x52, 0x5A, 0x8D, 0xC2, 0x02, 0x13, 0xAA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIAdapter4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD1, 0x99, 0x8D, 0x3C, 0xBF, 0x4F, 0x81, 0x41, 0xA8, 0x2C, 0xAF, 0x66, 0xBF, 0x7B, 0xD2, 0x4E];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIAdapter3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA4, 0x67, 0x59, 0x64, 0x92, 0x13, 0x10, 0x43, 0xA7, 0x98, 0x80, 0x53, 0xCE, 0x3E, 0x93, 0xFD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IDXGIOutputDuplication
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3128,12 +4172,62 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDXGIFactory4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0xEA, 0xC6, 0x1B, 0x36, 0xEF, 0x4F, 0x46, 0xBF, 0x0C, 0x21, 0xCA, 0x39, 0xE5, 0x16, 0x8A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x23, 0x38, 0x48, 0x25, 0x46, 0xCD, 0x7D, 0x4C, 0x86, 0xCA, 0x47, 0xAA, 0x95, 0xB8, 0x37, 0xBD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1C, 0x3A, 0xC8, 0x50, 0x72, 0xE0, 0x48, 0x4C, 0x87, 0xB0, 0x36, 0x30, 0xFA, 0x36, 0xA6, 0xD0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IDXGIDevice4
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x5F, 0xF9, 0xB4, 0x95, 0xDA, 0xD8, 0xA4, 0x4C, 0x9E, 0xE6, 0x3B, 0x76, 0xD5, 0x96, 0x8A, 0x10];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIAdapter2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0A, 0xAE, 0xA1, 0x0A, 0x0E, 0xFA, 0x84, 0x4B, 0x86, 0x44, 0xE0, 0x5F, 0xF8, 0xE5, 0xAC, 0xB5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIDevice1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0F, 0x97, 0xDB, 0x77, 0x76, 0x62, 0xBA, 0x48, 0xBA, 0x28, 0x07, 0x01, 0x43, 0xB4, 0x39, 0x2C];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3154,6 +4248,16 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x6C, 0x89, 0x07, 0x60, 0x44, 0x32, 0xFD, 0x4A, 0xBF, 0x18, 0xA6, 0xD3, 0xBE, 0xDA, 0x50, 0x23];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTextRenderer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x35, 0x81, 0x8A, 0xEF, 0xC6, 0x5C, 0xFE, 0x45, 0x88, 0x25, 0xC5, 0xA0, 0x72, 0x4E, 0xB8, 0x19];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3214,6 +4318,16 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0xFD, 0x67, 0xB7, 0x9E, 0x69, 0x42, 0x67, 0x44, 0xB8, 0xC2, 0xEB, 0x30, 0xCB, 0x30, 0x57, 0x43];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5A, 0xEE, 0x59, 0xB8, 0x38, 0xD8, 0x5B, 0x4B, 0xA2, 0xE8, 0x1A, 0xDC, 0x7D, 0x93, 0xDB, 0x48];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3318,6 +4432,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDWriteGdiInterop
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x91, 0x94, 0xDD, 0x1E, 0x53, 0x98, 0x99, 0x42, 0x89, 0x8F, 0x64, 0x32, 0x98, 0x3B, 0x6F, 0x3A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IDWriteRenderingParams2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3368,706 +4492,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1RectangleGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RoundedRectangleGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA3, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1EllipseGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA4, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Geometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometryGroup
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA6, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformedGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1PathGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA5, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1StrokeStyle
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9D, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteRenderingParams
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x3A, 0xA5, 0x0D, 0x2F, 0xDD, 0x2A, 0xCD, 0x47, 0x82, 0xEE, 0xD9, 0xEC, 0x34, 0x68, 0x8E, 0x75];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DrawingStateBlock
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x39, 0x6E, 0x50, 0x28, 0xF6, 0xEB, 0xA1, 0x46, 0xBB, 0x47, 0xFD, 0x85, 0x56, 0x5A, 0xB9, 0x57];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x94, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1HwndRenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x98, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISurface
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6C, 0xB5, 0xFC, 0xCA, 0xC3, 0x6A, 0x89, 0x48, 0xBF, 0x47, 0x9E, 0x23, 0xBB, 0xD2, 0x60, 0xEC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DCRenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x64, 0xBC, 0x51, 0x1C, 0x61, 0xDE, 0xFD, 0x46, 0x98, 0x99, 0x63, 0xA5, 0xD8, 0xF0, 0x39, 0x50];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIDevice
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFA, 0x77, 0xEC, 0x54, 0x77, 0x13, 0xE6, 0x44, 0x8C, 0x32, 0x88, 0xFD, 0x5F, 0x44, 0xC8, 0x4C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Device
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5D, 0x57, 0xDD, 0x47, 0x05, 0xAC, 0xDD, 0x4C, 0x80, 0x49, 0x9B, 0x02, 0xCD, 0x16, 0xF4, 0x4C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1StrokeStyle1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x66, 0x2A, 0xA7, 0x10, 0x1C, 0xE9, 0xF4, 0x43, 0x99, 0x3F, 0xDD, 0xF4, 0xB8, 0x2B, 0x0B, 0x4A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1PathGeometry1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD2, 0xA2, 0xBA, 0x62, 0x54, 0xAB, 0xB7, 0x41, 0xB8, 0x72, 0x78, 0x7E, 0x01, 0x06, 0xA4, 0x21];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DrawingStateBlock1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x85, 0x1F, 0x9F, 0x68, 0x2E, 0xC7, 0x33, 0x4E, 0x8F, 0x19, 0x85, 0x75, 0x4E, 0xFD, 0x5A, 0xCE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Properties
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD7, 0x73, 0x34, 0x48, 0x46, 0xCD, 0x9D, 0x4F, 0x9D, 0x3A, 0x31, 0x12, 0xAA, 0x80, 0x15, 0x9D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Device1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE1, 0x68, 0x17, 0xD2, 0xA4, 0x23, 0x23, 0x48, 0xA1, 0x4B, 0x7C, 0x3E, 0xBA, 0x85, 0xD6, 0x58];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Device2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE1, 0x72, 0x44, 0xA4, 0xFB, 0x8D, 0x60, 0x4E, 0x84, 0x92, 0x6E, 0x28, 0x61, 0xC9, 0xCA, 0x8B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Factory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x47, 0x22, 0x15, 0x06, 0x50, 0x6F, 0x5A, 0x46, 0x92, 0x45, 0x11, 0x8B, 0xFD, 0x3B, 0x60, 0x07];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Bitmap
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x57, 0x60, 0x29, 0xA2, 0x42, 0xEA, 0x99, 0x40, 0x98, 0x3B, 0x53, 0x9F, 0xB6, 0x50, 0x54, 0x26];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BitmapBrush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xAA, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SolidColorBrush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA9, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GradientStopCollection
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA7, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1LinearGradientBrush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xAB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RadialGradientBrush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xAC, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BitmapRenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x95, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Layer
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9B, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Mesh
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Brush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA8, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteTextFormat
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x18, 0x68, 0x90, 0x9C, 0xD7, 0x31, 0xD3, 0x4F, 0xA1, 0x51, 0x7C, 0x5E, 0x22, 0x5D, 0xB5, 0x5A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteTextLayout
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x37, 0x70, 0x73, 0x53, 0x14, 0x6D, 0x0B, 0x41, 0x9B, 0xFE, 0x0B, 0x18, 0x2B, 0xB7, 0x09, 0x61];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Bitmap1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4C, 0xA8, 0x98, 0xA8, 0x73, 0x38, 0x88, 0x45, 0xB0, 0x8B, 0xEB, 0xBF, 0x97, 0x8D, 0xF0, 0x41];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ColorContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBB, 0x20, 0x48, 0x1C, 0x71, 0x57, 0x18, 0x45, 0xA5, 0x81, 0x2F, 0xE4, 0xDD, 0x0E, 0xC6, 0x57];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Effect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x43, 0x1A, 0x21, 0x28, 0x89, 0x7D, 0x6F, 0x47, 0x81, 0x81, 0x2D, 0x61, 0x59, 0xB2, 0x20, 0xAD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GradientStopCollection1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF4, 0x72, 0x15, 0xAE, 0xD0, 0x5D, 0x77, 0x47, 0x99, 0x8B, 0x92, 0x79, 0x47, 0x2A, 0xE6, 0x3B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Image
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x75, 0x9F, 0x01, 0x65, 0xA2, 0x8D, 0x7C, 0x49, 0xB3, 0x2C, 0xDF, 0xA3, 0x4E, 0x48, 0xED, 0xE6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ImageBrush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4D, 0x98, 0x9E, 0xFE, 0x95, 0x3F, 0x7C, 0x40, 0xB5, 0xDB, 0xCB, 0x94, 0xD4, 0xE8, 0xF8, 0x7C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BitmapBrush1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x53, 0x3A, 0x34, 0x41, 0x1A, 0xE4, 0xA2, 0x49, 0x91, 0xCD, 0x21, 0x79, 0x3B, 0xBB, 0x62, 0xE5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1CommandList
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x19, 0x4A, 0xF3, 0xB4, 0x83, 0x23, 0x76, 0x4D, 0x94, 0xF6, 0xEC, 0x34, 0x36, 0x57, 0xC3, 0xDC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometryRealization
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD7, 0x07, 0x69, 0xA1, 0x02, 0xBC, 0x01, 0x48, 0x99, 0xE8, 0x8C, 0xF7, 0xF4, 0x85, 0xF7, 0x74];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ImageSourceFromWic
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x41, 0x54, 0x39, 0x77, 0x8F, 0x1C, 0x55, 0x45, 0x86, 0x83, 0xF5, 0x0D, 0xAB, 0x0F, 0xE7, 0x92];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ImageSource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE5, 0x64, 0xB6, 0xC9, 0xA1, 0x74, 0x78, 0x43, 0x9A, 0xC2, 0xEE, 0xFC, 0x37, 0xA3, 0xF4, 0xD8];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformedImageSource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE5, 0x79, 0x1F, 0x7F, 0x96, 0x27, 0x6C, 0x41, 0x8F, 0x55, 0x70, 0x0F, 0x91, 0x14, 0x45, 0xE5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteFontFace
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4D, 0x80, 0x49, 0x5F, 0x24, 0x70, 0x43, 0x4D, 0xBF, 0xA9, 0xD2, 0x59, 0x84, 0xF5, 0x38, 0x49];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgDocument
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4D, 0x8E, 0xB8, 0x86, 0xA4, 0xAF, 0x7B, 0x4D, 0x88, 0xE4, 0x68, 0xA5, 0x1C, 0x4A, 0x0A, 0xEC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext5
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x48, 0xD2, 0x36, 0x78, 0xCC, 0x68, 0xF6, 0x4D, 0xB9, 0xE8, 0xDE, 0x99, 0x1B, 0xF6, 0x2E, 0xB7];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgElement
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA6, 0x67, 0x7B, 0xAC, 0x3E, 0x18, 0xC1, 0x49, 0xA8, 0x23, 0x0E, 0xBE, 0x40, 0xB0, 0xDB, 0x29];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Resource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x91, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformNode
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE7, 0xE1, 0xEF, 0xB2, 0x9F, 0x72, 0x02, 0x41, 0x94, 0x9F, 0x50, 0x5F, 0xA2, 0x1B, 0xF6, 0x66];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BlendTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x32, 0x0B, 0xAC, 0x63, 0x44, 0xBA, 0x0F, 0x45, 0x88, 0x06, 0x7F, 0x4C, 0xA1, 0xFF, 0x2F, 0x1B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BorderTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5C, 0x73, 0x98, 0x49, 0x19, 0x3A, 0x3C, 0x47, 0x97, 0x81, 0x65, 0x68, 0x47, 0xE3, 0xA3, 0x47];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1OffsetTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEA, 0xAD, 0xE6, 0x3F, 0x43, 0x76, 0x53, 0x4F, 0xBD, 0x14, 0xA0, 0xCE, 0x63, 0xF2, 0x40, 0x42];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BoundsAdjustmentTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE2, 0x32, 0xF7, 0x90, 0x92, 0x50, 0x06, 0x46, 0xA8, 0x19, 0x86, 0x51, 0x97, 0x0B, 0xAC, 0xCD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DrawInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x32, 0xE6, 0x3C, 0x69, 0x2F, 0x7F, 0xDE, 0x45, 0x93, 0xFE, 0x18, 0xD8, 0x8B, 0x37, 0xAA, 0x21];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Transform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x7D, 0x28, 0x1A, 0xEF, 0x2A, 0x34, 0x76, 0x4F, 0x8F, 0xDB, 0xDA, 0x0D, 0x6E, 0xA9, 0xF9, 0x2B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SimplifiedGeometrySink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9E, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x7A, 0xFE, 0xF7, 0xE8, 0x1C, 0x19, 0x6D, 0x46, 0xAD, 0x95, 0x97, 0x56, 0x78, 0xBD, 0xA9, 0x98];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE4, 0x57, 0x7F, 0xD3, 0x08, 0x69, 0x9F, 0x45, 0xA1, 0x99, 0xE7, 0x2F, 0x24, 0xF7, 0x99, 0x87];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA3, 0xA6, 0x4E, 0x39, 0x34, 0x0C, 0x21, 0x43, 0x95, 0x0B, 0x6C, 0xA2, 0x0F, 0x0B, 0xE6, 0xC7];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x96, 0x74, 0x5A, 0x23, 0x51, 0x83, 0x4C, 0x41, 0xBC, 0xD4, 0x66, 0x72, 0xAB, 0x2D, 0x8E, 0x00];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x31, 0x78, 0x42, 0x8C, 0x90, 0x3D, 0x76, 0x44, 0xB6, 0x47, 0xC4, 0xFA, 0xE3, 0x49, 0xE4, 0xDB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1EffectContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6B, 0x91, 0x9F, 0x3D, 0xDC, 0x27, 0xD7, 0x4A, 0xB4, 0xF1, 0x64, 0x94, 0x53, 0x40, 0xF5, 0x63];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformGraph
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x38, 0x90, 0xD2, 0x13, 0xE6, 0xC3, 0x34, 0x40, 0x90, 0x81, 0x13, 0xB5, 0x3A, 0x41, 0x79, 0x92];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RenderInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBD, 0xE1, 0x9A, 0x51, 0x9A, 0xD1, 0x0D, 0x42, 0xB8, 0x49, 0x36, 0x4F, 0x59, 0x47, 0x76, 0xB7];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Factory1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x62, 0xD3, 0x12, 0xBB, 0xEE, 0xDA, 0x9A, 0x4B, 0xAA, 0x1D, 0x14, 0xBA, 0x40, 0x1C, 0xFA, 0x1F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11Device
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDB, 0x6D, 0x6F, 0xDB, 0x77, 0xAC, 0x88, 0x4E, 0x82, 0x53, 0x81, 0x9D, 0xF9, 0xBB, 0xF1, 0x40];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID3D11ClassInstance
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4088,52 +4512,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID3D11DeviceContext1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xAA, 0x6F, 0x2C, 0xBB, 0xFB, 0xB5, 0x82, 0x40, 0x8E, 0x6B, 0x38, 0x8B, 0x8C, 0xFA, 0x90, 0xE1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11DeviceChild
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC8, 0xE5, 0x41, 0x18, 0xB0, 0x16, 0x9B, 0x48, 0xBC, 0xC8, 0x44, 0xCF, 0xB0, 0xD5, 0xDE, 0xAE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID3D11Fence
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xD1, 0xE9, 0xFD, 0xAF, 0xF7, 0x1D, 0xB7, 0x4B, 0x8A, 0x34, 0x0F, 0x46, 0x25, 0x1D, 0xAB, 0x80];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11DeviceContext3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x1D, 0xC0, 0xE3, 0xB4, 0x9E, 0xE7, 0x37, 0x46, 0x91, 0xB2, 0x51, 0x0E, 0x9F, 0x4C, 0x9B, 0x8F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11Texture2D
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF2, 0xAA, 0x15, 0x6F, 0x08, 0xD2, 0x89, 0x4E, 0x9A, 0xB4, 0x48, 0x95, 0x35, 0xD3, 0x4F, 0x9C];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4148,62 +4532,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteInlineObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE3, 0xFD, 0x39, 0x83, 0x6F, 0x10, 0xAB, 0x47, 0x83, 0x73, 0x1C, 0x62, 0x95, 0xEB, 0x10, 0xB3];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteFontCollection
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x02, 0xEE, 0x4C, 0xA8, 0xEA, 0x3E, 0xEE, 0x4E, 0xA8, 0x27, 0x87, 0xC1, 0xA0, 0x2A, 0x0F, 0xCC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteTypography
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x2B, 0x11, 0xF1, 0x55, 0xC2, 0x1D, 0x3C, 0x4B, 0x95, 0x41, 0xF4, 0x68, 0x94, 0xED, 0x85, 0xB6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteTextRenderer
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x35, 0x81, 0x8A, 0xEF, 0xC6, 0x5C, 0xFE, 0x45, 0x88, 0x25, 0xC5, 0xA0, 0x72, 0x4E, 0xB8, 0x19];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteTextLayout3
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x52, 0xCD, 0xDD, 0x07, 0x0E, 0x02, 0xE8, 0x4D, 0xAC, 0x33, 0x6C, 0x95, 0x3D, 0x83, 0xF9, 0x2D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteNumberSubstitution
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC9, 0x5C, 0x88, 0x14, 0xB0, 0xBA, 0x90, 0x4F, 0xB6, 0xED, 0x5C, 0x36, 0x6A, 0x2C, 0xD0, 0x3D];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4248,36 +4582,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFont
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x96, 0x66, 0xD1, 0xAC, 0x14, 0x8C, 0x5D, 0x4F, 0x87, 0x7E, 0xFE, 0x3F, 0xC1, 0xD3, 0x27, 0x37];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteLocalizedStrings
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x09, 0x62, 0x25, 0x08, 0x9A, 0x09, 0x34, 0x4B, 0xB8, 0x6D, 0xC2, 0x2B, 0x11, 0x0E, 0x77, 0x71];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteFontList
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x38, 0x84, 0x0D, 0x1A, 0x97, 0x1D, 0xC1, 0x4E, 0xAE, 0xF9, 0xA2, 0xFB, 0x86, 0xED, 0x6A, 0xCB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteFontFamily1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4298,126 +4602,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5A, 0xEE, 0x59, 0xB8, 0x38, 0xD8, 0x5B, 0x4B, 0xA2, 0xE8, 0x1A, 0xDC, 0x7D, 0x93, 0xDB, 0x48];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteFontFamily
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEF, 0xD8, 0x20, 0xDA, 0x2A, 0x81, 0x43, 0x4C, 0x98, 0x02, 0x62, 0xEC, 0x4A, 0xBD, 0x7A, 0xDD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteGdiInterop
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x91, 0x94, 0xDD, 0x1E, 0x53, 0x98, 0x99, 0x42, 0x89, 0x8F, 0x64, 0x32, 0x98, 0x3B, 0x6F, 0x3A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA0, 0x36, 0x0D, 0x31, 0xE7, 0xD2, 0x0A, 0x4C, 0xAA, 0x04, 0x6A, 0x9D, 0x23, 0xB8, 0x88, 0x6A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIAdapter1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x61, 0x8F, 0x03, 0x29, 0x39, 0x38, 0x26, 0x46, 0x91, 0xFD, 0x08, 0x68, 0x79, 0x01, 0x1A, 0x05];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDB, 0xEE, 0x02, 0xAE, 0x35, 0xC7, 0x90, 0x46, 0x8D, 0x52, 0x5A, 0x8D, 0xC2, 0x02, 0x13, 0xAA];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF7, 0x45, 0x0A, 0x79, 0x42, 0x0D, 0x76, 0x48, 0x98, 0x3A, 0x0A, 0x55, 0xCF, 0xE6, 0xF4, 0xAA];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x02, 0xEA, 0xC6, 0x1B, 0x36, 0xEF, 0x4F, 0x46, 0xBF, 0x0C, 0x21, 0xCA, 0x39, 0xE5, 0x16, 0x8A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIDeviceSubObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x79, 0x03, 0x3E, 0x3D, 0xDE, 0xF9, 0x58, 0x4D, 0xBB, 0x6C, 0x18, 0xD6, 0x29, 0x92, 0xF1, 0xA6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xB8, 0x2F, 0xC2, 0xAE, 0xF3, 0x76, 0x39, 0x46, 0x9B, 0xE0, 0x28, 0xEB, 0x43, 0xA6, 0x7A, 0x2E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIAdapter
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE1, 0xE7, 0x11, 0x24, 0xAC, 0x12, 0xCF, 0x4C, 0xBD, 0x14, 0x97, 0x98, 0xE8, 0x53, 0x4D, 0xC0];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIDevice1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0F, 0x97, 0xDB, 0x77, 0x76, 0x62, 0xBA, 0x48, 0xBA, 0x28, 0x07, 0x01, 0x43, 0xB4, 0x39, 0x2C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteFont2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4428,72 +4612,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1TessellationSink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometrySink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9F, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ConcreteTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x8A, 0x9D, 0x79, 0x1A, 0xF7, 0x69, 0x4C, 0x4E, 0x9F, 0xED, 0x43, 0x7C, 0xCC, 0x66, 0x84, 0xCC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11DeviceContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6C, 0xA9, 0xBF, 0xC0, 0x89, 0xE0, 0xFB, 0x44, 0x8E, 0xAF, 0x26, 0xF8, 0x79, 0x61, 0x90, 0xDA];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWritePixelSnapping
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDA, 0xA2, 0xF3, 0xEA, 0xF4, 0xEC, 0x24, 0x4D, 0xB6, 0x44, 0xB3, 0x4F, 0x68, 0x42, 0x02, 0x4B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteTextLayout2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x8F, 0xC1, 0x93, 0x10, 0x5E, 0x8D, 0xF0, 0x43, 0xB0, 0x64, 0x09, 0x17, 0x31, 0x1B, 0x52, 0x5E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x23, 0x38, 0x48, 0x25, 0x46, 0xCD, 0x7D, 0x4C, 0x86, 0xCA, 0x47, 0xAA, 0x95, 0xB8, 0x37, 0xBD];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4514,36 +4638,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x22, 0xD8, 0x64, 0x90, 0xA7, 0x80, 0x5C, 0x46, 0xA9, 0x86, 0xDF, 0x65, 0xF7, 0x8B, 0x8F, 0xEB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x1C, 0x3A, 0xC8, 0x50, 0x72, 0xE0, 0x48, 0x4C, 0x87, 0xB0, 0x36, 0x30, 0xFA, 0x36, 0xA6, 0xD0];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x78, 0xAE, 0x0A, 0x77, 0x6F, 0xF2, 0xBA, 0x4D, 0xA8, 0x29, 0x25, 0x3C, 0x83, 0xD1, 0xB3, 0x87];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEC, 0x66, 0x71, 0x7B, 0xC7, 0x21, 0xAE, 0x44, 0xB2, 0x1A, 0xC9, 0xAE, 0x32, 0x1A, 0xE3, 0x69];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4784,8 +4878,6 @@ public static unsafe partial class Windows
 
     public const int TRUST_E_NOSIGNATURE = -2146762496;
 
-    public const int ERROR_OLD_WIN_VERSION = 1150;
-
     public const int THREAD_SET_CONTEXT = 16;
 
     public const int SRCCOPY = 13369376;
@@ -4850,10 +4942,6 @@ public static unsafe partial class Windows
 
     public const int LF_FACESIZE = 32;
 
-    public const int ERROR_NOT_FOUND = 1168;
-
-    public const int D2DERR_INSUFFICIENT_DEVICE_CAPABILITIES = -2003238874;
-
     public const int WINCODEC_ERR_PALETTEUNAVAILABLE = -2003292347;
 
     public const int WINCODEC_ERR_INSUFFICIENTBUFFER = -2003292276;
@@ -4882,26 +4970,6 @@ public static unsafe partial class Windows
 
     public const int RPC_C_IMP_LEVEL_IMPERSONATE = 3;
 
-    public static ref readonly Guid DXGI_DEBUG_D3D10
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x52, 0x4C, 0x3B, 0x24, 0x06, 0x36, 0x3A, 0x4D, 0x99, 0xD7, 0xA7, 0xE7, 0xB3, 0x3E, 0xD7, 0x06];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid DXGI_DEBUG_D3D12
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x8C, 0xA9, 0x59, 0xCF, 0x50, 0xA9, 0x26, 0x43, 0x91, 0xEF, 0x9B, 0xBA, 0xA1, 0x7B, 0xFD, 0x95];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public const int SHCNE_ASSOCCHANGED = 134217728;
 
     public const int SHCNF_IDLIST = 0;
@@ -4913,8 +4981,6 @@ public static unsafe partial class Windows
     public const int CSIDL_FLAG_CREATE = 32768;
 
     public const int LOGPIXELSY = 90;
-
-    public const int ERROR_KEY_DELETED = 1018;
 
     public const int WM_GETTITLEBARINFOEX = 831;
 
@@ -4939,36 +5005,6 @@ public static unsafe partial class Windows
     public const int WM_NCACTIVATE = 134;
 
     public const int WM_WINDOWPOSCHANGED = 71;
-
-    public const int CF_TEXT = 1;
-
-    public const int CF_METAFILEPICT = 3;
-
-    public const int CF_SYLK = 4;
-
-    public const int CF_DIF = 5;
-
-    public const int CF_TIFF = 6;
-
-    public const int CF_OEMTEXT = 7;
-
-    public const int CF_DIB = 8;
-
-    public const int CF_PALETTE = 9;
-
-    public const int CF_PENDATA = 10;
-
-    public const int CF_RIFF = 11;
-
-    public const int CF_WAVE = 12;
-
-    public const int CF_UNICODETEXT = 13;
-
-    public const int CF_LOCALE = 16;
-
-    public const int CF_DIBV5 = 17;
-
-    public const int ERROR_BAD_LENGTH = 24;
 
     public const int LCS_GM_IMAGES = 4;
 
@@ -5334,39 +5370,39 @@ public static unsafe partial class Windows
 
     /// <summary>InitializeCriticalSection, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void InitializeCriticalSection(RTL_CRITICAL_SECTION* lpCriticalSection);
+    public static extern void InitializeCriticalSection(CRITICAL_SECTION* lpCriticalSection);
 
     /// <summary>InitializeConditionVariable, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void InitializeConditionVariable(RTL_CONDITION_VARIABLE* ConditionVariable);
+    public static extern void InitializeConditionVariable(CONDITION_VARIABLE* ConditionVariable);
 
     /// <summary>InitializeCriticalSectionAndSpinCount, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL InitializeCriticalSectionAndSpinCount(RTL_CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount);
+    public static extern BOOL InitializeCriticalSectionAndSpinCount(CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount);
 
     /// <summary>DeleteCriticalSection, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void DeleteCriticalSection(RTL_CRITICAL_SECTION* lpCriticalSection);
+    public static extern void DeleteCriticalSection(CRITICAL_SECTION* lpCriticalSection);
 
     /// <summary>EnterCriticalSection, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void EnterCriticalSection(RTL_CRITICAL_SECTION* lpCriticalSection);
+    public static extern void EnterCriticalSection(CRITICAL_SECTION* lpCriticalSection);
 
     /// <summary>LeaveCriticalSection, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void LeaveCriticalSection(RTL_CRITICAL_SECTION* lpCriticalSection);
+    public static extern void LeaveCriticalSection(CRITICAL_SECTION* lpCriticalSection);
 
     /// <summary>WakeConditionVariable, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void WakeConditionVariable(RTL_CONDITION_VARIABLE* ConditionVariable);
+    public static extern void WakeConditionVariable(CONDITION_VARIABLE* ConditionVariable);
 
     /// <summary>WakeAllConditionVariable, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void WakeAllConditionVariable(RTL_CONDITION_VARIABLE* ConditionVariable);
+    public static extern void WakeAllConditionVariable(CONDITION_VARIABLE* ConditionVariable);
 
     /// <summary>SleepConditionVariableCS, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL SleepConditionVariableCS(RTL_CONDITION_VARIABLE* ConditionVariable, RTL_CRITICAL_SECTION* CriticalSection, uint dwMilliseconds);
+    public static extern BOOL SleepConditionVariableCS(CONDITION_VARIABLE* ConditionVariable, CRITICAL_SECTION* CriticalSection, uint dwMilliseconds);
 
     /// <summary>IsClipboardFormatAvailable, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
@@ -5474,7 +5510,7 @@ public static unsafe partial class Windows
 
     /// <summary>InitializeCriticalSectionEx, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL InitializeCriticalSectionEx(RTL_CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount, uint Flags);
+    public static extern BOOL InitializeCriticalSectionEx(CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount, uint Flags);
 
     /// <summary>CoCreateInstance, from ole32 (combaseapi.h).</summary>
     [DllImport("ole32", ExactSpelling = true)]

@@ -13,13 +13,6 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.Windows;
 
-/// <summary>The <c>Version</c> enumeration (gdiplusinit.h).</summary>
-public enum Version : uint
-{
-    V2 = 2,
-    V3 = 3,
-}
-
 /// <summary>The <c>WTS_ALPHATYPE</c> enumeration (thumbcache.h).</summary>
 public enum WTS_ALPHATYPE
 {
@@ -273,14 +266,6 @@ public enum CLSCTX : uint
     CLSCTX_PS_DLL = 0x80000000,
 }
 
-/// <summary>The <c>DashCap</c> enumeration (gdiplusenums.h).</summary>
-public enum DashCap
-{
-    DashCapFlat = 0,
-    DashCapRound = 2,
-    DashCapTriangle = 3,
-}
-
 /// <summary>The <c>WICBitmapEncoderCacheOption</c> enumeration (wincodec.h).</summary>
 public enum WICBitmapEncoderCacheOption
 {
@@ -288,21 +273,6 @@ public enum WICBitmapEncoderCacheOption
     WICBitmapEncoderCacheTempFile = 1,
     WICBitmapEncoderNoCache = 2,
     WICBITMAPENCODERCACHEOPTION_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>PaletteType</c> enumeration (gdipluspixelformats.h).</summary>
-public enum PaletteType
-{
-    PaletteTypeCustom = 0,
-    PaletteTypeOptimal = 1,
-    PaletteTypeFixedBW = 2,
-    PaletteTypeFixedHalftone8 = 3,
-    PaletteTypeFixedHalftone27 = 4,
-    PaletteTypeFixedHalftone64 = 5,
-    PaletteTypeFixedHalftone125 = 6,
-    PaletteTypeFixedHalftone216 = 7,
-    PaletteTypeFixedHalftone252 = 8,
-    PaletteTypeFixedHalftone256 = 9,
 }
 
 /// <summary>The <c>WICBitmapPaletteType</c> enumeration (wincodec.h).</summary>
@@ -442,44 +412,6 @@ public enum THREAD_INFORMATION_CLASS
     ThreadInformationClassMax = 4,
 }
 
-/// <summary>The <c>FontStyle</c> enumeration (gdiplusenums.h).</summary>
-public enum FontStyle
-{
-    FontStyleRegular = 0,
-    FontStyleBold = 1,
-    FontStyleItalic = 2,
-    FontStyleBoldItalic = 3,
-    FontStyleUnderline = 4,
-    FontStyleStrikeout = 8,
-}
-
-/// <summary>The <c>Status</c> enumeration (gdiplustypes.h).</summary>
-public enum Status
-{
-    Ok = 0,
-    GenericError = 1,
-    InvalidParameter = 2,
-    OutOfMemory = 3,
-    ObjectBusy = 4,
-    InsufficientBuffer = 5,
-    NotImplemented = 6,
-    Win32Error = 7,
-    WrongState = 8,
-    Aborted = 9,
-    FileNotFound = 10,
-    ValueOverflow = 11,
-    AccessDenied = 12,
-    UnknownImageFormat = 13,
-    FontFamilyNotFound = 14,
-    FontStyleNotFound = 15,
-    NotTrueTypeFont = 16,
-    UnsupportedGdiplusVersion = 17,
-    GdiplusNotInitialized = 18,
-    PropertyNotFound = 19,
-    PropertyNotSupported = 20,
-    ProfileNotFound = 21,
-}
-
 /// <summary>The <c>MONITOR_DPI_TYPE</c> enumeration (shellscalingapi.h).</summary>
 public enum MONITOR_DPI_TYPE
 {
@@ -495,13 +427,6 @@ public enum DPI_HOSTING_BEHAVIOR
     DPI_HOSTING_BEHAVIOR_INVALID = -1,
     DPI_HOSTING_BEHAVIOR_DEFAULT = 0,
     DPI_HOSTING_BEHAVIOR_MIXED = 1,
-}
-
-/// <summary>The <c>QualityMessageType</c> enumeration (strmif.h).</summary>
-public enum QualityMessageType
-{
-    Famine = 0,
-    Flood = 1,
 }
 
 /// <summary>The <c>POINTER_DEVICE_CURSOR_TYPE</c> enumeration (winuser.h).</summary>

@@ -1659,6 +1659,74 @@ public unsafe partial struct ITaskbarList4 : ITaskbarList4.Interface, INativeGui
     }
 }
 
+/// <summary>The <c>ITaskbarList</c> COM interface (shobjidl_core.h).</summary>
+[Guid("56FDF342-FD6D-11d0-958A-006097C9A090")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct ITaskbarList : ITaskbarList.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ITaskbarList));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList*, Guid*, void**, int>)(lpVtbl[0]))((ITaskbarList*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ITaskbarList*, uint>)(lpVtbl[1]))((ITaskbarList*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ITaskbarList*, uint>)(lpVtbl[2]))((ITaskbarList*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT HrInit()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList*, int>)(lpVtbl[3]))((ITaskbarList*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT HrInit();
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("HrInit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> HrInit;
+
+        public void* AddTab;
+
+        public void* DeleteTab;
+
+        public void* ActivateTab;
+
+        public void* SetActiveAlt;
+    }
+}
+
 /// <summary>The <c>IWICColorContext</c> COM interface (wincodec.h).</summary>
 [Guid("3C613A02-34B2-44ea-9A7C-45AEA9C6FD6D")]
 [NativeInheritance("IUnknown")]
@@ -4806,6 +4874,118 @@ public unsafe partial struct IWICBitmapFrameEncode : IWICBitmapFrameEncode.Inter
     }
 }
 
+/// <summary>The <c>IPropertyBag2</c> COM interface (ocidl.h).</summary>
+[Guid("22F55882-280B-11d0-A8A9-00A0C90C2004")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IPropertyBag2 : IPropertyBag2.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPropertyBag2));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, Guid*, void**, int>)(lpVtbl[0]))((IPropertyBag2*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint>)(lpVtbl[1]))((IPropertyBag2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint>)(lpVtbl[2]))((IPropertyBag2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Read(uint cProperties, PROPBAG2* pPropBag, IErrorLog* pErrLog, VARIANT* pvarValue, HRESULT* phrError)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, PROPBAG2*, IErrorLog*, VARIANT*, HRESULT*, int>)(lpVtbl[3]))((IPropertyBag2*)Unsafe.AsPointer(ref this), cProperties, pPropBag, pErrLog, pvarValue, phrError);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Write(uint cProperties, PROPBAG2* pPropBag, VARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, PROPBAG2*, VARIANT*, int>)(lpVtbl[4]))((IPropertyBag2*)Unsafe.AsPointer(ref this), cProperties, pPropBag, pvarValue);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CountProperties(uint* pcProperties)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint*, int>)(lpVtbl[5]))((IPropertyBag2*)Unsafe.AsPointer(ref this), pcProperties);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPropertyInfo(uint iProperty, uint cProperties, PROPBAG2* pPropBag, uint* pcProperties)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, uint, PROPBAG2*, uint*, int>)(lpVtbl[6]))((IPropertyBag2*)Unsafe.AsPointer(ref this), iProperty, cProperties, pPropBag, pcProperties);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT LoadObject(char* pstrName, uint dwHint, IUnknown* pUnkObject, IErrorLog* pErrLog)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, char*, uint, IUnknown*, IErrorLog*, int>)(lpVtbl[7]))((IPropertyBag2*)Unsafe.AsPointer(ref this), pstrName, dwHint, pUnkObject, pErrLog);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Read(uint cProperties, PROPBAG2* pPropBag, IErrorLog* pErrLog, VARIANT* pvarValue, HRESULT* phrError);
+
+        [VtblIndex(4)]
+        HRESULT Write(uint cProperties, PROPBAG2* pPropBag, VARIANT* pvarValue);
+
+        [VtblIndex(5)]
+        HRESULT CountProperties(uint* pcProperties);
+
+        [VtblIndex(6)]
+        HRESULT GetPropertyInfo(uint iProperty, uint cProperties, PROPBAG2* pPropBag, uint* pcProperties);
+
+        [VtblIndex(7)]
+        HRESULT LoadObject(char* pstrName, uint dwHint, IUnknown* pUnkObject, IErrorLog* pErrLog);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Read")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPBAG2*, IErrorLog*, VARIANT*, HRESULT*, int> Read;
+
+        [NativeTypeName("Write")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPBAG2*, VARIANT*, int> Write;
+
+        [NativeTypeName("CountProperties")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> CountProperties;
+
+        [NativeTypeName("GetPropertyInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, PROPBAG2*, uint*, int> GetPropertyInfo;
+
+        [NativeTypeName("LoadObject")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint, IUnknown*, IErrorLog*, int> LoadObject;
+    }
+}
+
 /// <summary>The <c>IWICComponentFactory</c> COM interface (wincodecsdk.h).</summary>
 [Guid("412D0C3A-9650-44FA-AF5B-DD2A06C8E8FB")]
 [NativeInheritance("IWICImagingFactory")]
@@ -6576,6 +6756,105 @@ public unsafe partial struct IWICComponentInfo : IWICComponentInfo.Interface, IN
     }
 }
 
+/// <summary>The <c>IEnumString</c> COM interface (objidlbase.h).</summary>
+[Guid("00000101-0000-0000-C000-000000000046")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IEnumString : IEnumString.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IEnumString));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, Guid*, void**, int>)(lpVtbl[0]))((IEnumString*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IEnumString*, uint>)(lpVtbl[1]))((IEnumString*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IEnumString*, uint>)(lpVtbl[2]))((IEnumString*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Next(uint celt, char** rgelt, uint* pceltFetched)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, uint, char**, uint*, int>)(lpVtbl[3]))((IEnumString*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Skip(uint celt)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, uint, int>)(lpVtbl[4]))((IEnumString*)Unsafe.AsPointer(ref this), celt);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Reset()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, int>)(lpVtbl[5]))((IEnumString*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Clone(IEnumString** ppenum)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, IEnumString**, int>)(lpVtbl[6]))((IEnumString*)Unsafe.AsPointer(ref this), ppenum);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Next(uint celt, char** rgelt, uint* pceltFetched);
+
+        [VtblIndex(4)]
+        HRESULT Skip(uint celt);
+
+        [VtblIndex(5)]
+        HRESULT Reset();
+
+        [VtblIndex(6)]
+        HRESULT Clone(IEnumString** ppenum);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Next")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char**, uint*, int> Next;
+
+        [NativeTypeName("Skip")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
+
+        [NativeTypeName("Reset")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
+
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> Clone;
+    }
+}
+
 /// <summary>The <c>IWICMetadataReader</c> COM interface (wincodecsdk.h).</summary>
 [Guid("9204FE99-D8FC-4FD5-A001-9536B067A899")]
 [NativeInheritance("IUnknown")]
@@ -7502,6 +7781,105 @@ public unsafe partial struct IWICColorTransform : IWICColorTransform.Interface, 
 
         [NativeTypeName("Initialize")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, IWICColorContext*, IWICColorContext*, Guid*, int> Initialize;
+    }
+}
+
+/// <summary>The <c>IEnumUnknown</c> COM interface (objidlbase.h).</summary>
+[Guid("00000100-0000-0000-C000-000000000046")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IEnumUnknown : IEnumUnknown.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IEnumUnknown));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, Guid*, void**, int>)(lpVtbl[0]))((IEnumUnknown*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint>)(lpVtbl[1]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint>)(lpVtbl[2]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Next(uint celt, IUnknown** rgelt, uint* pceltFetched)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint, IUnknown**, uint*, int>)(lpVtbl[3]))((IEnumUnknown*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Skip(uint celt)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint, int>)(lpVtbl[4]))((IEnumUnknown*)Unsafe.AsPointer(ref this), celt);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Reset()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, int>)(lpVtbl[5]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Clone(IEnumUnknown** ppenum)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, IEnumUnknown**, int>)(lpVtbl[6]))((IEnumUnknown*)Unsafe.AsPointer(ref this), ppenum);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Next(uint celt, IUnknown** rgelt, uint* pceltFetched);
+
+        [VtblIndex(4)]
+        HRESULT Skip(uint celt);
+
+        [VtblIndex(5)]
+        HRESULT Reset();
+
+        [VtblIndex(6)]
+        HRESULT Clone(IEnumUnknown** ppenum);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Next")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IUnknown**, uint*, int> Next;
+
+        [NativeTypeName("Skip")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
+
+        [NativeTypeName("Reset")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
+
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> Clone;
     }
 }
 
@@ -9050,6 +9428,57 @@ public unsafe partial struct IPersist : IPersist.Interface, INativeGuid
     }
 }
 
+/// <summary>The <c>IErrorLog</c> COM interface (oaidl.h).</summary>
+[Guid("3127CA40-446E-11CE-8135-00AA004BB851")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IErrorLog : IErrorLog.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IErrorLog));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IErrorLog*, Guid*, void**, int>)(lpVtbl[0]))((IErrorLog*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[1]))((IErrorLog*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[2]))((IErrorLog*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* AddError;
+    }
+}
+
 /// <summary>The <c>IFont</c> COM interface (ocidl.h).</summary>
 [Guid("BEF6E002-A874-101A-8BBA-00AA00300CAB")]
 [NativeInheritance("IUnknown")]
@@ -9153,57 +9582,6 @@ public unsafe partial struct IFont : IFont.Interface, INativeGuid
         public void* ReleaseHfont;
 
         public void* SetHdc;
-    }
-}
-
-/// <summary>The <c>IServiceProvider</c> COM interface (servprov.h).</summary>
-[Guid("6d5140c1-7436-11ce-8034-00aa006009fa")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IServiceProvider : IServiceProvider.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IServiceProvider));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IServiceProvider*, Guid*, void**, int>)(lpVtbl[0]))((IServiceProvider*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IServiceProvider*, uint>)(lpVtbl[1]))((IServiceProvider*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IServiceProvider*, uint>)(lpVtbl[2]))((IServiceProvider*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* QueryService;
     }
 }
 
@@ -9719,316 +10097,6 @@ public unsafe partial struct ITaskbarList3 : ITaskbarList3.Interface, INativeGui
     }
 }
 
-/// <summary>The <c>IEnumUnknown</c> COM interface (objidlbase.h).</summary>
-[Guid("00000100-0000-0000-C000-000000000046")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IEnumUnknown : IEnumUnknown.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IEnumUnknown));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, Guid*, void**, int>)(lpVtbl[0]))((IEnumUnknown*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint>)(lpVtbl[1]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint>)(lpVtbl[2]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Next(uint celt, IUnknown** rgelt, uint* pceltFetched)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint, IUnknown**, uint*, int>)(lpVtbl[3]))((IEnumUnknown*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Skip(uint celt)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint, int>)(lpVtbl[4]))((IEnumUnknown*)Unsafe.AsPointer(ref this), celt);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Reset()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, int>)(lpVtbl[5]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IEnumUnknown** ppenum)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, IEnumUnknown**, int>)(lpVtbl[6]))((IEnumUnknown*)Unsafe.AsPointer(ref this), ppenum);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Next(uint celt, IUnknown** rgelt, uint* pceltFetched);
-
-        [VtblIndex(4)]
-        HRESULT Skip(uint celt);
-
-        [VtblIndex(5)]
-        HRESULT Reset();
-
-        [VtblIndex(6)]
-        HRESULT Clone(IEnumUnknown** ppenum);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Next")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IUnknown**, uint*, int> Next;
-
-        [NativeTypeName("Skip")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
-
-        [NativeTypeName("Reset")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> Clone;
-    }
-}
-
-/// <summary>The <c>IEnumString</c> COM interface (objidlbase.h).</summary>
-[Guid("00000101-0000-0000-C000-000000000046")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IEnumString : IEnumString.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IEnumString));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, Guid*, void**, int>)(lpVtbl[0]))((IEnumString*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IEnumString*, uint>)(lpVtbl[1]))((IEnumString*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IEnumString*, uint>)(lpVtbl[2]))((IEnumString*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Next(uint celt, char** rgelt, uint* pceltFetched)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, uint, char**, uint*, int>)(lpVtbl[3]))((IEnumString*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Skip(uint celt)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, uint, int>)(lpVtbl[4]))((IEnumString*)Unsafe.AsPointer(ref this), celt);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Reset()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, int>)(lpVtbl[5]))((IEnumString*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IEnumString** ppenum)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, IEnumString**, int>)(lpVtbl[6]))((IEnumString*)Unsafe.AsPointer(ref this), ppenum);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Next(uint celt, char** rgelt, uint* pceltFetched);
-
-        [VtblIndex(4)]
-        HRESULT Skip(uint celt);
-
-        [VtblIndex(5)]
-        HRESULT Reset();
-
-        [VtblIndex(6)]
-        HRESULT Clone(IEnumString** ppenum);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Next")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char**, uint*, int> Next;
-
-        [NativeTypeName("Skip")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
-
-        [NativeTypeName("Reset")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> Clone;
-    }
-}
-
-/// <summary>The <c>IPropertyBag2</c> COM interface (ocidl.h).</summary>
-[Guid("22F55882-280B-11d0-A8A9-00A0C90C2004")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IPropertyBag2 : IPropertyBag2.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPropertyBag2));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, Guid*, void**, int>)(lpVtbl[0]))((IPropertyBag2*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint>)(lpVtbl[1]))((IPropertyBag2*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint>)(lpVtbl[2]))((IPropertyBag2*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Read(uint cProperties, PROPBAG2* pPropBag, IErrorLog* pErrLog, VARIANT* pvarValue, HRESULT* phrError)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, PROPBAG2*, IErrorLog*, VARIANT*, HRESULT*, int>)(lpVtbl[3]))((IPropertyBag2*)Unsafe.AsPointer(ref this), cProperties, pPropBag, pErrLog, pvarValue, phrError);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Write(uint cProperties, PROPBAG2* pPropBag, VARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, PROPBAG2*, VARIANT*, int>)(lpVtbl[4]))((IPropertyBag2*)Unsafe.AsPointer(ref this), cProperties, pPropBag, pvarValue);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CountProperties(uint* pcProperties)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint*, int>)(lpVtbl[5]))((IPropertyBag2*)Unsafe.AsPointer(ref this), pcProperties);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPropertyInfo(uint iProperty, uint cProperties, PROPBAG2* pPropBag, uint* pcProperties)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, uint, PROPBAG2*, uint*, int>)(lpVtbl[6]))((IPropertyBag2*)Unsafe.AsPointer(ref this), iProperty, cProperties, pPropBag, pcProperties);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT LoadObject(char* pstrName, uint dwHint, IUnknown* pUnkObject, IErrorLog* pErrLog)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, char*, uint, IUnknown*, IErrorLog*, int>)(lpVtbl[7]))((IPropertyBag2*)Unsafe.AsPointer(ref this), pstrName, dwHint, pUnkObject, pErrLog);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Read(uint cProperties, PROPBAG2* pPropBag, IErrorLog* pErrLog, VARIANT* pvarValue, HRESULT* phrError);
-
-        [VtblIndex(4)]
-        HRESULT Write(uint cProperties, PROPBAG2* pPropBag, VARIANT* pvarValue);
-
-        [VtblIndex(5)]
-        HRESULT CountProperties(uint* pcProperties);
-
-        [VtblIndex(6)]
-        HRESULT GetPropertyInfo(uint iProperty, uint cProperties, PROPBAG2* pPropBag, uint* pcProperties);
-
-        [VtblIndex(7)]
-        HRESULT LoadObject(char* pstrName, uint dwHint, IUnknown* pUnkObject, IErrorLog* pErrLog);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Read")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPBAG2*, IErrorLog*, VARIANT*, HRESULT*, int> Read;
-
-        [NativeTypeName("Write")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPBAG2*, VARIANT*, int> Write;
-
-        [NativeTypeName("CountProperties")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> CountProperties;
-
-        [NativeTypeName("GetPropertyInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, PROPBAG2*, uint*, int> GetPropertyInfo;
-
-        [NativeTypeName("LoadObject")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint, IUnknown*, IErrorLog*, int> LoadObject;
-    }
-}
-
 /// <summary>The <c>ITaskbarList2</c> COM interface (shobjidl_core.h).</summary>
 [Guid("602D4995-B13A-429b-A66E-1935E44F4317")]
 [NativeInheritance("ITaskbarList")]
@@ -10095,124 +10163,5 @@ public unsafe partial struct ITaskbarList2 : ITaskbarList2.Interface, INativeGui
         public void* SetActiveAlt;
 
         public void* MarkFullscreenWindow;
-    }
-}
-
-/// <summary>The <c>IErrorLog</c> COM interface (oaidl.h).</summary>
-[Guid("3127CA40-446E-11CE-8135-00AA004BB851")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IErrorLog : IErrorLog.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IErrorLog));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IErrorLog*, Guid*, void**, int>)(lpVtbl[0]))((IErrorLog*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[1]))((IErrorLog*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[2]))((IErrorLog*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* AddError;
-    }
-}
-
-/// <summary>The <c>ITaskbarList</c> COM interface (shobjidl_core.h).</summary>
-[Guid("56FDF342-FD6D-11d0-958A-006097C9A090")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct ITaskbarList : ITaskbarList.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ITaskbarList));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList*, Guid*, void**, int>)(lpVtbl[0]))((ITaskbarList*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ITaskbarList*, uint>)(lpVtbl[1]))((ITaskbarList*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ITaskbarList*, uint>)(lpVtbl[2]))((ITaskbarList*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT HrInit()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList*, int>)(lpVtbl[3]))((ITaskbarList*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT HrInit();
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("HrInit")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> HrInit;
-
-        public void* AddTab;
-
-        public void* DeleteTab;
-
-        public void* ActivateTab;
-
-        public void* SetActiveAlt;
     }
 }

@@ -13,6 +13,23 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.Windows;
 
+/// <summary>The <c>CRITICAL_SECTION</c> struct (winnt.h).</summary>
+public unsafe partial struct CRITICAL_SECTION
+{
+    public RTL_CRITICAL_SECTION_DEBUG* DebugInfo;
+    public int LockCount;
+    public int RecursionCount;
+    public HANDLE OwningThread;
+    public HANDLE LockSemaphore;
+    public nuint SpinCount;
+}
+
+/// <summary>The <c>CONDITION_VARIABLE</c> struct (winnt.h).</summary>
+public unsafe partial struct CONDITION_VARIABLE
+{
+    public void* Ptr;
+}
+
 /// <summary>The <c>ICONINFO</c> struct (winuser.h).</summary>
 public unsafe partial struct ICONINFO
 {
@@ -260,15 +277,6 @@ public unsafe partial struct DispatcherQueueOptions
     public DISPATCHERQUEUE_THREAD_APARTMENTTYPE apartmentType;
 }
 
-/// <summary>The <c>Quality</c> struct (strmif.h).</summary>
-public unsafe partial struct Quality
-{
-    public QualityMessageType Type;
-    public int Proportion;
-    public long Late;
-    public long TimeStamp;
-}
-
 /// <summary>The <c>POINTER_DEVICE_CURSOR_INFO</c> struct (winuser.h).</summary>
 public unsafe partial struct POINTER_DEVICE_CURSOR_INFO
 {
@@ -371,12 +379,6 @@ public unsafe partial struct LOGFONTW
     public byte lfQuality;
     public byte lfPitchAndFamily;
     public fixed char lfFaceName[32];
-}
-
-/// <summary>The <c>ColorMatrix</c> struct (gdipluscolormatrix.h).</summary>
-public unsafe partial struct ColorMatrix
-{
-    public fixed float m[25];
 }
 
 /// <summary>The <c>WCS_DEVICE_MHC2_CAPABILITIES</c> struct (icm.h).</summary>
@@ -540,20 +542,6 @@ public unsafe partial struct THREAD_POWER_THROTTLING_STATE
     public uint StateMask;
 }
 
-/// <summary>The <c>Adapter</c> struct (cloneviewhelper.h).</summary>
-public unsafe partial struct Adapter
-{
-    public fixed char AdapterName[128];
-    public int numSources;
-    public _sources_e__FixedBuffer sources;
-
-    [InlineArray(1)]
-    public partial struct _sources_e__FixedBuffer
-    {
-        public Sources e0;
-    }
-}
-
 /// <summary>The <c>TEXTMETRICW</c> struct (wtypes.h).</summary>
 public unsafe partial struct TEXTMETRICW
 {
@@ -635,23 +623,6 @@ public unsafe partial struct SECURITY_ATTRIBUTES
     public BOOL bInheritHandle;
 }
 
-/// <summary>The <c>RTL_CRITICAL_SECTION</c> struct (winnt.h).</summary>
-public unsafe partial struct RTL_CRITICAL_SECTION
-{
-    public RTL_CRITICAL_SECTION_DEBUG* DebugInfo;
-    public int LockCount;
-    public int RecursionCount;
-    public HANDLE OwningThread;
-    public HANDLE LockSemaphore;
-    public nuint SpinCount;
-}
-
-/// <summary>The <c>RTL_CONDITION_VARIABLE</c> struct (winnt.h).</summary>
-public unsafe partial struct RTL_CONDITION_VARIABLE
-{
-    public void* Ptr;
-}
-
 /// <summary>The <c>LOGPALETTE</c> struct (wtypes.h).</summary>
 public unsafe partial struct LOGPALETTE
 {
@@ -727,6 +698,20 @@ public unsafe partial struct TPMPARAMS
 {
     public uint cbSize;
     public RECT rcExclude;
+}
+
+/// <summary>The <c>RTL_CRITICAL_SECTION_DEBUG</c> struct (winnt.h).</summary>
+public unsafe partial struct RTL_CRITICAL_SECTION_DEBUG
+{
+    public ushort Type;
+    public ushort CreatorBackTraceIndex;
+    public SECTION* CriticalSection;
+    public LIST_ENTRY ProcessLocksList;
+    public uint EntryCount;
+    public uint ContentionCount;
+    public uint Flags;
+    public ushort CreatorBackTraceIndexHigh;
+    public ushort Identifier;
 }
 
 /// <summary>The <c>RGBQUAD</c> struct (wingdi.h).</summary>
@@ -810,14 +795,6 @@ public unsafe partial struct FILETIME
     public uint dwHighDateTime;
 }
 
-/// <summary>The <c>Sources</c> struct (cloneviewhelper.h).</summary>
-public unsafe partial struct Sources
-{
-    public uint sourceId;
-    public int numTargets;
-    public fixed uint aTargets[1];
-}
-
 /// <summary>The <c>NEWTEXTMETRICW</c> struct (wingdi.h).</summary>
 public unsafe partial struct NEWTEXTMETRICW
 {
@@ -852,20 +829,6 @@ public unsafe partial struct FONTSIGNATURE
 {
     public fixed uint fsUsb[4];
     public fixed uint fsCsb[2];
-}
-
-/// <summary>The <c>RTL_CRITICAL_SECTION_DEBUG</c> struct (winnt.h).</summary>
-public unsafe partial struct RTL_CRITICAL_SECTION_DEBUG
-{
-    public ushort Type;
-    public ushort CreatorBackTraceIndex;
-    public SECTION* CriticalSection;
-    public LIST_ENTRY ProcessLocksList;
-    public uint EntryCount;
-    public uint ContentionCount;
-    public uint Flags;
-    public ushort CreatorBackTraceIndexHigh;
-    public ushort Identifier;
 }
 
 /// <summary>The <c>__UPV</c> union (wabdefs.h).</summary>

@@ -21,6 +21,14 @@ for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
     for a, b in re.findall(r'\b(\w+)\s*\.\s*([A-Z_][A-Za-z0-9_]*)\b', s):
         qual[b].add(a)
 
+static_imports = collections.Counter()
+for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+    for ns_, cls_ in re.findall(r'using static TerraFX\.Interop\.(Windows|DirectX)\.(\w+);', open(f, encoding='utf-8', errors='replace').read()):
+        static_imports[(ns_, cls_)] += 1
+static_class_ns = {}
+for (ns_, cls_), cnt in static_imports.most_common():
+    static_class_ns.setdefault(cls_, ns_)
+
 DX_HEADERS = re.compile(r'^(d2d1|d2dbasetypes|dcommon|dwrite|dcomp|dxgi|d3d11|d3dcommon|d2derr|dxgidebug|directxmath)')
 WINRT_HEADERS = re.compile(r'^windows\.ui\.composition\.interop')
 
@@ -58,6 +66,7 @@ PRIM = {
     'LPCITEMIDLIST': 'ITEMIDLIST*', 'PCIDLIST_ABSOLUTE': 'ITEMIDLIST*', 'PIDLIST_ABSOLUTE': 'ITEMIDLIST*', 'PCUITEMID_CHILD': 'ITEMIDLIST*',
     'BLENDFUNCTION': 'BLENDFUNCTION', 'LSTATUS': 'int', 'PTAGTYPE': 'uint*', 'TAGTYPE': 'uint', 'VARIANT': 'VARIANT', 'VARIANTARG': 'VARIANT', 'MMRESULT': 'uint', 'HRSRC': 'HRSRC', 'HHOOK': 'HHOOK', 'HACCEL': 'HACCEL',
 }
+RENAMED = {'RTL_CRITICAL_SECTION': 'CRITICAL_SECTION', 'RTL_CONDITION_VARIABLE': 'CONDITION_VARIABLE', 'RTL_SRWLOCK': 'SRWLOCK'}
 HANDLE_TYPES = set(db['handles']) | {'HANDLE', 'HGDIOBJ', 'HGLOBAL', 'HLOCAL', 'HMODULE', 'HINSTANCE', 'HKEY', 'HTHEME', 'HPROFILE',
                                      'HPAINTBUFFER', 'HCURSOR', 'DPI_AWARENESS_CONTEXT', 'HRSRC'}
 SPECIAL = {'HRESULT', 'BOOL', 'LPARAM', 'WPARAM', 'LRESULT', 'PROPVARIANT', 'LARGE_INTEGER', 'ULARGE_INTEGER', 'DXGI_RGBA'}
@@ -71,6 +80,9 @@ handles_used = set()
 
 def resolve(name, ptr=0, depth=0):
     """C type name + pointer count -> C# type string."""
+    if name in RENAMED:
+        need(name)
+        return RENAMED[name] + '*' * ptr
     if name in PRIM:
         t = PRIM[name]
         if t in HANDLE_TYPES: handles_used.add(t)
@@ -118,16 +130,21 @@ def header_of(name):
     if k == 'struct': return db['structs'][name][2]
     return 'windows.h'
 
+for _src, _dst in RENAMED.items():
+    if _dst in ids: need(_src)
 for n in ('IUnknown', 'IStream'):
     pass
 declared = set()
 for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
-    if '005_' in f: continue
+    if '005_' in f or f.endswith(('PinvokeStructs.cs', 'DirectWrite/x64.cs')): continue
     s = open(f, encoding='utf-8', errors='replace').read()
     declared.update(re.findall(r'\b(?:class|struct|enum|interface|record|delegate\s+\w+)\s+(\w+)', s))
+SKIP_SEED = {'IServiceProvider'}   # System.IServiceProvider is what the files mean
 for n in ids:
-    if n in kind_of and n not in HAND_WRITTEN and n not in declared and re.search(r'[A-Z]', n) and not header_of(n).startswith('windowsnumerics') and (kind_of[n] != 'iface' or (n in db['iid'] and n[0] == 'I')):
+    if n in kind_of and n not in HAND_WRITTEN and n not in SKIP_SEED and (n not in declared or re.match(r'^[A-Z0-9_]+$', n) or (n in db['iid'] and n[0] == 'I')) and re.search(r'[A-Z]', n) and not header_of(n).startswith(('windowsnumerics', 'gdiplus', 'strmif', 'cloneviewhelper', 'd2d1helper')) and (kind_of[n] != 'iface' or (n in db['iid'] and n[0] == 'I')):
         need(n)
+        if not re.match(r'^[A-Z0-9_]+$', n) and not (n in db['iid'] and n[0] == 'I'):
+            sys.stderr.write('seed? %s %s\n' % (n, header_of(n)))
 
 # ---------------------------------------------------------------- interfaces
 def slots_of(name):
@@ -484,8 +501,8 @@ def emit_struct(name):
     from parse import clean, NOISE
     body = clean(body)
     se = StructEmitter()
-    se.emit(kind, name, body, 0)
-    return '/// <summary>The <c>%s</c> %s (%s).</summary>\n' % (name, kind, hdr) + se.text
+    se.emit(kind, RENAMED.get(name, name), body, 0)
+    return '/// <summary>The <c>%s</c> %s (%s).</summary>\n' % (RENAMED.get(name, name), kind, hdr) + se.text
 
 # ---------------------------------------------------------------- functions, constants, guids
 func_lines = collections.defaultdict(list)
@@ -566,12 +583,7 @@ def emit_consts():
             t, v, hdr = cv
             ns = ns_of_header(hdr)
             if ns == 'WinRT': ns = 'Windows'
-            cls = None
-            for q in sorted(qual.get(n, ())):
-                if q not in ('Windows', 'DirectX', 'TFXWindows', 'W', 'WW', 'WSR', 'TWW', 'TWD', 'DX') and q not in kind_of and (q not in HAND_WRITTEN or q in HANDLE_TYPES) and re.match(r'^[A-Z][A-Z0-9_]*$', q):
-                    cls = q
-            if cls is None:
-                cls = 'Windows' if ns == 'Windows' else 'DirectX'
+            cls = choose_class(n, ns)
             if t == 'HKEY':
                 const_lines['Windows']['HKEY'].append('    public static HKEY %s => (HKEY)(%s);' % (n, v))
                 continue
@@ -581,11 +593,23 @@ def emit_consts():
                 const_lines[ns if cls in ('Windows', 'DirectX') else cls_ns(cls, ns)][cls].append('    public const %s %s = %s;' % (t, n, v))
         if n in db['guids'] and n not in kind_of:
             vals, hdr = db['guids'][n]
-            cls = n.split('_')[0] if n.split('_')[0] in GUID_CLASSES else ('Windows' if ns_of_header(hdr) != 'DirectX' else 'DirectX')
-            ns = 'Windows' if cls in GUID_CLASSES else ns_of_header(hdr)
+            gns = 'Windows' if ns_of_header(hdr) != 'DirectX' else 'DirectX'
+            cls = n.split('_')[0] if n.split('_')[0] in GUID_CLASSES else choose_class(n, gns)
+            ns = 'Windows' if cls in GUID_CLASSES else (gns if cls in ('Windows', 'DirectX') else cls_ns(cls, gns))
             const_lines[ns][cls].append(guid_prop(n, guid_from_define(vals)))
 
+def choose_class(n, ns):
+    for q in sorted(qual.get(n, ())):
+        if q != n and q not in ('Windows', 'DirectX', 'TFXWindows', 'W', 'WW', 'WSR', 'TWW', 'TWD', 'DX') and q not in kind_of and (q not in HAND_WRITTEN or q in HANDLE_TYPES) and re.match(r'^[A-Z][A-Z0-9_]*$', q):
+            return q
+    prefix = n.split('_')[0]
+    if prefix != n and prefix in static_class_ns and prefix not in kind_of and prefix not in HAND_WRITTEN:
+        return prefix
+    return 'Windows' if ns in ('Windows', 'WinRT') else 'DirectX'
+
 def cls_ns(cls, default):
+    if cls in static_class_ns:
+        return static_class_ns[cls]
     if cls in ('DXGI', 'D2D1', 'D2DERR', 'DWRITE', 'D3D11', 'DXGI_ERROR', 'DXGI_STATUS', 'D3D', 'Constants', 'DIRECTX_MATH'):
         return 'DirectX'
     return 'Windows'
@@ -636,13 +660,16 @@ os.makedirs(outdir, exist_ok=True)
 for f in glob.glob(os.path.join(outdir, '*.g.cs')): os.remove(f)
 for (ns, kind), items in texts.items():
     open(os.path.join(outdir, '%s.%s.g.cs' % (ns, kind)), 'w').write(HEAD % ns + '\n\n'.join(items) + '\n')
+for cls_, ns_ in static_class_ns.items():
+    if cls_ not in kind_of and cls_ not in HAND_WRITTEN and cls_ not in ('Windows', 'DirectX'):
+        const_lines[ns_][cls_]
 for ns in ('Windows', 'DirectX'):
     parts = []
     for cls, lines in sorted(const_lines[ns].items()):
         if cls == ns:
             lines = lines + func_lines[ns]
         kw = 'public unsafe partial struct' if cls in HANDLE_TYPES else 'public static unsafe partial class'
-        parts.append('%s %s\n{\n%s\n}' % (kw, cls, '\n\n'.join(sorted(set(lines), key=lines.index))))
+        parts.append('%s %s\n{\n%s\n}' % (kw, cls, '\n\n'.join(sorted(set(lines), key=lines.index))) if lines else '%s %s\n{\n}' % (kw, cls))
     if ns not in const_lines[ns] and func_lines[ns]:
         parts.append('public static unsafe partial class %s\n{\n%s\n}' % (ns, '\n\n'.join(func_lines[ns])))
     open(os.path.join(outdir, '%s.Constants.g.cs' % ns), 'w').write(HEAD % ns + '\n\n'.join(parts) + '\n')
