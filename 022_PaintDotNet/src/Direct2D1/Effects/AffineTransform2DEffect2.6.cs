@@ -1,5 +1,6 @@
 #pragma warning disable IDE0007 // Use implicit type
 
+using ComputeSharp;
 using ComputeSharp.D2D1;
 using ComputeSharp.D2D1.Interop;
 using PaintDotNet.Rendering;
