@@ -1,46 +1,53 @@
 using System;
+using System.Runtime.CompilerServices;
 
-namespace PaintDotNet;
-
-/// <summary>
-/// Helpers for implementing <see cref="object.Equals(object?)"/> and the == operator on top of
-/// <see cref="IEquatable{T}"/>.
-/// </summary>
-public static class EquatableUtil
+namespace PaintDotNet
 {
-    /// <summary>True when <paramref name="obj"/> is a <typeparamref name="T"/> equal to <paramref name="self"/>.</summary>
-    public static bool Equals<T>(T self, object? obj)
-        where T : IEquatable<T>
-    {
-        return obj is T other && self.Equals(other);
-    }
-
     /// <summary>
-    /// The same test with the argument's static type given as well.
+    /// The shared bodies of Equals(object) and operator == for types that implement
+    /// <see cref="IEquatable{T}"/>.
     /// </summary>
-    public static bool Equals<T, TOther>(T self, TOther? obj)
-        where T : IEquatable<T>
+    internal static class EquatableUtil
     {
-        return obj is T other && self.Equals(other);
-    }
-
-    /// <summary>
-    /// The == operator of a reference type: two nulls are equal, one null is not, otherwise
-    /// <see cref="IEquatable{T}.Equals(T)"/> decides.
-    /// </summary>
-    public static bool OperatorEquals<T>(T? a, T? b)
-        where T : class, IEquatable<T>
-    {
-        if (ReferenceEquals(a, b))
+        /// <summary>
+        /// For Equals(object): true only when <paramref name="other"/> is a <typeparamref name="T"/>
+        /// equal to <paramref name="self"/>.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static bool Equals<T, TOther>(in T self, TOther? other)
+            where T : IEquatable<T>
         {
-            return true;
+            return other is T otherT && self.Equals(otherT);
         }
 
-        if (a is null || b is null)
+        /// <summary>
+        /// For operator ==: two nulls are equal, a null and a non-null are not.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static bool OperatorEquals<T>(T? a, T? b)
+            where T : IEquatable<T>
         {
-            return false;
+            if (a is null)
+            {
+                return b is null;
+            }
+
+            return b is not null && a.Equals(b);
         }
 
-        return a.Equals(b);
+        /// <summary>
+        /// Compares two blocks of memory byte for byte.
+        /// </summary>
+        public static unsafe bool Equals(void* pFirst, void* pSecond, nint byteCount)
+        {
+            ArgumentOutOfRangeException.ThrowIfNegative(byteCount);
+            if (pFirst == pSecond)
+            {
+                return true;
+            }
+
+            return new ReadOnlySpan<byte>(pFirst, checked((int)byteCount))
+                .SequenceEqual(new ReadOnlySpan<byte>(pSecond, checked((int)byteCount)));
+        }
     }
 }
