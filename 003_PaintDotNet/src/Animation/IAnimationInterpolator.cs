@@ -1,0 +1,10 @@
+using PaintDotNet.ComponentModel;
+using System.Diagnostics;
+
+namespace PaintDotNet.Animation;
+
+// Members as forwarded by IAnimationInterpolatorProxy.cs.
+public interface IAnimationInterpolator
+    : IObjectRef
+{
+}

@@ -1,0 +1,14 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
+using System.Diagnostics;
+
+namespace PaintDotNet.Animation;
+
+// Members as forwarded by IAnimationStoryboardEventHandlerProxy.cs.
+public interface IAnimationStoryboardEventHandler
+    : IObjectRef
+{
+    internal void OnStatusChanged(RefCreator<IAnimationStoryboard> storyboard, AnimationStoryboardStatus newStatus, AnimationStoryboardStatus previousStatus);
+
+    void OnUpdated(RefCreator<IAnimationStoryboard> storyboard);
+}

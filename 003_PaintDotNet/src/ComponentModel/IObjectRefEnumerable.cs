@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Collections;
+using System.Diagnostics.CodeAnalysis;
+using System;
+
+namespace PaintDotNet.ComponentModel;
+
+// Members as forwarded by IObjectRefEnumerableProxy.cs.
+public interface IObjectRefEnumerable
+    : IEnumerable, IInternalImpl
+{
+    IEnumerator<IObjectRef> GetEnumerator();
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace PaintDotNet.Direct2D1;
+
+// Members as forwarded by IGeometryRealizationProxy.cs.
+public interface IGeometryRealization
+    : IFactoryProperty, IInternalImpl, IDirect2DResource
+{
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace PaintDotNet.Direct3D11;
+
+/// <summary>
+/// Wrapper for a pixel shader with no extra members. Only the disposal checks are added.
+/// </summary>
+internal interface ID3D11PixelShader
+    : IInternalImpl, ID3D11DeviceChild
+{
+}

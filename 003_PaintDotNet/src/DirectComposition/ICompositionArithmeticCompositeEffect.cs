@@ -1,0 +1,8 @@
+
+namespace PaintDotNet.DirectComposition;
+
+// Members as forwarded by ICompositionArithmeticCompositeEffectProxyFactory.cs.
+public interface ICompositionArithmeticCompositeEffect
+    : ICompositionFilterEffect
+{
+}

@@ -1,0 +1,8 @@
+
+namespace PaintDotNet.DirectComposition;
+
+// Members as forwarded by ICompositionDevice3Proxy.cs.
+internal interface ICompositionDevice3
+    : ICompositionDevice2
+{
+}

@@ -1,0 +1,8 @@
+
+namespace PaintDotNet.DirectComposition;
+
+// Members as forwarded by ICompositionEffectGroupProxy.cs.
+public interface ICompositionEffectGroup
+    : ICompositionEffect
+{
+}

@@ -1,0 +1,8 @@
+
+namespace PaintDotNet.DirectComposition;
+
+// Members as forwarded by ICompositionFilterEffectProxy.cs.
+public interface ICompositionFilterEffect
+    : ICompositionEffect
+{
+}

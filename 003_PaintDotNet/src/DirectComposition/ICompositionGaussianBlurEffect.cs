@@ -1,0 +1,8 @@
+
+namespace PaintDotNet.DirectComposition;
+
+// Members as forwarded by ICompositionGaussianBlurEffectProxy.cs.
+public interface ICompositionGaussianBlurEffect
+    : ICompositionFilterEffect
+{
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace PaintDotNet.DirectWrite;
+
+// Members as forwarded by DirectWrite.Proxies.cs.
+public interface IFontFileLoader
+    : IInternalImpl
+{
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel;
+using System;
+
+namespace PaintDotNet.Dxgi;
+
+// Members as forwarded by IDxgiOutputProxy.cs.
+public interface IDxgiOutput
+    : IDxgiObject, IInternalImpl
+{
+    internal PaintDotNet.Dxgi.DxgiOutputDescription Description { get; }
+}

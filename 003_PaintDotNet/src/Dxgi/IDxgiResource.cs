@@ -1,0 +1,10 @@
+using System.ComponentModel;
+using System;
+
+namespace PaintDotNet.Dxgi;
+
+// Members as forwarded by IDxgiResourceProxy.cs.
+public interface IDxgiResource
+    : IDxgiDeviceSubObject, IDxgiObject, IInternalImpl
+{
+}
