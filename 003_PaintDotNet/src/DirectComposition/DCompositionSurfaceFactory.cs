@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.Windows;
-using InlineIL;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet.DirectComposition

@@ -1,5 +1,5 @@
 using OpenCvSharp;
-using OpenCvSharp.Blob;
+using Point = OpenCvSharp.Point;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Model;
 using System;
 using System.Collections.Generic;

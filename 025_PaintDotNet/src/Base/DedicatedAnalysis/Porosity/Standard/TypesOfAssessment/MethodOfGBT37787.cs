@@ -58,7 +58,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                             PhaseModel phaseModel = analysis.phaseModels[i];
                             Mat originalGray = analysis.binaryMat;
                             Mat hierarchy1 = new Mat();
-                            Mat grayMat = Mat.FromImageData(originalGray.ToBytes(".png"), ImreadModes.GrayScale);
+                            Mat grayMat = Mat.FromImageData(originalGray.ToBytes(".png"), ImreadModes.Grayscale);
                             //找到颗粒所有轮廓
                             Cv2.FindContours(grayMat, out Mat[] contours1, hierarchy1, RetrievalModes.External, ContourApproximationModes.ApproxNone);
                             Mat[] splie = originalGray.Split();
@@ -117,7 +117,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                                 }
 
                                 Mat hierarchy1 = new Mat();
-                                Mat grayMat = Mat.FromImageData(newMat.ToBytes(".png"), ImreadModes.GrayScale);
+                                Mat grayMat = Mat.FromImageData(newMat.ToBytes(".png"), ImreadModes.Grayscale);
                                 //找到颗粒所有轮廓
                                 Cv2.FindContours(grayMat, out Mat[] contours1, hierarchy1, RetrievalModes.External, ContourApproximationModes.ApproxNone);
                                 Mat[] split = newMat.Split();
@@ -207,7 +207,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                         {
                             OpenCvSharp.Mat frame = phaseModel.mat;
                             Mat hierarchy1 = new Mat();
-                            Mat grayMat = Mat.FromImageData(frame.ToBytes(".png"), ImreadModes.GrayScale);
+                            Mat grayMat = Mat.FromImageData(frame.ToBytes(".png"), ImreadModes.Grayscale);
 
                             //找到颗粒所有轮廓
                             Cv2.FindContours(grayMat, out Mat[] contours1, hierarchy1, RetrievalModes.External, ContourApproximationModes.ApproxNone);
@@ -293,7 +293,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                                 Mat newmat1 = new Mat(phaseModel.mat, new OpenCvSharp.Rect(rect_x, rect_y, rect_width, rect_height));
 
                                 Mat hierarchy1 = new Mat();
-                                Mat grayMat = Mat.FromImageData(newmat1.ToBytes(".png"), ImreadModes.GrayScale);
+                                Mat grayMat = Mat.FromImageData(newmat1.ToBytes(".png"), ImreadModes.Grayscale);
                                 //找到原图中a相的轮廓
                                 Cv2.FindContours(grayMat, out Mat[] contours1, hierarchy1, RetrievalModes.External, ContourApproximationModes.ApproxNone);
                                 Mat[] split = newmat1.Split();
