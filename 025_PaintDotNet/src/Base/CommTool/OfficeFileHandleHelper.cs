@@ -663,7 +663,7 @@ namespace PaintDotNet.Base.CommTool
                 {
                     // The dictionary value is an A1-style address. The default value type returns
                     // the computed value, not the formula.
-                    dynamic value = m_worksheet.Range[kv.Value].get_Value(Excel.XlRangeValueDataType.xlRangeValueDefault);
+                    dynamic value = m_worksheet.get_Range(kv.Value).get_Value(Excel.XlRangeValueDataType.xlRangeValueDefault);
                     string newV = value == null ? "" : Convert.ToString(value);
                     needContentDic.Add(kv.Key, newV);
                 }
@@ -833,7 +833,7 @@ namespace PaintDotNet.Base.CommTool
                                     }
                                     // Clipboard calls require an STA thread, as Windows Forms
                                     // uses, and they replace whatever the user had copied.
-                                    Clipboard.SetDataObject(bn); //将图片保存到剪切板中
+                                    System.Windows.Forms.Clipboard.SetDataObject(bn); //将图片保存到剪切板中
                                     bm.Range.Paste();//从剪切板中粘贴到文档中
                                     // Width and height go to the document's first inline shape,
                                     // not to a shape found through the bookmark range.
@@ -998,7 +998,7 @@ namespace PaintDotNet.Base.CommTool
                                         disH = (float)(28.35 * picH * magnification) / 10000;
                                         disW = (float)(disH * ratio);
                                     }
-                                    Clipboard.SetDataObject(bn);//将图片保存到剪切板中
+                                    System.Windows.Forms.Clipboard.SetDataObject(bn);//将图片保存到剪切板中
                                     bm.Range.Paste();//从剪切板中粘贴到文档中
                                     m_doc.InlineShapes[1].Width = disW;
                                     m_doc.InlineShapes[1].Height = disH;

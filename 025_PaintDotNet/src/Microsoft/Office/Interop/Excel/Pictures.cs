@@ -15,7 +15,7 @@ namespace Microsoft.Office.Interop.Excel
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(0x75)][return: MarshalAs(UnmanagedType.Struct)]
         object Delete();
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(0xeb)][return: MarshalAs(UnmanagedType.Struct)]
-        object Select([In, Optional, MarshalAs(UnmanagedType.Struct)] object Replace);
+        dynamic Select([In, Optional, MarshalAs(UnmanagedType.Struct)] object Replace);
 
         [DispId(0x76)]
         int Count { [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)] get; }

@@ -1,0 +1,8 @@
+namespace Microsoft.Office.Interop.Word
+{
+    public enum WdLineStyle
+    {
+        wdLineStyleSingle = 1,
+        wdLineStyleThickThinLargeGap = 16
+    }
+}
