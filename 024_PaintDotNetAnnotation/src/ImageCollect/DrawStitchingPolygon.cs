@@ -1,7 +1,8 @@
 #region Imports
 
 using PaintDotNet.Annotation.Enum;
-using PaintDotNet.Base.SettingModel.LabelStyleModel;
+using PaintDotNet.Base.SettingModel;
+using static PaintDotNet.Base.SettingModel.LabelStyleModel;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

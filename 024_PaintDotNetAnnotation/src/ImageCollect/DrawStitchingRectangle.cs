@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.LabelStyleModel;
+using static PaintDotNet.Base.SettingModel.LabelStyleModel;
 using PaintDotNet.Annotation.Enum;
 using System.Collections.Generic;
 using System.Windows.Forms;

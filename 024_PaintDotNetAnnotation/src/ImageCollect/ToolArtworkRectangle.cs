@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using PaintDotNet.Annotation.Enum;
 
-using PaintDotNet.Base.SettingModel.LabelStyleModel;
+using static PaintDotNet.Base.SettingModel.LabelStyleModel;
 
 namespace PaintDotNet.Annotation.ImageCollect
 {

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 using PaintDotNet.Annotation.Enum;
 
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.RulerModel;
-using PaintDotNet.Base.SettingModel.LabelStyleModel;
+using static PaintDotNet.Base.SettingModel.RulerModel;
+using static PaintDotNet.Base.SettingModel.LabelStyleModel;
 
 namespace PaintDotNet.Annotation.ImageCollect
 {

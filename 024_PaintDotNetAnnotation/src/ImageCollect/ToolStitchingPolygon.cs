@@ -1,6 +1,6 @@
 using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.LabelStyleModel;
+using static PaintDotNet.Base.SettingModel.LabelStyleModel;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

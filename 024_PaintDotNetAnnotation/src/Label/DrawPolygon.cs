@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.LabelStyleModel;
+using static PaintDotNet.Base.SettingModel.LabelStyleModel;
 
 namespace PaintDotNet.Annotation.Label
 {

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.LabelStyleModel;
+using static PaintDotNet.Base.SettingModel.LabelStyleModel;
 using PaintDotNet.Annotation.Enum;
 
 namespace PaintDotNet.Annotation.Label

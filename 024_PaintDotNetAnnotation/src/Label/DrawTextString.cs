@@ -1,7 +1,7 @@
 namespace PaintDotNet.Annotation.Label
 {
     using PaintDotNet.Base.SettingModel;
-    using PaintDotNet.Base.SettingModel.LabelStyleModel;
+    using static PaintDotNet.Base.SettingModel.LabelStyleModel;
     using PaintDotNet.SystemLayer;
     using System;
     using System.Collections.Generic;

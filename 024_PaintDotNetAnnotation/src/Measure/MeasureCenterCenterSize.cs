@@ -8,7 +8,7 @@ using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base;
 using System.Linq;
 using PaintDotNet.Base.SettingModel;
-using  PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static  PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using PaintDotNet.Base.CommTool;
 
 namespace PaintDotNet.Annotation.Measure

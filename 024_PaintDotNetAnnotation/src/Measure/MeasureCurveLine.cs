@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using PaintDotNet.Resources;
 using Math = System.Math;
 using MeasureCurveLineStyleModel = PaintDotNet.Base.SettingModel.MeasureStyleModel.MeasureCurveLine;

@@ -8,7 +8,7 @@ using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 
 namespace PaintDotNet.Annotation.Measure
 {

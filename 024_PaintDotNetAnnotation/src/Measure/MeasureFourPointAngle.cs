@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using PaintDotNet.Annotation.PropertyWindow;
 using PaintDotNet.Base.SettingModel;
 using PaintDotNet.Annotation.Attributes;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using PaintDotNet.Base.CommTool;
 using MeasureFourPointAngleModel = PaintDotNet.Base.SettingModel.MeasureStyleModel.MeasureFourPointAngle;
 

@@ -1,7 +1,7 @@
 using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,6 +1,6 @@
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using System;
 using System.Collections.Generic;
 using PaintDotNet.Annotation.Enum;

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using System.Drawing;
 using PaintDotNet.Annotation.MeasureAction;
 using System.Drawing.Drawing2D;

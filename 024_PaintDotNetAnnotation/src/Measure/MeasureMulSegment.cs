@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using PaintDotNet.Base;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using PaintDotNet.Annotation.Enum;
 using System.Linq;
 using PaintDotNet.Resources;

@@ -6,7 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 
 namespace PaintDotNet.Annotation.Measure
 {

@@ -2,7 +2,7 @@ using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Annotation.Measure;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

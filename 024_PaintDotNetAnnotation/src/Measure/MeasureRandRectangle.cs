@@ -10,7 +10,7 @@ using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using MeasureRandRectangleModel = PaintDotNet.Base.SettingModel.MeasureStyleModel.MeasureRandRectangle;
 
 #endregion

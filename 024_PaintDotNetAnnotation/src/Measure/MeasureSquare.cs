@@ -6,7 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base.SettingModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using PaintDotNet.Resources;
 using PaintDotNet.Base.CommTool;
 

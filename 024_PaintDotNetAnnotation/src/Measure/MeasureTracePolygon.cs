@@ -1,8 +1,7 @@
-using PaintDotNet.Annotation.Base;
 using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base.SettingModel;
 using PaintDotNet.Base.SettingModel.AnnotationStyleModel;
-using PaintDotNet.Base.SettingModel.MeasureStyleModel;
+using static PaintDotNet.Base.SettingModel.MeasureStyleModel;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

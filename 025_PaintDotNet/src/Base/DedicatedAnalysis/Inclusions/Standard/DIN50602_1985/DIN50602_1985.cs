@@ -38,6 +38,10 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.DIN50602_1985
             globalSettings.colorOfInclusions.Add("LightBlue", new InclusionsGlobalSettings.ColorOfInclusions("LightBlue", new InclusionsGlobalSettings.TypesOfInclusions[] { globalSettings.typeDics["OG"] }, Color.LightBlue));
         }
 
+        public override void edgeErrorsCorrection(List<Inclusion> inclusions)
+        {
+        }
+
         /// <summary>
         /// Each type gets two votes when it matches the shape class and one vote for each of its
         /// types in the inclusion's colour. The type with the most votes wins. For example, an α
