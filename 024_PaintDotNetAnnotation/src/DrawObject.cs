@@ -31,6 +31,9 @@ namespace PaintDotNet.Annotation
         public PointF endPoint;
         public RectangleF rectangle;
 
+        /// <summary>Points of the shapes that are point lists (views, polygons).</summary>
+        protected List<PointF> pointArrayList;
+
         /// <summary>Free text carried by text-like labels (the text box contents, a distance...).</summary>
         public string textboxMessage;
 

@@ -12,10 +12,6 @@ namespace PaintDotNet.Annotation.Util
 {
 }
 
-namespace PaintDotNet.Annotation.View.Document
-{
-}
-
 namespace PaintDotNet.Annotation.PropertyWindow.PropertyColumn
 {
 }

@@ -10,6 +10,9 @@ namespace PaintDotNet.Annotation
     /// </summary>
     public abstract class ToolObject : Tool
     {
+        /// <summary>The object the last press added; its addition is recorded on release.</summary>
+        private static DrawObject lastAddedObject;
+
         /// <summary>
         /// Adds a new object selected alone, at index 0 of the surface's list.
         /// </summary>
@@ -18,6 +21,7 @@ namespace PaintDotNet.Annotation
             drawArea.GraphicsList.UnselectAll();
             o.Selected = true;
             drawArea.GraphicsList.Add(o);
+            lastAddedObject = o;
             drawArea.Capture = true;
             drawArea.GraphicsList.Dirty = true;
             drawArea.SetDirty();
@@ -50,15 +54,20 @@ namespace PaintDotNet.Annotation
         }
 
         /// <summary>
-        /// Finishes the object at index 0: normalizes it and records its addition for undo.
+        /// Finishes the object at index 0: normalizes it and records its addition for undo. A
+        /// tool that dropped its new object (a click without a drag) leaves nothing to record.
         /// </summary>
         public static void OnMouseUpTwo(ISurfaceBox drawArea, MouseEventArgs e)
         {
             if (drawArea.GraphicsList.Count > 0)
             {
-                drawArea.GraphicsList[0].Normalize();
-                drawArea.AddCommandToHistory(new CommandAdd(drawArea.GraphicsList[0]));
+                DrawObject o = drawArea.GraphicsList[0];
+                o.Normalize();
+                if (ReferenceEquals(o, lastAddedObject))
+                    drawArea.AddCommandToHistory(new CommandAdd(o));
             }
+
+            lastAddedObject = null;
 
             drawArea.Capture = false;
             drawArea.GraphicsList.Dirty = true;

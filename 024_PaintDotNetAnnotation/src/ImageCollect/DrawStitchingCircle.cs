@@ -294,7 +294,7 @@ namespace PaintDotNet.Annotation.ImageCollect
         /// <returns>The rectangle for the given handle.</returns>
         public override Rectangle GetHandleRectangle(int handleNumber)
         {
-            if (DrawStithchingBase.lockType != DrawStithchingBase.LockType.Unlock)
+            if (DrawStithchingBase.lockType != LockType.NULL)
             {
                 return new Rectangle();
             }

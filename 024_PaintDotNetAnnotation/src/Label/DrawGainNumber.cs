@@ -126,22 +126,22 @@ namespace PaintDotNet.Annotation.Label
                 // throws here, and any other number leaves the origin unchanged.
                 switch ((TagLocation)System.Enum.ToObject(typeof(TagLocation), int.Parse(position)))
                 {
-                    case TagLocation.LeftTop:    //左上角的點
+                    case TagLocation.UpLeft:    //左上角的點
                         startPoint.X = 0 + remote;
                         startPoint.Y = 0 + remote;
                         break;
-                    case TagLocation.RightTop:   //右上角的點
+                    case TagLocation.UpRight:   //右上角的點
                         // The box width is the text width plus a margin on each side, so the right
                         // edge ends remote pixels inside the document.
                         startPoint.X = Convert.ToInt32(documentSize.Width) - MPsize.Width - (2*margin) - remote;
                         startPoint.Y = 0 + remote;
 
                         break;
-                    case TagLocation.LeftBottom:  //左下角的點
+                    case TagLocation.DownLeft:  //左下角的點
                         startPoint.X = 0 + remote;
                         startPoint.Y = Convert.ToInt32(documentSize.Height) - MPsize.Height - (2*margin) - remote;
                         break;
-                    case TagLocation.RightBottom:   //右下角的點
+                    case TagLocation.DownRight:   //右下角的點
                         startPoint.X = Convert.ToInt32(documentSize.Width) - MPsize.Width - (2 * margin) - remote;
                         startPoint.Y = Convert.ToInt32(documentSize.Height) - MPsize.Height - (2 * margin) - remote;
                         break;

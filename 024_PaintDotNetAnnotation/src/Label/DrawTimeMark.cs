@@ -113,19 +113,19 @@ namespace PaintDotNet.Annotation.Label
                  SizeF DocSize=ISurfaceBox.GetDocumentSize();
                 switch(int.Parse( positionFlag) )
                 {
-                    case (int)TagLocation.LeftTop:
+                    case (int)TagLocation.UpLeft:
                         startPoint.X=0+j;
                         startPoint.Y=0+j;
                         break;
-                    case (int)TagLocation.RightTop:
+                    case (int)TagLocation.UpRight:
                         startPoint.X=Convert.ToInt32(DocSize.Width)-Tsize.Width-2*tm-j;
                         startPoint.Y=0+j;
                         break;
-                    case (int)TagLocation.LeftDown:
+                    case (int)TagLocation.DownLeft:
                         startPoint.X=0+j;
                         startPoint.Y=Convert.ToInt32(DocSize.Height)-Tsize.Height-2*tm-j;
                         break;
-                    case (int)TagLocation.RightDown:
+                    case (int)TagLocation.DownRight:
                         startPoint.X=Convert.ToInt32(DocSize.Width)-Tsize.Width-2*tm-j;
                         startPoint.Y=Convert.ToInt32(DocSize.Height)-Tsize.Height-2*tm-j;
                         break;

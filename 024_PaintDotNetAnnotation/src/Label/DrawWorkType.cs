@@ -111,7 +111,7 @@ namespace PaintDotNet.Annotation.Label
                     pointArray[2]=new PointF((pointArray[0].X+pointArray[1].X)/2, (pointArray[0].Y+pointArray[1].Y)/2);
                 }
 
-                this.ISurfaceBox.getMeasureInfo().TryGetValue(MeasurementUnit.Micrometer, out unitLength);
+                this.ISurfaceBox.getMeasureInfo().TryGetValue(MeasurementUnit.Micron, out unitLength);
                 
                 labelWorkTypeStyleMode.distance=double.Parse(textboxMessage.ToString());
                 double lengthTmp=double.Parse(textboxMessage.ToString())/unitLength;

@@ -283,7 +283,7 @@ namespace PaintDotNet.Annotation.Measure
             else
                 data.Add(MeasureAttributes.PixelArea, Math.Round(Math.PI * radius / 2 * radius / 2, decimalPlaces));
 
-            string physicalArea = Math.Round(Math.PI * radius / 2 * radius / 2 * unitLength, decimalPlaces).ToString();
+            string physicalArea = Math.Round(Math.PI * radius / 2 * radius / 2 * unitLength * unitLength, decimalPlaces).ToString();
             if (physicalArea.IndexOf(".") == -1)
             {
                 for (int i = 0; i < decimalPlaces; i++)
@@ -523,7 +523,7 @@ namespace PaintDotNet.Annotation.Measure
                             rectangle.Height = (float)radius;
                           // The size text is measured, but the rectangle built from it is not
                           // drawn in this branch.
-                          string tempSize = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength, decimalPlaces).ToString() + unit + "²" + "\r\n"
+                          string tempSize = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength * unitLength, decimalPlaces).ToString() + unit + "²" + "\r\n"
                                + Math.Round(radius / 2 * unitLength, decimalPlaces).ToString() + unit + "\r\n"
                                + Math.Round(radius * unitLength, decimalPlaces).ToString() + unit + "\r\n";
 
@@ -593,7 +593,7 @@ namespace PaintDotNet.Annotation.Measure
                     rectangle.Y = (float)(y0 - radius / 2);
                     rectangle.Width = (float)radius;
                     rectangle.Height = (float)radius;
-                    string tempSize = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength, decimalPlaces).ToString() + unit + "²" + "\r\n"
+                    string tempSize = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength * unitLength, decimalPlaces).ToString() + unit + "²" + "\r\n"
                          + Math.Round(radius / 2 * unitLength, decimalPlaces).ToString() + unit + "\r\n"
                          + Math.Round(radius * unitLength, decimalPlaces).ToString() + unit + "\r\n";
 
@@ -711,7 +711,7 @@ namespace PaintDotNet.Annotation.Measure
                     rectangle.Y = (float)(yy0 - radius / 2);
                     rectangle.Width = (float)radius;
                     rectangle.Height = (float)radius;
-                    string tempSize = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength, decimalPlaces).ToString() + unit + "²" + "\r\n"
+                    string tempSize = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength * unitLength, decimalPlaces).ToString() + unit + "²" + "\r\n"
                          + Math.Round(radius / 2 * unitLength, decimalPlaces).ToString() + unit + "\r\n"
                          + Math.Round(radius * unitLength, decimalPlaces).ToString() + unit + "\r\n";
 
@@ -1052,7 +1052,7 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
                       
-                            string s = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength, decimalPlaces).ToString();
+                            string s = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength * unitLength, decimalPlaces).ToString();
                             if (s.IndexOf(".") == -1)
                             {
                                 for (int i = 0; i < decimalPlaces; i++)
@@ -1172,7 +1172,7 @@ namespace PaintDotNet.Annotation.Measure
                     {
                         
                         
-                        string s = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength, decimalPlaces).ToString();
+                        string s = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength * unitLength, decimalPlaces).ToString();
                         if (s.IndexOf(".") == -1)
                         {
                             for (int i = 0; i < decimalPlaces; i++)

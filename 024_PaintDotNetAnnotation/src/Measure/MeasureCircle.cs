@@ -143,7 +143,7 @@ namespace PaintDotNet.Annotation.Measure
             // = 10 gives 78.54 with 2 decimals.
             if (data.ContainsKey(MeasureAttributes.PixelArea)) data[MeasureAttributes.PixelArea] = Math.Round((Math.PI * (radius / 2) * (radius / 2)), decimalPlaces);
             else data.Add(MeasureAttributes.PixelArea, Math.Round((Math.PI * (radius / 2) * (radius / 2)), decimalPlaces));
-            string tempPhysicalArea = Math.Round((Math.PI * (radius / 2) * (radius / 2)) * unitLength, decimalPlaces).ToString();
+            string tempPhysicalArea = Math.Round((Math.PI * (radius / 2) * (radius / 2)) * unitLength * unitLength, decimalPlaces).ToString();
             // This pads the physical area string to exactly decimalPlaces decimals. For example,
             // with 2 places, "12" becomes "12.00" and "12.5" becomes "12.50". Longer fractions
             // cannot occur because the value was already rounded to decimalPlaces.
@@ -344,7 +344,7 @@ namespace PaintDotNet.Annotation.Measure
                 rectangle.Height = (float)radius;
                 //测量框
                 string tempRectangleText =
-                    Math.Round((Math.PI * (radius / 2) * (radius / 2)) * unitLength, decimalPlaces) + unit + "²" + "\r\n" +
+                    Math.Round((Math.PI * (radius / 2) * (radius / 2)) * unitLength * unitLength, decimalPlaces) + unit + "²" + "\r\n" +
                     Math.Round((radius / 2) * unitLength, decimalPlaces) + unit + "\r\n" +
                     Math.Round(radius * unitLength, decimalPlaces) + unit + "\r\n";
                 //计算字符串大小
@@ -518,7 +518,7 @@ namespace PaintDotNet.Annotation.Measure
                         }
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
-                            string tempS = Math.Round((Math.PI * (radius / 2) * (radius / 2)) * unitLength, decimalPlaces).ToString();
+                            string tempS = Math.Round((Math.PI * (radius / 2) * (radius / 2)) * unitLength * unitLength, decimalPlaces).ToString();
                             if (tempS.IndexOf(".") == -1)
                             {
                                 for (int i = 0; i < decimalPlaces; i++)
@@ -638,7 +638,7 @@ namespace PaintDotNet.Annotation.Measure
                     }
                     if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                     {
-                        string tempS = Math.Round((Math.PI * (radius / 2) * (radius / 2)) * unitLength, decimalPlaces).ToString();
+                        string tempS = Math.Round((Math.PI * (radius / 2) * (radius / 2)) * unitLength * unitLength, decimalPlaces).ToString();
                         if (tempS.IndexOf(".") == -1)
                         {
                             for (int i = 0; i < decimalPlaces; i++)

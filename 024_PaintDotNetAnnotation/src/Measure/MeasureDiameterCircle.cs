@@ -319,7 +319,7 @@ namespace PaintDotNet.Annotation.Measure
             // Padding assumes "." is the decimal separator. Under a culture that uses "," no "."
             // is found, so "." plus zeros is appended after the existing digits. With
             // decimalPlaces 0 the string is left unpadded.
-            string pixelAreastr = ((double)Math.Round(Math.PI * radius * radius * unitLength, decimalPlaces)).ToString();
+            string pixelAreastr = ((double)Math.Round(Math.PI * radius * radius * unitLength * unitLength, decimalPlaces)).ToString();
             if (pixelAreastr.IndexOf(".") == -1)
             {
                 for (int i = 0; i < decimalPlaces; i++)
@@ -481,7 +481,7 @@ namespace PaintDotNet.Annotation.Measure
 
                     // Used only to size messageBox, which is not drawn in this method.
                     string message1 =
-                  Math.Round(Math.PI * radius * radius * unitLength, decimalPlaces) + unit + "²" + "\r\n" +
+                  Math.Round(Math.PI * radius * radius * unitLength * unitLength, decimalPlaces) + unit + "²" + "\r\n" +
                   Math.Round(radius * unitLength, decimalPlaces) + unit + "\r\n" +
                   Math.Round(radius * 2 * unitLength, decimalPlaces) + unit + "\r\n";
                     SizeF sizeF = g.MeasureString(message1, drawFont);
@@ -662,7 +662,7 @@ namespace PaintDotNet.Annotation.Measure
                             //LengthArea
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
-                                string measureFlatnessResults = (Math.Round(Math.PI * radius * radius * unitLength, decimalPlaces)).ToString();
+                                string measureFlatnessResults = (Math.Round(Math.PI * radius * radius * unitLength * unitLength, decimalPlaces)).ToString();
                                 if (measureFlatnessResults.IndexOf(".") == -1)
                                 {
                                     for (int i = 0; i < decimalPlaces; i++)
@@ -799,7 +799,7 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
                             string measureFlatnessResults =
-                                (Math.Round(Math.PI * radius * radius * unitLength, decimalPlaces)).ToString();
+                                (Math.Round(Math.PI * radius * radius * unitLength * unitLength, decimalPlaces)).ToString();
                             if (measureFlatnessResults.IndexOf(".") == -1)
                             {
                                 for (int i = 0; i < decimalPlaces; i++)

@@ -247,7 +247,7 @@ namespace PaintDotNet.Annotation.Measure
             // Pads the rounded text to exactly decimalPlaces digits, because Math.Round drops
             // trailing zeros. With decimalPlaces = 2, "3" becomes "3.00" and "3.1" becomes "3.10".
             // Text that already has enough digits is left as is.
-            string a = Math.Round(((Math.PI * this.radius * this.radius) * this.unitLength), decimalPlaces).ToString();
+            string a = Math.Round(((Math.PI * this.radius * this.radius) * this.unitLength * this.unitLength), decimalPlaces).ToString();
             if (a.IndexOf(".") == -1)
             {
                 for (int i = 0; i < decimalPlaces; i++)
@@ -457,7 +457,7 @@ namespace PaintDotNet.Annotation.Measure
 
                     // This text is used only to size rectangle1. What actually appears comes from
                     // the per-value labels below.
-                    string mesage = Math.Round(((Math.PI * this.radius * this.radius) * this.unitLength), decimalPlaces).ToString() + this.unit + "²" + "\r\n" + Math.Round(this.radius * this.unitLength, decimalPlaces).ToString() + this.unit + "\r\n" + Math.Round(this.radius * 2 * unitLength, decimalPlaces).ToString() + this.unit + "\r\n";
+                    string mesage = Math.Round(((Math.PI * this.radius * this.radius) * this.unitLength * this.unitLength), decimalPlaces).ToString() + this.unit + "²" + "\r\n" + Math.Round(this.radius * this.unitLength, decimalPlaces).ToString() + this.unit + "\r\n" + Math.Round(this.radius * 2 * unitLength, decimalPlaces).ToString() + this.unit + "\r\n";
                     messageSize = g.MeasureString(mesage, font);
                     RectangleF rectangle1 = new RectangleF();
                     rectangle1.Width = messageSize.Width;
@@ -648,7 +648,7 @@ namespace PaintDotNet.Annotation.Measure
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
                                 //根据公共设置小数点位数进行填充或裁剪显示；
-                                string b = Math.Round(((Math.PI * this.radius * this.radius) * this.unitLength), decimalPlaces).ToString();
+                                string b = Math.Round(((Math.PI * this.radius * this.radius) * this.unitLength * this.unitLength), decimalPlaces).ToString();
                                 if (b.IndexOf(".") == -1)
                                 {
                                     for (int i = 0; i < decimalPlaces; i++)
@@ -792,7 +792,7 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
                             //根据公共设置小数点位数进行填充或裁剪显示；
-                            string b = Math.Round(((Math.PI * this.radius * this.radius) * this.unitLength), decimalPlaces).ToString();
+                            string b = Math.Round(((Math.PI * this.radius * this.radius) * this.unitLength * this.unitLength), decimalPlaces).ToString();
                             if (b.IndexOf(".") == -1)
                             {
                                 for (int i = 0; i < decimalPlaces; i++)

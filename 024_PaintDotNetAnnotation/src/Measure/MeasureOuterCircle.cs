@@ -235,8 +235,8 @@ namespace PaintDotNet.Annotation.Measure
             else
                 data.Add(MeasureAttributes.PixelArea, Math.Round(Math.PI * radius * radius, decimalPlaces));
 
-            // Example: radius 10, unitLength 0.5 and 2 places give 157.08.
-            string text = Math.Round(Math.PI * radius * radius * unitLength, decimalPlaces).ToString();
+            // Example: radius 10, unitLength 0.5 and 2 places give 78.54.
+            string text = Math.Round(Math.PI * radius * radius * unitLength * unitLength, decimalPlaces).ToString();
             // Pads to exactly decimalPlaces digits, because Math.Round followed by ToString drops
             // trailing zeros. For example, 3 becomes "3.00" and 3.5 becomes "3.50". With 0 places
             // no dot is added.
@@ -457,7 +457,7 @@ namespace PaintDotNet.Annotation.Measure
                     rectangle.Height = Convert.ToInt32(radius * 2);
 
                     // This summary string is used only to size messageRect and is not drawn.
-                    string text = Math.Round(Math.PI * radius * radius * unitLength, decimalPlaces) + unit + "²" +
+                    string text = Math.Round(Math.PI * radius * radius * unitLength * unitLength, decimalPlaces) + unit + "²" +
                                   "\r\n" +
                                   Math.Round(radius * unitLength, decimalPlaces) + unit + "\r\n" +
                                   Math.Round(radius * 2 * unitLength, decimalPlaces) + unit + "\r\n";
@@ -666,7 +666,7 @@ namespace PaintDotNet.Annotation.Measure
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
                                 string str = Math
-                                    .Round(3.141592653589793 * radius * radius * unitLength, decimalPlaces)
+                                    .Round(3.141592653589793 * radius * radius * unitLength * unitLength, decimalPlaces)
                                     .ToString();
                                 if (str.IndexOf(".") == -1)
                                 {
@@ -834,7 +834,7 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
                             string str = Math
-                                .Round(3.141592653589793 * radius * radius * unitLength, decimalPlaces)
+                                .Round(3.141592653589793 * radius * radius * unitLength * unitLength, decimalPlaces)
                                 .ToString();
                             if (str.IndexOf(".") == -1)
                             {

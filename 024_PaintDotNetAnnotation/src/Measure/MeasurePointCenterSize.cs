@@ -275,7 +275,7 @@ namespace PaintDotNet.Annotation.Measure
             {
                 data.Add(MeasureAttributes.PixelArea, Math.Round(Math.PI * (radius / 2) * (radius / 2), decimalPlaces));
             }
-            physicalDistance = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength, decimalPlaces).ToString();
+            physicalDistance = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength * unitLength, decimalPlaces).ToString();
             if (physicalDistance.IndexOf(".") == -1)
             {
                 for (int i = 0; i < decimalPlaces; i++)
@@ -710,7 +710,7 @@ namespace PaintDotNet.Annotation.Measure
                             }
                             if (this.drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
-                                string physicalDistance = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength, decimalPlaces).ToString();
+                                string physicalDistance = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength * unitLength, decimalPlaces).ToString();
                                 if (physicalDistance.IndexOf(".") == -1)
                                 {
                                     for (int i = 0; i < decimalPlaces; i++)
@@ -838,7 +838,7 @@ namespace PaintDotNet.Annotation.Measure
                         {
                             // Uses the same rounding and padding as the matching entry in GetData,
                             // so the label and the reported value agree.
-                            string physicalDistance = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength, decimalPlaces).ToString();
+                            string physicalDistance = Math.Round(Math.PI * (radius / 2) * (radius / 2) * unitLength * unitLength, decimalPlaces).ToString();
                             if (physicalDistance.IndexOf(".") == -1)
                             {
                                 for (int i = 0; i < decimalPlaces; i++)

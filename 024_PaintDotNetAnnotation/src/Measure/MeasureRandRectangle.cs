@@ -201,7 +201,7 @@ namespace PaintDotNet.Annotation.Measure
                 data[Enum.MeasureAttributes.PixelArea] = Math.Round(area, decimalPlaces);
             else data.Add(Enum.MeasureAttributes.PixelArea, Math.Round(area, decimalPlaces));
             //物理面积
-            string lastArea = Math.Round(area * unitLength, decimalPlaces).ToString();
+            string lastArea = Math.Round(area * unitLength * unitLength, decimalPlaces).ToString();
             // Pads the physical area to exactly decimalPlaces digits, because Math.Round output
             // drops trailing zeros. With decimalPlaces 2, "3" becomes "3.00" and "3.5" becomes
             // "3.50". With decimalPlaces 0, nothing is added.
@@ -631,7 +631,7 @@ namespace PaintDotNet.Annotation.Measure
                         }
                         if (drawingPropertiesList.Contains(Enum.MeasureAttributes.PhysicalArea.ToString()))
                         {
-                            string lastArea = Math.Round(area * unitLength, decimalPlaces).ToString();
+                            string lastArea = Math.Round(area * unitLength * unitLength, decimalPlaces).ToString();
                             if (lastArea.IndexOf(".") == -1)
                             {
                                 for (int i = 0; i < decimalPlaces; i++)
@@ -813,7 +813,7 @@ namespace PaintDotNet.Annotation.Measure
                     }
                     if (drawingPropertiesList.Contains(Enum.MeasureAttributes.PhysicalArea.ToString()))
                     {
-                        string lastArea = Math.Round(area * unitLength, decimalPlaces).ToString();
+                        string lastArea = Math.Round(area * unitLength * unitLength, decimalPlaces).ToString();
                         if (lastArea.IndexOf(".") == -1)
                         {
                             for (int i = 0; i < decimalPlaces; i++)

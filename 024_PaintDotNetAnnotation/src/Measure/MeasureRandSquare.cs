@@ -109,7 +109,7 @@ namespace PaintDotNet.Annotation.Measure
             // Physical values are rounded, then padded with trailing zeros to exactly
             // decimalPlaces digits. With decimalPlaces = 2, "3" becomes "3.00" and "3.5" becomes
             // "3.50".
-            string areaString = Math.Round(area * this.unitLength, MeasureDrawObject.decimalPlaces).ToString();
+            string areaString = Math.Round(area * this.unitLength * this.unitLength, MeasureDrawObject.decimalPlaces).ToString();
             // With no "." the value is an integer, so a point and decimalPlaces zeros are
             // appended.
             if (areaString.IndexOf(".") == -1)
@@ -409,7 +409,7 @@ namespace PaintDotNet.Annotation.Measure
                             }
                             if (this.drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
-                                string firstfour = Math.Round(area * this.unitLength, MeasureDrawObject.decimalPlaces).ToString();
+                                string firstfour = Math.Round(area * this.unitLength * this.unitLength, MeasureDrawObject.decimalPlaces).ToString();
                                 if (firstfour.IndexOf(".") == -1)
                                 {
                                     for (var i = 0; i < MeasureDrawObject.decimalPlaces; i++)
@@ -572,7 +572,7 @@ namespace PaintDotNet.Annotation.Measure
                         }
                         if (this.drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
-                            string firstfour = Math.Round(area * this.unitLength, MeasureDrawObject.decimalPlaces).ToString();
+                            string firstfour = Math.Round(area * this.unitLength * this.unitLength, MeasureDrawObject.decimalPlaces).ToString();
                             if (firstfour.IndexOf(".") == -1)
                             {
                                 for (var i = 0; i < MeasureDrawObject.decimalPlaces; i++)

@@ -198,10 +198,10 @@ namespace PaintDotNet.Annotation.Measure
                 data[MeasureAttributes.PixelArea] = Math.Round(this.area, decimalPlaces);
             else
                 data.Add(MeasureAttributes.PixelArea, Math.Round(this.area, decimalPlaces));
-            // The physical area is area times unitLength, exported as a zero-padded string so it
+            // The physical area is area times unitLength squared, exported as a zero-padded string so it
             // always has decimalPlaces digits. The pixel values, by contrast, are exported as
             // rounded numbers.
-            string tempString = Math.Round(this.area * this.unitLength, decimalPlaces).ToString();
+            string tempString = Math.Round(this.area * this.unitLength * this.unitLength, decimalPlaces).ToString();
             if (tempString.IndexOf(".") == -1)
             {
                 for (int i = 0; i < decimalPlaces; i++)
@@ -408,7 +408,7 @@ namespace PaintDotNet.Annotation.Measure
                             }
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
-                                string tempString = Math.Round(this.area * this.unitLength, decimalPlaces).ToString();
+                                string tempString = Math.Round(this.area * this.unitLength * this.unitLength, decimalPlaces).ToString();
                                 if (tempString.IndexOf(".") == -1)
                                 {
                                     for (int i = 0; i < decimalPlaces; i++)
@@ -573,7 +573,7 @@ namespace PaintDotNet.Annotation.Measure
                         }
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
-                            string tempString = Math.Round(this.area * this.unitLength, decimalPlaces).ToString();
+                            string tempString = Math.Round(this.area * this.unitLength * this.unitLength, decimalPlaces).ToString();
                             if (tempString.IndexOf(".") == -1)
                             {
                                 for (int i = 0; i < decimalPlaces; i++)

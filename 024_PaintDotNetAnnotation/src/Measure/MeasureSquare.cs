@@ -185,7 +185,7 @@ namespace PaintDotNet.Annotation.Measure
             string areaRound;
             // The physical value is padded to decimalPlaces digits in the same way as the labels,
             // so the stored text matches what is shown.
-            areaRound = Math.Round(area * this.unitLength, decimalPlaces).ToString();
+            areaRound = Math.Round(area * this.unitLength * this.unitLength, decimalPlaces).ToString();
             if (areaRound.IndexOf(".") == -1)
             {
                 for (int i = 0; i < decimalPlaces; i++)
@@ -356,7 +356,7 @@ namespace PaintDotNet.Annotation.Measure
                             }
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
-                                string aDistance = Math.Round(area * this.unitLength, decimalPlaces).ToString();
+                                string aDistance = Math.Round(area * this.unitLength * this.unitLength, decimalPlaces).ToString();
 
                                 if (aDistance.IndexOf(".") == -1)
                                 {
@@ -560,7 +560,7 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
 
-                            string aDistance = Math.Round(area * this.unitLength, decimalPlaces).ToString();
+                            string aDistance = Math.Round(area * this.unitLength * this.unitLength, decimalPlaces).ToString();
 
                             if (aDistance.IndexOf(".") == -1)
                             {

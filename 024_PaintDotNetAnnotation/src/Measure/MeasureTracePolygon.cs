@@ -157,9 +157,9 @@ namespace PaintDotNet.Annotation.Measure
             // give four edges.
             if (data.ContainsKey(MeasureAttributes.NumberOfEdges)) data[MeasureAttributes.NumberOfEdges] = pointArray.Count; else data.Add(MeasureAttributes.NumberOfEdges, pointArray.Count);
             if (data.ContainsKey(MeasureAttributes.PixelArea)) data[MeasureAttributes.PixelArea] = Math.Round(area, decimalPlaces); else data.Add(MeasureAttributes.PixelArea, Math.Round(area, decimalPlaces));
-            // Physical area is area times unitLength, the same scale factor used for lengths, and
+            // Physical area is area times the square of unitLength, the length of one pixel, and
             // is padded the same way as the perimeter.
-            m = Math.Round(area * unitLength, decimalPlaces).ToString();
+            m = Math.Round(area * unitLength * unitLength, decimalPlaces).ToString();
             if (m.IndexOf(".") == -1)
             {
                 for (int i = 0; i < decimalPlaces; i++)
@@ -296,7 +296,7 @@ namespace PaintDotNet.Annotation.Measure
                             }
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
-                                string m = Math.Round(area * unitLength, decimalPlaces).ToString();
+                                string m = Math.Round(area * unitLength * unitLength, decimalPlaces).ToString();
                                 if (m.IndexOf(".") == -1)
                                 {
                                     for (int i = 0; i < decimalPlaces; i++)
@@ -553,7 +553,7 @@ namespace PaintDotNet.Annotation.Measure
                         }
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
-                            string m = Math.Round(area * unitLength, decimalPlaces).ToString();
+                            string m = Math.Round(area * unitLength * unitLength, decimalPlaces).ToString();
                             if (m.IndexOf(".") == -1)
                             {
                                 for (int i = 0; i < decimalPlaces; i++)
@@ -577,7 +577,7 @@ namespace PaintDotNet.Annotation.Measure
                             sf = g.MeasureString(m + unit + "²", drawFont);
                             rectangleF12.Width = sf.Width;
                             rectangleF12.Height = sf.Height;
-                            g.DrawString(Math.Round(area * unitLength, decimalPlaces) + unit + "²", drawFont, drawBrush, rectangleF12);                            
+                            g.DrawString(Math.Round(area * unitLength * unitLength, decimalPlaces) + unit + "²", drawFont, drawBrush, rectangleF12);                            
                         }
                         else
                         {
