@@ -9,13 +9,129 @@ using Xunit;
 
 namespace Editor.Tests;
 
+// The drawing objects are built without a surface (the surface is a Windows Forms control);
+// unitLength, the length of one pixel in the current unit, is set by hand.
 public class AnnotationTests
 {
     [Fact]
-    public void LineLengthAtAKnownScale()
+    public void MeasuresLengthAngleAndAreaAtAKnownScale()
     {
-        var line = new MeasureLine(null, new Point(10, 10), new Point(40, 50)) { unitLength = 0.5 };
+        var line = new MeasureLine(null!, new Point(10, 10), new Point(40, 50)) { unitLength = 0.5 };
         Assert.Equal(50.0, line.PixelLength, 6);
         Assert.Equal(25.0, line.PhysicalLength, 6);
+
+        var angle = new MeasureThreePointAngle(null!, 10, 0, true);
+        angle.setNextPoint(new Point(0, 0));
+        angle.setNextPoint(new Point(0, 7));
+        Assert.Equal(90.0, angle.Angle, 6);
+
+        // 10 x 20 pixels at 0.5 unit per pixel is 5 x 10 units: the area takes the square.
+        var polygon = new MeasurePolygon(null!, 0, 0, true) { unitLength = 0.5 };
+        polygon.setNextPoint(new Point(10, 0));
+        polygon.setNextPoint(new Point(10, 20));
+        polygon.setNextPoint(new Point(0, 20));
+        Assert.Equal(200.0, polygon.PixelArea, 6);
+        Assert.Equal(50.0, polygon.PhysicalArea, 6);
+        Assert.Equal(60.0, polygon.PixelCircumference, 6);
+
+        // A half circle of radius 10 through its top point.
+        var arc = new MeasureThreePointArc(null!, -10, 0, true) { unitLength = 2 };
+        arc.setNextPoint(new Point(0, -10));
+        arc.setNextPoint(new Point(10, 0));
+        Assert.Equal(10.0, arc.PixelRadius, 6);
+        Assert.Equal(180.0, arc.ArcAngle, 6);
+        Assert.Equal(20 * Math.PI, arc.PhysicalArcLength, 6);
+    }
+
+    [Fact]
+    public void HitTestsAndMovesAHandle()
+    {
+        var rectangle = new DrawRectangle(null!, 10, 10, 100, 50);
+        Assert.Equal(0, rectangle.HitTest(new Point(50, 30)));
+        Assert.Equal(-1, rectangle.HitTest(new Point(200, 200)));
+
+        // Handles answer only while the object is selected; 5 is the bottom-right corner.
+        Assert.Equal(0, rectangle.HitTest(new Point(109, 59)));
+        rectangle.Selected = true;
+        Assert.Equal(5, rectangle.HitTest(new Point(109, 59)));
+
+        rectangle.MoveHandleTo(new Point(200, 100), 5);
+        Assert.Equal(new RectangleF(10, 10, 190, 90), rectangle.Rectangle);
+
+        // Dragging the top-left corner past the bottom-right one is set right by Normalize.
+        rectangle.MoveHandleTo(new Point(250, 150), 1);
+        rectangle.Normalize();
+        Assert.Equal(new RectangleF(200, 100, 50, 50), rectangle.Rectangle);
+
+        var line = new DrawLine(null!, 0, 0, 100, 0);
+        Assert.Equal(0, line.HitTest(new Point(50, 3)));
+        Assert.Equal(-1, line.HitTest(new Point(50, 20)));
+    }
+
+    [Fact]
+    public void AddDeleteAndDeleteAllAreUndone()
+    {
+        var list = new GraphicsList();
+        var first = new DrawRectangle(null!, 0, 0, 10, 10);
+        var second = new DrawEllipse(null!, 20, 20, 10, 10);
+        list.Add(first);
+        list.Add(second);
+        Assert.Same(second, list[0]);
+
+        var add = new CommandAdd(second);
+        add.Undo(list);
+        Assert.Equal(1, list.Count);
+        Assert.Same(first, list[0]);
+        add.Redo(list);
+        Assert.Equal(2, list.Count);
+        Assert.Equal(second.ID, list[0].ID);
+
+        list.UnselectAll();
+        list[1].Selected = true;
+        int deletedId = list[1].ID;
+        var delete = new CommandDelete(list);
+        delete.Redo(list);
+        Assert.Equal(1, list.Count);
+        Assert.DoesNotContain(Enumerable.Range(0, list.Count), i => list[i].ID == deletedId);
+        delete.Undo(list);
+        Assert.Equal(2, list.Count);
+        Assert.Contains(Enumerable.Range(0, list.Count), i => list[i].ID == deletedId);
+
+        var deleteAll = new CommandDeleteAll(list);
+        deleteAll.Redo(list);
+        Assert.Equal(0, list.Count);
+        deleteAll.Undo(list);
+        Assert.Equal(2, list.Count);
+
+        // A move recorded through CommandChangeState goes back and forth.
+        list.UnselectAll();
+        list[0].Selected = true;
+        var change = new CommandChangeState(list);
+        list[0].Move(5, 7);
+        RectangleF moved = list[0].Rectangle;
+        change.NewState(list);
+        change.Undo(list);
+        Assert.Equal(moved.X - 5, list[0].Rectangle.X);
+        change.Redo(list);
+        Assert.Equal(moved, list[0].Rectangle);
+    }
+
+    [Fact]
+    public void SettingsModelIsSavedAndReadBack()
+    {
+        var model = new MeasureStyleModel
+        {
+            measureLine = new MeasureStyleModel.MeasureLine { font = "Arial", fontSize = 12, lineColor = Color.Red.ToArgb(), lineWidth = 3, followLine = true },
+        };
+
+        string xml = XmlSerializeHelper.XmlSerialize(model);
+        var back = XmlSerializeHelper.DESerializer<MeasureStyleModel>(xml);
+
+        Assert.Equal("Arial", back.measureLine.font);
+        Assert.Equal(12, back.measureLine.fontSize);
+        Assert.Equal(Color.Red.ToArgb(), back.measureLine.lineColor);
+        Assert.Equal(3, back.measureLine.lineWidth);
+        Assert.True(back.measureLine.followLine);
+        Assert.Null(back.measurePolygon);
     }
 }

@@ -57,12 +57,17 @@ namespace PaintDotNet.Annotation.Label
         public override void Draw(Graphics g)
         {
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            Color color = labelLineStyleModel != null ? Color.FromArgb(labelLineStyleModel.lineColor) : Color;
-            float width = labelLineStyleModel != null ? labelLineStyleModel.lineWidth : PenWidth;
-            using Pen pen = new Pen(color, width);
-            if (labelLineStyleModel != null)
-                pen.DashStyle = (DashStyle)labelLineStyleModel.lineStyle;
+            using Pen pen = LinePen(labelLineStyleModel?.lineColor, labelLineStyleModel?.lineWidth, labelLineStyleModel?.lineStyle);
             g.DrawLine(pen, startPoint, endPoint);
+        }
+
+        /// <summary>A pen in the style's colour, width and dash, or the object's own colour and width without a style.</summary>
+        protected Pen LinePen(int? lineColor, int? lineWidth, int? lineStyle)
+        {
+            Pen pen = new Pen(lineColor.HasValue ? Color.FromArgb(lineColor.Value) : Color, lineWidth ?? PenWidth);
+            if (lineStyle.HasValue)
+                pen.DashStyle = (DashStyle)lineStyle.Value;
+            return pen;
         }
 
         public override int HandleCount => 2;

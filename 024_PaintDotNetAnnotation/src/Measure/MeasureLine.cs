@@ -12,12 +12,10 @@ namespace PaintDotNet.Annotation.Measure
     /// </summary>
     public class MeasureLine : MeasurePointList
     {
-        private MeasureStyleModel.MeasureLine measureStyleModel;
-
         public MeasureLine(ISurfaceBox surfaceBox, Point start, Point end)
             : base(surfaceBox, DrawToolType.MeasureLine)
         {
-            measureStyleModel = surfaceBox?.GetMeasureStyleModel()?.measureLine;
+            styleModel = surfaceBox?.GetMeasureStyleModel()?.measureLine;
             pointArray.Add(start);
             pointArray.Add(end);
         }
@@ -25,17 +23,10 @@ namespace PaintDotNet.Annotation.Measure
         public MeasureLine(ISurfaceBox surfaceBox, List<PointF> points, ParentStyleModel parentStyleModel, object content)
             : base(surfaceBox, DrawToolType.MeasureLine)
         {
-            measureStyleModel = parentStyleModel as MeasureStyleModel.MeasureLine;
+            styleModel = parentStyleModel;
             pointArray.AddRange(points.Take(2));
             pointChange = false;
         }
-
-        protected override int LineColor => measureStyleModel?.lineColor ?? Color.ToArgb();
-        protected override int LineWidth => measureStyleModel?.lineWidth ?? PenWidth;
-        protected override int LineStyle => measureStyleModel?.lineStyle ?? 0;
-        protected override int TextColor => measureStyleModel?.textColor ?? Color.ToArgb();
-        protected override string FontName => measureStyleModel?.font;
-        protected override int FontSize => measureStyleModel?.fontSize ?? 0;
 
         /// <summary>Length in pixels.</summary>
         public double PixelLength => PolylineLength();
@@ -54,11 +45,6 @@ namespace PaintDotNet.Annotation.Measure
             SetData(MeasureAttributes.PixelLength, Math.Round(PixelLength, decimalPlaces));
             SetData(MeasureAttributes.PhysicalLength, Format(PhysicalLength));
             return data;
-        }
-
-        public override ParentStyleModel GetStyle()
-        {
-            return measureStyleModel;
         }
 
         public override DrawObject Clone()

@@ -44,12 +44,32 @@ namespace PaintDotNet.Annotation.Measure
             Initialize();
         }
 
-        protected abstract int LineColor { get; }
-        protected abstract int LineWidth { get; }
-        protected abstract int LineStyle { get; }
-        protected abstract int TextColor { get; }
-        protected abstract string FontName { get; }
-        protected abstract int FontSize { get; }
+        /// <summary>
+        /// The measurement's style model. Every measuring style carries font, fontSize,
+        /// textColor, lineColor, lineWidth and lineStyle; they are read by name, and the object's
+        /// own colour and width stand in when there is no style.
+        /// </summary>
+        protected ParentStyleModel styleModel;
+
+        private T StyleValue<T>(string name, T fallback)
+        {
+            if (styleModel == null)
+                return fallback;
+            System.Reflection.PropertyInfo property = styleModel.GetType().GetProperty(name);
+            return property != null && property.GetValue(styleModel) is T value ? value : fallback;
+        }
+
+        protected int LineColor => StyleValue("lineColor", Color.ToArgb());
+        protected int LineWidth => StyleValue("lineWidth", PenWidth);
+        protected int LineStyle => StyleValue("lineStyle", 0);
+        protected int TextColor => StyleValue("textColor", Color.ToArgb());
+        protected string FontName => StyleValue<string>("font", null);
+        protected int FontSize => StyleValue("fontSize", 0);
+
+        public override ParentStyleModel GetStyle()
+        {
+            return styleModel;
+        }
 
         /// <summary>True when the outline closes back to the first point.</summary>
         protected virtual bool Closed => false;
@@ -205,6 +225,36 @@ namespace PaintDotNet.Annotation.Measure
             clone.measurementUnit = measurementUnit;
             FillDrawObjectFields(clone);
             return clone;
+        }
+
+        protected static double Distance(PointF a, PointF b)
+        {
+            double dx = b.X - a.X, dy = b.Y - a.Y;
+            return Math.Sqrt(dx * dx + dy * dy);
+        }
+
+        /// <summary>Distance from p to the infinite line through a and b (to a when they coincide).</summary>
+        protected static double PointToLineDistance(PointF p, PointF a, PointF b)
+        {
+            double length = Distance(a, b);
+            if (length == 0)
+                return Distance(p, a);
+            return Math.Abs((b.X - a.X) * (double)(a.Y - p.Y) - (a.X - p.X) * (double)(b.Y - a.Y)) / length;
+        }
+
+        /// <summary>Area of the polygon through the points (shoelace formula), in pixels².</summary>
+        protected double PolygonArea()
+        {
+            double sum = 0;
+            int n = pointArray.Count;
+            for (int i = 0; i < n; i++)
+            {
+                PointF a = pointArray[i];
+                PointF b = pointArray[(i + 1) % n];
+                sum += (double)a.X * b.Y - (double)b.X * a.Y;
+            }
+
+            return Math.Abs(sum) / 2.0;
         }
 
         /// <summary>Length of the open polyline through the points, in pixels.</summary>

@@ -12,12 +12,10 @@ namespace PaintDotNet.Annotation.Measure
     /// </summary>
     public class MeasurePolygon : MeasurePointList
     {
-        private MeasureStyleModel.MeasurePolygon measureStyleModel;
-
         public MeasurePolygon(ISurfaceBox surfaceBox, int x, int y, bool clone)
             : base(surfaceBox, DrawToolType.MeasurePolygon)
         {
-            measureStyleModel = surfaceBox?.GetMeasureStyleModel()?.measurePolygon;
+            styleModel = surfaceBox?.GetMeasureStyleModel()?.measurePolygon;
             if (clone)
                 pointArray.Add(new PointF(x, y));
         }
@@ -25,19 +23,12 @@ namespace PaintDotNet.Annotation.Measure
         public MeasurePolygon(ISurfaceBox surfaceBox, List<PointF> points, ParentStyleModel parentStyleModel, object content)
             : base(surfaceBox, DrawToolType.MeasurePolygon)
         {
-            measureStyleModel = parentStyleModel as MeasureStyleModel.MeasurePolygon;
+            styleModel = parentStyleModel;
             pointArray.AddRange(points);
             pointChange = false;
         }
 
         protected override bool Closed => true;
-        protected override int LineColor => measureStyleModel?.lineColor ?? Color.ToArgb();
-        protected override int LineWidth => measureStyleModel?.lineWidth ?? PenWidth;
-        protected override int LineStyle => measureStyleModel?.lineStyle ?? 0;
-        protected override int TextColor => measureStyleModel?.textColor ?? Color.ToArgb();
-        protected override string FontName => measureStyleModel?.font;
-        protected override int FontSize => measureStyleModel?.fontSize ?? 0;
-
         /// <summary>Area in square pixels.</summary>
         public double PixelArea
         {
@@ -86,11 +77,6 @@ namespace PaintDotNet.Annotation.Measure
             SetData(MeasureAttributes.PixelCircumference, Math.Round(PixelCircumference, decimalPlaces));
             SetData(MeasureAttributes.PhysicalCircumference, Format(PixelCircumference * unitLength));
             return data;
-        }
-
-        public override ParentStyleModel GetStyle()
-        {
-            return measureStyleModel;
         }
 
         public override DrawObject Clone()

@@ -12,12 +12,10 @@ namespace PaintDotNet.Annotation.Measure
     /// </summary>
     public class MeasureThreePointAngle : MeasurePointList
     {
-        private MeasureStyleModel.MeasureThreePointAngle measureStyleModel;
-
         public MeasureThreePointAngle(ISurfaceBox surfaceBox, int x, int y, bool clone)
             : base(surfaceBox, DrawToolType.MeasureThreePointAngle)
         {
-            measureStyleModel = surfaceBox?.GetMeasureStyleModel()?.measureThreePointAngle;
+            styleModel = surfaceBox?.GetMeasureStyleModel()?.measureThreePointAngle;
             if (clone)
                 pointArray.Add(new PointF(x, y));
         }
@@ -25,17 +23,10 @@ namespace PaintDotNet.Annotation.Measure
         public MeasureThreePointAngle(ISurfaceBox surfaceBox, List<PointF> points, ParentStyleModel parentStyleModel, object content)
             : base(surfaceBox, DrawToolType.MeasureThreePointAngle)
         {
-            measureStyleModel = parentStyleModel as MeasureStyleModel.MeasureThreePointAngle;
+            styleModel = parentStyleModel;
             pointArray.AddRange(points.Take(3));
             pointChange = false;
         }
-
-        protected override int LineColor => measureStyleModel?.lineColor ?? Color.ToArgb();
-        protected override int LineWidth => measureStyleModel?.lineWidth ?? PenWidth;
-        protected override int LineStyle => measureStyleModel?.lineStyle ?? 0;
-        protected override int TextColor => measureStyleModel?.textColor ?? Color.ToArgb();
-        protected override string FontName => measureStyleModel?.font;
-        protected override int FontSize => measureStyleModel?.fontSize ?? 0;
 
         /// <summary>The angle in degrees; 0 until the three points are placed.</summary>
         public double Angle
@@ -63,11 +54,6 @@ namespace PaintDotNet.Annotation.Measure
             SetCommonData();
             SetData(MeasureAttributes.Angle, Format(Angle));
             return data;
-        }
-
-        public override ParentStyleModel GetStyle()
-        {
-            return measureStyleModel;
         }
 
         public override DrawObject Clone()

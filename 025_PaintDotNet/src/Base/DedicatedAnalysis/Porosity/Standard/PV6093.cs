@@ -27,13 +27,13 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard
             for (int i = 0; i < leveThree.Length; i++)
             {
                 //类型
-                var type = new Model.PorositysGlobalSettings.TypesOfPorositys(leveThree[i]);
+                var type = new PorositysGlobalSettings.TypesOfPorositys(leveThree[i]);
                 type.showColor = RAINBOW_COLORS[i].ToArgb();
                 globalSettings.typeDics.Add(leveThree[i], type);
             }
 
             //颜色
-            globalSettings.colorOfPorositys.Add("Black", new Model.PorositysGlobalSettings.ColorOfPorositys("Black", new Model.PorositysGlobalSettings.TypesOfPorositys[]
+            globalSettings.colorOfPorositys.Add("Black", new PorositysGlobalSettings.ColorOfPorositys("Black", new PorositysGlobalSettings.TypesOfPorositys[]
             {
                 globalSettings.typeDics["A"],
             }, Color.Black));
@@ -46,7 +46,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard
         public override void determineType(Model.Porositys porosity)
         {
             //将种类划分清单转化为种类划分计数清单
-            Dictionary<Model.PorositysGlobalSettings.TypesOfPorositys, int> typeCount = new Dictionary<Model.PorositysGlobalSettings.TypesOfPorositys, int>();
+            Dictionary<PorositysGlobalSettings.TypesOfPorositys, int> typeCount = new Dictionary<PorositysGlobalSettings.TypesOfPorositys, int>();
             //清零
             foreach (var tye in globalSettings.typeDics)
             {

@@ -54,7 +54,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007
             // Every type starts at 0 so the increments below never meet a missing key.
             Dictionary<InclusionsGlobalSettings.TypesOfInclusions, int> typeCount =
                 new Dictionary<InclusionsGlobalSettings.TypesOfInclusions, int>();
-            foreach (KeyValuePair<string, PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.InclusionsGlobalSettings.TypesOfInclusions> types in globalSettings.typeDics)
+            foreach (KeyValuePair<string, PaintDotNet.Base.DedicatedAnalysis.Inclusions.InclusionsGlobalSettings.TypesOfInclusions> types in globalSettings.typeDics)
             {
                 typeCount.Add(types.Value, 0);
             }
