@@ -1,7 +1,8 @@
 #region Imports
 
 using PaintDotNet.Annotation.Enum;
-using PaintDotNet.Base.SettingModel.LabelStyleModel;
+using PaintDotNet.Base.SettingModel;
+using static PaintDotNet.Base.SettingModel.LabelStyleModel;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -292,7 +293,7 @@ namespace PaintDotNet.Annotation.ImageCollect
         /// <returns>The rectangle for the given handle.</returns>
         public override Rectangle GetHandleRectangle(int handleNumber)
         {
-            if (DrawStithchingBase.lockType != DrawStithchingBase.LockType.Unlock)
+            if (DrawStithchingBase.lockType != LockType.NULL)
             {
                 return new Rectangle();
             }
