@@ -37,6 +37,7 @@ auto = {part: {} for part in parts}
 for part in parts:
     write(part, {})
 
+subprocess.run(["dotnet", "restore", "Editor.csproj", "-v:q"], cwd=root, check=True, capture_output=True)
 for round in range(1, 100):
     out = subprocess.run(["dotnet", "build", "Editor.csproj", "--no-restore", "-nologo", "-v:q",
                           "-clp:NoSummary;ErrorsOnly"], cwd=root, capture_output=True, text=True).stdout
