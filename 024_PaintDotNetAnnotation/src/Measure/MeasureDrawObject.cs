@@ -43,7 +43,7 @@ namespace PaintDotNet.Annotation.Measure {
 
         public bool mouseUpAttribute = false; // whether mouse up
         //four corner handler cursor
-        protected static Cursor handleCursor = new Cursor(PaintDotNet.PdnResources.GetResourceStream("Cursors.AnnotationPolyHandle.cur"));
+        protected static Cursor handleCursor = new Cursor(PaintDotNet.Resources.PdnResources.GetResourceStream("Cursors.AnnotationPolyHandle.cur"));
 
         public double kS;//比例尺比例
         public double kE;

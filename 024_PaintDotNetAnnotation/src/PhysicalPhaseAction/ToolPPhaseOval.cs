@@ -9,7 +9,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
         private static DrawPPhaseOval drawObject;
         public ToolPPhaseOval(ISurfaceBox surface)
         {
-            this.Cursor = new Cursor(PaintDotNet.PdnResources.GetResourceStream(@"Cursors.AnnotationPencil.cur"));
+            this.Cursor = new Cursor(PaintDotNet.Resources.PdnResources.GetResourceStream(@"Cursors.AnnotationPencil.cur"));
         }
 
         /// <summary>

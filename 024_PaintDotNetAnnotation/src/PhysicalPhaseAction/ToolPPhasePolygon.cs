@@ -12,7 +12,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
         private static DrawPPhasePolygon drawObject;
         public ToolPPhasePolygon(ISurfaceBox surface)
         {
-            this.Cursor = new Cursor(PaintDotNet.PdnResources.GetResourceStream(@"Cursors.AnnotationPencil.cur"));
+            this.Cursor = new Cursor(PaintDotNet.Resources.PdnResources.GetResourceStream(@"Cursors.AnnotationPencil.cur"));
         }
 
         public new static void OnMouseDown(ISurfaceBox drawArea, MouseEventArgs e)

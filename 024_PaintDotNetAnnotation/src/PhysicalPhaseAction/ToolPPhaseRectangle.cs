@@ -10,7 +10,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
 
         public ToolPPhaseRectangle(ISurfaceBox surface)
         {
-            this.Cursor = new Cursor(PaintDotNet.PdnResources.GetResourceStream(@"Cursors.AnnotationPencil.cur"));
+            this.Cursor = new Cursor(PaintDotNet.Resources.PdnResources.GetResourceStream(@"Cursors.AnnotationPencil.cur"));
         }
 
         /// <summary>
