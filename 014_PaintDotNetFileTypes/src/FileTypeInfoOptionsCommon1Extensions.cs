@@ -6,7 +6,7 @@ namespace PaintDotNet.FileTypes;
 /// <summary>
 /// Load and save support is inferred only from whether the extension lists are empty.
 /// </summary>
-public static partial class FileTypeInfoOptionsCommon1Extensions
+internal static partial class FileTypeInfoOptionsCommon1Extensions
 {
     extension(IFileTypeInfoOptionsCommon1 self)
     {

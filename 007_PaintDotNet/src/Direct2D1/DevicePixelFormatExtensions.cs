@@ -4,7 +4,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1
 {
-    static partial class DevicePixelFormatExtensions
+    internal static partial class DevicePixelFormatExtensions
     {
         /// <summary>
         /// Maps a device pixel format to the matching imaging pixel format. Only the DXGI format

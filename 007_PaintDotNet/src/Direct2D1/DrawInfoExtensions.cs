@@ -2,7 +2,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1
 {
-    static partial class DrawInfoExtensions
+    internal static partial class DrawInfoExtensions
     {
         public static void SetPixelShader(this IDrawInfo drawInfo, Shader shader, PixelOptions options)
         {

@@ -5,7 +5,7 @@ using PaintDotNet.Threading;
 
 namespace PaintDotNet.Imaging;
 
-static partial class BitmapSourceExtensions
+internal static partial class BitmapSourceExtensions
 {
     public static IRenderer<TPixel> AsRenderer<TPixel>(this IBitmapSource<TPixel> source)
         where TPixel : unmanaged, INaturalPixelInfo

@@ -5,7 +5,7 @@ using System;
 
 namespace PaintDotNet.Imaging
 {
-    static partial class BitmapUtil
+    internal static partial class BitmapUtil
     {
         public static uint GetBufferSizeChecked(int width, int height, int stride, int bitsPerPixel)
         {

@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1
     /// <summary>
     /// Extensions specific to/related to working with <see cref="IDevice"/>.
     /// </summary>
-    public static partial class DeviceExtensions
+    internal static partial class DeviceExtensions
     {
         /// <summary>
         /// Creates an <see cref="IImageEncoder"/> for the specified

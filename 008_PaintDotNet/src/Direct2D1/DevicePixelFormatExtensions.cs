@@ -4,7 +4,7 @@ using PaintDotNet.Imaging;
 
 namespace PaintDotNet.Direct2D1
 {
-    public static partial class DevicePixelFormatExtensions
+    internal static partial class DevicePixelFormatExtensions
     {
         /// <summary>
         /// This maps a DXGI format and alpha mode to the matching imaging pixel format. Unsupported

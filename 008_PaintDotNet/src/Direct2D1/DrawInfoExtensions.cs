@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1
     /// <summary>
     /// Extensions specific to/related to working with <see cref="IDrawInfo"/>.
     /// </summary>
-    public static partial class DrawInfoExtensions
+    internal static partial class DrawInfoExtensions
     {
         internal static void SetPixelShader<TShader>(this IDrawInfo drawInfo, PixelOptions pixelOptions)
             where TShader : unmanaged

@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Imaging;
 
-public static partial class BitmapSourceExtensions
+internal static partial class BitmapSourceExtensions
 {
     /// <summary>
     /// This is kept in its own non-returning method so that the throw and the string formatting

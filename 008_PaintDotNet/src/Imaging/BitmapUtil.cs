@@ -6,7 +6,7 @@ using PaintDotNet.Interop;
 
 namespace PaintDotNet.Imaging
 {
-    public static partial class BitmapUtil
+    internal static partial class BitmapUtil
     {
         internal static int DefaultAlignment
         {

@@ -8,7 +8,7 @@ namespace PaintDotNet.Imaging;
 /// <summary>
 /// Provides extension methods for <see cref="PixelFormat"/>.
 /// </summary>
-public static partial class PixelFormatExtensions
+internal static partial class PixelFormatExtensions
 {
     /// <summary>
     /// Creates a new <see cref="IPixelFormatInfo"/> for <paramref name="pixelFormat"/>.

@@ -1,6 +1,6 @@
 namespace PaintDotNet.Direct2D1
 {
-    static partial class DeviceExtensions
+    internal static partial class DeviceExtensions
     {
         public static bool IsAdvancedEnough(this IDevice device)
         {

@@ -5,7 +5,7 @@ using PaintDotNet.FileTypes;
 
 namespace PaintDotNet.FileTypes;
 
-static partial class FileTypeInfoOptionsCommon1Extensions
+internal static partial class FileTypeInfoOptionsCommon1Extensions
 {
     /// <summary>
     /// Maps the common modern options onto a classic options object; saving layers becomes

@@ -4,7 +4,7 @@ namespace PaintDotNet.Imaging
     /// Both overloads always pass throwOnCancel: true. The wrapper takes its own reference to
     /// source, so the caller still owns and must release its own.
     /// </summary>
-    public static partial class BitmapSourceExtensions
+    internal static partial class BitmapSourceExtensions
     {
         internal static IBitmapSource WithCancellation<TCancellationToken>(
             this IBitmapSource source,

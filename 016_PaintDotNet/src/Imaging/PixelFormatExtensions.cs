@@ -1,6 +1,6 @@
 namespace PaintDotNet.Imaging;
 
-static partial class PixelFormatExtensions
+internal static partial class PixelFormatExtensions
 {
     /// <summary>
     /// Wraps the out-parameter overload. It gives null when the format has no alpha-only

@@ -6,7 +6,7 @@ using PaintDotNet.Direct2D1.Effects;
 
 namespace PaintDotNet.Direct2D1
 {
-    static partial class DrawInfoExtensions
+    internal static partial class DrawInfoExtensions
     {
         internal static void SetPixelShaderConstantBuffer<TShader>(
             this IDrawInfo drawInfo,

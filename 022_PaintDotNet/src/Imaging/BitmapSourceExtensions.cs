@@ -14,7 +14,7 @@ namespace PaintDotNet.Imaging
     /// Extension helpers over bitmap sources: color-transform wrappers that forward to the shared
     /// imaging factory, tiled parallel pixel copies, and save helpers.
     /// </summary>
-    public static partial class BitmapSourceExtensions
+    internal static partial class BitmapSourceExtensions
     {
         /// <summary>
         /// Creates a color-transforming bitmap using <paramref name="source"/> as the source bitmap and the color
