@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet;
 
-internal static class MeasurementUnitExtensions
+internal static partial class MeasurementUnitExtensions
 {
     /// <summary>
     /// An enum can hold any integer through a cast, so only the three named units count as valid.

@@ -3,7 +3,7 @@ using PaintDotNet.Resources;
 
 namespace PaintDotNet
 {
-    internal static class MeasurementUnitExtensions
+    internal static partial class MeasurementUnitExtensions
     {
         public static string GetAbbreviation(this MeasurementUnit units)
         {

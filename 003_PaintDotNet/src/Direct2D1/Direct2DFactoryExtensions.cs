@@ -9,7 +9,7 @@ namespace PaintDotNet.Direct2D1;
 /// <summary>
 /// Provides extension methods for <see cref="IDirect2DFactory"/>.
 /// </summary>
-public static class Direct2DFactoryExtensions
+public static partial class Direct2DFactoryExtensions
 {
     /// <summary>
     /// Create a <see cref="IDeviceContext"/> targeting an <see cref="IBitmap"/>.

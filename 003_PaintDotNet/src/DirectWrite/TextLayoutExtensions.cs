@@ -8,7 +8,7 @@ namespace PaintDotNet.DirectWrite
     /// <summary>
     /// Extension methods for types that include the <see cref="ITextLayout"/> interface.
     /// </summary>
-    public static class TextLayoutExtensions
+    public static partial class TextLayoutExtensions
     {
         /// <summary>
         /// Overload of HitTestPoint for convenience.

@@ -2,7 +2,7 @@ using PaintDotNet.Diagnostics;
 
 namespace PaintDotNet.DirectWrite
 {
-    public static class TextLayoutExtensions
+    public static partial class TextLayoutExtensions
     {
         /// <summary>
         /// Width and height are the widest line and the total line height. The right and bottom
