@@ -41,6 +41,12 @@ public class AnnotationTests
         Assert.Equal(10.0, arc.PixelRadius, 6);
         Assert.Equal(180.0, arc.ArcAngle, 6);
         Assert.Equal(20 * Math.PI, arc.PhysicalArcLength, 6);
+
+        var edge = new MeasurePointEdgeSize(null!, -10, 0, true);
+        edge.setNextPoint(new Point(0, 10));
+        edge.setNextPoint(new Point(10, 0));
+        edge.setNextPoint(new Point(20, 0));
+        Assert.Equal(10.0, edge.PixelDistance, 6);
     }
 
     [Fact]

@@ -198,9 +198,16 @@ namespace PaintDotNet.Annotation
             return textboxMessage;
         }
 
+        /// <summary>
+        /// The last left press on the surface (image coordinates); objects that place a part on
+        /// one side of a line (the work-type label) judge the side by it.
+        /// </summary>
+        protected Point judgeP;
+
         /// <summary>Told of every left press on the surface, whether or not it hits the object.</summary>
         public virtual void MouseDownPoint(Point point)
         {
+            judgeP = point;
         }
 
         /// <summary>Told of every left release on the surface.</summary>

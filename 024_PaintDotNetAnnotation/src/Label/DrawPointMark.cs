@@ -113,7 +113,7 @@ namespace PaintDotNet.Annotation.Label
                     pen.EndCap = LineCap.ArrowAnchor;
                     g.DrawLine(pen, new PointF(startPoint.X, startPoint.Y), new PointF(startPoint.X, startPoint.Y + size));
                     break;
-                case SomeStyle.Circle:
+                case SomeStyle.Dot:
                     rectangle.X = startPoint.X - (size / 2);
                     rectangle.Y = startPoint.Y - (size / 2);
                     rectangle.Width = size;

@@ -257,6 +257,36 @@ namespace PaintDotNet.Annotation.Measure
             return Math.Abs(sum) / 2.0;
         }
 
+        /// <summary>Centre and radius of the circle through the first three points; false when they are on one line.</summary>
+        protected static bool TryGetCircle(List<PointF> pointArray, out double cx, out double cy, out double radius)
+        {
+            cx = cy = radius = 0;
+            if (pointArray.Count < 3)
+                return false;
+
+            double ax = pointArray[0].X, ay = pointArray[0].Y;
+            double bx = pointArray[1].X, by = pointArray[1].Y;
+            double x3 = pointArray[2].X, y3 = pointArray[2].Y;
+            double d = 2 * (ax * (by - y3) + bx * (y3 - ay) + x3 * (ay - by));
+            if (Math.Abs(d) < 1e-9)
+                return false;
+
+            double a2 = ax * ax + ay * ay, b2 = bx * bx + by * by, c2 = x3 * x3 + y3 * y3;
+            cx = (a2 * (by - y3) + b2 * (y3 - ay) + c2 * (ay - by)) / d;
+            cy = (a2 * (x3 - bx) + b2 * (ax - x3) + c2 * (bx - ax)) / d;
+            radius = Math.Sqrt((ax - cx) * (ax - cx) + (ay - cy) * (ay - cy));
+            return true;
+        }
+
+        /// <summary>The counter-clockwise angle, in radians from 0 to 2π, from one direction to another.</summary>
+        protected static double Sweep(double from, double to)
+        {
+            double sweep = to - from;
+            while (sweep < 0)
+                sweep += 2 * Math.PI;
+            return sweep;
+        }
+
         /// <summary>Length of the open polyline through the points, in pixels.</summary>
         protected double PolylineLength()
         {

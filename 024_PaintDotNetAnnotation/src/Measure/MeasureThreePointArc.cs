@@ -28,29 +28,8 @@ namespace PaintDotNet.Annotation.Measure
             pointChange = false;
         }
 
-        /// <summary>Centre and radius of the circle through the three points; false when they are on one line.</summary>
-        private bool TryGetCircle(out double cx, out double cy, out double radius)
-        {
-            cx = cy = radius = 0;
-            if (pointArray.Count < 3)
-                return false;
-
-            double ax = pointArray[0].X, ay = pointArray[0].Y;
-            double bx = pointArray[1].X, by = pointArray[1].Y;
-            double x3 = pointArray[2].X, y3 = pointArray[2].Y;
-            double d = 2 * (ax * (by - y3) + bx * (y3 - ay) + x3 * (ay - by));
-            if (Math.Abs(d) < 1e-9)
-                return false;
-
-            double a2 = ax * ax + ay * ay, b2 = bx * bx + by * by, c2 = x3 * x3 + y3 * y3;
-            cx = (a2 * (by - y3) + b2 * (y3 - ay) + c2 * (ay - by)) / d;
-            cy = (a2 * (x3 - bx) + b2 * (ax - x3) + c2 * (bx - ax)) / d;
-            radius = Math.Sqrt((ax - cx) * (ax - cx) + (ay - cy) * (ay - cy));
-            return true;
-        }
-
         /// <summary>Radius in pixels; 0 while the points are fewer than three or on one line.</summary>
-        public double PixelRadius => TryGetCircle(out _, out _, out double r) ? r : 0;
+        public double PixelRadius => TryGetCircle(pointArray, out _, out _, out double r) ? r : 0;
 
         /// <summary>
         /// The central angle, in degrees, of the arc that runs from the first point through the
@@ -60,7 +39,7 @@ namespace PaintDotNet.Annotation.Measure
         {
             get
             {
-                if (!TryGetCircle(out double cx, out double cy, out _))
+                if (!TryGetCircle(pointArray, out double cx, out double cy, out _))
                     return 0;
 
                 double start = Math.Atan2(pointArray[0].Y - cy, pointArray[0].X - cx);
@@ -72,14 +51,6 @@ namespace PaintDotNet.Annotation.Measure
                 double sweep = Sweep(start, middle) <= toEnd ? toEnd : 2 * Math.PI - toEnd;
                 return sweep * 180.0 / Math.PI;
             }
-        }
-
-        private static double Sweep(double from, double to)
-        {
-            double sweep = to - from;
-            while (sweep < 0)
-                sweep += 2 * Math.PI;
-            return sweep;
         }
 
         /// <summary>Arc length in pixels.</summary>
