@@ -82,6 +82,11 @@ namespace PaintDotNet.Annotation.Measure
             pointArray.Add(point);
         }
 
+        public void setNextPoint(PointF point)
+        {
+            pointArray.Add(point);
+        }
+
         public override int HandleCount => pointArray.Count;
 
         public override PointF GetHandle(int handleNumber)
