@@ -504,8 +504,8 @@ namespace PaintDotNet.Annotation.View.Document
 
         /// <summary>
         /// The static handlers of one tool class. The class is found by the tool's name: Pointer
-        /// is ToolPointer, DrawX is ToolX, and any other name X is ToolX; a handler a class does
-        /// not declare is taken from its nearest base class.
+        /// is ToolPointer, DrawX is ToolX (or ToolDrawX), and any other name X is ToolX; a handler
+        /// a class does not declare is taken from its nearest base class.
         /// </summary>
         private sealed class ToolHandlers
         {
@@ -534,14 +534,19 @@ namespace PaintDotNet.Annotation.View.Document
                 }
             }
 
-            internal static string ToolTypeName(DrawToolType tool)
+            /// <summary>Class names to look for: ToolX for DrawX first, then Tool followed by the whole name.</summary>
+            internal static IEnumerable<string> ToolTypeNames(DrawToolType tool)
             {
                 string name = tool.ToString();
                 if (tool == DrawToolType.Pointer)
-                    return "ToolPointer";
+                {
+                    yield return "ToolPointer";
+                    yield break;
+                }
+
                 if (name.StartsWith("Draw", StringComparison.Ordinal))
-                    name = name.Substring(4);
-                return "Tool" + name;
+                    yield return "Tool" + name.Substring(4);
+                yield return "Tool" + name;
             }
 
             private static Type FindToolType(DrawToolType tool)
@@ -556,8 +561,13 @@ namespace PaintDotNet.Annotation.View.Document
                     }
                 }
 
-                toolTypes.TryGetValue(ToolTypeName(tool), out Type found);
-                return found;
+                foreach (string name in ToolTypeNames(tool))
+                {
+                    if (toolTypes.TryGetValue(name, out Type found))
+                        return found;
+                }
+
+                return null;
             }
 
             private static ToolHandlers Create(Type type)
