@@ -27,3 +27,19 @@ namespace PaintDotNet.Annotation.MeasureAction
 namespace PaintDotNet.Base.SettingModel.AnnotationStyleModel
 {
 }
+
+namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Algorithm
+{
+}
+
+namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Expand
+{
+}
+
+namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Algorithm
+{
+}
+
+namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Expand
+{
+}
