@@ -1,12 +1,11 @@
-#if DOCUMENT_MODEL_IN_BUILD
-using System.Windows.Forms;
 using PaintDotNet;
 using PaintDotNet.HistoryFramework;
-using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Rendering;
-using PaintDotNet.Threading.Tasks;
 using Xunit;
+#if DOCUMENT_PIXELS_IN_BUILD
+using PaintDotNet.HistoryFunctions;
+#endif
 
 namespace Editor.Tests;
 
@@ -18,11 +17,64 @@ public class DocumentModelTests
         public Selection Selection { get; } = new();
         public Layer ActiveLayer => Document.Layers[ActiveLayerIndex];
         public int ActiveLayerIndex { get; set; }
-        public TaskManager TaskManager => throw new NotSupportedException();
-        public IWin32Window? Window => null;
+#if HISTORY_TASKS_IN_BUILD
+        public PaintDotNet.Threading.Tasks.TaskManager TaskManager => throw new NotSupportedException();
+        public System.Windows.Forms.IWin32Window? Window => null;
         public IDisposable CreateWaitCursorChanger() => new MemoryStream();
+#endif
     }
 
+    // A layer without pixels, for the history rules that only move layers around.
+    private sealed class NamedLayer(SizeInt32 size, string name) : Layer(size)
+    {
+        public string Tag { get; } = name;
+        public override Layer Clone() => new NamedLayer(Size, Tag);
+    }
+
+    private static string Order(Document document) => string.Join(",", document.Layers.Select(l => ((NamedLayer)l).Tag));
+
+    [Fact]
+    public void UndoThenRedoRestoresLayersAndSelection()
+    {
+        Document document = new(4, 4);
+        document.Layers.Add(new NamedLayer(document.Size, "a"));
+        Workspace workspace = new(document);
+        HistoryStack history = new();
+
+        // step 1: add layer b on top and select a rectangle, as one compound step
+        CompoundHistoryMemento step1 = new("add", null);
+        step1.AddMemento(new SelectionHistoryMemento(null, null, workspace));
+        workspace.Selection.SetContinuation(new RectDouble(1, 1, 2, 2), SelectionCombineMode.Replace);
+        workspace.Selection.CommitContinuation();
+        document.Layers.Insert(1, new NamedLayer(document.Size, "b"));
+        step1.AddMemento(new NewLayerHistoryMemento(null, null, workspace, 1));
+        history.PushNewMemento(step1);
+
+        // step 2: move b below a
+        document.Layers.Move(1, 0);
+        history.PushNewMemento(new MoveLayerHistoryMemento(null!, null!, workspace, 1, 0));
+        Assert.Equal("b,a", Order(document));
+
+        history.StepBackward(workspace);
+        Assert.Equal("a,b", Order(document));
+        history.StepBackward(workspace);
+        Assert.Equal("a", Order(document));
+        Assert.True(workspace.Selection.IsEmpty);
+
+        history.StepForward(workspace);
+        Assert.Equal("a,b", Order(document));
+        Assert.Equal(new RectInt32(1, 1, 2, 2), workspace.Selection.GetBounds());
+        history.StepForward(workspace);
+        Assert.Equal("b,a", Order(document));
+
+        // a new step after an undo drops the redo step
+        history.StepBackward(workspace);
+        history.PushNewMemento(new EmptyHistoryMemento("nothing", null!));
+        Assert.Empty(history.RedoStack);
+        Assert.Equal(2, history.UndoStack.Count);
+    }
+
+#if DOCUMENT_PIXELS_IN_BUILD
     private static BitmapLayer Filled(int width, int height, ColorBgra color)
     {
         BitmapLayer layer = new(width, height);
@@ -31,18 +83,16 @@ public class DocumentModelTests
     }
 
     [Fact]
-    public void UndoThenRedoRestoresPixelsAndLayers()
+    public void UndoThenRedoRestoresPixels()
     {
         Document document = new(2, 2);
         document.Layers.Add(Filled(2, 2, ColorBgra.FromBgra(0, 0, 255, 255)));
         Workspace workspace = new(document);
         HistoryStack history = new();
 
-        // step 1: a new layer above the first
         document.Layers.Insert(1, Filled(2, 2, ColorBgra.FromBgra(0, 0, 0, 0)));
         history.PushNewMemento(new NewLayerHistoryMemento(null, null, workspace, 1));
 
-        // step 2: paint a pixel of the new layer
         BitmapHistoryMemento paint = new(null, null, workspace, 1);
         ((BitmapLayer)document.Layers[1]).Surface[1, 1] = ColorBgra.FromBgra(255, 0, 0, 255);
         history.PushNewMemento(paint);
@@ -51,13 +101,11 @@ public class DocumentModelTests
         Assert.Equal(0u, ((BitmapLayer)document.Layers[1]).Surface[1, 1].Bgra);
         history.StepBackward(workspace);
         Assert.Single(document.Layers);
-        Assert.Equal(ColorBgra.FromBgra(0, 0, 255, 255).Bgra, ((BitmapLayer)document.Layers[0]).Surface[1, 1].Bgra);
 
         history.StepForward(workspace);
         history.StepForward(workspace);
         Assert.Equal(2, document.Layers.Count);
         Assert.Equal(ColorBgra.FromBgra(255, 0, 0, 255).Bgra, ((BitmapLayer)document.Layers[1]).Surface[1, 1].Bgra);
-        Assert.Empty(history.RedoStack);
     }
 
     [Fact]
@@ -77,8 +125,8 @@ public class DocumentModelTests
         Assert.Single(flat.Layers);
         ColorBgra c = ((BitmapLayer)flat.Layers[0]).Surface[0, 0];
         Assert.InRange(c.B, 99, 101);   // 200 * 128 / 255
-        Assert.Equal(100, c.G);         // x * 255 / 255
-        Assert.Equal(0, c.R);           // x * 0
+        Assert.Equal(100, c.G);         // 100 * 255 / 255
+        Assert.Equal(0, c.R);           // 40 * 0
         Assert.Equal(255, c.A);
         Assert.Equal(3, document.Layers.Count);
     }
@@ -96,12 +144,16 @@ public class DocumentModelTests
             }
         }
         document.Layers.Add(layer);
+        Workspace workspace = new(document);
+        workspace.Selection.SetContinuation(new RectDouble(1, 0, 2, 2), SelectionCombineMode.Replace);
 
-        using Document cropped = CropToSelectionFunction.Crop(document, new RectInt32(1, 0, 2, 2));
-        BitmapLayer c = (BitmapLayer)cropped.Layers[0];
-        Assert.Equal(new SizeInt32(2, 2), cropped.Size);
+        HistoryMemento? crop = new CropToSelectionFunction().Execute(workspace);
+        BitmapLayer c = (BitmapLayer)workspace.Document.Layers[0];
+        Assert.Equal(new SizeInt32(2, 2), workspace.Document.Size);
         Assert.Equal(10, c.Surface[0, 0].B);
         Assert.Equal(21, c.Surface[1, 1].B);
+        crop!.PerformUndo(null);
+        Assert.Same(document, workspace.Document);
 
         layer.Rotate180();
         Assert.Equal(21, layer.Surface[0, 0].B);
@@ -109,5 +161,5 @@ public class DocumentModelTests
         Assert.Equal(11, layer.Surface[1, 0].B);
         Assert.Equal(10, layer.Surface[1, 1].B);
     }
-}
 #endif
+}

@@ -7,7 +7,7 @@ namespace PaintDotNet;
 /// <summary>
 /// A layer whose pixels are a Surface of the document's size.
 /// </summary>
-public sealed class BitmapLayer
+internal sealed class BitmapLayer
     : Layer
 {
     private Surface? surface;

@@ -6,7 +6,7 @@ namespace PaintDotNet;
 /// <summary>
 /// The layers of a document, bottom first. Every layer has the document's size.
 /// </summary>
-public sealed class LayerList
+internal sealed class LayerList
     : Collection<Layer>
 {
     private readonly Document owner;

@@ -1,19 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PaintDotNet.Imaging;
 
 namespace PaintDotNet;
 
 /// <summary>
-/// The metadata of a document or a layer: the user's own name/value pairs, and the EXIF and IPTC
-/// property items the image came with (the colour context among the EXIF items).
+/// The metadata of a document or a layer: the user's own name/value pairs here, and the EXIF and
+/// IPTC property items the image came with (the colour context among the EXIF items) in
+/// Metadata.Exif.cs.
 /// </summary>
-public sealed class Metadata
+internal sealed partial class Metadata
 {
     private readonly Dictionary<string, string> userValues = new(StringComparer.Ordinal);
-    private readonly List<ExifPropertyItem> exifPropertyItems = new();
-    private readonly List<IptcPropertyItem> iptcPropertyItems = new();
 
     public event EventHandler? Changed;
 
@@ -72,74 +70,11 @@ public sealed class Metadata
             this.userValues[kvp.Key] = kvp.Value;
         }
 
-        this.exifPropertyItems.Clear();
-        this.exifPropertyItems.AddRange(source.exifPropertyItems);
-        this.iptcPropertyItems.Clear();
-        this.iptcPropertyItems.AddRange(source.iptcPropertyItems);
+        OnReplaceWithDataFrom(source);
         OnChanged();
     }
 
-    public ExifPropertyItem[] GetExifPropertyItems() => this.exifPropertyItems.ToArray();
-
-    public ExifPropertyItem[] GetExifPropertyItems(ExifPropertyKey key)
-        => this.exifPropertyItems.Where(epi => epi.Path == key.Path).ToArray();
-
-    public ExifPropertyItem[] GetColorContextExifPropertyItems()
-        => this.exifPropertyItems.Where(ColorContextUtil.IsColorContextExifPropertyItem).ToArray();
-
-    public void AddExifPropertyItem(ExifPropertyItem item)
-    {
-        ArgumentNullException.ThrowIfNull(item);
-        this.exifPropertyItems.Add(item);
-        OnChanged();
-    }
-
-    public void AddExifPropertyItems(IEnumerable<ExifPropertyItem> items)
-    {
-        this.exifPropertyItems.AddRange(items);
-        OnChanged();
-    }
-
-    public void RemoveExifPropertyItems(ExifPropertyKey key)
-    {
-        if (this.exifPropertyItems.RemoveAll(epi => epi.Path == key.Path) > 0)
-        {
-            OnChanged();
-        }
-    }
-
-    public void RemoveColorContextExifPropertyItems()
-    {
-        if (this.exifPropertyItems.RemoveAll(ColorContextUtil.IsColorContextExifPropertyItem) > 0)
-        {
-            OnChanged();
-        }
-    }
-
-    public void ClearExifPropertyItems()
-    {
-        this.exifPropertyItems.Clear();
-        OnChanged();
-    }
-
-    /// <summary>
-    /// TopLeft (no turn) when the image carries no orientation.
-    /// </summary>
-    public ExifOrientation GetExifOrientation() => this.exifPropertyItems.GetExifOrientation();
-
-    public IptcPropertyItem[] GetIptcPropertyItems() => this.iptcPropertyItems.ToArray();
-
-    public void AddIptcPropertyItems(IEnumerable<IptcPropertyItem> items)
-    {
-        this.iptcPropertyItems.AddRange(items);
-        OnChanged();
-    }
-
-    public void ClearIptcPropertyItems()
-    {
-        this.iptcPropertyItems.Clear();
-        OnChanged();
-    }
+    partial void OnReplaceWithDataFrom(Metadata source);
 
     private void OnChanged()
     {

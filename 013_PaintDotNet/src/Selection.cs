@@ -1,21 +1,21 @@
 using System;
+using System.Linq;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet;
 
 /// <summary>
-/// The selection of a workspace: a committed geometry, a continuation being drawn (combined with
-/// it by a SelectionCombineMode when committed), and an interim transform applied on top of both
-/// until it is committed. The clipping mask (the geometry with the transform applied) is cached
-/// until the next change. Changes made inside UseChangeScope raise one Changed event at its end.
+/// The selection of a workspace: the polygons of a committed area, a continuation being drawn
+/// (combined with it by a SelectionCombineMode when committed), and an interim transform applied
+/// on top of both until it is committed. Changes made inside UseChangeScope raise one Changed
+/// event at its end. The clipping mask, as a GeometryList, is in Selection.Geometry.cs.
 /// </summary>
-internal sealed class Selection
+internal sealed partial class Selection
 {
-    private GeometryList baseGeometry = GeometryList.Empty;
-    private GeometryList continuation = GeometryList.Empty;
+    private Point2Double[][] basePolygons = Array.Empty<Point2Double[]>();
+    private Point2Double[][] continuationPolygons = Array.Empty<Point2Double[]>();
     private SelectionCombineMode continuationCombineMode = SelectionCombineMode.Replace;
     private Matrix3x2Double interimTransform = Matrix3x2Double.Identity;
-    private GeometryList? cachedClippingMask;
     private int changeScopeDepth;
     private bool changedInScope;
 
@@ -23,7 +23,7 @@ internal sealed class Selection
 
     public event EventHandler? Changed;
 
-    public bool IsEmpty => this.baseGeometry.IsEmpty && this.continuation.IsEmpty;
+    public bool IsEmpty => this.basePolygons.Length == 0 && this.continuationPolygons.Length == 0;
 
     public SelectionCombineMode ContinuationCombineMode => this.continuationCombineMode;
 
@@ -56,7 +56,7 @@ internal sealed class Selection
 
     private void OnChanged()
     {
-        this.cachedClippingMask = null;
+        OnGeometryChanged();
 
         if (this.changeScopeDepth > 0)
         {
@@ -69,15 +69,17 @@ internal sealed class Selection
         }
     }
 
+    partial void OnGeometryChanged();
+
     public SelectionData Save()
     {
-        return new SelectionData(this.baseGeometry, this.continuation, this.continuationCombineMode, this.interimTransform);
+        return new SelectionData(this.basePolygons, this.continuationPolygons, this.continuationCombineMode, this.interimTransform);
     }
 
     public void Restore(SelectionData data)
     {
-        this.baseGeometry = data.BaseGeometry;
-        this.continuation = data.Continuation;
+        this.basePolygons = data.BasePolygons;
+        this.continuationPolygons = data.ContinuationPolygons;
         this.continuationCombineMode = data.ContinuationCombineMode;
         this.interimTransform = data.InterimTransform;
         OnChanged();
@@ -88,37 +90,66 @@ internal sealed class Selection
     /// </summary>
     public void Reset()
     {
-        this.baseGeometry = GeometryList.Empty;
-        this.continuation = GeometryList.Empty;
+        this.basePolygons = Array.Empty<Point2Double[]>();
+        this.continuationPolygons = Array.Empty<Point2Double[]>();
         this.continuationCombineMode = SelectionCombineMode.Replace;
         this.interimTransform = Matrix3x2Double.Identity;
         OnChanged();
     }
 
-    public void SetContinuation(GeometryList geometry, SelectionCombineMode combineMode)
+    /// <summary>
+    /// Sets the continuation to the given polygons (the caller gives up the arrays).
+    /// </summary>
+    public void SetContinuation(Point2Double[][] polygons, SelectionCombineMode combineMode)
     {
-        this.continuation = geometry;
+        this.continuationPolygons = polygons;
         this.continuationCombineMode = combineMode;
         OnChanged();
     }
 
-    public void SetContinuation(RectInt32 rect, SelectionCombineMode combineMode)
+    public void SetContinuation(RectDouble rect, SelectionCombineMode combineMode)
     {
-        SetContinuation(new GeometryList(rect), combineMode);
+        Point2Double[] polygon =
+        [
+            new Point2Double(rect.Left, rect.Top),
+            new Point2Double(rect.Right, rect.Top),
+            new Point2Double(rect.Right, rect.Bottom),
+            new Point2Double(rect.Left, rect.Bottom),
+        ];
+
+        SetContinuation(rect.HasArea ? [polygon] : Array.Empty<Point2Double[]>(), combineMode);
     }
 
     /// <summary>
-    /// Combines the continuation into the committed geometry.
+    /// Combines the continuation into the committed area. Replace takes the continuation as it is;
+    /// the other modes are worked out on the geometry (Selection.Geometry.cs).
     /// </summary>
     public void CommitContinuation()
     {
-        this.baseGeometry = this.continuationCombineMode == SelectionCombineMode.Replace
-            ? this.continuation
-            : GeometryList.Combine(this.baseGeometry, this.continuationCombineMode, this.continuation);
-        this.continuation = GeometryList.Empty;
+        this.basePolygons = Combine(this.basePolygons, this.continuationCombineMode, this.continuationPolygons);
+        this.continuationPolygons = Array.Empty<Point2Double[]>();
         this.continuationCombineMode = SelectionCombineMode.Replace;
         OnChanged();
     }
+
+    private Point2Double[][] Combine(Point2Double[][] a, SelectionCombineMode mode, Point2Double[][] b)
+    {
+        if (mode == SelectionCombineMode.Replace || a.Length == 0 && mode == SelectionCombineMode.Union)
+        {
+            return b;
+        }
+
+        if (b.Length == 0 && mode != SelectionCombineMode.Intersect)
+        {
+            return a;
+        }
+
+        Point2Double[][]? result = null;
+        CombineGeometry(a, mode, b, ref result);
+        return result ?? throw new NotSupportedException($"combining selections by {mode} needs the geometry library");
+    }
+
+    partial void CombineGeometry(Point2Double[][] a, SelectionCombineMode mode, Point2Double[][] b, ref Point2Double[][]? result);
 
     public Matrix3x2Double GetInterimTransform() => this.interimTransform;
 
@@ -129,43 +160,50 @@ internal sealed class Selection
     }
 
     /// <summary>
-    /// Applies the interim transform to the geometry and resets it to the identity.
+    /// Applies the interim transform to the polygons and resets it to the identity.
     /// </summary>
     public void CommitInterimTransform()
     {
         if (!this.interimTransform.IsIdentity)
         {
-            this.baseGeometry = GeometryList.Transform(this.baseGeometry, this.interimTransform);
-            this.continuation = GeometryList.Transform(this.continuation, this.interimTransform);
+            this.basePolygons = Transform(this.basePolygons, this.interimTransform);
+            this.continuationPolygons = Transform(this.continuationPolygons, this.interimTransform);
         }
 
         this.interimTransform = Matrix3x2Double.Identity;
         OnChanged();
     }
 
+    private static Point2Double[][] Transform(Point2Double[][] polygons, Matrix3x2Double matrix)
+        => polygons.Select(polygon => polygon.Select(pt => matrix.Transform(pt)).ToArray()).ToArray();
+
     /// <summary>
-    /// The selected area, with the continuation combined in and the interim transform applied;
-    /// kept until the selection changes.
+    /// The selected area's polygons: the continuation combined in and the interim transform applied.
     /// </summary>
-    public GeometryList GetCachedClippingMask()
+    public Point2Double[][] GetPolygons()
     {
-        if (this.cachedClippingMask is null)
-        {
-            GeometryList combined = this.continuation.IsEmpty
-                ? this.baseGeometry
-                : this.continuationCombineMode == SelectionCombineMode.Replace
-                    ? this.continuation
-                    : GeometryList.Combine(this.baseGeometry, this.continuationCombineMode, this.continuation);
+        Point2Double[][] combined = this.continuationPolygons.Length == 0
+            ? this.basePolygons
+            : Combine(this.basePolygons, this.continuationCombineMode, this.continuationPolygons);
 
-            this.cachedClippingMask = this.interimTransform.IsIdentity
-                ? combined
-                : GeometryList.Transform(combined, this.interimTransform);
-        }
-
-        return this.cachedClippingMask;
+        return this.interimTransform.IsIdentity ? combined : Transform(combined, this.interimTransform);
     }
 
-    public RectDouble GetBoundsF() => GetCachedClippingMask().Bounds;
+    public RectDouble GetBoundsF()
+    {
+        Point2Double[][] polygons = GetPolygons();
+
+        if (polygons.All(p => p.Length == 0))
+        {
+            return RectDouble.Empty;
+        }
+
+        double left = polygons.SelectMany(p => p).Min(pt => pt.X);
+        double top = polygons.SelectMany(p => p).Min(pt => pt.Y);
+        double right = polygons.SelectMany(p => p).Max(pt => pt.X);
+        double bottom = polygons.SelectMany(p => p).Max(pt => pt.Y);
+        return RectDouble.FromEdges(left, top, right, bottom);
+    }
 
     /// <summary>
     /// The pixels the selection touches, rounded out to whole pixels.

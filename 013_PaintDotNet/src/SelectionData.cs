@@ -3,26 +3,26 @@ using PaintDotNet.Rendering;
 namespace PaintDotNet;
 
 /// <summary>
-/// A saved selection: its committed geometry, the continuation being drawn and its combine mode,
-/// and the interim transform. Selection.Restore puts it back.
+/// A saved selection: the polygons of its committed area and of the continuation being drawn,
+/// the continuation's combine mode, and the interim transform. Selection.Restore puts it back.
 /// </summary>
 internal sealed class SelectionData
 {
     public SelectionData(
-        GeometryList baseGeometry,
-        GeometryList continuation,
+        Point2Double[][] basePolygons,
+        Point2Double[][] continuationPolygons,
         SelectionCombineMode continuationCombineMode,
         Matrix3x2Double interimTransform)
     {
-        this.BaseGeometry = baseGeometry;
-        this.Continuation = continuation;
+        this.BasePolygons = basePolygons;
+        this.ContinuationPolygons = continuationPolygons;
         this.ContinuationCombineMode = continuationCombineMode;
         this.InterimTransform = interimTransform;
     }
 
-    public GeometryList BaseGeometry { get; }
+    public Point2Double[][] BasePolygons { get; }
 
-    public GeometryList Continuation { get; }
+    public Point2Double[][] ContinuationPolygons { get; }
 
     public SelectionCombineMode ContinuationCombineMode { get; }
 
@@ -31,5 +31,5 @@ internal sealed class SelectionData
     /// <summary>
     /// Nothing selected: the whole image is then the target of a command.
     /// </summary>
-    public bool IsEmpty => this.BaseGeometry.IsEmpty && this.Continuation.IsEmpty;
+    public bool IsEmpty => this.BasePolygons.Length == 0 && this.ContinuationPolygons.Length == 0;
 }

@@ -1,13 +1,10 @@
-using System;
-using System.Windows.Forms;
-using PaintDotNet.Threading.Tasks;
-
 namespace PaintDotNet.HistoryMementos;
 
 /// <summary>
 /// What history functions and mementos act on: the document, its selection and the active layer.
+/// The window, task manager and wait cursor of long functions are in IHistoryWorkspace.Tasks.cs.
 /// </summary>
-internal interface IHistoryWorkspace
+internal partial interface IHistoryWorkspace
 {
     Document Document { get; set; }
 
@@ -16,13 +13,4 @@ internal interface IHistoryWorkspace
     Layer ActiveLayer { get; }
 
     int ActiveLayerIndex { get; set; }
-
-    TaskManager TaskManager { get; }
-
-    IWin32Window? Window { get; }
-
-    /// <summary>
-    /// Shows the wait cursor until the returned object is disposed.
-    /// </summary>
-    IDisposable CreateWaitCursorChanger();
 }

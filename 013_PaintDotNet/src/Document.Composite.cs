@@ -1,0 +1,64 @@
+using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
+
+namespace PaintDotNet;
+
+/// <summary>
+/// Compositing the layers: the composite image and flattening.
+/// </summary>
+partial class Document
+{
+    /// <summary>
+    /// Composites the visible layers, bottom first, each with its blend mode and opacity, over a
+    /// transparent background.
+    /// </summary>
+    public unsafe Surface CreateCompositeSurface()
+    {
+        Surface dst = new(this.Size);
+        dst.Clear();
+
+        foreach (Layer layer in this.Layers)
+        {
+            if (layer.Visible && layer.Opacity != 0 && layer is BitmapLayer bitmapLayer)
+            {
+                CompositionOp op = LayerBlendModeUtil.CreateCompositionOp(layer.BlendMode, layer.Opacity);
+                Surface src = bitmapLayer.Surface;
+
+                for (int y = 0; y < this.Size.Height; ++y)
+                {
+                    op.Apply(dst.GetRowPointerUnchecked(y), src.GetRowPointerUnchecked(y), this.Size.Width);
+                }
+            }
+        }
+
+        return dst;
+    }
+
+    public IBitmap<ColorBgra32> GetCompositeBitmapBgra32()
+    {
+        using Surface composite = CreateCompositeSurface();
+        return composite.CreateSharedBitmap().CreateRef();
+    }
+
+    public IBitmapSource<ColorBgra32> CreateCompositeSource() => GetCompositeBitmapBgra32();
+
+    /// <summary>
+    /// A new document of one layer, the composite of this one's visible layers, with this one's
+    /// metadata and resolution. This document is left as it is.
+    /// </summary>
+    public Document Flatten()
+    {
+        Document flattened = new(this.Size);
+        flattened.ReplaceMetadataFrom(this);
+        BitmapLayer layer = new(CreateCompositeSurface(), true);
+
+        if (this.Layers.Count > 0)
+        {
+            layer.Name = this.Layers[0].Name;
+            layer.Metadata.ReplaceWithDataFrom(this.Layers[0].Metadata);
+        }
+
+        flattened.Layers.Add(layer);
+        return flattened;
+    }
+}
