@@ -29,6 +29,9 @@ public class DocumentModelTests
     {
         public string Tag { get; } = name;
         public override Layer Clone() => new NamedLayer(Size, Tag);
+#if LAYER_BITMAP_IN_BUILD
+        public override PaintDotNet.Imaging.IBitmapSource<PaintDotNet.Imaging.ColorBgra32> CreateSource() => throw new NotSupportedException();
+#endif
     }
 
     private static string Order(Document document) => string.Join(",", document.Layers.Select(l => ((NamedLayer)l).Tag));

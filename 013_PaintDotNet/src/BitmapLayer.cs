@@ -43,7 +43,7 @@ internal sealed class BitmapLayer
     /// <summary>
     /// The pixels, as a source that reads the layer's memory.
     /// </summary>
-    public IBitmapSource<ColorBgra32> CreateSource() => this.Surface.CreateSharedBitmap();
+    public override IBitmapSource<ColorBgra32> CreateSource() => this.Surface.CreateSharedBitmap();
 
     /// <summary>
     /// Turns the pixels by 180 degrees in place: the pixel at (x, y) goes to

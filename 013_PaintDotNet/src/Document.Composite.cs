@@ -34,13 +34,14 @@ partial class Document
         return dst;
     }
 
+    /// <summary>
+    /// The composite as a bitmap; the bitmap holds the composite surface, which it alone uses.
+    /// </summary>
     public IBitmap<ColorBgra32> GetCompositeBitmapBgra32()
     {
-        using Surface composite = CreateCompositeSurface();
-        return composite.CreateSharedBitmap().CreateRef();
+        Surface composite = CreateCompositeSurface();
+        return composite.CreateSharedBitmap();
     }
-
-    public IBitmapSource<ColorBgra32> CreateCompositeSource() => GetCompositeBitmapBgra32();
 
     /// <summary>
     /// A new document of one layer, the composite of this one's visible layers, with this one's

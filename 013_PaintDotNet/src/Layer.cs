@@ -7,7 +7,7 @@ namespace PaintDotNet;
 /// One layer of a document: its name, visibility, opacity, blend mode and metadata. The pixels are
 /// held by the subclass (BitmapLayer).
 /// </summary>
-internal abstract class Layer
+internal abstract partial class Layer
     : IDisposable
 {
     private string name;
