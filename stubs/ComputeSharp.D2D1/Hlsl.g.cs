@@ -62,11 +62,6 @@ public static partial class Hlsl
     public static Float3 Asin(Float3 x) => new(MathF.Asin(x.X), MathF.Asin(x.Y), MathF.Asin(x.Z));
     public static Float4 Asin(Float4 x) => new(MathF.Asin(x.X), MathF.Asin(x.Y), MathF.Asin(x.Z), MathF.Asin(x.W));
 
-    public static float Acos(float x) => MathF.Acos(x);
-    public static Float2 Acos(Float2 x) => new(MathF.Acos(x.X), MathF.Acos(x.Y));
-    public static Float3 Acos(Float3 x) => new(MathF.Acos(x.X), MathF.Acos(x.Y), MathF.Acos(x.Z));
-    public static Float4 Acos(Float4 x) => new(MathF.Acos(x.X), MathF.Acos(x.Y), MathF.Acos(x.Z), MathF.Acos(x.W));
-
     public static float Atan(float x) => MathF.Atan(x);
     public static Float2 Atan(Float2 x) => new(MathF.Atan(x.X), MathF.Atan(x.Y));
     public static Float3 Atan(Float3 x) => new(MathF.Atan(x.X), MathF.Atan(x.Y), MathF.Atan(x.Z));
@@ -76,11 +71,6 @@ public static partial class Hlsl
     public static Float2 Sinh(Float2 x) => new(MathF.Sinh(x.X), MathF.Sinh(x.Y));
     public static Float3 Sinh(Float3 x) => new(MathF.Sinh(x.X), MathF.Sinh(x.Y), MathF.Sinh(x.Z));
     public static Float4 Sinh(Float4 x) => new(MathF.Sinh(x.X), MathF.Sinh(x.Y), MathF.Sinh(x.Z), MathF.Sinh(x.W));
-
-    public static float Cosh(float x) => MathF.Cosh(x);
-    public static Float2 Cosh(Float2 x) => new(MathF.Cosh(x.X), MathF.Cosh(x.Y));
-    public static Float3 Cosh(Float3 x) => new(MathF.Cosh(x.X), MathF.Cosh(x.Y), MathF.Cosh(x.Z));
-    public static Float4 Cosh(Float4 x) => new(MathF.Cosh(x.X), MathF.Cosh(x.Y), MathF.Cosh(x.Z), MathF.Cosh(x.W));
 
     public static float Tanh(float x) => MathF.Tanh(x);
     public static Float2 Tanh(Float2 x) => new(MathF.Tanh(x.X), MathF.Tanh(x.Y));
@@ -249,9 +239,7 @@ public static partial class Hlsl
     public static Float2 FaceForward(Float2 n, Float2 i, Float2 ng) => Dot(i, ng) < 0f ? n : -n;
     public static Float2 Lerp(Float2 x, Float2 y, float s) => x + s * (y - x);
     public static bool All(Bool2 x) => x.X && x.Y;
-    public static bool Any(Bool2 x) => x.X || x.Y;
     public static bool All(Float2 x) => x.X != 0f && x.Y != 0f;
-    public static bool Any(Float2 x) => x.X != 0f || x.Y != 0f;
 
     public static Float3 Lerp(Float3 x, Float3 y, Float3 s) => new((x.X + s.X * (y.X - x.X)), (x.Y + s.Y * (y.Y - x.Y)), (x.Z + s.Z * (y.Z - x.Z)));
     public static Float3 Clamp(Float3 x, Float3 min, Float3 max) => new(MathF.Min(MathF.Max(x.X, min.X), max.X), MathF.Min(MathF.Max(x.Y, min.Y), max.Y), MathF.Min(MathF.Max(x.Z, min.Z), max.Z));
@@ -276,9 +264,7 @@ public static partial class Hlsl
     public static Float3 FaceForward(Float3 n, Float3 i, Float3 ng) => Dot(i, ng) < 0f ? n : -n;
     public static Float3 Lerp(Float3 x, Float3 y, float s) => x + s * (y - x);
     public static bool All(Bool3 x) => x.X && x.Y && x.Z;
-    public static bool Any(Bool3 x) => x.X || x.Y || x.Z;
     public static bool All(Float3 x) => x.X != 0f && x.Y != 0f && x.Z != 0f;
-    public static bool Any(Float3 x) => x.X != 0f || x.Y != 0f || x.Z != 0f;
 
     public static Float4 Lerp(Float4 x, Float4 y, Float4 s) => new((x.X + s.X * (y.X - x.X)), (x.Y + s.Y * (y.Y - x.Y)), (x.Z + s.Z * (y.Z - x.Z)), (x.W + s.W * (y.W - x.W)));
     public static Float4 Clamp(Float4 x, Float4 min, Float4 max) => new(MathF.Min(MathF.Max(x.X, min.X), max.X), MathF.Min(MathF.Max(x.Y, min.Y), max.Y), MathF.Min(MathF.Max(x.Z, min.Z), max.Z), MathF.Min(MathF.Max(x.W, min.W), max.W));
@@ -303,9 +289,7 @@ public static partial class Hlsl
     public static Float4 FaceForward(Float4 n, Float4 i, Float4 ng) => Dot(i, ng) < 0f ? n : -n;
     public static Float4 Lerp(Float4 x, Float4 y, float s) => x + s * (y - x);
     public static bool All(Bool4 x) => x.X && x.Y && x.Z && x.W;
-    public static bool Any(Bool4 x) => x.X || x.Y || x.Z || x.W;
     public static bool All(Float4 x) => x.X != 0f && x.Y != 0f && x.Z != 0f && x.W != 0f;
-    public static bool Any(Float4 x) => x.X != 0f || x.Y != 0f || x.Z != 0f || x.W != 0f;
 
     public static Float3 Cross(Float3 x, Float3 y) => new(x.Y * y.Z - x.Z * y.Y, x.Z * y.X - x.X * y.Z, x.X * y.Y - x.Y * y.X);
 

@@ -7,11 +7,7 @@ public static class D2D
 {
     public static Float4 GetInput(int index) => throw Hlsl.GpuOnly();
 
-    public static Float4 GetInputCoordinate(int index) => throw Hlsl.GpuOnly();
-
     public static Float4 GetScenePosition() => throw Hlsl.GpuOnly();
-
-    public static Float4 SampleInput(int index, Float2 uv) => throw Hlsl.GpuOnly();
 
     public static Float4 SampleInputAtOffset(int index, Float2 offset) => throw Hlsl.GpuOnly();
 

@@ -6,14 +6,7 @@ namespace ComputeSharp.D2D1;
 public enum D2D1Filter
 {
     MinMagMipPoint = 0x00,
-    MinMagPointMipLinear = 0x01,
-    MinPointMagLinearMipPoint = 0x04,
-    MinPointMagMipLinear = 0x05,
-    MinLinearMagMipPoint = 0x10,
-    MinLinearMagPointMipLinear = 0x11,
-    MinMagLinearMipPoint = 0x14,
     MinMagMipLinear = 0x15,
-    Anisotropic = 0x55,
 }
 
 [Flags]
@@ -27,23 +20,17 @@ public enum D2D1PixelOptions
 public enum D2D1BufferPrecision
 {
     Unknown = 0,
-    UInt8Normalized = 1,
-    UInt8NormalizedSrgb = 2,
-    UInt16Normalized = 3,
-    Float16 = 4,
     Float32 = 5,
 }
 
 public enum D2D1ChannelDepth
 {
     Default = 0,
-    One = 1,
     Four = 4,
 }
 
 public enum D2D1ShaderProfile
 {
-    PixelShader40 = 0,
     PixelShader41 = 1,
     PixelShader50 = 2,
 }

@@ -26,8 +26,8 @@ w('{')
 unary = {
  'Abs': 'MathF.Abs(x#)', 'Floor': 'MathF.Floor(x#)', 'Ceil': 'MathF.Ceiling(x#)', 'Round': 'MathF.Round(x#)',
  'Frac': '(x# - MathF.Floor(x#))', 'Trunc': 'MathF.Truncate(x#)', 'Saturate': 'Math.Clamp(x#, 0f, 1f)',
- 'Sin': 'MathF.Sin(x#)', 'Cos': 'MathF.Cos(x#)', 'Tan': 'MathF.Tan(x#)', 'Asin': 'MathF.Asin(x#)', 'Acos': 'MathF.Acos(x#)',
- 'Atan': 'MathF.Atan(x#)', 'Sinh': 'MathF.Sinh(x#)', 'Cosh': 'MathF.Cosh(x#)', 'Tanh': 'MathF.Tanh(x#)',
+ 'Sin': 'MathF.Sin(x#)', 'Cos': 'MathF.Cos(x#)', 'Tan': 'MathF.Tan(x#)', 'Asin': 'MathF.Asin(x#)',
+ 'Atan': 'MathF.Atan(x#)', 'Sinh': 'MathF.Sinh(x#)', 'Tanh': 'MathF.Tanh(x#)',
  'Exp': 'MathF.Exp(x#)', 'Exp2': 'MathF.Pow(2f, x#)', 'Log': 'MathF.Log(x#)', 'Log2': 'MathF.Log2(x#)', 'Log10': 'MathF.Log10(x#)',
  'Sqrt': 'MathF.Sqrt(x#)', 'Rsqrt': '(1f / MathF.Sqrt(x#))', 'Rcp': '(1f / x#)',
  'Radians': '(x# * (MathF.PI / 180f))', 'Degrees': '(x# * (180f / MathF.PI))',
@@ -82,9 +82,7 @@ for k, t in enumerate(F):
         w(f'    public static {t} FaceForward({t} n, {t} i, {t} ng) => Dot(i, ng) < 0f ? n : -n;')
         w(f'    public static {t} Lerp({t} x, {t} y, float s) => x + s * (y - x);')
         w(f'    public static bool All({B[k]} x) => ' + ' && '.join(f'x.{c}' for c in C[:k+1]) + ';')
-        w(f'    public static bool Any({B[k]} x) => ' + ' || '.join(f'x.{c}' for c in C[:k+1]) + ';')
         w(f'    public static bool All({t} x) => ' + ' && '.join(f'x.{c} != 0f' for c in C[:k+1]) + ';')
-        w(f'    public static bool Any({t} x) => ' + ' || '.join(f'x.{c} != 0f' for c in C[:k+1]) + ';')
     w('')
 w('    public static Float3 Cross(Float3 x, Float3 y) => new(x.Y * y.Z - x.Z * y.Y, x.Z * y.X - x.X * y.Z, x.X * y.Y - x.Y * y.X);')
 w('')
