@@ -29,6 +29,15 @@ internal static class ObjectRefExtensions
         }
     }
 
+    /// <summary>
+    /// A new reference to the object itself (as <see cref="IObjectRef"/>).
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static IObjectRef CreateRef(this IObjectRef objectRef)
+    {
+        return CreateRef(objectRef, typeof(IObjectRef));
+    }
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static TInterface CreateRef<TInterface>(this IObjectRef objectRef)
         where TInterface : class, IObjectRef

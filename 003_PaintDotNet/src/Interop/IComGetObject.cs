@@ -6,7 +6,6 @@ namespace PaintDotNet.Interop;
 /// A native-callable wrapper that holds a managed object: GetObject returns it.
 /// </summary>
 internal interface IComGetObject<out T>
-    where T : class
 {
     T GetObject();
 }
@@ -17,7 +16,6 @@ internal interface IComGetObject<out T>
 /// </summary>
 internal interface IComGetObjectHR<out T>
     : IComGetObject<T>
-    where T : class
 {
     Exception? Exception { get; set; }
 }

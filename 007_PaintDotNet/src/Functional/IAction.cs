@@ -17,3 +17,15 @@ namespace PaintDotNet.Functional
         void Invoke(T arg);
     }
 }
+
+namespace PaintDotNet.Functional
+{
+    /// <summary>
+    /// An action on a value in place: the code that runs it passes a reference to the value, which
+    /// the action may change.
+    /// </summary>
+    public interface IActionByRef<T>
+    {
+        void Invoke(ref T arg);
+    }
+}
