@@ -29,3 +29,14 @@ namespace PaintDotNet.Functional
         void Invoke(ref T arg);
     }
 }
+
+namespace PaintDotNet.Functional
+{
+    /// <summary>
+    /// A function as a type, like <see cref="IAction{T}"/>, that returns a result.
+    /// </summary>
+    public interface IFunc<in T, out TResult>
+    {
+        TResult Invoke(T arg);
+    }
+}
