@@ -26,7 +26,7 @@ namespace PaintDotNet.Direct2D1;
 [ComCallableWrapper(
     typeof(ID2D1BoundsAdjustmentTransform),
     typeof(IBoundsAdjustmentTransform))]
-internal partial unsafe struct CD2D1BoundsAdjustmentTransformCcw
+internal unsafe partial struct CD2D1BoundsAdjustmentTransformCcw
     : ID2D1BoundsAdjustmentTransform.Interface,
         IComCallableWrapper<IBoundsAdjustmentTransform>
 {

@@ -27,7 +27,7 @@ namespace PaintDotNet.Direct2D1;
 [ComCallableWrapper(
     typeof(ID2D1Brush),
     typeof(IDeviceBrush))]
-internal partial unsafe struct CD2D1BrushCcw
+internal unsafe partial struct CD2D1BrushCcw
     : ID2D1Brush.Interface,
         IComCallableWrapper<IDeviceBrush>
 {

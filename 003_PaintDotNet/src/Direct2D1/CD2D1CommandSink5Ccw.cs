@@ -14,7 +14,7 @@ namespace PaintDotNet.Direct2D1;
 // returns its HResult, so no managed exception ever unwinds into the native caller.
 [ComCallableWrapperImpl<ID2D1CommandSink5, ICommandSink>]
 #pragma warning disable NX002 // Type name should match the file name
-internal partial unsafe struct CD2D1CommandSink5Ccw
+internal unsafe partial struct CD2D1CommandSink5Ccw
 #pragma warning restore NX002 // Type name should match the file name
 {
     public HRESULT BeginDraw()

@@ -9,7 +9,7 @@ using static TerraFX.Interop.Windows.Windows;
 namespace PaintDotNet.Direct2D1;
 
 [ComCallableWrapperImpl<ID2D1Device6, IDevice>]
-internal partial unsafe struct CD2D1Device6Ccw
+internal unsafe partial struct CD2D1Device6Ccw
     : ID2D1Device6.Interface,
       IComCallableWrapper<IDevice>,
       IComGetObject<IDevice>

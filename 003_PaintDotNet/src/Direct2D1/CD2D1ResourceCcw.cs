@@ -17,7 +17,7 @@ namespace PaintDotNet.Direct2D1;
 /// IDirect2DResource it wraps.
 /// </summary>
 [ComCallableWrapperImpl<ID2D1Resource, IDirect2DResource>]
-internal partial unsafe struct CD2D1ResourceCcw
+internal unsafe partial struct CD2D1ResourceCcw
 {
     public void GetFactory(ID2D1Factory** factory)
         => GetFactoryImpl<CD2D1ResourceCcw>(ref this, factory);

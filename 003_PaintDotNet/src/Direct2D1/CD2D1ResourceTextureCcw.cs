@@ -17,7 +17,7 @@ namespace PaintDotNet.Direct2D1;
 /// IResourceTexture.
 /// </summary>
 [ComCallableWrapperImpl<ID2D1ResourceTexture, IResourceTexture>]
-internal partial unsafe struct CD2D1ResourceTextureCcw
+internal unsafe partial struct CD2D1ResourceTextureCcw
 {
     public HRESULT Update(
         uint* minimumExtents,
