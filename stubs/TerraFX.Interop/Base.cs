@@ -88,6 +88,13 @@ namespace TerraFX.Interop.Windows
         }
     }
 
+    public static unsafe partial class IID
+    {
+        /// <summary>The address of the interface id of <typeparamref name="T"/>.</summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static Guid* Get<T>() where T : unmanaged, INativeGuid => T.NativeGuid;
+    }
+
     /// <summary>A COM status code.</summary>
     public readonly partial struct HRESULT : IComparable, IComparable<HRESULT>, IEquatable<HRESULT>, IFormattable
     {

@@ -120,13 +120,17 @@ public static unsafe partial class Pointers
 
 public static unsafe partial class DirectX
 {
+    /// <summary>DCompositionCreateDevice3, from dcomp (dcomp.h).</summary>
+    [DllImport("dcomp", ExactSpelling = true)]
+    public static extern HRESULT DCompositionCreateDevice3(IUnknown* renderingDevice, Guid* iid, void** dcompositionDevice);
+
     /// <summary>DCompositionWaitForCompositorClock, from dcomp (dcomp.h).</summary>
     [DllImport("dcomp", ExactSpelling = true)]
     public static extern uint DCompositionWaitForCompositorClock(uint count, HANDLE* handles, uint timeoutInMs);
 
-    /// <summary>DCompositionCreateDevice3, from dcomp (dcomp.h).</summary>
-    [DllImport("dcomp", ExactSpelling = true)]
-    public static extern HRESULT DCompositionCreateDevice3(IUnknown* renderingDevice, Guid* iid, void** dcompositionDevice);
+    /// <summary>DWriteCreateFactory, from DWrite (dwrite.h).</summary>
+    [DllImport("DWrite", ExactSpelling = true)]
+    public static extern HRESULT DWriteCreateFactory(DWRITE_FACTORY_TYPE factoryType, Guid* iid, IUnknown** factory);
 
     /// <summary>DXGIGetDebugInterface1, from dxgi (dxgi1_3.h).</summary>
     [DllImport("dxgi", ExactSpelling = true)]

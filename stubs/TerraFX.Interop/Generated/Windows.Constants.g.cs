@@ -5016,77 +5016,57 @@ public static unsafe partial class Windows
 
     public const int TCM_GETTOOLTIPS = 4909;
 
-    /// <summary>CreateIconIndirect, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern HICON CreateIconIndirect(ICONINFO* piconinfo);
+    /// <summary>AdjustTokenPrivileges, from advapi32 (securitybaseapi.h).</summary>
+    [DllImport("advapi32", ExactSpelling = true)]
+    public static extern BOOL AdjustTokenPrivileges(HANDLE TokenHandle, BOOL DisableAllPrivileges, TOKEN_PRIVILEGES* NewState, uint BufferLength, TOKEN_PRIVILEGES* PreviousState, void** ReturnLength);
 
-    /// <summary>GetIconInfo, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL GetIconInfo(HICON hIcon, ICONINFO* piconinfo);
-
-    /// <summary>GetWindowThreadProcessId, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern uint GetWindowThreadProcessId(HWND hWnd, void** lpdwProcessId);
-
-    /// <summary>SetGestureConfig, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL SetGestureConfig(HWND hwnd, uint dwReserved, uint cIDs, GESTURECONFIG* pGestureConfig, uint cbSize);
-
-    /// <summary>Rectangle, from gdi32 (wingdi.h).</summary>
+    /// <summary>BitBlt, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL Rectangle(HDC hdc, int left, int top, int right, int bottom);
+    public static extern BOOL BitBlt(HDC hdc, int x, int y, int cx, int cy, HDC hdcSrc, int x1, int y1, uint rop);
 
-    /// <summary>GetProductInfo, from kernel32 (sysinfoapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL GetProductInfo(uint dwOSMajorVersion, uint dwOSMinorVersion, uint dwSpMajorVersion, uint dwSpMinorVersion, void** pdwReturnedProductType);
-
-    /// <summary>IsWow64Process2, from kernel32 (wow64apiset.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL IsWow64Process2(HANDLE hProcess, ushort* pProcessMachine, ushort* pNativeMachine);
-
-    /// <summary>GetCurrentProcess, from kernel32 (processthreadsapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern HANDLE GetCurrentProcess();
-
-    /// <summary>RegOpenKeyExW, from advapi32 (winreg.h).</summary>
-    [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegOpenKeyExW(HKEY hKey, char* lpSubKey, uint ulOptions, uint samDesired, HKEY* phkResult);
-
-    /// <summary>RegQueryValueExW, from advapi32 (winreg.h).</summary>
-    [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegQueryValueExW(HKEY hKey, char* lpValueName, void** lpReserved, void** lpType, void** lpData, void** lpcbData);
-
-    /// <summary>RegCloseKey, from advapi32 (winreg.h).</summary>
-    [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegCloseKey(HKEY hKey);
-
-    /// <summary>RegEnumValueW, from advapi32 (winreg.h).</summary>
-    [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegEnumValueW(HKEY hKey, uint dwIndex, char* lpValueName, void** lpcchValueName, void** lpReserved, void** lpType, void** lpData, void** lpcbData);
-
-    /// <summary>WaitForMultipleObjectsEx, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern uint WaitForMultipleObjectsEx(uint nCount, HANDLE* lpHandles, BOOL bWaitAll, uint dwMilliseconds, BOOL bAlertable);
-
-    /// <summary>SleepEx, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern uint SleepEx(uint dwMilliseconds, BOOL bAlertable);
-
-    /// <summary>UnregisterPowerSettingNotification, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL UnregisterPowerSettingNotification(void* Handle);
-
-    /// <summary>DestroyCursor, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL DestroyCursor(HCURSOR hCursor);
+    /// <summary>BufferedPaintInit, from uxtheme (uxtheme.h).</summary>
+    [DllImport("uxtheme", ExactSpelling = true)]
+    public static extern HRESULT BufferedPaintInit();
 
     /// <summary>BufferedPaintStopAllAnimations, from uxtheme (uxtheme.h).</summary>
     [DllImport("uxtheme", ExactSpelling = true)]
     public static extern HRESULT BufferedPaintStopAllAnimations(HWND hwnd);
 
-    /// <summary>DeleteObject, from gdi32 (wingdi.h).</summary>
+    /// <summary>BufferedPaintUnInit, from uxtheme (uxtheme.h).</summary>
+    [DllImport("uxtheme", ExactSpelling = true)]
+    public static extern HRESULT BufferedPaintUnInit();
+
+    /// <summary>CloseClipboard, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL CloseClipboard();
+
+    /// <summary>CloseHandle, from kernel32 (handleapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL CloseHandle(HANDLE hObject);
+
+    /// <summary>CoCreateInstance, from ole32 (combaseapi.h).</summary>
+    [DllImport("ole32", ExactSpelling = true)]
+    public static extern HRESULT CoCreateInstance(Guid* rclsid, IUnknown* pUnkOuter, uint dwClsContext, Guid* riid, void** ppv);
+
+    /// <summary>CoTaskMemFree, from ole32 (combaseapi.h).</summary>
+    [DllImport("ole32", ExactSpelling = true)]
+    public static extern void CoTaskMemFree(void* pv);
+
+    /// <summary>CoWaitForMultipleHandles, from ole32 (combaseapi.h).</summary>
+    [DllImport("ole32", ExactSpelling = true)]
+    public static extern HRESULT CoWaitForMultipleHandles(uint dwFlags, uint dwTimeout, uint cHandles, HANDLE* pHandles, void** lpdwindex);
+
+    /// <summary>ColorProfileGetDeviceCapabilities, from mscms (icm.h).</summary>
+    [DllImport("mscms", ExactSpelling = true)]
+    public static extern HRESULT ColorProfileGetDeviceCapabilities(WCS_PROFILE_MANAGEMENT_SCOPE scope, LUID targetAdapterID, uint sourceID, WCS_DEVICE_CAPABILITIES_TYPE capsType, void* outputCapabilities);
+
+    /// <summary>CopyEnhMetaFileW, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL DeleteObject(HGDIOBJ ho);
+    public static extern HENHMETAFILE CopyEnhMetaFileW(HENHMETAFILE hEnh, char* lpFileName);
+
+    /// <summary>CreateBitmap, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern HBITMAP CreateBitmap(int nWidth, int nHeight, uint nPlanes, uint nBitCount, void* lpBits);
 
     /// <summary>CreateCompatibleBitmap, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
@@ -5096,129 +5076,165 @@ public static unsafe partial class Windows
     [DllImport("gdi32", ExactSpelling = true)]
     public static extern HDC CreateCompatibleDC(HDC hdc);
 
-    /// <summary>SelectObject, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern HGDIOBJ SelectObject(HDC hdc, HGDIOBJ h);
-
-    /// <summary>OffsetViewportOrgEx, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL OffsetViewportOrgEx(HDC hdc, int x, int y, POINT* lppt);
-
-    /// <summary>SendMessageW, from user32 (winuser.h).</summary>
+    /// <summary>CreateIconIndirect, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern LRESULT SendMessageW(HWND hWnd, uint Msg, WPARAM wParam, LPARAM lParam);
+    public static extern HICON CreateIconIndirect(ICONINFO* piconinfo);
 
-    /// <summary>DeleteDC, from gdi32 (wingdi.h).</summary>
+    /// <summary>CreatePalette, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL DeleteDC(HDC hdc);
+    public static extern HPALETTE CreatePalette(LOGPALETTE* plpal);
+
+    /// <summary>CreatePresentationFactory, from dcomp (presentation.h).</summary>
+    [DllImport("dcomp", ExactSpelling = true)]
+    public static extern HRESULT CreatePresentationFactory(IUnknown* d3dDevice, Guid* riid, void** presentationFactory);
 
     /// <summary>CreateSolidBrush, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
     public static extern HBRUSH CreateSolidBrush(uint color);
 
-    /// <summary>FillRect, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern int FillRect(HDC hDC, RECT* lprc, HBRUSH hbr);
-
-    /// <summary>CloseHandle, from kernel32 (handleapi.h).</summary>
+    /// <summary>CreateWaitableTimerW, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL CloseHandle(HANDLE hObject);
+    public static extern HANDLE CreateWaitableTimerW(SECURITY_ATTRIBUTES* lpTimerAttributes, BOOL bManualReset, char* lpTimerName);
 
-    /// <summary>OpenProcessToken, from advapi32 (processthreadsapi.h).</summary>
-    [DllImport("advapi32", ExactSpelling = true)]
-    public static extern BOOL OpenProcessToken(HANDLE ProcessHandle, uint DesiredAccess, HANDLE* TokenHandle);
+    /// <summary>DeleteColorTransform, from mscms (icm.h).</summary>
+    [DllImport("mscms", ExactSpelling = true)]
+    public static extern BOOL DeleteColorTransform(HANDLE hxform);
 
-    /// <summary>LookupPrivilegeValueW, from advapi32 (winbase.h).</summary>
-    [DllImport("advapi32", ExactSpelling = true)]
-    public static extern BOOL LookupPrivilegeValueW(char* lpSystemName, char* lpName, LUID* lpLuid);
-
-    /// <summary>AdjustTokenPrivileges, from advapi32 (securitybaseapi.h).</summary>
-    [DllImport("advapi32", ExactSpelling = true)]
-    public static extern BOOL AdjustTokenPrivileges(HANDLE TokenHandle, BOOL DisableAllPrivileges, TOKEN_PRIVILEGES* NewState, uint BufferLength, TOKEN_PRIVILEGES* PreviousState, void** ReturnLength);
-
-    /// <summary>ExitWindowsEx, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL ExitWindowsEx(uint uFlags, uint dwReason);
-
-    /// <summary>SetLastError, from kernel32 (errhandlingapi.h).</summary>
+    /// <summary>DeleteCriticalSection, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void SetLastError(uint dwErrCode);
+    public static extern void DeleteCriticalSection(CRITICAL_SECTION* lpCriticalSection);
 
-    /// <summary>GetDeviceCaps, from gdi32 (wingdi.h).</summary>
+    /// <summary>DeleteDC, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
-    public static extern int GetDeviceCaps(HDC hdc, int index);
+    public static extern BOOL DeleteDC(HDC hdc);
 
-    /// <summary>GetDC, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern HDC GetDC(HWND hWnd);
+    /// <summary>DeleteEnhMetaFile, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL DeleteEnhMetaFile(HENHMETAFILE hmf);
 
-    /// <summary>ReleaseDC, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern int ReleaseDC(HWND hWnd, HDC hDC);
-
-    /// <summary>MapWindowPoints, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern int MapWindowPoints(HWND hWndFrom, HWND hWndTo, POINT* lpPoints, uint cPoints);
-
-    /// <summary>GetKeyState, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern short GetKeyState(int nVirtKey);
-
-    /// <summary>EnableMouseInPointer, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL EnableMouseInPointer(BOOL fEnable);
-
-    /// <summary>GetAsyncKeyState, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern short GetAsyncKeyState(int vKey);
-
-    /// <summary>GetSystemMetrics, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern int GetSystemMetrics(int nIndex);
-
-    /// <summary>GlobalAddAtomW, from kernel32 (winbase.h).</summary>
+    /// <summary>DeleteFileW, from kernel32 (fileapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern ushort GlobalAddAtomW(char* lpString);
+    public static extern BOOL DeleteFileW(char* lpFileName);
 
-    /// <summary>SetPropW, from user32 (winuser.h).</summary>
+    /// <summary>DeleteObject, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL DeleteObject(HGDIOBJ ho);
+
+    /// <summary>DestroyCursor, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL SetPropW(HWND hWnd, char* lpString, HANDLE hData);
+    public static extern BOOL DestroyCursor(HCURSOR hCursor);
 
-    /// <summary>GlobalDeleteAtom, from kernel32 (winbase.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern ushort GlobalDeleteAtom(ushort nAtom);
-
-    /// <summary>SetWindowFeedbackSetting, from user32 (winuser.h).</summary>
+    /// <summary>DestroyIcon, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL SetWindowFeedbackSetting(HWND hwnd, FEEDBACK_TYPE feedback, uint dwFlags, uint size, void* configuration);
+    public static extern BOOL DestroyIcon(HICON hIcon);
+
+    /// <summary>DispatchMessageW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern LRESULT DispatchMessageW(MSG* lpMsg);
+
+    /// <summary>DrawMenuBar, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL DrawMenuBar(HWND hWnd);
+
+    /// <summary>DwmExtendFrameIntoClientArea, from dwmapi (dwmapi.h).</summary>
+    [DllImport("dwmapi", ExactSpelling = true)]
+    public static extern HRESULT DwmExtendFrameIntoClientArea(HWND hWnd, MARGINS* pMarInset);
+
+    /// <summary>DwmFlush, from dwmapi (dwmapi.h).</summary>
+    [DllImport("dwmapi", ExactSpelling = true)]
+    public static extern HRESULT DwmFlush();
+
+    /// <summary>DwmGetWindowAttribute, from dwmapi (dwmapi.h).</summary>
+    [DllImport("dwmapi", ExactSpelling = true)]
+    public static extern HRESULT DwmGetWindowAttribute(HWND hwnd, uint dwAttribute, void* pvAttribute, uint cbAttribute);
 
     /// <summary>DwmIsCompositionEnabled, from dwmapi (dwmapi.h).</summary>
     [DllImport("dwmapi", ExactSpelling = true)]
     public static extern HRESULT DwmIsCompositionEnabled(BOOL* pfEnabled);
 
+    /// <summary>DwmSetWindowAttribute, from dwmapi (dwmapi.h).</summary>
+    [DllImport("dwmapi", ExactSpelling = true)]
+    public static extern HRESULT DwmSetWindowAttribute(HWND hwnd, uint dwAttribute, void* pvAttribute, uint cbAttribute);
+
+    /// <summary>EmptyClipboard, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL EmptyClipboard();
+
+    /// <summary>EnableMenuItem, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL EnableMenuItem(HMENU hMenu, uint uIDEnableItem, uint uEnable);
+
+    /// <summary>EnableMouseInPointer, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL EnableMouseInPointer(BOOL fEnable);
+
+    /// <summary>EnableWindow, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL EnableWindow(HWND hWnd, BOOL bEnable);
+
+    /// <summary>EnterCriticalSection, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void EnterCriticalSection(CRITICAL_SECTION* lpCriticalSection);
+
+    /// <summary>EnumClipboardFormats, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern uint EnumClipboardFormats(uint format);
+
+    /// <summary>ExitWindowsEx, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL ExitWindowsEx(uint uFlags, uint dwReason);
+
+    /// <summary>FillRect, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern int FillRect(HDC hDC, RECT* lprc, HBRUSH hbr);
+
     /// <summary>FlashWindow, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL FlashWindow(HWND hWnd, BOOL bInvert);
 
-    /// <summary>GetWindowLongPtrW, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern nint GetWindowLongPtrW(HWND hWnd, int nIndex);
+    /// <summary>FreeLibrary, from kernel32 (libloaderapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL FreeLibrary(HMODULE hLibModule);
 
-    /// <summary>GetLayeredWindowAttributes, from user32 (winuser.h).</summary>
+    /// <summary>GetAncestor, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL GetLayeredWindowAttributes(HWND hwnd, uint* pcrKey, byte* pbAlpha, uint* pdwFlags);
+    public static extern HWND GetAncestor(HWND hwnd, uint gaFlags);
 
-    /// <summary>SetWindowLongPtrW, from user32 (winuser.h).</summary>
+    /// <summary>GetAsyncKeyState, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern nint SetWindowLongPtrW(HWND hWnd, int nIndex, nint dwNewLong);
+    public static extern short GetAsyncKeyState(int vKey);
 
-    /// <summary>SetLayeredWindowAttributes, from user32 (winuser.h).</summary>
+    /// <summary>GetClipboardData, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL SetLayeredWindowAttributes(HWND hwnd, uint crKey, byte bAlpha, uint dwFlags);
+    public static extern HANDLE GetClipboardData(uint uFormat);
 
-    /// <summary>GetForegroundWindow, from user32 (winuser.h).</summary>
+    /// <summary>GetClipboardFormatNameW, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern HWND GetForegroundWindow();
+    public static extern int GetClipboardFormatNameW(uint format, char* lpszFormatName, int cchMaxCount);
+
+    /// <summary>GetColorProfileElementTag, from mscms (icm.h).</summary>
+    [DllImport("mscms", ExactSpelling = true)]
+    public static extern BOOL GetColorProfileElementTag(HPROFILE hProfile, uint dwIndex, uint* pTag);
+
+    /// <summary>GetColorProfileHeader, from mscms (icm.h).</summary>
+    [DllImport("mscms", ExactSpelling = true)]
+    public static extern BOOL GetColorProfileHeader(HPROFILE hProfile, nint pHeader);
+
+    /// <summary>GetColorSpace, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern HCOLORSPACE GetColorSpace(HDC hdc);
+
+    /// <summary>GetComboBoxInfo, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetComboBoxInfo(HWND hwndCombo, COMBOBOXINFO* pcbi);
+
+    /// <summary>GetCountColorProfileElements, from mscms (icm.h).</summary>
+    [DllImport("mscms", ExactSpelling = true)]
+    public static extern BOOL GetCountColorProfileElements(HPROFILE hProfile, void** pnElementCount);
+
+    /// <summary>GetCurrentProcess, from kernel32 (processthreadsapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HANDLE GetCurrentProcess();
 
     /// <summary>GetCurrentProcessId, from kernel32 (processthreadsapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5228,109 +5244,137 @@ public static unsafe partial class Windows
     [DllImport("uxtheme", ExactSpelling = true)]
     public static extern HRESULT GetCurrentThemeName(char* pszThemeFileName, int cchMaxNameChars, char* pszColorBuff, int cchMaxColorChars, char* pszSizeBuff, int cchMaxSizeChars);
 
-    /// <summary>ShowScrollBar, from user32 (winuser.h).</summary>
+    /// <summary>GetCurrentThread, from kernel32 (processthreadsapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HANDLE GetCurrentThread();
+
+    /// <summary>GetCurrentThreadId, from kernel32 (processthreadsapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint GetCurrentThreadId();
+
+    /// <summary>GetDC, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL ShowScrollBar(HWND hWnd, int wBar, BOOL bShow);
+    public static extern HDC GetDC(HWND hWnd);
+
+    /// <summary>GetDeviceCaps, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern int GetDeviceCaps(HDC hdc, int index);
+
+    /// <summary>GetDpiForMonitor, from shcore (shellscalingapi.h).</summary>
+    [DllImport("shcore", ExactSpelling = true)]
+    public static extern HRESULT GetDpiForMonitor(HMONITOR hmonitor, MONITOR_DPI_TYPE dpiType, uint* dpiX, uint* dpiY);
+
+    /// <summary>GetFinalPathNameByHandleW, from kernel32 (fileapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint GetFinalPathNameByHandleW(HANDLE hFile, char* lpszFilePath, uint cchFilePath, uint dwFlags);
+
+    /// <summary>GetForegroundWindow, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern HWND GetForegroundWindow();
+
+    /// <summary>GetGuiResources, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern uint GetGuiResources(HANDLE hProcess, uint uiFlags);
+
+    /// <summary>GetIconInfo, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetIconInfo(HICON hIcon, ICONINFO* piconinfo);
+
+    /// <summary>GetKeyState, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern short GetKeyState(int nVirtKey);
+
+    /// <summary>GetLastError, from kernel32 (errhandlingapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint GetLastError();
+
+    /// <summary>GetLayeredWindowAttributes, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetLayeredWindowAttributes(HWND hwnd, uint* pcrKey, byte* pbAlpha, uint* pdwFlags);
+
+    /// <summary>GetMiterLimit, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL GetMiterLimit(HDC hdc, float* plimit);
+
+    /// <summary>GetParent, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern HWND GetParent(HWND hWnd);
+
+    /// <summary>GetPixelFormat, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern int GetPixelFormat(HDC hdc);
+
+    /// <summary>GetPointerCursorId, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetPointerCursorId(uint pointerId, uint* cursorId);
+
+    /// <summary>GetPointerDeviceCursors, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetPointerDeviceCursors(HANDLE device, uint* cursorCount, POINTER_DEVICE_CURSOR_INFO* deviceCursors);
+
+    /// <summary>GetProcAddress, from kernel32 (libloaderapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void* GetProcAddress(HMODULE hModule, sbyte* lpProcName);
+
+    /// <summary>GetProcessHeap, from kernel32 (heapapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HANDLE GetProcessHeap();
+
+    /// <summary>GetProductInfo, from kernel32 (sysinfoapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL GetProductInfo(uint dwOSMajorVersion, uint dwOSMinorVersion, uint dwSpMajorVersion, uint dwSpMinorVersion, void** pdwReturnedProductType);
+
+    /// <summary>GetSystemInfo, from kernel32 (sysinfoapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void GetSystemInfo(SYSTEM_INFO* lpSystemInfo);
 
     /// <summary>GetSystemMenu, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern HMENU GetSystemMenu(HWND hWnd, BOOL bRevert);
 
-    /// <summary>EnableMenuItem, from user32 (winuser.h).</summary>
+    /// <summary>GetSystemMetrics, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL EnableMenuItem(HMENU hMenu, uint uIDEnableItem, uint uEnable);
-
-    /// <summary>DrawMenuBar, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL DrawMenuBar(HWND hWnd);
-
-    /// <summary>GetAncestor, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern HWND GetAncestor(HWND hwnd, uint gaFlags);
-
-    /// <summary>EnableWindow, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL EnableWindow(HWND hWnd, BOOL bEnable);
-
-    /// <summary>LoadCursorW, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern HCURSOR LoadCursorW(HINSTANCE hInstance, char* lpCursorName);
-
-    /// <summary>SetCursor, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern HCURSOR SetCursor(HCURSOR hCursor);
-
-    /// <summary>MsgWaitForMultipleObjectsEx, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern uint MsgWaitForMultipleObjectsEx(uint nCount, HANDLE* pHandles, uint dwMilliseconds, uint dwWakeMask, uint dwFlags);
-
-    /// <summary>PeekMessageW, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL PeekMessageW(MSG* lpMsg, HWND hWnd, uint wMsgFilterMin, uint wMsgFilterMax, uint wRemoveMsg);
-
-    /// <summary>PostQuitMessage, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern void PostQuitMessage(int nExitCode);
-
-    /// <summary>TranslateMessage, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL TranslateMessage(MSG* lpMsg);
-
-    /// <summary>DispatchMessageW, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern LRESULT DispatchMessageW(MSG* lpMsg);
-
-    /// <summary>WindowFromPoint, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern HWND WindowFromPoint(POINT Point);
-
-    /// <summary>InvalidateRect, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL InvalidateRect(HWND hWnd, RECT* lpRect, BOOL bErase);
-
-    /// <summary>GetComboBoxInfo, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL GetComboBoxInfo(HWND hwndCombo, COMBOBOXINFO* pcbi);
-
-    /// <summary>DwmGetWindowAttribute, from dwmapi (dwmapi.h).</summary>
-    [DllImport("dwmapi", ExactSpelling = true)]
-    public static extern HRESULT DwmGetWindowAttribute(HWND hwnd, uint dwAttribute, void* pvAttribute, uint cbAttribute);
-
-    /// <summary>DwmSetWindowAttribute, from dwmapi (dwmapi.h).</summary>
-    [DllImport("dwmapi", ExactSpelling = true)]
-    public static extern HRESULT DwmSetWindowAttribute(HWND hwnd, uint dwAttribute, void* pvAttribute, uint cbAttribute);
-
-    /// <summary>BufferedPaintInit, from uxtheme (uxtheme.h).</summary>
-    [DllImport("uxtheme", ExactSpelling = true)]
-    public static extern HRESULT BufferedPaintInit();
-
-    /// <summary>BufferedPaintUnInit, from uxtheme (uxtheme.h).</summary>
-    [DllImport("uxtheme", ExactSpelling = true)]
-    public static extern HRESULT BufferedPaintUnInit();
-
-    /// <summary>SHGetStockIconInfo, from shell32 (shellapi.h).</summary>
-    [DllImport("shell32", ExactSpelling = true)]
-    public static extern HRESULT SHGetStockIconInfo(SHSTOCKICONID siid, uint uFlags, SHSTOCKICONINFO* psii);
-
-    /// <summary>GetWindowPlacement, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL GetWindowPlacement(HWND hWnd, WINDOWPLACEMENT* lpwndpl);
-
-    /// <summary>SetWindowTheme, from uxtheme (uxtheme.h).</summary>
-    [DllImport("uxtheme", ExactSpelling = true)]
-    public static extern HRESULT SetWindowTheme(HWND hwnd, char* pszSubAppName, char* pszSubIdList);
+    public static extern int GetSystemMetrics(int nIndex);
 
     /// <summary>GetSystemPowerStatus, from kernel32 (winbase.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL GetSystemPowerStatus(SYSTEM_POWER_STATUS* lpSystemPowerStatus);
 
-    /// <summary>WaitForSingleObject, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern uint WaitForSingleObject(HANDLE hHandle, uint dwMilliseconds);
+    /// <summary>GetThemeTransitionDuration, from uxtheme (uxtheme.h).</summary>
+    [DllImport("uxtheme", ExactSpelling = true)]
+    public static extern HRESULT GetThemeTransitionDuration(HTHEME hTheme, int iPartId, int iStateIdFrom, int iStateIdTo, int iPropId, uint* pdwDuration);
 
-    /// <summary>DestroyIcon, from user32 (winuser.h).</summary>
+    /// <summary>GetTitleBarInfo, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL DestroyIcon(HICON hIcon);
+    public static extern BOOL GetTitleBarInfo(HWND hwnd, TITLEBARINFO* pti);
+
+    /// <summary>GetWindowLongPtrW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern nint GetWindowLongPtrW(HWND hWnd, int nIndex);
+
+    /// <summary>GetWindowPlacement, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetWindowPlacement(HWND hWnd, WINDOWPLACEMENT* lpwndpl);
+
+    /// <summary>GetWindowRect, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetWindowRect(HWND hWnd, RECT* lpRect);
+
+    /// <summary>GetWindowThreadProcessId, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern uint GetWindowThreadProcessId(HWND hWnd, void** lpdwProcessId);
+
+    /// <summary>GlobalAddAtomW, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern ushort GlobalAddAtomW(char* lpString);
+
+    /// <summary>GlobalDeleteAtom, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern ushort GlobalDeleteAtom(ushort nAtom);
+
+    /// <summary>GlobalLock, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void* GlobalLock(HGLOBAL hMem);
 
     /// <summary>GlobalMemoryStatus, from kernel32 (winbase.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5340,73 +5384,13 @@ public static unsafe partial class Windows
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL GlobalMemoryStatusEx(MEMORYSTATUSEX* lpBuffer);
 
-    /// <summary>GetProcessHeap, from kernel32 (heapapi.h).</summary>
+    /// <summary>GlobalSize, from kernel32 (winbase.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern HANDLE GetProcessHeap();
+    public static extern nuint GlobalSize(HGLOBAL hMem);
 
-    /// <summary>HeapSize, from kernel32 (heapapi.h).</summary>
+    /// <summary>GlobalUnlock, from kernel32 (winbase.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern nuint HeapSize(HANDLE hHeap, uint dwFlags, void* lpMem);
-
-    /// <summary>VirtualFree, from kernel32 (memoryapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL VirtualFree(void* lpAddress, nuint dwSize, uint dwFreeType);
-
-    /// <summary>timeBeginPeriod, from winmm (timeapi.h).</summary>
-    [DllImport("winmm", ExactSpelling = true)]
-    public static extern uint timeBeginPeriod(uint uPeriod);
-
-    /// <summary>timeEndPeriod, from winmm (timeapi.h).</summary>
-    [DllImport("winmm", ExactSpelling = true)]
-    public static extern uint timeEndPeriod(uint uPeriod);
-
-    /// <summary>GetThemeTransitionDuration, from uxtheme (uxtheme.h).</summary>
-    [DllImport("uxtheme", ExactSpelling = true)]
-    public static extern HRESULT GetThemeTransitionDuration(HTHEME hTheme, int iPartId, int iStateIdFrom, int iStateIdTo, int iPropId, uint* pdwDuration);
-
-    /// <summary>CreateWaitableTimerW, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern HANDLE CreateWaitableTimerW(SECURITY_ATTRIBUTES* lpTimerAttributes, BOOL bManualReset, char* lpTimerName);
-
-    /// <summary>InitializeCriticalSection, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void InitializeCriticalSection(CRITICAL_SECTION* lpCriticalSection);
-
-    /// <summary>InitializeConditionVariable, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void InitializeConditionVariable(CONDITION_VARIABLE* ConditionVariable);
-
-    /// <summary>InitializeCriticalSectionAndSpinCount, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL InitializeCriticalSectionAndSpinCount(CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount);
-
-    /// <summary>DeleteCriticalSection, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void DeleteCriticalSection(CRITICAL_SECTION* lpCriticalSection);
-
-    /// <summary>EnterCriticalSection, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void EnterCriticalSection(CRITICAL_SECTION* lpCriticalSection);
-
-    /// <summary>LeaveCriticalSection, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void LeaveCriticalSection(CRITICAL_SECTION* lpCriticalSection);
-
-    /// <summary>WakeConditionVariable, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void WakeConditionVariable(CONDITION_VARIABLE* ConditionVariable);
-
-    /// <summary>WakeAllConditionVariable, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void WakeAllConditionVariable(CONDITION_VARIABLE* ConditionVariable);
-
-    /// <summary>SleepConditionVariableCS, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL SleepConditionVariableCS(CONDITION_VARIABLE* ConditionVariable, CRITICAL_SECTION* CriticalSection, uint dwMilliseconds);
-
-    /// <summary>IsClipboardFormatAvailable, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL IsClipboardFormatAvailable(uint format);
+    public static extern BOOL GlobalUnlock(HGLOBAL hMem);
 
     /// <summary>HeapCreate, from kernel32 (heapapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5416,145 +5400,33 @@ public static unsafe partial class Windows
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL HeapDestroy(HANDLE hHeap);
 
-    /// <summary>CreatePresentationFactory, from kernel32 (presentation.h).</summary>
+    /// <summary>HeapSize, from kernel32 (heapapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern HRESULT CreatePresentationFactory(IUnknown* d3dDevice, Guid* riid, void** presentationFactory);
+    public static extern nuint HeapSize(HANDLE hHeap, uint dwFlags, void* lpMem);
 
-    /// <summary>DwmFlush, from dwmapi (dwmapi.h).</summary>
-    [DllImport("dwmapi", ExactSpelling = true)]
-    public static extern HRESULT DwmFlush();
-
-    /// <summary>GetCurrentThreadId, from kernel32 (processthreadsapi.h).</summary>
+    /// <summary>InitializeConditionVariable, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern uint GetCurrentThreadId();
+    public static extern void InitializeConditionVariable(CONDITION_VARIABLE* ConditionVariable);
 
-    /// <summary>OpenThread, from kernel32 (processthreadsapi.h).</summary>
+    /// <summary>InitializeCriticalSection, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern HANDLE OpenThread(uint dwDesiredAccess, BOOL bInheritHandle, uint dwThreadId);
+    public static extern void InitializeCriticalSection(CRITICAL_SECTION* lpCriticalSection);
 
-    /// <summary>GetDpiForMonitor, from shcore (shellscalingapi.h).</summary>
-    [DllImport("shcore", ExactSpelling = true)]
-    public static extern HRESULT GetDpiForMonitor(HMONITOR hmonitor, MONITOR_DPI_TYPE dpiType, uint* dpiX, uint* dpiY);
-
-    /// <summary>BitBlt, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL BitBlt(HDC hdc, int x, int y, int cx, int cy, HDC hdcSrc, int x1, int y1, uint rop);
-
-    /// <summary>SaveDC, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern int SaveDC(HDC hdc);
-
-    /// <summary>RestoreDC, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL RestoreDC(HDC hdc, int nSavedDC);
-
-    /// <summary>CreatePalette, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern HPALETTE CreatePalette(LOGPALETTE* plpal);
-
-    /// <summary>StretchDIBits, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern int StretchDIBits(HDC hdc, int xDest, int yDest, int DestWidth, int DestHeight, int xSrc, int ySrc, int SrcWidth, int SrcHeight, void* lpBits, BITMAPINFO* lpbmi, uint iUsage, uint rop);
-
-    /// <summary>CreateBitmap, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern HBITMAP CreateBitmap(int nWidth, int nHeight, uint nPlanes, uint nBitCount, void* lpBits);
-
-    /// <summary>SetThreadDpiAwarenessContext, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern DPI_AWARENESS_CONTEXT SetThreadDpiAwarenessContext(DPI_AWARENESS_CONTEXT dpiContext);
-
-    /// <summary>SetThreadDpiHostingBehavior, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern DPI_HOSTING_BEHAVIOR SetThreadDpiHostingBehavior(DPI_HOSTING_BEHAVIOR @value);
-
-    /// <summary>DeleteFileW, from kernel32 (fileapi.h).</summary>
+    /// <summary>InitializeCriticalSectionAndSpinCount, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL DeleteFileW(char* lpFileName);
-
-    /// <summary>GetFinalPathNameByHandleW, from kernel32 (fileapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern uint GetFinalPathNameByHandleW(HANDLE hFile, char* lpszFilePath, uint cchFilePath, uint dwFlags);
-
-    /// <summary>SetHandleInformation, from kernel32 (handleapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL SetHandleInformation(HANDLE hObject, uint dwMask, uint dwFlags);
-
-    /// <summary>GlobalLock, from kernel32 (winbase.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void* GlobalLock(HGLOBAL hMem);
-
-    /// <summary>GlobalUnlock, from kernel32 (winbase.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL GlobalUnlock(HGLOBAL hMem);
-
-    /// <summary>GetPointerDeviceCursors, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL GetPointerDeviceCursors(HANDLE device, uint* cursorCount, POINTER_DEVICE_CURSOR_INFO* deviceCursors);
-
-    /// <summary>GetPointerCursorId, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL GetPointerCursorId(uint pointerId, uint* cursorId);
-
-    /// <summary>RegisterPointerDeviceNotifications, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL RegisterPointerDeviceNotifications(HWND window, BOOL notifyRange);
-
-    /// <summary>GetSystemInfo, from kernel32 (sysinfoapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void GetSystemInfo(SYSTEM_INFO* lpSystemInfo);
-
-    /// <summary>MonitorFromWindow, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern HMONITOR MonitorFromWindow(HWND hwnd, uint dwFlags);
+    public static extern BOOL InitializeCriticalSectionAndSpinCount(CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount);
 
     /// <summary>InitializeCriticalSectionEx, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL InitializeCriticalSectionEx(CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount, uint Flags);
 
-    /// <summary>CoCreateInstance, from ole32 (combaseapi.h).</summary>
-    [DllImport("ole32", ExactSpelling = true)]
-    public static extern HRESULT CoCreateInstance(Guid* rclsid, IUnknown* pUnkOuter, uint dwClsContext, Guid* riid, void** ppv);
-
-    /// <summary>GetColorSpace, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern HCOLORSPACE GetColorSpace(HDC hdc);
-
-    /// <summary>GetPixelFormat, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern int GetPixelFormat(HDC hdc);
-
-    /// <summary>Ellipse, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL Ellipse(HDC hdc, int left, int top, int right, int bottom);
-
-    /// <summary>GetParent, from user32 (winuser.h).</summary>
+    /// <summary>InvalidateRect, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern HWND GetParent(HWND hWnd);
+    public static extern BOOL InvalidateRect(HWND hWnd, RECT* lpRect, BOOL bErase);
 
-    /// <summary>GetMiterLimit, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL GetMiterLimit(HDC hdc, float* plimit);
-
-    /// <summary>DeleteColorTransform, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL DeleteColorTransform(HANDLE hxform);
-
-    /// <summary>GetCountColorProfileElements, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL GetCountColorProfileElements(HPROFILE hProfile, void** pnElementCount);
-
-    /// <summary>GetColorProfileElementTag, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL GetColorProfileElementTag(HPROFILE hProfile, uint dwIndex, uint* pTag);
-
-    /// <summary>GetColorProfileElement, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL GetColorProfileElement(HPROFILE hProfile, uint tag, uint dwOffset, void** pcbElement, void* pElement, void** pbReference);
-
-    /// <summary>GetColorProfileHeader, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL GetColorProfileHeader(HPROFILE hProfile, nint pHeader);
+    /// <summary>IsClipboardFormatAvailable, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL IsClipboardFormatAvailable(uint format);
 
     /// <summary>IsColorProfileTagPresent, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
@@ -5564,6 +5436,134 @@ public static unsafe partial class Windows
     [DllImport("mscms", ExactSpelling = true)]
     public static extern BOOL IsColorProfileValid(HPROFILE hProfile, void** pbValid);
 
+    /// <summary>IsWow64Process2, from kernel32 (wow64apiset.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL IsWow64Process2(HANDLE hProcess, ushort* pProcessMachine, ushort* pNativeMachine);
+
+    /// <summary>LeaveCriticalSection, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void LeaveCriticalSection(CRITICAL_SECTION* lpCriticalSection);
+
+    /// <summary>LoadCursorW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern HCURSOR LoadCursorW(HINSTANCE hInstance, char* lpCursorName);
+
+    /// <summary>LoadLibraryW, from kernel32 (libloaderapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HMODULE LoadLibraryW(char* lpLibFileName);
+
+    /// <summary>LookupPrivilegeValueW, from advapi32 (winbase.h).</summary>
+    [DllImport("advapi32", ExactSpelling = true)]
+    public static extern BOOL LookupPrivilegeValueW(char* lpSystemName, char* lpName, LUID* lpLuid);
+
+    /// <summary>MapWindowPoints, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern int MapWindowPoints(HWND hWndFrom, HWND hWndTo, POINT* lpPoints, uint cPoints);
+
+    /// <summary>MonitorFromWindow, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern HMONITOR MonitorFromWindow(HWND hwnd, uint dwFlags);
+
+    /// <summary>MsgWaitForMultipleObjectsEx, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern uint MsgWaitForMultipleObjectsEx(uint nCount, HANDLE* pHandles, uint dwMilliseconds, uint dwWakeMask, uint dwFlags);
+
+    /// <summary>MulDiv, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern int MulDiv(int nNumber, int nNumerator, int nDenominator);
+
+    /// <summary>OffsetViewportOrgEx, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL OffsetViewportOrgEx(HDC hdc, int x, int y, POINT* lppt);
+
+    /// <summary>OpenClipboard, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL OpenClipboard(HWND hWndNewOwner);
+
+    /// <summary>OpenProcessToken, from advapi32 (processthreadsapi.h).</summary>
+    [DllImport("advapi32", ExactSpelling = true)]
+    public static extern BOOL OpenProcessToken(HANDLE ProcessHandle, uint DesiredAccess, HANDLE* TokenHandle);
+
+    /// <summary>OpenThread, from kernel32 (processthreadsapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HANDLE OpenThread(uint dwDesiredAccess, BOOL bInheritHandle, uint dwThreadId);
+
+    /// <summary>PeekMessageW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL PeekMessageW(MSG* lpMsg, HWND hWnd, uint wMsgFilterMin, uint wMsgFilterMax, uint wRemoveMsg);
+
+    /// <summary>PostMessageW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL PostMessageW(HWND hWnd, uint Msg, WPARAM wParam, LPARAM lParam);
+
+    /// <summary>PostQuitMessage, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern void PostQuitMessage(int nExitCode);
+
+    /// <summary>PropVariantClear, from ole32 (combaseapi.h).</summary>
+    [DllImport("ole32", ExactSpelling = true)]
+    public static extern HRESULT PropVariantClear(PROPVARIANT* pvar);
+
+    /// <summary>RegCloseKey, from advapi32 (winreg.h).</summary>
+    [DllImport("advapi32", ExactSpelling = true)]
+    public static extern int RegCloseKey(HKEY hKey);
+
+    /// <summary>RegEnumValueW, from advapi32 (winreg.h).</summary>
+    [DllImport("advapi32", ExactSpelling = true)]
+    public static extern int RegEnumValueW(HKEY hKey, uint dwIndex, char* lpValueName, void** lpcchValueName, void** lpReserved, void** lpType, void** lpData, void** lpcbData);
+
+    /// <summary>RegNotifyChangeKeyValue, from advapi32 (winreg.h).</summary>
+    [DllImport("advapi32", ExactSpelling = true)]
+    public static extern int RegNotifyChangeKeyValue(HKEY hKey, BOOL bWatchSubtree, uint dwNotifyFilter, HANDLE hEvent, BOOL fAsynchronous);
+
+    /// <summary>RegOpenKeyExW, from advapi32 (winreg.h).</summary>
+    [DllImport("advapi32", ExactSpelling = true)]
+    public static extern int RegOpenKeyExW(HKEY hKey, char* lpSubKey, uint ulOptions, uint samDesired, HKEY* phkResult);
+
+    /// <summary>RegQueryValueExW, from advapi32 (winreg.h).</summary>
+    [DllImport("advapi32", ExactSpelling = true)]
+    public static extern int RegQueryValueExW(HKEY hKey, char* lpValueName, void** lpReserved, void** lpType, void** lpData, void** lpcbData);
+
+    /// <summary>RegisterClipboardFormatW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern uint RegisterClipboardFormatW(char* lpszFormat);
+
+    /// <summary>RegisterPointerDeviceNotifications, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL RegisterPointerDeviceNotifications(HWND window, BOOL notifyRange);
+
+    /// <summary>ReleaseDC, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern int ReleaseDC(HWND hWnd, HDC hDC);
+
+    /// <summary>RestoreDC, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL RestoreDC(HDC hdc, int nSavedDC);
+
+    /// <summary>SHChangeNotify, from shell32 (shlobj_core.h).</summary>
+    [DllImport("shell32", ExactSpelling = true)]
+    public static extern void SHChangeNotify(int wEventId, uint uFlags, void* dwItem1, void* dwItem2);
+
+    /// <summary>SHGetStockIconInfo, from shell32 (shellapi.h).</summary>
+    [DllImport("shell32", ExactSpelling = true)]
+    public static extern HRESULT SHGetStockIconInfo(SHSTOCKICONID siid, uint uFlags, SHSTOCKICONINFO* psii);
+
+    /// <summary>SaveDC, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern int SaveDC(HDC hdc);
+
+    /// <summary>SelectObject, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern HGDIOBJ SelectObject(HDC hdc, HGDIOBJ h);
+
+    /// <summary>SendMessageW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern LRESULT SendMessageW(HWND hWnd, uint Msg, WPARAM wParam, LPARAM lParam);
+
+    /// <summary>SetClipboardData, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern HANDLE SetClipboardData(uint uFormat, HANDLE hMem);
+
     /// <summary>SetColorProfileElementSize, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
     public static extern BOOL SetColorProfileElementSize(HPROFILE hProfile, uint tagType, uint pcbElement);
@@ -5572,41 +5572,77 @@ public static unsafe partial class Windows
     [DllImport("mscms", ExactSpelling = true)]
     public static extern BOOL SetColorProfileHeader(HPROFILE hProfile, nint pHeader);
 
-    /// <summary>ColorProfileGetDeviceCapabilities, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true)]
-    public static extern HRESULT ColorProfileGetDeviceCapabilities(WCS_PROFILE_MANAGEMENT_SCOPE scope, LUID targetAdapterID, uint sourceID, WCS_DEVICE_CAPABILITIES_TYPE capsType, void* outputCapabilities);
+    /// <summary>SetCursor, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern HCURSOR SetCursor(HCURSOR hCursor);
 
-    /// <summary>WICGetMetadataContentSize, from windowscodecs (wincodecsdk.h).</summary>
-    [DllImport("windowscodecs", ExactSpelling = true)]
-    public static extern HRESULT WICGetMetadataContentSize(Guid* guidContainerFormat, IWICMetadataWriter* pIWriter, ULARGE_INTEGER* pcbSize);
+    /// <summary>SetGestureConfig, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL SetGestureConfig(HWND hwnd, uint dwReserved, uint cIDs, GESTURECONFIG* pGestureConfig, uint cbSize);
 
-    /// <summary>WICSerializeMetadataContent, from windowscodecs (wincodecsdk.h).</summary>
-    [DllImport("windowscodecs", ExactSpelling = true)]
-    public static extern HRESULT WICSerializeMetadataContent(Guid* guidContainerFormat, IWICMetadataWriter* pIWriter, uint dwPersistOptions, IStream* pIStream);
+    /// <summary>SetHandleInformation, from kernel32 (handleapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL SetHandleInformation(HANDLE hObject, uint dwMask, uint dwFlags);
+
+    /// <summary>SetLayeredWindowAttributes, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL SetLayeredWindowAttributes(HWND hwnd, uint crKey, byte bAlpha, uint dwFlags);
 
     /// <summary>SetPixelFormat, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
     public static extern BOOL SetPixelFormat(HDC hdc, int format, PIXELFORMATDESCRIPTOR* ppfd);
 
-    /// <summary>PropVariantClear, from ole32 (combaseapi.h).</summary>
-    [DllImport("ole32", ExactSpelling = true)]
-    public static extern HRESULT PropVariantClear(PROPVARIANT* pvar);
+    /// <summary>SetPropW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL SetPropW(HWND hWnd, char* lpString, HANDLE hData);
 
-    /// <summary>MulDiv, from kernel32 (winbase.h).</summary>
+    /// <summary>SetTextColor, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern uint SetTextColor(HDC hdc, uint color);
+
+    /// <summary>SetThreadDpiAwarenessContext, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern DPI_AWARENESS_CONTEXT SetThreadDpiAwarenessContext(DPI_AWARENESS_CONTEXT dpiContext);
+
+    /// <summary>SetThreadDpiHostingBehavior, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern DPI_HOSTING_BEHAVIOR SetThreadDpiHostingBehavior(DPI_HOSTING_BEHAVIOR @value);
+
+    /// <summary>SetThreadInformation, from kernel32 (processthreadsapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern int MulDiv(int nNumber, int nNumerator, int nDenominator);
+    public static extern BOOL SetThreadInformation(HANDLE hThread, THREAD_INFORMATION_CLASS ThreadInformationClass, void* ThreadInformation, uint ThreadInformationSize);
 
-    /// <summary>CoWaitForMultipleHandles, from ole32 (combaseapi.h).</summary>
-    [DllImport("ole32", ExactSpelling = true)]
-    public static extern HRESULT CoWaitForMultipleHandles(uint dwFlags, uint dwTimeout, uint cHandles, HANDLE* pHandles, void** lpdwindex);
+    /// <summary>SetWindowFeedbackSetting, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL SetWindowFeedbackSetting(HWND hwnd, FEEDBACK_TYPE feedback, uint dwFlags, uint size, void* configuration);
 
-    /// <summary>VariantInit, from oleaut32 (oleauto.h).</summary>
-    [DllImport("oleaut32", ExactSpelling = true)]
-    public static extern void VariantInit(VARIANT* pvarg);
+    /// <summary>SetWindowLongPtrW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern nint SetWindowLongPtrW(HWND hWnd, int nIndex, nint dwNewLong);
 
-    /// <summary>VariantClear, from oleaut32 (oleauto.h).</summary>
-    [DllImport("oleaut32", ExactSpelling = true)]
-    public static extern nint VariantClear(VARIANT* pvarg);
+    /// <summary>SetWindowPos, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL SetWindowPos(HWND hWnd, HWND hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
+
+    /// <summary>SetWindowTheme, from uxtheme (uxtheme.h).</summary>
+    [DllImport("uxtheme", ExactSpelling = true)]
+    public static extern HRESULT SetWindowTheme(HWND hwnd, char* pszSubAppName, char* pszSubIdList);
+
+    /// <summary>ShowScrollBar, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL ShowScrollBar(HWND hWnd, int wBar, BOOL bShow);
+
+    /// <summary>SleepConditionVariableCS, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL SleepConditionVariableCS(CONDITION_VARIABLE* ConditionVariable, CRITICAL_SECTION* CriticalSection, uint dwMilliseconds);
+
+    /// <summary>SleepEx, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint SleepEx(uint dwMilliseconds, BOOL bAlertable);
+
+    /// <summary>StretchDIBits, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern int StretchDIBits(HDC hdc, int xDest, int yDest, int DestWidth, int DestHeight, int xSrc, int ySrc, int SrcWidth, int SrcHeight, void* lpBits, BITMAPINFO* lpbmi, uint iUsage, uint rop);
 
     /// <summary>SysAllocString, from oleaut32 (oleauto.h).</summary>
     [DllImport("oleaut32", ExactSpelling = true)]
@@ -5616,143 +5652,67 @@ public static unsafe partial class Windows
     [DllImport("oleaut32", ExactSpelling = true)]
     public static extern void SysFreeString(char* bstrString);
 
-    /// <summary>WaitForSingleObjectEx, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern uint WaitForSingleObjectEx(HANDLE hHandle, uint dwMilliseconds, BOOL bAlertable);
-
-    /// <summary>CoTaskMemFree, from ole32 (combaseapi.h).</summary>
-    [DllImport("ole32", ExactSpelling = true)]
-    public static extern void CoTaskMemFree(void* pv);
-
-    /// <summary>SetThreadInformation, from kernel32 (processthreadsapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL SetThreadInformation(HANDLE hThread, THREAD_INFORMATION_CLASS ThreadInformationClass, void* ThreadInformation, uint ThreadInformationSize);
-
-    /// <summary>GetCurrentThread, from kernel32 (processthreadsapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern HANDLE GetCurrentThread();
-
-    /// <summary>SetTextColor, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern uint SetTextColor(HDC hdc, uint color);
-
-    /// <summary>GetPaletteEntries, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern uint GetPaletteEntries(HPALETTE hpal, uint iStart, uint cEntries, PALETTEENTRY* pPalEntries);
-
-    /// <summary>GetInstance, from kernel32 (wabutil.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void GetInstance(SPropValue* lpPropMv, SPropValue* lpPropSv, uint uliInst);
-
-    /// <summary>SetColorSpace, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern HCOLORSPACE SetColorSpace(HDC hdc, HCOLORSPACE hcs);
-
-    /// <summary>SHChangeNotify, from shell32 (shlobj_core.h).</summary>
-    [DllImport("shell32", ExactSpelling = true)]
-    public static extern void SHChangeNotify(int wEventId, uint uFlags, void* dwItem1, void* dwItem2);
-
-    /// <summary>Polygon, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL Polygon(HDC hdc, POINT* apt, int cpt);
-
-    /// <summary>RegNotifyChangeKeyValue, from advapi32 (winreg.h).</summary>
-    [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegNotifyChangeKeyValue(HKEY hKey, BOOL bWatchSubtree, uint dwNotifyFilter, HANDLE hEvent, BOOL fAsynchronous);
-
-    /// <summary>RegisterWaitForSingleObject, from kernel32 (winbase.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL RegisterWaitForSingleObject(HANDLE* phNewWaitObject, HANDLE hObject, nint Callback, void* Context, uint dwMilliseconds, uint dwFlags);
-
-    /// <summary>GetTitleBarInfo, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL GetTitleBarInfo(HWND hwnd, TITLEBARINFO* pti);
-
-    /// <summary>DwmExtendFrameIntoClientArea, from dwmapi (dwmapi.h).</summary>
-    [DllImport("dwmapi", ExactSpelling = true)]
-    public static extern HRESULT DwmExtendFrameIntoClientArea(HWND hWnd, MARGINS* pMarInset);
-
-    /// <summary>Sleep, from kernel32 (synchapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void Sleep(uint dwMilliseconds);
-
-    /// <summary>GetWindowRect, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL GetWindowRect(HWND hWnd, RECT* lpRect);
-
-    /// <summary>SetWindowPos, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL SetWindowPos(HWND hWnd, HWND hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
-
     /// <summary>TrackPopupMenuEx, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL TrackPopupMenuEx(HMENU hMenu, uint uFlags, int x, int y, HWND hwnd, TPMPARAMS* lptpm);
 
-    /// <summary>PostMessageW, from user32 (winuser.h).</summary>
+    /// <summary>TranslateMessage, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL PostMessageW(HWND hWnd, uint Msg, WPARAM wParam, LPARAM lParam);
+    public static extern BOOL TranslateMessage(MSG* lpMsg);
 
-    /// <summary>CopyEnhMetaFileW, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern HENHMETAFILE CopyEnhMetaFileW(HENHMETAFILE hEnh, char* lpFileName);
-
-    /// <summary>DeleteEnhMetaFile, from gdi32 (wingdi.h).</summary>
-    [DllImport("gdi32", ExactSpelling = true)]
-    public static extern BOOL DeleteEnhMetaFile(HENHMETAFILE hmf);
-
-    /// <summary>OpenClipboard, from user32 (winuser.h).</summary>
+    /// <summary>UnregisterPowerSettingNotification, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL OpenClipboard(HWND hWndNewOwner);
+    public static extern BOOL UnregisterPowerSettingNotification(void* Handle);
 
-    /// <summary>CloseClipboard, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL CloseClipboard();
+    /// <summary>VariantClear, from oleaut32 (oleauto.h).</summary>
+    [DllImport("oleaut32", ExactSpelling = true)]
+    public static extern nint VariantClear(VARIANT* pvarg);
 
-    /// <summary>EmptyClipboard, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL EmptyClipboard();
+    /// <summary>VariantInit, from oleaut32 (oleauto.h).</summary>
+    [DllImport("oleaut32", ExactSpelling = true)]
+    public static extern void VariantInit(VARIANT* pvarg);
 
-    /// <summary>RegisterClipboardFormatW, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern uint RegisterClipboardFormatW(char* lpszFormat);
-
-    /// <summary>EnumClipboardFormats, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern uint EnumClipboardFormats(uint format);
-
-    /// <summary>GetClipboardFormatNameW, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern int GetClipboardFormatNameW(uint format, char* lpszFormatName, int cchMaxCount);
-
-    /// <summary>GetClipboardData, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern HANDLE GetClipboardData(uint uFormat);
-
-    /// <summary>GlobalSize, from kernel32 (winbase.h).</summary>
+    /// <summary>VirtualFree, from kernel32 (memoryapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern nuint GlobalSize(HGLOBAL hMem);
+    public static extern BOOL VirtualFree(void* lpAddress, nuint dwSize, uint dwFreeType);
 
-    /// <summary>SetClipboardData, from user32 (winuser.h).</summary>
+    /// <summary>WICGetMetadataContentSize, from windowscodecs (wincodecsdk.h).</summary>
+    [DllImport("windowscodecs", ExactSpelling = true)]
+    public static extern HRESULT WICGetMetadataContentSize(Guid* guidContainerFormat, IWICMetadataWriter* pIWriter, ULARGE_INTEGER* pcbSize);
+
+    /// <summary>WICSerializeMetadataContent, from windowscodecs (wincodecsdk.h).</summary>
+    [DllImport("windowscodecs", ExactSpelling = true)]
+    public static extern HRESULT WICSerializeMetadataContent(Guid* guidContainerFormat, IWICMetadataWriter* pIWriter, uint dwPersistOptions, IStream* pIStream);
+
+    /// <summary>WaitForMultipleObjectsEx, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint WaitForMultipleObjectsEx(uint nCount, HANDLE* lpHandles, BOOL bWaitAll, uint dwMilliseconds, BOOL bAlertable);
+
+    /// <summary>WaitForSingleObject, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint WaitForSingleObject(HANDLE hHandle, uint dwMilliseconds);
+
+    /// <summary>WaitForSingleObjectEx, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint WaitForSingleObjectEx(HANDLE hHandle, uint dwMilliseconds, BOOL bAlertable);
+
+    /// <summary>WakeAllConditionVariable, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void WakeAllConditionVariable(CONDITION_VARIABLE* ConditionVariable);
+
+    /// <summary>WakeConditionVariable, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void WakeConditionVariable(CONDITION_VARIABLE* ConditionVariable);
+
+    /// <summary>WindowFromPoint, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern HANDLE SetClipboardData(uint uFormat, HANDLE hMem);
+    public static extern HWND WindowFromPoint(POINT Point);
 
-    /// <summary>GetLastError, from kernel32 (errhandlingapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern uint GetLastError();
+    /// <summary>timeBeginPeriod, from winmm (timeapi.h).</summary>
+    [DllImport("winmm", ExactSpelling = true)]
+    public static extern uint timeBeginPeriod(uint uPeriod);
 
-    /// <summary>FreeLibrary, from kernel32 (libloaderapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL FreeLibrary(HMODULE hLibModule);
-
-    /// <summary>GetProcAddress, from kernel32 (libloaderapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern void* GetProcAddress(HMODULE hModule, sbyte* lpProcName);
-
-    /// <summary>LoadLibraryW, from kernel32 (libloaderapi.h).</summary>
-    [DllImport("kernel32", ExactSpelling = true)]
-    public static extern HMODULE LoadLibraryW(char* lpLibFileName);
-
-    /// <summary>GetGuiResources, from user32 (winuser.h).</summary>
-    [DllImport("user32", ExactSpelling = true)]
-    public static extern uint GetGuiResources(HANDLE hProcess, uint uiFlags);
+    /// <summary>timeEndPeriod, from winmm (timeapi.h).</summary>
+    [DllImport("winmm", ExactSpelling = true)]
+    public static extern uint timeEndPeriod(uint uPeriod);
 }

@@ -602,27 +602,6 @@ public unsafe partial struct BITMAPFILEHEADER
     public uint bfOffBits;
 }
 
-/// <summary>The <c>MEMORYSTATUS</c> struct (winbase.h).</summary>
-public unsafe partial struct MEMORYSTATUS
-{
-    public uint dwLength;
-    public uint dwMemoryLoad;
-    public nuint dwTotalPhys;
-    public nuint dwAvailPhys;
-    public nuint dwTotalPageFile;
-    public nuint dwAvailPageFile;
-    public nuint dwTotalVirtual;
-    public nuint dwAvailVirtual;
-}
-
-/// <summary>The <c>SECURITY_ATTRIBUTES</c> struct (wtypesbase.h).</summary>
-public unsafe partial struct SECURITY_ATTRIBUTES
-{
-    public uint nLength;
-    public void* lpSecurityDescriptor;
-    public BOOL bInheritHandle;
-}
-
 /// <summary>The <c>LOGPALETTE</c> struct (wtypes.h).</summary>
 public unsafe partial struct LOGPALETTE
 {
@@ -635,6 +614,35 @@ public unsafe partial struct LOGPALETTE
     {
         public PALETTEENTRY e0;
     }
+}
+
+/// <summary>The <c>SECURITY_ATTRIBUTES</c> struct (wtypesbase.h).</summary>
+public unsafe partial struct SECURITY_ATTRIBUTES
+{
+    public uint nLength;
+    public void* lpSecurityDescriptor;
+    public BOOL bInheritHandle;
+}
+
+/// <summary>The <c>TITLEBARINFO</c> struct (winuser.h).</summary>
+public unsafe partial struct TITLEBARINFO
+{
+    public uint cbSize;
+    public RECT rcTitleBar;
+    public fixed uint rgstate[6];
+}
+
+/// <summary>The <c>MEMORYSTATUS</c> struct (winbase.h).</summary>
+public unsafe partial struct MEMORYSTATUS
+{
+    public uint dwLength;
+    public uint dwMemoryLoad;
+    public nuint dwTotalPhys;
+    public nuint dwAvailPhys;
+    public nuint dwTotalPageFile;
+    public nuint dwAvailPageFile;
+    public nuint dwTotalVirtual;
+    public nuint dwAvailVirtual;
 }
 
 /// <summary>The <c>PIXELFORMATDESCRIPTOR</c> struct (wingdi.h).</summary>
@@ -666,31 +674,6 @@ public unsafe partial struct PIXELFORMATDESCRIPTOR
     public uint dwLayerMask;
     public uint dwVisibleMask;
     public uint dwDamageMask;
-}
-
-/// <summary>The <c>PALETTEENTRY</c> struct (wtypes.h).</summary>
-public unsafe partial struct PALETTEENTRY
-{
-    public byte peRed;
-    public byte peGreen;
-    public byte peBlue;
-    public byte peFlags;
-}
-
-/// <summary>The <c>SPropValue</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SPropValue
-{
-    public uint ulPropTag;
-    public uint dwAlignPad;
-    public __UPV Value;
-}
-
-/// <summary>The <c>TITLEBARINFO</c> struct (winuser.h).</summary>
-public unsafe partial struct TITLEBARINFO
-{
-    public uint cbSize;
-    public RECT rcTitleBar;
-    public fixed uint rgstate[6];
 }
 
 /// <summary>The <c>TPMPARAMS</c> struct (winuser.h).</summary>
@@ -831,66 +814,13 @@ public unsafe partial struct FONTSIGNATURE
     public fixed uint fsCsb[2];
 }
 
-/// <summary>The <c>__UPV</c> union (wabdefs.h).</summary>
-[StructLayout(LayoutKind.Explicit)]
-public unsafe partial struct __UPV
+/// <summary>The <c>PALETTEENTRY</c> struct (wtypes.h).</summary>
+public unsafe partial struct PALETTEENTRY
 {
-    [FieldOffset(0)]
-    public int i;
-    [FieldOffset(0)]
-    public int l;
-    [FieldOffset(0)]
-    public uint ul;
-    [FieldOffset(0)]
-    public float flt;
-    [FieldOffset(0)]
-    public double dbl;
-    [FieldOffset(0)]
-    public int b;
-    [FieldOffset(0)]
-    public CY cur;
-    [FieldOffset(0)]
-    public double at;
-    [FieldOffset(0)]
-    public FILETIME ft;
-    [FieldOffset(0)]
-    public sbyte* lpszA;
-    [FieldOffset(0)]
-    public SBinary bin;
-    [FieldOffset(0)]
-    public char* lpszW;
-    [FieldOffset(0)]
-    public Guid* lpguid;
-    [FieldOffset(0)]
-    public LARGE_INTEGER li;
-    [FieldOffset(0)]
-    public SShortArray MVi;
-    [FieldOffset(0)]
-    public SLongArray MVl;
-    [FieldOffset(0)]
-    public SRealArray MVflt;
-    [FieldOffset(0)]
-    public SDoubleArray MVdbl;
-    [FieldOffset(0)]
-    public SCurrencyArray MVcur;
-    [FieldOffset(0)]
-    public SAppTimeArray MVat;
-    [FieldOffset(0)]
-    public SDateTimeArray MVft;
-    [FieldOffset(0)]
-    public SBinaryArray MVbin;
-    [FieldOffset(0)]
-    public SLPSTRArray MVszA;
-    [FieldOffset(0)]
-    public SWStringArray MVszW;
-    [FieldOffset(0)]
-    public SGuidArray MVguid;
-    [FieldOffset(0)]
-    public SLargeIntegerArray MVli;
-    [FieldOffset(0)]
-    public int err;
-    [FieldOffset(0)]
-    public int x;
+    public byte peRed;
+    public byte peGreen;
+    public byte peBlue;
+    public byte peFlags;
 }
 
 /// <summary>The <c>SECTION</c> struct (mpeg2structs.h).</summary>
@@ -915,97 +845,6 @@ public unsafe partial struct LIST_ENTRY
 {
     public void** Flink;
     public void** Blink;
-}
-
-/// <summary>The <c>SBinary</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SBinary
-{
-    public uint cb;
-    public void** lpb;
-}
-
-/// <summary>The <c>SShortArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SShortArray
-{
-    public uint cValues;
-    public short* lpi;
-}
-
-/// <summary>The <c>SLongArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SLongArray
-{
-    public uint cValues;
-    public int* lpl;
-}
-
-/// <summary>The <c>SRealArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SRealArray
-{
-    public uint cValues;
-    public float* lpflt;
-}
-
-/// <summary>The <c>SDoubleArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SDoubleArray
-{
-    public uint cValues;
-    public double* lpdbl;
-}
-
-/// <summary>The <c>SCurrencyArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SCurrencyArray
-{
-    public uint cValues;
-    public CY* lpcur;
-}
-
-/// <summary>The <c>SAppTimeArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SAppTimeArray
-{
-    public uint cValues;
-    public double* lpat;
-}
-
-/// <summary>The <c>SDateTimeArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SDateTimeArray
-{
-    public uint cValues;
-    public FILETIME* lpft;
-}
-
-/// <summary>The <c>SBinaryArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SBinaryArray
-{
-    public uint cValues;
-    public SBinary* lpbin;
-}
-
-/// <summary>The <c>SLPSTRArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SLPSTRArray
-{
-    public uint cValues;
-    public sbyte** lppszA;
-}
-
-/// <summary>The <c>SWStringArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SWStringArray
-{
-    public uint cValues;
-    public char** lppszW;
-}
-
-/// <summary>The <c>SGuidArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SGuidArray
-{
-    public uint cValues;
-    public Guid* lpguid;
-}
-
-/// <summary>The <c>SLargeIntegerArray</c> struct (wabdefs.h).</summary>
-public unsafe partial struct SLargeIntegerArray
-{
-    public uint cValues;
-    public LARGE_INTEGER* lpli;
 }
 
 /// <summary>The <c>MPEG_HEADER_BITS_MIDL</c> struct (mpeg2bits.h).</summary>

@@ -509,7 +509,7 @@ func_lines = collections.defaultdict(list)
 DLL_BY_MACRO = {'WINUSERAPI': 'user32', 'WINGDIAPI': 'gdi32', 'WINADVAPI': 'advapi32', 'WINBASEAPI': 'kernel32', 'WINOLEAPI': 'ole32',
                 'WINOLEAUTAPI': 'oleaut32', 'DWMAPI': 'dwmapi', 'THEMEAPI': 'uxtheme', 'SHSTDAPI': 'shell32', 'WINMMAPI': 'winmm',
                 'LWSTDAPI': 'shlwapi', 'PSSTDAPI': 'propsys', 'WINSHELLAPI': 'shell32'}
-DLL_BY_HEADER = [('d2d1', 'd2d1'), ('dwrite', 'DWrite'), ('dxgi', 'dxgi'), ('d3d11', 'd3d11'), ('dcomp', 'dcomp'), ('wincodec', 'windowscodecs'),
+DLL_BY_HEADER = [('presentation', 'dcomp'), ('d2d1', 'd2d1'), ('dwrite', 'DWrite'), ('dxgi', 'dxgi'), ('d3d11', 'd3d11'), ('dcomp', 'dcomp'), ('wincodec', 'windowscodecs'),
                  ('propvarutil', 'propsys'), ('propsys', 'propsys'), ('icm', 'mscms'), ('combaseapi', 'ole32'), ('objbase', 'ole32'),
                  ('appmodel', 'kernel32'), ('shellscalingapi', 'shcore'), ('timeapi', 'winmm'), ('dwmapi', 'dwmapi'), ('uxtheme', 'uxtheme'),
                  ('shlobj', 'shell32'), ('shellapi', 'shell32'), ('oleauto', 'oleaut32'), ('ole2', 'ole32'), ('winuser', 'user32'),
@@ -623,7 +623,19 @@ def ns_of(name):
     return ns_of_header(header_of(name))
 
 texts = collections.defaultdict(list)   # (ns, kind) -> texts
-for n in ids:
+# functions: only names called as Win32 functions, qualified with the Windows/DirectX class
+# (or an alias of it) or bare in a file that imports that class with using static
+called = set()
+for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+    s_ = open(f, encoding='utf-8', errors='replace').read()
+    if 'TerraFX' not in s_:
+        continue
+    s_ = re.sub(r'//[^\n]*', '', s_)
+    aliases = {'Windows', 'DirectX'} | set(re.findall(r'using\s+(\w+)\s*=\s*TerraFX\.Interop\.(?:Windows\.Windows|DirectX\.DirectX)\s*;', s_))
+    called.update(b for a, b in re.findall(r'\b(\w+)\s*\.\s*(\w+)\s*\(', s_) if a in aliases)
+    if re.search(r'using static TerraFX\.Interop\.(?:Windows\.Windows|DirectX\.DirectX)\s*;', s_):
+        called.update(re.findall(r'(?<![\w.])(?<!new )(\w+)\s*\(', s_))
+for n in sorted(called):
     if n in db['funcs'] and n not in SKIP_FUNCS and n not in kind_of:
         emit_func(n)
 emit_consts()

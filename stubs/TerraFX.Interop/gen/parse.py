@@ -197,7 +197,7 @@ def parse_file(path, db):
     for m in re.finditer(r'DECLARE_HANDLE\s*\(\s*(\w+)\s*\)', code):
         db['handles'].add(m.group(1))
     # functions: MACROAPI RET WINAPI Name(params);
-    for m in re.finditer(r'\b(WINUSERAPI|WINGDIAPI|WINADVAPI|WINBASEAPI|WINOLEAPI_\(\s*\w+\s*\)|WINOLEAPI|WINOLEAUTAPI_\(\s*\w+\s*\)|WINOLEAUTAPI|DWMAPI_\(\s*\w+\s*\)|DWMAPI|THEMEAPI_\(\s*\w+\s*\)|THEMEAPI|SHSTDAPI_\(\s*\w+\s*\)|SHSTDAPI|STDAPI_\(\s*\w+\s*\)|STDAPI|WINMMAPI|LWSTDAPI_\(\s*\w+\s*\)|LWSTDAPI|PSSTDAPI_\(\s*\w+\s*\)|PSSTDAPI|WINSHELLAPI|HRESULT\s+WINAPI|BOOL\s+WINAPI|DWORD\s+WINAPI|MMRESULT\s+WINAPI)\s+([\w\s\*]*?)\b(\w+)\s*\(([^;{}]*?)\)\s*;', code):
+    for m in re.finditer(r'\b(WINUSERAPI|WINGDIAPI|WINADVAPI|WINBASEAPI|WINOLEAPI_\(\s*\w+\s*\)|WINOLEAPI|WINOLEAUTAPI_\(\s*\w+\s*\)|WINOLEAUTAPI|DWMAPI_\(\s*\w+\s*\)|DWMAPI|THEMEAPI_\(\s*\w+\s*\)|THEMEAPI|SHSTDAPI_\(\s*\w+\s*\)|SHSTDAPI|STDAPI_\(\s*\w+\s*\)|STDAPI|WINMMAPI|LWSTDAPI_\(\s*\w+\s*\)|LWSTDAPI|PSSTDAPI_\(\s*\w+\s*\)|PSSTDAPI|WINSHELLAPI|HRESULT\s+WINAPI|HRESULT\s+DWRITE_EXPORT|BOOL\s+WINAPI|DWORD\s+WINAPI|MMRESULT\s+WINAPI)\s+([\w\s\*]*?)\b(\w+)\s*\(([^;{}]*?)\)\s*(?:WIN_NOEXCEPT\s*)?;', code):
         macro, ret, fname, params = m.group(1), m.group(2), m.group(3), m.group(4)
         mret = re.match(r'\w+_\(\s*(\w+)\s*\)', macro)
         if mret: ret = mret.group(1) + ' ' + ret
