@@ -4758,6 +4758,8 @@ public static unsafe partial class Windows
 
     public const int ERROR = 0;
 
+    public const int ERROR_SUCCESS = 0;
+
     public const int REG_MULTI_SZ = 7;
 
     public const int WM_DESTROY = 2;
@@ -4814,7 +4816,25 @@ public static unsafe partial class Windows
 
     public const int SPI_GETCLIENTAREAANIMATION = 4162;
 
+    public const int WM_SETREDRAW = 11;
+
+    public const int GWL_EXSTYLE = -20;
+
+    public const int WS_EX_LAYERED = 524288;
+
+    public const int LWA_ALPHA = 2;
+
     public const int BCM_SETSHIELD = 5644;
+
+    public const int SB_HORZ = 0;
+
+    public const int CB_SHOWDROPDOWN = 335;
+
+    public const int SC_CLOSE = 61536;
+
+    public const int MF_BYCOMMAND = 0;
+
+    public const int MF_GRAYED = 1;
 
     public const int WM_SETCURSOR = 32;
 
@@ -4833,6 +4853,8 @@ public static unsafe partial class Windows
     public const int WM_QUIT = 18;
 
     public const int GA_PARENT = 1;
+
+    public const int WS_EX_COMPOSITED = 33554432;
 
     public const int WM_PAINT = 15;
 
@@ -4874,11 +4896,23 @@ public static unsafe partial class Windows
 
     public const int HEAP_ZERO_MEMORY = 8;
 
+    public const int MEM_COMMIT = 4096;
+
     public const int PAGE_READWRITE = 4;
+
+    public const int MEM_RELEASE = 32768;
+
+    public const int MEM_RESERVE = 8192;
+
+    public const int MEM_RESET = 524288;
+
+    public const int PAGE_NOACCESS = 1;
 
     public const int TRUST_E_NOSIGNATURE = -2146762496;
 
     public const int THREAD_SET_CONTEXT = 16;
+
+    public const int BI_BITFIELDS = 3;
 
     public const int SRCCOPY = 13369376;
 
@@ -4942,15 +4976,27 @@ public static unsafe partial class Windows
 
     public const int LF_FACESIZE = 32;
 
+    public const int ERROR_NOT_FOUND = 1168;
+
+    public const int S_FALSE = 1;
+
+    public const int WINCODEC_ERR_UNSUPPORTEDOPERATION = -2003292287;
+
     public const int WINCODEC_ERR_PALETTEUNAVAILABLE = -2003292347;
+
+    public const int WINCODEC_ERR_CODECNOTHUMBNAIL = -2003292348;
 
     public const int WINCODEC_ERR_INSUFFICIENTBUFFER = -2003292276;
 
     public const int WINCODEC_ERR_FRAMEMISSING = -2003292318;
 
+    public const int WINCODEC_ERR_PROPERTYNOTFOUND = -2003292352;
+
     public const int WINCODEC_ERR_WRONGSTATE = -2003292412;
 
     public const int WINCODEC_ERR_NOTINITIALIZED = -2003292404;
+
+    public const int STGM_READ = 0;
 
     public const int PRODUCT_CLOUD = 178;
 
@@ -5005,6 +5051,36 @@ public static unsafe partial class Windows
     public const int WM_NCACTIVATE = 134;
 
     public const int WM_WINDOWPOSCHANGED = 71;
+
+    public const int CF_TEXT = 1;
+
+    public const int CF_METAFILEPICT = 3;
+
+    public const int CF_SYLK = 4;
+
+    public const int CF_DIF = 5;
+
+    public const int CF_TIFF = 6;
+
+    public const int CF_OEMTEXT = 7;
+
+    public const int CF_DIB = 8;
+
+    public const int CF_PALETTE = 9;
+
+    public const int CF_PENDATA = 10;
+
+    public const int CF_RIFF = 11;
+
+    public const int CF_WAVE = 12;
+
+    public const int CF_UNICODETEXT = 13;
+
+    public const int CF_LOCALE = 16;
+
+    public const int CF_DIBV5 = 17;
+
+    public const int ERROR_BAD_LENGTH = 24;
 
     public const int LCS_GM_IMAGES = 4;
 
@@ -5098,7 +5174,7 @@ public static unsafe partial class Windows
 
     /// <summary>DeleteColorTransform, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL DeleteColorTransform(HANDLE hxform);
+    public static extern BOOL DeleteColorTransform(HTRANSFORM hxform);
 
     /// <summary>DeleteCriticalSection, from kernel32 (synchapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5218,7 +5294,7 @@ public static unsafe partial class Windows
 
     /// <summary>GetColorProfileHeader, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL GetColorProfileHeader(HPROFILE hProfile, nint pHeader);
+    public static extern BOOL GetColorProfileHeader(HPROFILE hProfile, PROFILEHEADER* pHeader);
 
     /// <summary>GetColorSpace, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
@@ -5570,7 +5646,7 @@ public static unsafe partial class Windows
 
     /// <summary>SetColorProfileHeader, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL SetColorProfileHeader(HPROFILE hProfile, nint pHeader);
+    public static extern BOOL SetColorProfileHeader(HPROFILE hProfile, PROFILEHEADER* pHeader);
 
     /// <summary>SetCursor, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
@@ -5662,11 +5738,11 @@ public static unsafe partial class Windows
 
     /// <summary>UnregisterPowerSettingNotification, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern BOOL UnregisterPowerSettingNotification(void* Handle);
+    public static extern BOOL UnregisterPowerSettingNotification(HPOWERNOTIFY Handle);
 
     /// <summary>VariantClear, from oleaut32 (oleauto.h).</summary>
     [DllImport("oleaut32", ExactSpelling = true)]
-    public static extern nint VariantClear(VARIANT* pvarg);
+    public static extern HRESULT VariantClear(VARIANT* pvarg);
 
     /// <summary>VariantInit, from oleaut32 (oleauto.h).</summary>
     [DllImport("oleaut32", ExactSpelling = true)]

@@ -429,6 +429,17 @@ public enum DPI_HOSTING_BEHAVIOR
     DPI_HOSTING_BEHAVIOR_MIXED = 1,
 }
 
+/// <summary>The <c>TASKDIALOG_COMMON_BUTTON_FLAGS</c> enumeration (commctrl.h).</summary>
+public enum TASKDIALOG_COMMON_BUTTON_FLAGS
+{
+    TDCBF_OK_BUTTON = 1,
+    TDCBF_YES_BUTTON = 2,
+    TDCBF_NO_BUTTON = 4,
+    TDCBF_CANCEL_BUTTON = 8,
+    TDCBF_RETRY_BUTTON = 16,
+    TDCBF_CLOSE_BUTTON = 32,
+}
+
 /// <summary>The <c>POINTER_DEVICE_CURSOR_TYPE</c> enumeration (winuser.h).</summary>
 public enum POINTER_DEVICE_CURSOR_TYPE : uint
 {

@@ -569,6 +569,37 @@ public readonly unsafe partial struct HPALETTE : IEquatable<HPALETTE>
     public override string ToString() => ((nuint)Value).ToString("X");
 }
 
+/// <summary>The <c>HPOWERNOTIFY</c> handle.</summary>
+public readonly unsafe partial struct HPOWERNOTIFY : IEquatable<HPOWERNOTIFY>
+{
+    public readonly void* Value;
+
+    public HPOWERNOTIFY(void* value)
+    {
+        Value = value;
+    }
+
+    public static HPOWERNOTIFY INVALID_VALUE => new HPOWERNOTIFY((void*)(-1));
+
+    public static HPOWERNOTIFY NULL => new HPOWERNOTIFY(null);
+
+    public static bool operator ==(HPOWERNOTIFY left, HPOWERNOTIFY right) => left.Value == right.Value;
+    public static bool operator !=(HPOWERNOTIFY left, HPOWERNOTIFY right) => left.Value != right.Value;
+    public static explicit operator HPOWERNOTIFY(void* value) => new HPOWERNOTIFY(value);
+    public static implicit operator void*(HPOWERNOTIFY value) => value.Value;
+    public static explicit operator HPOWERNOTIFY(nint value) => new HPOWERNOTIFY((void*)value);
+    public static explicit operator nint(HPOWERNOTIFY value) => (nint)value.Value;
+    public static explicit operator HPOWERNOTIFY(nuint value) => new HPOWERNOTIFY((void*)value);
+    public static explicit operator nuint(HPOWERNOTIFY value) => (nuint)value.Value;
+    public static implicit operator HANDLE(HPOWERNOTIFY value) => new HANDLE(value.Value);
+    public static explicit operator HPOWERNOTIFY(HANDLE value) => new HPOWERNOTIFY(value.Value);
+
+    public override bool Equals(object obj) => obj is HPOWERNOTIFY other && Equals(other);
+    public bool Equals(HPOWERNOTIFY other) => Value == other.Value;
+    public override int GetHashCode() => ((nuint)Value).GetHashCode();
+    public override string ToString() => ((nuint)Value).ToString("X");
+}
+
 /// <summary>The <c>HPROFILE</c> handle.</summary>
 public readonly unsafe partial struct HPROFILE : IEquatable<HPROFILE>
 {
@@ -627,6 +658,37 @@ public readonly unsafe partial struct HTHEME : IEquatable<HTHEME>
 
     public override bool Equals(object obj) => obj is HTHEME other && Equals(other);
     public bool Equals(HTHEME other) => Value == other.Value;
+    public override int GetHashCode() => ((nuint)Value).GetHashCode();
+    public override string ToString() => ((nuint)Value).ToString("X");
+}
+
+/// <summary>The <c>HTRANSFORM</c> handle.</summary>
+public readonly unsafe partial struct HTRANSFORM : IEquatable<HTRANSFORM>
+{
+    public readonly void* Value;
+
+    public HTRANSFORM(void* value)
+    {
+        Value = value;
+    }
+
+    public static HTRANSFORM INVALID_VALUE => new HTRANSFORM((void*)(-1));
+
+    public static HTRANSFORM NULL => new HTRANSFORM(null);
+
+    public static bool operator ==(HTRANSFORM left, HTRANSFORM right) => left.Value == right.Value;
+    public static bool operator !=(HTRANSFORM left, HTRANSFORM right) => left.Value != right.Value;
+    public static explicit operator HTRANSFORM(void* value) => new HTRANSFORM(value);
+    public static implicit operator void*(HTRANSFORM value) => value.Value;
+    public static explicit operator HTRANSFORM(nint value) => new HTRANSFORM((void*)value);
+    public static explicit operator nint(HTRANSFORM value) => (nint)value.Value;
+    public static explicit operator HTRANSFORM(nuint value) => new HTRANSFORM((void*)value);
+    public static explicit operator nuint(HTRANSFORM value) => (nuint)value.Value;
+    public static implicit operator HANDLE(HTRANSFORM value) => new HANDLE(value.Value);
+    public static explicit operator HTRANSFORM(HANDLE value) => new HTRANSFORM(value.Value);
+
+    public override bool Equals(object obj) => obj is HTRANSFORM other && Equals(other);
+    public bool Equals(HTRANSFORM other) => Value == other.Value;
     public override int GetHashCode() => ((nuint)Value).GetHashCode();
     public override string ToString() => ((nuint)Value).ToString("X");
 }

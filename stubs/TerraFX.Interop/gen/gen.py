@@ -11,6 +11,7 @@ repo, outdir = sys.argv[2], sys.argv[3]
 # ---------------------------------------------------------------- names the files use
 ids = collections.Counter()
 qual = collections.defaultdict(set)      # NAME -> classes it is qualified with (X.NAME)
+bare_imports = collections.defaultdict(set)   # NAME -> union of the using-static classes of the files that use it bare
 for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
     s = open(f, encoding='utf-8', errors='replace').read()
     if 'TerraFX' not in s and '005_' not in f:
@@ -20,6 +21,9 @@ for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
         ids[t] += 1
     for a, b in re.findall(r'\b(\w+)\s*\.\s*([A-Z_][A-Za-z0-9_]*)\b', s):
         qual[b].add(a)
+    imps = set(re.findall(r'using static TerraFX\.Interop\.\w+\.(\w+)\s*;', s))
+    for b in set(re.findall(r'(?<![\w.])([A-Z][A-Z0-9_]+)\b', s)):
+        bare_imports[b] |= imps | {'(bare)'}
 
 static_imports = collections.Counter()
 for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
@@ -56,7 +60,7 @@ PRIM = {
     'REFIID': 'Guid*', 'REFGUID': 'Guid*', 'REFCLSID': 'Guid*', 'REFFMTID': 'Guid*', 'REFPROPVARIANT': 'PROPVARIANT*',
     'REFPROPERTYKEY': 'PROPERTYKEY*', 'HGLOBAL': 'HGLOBAL', 'HLOCAL': 'HLOCAL', 'HANDLE': 'HANDLE', 'HGDIOBJ': 'HGDIOBJ', 'HMODULE': 'HMODULE',
     'HINSTANCE': 'HINSTANCE', 'HKEY': 'HKEY', 'PROPVARIANT': 'PROPVARIANT', 'LARGE_INTEGER': 'LARGE_INTEGER', 'ULARGE_INTEGER': 'ULARGE_INTEGER',
-    'DXGI_RGBA': 'DXGI_RGBA', 'HTHEME': 'HTHEME', 'HPROFILE': 'HPROFILE', 'HTRANSFORM': 'HANDLE', 'HPAINTBUFFER': 'HPAINTBUFFER',
+    'DXGI_RGBA': 'DXGI_RGBA', 'HTHEME': 'HTHEME', 'HPROFILE': 'HPROFILE', 'HTRANSFORM': 'HTRANSFORM', 'HPOWERNOTIFY': 'HPOWERNOTIFY', 'HPAINTBUFFER': 'HPAINTBUFFER',
     'HCURSOR': 'HCURSOR', 'FARPROC': 'void*', 'LPUNKNOWN': 'IUnknown*', 'LPSTREAM': 'IStream*', 'SNB': 'char**',
     'PROPERTYKEY': 'PROPERTYKEY', 'VARIANT_BOOL': 'short', 'SCODE': 'int', 'CLIPFORMAT': 'ushort', 'HMETAFILEPICT': 'void*',
     'DPI_AWARENESS_CONTEXT': 'DPI_AWARENESS_CONTEXT', 'LPRECT': 'RECT*', 'LPCRECT': 'RECT*', 'LPPOINT': 'POINT*', 'LPSIZE': 'SIZE*',
@@ -68,7 +72,7 @@ PRIM = {
 }
 RENAMED = {'RTL_CRITICAL_SECTION': 'CRITICAL_SECTION', 'RTL_CONDITION_VARIABLE': 'CONDITION_VARIABLE', 'RTL_SRWLOCK': 'SRWLOCK'}
 HANDLE_TYPES = set(db['handles']) | {'HANDLE', 'HGDIOBJ', 'HGLOBAL', 'HLOCAL', 'HMODULE', 'HINSTANCE', 'HKEY', 'HTHEME', 'HPROFILE',
-                                     'HPAINTBUFFER', 'HCURSOR', 'DPI_AWARENESS_CONTEXT', 'HRSRC'}
+                                     'HPAINTBUFFER', 'HCURSOR', 'DPI_AWARENESS_CONTEXT', 'HRSRC', 'HTRANSFORM', 'HPOWERNOTIFY'}
 SPECIAL = {'HRESULT', 'BOOL', 'LPARAM', 'WPARAM', 'LRESULT', 'PROPVARIANT', 'LARGE_INTEGER', 'ULARGE_INTEGER', 'DXGI_RGBA'}
 HAND_WRITTEN = SPECIAL | HANDLE_TYPES | {'Guid', 'VARIANT', 'GUID', 'IID', 'CLSID', 'BLOB'}
 
@@ -344,8 +348,8 @@ def emit_enum(name):
     if utype in ('UINT8', 'BYTE'): ut = 'byte'
     elif utype in ('UINT16', 'USHORT'): ut = 'ushort'
     else: ut = 'uint' if unsigned else 'int'
-    out = ['/// <summary>The <c>%s</c> enumeration (%s).</summary>' % (name, header_of(name))]
-    out.append('public enum %s%s' % (name, '' if ut == 'int' else ' : ' + ut))
+    out = ['/// <summary>The <c>%s</c> enumeration (%s).</summary>' % (RENAMED.get(name, name), header_of(name))]
+    out.append('public enum %s%s' % (RENAMED.get(name, name), '' if ut == 'int' else ' : ' + ut))
     out.append('{')
     for mn, v in vals:
         if ut == 'int':
@@ -584,6 +588,13 @@ def emit_consts():
             ns = ns_of_header(hdr)
             if ns == 'WinRT': ns = 'Windows'
             cls = choose_class(n, ns)
+            if cls not in ('Windows', 'DirectX') and n in bare_imports and cls not in bare_imports[n]:
+                # also used bare in files that import only the Windows/DirectX class
+                dflt = 'Windows' if ns in ('Windows', 'WinRT') else 'DirectX'
+                if t not in ('HKEY', 'HRESULT'):
+                    const_lines[dflt][dflt].append('    public const %s %s = %s;' % (t, n, v))
+                elif t == 'HRESULT':
+                    const_lines[dflt][dflt].append('    public const int %s = %s;' % (n, v))
             if t == 'HKEY':
                 const_lines['Windows']['HKEY'].append('    public static HKEY %s => (HKEY)(%s);' % (n, v))
                 continue
@@ -639,6 +650,11 @@ for n in sorted(called):
     if n in db['funcs'] and n not in SKIP_FUNCS and n not in kind_of:
         emit_func(n)
 emit_consts()
+for n in list(ids):
+    if n not in kind_of and n in db['typedefs'] and ('_' + n) in db['enums'] and n not in declared:
+        RENAMED['_' + n] = n
+        kind_of['_' + n] = 'enum'
+        need('_' + n)
 need('IUnknown'); need('IStream'); handles_used.add('HANDLE')
 while queue:
     n = queue.pop(0)

@@ -193,6 +193,10 @@ def parse_file(path, db):
     for m in re.finditer(r'\}\s*(\w+)\s*,([^;{}()]*);', code):
         for pm in re.finditer(r'(\*+)\s*(\w+)', m.group(2)):
             db['typedefs'].setdefault(pm.group(2), (m.group(1), len(pm.group(1)), base))
+    # typedef X *PX, *LPX;
+    for m in re.finditer(r'typedef\s+(\w+)\s+((?:\**\s*\w+\s*,\s*)+\**\s*\w+)\s*;', code):
+        for pm in re.finditer(r'(\**)\s*(\w+)', m.group(2)):
+            db['typedefs'].setdefault(pm.group(2), (m.group(1), len(pm.group(1)), base))
     # DECLARE_HANDLE
     for m in re.finditer(r'DECLARE_HANDLE\s*\(\s*(\w+)\s*\)', code):
         db['handles'].add(m.group(1))
@@ -201,7 +205,7 @@ def parse_file(path, db):
         macro, ret, fname, params = m.group(1), m.group(2), m.group(3), m.group(4)
         mret = re.match(r'\w+_\(\s*(\w+)\s*\)', macro)
         if mret: ret = mret.group(1) + ' ' + ret
-        elif macro in ('STDAPI', 'WINOLEAPI', 'DWMAPI', 'THEMEAPI', 'SHSTDAPI', 'LWSTDAPI', 'PSSTDAPI'): ret = 'HRESULT ' + ret
+        elif macro in ('STDAPI', 'WINOLEAPI', 'WINOLEAUTAPI', 'DWMAPI', 'THEMEAPI', 'SHSTDAPI', 'LWSTDAPI', 'PSSTDAPI'): ret = 'HRESULT ' + ret
         elif macro.startswith(('HRESULT', 'BOOL', 'DWORD', 'MMRESULT')): ret = macro.split()[0] + ' ' + ret
         ret = NOISE.sub(' ', ret)
         rd = parse_decl(ret.strip() + ' __r')
