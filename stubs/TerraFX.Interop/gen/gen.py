@@ -725,8 +725,8 @@ public readonly unsafe partial struct %(h)s : IEquatable<%(h)s>
     public static bool operator !=(%(h)s left, %(h)s right) => left.Value != right.Value;
     public static explicit operator %(h)s(void* value) => new %(h)s(value);
     public static implicit operator void*(%(h)s value) => value.Value;
-    public static explicit operator %(h)s(nint value) => new %(h)s((void*)value);
-    public static explicit operator nint(%(h)s value) => (nint)value.Value;
+    public static implicit operator %(h)s(nint value) => new %(h)s((void*)value);
+    public static implicit operator nint(%(h)s value) => (nint)value.Value;
     public static explicit operator %(h)s(nuint value) => new %(h)s((void*)value);
     public static explicit operator nuint(%(h)s value) => (nuint)value.Value;%(conv)s
 
