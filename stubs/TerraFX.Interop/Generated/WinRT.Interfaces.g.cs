@@ -43,7 +43,69 @@ public unsafe partial struct ICompositorDesktopInterop : ICompositorDesktopInter
         return ((delegate* unmanaged[MemberFunction]<ICompositorDesktopInterop*, uint>)(lpVtbl[2]))((ICompositorDesktopInterop*)Unsafe.AsPointer(ref this));
     }
 
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDesktopWindowTarget(HWND hwndTarget, BOOL isTopmost, IDesktopWindowTarget** result)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ICompositorDesktopInterop*, HWND, BOOL, IDesktopWindowTarget**, int>)(lpVtbl[3]))((ICompositorDesktopInterop*)Unsafe.AsPointer(ref this), hwndTarget, isTopmost, result);
+    }
+
     public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT CreateDesktopWindowTarget(HWND hwndTarget, BOOL isTopmost, IDesktopWindowTarget** result);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("CreateDesktopWindowTarget")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HWND, BOOL, IDesktopWindowTarget**, int> CreateDesktopWindowTarget;
+
+        public void* EnsureOnThread;
+    }
+}
+
+/// <summary>The <c>IDesktopWindowTarget</c> COM interface (windows.ui.composition.desktop.h).</summary>
+[Guid("6329d6ca-3366-490e-9db3-25312929ac51")]
+[NativeInheritance("IInspectable")]
+public unsafe partial struct IDesktopWindowTarget : IDesktopWindowTarget.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IDesktopWindowTarget));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDesktopWindowTarget*, Guid*, void**, int>)(lpVtbl[0]))((IDesktopWindowTarget*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDesktopWindowTarget*, uint>)(lpVtbl[1]))((IDesktopWindowTarget*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDesktopWindowTarget*, uint>)(lpVtbl[2]))((IDesktopWindowTarget*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IInspectable.Interface
     {
 
     }
@@ -59,6 +121,14 @@ public unsafe partial struct ICompositorDesktopInterop : ICompositorDesktopInter
 
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* GetIids;
+
+        public void* GetRuntimeClassName;
+
+        public void* GetTrustLevel;
+
+        public void* get_IsTopmost;
     }
 }
 
@@ -92,6 +162,125 @@ public unsafe partial struct ICompositorInterop : ICompositorInterop.Interface, 
         return ((delegate* unmanaged[MemberFunction]<ICompositorInterop*, uint>)(lpVtbl[2]))((ICompositorInterop*)Unsafe.AsPointer(ref this));
     }
 
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateCompositionSurfaceForSwapChain(IUnknown* swapChain, ICompositionSurface** result)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ICompositorInterop*, IUnknown*, ICompositionSurface**, int>)(lpVtbl[4]))((ICompositorInterop*)Unsafe.AsPointer(ref this), swapChain, result);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(4)]
+        HRESULT CreateCompositionSurfaceForSwapChain(IUnknown* swapChain, ICompositionSurface** result);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* CreateCompositionSurfaceForHandle;
+
+        [NativeTypeName("CreateCompositionSurfaceForSwapChain")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUnknown*, ICompositionSurface**, int> CreateCompositionSurfaceForSwapChain;
+
+        public void* CreateGraphicsDevice;
+    }
+}
+
+/// <summary>The <c>ICompositionSurface</c> COM interface (windows.ui.composition.h).</summary>
+[Guid("1527540d-42c7-47a6-a408-668f79a90dfb")]
+[NativeInheritance("IInspectable")]
+public unsafe partial struct ICompositionSurface : ICompositionSurface.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ICompositionSurface));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ICompositionSurface*, Guid*, void**, int>)(lpVtbl[0]))((ICompositionSurface*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ICompositionSurface*, uint>)(lpVtbl[1]))((ICompositionSurface*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ICompositionSurface*, uint>)(lpVtbl[2]))((ICompositionSurface*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IInspectable.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* GetIids;
+
+        public void* GetRuntimeClassName;
+
+        public void* GetTrustLevel;
+    }
+}
+
+/// <summary>The <c>IInspectable</c> COM interface (inspectable.h).</summary>
+[Guid("AF86E2E0-B12D-4c6a-9C5A-D7AA65101E90")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IInspectable : IInspectable.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IInspectable));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IInspectable*, Guid*, void**, int>)(lpVtbl[0]))((IInspectable*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IInspectable*, uint>)(lpVtbl[1]))((IInspectable*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IInspectable*, uint>)(lpVtbl[2]))((IInspectable*)Unsafe.AsPointer(ref this));
+    }
+
     public interface Interface : IUnknown.Interface
     {
 
@@ -108,5 +297,11 @@ public unsafe partial struct ICompositorInterop : ICompositorInterop.Interface, 
 
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* GetIids;
+
+        public void* GetRuntimeClassName;
+
+        public void* GetTrustLevel;
     }
 }

@@ -734,6 +734,8 @@ public static unsafe partial class E
 
     public const int E_INVALIDARG = -2147024809;
 
+    public const int E_NOT_SUFFICIENT_BUFFER = -2147024774;
+
     public const int E_NOINTERFACE = -2147467262;
 
     public const int E_FAIL = -2147467259;
@@ -918,6 +920,11 @@ public static unsafe partial class GUID
 public static unsafe partial class GWL
 {
     public const int GWL_EXSTYLE = -20;
+}
+
+public unsafe partial struct HKEY
+{
+    public static HKEY HKEY_LOCAL_MACHINE => (HKEY)(unchecked((nint)(int)0x80000002));
 }
 
 public static unsafe partial class IID
@@ -4652,12 +4659,42 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDesktopWindowTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xCA, 0xD6, 0x29, 0x63, 0x66, 0x33, 0x0E, 0x49, 0x9D, 0xB3, 0x25, 0x31, 0x29, 0x29, 0xAC, 0x51];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ICompositorInterop
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x5C, 0x7D, 0x29, 0x25, 0xD4, 0x3A, 0x9C, 0x4C, 0xB5, 0xCF, 0xE3, 0x6A, 0x38, 0x51, 0x23, 0x30];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ICompositionSurface
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0D, 0x54, 0x27, 0x15, 0xC7, 0x42, 0xA6, 0x47, 0xA4, 0x08, 0x66, 0x8F, 0x79, 0xA9, 0x0D, 0xFB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IInspectable
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE0, 0xE2, 0x86, 0xAF, 0x2D, 0xB1, 0x6A, 0x4C, 0x9C, 0x5A, 0xD7, 0xAA, 0x65, 0x10, 0x1E, 0x90];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }

@@ -11,7 +11,8 @@ repo, outdir = sys.argv[2], sys.argv[3]
 # ---------------------------------------------------------------- names the files use
 ids = collections.Counter()
 qual = collections.defaultdict(set)      # NAME -> classes it is qualified with (X.NAME)
-bare_imports = collections.defaultdict(set)   # NAME -> union of the using-static classes of the files that use it bare
+bare_imports = collections.defaultdict(set)
+winrt_used = set()   # NAME -> union of the using-static classes of the files that use it bare
 for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
     s = open(f, encoding='utf-8', errors='replace').read()
     if 'TerraFX' not in s and '005_' not in f:
@@ -21,6 +22,9 @@ for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
         ids[t] += 1
     for a, b in re.findall(r'\b(\w+)\s*\.\s*([A-Z_][A-Za-z0-9_]*)\b', s):
         qual[b].add(a)
+    winrt_used.update(re.findall(r'TerraFX\.Interop\.WinRT\.(\w+)', s))
+    if re.search(r'using TerraFX\.Interop\.WinRT\s*;', s):
+        winrt_used.update(re.findall(r'[A-Za-z_]\w*', s))
     imps = set(re.findall(r'using static TerraFX\.Interop\.\w+\.(\w+)\s*;', s))
     for b in set(re.findall(r'(?<![\w.])([A-Z][A-Z0-9_]+)\b', s)):
         bare_imports[b] |= imps | {'(bare)'}
@@ -34,7 +38,7 @@ for (ns_, cls_), cnt in static_imports.most_common():
     static_class_ns.setdefault(cls_, ns_)
 
 DX_HEADERS = re.compile(r'^(d2d1|d2dbasetypes|dcommon|dwrite|dcomp|dxgi|d3d11|d3dcommon|d2derr|dxgidebug|directxmath)')
-WINRT_HEADERS = re.compile(r'^windows\.ui\.composition\.interop')
+WINRT_HEADERS = re.compile(r'^(windows\.ui\.composition\.|inspectable)')
 
 def ns_of_header(h):
     if WINRT_HEADERS.match(h): return 'WinRT'
@@ -145,6 +149,8 @@ for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
     declared.update(re.findall(r'\b(?:class|struct|enum|interface|record|delegate\s+\w+)\s+(\w+)', s))
 SKIP_SEED = {'IServiceProvider'}   # System.IServiceProvider is what the files mean
 for n in ids:
+    if ns_of_header(header_of(n)) == 'WinRT' and n not in winrt_used:
+        continue
     if n in kind_of and n not in HAND_WRITTEN and n not in SKIP_SEED and (n not in declared or re.match(r'^[A-Z0-9_]+$', n) or (n in db['iid'] and n[0] == 'I')) and re.search(r'[A-Z]', n) and not header_of(n).startswith(('windowsnumerics', 'gdiplus', 'strmif', 'cloneviewhelper', 'd2d1helper')) and (kind_of[n] != 'iface' or (n in db['iid'] and n[0] == 'I')):
         need(n)
         if not re.match(r'^[A-Z0-9_]+$', n) and not (n in db['iid'] and n[0] == 'I'):
@@ -562,7 +568,13 @@ def const_value(name, seen=()):
     m = re.match(r'^MAKE_DXGI_STATUS\(\s*(\d+)\s*\)$', v)
     if m:
         return 'HRESULT', str(0x087A0000 | int(m.group(1))), hdr
-    m = re.match(r'^\(\(HKEY\)\s*\(ULONG_PTR\)\(\(LONG\)(0x[0-9A-Fa-f]+)\)\s*\)$', v)
+    m = re.match(r'^HRESULT_FROM_WIN32\s*\(\s*(\w+)\s*\)$', v)
+    if m and m.group(1) in db['defines']:
+        w = c_int(db['defines'][m.group(1)][0], {})
+        if w is not None:
+            n = w if w <= 0 else ((w & 0xFFFF) | (7 << 16) | 0x80000000) - (1 << 32)
+            return 'HRESULT', str(n), hdr
+    m = re.match(r'^\(\s*\(\s*HKEY\s*\)\s*\(\s*ULONG_PTR\s*\)\s*\(\s*\(\s*LONG\s*\)\s*(0x[0-9A-Fa-f]+)\s*\)\s*\)$', v)
     if m:
         return 'HKEY', 'unchecked((nint)(int)%s)' % m.group(1), hdr
     n = c_int(v, {})

@@ -91,6 +91,8 @@ def parse_file(path, db):
     # MIDL C vtables give the exact slots
     for m in re.finditer(r'typedef\s+struct\s+(\w+)Vtbl\s*\{(.*?)\}\s*\w+Vtbl\s*;', code, flags=re.S):
         iname, body = m.group(1), m.group(2)
+        if iname.startswith('__x_ABI_'):
+            iname = iname.rsplit('_C', 1)[1]   # WinRT ABI interface: the short C++ name
         if iname in db['midlvtbl']: continue
         body = NOISE.sub(' ', clean(body))
         slots = []
@@ -117,7 +119,7 @@ def parse_file(path, db):
         if name in db['cppvtbl']: continue
         body = clean(body)
         methods = []
-        for mm in re.finditer(r'STDMETHOD(_?)\s*\((.*?)\)\s*\((.*?)\)\s*(CONST|const)?\s*PURE\s*;', body, flags=re.S):
+        for mm in re.finditer(r'(?:STDMETHOD|IFACEMETHOD)(_?)\s*\((.*?)\)\s*\((.*?)\)\s*(CONST|const)?\s*PURE\s*;', body, flags=re.S):
             if mm.group(1):
                 rt, nm = mm.group(2).rsplit(',', 1)
                 ret = parse_decl(rt.strip() + ' __r')
@@ -218,7 +220,7 @@ def main():
     db = dict(defines={}, guids={}, iid={}, base={}, midlvtbl={}, cppvtbl={}, enums={}, structs={},
               typedefs={}, handles=set(), funcs={})
     files = sorted(glob.glob(os.path.join(root, 'shared', '*.h'))) + sorted(glob.glob(os.path.join(root, 'um', '*.h')))
-    files += [os.path.join(root, 'winrt', 'windows.ui.composition.interop.h')]
+    files += [os.path.join(root, 'winrt', f) for f in ('windows.ui.composition.interop.h', 'inspectable.h', 'windows.ui.composition.desktop.h', 'windows.ui.composition.h')]
     prio = ['guiddef', 'minwindef', 'windef', 'winnt', 'winerror', 'wtypesbase', 'wtypes', 'unknwnbase', 'objidlbase', 'objidl',
             'propidlbase', 'oaidl', 'ocidl', 'dxgiformat', 'dxgicommon', 'dxgitype', 'dxgi', 'dxgi1_', 'd3dcommon', 'd3d11',
             'dcommon', 'd2dbasetypes', 'd2d1', 'dwrite', 'dcomp', 'wincodec', 'uianimation', 'shobjidl', 'winuser', 'wingdi']
