@@ -70,6 +70,21 @@ namespace TerraFX.Interop.Windows
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static UuidOfType __uuidof<T>(T* value) where T : unmanaged, INativeGuid => new UuidOfType(T.NativeGuid);
 
+        public static ushort LOWORD(nint l) => unchecked((ushort)((nuint)l & 0xFFFF));
+        public static ushort LOWORD(nuint l) => unchecked((ushort)(l & 0xFFFF));
+        public static ushort LOWORD(uint l) => unchecked((ushort)(l & 0xFFFF));
+        public static ushort HIWORD(nint l) => unchecked((ushort)(((nuint)l >> 16) & 0xFFFF));
+        public static ushort HIWORD(nuint l) => unchecked((ushort)((l >> 16) & 0xFFFF));
+        public static ushort HIWORD(uint l) => unchecked((ushort)((l >> 16) & 0xFFFF));
+
+        /// <summary>The signed x of a point packed in an LPARAM (windowsx.h).</summary>
+        public static int GET_X_LPARAM(nint lp) => unchecked((short)LOWORD(lp));
+        public static int GET_X_LPARAM(LPARAM lp) => GET_X_LPARAM(lp.Value);
+
+        /// <summary>The signed y of a point packed in an LPARAM (windowsx.h).</summary>
+        public static int GET_Y_LPARAM(nint lp) => unchecked((short)HIWORD(lp));
+        public static int GET_Y_LPARAM(LPARAM lp) => GET_Y_LPARAM(lp.Value);
+
         public static bool SUCCEEDED(HRESULT hr) => hr.Value >= 0;
 
         public static bool FAILED(HRESULT hr) => hr.Value < 0;
@@ -422,13 +437,15 @@ namespace TerraFX.Interop.Windows
 
         public readonly T* Get() => ptr_;
 
-        [UnscopedRef]
-        public T** GetAddressOf() => (T**)Unsafe.AsPointer(ref Unsafe.AsRef(in this));
+        /// <summary>
+        /// The address of the held pointer itself. Readonly, so that on a <c>using var</c> local
+        /// (a readonly variable) it still gives the variable's address, not a defensive copy's.
+        /// </summary>
+        public readonly T** GetAddressOf() => (T**)Unsafe.AsPointer(ref Unsafe.AsRef(in this));
 
         [UnscopedRef]
         public readonly ref T* GetPinnableReference() => ref Unsafe.AsRef(in this).ptr_;
 
-        [UnscopedRef]
         public T** ReleaseAndGetAddressOf()
         {
             _ = InternalRelease();

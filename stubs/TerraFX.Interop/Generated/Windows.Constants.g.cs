@@ -927,6 +927,13 @@ public unsafe partial struct HKEY
     public static HKEY HKEY_LOCAL_MACHINE => (HKEY)(unchecked((nint)(int)0x80000002));
 }
 
+public static unsafe partial class IDC
+{
+    public static char* IDC_ARROW => (char*)32512;
+
+    public static char* IDC_WAIT => (char*)32514;
+}
+
 public static unsafe partial class IID
 {
     public static ref readonly Guid IID_IStream

@@ -568,6 +568,9 @@ def const_value(name, seen=()):
     m = re.match(r'^MAKE_DXGI_STATUS\(\s*(\d+)\s*\)$', v)
     if m:
         return 'HRESULT', str(0x087A0000 | int(m.group(1))), hdr
+    m = re.match(r'^MAKEINTRESOURCEW?\s*\(\s*(\d+)\s*\)$', v)
+    if m:
+        return 'RESOURCE', m.group(1), hdr
     m = re.match(r'^HRESULT_FROM_WIN32\s*\(\s*(\w+)\s*\)$', v)
     if m and m.group(1) in db['defines']:
         w = c_int(db['defines'][m.group(1)][0], {})
@@ -603,10 +606,13 @@ def emit_consts():
             if cls not in ('Windows', 'DirectX') and n in bare_imports and cls not in bare_imports[n]:
                 # also used bare in files that import only the Windows/DirectX class
                 dflt = 'Windows' if ns in ('Windows', 'WinRT') else 'DirectX'
-                if t not in ('HKEY', 'HRESULT'):
+                if t not in ('HKEY', 'HRESULT', 'RESOURCE'):
                     const_lines[dflt][dflt].append('    public const %s %s = %s;' % (t, n, v))
                 elif t == 'HRESULT':
                     const_lines[dflt][dflt].append('    public const int %s = %s;' % (n, v))
+            if t == 'RESOURCE':
+                const_lines['Windows' if cls in ('Windows', 'DirectX') else cls_ns(cls, ns)][cls].append('    public static char* %s => (char*)%s;' % (n, v))
+                continue
             if t == 'HKEY':
                 const_lines['Windows']['HKEY'].append('    public static HKEY %s => (HKEY)(%s);' % (n, v))
                 continue
