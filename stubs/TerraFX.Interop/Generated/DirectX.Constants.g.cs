@@ -39,10 +39,6 @@ public static unsafe partial class DWRITE
 
 public static unsafe partial class DXGI
 {
-    public const int DXGI_ERROR_INVALID_CALL = -2005270527;
-
-    public const int DXGI_ERROR_NOT_FOUND = -2005270526;
-
     public static ref readonly Guid DXGI_DEBUG_ALL
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -112,6 +108,10 @@ public static unsafe partial class DXGI
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
+
+    public const int DXGI_ERROR_NOT_FOUND = -2005270526;
+
+    public const int DXGI_ERROR_INVALID_CALL = -2005270527;
 }
 
 public static unsafe partial class Pointers

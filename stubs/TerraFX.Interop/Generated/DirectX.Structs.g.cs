@@ -13,6 +13,337 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.DirectX;
 
+/// <summary>The <c>D2D_SIZE_F</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_SIZE_F
+{
+    public float width;
+    public float height;
+}
+
+/// <summary>The <c>D2D_SIZE_U</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_SIZE_U
+{
+    public uint width;
+    public uint height;
+}
+
+/// <summary>The <c>D2D1_PIXEL_FORMAT</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D1_PIXEL_FORMAT
+{
+    public DXGI_FORMAT format;
+    public D2D1_ALPHA_MODE alphaMode;
+}
+
+/// <summary>The <c>D2D1_MAPPED_RECT</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_MAPPED_RECT
+{
+    public uint pitch;
+    public byte* bits;
+}
+
+/// <summary>The <c>D2D_POINT_2U</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_POINT_2U
+{
+    public uint x;
+    public uint y;
+}
+
+/// <summary>The <c>D2D_RECT_U</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_RECT_U
+{
+    public uint left;
+    public uint top;
+    public uint right;
+    public uint bottom;
+}
+
+/// <summary>The <c>D2D_MATRIX_3X2_F</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_MATRIX_3X2_F
+{
+    public _Anonymous_e__Union Anonymous;
+
+    [UnscopedRef]
+    public ref float m11 => ref Anonymous.Anonymous.m11;
+
+    [UnscopedRef]
+    public ref float m12 => ref Anonymous.Anonymous.m12;
+
+    [UnscopedRef]
+    public ref float m21 => ref Anonymous.Anonymous.m21;
+
+    [UnscopedRef]
+    public ref float m22 => ref Anonymous.Anonymous.m22;
+
+    [UnscopedRef]
+    public ref float dx => ref Anonymous.Anonymous.dx;
+
+    [UnscopedRef]
+    public ref float dy => ref Anonymous.Anonymous.dy;
+
+    [UnscopedRef]
+    public ref float _11 => ref Anonymous.Anonymous2._11;
+
+    [UnscopedRef]
+    public ref float _12 => ref Anonymous.Anonymous2._12;
+
+    [UnscopedRef]
+    public ref float _21 => ref Anonymous.Anonymous2._21;
+
+    [UnscopedRef]
+    public ref float _22 => ref Anonymous.Anonymous2._22;
+
+    [UnscopedRef]
+    public ref float _31 => ref Anonymous.Anonymous2._31;
+
+    [UnscopedRef]
+    public ref float _32 => ref Anonymous.Anonymous2._32;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct _Anonymous_e__Union
+    {
+        [FieldOffset(0)]
+        public _Anonymous_e__Struct Anonymous;
+        [FieldOffset(0)]
+        public _Anonymous2_e__Struct Anonymous2;
+        [FieldOffset(0)]
+        public fixed float m[6];
+
+        [UnscopedRef]
+        public ref float m11 => ref Anonymous.m11;
+
+        [UnscopedRef]
+        public ref float m12 => ref Anonymous.m12;
+
+        [UnscopedRef]
+        public ref float m21 => ref Anonymous.m21;
+
+        [UnscopedRef]
+        public ref float m22 => ref Anonymous.m22;
+
+        [UnscopedRef]
+        public ref float dx => ref Anonymous.dx;
+
+        [UnscopedRef]
+        public ref float dy => ref Anonymous.dy;
+
+        [UnscopedRef]
+        public ref float _11 => ref Anonymous2._11;
+
+        [UnscopedRef]
+        public ref float _12 => ref Anonymous2._12;
+
+        [UnscopedRef]
+        public ref float _21 => ref Anonymous2._21;
+
+        [UnscopedRef]
+        public ref float _22 => ref Anonymous2._22;
+
+        [UnscopedRef]
+        public ref float _31 => ref Anonymous2._31;
+
+        [UnscopedRef]
+        public ref float _32 => ref Anonymous2._32;
+
+        public unsafe partial struct _Anonymous_e__Struct
+        {
+            public float m11;
+            public float m12;
+            public float m21;
+            public float m22;
+            public float dx;
+            public float dy;
+        }
+
+        public unsafe partial struct _Anonymous2_e__Struct
+        {
+            public float _11;
+            public float _12;
+            public float _21;
+            public float _22;
+            public float _31;
+            public float _32;
+        }
+    }
+}
+
+/// <summary>The <c>D2D1_BITMAP_PROPERTIES</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_BITMAP_PROPERTIES
+{
+    public D2D1_PIXEL_FORMAT pixelFormat;
+    public float dpiX;
+    public float dpiY;
+}
+
+/// <summary>The <c>D2D1_BITMAP_BRUSH_PROPERTIES</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_BITMAP_BRUSH_PROPERTIES
+{
+    public D2D1_EXTEND_MODE extendModeX;
+    public D2D1_EXTEND_MODE extendModeY;
+    public D2D1_BITMAP_INTERPOLATION_MODE interpolationMode;
+}
+
+/// <summary>The <c>D2D1_BRUSH_PROPERTIES</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_BRUSH_PROPERTIES
+{
+    public float opacity;
+    public D2D_MATRIX_3X2_F transform;
+}
+
+/// <summary>The <c>D2D1_GRADIENT_STOP</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_GRADIENT_STOP
+{
+    public float position;
+    public DXGI_RGBA color;
+}
+
+/// <summary>The <c>D2D1_LINEAR_GRADIENT_BRUSH_PROPERTIES</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_LINEAR_GRADIENT_BRUSH_PROPERTIES
+{
+    public D2D_POINT_2F startPoint;
+    public D2D_POINT_2F endPoint;
+}
+
+/// <summary>The <c>D2D1_RADIAL_GRADIENT_BRUSH_PROPERTIES</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_RADIAL_GRADIENT_BRUSH_PROPERTIES
+{
+    public D2D_POINT_2F center;
+    public D2D_POINT_2F gradientOriginOffset;
+    public float radiusX;
+    public float radiusY;
+}
+
+/// <summary>The <c>D2D_POINT_2F</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_POINT_2F
+{
+    public float x;
+    public float y;
+}
+
+/// <summary>The <c>D2D_RECT_F</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_RECT_F
+{
+    public float left;
+    public float top;
+    public float right;
+    public float bottom;
+}
+
+/// <summary>The <c>D2D1_ROUNDED_RECT</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_ROUNDED_RECT
+{
+    public D2D_RECT_F rect;
+    public float radiusX;
+    public float radiusY;
+}
+
+/// <summary>The <c>D2D1_ELLIPSE</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_ELLIPSE
+{
+    public D2D_POINT_2F point;
+    public float radiusX;
+    public float radiusY;
+}
+
+/// <summary>The <c>DWRITE_GLYPH_RUN</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_GLYPH_RUN
+{
+    public IDWriteFontFace* fontFace;
+    public float fontEmSize;
+    public uint glyphCount;
+    public ushort* glyphIndices;
+    public float* glyphAdvances;
+    public DWRITE_GLYPH_OFFSET* glyphOffsets;
+    public BOOL isSideways;
+    public uint bidiLevel;
+}
+
+/// <summary>The <c>D2D1_LAYER_PARAMETERS</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_LAYER_PARAMETERS
+{
+    public D2D_RECT_F contentBounds;
+    public ID2D1Geometry* geometricMask;
+    public D2D1_ANTIALIAS_MODE maskAntialiasMode;
+    public D2D_MATRIX_3X2_F maskTransform;
+    public float opacity;
+    public ID2D1Brush* opacityBrush;
+    public D2D1_LAYER_OPTIONS layerOptions;
+}
+
+/// <summary>The <c>D2D1_RENDER_TARGET_PROPERTIES</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_RENDER_TARGET_PROPERTIES
+{
+    public D2D1_RENDER_TARGET_TYPE type;
+    public D2D1_PIXEL_FORMAT pixelFormat;
+    public float dpiX;
+    public float dpiY;
+    public D2D1_RENDER_TARGET_USAGE usage;
+    public D2D1_FEATURE_LEVEL minLevel;
+}
+
+/// <summary>The <c>D2D1_BLEND_DESCRIPTION</c> struct (d2d1effectauthor.h).</summary>
+public unsafe partial struct D2D1_BLEND_DESCRIPTION
+{
+    public D2D1_BLEND sourceBlend;
+    public D2D1_BLEND destinationBlend;
+    public D2D1_BLEND_OPERATION blendOperation;
+    public D2D1_BLEND sourceBlendAlpha;
+    public D2D1_BLEND destinationBlendAlpha;
+    public D2D1_BLEND_OPERATION blendOperationAlpha;
+    public fixed float blendFactor[4];
+}
+
+/// <summary>The <c>DWRITE_GLYPH_RUN_DESCRIPTION</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_GLYPH_RUN_DESCRIPTION
+{
+    public char* localeName;
+    public char* @string;
+    public uint stringLength;
+    public ushort* clusterMap;
+    public uint textPosition;
+}
+
+/// <summary>The <c>D2D1_PRINT_CONTROL_PROPERTIES</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_PRINT_CONTROL_PROPERTIES
+{
+    public D2D1_PRINT_FONT_SUBSET_MODE fontSubset;
+    public float rasterDPI;
+    public D2D1_COLOR_SPACE colorSpace;
+}
+
+/// <summary>The <c>D2D1_BITMAP_PROPERTIES1</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_BITMAP_PROPERTIES1
+{
+    public D2D1_PIXEL_FORMAT pixelFormat;
+    public float dpiX;
+    public float dpiY;
+    public D2D1_BITMAP_OPTIONS bitmapOptions;
+    public ID2D1ColorContext* colorContext;
+}
+
+/// <summary>The <c>D2D1_IMAGE_BRUSH_PROPERTIES</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_IMAGE_BRUSH_PROPERTIES
+{
+    public D2D_RECT_F sourceRectangle;
+    public D2D1_EXTEND_MODE extendModeX;
+    public D2D1_EXTEND_MODE extendModeY;
+    public D2D1_INTERPOLATION_MODE interpolationMode;
+}
+
+/// <summary>The <c>D2D1_BITMAP_BRUSH_PROPERTIES1</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_BITMAP_BRUSH_PROPERTIES1
+{
+    public D2D1_EXTEND_MODE extendModeX;
+    public D2D1_EXTEND_MODE extendModeY;
+    public D2D1_INTERPOLATION_MODE interpolationMode;
+}
+
+/// <summary>The <c>D2D1_RENDERING_CONTROLS</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_RENDERING_CONTROLS
+{
+    public D2D1_BUFFER_PRECISION bufferPrecision;
+    public D2D_SIZE_U tileSize;
+}
+
 /// <summary>The <c>D2D_MATRIX_4X4_F</c> struct (dcommon.h).</summary>
 public unsafe partial struct D2D_MATRIX_4X4_F
 {
@@ -144,148 +475,31 @@ public unsafe partial struct D2D_MATRIX_4X4_F
     }
 }
 
-/// <summary>The <c>D2D_RECT_F</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_RECT_F
+/// <summary>The <c>D2D1_LAYER_PARAMETERS1</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_LAYER_PARAMETERS1
 {
-    public float left;
-    public float top;
-    public float right;
-    public float bottom;
+    public D2D_RECT_F contentBounds;
+    public ID2D1Geometry* geometricMask;
+    public D2D1_ANTIALIAS_MODE maskAntialiasMode;
+    public D2D_MATRIX_3X2_F maskTransform;
+    public float opacity;
+    public ID2D1Brush* opacityBrush;
+    public D2D1_LAYER_OPTIONS1 layerOptions;
 }
 
-/// <summary>The <c>D2D_MATRIX_3X2_F</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_MATRIX_3X2_F
-{
-    public _Anonymous_e__Union Anonymous;
-
-    [UnscopedRef]
-    public ref float m11 => ref Anonymous.Anonymous.m11;
-
-    [UnscopedRef]
-    public ref float m12 => ref Anonymous.Anonymous.m12;
-
-    [UnscopedRef]
-    public ref float m21 => ref Anonymous.Anonymous.m21;
-
-    [UnscopedRef]
-    public ref float m22 => ref Anonymous.Anonymous.m22;
-
-    [UnscopedRef]
-    public ref float dx => ref Anonymous.Anonymous.dx;
-
-    [UnscopedRef]
-    public ref float dy => ref Anonymous.Anonymous.dy;
-
-    [UnscopedRef]
-    public ref float _11 => ref Anonymous.Anonymous2._11;
-
-    [UnscopedRef]
-    public ref float _12 => ref Anonymous.Anonymous2._12;
-
-    [UnscopedRef]
-    public ref float _21 => ref Anonymous.Anonymous2._21;
-
-    [UnscopedRef]
-    public ref float _22 => ref Anonymous.Anonymous2._22;
-
-    [UnscopedRef]
-    public ref float _31 => ref Anonymous.Anonymous2._31;
-
-    [UnscopedRef]
-    public ref float _32 => ref Anonymous.Anonymous2._32;
-
-    [StructLayout(LayoutKind.Explicit)]
-    public unsafe partial struct _Anonymous_e__Union
-    {
-        [FieldOffset(0)]
-        public _Anonymous_e__Struct Anonymous;
-        [FieldOffset(0)]
-        public _Anonymous2_e__Struct Anonymous2;
-        [FieldOffset(0)]
-        public fixed float m[6];
-
-        [UnscopedRef]
-        public ref float m11 => ref Anonymous.m11;
-
-        [UnscopedRef]
-        public ref float m12 => ref Anonymous.m12;
-
-        [UnscopedRef]
-        public ref float m21 => ref Anonymous.m21;
-
-        [UnscopedRef]
-        public ref float m22 => ref Anonymous.m22;
-
-        [UnscopedRef]
-        public ref float dx => ref Anonymous.dx;
-
-        [UnscopedRef]
-        public ref float dy => ref Anonymous.dy;
-
-        [UnscopedRef]
-        public ref float _11 => ref Anonymous2._11;
-
-        [UnscopedRef]
-        public ref float _12 => ref Anonymous2._12;
-
-        [UnscopedRef]
-        public ref float _21 => ref Anonymous2._21;
-
-        [UnscopedRef]
-        public ref float _22 => ref Anonymous2._22;
-
-        [UnscopedRef]
-        public ref float _31 => ref Anonymous2._31;
-
-        [UnscopedRef]
-        public ref float _32 => ref Anonymous2._32;
-
-        public unsafe partial struct _Anonymous_e__Struct
-        {
-            public float m11;
-            public float m12;
-            public float m21;
-            public float m22;
-            public float dx;
-            public float dy;
-        }
-
-        public unsafe partial struct _Anonymous2_e__Struct
-        {
-            public float _11;
-            public float _12;
-            public float _21;
-            public float _22;
-            public float _31;
-            public float _32;
-        }
-    }
-}
-
-/// <summary>The <c>D2D1_TRANSFORMED_IMAGE_SOURCE_PROPERTIES</c> struct (d2d1_3.h).</summary>
-public unsafe partial struct D2D1_TRANSFORMED_IMAGE_SOURCE_PROPERTIES
-{
-    public D2D1_ORIENTATION orientation;
-    public float scaleX;
-    public float scaleY;
-    public D2D1_INTERPOLATION_MODE interpolationMode;
-    public D2D1_TRANSFORMED_IMAGE_SOURCE_OPTIONS options;
-}
-
-/// <summary>The <c>D2D_RECT_U</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_RECT_U
-{
-    public uint left;
-    public uint top;
-    public uint right;
-    public uint bottom;
-}
-
-/// <summary>The <c>D2D_POINT_2F</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_POINT_2F
+/// <summary>The <c>D2D1_INK_POINT</c> struct (d2d1_3.h).</summary>
+public unsafe partial struct D2D1_INK_POINT
 {
     public float x;
     public float y;
+    public float radius;
+}
+
+/// <summary>The <c>D2D1_INK_STYLE_PROPERTIES</c> struct (d2d1_3.h).</summary>
+public unsafe partial struct D2D1_INK_STYLE_PROPERTIES
+{
+    public D2D1_INK_NIB_SHAPE nibShape;
+    public D2D_MATRIX_3X2_F nibTransform;
 }
 
 /// <summary>The <c>D2D1_GRADIENT_MESH_PATCH</c> struct (d2d1_3.h).</summary>
@@ -317,30 +531,14 @@ public unsafe partial struct D2D1_GRADIENT_MESH_PATCH
     public D2D1_PATCH_EDGE_MODE rightEdgeMode;
 }
 
-/// <summary>The <c>D2D_SIZE_F</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_SIZE_F
+/// <summary>The <c>D2D1_TRANSFORMED_IMAGE_SOURCE_PROPERTIES</c> struct (d2d1_3.h).</summary>
+public unsafe partial struct D2D1_TRANSFORMED_IMAGE_SOURCE_PROPERTIES
 {
-    public float width;
-    public float height;
-}
-
-/// <summary>The <c>D2D1_SVG_LENGTH</c> struct (d2d1svg.h).</summary>
-public unsafe partial struct D2D1_SVG_LENGTH
-{
-    public float @value;
-    public D2D1_SVG_LENGTH_UNITS units;
-}
-
-/// <summary>The <c>D2D1_BLEND_DESCRIPTION</c> struct (d2d1effectauthor.h).</summary>
-public unsafe partial struct D2D1_BLEND_DESCRIPTION
-{
-    public D2D1_BLEND sourceBlend;
-    public D2D1_BLEND destinationBlend;
-    public D2D1_BLEND_OPERATION blendOperation;
-    public D2D1_BLEND sourceBlendAlpha;
-    public D2D1_BLEND destinationBlendAlpha;
-    public D2D1_BLEND_OPERATION blendOperationAlpha;
-    public fixed float blendFactor[4];
+    public D2D1_ORIENTATION orientation;
+    public float scaleX;
+    public float scaleY;
+    public D2D1_INTERPOLATION_MODE interpolationMode;
+    public D2D1_TRANSFORMED_IMAGE_SOURCE_OPTIONS options;
 }
 
 /// <summary>The <c>D2D1_SIMPLE_COLOR_PROFILE</c> struct (d2d1_3.h).</summary>
@@ -351,27 +549,6 @@ public unsafe partial struct D2D1_SIMPLE_COLOR_PROFILE
     public D2D_POINT_2F bluePrimary;
     public D2D_POINT_2F whitePointXZ;
     public D2D1_GAMMA1 gamma;
-}
-
-/// <summary>The <c>D2D1_RESOURCE_TEXTURE_PROPERTIES</c> struct (d2d1effectauthor.h).</summary>
-public unsafe partial struct D2D1_RESOURCE_TEXTURE_PROPERTIES
-{
-    public uint* extents;
-    public uint dimensions;
-    public D2D1_BUFFER_PRECISION bufferPrecision;
-    public D2D1_CHANNEL_DEPTH channelDepth;
-    public D2D1_FILTER filter;
-    public D2D1_EXTEND_MODE* extendModes;
-}
-
-/// <summary>The <c>D2D1_POINT_DESCRIPTION</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_POINT_DESCRIPTION
-{
-    public D2D_POINT_2F point;
-    public D2D_POINT_2F unitTangentVector;
-    public uint endSegment;
-    public uint endFigure;
-    public float lengthToEndSegment;
 }
 
 /// <summary>The <c>D2D1_INPUT_DESCRIPTION</c> struct (d2d1effectauthor.h).</summary>
@@ -388,182 +565,37 @@ public unsafe partial struct D2D1_VERTEX_RANGE
     public uint vertexCount;
 }
 
-/// <summary>The <c>D2D_SIZE_U</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_SIZE_U
+/// <summary>The <c>D2D1_DRAWING_STATE_DESCRIPTION</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_DRAWING_STATE_DESCRIPTION
 {
-    public uint width;
-    public uint height;
-}
-
-/// <summary>The <c>D2D1_PIXEL_FORMAT</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D1_PIXEL_FORMAT
-{
-    public DXGI_FORMAT format;
-    public D2D1_ALPHA_MODE alphaMode;
-}
-
-/// <summary>The <c>D2D1_MAPPED_RECT</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_MAPPED_RECT
-{
-    public uint pitch;
-    public byte* bits;
-}
-
-/// <summary>The <c>D2D_POINT_2U</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_POINT_2U
-{
-    public uint x;
-    public uint y;
-}
-
-/// <summary>The <c>D2D1_BITMAP_PROPERTIES</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_BITMAP_PROPERTIES
-{
-    public D2D1_PIXEL_FORMAT pixelFormat;
-    public float dpiX;
-    public float dpiY;
-}
-
-/// <summary>The <c>D2D1_BITMAP_BRUSH_PROPERTIES</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_BITMAP_BRUSH_PROPERTIES
-{
-    public D2D1_EXTEND_MODE extendModeX;
-    public D2D1_EXTEND_MODE extendModeY;
-    public D2D1_BITMAP_INTERPOLATION_MODE interpolationMode;
-}
-
-/// <summary>The <c>D2D1_BRUSH_PROPERTIES</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_BRUSH_PROPERTIES
-{
-    public float opacity;
+    public D2D1_ANTIALIAS_MODE antialiasMode;
+    public D2D1_TEXT_ANTIALIAS_MODE textAntialiasMode;
+    public ulong tag1;
+    public ulong tag2;
     public D2D_MATRIX_3X2_F transform;
 }
 
-/// <summary>The <c>D2D1_GRADIENT_STOP</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_GRADIENT_STOP
+/// <summary>The <c>D2D1_DRAWING_STATE_DESCRIPTION1</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_DRAWING_STATE_DESCRIPTION1
 {
-    public float position;
-    public DXGI_RGBA color;
+    public D2D1_ANTIALIAS_MODE antialiasMode;
+    public D2D1_TEXT_ANTIALIAS_MODE textAntialiasMode;
+    public ulong tag1;
+    public ulong tag2;
+    public D2D_MATRIX_3X2_F transform;
+    public D2D1_PRIMITIVE_BLEND primitiveBlend;
+    public D2D1_UNIT_MODE unitMode;
 }
 
-/// <summary>The <c>D2D1_LINEAR_GRADIENT_BRUSH_PROPERTIES</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_LINEAR_GRADIENT_BRUSH_PROPERTIES
+/// <summary>The <c>D2D1_RESOURCE_TEXTURE_PROPERTIES</c> struct (d2d1effectauthor.h).</summary>
+public unsafe partial struct D2D1_RESOURCE_TEXTURE_PROPERTIES
 {
-    public D2D_POINT_2F startPoint;
-    public D2D_POINT_2F endPoint;
-}
-
-/// <summary>The <c>D2D1_RADIAL_GRADIENT_BRUSH_PROPERTIES</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_RADIAL_GRADIENT_BRUSH_PROPERTIES
-{
-    public D2D_POINT_2F center;
-    public D2D_POINT_2F gradientOriginOffset;
-    public float radiusX;
-    public float radiusY;
-}
-
-/// <summary>The <c>D2D1_ROUNDED_RECT</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_ROUNDED_RECT
-{
-    public D2D_RECT_F rect;
-    public float radiusX;
-    public float radiusY;
-}
-
-/// <summary>The <c>D2D1_ELLIPSE</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_ELLIPSE
-{
-    public D2D_POINT_2F point;
-    public float radiusX;
-    public float radiusY;
-}
-
-/// <summary>The <c>DWRITE_GLYPH_RUN</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_GLYPH_RUN
-{
-    public IDWriteFontFace* fontFace;
-    public float fontEmSize;
-    public uint glyphCount;
-    public ushort* glyphIndices;
-    public float* glyphAdvances;
-    public DWRITE_GLYPH_OFFSET* glyphOffsets;
-    public BOOL isSideways;
-    public uint bidiLevel;
-}
-
-/// <summary>The <c>DWRITE_GLYPH_RUN_DESCRIPTION</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_GLYPH_RUN_DESCRIPTION
-{
-    public char* localeName;
-    public char* @string;
-    public uint stringLength;
-    public ushort* clusterMap;
-    public uint textPosition;
-}
-
-/// <summary>The <c>D2D1_LAYER_PARAMETERS</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_LAYER_PARAMETERS
-{
-    public D2D_RECT_F contentBounds;
-    public ID2D1Geometry* geometricMask;
-    public D2D1_ANTIALIAS_MODE maskAntialiasMode;
-    public D2D_MATRIX_3X2_F maskTransform;
-    public float opacity;
-    public ID2D1Brush* opacityBrush;
-    public D2D1_LAYER_OPTIONS layerOptions;
-}
-
-/// <summary>The <c>D2D1_RENDER_TARGET_PROPERTIES</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_RENDER_TARGET_PROPERTIES
-{
-    public D2D1_RENDER_TARGET_TYPE type;
-    public D2D1_PIXEL_FORMAT pixelFormat;
-    public float dpiX;
-    public float dpiY;
-    public D2D1_RENDER_TARGET_USAGE usage;
-    public D2D1_FEATURE_LEVEL minLevel;
-}
-
-/// <summary>The <c>D2D1_BITMAP_PROPERTIES1</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_BITMAP_PROPERTIES1
-{
-    public D2D1_PIXEL_FORMAT pixelFormat;
-    public float dpiX;
-    public float dpiY;
-    public D2D1_BITMAP_OPTIONS bitmapOptions;
-    public ID2D1ColorContext* colorContext;
-}
-
-/// <summary>The <c>D2D1_BITMAP_BRUSH_PROPERTIES1</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_BITMAP_BRUSH_PROPERTIES1
-{
-    public D2D1_EXTEND_MODE extendModeX;
-    public D2D1_EXTEND_MODE extendModeY;
-    public D2D1_INTERPOLATION_MODE interpolationMode;
-}
-
-/// <summary>The <c>D2D1_BEZIER_SEGMENT</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_BEZIER_SEGMENT
-{
-    public D2D_POINT_2F point1;
-    public D2D_POINT_2F point2;
-    public D2D_POINT_2F point3;
-}
-
-/// <summary>The <c>D2D1_INK_POINT</c> struct (d2d1_3.h).</summary>
-public unsafe partial struct D2D1_INK_POINT
-{
-    public float x;
-    public float y;
-    public float radius;
-}
-
-/// <summary>The <c>D2D1_INK_BEZIER_SEGMENT</c> struct (d2d1_3.h).</summary>
-public unsafe partial struct D2D1_INK_BEZIER_SEGMENT
-{
-    public D2D1_INK_POINT point1;
-    public D2D1_INK_POINT point2;
-    public D2D1_INK_POINT point3;
+    public uint* extents;
+    public uint dimensions;
+    public D2D1_BUFFER_PRECISION bufferPrecision;
+    public D2D1_CHANNEL_DEPTH channelDepth;
+    public D2D1_FILTER filter;
+    public D2D1_EXTEND_MODE* extendModes;
 }
 
 /// <summary>The <c>D2D1_VERTEX_BUFFER_PROPERTIES</c> struct (d2d1effectauthor.h).</summary>
@@ -585,32 +617,16 @@ public unsafe partial struct D2D1_CUSTOM_VERTEX_BUFFER_PROPERTIES
     public uint stride;
 }
 
-/// <summary>The <c>D2D1_PRINT_CONTROL_PROPERTIES</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_PRINT_CONTROL_PROPERTIES
+/// <summary>The <c>D2D1_STROKE_STYLE_PROPERTIES</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_STROKE_STYLE_PROPERTIES
 {
-    public D2D1_PRINT_FONT_SUBSET_MODE fontSubset;
-    public float rasterDPI;
-    public D2D1_COLOR_SPACE colorSpace;
-}
-
-/// <summary>The <c>D2D1_DRAWING_STATE_DESCRIPTION1</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_DRAWING_STATE_DESCRIPTION1
-{
-    public D2D1_ANTIALIAS_MODE antialiasMode;
-    public D2D1_TEXT_ANTIALIAS_MODE textAntialiasMode;
-    public ulong tag1;
-    public ulong tag2;
-    public D2D_MATRIX_3X2_F transform;
-    public D2D1_PRIMITIVE_BLEND primitiveBlend;
-    public D2D1_UNIT_MODE unitMode;
-}
-
-/// <summary>The <c>D2D1_HWND_RENDER_TARGET_PROPERTIES</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_HWND_RENDER_TARGET_PROPERTIES
-{
-    public HWND hwnd;
-    public D2D_SIZE_U pixelSize;
-    public D2D1_PRESENT_OPTIONS presentOptions;
+    public D2D1_CAP_STYLE startCap;
+    public D2D1_CAP_STYLE endCap;
+    public D2D1_CAP_STYLE dashCap;
+    public D2D1_LINE_JOIN lineJoin;
+    public float miterLimit;
+    public D2D1_DASH_STYLE dashStyle;
+    public float dashOffset;
 }
 
 /// <summary>The <c>D2D1_STROKE_STYLE_PROPERTIES1</c> struct (d2d1_1.h).</summary>
@@ -624,6 +640,14 @@ public unsafe partial struct D2D1_STROKE_STYLE_PROPERTIES1
     public D2D1_DASH_STYLE dashStyle;
     public float dashOffset;
     public D2D1_STROKE_TRANSFORM_TYPE transformType;
+}
+
+/// <summary>The <c>D2D1_BEZIER_SEGMENT</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_BEZIER_SEGMENT
+{
+    public D2D_POINT_2F point1;
+    public D2D_POINT_2F point2;
+    public D2D_POINT_2F point3;
 }
 
 /// <summary>The <c>D2D1_QUADRATIC_BEZIER_SEGMENT</c> struct (d2d1.h).</summary>
@@ -643,69 +667,29 @@ public unsafe partial struct D2D1_ARC_SEGMENT
     public D2D1_ARC_SIZE arcSize;
 }
 
-/// <summary>The <c>D2D1_IMAGE_BRUSH_PROPERTIES</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_IMAGE_BRUSH_PROPERTIES
+/// <summary>The <c>D2D1_INK_BEZIER_SEGMENT</c> struct (d2d1_3.h).</summary>
+public unsafe partial struct D2D1_INK_BEZIER_SEGMENT
 {
-    public D2D_RECT_F sourceRectangle;
-    public D2D1_EXTEND_MODE extendModeX;
-    public D2D1_EXTEND_MODE extendModeY;
-    public D2D1_INTERPOLATION_MODE interpolationMode;
+    public D2D1_INK_POINT point1;
+    public D2D1_INK_POINT point2;
+    public D2D1_INK_POINT point3;
 }
 
-/// <summary>The <c>D2D1_RENDERING_CONTROLS</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_RENDERING_CONTROLS
+/// <summary>The <c>D2D1_POINT_DESCRIPTION</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_POINT_DESCRIPTION
 {
-    public D2D1_BUFFER_PRECISION bufferPrecision;
-    public D2D_SIZE_U tileSize;
+    public D2D_POINT_2F point;
+    public D2D_POINT_2F unitTangentVector;
+    public uint endSegment;
+    public uint endFigure;
+    public float lengthToEndSegment;
 }
 
-/// <summary>The <c>D2D1_LAYER_PARAMETERS1</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_LAYER_PARAMETERS1
+/// <summary>The <c>D2D1_SVG_LENGTH</c> struct (d2d1svg.h).</summary>
+public unsafe partial struct D2D1_SVG_LENGTH
 {
-    public D2D_RECT_F contentBounds;
-    public ID2D1Geometry* geometricMask;
-    public D2D1_ANTIALIAS_MODE maskAntialiasMode;
-    public D2D_MATRIX_3X2_F maskTransform;
-    public float opacity;
-    public ID2D1Brush* opacityBrush;
-    public D2D1_LAYER_OPTIONS1 layerOptions;
-}
-
-/// <summary>The <c>D2D1_INK_STYLE_PROPERTIES</c> struct (d2d1_3.h).</summary>
-public unsafe partial struct D2D1_INK_STYLE_PROPERTIES
-{
-    public D2D1_INK_NIB_SHAPE nibShape;
-    public D2D_MATRIX_3X2_F nibTransform;
-}
-
-/// <summary>The <c>D2D1_STROKE_STYLE_PROPERTIES</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_STROKE_STYLE_PROPERTIES
-{
-    public D2D1_CAP_STYLE startCap;
-    public D2D1_CAP_STYLE endCap;
-    public D2D1_CAP_STYLE dashCap;
-    public D2D1_LINE_JOIN lineJoin;
-    public float miterLimit;
-    public D2D1_DASH_STYLE dashStyle;
-    public float dashOffset;
-}
-
-/// <summary>The <c>D2D1_DRAWING_STATE_DESCRIPTION</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_DRAWING_STATE_DESCRIPTION
-{
-    public D2D1_ANTIALIAS_MODE antialiasMode;
-    public D2D1_TEXT_ANTIALIAS_MODE textAntialiasMode;
-    public ulong tag1;
-    public ulong tag2;
-    public D2D_MATRIX_3X2_F transform;
-}
-
-/// <summary>The <c>D2D1_TRIANGLE</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_TRIANGLE
-{
-    public D2D_POINT_2F point1;
-    public D2D_POINT_2F point2;
-    public D2D_POINT_2F point3;
+    public float @value;
+    public D2D1_SVG_LENGTH_UNITS units;
 }
 
 /// <summary>The <c>DWRITE_GLYPH_OFFSET</c> struct (dwrite.h).</summary>
@@ -715,41 +699,20 @@ public unsafe partial struct DWRITE_GLYPH_OFFSET
     public float ascenderOffset;
 }
 
-/// <summary>The <c>D3D11_BOX</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_BOX
+/// <summary>The <c>D2D1_HWND_RENDER_TARGET_PROPERTIES</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_HWND_RENDER_TARGET_PROPERTIES
 {
-    public uint left;
-    public uint top;
-    public uint front;
-    public uint right;
-    public uint bottom;
-    public uint back;
+    public HWND hwnd;
+    public D2D_SIZE_U pixelSize;
+    public D2D1_PRESENT_OPTIONS presentOptions;
 }
 
-/// <summary>The <c>D3D11_BUFFER_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_BUFFER_DESC
+/// <summary>The <c>D2D1_TRIANGLE</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_TRIANGLE
 {
-    public uint ByteWidth;
-    public D3D11_USAGE Usage;
-    public uint BindFlags;
-    public uint CPUAccessFlags;
-    public uint MiscFlags;
-    public uint StructureByteStride;
-}
-
-/// <summary>The <c>D3D11_TEXTURE2D_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEXTURE2D_DESC
-{
-    public uint Width;
-    public uint Height;
-    public uint MipLevels;
-    public uint ArraySize;
-    public DXGI_FORMAT Format;
-    public DXGI_SAMPLE_DESC SampleDesc;
-    public D3D11_USAGE Usage;
-    public uint BindFlags;
-    public uint CPUAccessFlags;
-    public uint MiscFlags;
+    public D2D_POINT_2F point1;
+    public D2D_POINT_2F point2;
+    public D2D_POINT_2F point3;
 }
 
 /// <summary>The <c>D3D11_BLEND_DESC</c> struct (d3d11.h).</summary>
@@ -764,6 +727,17 @@ public unsafe partial struct D3D11_BLEND_DESC
     {
         public D3D11_RENDER_TARGET_BLEND_DESC e0;
     }
+}
+
+/// <summary>The <c>D3D11_BUFFER_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_BUFFER_DESC
+{
+    public uint ByteWidth;
+    public D3D11_USAGE Usage;
+    public uint BindFlags;
+    public uint CPUAccessFlags;
+    public uint MiscFlags;
+    public uint StructureByteStride;
 }
 
 /// <summary>The <c>D3D11_VIEWPORT</c> struct (d3d11.h).</summary>
@@ -783,6 +757,54 @@ public unsafe partial struct D3D11_MAPPED_SUBRESOURCE
     public void* pData;
     public uint RowPitch;
     public uint DepthPitch;
+}
+
+/// <summary>The <c>D3D11_BOX</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_BOX
+{
+    public uint left;
+    public uint top;
+    public uint front;
+    public uint right;
+    public uint bottom;
+    public uint back;
+}
+
+/// <summary>The <c>D3D11_TEXTURE2D_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEXTURE2D_DESC
+{
+    public uint Width;
+    public uint Height;
+    public uint MipLevels;
+    public uint ArraySize;
+    public DXGI_FORMAT Format;
+    public DXGI_SAMPLE_DESC SampleDesc;
+    public D3D11_USAGE Usage;
+    public uint BindFlags;
+    public uint CPUAccessFlags;
+    public uint MiscFlags;
+}
+
+/// <summary>The <c>DWRITE_FONT_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_FONT_METRICS
+{
+    public ushort designUnitsPerEm;
+    public ushort ascent;
+    public ushort descent;
+    public short lineGap;
+    public ushort capHeight;
+    public ushort xHeight;
+    public short underlinePosition;
+    public ushort underlineThickness;
+    public short strikethroughPosition;
+    public ushort strikethroughThickness;
+}
+
+/// <summary>The <c>DWRITE_UNICODE_RANGE</c> struct (dwrite_1.h).</summary>
+public unsafe partial struct DWRITE_UNICODE_RANGE
+{
+    public uint first;
+    public uint last;
 }
 
 /// <summary>The <c>DWRITE_PAINT_ELEMENT</c> struct (dwrite_3.h).</summary>
@@ -905,48 +927,13 @@ public unsafe partial struct DWRITE_TRIMMING
     public uint delimiterCount;
 }
 
-/// <summary>The <c>DWRITE_UNICODE_RANGE</c> struct (dwrite_1.h).</summary>
-public unsafe partial struct DWRITE_UNICODE_RANGE
+/// <summary>The <c>DXGI_QUERY_VIDEO_MEMORY_INFO</c> struct (dxgi1_4.h).</summary>
+public unsafe partial struct DXGI_QUERY_VIDEO_MEMORY_INFO
 {
-    public uint first;
-    public uint last;
-}
-
-/// <summary>The <c>DWRITE_FONT_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_FONT_METRICS
-{
-    public ushort designUnitsPerEm;
-    public ushort ascent;
-    public ushort descent;
-    public short lineGap;
-    public ushort capHeight;
-    public ushort xHeight;
-    public short underlinePosition;
-    public ushort underlineThickness;
-    public short strikethroughPosition;
-    public ushort strikethroughThickness;
-}
-
-/// <summary>The <c>DXGI_SURFACE_DESC</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_SURFACE_DESC
-{
-    public uint Width;
-    public uint Height;
-    public DXGI_FORMAT Format;
-    public DXGI_SAMPLE_DESC SampleDesc;
-}
-
-/// <summary>The <c>DXGI_SWAP_CHAIN_DESC</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_SWAP_CHAIN_DESC
-{
-    public DXGI_MODE_DESC BufferDesc;
-    public DXGI_SAMPLE_DESC SampleDesc;
-    public uint BufferUsage;
-    public uint BufferCount;
-    public HWND OutputWindow;
-    public BOOL Windowed;
-    public DXGI_SWAP_EFFECT SwapEffect;
-    public uint Flags;
+    public ulong Budget;
+    public ulong CurrentUsage;
+    public ulong AvailableForReservation;
+    public ulong CurrentReservation;
 }
 
 /// <summary>The <c>DXGI_SWAP_CHAIN_DESC1</c> struct (dxgi1_2.h).</summary>
@@ -962,6 +949,28 @@ public unsafe partial struct DXGI_SWAP_CHAIN_DESC1
     public DXGI_SCALING Scaling;
     public DXGI_SWAP_EFFECT SwapEffect;
     public DXGI_ALPHA_MODE AlphaMode;
+    public uint Flags;
+}
+
+/// <summary>The <c>DXGI_SWAP_CHAIN_FULLSCREEN_DESC</c> struct (dxgi1_2.h).</summary>
+public unsafe partial struct DXGI_SWAP_CHAIN_FULLSCREEN_DESC
+{
+    public DXGI_RATIONAL RefreshRate;
+    public DXGI_MODE_SCANLINE_ORDER ScanlineOrdering;
+    public DXGI_MODE_SCALING Scaling;
+    public BOOL Windowed;
+}
+
+/// <summary>The <c>DXGI_SWAP_CHAIN_DESC</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_SWAP_CHAIN_DESC
+{
+    public DXGI_MODE_DESC BufferDesc;
+    public DXGI_SAMPLE_DESC SampleDesc;
+    public uint BufferUsage;
+    public uint BufferCount;
+    public HWND OutputWindow;
+    public BOOL Windowed;
+    public DXGI_SWAP_EFFECT SwapEffect;
     public uint Flags;
 }
 
@@ -984,54 +993,13 @@ public unsafe partial struct DXGI_MODE_DESC
     public DXGI_MODE_SCALING Scaling;
 }
 
-/// <summary>The <c>DXGI_SWAP_CHAIN_FULLSCREEN_DESC</c> struct (dxgi1_2.h).</summary>
-public unsafe partial struct DXGI_SWAP_CHAIN_FULLSCREEN_DESC
+/// <summary>The <c>DXGI_SURFACE_DESC</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_SURFACE_DESC
 {
-    public DXGI_RATIONAL RefreshRate;
-    public DXGI_MODE_SCANLINE_ORDER ScanlineOrdering;
-    public DXGI_MODE_SCALING Scaling;
-    public BOOL Windowed;
-}
-
-/// <summary>The <c>DXGI_QUERY_VIDEO_MEMORY_INFO</c> struct (dxgi1_4.h).</summary>
-public unsafe partial struct DXGI_QUERY_VIDEO_MEMORY_INFO
-{
-    public ulong Budget;
-    public ulong CurrentUsage;
-    public ulong AvailableForReservation;
-    public ulong CurrentReservation;
-}
-
-/// <summary>The <c>D2D1_PROPERTY_BINDING</c> struct (d2d1effectauthor.h).</summary>
-public unsafe partial struct D2D1_PROPERTY_BINDING
-{
-    public char* propertyName;
-    public void* setFunction;
-    public void* getFunction;
-}
-
-/// <summary>The <c>D2D_VECTOR_4F</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_VECTOR_4F
-{
-    public float x;
-    public float y;
-    public float z;
-    public float w;
-}
-
-/// <summary>The <c>D2D_VECTOR_2F</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_VECTOR_2F
-{
-    public float x;
-    public float y;
-}
-
-/// <summary>The <c>D2D1_EFFECT_INPUT_DESCRIPTION</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_EFFECT_INPUT_DESCRIPTION
-{
-    public ID2D1Effect* effect;
-    public uint inputIndex;
-    public D2D_RECT_F inputRectangle;
+    public uint Width;
+    public uint Height;
+    public DXGI_FORMAT Format;
+    public DXGI_SAMPLE_DESC SampleDesc;
 }
 
 /// <summary>The <c>DXGI_MAPPED_RECT</c> struct (dxgi.h).</summary>
@@ -1131,6 +1099,14 @@ public unsafe partial struct DWRITE_HIT_TEST_METRICS
     public BOOL isTrimmed;
 }
 
+/// <summary>The <c>D2D1_EFFECT_INPUT_DESCRIPTION</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_EFFECT_INPUT_DESCRIPTION
+{
+    public ID2D1Effect* effect;
+    public uint inputIndex;
+    public D2D_RECT_F inputRectangle;
+}
+
 /// <summary>The <c>DXGI_SHARED_RESOURCE</c> struct (dxgi.h).</summary>
 public unsafe partial struct DXGI_SHARED_RESOURCE
 {
@@ -1147,6 +1123,14 @@ public unsafe partial struct D2D1_INPUT_ELEMENT_DESC
     public uint alignedByteOffset;
 }
 
+/// <summary>The <c>D2D1_PROPERTY_BINDING</c> struct (d2d1effectauthor.h).</summary>
+public unsafe partial struct D2D1_PROPERTY_BINDING
+{
+    public char* propertyName;
+    public void* setFunction;
+    public void* getFunction;
+}
+
 /// <summary>The <c>DXGI_ADAPTER_DESC</c> struct (dxgi.h).</summary>
 public unsafe partial struct DXGI_ADAPTER_DESC
 {
@@ -1159,6 +1143,76 @@ public unsafe partial struct DXGI_ADAPTER_DESC
     public nuint DedicatedSystemMemory;
     public nuint SharedSystemMemory;
     public LUID AdapterLuid;
+}
+
+/// <summary>The <c>D3D11_RENDER_TARGET_BLEND_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_RENDER_TARGET_BLEND_DESC
+{
+    public BOOL BlendEnable;
+    public D3D11_BLEND SrcBlend;
+    public D3D11_BLEND DestBlend;
+    public D3D11_BLEND_OP BlendOp;
+    public D3D11_BLEND SrcBlendAlpha;
+    public D3D11_BLEND DestBlendAlpha;
+    public D3D11_BLEND_OP BlendOpAlpha;
+    public byte RenderTargetWriteMask;
+}
+
+/// <summary>The <c>D3D11_DEPTH_STENCIL_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_DEPTH_STENCIL_DESC
+{
+    public BOOL DepthEnable;
+    public D3D11_DEPTH_WRITE_MASK DepthWriteMask;
+    public D3D11_COMPARISON_FUNC DepthFunc;
+    public BOOL StencilEnable;
+    public byte StencilReadMask;
+    public byte StencilWriteMask;
+    public D3D11_DEPTH_STENCILOP_DESC FrontFace;
+    public D3D11_DEPTH_STENCILOP_DESC BackFace;
+}
+
+/// <summary>The <c>D3D11_DEPTH_STENCIL_VIEW_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_DEPTH_STENCIL_VIEW_DESC
+{
+    public DXGI_FORMAT Format;
+    public D3D11_DSV_DIMENSION ViewDimension;
+    public uint Flags;
+    public _Anonymous_e__Union Anonymous;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_DSV Texture1D => ref Anonymous.Texture1D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_ARRAY_DSV Texture1DArray => ref Anonymous.Texture1DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_DSV Texture2D => ref Anonymous.Texture2D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_ARRAY_DSV Texture2DArray => ref Anonymous.Texture2DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2DMS_DSV Texture2DMS => ref Anonymous.Texture2DMS;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2DMS_ARRAY_DSV Texture2DMSArray => ref Anonymous.Texture2DMSArray;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct _Anonymous_e__Union
+    {
+        [FieldOffset(0)]
+        public D3D11_TEX1D_DSV Texture1D;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_ARRAY_DSV Texture1DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_DSV Texture2D;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_ARRAY_DSV Texture2DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2DMS_DSV Texture2DMS;
+        [FieldOffset(0)]
+        public D3D11_TEX2DMS_ARRAY_DSV Texture2DMSArray;
+    }
 }
 
 /// <summary>The <c>D3D11_SHADER_RESOURCE_VIEW_DESC</c> struct (d3d11.h).</summary>
@@ -1229,30 +1283,77 @@ public unsafe partial struct D3D11_SHADER_RESOURCE_VIEW_DESC
     }
 }
 
-/// <summary>The <c>D3D11_TEXTURE1D_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEXTURE1D_DESC
+/// <summary>The <c>D3D11_SAMPLER_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_SAMPLER_DESC
 {
-    public uint Width;
-    public uint MipLevels;
-    public uint ArraySize;
-    public DXGI_FORMAT Format;
-    public D3D11_USAGE Usage;
-    public uint BindFlags;
-    public uint CPUAccessFlags;
-    public uint MiscFlags;
+    public D3D11_FILTER Filter;
+    public D3D11_TEXTURE_ADDRESS_MODE AddressU;
+    public D3D11_TEXTURE_ADDRESS_MODE AddressV;
+    public D3D11_TEXTURE_ADDRESS_MODE AddressW;
+    public float MipLODBias;
+    public uint MaxAnisotropy;
+    public D3D11_COMPARISON_FUNC ComparisonFunc;
+    public fixed float BorderColor[4];
+    public float MinLOD;
+    public float MaxLOD;
 }
 
-/// <summary>The <c>D3D11_DEPTH_STENCIL_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_DEPTH_STENCIL_DESC
+/// <summary>The <c>D3D11_UNORDERED_ACCESS_VIEW_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_UNORDERED_ACCESS_VIEW_DESC
 {
-    public BOOL DepthEnable;
-    public D3D11_DEPTH_WRITE_MASK DepthWriteMask;
-    public D3D11_COMPARISON_FUNC DepthFunc;
-    public BOOL StencilEnable;
-    public byte StencilReadMask;
-    public byte StencilWriteMask;
-    public D3D11_DEPTH_STENCILOP_DESC FrontFace;
-    public D3D11_DEPTH_STENCILOP_DESC BackFace;
+    public DXGI_FORMAT Format;
+    public D3D11_UAV_DIMENSION ViewDimension;
+    public _Anonymous_e__Union Anonymous;
+
+    [UnscopedRef]
+    public ref D3D11_BUFFER_UAV Buffer => ref Anonymous.Buffer;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_UAV Texture1D => ref Anonymous.Texture1D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_ARRAY_UAV Texture1DArray => ref Anonymous.Texture1DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_UAV Texture2D => ref Anonymous.Texture2D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_ARRAY_UAV Texture2DArray => ref Anonymous.Texture2DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX3D_UAV Texture3D => ref Anonymous.Texture3D;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct _Anonymous_e__Union
+    {
+        [FieldOffset(0)]
+        public D3D11_BUFFER_UAV Buffer;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_UAV Texture1D;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_ARRAY_UAV Texture1DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_UAV Texture2D;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_ARRAY_UAV Texture2DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX3D_UAV Texture3D;
+    }
+}
+
+/// <summary>The <c>D3D11_RASTERIZER_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_RASTERIZER_DESC
+{
+    public D3D11_FILL_MODE FillMode;
+    public D3D11_CULL_MODE CullMode;
+    public BOOL FrontCounterClockwise;
+    public int DepthBias;
+    public float DepthBiasClamp;
+    public float SlopeScaledDepthBias;
+    public BOOL DepthClipEnable;
+    public BOOL ScissorEnable;
+    public BOOL MultisampleEnable;
+    public BOOL AntialiasedLineEnable;
 }
 
 /// <summary>The <c>D3D11_RENDER_TARGET_VIEW_DESC</c> struct (d3d11.h).</summary>
@@ -1308,47 +1409,24 @@ public unsafe partial struct D3D11_RENDER_TARGET_VIEW_DESC
     }
 }
 
-/// <summary>The <c>D3D11_UNORDERED_ACCESS_VIEW_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_UNORDERED_ACCESS_VIEW_DESC
+/// <summary>The <c>D3D11_TEXTURE1D_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEXTURE1D_DESC
 {
+    public uint Width;
+    public uint MipLevels;
+    public uint ArraySize;
     public DXGI_FORMAT Format;
-    public D3D11_UAV_DIMENSION ViewDimension;
-    public _Anonymous_e__Union Anonymous;
+    public D3D11_USAGE Usage;
+    public uint BindFlags;
+    public uint CPUAccessFlags;
+    public uint MiscFlags;
+}
 
-    [UnscopedRef]
-    public ref D3D11_BUFFER_UAV Buffer => ref Anonymous.Buffer;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_UAV Texture1D => ref Anonymous.Texture1D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_ARRAY_UAV Texture1DArray => ref Anonymous.Texture1DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_UAV Texture2D => ref Anonymous.Texture2D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_ARRAY_UAV Texture2DArray => ref Anonymous.Texture2DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX3D_UAV Texture3D => ref Anonymous.Texture3D;
-
-    [StructLayout(LayoutKind.Explicit)]
-    public unsafe partial struct _Anonymous_e__Union
-    {
-        [FieldOffset(0)]
-        public D3D11_BUFFER_UAV Buffer;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_UAV Texture1D;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_ARRAY_UAV Texture1DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_UAV Texture2D;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_ARRAY_UAV Texture2DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX3D_UAV Texture3D;
-    }
+/// <summary>The <c>DXGI_SAMPLE_DESC</c> struct (dxgicommon.h).</summary>
+public unsafe partial struct DXGI_SAMPLE_DESC
+{
+    public uint Count;
+    public uint Quality;
 }
 
 /// <summary>The <c>D3D11_TEXTURE3D_DESC</c> struct (d3d11.h).</summary>
@@ -1363,100 +1441,6 @@ public unsafe partial struct D3D11_TEXTURE3D_DESC
     public uint BindFlags;
     public uint CPUAccessFlags;
     public uint MiscFlags;
-}
-
-/// <summary>The <c>D3D11_SAMPLER_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_SAMPLER_DESC
-{
-    public D3D11_FILTER Filter;
-    public D3D11_TEXTURE_ADDRESS_MODE AddressU;
-    public D3D11_TEXTURE_ADDRESS_MODE AddressV;
-    public D3D11_TEXTURE_ADDRESS_MODE AddressW;
-    public float MipLODBias;
-    public uint MaxAnisotropy;
-    public D3D11_COMPARISON_FUNC ComparisonFunc;
-    public fixed float BorderColor[4];
-    public float MinLOD;
-    public float MaxLOD;
-}
-
-/// <summary>The <c>DXGI_SAMPLE_DESC</c> struct (dxgicommon.h).</summary>
-public unsafe partial struct DXGI_SAMPLE_DESC
-{
-    public uint Count;
-    public uint Quality;
-}
-
-/// <summary>The <c>D3D11_RENDER_TARGET_BLEND_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_RENDER_TARGET_BLEND_DESC
-{
-    public BOOL BlendEnable;
-    public D3D11_BLEND SrcBlend;
-    public D3D11_BLEND DestBlend;
-    public D3D11_BLEND_OP BlendOp;
-    public D3D11_BLEND SrcBlendAlpha;
-    public D3D11_BLEND DestBlendAlpha;
-    public D3D11_BLEND_OP BlendOpAlpha;
-    public byte RenderTargetWriteMask;
-}
-
-/// <summary>The <c>D3D11_DEPTH_STENCIL_VIEW_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_DEPTH_STENCIL_VIEW_DESC
-{
-    public DXGI_FORMAT Format;
-    public D3D11_DSV_DIMENSION ViewDimension;
-    public uint Flags;
-    public _Anonymous_e__Union Anonymous;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_DSV Texture1D => ref Anonymous.Texture1D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_ARRAY_DSV Texture1DArray => ref Anonymous.Texture1DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_DSV Texture2D => ref Anonymous.Texture2D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_ARRAY_DSV Texture2DArray => ref Anonymous.Texture2DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2DMS_DSV Texture2DMS => ref Anonymous.Texture2DMS;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2DMS_ARRAY_DSV Texture2DMSArray => ref Anonymous.Texture2DMSArray;
-
-    [StructLayout(LayoutKind.Explicit)]
-    public unsafe partial struct _Anonymous_e__Union
-    {
-        [FieldOffset(0)]
-        public D3D11_TEX1D_DSV Texture1D;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_ARRAY_DSV Texture1DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_DSV Texture2D;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_ARRAY_DSV Texture2DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2DMS_DSV Texture2DMS;
-        [FieldOffset(0)]
-        public D3D11_TEX2DMS_ARRAY_DSV Texture2DMSArray;
-    }
-}
-
-/// <summary>The <c>D3D11_RASTERIZER_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_RASTERIZER_DESC
-{
-    public D3D11_FILL_MODE FillMode;
-    public D3D11_CULL_MODE CullMode;
-    public BOOL FrontCounterClockwise;
-    public int DepthBias;
-    public float DepthBiasClamp;
-    public float SlopeScaledDepthBias;
-    public BOOL DepthClipEnable;
-    public BOOL ScissorEnable;
-    public BOOL MultisampleEnable;
-    public BOOL AntialiasedLineEnable;
 }
 
 /// <summary>The <c>D3D11_SUBRESOURCE_DATA</c> struct (d3d11.h).</summary>
@@ -1479,32 +1463,20 @@ public unsafe partial struct D3D11_INPUT_ELEMENT_DESC
     public uint InstanceDataStepRate;
 }
 
-/// <summary>The <c>DWRITE_TEXT_METRICS1</c> struct (dwrite_2.h).</summary>
-public unsafe partial struct DWRITE_TEXT_METRICS1
+/// <summary>The <c>D2D_VECTOR_4F</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_VECTOR_4F
 {
-    public float left;
-    public float top;
-    public float width;
-    public float widthIncludingTrailingWhitespace;
-    public float height;
-    public float layoutWidth;
-    public float layoutHeight;
-    public uint maxBidiReorderingDepth;
-    public uint lineCount;
-    public float heightIncludingTrailingWhitespace;
+    public float x;
+    public float y;
+    public float z;
+    public float w;
 }
 
-/// <summary>The <c>DWRITE_LINE_METRICS1</c> struct (dwrite_3.h).</summary>
-public unsafe partial struct DWRITE_LINE_METRICS1
+/// <summary>The <c>D2D_VECTOR_2F</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_VECTOR_2F
 {
-    public uint length;
-    public uint trailingWhitespaceLength;
-    public uint newlineLength;
-    public float height;
-    public float baseline;
-    public BOOL isTrimmed;
-    public float leadingBefore;
-    public float leadingAfter;
+    public float x;
+    public float y;
 }
 
 /// <summary>The <c>DWRITE_MATRIX</c> struct (dwrite.h).</summary>
@@ -1518,45 +1490,11 @@ public unsafe partial struct DWRITE_MATRIX
     public float dy;
 }
 
-/// <summary>The <c>DWRITE_UNDERLINE</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_UNDERLINE
-{
-    public float width;
-    public float thickness;
-    public float offset;
-    public float runHeight;
-    public DWRITE_READING_DIRECTION readingDirection;
-    public DWRITE_FLOW_DIRECTION flowDirection;
-    public char* localeName;
-    public DWRITE_MEASURING_MODE measuringMode;
-}
-
-/// <summary>The <c>DWRITE_STRIKETHROUGH</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_STRIKETHROUGH
-{
-    public float width;
-    public float thickness;
-    public float offset;
-    public DWRITE_READING_DIRECTION readingDirection;
-    public DWRITE_FLOW_DIRECTION flowDirection;
-    public char* localeName;
-    public DWRITE_MEASURING_MODE measuringMode;
-}
-
 /// <summary>The <c>DWRITE_FONT_AXIS_VALUE</c> struct (dwrite_3.h).</summary>
 public unsafe partial struct DWRITE_FONT_AXIS_VALUE
 {
     public DWRITE_FONT_AXIS_TAG axisTag;
     public float @value;
-}
-
-/// <summary>The <c>DWRITE_INLINE_OBJECT_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_INLINE_OBJECT_METRICS
-{
-    public float width;
-    public float height;
-    public float baseline;
-    public BOOL supportsSideways;
 }
 
 /// <summary>The <c>DWRITE_FONT_METRICS1</c> struct (dwrite_1.h).</summary>
@@ -1601,12 +1539,66 @@ public unsafe partial struct DWRITE_GLYPH_IMAGE_DATA
     public POINT verticalBottomOrigin;
 }
 
-/// <summary>The <c>DWRITE_FONT_PROPERTY</c> struct (dwrite_3.h).</summary>
-public unsafe partial struct DWRITE_FONT_PROPERTY
+/// <summary>The <c>DWRITE_INLINE_OBJECT_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_INLINE_OBJECT_METRICS
 {
-    public DWRITE_FONT_PROPERTY_ID propertyId;
-    public char* propertyValue;
+    public float width;
+    public float height;
+    public float baseline;
+    public BOOL supportsSideways;
+}
+
+/// <summary>The <c>DWRITE_TEXT_METRICS1</c> struct (dwrite_2.h).</summary>
+public unsafe partial struct DWRITE_TEXT_METRICS1
+{
+    public float left;
+    public float top;
+    public float width;
+    public float widthIncludingTrailingWhitespace;
+    public float height;
+    public float layoutWidth;
+    public float layoutHeight;
+    public uint maxBidiReorderingDepth;
+    public uint lineCount;
+    public float heightIncludingTrailingWhitespace;
+}
+
+/// <summary>The <c>DWRITE_LINE_METRICS1</c> struct (dwrite_3.h).</summary>
+public unsafe partial struct DWRITE_LINE_METRICS1
+{
+    public uint length;
+    public uint trailingWhitespaceLength;
+    public uint newlineLength;
+    public float height;
+    public float baseline;
+    public BOOL isTrimmed;
+    public float leadingBefore;
+    public float leadingAfter;
+}
+
+/// <summary>The <c>DWRITE_UNDERLINE</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_UNDERLINE
+{
+    public float width;
+    public float thickness;
+    public float offset;
+    public float runHeight;
+    public DWRITE_READING_DIRECTION readingDirection;
+    public DWRITE_FLOW_DIRECTION flowDirection;
     public char* localeName;
+    public DWRITE_MEASURING_MODE measuringMode;
+}
+
+/// <summary>The <c>DWRITE_STRIKETHROUGH</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_STRIKETHROUGH
+{
+    public float width;
+    public float thickness;
+    public float offset;
+    public DWRITE_READING_DIRECTION readingDirection;
+    public DWRITE_FLOW_DIRECTION flowDirection;
+    public char* localeName;
+    public DWRITE_MEASURING_MODE measuringMode;
 }
 
 /// <summary>The <c>DWRITE_FONT_FEATURE</c> struct (dwrite.h).</summary>
@@ -1616,13 +1608,12 @@ public unsafe partial struct DWRITE_FONT_FEATURE
     public uint parameter;
 }
 
-/// <summary>The <c>DXGI_PRESENT_PARAMETERS</c> struct (dxgi1_2.h).</summary>
-public unsafe partial struct DXGI_PRESENT_PARAMETERS
+/// <summary>The <c>DWRITE_FONT_PROPERTY</c> struct (dwrite_3.h).</summary>
+public unsafe partial struct DWRITE_FONT_PROPERTY
 {
-    public uint DirtyRectsCount;
-    public RECT* pDirtyRects;
-    public RECT* pScrollRect;
-    public POINT* pScrollOffset;
+    public DWRITE_FONT_PROPERTY_ID propertyId;
+    public char* propertyValue;
+    public char* localeName;
 }
 
 /// <summary>The <c>DXGI_ADAPTER_DESC1</c> struct (dxgi.h).</summary>
@@ -1650,6 +1641,22 @@ public unsafe partial struct DXGI_OUTPUT_DESC
     public HMONITOR Monitor;
 }
 
+/// <summary>The <c>DXGI_PRESENT_PARAMETERS</c> struct (dxgi1_2.h).</summary>
+public unsafe partial struct DXGI_PRESENT_PARAMETERS
+{
+    public uint DirtyRectsCount;
+    public RECT* pDirtyRects;
+    public RECT* pScrollRect;
+    public POINT* pScrollOffset;
+}
+
+/// <summary>The <c>DXGI_RATIONAL</c> struct (dxgicommon.h).</summary>
+public unsafe partial struct DXGI_RATIONAL
+{
+    public uint Numerator;
+    public uint Denominator;
+}
+
 /// <summary>The <c>DXGI_OUTPUT_DESC1</c> struct (dxgi1_6.h).</summary>
 public unsafe partial struct DXGI_OUTPUT_DESC1
 {
@@ -1669,11 +1676,54 @@ public unsafe partial struct DXGI_OUTPUT_DESC1
     public float MaxFullFrameLuminance;
 }
 
-/// <summary>The <c>DXGI_RATIONAL</c> struct (dxgicommon.h).</summary>
-public unsafe partial struct DXGI_RATIONAL
+/// <summary>The <c>D3D11_DEPTH_STENCILOP_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_DEPTH_STENCILOP_DESC
 {
-    public uint Numerator;
-    public uint Denominator;
+    public D3D11_STENCIL_OP StencilFailOp;
+    public D3D11_STENCIL_OP StencilDepthFailOp;
+    public D3D11_STENCIL_OP StencilPassOp;
+    public D3D11_COMPARISON_FUNC StencilFunc;
+}
+
+/// <summary>The <c>D3D11_TEX1D_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX1D_DSV
+{
+    public uint MipSlice;
+}
+
+/// <summary>The <c>D3D11_TEX1D_ARRAY_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX1D_ARRAY_DSV
+{
+    public uint MipSlice;
+    public uint FirstArraySlice;
+    public uint ArraySize;
+}
+
+/// <summary>The <c>D3D11_TEX2D_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2D_DSV
+{
+    public uint MipSlice;
+}
+
+/// <summary>The <c>D3D11_TEX2D_ARRAY_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2D_ARRAY_DSV
+{
+    public uint MipSlice;
+    public uint FirstArraySlice;
+    public uint ArraySize;
+}
+
+/// <summary>The <c>D3D11_TEX2DMS_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2DMS_DSV
+{
+    public uint UnusedField_NothingToDefine;
+}
+
+/// <summary>The <c>D3D11_TEX2DMS_ARRAY_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2DMS_ARRAY_DSV
+{
+    public uint FirstArraySlice;
+    public uint ArraySize;
 }
 
 /// <summary>The <c>D3D11_CLASS_INSTANCE_DESC</c> struct (d3d11.h).</summary>
@@ -1802,13 +1852,48 @@ public unsafe partial struct D3D11_BUFFEREX_SRV
     public uint Flags;
 }
 
-/// <summary>The <c>D3D11_DEPTH_STENCILOP_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_DEPTH_STENCILOP_DESC
+/// <summary>The <c>D3D11_BUFFER_UAV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_BUFFER_UAV
 {
-    public D3D11_STENCIL_OP StencilFailOp;
-    public D3D11_STENCIL_OP StencilDepthFailOp;
-    public D3D11_STENCIL_OP StencilPassOp;
-    public D3D11_COMPARISON_FUNC StencilFunc;
+    public uint FirstElement;
+    public uint NumElements;
+    public uint Flags;
+}
+
+/// <summary>The <c>D3D11_TEX1D_UAV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX1D_UAV
+{
+    public uint MipSlice;
+}
+
+/// <summary>The <c>D3D11_TEX1D_ARRAY_UAV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX1D_ARRAY_UAV
+{
+    public uint MipSlice;
+    public uint FirstArraySlice;
+    public uint ArraySize;
+}
+
+/// <summary>The <c>D3D11_TEX2D_UAV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2D_UAV
+{
+    public uint MipSlice;
+}
+
+/// <summary>The <c>D3D11_TEX2D_ARRAY_UAV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2D_ARRAY_UAV
+{
+    public uint MipSlice;
+    public uint FirstArraySlice;
+    public uint ArraySize;
+}
+
+/// <summary>The <c>D3D11_TEX3D_UAV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX3D_UAV
+{
+    public uint MipSlice;
+    public uint FirstWSlice;
+    public uint WSize;
 }
 
 /// <summary>The <c>D3D11_BUFFER_RTV</c> struct (d3d11.h).</summary>
@@ -1895,89 +1980,4 @@ public unsafe partial struct D3D11_TEX3D_RTV
     public uint MipSlice;
     public uint FirstWSlice;
     public uint WSize;
-}
-
-/// <summary>The <c>D3D11_BUFFER_UAV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_BUFFER_UAV
-{
-    public uint FirstElement;
-    public uint NumElements;
-    public uint Flags;
-}
-
-/// <summary>The <c>D3D11_TEX1D_UAV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX1D_UAV
-{
-    public uint MipSlice;
-}
-
-/// <summary>The <c>D3D11_TEX1D_ARRAY_UAV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX1D_ARRAY_UAV
-{
-    public uint MipSlice;
-    public uint FirstArraySlice;
-    public uint ArraySize;
-}
-
-/// <summary>The <c>D3D11_TEX2D_UAV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2D_UAV
-{
-    public uint MipSlice;
-}
-
-/// <summary>The <c>D3D11_TEX2D_ARRAY_UAV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2D_ARRAY_UAV
-{
-    public uint MipSlice;
-    public uint FirstArraySlice;
-    public uint ArraySize;
-}
-
-/// <summary>The <c>D3D11_TEX3D_UAV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX3D_UAV
-{
-    public uint MipSlice;
-    public uint FirstWSlice;
-    public uint WSize;
-}
-
-/// <summary>The <c>D3D11_TEX1D_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX1D_DSV
-{
-    public uint MipSlice;
-}
-
-/// <summary>The <c>D3D11_TEX1D_ARRAY_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX1D_ARRAY_DSV
-{
-    public uint MipSlice;
-    public uint FirstArraySlice;
-    public uint ArraySize;
-}
-
-/// <summary>The <c>D3D11_TEX2D_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2D_DSV
-{
-    public uint MipSlice;
-}
-
-/// <summary>The <c>D3D11_TEX2D_ARRAY_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2D_ARRAY_DSV
-{
-    public uint MipSlice;
-    public uint FirstArraySlice;
-    public uint ArraySize;
-}
-
-/// <summary>The <c>D3D11_TEX2DMS_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2DMS_DSV
-{
-    public uint UnusedField_NothingToDefine;
-}
-
-/// <summary>The <c>D3D11_TEX2DMS_ARRAY_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2DMS_ARRAY_DSV
-{
-    public uint FirstArraySlice;
-    public uint ArraySize;
 }

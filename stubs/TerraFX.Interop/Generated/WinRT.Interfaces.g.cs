@@ -13,6 +13,61 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.WinRT;
 
+/// <summary>The <c>IInspectable</c> COM interface (inspectable.h).</summary>
+[Guid("AF86E2E0-B12D-4c6a-9C5A-D7AA65101E90")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IInspectable : IInspectable.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IInspectable));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IInspectable*, Guid*, void**, int>)(lpVtbl[0]))((IInspectable*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IInspectable*, uint>)(lpVtbl[1]))((IInspectable*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IInspectable*, uint>)(lpVtbl[2]))((IInspectable*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* GetIids;
+
+        public void* GetRuntimeClassName;
+
+        public void* GetTrustLevel;
+    }
+}
+
 /// <summary>The <c>ICompositorDesktopInterop</c> COM interface (windows.ui.composition.interop.h).</summary>
 [Guid("29E691FA-4567-4DCA-B319-D0F207EB6807")]
 [NativeInheritance("IUnknown")]
@@ -227,61 +282,6 @@ public unsafe partial struct ICompositionSurface : ICompositionSurface.Interface
     }
 
     public interface Interface : IInspectable.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* GetIids;
-
-        public void* GetRuntimeClassName;
-
-        public void* GetTrustLevel;
-    }
-}
-
-/// <summary>The <c>IInspectable</c> COM interface (inspectable.h).</summary>
-[Guid("AF86E2E0-B12D-4c6a-9C5A-D7AA65101E90")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IInspectable : IInspectable.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IInspectable));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IInspectable*, Guid*, void**, int>)(lpVtbl[0]))((IInspectable*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IInspectable*, uint>)(lpVtbl[1]))((IInspectable*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IInspectable*, uint>)(lpVtbl[2]))((IInspectable*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
     {
 
     }

@@ -25,13 +25,9 @@ public static unsafe partial class CB
 
 public static unsafe partial class CF
 {
-    public const int CF_HDROP = 15;
+    public const int CF_TEXT = 1;
 
     public const int CF_BITMAP = 2;
-
-    public const int CF_ENHMETAFILE = 14;
-
-    public const int CF_TEXT = 1;
 
     public const int CF_METAFILEPICT = 3;
 
@@ -54,6 +50,10 @@ public static unsafe partial class CF
     public const int CF_WAVE = 12;
 
     public const int CF_UNICODETEXT = 13;
+
+    public const int CF_ENHMETAFILE = 14;
+
+    public const int CF_HDROP = 15;
 
     public const int CF_LOCALE = 16;
 
@@ -728,9 +728,9 @@ public static unsafe partial class DIB
 
 public static unsafe partial class E
 {
-    public const int E_NOTIMPL = -2147467263;
-
     public const int E_POINTER = -2147467261;
+
+    public const int E_NOTIMPL = -2147467263;
 
     public const int E_INVALIDARG = -2147024809;
 
@@ -743,49 +743,29 @@ public static unsafe partial class E
 
 public static unsafe partial class ERROR
 {
-    public const int ERROR_SUCCESS = 0;
-
-    public const int ERROR_MORE_DATA = 234;
-
-    public const int ERROR_NO_MORE_ITEMS = 259;
-
     public const int ERROR_INSUFFICIENT_BUFFER = 122;
 
-    public const int ERROR_OLD_WIN_VERSION = 1150;
-
     public const int ERROR_NOT_FOUND = 1168;
+
+    public const int ERROR_SUCCESS = 0;
+
+    public const int ERROR_BAD_LENGTH = 24;
+
+    public const int ERROR_KEY_DELETED = 1018;
 
     public const int ERROR_INVALID_DATA = 13;
 
     public const int ERROR_BUFFER_OVERFLOW = 111;
 
-    public const int ERROR_KEY_DELETED = 1018;
+    public const int ERROR_MORE_DATA = 234;
 
-    public const int ERROR_BAD_LENGTH = 24;
+    public const int ERROR_NO_MORE_ITEMS = 259;
+
+    public const int ERROR_OLD_WIN_VERSION = 1150;
 }
 
 public static unsafe partial class GUID
 {
-    public static ref readonly Guid GUID_VendorMicrosoft
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xCA, 0x49, 0xE7, 0xF0, 0xEF, 0xED, 0x89, 0x45, 0xA7, 0x3A, 0xEE, 0x0E, 0x62, 0x6A, 0x2A, 0x2B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid GUID_VendorMicrosoftBuiltIn
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFD, 0x30, 0x7A, 0x25, 0xB6, 0x06, 0x2B, 0x46, 0xAE, 0xA4, 0x63, 0xF7, 0x0B, 0x86, 0xE5, 0x33];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid GUID_ContainerFormatBmp
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -915,6 +895,26 @@ public static unsafe partial class GUID
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
+
+    public static ref readonly Guid GUID_VendorMicrosoft
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xCA, 0x49, 0xE7, 0xF0, 0xEF, 0xED, 0x89, 0x45, 0xA7, 0x3A, 0xEE, 0x0E, 0x62, 0x6A, 0x2A, 0x2B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid GUID_VendorMicrosoftBuiltIn
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xFD, 0x30, 0x7A, 0x25, 0xB6, 0x06, 0x2B, 0x46, 0xAE, 0xA4, 0x63, 0xF7, 0x0B, 0x86, 0xE5, 0x33];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
 }
 
 public static unsafe partial class GWL
@@ -936,16 +936,6 @@ public static unsafe partial class IDC
 
 public static unsafe partial class IID
 {
-    public static ref readonly Guid IID_IStream
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0C, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IUnknown
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -956,22 +946,32 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IPresentationFactory
+    public static ref readonly Guid IID_IUIAnimationInterpolator
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x58, 0x7B, 0xB3, 0x8F, 0x74, 0x1D, 0x64, 0x4F, 0xA4, 0x9C, 0x1F, 0x97, 0xA8, 0x0A, 0x2E, 0xC0];
+            ReadOnlySpan<byte> data = [0xBA, 0xCB, 0x15, 0x78, 0xF7, 0xDD, 0x8C, 0x47, 0xA4, 0x6C, 0x7B, 0x6C, 0x73, 0x8B, 0x79, 0x78];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IUIAnimationVariable
+    public static ref readonly Guid IID_IUIAnimationManagerEventHandler
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x55, 0xB1, 0xEE, 0x8C, 0x49, 0x28, 0xE5, 0x4C, 0x94, 0x48, 0x91, 0xFF, 0x70, 0xE1, 0xE4, 0xD9];
+            ReadOnlySpan<byte> data = [0xED, 0x21, 0x33, 0x78, 0xA3, 0x78, 0x66, 0x43, 0xB5, 0x74, 0x6A, 0xF6, 0x07, 0xA6, 0x47, 0x88];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationStoryboardEventHandler
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x08, 0x90, 0x5C, 0x3D, 0x7C, 0xEC, 0x64, 0x43, 0x9F, 0x8A, 0x9A, 0xF3, 0xC5, 0x8C, 0xBA, 0xE6];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -982,6 +982,66 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x8F, 0x12, 0xFF, 0xA8, 0xF9, 0x9B, 0xF1, 0x4A, 0x9E, 0x67, 0xE5, 0xE4, 0x10, 0xDE, 0xFB, 0x84];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationManager
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6C, 0x89, 0x69, 0x91, 0x8D, 0xAC, 0x7D, 0x4E, 0x94, 0xE5, 0x67, 0xFA, 0x4D, 0xC2, 0xF2, 0xE8];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationTimer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD1, 0xFA, 0x0E, 0x6B, 0x53, 0xA0, 0xD6, 0x41, 0x90, 0x85, 0x33, 0xA6, 0x89, 0x14, 0x46, 0x65];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationTransition
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x52, 0xE2, 0x6C, 0xDC, 0x31, 0xF7, 0xCF, 0x41, 0xB6, 0x10, 0x61, 0x4B, 0x6C, 0xA0, 0x49, 0xAD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationTransitionFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x03, 0x1E, 0xD9, 0xFC, 0x3B, 0x3E, 0xAD, 0x45, 0xBB, 0xB1, 0x6D, 0xFC, 0x81, 0x53, 0x74, 0x3D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationTransitionLibrary
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xB1, 0x14, 0x5A, 0xCA, 0x4F, 0xD2, 0xB8, 0x48, 0x8F, 0xE4, 0xC7, 0x81, 0x69, 0xBA, 0x95, 0x4E];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationVariable
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x55, 0xB1, 0xEE, 0x8C, 0x49, 0x28, 0xE5, 0x4C, 0x94, 0x48, 0x91, 0xFF, 0x70, 0xE1, 0xE4, 0xD9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1006,112 +1066,52 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IUIAnimationInterpolator
+    public static ref readonly Guid IID_IEnumUnknown
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xBA, 0xCB, 0x15, 0x78, 0xF7, 0xDD, 0x8C, 0x47, 0xA4, 0x6C, 0x7B, 0x6C, 0x73, 0x8B, 0x79, 0x78];
+            ReadOnlySpan<byte> data = [0x00, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IUIAnimationTransition
+    public static ref readonly Guid IID_IPropertyBag2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x52, 0xE2, 0x6C, 0xDC, 0x31, 0xF7, 0xCF, 0x41, 0xB6, 0x10, 0x61, 0x4B, 0x6C, 0xA0, 0x49, 0xAD];
+            ReadOnlySpan<byte> data = [0x82, 0x58, 0xF5, 0x22, 0x0B, 0x28, 0xD0, 0x11, 0xA8, 0xA9, 0x00, 0xA0, 0xC9, 0x0C, 0x20, 0x04];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IUIAnimationStoryboardEventHandler
+    public static ref readonly Guid IID_IErrorLog
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x08, 0x90, 0x5C, 0x3D, 0x7C, 0xEC, 0x64, 0x43, 0x9F, 0x8A, 0x9A, 0xF3, 0xC5, 0x8C, 0xBA, 0xE6];
+            ReadOnlySpan<byte> data = [0x40, 0xCA, 0x27, 0x31, 0x6E, 0x44, 0xCE, 0x11, 0x81, 0x35, 0x00, 0xAA, 0x00, 0x4B, 0xB8, 0x51];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IUIAnimationTransitionFactory
+    public static ref readonly Guid IID_IStream
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x03, 0x1E, 0xD9, 0xFC, 0x3B, 0x3E, 0xAD, 0x45, 0xBB, 0xB1, 0x6D, 0xFC, 0x81, 0x53, 0x74, 0x3D];
+            ReadOnlySpan<byte> data = [0x0C, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IUIAnimationManagerEventHandler
+    public static ref readonly Guid IID_IEnumString
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xED, 0x21, 0x33, 0x78, 0xA3, 0x78, 0x66, 0x43, 0xB5, 0x74, 0x6A, 0xF6, 0x07, 0xA6, 0x47, 0x88];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationTransitionLibrary
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xB1, 0x14, 0x5A, 0xCA, 0x4F, 0xD2, 0xB8, 0x48, 0x8F, 0xE4, 0xC7, 0x81, 0x69, 0xBA, 0x95, 0x4E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationTimer
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD1, 0xFA, 0x0E, 0x6B, 0x53, 0xA0, 0xD6, 0x41, 0x90, 0x85, 0x33, 0xA6, 0x89, 0x14, 0x46, 0x65];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationManager
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6C, 0x89, 0x69, 0x91, 0x8D, 0xAC, 0x7D, 0x4E, 0x94, 0xE5, 0x67, 0xFA, 0x4D, 0xC2, 0xF2, 0xE8];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ITaskbarList4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x98, 0xC7, 0x3D, 0xC4, 0xD1, 0x95, 0xEA, 0x4B, 0x90, 0x30, 0xBB, 0x99, 0xE2, 0x98, 0x3A, 0x1A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ITaskbarList
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x42, 0xF3, 0xFD, 0x56, 0x6D, 0xFD, 0xD0, 0x11, 0x95, 0x8A, 0x00, 0x60, 0x97, 0xC9, 0xA0, 0x90];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICColorContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x02, 0x3A, 0x61, 0x3C, 0xB2, 0x34, 0xEA, 0x44, 0x9A, 0x7C, 0x45, 0xAE, 0xA9, 0xC6, 0xFD, 0x6D];
+            ReadOnlySpan<byte> data = [0x01, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1122,16 +1122,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x20, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmapLock
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x23, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1156,6 +1146,26 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IWICColorContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0x3A, 0x61, 0x3C, 0xB2, 0x34, 0xEA, 0x44, 0x9A, 0x7C, 0x45, 0xAE, 0xA9, 0xC6, 0xFD, 0x6D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapLock
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x23, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IWICBitmap
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1166,82 +1176,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IWICBitmapDecoder
+    public static ref readonly Guid IID_IFont
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xE7, 0xE9, 0xDD, 0x9E, 0xEE, 0x8D, 0xEA, 0x47, 0x99, 0xDF, 0xE6, 0xFA, 0xF2, 0xED, 0x44, 0xBF];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICImagingFactory2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x45, 0x6B, 0x81, 0x7B, 0x96, 0x19, 0x76, 0x44, 0xB1, 0x32, 0xDE, 0x9E, 0x24, 0x7C, 0x8A, 0xF0];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmapDecoderInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x7F, 0x00, 0xCD, 0xD8, 0x8F, 0xD0, 0x91, 0x41, 0x9B, 0xFC, 0x23, 0x6E, 0xA7, 0xF0, 0xE4, 0xB5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmapFrameDecode
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x1B, 0x81, 0x16, 0x3B, 0x43, 0x6A, 0xC9, 0x4E, 0xA8, 0x13, 0x3D, 0x93, 0x0C, 0x13, 0xB9, 0x40];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICMetadataQueryReader
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x68, 0x96, 0x98, 0x30, 0xC9, 0xE1, 0x97, 0x45, 0xB3, 0x95, 0x45, 0x8E, 0xED, 0xB8, 0x08, 0xDF];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICPalette
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x40, 0x00, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICMetadataWriter
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x16, 0x6E, 0x83, 0xF7, 0xE0, 0x3B, 0x0B, 0x47, 0x86, 0xBB, 0x16, 0x0D, 0x0A, 0xEC, 0xD7, 0xDE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmapEncoderInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEE, 0xB4, 0xC9, 0x94, 0x9F, 0xA0, 0x92, 0x4F, 0x8A, 0x1E, 0x4A, 0x9B, 0xCE, 0x7E, 0x76, 0xFB];
+            ReadOnlySpan<byte> data = [0x02, 0xE0, 0xF6, 0xBE, 0x74, 0xA8, 0x1A, 0x10, 0x8B, 0xBA, 0x00, 0xAA, 0x00, 0x30, 0x0C, 0xAB];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1256,22 +1196,82 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IWICComponentInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0A, 0x3F, 0xBC, 0x23, 0x8B, 0x69, 0x57, 0x43, 0x88, 0x6B, 0xF2, 0x4D, 0x50, 0x67, 0x13, 0x34];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapDecoder
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE7, 0xE9, 0xDD, 0x9E, 0xEE, 0x8D, 0xEA, 0x47, 0x99, 0xDF, 0xE6, 0xFA, 0xF2, 0xED, 0x44, 0xBF];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapDecoderInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x7F, 0x00, 0xCD, 0xD8, 0x8F, 0xD0, 0x91, 0x41, 0x9B, 0xFC, 0x23, 0x6E, 0xA7, 0xF0, 0xE4, 0xB5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICPalette
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x40, 0x00, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICMetadataQueryReader
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x68, 0x96, 0x98, 0x30, 0xC9, 0xE1, 0x97, 0x45, 0xB3, 0x95, 0x45, 0x8E, 0xED, 0xB8, 0x08, 0xDF];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapFrameDecode
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1B, 0x81, 0x16, 0x3B, 0x43, 0x6A, 0xC9, 0x4E, 0xA8, 0x13, 0x3D, 0x93, 0x0C, 0x13, 0xB9, 0x40];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapEncoderInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEE, 0xB4, 0xC9, 0x94, 0x9F, 0xA0, 0x92, 0x4F, 0x8A, 0x1E, 0x4A, 0x9B, 0xCE, 0x7E, 0x76, 0xFB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IWICBitmapEncoder
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x03, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICImageEncoder
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF8, 0x5B, 0xC7, 0x04, 0xE1, 0x3C, 0x3B, 0x47, 0xAC, 0xC5, 0x3C, 0xC4, 0xF5, 0xE9, 0x49, 0x99];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1286,22 +1286,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IPropertyBag2
+    public static ref readonly Guid IID_IWICMetadataQueryWriter
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x82, 0x58, 0xF5, 0x22, 0x0B, 0x28, 0xD0, 0x11, 0xA8, 0xA9, 0x00, 0xA0, 0xC9, 0x0C, 0x20, 0x04];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICComponentFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x3A, 0x0C, 0x2D, 0x41, 0x50, 0x96, 0xFA, 0x44, 0xAF, 0x5B, 0xDD, 0x2A, 0x06, 0xC8, 0xE8, 0xFB];
+            ReadOnlySpan<byte> data = [0x1A, 0x79, 0x21, 0xA7, 0xEF, 0x0D, 0x06, 0x4D, 0xBD, 0x91, 0x21, 0x18, 0xBF, 0x1D, 0xB1, 0x0B];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1316,92 +1306,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IWICDevelopRaw
+    public static ref readonly Guid IID_IWICEnumMetadataItem
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x44, 0x5E, 0xEC, 0xFB, 0xBE, 0xF7, 0x65, 0x4B, 0xB7, 0xF8, 0xC0, 0xC8, 0x1F, 0xEF, 0x02, 0x6D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICJpegFrameDecode
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6E, 0xF6, 0x39, 0x89, 0x6A, 0xC4, 0x21, 0x4C, 0xA9, 0xD1, 0x98, 0xB3, 0x27, 0xCE, 0x16, 0x79];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmapFrameChainReader
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x95, 0x94, 0x59, 0x0C, 0x20, 0xA1, 0x22, 0x42, 0x91, 0x30, 0xA8, 0xC2, 0x94, 0x10, 0xBD, 0x0B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICPixelFormatInfo2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA2, 0x33, 0xDB, 0xA9, 0x5F, 0xAF, 0xC7, 0x43, 0xB6, 0x79, 0x74, 0xF5, 0x98, 0x4B, 0x5A, 0xA4];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICStreamProvider
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBC, 0x94, 0x94, 0x44, 0x68, 0xB4, 0x27, 0x49, 0x96, 0xD7, 0xBA, 0x90, 0xD3, 0x1A, 0xB5, 0x05];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICMetadataWriterInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBA, 0x3F, 0x2E, 0xB2, 0x25, 0x39, 0x23, 0x43, 0xB5, 0xC1, 0x9E, 0xBF, 0xC4, 0x30, 0xF2, 0x36];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICComponentInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0A, 0x3F, 0xBC, 0x23, 0x8B, 0x69, 0x57, 0x43, 0x88, 0x6B, 0xF2, 0x4D, 0x50, 0x67, 0x13, 0x34];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IEnumString
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x01, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICMetadataReader
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x99, 0xFE, 0x04, 0x92, 0xFC, 0xD8, 0xD5, 0x4F, 0xA0, 0x01, 0x95, 0x36, 0xB0, 0x67, 0xA8, 0x99];
+            ReadOnlySpan<byte> data = [0x6D, 0xB4, 0x2B, 0xDC, 0x07, 0x3F, 0x1E, 0x48, 0x86, 0x25, 0x22, 0x0C, 0x4A, 0xED, 0xBB, 0x33];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1416,6 +1326,26 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IWICMetadataReader
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x99, 0xFE, 0x04, 0x92, 0xFC, 0xD8, 0xD5, 0x4F, 0xA0, 0x01, 0x95, 0x36, 0xB0, 0x67, 0xA8, 0x99];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICMetadataWriter
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x16, 0x6E, 0x83, 0xF7, 0xE0, 0x3B, 0x0B, 0x47, 0x86, 0xBB, 0x16, 0x0D, 0x0A, 0xEC, 0xD7, 0xDE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IWICMetadataBlockWriter
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1426,12 +1356,202 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IWICMetadataQueryWriter
+    public static ref readonly Guid IID_IWICMetadataHandlerInfo
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x1A, 0x79, 0x21, 0xA7, 0xEF, 0x0D, 0x06, 0x4D, 0xBD, 0x91, 0x21, 0x18, 0xBF, 0x1D, 0xB1, 0x0B];
+            ReadOnlySpan<byte> data = [0xBF, 0x58, 0xA9, 0xAB, 0x72, 0xC6, 0xD1, 0x44, 0x8D, 0x61, 0xCE, 0x6D, 0xF2, 0xE6, 0x82, 0xC2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICMetadataReaderInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5B, 0x1F, 0xBF, 0xEE, 0xC1, 0x07, 0x47, 0x44, 0xA3, 0xAB, 0x22, 0xAC, 0xAF, 0x78, 0xA8, 0x04];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICMetadataWriterInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBA, 0x3F, 0x2E, 0xB2, 0x25, 0x39, 0x23, 0x43, 0xB5, 0xC1, 0x9E, 0xBF, 0xC4, 0x30, 0xF2, 0x36];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICPersistStream
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x40, 0x50, 0x67, 0x00, 0x08, 0x69, 0xF8, 0x45, 0x86, 0xA3, 0x49, 0xC7, 0xDF, 0xD6, 0xD9, 0xAD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IPersistStream
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x09, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IPersist
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0C, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICStreamProvider
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBC, 0x94, 0x94, 0x44, 0x68, 0xB4, 0x27, 0x49, 0x96, 0xD7, 0xBA, 0x90, 0xD3, 0x1A, 0xB5, 0x05];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICDevelopRaw
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x44, 0x5E, 0xEC, 0xFB, 0xBE, 0xF7, 0x65, 0x4B, 0xB7, 0xF8, 0xC0, 0xC8, 0x1F, 0xEF, 0x02, 0x6D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICFastMetadataEncoder
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x09, 0x2C, 0x4E, 0xB8, 0xC9, 0x78, 0xC4, 0x4A, 0x8B, 0xD3, 0x52, 0x4A, 0xE1, 0x66, 0x3A, 0x2F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICFormatConverterInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x65, 0xFB, 0x34, 0x9F, 0xF4, 0x13, 0x15, 0x4F, 0xBC, 0x57, 0x37, 0x26, 0xB5, 0xE5, 0x3D, 0x9F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICImageEncoder
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF8, 0x5B, 0xC7, 0x04, 0xE1, 0x3C, 0x3B, 0x47, 0xAC, 0xC5, 0x3C, 0xC4, 0xF5, 0xE9, 0x49, 0x99];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICComponentFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x3A, 0x0C, 0x2D, 0x41, 0x50, 0x96, 0xFA, 0x44, 0xAF, 0x5B, 0xDD, 0x2A, 0x06, 0xC8, 0xE8, 0xFB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICImagingFactory2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x45, 0x6B, 0x81, 0x7B, 0x96, 0x19, 0x76, 0x44, 0xB1, 0x32, 0xDE, 0x9E, 0x24, 0x7C, 0x8A, 0xF0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICJpegFrameDecode
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6E, 0xF6, 0x39, 0x89, 0x6A, 0xC4, 0x21, 0x4C, 0xA9, 0xD1, 0x98, 0xB3, 0x27, 0xCE, 0x16, 0x79];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICPixelFormatInfo2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA2, 0x33, 0xDB, 0xA9, 0x5F, 0xAF, 0xC7, 0x43, 0xB6, 0x79, 0x74, 0xF5, 0x98, 0x4B, 0x5A, 0xA4];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICProgressiveLevelControl
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6F, 0x29, 0xAC, 0xDA, 0xA5, 0x7A, 0xBF, 0x4D, 0x8D, 0x15, 0x22, 0x5C, 0x59, 0x76, 0xF8, 0x91];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapFrameChainReader
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x95, 0x94, 0x59, 0x0C, 0x20, 0xA1, 0x22, 0x42, 0x91, 0x30, 0xA8, 0xC2, 0x94, 0x10, 0xBD, 0x0B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapFrameChainWriter
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x28, 0xEA, 0xD9, 0x40, 0x68, 0x47, 0xB3, 0x47, 0x8C, 0x12, 0x55, 0x8A, 0x48, 0xE9, 0x8E, 0x38];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICPixelFormatInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x01, 0xA6, 0xED, 0xE8, 0x48, 0x3D, 0x1A, 0x43, 0xAB, 0x44, 0x69, 0x05, 0x9B, 0xE8, 0x8B, 0xBE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICFormatConverter
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x01, 0x03, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1476,152 +1596,32 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IEnumUnknown
+    public static ref readonly Guid IID_ITaskbarList4
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x00, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
+            ReadOnlySpan<byte> data = [0x98, 0xC7, 0x3D, 0xC4, 0xD1, 0x95, 0xEA, 0x4B, 0x90, 0x30, 0xBB, 0x99, 0xE2, 0x98, 0x3A, 0x1A];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IWICFastMetadataEncoder
+    public static ref readonly Guid IID_ITaskbarList
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x09, 0x2C, 0x4E, 0xB8, 0xC9, 0x78, 0xC4, 0x4A, 0x8B, 0xD3, 0x52, 0x4A, 0xE1, 0x66, 0x3A, 0x2F];
+            ReadOnlySpan<byte> data = [0x42, 0xF3, 0xFD, 0x56, 0x6D, 0xFD, 0xD0, 0x11, 0x95, 0x8A, 0x00, 0x60, 0x97, 0xC9, 0xA0, 0x90];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IWICMetadataHandlerInfo
+    public static ref readonly Guid IID_IMessageFilter
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xBF, 0x58, 0xA9, 0xAB, 0x72, 0xC6, 0xD1, 0x44, 0x8D, 0x61, 0xCE, 0x6D, 0xF2, 0xE6, 0x82, 0xC2];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICEnumMetadataItem
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6D, 0xB4, 0x2B, 0xDC, 0x07, 0x3F, 0x1E, 0x48, 0x86, 0x25, 0x22, 0x0C, 0x4A, 0xED, 0xBB, 0x33];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICFormatConverter
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x01, 0x03, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICProgressiveLevelControl
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6F, 0x29, 0xAC, 0xDA, 0xA5, 0x7A, 0xBF, 0x4D, 0x8D, 0x15, 0x22, 0x5C, 0x59, 0x76, 0xF8, 0x91];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICMetadataReaderInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5B, 0x1F, 0xBF, 0xEE, 0xC1, 0x07, 0x47, 0x44, 0xA3, 0xAB, 0x22, 0xAC, 0xAF, 0x78, 0xA8, 0x04];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICPersistStream
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x40, 0x50, 0x67, 0x00, 0x08, 0x69, 0xF8, 0x45, 0x86, 0xA3, 0x49, 0xC7, 0xDF, 0xD6, 0xD9, 0xAD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IPersistStream
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x09, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICFormatConverterInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x65, 0xFB, 0x34, 0x9F, 0xF4, 0x13, 0x15, 0x4F, 0xBC, 0x57, 0x37, 0x26, 0xB5, 0xE5, 0x3D, 0x9F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICPixelFormatInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x01, 0xA6, 0xED, 0xE8, 0x48, 0x3D, 0x1A, 0x43, 0xAB, 0x44, 0x69, 0x05, 0x9B, 0xE8, 0x8B, 0xBE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmapFrameChainWriter
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x28, 0xEA, 0xD9, 0x40, 0x68, 0x47, 0xB3, 0x47, 0x8C, 0x12, 0x55, 0x8A, 0x48, 0xE9, 0x8E, 0x38];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IPersist
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0C, 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IErrorLog
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x40, 0xCA, 0x27, 0x31, 0x6E, 0x44, 0xCE, 0x11, 0x81, 0x35, 0x00, 0xAA, 0x00, 0x4B, 0xB8, 0x51];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IFont
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x02, 0xE0, 0xF6, 0xBE, 0x74, 0xA8, 0x1A, 0x10, 0x8B, 0xBA, 0x00, 0xAA, 0x00, 0x30, 0x0C, 0xAB];
+            ReadOnlySpan<byte> data = [0x16, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1646,12 +1646,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IMessageFilter
+    public static ref readonly Guid IID_IPresentationFactory
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x16, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
+            ReadOnlySpan<byte> data = [0x58, 0x7B, 0xB3, 0x8F, 0x74, 0x1D, 0x64, 0x4F, 0xA4, 0x9C, 0x1F, 0x97, 0xA8, 0x0A, 0x2E, 0xC0];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1686,642 +1686,62 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1Factory7
+    public static ref readonly Guid IID_IInspectable
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xD3, 0xBD, 0xC2, 0xBD, 0x6C, 0xB9, 0xE6, 0x4D, 0xBD, 0xF7, 0x99, 0xD4, 0x74, 0x54, 0x54, 0xDE];
+            ReadOnlySpan<byte> data = [0xE0, 0xE2, 0x86, 0xAF, 0x2D, 0xB1, 0x6A, 0x4C, 0x9C, 0x5A, 0xD7, 0xAA, 0x65, 0x10, 0x1E, 0x90];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDCompositionVisual
+    public static ref readonly Guid IID_ICompositorDesktopInterop
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x9D, 0x05, 0x93, 0x4D, 0x7B, 0x09, 0x51, 0x46, 0x9A, 0x60, 0xF0, 0xF2, 0x51, 0x16, 0xE2, 0xF3];
+            ReadOnlySpan<byte> data = [0xFA, 0x91, 0xE6, 0x29, 0x67, 0x45, 0xCA, 0x4D, 0xB3, 0x19, 0xD0, 0xF2, 0x07, 0xEB, 0x68, 0x07];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDCompositionEffect
+    public static ref readonly Guid IID_IDesktopWindowTarget
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x8F, 0xB0, 0x81, 0xEC, 0xCB, 0xBF, 0x8D, 0x4E, 0xB1, 0x93, 0xA9, 0x15, 0x58, 0x79, 0x99, 0xE8];
+            ReadOnlySpan<byte> data = [0xCA, 0xD6, 0x29, 0x63, 0x66, 0x33, 0x0E, 0x49, 0x9D, 0xB3, 0x25, 0x31, 0x29, 0x29, 0xAC, 0x51];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDCompositionRotateTransform3D
+    public static ref readonly Guid IID_ICompositorInterop
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x3F, 0xB2, 0xF5, 0xD8, 0x29, 0xD4, 0x91, 0x4A, 0xB5, 0x5A, 0xD2, 0xF4, 0x5F, 0xD7, 0x5B, 0x18];
+            ReadOnlySpan<byte> data = [0x5C, 0x7D, 0x29, 0x25, 0xD4, 0x3A, 0x9C, 0x4C, 0xB5, 0xCF, 0xE3, 0x6A, 0x38, 0x51, 0x23, 0x30];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDCompositionTransform3D
+    public static ref readonly Guid IID_ICompositionSurface
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x22, 0x57, 0x18, 0x71, 0x6B, 0x24, 0xF2, 0x41, 0xAA, 0xD1, 0x04, 0x43, 0xF7, 0xF4, 0xBF, 0xC2];
+            ReadOnlySpan<byte> data = [0x0D, 0x54, 0x27, 0x15, 0xC7, 0x42, 0xA6, 0x47, 0xA4, 0x08, 0x66, 0x8F, 0x79, 0xA9, 0x0D, 0xFB];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDCompositionVisual3
+    public static ref readonly Guid IID_ID2D1AnalysisTransform
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x62, 0xF4, 0x75, 0x27, 0xC1, 0xB6, 0x15, 0x40, 0xB0, 0xBE, 0xB3, 0xE7, 0xD6, 0xA4, 0x97, 0x6D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionVisualDebug
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x08, 0xB8, 0xD2, 0xFE, 0xB4, 0x5E, 0xA0, 0x43, 0xAE, 0xA3, 0x35, 0xF6, 0x52, 0x80, 0xF9, 0x1B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionAnimation
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD9, 0x91, 0xFD, 0xCB, 0xB2, 0x51, 0xE4, 0x45, 0xB3, 0xDE, 0xD1, 0x9C, 0xCF, 0xB8, 0x63, 0xC5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionVisual2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x39, 0x16, 0xDE, 0xE8, 0x31, 0x43, 0x26, 0x4B, 0xBC, 0x5F, 0x6A, 0x32, 0x1D, 0x34, 0x7A, 0x85];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionVirtualSurface
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x51, 0x1C, 0x47, 0xAE, 0x53, 0x5F, 0x24, 0x4A, 0x8D, 0x3E, 0xD0, 0xC3, 0x9C, 0x30, 0xB3, 0xF0];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionMatrixTransform3D
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF0, 0x63, 0x33, 0x4B, 0x3B, 0x64, 0xB7, 0x41, 0xB6, 0xE0, 0xCC, 0xF2, 0x2D, 0x34, 0x46, 0x7C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionSurface
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x53, 0x49, 0x8A, 0xBB, 0x99, 0x2C, 0x5A, 0x4F, 0x96, 0xF5, 0x48, 0x19, 0x02, 0x7F, 0xA3, 0xAC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionArithmeticCompositeEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA8, 0xDF, 0x67, 0x3B, 0xDD, 0xE3, 0x61, 0x4E, 0xB6, 0x40, 0x46, 0xC2, 0xF3, 0xD7, 0x39, 0xDC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionFilterEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD5, 0x21, 0xC4, 0x30, 0xB2, 0x8C, 0x9F, 0x4E, 0xB1, 0x33, 0x37, 0xBE, 0x27, 0x0D, 0x4A, 0xC2];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionBlendEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0A, 0xDC, 0xEC, 0x33, 0x8A, 0x57, 0x11, 0x4A, 0x9C, 0x14, 0x0C, 0xB9, 0x05, 0x17, 0xF9, 0xC5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionBrightnessEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6E, 0x49, 0x27, 0x60, 0x3A, 0xCB, 0xAB, 0x49, 0x93, 0x4F, 0xD7, 0x98, 0xDA, 0x4F, 0x7D, 0xA6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionColorMatrixEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x22, 0x0A, 0x17, 0xC1, 0xE2, 0x3C, 0x66, 0x49, 0x90, 0xD4, 0x55, 0x40, 0x8B, 0xFC, 0x84, 0xC4];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionCompositeEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC0, 0x16, 0x66, 0x57, 0x31, 0xA2, 0x4D, 0x49, 0xA3, 0x8D, 0x00, 0xFD, 0x5E, 0xC4, 0xDB, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionClip
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x03, 0x37, 0xAC, 0x64, 0x3F, 0x9D, 0xEC, 0x45, 0xA1, 0x09, 0x7C, 0xAC, 0x0E, 0x7A, 0x13, 0xA7];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionSaturationEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDA, 0xEB, 0x8D, 0xA0, 0x58, 0x32, 0xA4, 0x4F, 0x9F, 0x16, 0x91, 0x74, 0xD3, 0xFE, 0x93, 0xB1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4C, 0xD0, 0xCD, 0xEA, 0x7E, 0x11, 0x17, 0x4E, 0x88, 0xF4, 0xD1, 0xB1, 0x2B, 0x0E, 0x3D, 0x89];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionRectangleClip
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x7D, 0xAD, 0x42, 0x98, 0xCF, 0xD9, 0x08, 0x49, 0xAE, 0xD7, 0x48, 0xB5, 0x1D, 0xA5, 0xE7, 0xC2];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionDesktopDevice
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFE, 0x33, 0x46, 0x5F, 0x08, 0x1E, 0xB8, 0x4C, 0x8C, 0x75, 0xCE, 0x24, 0x33, 0x3F, 0x56, 0x02];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionDevice2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x8D, 0x46, 0xF6, 0x75, 0x8E, 0x1B, 0x7C, 0x44, 0x9B, 0xC6, 0x75, 0xFE, 0xA8, 0x0B, 0x5B, 0x25];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionShadowEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC0, 0x8A, 0xD1, 0x4A, 0xD2, 0xCF, 0x2F, 0x4C, 0xBB, 0x62, 0x96, 0xE5, 0x4F, 0xDB, 0x68, 0x79];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionTurbulenceEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDA, 0x5B, 0xA5, 0xA6, 0x9C, 0xC0, 0xF3, 0x49, 0x91, 0x93, 0xA4, 0x19, 0x22, 0xC8, 0x97, 0x15];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionDevice3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x06, 0xCB, 0x87, 0x09, 0x16, 0xF9, 0xBF, 0x48, 0x8D, 0x35, 0xCE, 0x76, 0x41, 0x78, 0x1B, 0xD9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionTranslateTransform3D
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4B, 0x6D, 0x63, 0x91, 0xA1, 0x9B, 0x32, 0x45, 0xAA, 0xF7, 0xE3, 0x34, 0x49, 0x94, 0xD7, 0x88];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionMatrixTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x07, 0xFF, 0xCD, 0x16, 0x03, 0xC5, 0x9C, 0x41, 0x83, 0xF2, 0x09, 0x65, 0xC7, 0xAF, 0x1F, 0xA6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA7, 0xFA, 0x55, 0xFD, 0xE0, 0x37, 0x20, 0x4C, 0x95, 0xD2, 0x9B, 0xE4, 0x5B, 0xC3, 0x3F, 0x55];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionTranslateTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x22, 0x11, 0x79, 0x06, 0xF0, 0xC6, 0x7D, 0x41, 0x83, 0x23, 0x26, 0x9E, 0x98, 0x7F, 0x59, 0x54];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionScaleTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x14, 0xE9, 0xFD, 0x71, 0xEF, 0x40, 0xEF, 0x45, 0xBD, 0x51, 0x68, 0xB0, 0x37, 0xC3, 0x39, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionAffineTransform2DEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE8, 0xB9, 0x74, 0x0B, 0xD6, 0xCD, 0x2F, 0x49, 0xBB, 0xBC, 0x5E, 0xD3, 0x21, 0x57, 0x02, 0x6D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionHueRotationEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x20, 0xF9, 0xB9, 0x6D, 0x70, 0x07, 0x81, 0x47, 0xB0, 0xC6, 0x38, 0x19, 0x12, 0xF9, 0xD1, 0x67];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionScaleTransform3D
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xAD, 0x9E, 0x9E, 0x2A, 0x4B, 0x36, 0x15, 0x4B, 0xA7, 0xC4, 0xA1, 0x99, 0x7F, 0x78, 0xB3, 0x89];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionTableTransferEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE2, 0x82, 0x7E, 0x9B, 0xC5, 0x69, 0xB4, 0x4E, 0xA5, 0xF5, 0xA7, 0x03, 0x3F, 0x51, 0x32, 0xCD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionSkewTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x35, 0xA7, 0x7A, 0xE5, 0xDB, 0xDC, 0x72, 0x4C, 0x9C, 0x61, 0x05, 0x91, 0xF5, 0x88, 0x89, 0xEE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionEffectGroup
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x74, 0x9A, 0x92, 0xA7, 0xB2, 0xE6, 0xD6, 0x4B, 0x8B, 0x95, 0x40, 0x40, 0x11, 0x9C, 0xA3, 0x4D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionSurfaceFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x12, 0xBC, 0x34, 0xE3, 0x37, 0x39, 0x02, 0x4E, 0x85, 0xEB, 0xFC, 0xF4, 0xEB, 0x30, 0xD2, 0xC8];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionDevice
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x3A, 0xA9, 0x7E, 0xC3, 0xAA, 0xE7, 0x0D, 0x45, 0xB1, 0x6F, 0x97, 0x46, 0xCB, 0x04, 0x07, 0xF3];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionDeviceDebug
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4A, 0xC6, 0xA3, 0xA1, 0x4F, 0x22, 0x81, 0x4A, 0x97, 0x73, 0x4F, 0x03, 0xA8, 0x9D, 0x3C, 0x6C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionRotateTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x3C, 0xD8, 0x1E, 0x64, 0x96, 0xAE, 0xC5, 0x46, 0x90, 0xDC, 0x32, 0x77, 0x4C, 0xC5, 0xC6, 0xD5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionGaussianBlurEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xB7, 0xD0, 0xD4, 0x45, 0xD4, 0x1B, 0x4E, 0x45, 0x88, 0x94, 0x2B, 0xFA, 0x68, 0x44, 0x30, 0x33];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDCompositionLinearTransferEffect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5B, 0xEE, 0x05, 0x43, 0xA0, 0xC4, 0x88, 0x4C, 0x93, 0x85, 0x67, 0x12, 0x4E, 0x01, 0x76, 0x83];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Multithread
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBC, 0xE7, 0xE6, 0x31, 0xFF, 0xE0, 0x46, 0x4D, 0x8C, 0x64, 0xA0, 0xA8, 0xC4, 0x1C, 0x15, 0xD3];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DrawInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x32, 0xE6, 0x3C, 0x69, 0x2F, 0x7F, 0xDE, 0x45, 0x93, 0xFE, 0x18, 0xD8, 0x8B, 0x37, 0xAA, 0x21];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Effect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x43, 0x1A, 0x21, 0x28, 0x89, 0x7D, 0x6F, 0x47, 0x81, 0x81, 0x2D, 0x61, 0x59, 0xB2, 0x20, 0xAD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Properties
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD7, 0x73, 0x34, 0x48, 0x46, 0xCD, 0x9D, 0x4F, 0x9D, 0x3A, 0x31, 0x12, 0xAA, 0x80, 0x15, 0x9D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Image
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x75, 0x9F, 0x01, 0x65, 0xA2, 0x8D, 0x7C, 0x49, 0xB3, 0x2C, 0xDF, 0xA3, 0x4E, 0x48, 0xED, 0xE6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DCRenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x64, 0xBC, 0x51, 0x1C, 0x61, 0xDE, 0xFD, 0x46, 0x98, 0x99, 0x63, 0xA5, 0xD8, 0xF0, 0x39, 0x50];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext6
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x37, 0x7E, 0x5F, 0x98, 0xD0, 0x4E, 0x19, 0x4A, 0x98, 0xA3, 0x15, 0xB0, 0xED, 0xFD, 0xE3, 0x06];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformedImageSource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE5, 0x79, 0x1F, 0x7F, 0x96, 0x27, 0x6C, 0x41, 0x8F, 0x55, 0x70, 0x0F, 0x91, 0x14, 0x45, 0xE5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ImageSource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE5, 0x64, 0xB6, 0xC9, 0xA1, 0x74, 0x78, 0x43, 0x9A, 0xC2, 0xEE, 0xFC, 0x37, 0xA3, 0xF4, 0xD8];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgPathData
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF4, 0xE4, 0x95, 0xC0, 0x98, 0xBB, 0xD6, 0x43, 0x97, 0x45, 0x4D, 0x1B, 0x84, 0xEC, 0x98, 0x88];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SpriteBatch
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBF, 0x83, 0xC5, 0x4D, 0x10, 0x3A, 0x8A, 0x43, 0x87, 0x22, 0xE9, 0x76, 0x52, 0x24, 0xF1, 0xF1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Factory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x47, 0x22, 0x15, 0x06, 0x50, 0x6F, 0x5A, 0x46, 0x92, 0x45, 0x11, 0x8B, 0xFD, 0x3B, 0x60, 0x07];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Resource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x91, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Geometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SimplifiedGeometrySink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9E, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1StrokeStyle
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9D, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TessellationSink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BitmapBrush1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x53, 0x3A, 0x34, 0x41, 0x1A, 0xE4, 0xA2, 0x49, 0x91, 0xCD, 0x21, 0x79, 0x3B, 0xBB, 0x62, 0xE5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Brush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA8, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Bitmap
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x57, 0x60, 0x29, 0xA2, 0x42, 0xEA, 0x99, 0x40, 0x98, 0x3B, 0x53, 0x9F, 0xB6, 0x50, 0x54, 0x26];
+            ReadOnlySpan<byte> data = [0x30, 0xDC, 0x59, 0x03, 0xE6, 0x95, 0x68, 0x45, 0x90, 0x55, 0x27, 0x72, 0x0D, 0x13, 0x0E, 0x93];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2336,142 +1756,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1TransformNode
+    public static ref readonly Guid IID_ID2D1Factory
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xE7, 0xE1, 0xEF, 0xB2, 0x9F, 0x72, 0x02, 0x41, 0x94, 0x9F, 0x50, 0x5F, 0xA2, 0x1B, 0xF6, 0x66];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgDocument
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4D, 0x8E, 0xB8, 0x86, 0xA4, 0xAF, 0x7B, 0x4D, 0x88, 0xE4, 0x68, 0xA5, 0x1C, 0x4A, 0x0A, 0xEC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgElement
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA6, 0x67, 0x7B, 0xAC, 0x3E, 0x18, 0xC1, 0x49, 0xA8, 0x23, 0x0E, 0xBE, 0x40, 0xB0, 0xDB, 0x29];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgPaint
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0A, 0xAB, 0x9B, 0xD5, 0xA2, 0x68, 0x5B, 0x45, 0xA5, 0xDC, 0x9E, 0xB2, 0x85, 0x4E, 0x24, 0x90];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgStrokeDashArray
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x52, 0xCA, 0xC0, 0xF1, 0xA3, 0x92, 0x00, 0x4F, 0xB4, 0xCE, 0xF3, 0x56, 0x91, 0xEF, 0xD9, 0xD9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgPointCollection
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0D, 0x4C, 0xBE, 0x9D, 0x72, 0x35, 0xD9, 0x4D, 0x98, 0x25, 0x55, 0x30, 0x81, 0x3B, 0xB7, 0x12];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Layer
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9B, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RadialGradientBrush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xAC, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1PathGeometry1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD2, 0xA2, 0xBA, 0x62, 0x54, 0xAB, 0xB7, 0x41, 0xB8, 0x72, 0x78, 0x7E, 0x01, 0x06, 0xA4, 0x21];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometryGroup
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA6, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1EffectContext2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA0, 0xD2, 0x7A, 0x57, 0xC7, 0x9F, 0xDA, 0x4D, 0x8B, 0x18, 0xDA, 0xB8, 0x10, 0x14, 0x00, 0x52];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BlendTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x32, 0x0B, 0xAC, 0x63, 0x44, 0xBA, 0x0F, 0x45, 0x88, 0x06, 0x7F, 0x4C, 0xA1, 0xFF, 0x2F, 0x1B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BorderTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5C, 0x73, 0x98, 0x49, 0x19, 0x3A, 0x3C, 0x47, 0x97, 0x81, 0x65, 0x68, 0x47, 0xE3, 0xA3, 0x47];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1BoundsAdjustmentTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE2, 0x32, 0xF7, 0x90, 0x92, 0x50, 0x06, 0x46, 0xA8, 0x19, 0x86, 0x51, 0x97, 0x0B, 0xAC, 0xCD];
+            ReadOnlySpan<byte> data = [0x47, 0x22, 0x15, 0x06, 0x50, 0x6F, 0x5A, 0x46, 0x92, 0x45, 0x11, 0x8B, 0xFD, 0x3B, 0x60, 0x07];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2486,142 +1776,42 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1ColorContext1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x75, 0x28, 0xB4, 0x1A, 0x7F, 0xC5, 0xE9, 0x4B, 0xBD, 0x85, 0x9C, 0xD7, 0x8D, 0x6F, 0x55, 0xEE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1LookupTable3D
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x55, 0x98, 0xDD, 0x53, 0xB0, 0xA3, 0x5B, 0x4D, 0x82, 0xE1, 0x26, 0xE2, 0x5C, 0x5E, 0x57, 0x97];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1OffsetTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEA, 0xAD, 0xE6, 0x3F, 0x43, 0x76, 0x53, 0x4F, 0xBD, 0x14, 0xA0, 0xCE, 0x63, 0xF2, 0x40, 0x42];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ResourceTexture
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC3, 0x15, 0x8D, 0x68, 0xB0, 0x02, 0x8D, 0x43, 0xB1, 0x3A, 0xD1, 0xB4, 0x4C, 0x32, 0xC3, 0x9A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1PathGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA5, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometrySink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9F, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RenderInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBD, 0xE1, 0x9A, 0x51, 0x9A, 0xD1, 0x0D, 0x42, 0xB8, 0x49, 0x36, 0x4F, 0x59, 0x47, 0x76, 0xB7];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgGlyphStyle
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x49, 0x17, 0x67, 0xAF, 0x41, 0xD2, 0xB8, 0x4D, 0x8E, 0x41, 0xDC, 0xC2, 0xE5, 0xC1, 0xA4, 0x38];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DrawTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xB6, 0xDC, 0xBF, 0x36, 0x39, 0x97, 0x5D, 0x43, 0xA3, 0x0D, 0xA6, 0x53, 0xBE, 0xFF, 0x6A, 0x6F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgAttribute
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDD, 0xB0, 0xCD, 0xC9, 0xC9, 0xF8, 0x70, 0x4E, 0xB7, 0xC2, 0x30, 0x1C, 0x80, 0x29, 0x2C, 0x5E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1VertexBuffer
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x36, 0x13, 0x8B, 0x9B, 0xA5, 0x00, 0x68, 0x46, 0x92, 0xB7, 0xCE, 0xD5, 0xD8, 0xBF, 0x9B, 0x7B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RectangleGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometryRealization
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD7, 0x07, 0x69, 0xA1, 0x02, 0xBC, 0x01, 0x48, 0x99, 0xE8, 0x8C, 0xF7, 0xF4, 0x85, 0xF7, 0x74];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDXGISurface
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x6C, 0xB5, 0xFC, 0xCA, 0xC3, 0x6A, 0x89, 0x48, 0xBF, 0x47, 0x9E, 0x23, 0xBB, 0xD2, 0x60, 0xEC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Bitmap
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x57, 0x60, 0x29, 0xA2, 0x42, 0xEA, 0x99, 0x40, 0x98, 0x3B, 0x53, 0x9F, 0xB6, 0x50, 0x54, 0x26];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Image
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x75, 0x9F, 0x01, 0x65, 0xA2, 0x8D, 0x7C, 0x49, 0xB3, 0x2C, 0xDF, 0xA3, 0x4E, 0x48, 0xED, 0xE6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Resource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x91, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2636,22 +1826,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1ImageBrush
+    public static ref readonly Guid IID_ID2D1BitmapBrush1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x4D, 0x98, 0x9E, 0xFE, 0x95, 0x3F, 0x7C, 0x40, 0xB5, 0xDB, 0xCB, 0x94, 0xD4, 0xE8, 0xF8, 0x7C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformGraph
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x38, 0x90, 0xD2, 0x13, 0xE6, 0xC3, 0x34, 0x40, 0x90, 0x81, 0x13, 0xB5, 0x3A, 0x41, 0x79, 0x92];
+            ReadOnlySpan<byte> data = [0x53, 0x3A, 0x34, 0x41, 0x1A, 0xE4, 0xA2, 0x49, 0x91, 0xCD, 0x21, 0x79, 0x3B, 0xBB, 0x62, 0xE5];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2662,6 +1842,26 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0xAA, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Brush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA8, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BitmapRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x95, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2696,12 +1896,22 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1BitmapRenderTarget
+    public static ref readonly Guid IID_ID2D1RadialGradientBrush
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x95, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0xAC, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Layer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9B, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2712,6 +1922,26 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0xC2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1StrokeStyle
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9D, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Geometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2756,6 +1986,146 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1BlendTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x32, 0x0B, 0xAC, 0x63, 0x44, 0xBA, 0x0F, 0x45, 0x88, 0x06, 0x7F, 0x4C, 0xA1, 0xFF, 0x2F, 0x1B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ConcreteTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x8A, 0x9D, 0x79, 0x1A, 0xF7, 0x69, 0x4C, 0x4E, 0x9F, 0xED, 0x43, 0x7C, 0xCC, 0x66, 0x84, 0xCC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformNode
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE7, 0xE1, 0xEF, 0xB2, 0x9F, 0x72, 0x02, 0x41, 0x94, 0x9F, 0x50, 0x5F, 0xA2, 0x1B, 0xF6, 0x66];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BorderTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5C, 0x73, 0x98, 0x49, 0x19, 0x3A, 0x3C, 0x47, 0x97, 0x81, 0x65, 0x68, 0x47, 0xE3, 0xA3, 0x47];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BoundsAdjustmentTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE2, 0x32, 0xF7, 0x90, 0x92, 0x50, 0x06, 0x46, 0xA8, 0x19, 0x86, 0x51, 0x97, 0x0B, 0xAC, 0xCD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ColorContext1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x75, 0x28, 0xB4, 0x1A, 0x7F, 0xC5, 0xE9, 0x4B, 0xBD, 0x85, 0x9C, 0xD7, 0x8D, 0x6F, 0x55, 0xEE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RectangleGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SimplifiedGeometrySink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9E, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TessellationSink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1CommandList
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x19, 0x4A, 0xF3, 0xB4, 0x83, 0x23, 0x76, 0x4D, 0x94, 0xF6, 0xEC, 0x34, 0x36, 0x57, 0xC3, 0xDC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1CommandSink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x8A, 0x89, 0xD7, 0x54, 0x61, 0xA0, 0xA7, 0x40, 0xBE, 0xC7, 0xE4, 0x65, 0xBC, 0xBA, 0x2C, 0x4F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1CommandSink5
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x26, 0xDD, 0x47, 0x70, 0xE7, 0xB1, 0xA7, 0x44, 0x95, 0x9A, 0x83, 0x49, 0xE2, 0x14, 0x4F, 0xA8];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GdiMetafile
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC3, 0x3D, 0x54, 0x2F, 0xC1, 0xCF, 0x11, 0x42, 0x86, 0x4F, 0xCF, 0xD9, 0x1C, 0x6F, 0x33, 0x95];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GradientMesh
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x01, 0xE4, 0x92, 0xF2, 0x50, 0xC0, 0xDE, 0x4C, 0x83, 0xD7, 0x04, 0x96, 0x2D, 0x3B, 0x23, 0xC2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1Ink
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2776,112 +2146,32 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1SpriteBatch
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBF, 0x83, 0xC5, 0x4D, 0x10, 0x3A, 0x8A, 0x43, 0x87, 0x22, 0xE9, 0x76, 0x52, 0x24, 0xF1, 0xF1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DCRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x64, 0xBC, 0x51, 0x1C, 0x61, 0xDE, 0xFD, 0x46, 0x98, 0x99, 0x63, 0xA5, 0xD8, 0xF0, 0x39, 0x50];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1Device6
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x14, 0xF9, 0xFE, 0x7B, 0x75, 0x2D, 0xAD, 0x4B, 0xBE, 0x87, 0xE1, 0x8D, 0xDB, 0x07, 0x7B, 0x6D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIDevice
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFA, 0x77, 0xEC, 0x54, 0x77, 0x13, 0xE6, 0x44, 0x8C, 0x32, 0x88, 0xFD, 0x5F, 0x44, 0xC8, 0x4C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GradientMesh
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x01, 0xE4, 0x92, 0xF2, 0x50, 0xC0, 0xDE, 0x4C, 0x83, 0xD7, 0x04, 0x96, 0x2D, 0x3B, 0x23, 0xC2];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1EllipseGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA4, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformedGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ConcreteTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x8A, 0x9D, 0x79, 0x1A, 0xF7, 0x69, 0x4C, 0x4E, 0x9F, 0xED, 0x43, 0x7C, 0xCC, 0x66, 0x84, 0xCC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1AnalysisTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x30, 0xDC, 0x59, 0x03, 0xE6, 0x95, 0x68, 0x45, 0x90, 0x55, 0x27, 0x72, 0x0D, 0x13, 0x0E, 0x93];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1EffectContext1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5A, 0x59, 0xAB, 0x84, 0x81, 0xFC, 0x46, 0x45, 0xBA, 0xCD, 0xE8, 0xEF, 0x4D, 0x8A, 0xBE, 0x7A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1EffectContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6B, 0x91, 0x9F, 0x3D, 0xDC, 0x27, 0xD7, 0x4A, 0xB4, 0xF1, 0x64, 0x94, 0x53, 0x40, 0xF5, 0x63];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GdiMetafile1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE8, 0xF9, 0x69, 0x2E, 0x3F, 0xDD, 0xF9, 0x4B, 0x95, 0xBA, 0xC0, 0x4F, 0x49, 0xD7, 0x88, 0xDF];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GdiMetafileSink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x26, 0x73, 0x23, 0x82, 0x11, 0x81, 0x7C, 0x4F, 0xBC, 0xF4, 0xB5, 0xC1, 0x17, 0x55, 0x64, 0xFE];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2926,6 +2216,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDXGIDevice
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xFA, 0x77, 0xEC, 0x54, 0x77, 0x13, 0xE6, 0x44, 0x8C, 0x32, 0x88, 0xFD, 0x5F, 0x44, 0xC8, 0x4C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1DeviceContext3
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2952,6 +2252,16 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x48, 0xD2, 0x36, 0x78, 0xCC, 0x68, 0xF6, 0x4D, 0xB9, 0xE8, 0xDE, 0x99, 0x1B, 0xF6, 0x2E, 0xB7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext6
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x37, 0x7E, 0x5F, 0x98, 0xD0, 0x4E, 0x19, 0x4A, 0x98, 0xA3, 0x15, 0xB0, 0xED, 0xFD, 0xE3, 0x06];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3016,22 +2326,42 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1RoundedRectangleGeometry
+    public static ref readonly Guid IID_ID2D1GradientStopCollection1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xA3, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0xF4, 0x72, 0x15, 0xAE, 0xD0, 0x5D, 0x77, 0x47, 0x99, 0x8B, 0x92, 0x79, 0x47, 0x2A, 0xE6, 0x3B];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1Transform
+    public static ref readonly Guid IID_ID2D1ImageBrush
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x7D, 0x28, 0x1A, 0xEF, 0x2A, 0x34, 0x76, 0x4F, 0x8F, 0xDB, 0xDA, 0x0D, 0x6E, 0xA9, 0xF9, 0x2B];
+            ReadOnlySpan<byte> data = [0x4D, 0x98, 0x9E, 0xFE, 0x95, 0x3F, 0x7C, 0x40, 0xB5, 0xDB, 0xCB, 0x94, 0xD4, 0xE8, 0xF8, 0x7C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Effect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x43, 0x1A, 0x21, 0x28, 0x89, 0x7D, 0x6F, 0x47, 0x81, 0x81, 0x2D, 0x61, 0x59, 0xB2, 0x20, 0xAD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometryRealization
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD7, 0x07, 0x69, 0xA1, 0x02, 0xBC, 0x01, 0x48, 0x99, 0xE8, 0x8C, 0xF7, 0xF4, 0x85, 0xF7, 0x74];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3046,6 +2376,116 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1LookupTable3D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x55, 0x98, 0xDD, 0x53, 0xB0, 0xA3, 0x5B, 0x4D, 0x82, 0xE1, 0x26, 0xE2, 0x5C, 0x5E, 0x57, 0x97];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ImageSource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE5, 0x64, 0xB6, 0xC9, 0xA1, 0x74, 0x78, 0x43, 0x9A, 0xC2, 0xEE, 0xFC, 0x37, 0xA3, 0xF4, 0xD8];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformedImageSource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE5, 0x79, 0x1F, 0x7F, 0x96, 0x27, 0x6C, 0x41, 0x8F, 0x55, 0x70, 0x0F, 0x91, 0x14, 0x45, 0xE5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgGlyphStyle
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x49, 0x17, 0x67, 0xAF, 0x41, 0xD2, 0xB8, 0x4D, 0x8E, 0x41, 0xDC, 0xC2, 0xE5, 0xC1, 0xA4, 0x38];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgDocument
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4D, 0x8E, 0xB8, 0x86, 0xA4, 0xAF, 0x7B, 0x4D, 0x88, 0xE4, 0x68, 0xA5, 0x1C, 0x4A, 0x0A, 0xEC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DrawInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x32, 0xE6, 0x3C, 0x69, 0x2F, 0x7F, 0xDE, 0x45, 0x93, 0xFE, 0x18, 0xD8, 0x8B, 0x37, 0xAA, 0x21];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RenderInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBD, 0xE1, 0x9A, 0x51, 0x9A, 0xD1, 0x0D, 0x42, 0xB8, 0x49, 0x36, 0x4F, 0x59, 0x47, 0x76, 0xB7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ResourceTexture
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC3, 0x15, 0x8D, 0x68, 0xB0, 0x02, 0x8D, 0x43, 0xB1, 0x3A, 0xD1, 0xB4, 0x4C, 0x32, 0xC3, 0x9A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1VertexBuffer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x36, 0x13, 0x8B, 0x9B, 0xA5, 0x00, 0x68, 0x46, 0x92, 0xB7, 0xCE, 0xD5, 0xD8, 0xBF, 0x9B, 0x7B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DrawTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xB6, 0xDC, 0xBF, 0x36, 0x39, 0x97, 0x5D, 0x43, 0xA3, 0x0D, 0xA6, 0x53, 0xBE, 0xFF, 0x6A, 0x6F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Transform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x7D, 0x28, 0x1A, 0xEF, 0x2A, 0x34, 0x76, 0x4F, 0x8F, 0xDB, 0xDA, 0x0D, 0x6E, 0xA9, 0xF9, 0x2B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1DrawingStateBlock1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3056,62 +2496,102 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1GradientStopCollection1
+    public static ref readonly Guid IID_ID2D1Properties
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xF4, 0x72, 0x15, 0xAE, 0xD0, 0x5D, 0x77, 0x47, 0x99, 0x8B, 0x92, 0x79, 0x47, 0x2A, 0xE6, 0x3B];
+            ReadOnlySpan<byte> data = [0xD7, 0x73, 0x34, 0x48, 0x46, 0xCD, 0x9D, 0x4F, 0x9D, 0x3A, 0x31, 0x12, 0xAA, 0x80, 0x15, 0x9D];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1EffectImpl
+    public static ref readonly Guid IID_ID2D1EffectContext2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x3F, 0xFD, 0x48, 0xA2, 0x6C, 0x3E, 0x63, 0x4E, 0x9F, 0x03, 0x7F, 0x68, 0xEC, 0xC9, 0x1D, 0xB9];
+            ReadOnlySpan<byte> data = [0xA0, 0xD2, 0x7A, 0x57, 0xC7, 0x9F, 0xDA, 0x4D, 0x8B, 0x18, 0xDA, 0xB8, 0x10, 0x14, 0x00, 0x52];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1ComputeInfo
+    public static ref readonly Guid IID_ID2D1EffectContext1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x4B, 0xB1, 0x98, 0x55, 0xD7, 0x9F, 0xB7, 0x48, 0x9B, 0xDB, 0x8F, 0x09, 0x64, 0xEB, 0x38, 0xBC];
+            ReadOnlySpan<byte> data = [0x5A, 0x59, 0xAB, 0x84, 0x81, 0xFC, 0x46, 0x45, 0xBA, 0xCD, 0xE8, 0xEF, 0x4D, 0x8A, 0xBE, 0x7A];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1GdiInteropRenderTarget
+    public static ref readonly Guid IID_ID2D1EffectContext
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xC3, 0x51, 0xDB, 0xE0, 0x77, 0x6F, 0xAE, 0x4B, 0xB3, 0xD5, 0xE4, 0x75, 0x09, 0xB3, 0x58, 0x38];
+            ReadOnlySpan<byte> data = [0x6B, 0x91, 0x9F, 0x3D, 0xDC, 0x27, 0xD7, 0x4A, 0xB4, 0xF1, 0x64, 0x94, 0x53, 0x40, 0xF5, 0x63];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDWriteRenderingParams3
+    public static ref readonly Guid IID_ID2D1OffsetTransform
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xAA, 0x4B, 0x92, 0xB7, 0x1B, 0x39, 0x2A, 0x41, 0x8C, 0x5C, 0xE4, 0x4C, 0xC2, 0xD8, 0x67, 0xDC];
+            ReadOnlySpan<byte> data = [0xEA, 0xAD, 0xE6, 0x3F, 0x43, 0x76, 0x53, 0x4F, 0xBD, 0x14, 0xA0, 0xCE, 0x63, 0xF2, 0x40, 0x42];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1GdiMetafileSink1
+    public static ref readonly Guid IID_ID2D1EllipseGeometry
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x6B, 0xCB, 0x0E, 0xFD, 0xE6, 0x91, 0x1E, 0x41, 0x86, 0x55, 0x39, 0x5E, 0x76, 0x0F, 0x91, 0xB4];
+            ReadOnlySpan<byte> data = [0xA4, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Factory7
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD3, 0xBD, 0xC2, 0xBD, 0x6C, 0xB9, 0xE6, 0x4D, 0xBD, 0xF7, 0x99, 0xD4, 0x74, 0x54, 0x54, 0xDE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometryGroup
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA6, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformedGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1PathGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA5, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3126,82 +2606,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1GdiMetafile
+    public static ref readonly Guid IID_ID2D1PathGeometry1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xC3, 0x3D, 0x54, 0x2F, 0xC1, 0xCF, 0x11, 0x42, 0x86, 0x4F, 0xCF, 0xD9, 0x1C, 0x6F, 0x33, 0x95];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1HwndRenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x98, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Factory1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x62, 0xD3, 0x12, 0xBB, 0xEE, 0xDA, 0x9A, 0x4B, 0xAA, 0x1D, 0x14, 0xBA, 0x40, 0x1C, 0xFA, 0x1F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1CommandSink5
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x26, 0xDD, 0x47, 0x70, 0xE7, 0xB1, 0xA7, 0x44, 0x95, 0x9A, 0x83, 0x49, 0xE2, 0x14, 0x4F, 0xA8];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ComputeTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x3C, 0x57, 0x85, 0x0D, 0xE3, 0x01, 0x7D, 0x4F, 0xBF, 0xD9, 0x0D, 0x60, 0x60, 0x8B, 0xF3, 0xC3];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1CommandList
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x19, 0x4A, 0xF3, 0xB4, 0x83, 0x23, 0x76, 0x4D, 0x94, 0xF6, 0xEC, 0x34, 0x36, 0x57, 0xC3, 0xDC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SourceTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDD, 0x00, 0x18, 0xDB, 0x34, 0x0C, 0xF9, 0x4C, 0xBE, 0x90, 0x31, 0xCC, 0x0A, 0x56, 0x53, 0xE1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1CommandSink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x8A, 0x89, 0xD7, 0x54, 0x61, 0xA0, 0xA7, 0x40, 0xBE, 0xC7, 0xE4, 0x65, 0xBC, 0xBA, 0x2C, 0x4F];
+            ReadOnlySpan<byte> data = [0xD2, 0xA2, 0xBA, 0x62, 0x54, 0xAB, 0xB7, 0x41, 0xB8, 0x72, 0x78, 0x7E, 0x01, 0x06, 0xA4, 0x21];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3256,12 +2666,152 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDXGIAdapter
+    public static ref readonly Guid IID_ID2D1Factory1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xE1, 0xE7, 0x11, 0x24, 0xAC, 0x12, 0xCF, 0x4C, 0xBD, 0x14, 0x97, 0x98, 0xE8, 0x53, 0x4D, 0xC0];
+            ReadOnlySpan<byte> data = [0x62, 0xD3, 0x12, 0xBB, 0xEE, 0xDA, 0x9A, 0x4B, 0xAA, 0x1D, 0x14, 0xBA, 0x40, 0x1C, 0xFA, 0x1F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometrySink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9F, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1HwndRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x98, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Multithread
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBC, 0xE7, 0xE6, 0x31, 0xFF, 0xE0, 0x46, 0x4D, 0x8C, 0x64, 0xA0, 0xA8, 0xC4, 0x1C, 0x15, 0xD3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RoundedRectangleGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA3, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SourceTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDD, 0x00, 0x18, 0xDB, 0x34, 0x0C, 0xF9, 0x4C, 0xBE, 0x90, 0x31, 0xCC, 0x0A, 0x56, 0x53, 0xE1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgAttribute
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDD, 0xB0, 0xCD, 0xC9, 0xC9, 0xF8, 0x70, 0x4E, 0xB7, 0xC2, 0x30, 0x1C, 0x80, 0x29, 0x2C, 0x5E];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgElement
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA6, 0x67, 0x7B, 0xAC, 0x3E, 0x18, 0xC1, 0x49, 0xA8, 0x23, 0x0E, 0xBE, 0x40, 0xB0, 0xDB, 0x29];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgPaint
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0A, 0xAB, 0x9B, 0xD5, 0xA2, 0x68, 0x5B, 0x45, 0xA5, 0xDC, 0x9E, 0xB2, 0x85, 0x4E, 0x24, 0x90];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgStrokeDashArray
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x52, 0xCA, 0xC0, 0xF1, 0xA3, 0x92, 0x00, 0x4F, 0xB4, 0xCE, 0xF3, 0x56, 0x91, 0xEF, 0xD9, 0xD9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgPointCollection
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0D, 0x4C, 0xBE, 0x9D, 0x72, 0x35, 0xD9, 0x4D, 0x98, 0x25, 0x55, 0x30, 0x81, 0x3B, 0xB7, 0x12];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgPathData
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF4, 0xE4, 0x95, 0xC0, 0x98, 0xBB, 0xD6, 0x43, 0x97, 0x45, 0x4D, 0x1B, 0x84, 0xEC, 0x98, 0x88];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformGraph
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x38, 0x90, 0xD2, 0x13, 0xE6, 0xC3, 0x34, 0x40, 0x90, 0x81, 0x13, 0xB5, 0x3A, 0x41, 0x79, 0x92];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ComputeInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4B, 0xB1, 0x98, 0x55, 0xD7, 0x9F, 0xB7, 0x48, 0x9B, 0xDB, 0x8F, 0x09, 0x64, 0xEB, 0x38, 0xBC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ComputeTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x3C, 0x57, 0x85, 0x0D, 0xE3, 0x01, 0x7D, 0x4F, 0xBF, 0xD9, 0x0D, 0x60, 0x60, 0x8B, 0xF3, 0xC3];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3276,162 +2826,72 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID3D11DeviceContext2
+    public static ref readonly Guid IID_IDXGIAdapter
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x32, 0x5B, 0x0D, 0x42, 0x0C, 0xB9, 0xA4, 0x4D, 0xBE, 0xF0, 0x35, 0x9F, 0x6A, 0x24, 0xA8, 0x3A];
+            ReadOnlySpan<byte> data = [0xE1, 0xE7, 0x11, 0x24, 0xAC, 0x12, 0xCF, 0x4C, 0xBD, 0x14, 0x97, 0x98, 0xE8, 0x53, 0x4D, 0xC0];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11DeviceContext1
+    public static ref readonly Guid IID_IDWriteRenderingParams3
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xAA, 0x6F, 0x2C, 0xBB, 0xFB, 0xB5, 0x82, 0x40, 0x8E, 0x6B, 0x38, 0x8B, 0x8C, 0xFA, 0x90, 0xE1];
+            ReadOnlySpan<byte> data = [0xAA, 0x4B, 0x92, 0xB7, 0x1B, 0x39, 0x2A, 0x41, 0x8C, 0x5C, 0xE4, 0x4C, 0xC2, 0xD8, 0x67, 0xDC];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Resource
+    public static ref readonly Guid IID_ID2D1EffectImpl
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xF3, 0x63, 0x8E, 0xDC, 0x2B, 0xD1, 0x52, 0x49, 0xB4, 0x7B, 0x5E, 0x45, 0x02, 0x6A, 0x86, 0x2D];
+            ReadOnlySpan<byte> data = [0x3F, 0xFD, 0x48, 0xA2, 0x6C, 0x3E, 0x63, 0x4E, 0x9F, 0x03, 0x7F, 0x68, 0xEC, 0xC9, 0x1D, 0xB9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11DeviceContext
+    public static ref readonly Guid IID_ID2D1GdiInteropRenderTarget
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x6C, 0xA9, 0xBF, 0xC0, 0x89, 0xE0, 0xFB, 0x44, 0x8E, 0xAF, 0x26, 0xF8, 0x79, 0x61, 0x90, 0xDA];
+            ReadOnlySpan<byte> data = [0xC3, 0x51, 0xDB, 0xE0, 0x77, 0x6F, 0xAE, 0x4B, 0xB3, 0xD5, 0xE4, 0x75, 0x09, 0xB3, 0x58, 0x38];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Multithread
+    public static ref readonly Guid IID_ID2D1GdiMetafile1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x00, 0x4E, 0x7E, 0x9B, 0x2C, 0x34, 0x06, 0x41, 0xA1, 0x9F, 0x4F, 0x27, 0x04, 0xF6, 0x89, 0xF0];
+            ReadOnlySpan<byte> data = [0xE8, 0xF9, 0x69, 0x2E, 0x3F, 0xDD, 0xF9, 0x4B, 0x95, 0xBA, 0xC0, 0x4F, 0x49, 0xD7, 0x88, 0xDF];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11DeviceContext4
+    public static ref readonly Guid IID_ID2D1GdiMetafileSink
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xDA, 0x00, 0x76, 0x91, 0x8C, 0xF5, 0x33, 0x4C, 0x98, 0xD8, 0x3E, 0x15, 0xB3, 0x90, 0xFA, 0x24];
+            ReadOnlySpan<byte> data = [0x26, 0x73, 0x23, 0x82, 0x11, 0x81, 0x7C, 0x4F, 0xBC, 0xF4, 0xB5, 0xC1, 0x17, 0x55, 0x64, 0xFE];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11DeviceContext3
+    public static ref readonly Guid IID_ID2D1GdiMetafileSink1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x1D, 0xC0, 0xE3, 0xB4, 0x9E, 0xE7, 0x37, 0x46, 0x91, 0xB2, 0x51, 0x0E, 0x9F, 0x4C, 0x9B, 0x8F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11ShaderResourceView
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE0, 0x6F, 0xE0, 0xB0, 0x92, 0x81, 0x1A, 0x4E, 0xB1, 0xCA, 0x36, 0xD7, 0x41, 0x47, 0x10, 0xB2];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11DeviceChild
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC8, 0xE5, 0x41, 0x18, 0xB0, 0x16, 0x9B, 0x48, 0xBC, 0xC8, 0x44, 0xCF, 0xB0, 0xD5, 0xDE, 0xAE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11Texture1D
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x27, 0x5C, 0xFB, 0xF8, 0xB3, 0xC6, 0x75, 0x4F, 0xA4, 0xC8, 0x43, 0x9A, 0xF2, 0xEF, 0x56, 0x4C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11PixelShader
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0D, 0xE4, 0x82, 0xEA, 0xDC, 0x51, 0x33, 0x4F, 0x93, 0xD4, 0xDB, 0x7C, 0x91, 0x25, 0xAE, 0x8C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11DepthStencilState
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFB, 0x3E, 0x82, 0x03, 0x8F, 0x8D, 0x1C, 0x4E, 0x9A, 0xA2, 0xF6, 0x4B, 0xB2, 0xCB, 0xFD, 0xF1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11VertexShader
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x64, 0x1D, 0x30, 0x3B, 0x78, 0xD6, 0x89, 0x42, 0x88, 0x97, 0x22, 0xF8, 0x92, 0x8B, 0x72, 0xF3];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11RenderTargetView
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x67, 0xA0, 0xDB, 0xDF, 0x8D, 0x0B, 0x65, 0x48, 0x87, 0x5B, 0xD7, 0xB4, 0x51, 0x6C, 0xC1, 0x64];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11UnorderedAccessView
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x09, 0xF5, 0xAC, 0x28, 0x5C, 0x7F, 0xF6, 0x48, 0x86, 0x11, 0xF3, 0x16, 0x01, 0x0A, 0x63, 0x80];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11Texture2D
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF2, 0xAA, 0x15, 0x6F, 0x08, 0xD2, 0x89, 0x4E, 0x9A, 0xB4, 0x48, 0x95, 0x35, 0xD3, 0x4F, 0x9C];
+            ReadOnlySpan<byte> data = [0x6B, 0xCB, 0x0E, 0xFD, 0xE6, 0x91, 0x1E, 0x41, 0x86, 0x55, 0x39, 0x5E, 0x76, 0x0F, 0x91, 0xB4];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3446,6 +2906,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID3D11DeviceChild
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC8, 0xE5, 0x41, 0x18, 0xB0, 0x16, 0x9B, 0x48, 0xBC, 0xC8, 0x44, 0xCF, 0xB0, 0xD5, 0xDE, 0xAE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID3D11Buffer
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3456,32 +2926,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Texture3D
+    public static ref readonly Guid IID_ID3D11Resource
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x6E, 0x86, 0x7E, 0x03, 0x6D, 0xF5, 0x57, 0x43, 0xA8, 0xAF, 0x9D, 0xAB, 0xBE, 0x6E, 0x25, 0x0E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11SamplerState
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x51, 0xEA, 0x6F, 0xDA, 0x4C, 0x56, 0x87, 0x44, 0x98, 0x10, 0xF0, 0xD0, 0xF9, 0xB4, 0xE3, 0xA5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11InputLayout
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDC, 0x9D, 0x81, 0xE4, 0xF0, 0x4C, 0x25, 0x40, 0xBD, 0x26, 0x5D, 0xE8, 0x2A, 0x3E, 0x07, 0xB7];
+            ReadOnlySpan<byte> data = [0xF3, 0x63, 0x8E, 0xDC, 0x2B, 0xD1, 0x52, 0x49, 0xB4, 0x7B, 0x5E, 0x45, 0x02, 0x6A, 0x86, 0x2D];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3496,12 +2946,102 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID3D11Debug
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x33, 0x22, 0xCF, 0x79, 0x36, 0x75, 0x48, 0x49, 0x9D, 0x36, 0x1E, 0x46, 0x92, 0xDC, 0x57, 0x60];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11DepthStencilState
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xFB, 0x3E, 0x82, 0x03, 0x8F, 0x8D, 0x1C, 0x4E, 0x9A, 0xA2, 0xF6, 0x4B, 0xB2, 0xCB, 0xFD, 0xF1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID3D11DepthStencilView
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x2A, 0xC9, 0xDA, 0x9F, 0x76, 0x18, 0xC3, 0x48, 0xAF, 0xAD, 0x25, 0xB9, 0x4F, 0x84, 0xA9, 0xB6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11DeviceContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6C, 0xA9, 0xBF, 0xC0, 0x89, 0xE0, 0xFB, 0x44, 0x8E, 0xAF, 0x26, 0xF8, 0x79, 0x61, 0x90, 0xDA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11InputLayout
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDC, 0x9D, 0x81, 0xE4, 0xF0, 0x4C, 0x25, 0x40, 0xBD, 0x26, 0x5D, 0xE8, 0x2A, 0x3E, 0x07, 0xB7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11VertexShader
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x64, 0x1D, 0x30, 0x3B, 0x78, 0xD6, 0x89, 0x42, 0x88, 0x97, 0x22, 0xF8, 0x92, 0x8B, 0x72, 0xF3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11PixelShader
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0D, 0xE4, 0x82, 0xEA, 0xDC, 0x51, 0x33, 0x4F, 0x93, 0xD4, 0xDB, 0x7C, 0x91, 0x25, 0xAE, 0x8C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11ShaderResourceView
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE0, 0x6F, 0xE0, 0xB0, 0x92, 0x81, 0x1A, 0x4E, 0xB1, 0xCA, 0x36, 0xD7, 0x41, 0x47, 0x10, 0xB2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11SamplerState
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x51, 0xEA, 0x6F, 0xDA, 0x4C, 0x56, 0x87, 0x44, 0x98, 0x10, 0xF0, 0xD0, 0xF9, 0xB4, 0xE3, 0xA5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11UnorderedAccessView
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x09, 0xF5, 0xAC, 0x28, 0x5C, 0x7F, 0xF6, 0x48, 0x86, 0x11, 0xF3, 0x16, 0x01, 0x0A, 0x63, 0x80];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3516,42 +3056,92 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Debug
+    public static ref readonly Guid IID_ID3D11RenderTargetView
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x33, 0x22, 0xCF, 0x79, 0x36, 0x75, 0x48, 0x49, 0x9D, 0x36, 0x1E, 0x46, 0x92, 0xDC, 0x57, 0x60];
+            ReadOnlySpan<byte> data = [0x67, 0xA0, 0xDB, 0xDF, 0x8D, 0x0B, 0x65, 0x48, 0x87, 0x5B, 0xD7, 0xB4, 0x51, 0x6C, 0xC1, 0x64];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Device3
+    public static ref readonly Guid IID_ID3D11Texture2D
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x37, 0x8C, 0x5C, 0xA0, 0xC6, 0xD2, 0x32, 0x47, 0xB3, 0xA0, 0x9C, 0xE0, 0xB0, 0xDC, 0x9A, 0xE6];
+            ReadOnlySpan<byte> data = [0xF2, 0xAA, 0x15, 0x6F, 0x08, 0xD2, 0x89, 0x4E, 0x9A, 0xB4, 0x48, 0x95, 0x35, 0xD3, 0x4F, 0x9C];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Device5
+    public static ref readonly Guid IID_ID3D11DeviceContext1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x02, 0xE2, 0xFD, 0x8F, 0xE7, 0xA0, 0xDF, 0x45, 0x9E, 0x01, 0xE8, 0x37, 0x80, 0x1B, 0x5E, 0xA0];
+            ReadOnlySpan<byte> data = [0xAA, 0x6F, 0x2C, 0xBB, 0xFB, 0xB5, 0x82, 0x40, 0x8E, 0x6B, 0x38, 0x8B, 0x8C, 0xFA, 0x90, 0xE1];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Device4
+    public static ref readonly Guid IID_ID3D11DeviceContext2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x71, 0xAB, 0x92, 0x89, 0xE6, 0x02, 0x8D, 0x4B, 0xBA, 0x48, 0xB0, 0x56, 0xDC, 0xDA, 0x42, 0xC4];
+            ReadOnlySpan<byte> data = [0x32, 0x5B, 0x0D, 0x42, 0x0C, 0xB9, 0xA4, 0x4D, 0xBE, 0xF0, 0x35, 0x9F, 0x6A, 0x24, 0xA8, 0x3A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11DeviceContext3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1D, 0xC0, 0xE3, 0xB4, 0x9E, 0xE7, 0x37, 0x46, 0x91, 0xB2, 0x51, 0x0E, 0x9F, 0x4C, 0x9B, 0x8F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11DeviceContext4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDA, 0x00, 0x76, 0x91, 0x8C, 0xF5, 0x33, 0x4C, 0x98, 0xD8, 0x3E, 0x15, 0xB3, 0x90, 0xFA, 0x24];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Multithread
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x00, 0x4E, 0x7E, 0x9B, 0x2C, 0x34, 0x06, 0x41, 0xA1, 0x9F, 0x4F, 0x27, 0x04, 0xF6, 0x89, 0xF0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Texture1D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x27, 0x5C, 0xFB, 0xF8, 0xB3, 0xC6, 0x75, 0x4F, 0xA4, 0xC8, 0x43, 0x9A, 0xF2, 0xEF, 0x56, 0x4C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Texture3D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6E, 0x86, 0x7E, 0x03, 0x6D, 0xF5, 0x57, 0x43, 0xA8, 0xAF, 0x9D, 0xAB, 0xBE, 0x6E, 0x25, 0x0E];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3566,22 +3156,52 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Device
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDB, 0x6D, 0x6F, 0xDB, 0x77, 0xAC, 0x88, 0x4E, 0x82, 0x53, 0x81, 0x9D, 0xF9, 0xBB, 0xF1, 0x40];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID3D11Device2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xFA, 0xDF, 0x06, 0x9D, 0xE5, 0xD1, 0x07, 0x4D, 0x83, 0xA8, 0x1B, 0xB1, 0x23, 0xF2, 0xF8, 0x41];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Device3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x37, 0x8C, 0x5C, 0xA0, 0xC6, 0xD2, 0x32, 0x47, 0xB3, 0xA0, 0x9C, 0xE0, 0xB0, 0xDC, 0x9A, 0xE6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Device4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x71, 0xAB, 0x92, 0x89, 0xE6, 0x02, 0x8D, 0x4B, 0xBA, 0x48, 0xB0, 0x56, 0xDC, 0xDA, 0x42, 0xC4];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Device5
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0xE2, 0xFD, 0x8F, 0xE7, 0xA0, 0xDF, 0x45, 0x9E, 0x01, 0xE8, 0x37, 0x80, 0x1B, 0x5E, 0xA0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Device
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDB, 0x6D, 0x6F, 0xDB, 0x77, 0xAC, 0x88, 0x4E, 0x82, 0x53, 0x81, 0x9D, 0xF9, 0xBB, 0xF1, 0x40];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3596,42 +3216,452 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFontCollection
+    public static ref readonly Guid IID_IDCompositionDevice
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x02, 0xEE, 0x4C, 0xA8, 0xEA, 0x3E, 0xEE, 0x4E, 0xA8, 0x27, 0x87, 0xC1, 0xA0, 0x2A, 0x0F, 0xCC];
+            ReadOnlySpan<byte> data = [0x3A, 0xA9, 0x7E, 0xC3, 0xAA, 0xE7, 0x0D, 0x45, 0xB1, 0x6F, 0x97, 0x46, 0xCB, 0x04, 0x07, 0xF3];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFontFamily
+    public static ref readonly Guid IID_IDCompositionAffineTransform2DEffect
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xEF, 0xD8, 0x20, 0xDA, 0x2A, 0x81, 0x43, 0x4C, 0x98, 0x02, 0x62, 0xEC, 0x4A, 0xBD, 0x7A, 0xDD];
+            ReadOnlySpan<byte> data = [0xE8, 0xB9, 0x74, 0x0B, 0xD6, 0xCD, 0x2F, 0x49, 0xBB, 0xBC, 0x5E, 0xD3, 0x21, 0x57, 0x02, 0x6D];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDWriteTextLayout4
+    public static ref readonly Guid IID_IDCompositionFilterEffect
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x42, 0xBF, 0xA9, 0x05, 0x3F, 0x22, 0x41, 0x44, 0xB5, 0xFB, 0x82, 0x63, 0x68, 0x5F, 0x55, 0xE9];
+            ReadOnlySpan<byte> data = [0xD5, 0x21, 0xC4, 0x30, 0xB2, 0x8C, 0x9F, 0x4E, 0xB1, 0x33, 0x37, 0xBE, 0x27, 0x0D, 0x4A, 0xC2];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDWriteTextRenderer1
+    public static ref readonly Guid IID_IDCompositionAnimation
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x34, 0xE9, 0xE0, 0xD3, 0xA0, 0x22, 0x7E, 0x42, 0xAA, 0xE4, 0x7D, 0x95, 0x74, 0xB5, 0x9D, 0xB1];
+            ReadOnlySpan<byte> data = [0xD9, 0x91, 0xFD, 0xCB, 0xB2, 0x51, 0xE4, 0x45, 0xB3, 0xDE, 0xD1, 0x9C, 0xCF, 0xB8, 0x63, 0xC5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionDesktopDevice
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xFE, 0x33, 0x46, 0x5F, 0x08, 0x1E, 0xB8, 0x4C, 0x8C, 0x75, 0xCE, 0x24, 0x33, 0x3F, 0x56, 0x02];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionDevice2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x8D, 0x46, 0xF6, 0x75, 0x8E, 0x1B, 0x7C, 0x44, 0x9B, 0xC6, 0x75, 0xFE, 0xA8, 0x0B, 0x5B, 0x25];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4C, 0xD0, 0xCD, 0xEA, 0x7E, 0x11, 0x17, 0x4E, 0x88, 0xF4, 0xD1, 0xB1, 0x2B, 0x0E, 0x3D, 0x89];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionSurface
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x53, 0x49, 0x8A, 0xBB, 0x99, 0x2C, 0x5A, 0x4F, 0x96, 0xF5, 0x48, 0x19, 0x02, 0x7F, 0xA3, 0xAC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionVirtualSurface
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x51, 0x1C, 0x47, 0xAE, 0x53, 0x5F, 0x24, 0x4A, 0x8D, 0x3E, 0xD0, 0xC3, 0x9C, 0x30, 0xB3, 0xF0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionVisual2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x39, 0x16, 0xDE, 0xE8, 0x31, 0x43, 0x26, 0x4B, 0xBC, 0x5F, 0x6A, 0x32, 0x1D, 0x34, 0x7A, 0x85];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionRectangleClip
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x7D, 0xAD, 0x42, 0x98, 0xCF, 0xD9, 0x08, 0x49, 0xAE, 0xD7, 0x48, 0xB5, 0x1D, 0xA5, 0xE7, 0xC2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionDevice3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x06, 0xCB, 0x87, 0x09, 0x16, 0xF9, 0xBF, 0x48, 0x8D, 0x35, 0xCE, 0x76, 0x41, 0x78, 0x1B, 0xD9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionDeviceDebug
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4A, 0xC6, 0xA3, 0xA1, 0x4F, 0x22, 0x81, 0x4A, 0x97, 0x73, 0x4F, 0x03, 0xA8, 0x9D, 0x3C, 0x6C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x8F, 0xB0, 0x81, 0xEC, 0xCB, 0xBF, 0x8D, 0x4E, 0xB1, 0x93, 0xA9, 0x15, 0x58, 0x79, 0x99, 0xE8];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionEffectGroup
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x74, 0x9A, 0x92, 0xA7, 0xB2, 0xE6, 0xD6, 0x4B, 0x8B, 0x95, 0x40, 0x40, 0x11, 0x9C, 0xA3, 0x4D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionGaussianBlurEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xB7, 0xD0, 0xD4, 0x45, 0xD4, 0x1B, 0x4E, 0x45, 0x88, 0x94, 0x2B, 0xFA, 0x68, 0x44, 0x30, 0x33];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionHueRotationEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x20, 0xF9, 0xB9, 0x6D, 0x70, 0x07, 0x81, 0x47, 0xB0, 0xC6, 0x38, 0x19, 0x12, 0xF9, 0xD1, 0x67];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionLinearTransferEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5B, 0xEE, 0x05, 0x43, 0xA0, 0xC4, 0x88, 0x4C, 0x93, 0x85, 0x67, 0x12, 0x4E, 0x01, 0x76, 0x83];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionMatrixTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x07, 0xFF, 0xCD, 0x16, 0x03, 0xC5, 0x9C, 0x41, 0x83, 0xF2, 0x09, 0x65, 0xC7, 0xAF, 0x1F, 0xA6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA7, 0xFA, 0x55, 0xFD, 0xE0, 0x37, 0x20, 0x4C, 0x95, 0xD2, 0x9B, 0xE4, 0x5B, 0xC3, 0x3F, 0x55];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionMatrixTransform3D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF0, 0x63, 0x33, 0x4B, 0x3B, 0x64, 0xB7, 0x41, 0xB6, 0xE0, 0xCC, 0xF2, 0x2D, 0x34, 0x46, 0x7C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionTransform3D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x22, 0x57, 0x18, 0x71, 0x6B, 0x24, 0xF2, 0x41, 0xAA, 0xD1, 0x04, 0x43, 0xF7, 0xF4, 0xBF, 0xC2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionClip
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x03, 0x37, 0xAC, 0x64, 0x3F, 0x9D, 0xEC, 0x45, 0xA1, 0x09, 0x7C, 0xAC, 0x0E, 0x7A, 0x13, 0xA7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionRotateTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x3C, 0xD8, 0x1E, 0x64, 0x96, 0xAE, 0xC5, 0x46, 0x90, 0xDC, 0x32, 0x77, 0x4C, 0xC5, 0xC6, 0xD5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionRotateTransform3D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x3F, 0xB2, 0xF5, 0xD8, 0x29, 0xD4, 0x91, 0x4A, 0xB5, 0x5A, 0xD2, 0xF4, 0x5F, 0xD7, 0x5B, 0x18];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionSaturationEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDA, 0xEB, 0x8D, 0xA0, 0x58, 0x32, 0xA4, 0x4F, 0x9F, 0x16, 0x91, 0x74, 0xD3, 0xFE, 0x93, 0xB1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionScaleTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x14, 0xE9, 0xFD, 0x71, 0xEF, 0x40, 0xEF, 0x45, 0xBD, 0x51, 0x68, 0xB0, 0x37, 0xC3, 0x39, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionScaleTransform3D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xAD, 0x9E, 0x9E, 0x2A, 0x4B, 0x36, 0x15, 0x4B, 0xA7, 0xC4, 0xA1, 0x99, 0x7F, 0x78, 0xB3, 0x89];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionShadowEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC0, 0x8A, 0xD1, 0x4A, 0xD2, 0xCF, 0x2F, 0x4C, 0xBB, 0x62, 0x96, 0xE5, 0x4F, 0xDB, 0x68, 0x79];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionSkewTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x35, 0xA7, 0x7A, 0xE5, 0xDB, 0xDC, 0x72, 0x4C, 0x9C, 0x61, 0x05, 0x91, 0xF5, 0x88, 0x89, 0xEE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionSurfaceFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x12, 0xBC, 0x34, 0xE3, 0x37, 0x39, 0x02, 0x4E, 0x85, 0xEB, 0xFC, 0xF4, 0xEB, 0x30, 0xD2, 0xC8];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionTableTransferEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE2, 0x82, 0x7E, 0x9B, 0xC5, 0x69, 0xB4, 0x4E, 0xA5, 0xF5, 0xA7, 0x03, 0x3F, 0x51, 0x32, 0xCD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionVisual
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9D, 0x05, 0x93, 0x4D, 0x7B, 0x09, 0x51, 0x46, 0x9A, 0x60, 0xF0, 0xF2, 0x51, 0x16, 0xE2, 0xF3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionTranslateTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x22, 0x11, 0x79, 0x06, 0xF0, 0xC6, 0x7D, 0x41, 0x83, 0x23, 0x26, 0x9E, 0x98, 0x7F, 0x59, 0x54];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionTranslateTransform3D
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4B, 0x6D, 0x63, 0x91, 0xA1, 0x9B, 0x32, 0x45, 0xAA, 0xF7, 0xE3, 0x34, 0x49, 0x94, 0xD7, 0x88];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionTurbulenceEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDA, 0x5B, 0xA5, 0xA6, 0x9C, 0xC0, 0xF3, 0x49, 0x91, 0x93, 0xA4, 0x19, 0x22, 0xC8, 0x97, 0x15];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionVisual3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x62, 0xF4, 0x75, 0x27, 0xC1, 0xB6, 0x15, 0x40, 0xB0, 0xBE, 0xB3, 0xE7, 0xD6, 0xA4, 0x97, 0x6D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionVisualDebug
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x08, 0xB8, 0xD2, 0xFE, 0xB4, 0x5E, 0xA0, 0x43, 0xAE, 0xA3, 0x35, 0xF6, 0x52, 0x80, 0xF9, 0x1B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionArithmeticCompositeEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA8, 0xDF, 0x67, 0x3B, 0xDD, 0xE3, 0x61, 0x4E, 0xB6, 0x40, 0x46, 0xC2, 0xF3, 0xD7, 0x39, 0xDC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionBlendEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0A, 0xDC, 0xEC, 0x33, 0x8A, 0x57, 0x11, 0x4A, 0x9C, 0x14, 0x0C, 0xB9, 0x05, 0x17, 0xF9, 0xC5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionBrightnessEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6E, 0x49, 0x27, 0x60, 0x3A, 0xCB, 0xAB, 0x49, 0x93, 0x4F, 0xD7, 0x98, 0xDA, 0x4F, 0x7D, 0xA6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionColorMatrixEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x22, 0x0A, 0x17, 0xC1, 0xE2, 0x3C, 0x66, 0x49, 0x90, 0xD4, 0x55, 0x40, 0x8B, 0xFC, 0x84, 0xC4];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDCompositionCompositeEffect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC0, 0x16, 0x66, 0x57, 0x31, 0xA2, 0x4D, 0x49, 0xA3, 0x8D, 0x00, 0xFD, 0x5E, 0xC4, 0xDB, 0x46];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTextAnalysisSource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x58, 0x1A, 0x8E, 0x68, 0x94, 0x50, 0xC8, 0x47, 0xAD, 0xC8, 0xFB, 0xCE, 0xA6, 0x0A, 0xE9, 0x2B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteNumberSubstitution
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC9, 0x5C, 0x88, 0x14, 0xB0, 0xBA, 0x90, 0x4F, 0xB6, 0xED, 0x5C, 0x36, 0x6A, 0x2C, 0xD0, 0x3D];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3646,42 +3676,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteTextFormat3
+    public static ref readonly Guid IID_IDWriteColorGlyphRunEnumerator1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x41, 0x56, 0x3B, 0x6D, 0x50, 0xE5, 0x0D, 0x43, 0xA8, 0x5B, 0xB7, 0xBF, 0x48, 0xA9, 0x34, 0x27];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteInlineObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE3, 0xFD, 0x39, 0x83, 0x6F, 0x10, 0xAB, 0x47, 0x83, 0x73, 0x1C, 0x62, 0x95, 0xEB, 0x10, 0xB3];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteFontFallback
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF9, 0x08, 0xA0, 0xEF, 0xA1, 0xF7, 0xBF, 0x48, 0xB0, 0x5C, 0xF2, 0x24, 0x71, 0x3C, 0xC0, 0xFF];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteFontFallbackBuilder
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x06, 0x2D, 0x88, 0xFD, 0xBA, 0x8A, 0xB8, 0x4F, 0xB8, 0x49, 0x8B, 0xE8, 0xB7, 0x3E, 0x14, 0xDE];
+            ReadOnlySpan<byte> data = [0xDA, 0x86, 0x5F, 0x7C, 0xA1, 0xC7, 0x05, 0x4F, 0xB8, 0xE1, 0x55, 0xA1, 0x79, 0xFE, 0x5A, 0x35];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3706,32 +3706,72 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDWriteFontFamily
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEF, 0xD8, 0x20, 0xDA, 0x2A, 0x81, 0x43, 0x4C, 0x98, 0x02, 0x62, 0xEC, 0x4A, 0xBD, 0x7A, 0xDD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontCollection
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0xEE, 0x4C, 0xA8, 0xEA, 0x3E, 0xEE, 0x4E, 0xA8, 0x27, 0x87, 0xC1, 0xA0, 0x2A, 0x0F, 0xCC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontFace6
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1B, 0xFE, 0xB1, 0xC4, 0x84, 0x6E, 0xD5, 0x47, 0xB5, 0x4C, 0xA5, 0x97, 0x98, 0x1B, 0x06, 0xAD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontFallback1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9D, 0x59, 0x97, 0x23, 0x0D, 0xDD, 0x81, 0x46, 0xBD, 0x6A, 0xF4, 0xF3, 0x1E, 0xAA, 0xDE, 0x77];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontFallbackBuilder
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x06, 0x2D, 0x88, 0xFD, 0xBA, 0x8A, 0xB8, 0x4F, 0xB8, 0x49, 0x8B, 0xE8, 0xB7, 0x3E, 0x14, 0xDE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontFallback
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF9, 0x08, 0xA0, 0xEF, 0xA1, 0xF7, 0xBF, 0x48, 0xB0, 0x5C, 0xF2, 0x24, 0x71, 0x3C, 0xC0, 0xFF];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IDWriteFontList
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x38, 0x84, 0x0D, 0x1A, 0x97, 0x1D, 0xC1, 0x4E, 0xAE, 0xF9, 0xA2, 0xFB, 0x86, 0xED, 0x6A, 0xCB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteNumberSubstitution
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC9, 0x5C, 0x88, 0x14, 0xB0, 0xBA, 0x90, 0x4F, 0xB6, 0xED, 0x5C, 0x36, 0x6A, 0x2C, 0xD0, 0x3D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWritePixelSnapping
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDA, 0xA2, 0xF3, 0xEA, 0xF4, 0xEC, 0x24, 0x4D, 0xB6, 0x44, 0xB3, 0x4F, 0x68, 0x42, 0x02, 0x4B];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3756,22 +3796,62 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFontFace6
+    public static ref readonly Guid IID_IDWriteTextFormat3
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x1B, 0xFE, 0xB1, 0xC4, 0x84, 0x6E, 0xD5, 0x47, 0xB5, 0x4C, 0xA5, 0x97, 0x98, 0x1B, 0x06, 0xAD];
+            ReadOnlySpan<byte> data = [0x41, 0x56, 0x3B, 0x6D, 0x50, 0xE5, 0x0D, 0x43, 0xA8, 0x5B, 0xB7, 0xBF, 0x48, 0xA9, 0x34, 0x27];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDWriteTextAnalysisSource
+    public static ref readonly Guid IID_IDWriteInlineObject
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x58, 0x1A, 0x8E, 0x68, 0x94, 0x50, 0xC8, 0x47, 0xAD, 0xC8, 0xFB, 0xCE, 0xA6, 0x0A, 0xE9, 0x2B];
+            ReadOnlySpan<byte> data = [0xE3, 0xFD, 0x39, 0x83, 0x6F, 0x10, 0xAB, 0x47, 0x83, 0x73, 0x1C, 0x62, 0x95, 0xEB, 0x10, 0xB3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTextLayout4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x42, 0xBF, 0xA9, 0x05, 0x3F, 0x22, 0x41, 0x44, 0xB5, 0xFB, 0x82, 0x63, 0x68, 0x5F, 0x55, 0xE9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWritePixelSnapping
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDA, 0xA2, 0xF3, 0xEA, 0xF4, 0xEC, 0x24, 0x4D, 0xB6, 0x44, 0xB3, 0x4F, 0x68, 0x42, 0x02, 0x4B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTextRenderer1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x34, 0xE9, 0xE0, 0xD3, 0xA0, 0x22, 0x7E, 0x42, 0xAA, 0xE4, 0x7D, 0x95, 0x74, 0xB5, 0x9D, 0xB1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTypography
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x2B, 0x11, 0xF1, 0x55, 0xC2, 0x1D, 0x3C, 0x4B, 0x95, 0x41, 0xF4, 0x68, 0x94, 0xED, 0x85, 0xB6];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3826,16 +3906,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFontFallback1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9D, 0x59, 0x97, 0x23, 0x0D, 0xDD, 0x81, 0x46, 0xBD, 0x6A, 0xF4, 0xF3, 0x1E, 0xAA, 0xDE, 0x77];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteFontCollection3
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3866,112 +3936,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteColorGlyphRunEnumerator1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDA, 0x86, 0x5F, 0x7C, 0xA1, 0xC7, 0x05, 0x4F, 0xB8, 0xE1, 0x55, 0xA1, 0x79, 0xFE, 0x5A, 0x35];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteTypography
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x2B, 0x11, 0xF1, 0x55, 0xC2, 0x1D, 0x3C, 0x4B, 0x95, 0x41, 0xF4, 0x68, 0x94, 0xED, 0x85, 0xB6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteFontFileLoader
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x4E, 0xAD, 0x7C, 0x72, 0xAF, 0xD6, 0x9E, 0x4C, 0x8A, 0x08, 0xD6, 0x95, 0xB1, 0x1C, 0xAA, 0x49];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIDeviceSubObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x79, 0x03, 0x3E, 0x3D, 0xDE, 0xF9, 0x58, 0x4D, 0xBB, 0x6C, 0x18, 0xD6, 0x29, 0x92, 0xF1, 0xA6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISurface1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x92, 0x30, 0xE6, 0x4A, 0x27, 0x63, 0x1B, 0x4C, 0x80, 0xAE, 0xBF, 0xE1, 0x2E, 0xA3, 0x2B, 0x86];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISurface2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDD, 0x96, 0xA4, 0xAB, 0x17, 0xB6, 0xB8, 0x4C, 0xA8, 0x66, 0xBC, 0x44, 0xD7, 0xEB, 0x1F, 0xA2];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA0, 0x36, 0x0D, 0x31, 0xE7, 0xD2, 0x0A, 0x4C, 0xAA, 0x04, 0x6A, 0x9D, 0x23, 0xB8, 0x88, 0x6A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF7, 0x45, 0x0A, 0x79, 0x42, 0x0D, 0x76, 0x48, 0x98, 0x3A, 0x0A, 0x55, 0xCF, 0xE6, 0xF4, 0xAA];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEC, 0x66, 0x71, 0x7B, 0xC7, 0x21, 0xAE, 0x44, 0xB2, 0x1A, 0xC9, 0xAE, 0x32, 0x1A, 0xE3, 0x69];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xB8, 0x2F, 0xC2, 0xAE, 0xF3, 0x76, 0x39, 0x46, 0x9B, 0xE0, 0x28, 0xEB, 0x43, 0xA6, 0x7A, 0x2E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x78, 0xAE, 0x0A, 0x77, 0x6F, 0xF2, 0xBA, 0x4D, 0xA8, 0x29, 0x25, 0x3C, 0x83, 0xD1, 0xB3, 0x87];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3986,162 +3956,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDXGIFactory7
+    public static ref readonly Guid IID_IDXGIAdapter2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xED, 0x6E, 0x96, 0xA4, 0xDB, 0x76, 0xDA, 0x44, 0x84, 0xC1, 0xEE, 0x9A, 0x7A, 0xFB, 0x20, 0xA8];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory6
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4F, 0x69, 0xB6, 0xC1, 0x09, 0xFF, 0xA9, 0x44, 0xB0, 0x3C, 0x77, 0x90, 0x0A, 0x0A, 0x1D, 0x17];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory5
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF5, 0xE1, 0x32, 0x76, 0x65, 0xEE, 0xCA, 0x4D, 0x87, 0xFD, 0x84, 0xCD, 0x75, 0xF8, 0x83, 0x8D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput6
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE8, 0x46, 0x83, 0x06, 0xEC, 0xAA, 0x84, 0x4B, 0xAD, 0xD7, 0x13, 0x7F, 0x51, 0x3F, 0x77, 0xA1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput5
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x24, 0x74, 0xA0, 0x80, 0x52, 0xAB, 0xEB, 0x42, 0x83, 0x3C, 0x0C, 0x42, 0xFD, 0x28, 0x2D, 0x98];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC4, 0x2A, 0xBE, 0xA8, 0x9F, 0x19, 0x46, 0x49, 0xB3, 0x31, 0x79, 0x59, 0x9F, 0xB9, 0x8D, 0xE7];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x35, 0xCA, 0x7D, 0xDC, 0x96, 0x21, 0x4D, 0x41, 0x9F, 0x53, 0x61, 0x78, 0x84, 0x03, 0x2A, 0x60];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x01, 0xB3, 0x6B, 0x8A, 0x7E, 0x7E, 0xF4, 0x41, 0xA8, 0xE0, 0x5B, 0x32, 0xF7, 0xF9, 0x9B, 0x18];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDB, 0x9B, 0xD9, 0x94, 0xF8, 0xF1, 0xB0, 0x4A, 0xB2, 0x36, 0x7D, 0xA0, 0x17, 0x0E, 0xDA, 0xB1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIResource1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x79, 0x13, 0x96, 0x30, 0x09, 0x46, 0x41, 0x4A, 0x99, 0x8E, 0x54, 0xFE, 0x56, 0x7E, 0xE0, 0xC1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIResource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xB4, 0x3A, 0x5F, 0x03, 0x2E, 0x48, 0x50, 0x4E, 0xB4, 0x1F, 0x8A, 0x7F, 0x8B, 0xD8, 0x96, 0x0B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5A, 0x5D, 0x58, 0x3D, 0x4A, 0xBD, 0x9E, 0x48, 0xB1, 0xF4, 0x3D, 0xBC, 0xB6, 0x45, 0x2F, 0xFB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD1, 0x39, 0x5E, 0x59, 0x24, 0x27, 0x63, 0x46, 0x99, 0xB1, 0xDA, 0x96, 0x9D, 0xE2, 0x83, 0x64];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA8, 0xDE, 0xCD, 0x00, 0x9B, 0x93, 0x83, 0x4B, 0xA3, 0x40, 0xA6, 0x85, 0x22, 0x66, 0x66, 0xCC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDB, 0xEE, 0x02, 0xAE, 0x35, 0xC7, 0x90, 0x46, 0x8D, 0x52, 0x5A, 0x8D, 0xC2, 0x02, 0x13, 0xAA];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIAdapter4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD1, 0x99, 0x8D, 0x3C, 0xBF, 0x4F, 0x81, 0x41, 0xA8, 0x2C, 0xAF, 0x66, 0xBF, 0x7B, 0xD2, 0x4E];
+            ReadOnlySpan<byte> data = [0x0A, 0xAE, 0xA1, 0x0A, 0x0E, 0xFA, 0x84, 0x4B, 0x86, 0x44, 0xE0, 0x5F, 0xF8, 0xE5, 0xAC, 0xB5];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4156,12 +3976,22 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDXGIOutputDuplication
+    public static ref readonly Guid IID_IDXGIAdapter4
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xC3, 0xFA, 0x1C, 0x19, 0x41, 0xA3, 0x0D, 0x47, 0xB2, 0x6E, 0xA8, 0x64, 0xF4, 0x28, 0x31, 0x9C];
+            ReadOnlySpan<byte> data = [0xD1, 0x99, 0x8D, 0x3C, 0xBF, 0x4F, 0x81, 0x41, 0xA8, 0x2C, 0xAF, 0x66, 0xBF, 0x7B, 0xD2, 0x4E];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory7
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xED, 0x6E, 0x96, 0xA4, 0xDB, 0x76, 0xDA, 0x44, 0x84, 0xC1, 0xEE, 0x9A, 0x7A, 0xFB, 0x20, 0xA8];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4186,52 +4016,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDXGIFactory4
+    public static ref readonly Guid IID_IDXGIObject
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x02, 0xEA, 0xC6, 0x1B, 0x36, 0xEF, 0x4F, 0x46, 0xBF, 0x0C, 0x21, 0xCA, 0x39, 0xE5, 0x16, 0x8A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x23, 0x38, 0x48, 0x25, 0x46, 0xCD, 0x7D, 0x4C, 0x86, 0xCA, 0x47, 0xAA, 0x95, 0xB8, 0x37, 0xBD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x1C, 0x3A, 0xC8, 0x50, 0x72, 0xE0, 0x48, 0x4C, 0x87, 0xB0, 0x36, 0x30, 0xFA, 0x36, 0xA6, 0xD0];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIDevice4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5F, 0xF9, 0xB4, 0x95, 0xDA, 0xD8, 0xA4, 0x4C, 0x9E, 0xE6, 0x3B, 0x76, 0xD5, 0x96, 0x8A, 0x10];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIAdapter2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0A, 0xAE, 0xA1, 0x0A, 0x0E, 0xFA, 0x84, 0x4B, 0x86, 0x44, 0xE0, 0x5F, 0xF8, 0xE5, 0xAC, 0xB5];
+            ReadOnlySpan<byte> data = [0xB8, 0x2F, 0xC2, 0xAE, 0xF3, 0x76, 0x39, 0x46, 0x9B, 0xE0, 0x28, 0xEB, 0x43, 0xA6, 0x7A, 0x2E];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4266,32 +4056,262 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteTextRenderer
+    public static ref readonly Guid IID_IDXGIDevice4
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x35, 0x81, 0x8A, 0xEF, 0xC6, 0x5C, 0xFE, 0x45, 0x88, 0x25, 0xC5, 0xA0, 0x72, 0x4E, 0xB8, 0x19];
+            ReadOnlySpan<byte> data = [0x5F, 0xF9, 0xB4, 0x95, 0xDA, 0xD8, 0xA4, 0x4C, 0x9E, 0xE6, 0x3B, 0x76, 0xD5, 0x96, 0x8A, 0x10];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFontSet
+    public static ref readonly Guid IID_IDXGIDeviceSubObject
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x41, 0x51, 0x58, 0x53, 0xF8, 0xD9, 0x95, 0x40, 0x83, 0x21, 0xD7, 0x3C, 0xF6, 0xBD, 0x11, 0x6B];
+            ReadOnlySpan<byte> data = [0x79, 0x03, 0x3E, 0x3D, 0xDE, 0xF9, 0x58, 0x4D, 0xBB, 0x6C, 0x18, 0xD6, 0x29, 0x92, 0xF1, 0xA6];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFont3
+    public static ref readonly Guid IID_IDXGIFactory1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xD6, 0x8E, 0x74, 0x29, 0x9C, 0x8C, 0x6A, 0x4A, 0xBE, 0x0B, 0xD9, 0x12, 0xE8, 0x53, 0x89, 0x44];
+            ReadOnlySpan<byte> data = [0x78, 0xAE, 0x0A, 0x77, 0x6F, 0xF2, 0xBA, 0x4D, 0xA8, 0x29, 0x25, 0x3C, 0x83, 0xD1, 0xB3, 0x87];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1C, 0x3A, 0xC8, 0x50, 0x72, 0xE0, 0x48, 0x4C, 0x87, 0xB0, 0x36, 0x30, 0xFA, 0x36, 0xA6, 0xD0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutput
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDB, 0xEE, 0x02, 0xAE, 0x35, 0xC7, 0x90, 0x46, 0x8D, 0x52, 0x5A, 0x8D, 0xC2, 0x02, 0x13, 0xAA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF7, 0x45, 0x0A, 0x79, 0x42, 0x0D, 0x76, 0x48, 0x98, 0x3A, 0x0A, 0x55, 0xCF, 0xE6, 0xF4, 0xAA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x23, 0x38, 0x48, 0x25, 0x46, 0xCD, 0x7D, 0x4C, 0x86, 0xCA, 0x47, 0xAA, 0x95, 0xB8, 0x37, 0xBD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0xEA, 0xC6, 0x1B, 0x36, 0xEF, 0x4F, 0x46, 0xBF, 0x0C, 0x21, 0xCA, 0x39, 0xE5, 0x16, 0x8A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory5
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF5, 0xE1, 0x32, 0x76, 0x65, 0xEE, 0xCA, 0x4D, 0x87, 0xFD, 0x84, 0xCD, 0x75, 0xF8, 0x83, 0x8D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory6
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4F, 0x69, 0xB6, 0xC1, 0x09, 0xFF, 0xA9, 0x44, 0xB0, 0x3C, 0x77, 0x90, 0x0A, 0x0A, 0x1D, 0x17];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEC, 0x66, 0x71, 0x7B, 0xC7, 0x21, 0xAE, 0x44, 0xB2, 0x1A, 0xC9, 0xAE, 0x32, 0x1A, 0xE3, 0x69];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA0, 0x36, 0x0D, 0x31, 0xE7, 0xD2, 0x0A, 0x4C, 0xAA, 0x04, 0x6A, 0x9D, 0x23, 0xB8, 0x88, 0x6A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutput1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA8, 0xDE, 0xCD, 0x00, 0x9B, 0x93, 0x83, 0x4B, 0xA3, 0x40, 0xA6, 0x85, 0x22, 0x66, 0x66, 0xCC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutput2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD1, 0x39, 0x5E, 0x59, 0x24, 0x27, 0x63, 0x46, 0x99, 0xB1, 0xDA, 0x96, 0x9D, 0xE2, 0x83, 0x64];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutput3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x01, 0xB3, 0x6B, 0x8A, 0x7E, 0x7E, 0xF4, 0x41, 0xA8, 0xE0, 0x5B, 0x32, 0xF7, 0xF9, 0x9B, 0x18];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutput4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x35, 0xCA, 0x7D, 0xDC, 0x96, 0x21, 0x4D, 0x41, 0x9F, 0x53, 0x61, 0x78, 0x84, 0x03, 0x2A, 0x60];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutput5
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x24, 0x74, 0xA0, 0x80, 0x52, 0xAB, 0xEB, 0x42, 0x83, 0x3C, 0x0C, 0x42, 0xFD, 0x28, 0x2D, 0x98];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutputDuplication
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC3, 0xFA, 0x1C, 0x19, 0x41, 0xA3, 0x0D, 0x47, 0xB2, 0x6E, 0xA8, 0x64, 0xF4, 0x28, 0x31, 0x9C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutput6
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE8, 0x46, 0x83, 0x06, 0xEC, 0xAA, 0x84, 0x4B, 0xAD, 0xD7, 0x13, 0x7F, 0x51, 0x3F, 0x77, 0xA1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIResource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xB4, 0x3A, 0x5F, 0x03, 0x2E, 0x48, 0x50, 0x4E, 0xB4, 0x1F, 0x8A, 0x7F, 0x8B, 0xD8, 0x96, 0x0B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIResource1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x79, 0x13, 0x96, 0x30, 0x09, 0x46, 0x41, 0x4A, 0x99, 0x8E, 0x54, 0xFE, 0x56, 0x7E, 0xE0, 0xC1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISurface1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x92, 0x30, 0xE6, 0x4A, 0x27, 0x63, 0x1B, 0x4C, 0x80, 0xAE, 0xBF, 0xE1, 0x2E, 0xA3, 0x2B, 0x86];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISurface2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDD, 0x96, 0xA4, 0xAB, 0x17, 0xB6, 0xB8, 0x4C, 0xA8, 0x66, 0xBC, 0x44, 0xD7, 0xEB, 0x1F, 0xA2];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC4, 0x2A, 0xBE, 0xA8, 0x9F, 0x19, 0x46, 0x49, 0xB3, 0x31, 0x79, 0x59, 0x9F, 0xB9, 0x8D, 0xE7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDB, 0x9B, 0xD9, 0x94, 0xF8, 0xF1, 0xB0, 0x4A, 0xB2, 0x36, 0x7D, 0xA0, 0x17, 0x0E, 0xDA, 0xB1];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5A, 0x5D, 0x58, 0x3D, 0x4A, 0xBD, 0x9E, 0x48, 0xB1, 0xF4, 0x3D, 0xBC, 0xB6, 0x45, 0x2F, 0xFB];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4342,6 +4362,56 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x5A, 0xEE, 0x59, 0xB8, 0x38, 0xD8, 0x5B, 0x4B, 0xA2, 0xE8, 0x1A, 0xDC, 0x7D, 0x93, 0xDB, 0x48];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFont3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD6, 0x8E, 0x74, 0x29, 0x9C, 0x8C, 0x6A, 0x4A, 0xBE, 0x0B, 0xD9, 0x12, 0xE8, 0x53, 0x89, 0x44];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontCollection1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x41, 0x51, 0x58, 0x53, 0xF8, 0xD9, 0x95, 0x40, 0x83, 0x21, 0xD7, 0x3C, 0xF6, 0xBD, 0x11, 0x6C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontSet
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x41, 0x51, 0x58, 0x53, 0xF8, 0xD9, 0x95, 0x40, 0x83, 0x21, 0xD7, 0x3C, 0xF6, 0xBD, 0x11, 0x6B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteGdiInterop
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x91, 0x94, 0xDD, 0x1E, 0x53, 0x98, 0x99, 0x42, 0x89, 0x8F, 0x64, 0x32, 0x98, 0x3B, 0x6F, 0x3A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTextRenderer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x35, 0x81, 0x8A, 0xEF, 0xC6, 0x5C, 0xFE, 0x45, 0x88, 0x25, 0xC5, 0xA0, 0x72, 0x4E, 0xB8, 0x19];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4446,16 +4516,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteGdiInterop
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x91, 0x94, 0xDD, 0x1E, 0x53, 0x98, 0x99, 0x42, 0x89, 0x8F, 0x64, 0x32, 0x98, 0x3B, 0x6F, 0x3A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteRenderingParams2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4496,16 +4556,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFontCollection1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x41, 0x51, 0x58, 0x53, 0xF8, 0xD9, 0x95, 0x40, 0x83, 0x21, 0xD7, 0x3C, 0xF6, 0xBD, 0x11, 0x6C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID3D11ClassInstance
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4542,16 +4592,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0xBA, 0x7C, 0xF5, 0xDD, 0x43, 0x95, 0xE4, 0x46, 0xA1, 0x2B, 0xF2, 0x07, 0xA0, 0xFE, 0x7F, 0xED];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteTextLayout3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x52, 0xCD, 0xDD, 0x07, 0x0E, 0x02, 0xE8, 0x4D, 0xAC, 0x33, 0x6C, 0x95, 0x3D, 0x83, 0xF9, 0x2D];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4616,6 +4656,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDWriteTextLayout3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x52, 0xCD, 0xDD, 0x07, 0x0E, 0x02, 0xE8, 0x4D, 0xAC, 0x33, 0x6C, 0x95, 0x3D, 0x83, 0xF9, 0x2D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IDWriteFont2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4655,56 +4705,6 @@ public static unsafe partial class IID
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
-
-    public static ref readonly Guid IID_ICompositorDesktopInterop
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFA, 0x91, 0xE6, 0x29, 0x67, 0x45, 0xCA, 0x4D, 0xB3, 0x19, 0xD0, 0xF2, 0x07, 0xEB, 0x68, 0x07];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDesktopWindowTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xCA, 0xD6, 0x29, 0x63, 0x66, 0x33, 0x0E, 0x49, 0x9D, 0xB3, 0x25, 0x31, 0x29, 0x29, 0xAC, 0x51];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ICompositorInterop
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5C, 0x7D, 0x29, 0x25, 0xD4, 0x3A, 0x9C, 0x4C, 0xB5, 0xCF, 0xE3, 0x6A, 0x38, 0x51, 0x23, 0x30];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ICompositionSurface
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0D, 0x54, 0x27, 0x15, 0xC7, 0x42, 0xA6, 0x47, 0xA4, 0x08, 0x66, 0x8F, 0x79, 0xA9, 0x0D, 0xFB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IInspectable
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE0, 0xE2, 0x86, 0xAF, 0x2D, 0xB1, 0x6A, 0x4C, 0x9C, 0x5A, 0xD7, 0xAA, 0x65, 0x10, 0x1E, 0x90];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
 }
 
 public static unsafe partial class LWA
@@ -4714,11 +4714,11 @@ public static unsafe partial class LWA
 
 public static unsafe partial class MEM
 {
+    public const int MEM_RESERVE = 8192;
+
     public const int MEM_COMMIT = 4096;
 
     public const int MEM_RELEASE = 32768;
-
-    public const int MEM_RESERVE = 8192;
 
     public const int MEM_RESET = 524288;
 }
@@ -4727,9 +4727,9 @@ public static unsafe partial class MF
 {
     public const int MF_BYCOMMAND = 0;
 
-    public const int MF_GRAYED = 1;
-
     public const int MF_ENABLED = 0;
+
+    public const int MF_GRAYED = 1;
 }
 
 public static unsafe partial class PAGE
@@ -4786,79 +4786,93 @@ public static unsafe partial class WS
 
 public static unsafe partial class Windows
 {
-    public const int SPI_GETNONCLIENTMETRICS = 41;
+    public const int UI_E_STORYBOARD_ACTIVE = -2144730879;
 
-    public const int IMAGE_FILE_MACHINE_I386 = 332;
+    public const int S_FALSE = 1;
 
-    public const int IMAGE_FILE_MACHINE_AMD64 = 34404;
-
-    public const int IMAGE_FILE_MACHINE_ARM = 448;
-
-    public const int IMAGE_FILE_MACHINE_ARM64 = 43620;
-
-    public const int KEY_READ = 131097;
-
-    public const int KEY_WOW64_64KEY = 256;
+    public const int STGM_READ = 0;
 
     public const int ERROR = 0;
 
+    public const int ERROR_NOT_FOUND = 1168;
+
+    public const int LF_FACESIZE = 32;
+
+    public const int WINCODEC_ERR_PALETTEUNAVAILABLE = -2003292347;
+
+    public const int WINCODEC_ERR_UNSUPPORTEDOPERATION = -2003292287;
+
+    public const int WINCODEC_ERR_CODECNOTHUMBNAIL = -2003292348;
+
+    public const int WINCODEC_ERR_FRAMEMISSING = -2003292318;
+
+    public const int WINCODEC_ERR_INSUFFICIENTBUFFER = -2003292276;
+
+    public const int WINCODEC_ERR_WRONGSTATE = -2003292412;
+
+    public const int WINCODEC_ERR_NOTINITIALIZED = -2003292404;
+
+    public const int WINCODEC_ERR_PROPERTYNOTFOUND = -2003292352;
+
+    public const int RPC_C_AUTHN_WINNT = 10;
+
+    public const int RPC_C_AUTHZ_NONE = 0;
+
+    public const int RPC_C_AUTHN_LEVEL_CALL = 3;
+
+    public const int RPC_C_IMP_LEVEL_IMPERSONATE = 3;
+
+    public const int FORMAT_MESSAGE_FROM_SYSTEM = 4096;
+
+    public const int FORMAT_MESSAGE_IGNORE_INSERTS = 512;
+
+    public const int FORMAT_MESSAGE_ALLOCATE_BUFFER = 256;
+
+    public const int SPI_GETNONCLIENTMETRICS = 41;
+
+    public const int PRODUCT_CLOUD = 178;
+
+    public const int PRODUCT_CLOUDN = 179;
+
+    public const int CRITICAL_SECTION_NO_DEBUG_INFO = 16777216;
+
+    public const int CF_TEXT = 1;
+
+    public const int CF_METAFILEPICT = 3;
+
+    public const int CF_SYLK = 4;
+
+    public const int CF_DIF = 5;
+
+    public const int CF_TIFF = 6;
+
+    public const int CF_OEMTEXT = 7;
+
+    public const int CF_DIB = 8;
+
+    public const int CF_PALETTE = 9;
+
+    public const int CF_PENDATA = 10;
+
+    public const int CF_RIFF = 11;
+
+    public const int CF_WAVE = 12;
+
+    public const int CF_UNICODETEXT = 13;
+
+    public const int CF_LOCALE = 16;
+
+    public const int CF_DIBV5 = 17;
+
+    public const int GMEM_MOVEABLE = 2;
+
+    public const int GMEM_ZEROINIT = 64;
+
     public const int ERROR_SUCCESS = 0;
 
-    public const int REG_MULTI_SZ = 7;
+    public const int ERROR_BAD_LENGTH = 24;
 
-    public const int WM_DESTROY = 2;
-
-    public const int WM_THEMECHANGED = 794;
-
-    public const int WM_PRINT = 791;
-
-    public const int PRF_ERASEBKGND = 8;
-
-    public const int PRF_NONCLIENT = 2;
-
-    public const int PRF_CLIENT = 4;
-
-    public const int BI_RGB = 0;
-
-    public const int TOKEN_ADJUST_PRIVILEGES = 32;
-
-    public const int TOKEN_QUERY = 8;
-
-    public const int SE_PRIVILEGE_ENABLED = 2;
-
-    public const int LOGPIXELSX = 88;
-
-    public const int VK_LCONTROL = 162;
-
-    public const int VK_RMENU = 165;
-
-    public const int VK_LBUTTON = 1;
-
-    public const int VK_RBUTTON = 2;
-
-    public const int VK_MBUTTON = 4;
-
-    public const int SM_SWAPBUTTON = 23;
-
-    public const int VK_XBUTTON1 = 5;
-
-    public const int VK_XBUTTON2 = 6;
-
-    public const int GID_PAN = 4;
-
-    public const int GC_PAN_WITH_SINGLE_FINGER_VERTICALLY = 2;
-
-    public const int GC_PAN_WITH_SINGLE_FINGER_HORIZONTALLY = 4;
-
-    public const int GID_ROTATE = 5;
-
-    public const int GC_ROTATE = 1;
-
-    public const int GID_PRESSANDTAP = 7;
-
-    public const int GC_PRESSANDTAP = 1;
-
-    public const int SPI_GETCLIENTAREAANIMATION = 4162;
+    public const int CB_SHOWDROPDOWN = 335;
 
     public const int WM_SETREDRAW = 11;
 
@@ -4868,11 +4882,9 @@ public static unsafe partial class Windows
 
     public const int LWA_ALPHA = 2;
 
-    public const int BCM_SETSHIELD = 5644;
-
     public const int SB_HORZ = 0;
 
-    public const int CB_SHOWDROPDOWN = 335;
+    public const int WS_EX_COMPOSITED = 33554432;
 
     public const int SC_CLOSE = 61536;
 
@@ -4880,33 +4892,35 @@ public static unsafe partial class Windows
 
     public const int MF_GRAYED = 1;
 
-    public const int WM_SETCURSOR = 32;
+    public const int TCM_GETTOOLTIPS = 4909;
 
-    public const int QS_ALLINPUT = 7423;
+    public const int WM_GETTITLEBARINFOEX = 831;
 
-    public const int MWMO_INPUTAVAILABLE = 4;
+    public const int DWM_E_COMPOSITIONDISABLED = -2144980991;
 
-    public const int MWMO_ALERTABLE = 2;
+    public const int SWP_FRAMECHANGED = 32;
 
-    public const uint WAIT_FAILED = 0xFFFFFFFF;
+    public const int SWP_NOACTIVATE = 16;
 
-    public const int WAIT_OBJECT_0 = 0;
+    public const int SWP_NOSIZE = 1;
 
-    public const int PM_REMOVE = 1;
+    public const int WM_NCHITTEST = 132;
 
-    public const int WM_QUIT = 18;
+    public const int GWL_STYLE = -16;
+
+    public const int TPM_RIGHTBUTTON = 2;
+
+    public const int TPM_RETURNCMD = 256;
+
+    public const int WM_SYSCOMMAND = 274;
+
+    public const int WM_NCACTIVATE = 134;
+
+    public const int WM_WINDOWPOSCHANGED = 71;
 
     public const int GA_PARENT = 1;
 
-    public const int WS_EX_COMPOSITED = 33554432;
-
-    public const int WM_PAINT = 15;
-
-    public const int SHGSI_ICON = 256;
-
-    public const int SM_CXSMSIZE = 52;
-
-    public const int SW_SHOWNORMAL = 1;
+    public const int SW_NORMAL = 1;
 
     public const int SW_SHOWNOACTIVATE = 4;
 
@@ -4926,6 +4940,24 @@ public static unsafe partial class Windows
 
     public const int SW_HIDE = 0;
 
+    public const int LCS_GM_IMAGES = 4;
+
+    public const int VK_LBUTTON = 1;
+
+    public const int VK_RBUTTON = 2;
+
+    public const int VK_MBUTTON = 4;
+
+    public const int VK_XBUTTON1 = 5;
+
+    public const int VK_XBUTTON2 = 6;
+
+    public const int VK_LCONTROL = 162;
+
+    public const int VK_RMENU = 165;
+
+    public const int SM_SWAPBUTTON = 23;
+
     public const int MK_LBUTTON = 1;
 
     public const int MK_RBUTTON = 2;
@@ -4936,45 +4968,57 @@ public static unsafe partial class Windows
 
     public const int MK_XBUTTON2 = 64;
 
+    public const int GR_GDIOBJECTS = 0;
+
+    public const int GR_USEROBJECTS = 1;
+
+    public const int TOKEN_ADJUST_PRIVILEGES = 32;
+
+    public const int TOKEN_QUERY = 8;
+
+    public const int SE_PRIVILEGE_ENABLED = 2;
+
     public const int APPMODEL_ERROR_NO_PACKAGE = 15700;
 
-    public const int HEAP_ZERO_MEMORY = 8;
+    public const int TMT_TRANSITIONDURATIONS = 6000;
 
-    public const int MEM_COMMIT = 4096;
+    public const int LOGPIXELSX = 88;
 
-    public const int PAGE_READWRITE = 4;
+    public const int LOGPIXELSY = 90;
 
-    public const int MEM_RELEASE = 32768;
+    public const int SHCNE_ASSOCCHANGED = 134217728;
 
-    public const int MEM_RESERVE = 8192;
+    public const int SHCNF_IDLIST = 0;
 
-    public const int MEM_RESET = 524288;
+    public const int MAX_PATH = 260;
 
-    public const int PAGE_NOACCESS = 1;
+    public const int CSIDL_FLAG_CREATE = 32768;
 
-    public const int TRUST_E_NOSIGNATURE = -2146762496;
+    public const int KEY_READ = 131097;
 
-    public const int THREAD_SET_CONTEXT = 16;
+    public const int KEY_WOW64_64KEY = 256;
+
+    public const int REG_MULTI_SZ = 7;
 
     public const int BI_BITFIELDS = 3;
 
     public const int SRCCOPY = 13369376;
 
-    public const int IDOK = 1;
+    public const int BI_RGB = 0;
 
-    public const int IDCANCEL = 2;
+    public const int WM_DESTROY = 2;
 
-    public const int IDYES = 6;
+    public const int WM_THEMECHANGED = 794;
 
-    public const int IDNO = 7;
+    public const int WM_PRINT = 791;
 
-    public const int IDRETRY = 4;
+    public const int PRF_NONCLIENT = 2;
+
+    public const int PRF_CLIENT = 4;
+
+    public const int PRF_ERASEBKGND = 8;
 
     public const int HANDLE_FLAG_PROTECT_FROM_CLOSE = 2;
-
-    public const int GMEM_MOVEABLE = 2;
-
-    public const int GMEM_ZEROINIT = 64;
 
     public const int POINTER_FLAG_NEW = 1;
 
@@ -5012,129 +5056,85 @@ public static unsafe partial class Windows
 
     public const int POINTER_FLAG_HASTRANSFORM = 4194304;
 
+    public const int HEAP_ZERO_MEMORY = 8;
+
+    public const int PAGE_NOACCESS = 1;
+
     public const int PAGE_READONLY = 2;
 
-    public const int UI_E_STORYBOARD_ACTIVE = -2144730879;
+    public const int PAGE_READWRITE = 4;
 
-    public const int CRITICAL_SECTION_NO_DEBUG_INFO = 16777216;
+    public const int MEM_RESERVE = 8192;
 
-    public const int LF_FACESIZE = 32;
+    public const int MEM_COMMIT = 4096;
 
-    public const int ERROR_NOT_FOUND = 1168;
+    public const int MEM_RELEASE = 32768;
 
-    public const int S_FALSE = 1;
+    public const int MEM_RESET = 524288;
 
-    public const int WINCODEC_ERR_UNSUPPORTEDOPERATION = -2003292287;
+    public const int TRUST_E_NOSIGNATURE = -2146762496;
 
-    public const int WINCODEC_ERR_PALETTEUNAVAILABLE = -2003292347;
+    public const int THREAD_SET_CONTEXT = 16;
 
-    public const int WINCODEC_ERR_CODECNOTHUMBNAIL = -2003292348;
+    public const int IDOK = 1;
 
-    public const int WINCODEC_ERR_INSUFFICIENTBUFFER = -2003292276;
+    public const int IDCANCEL = 2;
 
-    public const int WINCODEC_ERR_FRAMEMISSING = -2003292318;
+    public const int IDYES = 6;
 
-    public const int WINCODEC_ERR_PROPERTYNOTFOUND = -2003292352;
+    public const int IDNO = 7;
 
-    public const int WINCODEC_ERR_WRONGSTATE = -2003292412;
+    public const int IDRETRY = 4;
 
-    public const int WINCODEC_ERR_NOTINITIALIZED = -2003292404;
+    public const int IMAGE_FILE_MACHINE_I386 = 332;
 
-    public const int STGM_READ = 0;
+    public const int IMAGE_FILE_MACHINE_AMD64 = 34404;
 
-    public const int PRODUCT_CLOUD = 178;
+    public const int IMAGE_FILE_MACHINE_ARM = 448;
 
-    public const int PRODUCT_CLOUDN = 179;
+    public const int IMAGE_FILE_MACHINE_ARM64 = 43620;
 
-    public const int FORMAT_MESSAGE_FROM_SYSTEM = 4096;
+    public const int GID_PAN = 4;
 
-    public const int FORMAT_MESSAGE_IGNORE_INSERTS = 512;
+    public const int GC_PAN_WITH_SINGLE_FINGER_VERTICALLY = 2;
 
-    public const int FORMAT_MESSAGE_ALLOCATE_BUFFER = 256;
+    public const int GC_PAN_WITH_SINGLE_FINGER_HORIZONTALLY = 4;
 
-    public const int RPC_C_AUTHN_WINNT = 10;
+    public const int GID_ROTATE = 5;
 
-    public const int RPC_C_AUTHZ_NONE = 0;
+    public const int GC_ROTATE = 1;
 
-    public const int RPC_C_AUTHN_LEVEL_CALL = 3;
+    public const int GID_PRESSANDTAP = 7;
 
-    public const int RPC_C_IMP_LEVEL_IMPERSONATE = 3;
+    public const int GC_PRESSANDTAP = 1;
 
-    public const int SHCNE_ASSOCCHANGED = 134217728;
+    public const int SPI_GETCLIENTAREAANIMATION = 4162;
 
-    public const int SHCNF_IDLIST = 0;
+    public const int BCM_SETSHIELD = 5644;
 
-    public const int MAX_PATH = 260;
+    public const int WM_SETCURSOR = 32;
 
-    public const int SW_NORMAL = 1;
+    public const int QS_ALLINPUT = 7423;
 
-    public const int CSIDL_FLAG_CREATE = 32768;
+    public const int MWMO_INPUTAVAILABLE = 4;
 
-    public const int LOGPIXELSY = 90;
+    public const int MWMO_ALERTABLE = 2;
 
-    public const int WM_GETTITLEBARINFOEX = 831;
+    public const uint WAIT_FAILED = 0xFFFFFFFF;
 
-    public const int DWM_E_COMPOSITIONDISABLED = -2144980991;
+    public const int WAIT_OBJECT_0 = 0;
 
-    public const int SWP_FRAMECHANGED = 32;
+    public const int PM_REMOVE = 1;
 
-    public const int SWP_NOACTIVATE = 16;
+    public const int WM_QUIT = 18;
 
-    public const int SWP_NOSIZE = 1;
+    public const int WM_PAINT = 15;
 
-    public const int WM_NCHITTEST = 132;
+    public const int SHGSI_ICON = 256;
 
-    public const int GWL_STYLE = -16;
+    public const int SM_CXSMSIZE = 52;
 
-    public const int TPM_RIGHTBUTTON = 2;
-
-    public const int TPM_RETURNCMD = 256;
-
-    public const int WM_SYSCOMMAND = 274;
-
-    public const int WM_NCACTIVATE = 134;
-
-    public const int WM_WINDOWPOSCHANGED = 71;
-
-    public const int CF_TEXT = 1;
-
-    public const int CF_METAFILEPICT = 3;
-
-    public const int CF_SYLK = 4;
-
-    public const int CF_DIF = 5;
-
-    public const int CF_TIFF = 6;
-
-    public const int CF_OEMTEXT = 7;
-
-    public const int CF_DIB = 8;
-
-    public const int CF_PALETTE = 9;
-
-    public const int CF_PENDATA = 10;
-
-    public const int CF_RIFF = 11;
-
-    public const int CF_WAVE = 12;
-
-    public const int CF_UNICODETEXT = 13;
-
-    public const int CF_LOCALE = 16;
-
-    public const int CF_DIBV5 = 17;
-
-    public const int ERROR_BAD_LENGTH = 24;
-
-    public const int LCS_GM_IMAGES = 4;
-
-    public const int GR_GDIOBJECTS = 0;
-
-    public const int GR_USEROBJECTS = 1;
-
-    public const int TMT_TRANSITIONDURATIONS = 6000;
-
-    public const int TCM_GETTOOLTIPS = 4909;
+    public const int SW_SHOWNORMAL = 1;
 
     /// <summary>AdjustTokenPrivileges, from advapi32 (securitybaseapi.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]

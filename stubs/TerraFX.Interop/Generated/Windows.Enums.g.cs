@@ -13,29 +13,223 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.Windows;
 
-/// <summary>The <c>WTS_ALPHATYPE</c> enumeration (thumbcache.h).</summary>
-public enum WTS_ALPHATYPE
+/// <summary>The <c>UI_ANIMATION_DEPENDENCIES</c> enumeration (uianimation.h).</summary>
+public enum UI_ANIMATION_DEPENDENCIES
 {
-    WTSAT_UNKNOWN = 0,
-    WTSAT_RGB = 1,
-    WTSAT_ARGB = 2,
+    UI_ANIMATION_DEPENDENCY_NONE = 0,
+    UI_ANIMATION_DEPENDENCY_INTERMEDIATE_VALUES = 1,
+    UI_ANIMATION_DEPENDENCY_FINAL_VALUE = 2,
+    UI_ANIMATION_DEPENDENCY_FINAL_VELOCITY = 4,
+    UI_ANIMATION_DEPENDENCY_DURATION = 8,
 }
 
-/// <summary>The <c>FEEDBACK_TYPE</c> enumeration (winuser.h).</summary>
-public enum FEEDBACK_TYPE : uint
+/// <summary>The <c>UI_ANIMATION_MANAGER_STATUS</c> enumeration (uianimation.h).</summary>
+public enum UI_ANIMATION_MANAGER_STATUS
 {
-    FEEDBACK_TOUCH_CONTACTVISUALIZATION = 1,
-    FEEDBACK_PEN_BARRELVISUALIZATION = 2,
-    FEEDBACK_PEN_TAP = 3,
-    FEEDBACK_PEN_DOUBLETAP = 4,
-    FEEDBACK_PEN_PRESSANDHOLD = 5,
-    FEEDBACK_PEN_RIGHTTAP = 6,
-    FEEDBACK_TOUCH_TAP = 7,
-    FEEDBACK_TOUCH_DOUBLETAP = 8,
-    FEEDBACK_TOUCH_PRESSANDHOLD = 9,
-    FEEDBACK_TOUCH_RIGHTTAP = 10,
-    FEEDBACK_GESTURE_PRESSANDTAP = 11,
-    FEEDBACK_MAX = 0xFFFFFFFF,
+    UI_ANIMATION_MANAGER_IDLE = 0,
+    UI_ANIMATION_MANAGER_BUSY = 1,
+}
+
+/// <summary>The <c>UI_ANIMATION_STORYBOARD_STATUS</c> enumeration (uianimation.h).</summary>
+public enum UI_ANIMATION_STORYBOARD_STATUS
+{
+    UI_ANIMATION_STORYBOARD_BUILDING = 0,
+    UI_ANIMATION_STORYBOARD_SCHEDULED = 1,
+    UI_ANIMATION_STORYBOARD_CANCELLED = 2,
+    UI_ANIMATION_STORYBOARD_PLAYING = 3,
+    UI_ANIMATION_STORYBOARD_TRUNCATED = 4,
+    UI_ANIMATION_STORYBOARD_FINISHED = 5,
+    UI_ANIMATION_STORYBOARD_READY = 6,
+    UI_ANIMATION_STORYBOARD_INSUFFICIENT_PRIORITY = 7,
+}
+
+/// <summary>The <c>UI_ANIMATION_ROUNDING_MODE</c> enumeration (uianimation.h).</summary>
+public enum UI_ANIMATION_ROUNDING_MODE
+{
+    UI_ANIMATION_ROUNDING_NEAREST = 0,
+    UI_ANIMATION_ROUNDING_FLOOR = 1,
+    UI_ANIMATION_ROUNDING_CEILING = 2,
+}
+
+/// <summary>The <c>STATFLAG</c> enumeration (wtypes.h).</summary>
+public enum STATFLAG
+{
+    STATFLAG_DEFAULT = 0,
+    STATFLAG_NONAME = 1,
+    STATFLAG_NOOPEN = 2,
+}
+
+/// <summary>The <c>STREAM_SEEK</c> enumeration (objidlbase.h).</summary>
+public enum STREAM_SEEK
+{
+    STREAM_SEEK_SET = 0,
+    STREAM_SEEK_CUR = 1,
+    STREAM_SEEK_END = 2,
+}
+
+/// <summary>The <c>STGC</c> enumeration (wtypes.h).</summary>
+public enum STGC
+{
+    STGC_DEFAULT = 0,
+    STGC_OVERWRITE = 1,
+    STGC_ONLYIFCURRENT = 2,
+    STGC_DANGEROUSLYCOMMITMERELYTODISKCACHE = 4,
+    STGC_CONSOLIDATE = 8,
+}
+
+/// <summary>The <c>WICComponentType</c> enumeration (wincodec.h).</summary>
+public enum WICComponentType
+{
+    WICDecoder = 1,
+    WICEncoder = 2,
+    WICPixelFormatConverter = 4,
+    WICMetadataReader = 8,
+    WICMetadataWriter = 16,
+    WICPixelFormat = 32,
+    WICAllComponents = 63,
+    WICCOMPONENTTYPE_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICDecodeOptions</c> enumeration (wincodec.h).</summary>
+public enum WICDecodeOptions
+{
+    WICDecodeMetadataCacheOnDemand = 0,
+    WICDecodeMetadataCacheOnLoad = 1,
+    WICMETADATACACHEOPTION_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICBitmapPaletteType</c> enumeration (wincodec.h).</summary>
+public enum WICBitmapPaletteType
+{
+    WICBitmapPaletteTypeCustom = 0,
+    WICBitmapPaletteTypeMedianCut = 1,
+    WICBitmapPaletteTypeFixedBW = 2,
+    WICBitmapPaletteTypeFixedHalftone8 = 3,
+    WICBitmapPaletteTypeFixedHalftone27 = 4,
+    WICBitmapPaletteTypeFixedHalftone64 = 5,
+    WICBitmapPaletteTypeFixedHalftone125 = 6,
+    WICBitmapPaletteTypeFixedHalftone216 = 7,
+    WICBitmapPaletteTypeFixedWebPalette = 7,
+    WICBitmapPaletteTypeFixedHalftone252 = 8,
+    WICBitmapPaletteTypeFixedHalftone256 = 9,
+    WICBitmapPaletteTypeFixedGray4 = 10,
+    WICBitmapPaletteTypeFixedGray16 = 11,
+    WICBitmapPaletteTypeFixedGray256 = 12,
+    WICBITMAPPALETTETYPE_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICBitmapEncoderCacheOption</c> enumeration (wincodec.h).</summary>
+public enum WICBitmapEncoderCacheOption
+{
+    WICBitmapEncoderCacheInMemory = 0,
+    WICBitmapEncoderCacheTempFile = 1,
+    WICBitmapEncoderNoCache = 2,
+    WICBITMAPENCODERCACHEOPTION_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICColorContextType</c> enumeration (wincodec.h).</summary>
+public enum WICColorContextType
+{
+    WICColorContextUninitialized = 0,
+    WICColorContextProfile = 1,
+    WICColorContextExifColorSpace = 2,
+}
+
+/// <summary>The <c>WICNamedWhitePoint</c> enumeration (wincodec.h).</summary>
+public enum WICNamedWhitePoint
+{
+    WICWhitePointDefault = 1,
+    WICWhitePointDaylight = 2,
+    WICWhitePointCloudy = 4,
+    WICWhitePointShade = 8,
+    WICWhitePointTungsten = 16,
+    WICWhitePointFluorescent = 32,
+    WICWhitePointFlash = 64,
+    WICWhitePointUnderwater = 128,
+    WICWhitePointCustom = 256,
+    WICWhitePointAutoWhiteBalance = 512,
+    WICWhitePointAsShot = 1,
+    WICNAMEDWHITEPOINT_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICRawRenderMode</c> enumeration (wincodec.h).</summary>
+public enum WICRawRenderMode
+{
+    WICRawRenderModeDraft = 1,
+    WICRawRenderModeNormal = 2,
+    WICRawRenderModeBestQuality = 3,
+    WICRAWRENDERMODE_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICPixelFormatNumericRepresentation</c> enumeration (wincodec.h).</summary>
+public enum WICPixelFormatNumericRepresentation
+{
+    WICPixelFormatNumericRepresentationUnspecified = 0,
+    WICPixelFormatNumericRepresentationIndexed = 1,
+    WICPixelFormatNumericRepresentationUnsignedInteger = 2,
+    WICPixelFormatNumericRepresentationSignedInteger = 3,
+    WICPixelFormatNumericRepresentationFixed = 4,
+    WICPixelFormatNumericRepresentationFloat = 5,
+    WICPixelFormatNumericRepresentation_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>THREAD_INFORMATION_CLASS</c> enumeration (processthreadsapi.h).</summary>
+public enum THREAD_INFORMATION_CLASS
+{
+    ThreadMemoryPriority = 0,
+    ThreadAbsoluteCpuPriority = 1,
+    ThreadDynamicCodePolicy = 2,
+    ThreadPowerThrottling = 3,
+    ThreadInformationClassMax = 4,
+}
+
+/// <summary>The <c>WCS_PROFILE_MANAGEMENT_SCOPE</c> enumeration (icm.h).</summary>
+public enum WCS_PROFILE_MANAGEMENT_SCOPE
+{
+    WCS_PROFILE_MANAGEMENT_SCOPE_SYSTEM_WIDE = 0,
+    WCS_PROFILE_MANAGEMENT_SCOPE_CURRENT_USER = 1,
+}
+
+/// <summary>The <c>WCS_DEVICE_CAPABILITIES_TYPE</c> enumeration (icm.h).</summary>
+public enum WCS_DEVICE_CAPABILITIES_TYPE
+{
+    VideoCardGammaTable = 1,
+    MicrosoftHardwareColorV2 = 2,
+}
+
+/// <summary>The <c>CLSCTX</c> enumeration (wtypesbase.h).</summary>
+public enum CLSCTX : uint
+{
+    CLSCTX_INPROC_SERVER = 1,
+    CLSCTX_INPROC_HANDLER = 2,
+    CLSCTX_LOCAL_SERVER = 4,
+    CLSCTX_INPROC_SERVER16 = 8,
+    CLSCTX_REMOTE_SERVER = 16,
+    CLSCTX_INPROC_HANDLER16 = 32,
+    CLSCTX_RESERVED1 = 64,
+    CLSCTX_RESERVED2 = 128,
+    CLSCTX_RESERVED3 = 256,
+    CLSCTX_RESERVED4 = 512,
+    CLSCTX_NO_CODE_DOWNLOAD = 1024,
+    CLSCTX_RESERVED5 = 2048,
+    CLSCTX_NO_CUSTOM_MARSHAL = 4096,
+    CLSCTX_ENABLE_CODE_DOWNLOAD = 8192,
+    CLSCTX_NO_FAILURE_LOG = 16384,
+    CLSCTX_DISABLE_AAA = 32768,
+    CLSCTX_ENABLE_AAA = 0x00010000,
+    CLSCTX_FROM_DEFAULT_CONTEXT = 0x00020000,
+    CLSCTX_ACTIVATE_X86_SERVER = 0x00040000,
+    CLSCTX_ACTIVATE_32_BIT_SERVER = 0x00040000,
+    CLSCTX_ACTIVATE_64_BIT_SERVER = 0x00080000,
+    CLSCTX_ENABLE_CLOAKING = 0x00100000,
+    CLSCTX_APPCONTAINER = 0x00400000,
+    CLSCTX_ACTIVATE_AAA_AS_IU = 0x00800000,
+    CLSCTX_RESERVED6 = 0x01000000,
+    CLSCTX_ACTIVATE_ARM32_SERVER = 0x02000000,
+    CLSCTX_ALLOW_LOWER_TRUST_REGISTRATION = 0x04000000,
+    CLSCTX_SERVER_MUST_BE_EQUAL_OR_GREATER_PRIVILEGE = 0x08000000,
+    CLSCTX_DO_NOT_ELEVATE_SERVER = 0x10000000,
+    CLSCTX_PS_DLL = 0x80000000,
 }
 
 /// <summary>The <c>DWMWINDOWATTRIBUTE</c> enumeration (dwmapi.h).</summary>
@@ -68,6 +262,55 @@ public enum DWMWINDOWATTRIBUTE
     DWMWA_REDIRECTIONBITMAP_ALPHA = 39,
     DWMWA_BORDER_MARGINS = 40,
     DWMWA_LAST = 41,
+}
+
+/// <summary>The <c>DWM_WINDOW_CORNER_PREFERENCE</c> enumeration (dwmapi.h).</summary>
+public enum DWM_WINDOW_CORNER_PREFERENCE
+{
+    DWMWCP_DEFAULT = 0,
+    DWMWCP_DONOTROUND = 1,
+    DWMWCP_ROUND = 2,
+    DWMWCP_ROUNDSMALL = 3,
+}
+
+/// <summary>The <c>DISPATCHERQUEUE_THREAD_TYPE</c> enumeration (dispatcherqueue.h).</summary>
+public enum DISPATCHERQUEUE_THREAD_TYPE
+{
+    DQTYPE_THREAD_DEDICATED = 1,
+    DQTYPE_THREAD_CURRENT = 2,
+}
+
+/// <summary>The <c>DISPATCHERQUEUE_THREAD_APARTMENTTYPE</c> enumeration (dispatcherqueue.h).</summary>
+public enum DISPATCHERQUEUE_THREAD_APARTMENTTYPE
+{
+    DQTAT_COM_NONE = 0,
+    DQTAT_COM_ASTA = 1,
+    DQTAT_COM_STA = 2,
+}
+
+/// <summary>The <c>WTS_ALPHATYPE</c> enumeration (thumbcache.h).</summary>
+public enum WTS_ALPHATYPE
+{
+    WTSAT_UNKNOWN = 0,
+    WTSAT_RGB = 1,
+    WTSAT_ARGB = 2,
+}
+
+/// <summary>The <c>FEEDBACK_TYPE</c> enumeration (winuser.h).</summary>
+public enum FEEDBACK_TYPE : uint
+{
+    FEEDBACK_TOUCH_CONTACTVISUALIZATION = 1,
+    FEEDBACK_PEN_BARRELVISUALIZATION = 2,
+    FEEDBACK_PEN_TAP = 3,
+    FEEDBACK_PEN_DOUBLETAP = 4,
+    FEEDBACK_PEN_PRESSANDHOLD = 5,
+    FEEDBACK_PEN_RIGHTTAP = 6,
+    FEEDBACK_TOUCH_TAP = 7,
+    FEEDBACK_TOUCH_DOUBLETAP = 8,
+    FEEDBACK_TOUCH_PRESSANDHOLD = 9,
+    FEEDBACK_TOUCH_RIGHTTAP = 10,
+    FEEDBACK_GESTURE_PRESSANDTAP = 11,
+    FEEDBACK_MAX = 0xFFFFFFFF,
 }
 
 /// <summary>The <c>SHSTOCKICONID</c> enumeration (shellapi.h).</summary>
@@ -169,249 +412,6 @@ public enum SHSTOCKICONID
     SIID_MAX_ICONS = 181,
 }
 
-/// <summary>The <c>DWM_WINDOW_CORNER_PREFERENCE</c> enumeration (dwmapi.h).</summary>
-public enum DWM_WINDOW_CORNER_PREFERENCE
-{
-    DWMWCP_DEFAULT = 0,
-    DWMWCP_DONOTROUND = 1,
-    DWMWCP_ROUND = 2,
-    DWMWCP_ROUNDSMALL = 3,
-}
-
-/// <summary>The <c>DISPATCHERQUEUE_THREAD_TYPE</c> enumeration (dispatcherqueue.h).</summary>
-public enum DISPATCHERQUEUE_THREAD_TYPE
-{
-    DQTYPE_THREAD_DEDICATED = 1,
-    DQTYPE_THREAD_CURRENT = 2,
-}
-
-/// <summary>The <c>DISPATCHERQUEUE_THREAD_APARTMENTTYPE</c> enumeration (dispatcherqueue.h).</summary>
-public enum DISPATCHERQUEUE_THREAD_APARTMENTTYPE
-{
-    DQTAT_COM_NONE = 0,
-    DQTAT_COM_ASTA = 1,
-    DQTAT_COM_STA = 2,
-}
-
-/// <summary>The <c>UI_ANIMATION_ROUNDING_MODE</c> enumeration (uianimation.h).</summary>
-public enum UI_ANIMATION_ROUNDING_MODE
-{
-    UI_ANIMATION_ROUNDING_NEAREST = 0,
-    UI_ANIMATION_ROUNDING_FLOOR = 1,
-    UI_ANIMATION_ROUNDING_CEILING = 2,
-}
-
-/// <summary>The <c>UI_ANIMATION_DEPENDENCIES</c> enumeration (uianimation.h).</summary>
-public enum UI_ANIMATION_DEPENDENCIES
-{
-    UI_ANIMATION_DEPENDENCY_NONE = 0,
-    UI_ANIMATION_DEPENDENCY_INTERMEDIATE_VALUES = 1,
-    UI_ANIMATION_DEPENDENCY_FINAL_VALUE = 2,
-    UI_ANIMATION_DEPENDENCY_FINAL_VELOCITY = 4,
-    UI_ANIMATION_DEPENDENCY_DURATION = 8,
-}
-
-/// <summary>The <c>UI_ANIMATION_STORYBOARD_STATUS</c> enumeration (uianimation.h).</summary>
-public enum UI_ANIMATION_STORYBOARD_STATUS
-{
-    UI_ANIMATION_STORYBOARD_BUILDING = 0,
-    UI_ANIMATION_STORYBOARD_SCHEDULED = 1,
-    UI_ANIMATION_STORYBOARD_CANCELLED = 2,
-    UI_ANIMATION_STORYBOARD_PLAYING = 3,
-    UI_ANIMATION_STORYBOARD_TRUNCATED = 4,
-    UI_ANIMATION_STORYBOARD_FINISHED = 5,
-    UI_ANIMATION_STORYBOARD_READY = 6,
-    UI_ANIMATION_STORYBOARD_INSUFFICIENT_PRIORITY = 7,
-}
-
-/// <summary>The <c>UI_ANIMATION_MANAGER_STATUS</c> enumeration (uianimation.h).</summary>
-public enum UI_ANIMATION_MANAGER_STATUS
-{
-    UI_ANIMATION_MANAGER_IDLE = 0,
-    UI_ANIMATION_MANAGER_BUSY = 1,
-}
-
-/// <summary>The <c>CLSCTX</c> enumeration (wtypesbase.h).</summary>
-public enum CLSCTX : uint
-{
-    CLSCTX_INPROC_SERVER = 1,
-    CLSCTX_INPROC_HANDLER = 2,
-    CLSCTX_LOCAL_SERVER = 4,
-    CLSCTX_INPROC_SERVER16 = 8,
-    CLSCTX_REMOTE_SERVER = 16,
-    CLSCTX_INPROC_HANDLER16 = 32,
-    CLSCTX_RESERVED1 = 64,
-    CLSCTX_RESERVED2 = 128,
-    CLSCTX_RESERVED3 = 256,
-    CLSCTX_RESERVED4 = 512,
-    CLSCTX_NO_CODE_DOWNLOAD = 1024,
-    CLSCTX_RESERVED5 = 2048,
-    CLSCTX_NO_CUSTOM_MARSHAL = 4096,
-    CLSCTX_ENABLE_CODE_DOWNLOAD = 8192,
-    CLSCTX_NO_FAILURE_LOG = 16384,
-    CLSCTX_DISABLE_AAA = 32768,
-    CLSCTX_ENABLE_AAA = 0x00010000,
-    CLSCTX_FROM_DEFAULT_CONTEXT = 0x00020000,
-    CLSCTX_ACTIVATE_X86_SERVER = 0x00040000,
-    CLSCTX_ACTIVATE_32_BIT_SERVER = 0x00040000,
-    CLSCTX_ACTIVATE_64_BIT_SERVER = 0x00080000,
-    CLSCTX_ENABLE_CLOAKING = 0x00100000,
-    CLSCTX_APPCONTAINER = 0x00400000,
-    CLSCTX_ACTIVATE_AAA_AS_IU = 0x00800000,
-    CLSCTX_RESERVED6 = 0x01000000,
-    CLSCTX_ACTIVATE_ARM32_SERVER = 0x02000000,
-    CLSCTX_ALLOW_LOWER_TRUST_REGISTRATION = 0x04000000,
-    CLSCTX_SERVER_MUST_BE_EQUAL_OR_GREATER_PRIVILEGE = 0x08000000,
-    CLSCTX_DO_NOT_ELEVATE_SERVER = 0x10000000,
-    CLSCTX_PS_DLL = 0x80000000,
-}
-
-/// <summary>The <c>WICBitmapEncoderCacheOption</c> enumeration (wincodec.h).</summary>
-public enum WICBitmapEncoderCacheOption
-{
-    WICBitmapEncoderCacheInMemory = 0,
-    WICBitmapEncoderCacheTempFile = 1,
-    WICBitmapEncoderNoCache = 2,
-    WICBITMAPENCODERCACHEOPTION_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>WICBitmapPaletteType</c> enumeration (wincodec.h).</summary>
-public enum WICBitmapPaletteType
-{
-    WICBitmapPaletteTypeCustom = 0,
-    WICBitmapPaletteTypeMedianCut = 1,
-    WICBitmapPaletteTypeFixedBW = 2,
-    WICBitmapPaletteTypeFixedHalftone8 = 3,
-    WICBitmapPaletteTypeFixedHalftone27 = 4,
-    WICBitmapPaletteTypeFixedHalftone64 = 5,
-    WICBitmapPaletteTypeFixedHalftone125 = 6,
-    WICBitmapPaletteTypeFixedHalftone216 = 7,
-    WICBitmapPaletteTypeFixedWebPalette = 7,
-    WICBitmapPaletteTypeFixedHalftone252 = 8,
-    WICBitmapPaletteTypeFixedHalftone256 = 9,
-    WICBitmapPaletteTypeFixedGray4 = 10,
-    WICBitmapPaletteTypeFixedGray16 = 11,
-    WICBitmapPaletteTypeFixedGray256 = 12,
-    WICBITMAPPALETTETYPE_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>WICNamedWhitePoint</c> enumeration (wincodec.h).</summary>
-public enum WICNamedWhitePoint
-{
-    WICWhitePointDefault = 1,
-    WICWhitePointDaylight = 2,
-    WICWhitePointCloudy = 4,
-    WICWhitePointShade = 8,
-    WICWhitePointTungsten = 16,
-    WICWhitePointFluorescent = 32,
-    WICWhitePointFlash = 64,
-    WICWhitePointUnderwater = 128,
-    WICWhitePointCustom = 256,
-    WICWhitePointAutoWhiteBalance = 512,
-    WICWhitePointAsShot = 1,
-    WICNAMEDWHITEPOINT_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>WICRawRenderMode</c> enumeration (wincodec.h).</summary>
-public enum WICRawRenderMode
-{
-    WICRawRenderModeDraft = 1,
-    WICRawRenderModeNormal = 2,
-    WICRawRenderModeBestQuality = 3,
-    WICRAWRENDERMODE_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>WICComponentType</c> enumeration (wincodec.h).</summary>
-public enum WICComponentType
-{
-    WICDecoder = 1,
-    WICEncoder = 2,
-    WICPixelFormatConverter = 4,
-    WICMetadataReader = 8,
-    WICMetadataWriter = 16,
-    WICPixelFormat = 32,
-    WICAllComponents = 63,
-    WICCOMPONENTTYPE_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>WICDecodeOptions</c> enumeration (wincodec.h).</summary>
-public enum WICDecodeOptions
-{
-    WICDecodeMetadataCacheOnDemand = 0,
-    WICDecodeMetadataCacheOnLoad = 1,
-    WICMETADATACACHEOPTION_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>WICPixelFormatNumericRepresentation</c> enumeration (wincodec.h).</summary>
-public enum WICPixelFormatNumericRepresentation
-{
-    WICPixelFormatNumericRepresentationUnspecified = 0,
-    WICPixelFormatNumericRepresentationIndexed = 1,
-    WICPixelFormatNumericRepresentationUnsignedInteger = 2,
-    WICPixelFormatNumericRepresentationSignedInteger = 3,
-    WICPixelFormatNumericRepresentationFixed = 4,
-    WICPixelFormatNumericRepresentationFloat = 5,
-    WICPixelFormatNumericRepresentation_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>WICColorContextType</c> enumeration (wincodec.h).</summary>
-public enum WICColorContextType
-{
-    WICColorContextUninitialized = 0,
-    WICColorContextProfile = 1,
-    WICColorContextExifColorSpace = 2,
-}
-
-/// <summary>The <c>STATFLAG</c> enumeration (wtypes.h).</summary>
-public enum STATFLAG
-{
-    STATFLAG_DEFAULT = 0,
-    STATFLAG_NONAME = 1,
-    STATFLAG_NOOPEN = 2,
-}
-
-/// <summary>The <c>STREAM_SEEK</c> enumeration (objidlbase.h).</summary>
-public enum STREAM_SEEK
-{
-    STREAM_SEEK_SET = 0,
-    STREAM_SEEK_CUR = 1,
-    STREAM_SEEK_END = 2,
-}
-
-/// <summary>The <c>STGC</c> enumeration (wtypes.h).</summary>
-public enum STGC
-{
-    STGC_DEFAULT = 0,
-    STGC_OVERWRITE = 1,
-    STGC_ONLYIFCURRENT = 2,
-    STGC_DANGEROUSLYCOMMITMERELYTODISKCACHE = 4,
-    STGC_CONSOLIDATE = 8,
-}
-
-/// <summary>The <c>WCS_PROFILE_MANAGEMENT_SCOPE</c> enumeration (icm.h).</summary>
-public enum WCS_PROFILE_MANAGEMENT_SCOPE
-{
-    WCS_PROFILE_MANAGEMENT_SCOPE_SYSTEM_WIDE = 0,
-    WCS_PROFILE_MANAGEMENT_SCOPE_CURRENT_USER = 1,
-}
-
-/// <summary>The <c>WCS_DEVICE_CAPABILITIES_TYPE</c> enumeration (icm.h).</summary>
-public enum WCS_DEVICE_CAPABILITIES_TYPE
-{
-    VideoCardGammaTable = 1,
-    MicrosoftHardwareColorV2 = 2,
-}
-
-/// <summary>The <c>THREAD_INFORMATION_CLASS</c> enumeration (processthreadsapi.h).</summary>
-public enum THREAD_INFORMATION_CLASS
-{
-    ThreadMemoryPriority = 0,
-    ThreadAbsoluteCpuPriority = 1,
-    ThreadDynamicCodePolicy = 2,
-    ThreadPowerThrottling = 3,
-    ThreadInformationClassMax = 4,
-}
-
 /// <summary>The <c>MONITOR_DPI_TYPE</c> enumeration (shellscalingapi.h).</summary>
 public enum MONITOR_DPI_TYPE
 {
@@ -440,31 +440,6 @@ public enum TASKDIALOG_COMMON_BUTTON_FLAGS
     TDCBF_CLOSE_BUTTON = 32,
 }
 
-/// <summary>The <c>POINTER_DEVICE_CURSOR_TYPE</c> enumeration (winuser.h).</summary>
-public enum POINTER_DEVICE_CURSOR_TYPE : uint
-{
-    POINTER_DEVICE_CURSOR_TYPE_UNKNOWN = 0,
-    POINTER_DEVICE_CURSOR_TYPE_TIP = 1,
-    POINTER_DEVICE_CURSOR_TYPE_ERASER = 2,
-    POINTER_DEVICE_CURSOR_TYPE_MAX = 0xFFFFFFFF,
-}
-
-/// <summary>The <c>POINTER_BUTTON_CHANGE_TYPE</c> enumeration (winuser.h).</summary>
-public enum POINTER_BUTTON_CHANGE_TYPE
-{
-    POINTER_CHANGE_NONE = 0,
-    POINTER_CHANGE_FIRSTBUTTON_DOWN = 1,
-    POINTER_CHANGE_FIRSTBUTTON_UP = 2,
-    POINTER_CHANGE_SECONDBUTTON_DOWN = 3,
-    POINTER_CHANGE_SECONDBUTTON_UP = 4,
-    POINTER_CHANGE_THIRDBUTTON_DOWN = 5,
-    POINTER_CHANGE_THIRDBUTTON_UP = 6,
-    POINTER_CHANGE_FOURTHBUTTON_DOWN = 7,
-    POINTER_CHANGE_FOURTHBUTTON_UP = 8,
-    POINTER_CHANGE_FIFTHBUTTON_DOWN = 9,
-    POINTER_CHANGE_FIFTHBUTTON_UP = 10,
-}
-
 /// <summary>The <c>UI_ANIMATION_SCHEDULING_RESULT</c> enumeration (uianimation.h).</summary>
 public enum UI_ANIMATION_SCHEDULING_RESULT
 {
@@ -475,13 +450,6 @@ public enum UI_ANIMATION_SCHEDULING_RESULT
     UI_ANIMATION_SCHEDULING_DEFERRED = 4,
 }
 
-/// <summary>The <c>UI_ANIMATION_SLOPE</c> enumeration (uianimation.h).</summary>
-public enum UI_ANIMATION_SLOPE
-{
-    UI_ANIMATION_SLOPE_INCREASING = 0,
-    UI_ANIMATION_SLOPE_DECREASING = 1,
-}
-
 /// <summary>The <c>UI_ANIMATION_UPDATE_RESULT</c> enumeration (uianimation.h).</summary>
 public enum UI_ANIMATION_UPDATE_RESULT
 {
@@ -489,14 +457,11 @@ public enum UI_ANIMATION_UPDATE_RESULT
     UI_ANIMATION_UPDATE_VARIABLES_CHANGED = 1,
 }
 
-/// <summary>The <c>TBPFLAG</c> enumeration (shobjidl_core.h).</summary>
-public enum TBPFLAG
+/// <summary>The <c>UI_ANIMATION_SLOPE</c> enumeration (uianimation.h).</summary>
+public enum UI_ANIMATION_SLOPE
 {
-    TBPF_NOPROGRESS = 0,
-    TBPF_INDETERMINATE = 1,
-    TBPF_NORMAL = 2,
-    TBPF_ERROR = 4,
-    TBPF_PAUSED = 8,
+    UI_ANIMATION_SLOPE_INCREASING = 0,
+    UI_ANIMATION_SLOPE_DECREASING = 1,
 }
 
 /// <summary>The <c>WICBitmapCreateCacheOption</c> enumeration (wincodec.h).</summary>
@@ -526,25 +491,6 @@ public enum WICRawParameterSet
     WICRAWPARAMETERSET_FORCE_DWORD = 2147483647,
 }
 
-/// <summary>The <c>WICRawCapabilities</c> enumeration (wincodec.h).</summary>
-public enum WICRawCapabilities
-{
-    WICRawCapabilityNotSupported = 0,
-    WICRawCapabilityGetSupported = 1,
-    WICRawCapabilityFullySupported = 2,
-    WICRAWCAPABILITIES_FORCE_DWORD = 2147483647,
-}
-
-/// <summary>The <c>WICRawRotationCapabilities</c> enumeration (wincodec.h).</summary>
-public enum WICRawRotationCapabilities
-{
-    WICRawRotationCapabilityNotSupported = 0,
-    WICRawRotationCapabilityGetSupported = 1,
-    WICRawRotationCapabilityNinetyDegreesSupported = 2,
-    WICRawRotationCapabilityFullySupported = 3,
-    WICRAWROTATIONCAPABILITIES_FORCE_DWORD = 2147483647,
-}
-
 /// <summary>The <c>WICJpegIndexingOptions</c> enumeration (wincodec.h).</summary>
 public enum WICJpegIndexingOptions
 {
@@ -564,6 +510,41 @@ public enum WICBitmapChainType
     WICBitmapChainType_DepthMap = 6,
     WICBitmapChainType_GainMap = 7,
     WICBITMAPCHAINTYPE_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICRawCapabilities</c> enumeration (wincodec.h).</summary>
+public enum WICRawCapabilities
+{
+    WICRawCapabilityNotSupported = 0,
+    WICRawCapabilityGetSupported = 1,
+    WICRawCapabilityFullySupported = 2,
+    WICRAWCAPABILITIES_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICRawRotationCapabilities</c> enumeration (wincodec.h).</summary>
+public enum WICRawRotationCapabilities
+{
+    WICRawRotationCapabilityNotSupported = 0,
+    WICRawRotationCapabilityGetSupported = 1,
+    WICRawRotationCapabilityNinetyDegreesSupported = 2,
+    WICRawRotationCapabilityFullySupported = 3,
+    WICRAWROTATIONCAPABILITIES_FORCE_DWORD = 2147483647,
+}
+
+/// <summary>The <c>WICBitmapDitherType</c> enumeration (wincodec.h).</summary>
+public enum WICBitmapDitherType
+{
+    WICBitmapDitherTypeNone = 0,
+    WICBitmapDitherTypeSolid = 0,
+    WICBitmapDitherTypeOrdered4x4 = 1,
+    WICBitmapDitherTypeOrdered8x8 = 2,
+    WICBitmapDitherTypeOrdered16x16 = 3,
+    WICBitmapDitherTypeSpiral4x4 = 4,
+    WICBitmapDitherTypeSpiral8x8 = 5,
+    WICBitmapDitherTypeDualSpiral4x4 = 6,
+    WICBitmapDitherTypeDualSpiral8x8 = 7,
+    WICBitmapDitherTypeErrorDiffusion = 8,
+    WICBITMAPDITHERTYPE_FORCE_DWORD = 2147483647,
 }
 
 /// <summary>The <c>WICBitmapTransformOptions</c> enumeration (wincodec.h).</summary>
@@ -589,18 +570,37 @@ public enum WICBitmapInterpolationMode
     WICBITMAPINTERPOLATIONMODE_FORCE_DWORD = 2147483647,
 }
 
-/// <summary>The <c>WICBitmapDitherType</c> enumeration (wincodec.h).</summary>
-public enum WICBitmapDitherType
+/// <summary>The <c>TBPFLAG</c> enumeration (shobjidl_core.h).</summary>
+public enum TBPFLAG
 {
-    WICBitmapDitherTypeNone = 0,
-    WICBitmapDitherTypeSolid = 0,
-    WICBitmapDitherTypeOrdered4x4 = 1,
-    WICBitmapDitherTypeOrdered8x8 = 2,
-    WICBitmapDitherTypeOrdered16x16 = 3,
-    WICBitmapDitherTypeSpiral4x4 = 4,
-    WICBitmapDitherTypeSpiral8x8 = 5,
-    WICBitmapDitherTypeDualSpiral4x4 = 6,
-    WICBitmapDitherTypeDualSpiral8x8 = 7,
-    WICBitmapDitherTypeErrorDiffusion = 8,
-    WICBITMAPDITHERTYPE_FORCE_DWORD = 2147483647,
+    TBPF_NOPROGRESS = 0,
+    TBPF_INDETERMINATE = 1,
+    TBPF_NORMAL = 2,
+    TBPF_ERROR = 4,
+    TBPF_PAUSED = 8,
+}
+
+/// <summary>The <c>POINTER_DEVICE_CURSOR_TYPE</c> enumeration (winuser.h).</summary>
+public enum POINTER_DEVICE_CURSOR_TYPE : uint
+{
+    POINTER_DEVICE_CURSOR_TYPE_UNKNOWN = 0,
+    POINTER_DEVICE_CURSOR_TYPE_TIP = 1,
+    POINTER_DEVICE_CURSOR_TYPE_ERASER = 2,
+    POINTER_DEVICE_CURSOR_TYPE_MAX = 0xFFFFFFFF,
+}
+
+/// <summary>The <c>POINTER_BUTTON_CHANGE_TYPE</c> enumeration (winuser.h).</summary>
+public enum POINTER_BUTTON_CHANGE_TYPE
+{
+    POINTER_CHANGE_NONE = 0,
+    POINTER_CHANGE_FIRSTBUTTON_DOWN = 1,
+    POINTER_CHANGE_FIRSTBUTTON_UP = 2,
+    POINTER_CHANGE_SECONDBUTTON_DOWN = 3,
+    POINTER_CHANGE_SECONDBUTTON_UP = 4,
+    POINTER_CHANGE_THIRDBUTTON_DOWN = 5,
+    POINTER_CHANGE_THIRDBUTTON_UP = 6,
+    POINTER_CHANGE_FOURTHBUTTON_DOWN = 7,
+    POINTER_CHANGE_FOURTHBUTTON_UP = 8,
+    POINTER_CHANGE_FIFTHBUTTON_DOWN = 9,
+    POINTER_CHANGE_FIFTHBUTTON_UP = 10,
 }

@@ -13,157 +13,6 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.Windows;
 
-/// <summary>The <c>IStream</c> COM interface (objidlbase.h).</summary>
-[Guid("0000000c-0000-0000-C000-000000000046")]
-[NativeInheritance("ISequentialStream")]
-public unsafe partial struct IStream : IStream.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IStream));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, Guid*, void**, int>)(lpVtbl[0]))((IStream*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IStream*, uint>)(lpVtbl[1]))((IStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IStream*, uint>)(lpVtbl[2]))((IStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Read(void* pv, uint cb, uint* pcbRead)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, void*, uint, uint*, int>)(lpVtbl[3]))((IStream*)Unsafe.AsPointer(ref this), pv, cb, pcbRead);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Write(void* pv, uint cb, uint* pcbWritten)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, void*, uint, uint*, int>)(lpVtbl[4]))((IStream*)Unsafe.AsPointer(ref this), pv, cb, pcbWritten);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Seek(LARGE_INTEGER dlibMove, uint dwOrigin, ULARGE_INTEGER* plibNewPosition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, LARGE_INTEGER, uint, ULARGE_INTEGER*, int>)(lpVtbl[5]))((IStream*)Unsafe.AsPointer(ref this), dlibMove, dwOrigin, plibNewPosition);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetSize(ULARGE_INTEGER libNewSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, ULARGE_INTEGER, int>)(lpVtbl[6]))((IStream*)Unsafe.AsPointer(ref this), libNewSize);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyTo(IStream* pstm, ULARGE_INTEGER cb, ULARGE_INTEGER* pcbRead, ULARGE_INTEGER* pcbWritten)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, IStream*, ULARGE_INTEGER, ULARGE_INTEGER*, ULARGE_INTEGER*, int>)(lpVtbl[7]))((IStream*)Unsafe.AsPointer(ref this), pstm, cb, pcbRead, pcbWritten);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Commit(uint grfCommitFlags)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, uint, int>)(lpVtbl[8]))((IStream*)Unsafe.AsPointer(ref this), grfCommitFlags);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, STATSTG*, uint, int>)(lpVtbl[12]))((IStream*)Unsafe.AsPointer(ref this), pstatstg, grfStatFlag);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IStream** ppstm)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, IStream**, int>)(lpVtbl[13]))((IStream*)Unsafe.AsPointer(ref this), ppstm);
-    }
-
-    public interface Interface : ISequentialStream.Interface
-    {
-        [VtblIndex(5)]
-        HRESULT Seek(LARGE_INTEGER dlibMove, uint dwOrigin, ULARGE_INTEGER* plibNewPosition);
-
-        [VtblIndex(6)]
-        HRESULT SetSize(ULARGE_INTEGER libNewSize);
-
-        [VtblIndex(7)]
-        HRESULT CopyTo(IStream* pstm, ULARGE_INTEGER cb, ULARGE_INTEGER* pcbRead, ULARGE_INTEGER* pcbWritten);
-
-        [VtblIndex(8)]
-        HRESULT Commit(uint grfCommitFlags);
-
-        [VtblIndex(12)]
-        HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag);
-
-        [VtblIndex(13)]
-        HRESULT Clone(IStream** ppstm);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Read")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Read;
-
-        [NativeTypeName("Write")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Write;
-
-        [NativeTypeName("Seek")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, LARGE_INTEGER, uint, ULARGE_INTEGER*, int> Seek;
-
-        [NativeTypeName("SetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ULARGE_INTEGER, int> SetSize;
-
-        [NativeTypeName("CopyTo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, ULARGE_INTEGER, ULARGE_INTEGER*, ULARGE_INTEGER*, int> CopyTo;
-
-        [NativeTypeName("Commit")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Commit;
-
-        public void* Revert;
-
-        public void* LockRegion;
-
-        public void* UnlockRegion;
-
-        [NativeTypeName("Stat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, STATSTG*, uint, int> Stat;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream**, int> Clone;
-    }
-}
-
 /// <summary>The <c>IUnknown</c> COM interface (unknwnbase.h).</summary>
 [Guid("00000000-0000-0000-C000-000000000046")]
 public unsafe partial struct IUnknown : IUnknown.Interface, INativeGuid
@@ -219,12 +68,12 @@ public unsafe partial struct IUnknown : IUnknown.Interface, INativeGuid
     }
 }
 
-/// <summary>The <c>IPresentationFactory</c> COM interface (presentation.h).</summary>
-[Guid("8FB37B58-1D74-4F64-A49C-1F97A80A2EC0")]
+/// <summary>The <c>IUIAnimationInterpolator</c> COM interface (uianimation.h).</summary>
+[Guid("7815CBBA-DDF7-478c-A46C-7B6C738B7978")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IPresentationFactory : IPresentationFactory.Interface, INativeGuid
+public unsafe partial struct IUIAnimationInterpolator : IUIAnimationInterpolator.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPresentationFactory));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationInterpolator));
 
     public void** lpVtbl;
 
@@ -232,44 +81,94 @@ public unsafe partial struct IPresentationFactory : IPresentationFactory.Interfa
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPresentationFactory*, Guid*, void**, int>)(lpVtbl[0]))((IPresentationFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IPresentationFactory*, uint>)(lpVtbl[1]))((IPresentationFactory*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, uint>)(lpVtbl[1]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IPresentationFactory*, uint>)(lpVtbl[2]))((IPresentationFactory*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, uint>)(lpVtbl[2]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public sbyte IsPresentationSupported()
+    public HRESULT SetInitialValueAndVelocity(double initialValue, double initialVelocity)
     {
-        return ((delegate* unmanaged[MemberFunction]<IPresentationFactory*, sbyte>)(lpVtbl[3]))((IPresentationFactory*)Unsafe.AsPointer(ref this));
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double, double, int>)(lpVtbl[3]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), initialValue, initialVelocity);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public sbyte IsPresentationSupportedWithIndependentFlip()
+    public HRESULT SetDuration(double duration)
     {
-        return ((delegate* unmanaged[MemberFunction]<IPresentationFactory*, sbyte>)(lpVtbl[4]))((IPresentationFactory*)Unsafe.AsPointer(ref this));
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double, int>)(lpVtbl[4]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), duration);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDuration(double* duration)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double*, int>)(lpVtbl[5]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), duration);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFinalValue(double* @value)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double*, int>)(lpVtbl[6]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), @value);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InterpolateValue(double offset, double* @value)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double, double*, int>)(lpVtbl[7]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), offset, @value);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InterpolateVelocity(double offset, double* velocity)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double, double*, int>)(lpVtbl[8]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), offset, velocity);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDependencies(UI_ANIMATION_DEPENDENCIES* initialValueDependencies, UI_ANIMATION_DEPENDENCIES* initialVelocityDependencies, UI_ANIMATION_DEPENDENCIES* durationDependencies)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, int>)(lpVtbl[9]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), initialValueDependencies, initialVelocityDependencies, durationDependencies);
     }
 
     public interface Interface : IUnknown.Interface
     {
         [VtblIndex(3)]
-        sbyte IsPresentationSupported();
+        HRESULT SetInitialValueAndVelocity(double initialValue, double initialVelocity);
 
         [VtblIndex(4)]
-        sbyte IsPresentationSupportedWithIndependentFlip();
+        HRESULT SetDuration(double duration);
+
+        [VtblIndex(5)]
+        HRESULT GetDuration(double* duration);
+
+        [VtblIndex(6)]
+        HRESULT GetFinalValue(double* @value);
+
+        [VtblIndex(7)]
+        HRESULT InterpolateValue(double offset, double* @value);
+
+        [VtblIndex(8)]
+        HRESULT InterpolateVelocity(double offset, double* velocity);
+
+        [VtblIndex(9)]
+        HRESULT GetDependencies(UI_ANIMATION_DEPENDENCIES* initialValueDependencies, UI_ANIMATION_DEPENDENCIES* initialVelocityDependencies, UI_ANIMATION_DEPENDENCIES* durationDependencies);
     }
 
     public partial struct Vtbl<TSelf>
@@ -284,13 +183,825 @@ public unsafe partial struct IPresentationFactory : IPresentationFactory.Interfa
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("IsPresentationSupported")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, sbyte> IsPresentationSupported;
+        [NativeTypeName("SetInitialValueAndVelocity")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, int> SetInitialValueAndVelocity;
 
-        [NativeTypeName("IsPresentationSupportedWithIndependentFlip")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, sbyte> IsPresentationSupportedWithIndependentFlip;
+        [NativeTypeName("SetDuration")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, int> SetDuration;
 
-        public void* CreatePresentationManager;
+        [NativeTypeName("GetDuration")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetDuration;
+
+        [NativeTypeName("GetFinalValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetFinalValue;
+
+        [NativeTypeName("InterpolateValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double*, int> InterpolateValue;
+
+        [NativeTypeName("InterpolateVelocity")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double*, int> InterpolateVelocity;
+
+        [NativeTypeName("GetDependencies")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, int> GetDependencies;
+    }
+}
+
+/// <summary>The <c>IUIAnimationManagerEventHandler</c> COM interface (uianimation.h).</summary>
+[Guid("783321ED-78A3-4366-B574-6AF607A64788")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationManagerEventHandler : IUIAnimationManagerEventHandler.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationManagerEventHandler));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT OnManagerStatusChanged(UI_ANIMATION_MANAGER_STATUS newStatus, UI_ANIMATION_MANAGER_STATUS previousStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, UI_ANIMATION_MANAGER_STATUS, UI_ANIMATION_MANAGER_STATUS, int>)(lpVtbl[3]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this), newStatus, previousStatus);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT OnManagerStatusChanged(UI_ANIMATION_MANAGER_STATUS newStatus, UI_ANIMATION_MANAGER_STATUS previousStatus);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("OnManagerStatusChanged")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_MANAGER_STATUS, UI_ANIMATION_MANAGER_STATUS, int> OnManagerStatusChanged;
+    }
+}
+
+/// <summary>The <c>IUIAnimationStoryboardEventHandler</c> COM interface (uianimation.h).</summary>
+[Guid("3D5C9008-EC7C-4364-9F8A-9AF3C58CBAE6")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationStoryboardEventHandler : IUIAnimationStoryboardEventHandler.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationStoryboardEventHandler));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT OnStoryboardStatusChanged(IUIAnimationStoryboard* storyboard, UI_ANIMATION_STORYBOARD_STATUS newStatus, UI_ANIMATION_STORYBOARD_STATUS previousStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS, UI_ANIMATION_STORYBOARD_STATUS, int>)(lpVtbl[3]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), storyboard, newStatus, previousStatus);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT OnStoryboardUpdated(IUIAnimationStoryboard* storyboard)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, IUIAnimationStoryboard*, int>)(lpVtbl[4]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), storyboard);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT OnStoryboardStatusChanged(IUIAnimationStoryboard* storyboard, UI_ANIMATION_STORYBOARD_STATUS newStatus, UI_ANIMATION_STORYBOARD_STATUS previousStatus);
+
+        [VtblIndex(4)]
+        HRESULT OnStoryboardUpdated(IUIAnimationStoryboard* storyboard);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("OnStoryboardStatusChanged")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS, UI_ANIMATION_STORYBOARD_STATUS, int> OnStoryboardStatusChanged;
+
+        [NativeTypeName("OnStoryboardUpdated")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard*, int> OnStoryboardUpdated;
+    }
+}
+
+/// <summary>The <c>IUIAnimationStoryboard</c> COM interface (uianimation.h).</summary>
+[Guid("A8FF128F-9BF9-4af1-9E67-E5E410DEFB84")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationStoryboard : IUIAnimationStoryboard.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationStoryboard));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[1]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[2]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, double, UI_ANIMATION_SCHEDULING_RESULT*, int>)(lpVtbl[11]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), timeNow, schedulingResult);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(11)]
+        HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* AddTransition;
+
+        public void* AddKeyframeAtOffset;
+
+        public void* AddKeyframeAfterTransition;
+
+        public void* AddTransitionAtKeyframe;
+
+        public void* AddTransitionBetweenKeyframes;
+
+        public void* RepeatBetweenKeyframes;
+
+        public void* HoldVariable;
+
+        public void* SetLongestAcceptableDelay;
+
+        [NativeTypeName("Schedule")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_SCHEDULING_RESULT*, int> Schedule;
+
+        public void* Conclude;
+
+        public void* Finish;
+
+        public void* Abandon;
+
+        public void* SetTag;
+
+        public void* GetTag;
+
+        public void* GetStatus;
+
+        public void* GetElapsedTime;
+
+        public void* SetStoryboardEventHandler;
+    }
+}
+
+/// <summary>The <c>IUIAnimationManager</c> COM interface (uianimation.h).</summary>
+[Guid("9169896C-AC8D-4e7d-94E5-67FA4DC2F2E8")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationManager : IUIAnimationManager.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationManager));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[1]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[2]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, double, UI_ANIMATION_UPDATE_RESULT*, int>)(lpVtbl[8]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), timeNow, updateResult);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Shutdown()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, int>)(lpVtbl[21]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(8)]
+        HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult);
+
+        [VtblIndex(21)]
+        HRESULT Shutdown();
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* CreateAnimationVariable;
+
+        public void* ScheduleTransition;
+
+        public void* CreateStoryboard;
+
+        public void* FinishAllStoryboards;
+
+        public void* AbandonAllStoryboards;
+
+        [NativeTypeName("Update")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_UPDATE_RESULT*, int> Update;
+
+        public void* GetVariableFromTag;
+
+        public void* GetStoryboardFromTag;
+
+        public void* GetStatus;
+
+        public void* SetAnimationMode;
+
+        public void* Pause;
+
+        public void* Resume;
+
+        public void* SetManagerEventHandler;
+
+        public void* SetCancelPriorityComparison;
+
+        public void* SetTrimPriorityComparison;
+
+        public void* SetCompressPriorityComparison;
+
+        public void* SetConcludePriorityComparison;
+
+        public void* SetDefaultLongestAcceptableDelay;
+
+        [NativeTypeName("Shutdown")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Shutdown;
+    }
+}
+
+/// <summary>The <c>IUIAnimationTimer</c> COM interface (uianimation.h).</summary>
+[Guid("6B0EFAD1-A053-41d6-9085-33A689144665")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationTimer : IUIAnimationTimer.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTimer));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, uint>)(lpVtbl[1]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, uint>)(lpVtbl[2]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Enable()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[5]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Disable()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[6]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT IsEnabled()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[7]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetTime(double* seconds)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, double*, int>)(lpVtbl[8]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this), seconds);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(5)]
+        HRESULT Enable();
+
+        [VtblIndex(6)]
+        HRESULT Disable();
+
+        [VtblIndex(7)]
+        HRESULT IsEnabled();
+
+        [VtblIndex(8)]
+        HRESULT GetTime(double* seconds);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* SetTimerUpdateHandler;
+
+        public void* SetTimerEventHandler;
+
+        [NativeTypeName("Enable")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Enable;
+
+        [NativeTypeName("Disable")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Disable;
+
+        [NativeTypeName("IsEnabled")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsEnabled;
+
+        [NativeTypeName("GetTime")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetTime;
+
+        public void* SetFrameRateThreshold;
+    }
+}
+
+/// <summary>The <c>IUIAnimationTransition</c> COM interface (uianimation.h).</summary>
+[Guid("DC6CE252-F731-41cf-B610-614B6CA049AD")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationTransition : IUIAnimationTransition.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTransition));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, uint>)(lpVtbl[1]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, uint>)(lpVtbl[2]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetInitialValue(double @value)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, double, int>)(lpVtbl[3]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this), @value);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetInitialVelocity(double velocity)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, double, int>)(lpVtbl[4]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this), velocity);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT IsDurationKnown()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, int>)(lpVtbl[5]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDuration(double* duration)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, double*, int>)(lpVtbl[6]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this), duration);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT SetInitialValue(double @value);
+
+        [VtblIndex(4)]
+        HRESULT SetInitialVelocity(double velocity);
+
+        [VtblIndex(5)]
+        HRESULT IsDurationKnown();
+
+        [VtblIndex(6)]
+        HRESULT GetDuration(double* duration);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("SetInitialValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, int> SetInitialValue;
+
+        [NativeTypeName("SetInitialVelocity")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, int> SetInitialVelocity;
+
+        [NativeTypeName("IsDurationKnown")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsDurationKnown;
+
+        [NativeTypeName("GetDuration")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetDuration;
+    }
+}
+
+/// <summary>The <c>IUIAnimationTransitionFactory</c> COM interface (uianimation.h).</summary>
+[Guid("FCD91E03-3E3B-45ad-BBB1-6DFC8153743D")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationTransitionFactory : IUIAnimationTransitionFactory.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTransitionFactory));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionFactory*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTransitionFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionFactory*, uint>)(lpVtbl[1]))((IUIAnimationTransitionFactory*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionFactory*, uint>)(lpVtbl[2]))((IUIAnimationTransitionFactory*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTransition(IUIAnimationInterpolator* interpolator, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionFactory*, IUIAnimationInterpolator*, IUIAnimationTransition**, int>)(lpVtbl[3]))((IUIAnimationTransitionFactory*)Unsafe.AsPointer(ref this), interpolator, transition);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT CreateTransition(IUIAnimationInterpolator* interpolator, IUIAnimationTransition** transition);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("CreateTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationInterpolator*, IUIAnimationTransition**, int> CreateTransition;
+    }
+}
+
+/// <summary>The <c>IUIAnimationTransitionLibrary</c> COM interface (uianimation.h).</summary>
+[Guid("CA5A14B1-D24F-48b8-8FE4-C78169BA954E")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationTransitionLibrary : IUIAnimationTransitionLibrary.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTransitionLibrary));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, uint>)(lpVtbl[1]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, uint>)(lpVtbl[2]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInstantaneousTransition(double finalValue, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, IUIAnimationTransition**, int>)(lpVtbl[3]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), finalValue, transition);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateConstantTransition(double duration, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, IUIAnimationTransition**, int>)(lpVtbl[4]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, transition);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDiscreteTransition(double delay, double finalValue, double hold, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, IUIAnimationTransition**, int>)(lpVtbl[5]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), delay, finalValue, hold, transition);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateLinearTransition(double duration, double finalValue, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, IUIAnimationTransition**, int>)(lpVtbl[6]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, finalValue, transition);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateLinearTransitionFromSpeed(double speed, double finalValue, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, IUIAnimationTransition**, int>)(lpVtbl[7]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), speed, finalValue, transition);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateSinusoidalTransitionFromVelocity(double duration, double period, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, IUIAnimationTransition**, int>)(lpVtbl[8]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, period, transition);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateSinusoidalTransitionFromRange(double duration, double minimumValue, double maximumValue, double period, UI_ANIMATION_SLOPE slope, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, double, UI_ANIMATION_SLOPE, IUIAnimationTransition**, int>)(lpVtbl[9]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, minimumValue, maximumValue, period, slope, transition);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateAccelerateDecelerateTransition(double duration, double finalValue, double accelerationRatio, double decelerationRatio, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, double, IUIAnimationTransition**, int>)(lpVtbl[10]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, finalValue, accelerationRatio, decelerationRatio, transition);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateReversalTransition(double duration, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, IUIAnimationTransition**, int>)(lpVtbl[11]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, transition);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateCubicTransition(double duration, double finalValue, double finalVelocity, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, IUIAnimationTransition**, int>)(lpVtbl[12]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, finalValue, finalVelocity, transition);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateSmoothStopTransition(double maximumDuration, double finalValue, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, IUIAnimationTransition**, int>)(lpVtbl[13]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), maximumDuration, finalValue, transition);
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateParabolicTransitionFromAcceleration(double finalValue, double finalVelocity, double acceleration, IUIAnimationTransition** transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, IUIAnimationTransition**, int>)(lpVtbl[14]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), finalValue, finalVelocity, acceleration, transition);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT CreateInstantaneousTransition(double finalValue, IUIAnimationTransition** transition);
+
+        [VtblIndex(4)]
+        HRESULT CreateConstantTransition(double duration, IUIAnimationTransition** transition);
+
+        [VtblIndex(5)]
+        HRESULT CreateDiscreteTransition(double delay, double finalValue, double hold, IUIAnimationTransition** transition);
+
+        [VtblIndex(6)]
+        HRESULT CreateLinearTransition(double duration, double finalValue, IUIAnimationTransition** transition);
+
+        [VtblIndex(7)]
+        HRESULT CreateLinearTransitionFromSpeed(double speed, double finalValue, IUIAnimationTransition** transition);
+
+        [VtblIndex(8)]
+        HRESULT CreateSinusoidalTransitionFromVelocity(double duration, double period, IUIAnimationTransition** transition);
+
+        [VtblIndex(9)]
+        HRESULT CreateSinusoidalTransitionFromRange(double duration, double minimumValue, double maximumValue, double period, UI_ANIMATION_SLOPE slope, IUIAnimationTransition** transition);
+
+        [VtblIndex(10)]
+        HRESULT CreateAccelerateDecelerateTransition(double duration, double finalValue, double accelerationRatio, double decelerationRatio, IUIAnimationTransition** transition);
+
+        [VtblIndex(11)]
+        HRESULT CreateReversalTransition(double duration, IUIAnimationTransition** transition);
+
+        [VtblIndex(12)]
+        HRESULT CreateCubicTransition(double duration, double finalValue, double finalVelocity, IUIAnimationTransition** transition);
+
+        [VtblIndex(13)]
+        HRESULT CreateSmoothStopTransition(double maximumDuration, double finalValue, IUIAnimationTransition** transition);
+
+        [VtblIndex(14)]
+        HRESULT CreateParabolicTransitionFromAcceleration(double finalValue, double finalVelocity, double acceleration, IUIAnimationTransition** transition);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("CreateInstantaneousTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, IUIAnimationTransition**, int> CreateInstantaneousTransition;
+
+        [NativeTypeName("CreateConstantTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, IUIAnimationTransition**, int> CreateConstantTransition;
+
+        [NativeTypeName("CreateDiscreteTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, IUIAnimationTransition**, int> CreateDiscreteTransition;
+
+        [NativeTypeName("CreateLinearTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, IUIAnimationTransition**, int> CreateLinearTransition;
+
+        [NativeTypeName("CreateLinearTransitionFromSpeed")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, IUIAnimationTransition**, int> CreateLinearTransitionFromSpeed;
+
+        [NativeTypeName("CreateSinusoidalTransitionFromVelocity")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, IUIAnimationTransition**, int> CreateSinusoidalTransitionFromVelocity;
+
+        [NativeTypeName("CreateSinusoidalTransitionFromRange")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, double, UI_ANIMATION_SLOPE, IUIAnimationTransition**, int> CreateSinusoidalTransitionFromRange;
+
+        [NativeTypeName("CreateAccelerateDecelerateTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, double, IUIAnimationTransition**, int> CreateAccelerateDecelerateTransition;
+
+        [NativeTypeName("CreateReversalTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, IUIAnimationTransition**, int> CreateReversalTransition;
+
+        [NativeTypeName("CreateCubicTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, IUIAnimationTransition**, int> CreateCubicTransition;
+
+        [NativeTypeName("CreateSmoothStopTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, IUIAnimationTransition**, int> CreateSmoothStopTransition;
+
+        [NativeTypeName("CreateParabolicTransitionFromAcceleration")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, IUIAnimationTransition**, int> CreateParabolicTransitionFromAcceleration;
     }
 }
 
@@ -501,98 +1212,6 @@ public unsafe partial struct IUIAnimationVariable : IUIAnimationVariable.Interfa
     }
 }
 
-/// <summary>The <c>IUIAnimationStoryboard</c> COM interface (uianimation.h).</summary>
-[Guid("A8FF128F-9BF9-4af1-9E67-E5E410DEFB84")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationStoryboard : IUIAnimationStoryboard.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationStoryboard));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[1]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[2]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, double, UI_ANIMATION_SCHEDULING_RESULT*, int>)(lpVtbl[11]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), timeNow, schedulingResult);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(11)]
-        HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* AddTransition;
-
-        public void* AddKeyframeAtOffset;
-
-        public void* AddKeyframeAfterTransition;
-
-        public void* AddTransitionAtKeyframe;
-
-        public void* AddTransitionBetweenKeyframes;
-
-        public void* RepeatBetweenKeyframes;
-
-        public void* HoldVariable;
-
-        public void* SetLongestAcceptableDelay;
-
-        [NativeTypeName("Schedule")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_SCHEDULING_RESULT*, int> Schedule;
-
-        public void* Conclude;
-
-        public void* Finish;
-
-        public void* Abandon;
-
-        public void* SetTag;
-
-        public void* GetTag;
-
-        public void* GetStatus;
-
-        public void* GetElapsedTime;
-
-        public void* SetStoryboardEventHandler;
-    }
-}
-
 /// <summary>The <c>IUIAnimationVariableChangeHandler</c> COM interface (uianimation.h).</summary>
 [Guid("6358B7BA-87D2-42d5-BF71-82E919DD5862")]
 [NativeInheritance("IUnknown")]
@@ -695,12 +1314,12 @@ public unsafe partial struct IUIAnimationVariableIntegerChangeHandler : IUIAnima
     }
 }
 
-/// <summary>The <c>IUIAnimationInterpolator</c> COM interface (uianimation.h).</summary>
-[Guid("7815CBBA-DDF7-478c-A46C-7B6C738B7978")]
+/// <summary>The <c>IEnumUnknown</c> COM interface (objidlbase.h).</summary>
+[Guid("00000100-0000-0000-C000-000000000046")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationInterpolator : IUIAnimationInterpolator.Interface, INativeGuid
+public unsafe partial struct IEnumUnknown : IEnumUnknown.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationInterpolator));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IEnumUnknown));
 
     public void** lpVtbl;
 
@@ -708,94 +1327,173 @@ public unsafe partial struct IUIAnimationInterpolator : IUIAnimationInterpolator
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, Guid*, void**, int>)(lpVtbl[0]))((IEnumUnknown*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, uint>)(lpVtbl[1]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint>)(lpVtbl[1]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, uint>)(lpVtbl[2]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint>)(lpVtbl[2]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetInitialValueAndVelocity(double initialValue, double initialVelocity)
+    public HRESULT Next(uint celt, IUnknown** rgelt, uint* pceltFetched)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double, double, int>)(lpVtbl[3]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), initialValue, initialVelocity);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint, IUnknown**, uint*, int>)(lpVtbl[3]))((IEnumUnknown*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetDuration(double duration)
+    public HRESULT Skip(uint celt)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double, int>)(lpVtbl[4]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), duration);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint, int>)(lpVtbl[4]))((IEnumUnknown*)Unsafe.AsPointer(ref this), celt);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDuration(double* duration)
+    public HRESULT Reset()
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double*, int>)(lpVtbl[5]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), duration);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, int>)(lpVtbl[5]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFinalValue(double* @value)
+    public HRESULT Clone(IEnumUnknown** ppenum)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double*, int>)(lpVtbl[6]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), @value);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InterpolateValue(double offset, double* @value)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double, double*, int>)(lpVtbl[7]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), offset, @value);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InterpolateVelocity(double offset, double* velocity)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, double, double*, int>)(lpVtbl[8]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), offset, velocity);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDependencies(UI_ANIMATION_DEPENDENCIES* initialValueDependencies, UI_ANIMATION_DEPENDENCIES* initialVelocityDependencies, UI_ANIMATION_DEPENDENCIES* durationDependencies)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationInterpolator*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, int>)(lpVtbl[9]))((IUIAnimationInterpolator*)Unsafe.AsPointer(ref this), initialValueDependencies, initialVelocityDependencies, durationDependencies);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, IEnumUnknown**, int>)(lpVtbl[6]))((IEnumUnknown*)Unsafe.AsPointer(ref this), ppenum);
     }
 
     public interface Interface : IUnknown.Interface
     {
         [VtblIndex(3)]
-        HRESULT SetInitialValueAndVelocity(double initialValue, double initialVelocity);
+        HRESULT Next(uint celt, IUnknown** rgelt, uint* pceltFetched);
 
         [VtblIndex(4)]
-        HRESULT SetDuration(double duration);
+        HRESULT Skip(uint celt);
 
         [VtblIndex(5)]
-        HRESULT GetDuration(double* duration);
+        HRESULT Reset();
 
         [VtblIndex(6)]
-        HRESULT GetFinalValue(double* @value);
+        HRESULT Clone(IEnumUnknown** ppenum);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Next")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IUnknown**, uint*, int> Next;
+
+        [NativeTypeName("Skip")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
+
+        [NativeTypeName("Reset")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
+
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> Clone;
+    }
+}
+
+/// <summary>The <c>IPropertyBag2</c> COM interface (ocidl.h).</summary>
+[Guid("22F55882-280B-11d0-A8A9-00A0C90C2004")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IPropertyBag2 : IPropertyBag2.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPropertyBag2));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, Guid*, void**, int>)(lpVtbl[0]))((IPropertyBag2*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint>)(lpVtbl[1]))((IPropertyBag2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint>)(lpVtbl[2]))((IPropertyBag2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Read(uint cProperties, PROPBAG2* pPropBag, IErrorLog* pErrLog, VARIANT* pvarValue, HRESULT* phrError)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, PROPBAG2*, IErrorLog*, VARIANT*, HRESULT*, int>)(lpVtbl[3]))((IPropertyBag2*)Unsafe.AsPointer(ref this), cProperties, pPropBag, pErrLog, pvarValue, phrError);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Write(uint cProperties, PROPBAG2* pPropBag, VARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, PROPBAG2*, VARIANT*, int>)(lpVtbl[4]))((IPropertyBag2*)Unsafe.AsPointer(ref this), cProperties, pPropBag, pvarValue);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CountProperties(uint* pcProperties)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint*, int>)(lpVtbl[5]))((IPropertyBag2*)Unsafe.AsPointer(ref this), pcProperties);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPropertyInfo(uint iProperty, uint cProperties, PROPBAG2* pPropBag, uint* pcProperties)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, uint, PROPBAG2*, uint*, int>)(lpVtbl[6]))((IPropertyBag2*)Unsafe.AsPointer(ref this), iProperty, cProperties, pPropBag, pcProperties);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT LoadObject(char* pstrName, uint dwHint, IUnknown* pUnkObject, IErrorLog* pErrLog)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, char*, uint, IUnknown*, IErrorLog*, int>)(lpVtbl[7]))((IPropertyBag2*)Unsafe.AsPointer(ref this), pstrName, dwHint, pUnkObject, pErrLog);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Read(uint cProperties, PROPBAG2* pPropBag, IErrorLog* pErrLog, VARIANT* pvarValue, HRESULT* phrError);
+
+        [VtblIndex(4)]
+        HRESULT Write(uint cProperties, PROPBAG2* pPropBag, VARIANT* pvarValue);
+
+        [VtblIndex(5)]
+        HRESULT CountProperties(uint* pcProperties);
+
+        [VtblIndex(6)]
+        HRESULT GetPropertyInfo(uint iProperty, uint cProperties, PROPBAG2* pPropBag, uint* pcProperties);
 
         [VtblIndex(7)]
-        HRESULT InterpolateValue(double offset, double* @value);
-
-        [VtblIndex(8)]
-        HRESULT InterpolateVelocity(double offset, double* velocity);
-
-        [VtblIndex(9)]
-        HRESULT GetDependencies(UI_ANIMATION_DEPENDENCIES* initialValueDependencies, UI_ANIMATION_DEPENDENCIES* initialVelocityDependencies, UI_ANIMATION_DEPENDENCIES* durationDependencies);
+        HRESULT LoadObject(char* pstrName, uint dwHint, IUnknown* pUnkObject, IErrorLog* pErrLog);
     }
 
     public partial struct Vtbl<TSelf>
@@ -810,35 +1508,29 @@ public unsafe partial struct IUIAnimationInterpolator : IUIAnimationInterpolator
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("SetInitialValueAndVelocity")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, int> SetInitialValueAndVelocity;
+        [NativeTypeName("Read")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPBAG2*, IErrorLog*, VARIANT*, HRESULT*, int> Read;
 
-        [NativeTypeName("SetDuration")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, int> SetDuration;
+        [NativeTypeName("Write")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPBAG2*, VARIANT*, int> Write;
 
-        [NativeTypeName("GetDuration")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetDuration;
+        [NativeTypeName("CountProperties")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> CountProperties;
 
-        [NativeTypeName("GetFinalValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetFinalValue;
+        [NativeTypeName("GetPropertyInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, PROPBAG2*, uint*, int> GetPropertyInfo;
 
-        [NativeTypeName("InterpolateValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double*, int> InterpolateValue;
-
-        [NativeTypeName("InterpolateVelocity")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double*, int> InterpolateVelocity;
-
-        [NativeTypeName("GetDependencies")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, int> GetDependencies;
+        [NativeTypeName("LoadObject")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint, IUnknown*, IErrorLog*, int> LoadObject;
     }
 }
 
-/// <summary>The <c>IUIAnimationTransition</c> COM interface (uianimation.h).</summary>
-[Guid("DC6CE252-F731-41cf-B610-614B6CA049AD")]
+/// <summary>The <c>IErrorLog</c> COM interface (oaidl.h).</summary>
+[Guid("3127CA40-446E-11CE-8135-00AA004BB851")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationTransition : IUIAnimationTransition.Interface, INativeGuid
+public unsafe partial struct IErrorLog : IErrorLog.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTransition));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IErrorLog));
 
     public void** lpVtbl;
 
@@ -846,436 +1538,149 @@ public unsafe partial struct IUIAnimationTransition : IUIAnimationTransition.Int
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IErrorLog*, Guid*, void**, int>)(lpVtbl[0]))((IErrorLog*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, uint>)(lpVtbl[1]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[1]))((IErrorLog*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, uint>)(lpVtbl[2]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[2]))((IErrorLog*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* AddError;
+    }
+}
+
+/// <summary>The <c>IStream</c> COM interface (objidlbase.h).</summary>
+[Guid("0000000c-0000-0000-C000-000000000046")]
+[NativeInheritance("ISequentialStream")]
+public unsafe partial struct IStream : IStream.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IStream));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, Guid*, void**, int>)(lpVtbl[0]))((IStream*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IStream*, uint>)(lpVtbl[1]))((IStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IStream*, uint>)(lpVtbl[2]))((IStream*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetInitialValue(double @value)
+    public HRESULT Read(void* pv, uint cb, uint* pcbRead)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, double, int>)(lpVtbl[3]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this), @value);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, void*, uint, uint*, int>)(lpVtbl[3]))((IStream*)Unsafe.AsPointer(ref this), pv, cb, pcbRead);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetInitialVelocity(double velocity)
+    public HRESULT Write(void* pv, uint cb, uint* pcbWritten)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, double, int>)(lpVtbl[4]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this), velocity);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, void*, uint, uint*, int>)(lpVtbl[4]))((IStream*)Unsafe.AsPointer(ref this), pv, cb, pcbWritten);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT IsDurationKnown()
+    public HRESULT Seek(LARGE_INTEGER dlibMove, uint dwOrigin, ULARGE_INTEGER* plibNewPosition)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, int>)(lpVtbl[5]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this));
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, LARGE_INTEGER, uint, ULARGE_INTEGER*, int>)(lpVtbl[5]))((IStream*)Unsafe.AsPointer(ref this), dlibMove, dwOrigin, plibNewPosition);
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDuration(double* duration)
+    public HRESULT SetSize(ULARGE_INTEGER libNewSize)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransition*, double*, int>)(lpVtbl[6]))((IUIAnimationTransition*)Unsafe.AsPointer(ref this), duration);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT SetInitialValue(double @value);
-
-        [VtblIndex(4)]
-        HRESULT SetInitialVelocity(double velocity);
-
-        [VtblIndex(5)]
-        HRESULT IsDurationKnown();
-
-        [VtblIndex(6)]
-        HRESULT GetDuration(double* duration);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("SetInitialValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, int> SetInitialValue;
-
-        [NativeTypeName("SetInitialVelocity")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, int> SetInitialVelocity;
-
-        [NativeTypeName("IsDurationKnown")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsDurationKnown;
-
-        [NativeTypeName("GetDuration")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetDuration;
-    }
-}
-
-/// <summary>The <c>IUIAnimationStoryboardEventHandler</c> COM interface (uianimation.h).</summary>
-[Guid("3D5C9008-EC7C-4364-9F8A-9AF3C58CBAE6")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationStoryboardEventHandler : IUIAnimationStoryboardEventHandler.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationStoryboardEventHandler));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT OnStoryboardStatusChanged(IUIAnimationStoryboard* storyboard, UI_ANIMATION_STORYBOARD_STATUS newStatus, UI_ANIMATION_STORYBOARD_STATUS previousStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS, UI_ANIMATION_STORYBOARD_STATUS, int>)(lpVtbl[3]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), storyboard, newStatus, previousStatus);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT OnStoryboardUpdated(IUIAnimationStoryboard* storyboard)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, IUIAnimationStoryboard*, int>)(lpVtbl[4]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), storyboard);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT OnStoryboardStatusChanged(IUIAnimationStoryboard* storyboard, UI_ANIMATION_STORYBOARD_STATUS newStatus, UI_ANIMATION_STORYBOARD_STATUS previousStatus);
-
-        [VtblIndex(4)]
-        HRESULT OnStoryboardUpdated(IUIAnimationStoryboard* storyboard);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("OnStoryboardStatusChanged")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS, UI_ANIMATION_STORYBOARD_STATUS, int> OnStoryboardStatusChanged;
-
-        [NativeTypeName("OnStoryboardUpdated")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard*, int> OnStoryboardUpdated;
-    }
-}
-
-/// <summary>The <c>IUIAnimationTransitionFactory</c> COM interface (uianimation.h).</summary>
-[Guid("FCD91E03-3E3B-45ad-BBB1-6DFC8153743D")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationTransitionFactory : IUIAnimationTransitionFactory.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTransitionFactory));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionFactory*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTransitionFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionFactory*, uint>)(lpVtbl[1]))((IUIAnimationTransitionFactory*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionFactory*, uint>)(lpVtbl[2]))((IUIAnimationTransitionFactory*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTransition(IUIAnimationInterpolator* interpolator, IUIAnimationTransition** transition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionFactory*, IUIAnimationInterpolator*, IUIAnimationTransition**, int>)(lpVtbl[3]))((IUIAnimationTransitionFactory*)Unsafe.AsPointer(ref this), interpolator, transition);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT CreateTransition(IUIAnimationInterpolator* interpolator, IUIAnimationTransition** transition);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("CreateTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationInterpolator*, IUIAnimationTransition**, int> CreateTransition;
-    }
-}
-
-/// <summary>The <c>IUIAnimationManagerEventHandler</c> COM interface (uianimation.h).</summary>
-[Guid("783321ED-78A3-4366-B574-6AF607A64788")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationManagerEventHandler : IUIAnimationManagerEventHandler.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationManagerEventHandler));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT OnManagerStatusChanged(UI_ANIMATION_MANAGER_STATUS newStatus, UI_ANIMATION_MANAGER_STATUS previousStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, UI_ANIMATION_MANAGER_STATUS, UI_ANIMATION_MANAGER_STATUS, int>)(lpVtbl[3]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this), newStatus, previousStatus);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT OnManagerStatusChanged(UI_ANIMATION_MANAGER_STATUS newStatus, UI_ANIMATION_MANAGER_STATUS previousStatus);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("OnManagerStatusChanged")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_MANAGER_STATUS, UI_ANIMATION_MANAGER_STATUS, int> OnManagerStatusChanged;
-    }
-}
-
-/// <summary>The <c>IUIAnimationTransitionLibrary</c> COM interface (uianimation.h).</summary>
-[Guid("CA5A14B1-D24F-48b8-8FE4-C78169BA954E")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationTransitionLibrary : IUIAnimationTransitionLibrary.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTransitionLibrary));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, uint>)(lpVtbl[1]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, uint>)(lpVtbl[2]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInstantaneousTransition(double finalValue, IUIAnimationTransition** transition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, IUIAnimationTransition**, int>)(lpVtbl[3]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), finalValue, transition);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateConstantTransition(double duration, IUIAnimationTransition** transition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, IUIAnimationTransition**, int>)(lpVtbl[4]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, transition);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDiscreteTransition(double delay, double finalValue, double hold, IUIAnimationTransition** transition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, IUIAnimationTransition**, int>)(lpVtbl[5]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), delay, finalValue, hold, transition);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateLinearTransition(double duration, double finalValue, IUIAnimationTransition** transition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, IUIAnimationTransition**, int>)(lpVtbl[6]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, finalValue, transition);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, ULARGE_INTEGER, int>)(lpVtbl[6]))((IStream*)Unsafe.AsPointer(ref this), libNewSize);
     }
 
     [VtblIndex(7)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateLinearTransitionFromSpeed(double speed, double finalValue, IUIAnimationTransition** transition)
+    public HRESULT CopyTo(IStream* pstm, ULARGE_INTEGER cb, ULARGE_INTEGER* pcbRead, ULARGE_INTEGER* pcbWritten)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, IUIAnimationTransition**, int>)(lpVtbl[7]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), speed, finalValue, transition);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, IStream*, ULARGE_INTEGER, ULARGE_INTEGER*, ULARGE_INTEGER*, int>)(lpVtbl[7]))((IStream*)Unsafe.AsPointer(ref this), pstm, cb, pcbRead, pcbWritten);
     }
 
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateSinusoidalTransitionFromVelocity(double duration, double period, IUIAnimationTransition** transition)
+    public HRESULT Commit(uint grfCommitFlags)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, IUIAnimationTransition**, int>)(lpVtbl[8]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, period, transition);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateSinusoidalTransitionFromRange(double duration, double minimumValue, double maximumValue, double period, UI_ANIMATION_SLOPE slope, IUIAnimationTransition** transition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, double, UI_ANIMATION_SLOPE, IUIAnimationTransition**, int>)(lpVtbl[9]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, minimumValue, maximumValue, period, slope, transition);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateAccelerateDecelerateTransition(double duration, double finalValue, double accelerationRatio, double decelerationRatio, IUIAnimationTransition** transition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, double, IUIAnimationTransition**, int>)(lpVtbl[10]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, finalValue, accelerationRatio, decelerationRatio, transition);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateReversalTransition(double duration, IUIAnimationTransition** transition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, IUIAnimationTransition**, int>)(lpVtbl[11]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, transition);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, uint, int>)(lpVtbl[8]))((IStream*)Unsafe.AsPointer(ref this), grfCommitFlags);
     }
 
     [VtblIndex(12)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateCubicTransition(double duration, double finalValue, double finalVelocity, IUIAnimationTransition** transition)
+    public HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, IUIAnimationTransition**, int>)(lpVtbl[12]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), duration, finalValue, finalVelocity, transition);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, STATSTG*, uint, int>)(lpVtbl[12]))((IStream*)Unsafe.AsPointer(ref this), pstatstg, grfStatFlag);
     }
 
     [VtblIndex(13)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateSmoothStopTransition(double maximumDuration, double finalValue, IUIAnimationTransition** transition)
+    public HRESULT Clone(IStream** ppstm)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, IUIAnimationTransition**, int>)(lpVtbl[13]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), maximumDuration, finalValue, transition);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, IStream**, int>)(lpVtbl[13]))((IStream*)Unsafe.AsPointer(ref this), ppstm);
     }
 
-    [VtblIndex(14)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateParabolicTransitionFromAcceleration(double finalValue, double finalVelocity, double acceleration, IUIAnimationTransition** transition)
+    public interface Interface : ISequentialStream.Interface
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTransitionLibrary*, double, double, double, IUIAnimationTransition**, int>)(lpVtbl[14]))((IUIAnimationTransitionLibrary*)Unsafe.AsPointer(ref this), finalValue, finalVelocity, acceleration, transition);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT CreateInstantaneousTransition(double finalValue, IUIAnimationTransition** transition);
-
-        [VtblIndex(4)]
-        HRESULT CreateConstantTransition(double duration, IUIAnimationTransition** transition);
-
         [VtblIndex(5)]
-        HRESULT CreateDiscreteTransition(double delay, double finalValue, double hold, IUIAnimationTransition** transition);
+        HRESULT Seek(LARGE_INTEGER dlibMove, uint dwOrigin, ULARGE_INTEGER* plibNewPosition);
 
         [VtblIndex(6)]
-        HRESULT CreateLinearTransition(double duration, double finalValue, IUIAnimationTransition** transition);
+        HRESULT SetSize(ULARGE_INTEGER libNewSize);
 
         [VtblIndex(7)]
-        HRESULT CreateLinearTransitionFromSpeed(double speed, double finalValue, IUIAnimationTransition** transition);
+        HRESULT CopyTo(IStream* pstm, ULARGE_INTEGER cb, ULARGE_INTEGER* pcbRead, ULARGE_INTEGER* pcbWritten);
 
         [VtblIndex(8)]
-        HRESULT CreateSinusoidalTransitionFromVelocity(double duration, double period, IUIAnimationTransition** transition);
-
-        [VtblIndex(9)]
-        HRESULT CreateSinusoidalTransitionFromRange(double duration, double minimumValue, double maximumValue, double period, UI_ANIMATION_SLOPE slope, IUIAnimationTransition** transition);
-
-        [VtblIndex(10)]
-        HRESULT CreateAccelerateDecelerateTransition(double duration, double finalValue, double accelerationRatio, double decelerationRatio, IUIAnimationTransition** transition);
-
-        [VtblIndex(11)]
-        HRESULT CreateReversalTransition(double duration, IUIAnimationTransition** transition);
+        HRESULT Commit(uint grfCommitFlags);
 
         [VtblIndex(12)]
-        HRESULT CreateCubicTransition(double duration, double finalValue, double finalVelocity, IUIAnimationTransition** transition);
+        HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag);
 
         [VtblIndex(13)]
-        HRESULT CreateSmoothStopTransition(double maximumDuration, double finalValue, IUIAnimationTransition** transition);
-
-        [VtblIndex(14)]
-        HRESULT CreateParabolicTransitionFromAcceleration(double finalValue, double finalVelocity, double acceleration, IUIAnimationTransition** transition);
+        HRESULT Clone(IStream** ppstm);
     }
 
     public partial struct Vtbl<TSelf>
@@ -1290,50 +1695,44 @@ public unsafe partial struct IUIAnimationTransitionLibrary : IUIAnimationTransit
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("CreateInstantaneousTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, IUIAnimationTransition**, int> CreateInstantaneousTransition;
+        [NativeTypeName("Read")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Read;
 
-        [NativeTypeName("CreateConstantTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, IUIAnimationTransition**, int> CreateConstantTransition;
+        [NativeTypeName("Write")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Write;
 
-        [NativeTypeName("CreateDiscreteTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, IUIAnimationTransition**, int> CreateDiscreteTransition;
+        [NativeTypeName("Seek")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, LARGE_INTEGER, uint, ULARGE_INTEGER*, int> Seek;
 
-        [NativeTypeName("CreateLinearTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, IUIAnimationTransition**, int> CreateLinearTransition;
+        [NativeTypeName("SetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ULARGE_INTEGER, int> SetSize;
 
-        [NativeTypeName("CreateLinearTransitionFromSpeed")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, IUIAnimationTransition**, int> CreateLinearTransitionFromSpeed;
+        [NativeTypeName("CopyTo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, ULARGE_INTEGER, ULARGE_INTEGER*, ULARGE_INTEGER*, int> CopyTo;
 
-        [NativeTypeName("CreateSinusoidalTransitionFromVelocity")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, IUIAnimationTransition**, int> CreateSinusoidalTransitionFromVelocity;
+        [NativeTypeName("Commit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Commit;
 
-        [NativeTypeName("CreateSinusoidalTransitionFromRange")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, double, UI_ANIMATION_SLOPE, IUIAnimationTransition**, int> CreateSinusoidalTransitionFromRange;
+        public void* Revert;
 
-        [NativeTypeName("CreateAccelerateDecelerateTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, double, IUIAnimationTransition**, int> CreateAccelerateDecelerateTransition;
+        public void* LockRegion;
 
-        [NativeTypeName("CreateReversalTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, IUIAnimationTransition**, int> CreateReversalTransition;
+        public void* UnlockRegion;
 
-        [NativeTypeName("CreateCubicTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, IUIAnimationTransition**, int> CreateCubicTransition;
+        [NativeTypeName("Stat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, STATSTG*, uint, int> Stat;
 
-        [NativeTypeName("CreateSmoothStopTransition")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, IUIAnimationTransition**, int> CreateSmoothStopTransition;
-
-        [NativeTypeName("CreateParabolicTransitionFromAcceleration")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, double, IUIAnimationTransition**, int> CreateParabolicTransitionFromAcceleration;
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream**, int> Clone;
     }
 }
 
-/// <summary>The <c>IUIAnimationTimer</c> COM interface (uianimation.h).</summary>
-[Guid("6B0EFAD1-A053-41d6-9085-33A689144665")]
+/// <summary>The <c>IEnumString</c> COM interface (objidlbase.h).</summary>
+[Guid("00000101-0000-0000-C000-000000000046")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationTimer : IUIAnimationTimer.Interface, INativeGuid
+public unsafe partial struct IEnumString : IEnumString.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTimer));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IEnumString));
 
     public void** lpVtbl;
 
@@ -1341,483 +1740,64 @@ public unsafe partial struct IUIAnimationTimer : IUIAnimationTimer.Interface, IN
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, Guid*, void**, int>)(lpVtbl[0]))((IEnumString*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, uint>)(lpVtbl[1]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IEnumString*, uint>)(lpVtbl[1]))((IEnumString*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, uint>)(lpVtbl[2]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Enable()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[5]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Disable()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[6]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT IsEnabled()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[7]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetTime(double* seconds)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, double*, int>)(lpVtbl[8]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this), seconds);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(5)]
-        HRESULT Enable();
-
-        [VtblIndex(6)]
-        HRESULT Disable();
-
-        [VtblIndex(7)]
-        HRESULT IsEnabled();
-
-        [VtblIndex(8)]
-        HRESULT GetTime(double* seconds);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* SetTimerUpdateHandler;
-
-        public void* SetTimerEventHandler;
-
-        [NativeTypeName("Enable")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Enable;
-
-        [NativeTypeName("Disable")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Disable;
-
-        [NativeTypeName("IsEnabled")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsEnabled;
-
-        [NativeTypeName("GetTime")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetTime;
-
-        public void* SetFrameRateThreshold;
-    }
-}
-
-/// <summary>The <c>IUIAnimationManager</c> COM interface (uianimation.h).</summary>
-[Guid("9169896C-AC8D-4e7d-94E5-67FA4DC2F2E8")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationManager : IUIAnimationManager.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationManager));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[1]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[2]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, double, UI_ANIMATION_UPDATE_RESULT*, int>)(lpVtbl[8]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), timeNow, updateResult);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Shutdown()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, int>)(lpVtbl[21]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(8)]
-        HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult);
-
-        [VtblIndex(21)]
-        HRESULT Shutdown();
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* CreateAnimationVariable;
-
-        public void* ScheduleTransition;
-
-        public void* CreateStoryboard;
-
-        public void* FinishAllStoryboards;
-
-        public void* AbandonAllStoryboards;
-
-        [NativeTypeName("Update")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_UPDATE_RESULT*, int> Update;
-
-        public void* GetVariableFromTag;
-
-        public void* GetStoryboardFromTag;
-
-        public void* GetStatus;
-
-        public void* SetAnimationMode;
-
-        public void* Pause;
-
-        public void* Resume;
-
-        public void* SetManagerEventHandler;
-
-        public void* SetCancelPriorityComparison;
-
-        public void* SetTrimPriorityComparison;
-
-        public void* SetCompressPriorityComparison;
-
-        public void* SetConcludePriorityComparison;
-
-        public void* SetDefaultLongestAcceptableDelay;
-
-        [NativeTypeName("Shutdown")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Shutdown;
-    }
-}
-
-/// <summary>The <c>ITaskbarList4</c> COM interface (shobjidl_core.h).</summary>
-[Guid("c43dc798-95d1-4bea-9030-bb99e2983a1a")]
-[NativeInheritance("ITaskbarList3")]
-public unsafe partial struct ITaskbarList4 : ITaskbarList4.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ITaskbarList4));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, Guid*, void**, int>)(lpVtbl[0]))((ITaskbarList4*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ITaskbarList4*, uint>)(lpVtbl[1]))((ITaskbarList4*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ITaskbarList4*, uint>)(lpVtbl[2]))((ITaskbarList4*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IEnumString*, uint>)(lpVtbl[2]))((IEnumString*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT HrInit()
+    public HRESULT Next(uint celt, char** rgelt, uint* pceltFetched)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, int>)(lpVtbl[3]))((ITaskbarList4*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetProgressValue(HWND hwnd, ulong ullCompleted, ulong ullTotal)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, HWND, ulong, ulong, int>)(lpVtbl[9]))((ITaskbarList4*)Unsafe.AsPointer(ref this), hwnd, ullCompleted, ullTotal);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetProgressState(HWND hwnd, TBPFLAG tbpFlags)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, HWND, TBPFLAG, int>)(lpVtbl[10]))((ITaskbarList4*)Unsafe.AsPointer(ref this), hwnd, tbpFlags);
-    }
-
-    [VtblIndex(18)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetOverlayIcon(HWND hwnd, HICON hIcon, char* pszDescription)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, HWND, HICON, char*, int>)(lpVtbl[18]))((ITaskbarList4*)Unsafe.AsPointer(ref this), hwnd, hIcon, pszDescription);
-    }
-
-    public interface Interface : ITaskbarList3.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("HrInit")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> HrInit;
-
-        public void* AddTab;
-
-        public void* DeleteTab;
-
-        public void* ActivateTab;
-
-        public void* SetActiveAlt;
-
-        public void* MarkFullscreenWindow;
-
-        [NativeTypeName("SetProgressValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HWND, ulong, ulong, int> SetProgressValue;
-
-        [NativeTypeName("SetProgressState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HWND, TBPFLAG, int> SetProgressState;
-
-        public void* RegisterTab;
-
-        public void* UnregisterTab;
-
-        public void* SetTabOrder;
-
-        public void* SetTabActive;
-
-        public void* ThumbBarAddButtons;
-
-        public void* ThumbBarUpdateButtons;
-
-        public void* ThumbBarSetImageList;
-
-        [NativeTypeName("SetOverlayIcon")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HWND, HICON, char*, int> SetOverlayIcon;
-
-        public void* SetThumbnailTooltip;
-
-        public void* SetThumbnailClip;
-
-        public void* SetTabProperties;
-    }
-}
-
-/// <summary>The <c>ITaskbarList</c> COM interface (shobjidl_core.h).</summary>
-[Guid("56FDF342-FD6D-11d0-958A-006097C9A090")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct ITaskbarList : ITaskbarList.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ITaskbarList));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList*, Guid*, void**, int>)(lpVtbl[0]))((ITaskbarList*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ITaskbarList*, uint>)(lpVtbl[1]))((ITaskbarList*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ITaskbarList*, uint>)(lpVtbl[2]))((ITaskbarList*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT HrInit()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList*, int>)(lpVtbl[3]))((ITaskbarList*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT HrInit();
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("HrInit")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> HrInit;
-
-        public void* AddTab;
-
-        public void* DeleteTab;
-
-        public void* ActivateTab;
-
-        public void* SetActiveAlt;
-    }
-}
-
-/// <summary>The <c>IWICColorContext</c> COM interface (wincodec.h).</summary>
-[Guid("3C613A02-34B2-44ea-9A7C-45AEA9C6FD6D")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICColorContext : IWICColorContext.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICColorContext));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, Guid*, void**, int>)(lpVtbl[0]))((IWICColorContext*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint>)(lpVtbl[1]))((IWICColorContext*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint>)(lpVtbl[2]))((IWICColorContext*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromFilename(char* wzFilename)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, char*, int>)(lpVtbl[3]))((IWICColorContext*)Unsafe.AsPointer(ref this), wzFilename);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, uint, char**, uint*, int>)(lpVtbl[3]))((IEnumString*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromMemory(byte* pbBuffer, uint cbBufferSize)
+    public HRESULT Skip(uint celt)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, byte*, uint, int>)(lpVtbl[4]))((IWICColorContext*)Unsafe.AsPointer(ref this), pbBuffer, cbBufferSize);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, uint, int>)(lpVtbl[4]))((IEnumString*)Unsafe.AsPointer(ref this), celt);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromExifColorSpace(uint @value)
+    public HRESULT Reset()
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint, int>)(lpVtbl[5]))((IWICColorContext*)Unsafe.AsPointer(ref this), @value);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, int>)(lpVtbl[5]))((IEnumString*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetType(WICColorContextType* pType)
+    public HRESULT Clone(IEnumString** ppenum)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, WICColorContextType*, int>)(lpVtbl[6]))((IWICColorContext*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetProfileBytes(uint cbBuffer, byte* pbBuffer, uint* pcbActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint, byte*, uint*, int>)(lpVtbl[7]))((IWICColorContext*)Unsafe.AsPointer(ref this), cbBuffer, pbBuffer, pcbActual);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetExifColorSpace(uint* pValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint*, int>)(lpVtbl[8]))((IWICColorContext*)Unsafe.AsPointer(ref this), pValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, IEnumString**, int>)(lpVtbl[6]))((IEnumString*)Unsafe.AsPointer(ref this), ppenum);
     }
 
     public interface Interface : IUnknown.Interface
     {
         [VtblIndex(3)]
-        HRESULT InitializeFromFilename(char* wzFilename);
+        HRESULT Next(uint celt, char** rgelt, uint* pceltFetched);
 
         [VtblIndex(4)]
-        HRESULT InitializeFromMemory(byte* pbBuffer, uint cbBufferSize);
+        HRESULT Skip(uint celt);
 
         [VtblIndex(5)]
-        HRESULT InitializeFromExifColorSpace(uint @value);
+        HRESULT Reset();
 
         [VtblIndex(6)]
-        HRESULT GetType(WICColorContextType* pType);
-
-        [VtblIndex(7)]
-        HRESULT GetProfileBytes(uint cbBuffer, byte* pbBuffer, uint* pcbActual);
-
-        [VtblIndex(8)]
-        HRESULT GetExifColorSpace(uint* pValue);
+        HRESULT Clone(IEnumString** ppenum);
     }
 
     public partial struct Vtbl<TSelf>
@@ -1832,23 +1812,17 @@ public unsafe partial struct IWICColorContext : IWICColorContext.Interface, INat
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("InitializeFromFilename")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, int> InitializeFromFilename;
+        [NativeTypeName("Next")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char**, uint*, int> Next;
 
-        [NativeTypeName("InitializeFromMemory")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, byte*, uint, int> InitializeFromMemory;
+        [NativeTypeName("Skip")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
 
-        [NativeTypeName("InitializeFromExifColorSpace")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> InitializeFromExifColorSpace;
+        [NativeTypeName("Reset")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
 
-        [NativeTypeName("GetType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICColorContextType*, int> GetType;
-
-        [NativeTypeName("GetProfileBytes")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, byte*, uint*, int> GetProfileBytes;
-
-        [NativeTypeName("GetExifColorSpace")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetExifColorSpace;
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> Clone;
     }
 }
 
@@ -1961,105 +1935,6 @@ public unsafe partial struct IWICBitmapSource : IWICBitmapSource.Interface, INat
 
         [NativeTypeName("CopyPixels")]
         public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
-    }
-}
-
-/// <summary>The <c>IWICBitmapLock</c> COM interface (wincodec.h).</summary>
-[Guid("00000123-a8f2-4877-ba0a-fd2b6645fb94")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICBitmapLock : IWICBitmapLock.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapLock));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint>)(lpVtbl[1]))((IWICBitmapLock*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint>)(lpVtbl[2]))((IWICBitmapLock*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetStride(uint* pcbStride)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, int>)(lpVtbl[4]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pcbStride);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDataPointer(uint* pcbBufferSize, byte** ppbData)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, byte**, int>)(lpVtbl[5]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pcbBufferSize, ppbData);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormat(Guid* pPixelFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, Guid*, int>)(lpVtbl[6]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pPixelFormat);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetSize(uint* puiWidth, uint* puiHeight);
-
-        [VtblIndex(4)]
-        HRESULT GetStride(uint* pcbStride);
-
-        [VtblIndex(5)]
-        HRESULT GetDataPointer(uint* pcbBufferSize, byte** ppbData);
-
-        [VtblIndex(6)]
-        HRESULT GetPixelFormat(Guid* pPixelFormat);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
-
-        [NativeTypeName("GetStride")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetStride;
-
-        [NativeTypeName("GetDataPointer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, byte**, int> GetDataPointer;
-
-        [NativeTypeName("GetPixelFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
     }
 }
 
@@ -2433,6 +2308,230 @@ public unsafe partial struct IPrintDocumentPackageTarget : IPrintDocumentPackage
     }
 }
 
+/// <summary>The <c>IWICColorContext</c> COM interface (wincodec.h).</summary>
+[Guid("3C613A02-34B2-44ea-9A7C-45AEA9C6FD6D")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICColorContext : IWICColorContext.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICColorContext));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, Guid*, void**, int>)(lpVtbl[0]))((IWICColorContext*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint>)(lpVtbl[1]))((IWICColorContext*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint>)(lpVtbl[2]))((IWICColorContext*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromFilename(char* wzFilename)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, char*, int>)(lpVtbl[3]))((IWICColorContext*)Unsafe.AsPointer(ref this), wzFilename);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromMemory(byte* pbBuffer, uint cbBufferSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, byte*, uint, int>)(lpVtbl[4]))((IWICColorContext*)Unsafe.AsPointer(ref this), pbBuffer, cbBufferSize);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromExifColorSpace(uint @value)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint, int>)(lpVtbl[5]))((IWICColorContext*)Unsafe.AsPointer(ref this), @value);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetType(WICColorContextType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, WICColorContextType*, int>)(lpVtbl[6]))((IWICColorContext*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetProfileBytes(uint cbBuffer, byte* pbBuffer, uint* pcbActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint, byte*, uint*, int>)(lpVtbl[7]))((IWICColorContext*)Unsafe.AsPointer(ref this), cbBuffer, pbBuffer, pcbActual);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetExifColorSpace(uint* pValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint*, int>)(lpVtbl[8]))((IWICColorContext*)Unsafe.AsPointer(ref this), pValue);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT InitializeFromFilename(char* wzFilename);
+
+        [VtblIndex(4)]
+        HRESULT InitializeFromMemory(byte* pbBuffer, uint cbBufferSize);
+
+        [VtblIndex(5)]
+        HRESULT InitializeFromExifColorSpace(uint @value);
+
+        [VtblIndex(6)]
+        HRESULT GetType(WICColorContextType* pType);
+
+        [VtblIndex(7)]
+        HRESULT GetProfileBytes(uint cbBuffer, byte* pbBuffer, uint* pcbActual);
+
+        [VtblIndex(8)]
+        HRESULT GetExifColorSpace(uint* pValue);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("InitializeFromFilename")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, int> InitializeFromFilename;
+
+        [NativeTypeName("InitializeFromMemory")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, byte*, uint, int> InitializeFromMemory;
+
+        [NativeTypeName("InitializeFromExifColorSpace")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> InitializeFromExifColorSpace;
+
+        [NativeTypeName("GetType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICColorContextType*, int> GetType;
+
+        [NativeTypeName("GetProfileBytes")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, byte*, uint*, int> GetProfileBytes;
+
+        [NativeTypeName("GetExifColorSpace")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetExifColorSpace;
+    }
+}
+
+/// <summary>The <c>IWICBitmapLock</c> COM interface (wincodec.h).</summary>
+[Guid("00000123-a8f2-4877-ba0a-fd2b6645fb94")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICBitmapLock : IWICBitmapLock.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapLock));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint>)(lpVtbl[1]))((IWICBitmapLock*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint>)(lpVtbl[2]))((IWICBitmapLock*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetStride(uint* pcbStride)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, int>)(lpVtbl[4]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pcbStride);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDataPointer(uint* pcbBufferSize, byte** ppbData)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, byte**, int>)(lpVtbl[5]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pcbBufferSize, ppbData);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormat(Guid* pPixelFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, Guid*, int>)(lpVtbl[6]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pPixelFormat);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetSize(uint* puiWidth, uint* puiHeight);
+
+        [VtblIndex(4)]
+        HRESULT GetStride(uint* pcbStride);
+
+        [VtblIndex(5)]
+        HRESULT GetDataPointer(uint* pcbBufferSize, byte** ppbData);
+
+        [VtblIndex(6)]
+        HRESULT GetPixelFormat(Guid* pPixelFormat);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
+
+        [NativeTypeName("GetStride")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetStride;
+
+        [NativeTypeName("GetDataPointer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, byte**, int> GetDataPointer;
+
+        [NativeTypeName("GetPixelFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
+    }
+}
+
 /// <summary>The <c>IWICBitmap</c> COM interface (wincodec.h).</summary>
 [Guid("00000121-a8f2-4877-ba0a-fd2b6645fb94")]
 [NativeInheritance("IWICBitmapSource")]
@@ -2566,6 +2665,546 @@ public unsafe partial struct IWICBitmap : IWICBitmap.Interface, INativeGuid
 
         [NativeTypeName("SetResolution")]
         public delegate* unmanaged[MemberFunction]<TSelf*, double, double, int> SetResolution;
+    }
+}
+
+/// <summary>The <c>IFont</c> COM interface (ocidl.h).</summary>
+[Guid("BEF6E002-A874-101A-8BBA-00AA00300CAB")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IFont : IFont.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IFont));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IFont*, Guid*, void**, int>)(lpVtbl[0]))((IFont*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IFont*, uint>)(lpVtbl[1]))((IFont*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IFont*, uint>)(lpVtbl[2]))((IFont*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Clone(IFont** ppFont)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IFont*, IFont**, int>)(lpVtbl[20]))((IFont*)Unsafe.AsPointer(ref this), ppFont);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(20)]
+        HRESULT Clone(IFont** ppFont);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* get_Name;
+
+        public void* put_Name;
+
+        public void* get_Size;
+
+        public void* put_Size;
+
+        public void* get_Bold;
+
+        public void* put_Bold;
+
+        public void* get_Italic;
+
+        public void* put_Italic;
+
+        public void* get_Underline;
+
+        public void* put_Underline;
+
+        public void* get_Strikethrough;
+
+        public void* put_Strikethrough;
+
+        public void* get_Weight;
+
+        public void* put_Weight;
+
+        public void* get_Charset;
+
+        public void* put_Charset;
+
+        public void* get_hFont;
+
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IFont**, int> Clone;
+
+        public void* IsEqual;
+
+        public void* SetRatio;
+
+        public void* QueryTextMetrics;
+
+        public void* AddRefHfont;
+
+        public void* ReleaseHfont;
+
+        public void* SetHdc;
+    }
+}
+
+/// <summary>The <c>IWICBitmapCodecInfo</c> COM interface (wincodec.h).</summary>
+[Guid("E87A44C4-B76E-4c47-8B09-298EB12A2714")]
+[NativeInheritance("IWICComponentInfo")]
+public unsafe partial struct IWICBitmapCodecInfo : IWICBitmapCodecInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapCodecInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint>)(lpVtbl[1]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint>)(lpVtbl[2]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, Guid*, int>)(lpVtbl[4]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint*, int>)(lpVtbl[5]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, Guid*, int>)(lpVtbl[7]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, Guid*, int>)(lpVtbl[11]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pguidContainerFormat);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormats(uint cFormats, Guid* pguidPixelFormats, uint* pcActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, Guid*, uint*, int>)(lpVtbl[12]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cFormats, pguidPixelFormats, pcActual);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetColorManagementVersion(uint cchColorManagementVersion, char* wzColorManagementVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[13]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchColorManagementVersion, wzColorManagementVersion, pcchActual);
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[14]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchDeviceManufacturer, wzDeviceManufacturer, pcchActual);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[15]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchDeviceModels, wzDeviceModels, pcchActual);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMimeTypes(uint cchMimeTypes, char* wzMimeTypes, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[16]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchMimeTypes, wzMimeTypes, pcchActual);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFileExtensions(uint cchFileExtensions, char* wzFileExtensions, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[17]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchFileExtensions, wzFileExtensions, pcchActual);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesSupportAnimation(BOOL* pfSupportAnimation)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, BOOL*, int>)(lpVtbl[18]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pfSupportAnimation);
+    }
+
+    [VtblIndex(19)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesSupportChromakey(BOOL* pfSupportChromakey)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, BOOL*, int>)(lpVtbl[19]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pfSupportChromakey);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesSupportLossless(BOOL* pfSupportLossless)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, BOOL*, int>)(lpVtbl[20]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pfSupportLossless);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesSupportMultiframe(BOOL* pfSupportMultiframe)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, BOOL*, int>)(lpVtbl[21]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pfSupportMultiframe);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT MatchesMimeType(char* wzMimeType, BOOL* pfMatches)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, char*, BOOL*, int>)(lpVtbl[22]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), wzMimeType, pfMatches);
+    }
+
+    public interface Interface : IWICComponentInfo.Interface
+    {
+        [VtblIndex(11)]
+        HRESULT GetContainerFormat(Guid* pguidContainerFormat);
+
+        [VtblIndex(12)]
+        HRESULT GetPixelFormats(uint cFormats, Guid* pguidPixelFormats, uint* pcActual);
+
+        [VtblIndex(13)]
+        HRESULT GetColorManagementVersion(uint cchColorManagementVersion, char* wzColorManagementVersion, uint* pcchActual);
+
+        [VtblIndex(14)]
+        HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual);
+
+        [VtblIndex(15)]
+        HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual);
+
+        [VtblIndex(16)]
+        HRESULT GetMimeTypes(uint cchMimeTypes, char* wzMimeTypes, uint* pcchActual);
+
+        [VtblIndex(17)]
+        HRESULT GetFileExtensions(uint cchFileExtensions, char* wzFileExtensions, uint* pcchActual);
+
+        [VtblIndex(18)]
+        HRESULT DoesSupportAnimation(BOOL* pfSupportAnimation);
+
+        [VtblIndex(19)]
+        HRESULT DoesSupportChromakey(BOOL* pfSupportChromakey);
+
+        [VtblIndex(20)]
+        HRESULT DoesSupportLossless(BOOL* pfSupportLossless);
+
+        [VtblIndex(21)]
+        HRESULT DoesSupportMultiframe(BOOL* pfSupportMultiframe);
+
+        [VtblIndex(22)]
+        HRESULT MatchesMimeType(char* wzMimeType, BOOL* pfMatches);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+
+        [NativeTypeName("GetContainerFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
+
+        [NativeTypeName("GetPixelFormats")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetPixelFormats;
+
+        [NativeTypeName("GetColorManagementVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetColorManagementVersion;
+
+        [NativeTypeName("GetDeviceManufacturer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceManufacturer;
+
+        [NativeTypeName("GetDeviceModels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceModels;
+
+        [NativeTypeName("GetMimeTypes")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetMimeTypes;
+
+        [NativeTypeName("GetFileExtensions")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFileExtensions;
+
+        [NativeTypeName("DoesSupportAnimation")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportAnimation;
+
+        [NativeTypeName("DoesSupportChromakey")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportChromakey;
+
+        [NativeTypeName("DoesSupportLossless")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportLossless;
+
+        [NativeTypeName("DoesSupportMultiframe")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportMultiframe;
+
+        [NativeTypeName("MatchesMimeType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, BOOL*, int> MatchesMimeType;
+    }
+}
+
+/// <summary>The <c>IWICComponentInfo</c> COM interface (wincodec.h).</summary>
+[Guid("23BC3F0A-698B-4357-886B-F24D50671334")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICComponentInfo : IWICComponentInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICComponentInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint>)(lpVtbl[1]))((IWICComponentInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint>)(lpVtbl[2]))((IWICComponentInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, int>)(lpVtbl[4]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint*, int>)(lpVtbl[5]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, int>)(lpVtbl[7]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetComponentType(WICComponentType* pType);
+
+        [VtblIndex(4)]
+        HRESULT GetCLSID(Guid* pclsid);
+
+        [VtblIndex(5)]
+        HRESULT GetSigningStatus(uint* pStatus);
+
+        [VtblIndex(6)]
+        HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual);
+
+        [VtblIndex(7)]
+        HRESULT GetVendorGUID(Guid* pguidVendor);
+
+        [VtblIndex(8)]
+        HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual);
+
+        [VtblIndex(9)]
+        HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual);
+
+        [VtblIndex(10)]
+        HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
     }
 }
 
@@ -2756,268 +3395,6 @@ public unsafe partial struct IWICBitmapDecoder : IWICBitmapDecoder.Interface, IN
 
         [NativeTypeName("GetFrame")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICBitmapFrameDecode**, int> GetFrame;
-    }
-}
-
-/// <summary>The <c>IWICImagingFactory2</c> COM interface (wincodec.h).</summary>
-[Guid("7B816B45-1996-4476-B132-DE9E247C8AF0")]
-[NativeInheritance("IWICImagingFactory")]
-public unsafe partial struct IWICImagingFactory2 : IWICImagingFactory2.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICImagingFactory2));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, void**, int>)(lpVtbl[0]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint>)(lpVtbl[1]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint>)(lpVtbl[2]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int>)(lpVtbl[4]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pIStream, pguidVendor, metadataOptions, ppIDecoder);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, IWICComponentInfo**, int>)(lpVtbl[6]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), clsidComponent, ppIInfo);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, Guid*, IWICBitmapDecoder**, int>)(lpVtbl[7]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIDecoder);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, Guid*, IWICBitmapEncoder**, int>)(lpVtbl[8]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIEncoder);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePalette(IWICPalette** ppIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICPalette**, int>)(lpVtbl[9]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIPalette);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapScaler**, int>)(lpVtbl[11]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIBitmapScaler);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapClipper**, int>)(lpVtbl[12]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIBitmapClipper);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapFlipRotator**, int>)(lpVtbl[13]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIBitmapFlipRotator);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICColorContext**, int>)(lpVtbl[15]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIWICColorContext);
-    }
-
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICColorTransform**, int>)(lpVtbl[16]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIWICColorTransform);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int>)(lpVtbl[17]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, option, ppIBitmap);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int>)(lpVtbl[20]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, cbStride, cbBufferSize, pbBuffer, ppIBitmap);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int>)(lpVtbl[21]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), hBitmap, hPalette, options, ppIBitmap);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, HICON, IWICBitmap**, int>)(lpVtbl[22]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), hIcon, ppIBitmap);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint, uint, IEnumUnknown**, int>)(lpVtbl[23]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), componentTypes, options, ppIEnumUnknown);
-    }
-
-    [VtblIndex(24)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int>)(lpVtbl[24]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pIDecoder, ppIFastEncoder);
-    }
-
-    [VtblIndex(25)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int>)(lpVtbl[25]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pIFrameDecoder, ppIFastEncoder);
-    }
-
-    [VtblIndex(26)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[26]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, ppIQueryWriter);
-    }
-
-    [VtblIndex(27)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[27]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pIQueryReader, pguidVendor, ppIQueryWriter);
-    }
-
-    [VtblIndex(28)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateImageEncoder(ID2D1Device* pD2DDevice, IWICImageEncoder** ppWICImageEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, ID2D1Device*, IWICImageEncoder**, int>)(lpVtbl[28]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pD2DDevice, ppWICImageEncoder);
-    }
-
-    public interface Interface : IWICImagingFactory.Interface
-    {
-        [VtblIndex(28)]
-        HRESULT CreateImageEncoder(ID2D1Device* pD2DDevice, IWICImageEncoder** ppWICImageEncoder);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* CreateDecoderFromFilename;
-
-        [NativeTypeName("CreateDecoderFromStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int> CreateDecoderFromStream;
-
-        public void* CreateDecoderFromFileHandle;
-
-        [NativeTypeName("CreateComponentInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IWICComponentInfo**, int> CreateComponentInfo;
-
-        [NativeTypeName("CreateDecoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapDecoder**, int> CreateDecoder;
-
-        [NativeTypeName("CreateEncoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapEncoder**, int> CreateEncoder;
-
-        [NativeTypeName("CreatePalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette**, int> CreatePalette;
-
-        public void* CreateFormatConverter;
-
-        [NativeTypeName("CreateBitmapScaler")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapScaler**, int> CreateBitmapScaler;
-
-        [NativeTypeName("CreateBitmapClipper")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapClipper**, int> CreateBitmapClipper;
-
-        [NativeTypeName("CreateBitmapFlipRotator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFlipRotator**, int> CreateBitmapFlipRotator;
-
-        public void* CreateStream;
-
-        [NativeTypeName("CreateColorContext")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> CreateColorContext;
-
-        [NativeTypeName("CreateColorTransformer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorTransform**, int> CreateColorTransformer;
-
-        [NativeTypeName("CreateBitmap")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int> CreateBitmap;
-
-        public void* CreateBitmapFromSource;
-
-        public void* CreateBitmapFromSourceRect;
-
-        [NativeTypeName("CreateBitmapFromMemory")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int> CreateBitmapFromMemory;
-
-        [NativeTypeName("CreateBitmapFromHBITMAP")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int> CreateBitmapFromHBITMAP;
-
-        [NativeTypeName("CreateBitmapFromHICON")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HICON, IWICBitmap**, int> CreateBitmapFromHICON;
-
-        [NativeTypeName("CreateComponentEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, IEnumUnknown**, int> CreateComponentEnumerator;
-
-        [NativeTypeName("CreateFastMetadataEncoderFromDecoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromDecoder;
-
-        [NativeTypeName("CreateFastMetadataEncoderFromFrameDecode")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromFrameDecode;
-
-        [NativeTypeName("CreateQueryWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriter;
-
-        [NativeTypeName("CreateQueryWriterFromReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromReader;
-
-        [NativeTypeName("CreateImageEncoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Device*, IWICImageEncoder**, int> CreateImageEncoder;
     }
 }
 
@@ -3307,241 +3684,6 @@ public unsafe partial struct IWICBitmapDecoderInfo : IWICBitmapDecoderInfo.Inter
     }
 }
 
-/// <summary>The <c>IWICBitmapFrameDecode</c> COM interface (wincodec.h).</summary>
-[Guid("3B16811B-6A43-4ec9-A813-3D930C13B940")]
-[NativeInheritance("IWICBitmapSource")]
-public unsafe partial struct IWICBitmapFrameDecode : IWICBitmapFrameDecode.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapFrameDecode));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint>)(lpVtbl[1]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint>)(lpVtbl[2]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormat(Guid* pPixelFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, Guid*, int>)(lpVtbl[4]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pPixelFormat);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, double*, double*, int>)(lpVtbl[5]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPalette(IWICPalette* pIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICPalette*, int>)(lpVtbl[6]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pIPalette);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataQueryReader(IWICMetadataQueryReader** ppIMetadataQueryReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICMetadataQueryReader**, int>)(lpVtbl[8]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), ppIMetadataQueryReader);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetColorContexts(uint cCount, IWICColorContext** ppIColorContexts, uint* pcActualCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint, IWICColorContext**, uint*, int>)(lpVtbl[9]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), cCount, ppIColorContexts, pcActualCount);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetThumbnail(IWICBitmapSource** ppIThumbnail)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICBitmapSource**, int>)(lpVtbl[10]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), ppIThumbnail);
-    }
-
-    public interface Interface : IWICBitmapSource.Interface
-    {
-        [VtblIndex(8)]
-        HRESULT GetMetadataQueryReader(IWICMetadataQueryReader** ppIMetadataQueryReader);
-
-        [VtblIndex(9)]
-        HRESULT GetColorContexts(uint cCount, IWICColorContext** ppIColorContexts, uint* pcActualCount);
-
-        [VtblIndex(10)]
-        HRESULT GetThumbnail(IWICBitmapSource** ppIThumbnail);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
-
-        [NativeTypeName("GetPixelFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
-
-        [NativeTypeName("GetResolution")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
-
-        [NativeTypeName("CopyPalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
-
-        [NativeTypeName("CopyPixels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
-
-        [NativeTypeName("GetMetadataQueryReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader**, int> GetMetadataQueryReader;
-
-        [NativeTypeName("GetColorContexts")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICColorContext**, uint*, int> GetColorContexts;
-
-        [NativeTypeName("GetThumbnail")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource**, int> GetThumbnail;
-    }
-}
-
-/// <summary>The <c>IWICMetadataQueryReader</c> COM interface (wincodec.h).</summary>
-[Guid("30989668-E1C9-4597-B395-458EEDB808DF")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICMetadataQueryReader : IWICMetadataQueryReader.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataQueryReader));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint>)(lpVtbl[1]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint>)(lpVtbl[2]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), pguidContainerFormat);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint, char*, uint*, int>)(lpVtbl[4]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), cchMaxLength, wzNamespace, pcchActualLength);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, char*, PROPVARIANT*, int>)(lpVtbl[5]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), wzName, pvarValue);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IEnumString** ppIEnumString)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, IEnumString**, int>)(lpVtbl[6]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), ppIEnumString);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetContainerFormat(Guid* pguidContainerFormat);
-
-        [VtblIndex(4)]
-        HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength);
-
-        [VtblIndex(5)]
-        HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue);
-
-        [VtblIndex(6)]
-        HRESULT GetEnumerator(IEnumString** ppIEnumString);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetContainerFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
-
-        [NativeTypeName("GetLocation")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetLocation;
-
-        [NativeTypeName("GetMetadataByName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> GetMetadataByName;
-
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> GetEnumerator;
-    }
-}
-
 /// <summary>The <c>IWICPalette</c> COM interface (wincodec.h).</summary>
 [Guid("00000040-a8f2-4877-ba0a-fd2b6645fb94")]
 [NativeInheritance("IUnknown")]
@@ -3719,12 +3861,12 @@ public unsafe partial struct IWICPalette : IWICPalette.Interface, INativeGuid
     }
 }
 
-/// <summary>The <c>IWICMetadataWriter</c> COM interface (wincodecsdk.h).</summary>
-[Guid("F7836E16-3BE0-470B-86BB-160D0AECD7DE")]
-[NativeInheritance("IWICMetadataReader")]
-public unsafe partial struct IWICMetadataWriter : IWICMetadataWriter.Interface, INativeGuid
+/// <summary>The <c>IWICMetadataQueryReader</c> COM interface (wincodec.h).</summary>
+[Guid("30989668-E1C9-4597-B395-458EEDB808DF")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICMetadataQueryReader : IWICMetadataQueryReader.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataWriter));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataQueryReader));
 
     public void** lpVtbl;
 
@@ -3732,106 +3874,64 @@ public unsafe partial struct IWICMetadataWriter : IWICMetadataWriter.Interface, 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint>)(lpVtbl[1]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint>)(lpVtbl[1]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint>)(lpVtbl[2]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint>)(lpVtbl[2]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), pguidContainerFormat);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler)
+    public HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, IWICMetadataHandlerInfo**, int>)(lpVtbl[4]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), ppIHandler);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint, char*, uint*, int>)(lpVtbl[4]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), cchMaxLength, wzNamespace, pcchActualLength);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCount(uint* pcCount)
+    public HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint*, int>)(lpVtbl[5]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pcCount);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, char*, PROPVARIANT*, int>)(lpVtbl[5]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), wzName, pvarValue);
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    public HRESULT GetEnumerator(IEnumString** ppIEnumString)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[6]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, IEnumString**, int>)(lpVtbl[6]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), ppIEnumString);
     }
 
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    public interface Interface : IUnknown.Interface
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
-    }
+        [VtblIndex(3)]
+        HRESULT GetContainerFormat(Guid* pguidContainerFormat);
 
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, IWICEnumMetadataItem**, int>)(lpVtbl[8]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
-    }
+        [VtblIndex(4)]
+        HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength);
 
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[9]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
-    }
+        [VtblIndex(5)]
+        HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue);
 
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[10]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RemoveValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[11]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RemoveValueByIndex(uint nIndex)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, int>)(lpVtbl[12]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex);
-    }
-
-    public interface Interface : IWICMetadataReader.Interface
-    {
-        [VtblIndex(9)]
-        HRESULT SetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
-
-        [VtblIndex(10)]
-        HRESULT SetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
-
-        [VtblIndex(11)]
-        HRESULT RemoveValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId);
-
-        [VtblIndex(12)]
-        HRESULT RemoveValueByIndex(uint nIndex);
+        [VtblIndex(6)]
+        HRESULT GetEnumerator(IEnumString** ppIEnumString);
     }
 
     public partial struct Vtbl<TSelf>
@@ -3846,35 +3946,153 @@ public unsafe partial struct IWICMetadataWriter : IWICMetadataWriter.Interface, 
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("GetMetadataFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+        [NativeTypeName("GetContainerFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
 
-        [NativeTypeName("GetMetadataHandlerInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataHandlerInfo**, int> GetMetadataHandlerInfo;
+        [NativeTypeName("GetLocation")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetLocation;
 
-        [NativeTypeName("GetCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
-
-        [NativeTypeName("GetValueByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValueByIndex;
-
-        [NativeTypeName("GetValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValue;
+        [NativeTypeName("GetMetadataByName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> GetMetadataByName;
 
         [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> GetEnumerator;
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> GetEnumerator;
+    }
+}
 
-        [NativeTypeName("SetValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> SetValue;
+/// <summary>The <c>IWICBitmapFrameDecode</c> COM interface (wincodec.h).</summary>
+[Guid("3B16811B-6A43-4ec9-A813-3D930C13B940")]
+[NativeInheritance("IWICBitmapSource")]
+public unsafe partial struct IWICBitmapFrameDecode : IWICBitmapFrameDecode.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapFrameDecode));
 
-        [NativeTypeName("SetValueByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> SetValueByIndex;
+    public void** lpVtbl;
 
-        [NativeTypeName("RemoveValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, int> RemoveValue;
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
 
-        [NativeTypeName("RemoveValueByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> RemoveValueByIndex;
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint>)(lpVtbl[1]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint>)(lpVtbl[2]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormat(Guid* pPixelFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, Guid*, int>)(lpVtbl[4]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pPixelFormat);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, double*, double*, int>)(lpVtbl[5]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyPalette(IWICPalette* pIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICPalette*, int>)(lpVtbl[6]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pIPalette);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataQueryReader(IWICMetadataQueryReader** ppIMetadataQueryReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICMetadataQueryReader**, int>)(lpVtbl[8]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), ppIMetadataQueryReader);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetColorContexts(uint cCount, IWICColorContext** ppIColorContexts, uint* pcActualCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint, IWICColorContext**, uint*, int>)(lpVtbl[9]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), cCount, ppIColorContexts, pcActualCount);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetThumbnail(IWICBitmapSource** ppIThumbnail)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICBitmapSource**, int>)(lpVtbl[10]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), ppIThumbnail);
+    }
+
+    public interface Interface : IWICBitmapSource.Interface
+    {
+        [VtblIndex(8)]
+        HRESULT GetMetadataQueryReader(IWICMetadataQueryReader** ppIMetadataQueryReader);
+
+        [VtblIndex(9)]
+        HRESULT GetColorContexts(uint cCount, IWICColorContext** ppIColorContexts, uint* pcActualCount);
+
+        [VtblIndex(10)]
+        HRESULT GetThumbnail(IWICBitmapSource** ppIThumbnail);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
+
+        [NativeTypeName("GetPixelFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
+
+        [NativeTypeName("GetResolution")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
+
+        [NativeTypeName("CopyPalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
+
+        [NativeTypeName("CopyPixels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
+
+        [NativeTypeName("GetMetadataQueryReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader**, int> GetMetadataQueryReader;
+
+        [NativeTypeName("GetColorContexts")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICColorContext**, uint*, int> GetColorContexts;
+
+        [NativeTypeName("GetThumbnail")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource**, int> GetThumbnail;
     }
 }
 
@@ -4138,289 +4356,6 @@ public unsafe partial struct IWICBitmapEncoderInfo : IWICBitmapEncoderInfo.Inter
     }
 }
 
-/// <summary>The <c>IWICBitmapCodecInfo</c> COM interface (wincodec.h).</summary>
-[Guid("E87A44C4-B76E-4c47-8B09-298EB12A2714")]
-[NativeInheritance("IWICComponentInfo")]
-public unsafe partial struct IWICBitmapCodecInfo : IWICBitmapCodecInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapCodecInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint>)(lpVtbl[1]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint>)(lpVtbl[2]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, Guid*, int>)(lpVtbl[4]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint*, int>)(lpVtbl[5]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, Guid*, int>)(lpVtbl[7]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, Guid*, int>)(lpVtbl[11]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pguidContainerFormat);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormats(uint cFormats, Guid* pguidPixelFormats, uint* pcActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, Guid*, uint*, int>)(lpVtbl[12]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cFormats, pguidPixelFormats, pcActual);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetColorManagementVersion(uint cchColorManagementVersion, char* wzColorManagementVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[13]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchColorManagementVersion, wzColorManagementVersion, pcchActual);
-    }
-
-    [VtblIndex(14)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[14]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchDeviceManufacturer, wzDeviceManufacturer, pcchActual);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[15]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchDeviceModels, wzDeviceModels, pcchActual);
-    }
-
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMimeTypes(uint cchMimeTypes, char* wzMimeTypes, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[16]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchMimeTypes, wzMimeTypes, pcchActual);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFileExtensions(uint cchFileExtensions, char* wzFileExtensions, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, uint, char*, uint*, int>)(lpVtbl[17]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), cchFileExtensions, wzFileExtensions, pcchActual);
-    }
-
-    [VtblIndex(18)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesSupportAnimation(BOOL* pfSupportAnimation)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, BOOL*, int>)(lpVtbl[18]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pfSupportAnimation);
-    }
-
-    [VtblIndex(19)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesSupportChromakey(BOOL* pfSupportChromakey)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, BOOL*, int>)(lpVtbl[19]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pfSupportChromakey);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesSupportLossless(BOOL* pfSupportLossless)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, BOOL*, int>)(lpVtbl[20]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pfSupportLossless);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesSupportMultiframe(BOOL* pfSupportMultiframe)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, BOOL*, int>)(lpVtbl[21]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), pfSupportMultiframe);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT MatchesMimeType(char* wzMimeType, BOOL* pfMatches)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapCodecInfo*, char*, BOOL*, int>)(lpVtbl[22]))((IWICBitmapCodecInfo*)Unsafe.AsPointer(ref this), wzMimeType, pfMatches);
-    }
-
-    public interface Interface : IWICComponentInfo.Interface
-    {
-        [VtblIndex(11)]
-        HRESULT GetContainerFormat(Guid* pguidContainerFormat);
-
-        [VtblIndex(12)]
-        HRESULT GetPixelFormats(uint cFormats, Guid* pguidPixelFormats, uint* pcActual);
-
-        [VtblIndex(13)]
-        HRESULT GetColorManagementVersion(uint cchColorManagementVersion, char* wzColorManagementVersion, uint* pcchActual);
-
-        [VtblIndex(14)]
-        HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual);
-
-        [VtblIndex(15)]
-        HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual);
-
-        [VtblIndex(16)]
-        HRESULT GetMimeTypes(uint cchMimeTypes, char* wzMimeTypes, uint* pcchActual);
-
-        [VtblIndex(17)]
-        HRESULT GetFileExtensions(uint cchFileExtensions, char* wzFileExtensions, uint* pcchActual);
-
-        [VtblIndex(18)]
-        HRESULT DoesSupportAnimation(BOOL* pfSupportAnimation);
-
-        [VtblIndex(19)]
-        HRESULT DoesSupportChromakey(BOOL* pfSupportChromakey);
-
-        [VtblIndex(20)]
-        HRESULT DoesSupportLossless(BOOL* pfSupportLossless);
-
-        [VtblIndex(21)]
-        HRESULT DoesSupportMultiframe(BOOL* pfSupportMultiframe);
-
-        [VtblIndex(22)]
-        HRESULT MatchesMimeType(char* wzMimeType, BOOL* pfMatches);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-
-        [NativeTypeName("GetContainerFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
-
-        [NativeTypeName("GetPixelFormats")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetPixelFormats;
-
-        [NativeTypeName("GetColorManagementVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetColorManagementVersion;
-
-        [NativeTypeName("GetDeviceManufacturer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceManufacturer;
-
-        [NativeTypeName("GetDeviceModels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceModels;
-
-        [NativeTypeName("GetMimeTypes")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetMimeTypes;
-
-        [NativeTypeName("GetFileExtensions")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFileExtensions;
-
-        [NativeTypeName("DoesSupportAnimation")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportAnimation;
-
-        [NativeTypeName("DoesSupportChromakey")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportChromakey;
-
-        [NativeTypeName("DoesSupportLossless")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportLossless;
-
-        [NativeTypeName("DoesSupportMultiframe")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportMultiframe;
-
-        [NativeTypeName("MatchesMimeType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, BOOL*, int> MatchesMimeType;
-    }
-}
-
 /// <summary>The <c>IWICBitmapEncoder</c> COM interface (wincodec.h).</summary>
 [Guid("00000103-a8f2-4877-ba0a-fd2b6645fb94")]
 [NativeInheritance("IUnknown")]
@@ -4595,92 +4530,6 @@ public unsafe partial struct IWICBitmapEncoder : IWICBitmapEncoder.Interface, IN
 
         [NativeTypeName("GetMetadataQueryWriter")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryWriter**, int> GetMetadataQueryWriter;
-    }
-}
-
-/// <summary>The <c>IWICImageEncoder</c> COM interface (wincodec.h).</summary>
-[Guid("04C75BF8-3CE1-473B-ACC5-3CC4F5E94999")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICImageEncoder : IWICImageEncoder.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICImageEncoder));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, Guid*, void**, int>)(lpVtbl[0]))((IWICImageEncoder*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, uint>)(lpVtbl[1]))((IWICImageEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, uint>)(lpVtbl[2]))((IWICImageEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT WriteFrame(ID2D1Image* pImage, IWICBitmapFrameEncode* pFrameEncode, WICImageParameters* pImageParameters)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, ID2D1Image*, IWICBitmapFrameEncode*, WICImageParameters*, int>)(lpVtbl[3]))((IWICImageEncoder*)Unsafe.AsPointer(ref this), pImage, pFrameEncode, pImageParameters);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT WriteFrameThumbnail(ID2D1Image* pImage, IWICBitmapFrameEncode* pFrameEncode, WICImageParameters* pImageParameters)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, ID2D1Image*, IWICBitmapFrameEncode*, WICImageParameters*, int>)(lpVtbl[4]))((IWICImageEncoder*)Unsafe.AsPointer(ref this), pImage, pFrameEncode, pImageParameters);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT WriteThumbnail(ID2D1Image* pImage, IWICBitmapEncoder* pEncoder, WICImageParameters* pImageParameters)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, ID2D1Image*, IWICBitmapEncoder*, WICImageParameters*, int>)(lpVtbl[5]))((IWICImageEncoder*)Unsafe.AsPointer(ref this), pImage, pEncoder, pImageParameters);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT WriteFrame(ID2D1Image* pImage, IWICBitmapFrameEncode* pFrameEncode, WICImageParameters* pImageParameters);
-
-        [VtblIndex(4)]
-        HRESULT WriteFrameThumbnail(ID2D1Image* pImage, IWICBitmapFrameEncode* pFrameEncode, WICImageParameters* pImageParameters);
-
-        [VtblIndex(5)]
-        HRESULT WriteThumbnail(ID2D1Image* pImage, IWICBitmapEncoder* pEncoder, WICImageParameters* pImageParameters);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("WriteFrame")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Image*, IWICBitmapFrameEncode*, WICImageParameters*, int> WriteFrame;
-
-        [NativeTypeName("WriteFrameThumbnail")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Image*, IWICBitmapFrameEncode*, WICImageParameters*, int> WriteFrameThumbnail;
-
-        [NativeTypeName("WriteThumbnail")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Image*, IWICBitmapEncoder*, WICImageParameters*, int> WriteThumbnail;
     }
 }
 
@@ -4874,12 +4723,12 @@ public unsafe partial struct IWICBitmapFrameEncode : IWICBitmapFrameEncode.Inter
     }
 }
 
-/// <summary>The <c>IPropertyBag2</c> COM interface (ocidl.h).</summary>
-[Guid("22F55882-280B-11d0-A8A9-00A0C90C2004")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IPropertyBag2 : IPropertyBag2.Interface, INativeGuid
+/// <summary>The <c>IWICMetadataQueryWriter</c> COM interface (wincodec.h).</summary>
+[Guid("A721791A-0DEF-4d06-BD91-2118BF1DB10B")]
+[NativeInheritance("IWICMetadataQueryReader")]
+public unsafe partial struct IWICMetadataQueryWriter : IWICMetadataQueryWriter.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPropertyBag2));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataQueryWriter));
 
     public void** lpVtbl;
 
@@ -4887,339 +4736,72 @@ public unsafe partial struct IPropertyBag2 : IPropertyBag2.Interface, INativeGui
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, Guid*, void**, int>)(lpVtbl[0]))((IPropertyBag2*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint>)(lpVtbl[1]))((IPropertyBag2*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint>)(lpVtbl[1]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint>)(lpVtbl[2]))((IPropertyBag2*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint>)(lpVtbl[2]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Read(uint cProperties, PROPBAG2* pPropBag, IErrorLog* pErrLog, VARIANT* pvarValue, HRESULT* phrError)
+    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, PROPBAG2*, IErrorLog*, VARIANT*, HRESULT*, int>)(lpVtbl[3]))((IPropertyBag2*)Unsafe.AsPointer(ref this), cProperties, pPropBag, pErrLog, pvarValue, phrError);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), pguidContainerFormat);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Write(uint cProperties, PROPBAG2* pPropBag, VARIANT* pvarValue)
+    public HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, PROPBAG2*, VARIANT*, int>)(lpVtbl[4]))((IPropertyBag2*)Unsafe.AsPointer(ref this), cProperties, pPropBag, pvarValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint, char*, uint*, int>)(lpVtbl[4]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), cchMaxLength, wzNamespace, pcchActualLength);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CountProperties(uint* pcProperties)
+    public HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint*, int>)(lpVtbl[5]))((IPropertyBag2*)Unsafe.AsPointer(ref this), pcProperties);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, PROPVARIANT*, int>)(lpVtbl[5]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName, pvarValue);
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPropertyInfo(uint iProperty, uint cProperties, PROPBAG2* pPropBag, uint* pcProperties)
+    public HRESULT GetEnumerator(IEnumString** ppIEnumString)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, uint, uint, PROPBAG2*, uint*, int>)(lpVtbl[6]))((IPropertyBag2*)Unsafe.AsPointer(ref this), iProperty, cProperties, pPropBag, pcProperties);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, IEnumString**, int>)(lpVtbl[6]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), ppIEnumString);
     }
 
     [VtblIndex(7)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT LoadObject(char* pstrName, uint dwHint, IUnknown* pUnkObject, IErrorLog* pErrLog)
+    public HRESULT SetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPropertyBag2*, char*, uint, IUnknown*, IErrorLog*, int>)(lpVtbl[7]))((IPropertyBag2*)Unsafe.AsPointer(ref this), pstrName, dwHint, pUnkObject, pErrLog);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Read(uint cProperties, PROPBAG2* pPropBag, IErrorLog* pErrLog, VARIANT* pvarValue, HRESULT* phrError);
-
-        [VtblIndex(4)]
-        HRESULT Write(uint cProperties, PROPBAG2* pPropBag, VARIANT* pvarValue);
-
-        [VtblIndex(5)]
-        HRESULT CountProperties(uint* pcProperties);
-
-        [VtblIndex(6)]
-        HRESULT GetPropertyInfo(uint iProperty, uint cProperties, PROPBAG2* pPropBag, uint* pcProperties);
-
-        [VtblIndex(7)]
-        HRESULT LoadObject(char* pstrName, uint dwHint, IUnknown* pUnkObject, IErrorLog* pErrLog);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Read")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPBAG2*, IErrorLog*, VARIANT*, HRESULT*, int> Read;
-
-        [NativeTypeName("Write")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPBAG2*, VARIANT*, int> Write;
-
-        [NativeTypeName("CountProperties")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> CountProperties;
-
-        [NativeTypeName("GetPropertyInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, PROPBAG2*, uint*, int> GetPropertyInfo;
-
-        [NativeTypeName("LoadObject")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint, IUnknown*, IErrorLog*, int> LoadObject;
-    }
-}
-
-/// <summary>The <c>IWICComponentFactory</c> COM interface (wincodecsdk.h).</summary>
-[Guid("412D0C3A-9650-44FA-AF5B-DD2A06C8E8FB")]
-[NativeInheritance("IWICImagingFactory")]
-public unsafe partial struct IWICComponentFactory : IWICComponentFactory.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICComponentFactory));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, void**, int>)(lpVtbl[0]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint>)(lpVtbl[1]))((IWICComponentFactory*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint>)(lpVtbl[2]))((IWICComponentFactory*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int>)(lpVtbl[4]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIStream, pguidVendor, metadataOptions, ppIDecoder);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, IWICComponentInfo**, int>)(lpVtbl[6]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), clsidComponent, ppIInfo);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICBitmapDecoder**, int>)(lpVtbl[7]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIDecoder);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName, pvarValue);
     }
 
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder)
+    public HRESULT RemoveMetadataByName(char* wzName)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICBitmapEncoder**, int>)(lpVtbl[8]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIEncoder);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, int>)(lpVtbl[8]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName);
     }
 
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePalette(IWICPalette** ppIPalette)
+    public interface Interface : IWICMetadataQueryReader.Interface
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICPalette**, int>)(lpVtbl[9]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIPalette);
-    }
+        [VtblIndex(7)]
+        HRESULT SetMetadataByName(char* wzName, PROPVARIANT* pvarValue);
 
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapScaler**, int>)(lpVtbl[11]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapScaler);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapClipper**, int>)(lpVtbl[12]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapClipper);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapFlipRotator**, int>)(lpVtbl[13]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapFlipRotator);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICColorContext**, int>)(lpVtbl[15]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIWICColorContext);
-    }
-
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICColorTransform**, int>)(lpVtbl[16]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIWICColorTransform);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int>)(lpVtbl[17]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, option, ppIBitmap);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int>)(lpVtbl[20]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, cbStride, cbBufferSize, pbBuffer, ppIBitmap);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int>)(lpVtbl[21]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), hBitmap, hPalette, options, ppIBitmap);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, HICON, IWICBitmap**, int>)(lpVtbl[22]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), hIcon, ppIBitmap);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, IEnumUnknown**, int>)(lpVtbl[23]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), componentTypes, options, ppIEnumUnknown);
-    }
-
-    [VtblIndex(24)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int>)(lpVtbl[24]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIDecoder, ppIFastEncoder);
-    }
-
-    [VtblIndex(25)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int>)(lpVtbl[25]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIFrameDecoder, ppIFastEncoder);
-    }
-
-    [VtblIndex(26)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[26]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, ppIQueryWriter);
-    }
-
-    [VtblIndex(27)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[27]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIQueryReader, pguidVendor, ppIQueryWriter);
-    }
-
-    [VtblIndex(28)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateMetadataReader(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int>)(lpVtbl[28]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, dwOptions, pIStream, ppIReader);
-    }
-
-    [VtblIndex(29)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateMetadataReaderFromContainer(Guid* guidContainerFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int>)(lpVtbl[29]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, dwOptions, pIStream, ppIReader);
-    }
-
-    [VtblIndex(30)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateMetadataWriter(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwMetadataOptions, IWICMetadataWriter** ppIWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IWICMetadataWriter**, int>)(lpVtbl[30]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, dwMetadataOptions, ppIWriter);
-    }
-
-    [VtblIndex(31)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateMetadataWriterFromReader(IWICMetadataReader* pIReader, Guid* pguidVendor, IWICMetadataWriter** ppIWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataReader*, Guid*, IWICMetadataWriter**, int>)(lpVtbl[31]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIReader, pguidVendor, ppIWriter);
-    }
-
-    [VtblIndex(32)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryReaderFromBlockReader(IWICMetadataBlockReader* pIBlockReader, IWICMetadataQueryReader** ppIQueryReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataBlockReader*, IWICMetadataQueryReader**, int>)(lpVtbl[32]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIBlockReader, ppIQueryReader);
-    }
-
-    [VtblIndex(33)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriterFromBlockWriter(IWICMetadataBlockWriter* pIBlockWriter, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataBlockWriter*, IWICMetadataQueryWriter**, int>)(lpVtbl[33]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIBlockWriter, ppIQueryWriter);
-    }
-
-    [VtblIndex(34)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateEncoderPropertyBag(PROPBAG2* ppropOptions, uint cCount, IPropertyBag2** ppIPropertyBag)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, PROPBAG2*, uint, IPropertyBag2**, int>)(lpVtbl[34]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppropOptions, cCount, ppIPropertyBag);
-    }
-
-    public interface Interface : IWICImagingFactory.Interface
-    {
-        [VtblIndex(28)]
-        HRESULT CreateMetadataReader(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader);
-
-        [VtblIndex(29)]
-        HRESULT CreateMetadataReaderFromContainer(Guid* guidContainerFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader);
-
-        [VtblIndex(30)]
-        HRESULT CreateMetadataWriter(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwMetadataOptions, IWICMetadataWriter** ppIWriter);
-
-        [VtblIndex(31)]
-        HRESULT CreateMetadataWriterFromReader(IWICMetadataReader* pIReader, Guid* pguidVendor, IWICMetadataWriter** ppIWriter);
-
-        [VtblIndex(32)]
-        HRESULT CreateQueryReaderFromBlockReader(IWICMetadataBlockReader* pIBlockReader, IWICMetadataQueryReader** ppIQueryReader);
-
-        [VtblIndex(33)]
-        HRESULT CreateQueryWriterFromBlockWriter(IWICMetadataBlockWriter* pIBlockWriter, IWICMetadataQueryWriter** ppIQueryWriter);
-
-        [VtblIndex(34)]
-        HRESULT CreateEncoderPropertyBag(PROPBAG2* ppropOptions, uint cCount, IPropertyBag2** ppIPropertyBag);
+        [VtblIndex(8)]
+        HRESULT RemoveMetadataByName(char* wzName);
     }
 
     public partial struct Vtbl<TSelf>
@@ -5234,95 +4816,23 @@ public unsafe partial struct IWICComponentFactory : IWICComponentFactory.Interfa
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        public void* CreateDecoderFromFilename;
+        [NativeTypeName("GetContainerFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
 
-        [NativeTypeName("CreateDecoderFromStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int> CreateDecoderFromStream;
+        [NativeTypeName("GetLocation")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetLocation;
 
-        public void* CreateDecoderFromFileHandle;
+        [NativeTypeName("GetMetadataByName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> GetMetadataByName;
 
-        [NativeTypeName("CreateComponentInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IWICComponentInfo**, int> CreateComponentInfo;
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> GetEnumerator;
 
-        [NativeTypeName("CreateDecoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapDecoder**, int> CreateDecoder;
+        [NativeTypeName("SetMetadataByName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> SetMetadataByName;
 
-        [NativeTypeName("CreateEncoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapEncoder**, int> CreateEncoder;
-
-        [NativeTypeName("CreatePalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette**, int> CreatePalette;
-
-        public void* CreateFormatConverter;
-
-        [NativeTypeName("CreateBitmapScaler")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapScaler**, int> CreateBitmapScaler;
-
-        [NativeTypeName("CreateBitmapClipper")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapClipper**, int> CreateBitmapClipper;
-
-        [NativeTypeName("CreateBitmapFlipRotator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFlipRotator**, int> CreateBitmapFlipRotator;
-
-        public void* CreateStream;
-
-        [NativeTypeName("CreateColorContext")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> CreateColorContext;
-
-        [NativeTypeName("CreateColorTransformer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorTransform**, int> CreateColorTransformer;
-
-        [NativeTypeName("CreateBitmap")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int> CreateBitmap;
-
-        public void* CreateBitmapFromSource;
-
-        public void* CreateBitmapFromSourceRect;
-
-        [NativeTypeName("CreateBitmapFromMemory")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int> CreateBitmapFromMemory;
-
-        [NativeTypeName("CreateBitmapFromHBITMAP")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int> CreateBitmapFromHBITMAP;
-
-        [NativeTypeName("CreateBitmapFromHICON")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HICON, IWICBitmap**, int> CreateBitmapFromHICON;
-
-        [NativeTypeName("CreateComponentEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, IEnumUnknown**, int> CreateComponentEnumerator;
-
-        [NativeTypeName("CreateFastMetadataEncoderFromDecoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromDecoder;
-
-        [NativeTypeName("CreateFastMetadataEncoderFromFrameDecode")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromFrameDecode;
-
-        [NativeTypeName("CreateQueryWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriter;
-
-        [NativeTypeName("CreateQueryWriterFromReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromReader;
-
-        [NativeTypeName("CreateMetadataReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int> CreateMetadataReader;
-
-        [NativeTypeName("CreateMetadataReaderFromContainer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int> CreateMetadataReaderFromContainer;
-
-        [NativeTypeName("CreateMetadataWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IWICMetadataWriter**, int> CreateMetadataWriter;
-
-        [NativeTypeName("CreateMetadataWriterFromReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataReader*, Guid*, IWICMetadataWriter**, int> CreateMetadataWriterFromReader;
-
-        [NativeTypeName("CreateQueryReaderFromBlockReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockReader*, IWICMetadataQueryReader**, int> CreateQueryReaderFromBlockReader;
-
-        [NativeTypeName("CreateQueryWriterFromBlockWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockWriter*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromBlockWriter;
-
-        [NativeTypeName("CreateEncoderPropertyBag")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPBAG2*, uint, IPropertyBag2**, int> CreateEncoderPropertyBag;
+        [NativeTypeName("RemoveMetadataByName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, int> RemoveMetadataByName;
     }
 }
 
@@ -5383,6 +4893,1708 @@ public unsafe partial struct IWICDevelopRawNotificationCallback : IWICDevelopRaw
 
         [NativeTypeName("Notify")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Notify;
+    }
+}
+
+/// <summary>The <c>IWICEnumMetadataItem</c> COM interface (wincodec.h).</summary>
+[Guid("DC2BB46D-3F07-481E-8625-220C4AEDBB33")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICEnumMetadataItem : IWICEnumMetadataItem.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICEnumMetadataItem));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, Guid*, void**, int>)(lpVtbl[0]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint>)(lpVtbl[1]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint>)(lpVtbl[2]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Next(uint celt, PROPVARIANT* rgeltSchema, PROPVARIANT* rgeltId, PROPVARIANT* rgeltValue, uint* pceltFetched)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, uint*, int>)(lpVtbl[3]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), celt, rgeltSchema, rgeltId, rgeltValue, pceltFetched);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Skip(uint celt)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint, int>)(lpVtbl[4]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), celt);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Reset()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, int>)(lpVtbl[5]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Clone(IWICEnumMetadataItem** ppIEnumMetadataItem)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, IWICEnumMetadataItem**, int>)(lpVtbl[6]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), ppIEnumMetadataItem);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Next(uint celt, PROPVARIANT* rgeltSchema, PROPVARIANT* rgeltId, PROPVARIANT* rgeltValue, uint* pceltFetched);
+
+        [VtblIndex(4)]
+        HRESULT Skip(uint celt);
+
+        [VtblIndex(5)]
+        HRESULT Reset();
+
+        [VtblIndex(6)]
+        HRESULT Clone(IWICEnumMetadataItem** ppIEnumMetadataItem);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Next")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, uint*, int> Next;
+
+        [NativeTypeName("Skip")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
+
+        [NativeTypeName("Reset")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
+
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> Clone;
+    }
+}
+
+/// <summary>The <c>IWICMetadataBlockReader</c> COM interface (wincodecsdk.h).</summary>
+[Guid("FEAA2A8D-B3F3-43E4-B25C-D1DE990A1AE1")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICMetadataBlockReader : IWICMetadataBlockReader.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataBlockReader));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, uint>)(lpVtbl[1]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, uint>)(lpVtbl[2]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), pguidContainerFormat);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCount(uint* pcCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, uint*, int>)(lpVtbl[4]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), pcCount);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetReaderByIndex(uint nIndex, IWICMetadataReader** ppIMetadataReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, uint, IWICMetadataReader**, int>)(lpVtbl[5]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), nIndex, ppIMetadataReader);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetEnumerator(IEnumUnknown** ppIEnumMetadata)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, IEnumUnknown**, int>)(lpVtbl[6]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetContainerFormat(Guid* pguidContainerFormat);
+
+        [VtblIndex(4)]
+        HRESULT GetCount(uint* pcCount);
+
+        [VtblIndex(5)]
+        HRESULT GetReaderByIndex(uint nIndex, IWICMetadataReader** ppIMetadataReader);
+
+        [VtblIndex(6)]
+        HRESULT GetEnumerator(IEnumUnknown** ppIEnumMetadata);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetContainerFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
+
+        [NativeTypeName("GetCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
+
+        [NativeTypeName("GetReaderByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICMetadataReader**, int> GetReaderByIndex;
+
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> GetEnumerator;
+    }
+}
+
+/// <summary>The <c>IWICMetadataReader</c> COM interface (wincodecsdk.h).</summary>
+[Guid("9204FE99-D8FC-4FD5-A001-9536B067A899")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICMetadataReader : IWICMetadataReader.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataReader));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint>)(lpVtbl[1]))((IWICMetadataReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint>)(lpVtbl[2]))((IWICMetadataReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, IWICMetadataHandlerInfo**, int>)(lpVtbl[4]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), ppIHandler);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCount(uint* pcCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint*, int>)(lpVtbl[5]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pcCount);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[6]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, IWICEnumMetadataItem**, int>)(lpVtbl[8]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetMetadataFormat(Guid* pguidMetadataFormat);
+
+        [VtblIndex(4)]
+        HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler);
+
+        [VtblIndex(5)]
+        HRESULT GetCount(uint* pcCount);
+
+        [VtblIndex(6)]
+        HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
+
+        [VtblIndex(7)]
+        HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
+
+        [VtblIndex(8)]
+        HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetMetadataFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+
+        [NativeTypeName("GetMetadataHandlerInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataHandlerInfo**, int> GetMetadataHandlerInfo;
+
+        [NativeTypeName("GetCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
+
+        [NativeTypeName("GetValueByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValueByIndex;
+
+        [NativeTypeName("GetValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValue;
+
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> GetEnumerator;
+    }
+}
+
+/// <summary>The <c>IWICMetadataWriter</c> COM interface (wincodecsdk.h).</summary>
+[Guid("F7836E16-3BE0-470B-86BB-160D0AECD7DE")]
+[NativeInheritance("IWICMetadataReader")]
+public unsafe partial struct IWICMetadataWriter : IWICMetadataWriter.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataWriter));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint>)(lpVtbl[1]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint>)(lpVtbl[2]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, IWICMetadataHandlerInfo**, int>)(lpVtbl[4]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), ppIHandler);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCount(uint* pcCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint*, int>)(lpVtbl[5]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pcCount);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[6]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, IWICEnumMetadataItem**, int>)(lpVtbl[8]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[9]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[10]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RemoveValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[11]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RemoveValueByIndex(uint nIndex)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, int>)(lpVtbl[12]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex);
+    }
+
+    public interface Interface : IWICMetadataReader.Interface
+    {
+        [VtblIndex(9)]
+        HRESULT SetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
+
+        [VtblIndex(10)]
+        HRESULT SetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
+
+        [VtblIndex(11)]
+        HRESULT RemoveValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId);
+
+        [VtblIndex(12)]
+        HRESULT RemoveValueByIndex(uint nIndex);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetMetadataFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+
+        [NativeTypeName("GetMetadataHandlerInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataHandlerInfo**, int> GetMetadataHandlerInfo;
+
+        [NativeTypeName("GetCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
+
+        [NativeTypeName("GetValueByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValueByIndex;
+
+        [NativeTypeName("GetValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValue;
+
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> GetEnumerator;
+
+        [NativeTypeName("SetValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> SetValue;
+
+        [NativeTypeName("SetValueByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> SetValueByIndex;
+
+        [NativeTypeName("RemoveValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, int> RemoveValue;
+
+        [NativeTypeName("RemoveValueByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> RemoveValueByIndex;
+    }
+}
+
+/// <summary>The <c>IWICMetadataBlockWriter</c> COM interface (wincodecsdk.h).</summary>
+[Guid("08FB9676-B444-41E8-8DBE-6A53A542BFF1")]
+[NativeInheritance("IWICMetadataBlockReader")]
+public unsafe partial struct IWICMetadataBlockWriter : IWICMetadataBlockWriter.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataBlockWriter));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint>)(lpVtbl[1]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint>)(lpVtbl[2]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), pguidContainerFormat);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCount(uint* pcCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint*, int>)(lpVtbl[4]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), pcCount);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetReaderByIndex(uint nIndex, IWICMetadataReader** ppIMetadataReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint, IWICMetadataReader**, int>)(lpVtbl[5]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), nIndex, ppIMetadataReader);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetEnumerator(IEnumUnknown** ppIEnumMetadata)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, IEnumUnknown**, int>)(lpVtbl[6]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromBlockReader(IWICMetadataBlockReader* pIMDBlockReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, IWICMetadataBlockReader*, int>)(lpVtbl[7]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), pIMDBlockReader);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetWriterByIndex(uint nIndex, IWICMetadataWriter** ppIMetadataWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint, IWICMetadataWriter**, int>)(lpVtbl[8]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), nIndex, ppIMetadataWriter);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AddWriter(IWICMetadataWriter* pIMetadataWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, IWICMetadataWriter*, int>)(lpVtbl[9]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), pIMetadataWriter);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetWriterByIndex(uint nIndex, IWICMetadataWriter* pIMetadataWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint, IWICMetadataWriter*, int>)(lpVtbl[10]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), nIndex, pIMetadataWriter);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RemoveWriterByIndex(uint nIndex)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint, int>)(lpVtbl[11]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), nIndex);
+    }
+
+    public interface Interface : IWICMetadataBlockReader.Interface
+    {
+        [VtblIndex(7)]
+        HRESULT InitializeFromBlockReader(IWICMetadataBlockReader* pIMDBlockReader);
+
+        [VtblIndex(8)]
+        HRESULT GetWriterByIndex(uint nIndex, IWICMetadataWriter** ppIMetadataWriter);
+
+        [VtblIndex(9)]
+        HRESULT AddWriter(IWICMetadataWriter* pIMetadataWriter);
+
+        [VtblIndex(10)]
+        HRESULT SetWriterByIndex(uint nIndex, IWICMetadataWriter* pIMetadataWriter);
+
+        [VtblIndex(11)]
+        HRESULT RemoveWriterByIndex(uint nIndex);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetContainerFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
+
+        [NativeTypeName("GetCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
+
+        [NativeTypeName("GetReaderByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICMetadataReader**, int> GetReaderByIndex;
+
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> GetEnumerator;
+
+        [NativeTypeName("InitializeFromBlockReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockReader*, int> InitializeFromBlockReader;
+
+        [NativeTypeName("GetWriterByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICMetadataWriter**, int> GetWriterByIndex;
+
+        [NativeTypeName("AddWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataWriter*, int> AddWriter;
+
+        [NativeTypeName("SetWriterByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICMetadataWriter*, int> SetWriterByIndex;
+
+        [NativeTypeName("RemoveWriterByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> RemoveWriterByIndex;
+    }
+}
+
+/// <summary>The <c>IWICMetadataHandlerInfo</c> COM interface (wincodecsdk.h).</summary>
+[Guid("ABA958BF-C672-44D1-8D61-CE6DF2E682C2")]
+[NativeInheritance("IWICComponentInfo")]
+public unsafe partial struct IWICMetadataHandlerInfo : IWICMetadataHandlerInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataHandlerInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint>)(lpVtbl[1]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint>)(lpVtbl[2]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, Guid*, int>)(lpVtbl[4]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint*, int>)(lpVtbl[5]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, Guid*, int>)(lpVtbl[7]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, Guid*, int>)(lpVtbl[11]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetContainerFormats(uint cContainerFormats, Guid* pguidContainerFormats, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, Guid*, uint*, int>)(lpVtbl[12]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cContainerFormats, pguidContainerFormats, pcchActual);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[13]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchDeviceManufacturer, wzDeviceManufacturer, pcchActual);
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[14]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchDeviceModels, wzDeviceModels, pcchActual);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesRequireFullStream(BOOL* pfRequiresFullStream)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, BOOL*, int>)(lpVtbl[15]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pfRequiresFullStream);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesSupportPadding(BOOL* pfSupportsPadding)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, BOOL*, int>)(lpVtbl[16]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pfSupportsPadding);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesRequireFixedSize(BOOL* pfFixedSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, BOOL*, int>)(lpVtbl[17]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pfFixedSize);
+    }
+
+    public interface Interface : IWICComponentInfo.Interface
+    {
+        [VtblIndex(11)]
+        HRESULT GetMetadataFormat(Guid* pguidMetadataFormat);
+
+        [VtblIndex(12)]
+        HRESULT GetContainerFormats(uint cContainerFormats, Guid* pguidContainerFormats, uint* pcchActual);
+
+        [VtblIndex(13)]
+        HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual);
+
+        [VtblIndex(14)]
+        HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual);
+
+        [VtblIndex(15)]
+        HRESULT DoesRequireFullStream(BOOL* pfRequiresFullStream);
+
+        [VtblIndex(16)]
+        HRESULT DoesSupportPadding(BOOL* pfSupportsPadding);
+
+        [VtblIndex(17)]
+        HRESULT DoesRequireFixedSize(BOOL* pfFixedSize);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+
+        [NativeTypeName("GetMetadataFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+
+        [NativeTypeName("GetContainerFormats")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetContainerFormats;
+
+        [NativeTypeName("GetDeviceManufacturer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceManufacturer;
+
+        [NativeTypeName("GetDeviceModels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceModels;
+
+        [NativeTypeName("DoesRequireFullStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFullStream;
+
+        [NativeTypeName("DoesSupportPadding")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportPadding;
+
+        [NativeTypeName("DoesRequireFixedSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFixedSize;
+    }
+}
+
+/// <summary>The <c>IWICMetadataReaderInfo</c> COM interface (wincodecsdk.h).</summary>
+[Guid("EEBF1F5B-07C1-4447-A3AB-22ACAF78A804")]
+[NativeInheritance("IWICMetadataHandlerInfo")]
+public unsafe partial struct IWICMetadataReaderInfo : IWICMetadataReaderInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataReaderInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint>)(lpVtbl[1]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint>)(lpVtbl[2]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, int>)(lpVtbl[4]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint*, int>)(lpVtbl[5]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, int>)(lpVtbl[7]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, int>)(lpVtbl[11]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetContainerFormats(uint cContainerFormats, Guid* pguidContainerFormats, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, Guid*, uint*, int>)(lpVtbl[12]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cContainerFormats, pguidContainerFormats, pcchActual);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[13]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchDeviceManufacturer, wzDeviceManufacturer, pcchActual);
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[14]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchDeviceModels, wzDeviceModels, pcchActual);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesRequireFullStream(BOOL* pfRequiresFullStream)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, BOOL*, int>)(lpVtbl[15]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pfRequiresFullStream);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesSupportPadding(BOOL* pfSupportsPadding)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, BOOL*, int>)(lpVtbl[16]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pfSupportsPadding);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesRequireFixedSize(BOOL* pfFixedSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, BOOL*, int>)(lpVtbl[17]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pfFixedSize);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPatterns(Guid* guidContainerFormat, uint cbSize, WICMetadataPattern* pPattern, uint* pcCount, uint* pcbActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, uint, WICMetadataPattern*, uint*, uint*, int>)(lpVtbl[18]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), guidContainerFormat, cbSize, pPattern, pcCount, pcbActual);
+    }
+
+    [VtblIndex(19)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT MatchesPattern(Guid* guidContainerFormat, IStream* pIStream, BOOL* pfMatches)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, IStream*, BOOL*, int>)(lpVtbl[19]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), guidContainerFormat, pIStream, pfMatches);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInstance(IWICMetadataReader** ppIReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, IWICMetadataReader**, int>)(lpVtbl[20]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), ppIReader);
+    }
+
+    public interface Interface : IWICMetadataHandlerInfo.Interface
+    {
+        [VtblIndex(18)]
+        HRESULT GetPatterns(Guid* guidContainerFormat, uint cbSize, WICMetadataPattern* pPattern, uint* pcCount, uint* pcbActual);
+
+        [VtblIndex(19)]
+        HRESULT MatchesPattern(Guid* guidContainerFormat, IStream* pIStream, BOOL* pfMatches);
+
+        [VtblIndex(20)]
+        HRESULT CreateInstance(IWICMetadataReader** ppIReader);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+
+        [NativeTypeName("GetMetadataFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+
+        [NativeTypeName("GetContainerFormats")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetContainerFormats;
+
+        [NativeTypeName("GetDeviceManufacturer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceManufacturer;
+
+        [NativeTypeName("GetDeviceModels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceModels;
+
+        [NativeTypeName("DoesRequireFullStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFullStream;
+
+        [NativeTypeName("DoesSupportPadding")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportPadding;
+
+        [NativeTypeName("DoesRequireFixedSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFixedSize;
+
+        [NativeTypeName("GetPatterns")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, uint, WICMetadataPattern*, uint*, uint*, int> GetPatterns;
+
+        [NativeTypeName("MatchesPattern")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IStream*, BOOL*, int> MatchesPattern;
+
+        [NativeTypeName("CreateInstance")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataReader**, int> CreateInstance;
+    }
+}
+
+/// <summary>The <c>IWICMetadataWriterInfo</c> COM interface (wincodecsdk.h).</summary>
+[Guid("B22E3FBA-3925-4323-B5C1-9EBFC430F236")]
+[NativeInheritance("IWICMetadataHandlerInfo")]
+public unsafe partial struct IWICMetadataWriterInfo : IWICMetadataWriterInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataWriterInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint>)(lpVtbl[1]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint>)(lpVtbl[2]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, int>)(lpVtbl[4]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint*, int>)(lpVtbl[5]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, int>)(lpVtbl[7]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, int>)(lpVtbl[11]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetContainerFormats(uint cContainerFormats, Guid* pguidContainerFormats, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, Guid*, uint*, int>)(lpVtbl[12]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cContainerFormats, pguidContainerFormats, pcchActual);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[13]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchDeviceManufacturer, wzDeviceManufacturer, pcchActual);
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[14]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchDeviceModels, wzDeviceModels, pcchActual);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesRequireFullStream(BOOL* pfRequiresFullStream)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, BOOL*, int>)(lpVtbl[15]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pfRequiresFullStream);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesSupportPadding(BOOL* pfSupportsPadding)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, BOOL*, int>)(lpVtbl[16]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pfSupportsPadding);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesRequireFixedSize(BOOL* pfFixedSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, BOOL*, int>)(lpVtbl[17]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pfFixedSize);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetHeader(Guid* guidContainerFormat, uint cbSize, WICMetadataHeader* pHeader, uint* pcbActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, uint, WICMetadataHeader*, uint*, int>)(lpVtbl[18]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), guidContainerFormat, cbSize, pHeader, pcbActual);
+    }
+
+    [VtblIndex(19)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInstance(IWICMetadataWriter** ppIWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, IWICMetadataWriter**, int>)(lpVtbl[19]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), ppIWriter);
+    }
+
+    public interface Interface : IWICMetadataHandlerInfo.Interface
+    {
+        [VtblIndex(18)]
+        HRESULT GetHeader(Guid* guidContainerFormat, uint cbSize, WICMetadataHeader* pHeader, uint* pcbActual);
+
+        [VtblIndex(19)]
+        HRESULT CreateInstance(IWICMetadataWriter** ppIWriter);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+
+        [NativeTypeName("GetMetadataFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+
+        [NativeTypeName("GetContainerFormats")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetContainerFormats;
+
+        [NativeTypeName("GetDeviceManufacturer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceManufacturer;
+
+        [NativeTypeName("GetDeviceModels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceModels;
+
+        [NativeTypeName("DoesRequireFullStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFullStream;
+
+        [NativeTypeName("DoesSupportPadding")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportPadding;
+
+        [NativeTypeName("DoesRequireFixedSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFixedSize;
+
+        [NativeTypeName("GetHeader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, uint, WICMetadataHeader*, uint*, int> GetHeader;
+
+        [NativeTypeName("CreateInstance")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataWriter**, int> CreateInstance;
+    }
+}
+
+/// <summary>The <c>IWICPersistStream</c> COM interface (wincodecsdk.h).</summary>
+[Guid("00675040-6908-45F8-86A3-49C7DFD6D9AD")]
+[NativeInheritance("IPersistStream")]
+public unsafe partial struct IWICPersistStream : IWICPersistStream.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPersistStream));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, Guid*, void**, int>)(lpVtbl[0]))((IWICPersistStream*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPersistStream*, uint>)(lpVtbl[1]))((IWICPersistStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPersistStream*, uint>)(lpVtbl[2]))((IWICPersistStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetClassID(Guid* pClassID)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, Guid*, int>)(lpVtbl[3]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pClassID);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT IsDirty()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, int>)(lpVtbl[4]))((IWICPersistStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Load(IStream* pStm)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, IStream*, int>)(lpVtbl[5]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pStm);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Save(IStream* pStm, BOOL fClearDirty)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, IStream*, BOOL, int>)(lpVtbl[6]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pStm, fClearDirty);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSizeMax(ULARGE_INTEGER* pcbSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, ULARGE_INTEGER*, int>)(lpVtbl[7]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pcbSize);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT LoadEx(IStream* pIStream, Guid* pguidPreferredVendor, uint dwPersistOptions)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, IStream*, Guid*, uint, int>)(lpVtbl[8]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pIStream, pguidPreferredVendor, dwPersistOptions);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SaveEx(IStream* pIStream, uint dwPersistOptions, BOOL fClearDirty)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, IStream*, uint, BOOL, int>)(lpVtbl[9]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pIStream, dwPersistOptions, fClearDirty);
+    }
+
+    public interface Interface : IPersistStream.Interface
+    {
+        [VtblIndex(8)]
+        HRESULT LoadEx(IStream* pIStream, Guid* pguidPreferredVendor, uint dwPersistOptions);
+
+        [VtblIndex(9)]
+        HRESULT SaveEx(IStream* pIStream, uint dwPersistOptions, BOOL fClearDirty);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetClassID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetClassID;
+
+        [NativeTypeName("IsDirty")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsDirty;
+
+        [NativeTypeName("Load")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, int> Load;
+
+        [NativeTypeName("Save")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, BOOL, int> Save;
+
+        [NativeTypeName("GetSizeMax")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ULARGE_INTEGER*, int> GetSizeMax;
+
+        [NativeTypeName("LoadEx")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, uint, int> LoadEx;
+
+        [NativeTypeName("SaveEx")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, uint, BOOL, int> SaveEx;
+    }
+}
+
+/// <summary>The <c>IPersistStream</c> COM interface (objidl.h).</summary>
+[Guid("00000109-0000-0000-C000-000000000046")]
+[NativeInheritance("IPersist")]
+public unsafe partial struct IPersistStream : IPersistStream.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPersistStream));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, Guid*, void**, int>)(lpVtbl[0]))((IPersistStream*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPersistStream*, uint>)(lpVtbl[1]))((IPersistStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPersistStream*, uint>)(lpVtbl[2]))((IPersistStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetClassID(Guid* pClassID)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, Guid*, int>)(lpVtbl[3]))((IPersistStream*)Unsafe.AsPointer(ref this), pClassID);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT IsDirty()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, int>)(lpVtbl[4]))((IPersistStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Load(IStream* pStm)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, IStream*, int>)(lpVtbl[5]))((IPersistStream*)Unsafe.AsPointer(ref this), pStm);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Save(IStream* pStm, BOOL fClearDirty)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, IStream*, BOOL, int>)(lpVtbl[6]))((IPersistStream*)Unsafe.AsPointer(ref this), pStm, fClearDirty);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSizeMax(ULARGE_INTEGER* pcbSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, ULARGE_INTEGER*, int>)(lpVtbl[7]))((IPersistStream*)Unsafe.AsPointer(ref this), pcbSize);
+    }
+
+    public interface Interface : IPersist.Interface
+    {
+        [VtblIndex(4)]
+        HRESULT IsDirty();
+
+        [VtblIndex(5)]
+        HRESULT Load(IStream* pStm);
+
+        [VtblIndex(6)]
+        HRESULT Save(IStream* pStm, BOOL fClearDirty);
+
+        [VtblIndex(7)]
+        HRESULT GetSizeMax(ULARGE_INTEGER* pcbSize);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetClassID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetClassID;
+
+        [NativeTypeName("IsDirty")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsDirty;
+
+        [NativeTypeName("Load")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, int> Load;
+
+        [NativeTypeName("Save")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, BOOL, int> Save;
+
+        [NativeTypeName("GetSizeMax")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ULARGE_INTEGER*, int> GetSizeMax;
+    }
+}
+
+/// <summary>The <c>IPersist</c> COM interface (objidl.h).</summary>
+[Guid("0000010c-0000-0000-C000-000000000046")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IPersist : IPersist.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPersist));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersist*, Guid*, void**, int>)(lpVtbl[0]))((IPersist*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPersist*, uint>)(lpVtbl[1]))((IPersist*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPersist*, uint>)(lpVtbl[2]))((IPersist*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetClassID(Guid* pClassID)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersist*, Guid*, int>)(lpVtbl[3]))((IPersist*)Unsafe.AsPointer(ref this), pClassID);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetClassID(Guid* pClassID);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetClassID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetClassID;
+    }
+}
+
+/// <summary>The <c>IWICStreamProvider</c> COM interface (wincodecsdk.h).</summary>
+[Guid("449494BC-B468-4927-96D7-BA90D31AB505")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICStreamProvider : IWICStreamProvider.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICStreamProvider));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, Guid*, void**, int>)(lpVtbl[0]))((IWICStreamProvider*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, uint>)(lpVtbl[1]))((IWICStreamProvider*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, uint>)(lpVtbl[2]))((IWICStreamProvider*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetStream(IStream** ppIStream)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, IStream**, int>)(lpVtbl[3]))((IWICStreamProvider*)Unsafe.AsPointer(ref this), ppIStream);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPersistOptions(uint* pdwPersistOptions)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, uint*, int>)(lpVtbl[4]))((IWICStreamProvider*)Unsafe.AsPointer(ref this), pdwPersistOptions);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPreferredVendorGUID(Guid* pguidPreferredVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, Guid*, int>)(lpVtbl[5]))((IWICStreamProvider*)Unsafe.AsPointer(ref this), pguidPreferredVendor);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RefreshStream()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, int>)(lpVtbl[6]))((IWICStreamProvider*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetStream(IStream** ppIStream);
+
+        [VtblIndex(4)]
+        HRESULT GetPersistOptions(uint* pdwPersistOptions);
+
+        [VtblIndex(5)]
+        HRESULT GetPreferredVendorGUID(Guid* pguidPreferredVendor);
+
+        [VtblIndex(6)]
+        HRESULT RefreshStream();
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream**, int> GetStream;
+
+        [NativeTypeName("GetPersistOptions")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetPersistOptions;
+
+        [NativeTypeName("GetPreferredVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPreferredVendorGUID;
+
+        [NativeTypeName("RefreshStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> RefreshStream;
     }
 }
 
@@ -5907,6 +7119,920 @@ public unsafe partial struct IWICDevelopRaw : IWICDevelopRaw.Interface, INativeG
     }
 }
 
+/// <summary>The <c>IWICFastMetadataEncoder</c> COM interface (wincodec.h).</summary>
+[Guid("B84E2C09-78C9-4AC4-8BD3-524AE1663A2F")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICFastMetadataEncoder : IWICFastMetadataEncoder.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFastMetadataEncoder));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, Guid*, void**, int>)(lpVtbl[0]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, uint>)(lpVtbl[1]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, uint>)(lpVtbl[2]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Commit()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, int>)(lpVtbl[3]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, IWICMetadataQueryWriter**, int>)(lpVtbl[4]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this), ppIMetadataQueryWriter);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Commit();
+
+        [VtblIndex(4)]
+        HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Commit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Commit;
+
+        [NativeTypeName("GetMetadataQueryWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryWriter**, int> GetMetadataQueryWriter;
+    }
+}
+
+/// <summary>The <c>IWICFormatConverterInfo</c> COM interface (wincodec.h).</summary>
+[Guid("9F34FB65-13F4-4f15-BC57-3726B5E53D9F")]
+[NativeInheritance("IWICComponentInfo")]
+public unsafe partial struct IWICFormatConverterInfo : IWICFormatConverterInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFormatConverterInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint>)(lpVtbl[1]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint>)(lpVtbl[2]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, int>)(lpVtbl[4]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint*, int>)(lpVtbl[5]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, int>)(lpVtbl[7]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormats(uint cFormats, Guid* pPixelFormatGUIDs, uint* pcActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, Guid*, uint*, int>)(lpVtbl[11]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cFormats, pPixelFormatGUIDs, pcActual);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInstance(IWICFormatConverter** ppIConverter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, IWICFormatConverter**, int>)(lpVtbl[12]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), ppIConverter);
+    }
+
+    public interface Interface : IWICComponentInfo.Interface
+    {
+        [VtblIndex(11)]
+        HRESULT GetPixelFormats(uint cFormats, Guid* pPixelFormatGUIDs, uint* pcActual);
+
+        [VtblIndex(12)]
+        HRESULT CreateInstance(IWICFormatConverter** ppIConverter);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+
+        [NativeTypeName("GetPixelFormats")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetPixelFormats;
+
+        [NativeTypeName("CreateInstance")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICFormatConverter**, int> CreateInstance;
+    }
+}
+
+/// <summary>The <c>IWICImageEncoder</c> COM interface (wincodec.h).</summary>
+[Guid("04C75BF8-3CE1-473B-ACC5-3CC4F5E94999")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICImageEncoder : IWICImageEncoder.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICImageEncoder));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, Guid*, void**, int>)(lpVtbl[0]))((IWICImageEncoder*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, uint>)(lpVtbl[1]))((IWICImageEncoder*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, uint>)(lpVtbl[2]))((IWICImageEncoder*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT WriteFrame(ID2D1Image* pImage, IWICBitmapFrameEncode* pFrameEncode, WICImageParameters* pImageParameters)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, ID2D1Image*, IWICBitmapFrameEncode*, WICImageParameters*, int>)(lpVtbl[3]))((IWICImageEncoder*)Unsafe.AsPointer(ref this), pImage, pFrameEncode, pImageParameters);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT WriteFrameThumbnail(ID2D1Image* pImage, IWICBitmapFrameEncode* pFrameEncode, WICImageParameters* pImageParameters)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, ID2D1Image*, IWICBitmapFrameEncode*, WICImageParameters*, int>)(lpVtbl[4]))((IWICImageEncoder*)Unsafe.AsPointer(ref this), pImage, pFrameEncode, pImageParameters);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT WriteThumbnail(ID2D1Image* pImage, IWICBitmapEncoder* pEncoder, WICImageParameters* pImageParameters)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImageEncoder*, ID2D1Image*, IWICBitmapEncoder*, WICImageParameters*, int>)(lpVtbl[5]))((IWICImageEncoder*)Unsafe.AsPointer(ref this), pImage, pEncoder, pImageParameters);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT WriteFrame(ID2D1Image* pImage, IWICBitmapFrameEncode* pFrameEncode, WICImageParameters* pImageParameters);
+
+        [VtblIndex(4)]
+        HRESULT WriteFrameThumbnail(ID2D1Image* pImage, IWICBitmapFrameEncode* pFrameEncode, WICImageParameters* pImageParameters);
+
+        [VtblIndex(5)]
+        HRESULT WriteThumbnail(ID2D1Image* pImage, IWICBitmapEncoder* pEncoder, WICImageParameters* pImageParameters);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("WriteFrame")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Image*, IWICBitmapFrameEncode*, WICImageParameters*, int> WriteFrame;
+
+        [NativeTypeName("WriteFrameThumbnail")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Image*, IWICBitmapFrameEncode*, WICImageParameters*, int> WriteFrameThumbnail;
+
+        [NativeTypeName("WriteThumbnail")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Image*, IWICBitmapEncoder*, WICImageParameters*, int> WriteThumbnail;
+    }
+}
+
+/// <summary>The <c>IWICComponentFactory</c> COM interface (wincodecsdk.h).</summary>
+[Guid("412D0C3A-9650-44FA-AF5B-DD2A06C8E8FB")]
+[NativeInheritance("IWICImagingFactory")]
+public unsafe partial struct IWICComponentFactory : IWICComponentFactory.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICComponentFactory));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, void**, int>)(lpVtbl[0]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint>)(lpVtbl[1]))((IWICComponentFactory*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint>)(lpVtbl[2]))((IWICComponentFactory*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int>)(lpVtbl[4]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIStream, pguidVendor, metadataOptions, ppIDecoder);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, IWICComponentInfo**, int>)(lpVtbl[6]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), clsidComponent, ppIInfo);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICBitmapDecoder**, int>)(lpVtbl[7]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIDecoder);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICBitmapEncoder**, int>)(lpVtbl[8]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIEncoder);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePalette(IWICPalette** ppIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICPalette**, int>)(lpVtbl[9]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIPalette);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapScaler**, int>)(lpVtbl[11]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapScaler);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapClipper**, int>)(lpVtbl[12]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapClipper);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapFlipRotator**, int>)(lpVtbl[13]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapFlipRotator);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICColorContext**, int>)(lpVtbl[15]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIWICColorContext);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICColorTransform**, int>)(lpVtbl[16]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIWICColorTransform);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int>)(lpVtbl[17]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, option, ppIBitmap);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int>)(lpVtbl[20]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, cbStride, cbBufferSize, pbBuffer, ppIBitmap);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int>)(lpVtbl[21]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), hBitmap, hPalette, options, ppIBitmap);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, HICON, IWICBitmap**, int>)(lpVtbl[22]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), hIcon, ppIBitmap);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, IEnumUnknown**, int>)(lpVtbl[23]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), componentTypes, options, ppIEnumUnknown);
+    }
+
+    [VtblIndex(24)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int>)(lpVtbl[24]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIDecoder, ppIFastEncoder);
+    }
+
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int>)(lpVtbl[25]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIFrameDecoder, ppIFastEncoder);
+    }
+
+    [VtblIndex(26)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[26]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, ppIQueryWriter);
+    }
+
+    [VtblIndex(27)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[27]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIQueryReader, pguidVendor, ppIQueryWriter);
+    }
+
+    [VtblIndex(28)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateMetadataReader(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int>)(lpVtbl[28]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, dwOptions, pIStream, ppIReader);
+    }
+
+    [VtblIndex(29)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateMetadataReaderFromContainer(Guid* guidContainerFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int>)(lpVtbl[29]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, dwOptions, pIStream, ppIReader);
+    }
+
+    [VtblIndex(30)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateMetadataWriter(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwMetadataOptions, IWICMetadataWriter** ppIWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IWICMetadataWriter**, int>)(lpVtbl[30]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, dwMetadataOptions, ppIWriter);
+    }
+
+    [VtblIndex(31)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateMetadataWriterFromReader(IWICMetadataReader* pIReader, Guid* pguidVendor, IWICMetadataWriter** ppIWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataReader*, Guid*, IWICMetadataWriter**, int>)(lpVtbl[31]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIReader, pguidVendor, ppIWriter);
+    }
+
+    [VtblIndex(32)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryReaderFromBlockReader(IWICMetadataBlockReader* pIBlockReader, IWICMetadataQueryReader** ppIQueryReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataBlockReader*, IWICMetadataQueryReader**, int>)(lpVtbl[32]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIBlockReader, ppIQueryReader);
+    }
+
+    [VtblIndex(33)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriterFromBlockWriter(IWICMetadataBlockWriter* pIBlockWriter, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataBlockWriter*, IWICMetadataQueryWriter**, int>)(lpVtbl[33]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIBlockWriter, ppIQueryWriter);
+    }
+
+    [VtblIndex(34)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateEncoderPropertyBag(PROPBAG2* ppropOptions, uint cCount, IPropertyBag2** ppIPropertyBag)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, PROPBAG2*, uint, IPropertyBag2**, int>)(lpVtbl[34]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppropOptions, cCount, ppIPropertyBag);
+    }
+
+    public interface Interface : IWICImagingFactory.Interface
+    {
+        [VtblIndex(28)]
+        HRESULT CreateMetadataReader(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader);
+
+        [VtblIndex(29)]
+        HRESULT CreateMetadataReaderFromContainer(Guid* guidContainerFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader);
+
+        [VtblIndex(30)]
+        HRESULT CreateMetadataWriter(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwMetadataOptions, IWICMetadataWriter** ppIWriter);
+
+        [VtblIndex(31)]
+        HRESULT CreateMetadataWriterFromReader(IWICMetadataReader* pIReader, Guid* pguidVendor, IWICMetadataWriter** ppIWriter);
+
+        [VtblIndex(32)]
+        HRESULT CreateQueryReaderFromBlockReader(IWICMetadataBlockReader* pIBlockReader, IWICMetadataQueryReader** ppIQueryReader);
+
+        [VtblIndex(33)]
+        HRESULT CreateQueryWriterFromBlockWriter(IWICMetadataBlockWriter* pIBlockWriter, IWICMetadataQueryWriter** ppIQueryWriter);
+
+        [VtblIndex(34)]
+        HRESULT CreateEncoderPropertyBag(PROPBAG2* ppropOptions, uint cCount, IPropertyBag2** ppIPropertyBag);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* CreateDecoderFromFilename;
+
+        [NativeTypeName("CreateDecoderFromStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int> CreateDecoderFromStream;
+
+        public void* CreateDecoderFromFileHandle;
+
+        [NativeTypeName("CreateComponentInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IWICComponentInfo**, int> CreateComponentInfo;
+
+        [NativeTypeName("CreateDecoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapDecoder**, int> CreateDecoder;
+
+        [NativeTypeName("CreateEncoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapEncoder**, int> CreateEncoder;
+
+        [NativeTypeName("CreatePalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette**, int> CreatePalette;
+
+        public void* CreateFormatConverter;
+
+        [NativeTypeName("CreateBitmapScaler")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapScaler**, int> CreateBitmapScaler;
+
+        [NativeTypeName("CreateBitmapClipper")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapClipper**, int> CreateBitmapClipper;
+
+        [NativeTypeName("CreateBitmapFlipRotator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFlipRotator**, int> CreateBitmapFlipRotator;
+
+        public void* CreateStream;
+
+        [NativeTypeName("CreateColorContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> CreateColorContext;
+
+        [NativeTypeName("CreateColorTransformer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorTransform**, int> CreateColorTransformer;
+
+        [NativeTypeName("CreateBitmap")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int> CreateBitmap;
+
+        public void* CreateBitmapFromSource;
+
+        public void* CreateBitmapFromSourceRect;
+
+        [NativeTypeName("CreateBitmapFromMemory")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int> CreateBitmapFromMemory;
+
+        [NativeTypeName("CreateBitmapFromHBITMAP")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int> CreateBitmapFromHBITMAP;
+
+        [NativeTypeName("CreateBitmapFromHICON")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HICON, IWICBitmap**, int> CreateBitmapFromHICON;
+
+        [NativeTypeName("CreateComponentEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, IEnumUnknown**, int> CreateComponentEnumerator;
+
+        [NativeTypeName("CreateFastMetadataEncoderFromDecoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromDecoder;
+
+        [NativeTypeName("CreateFastMetadataEncoderFromFrameDecode")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromFrameDecode;
+
+        [NativeTypeName("CreateQueryWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriter;
+
+        [NativeTypeName("CreateQueryWriterFromReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromReader;
+
+        [NativeTypeName("CreateMetadataReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int> CreateMetadataReader;
+
+        [NativeTypeName("CreateMetadataReaderFromContainer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int> CreateMetadataReaderFromContainer;
+
+        [NativeTypeName("CreateMetadataWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IWICMetadataWriter**, int> CreateMetadataWriter;
+
+        [NativeTypeName("CreateMetadataWriterFromReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataReader*, Guid*, IWICMetadataWriter**, int> CreateMetadataWriterFromReader;
+
+        [NativeTypeName("CreateQueryReaderFromBlockReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockReader*, IWICMetadataQueryReader**, int> CreateQueryReaderFromBlockReader;
+
+        [NativeTypeName("CreateQueryWriterFromBlockWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockWriter*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromBlockWriter;
+
+        [NativeTypeName("CreateEncoderPropertyBag")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPBAG2*, uint, IPropertyBag2**, int> CreateEncoderPropertyBag;
+    }
+}
+
+/// <summary>The <c>IWICImagingFactory2</c> COM interface (wincodec.h).</summary>
+[Guid("7B816B45-1996-4476-B132-DE9E247C8AF0")]
+[NativeInheritance("IWICImagingFactory")]
+public unsafe partial struct IWICImagingFactory2 : IWICImagingFactory2.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICImagingFactory2));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, void**, int>)(lpVtbl[0]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint>)(lpVtbl[1]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint>)(lpVtbl[2]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int>)(lpVtbl[4]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pIStream, pguidVendor, metadataOptions, ppIDecoder);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, IWICComponentInfo**, int>)(lpVtbl[6]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), clsidComponent, ppIInfo);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, Guid*, IWICBitmapDecoder**, int>)(lpVtbl[7]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIDecoder);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, Guid*, IWICBitmapEncoder**, int>)(lpVtbl[8]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIEncoder);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePalette(IWICPalette** ppIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICPalette**, int>)(lpVtbl[9]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIPalette);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapScaler**, int>)(lpVtbl[11]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIBitmapScaler);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapClipper**, int>)(lpVtbl[12]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIBitmapClipper);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapFlipRotator**, int>)(lpVtbl[13]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIBitmapFlipRotator);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICColorContext**, int>)(lpVtbl[15]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIWICColorContext);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICColorTransform**, int>)(lpVtbl[16]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), ppIWICColorTransform);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int>)(lpVtbl[17]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, option, ppIBitmap);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int>)(lpVtbl[20]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, cbStride, cbBufferSize, pbBuffer, ppIBitmap);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int>)(lpVtbl[21]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), hBitmap, hPalette, options, ppIBitmap);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, HICON, IWICBitmap**, int>)(lpVtbl[22]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), hIcon, ppIBitmap);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, uint, uint, IEnumUnknown**, int>)(lpVtbl[23]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), componentTypes, options, ppIEnumUnknown);
+    }
+
+    [VtblIndex(24)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int>)(lpVtbl[24]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pIDecoder, ppIFastEncoder);
+    }
+
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int>)(lpVtbl[25]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pIFrameDecoder, ppIFastEncoder);
+    }
+
+    [VtblIndex(26)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, Guid*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[26]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, ppIQueryWriter);
+    }
+
+    [VtblIndex(27)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[27]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pIQueryReader, pguidVendor, ppIQueryWriter);
+    }
+
+    [VtblIndex(28)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateImageEncoder(ID2D1Device* pD2DDevice, IWICImageEncoder** ppWICImageEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory2*, ID2D1Device*, IWICImageEncoder**, int>)(lpVtbl[28]))((IWICImagingFactory2*)Unsafe.AsPointer(ref this), pD2DDevice, ppWICImageEncoder);
+    }
+
+    public interface Interface : IWICImagingFactory.Interface
+    {
+        [VtblIndex(28)]
+        HRESULT CreateImageEncoder(ID2D1Device* pD2DDevice, IWICImageEncoder** ppWICImageEncoder);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* CreateDecoderFromFilename;
+
+        [NativeTypeName("CreateDecoderFromStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int> CreateDecoderFromStream;
+
+        public void* CreateDecoderFromFileHandle;
+
+        [NativeTypeName("CreateComponentInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IWICComponentInfo**, int> CreateComponentInfo;
+
+        [NativeTypeName("CreateDecoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapDecoder**, int> CreateDecoder;
+
+        [NativeTypeName("CreateEncoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapEncoder**, int> CreateEncoder;
+
+        [NativeTypeName("CreatePalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette**, int> CreatePalette;
+
+        public void* CreateFormatConverter;
+
+        [NativeTypeName("CreateBitmapScaler")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapScaler**, int> CreateBitmapScaler;
+
+        [NativeTypeName("CreateBitmapClipper")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapClipper**, int> CreateBitmapClipper;
+
+        [NativeTypeName("CreateBitmapFlipRotator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFlipRotator**, int> CreateBitmapFlipRotator;
+
+        public void* CreateStream;
+
+        [NativeTypeName("CreateColorContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> CreateColorContext;
+
+        [NativeTypeName("CreateColorTransformer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorTransform**, int> CreateColorTransformer;
+
+        [NativeTypeName("CreateBitmap")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int> CreateBitmap;
+
+        public void* CreateBitmapFromSource;
+
+        public void* CreateBitmapFromSourceRect;
+
+        [NativeTypeName("CreateBitmapFromMemory")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int> CreateBitmapFromMemory;
+
+        [NativeTypeName("CreateBitmapFromHBITMAP")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int> CreateBitmapFromHBITMAP;
+
+        [NativeTypeName("CreateBitmapFromHICON")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HICON, IWICBitmap**, int> CreateBitmapFromHICON;
+
+        [NativeTypeName("CreateComponentEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, IEnumUnknown**, int> CreateComponentEnumerator;
+
+        [NativeTypeName("CreateFastMetadataEncoderFromDecoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromDecoder;
+
+        [NativeTypeName("CreateFastMetadataEncoderFromFrameDecode")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromFrameDecode;
+
+        [NativeTypeName("CreateQueryWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriter;
+
+        [NativeTypeName("CreateQueryWriterFromReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromReader;
+
+        [NativeTypeName("CreateImageEncoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Device*, IWICImageEncoder**, int> CreateImageEncoder;
+    }
+}
+
 /// <summary>The <c>IWICJpegFrameDecode</c> COM interface (wincodec.h).</summary>
 [Guid("8939F66E-C46A-4c21-A9D1-98B327CE1679")]
 [NativeInheritance("IUnknown")]
@@ -6004,79 +8130,6 @@ public unsafe partial struct IWICJpegFrameDecode : IWICJpegFrameDecode.Interface
         public void* CopyScan;
 
         public void* CopyMinimalStream;
-    }
-}
-
-/// <summary>The <c>IWICBitmapFrameChainReader</c> COM interface (wincodec.h).</summary>
-[Guid("0c599495-a120-4222-9130-a8c29410bd0b")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICBitmapFrameChainReader : IWICBitmapFrameChainReader.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapFrameChainReader));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, uint>)(lpVtbl[1]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, uint>)(lpVtbl[2]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetChainedFrameCount(WICBitmapChainType chainType, uint* pCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, WICBitmapChainType, uint*, int>)(lpVtbl[3]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this), chainType, pCount);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetChainedFrame(WICBitmapChainType chainType, uint index, IWICBitmapFrameDecode** ppIBitmapFrame)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, WICBitmapChainType, uint, IWICBitmapFrameDecode**, int>)(lpVtbl[4]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this), chainType, index, ppIBitmapFrame);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetChainedFrameCount(WICBitmapChainType chainType, uint* pCount);
-
-        [VtblIndex(4)]
-        HRESULT GetChainedFrame(WICBitmapChainType chainType, uint index, IWICBitmapFrameDecode** ppIBitmapFrame);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetChainedFrameCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, uint*, int> GetChainedFrameCount;
-
-        [NativeTypeName("GetChainedFrame")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, uint, IWICBitmapFrameDecode**, int> GetChainedFrame;
     }
 }
 
@@ -6283,12 +8336,12 @@ public unsafe partial struct IWICPixelFormatInfo2 : IWICPixelFormatInfo2.Interfa
     }
 }
 
-/// <summary>The <c>IWICStreamProvider</c> COM interface (wincodecsdk.h).</summary>
-[Guid("449494BC-B468-4927-96D7-BA90D31AB505")]
+/// <summary>The <c>IWICProgressiveLevelControl</c> COM interface (wincodec.h).</summary>
+[Guid("DAAC296F-7AA5-4dbf-8D15-225C5976F891")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IWICStreamProvider : IWICStreamProvider.Interface, INativeGuid
+public unsafe partial struct IWICProgressiveLevelControl : IWICProgressiveLevelControl.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICStreamProvider));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICProgressiveLevelControl));
 
     public void** lpVtbl;
 
@@ -6296,64 +8349,54 @@ public unsafe partial struct IWICStreamProvider : IWICStreamProvider.Interface, 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, Guid*, void**, int>)(lpVtbl[0]))((IWICStreamProvider*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, Guid*, void**, int>)(lpVtbl[0]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, uint>)(lpVtbl[1]))((IWICStreamProvider*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint>)(lpVtbl[1]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, uint>)(lpVtbl[2]))((IWICStreamProvider*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint>)(lpVtbl[2]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetStream(IStream** ppIStream)
+    public HRESULT GetLevelCount(uint* pcLevels)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, IStream**, int>)(lpVtbl[3]))((IWICStreamProvider*)Unsafe.AsPointer(ref this), ppIStream);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint*, int>)(lpVtbl[3]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this), pcLevels);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPersistOptions(uint* pdwPersistOptions)
+    public HRESULT GetCurrentLevel(uint* pnLevel)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, uint*, int>)(lpVtbl[4]))((IWICStreamProvider*)Unsafe.AsPointer(ref this), pdwPersistOptions);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint*, int>)(lpVtbl[4]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this), pnLevel);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPreferredVendorGUID(Guid* pguidPreferredVendor)
+    public HRESULT SetCurrentLevel(uint nLevel)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, Guid*, int>)(lpVtbl[5]))((IWICStreamProvider*)Unsafe.AsPointer(ref this), pguidPreferredVendor);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RefreshStream()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICStreamProvider*, int>)(lpVtbl[6]))((IWICStreamProvider*)Unsafe.AsPointer(ref this));
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint, int>)(lpVtbl[5]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this), nLevel);
     }
 
     public interface Interface : IUnknown.Interface
     {
         [VtblIndex(3)]
-        HRESULT GetStream(IStream** ppIStream);
+        HRESULT GetLevelCount(uint* pcLevels);
 
         [VtblIndex(4)]
-        HRESULT GetPersistOptions(uint* pdwPersistOptions);
+        HRESULT GetCurrentLevel(uint* pnLevel);
 
         [VtblIndex(5)]
-        HRESULT GetPreferredVendorGUID(Guid* pguidPreferredVendor);
-
-        [VtblIndex(6)]
-        HRESULT RefreshStream();
+        HRESULT SetCurrentLevel(uint nLevel);
     }
 
     public partial struct Vtbl<TSelf>
@@ -6368,26 +8411,23 @@ public unsafe partial struct IWICStreamProvider : IWICStreamProvider.Interface, 
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("GetStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream**, int> GetStream;
+        [NativeTypeName("GetLevelCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetLevelCount;
 
-        [NativeTypeName("GetPersistOptions")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetPersistOptions;
+        [NativeTypeName("GetCurrentLevel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCurrentLevel;
 
-        [NativeTypeName("GetPreferredVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPreferredVendorGUID;
-
-        [NativeTypeName("RefreshStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> RefreshStream;
+        [NativeTypeName("SetCurrentLevel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> SetCurrentLevel;
     }
 }
 
-/// <summary>The <c>IWICMetadataWriterInfo</c> COM interface (wincodecsdk.h).</summary>
-[Guid("B22E3FBA-3925-4323-B5C1-9EBFC430F236")]
-[NativeInheritance("IWICMetadataHandlerInfo")]
-public unsafe partial struct IWICMetadataWriterInfo : IWICMetadataWriterInfo.Interface, INativeGuid
+/// <summary>The <c>IWICBitmapFrameChainReader</c> COM interface (wincodec.h).</summary>
+[Guid("0c599495-a120-4222-9130-a8c29410bd0b")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICBitmapFrameChainReader : IWICBitmapFrameChainReader.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataWriterInfo));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapFrameChainReader));
 
     public void** lpVtbl;
 
@@ -6395,799 +8435,276 @@ public unsafe partial struct IWICMetadataWriterInfo : IWICMetadataWriterInfo.Int
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint>)(lpVtbl[1]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, uint>)(lpVtbl[1]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint>)(lpVtbl[2]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, uint>)(lpVtbl[2]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetChainedFrameCount(WICBitmapChainType chainType, uint* pCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, WICBitmapChainType, uint*, int>)(lpVtbl[3]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this), chainType, pCount);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetChainedFrame(WICBitmapChainType chainType, uint index, IWICBitmapFrameDecode** ppIBitmapFrame)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainReader*, WICBitmapChainType, uint, IWICBitmapFrameDecode**, int>)(lpVtbl[4]))((IWICBitmapFrameChainReader*)Unsafe.AsPointer(ref this), chainType, index, ppIBitmapFrame);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetChainedFrameCount(WICBitmapChainType chainType, uint* pCount);
+
+        [VtblIndex(4)]
+        HRESULT GetChainedFrame(WICBitmapChainType chainType, uint index, IWICBitmapFrameDecode** ppIBitmapFrame);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetChainedFrameCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, uint*, int> GetChainedFrameCount;
+
+        [NativeTypeName("GetChainedFrame")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, uint, IWICBitmapFrameDecode**, int> GetChainedFrame;
+    }
+}
+
+/// <summary>The <c>IWICBitmapFrameChainWriter</c> COM interface (wincodec.h).</summary>
+[Guid("40d9ea28-4768-47b3-8c12-558a48e98e38")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICBitmapFrameChainWriter : IWICBitmapFrameChainWriter.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapFrameChainWriter));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, uint>)(lpVtbl[1]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, uint>)(lpVtbl[2]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AppendFrameToChain(WICBitmapChainType chainType, IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, WICBitmapChainType, IWICBitmapFrameEncode**, IPropertyBag2**, int>)(lpVtbl[3]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this), chainType, ppIFrameEncode, ppIEncoderOptions);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT DoesSupportChainType(WICBitmapChainType chainType, BOOL* pfIsSupported)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, WICBitmapChainType, BOOL*, int>)(lpVtbl[4]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this), chainType, pfIsSupported);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT AppendFrameToChain(WICBitmapChainType chainType, IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions);
+
+        [VtblIndex(4)]
+        HRESULT DoesSupportChainType(WICBitmapChainType chainType, BOOL* pfIsSupported);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("AppendFrameToChain")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, IWICBitmapFrameEncode**, IPropertyBag2**, int> AppendFrameToChain;
+
+        [NativeTypeName("DoesSupportChainType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, BOOL*, int> DoesSupportChainType;
+    }
+}
+
+/// <summary>The <c>IWICPixelFormatInfo</c> COM interface (wincodec.h).</summary>
+[Guid("E8EDA601-3D48-431a-AB44-69059BE88BBE")]
+[NativeInheritance("IWICComponentInfo")]
+public unsafe partial struct IWICPixelFormatInfo : IWICPixelFormatInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPixelFormatInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint>)(lpVtbl[1]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint>)(lpVtbl[2]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetComponentType(WICComponentType* pType)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pType);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pType);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetCLSID(Guid* pclsid)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, int>)(lpVtbl[4]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pclsid);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[4]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pclsid);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetSigningStatus(uint* pStatus)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint*, int>)(lpVtbl[5]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pStatus);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[5]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pStatus);
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
     }
 
     [VtblIndex(7)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetVendorGUID(Guid* pguidVendor)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, int>)(lpVtbl[7]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[7]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pguidVendor);
     }
 
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
     }
 
     [VtblIndex(9)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
     }
 
     [VtblIndex(10)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
     }
 
     [VtblIndex(11)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    public HRESULT GetFormatGUID(Guid* pFormat)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, int>)(lpVtbl[11]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[11]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pFormat);
     }
 
     [VtblIndex(12)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormats(uint cContainerFormats, Guid* pguidContainerFormats, uint* pcchActual)
+    public HRESULT GetColorContext(IWICColorContext** ppIColorContext)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, Guid*, uint*, int>)(lpVtbl[12]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cContainerFormats, pguidContainerFormats, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, IWICColorContext**, int>)(lpVtbl[12]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), ppIColorContext);
     }
 
     [VtblIndex(13)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual)
+    public HRESULT GetBitsPerPixel(uint* puiBitsPerPixel)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[13]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchDeviceManufacturer, wzDeviceManufacturer, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[13]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), puiBitsPerPixel);
     }
 
     [VtblIndex(14)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual)
+    public HRESULT GetChannelCount(uint* puiChannelCount)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, uint, char*, uint*, int>)(lpVtbl[14]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), cchDeviceModels, wzDeviceModels, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[14]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), puiChannelCount);
     }
 
     [VtblIndex(15)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesRequireFullStream(BOOL* pfRequiresFullStream)
+    public HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, BOOL*, int>)(lpVtbl[15]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pfRequiresFullStream);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, uint, byte*, uint*, int>)(lpVtbl[15]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), uiChannelIndex, cbMaskBuffer, pbMaskBuffer, pcbActual);
     }
 
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesSupportPadding(BOOL* pfSupportsPadding)
+    public interface Interface : IWICComponentInfo.Interface
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, BOOL*, int>)(lpVtbl[16]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pfSupportsPadding);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesRequireFixedSize(BOOL* pfFixedSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, BOOL*, int>)(lpVtbl[17]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), pfFixedSize);
-    }
-
-    [VtblIndex(18)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetHeader(Guid* guidContainerFormat, uint cbSize, WICMetadataHeader* pHeader, uint* pcbActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, Guid*, uint, WICMetadataHeader*, uint*, int>)(lpVtbl[18]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), guidContainerFormat, cbSize, pHeader, pcbActual);
-    }
-
-    [VtblIndex(19)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInstance(IWICMetadataWriter** ppIWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriterInfo*, IWICMetadataWriter**, int>)(lpVtbl[19]))((IWICMetadataWriterInfo*)Unsafe.AsPointer(ref this), ppIWriter);
-    }
-
-    public interface Interface : IWICMetadataHandlerInfo.Interface
-    {
-        [VtblIndex(18)]
-        HRESULT GetHeader(Guid* guidContainerFormat, uint cbSize, WICMetadataHeader* pHeader, uint* pcbActual);
-
-        [VtblIndex(19)]
-        HRESULT CreateInstance(IWICMetadataWriter** ppIWriter);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-
-        [NativeTypeName("GetMetadataFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
-
-        [NativeTypeName("GetContainerFormats")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetContainerFormats;
-
-        [NativeTypeName("GetDeviceManufacturer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceManufacturer;
-
-        [NativeTypeName("GetDeviceModels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceModels;
-
-        [NativeTypeName("DoesRequireFullStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFullStream;
-
-        [NativeTypeName("DoesSupportPadding")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportPadding;
-
-        [NativeTypeName("DoesRequireFixedSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFixedSize;
-
-        [NativeTypeName("GetHeader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, uint, WICMetadataHeader*, uint*, int> GetHeader;
-
-        [NativeTypeName("CreateInstance")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataWriter**, int> CreateInstance;
-    }
-}
-
-/// <summary>The <c>IWICComponentInfo</c> COM interface (wincodec.h).</summary>
-[Guid("23BC3F0A-698B-4357-886B-F24D50671334")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICComponentInfo : IWICComponentInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICComponentInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint>)(lpVtbl[1]))((IWICComponentInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint>)(lpVtbl[2]))((IWICComponentInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, int>)(lpVtbl[4]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint*, int>)(lpVtbl[5]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, int>)(lpVtbl[7]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetComponentType(WICComponentType* pType);
-
-        [VtblIndex(4)]
-        HRESULT GetCLSID(Guid* pclsid);
-
-        [VtblIndex(5)]
-        HRESULT GetSigningStatus(uint* pStatus);
-
-        [VtblIndex(6)]
-        HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual);
-
-        [VtblIndex(7)]
-        HRESULT GetVendorGUID(Guid* pguidVendor);
-
-        [VtblIndex(8)]
-        HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual);
-
-        [VtblIndex(9)]
-        HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual);
-
-        [VtblIndex(10)]
-        HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-    }
-}
-
-/// <summary>The <c>IEnumString</c> COM interface (objidlbase.h).</summary>
-[Guid("00000101-0000-0000-C000-000000000046")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IEnumString : IEnumString.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IEnumString));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, Guid*, void**, int>)(lpVtbl[0]))((IEnumString*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IEnumString*, uint>)(lpVtbl[1]))((IEnumString*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IEnumString*, uint>)(lpVtbl[2]))((IEnumString*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Next(uint celt, char** rgelt, uint* pceltFetched)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, uint, char**, uint*, int>)(lpVtbl[3]))((IEnumString*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Skip(uint celt)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, uint, int>)(lpVtbl[4]))((IEnumString*)Unsafe.AsPointer(ref this), celt);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Reset()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, int>)(lpVtbl[5]))((IEnumString*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IEnumString** ppenum)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumString*, IEnumString**, int>)(lpVtbl[6]))((IEnumString*)Unsafe.AsPointer(ref this), ppenum);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Next(uint celt, char** rgelt, uint* pceltFetched);
-
-        [VtblIndex(4)]
-        HRESULT Skip(uint celt);
-
-        [VtblIndex(5)]
-        HRESULT Reset();
-
-        [VtblIndex(6)]
-        HRESULT Clone(IEnumString** ppenum);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Next")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char**, uint*, int> Next;
-
-        [NativeTypeName("Skip")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
-
-        [NativeTypeName("Reset")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> Clone;
-    }
-}
-
-/// <summary>The <c>IWICMetadataReader</c> COM interface (wincodecsdk.h).</summary>
-[Guid("9204FE99-D8FC-4FD5-A001-9536B067A899")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICMetadataReader : IWICMetadataReader.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataReader));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint>)(lpVtbl[1]))((IWICMetadataReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint>)(lpVtbl[2]))((IWICMetadataReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, IWICMetadataHandlerInfo**, int>)(lpVtbl[4]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), ppIHandler);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCount(uint* pcCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint*, int>)(lpVtbl[5]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pcCount);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[6]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, IWICEnumMetadataItem**, int>)(lpVtbl[8]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetMetadataFormat(Guid* pguidMetadataFormat);
-
-        [VtblIndex(4)]
-        HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler);
-
-        [VtblIndex(5)]
-        HRESULT GetCount(uint* pcCount);
-
-        [VtblIndex(6)]
-        HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
-
-        [VtblIndex(7)]
-        HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
-
-        [VtblIndex(8)]
-        HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetMetadataFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
-
-        [NativeTypeName("GetMetadataHandlerInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataHandlerInfo**, int> GetMetadataHandlerInfo;
-
-        [NativeTypeName("GetCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
-
-        [NativeTypeName("GetValueByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValueByIndex;
-
-        [NativeTypeName("GetValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValue;
-
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> GetEnumerator;
-    }
-}
-
-/// <summary>The <c>IWICMetadataBlockReader</c> COM interface (wincodecsdk.h).</summary>
-[Guid("FEAA2A8D-B3F3-43E4-B25C-D1DE990A1AE1")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICMetadataBlockReader : IWICMetadataBlockReader.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataBlockReader));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, uint>)(lpVtbl[1]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, uint>)(lpVtbl[2]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), pguidContainerFormat);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCount(uint* pcCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, uint*, int>)(lpVtbl[4]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), pcCount);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetReaderByIndex(uint nIndex, IWICMetadataReader** ppIMetadataReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, uint, IWICMetadataReader**, int>)(lpVtbl[5]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), nIndex, ppIMetadataReader);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IEnumUnknown** ppIEnumMetadata)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockReader*, IEnumUnknown**, int>)(lpVtbl[6]))((IWICMetadataBlockReader*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetContainerFormat(Guid* pguidContainerFormat);
-
-        [VtblIndex(4)]
-        HRESULT GetCount(uint* pcCount);
-
-        [VtblIndex(5)]
-        HRESULT GetReaderByIndex(uint nIndex, IWICMetadataReader** ppIMetadataReader);
-
-        [VtblIndex(6)]
-        HRESULT GetEnumerator(IEnumUnknown** ppIEnumMetadata);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetContainerFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
-
-        [NativeTypeName("GetCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
-
-        [NativeTypeName("GetReaderByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICMetadataReader**, int> GetReaderByIndex;
-
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> GetEnumerator;
-    }
-}
-
-/// <summary>The <c>IWICMetadataBlockWriter</c> COM interface (wincodecsdk.h).</summary>
-[Guid("08FB9676-B444-41E8-8DBE-6A53A542BFF1")]
-[NativeInheritance("IWICMetadataBlockReader")]
-public unsafe partial struct IWICMetadataBlockWriter : IWICMetadataBlockWriter.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataBlockWriter));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint>)(lpVtbl[1]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint>)(lpVtbl[2]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), pguidContainerFormat);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCount(uint* pcCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint*, int>)(lpVtbl[4]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), pcCount);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetReaderByIndex(uint nIndex, IWICMetadataReader** ppIMetadataReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint, IWICMetadataReader**, int>)(lpVtbl[5]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), nIndex, ppIMetadataReader);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IEnumUnknown** ppIEnumMetadata)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, IEnumUnknown**, int>)(lpVtbl[6]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromBlockReader(IWICMetadataBlockReader* pIMDBlockReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, IWICMetadataBlockReader*, int>)(lpVtbl[7]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), pIMDBlockReader);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetWriterByIndex(uint nIndex, IWICMetadataWriter** ppIMetadataWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint, IWICMetadataWriter**, int>)(lpVtbl[8]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), nIndex, ppIMetadataWriter);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT AddWriter(IWICMetadataWriter* pIMetadataWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, IWICMetadataWriter*, int>)(lpVtbl[9]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), pIMetadataWriter);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetWriterByIndex(uint nIndex, IWICMetadataWriter* pIMetadataWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint, IWICMetadataWriter*, int>)(lpVtbl[10]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), nIndex, pIMetadataWriter);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RemoveWriterByIndex(uint nIndex)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataBlockWriter*, uint, int>)(lpVtbl[11]))((IWICMetadataBlockWriter*)Unsafe.AsPointer(ref this), nIndex);
-    }
-
-    public interface Interface : IWICMetadataBlockReader.Interface
-    {
-        [VtblIndex(7)]
-        HRESULT InitializeFromBlockReader(IWICMetadataBlockReader* pIMDBlockReader);
-
-        [VtblIndex(8)]
-        HRESULT GetWriterByIndex(uint nIndex, IWICMetadataWriter** ppIMetadataWriter);
-
-        [VtblIndex(9)]
-        HRESULT AddWriter(IWICMetadataWriter* pIMetadataWriter);
-
-        [VtblIndex(10)]
-        HRESULT SetWriterByIndex(uint nIndex, IWICMetadataWriter* pIMetadataWriter);
-
         [VtblIndex(11)]
-        HRESULT RemoveWriterByIndex(uint nIndex);
+        HRESULT GetFormatGUID(Guid* pFormat);
+
+        [VtblIndex(12)]
+        HRESULT GetColorContext(IWICColorContext** ppIColorContext);
+
+        [VtblIndex(13)]
+        HRESULT GetBitsPerPixel(uint* puiBitsPerPixel);
+
+        [VtblIndex(14)]
+        HRESULT GetChannelCount(uint* puiChannelCount);
+
+        [VtblIndex(15)]
+        HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual);
     }
 
     public partial struct Vtbl<TSelf>
@@ -7202,41 +8719,53 @@ public unsafe partial struct IWICMetadataBlockWriter : IWICMetadataBlockWriter.I
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("GetContainerFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
 
-        [NativeTypeName("GetCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
 
-        [NativeTypeName("GetReaderByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICMetadataReader**, int> GetReaderByIndex;
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
 
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> GetEnumerator;
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
 
-        [NativeTypeName("InitializeFromBlockReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockReader*, int> InitializeFromBlockReader;
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
 
-        [NativeTypeName("GetWriterByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICMetadataWriter**, int> GetWriterByIndex;
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
 
-        [NativeTypeName("AddWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataWriter*, int> AddWriter;
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
 
-        [NativeTypeName("SetWriterByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICMetadataWriter*, int> SetWriterByIndex;
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
 
-        [NativeTypeName("RemoveWriterByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> RemoveWriterByIndex;
+        [NativeTypeName("GetFormatGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetFormatGUID;
+
+        [NativeTypeName("GetColorContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> GetColorContext;
+
+        [NativeTypeName("GetBitsPerPixel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetBitsPerPixel;
+
+        [NativeTypeName("GetChannelCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetChannelCount;
+
+        [NativeTypeName("GetChannelMask")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, byte*, uint*, int> GetChannelMask;
     }
 }
 
-/// <summary>The <c>IWICMetadataQueryWriter</c> COM interface (wincodec.h).</summary>
-[Guid("A721791A-0DEF-4d06-BD91-2118BF1DB10B")]
-[NativeInheritance("IWICMetadataQueryReader")]
-public unsafe partial struct IWICMetadataQueryWriter : IWICMetadataQueryWriter.Interface, INativeGuid
+/// <summary>The <c>IWICFormatConverter</c> COM interface (wincodec.h).</summary>
+[Guid("00000301-a8f2-4877-ba0a-fd2b6645fb94")]
+[NativeInheritance("IWICBitmapSource")]
+public unsafe partial struct IWICFormatConverter : IWICFormatConverter.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataQueryWriter));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFormatConverter));
 
     public void** lpVtbl;
 
@@ -7244,72 +8773,79 @@ public unsafe partial struct IWICMetadataQueryWriter : IWICMetadataQueryWriter.I
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, Guid*, void**, int>)(lpVtbl[0]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint>)(lpVtbl[1]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, uint>)(lpVtbl[1]))((IWICFormatConverter*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint>)(lpVtbl[2]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, uint>)(lpVtbl[2]))((IWICFormatConverter*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
+    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), pguidContainerFormat);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, uint*, uint*, int>)(lpVtbl[3]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength)
+    public HRESULT GetPixelFormat(Guid* pPixelFormat)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint, char*, uint*, int>)(lpVtbl[4]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), cchMaxLength, wzNamespace, pcchActualLength);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, Guid*, int>)(lpVtbl[4]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), pPixelFormat);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
+    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, PROPVARIANT*, int>)(lpVtbl[5]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName, pvarValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, double*, double*, int>)(lpVtbl[5]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IEnumString** ppIEnumString)
+    public HRESULT CopyPalette(IWICPalette* pIPalette)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, IEnumString**, int>)(lpVtbl[6]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), ppIEnumString);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, IWICPalette*, int>)(lpVtbl[6]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), pIPalette);
     }
 
     [VtblIndex(7)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
+    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName, pvarValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
     }
 
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RemoveMetadataByName(char* wzName)
+    public HRESULT Initialize(IWICBitmapSource* pISource, Guid* dstFormat, WICBitmapDitherType dither, IWICPalette* pIPalette, double alphaThresholdPercent, WICBitmapPaletteType paletteTranslate)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, int>)(lpVtbl[8]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, IWICBitmapSource*, Guid*, WICBitmapDitherType, IWICPalette*, double, WICBitmapPaletteType, int>)(lpVtbl[8]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), pISource, dstFormat, dither, pIPalette, alphaThresholdPercent, paletteTranslate);
     }
 
-    public interface Interface : IWICMetadataQueryReader.Interface
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CanConvert(Guid* srcPixelFormat, Guid* dstPixelFormat, BOOL* pfCanConvert)
     {
-        [VtblIndex(7)]
-        HRESULT SetMetadataByName(char* wzName, PROPVARIANT* pvarValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, Guid*, Guid*, BOOL*, int>)(lpVtbl[9]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), srcPixelFormat, dstPixelFormat, pfCanConvert);
+    }
 
+    public interface Interface : IWICBitmapSource.Interface
+    {
         [VtblIndex(8)]
-        HRESULT RemoveMetadataByName(char* wzName);
+        HRESULT Initialize(IWICBitmapSource* pISource, Guid* dstFormat, WICBitmapDitherType dither, IWICPalette* pIPalette, double alphaThresholdPercent, WICBitmapPaletteType paletteTranslate);
+
+        [VtblIndex(9)]
+        HRESULT CanConvert(Guid* srcPixelFormat, Guid* dstPixelFormat, BOOL* pfCanConvert);
     }
 
     public partial struct Vtbl<TSelf>
@@ -7324,23 +8860,26 @@ public unsafe partial struct IWICMetadataQueryWriter : IWICMetadataQueryWriter.I
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("GetContainerFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
+        [NativeTypeName("GetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
 
-        [NativeTypeName("GetLocation")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetLocation;
+        [NativeTypeName("GetPixelFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
 
-        [NativeTypeName("GetMetadataByName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> GetMetadataByName;
+        [NativeTypeName("GetResolution")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
 
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> GetEnumerator;
+        [NativeTypeName("CopyPalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
 
-        [NativeTypeName("SetMetadataByName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> SetMetadataByName;
+        [NativeTypeName("CopyPixels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
 
-        [NativeTypeName("RemoveMetadataByName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, int> RemoveMetadataByName;
+        [NativeTypeName("Initialize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, Guid*, WICBitmapDitherType, IWICPalette*, double, WICBitmapPaletteType, int> Initialize;
+
+        [NativeTypeName("CanConvert")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, BOOL*, int> CanConvert;
     }
 }
 
@@ -7784,12 +9323,12 @@ public unsafe partial struct IWICColorTransform : IWICColorTransform.Interface, 
     }
 }
 
-/// <summary>The <c>IEnumUnknown</c> COM interface (objidlbase.h).</summary>
-[Guid("00000100-0000-0000-C000-000000000046")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IEnumUnknown : IEnumUnknown.Interface, INativeGuid
+/// <summary>The <c>ITaskbarList4</c> COM interface (shobjidl_core.h).</summary>
+[Guid("c43dc798-95d1-4bea-9030-bb99e2983a1a")]
+[NativeInheritance("ITaskbarList3")]
+public unsafe partial struct ITaskbarList4 : ITaskbarList4.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IEnumUnknown));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ITaskbarList4));
 
     public void** lpVtbl;
 
@@ -7797,857 +9336,54 @@ public unsafe partial struct IEnumUnknown : IEnumUnknown.Interface, INativeGuid
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, Guid*, void**, int>)(lpVtbl[0]))((IEnumUnknown*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, Guid*, void**, int>)(lpVtbl[0]))((ITaskbarList4*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint>)(lpVtbl[1]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<ITaskbarList4*, uint>)(lpVtbl[1]))((ITaskbarList4*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint>)(lpVtbl[2]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<ITaskbarList4*, uint>)(lpVtbl[2]))((ITaskbarList4*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Next(uint celt, IUnknown** rgelt, uint* pceltFetched)
+    public HRESULT HrInit()
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint, IUnknown**, uint*, int>)(lpVtbl[3]))((IEnumUnknown*)Unsafe.AsPointer(ref this), celt, rgelt, pceltFetched);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Skip(uint celt)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, uint, int>)(lpVtbl[4]))((IEnumUnknown*)Unsafe.AsPointer(ref this), celt);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Reset()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, int>)(lpVtbl[5]))((IEnumUnknown*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IEnumUnknown** ppenum)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IEnumUnknown*, IEnumUnknown**, int>)(lpVtbl[6]))((IEnumUnknown*)Unsafe.AsPointer(ref this), ppenum);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Next(uint celt, IUnknown** rgelt, uint* pceltFetched);
-
-        [VtblIndex(4)]
-        HRESULT Skip(uint celt);
-
-        [VtblIndex(5)]
-        HRESULT Reset();
-
-        [VtblIndex(6)]
-        HRESULT Clone(IEnumUnknown** ppenum);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Next")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IUnknown**, uint*, int> Next;
-
-        [NativeTypeName("Skip")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
-
-        [NativeTypeName("Reset")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> Clone;
-    }
-}
-
-/// <summary>The <c>IWICFastMetadataEncoder</c> COM interface (wincodec.h).</summary>
-[Guid("B84E2C09-78C9-4AC4-8BD3-524AE1663A2F")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICFastMetadataEncoder : IWICFastMetadataEncoder.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFastMetadataEncoder));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, Guid*, void**, int>)(lpVtbl[0]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, uint>)(lpVtbl[1]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, uint>)(lpVtbl[2]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Commit()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, int>)(lpVtbl[3]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, IWICMetadataQueryWriter**, int>)(lpVtbl[4]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this), ppIMetadataQueryWriter);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Commit();
-
-        [VtblIndex(4)]
-        HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Commit")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Commit;
-
-        [NativeTypeName("GetMetadataQueryWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryWriter**, int> GetMetadataQueryWriter;
-    }
-}
-
-/// <summary>The <c>IWICMetadataHandlerInfo</c> COM interface (wincodecsdk.h).</summary>
-[Guid("ABA958BF-C672-44D1-8D61-CE6DF2E682C2")]
-[NativeInheritance("IWICComponentInfo")]
-public unsafe partial struct IWICMetadataHandlerInfo : IWICMetadataHandlerInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataHandlerInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint>)(lpVtbl[1]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint>)(lpVtbl[2]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, Guid*, int>)(lpVtbl[4]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint*, int>)(lpVtbl[5]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, Guid*, int>)(lpVtbl[7]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, int>)(lpVtbl[3]))((ITaskbarList4*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(9)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    public HRESULT SetProgressValue(HWND hwnd, ulong ullCompleted, ulong ullTotal)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, HWND, ulong, ulong, int>)(lpVtbl[9]))((ITaskbarList4*)Unsafe.AsPointer(ref this), hwnd, ullCompleted, ullTotal);
     }
 
     [VtblIndex(10)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    public HRESULT SetProgressState(HWND hwnd, TBPFLAG tbpFlags)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, Guid*, int>)(lpVtbl[11]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormats(uint cContainerFormats, Guid* pguidContainerFormats, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, Guid*, uint*, int>)(lpVtbl[12]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cContainerFormats, pguidContainerFormats, pcchActual);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[13]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchDeviceManufacturer, wzDeviceManufacturer, pcchActual);
-    }
-
-    [VtblIndex(14)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, uint, char*, uint*, int>)(lpVtbl[14]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), cchDeviceModels, wzDeviceModels, pcchActual);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesRequireFullStream(BOOL* pfRequiresFullStream)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, BOOL*, int>)(lpVtbl[15]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pfRequiresFullStream);
-    }
-
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesSupportPadding(BOOL* pfSupportsPadding)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, BOOL*, int>)(lpVtbl[16]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pfSupportsPadding);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesRequireFixedSize(BOOL* pfFixedSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataHandlerInfo*, BOOL*, int>)(lpVtbl[17]))((IWICMetadataHandlerInfo*)Unsafe.AsPointer(ref this), pfFixedSize);
-    }
-
-    public interface Interface : IWICComponentInfo.Interface
-    {
-        [VtblIndex(11)]
-        HRESULT GetMetadataFormat(Guid* pguidMetadataFormat);
-
-        [VtblIndex(12)]
-        HRESULT GetContainerFormats(uint cContainerFormats, Guid* pguidContainerFormats, uint* pcchActual);
-
-        [VtblIndex(13)]
-        HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual);
-
-        [VtblIndex(14)]
-        HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual);
-
-        [VtblIndex(15)]
-        HRESULT DoesRequireFullStream(BOOL* pfRequiresFullStream);
-
-        [VtblIndex(16)]
-        HRESULT DoesSupportPadding(BOOL* pfSupportsPadding);
-
-        [VtblIndex(17)]
-        HRESULT DoesRequireFixedSize(BOOL* pfFixedSize);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-
-        [NativeTypeName("GetMetadataFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
-
-        [NativeTypeName("GetContainerFormats")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetContainerFormats;
-
-        [NativeTypeName("GetDeviceManufacturer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceManufacturer;
-
-        [NativeTypeName("GetDeviceModels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceModels;
-
-        [NativeTypeName("DoesRequireFullStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFullStream;
-
-        [NativeTypeName("DoesSupportPadding")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportPadding;
-
-        [NativeTypeName("DoesRequireFixedSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFixedSize;
-    }
-}
-
-/// <summary>The <c>IWICEnumMetadataItem</c> COM interface (wincodec.h).</summary>
-[Guid("DC2BB46D-3F07-481E-8625-220C4AEDBB33")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICEnumMetadataItem : IWICEnumMetadataItem.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICEnumMetadataItem));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, Guid*, void**, int>)(lpVtbl[0]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint>)(lpVtbl[1]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint>)(lpVtbl[2]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Next(uint celt, PROPVARIANT* rgeltSchema, PROPVARIANT* rgeltId, PROPVARIANT* rgeltValue, uint* pceltFetched)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, uint*, int>)(lpVtbl[3]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), celt, rgeltSchema, rgeltId, rgeltValue, pceltFetched);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Skip(uint celt)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint, int>)(lpVtbl[4]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), celt);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Reset()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, int>)(lpVtbl[5]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IWICEnumMetadataItem** ppIEnumMetadataItem)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, IWICEnumMetadataItem**, int>)(lpVtbl[6]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), ppIEnumMetadataItem);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Next(uint celt, PROPVARIANT* rgeltSchema, PROPVARIANT* rgeltId, PROPVARIANT* rgeltValue, uint* pceltFetched);
-
-        [VtblIndex(4)]
-        HRESULT Skip(uint celt);
-
-        [VtblIndex(5)]
-        HRESULT Reset();
-
-        [VtblIndex(6)]
-        HRESULT Clone(IWICEnumMetadataItem** ppIEnumMetadataItem);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Next")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, uint*, int> Next;
-
-        [NativeTypeName("Skip")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
-
-        [NativeTypeName("Reset")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> Clone;
-    }
-}
-
-/// <summary>The <c>IWICFormatConverter</c> COM interface (wincodec.h).</summary>
-[Guid("00000301-a8f2-4877-ba0a-fd2b6645fb94")]
-[NativeInheritance("IWICBitmapSource")]
-public unsafe partial struct IWICFormatConverter : IWICFormatConverter.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFormatConverter));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, Guid*, void**, int>)(lpVtbl[0]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, uint>)(lpVtbl[1]))((IWICFormatConverter*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, uint>)(lpVtbl[2]))((IWICFormatConverter*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, uint*, uint*, int>)(lpVtbl[3]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormat(Guid* pPixelFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, Guid*, int>)(lpVtbl[4]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), pPixelFormat);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, double*, double*, int>)(lpVtbl[5]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPalette(IWICPalette* pIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, IWICPalette*, int>)(lpVtbl[6]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), pIPalette);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Initialize(IWICBitmapSource* pISource, Guid* dstFormat, WICBitmapDitherType dither, IWICPalette* pIPalette, double alphaThresholdPercent, WICBitmapPaletteType paletteTranslate)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, IWICBitmapSource*, Guid*, WICBitmapDitherType, IWICPalette*, double, WICBitmapPaletteType, int>)(lpVtbl[8]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), pISource, dstFormat, dither, pIPalette, alphaThresholdPercent, paletteTranslate);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CanConvert(Guid* srcPixelFormat, Guid* dstPixelFormat, BOOL* pfCanConvert)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverter*, Guid*, Guid*, BOOL*, int>)(lpVtbl[9]))((IWICFormatConverter*)Unsafe.AsPointer(ref this), srcPixelFormat, dstPixelFormat, pfCanConvert);
-    }
-
-    public interface Interface : IWICBitmapSource.Interface
-    {
-        [VtblIndex(8)]
-        HRESULT Initialize(IWICBitmapSource* pISource, Guid* dstFormat, WICBitmapDitherType dither, IWICPalette* pIPalette, double alphaThresholdPercent, WICBitmapPaletteType paletteTranslate);
-
-        [VtblIndex(9)]
-        HRESULT CanConvert(Guid* srcPixelFormat, Guid* dstPixelFormat, BOOL* pfCanConvert);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
-
-        [NativeTypeName("GetPixelFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
-
-        [NativeTypeName("GetResolution")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
-
-        [NativeTypeName("CopyPalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
-
-        [NativeTypeName("CopyPixels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
-
-        [NativeTypeName("Initialize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, Guid*, WICBitmapDitherType, IWICPalette*, double, WICBitmapPaletteType, int> Initialize;
-
-        [NativeTypeName("CanConvert")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, BOOL*, int> CanConvert;
-    }
-}
-
-/// <summary>The <c>IWICProgressiveLevelControl</c> COM interface (wincodec.h).</summary>
-[Guid("DAAC296F-7AA5-4dbf-8D15-225C5976F891")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICProgressiveLevelControl : IWICProgressiveLevelControl.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICProgressiveLevelControl));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, Guid*, void**, int>)(lpVtbl[0]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint>)(lpVtbl[1]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint>)(lpVtbl[2]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetLevelCount(uint* pcLevels)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint*, int>)(lpVtbl[3]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this), pcLevels);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCurrentLevel(uint* pnLevel)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint*, int>)(lpVtbl[4]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this), pnLevel);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetCurrentLevel(uint nLevel)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICProgressiveLevelControl*, uint, int>)(lpVtbl[5]))((IWICProgressiveLevelControl*)Unsafe.AsPointer(ref this), nLevel);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetLevelCount(uint* pcLevels);
-
-        [VtblIndex(4)]
-        HRESULT GetCurrentLevel(uint* pnLevel);
-
-        [VtblIndex(5)]
-        HRESULT SetCurrentLevel(uint nLevel);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetLevelCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetLevelCount;
-
-        [NativeTypeName("GetCurrentLevel")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCurrentLevel;
-
-        [NativeTypeName("SetCurrentLevel")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> SetCurrentLevel;
-    }
-}
-
-/// <summary>The <c>IWICMetadataReaderInfo</c> COM interface (wincodecsdk.h).</summary>
-[Guid("EEBF1F5B-07C1-4447-A3AB-22ACAF78A804")]
-[NativeInheritance("IWICMetadataHandlerInfo")]
-public unsafe partial struct IWICMetadataReaderInfo : IWICMetadataReaderInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataReaderInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint>)(lpVtbl[1]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint>)(lpVtbl[2]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, int>)(lpVtbl[4]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint*, int>)(lpVtbl[5]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, int>)(lpVtbl[7]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, int>)(lpVtbl[11]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormats(uint cContainerFormats, Guid* pguidContainerFormats, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, Guid*, uint*, int>)(lpVtbl[12]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cContainerFormats, pguidContainerFormats, pcchActual);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceManufacturer(uint cchDeviceManufacturer, char* wzDeviceManufacturer, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[13]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchDeviceManufacturer, wzDeviceManufacturer, pcchActual);
-    }
-
-    [VtblIndex(14)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceModels(uint cchDeviceModels, char* wzDeviceModels, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, uint, char*, uint*, int>)(lpVtbl[14]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), cchDeviceModels, wzDeviceModels, pcchActual);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesRequireFullStream(BOOL* pfRequiresFullStream)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, BOOL*, int>)(lpVtbl[15]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pfRequiresFullStream);
-    }
-
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesSupportPadding(BOOL* pfSupportsPadding)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, BOOL*, int>)(lpVtbl[16]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pfSupportsPadding);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesRequireFixedSize(BOOL* pfFixedSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, BOOL*, int>)(lpVtbl[17]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), pfFixedSize);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, HWND, TBPFLAG, int>)(lpVtbl[10]))((ITaskbarList4*)Unsafe.AsPointer(ref this), hwnd, tbpFlags);
     }
 
     [VtblIndex(18)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPatterns(Guid* guidContainerFormat, uint cbSize, WICMetadataPattern* pPattern, uint* pcCount, uint* pcbActual)
+    public HRESULT SetOverlayIcon(HWND hwnd, HICON hIcon, char* pszDescription)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, uint, WICMetadataPattern*, uint*, uint*, int>)(lpVtbl[18]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), guidContainerFormat, cbSize, pPattern, pcCount, pcbActual);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList4*, HWND, HICON, char*, int>)(lpVtbl[18]))((ITaskbarList4*)Unsafe.AsPointer(ref this), hwnd, hIcon, pszDescription);
     }
 
-    [VtblIndex(19)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT MatchesPattern(Guid* guidContainerFormat, IStream* pIStream, BOOL* pfMatches)
+    public interface Interface : ITaskbarList3.Interface
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, Guid*, IStream*, BOOL*, int>)(lpVtbl[19]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), guidContainerFormat, pIStream, pfMatches);
-    }
 
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInstance(IWICMetadataReader** ppIReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReaderInfo*, IWICMetadataReader**, int>)(lpVtbl[20]))((IWICMetadataReaderInfo*)Unsafe.AsPointer(ref this), ppIReader);
-    }
-
-    public interface Interface : IWICMetadataHandlerInfo.Interface
-    {
-        [VtblIndex(18)]
-        HRESULT GetPatterns(Guid* guidContainerFormat, uint cbSize, WICMetadataPattern* pPattern, uint* pcCount, uint* pcbActual);
-
-        [VtblIndex(19)]
-        HRESULT MatchesPattern(Guid* guidContainerFormat, IStream* pIStream, BOOL* pfMatches);
-
-        [VtblIndex(20)]
-        HRESULT CreateInstance(IWICMetadataReader** ppIReader);
     }
 
     public partial struct Vtbl<TSelf>
@@ -8662,645 +9398,56 @@ public unsafe partial struct IWICMetadataReaderInfo : IWICMetadataReaderInfo.Int
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+        [NativeTypeName("HrInit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> HrInit;
 
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+        public void* AddTab;
 
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+        public void* DeleteTab;
 
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+        public void* ActivateTab;
 
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+        public void* SetActiveAlt;
 
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+        public void* MarkFullscreenWindow;
 
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+        [NativeTypeName("SetProgressValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HWND, ulong, ulong, int> SetProgressValue;
 
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+        [NativeTypeName("SetProgressState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HWND, TBPFLAG, int> SetProgressState;
 
-        [NativeTypeName("GetMetadataFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+        public void* RegisterTab;
 
-        [NativeTypeName("GetContainerFormats")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetContainerFormats;
+        public void* UnregisterTab;
 
-        [NativeTypeName("GetDeviceManufacturer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceManufacturer;
+        public void* SetTabOrder;
 
-        [NativeTypeName("GetDeviceModels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetDeviceModels;
+        public void* SetTabActive;
 
-        [NativeTypeName("DoesRequireFullStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFullStream;
+        public void* ThumbBarAddButtons;
 
-        [NativeTypeName("DoesSupportPadding")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesSupportPadding;
+        public void* ThumbBarUpdateButtons;
 
-        [NativeTypeName("DoesRequireFixedSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> DoesRequireFixedSize;
+        public void* ThumbBarSetImageList;
 
-        [NativeTypeName("GetPatterns")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, uint, WICMetadataPattern*, uint*, uint*, int> GetPatterns;
+        [NativeTypeName("SetOverlayIcon")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HWND, HICON, char*, int> SetOverlayIcon;
 
-        [NativeTypeName("MatchesPattern")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IStream*, BOOL*, int> MatchesPattern;
+        public void* SetThumbnailTooltip;
 
-        [NativeTypeName("CreateInstance")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataReader**, int> CreateInstance;
+        public void* SetThumbnailClip;
+
+        public void* SetTabProperties;
     }
 }
 
-/// <summary>The <c>IWICPersistStream</c> COM interface (wincodecsdk.h).</summary>
-[Guid("00675040-6908-45F8-86A3-49C7DFD6D9AD")]
-[NativeInheritance("IPersistStream")]
-public unsafe partial struct IWICPersistStream : IWICPersistStream.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPersistStream));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, Guid*, void**, int>)(lpVtbl[0]))((IWICPersistStream*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICPersistStream*, uint>)(lpVtbl[1]))((IWICPersistStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICPersistStream*, uint>)(lpVtbl[2]))((IWICPersistStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetClassID(Guid* pClassID)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, Guid*, int>)(lpVtbl[3]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pClassID);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT IsDirty()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, int>)(lpVtbl[4]))((IWICPersistStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Load(IStream* pStm)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, IStream*, int>)(lpVtbl[5]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pStm);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Save(IStream* pStm, BOOL fClearDirty)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, IStream*, BOOL, int>)(lpVtbl[6]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pStm, fClearDirty);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSizeMax(ULARGE_INTEGER* pcbSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, ULARGE_INTEGER*, int>)(lpVtbl[7]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pcbSize);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT LoadEx(IStream* pIStream, Guid* pguidPreferredVendor, uint dwPersistOptions)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, IStream*, Guid*, uint, int>)(lpVtbl[8]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pIStream, pguidPreferredVendor, dwPersistOptions);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SaveEx(IStream* pIStream, uint dwPersistOptions, BOOL fClearDirty)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPersistStream*, IStream*, uint, BOOL, int>)(lpVtbl[9]))((IWICPersistStream*)Unsafe.AsPointer(ref this), pIStream, dwPersistOptions, fClearDirty);
-    }
-
-    public interface Interface : IPersistStream.Interface
-    {
-        [VtblIndex(8)]
-        HRESULT LoadEx(IStream* pIStream, Guid* pguidPreferredVendor, uint dwPersistOptions);
-
-        [VtblIndex(9)]
-        HRESULT SaveEx(IStream* pIStream, uint dwPersistOptions, BOOL fClearDirty);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetClassID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetClassID;
-
-        [NativeTypeName("IsDirty")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsDirty;
-
-        [NativeTypeName("Load")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, int> Load;
-
-        [NativeTypeName("Save")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, BOOL, int> Save;
-
-        [NativeTypeName("GetSizeMax")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ULARGE_INTEGER*, int> GetSizeMax;
-
-        [NativeTypeName("LoadEx")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, uint, int> LoadEx;
-
-        [NativeTypeName("SaveEx")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, uint, BOOL, int> SaveEx;
-    }
-}
-
-/// <summary>The <c>IPersistStream</c> COM interface (objidl.h).</summary>
-[Guid("00000109-0000-0000-C000-000000000046")]
-[NativeInheritance("IPersist")]
-public unsafe partial struct IPersistStream : IPersistStream.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPersistStream));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, Guid*, void**, int>)(lpVtbl[0]))((IPersistStream*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IPersistStream*, uint>)(lpVtbl[1]))((IPersistStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IPersistStream*, uint>)(lpVtbl[2]))((IPersistStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetClassID(Guid* pClassID)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, Guid*, int>)(lpVtbl[3]))((IPersistStream*)Unsafe.AsPointer(ref this), pClassID);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT IsDirty()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, int>)(lpVtbl[4]))((IPersistStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Load(IStream* pStm)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, IStream*, int>)(lpVtbl[5]))((IPersistStream*)Unsafe.AsPointer(ref this), pStm);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Save(IStream* pStm, BOOL fClearDirty)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, IStream*, BOOL, int>)(lpVtbl[6]))((IPersistStream*)Unsafe.AsPointer(ref this), pStm, fClearDirty);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSizeMax(ULARGE_INTEGER* pcbSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersistStream*, ULARGE_INTEGER*, int>)(lpVtbl[7]))((IPersistStream*)Unsafe.AsPointer(ref this), pcbSize);
-    }
-
-    public interface Interface : IPersist.Interface
-    {
-        [VtblIndex(4)]
-        HRESULT IsDirty();
-
-        [VtblIndex(5)]
-        HRESULT Load(IStream* pStm);
-
-        [VtblIndex(6)]
-        HRESULT Save(IStream* pStm, BOOL fClearDirty);
-
-        [VtblIndex(7)]
-        HRESULT GetSizeMax(ULARGE_INTEGER* pcbSize);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetClassID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetClassID;
-
-        [NativeTypeName("IsDirty")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsDirty;
-
-        [NativeTypeName("Load")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, int> Load;
-
-        [NativeTypeName("Save")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, BOOL, int> Save;
-
-        [NativeTypeName("GetSizeMax")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ULARGE_INTEGER*, int> GetSizeMax;
-    }
-}
-
-/// <summary>The <c>IWICFormatConverterInfo</c> COM interface (wincodec.h).</summary>
-[Guid("9F34FB65-13F4-4f15-BC57-3726B5E53D9F")]
-[NativeInheritance("IWICComponentInfo")]
-public unsafe partial struct IWICFormatConverterInfo : IWICFormatConverterInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFormatConverterInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint>)(lpVtbl[1]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint>)(lpVtbl[2]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, int>)(lpVtbl[4]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint*, int>)(lpVtbl[5]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, int>)(lpVtbl[7]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormats(uint cFormats, Guid* pPixelFormatGUIDs, uint* pcActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, Guid*, uint*, int>)(lpVtbl[11]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cFormats, pPixelFormatGUIDs, pcActual);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInstance(IWICFormatConverter** ppIConverter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, IWICFormatConverter**, int>)(lpVtbl[12]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), ppIConverter);
-    }
-
-    public interface Interface : IWICComponentInfo.Interface
-    {
-        [VtblIndex(11)]
-        HRESULT GetPixelFormats(uint cFormats, Guid* pPixelFormatGUIDs, uint* pcActual);
-
-        [VtblIndex(12)]
-        HRESULT CreateInstance(IWICFormatConverter** ppIConverter);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-
-        [NativeTypeName("GetPixelFormats")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetPixelFormats;
-
-        [NativeTypeName("CreateInstance")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICFormatConverter**, int> CreateInstance;
-    }
-}
-
-/// <summary>The <c>IWICPixelFormatInfo</c> COM interface (wincodec.h).</summary>
-[Guid("E8EDA601-3D48-431a-AB44-69059BE88BBE")]
-[NativeInheritance("IWICComponentInfo")]
-public unsafe partial struct IWICPixelFormatInfo : IWICPixelFormatInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPixelFormatInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint>)(lpVtbl[1]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint>)(lpVtbl[2]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[4]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[5]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[7]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFormatGUID(Guid* pFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[11]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pFormat);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetColorContext(IWICColorContext** ppIColorContext)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, IWICColorContext**, int>)(lpVtbl[12]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), ppIColorContext);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetBitsPerPixel(uint* puiBitsPerPixel)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[13]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), puiBitsPerPixel);
-    }
-
-    [VtblIndex(14)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetChannelCount(uint* puiChannelCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[14]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), puiChannelCount);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, uint, byte*, uint*, int>)(lpVtbl[15]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), uiChannelIndex, cbMaskBuffer, pbMaskBuffer, pcbActual);
-    }
-
-    public interface Interface : IWICComponentInfo.Interface
-    {
-        [VtblIndex(11)]
-        HRESULT GetFormatGUID(Guid* pFormat);
-
-        [VtblIndex(12)]
-        HRESULT GetColorContext(IWICColorContext** ppIColorContext);
-
-        [VtblIndex(13)]
-        HRESULT GetBitsPerPixel(uint* puiBitsPerPixel);
-
-        [VtblIndex(14)]
-        HRESULT GetChannelCount(uint* puiChannelCount);
-
-        [VtblIndex(15)]
-        HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-
-        [NativeTypeName("GetFormatGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetFormatGUID;
-
-        [NativeTypeName("GetColorContext")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> GetColorContext;
-
-        [NativeTypeName("GetBitsPerPixel")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetBitsPerPixel;
-
-        [NativeTypeName("GetChannelCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetChannelCount;
-
-        [NativeTypeName("GetChannelMask")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, byte*, uint*, int> GetChannelMask;
-    }
-}
-
-/// <summary>The <c>IWICBitmapFrameChainWriter</c> COM interface (wincodec.h).</summary>
-[Guid("40d9ea28-4768-47b3-8c12-558a48e98e38")]
+/// <summary>The <c>ITaskbarList</c> COM interface (shobjidl_core.h).</summary>
+[Guid("56FDF342-FD6D-11d0-958A-006097C9A090")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IWICBitmapFrameChainWriter : IWICBitmapFrameChainWriter.Interface, INativeGuid
+public unsafe partial struct ITaskbarList : ITaskbarList.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapFrameChainWriter));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ITaskbarList));
 
     public void** lpVtbl;
 
@@ -9308,44 +9455,34 @@ public unsafe partial struct IWICBitmapFrameChainWriter : IWICBitmapFrameChainWr
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList*, Guid*, void**, int>)(lpVtbl[0]))((ITaskbarList*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, uint>)(lpVtbl[1]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<ITaskbarList*, uint>)(lpVtbl[1]))((ITaskbarList*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, uint>)(lpVtbl[2]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<ITaskbarList*, uint>)(lpVtbl[2]))((ITaskbarList*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT AppendFrameToChain(WICBitmapChainType chainType, IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions)
+    public HRESULT HrInit()
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, WICBitmapChainType, IWICBitmapFrameEncode**, IPropertyBag2**, int>)(lpVtbl[3]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this), chainType, ppIFrameEncode, ppIEncoderOptions);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT DoesSupportChainType(WICBitmapChainType chainType, BOOL* pfIsSupported)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameChainWriter*, WICBitmapChainType, BOOL*, int>)(lpVtbl[4]))((IWICBitmapFrameChainWriter*)Unsafe.AsPointer(ref this), chainType, pfIsSupported);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ITaskbarList*, int>)(lpVtbl[3]))((ITaskbarList*)Unsafe.AsPointer(ref this));
     }
 
     public interface Interface : IUnknown.Interface
     {
         [VtblIndex(3)]
-        HRESULT AppendFrameToChain(WICBitmapChainType chainType, IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions);
-
-        [VtblIndex(4)]
-        HRESULT DoesSupportChainType(WICBitmapChainType chainType, BOOL* pfIsSupported);
+        HRESULT HrInit();
     }
 
     public partial struct Vtbl<TSelf>
@@ -9360,20 +9497,25 @@ public unsafe partial struct IWICBitmapFrameChainWriter : IWICBitmapFrameChainWr
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("AppendFrameToChain")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, IWICBitmapFrameEncode**, IPropertyBag2**, int> AppendFrameToChain;
+        [NativeTypeName("HrInit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> HrInit;
 
-        [NativeTypeName("DoesSupportChainType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, BOOL*, int> DoesSupportChainType;
+        public void* AddTab;
+
+        public void* DeleteTab;
+
+        public void* ActivateTab;
+
+        public void* SetActiveAlt;
     }
 }
 
-/// <summary>The <c>IPersist</c> COM interface (objidl.h).</summary>
-[Guid("0000010c-0000-0000-C000-000000000046")]
+/// <summary>The <c>IMessageFilter</c> COM interface (objidl.h).</summary>
+[Guid("00000016-0000-0000-C000-000000000046")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IPersist : IPersist.Interface, INativeGuid
+public unsafe partial struct IMessageFilter : IMessageFilter.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPersist));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IMessageFilter));
 
     public void** lpVtbl;
 
@@ -9381,81 +9523,21 @@ public unsafe partial struct IPersist : IPersist.Interface, INativeGuid
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersist*, Guid*, void**, int>)(lpVtbl[0]))((IPersist*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IMessageFilter*, Guid*, void**, int>)(lpVtbl[0]))((IMessageFilter*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IPersist*, uint>)(lpVtbl[1]))((IPersist*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IMessageFilter*, uint>)(lpVtbl[1]))((IMessageFilter*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IPersist*, uint>)(lpVtbl[2]))((IPersist*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetClassID(Guid* pClassID)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPersist*, Guid*, int>)(lpVtbl[3]))((IPersist*)Unsafe.AsPointer(ref this), pClassID);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetClassID(Guid* pClassID);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetClassID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetClassID;
-    }
-}
-
-/// <summary>The <c>IErrorLog</c> COM interface (oaidl.h).</summary>
-[Guid("3127CA40-446E-11CE-8135-00AA004BB851")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IErrorLog : IErrorLog.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IErrorLog));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IErrorLog*, Guid*, void**, int>)(lpVtbl[0]))((IErrorLog*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[1]))((IErrorLog*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[2]))((IErrorLog*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IMessageFilter*, uint>)(lpVtbl[2]))((IMessageFilter*)Unsafe.AsPointer(ref this));
     }
 
     public interface Interface : IUnknown.Interface
@@ -9475,113 +9557,11 @@ public unsafe partial struct IErrorLog : IErrorLog.Interface, INativeGuid
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        public void* AddError;
-    }
-}
+        public void* HandleInComingCall;
 
-/// <summary>The <c>IFont</c> COM interface (ocidl.h).</summary>
-[Guid("BEF6E002-A874-101A-8BBA-00AA00300CAB")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IFont : IFont.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IFont));
+        public void* RetryRejectedCall;
 
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IFont*, Guid*, void**, int>)(lpVtbl[0]))((IFont*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IFont*, uint>)(lpVtbl[1]))((IFont*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IFont*, uint>)(lpVtbl[2]))((IFont*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IFont** ppFont)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IFont*, IFont**, int>)(lpVtbl[20]))((IFont*)Unsafe.AsPointer(ref this), ppFont);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(20)]
-        HRESULT Clone(IFont** ppFont);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* get_Name;
-
-        public void* put_Name;
-
-        public void* get_Size;
-
-        public void* put_Size;
-
-        public void* get_Bold;
-
-        public void* put_Bold;
-
-        public void* get_Italic;
-
-        public void* put_Italic;
-
-        public void* get_Underline;
-
-        public void* put_Underline;
-
-        public void* get_Strikethrough;
-
-        public void* put_Strikethrough;
-
-        public void* get_Weight;
-
-        public void* put_Weight;
-
-        public void* get_Charset;
-
-        public void* put_Charset;
-
-        public void* get_hFont;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IFont**, int> Clone;
-
-        public void* IsEqual;
-
-        public void* SetRatio;
-
-        public void* QueryTextMetrics;
-
-        public void* AddRefHfont;
-
-        public void* ReleaseHfont;
-
-        public void* SetHdc;
+        public void* MessagePending;
     }
 }
 
@@ -9845,12 +9825,12 @@ public unsafe partial struct IPersistFile : IPersistFile.Interface, INativeGuid
     }
 }
 
-/// <summary>The <c>IMessageFilter</c> COM interface (objidl.h).</summary>
-[Guid("00000016-0000-0000-C000-000000000046")]
+/// <summary>The <c>IPresentationFactory</c> COM interface (presentation.h).</summary>
+[Guid("8FB37B58-1D74-4F64-A49C-1F97A80A2EC0")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IMessageFilter : IMessageFilter.Interface, INativeGuid
+public unsafe partial struct IPresentationFactory : IPresentationFactory.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IMessageFilter));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPresentationFactory));
 
     public void** lpVtbl;
 
@@ -9858,26 +9838,44 @@ public unsafe partial struct IMessageFilter : IMessageFilter.Interface, INativeG
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IMessageFilter*, Guid*, void**, int>)(lpVtbl[0]))((IMessageFilter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPresentationFactory*, Guid*, void**, int>)(lpVtbl[0]))((IPresentationFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IMessageFilter*, uint>)(lpVtbl[1]))((IMessageFilter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IPresentationFactory*, uint>)(lpVtbl[1]))((IPresentationFactory*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IMessageFilter*, uint>)(lpVtbl[2]))((IMessageFilter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IPresentationFactory*, uint>)(lpVtbl[2]))((IPresentationFactory*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public sbyte IsPresentationSupported()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPresentationFactory*, sbyte>)(lpVtbl[3]))((IPresentationFactory*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public sbyte IsPresentationSupportedWithIndependentFlip()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPresentationFactory*, sbyte>)(lpVtbl[4]))((IPresentationFactory*)Unsafe.AsPointer(ref this));
     }
 
     public interface Interface : IUnknown.Interface
     {
+        [VtblIndex(3)]
+        sbyte IsPresentationSupported();
 
+        [VtblIndex(4)]
+        sbyte IsPresentationSupportedWithIndependentFlip();
     }
 
     public partial struct Vtbl<TSelf>
@@ -9892,11 +9890,13 @@ public unsafe partial struct IMessageFilter : IMessageFilter.Interface, INativeG
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        public void* HandleInComingCall;
+        [NativeTypeName("IsPresentationSupported")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, sbyte> IsPresentationSupported;
 
-        public void* RetryRejectedCall;
+        [NativeTypeName("IsPresentationSupportedWithIndependentFlip")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, sbyte> IsPresentationSupportedWithIndependentFlip;
 
-        public void* MessagePending;
+        public void* CreatePresentationManager;
     }
 }
 

@@ -30,6 +30,141 @@ public unsafe partial struct CONDITION_VARIABLE
     public void* Ptr;
 }
 
+/// <summary>The <c>STATSTG</c> struct (objidlbase.h).</summary>
+public unsafe partial struct STATSTG
+{
+    public char* pwcsName;
+    public uint type;
+    public ULARGE_INTEGER cbSize;
+    public FILETIME mtime;
+    public FILETIME ctime;
+    public FILETIME atime;
+    public uint grfMode;
+    public uint grfLocksSupported;
+    public Guid clsid;
+    public uint grfStateBits;
+    public uint reserved;
+}
+
+/// <summary>The <c>RECT</c> struct (windef.h).</summary>
+public unsafe partial struct RECT
+{
+    public int left;
+    public int top;
+    public int right;
+    public int bottom;
+}
+
+/// <summary>The <c>POINT</c> struct (windef.h).</summary>
+public unsafe partial struct POINT
+{
+    public int x;
+    public int y;
+}
+
+/// <summary>The <c>LOGFONTW</c> struct (wingdi.h).</summary>
+public unsafe partial struct LOGFONTW
+{
+    public int lfHeight;
+    public int lfWidth;
+    public int lfEscapement;
+    public int lfOrientation;
+    public int lfWeight;
+    public byte lfItalic;
+    public byte lfUnderline;
+    public byte lfStrikeOut;
+    public byte lfCharSet;
+    public byte lfOutPrecision;
+    public byte lfClipPrecision;
+    public byte lfQuality;
+    public byte lfPitchAndFamily;
+    public fixed char lfFaceName[32];
+}
+
+/// <summary>The <c>WICBitmapPattern</c> struct (wincodec.h).</summary>
+public unsafe partial struct WICBitmapPattern
+{
+    public ULARGE_INTEGER Position;
+    public uint Length;
+    public byte* Pattern;
+    public byte* Mask;
+    public BOOL EndOfStream;
+}
+
+/// <summary>The <c>WICRect</c> struct (wincodec.h).</summary>
+public unsafe partial struct WICRect
+{
+    public int X;
+    public int Y;
+    public int Width;
+    public int Height;
+}
+
+/// <summary>The <c>WICMetadataPattern</c> struct (wincodecsdk.h).</summary>
+public unsafe partial struct WICMetadataPattern
+{
+    public ULARGE_INTEGER Position;
+    public uint Length;
+    public byte* Pattern;
+    public byte* Mask;
+    public ULARGE_INTEGER DataOffset;
+}
+
+/// <summary>The <c>WICMetadataHeader</c> struct (wincodecsdk.h).</summary>
+public unsafe partial struct WICMetadataHeader
+{
+    public ULARGE_INTEGER Position;
+    public uint Length;
+    public byte* Header;
+    public ULARGE_INTEGER DataOffset;
+}
+
+/// <summary>The <c>PROPBAG2</c> struct (ocidl.h).</summary>
+public unsafe partial struct PROPBAG2
+{
+    public uint dwType;
+    public ushort vt;
+    public ushort cfType;
+    public uint dwHint;
+    public char* pstrName;
+    public Guid clsid;
+}
+
+/// <summary>The <c>WICRawCapabilitiesInfo</c> struct (wincodec.h).</summary>
+public unsafe partial struct WICRawCapabilitiesInfo
+{
+    public uint cbSize;
+    public uint CodecMajorVersion;
+    public uint CodecMinorVersion;
+    public WICRawCapabilities ExposureCompensationSupport;
+    public WICRawCapabilities ContrastSupport;
+    public WICRawCapabilities RGBWhitePointSupport;
+    public WICRawCapabilities NamedWhitePointSupport;
+    public uint NamedWhitePointSupportMask;
+    public WICRawCapabilities KelvinWhitePointSupport;
+    public WICRawCapabilities GammaSupport;
+    public WICRawCapabilities TintSupport;
+    public WICRawCapabilities SaturationSupport;
+    public WICRawCapabilities SharpnessSupport;
+    public WICRawCapabilities NoiseReductionSupport;
+    public WICRawCapabilities DestinationColorProfileSupport;
+    public WICRawCapabilities ToneCurveSupport;
+    public WICRawRotationCapabilities RotationSupport;
+    public WICRawCapabilities RenderModeSupport;
+}
+
+/// <summary>The <c>WICImageParameters</c> struct (wincodec.h).</summary>
+public unsafe partial struct WICImageParameters
+{
+    public D2D1_PIXEL_FORMAT PixelFormat;
+    public float DpiX;
+    public float DpiY;
+    public float Top;
+    public float Left;
+    public uint PixelWidth;
+    public uint PixelHeight;
+}
+
 /// <summary>The <c>ICONINFO</c> struct (winuser.h).</summary>
 public unsafe partial struct ICONINFO
 {
@@ -38,6 +173,44 @@ public unsafe partial struct ICONINFO
     public uint yHotspot;
     public HBITMAP hbmMask;
     public HBITMAP hbmColor;
+}
+
+/// <summary>The <c>THREAD_POWER_THROTTLING_STATE</c> struct (processthreadsapi.h).</summary>
+public unsafe partial struct THREAD_POWER_THROTTLING_STATE
+{
+    public uint Version;
+    public uint ControlMask;
+    public uint StateMask;
+}
+
+/// <summary>The <c>CY</c> struct (wtypes.h).</summary>
+public unsafe partial struct CY
+{
+    public long int64;
+}
+
+/// <summary>The <c>LUID</c> struct (winnt.h).</summary>
+public unsafe partial struct LUID
+{
+    public uint LowPart;
+    public int HighPart;
+}
+
+/// <summary>The <c>WCS_DEVICE_VCGT_CAPABILITIES</c> struct (icm.h).</summary>
+public unsafe partial struct WCS_DEVICE_VCGT_CAPABILITIES
+{
+    public uint Size;
+    public BOOL SupportsVcgt;
+}
+
+/// <summary>The <c>WCS_DEVICE_MHC2_CAPABILITIES</c> struct (icm.h).</summary>
+public unsafe partial struct WCS_DEVICE_MHC2_CAPABILITIES
+{
+    public uint Size;
+    public BOOL SupportsMhc2;
+    public uint RegammaLutEntryCount;
+    public uint CscXyzMatrixRows;
+    public uint CscXyzMatrixColumns;
 }
 
 /// <summary>The <c>NONCLIENTMETRICSW</c> struct (winuser.h).</summary>
@@ -69,166 +242,34 @@ public unsafe partial struct GESTURECONFIG
     public uint dwBlock;
 }
 
-/// <summary>The <c>RECT</c> struct (windef.h).</summary>
-public unsafe partial struct RECT
+/// <summary>The <c>PROFILEHEADER</c> struct (icm.h).</summary>
+public unsafe partial struct PROFILEHEADER
 {
-    public int left;
-    public int top;
-    public int right;
-    public int bottom;
+    public uint phSize;
+    public uint phCMMType;
+    public uint phVersion;
+    public uint phClass;
+    public uint phDataColorSpace;
+    public uint phConnectionSpace;
+    public fixed uint phDateTime[3];
+    public uint phSignature;
+    public uint phPlatform;
+    public uint phProfileFlags;
+    public uint phManufacturer;
+    public uint phModel;
+    public fixed uint phAttributes[2];
+    public uint phRenderingIntent;
+    public CIEXYZ phIlluminant;
+    public uint phCreator;
+    public fixed byte phReserved[44];
 }
 
-/// <summary>The <c>POINT</c> struct (windef.h).</summary>
-public unsafe partial struct POINT
+/// <summary>The <c>CIEXYZ</c> struct (wingdi.h).</summary>
+public unsafe partial struct CIEXYZ
 {
-    public int x;
-    public int y;
-}
-
-/// <summary>The <c>TITLEBARINFOEX</c> struct (winuser.h).</summary>
-public unsafe partial struct TITLEBARINFOEX
-{
-    public uint cbSize;
-    public RECT rcTitleBar;
-    public fixed uint rgstate[6];
-    public _rgrect_e__FixedBuffer rgrect;
-
-    [InlineArray(6)]
-    public partial struct _rgrect_e__FixedBuffer
-    {
-        public RECT e0;
-    }
-}
-
-/// <summary>The <c>BITMAPINFO</c> struct (wingdi.h).</summary>
-public unsafe partial struct BITMAPINFO
-{
-    public BITMAPINFOHEADER bmiHeader;
-    public _bmiColors_e__FixedBuffer bmiColors;
-
-    [InlineArray(1)]
-    public partial struct _bmiColors_e__FixedBuffer
-    {
-        public RGBQUAD e0;
-    }
-}
-
-/// <summary>The <c>BITMAPINFOHEADER</c> struct (wingdi.h).</summary>
-public unsafe partial struct BITMAPINFOHEADER
-{
-    public uint biSize;
-    public int biWidth;
-    public int biHeight;
-    public ushort biPlanes;
-    public ushort biBitCount;
-    public uint biCompression;
-    public uint biSizeImage;
-    public int biXPelsPerMeter;
-    public int biYPelsPerMeter;
-    public uint biClrUsed;
-    public uint biClrImportant;
-}
-
-/// <summary>The <c>TOKEN_PRIVILEGES</c> struct (winnt.h).</summary>
-public unsafe partial struct TOKEN_PRIVILEGES
-{
-    public uint PrivilegeCount;
-    public _Privileges_e__FixedBuffer Privileges;
-
-    [InlineArray(1)]
-    public partial struct _Privileges_e__FixedBuffer
-    {
-        public LUID_AND_ATTRIBUTES e0;
-    }
-}
-
-/// <summary>The <c>LUID</c> struct (winnt.h).</summary>
-public unsafe partial struct LUID
-{
-    public uint LowPart;
-    public int HighPart;
-}
-
-/// <summary>The <c>MSG</c> struct (wtypes.h).</summary>
-public unsafe partial struct MSG
-{
-    public HWND hwnd;
-    public uint message;
-    public WPARAM wParam;
-    public LPARAM lParam;
-    public uint time;
-    public POINT pt;
-}
-
-/// <summary>The <c>COMBOBOXINFO</c> struct (winuser.h).</summary>
-public unsafe partial struct COMBOBOXINFO
-{
-    public uint cbSize;
-    public RECT rcItem;
-    public RECT rcButton;
-    public uint stateButton;
-    public HWND hwndCombo;
-    public HWND hwndItem;
-    public HWND hwndList;
-}
-
-/// <summary>The <c>SHSTOCKICONINFO</c> struct (shellapi.h).</summary>
-public unsafe partial struct SHSTOCKICONINFO
-{
-    public uint cbSize;
-    public HICON hIcon;
-    public int iSysImageIndex;
-    public int iIcon;
-    public fixed char szPath[260];
-}
-
-/// <summary>The <c>WINDOWPLACEMENT</c> struct (winuser.h).</summary>
-public unsafe partial struct WINDOWPLACEMENT
-{
-    public uint length;
-    public uint flags;
-    public uint showCmd;
-    public POINT ptMinPosition;
-    public POINT ptMaxPosition;
-    public RECT rcNormalPosition;
-    public RECT rcDevice;
-}
-
-/// <summary>The <c>PACKAGE_ID</c> struct (appmodel.h).</summary>
-public unsafe partial struct PACKAGE_ID
-{
-    public uint reserved;
-    public uint processorArchitecture;
-    public PACKAGE_VERSION version;
-    public char* name;
-    public char* publisher;
-    public char* resourceId;
-    public char* publisherId;
-}
-
-/// <summary>The <c>SYSTEM_POWER_STATUS</c> struct (winbase.h).</summary>
-public unsafe partial struct SYSTEM_POWER_STATUS
-{
-    public byte ACLineStatus;
-    public byte BatteryFlag;
-    public byte BatteryLifePercent;
-    public byte SystemStatusFlag;
-    public uint BatteryLifeTime;
-    public uint BatteryFullLifeTime;
-}
-
-/// <summary>The <c>MEMORYSTATUSEX</c> struct (sysinfoapi.h).</summary>
-public unsafe partial struct MEMORYSTATUSEX
-{
-    public uint dwLength;
-    public uint dwMemoryLoad;
-    public ulong ullTotalPhys;
-    public ulong ullAvailPhys;
-    public ulong ullTotalPageFile;
-    public ulong ullAvailPageFile;
-    public ulong ullTotalVirtual;
-    public ulong ullAvailVirtual;
-    public ulong ullAvailExtendedVirtual;
+    public int ciexyzX;
+    public int ciexyzY;
+    public int ciexyzZ;
 }
 
 /// <summary>The <c>DROPFILES</c> struct (shlobj_core.h).</summary>
@@ -269,12 +310,182 @@ public unsafe partial struct BITMAPV5HEADER
     public uint bV5Reserved;
 }
 
-/// <summary>The <c>DispatcherQueueOptions</c> struct (dispatcherqueue.h).</summary>
-public unsafe partial struct DispatcherQueueOptions
+/// <summary>The <c>COMBOBOXINFO</c> struct (winuser.h).</summary>
+public unsafe partial struct COMBOBOXINFO
 {
-    public uint dwSize;
-    public DISPATCHERQUEUE_THREAD_TYPE threadType;
-    public DISPATCHERQUEUE_THREAD_APARTMENTTYPE apartmentType;
+    public uint cbSize;
+    public RECT rcItem;
+    public RECT rcButton;
+    public uint stateButton;
+    public HWND hwndCombo;
+    public HWND hwndItem;
+    public HWND hwndList;
+}
+
+/// <summary>The <c>BITMAPFILEHEADER</c> struct (wingdi.h).</summary>
+public unsafe partial struct BITMAPFILEHEADER
+{
+    public ushort bfType;
+    public uint bfSize;
+    public ushort bfReserved1;
+    public ushort bfReserved2;
+    public uint bfOffBits;
+}
+
+/// <summary>The <c>BITMAPINFOHEADER</c> struct (wingdi.h).</summary>
+public unsafe partial struct BITMAPINFOHEADER
+{
+    public uint biSize;
+    public int biWidth;
+    public int biHeight;
+    public ushort biPlanes;
+    public ushort biBitCount;
+    public uint biCompression;
+    public uint biSizeImage;
+    public int biXPelsPerMeter;
+    public int biYPelsPerMeter;
+    public uint biClrUsed;
+    public uint biClrImportant;
+}
+
+/// <summary>The <c>TITLEBARINFOEX</c> struct (winuser.h).</summary>
+public unsafe partial struct TITLEBARINFOEX
+{
+    public uint cbSize;
+    public RECT rcTitleBar;
+    public fixed uint rgstate[6];
+    public _rgrect_e__FixedBuffer rgrect;
+
+    [InlineArray(6)]
+    public partial struct _rgrect_e__FixedBuffer
+    {
+        public RECT e0;
+    }
+}
+
+/// <summary>The <c>MARGINS</c> struct (uxtheme.h).</summary>
+public unsafe partial struct MARGINS
+{
+    public int cxLeftWidth;
+    public int cxRightWidth;
+    public int cyTopHeight;
+    public int cyBottomHeight;
+}
+
+/// <summary>The <c>WINDOWPLACEMENT</c> struct (winuser.h).</summary>
+public unsafe partial struct WINDOWPLACEMENT
+{
+    public uint length;
+    public uint flags;
+    public uint showCmd;
+    public POINT ptMinPosition;
+    public POINT ptMaxPosition;
+    public RECT rcNormalPosition;
+    public RECT rcDevice;
+}
+
+/// <summary>The <c>MEMORYSTATUSEX</c> struct (sysinfoapi.h).</summary>
+public unsafe partial struct MEMORYSTATUSEX
+{
+    public uint dwLength;
+    public uint dwMemoryLoad;
+    public ulong ullTotalPhys;
+    public ulong ullAvailPhys;
+    public ulong ullTotalPageFile;
+    public ulong ullAvailPageFile;
+    public ulong ullTotalVirtual;
+    public ulong ullAvailVirtual;
+    public ulong ullAvailExtendedVirtual;
+}
+
+/// <summary>The <c>SYSTEM_POWER_STATUS</c> struct (winbase.h).</summary>
+public unsafe partial struct SYSTEM_POWER_STATUS
+{
+    public byte ACLineStatus;
+    public byte BatteryFlag;
+    public byte BatteryLifePercent;
+    public byte SystemStatusFlag;
+    public uint BatteryLifeTime;
+    public uint BatteryFullLifeTime;
+}
+
+/// <summary>The <c>TOKEN_PRIVILEGES</c> struct (winnt.h).</summary>
+public unsafe partial struct TOKEN_PRIVILEGES
+{
+    public uint PrivilegeCount;
+    public _Privileges_e__FixedBuffer Privileges;
+
+    [InlineArray(1)]
+    public partial struct _Privileges_e__FixedBuffer
+    {
+        public LUID_AND_ATTRIBUTES e0;
+    }
+}
+
+/// <summary>The <c>PACKAGE_ID</c> struct (appmodel.h).</summary>
+public unsafe partial struct PACKAGE_ID
+{
+    public uint reserved;
+    public uint processorArchitecture;
+    public PACKAGE_VERSION version;
+    public char* name;
+    public char* publisher;
+    public char* resourceId;
+    public char* publisherId;
+}
+
+/// <summary>The <c>TEXTMETRICW</c> struct (wtypes.h).</summary>
+public unsafe partial struct TEXTMETRICW
+{
+    public int tmHeight;
+    public int tmAscent;
+    public int tmDescent;
+    public int tmInternalLeading;
+    public int tmExternalLeading;
+    public int tmAveCharWidth;
+    public int tmMaxCharWidth;
+    public int tmWeight;
+    public int tmOverhang;
+    public int tmDigitizedAspectX;
+    public int tmDigitizedAspectY;
+    public char tmFirstChar;
+    public char tmLastChar;
+    public char tmDefaultChar;
+    public char tmBreakChar;
+    public byte tmItalic;
+    public byte tmUnderlined;
+    public byte tmStruckOut;
+    public byte tmPitchAndFamily;
+    public byte tmCharSet;
+}
+
+/// <summary>The <c>ENUMLOGFONTEXW</c> struct (wingdi.h).</summary>
+public unsafe partial struct ENUMLOGFONTEXW
+{
+    public LOGFONTW elfLogFont;
+    public fixed char elfFullName[64];
+    public fixed char elfStyle[32];
+    public fixed char elfScript[32];
+}
+
+/// <summary>The <c>NEWTEXTMETRICEXW</c> struct (wingdi.h).</summary>
+public unsafe partial struct NEWTEXTMETRICEXW
+{
+    public NEWTEXTMETRICW ntmTm;
+    public FONTSIGNATURE ntmFontSig;
+}
+
+/// <summary>The <c>BITMAPINFO</c> struct (wingdi.h).</summary>
+public unsafe partial struct BITMAPINFO
+{
+    public BITMAPINFOHEADER bmiHeader;
+    public _bmiColors_e__FixedBuffer bmiColors;
+
+    [InlineArray(1)]
+    public partial struct _bmiColors_e__FixedBuffer
+    {
+        public RGBQUAD e0;
+    }
 }
 
 /// <summary>The <c>POINTER_DEVICE_CURSOR_INFO</c> struct (winuser.h).</summary>
@@ -282,18 +493,6 @@ public unsafe partial struct POINTER_DEVICE_CURSOR_INFO
 {
     public uint cursorId;
     public POINTER_DEVICE_CURSOR_TYPE cursor;
-}
-
-/// <summary>The <c>POINTER_PEN_INFO</c> struct (winuser.h).</summary>
-public unsafe partial struct POINTER_PEN_INFO
-{
-    public POINTER_INFO pointerInfo;
-    public uint penFlags;
-    public uint penMask;
-    public uint pressure;
-    public uint rotation;
-    public int tiltX;
-    public int tiltY;
 }
 
 /// <summary>The <c>POINTER_INFO</c> struct (winuser.h).</summary>
@@ -315,6 +514,18 @@ public unsafe partial struct POINTER_INFO
     public uint dwKeyStates;
     public ulong PerformanceCount;
     public POINTER_BUTTON_CHANGE_TYPE ButtonChangeType;
+}
+
+/// <summary>The <c>POINTER_PEN_INFO</c> struct (winuser.h).</summary>
+public unsafe partial struct POINTER_PEN_INFO
+{
+    public POINTER_INFO pointerInfo;
+    public uint penFlags;
+    public uint penMask;
+    public uint pressure;
+    public uint rotation;
+    public int tiltX;
+    public int tiltY;
 }
 
 /// <summary>The <c>SYSTEM_INFO</c> struct (sysinfoapi.h).</summary>
@@ -362,244 +573,33 @@ public unsafe partial struct SYSTEM_INFO
     }
 }
 
-/// <summary>The <c>LOGFONTW</c> struct (wingdi.h).</summary>
-public unsafe partial struct LOGFONTW
+/// <summary>The <c>DispatcherQueueOptions</c> struct (dispatcherqueue.h).</summary>
+public unsafe partial struct DispatcherQueueOptions
 {
-    public int lfHeight;
-    public int lfWidth;
-    public int lfEscapement;
-    public int lfOrientation;
-    public int lfWeight;
-    public byte lfItalic;
-    public byte lfUnderline;
-    public byte lfStrikeOut;
-    public byte lfCharSet;
-    public byte lfOutPrecision;
-    public byte lfClipPrecision;
-    public byte lfQuality;
-    public byte lfPitchAndFamily;
-    public fixed char lfFaceName[32];
+    public uint dwSize;
+    public DISPATCHERQUEUE_THREAD_TYPE threadType;
+    public DISPATCHERQUEUE_THREAD_APARTMENTTYPE apartmentType;
 }
 
-/// <summary>The <c>WCS_DEVICE_MHC2_CAPABILITIES</c> struct (icm.h).</summary>
-public unsafe partial struct WCS_DEVICE_MHC2_CAPABILITIES
+/// <summary>The <c>MSG</c> struct (wtypes.h).</summary>
+public unsafe partial struct MSG
 {
-    public uint Size;
-    public BOOL SupportsMhc2;
-    public uint RegammaLutEntryCount;
-    public uint CscXyzMatrixRows;
-    public uint CscXyzMatrixColumns;
+    public HWND hwnd;
+    public uint message;
+    public WPARAM wParam;
+    public LPARAM lParam;
+    public uint time;
+    public POINT pt;
 }
 
-/// <summary>The <c>PROFILEHEADER</c> struct (icm.h).</summary>
-public unsafe partial struct PROFILEHEADER
-{
-    public uint phSize;
-    public uint phCMMType;
-    public uint phVersion;
-    public uint phClass;
-    public uint phDataColorSpace;
-    public uint phConnectionSpace;
-    public fixed uint phDateTime[3];
-    public uint phSignature;
-    public uint phPlatform;
-    public uint phProfileFlags;
-    public uint phManufacturer;
-    public uint phModel;
-    public fixed uint phAttributes[2];
-    public uint phRenderingIntent;
-    public CIEXYZ phIlluminant;
-    public uint phCreator;
-    public fixed byte phReserved[44];
-}
-
-/// <summary>The <c>WCS_DEVICE_VCGT_CAPABILITIES</c> struct (icm.h).</summary>
-public unsafe partial struct WCS_DEVICE_VCGT_CAPABILITIES
-{
-    public uint Size;
-    public BOOL SupportsVcgt;
-}
-
-/// <summary>The <c>CIEXYZ</c> struct (wingdi.h).</summary>
-public unsafe partial struct CIEXYZ
-{
-    public int ciexyzX;
-    public int ciexyzY;
-    public int ciexyzZ;
-}
-
-/// <summary>The <c>WICRect</c> struct (wincodec.h).</summary>
-public unsafe partial struct WICRect
-{
-    public int X;
-    public int Y;
-    public int Width;
-    public int Height;
-}
-
-/// <summary>The <c>WICImageParameters</c> struct (wincodec.h).</summary>
-public unsafe partial struct WICImageParameters
-{
-    public D2D1_PIXEL_FORMAT PixelFormat;
-    public float DpiX;
-    public float DpiY;
-    public float Top;
-    public float Left;
-    public uint PixelWidth;
-    public uint PixelHeight;
-}
-
-/// <summary>The <c>WICRawCapabilitiesInfo</c> struct (wincodec.h).</summary>
-public unsafe partial struct WICRawCapabilitiesInfo
+/// <summary>The <c>SHSTOCKICONINFO</c> struct (shellapi.h).</summary>
+public unsafe partial struct SHSTOCKICONINFO
 {
     public uint cbSize;
-    public uint CodecMajorVersion;
-    public uint CodecMinorVersion;
-    public WICRawCapabilities ExposureCompensationSupport;
-    public WICRawCapabilities ContrastSupport;
-    public WICRawCapabilities RGBWhitePointSupport;
-    public WICRawCapabilities NamedWhitePointSupport;
-    public uint NamedWhitePointSupportMask;
-    public WICRawCapabilities KelvinWhitePointSupport;
-    public WICRawCapabilities GammaSupport;
-    public WICRawCapabilities TintSupport;
-    public WICRawCapabilities SaturationSupport;
-    public WICRawCapabilities SharpnessSupport;
-    public WICRawCapabilities NoiseReductionSupport;
-    public WICRawCapabilities DestinationColorProfileSupport;
-    public WICRawCapabilities ToneCurveSupport;
-    public WICRawRotationCapabilities RotationSupport;
-    public WICRawCapabilities RenderModeSupport;
-}
-
-/// <summary>The <c>PROPBAG2</c> struct (ocidl.h).</summary>
-public unsafe partial struct PROPBAG2
-{
-    public uint dwType;
-    public ushort vt;
-    public ushort cfType;
-    public uint dwHint;
-    public char* pstrName;
-    public Guid clsid;
-}
-
-/// <summary>The <c>WICBitmapPattern</c> struct (wincodec.h).</summary>
-public unsafe partial struct WICBitmapPattern
-{
-    public ULARGE_INTEGER Position;
-    public uint Length;
-    public byte* Pattern;
-    public byte* Mask;
-    public BOOL EndOfStream;
-}
-
-/// <summary>The <c>WICMetadataPattern</c> struct (wincodecsdk.h).</summary>
-public unsafe partial struct WICMetadataPattern
-{
-    public ULARGE_INTEGER Position;
-    public uint Length;
-    public byte* Pattern;
-    public byte* Mask;
-    public ULARGE_INTEGER DataOffset;
-}
-
-/// <summary>The <c>WICMetadataHeader</c> struct (wincodecsdk.h).</summary>
-public unsafe partial struct WICMetadataHeader
-{
-    public ULARGE_INTEGER Position;
-    public uint Length;
-    public byte* Header;
-    public ULARGE_INTEGER DataOffset;
-}
-
-/// <summary>The <c>STATSTG</c> struct (objidlbase.h).</summary>
-public unsafe partial struct STATSTG
-{
-    public char* pwcsName;
-    public uint type;
-    public ULARGE_INTEGER cbSize;
-    public FILETIME mtime;
-    public FILETIME ctime;
-    public FILETIME atime;
-    public uint grfMode;
-    public uint grfLocksSupported;
-    public Guid clsid;
-    public uint grfStateBits;
-    public uint reserved;
-}
-
-/// <summary>The <c>CY</c> struct (wtypes.h).</summary>
-public unsafe partial struct CY
-{
-    public long int64;
-}
-
-/// <summary>The <c>THREAD_POWER_THROTTLING_STATE</c> struct (processthreadsapi.h).</summary>
-public unsafe partial struct THREAD_POWER_THROTTLING_STATE
-{
-    public uint Version;
-    public uint ControlMask;
-    public uint StateMask;
-}
-
-/// <summary>The <c>TEXTMETRICW</c> struct (wtypes.h).</summary>
-public unsafe partial struct TEXTMETRICW
-{
-    public int tmHeight;
-    public int tmAscent;
-    public int tmDescent;
-    public int tmInternalLeading;
-    public int tmExternalLeading;
-    public int tmAveCharWidth;
-    public int tmMaxCharWidth;
-    public int tmWeight;
-    public int tmOverhang;
-    public int tmDigitizedAspectX;
-    public int tmDigitizedAspectY;
-    public char tmFirstChar;
-    public char tmLastChar;
-    public char tmDefaultChar;
-    public char tmBreakChar;
-    public byte tmItalic;
-    public byte tmUnderlined;
-    public byte tmStruckOut;
-    public byte tmPitchAndFamily;
-    public byte tmCharSet;
-}
-
-/// <summary>The <c>ENUMLOGFONTEXW</c> struct (wingdi.h).</summary>
-public unsafe partial struct ENUMLOGFONTEXW
-{
-    public LOGFONTW elfLogFont;
-    public fixed char elfFullName[64];
-    public fixed char elfStyle[32];
-    public fixed char elfScript[32];
-}
-
-/// <summary>The <c>NEWTEXTMETRICEXW</c> struct (wingdi.h).</summary>
-public unsafe partial struct NEWTEXTMETRICEXW
-{
-    public NEWTEXTMETRICW ntmTm;
-    public FONTSIGNATURE ntmFontSig;
-}
-
-/// <summary>The <c>MARGINS</c> struct (uxtheme.h).</summary>
-public unsafe partial struct MARGINS
-{
-    public int cxLeftWidth;
-    public int cxRightWidth;
-    public int cyTopHeight;
-    public int cyBottomHeight;
-}
-
-/// <summary>The <c>BITMAPFILEHEADER</c> struct (wingdi.h).</summary>
-public unsafe partial struct BITMAPFILEHEADER
-{
-    public ushort bfType;
-    public uint bfSize;
-    public ushort bfReserved1;
-    public ushort bfReserved2;
-    public uint bfOffBits;
+    public HICON hIcon;
+    public int iSysImageIndex;
+    public int iIcon;
+    public fixed char szPath[260];
 }
 
 /// <summary>The <c>LOGPALETTE</c> struct (wtypes.h).</summary>
@@ -697,13 +697,19 @@ public unsafe partial struct RTL_CRITICAL_SECTION_DEBUG
     public ushort Identifier;
 }
 
-/// <summary>The <c>RGBQUAD</c> struct (wingdi.h).</summary>
-public unsafe partial struct RGBQUAD
+/// <summary>The <c>FILETIME</c> struct (minwindef.h).</summary>
+public unsafe partial struct FILETIME
 {
-    public byte rgbBlue;
-    public byte rgbGreen;
-    public byte rgbRed;
-    public byte rgbReserved;
+    public uint dwLowDateTime;
+    public uint dwHighDateTime;
+}
+
+/// <summary>The <c>CIEXYZTRIPLE</c> struct (wingdi.h).</summary>
+public unsafe partial struct CIEXYZTRIPLE
+{
+    public CIEXYZ ciexyzRed;
+    public CIEXYZ ciexyzGreen;
+    public CIEXYZ ciexyzBlue;
 }
 
 /// <summary>The <c>LUID_AND_ATTRIBUTES</c> struct (winnt.h).</summary>
@@ -763,21 +769,6 @@ public unsafe partial struct PACKAGE_VERSION
     }
 }
 
-/// <summary>The <c>CIEXYZTRIPLE</c> struct (wingdi.h).</summary>
-public unsafe partial struct CIEXYZTRIPLE
-{
-    public CIEXYZ ciexyzRed;
-    public CIEXYZ ciexyzGreen;
-    public CIEXYZ ciexyzBlue;
-}
-
-/// <summary>The <c>FILETIME</c> struct (minwindef.h).</summary>
-public unsafe partial struct FILETIME
-{
-    public uint dwLowDateTime;
-    public uint dwHighDateTime;
-}
-
 /// <summary>The <c>NEWTEXTMETRICW</c> struct (wingdi.h).</summary>
 public unsafe partial struct NEWTEXTMETRICW
 {
@@ -812,6 +803,15 @@ public unsafe partial struct FONTSIGNATURE
 {
     public fixed uint fsUsb[4];
     public fixed uint fsCsb[2];
+}
+
+/// <summary>The <c>RGBQUAD</c> struct (wingdi.h).</summary>
+public unsafe partial struct RGBQUAD
+{
+    public byte rgbBlue;
+    public byte rgbGreen;
+    public byte rgbRed;
+    public byte rgbReserved;
 }
 
 /// <summary>The <c>PALETTEENTRY</c> struct (wtypes.h).</summary>

@@ -13,7 +13,7 @@ ids = collections.Counter()
 qual = collections.defaultdict(set)      # NAME -> classes it is qualified with (X.NAME)
 bare_imports = collections.defaultdict(set)
 winrt_used = set()   # NAME -> union of the using-static classes of the files that use it bare
-for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     s = open(f, encoding='utf-8', errors='replace').read()
     if 'TerraFX' not in s and '005_' not in f:
         continue
@@ -30,7 +30,7 @@ for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
         bare_imports[b] |= imps | {'(bare)'}
 
 static_imports = collections.Counter()
-for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     for ns_, cls_ in re.findall(r'using static TerraFX\.Interop\.(Windows|DirectX)\.(\w+);', open(f, encoding='utf-8', errors='replace').read()):
         static_imports[(ns_, cls_)] += 1
 static_class_ns = {}
@@ -143,7 +143,7 @@ for _src, _dst in RENAMED.items():
 for n in ('IUnknown', 'IStream'):
     pass
 declared = set()
-for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     if '005_' in f or f.endswith(('PinvokeStructs.cs', 'DirectWrite/x64.cs')): continue
     s = open(f, encoding='utf-8', errors='replace').read()
     declared.update(re.findall(r'\b(?:class|struct|enum|interface|record|delegate\s+\w+)\s+(\w+)', s))
@@ -655,7 +655,7 @@ texts = collections.defaultdict(list)   # (ns, kind) -> texts
 # functions: only names called as Win32 functions, qualified with the Windows/DirectX class
 # (or an alias of it) or bare in a file that imports that class with using static
 called = set()
-for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     s_ = open(f, encoding='utf-8', errors='replace').read()
     if 'TerraFX' not in s_:
         continue
