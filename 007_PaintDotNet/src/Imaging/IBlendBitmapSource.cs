@@ -1,19 +1,16 @@
-using System.Numerics;
-using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Imaging;
 
-internal interface IBlendBitmapSource<TPixel>
-    : IBlendBitmapSource
-    where TPixel : unmanaged, INaturalPixelInfo
+/// <summary>
+/// Every member calls VerifyNotDisposed before it touches InnerRef. After this reference is
+/// released, calls fail here instead of reaching the shared source.
+/// </summary>
+public interface IBlendBitmapSource
+    : IBitmapSource
 {
-    /// <summary>
-    /// The typed members back the untyped interface members, so implementers supply only the typed
-    /// ones.
-    /// </summary>
-    IBitmapSource<TPixel> Destination { get; }
-    IBitmapSource<TPixel> Source { get; }
+    IBitmapSource Destination { get; }
 
-    IBitmapSource IBlendBitmapSource.Destination => Destination;
-    IBitmapSource IBlendBitmapSource.Source => Source;
+    IBitmapSource Source { get; }
+
+    ColorBlendMode BlendMode { get; }
 }

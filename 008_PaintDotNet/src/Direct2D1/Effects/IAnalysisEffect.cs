@@ -1,0 +1,54 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Direct2D1;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Versioning;
+using System;
+
+namespace PaintDotNet.Direct2D1.Effects;
+
+// Members as forwarded by IAnalysisEffectProxy.cs.
+public interface IAnalysisEffect
+    : IInternalImpl
+{
+    int InputCount { get; set; }
+
+    IDeviceImage GetInput(int index);
+
+    bool IsInputSet(int index);
+
+    void SetInput(int index, IDeviceImage input, bool invalidate = true);
+
+    IDirect2DFactory Factory { get; }
+
+    unsafe global::TerraFX.Interop.Windows.HRESULT GetFactory(global::TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7);
+
+    int PropertyCount { get; }
+
+    void GetValue(int index, DeviceEffectPropertyType type, Span<byte> data);
+
+    void GetValueByName(string name, DeviceEffectPropertyType type, Span<byte> data);
+
+    IObjectRef GetValueRef(int index, DeviceEffectPropertyType type, Type interfaceType);
+
+    unsafe global::TerraFX.Interop.Windows.HRESULT GetValueRef(int index, DeviceEffectPropertyType type, Guid* iid, void** ppValueRef);
+
+    IObjectRef GetValueRefByName(string name, DeviceEffectPropertyType type, Type interfaceType);
+
+    void SetValue(int index, DeviceEffectPropertyType type, ReadOnlySpan<byte> data);
+
+    void SetValueByName(string name, DeviceEffectPropertyType type, ReadOnlySpan<byte> data);
+
+    void SetValueRef(int index, DeviceEffectPropertyType type, IObjectRef valueRef);
+
+    void SetValueRefByName(string name, DeviceEffectPropertyType type, IObjectRef valueRef);
+
+    bool TryGetPropertyIndex(string name, out int index);
+
+    bool TryGetPropertyName(int index, [NotNullWhen(true)] out string? name);
+
+    bool TryGetPropertyType(int index, out DeviceEffectPropertyType type);
+
+    bool TryGetSubProperties(int index, [NotNullWhen(true)] out IDeviceEffectProperties? subProperties);
+
+    bool TryGetValueSize(int index, out int size);
+}

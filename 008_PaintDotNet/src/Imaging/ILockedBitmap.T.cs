@@ -1,0 +1,14 @@
+using PaintDotNet.Rendering;
+using System.Diagnostics.CodeAnalysis;
+using System.Diagnostics.Contracts;
+using System.Numerics;
+using System;
+
+namespace PaintDotNet.Imaging;
+
+// Members as forwarded by GeneratedProxies.cs.
+internal interface ILockedBitmap<TPixel>
+    : ILockedBitmap, IBitmap<TPixel>, IBitmap, IBitmapSource, IBitmapLock<TPixel>, IBitmapLock, IBitmapCreateWindow, IBitmapSourceCreateClipper
+    where TPixel : unmanaged, INaturalPixelInfo
+{
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
+
+namespace PaintDotNet.Direct2D1;
+
+/// <summary>
+/// Forwards every IDynamicImage member to the wrapped image, checking on each call that this
+/// wrapper has not been released.
+/// </summary>
+public interface IDynamicImage
+    : IInternalImpl
+{
+    int InputCount { get; set; }
+
+    int MaxInputCount { get; }
+
+    int MinInputCount { get; }
+
+    BufferPrecision Precision { get; set; }
+
+    IDeviceImage GetInput(int index);
+
+    IDynamicImageInputInfo GetInputInfo(int index);
+
+    IDynamicImagePropertyInfo GetPropertyInfo(string propertyName);
+
+    IReadOnlyList<IDynamicImagePropertyInfo> GetPropertyInfos();
+
+    void GetValue(string propertyName, Span<byte> value);
+
+    object GetValueObject(string propertyName);
+
+    int GetValueSize(string propertyName);
+
+    void SetInput(int index, IDeviceImage image);
+
+    void SetValue(string propertyName, ReadOnlySpan<byte> value);
+
+    void SetValueObject(string propertyName, object value);
+
+    IDirect2DFactory Factory { get; }
+
+    unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7);
+}
