@@ -3,9 +3,7 @@ using System.Diagnostics;
 
 namespace PaintDotNet.Animation;
 
-/// <summary>
-/// Declares no members beyond the constructor, which checks the wrapped library before wrapping it.
-/// </summary>
+// Members as forwarded by IAnimationTransitionLibraryProxy.cs.
 public interface IAnimationTransitionLibrary
     : IObjectRef
 {

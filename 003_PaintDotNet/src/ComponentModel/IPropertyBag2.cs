@@ -3,10 +3,7 @@ using System;
 
 namespace PaintDotNet.ComponentModel;
 
-/// <summary>
-/// Forwards property bag reads and writes to the wrapped reference, checking disposal on every
-/// call.
-/// </summary>
+// Members as forwarded by IPropertyBag2Proxy.cs.
 public interface IPropertyBag2
     : IInternalImpl
 {

@@ -5,9 +5,7 @@ using System;
 
 namespace PaintDotNet.ComponentModel;
 
-/// <summary>
-/// Forwards string enumeration to the wrapped reference, refusing use after disposal.
-/// </summary>
+// Members as forwarded by IStringEnumerableProxy.cs.
 public interface IStringEnumerable
     : IEnumerable, IInternalImpl
 {

@@ -2,9 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace PaintDotNet.ComponentModel;
 
-/// <summary>
-/// Forwards each string enumerator operation to the wrapped reference after a disposal check.
-/// </summary>
+// Members as forwarded by IStringEnumeratorProxy.cs.
 public interface IStringEnumerator
     : IObjectRef
 {

@@ -1,9 +1,7 @@
 
 namespace PaintDotNet.Direct2D1;
 
-/// <summary>
-/// Wrapper for a Direct2D resource. It only exposes the factory that owns it.
-/// </summary>
+// Members as forwarded by IDirect2DResourceProxy.cs.
 public interface IDirect2DResource
     : IFactoryProperty, IInternalImpl
 {

@@ -2,9 +2,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1;
 
-/// <summary>
-/// Wraps a 3D lookup table, which exposes only its factory beyond the common internal member.
-/// </summary>
+// Members as forwarded by Direct2DObjectProxies.cs.
 public interface ILookupTable3D
     : IFactoryProperty, IInternalImpl
 {

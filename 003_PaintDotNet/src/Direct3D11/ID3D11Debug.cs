@@ -2,10 +2,7 @@ using System;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// Wraps a debug interface so that each call first checks this wrapper has not been disposed and
-/// only then reaches the wrapped object.
-/// </summary>
+// Members as forwarded by ID3D11DebugProxy.cs.
 internal interface ID3D11Debug
     : IInternalImpl
 {

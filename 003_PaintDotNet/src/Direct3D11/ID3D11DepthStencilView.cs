@@ -2,9 +2,7 @@ using System;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// Each member checks that this wrapper is not disposed before it forwards to the wrapped view.
-/// </summary>
+// Members as forwarded by ID3D11DepthStencilViewProxy.cs.
 internal interface ID3D11DepthStencilView
     : IInternalImpl, ID3D11DeviceChild
 {

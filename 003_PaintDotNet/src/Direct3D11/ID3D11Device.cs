@@ -6,10 +6,7 @@ using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// Every member runs the disposal check first and then forwards. Objects created through the device
-/// are returned just as the wrapped device returns them.
-/// </summary>
+// Members as forwarded by ID3D11DeviceProxy.cs.
 internal interface ID3D11Device
     : IInternalImpl
 {

@@ -6,10 +6,7 @@ using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// This wraps the newer device interface. It repeats every member of the base device with the same
-/// check-then-forward pattern and adds the newer context property.
-/// </summary>
+// Members as forwarded by ID3D11Device1Proxy.cs.
 internal interface ID3D11Device1
     : IInternalImpl, ID3D11Device
 {

@@ -5,11 +5,7 @@ using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// Wraps an ID3D11Device4 so that every member first checks that this wrapper has not been released
-/// and then forwards to the wrapped object with the arguments unchanged. Members from base
-/// interfaces are reached by casting InnerRef up to the interface that declares them.
-/// </summary>
+// Members as forwarded by ID3D11Device4Proxy.cs.
 internal interface ID3D11Device4
     : ID3D11Device1, ID3D11Device, IInternalImpl
 {

@@ -4,10 +4,7 @@ using System;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// Forwards every device-context call to the wrapped context, and refuses each one with a
-/// disposal check once this wrapper has been released.
-/// </summary>
+// Members as forwarded by ID3D11DeviceContext4Proxy.cs.
 internal interface ID3D11DeviceContext4
     : ID3D11DeviceContext1, ID3D11DeviceContext, IInternalImpl, ID3D11DeviceContext3
 {

@@ -2,10 +2,7 @@ using System;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// Wrapper for an input layout that has no members of its own. It adds only the disposal
-/// checks.
-/// </summary>
+// Members as forwarded by ID3D11InputLayoutProxy.cs.
 internal interface ID3D11InputLayout
     : IInternalImpl, ID3D11DeviceChild
 {

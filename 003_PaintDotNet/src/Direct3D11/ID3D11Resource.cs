@@ -2,9 +2,7 @@ using System;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// Wrapper for a generic resource with no extra members. Only the disposal checks are added.
-/// </summary>
+// Members as forwarded by ID3D11ResourceProxy.cs.
 internal interface ID3D11Resource
     : IInternalImpl, ID3D11DeviceChild
 {

@@ -2,9 +2,7 @@ using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Wraps the debug interface. Every call passes a disposal check before it is forwarded.
-/// </summary>
+// Members as forwarded by IDxgiDebugProxy.cs.
 public interface IDxgiDebug
     : IInternalImpl
 {

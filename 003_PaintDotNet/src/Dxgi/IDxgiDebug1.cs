@@ -2,9 +2,7 @@ using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Wraps IDxgiDebug1 and adds per-thread leak-tracking control on top of ReportLiveObjects.
-/// </summary>
+// Members as forwarded by IDxgiDebug1Proxy.cs.
 public interface IDxgiDebug1
     : IDxgiDebug, IInternalImpl
 {

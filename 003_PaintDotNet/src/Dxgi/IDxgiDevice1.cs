@@ -2,10 +2,7 @@ using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Wraps IDxgiDevice1. The members it inherits are reached by casting InnerRef to IDxgiDevice or
-/// IDxgiObject.
-/// </summary>
+// Members as forwarded by IDxgiDevice1Proxy.cs.
 internal interface IDxgiDevice1
     : IDxgiDevice, IDxgiObject, IInternalImpl
 {

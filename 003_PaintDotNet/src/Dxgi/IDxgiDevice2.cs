@@ -2,10 +2,7 @@ using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Wraps IDxgiDevice2. Each inherited member is forwarded through a cast to the interface that
-/// declares it.
-/// </summary>
+// Members as forwarded by IDxgiDevice2Proxy.cs.
 internal interface IDxgiDevice2
     : IDxgiDevice, IDxgiObject, IInternalImpl, IDxgiDevice1
 {

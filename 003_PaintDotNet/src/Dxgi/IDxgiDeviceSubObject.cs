@@ -5,9 +5,7 @@ using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Wraps a device sub-object and forwards GetDevice and GetParent once the disposal check passes.
-/// </summary>
+// Members as forwarded by IDxgiDeviceSubObjectProxy.cs.
 public interface IDxgiDeviceSubObject
     : IDxgiObject, IInternalImpl
 {

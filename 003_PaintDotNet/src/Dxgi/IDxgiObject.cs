@@ -1,5 +1,4 @@
 using PaintDotNet.ComponentModel;
-using PointerToolkit.TerraFX.Interop.Windows;
 using System.ComponentModel;
 using System.Threading;
 using System;

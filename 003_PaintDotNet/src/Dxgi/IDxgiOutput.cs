@@ -7,5 +7,5 @@ namespace PaintDotNet.Dxgi;
 public interface IDxgiOutput
     : IDxgiObject, IInternalImpl
 {
-    internal PaintDotNet.Dxgi.DxgiOutputDescription Description { get; }
+    internal global::PaintDotNet.Dxgi.DxgiOutputDescription Description { get; }
 }

@@ -2,9 +2,7 @@ using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Adds no members of its own over IDxgiOutput. It forwards the inherited ones.
-/// </summary>
+// Members as forwarded by IDxgiOutput1Proxy.cs.
 public interface IDxgiOutput1
     : IDxgiOutput, IDxgiObject, IInternalImpl
 {

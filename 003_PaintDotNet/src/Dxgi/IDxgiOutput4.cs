@@ -4,10 +4,7 @@ using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Adds a colour-space overlay query on top of the version-3 members. Each inherited member is
-/// forwarded through the interface version that declares it.
-/// </summary>
+// Members as forwarded by IDxgiOutput4Proxy.cs.
 public interface IDxgiOutput4
     : IDxgiOutput3, IDxgiOutput2, IDxgiOutput, IDxgiObject, IInternalImpl
 {

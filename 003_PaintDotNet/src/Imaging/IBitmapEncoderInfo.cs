@@ -4,11 +4,7 @@ using System;
 
 namespace PaintDotNet.Imaging;
 
-/// <summary>
-/// Forwarding wrapper for an IBitmapEncoderInfo. Besides its own members, it exposes the codec and
-/// component properties by reading them through IBitmapCodecInfo and IImagingComponentInfo casts of
-/// the wrapped object.
-/// </summary>
+// Members as forwarded by IBitmapEncoderInfoProxy.cs.
 public interface IBitmapEncoderInfo
     : IBitmapCodecInfo, IImagingComponentInfo, IInternalImpl
 {

@@ -3,9 +3,7 @@ using System;
 
 namespace PaintDotNet.Interop;
 
-/// <summary>
-/// Checks its own disposal before each forwarded member.
-/// </summary>
+// Members as forwarded by IComObjectRefProxyFactory.cs.
 internal interface IPersist
     : IComObjectRef
 {

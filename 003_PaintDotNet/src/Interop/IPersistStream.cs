@@ -3,9 +3,7 @@ using System;
 
 namespace PaintDotNet.Interop;
 
-/// <summary>
-/// Checks its own disposal before every forwarded member, including the inherited IPersist one.
-/// </summary>
+// Members as forwarded by IComObjectRefProxyFactory.cs.
 internal interface IPersistStream
     : IPersist
 {

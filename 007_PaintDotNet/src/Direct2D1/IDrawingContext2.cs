@@ -9,13 +9,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1;
 
-/// <summary>
-/// Forwards every member of IDrawingContext2 and the interfaces it inherits to InnerRef,
-/// unchanged and in the same argument order. It adds no checks, caching or state of its own, so
-/// any rule about arguments, call order or failure is the wrapped object's rule. Where
-/// inherited interfaces declare a member with the same name but a different return or parameter
-/// type, an explicit implementation or a cast on InnerRef picks the matching declaration.
-/// </summary>
+// Members as forwarded by DrawingContext2Proxy.cs.
 internal interface IDrawingContext2
     : IDeviceContext2, IDrawingContext1, IDeviceContext1, IDrawingContext, IDeviceContext, IRenderTarget, IFactoryProperty
 {

@@ -2,10 +2,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;
 
-/// <summary>
-/// This is the typed ICC bitmap wrapper. It exposes both the typed and the untyped Lock, and both
-/// check disposal before forwarding.
-/// </summary>
+// Members as forwarded by IIccBitmapProxy.2.cs.
 internal interface IIccBitmap<TPixel>
     : IIccBitmapSource, IBitmap<TPixel>, IBitmap, IBitmapSource
     where TPixel : unmanaged, INaturalPixelInfo

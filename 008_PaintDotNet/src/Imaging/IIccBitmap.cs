@@ -2,10 +2,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;
 
-/// <summary>
-/// This wrapper forwards both reads and writes, such as Resolution, SetPalette and Lock, to a
-/// color-managed bitmap after a disposal check.
-/// </summary>
+// Members as forwarded by IIccBitmapProxy.cs.
 internal interface IIccBitmap
     : IIccBitmapSource, IBitmap, IBitmapSource
 {

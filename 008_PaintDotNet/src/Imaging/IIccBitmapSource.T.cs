@@ -1,10 +1,7 @@
 
 namespace PaintDotNet.Imaging;
 
-/// <summary>
-/// This is the typed variant of the ICC source wrapper. It forwards the same members after a
-/// disposal check.
-/// </summary>
+// Members as forwarded by IIccBitmapSourceProxy.2.cs.
 internal interface IIccBitmapSource<TPixel>
     : IIccBitmapSource, IBitmapSource
     where TPixel : unmanaged, INaturalPixelInfo

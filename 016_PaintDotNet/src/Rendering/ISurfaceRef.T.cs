@@ -4,9 +4,7 @@ using System.Runtime;
 
 namespace PaintDotNet.Rendering;
 
-/// <summary>
-/// A wrapper implementation around <see cref="ISurfaceRef{TPixel}"/>.
-/// </summary>
+// Members as forwarded by ISurfaceRefProxy.cs.
 public interface ISurfaceRef<TPixel>
     : IObjectRef
     where TPixel : unmanaged, INaturalPixelInfo

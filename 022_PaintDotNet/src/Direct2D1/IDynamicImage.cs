@@ -5,10 +5,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1;
 
-/// <summary>
-/// Forwards every IDynamicImage member to the wrapped image, checking on each call that this
-/// wrapper has not been released.
-/// </summary>
+// Members as forwarded by IDynamicImageProxy.cs.
 public interface IDynamicImage
     : IInternalImpl
 {

@@ -7,12 +7,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1;
 
-/// <summary>
-/// Forwards every member of the device context interfaces to the wrapped InnerRef, so a caller
-/// can hold and dispose this object wherever an IDeviceContext3 or any of its base interfaces
-/// is expected. The class keeps no drawing state of its own; every property read returns
-/// whatever the wrapped context holds at that moment.
-/// </summary>
+// Members as forwarded by DeviceContext3Proxy.cs.
 public interface IDeviceContext3
     : IDeviceContext2, IDeviceContext1, IDeviceContext, IRenderTarget, IResource, IDisposable, IIsDisposed, IFactoryProperty1, IFactoryProperty, IEffectFactory
 {

@@ -1,9 +1,7 @@
 
 namespace PaintDotNet.Direct2D1;
 
-/// <summary>
-/// Forwards the Factory members of an IResource to InnerRef.
-/// </summary>
+// Members as forwarded by ResourceProxy.cs.
 public interface IResource
     : IFactoryProperty
 {

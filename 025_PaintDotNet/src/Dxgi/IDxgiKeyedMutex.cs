@@ -3,10 +3,7 @@ using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Forwarding wrapper for a keyed mutex; it adds no locking, so acquire and release pairing is
-/// left to callers.
-/// </summary>
+// Members as forwarded by DxgiKeyedMutexProxy.cs.
 public interface IDxgiKeyedMutex
     : IDxgiDeviceSubObject
 {

@@ -2,10 +2,7 @@ using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.Imaging;
 
-/// <summary>
-/// Implements IImagingObject by relaying to the wrapped reference, so it can stand wherever an
-/// IImagingObject is expected.
-/// </summary>
+// Members as forwarded by ImagingObjectProxy.cs.
 public interface IImagingObject
     : IObjectRef
 {
