@@ -11,6 +11,7 @@ using PaintDotNet.Direct2D1;
 using PaintDotNet.Rendering;
 using PaintDotNet.Windows.Input;
 using DirectWritePixelSnapping = PaintDotNet.Windows.DirectWrite.PixelSnapping;
+using PaintDotNet.Direct2D;
 
 #nullable enable
 

@@ -10,5 +10,5 @@ public interface IAnimationStoryboardEventHandler
 {
     internal void OnStatusChanged(RefCreator<IAnimationStoryboard> storyboard, AnimationStoryboardStatus newStatus, AnimationStoryboardStatus previousStatus);
 
-    void OnUpdated(RefCreator<IAnimationStoryboard> storyboard);
+    internal void OnUpdated(RefCreator<IAnimationStoryboard> storyboard);
 }

@@ -7,5 +7,5 @@ namespace PaintDotNet.Animation;
 public interface IAnimationVariableChangeHandler
     : IObjectRef
 {
-    void OnValueChanged(RefCreator<IAnimationStoryboard> storyboard, RefCreator<IAnimationVariable> variable, double newValue, double previousValue);
+    internal void OnValueChanged(RefCreator<IAnimationStoryboard> storyboard, RefCreator<IAnimationVariable> variable, double newValue, double previousValue);
 }

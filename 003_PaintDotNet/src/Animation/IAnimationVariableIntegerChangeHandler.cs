@@ -7,5 +7,5 @@ namespace PaintDotNet.Animation;
 public interface IAnimationVariableIntegerChangeHandler
     : IObjectRef
 {
-    void OnIntegerValueChanged(RefCreator<IAnimationStoryboard> storyboard, RefCreator<IAnimationVariable> variable, int newValue, int previousValue);
+    internal void OnIntegerValueChanged(RefCreator<IAnimationStoryboard> storyboard, RefCreator<IAnimationVariable> variable, int newValue, int previousValue);
 }

@@ -1,3 +1,4 @@
+using PaintDotNet.Direct2D;
 namespace PaintDotNet.Direct2D1
 {
     internal static class AlphaModeExtensions

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Rendering;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

@@ -11,6 +11,7 @@ using PaintDotNet.Runtime;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.Windows;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

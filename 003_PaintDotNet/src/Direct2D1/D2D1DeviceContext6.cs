@@ -18,6 +18,7 @@ using TerraFX.Interop.Windows;
 using IUnknown = TerraFX.Interop.Windows.IUnknown;
 using TextMeasuringMode = PaintDotNet.DirectWrite.TextMeasuringMode;
 using Windows = TerraFX.Interop.Windows.Windows;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

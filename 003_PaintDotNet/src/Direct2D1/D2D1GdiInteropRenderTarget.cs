@@ -8,6 +8,7 @@ using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using static PaintDotNet.Interop.HRESULTExtensions;
 using static TerraFX.Interop.Windows.Windows;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -9,6 +9,7 @@ using static TerraFX.Interop.Windows.Windows;
 using TerraFX.Interop.DirectX;
 using BF = System.Reflection.BindingFlags;
 using PaintDotNet.Direct2D1.Proxies;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -1,6 +1,7 @@
 using PaintDotNet.Dxgi;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

@@ -3,6 +3,7 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
 using System.Collections.Generic;
 using System;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

@@ -1,6 +1,7 @@
 using PaintDotNet.Interop;
 using System.Collections.Generic;
 using TerraFX.Interop.DirectX;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

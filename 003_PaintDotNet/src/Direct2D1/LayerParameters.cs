@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
 using System.Runtime.CompilerServices;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Dxgi;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Imaging;
 

@@ -34,12 +34,6 @@ internal interface IAnimationService
 
     AnimationSeconds Time { get; }
 
-    event EventHandler PostUpdate;
-
-    event EventHandler PreUpdate;
-
-    event RenderingTooSlowEventHandler RenderingTooSlow;
-
     IAnimationTransition CreateTransition(IAnimationInterpolator interpolation);
 
     IAnimationTransition CreateAccelerateDecelerateTransition(AnimationSeconds duration, double finalValue, double accelerationRatio, double decelerationRatio);

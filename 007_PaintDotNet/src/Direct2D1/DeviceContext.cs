@@ -2,6 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using System.Runtime.CompilerServices;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -1,5 +1,6 @@
 using PaintDotNet.ComponentModel;
 using System.Runtime.CompilerServices;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

@@ -3,6 +3,7 @@ using PaintDotNet.DirectWrite;
 using PaintDotNet.Rendering;
 using PaintDotNet.SystemLayer;
 using System.Collections.Generic;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -1,6 +1,7 @@
 using PaintDotNet.Imaging;
 using PaintDotNet.ObjectModel;
 using System.Numerics;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

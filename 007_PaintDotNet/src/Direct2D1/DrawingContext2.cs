@@ -1,5 +1,6 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

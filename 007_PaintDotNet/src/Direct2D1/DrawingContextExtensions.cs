@@ -3,6 +3,7 @@ using PaintDotNet;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.DirectWrite;
 using PaintDotNet.Rendering;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -6,6 +6,7 @@ using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using System.Collections.Generic;
 using System;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

@@ -1,5 +1,6 @@
 using PaintDotNet.Rendering;
 using System;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

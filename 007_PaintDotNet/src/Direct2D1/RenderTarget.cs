@@ -2,6 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

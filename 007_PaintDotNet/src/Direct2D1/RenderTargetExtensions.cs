@@ -7,6 +7,7 @@ using PaintDotNet.Imaging;
 
 using PaintDotNet.Direct2D1;
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 

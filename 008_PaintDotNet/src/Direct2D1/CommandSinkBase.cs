@@ -2,6 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.DirectWrite;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

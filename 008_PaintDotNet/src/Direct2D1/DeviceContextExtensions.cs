@@ -9,6 +9,7 @@ using PaintDotNet.Rendering;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -10,6 +10,7 @@ using System;
 using System.IO;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
+using PaintDotNet.Direct2D;
 
 #pragma warning disable VSTHRD200 // Use "Async" suffix for async methods
 

@@ -9,6 +9,7 @@ using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using TerraFX.Interop.Windows;
 using DeviceContext = PaintDotNet.Direct2D1.DeviceContext;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -1,6 +1,7 @@
 using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using System.Numerics;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -9,6 +9,7 @@ using PaintDotNet.Windows;
 using System;
 using System.Windows;
 using System.Numerics;
+using AlphaMode = PaintDotNet.Direct2D.AlphaMode;
 
 namespace PaintDotNet.UI.Media
 {

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using PaintDotNet.Direct2D1;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.UI
 {

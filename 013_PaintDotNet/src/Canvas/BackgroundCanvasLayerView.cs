@@ -10,6 +10,7 @@ using PaintDotNet.Settings.App;
 using PaintDotNet.VisualStyling;
 using System;
 using System.Runtime.CompilerServices;
+using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 
 #nullable enable
 

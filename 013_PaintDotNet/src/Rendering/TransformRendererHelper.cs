@@ -6,6 +6,7 @@ using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering.Renderers;
 using PaintDotNet.Threading;
 using PaintDotNet.UI.Media;
+using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 
 namespace PaintDotNet.Rendering;
 

@@ -16,6 +16,7 @@ using System;
 using System.Collections.Concurrent;
 using CommunityToolkit.HighPerformance;
 using PaintDotNet.Settings.App;
+using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 
 namespace PaintDotNet.Rendering;
 

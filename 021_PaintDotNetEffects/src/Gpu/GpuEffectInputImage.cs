@@ -3,6 +3,7 @@ using PaintDotNet.Direct2D1;
 using PaintDotNet.Interop;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
+using AlphaMode = PaintDotNet.Direct2D.AlphaMode;
 
 namespace PaintDotNet.Effects.Gpu
 {

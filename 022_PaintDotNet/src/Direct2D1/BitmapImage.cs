@@ -14,6 +14,7 @@ using TerraFX.Interop.DirectX;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
 using W = TerraFX.Interop.Windows.Windows;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

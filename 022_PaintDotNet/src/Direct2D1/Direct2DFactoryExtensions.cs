@@ -10,6 +10,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using CommunityToolkit.HighPerformance;
 using WpfGeometry = System.Windows.Media.Geometry;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

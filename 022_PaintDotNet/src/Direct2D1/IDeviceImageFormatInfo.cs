@@ -2,6 +2,7 @@ using PaintDotNet.Direct2D1.Interop;
 using PaintDotNet.Rendering;
 using System.Diagnostics.CodeAnalysis;
 using TerraFX.Interop.DirectX;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -4,6 +4,7 @@ using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -4,6 +4,7 @@ using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using System.Collections.Generic;
 using System;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 
@@ -13,7 +14,7 @@ public interface IDeviceContext3
 {
     PrimitiveBlend PrimitiveBlend { get; set; }
 
-    IImageSourceFromBitmapSource CreateImageSourceFromBitmapSource(IBitmapSource bitmapSource, ImageSourceLoadingOptions options, AlphaMode alphaMode);
+    internal IImageSourceFromBitmapSource CreateImageSourceFromBitmapSource(IBitmapSource bitmapSource, ImageSourceLoadingOptions options, AlphaMode alphaMode);
 
     internal ITransformedImageSource CreateTransformedImageSource(IImageSource source, TransformedImageSourceProperties properties);
 

@@ -2,6 +2,7 @@ using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using System.Collections.Generic;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 
@@ -11,7 +12,7 @@ public interface IDeviceContext4
 {
     PrimitiveBlend PrimitiveBlend { get; set; }
 
-    IImageSourceFromBitmapSource CreateImageSourceFromBitmapSource(IBitmapSource bitmapSource, ImageSourceLoadingOptions options, AlphaMode alphaMode);
+    internal IImageSourceFromBitmapSource CreateImageSourceFromBitmapSource(IBitmapSource bitmapSource, ImageSourceLoadingOptions options, AlphaMode alphaMode);
 
     internal ITransformedImageSource CreateTransformedImageSource(IImageSource source, TransformedImageSourceProperties properties);
 

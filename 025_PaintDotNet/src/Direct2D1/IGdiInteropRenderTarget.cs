@@ -1,6 +1,7 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PaintDotNet.Interop;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

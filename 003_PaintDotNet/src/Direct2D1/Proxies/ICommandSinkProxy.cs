@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.Rendering;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 /// <summary>

@@ -13,6 +13,7 @@ using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 
 using HResult = TerraFX.Interop.Windows.HRESULT;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 

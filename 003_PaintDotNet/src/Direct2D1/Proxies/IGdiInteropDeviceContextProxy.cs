@@ -2,6 +2,7 @@ using System;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Rendering;
 using System.Runtime.CompilerServices;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 

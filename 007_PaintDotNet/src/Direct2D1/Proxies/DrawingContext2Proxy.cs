@@ -16,6 +16,7 @@ using PaintDotNet.Imaging;
 using PaintDotNet.Interop;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies
 {

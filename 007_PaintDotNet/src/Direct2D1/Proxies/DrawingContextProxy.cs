@@ -9,6 +9,7 @@ using PaintDotNet.Interop;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using System.Runtime.CompilerServices;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies
 {

@@ -1,6 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using C = PaintDotNet.Direct2D1.Effects.DeviceEffectIDs;
 using P = PaintDotNet.Direct2D1.Effects.EdgeDetectionProperty;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Effects;
 

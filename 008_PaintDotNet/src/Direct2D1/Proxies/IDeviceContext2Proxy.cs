@@ -9,6 +9,7 @@ using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 

@@ -12,6 +12,7 @@ using PaintDotNet.ObjectModel;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies
 {

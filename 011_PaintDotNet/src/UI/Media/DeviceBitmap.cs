@@ -6,6 +6,7 @@ using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using System;
 using System.Windows;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.UI.Media
 {

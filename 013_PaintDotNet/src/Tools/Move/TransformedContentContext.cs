@@ -19,6 +19,7 @@ using System.Collections.Frozen;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Tools.Move;
 

@@ -3,6 +3,7 @@ using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using PaintDotNet.Threading;
 using PaintDotNet.UI.Media;
+using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 
 namespace PaintDotNet.Tools.Move
 {

@@ -15,6 +15,7 @@ using System.Runtime.Versioning;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.Windows;
+using AlphaMode = PaintDotNet.Direct2D.AlphaMode;
 
 namespace PaintDotNet.Effects.Gpu.Proxies;
 /// <summary>

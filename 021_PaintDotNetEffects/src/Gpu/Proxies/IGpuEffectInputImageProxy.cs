@@ -14,6 +14,7 @@ using System.Runtime.Versioning;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.Windows;
+using AlphaMode = PaintDotNet.Direct2D.AlphaMode;
 namespace PaintDotNet.Effects.Gpu.Proxies;
 /// <summary>
 /// The cast throws InvalidCastException if the reference is not an IGpuEffectInputImage.

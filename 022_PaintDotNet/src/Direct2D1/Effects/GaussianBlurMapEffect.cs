@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Direct2D1.Effects;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Effects;
 

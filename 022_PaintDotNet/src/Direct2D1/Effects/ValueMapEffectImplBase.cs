@@ -2,6 +2,7 @@ using PaintDotNet.Rendering;
 using PaintDotNet.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Effects;
 

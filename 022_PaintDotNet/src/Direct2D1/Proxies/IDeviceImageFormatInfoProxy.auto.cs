@@ -3,6 +3,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 

@@ -5,6 +5,7 @@ using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies
 {

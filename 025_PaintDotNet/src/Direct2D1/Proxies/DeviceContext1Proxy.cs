@@ -2,6 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Rendering;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies
 {

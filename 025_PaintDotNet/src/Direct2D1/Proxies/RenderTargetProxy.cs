@@ -6,6 +6,7 @@ using PaintDotNet.DirectWrite;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Proxies
 {
