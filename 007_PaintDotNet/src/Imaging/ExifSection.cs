@@ -1,0 +1,22 @@
+namespace PaintDotNet.Imaging;
+
+/// <summary>
+/// The directory (IFD) of an EXIF block that a tag belongs to.
+/// </summary>
+public enum ExifSection
+{
+    /// <summary>Not one of the known directories.</summary>
+    Unknown = 0,
+
+    /// <summary>The main directory (IFD0), which describes the image.</summary>
+    Image = 1,
+
+    /// <summary>The EXIF sub-directory, which describes how the photo was taken.</summary>
+    Photo = 2,
+
+    /// <summary>The GPS sub-directory.</summary>
+    GpsInfo = 3,
+
+    /// <summary>The interoperability sub-directory.</summary>
+    Interop = 4
+}
