@@ -7,7 +7,7 @@ namespace PaintDotNet.ComponentModel;
 
 // Members as forwarded by IObjectRefEnumerableProxy.cs.
 public interface IObjectRefEnumerable
-    : IEnumerable, IInternalImpl
+    : IEnumerable, IInternalImpl, IObjectRef
 {
     IEnumerator<IObjectRef> GetEnumerator();
 }

@@ -5,7 +5,7 @@ namespace PaintDotNet.ComponentModel;
 
 // Members as forwarded by IPropertyBag2Proxy.cs.
 public interface IPropertyBag2
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     int Count { get; }
 

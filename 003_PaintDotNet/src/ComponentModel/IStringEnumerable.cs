@@ -7,7 +7,7 @@ namespace PaintDotNet.ComponentModel;
 
 // Members as forwarded by IStringEnumerableProxy.cs.
 public interface IStringEnumerable
-    : IEnumerable, IInternalImpl
+    : IEnumerable, IInternalImpl, IObjectRef
 {
     IEnumerator<string> GetEnumerator();
 }

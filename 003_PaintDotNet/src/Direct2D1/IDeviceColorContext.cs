@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
 using System;
 
@@ -5,7 +6,7 @@ namespace PaintDotNet.Direct2D1;
 
 // Members as forwarded by IDeviceColorContextProxy.cs.
 public interface IDeviceColorContext
-    : IFactoryProperty, IInternalImpl
+    : IFactoryProperty, IInternalImpl, IObjectRef
 {
     DeviceColorSpace ColorSpace { get; }
 

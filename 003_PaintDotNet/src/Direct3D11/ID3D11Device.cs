@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using PaintDotNet.Dxgi;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
@@ -8,7 +9,7 @@ namespace PaintDotNet.Direct3D11;
 
 // Members as forwarded by ID3D11DeviceProxy.cs.
 internal interface ID3D11Device
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     ID3D11Buffer CreateBuffer(in D3D11BufferDesc desc, ReadOnlySpan<D3D11SubresourceData> initialData);
 

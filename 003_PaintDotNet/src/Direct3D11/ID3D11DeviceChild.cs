@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System;
 
@@ -5,6 +6,6 @@ namespace PaintDotNet.Direct3D11;
 
 // Members as forwarded by ID3D11DeviceChildProxy.cs.
 internal interface ID3D11DeviceChild
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
 }

@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using System.Buffers;
 using System;
 
@@ -5,6 +6,6 @@ namespace PaintDotNet.Direct3D11;
 
 // Members as forwarded by ID3D11ViewProxy.cs.
 internal interface ID3D11View
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
 }

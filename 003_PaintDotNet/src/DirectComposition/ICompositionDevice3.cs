@@ -1,8 +1,9 @@
+using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.DirectComposition;
 
 // Members as forwarded by ICompositionDevice3Proxy.cs.
 internal interface ICompositionDevice3
-    : ICompositionDevice2
+    : ICompositionDevice2, IObjectRef
 {
 }

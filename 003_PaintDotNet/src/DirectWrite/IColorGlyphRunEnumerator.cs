@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using System.Collections.Generic;
 using System.Collections;
 using System;
@@ -6,6 +7,6 @@ namespace PaintDotNet.DirectWrite;
 
 // Members as forwarded by IColorGlyphRunEnumeratorProxy.cs.
 internal interface IColorGlyphRunEnumerator
-    : IInternalImpl, IEnumerator<ColorGlyphRun>, IEnumerator
+    : IInternalImpl, IEnumerator<ColorGlyphRun>, IEnumerator, IObjectRef
 {
 }

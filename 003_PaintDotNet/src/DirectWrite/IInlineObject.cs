@@ -6,7 +6,7 @@ namespace PaintDotNet.DirectWrite;
 
 // Members as forwarded by DirectWrite.Proxies.cs.
 public interface IInlineObject
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     BreakCondition BreakConditionAfter { get; }
 

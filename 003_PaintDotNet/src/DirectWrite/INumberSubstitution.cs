@@ -1,9 +1,10 @@
+using PaintDotNet.ComponentModel;
 using System;
 
 namespace PaintDotNet.DirectWrite;
 
 // Members as forwarded by DirectWrite.Proxies.cs.
 public interface INumberSubstitution
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
 }

@@ -1,10 +1,11 @@
+using PaintDotNet.ComponentModel;
 using System;
 
 namespace PaintDotNet.Dxgi;
 
 // Members as forwarded by IDxgiDebugProxy.cs.
 public interface IDxgiDebug
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     void ReportLiveObjects(Guid apiid, DxgiDebugReportLiveObjectsFlags flags);
 }

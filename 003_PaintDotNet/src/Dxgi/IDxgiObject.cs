@@ -7,7 +7,7 @@ namespace PaintDotNet.Dxgi;
 
 // Members as forwarded by IDxgiObjectProxy.cs.
 public interface IDxgiObject
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     IObjectRef GetParent();
 }

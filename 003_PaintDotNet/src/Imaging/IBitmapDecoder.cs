@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using System.Collections.Generic;
 using System.IO;
 using System;
@@ -6,7 +7,7 @@ namespace PaintDotNet.Imaging;
 
 // Members as forwarded by IBitmapDecoderProxy.cs.
 public interface IBitmapDecoder
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     IReadOnlyList<IColorContext> ColorContexts { get; }
 

@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using System.IO;
 using System;
 
@@ -5,7 +6,7 @@ namespace PaintDotNet.Imaging;
 
 // Members as forwarded by IBitmapEncoderProxy.cs.
 public interface IBitmapEncoder
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     ContainerFormat ContainerFormat { get; }
 

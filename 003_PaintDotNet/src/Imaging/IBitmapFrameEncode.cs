@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using PaintDotNet.Rendering;
 using PaintDotNet;
 using System;
@@ -8,7 +9,7 @@ namespace PaintDotNet.Imaging;
 /// Performs the encoding of an individual image frame.
 /// </summary>
 public interface IBitmapFrameEncode
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     IMetadataQueryWriter? Metadata { get; }
 

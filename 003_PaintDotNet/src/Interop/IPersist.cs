@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using System.IO;
 using System;
 
@@ -5,7 +6,7 @@ namespace PaintDotNet.Interop;
 
 // Members as forwarded by IComObjectRefProxyFactory.cs.
 internal interface IPersist
-    : IComObjectRef
+    : IComObjectRef, IObjectRef
 {
     Guid ClassID { get; }
 }

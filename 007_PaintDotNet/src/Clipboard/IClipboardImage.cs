@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using System;
@@ -6,7 +7,7 @@ namespace PaintDotNet.Clipboard;
 
 // Members as forwarded by IClipboardImageProxyFactory.cs.
 public interface IClipboardImage
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     IColorContext ColorContext { get; }
 

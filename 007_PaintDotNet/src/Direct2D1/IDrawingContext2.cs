@@ -12,7 +12,7 @@ namespace PaintDotNet.Direct2D1;
 
 // Members as forwarded by DrawingContext2Proxy.cs.
 internal interface IDrawingContext2
-    : IDeviceContext2, IDrawingContext1, IDeviceContext1, IDrawingContext, IDeviceContext, IRenderTarget, IFactoryProperty
+    : IDeviceContext2, IDrawingContext1, IDeviceContext1, IDrawingContext, IDeviceContext, IRenderTarget, IFactoryProperty, IObjectRef
 {
     IDeviceContext2 GetDeviceContext();
 

@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using System;
 using PaintDotNet.Direct2D;
 
@@ -5,7 +6,7 @@ namespace PaintDotNet.Direct2D1;
 
 // Members as forwarded by Direct2D1ObjectRefProxyFactories.cs.
 public interface IBitmapImage
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     IDirect2DFactory Factory { get; }
 

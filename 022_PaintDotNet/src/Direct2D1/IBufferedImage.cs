@@ -1,10 +1,11 @@
+using PaintDotNet.ComponentModel;
 using System;
 
 namespace PaintDotNet.Direct2D1;
 
 // Members as forwarded by Direct2D1ObjectRefProxyFactories.cs.
 public interface IBufferedImage
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     IDirect2DFactory Factory { get; }
 

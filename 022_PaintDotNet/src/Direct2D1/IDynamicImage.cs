@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using System.Collections.Generic;
 using System;
 using TerraFX.Interop.DirectX;
@@ -7,7 +8,7 @@ namespace PaintDotNet.Direct2D1;
 
 // Members as forwarded by IDynamicImageProxy.cs.
 public interface IDynamicImage
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     int InputCount { get; set; }
 

@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 
 // Members as forwarded by IAnalysisEffectProxy.cs.
 public interface IAnalysisEffect
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     int InputCount { get; set; }
 

@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 
 // Members as forwarded by ColorManagementEffect.cs.
 public interface IColorManagementEffect
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     internal ColorManagementEffect.Props Properties { get; }
 
