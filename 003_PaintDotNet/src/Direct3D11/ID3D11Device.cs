@@ -1,3 +1,4 @@
+using PaintDotNet.ComponentModel;
 using PaintDotNet.Dxgi;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
@@ -6,12 +7,9 @@ using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.Direct3D11;
 
-/// <summary>
-/// Every member runs the disposal check first and then forwards. Objects created through the device
-/// are returned just as the wrapped device returns them.
-/// </summary>
+// Members as forwarded by ID3D11DeviceProxy.cs.
 internal interface ID3D11Device
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     ID3D11Buffer CreateBuffer(in D3D11BufferDesc desc, ReadOnlySpan<D3D11SubresourceData> initialData);
 

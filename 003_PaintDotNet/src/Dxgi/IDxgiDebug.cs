@@ -1,12 +1,11 @@
+using PaintDotNet.ComponentModel;
 using System;
 
 namespace PaintDotNet.Dxgi;
 
-/// <summary>
-/// Wraps the debug interface. Every call passes a disposal check before it is forwarded.
-/// </summary>
+// Members as forwarded by IDxgiDebugProxy.cs.
 public interface IDxgiDebug
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     void ReportLiveObjects(Guid apiid, DxgiDebugReportLiveObjectsFlags flags);
 }

@@ -1,5 +1,4 @@
 using PaintDotNet.ComponentModel;
-using PointerToolkit.TerraFX.Interop.Windows;
 using System.ComponentModel;
 using System.Threading;
 using System;
@@ -8,7 +7,7 @@ namespace PaintDotNet.Dxgi;
 
 // Members as forwarded by IDxgiObjectProxy.cs.
 public interface IDxgiObject
-    : IInternalImpl
+    : IInternalImpl, IObjectRef
 {
     IObjectRef GetParent();
 }

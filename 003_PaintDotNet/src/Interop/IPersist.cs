@@ -1,13 +1,12 @@
+using PaintDotNet.ComponentModel;
 using System.IO;
 using System;
 
 namespace PaintDotNet.Interop;
 
-/// <summary>
-/// Checks its own disposal before each forwarded member.
-/// </summary>
+// Members as forwarded by IComObjectRefProxyFactory.cs.
 internal interface IPersist
-    : IComObjectRef
+    : IComObjectRef, IObjectRef
 {
     Guid ClassID { get; }
 }
