@@ -9,16 +9,17 @@ namespace PaintDotNet;
 public static class EquatableUtil
 {
     /// <summary>True when <paramref name="obj"/> is a <typeparamref name="T"/> equal to <paramref name="self"/>.</summary>
-    public static bool Equals<T>(T self, object? obj)
+    public static bool Equals<T>(in T self, object? obj)
         where T : IEquatable<T>
     {
         return obj is T other && self.Equals(other);
     }
 
     /// <summary>
-    /// The same test with the argument's static type given as well.
+    /// The same test with the argument's static type given as well; also callable as an extension
+    /// (<c>this.Equals&lt;T, object?&gt;(obj)</c>).
     /// </summary>
-    public static bool Equals<T, TOther>(T self, TOther? obj)
+    public static bool Equals<T, TOther>(this T self, TOther? obj)
         where T : IEquatable<T>
     {
         return obj is T other && self.Equals(other);

@@ -80,6 +80,10 @@ public struct ColorBgr32
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static implicit operator ColorBgr32(ColorBgr24 color) => new ColorBgr32(color.B, color.G, color.R) { x = 255 };
 
+    /// <summary>The same four bytes, alpha becoming the fourth byte.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static explicit operator ColorBgr32(ColorBgra32 color) => new ColorBgr32(color.B, color.G, color.R) { x = color.A };
+
     /// <summary>Swaps R and B; the fourth byte is kept.</summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static implicit operator ColorBgr32(ColorRgb32 color) => new ColorBgr32(color.B, color.G, color.R) { x = color.X };

@@ -56,11 +56,11 @@ public static class ColorComponentUtil
     public static ushort GetComponent0(this ulong value) => (ushort)(value >> 0);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static uint SetComponent0(uint value, byte component) =>
+    public static uint SetComponent0(this uint value, byte component) =>
         (value & ~(0xffu << 0)) | ((uint)component << 0);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static ulong SetComponent0(ulong value, ushort component) =>
+    public static ulong SetComponent0(this ulong value, ushort component) =>
         (value & ~(0xffffUL << 0)) | ((ulong)component << 0);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -70,11 +70,11 @@ public static class ColorComponentUtil
     public static ushort GetComponent1(this ulong value) => (ushort)(value >> 16);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static uint SetComponent1(uint value, byte component) =>
+    public static uint SetComponent1(this uint value, byte component) =>
         (value & ~(0xffu << 8)) | ((uint)component << 8);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static ulong SetComponent1(ulong value, ushort component) =>
+    public static ulong SetComponent1(this ulong value, ushort component) =>
         (value & ~(0xffffUL << 16)) | ((ulong)component << 16);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -84,11 +84,11 @@ public static class ColorComponentUtil
     public static ushort GetComponent2(this ulong value) => (ushort)(value >> 32);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static uint SetComponent2(uint value, byte component) =>
+    public static uint SetComponent2(this uint value, byte component) =>
         (value & ~(0xffu << 16)) | ((uint)component << 16);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static ulong SetComponent2(ulong value, ushort component) =>
+    public static ulong SetComponent2(this ulong value, ushort component) =>
         (value & ~(0xffffUL << 32)) | ((ulong)component << 32);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -98,10 +98,10 @@ public static class ColorComponentUtil
     public static ushort GetComponent3(this ulong value) => (ushort)(value >> 48);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static uint SetComponent3(uint value, byte component) =>
+    public static uint SetComponent3(this uint value, byte component) =>
         (value & ~(0xffu << 24)) | ((uint)component << 24);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static ulong SetComponent3(ulong value, ushort component) =>
+    public static ulong SetComponent3(this ulong value, ushort component) =>
         (value & ~(0xffffUL << 48)) | ((ulong)component << 48);
 }

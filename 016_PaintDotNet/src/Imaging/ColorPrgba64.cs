@@ -324,7 +324,7 @@ public struct ColorPrgba64
 
         // Tokens are read in R, G, B, A order. The first one that fails to parse as a ushort stops
         // the chain and falls through to the failure path.
-        TokenizerHelper th = new(s, provider: null);
+        TokenizerHelper th = new(s, formatProvider: null);
         if (th.TryParseNextToken(null, out ushort r))
         {
             if (th.TryParseNextToken(null, out ushort g))

@@ -284,7 +284,7 @@ public struct ColorPrgba64Half
 
         // Tokens are read in R, G, B, A order, and the first token that does not parse as a Half
         // ends with failure.
-        TokenizerHelper th = new(s, provider: null);
+        TokenizerHelper th = new(s, formatProvider: null);
         if (th.TryParseNextToken(null, out Half r))
         {
             if (th.TryParseNextToken(null, out Half g))

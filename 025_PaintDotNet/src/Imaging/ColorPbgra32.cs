@@ -12,7 +12,7 @@ namespace PaintDotNet.Imaging;
 /// copied by the CLR, without necessarily performing any GC allocations.
 /// </remarks>
 [Serializable]
-public struct ColorPbgra32
+public partial struct ColorPbgra32
     : INaturalPixelInfo<ColorPbgra32>
 {
     // This must remain non-readonly so that Unsafe.As() works
