@@ -1,3 +1,4 @@
+using PaintDotNet.Rendering;
 using System.Drawing.Drawing2D;
 using PaintDotNet.Interop;
 using static TerraFX.Interop.Windows.Windows;

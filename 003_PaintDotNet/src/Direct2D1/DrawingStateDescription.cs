@@ -34,7 +34,7 @@ public struct DrawingStateDescription : IEquatable<DrawingStateDescription>
 
     /// <summary>
     /// Specifies the antialiasing mode for subsequent rendering operations, excluding text and the
-    /// <see cref="IDeviceContext.DrawGlyphRun(PointFloat, IGlyphRun, IBrush, TextAntialiasMode, MeasuringMode)" /> method. This anti-aliasing mode applies to all
+    /// <see cref="IDeviceContext.DrawGlyphRun(Point2Float, IGlyphRun, IBrush, TextAntialiasMode, MeasuringMode)" /> method. This anti-aliasing mode applies to all
     /// subsequent primitive operations until <see cref="AntialiasMode"/> is called to
     /// change it to a different mode.
     /// </summary>
@@ -46,7 +46,7 @@ public struct DrawingStateDescription : IEquatable<DrawingStateDescription>
 
     /// <summary>
     /// Specifies the antialiasing mode for subsequent text-rendering operations and the
-    /// <see cref="IDeviceContext.DrawGlyphRun(PointFloat, IGlyphRun, IBrush, TextAntialiasMode, MeasuringMode)" /> method.
+    /// <see cref="IDeviceContext.DrawGlyphRun(Point2Float, IGlyphRun, IBrush, TextAntialiasMode, MeasuringMode)" /> method.
     /// </summary>
     public TextAntialiasMode TextAntialiasMode
     {

@@ -1,3 +1,5 @@
+using PaintDotNet.Rendering;
+
 namespace PaintDotNet.Gdi;
 
 /// <summary>

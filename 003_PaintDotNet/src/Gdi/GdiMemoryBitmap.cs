@@ -1,4 +1,5 @@
 using PaintDotNet.Interop;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Gdi;
 

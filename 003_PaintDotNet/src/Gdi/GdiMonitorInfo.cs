@@ -1,5 +1,6 @@
 using PaintDotNet.Collections;
 using PaintDotNet.Interop;
+using PaintDotNet.Rendering;
 using PaintDotNet.Runtime;
 using System.Runtime.InteropServices;
 

@@ -14,15 +14,15 @@ namespace PaintDotNet.Direct2D
             deviceBitmap.CopyFromMemory(dstRect, src.Scan0, src.Stride);
         }
 
-        public static void CopyFromBitmap(this IDeviceBitmap deviceBitmap, PointInt32? dstOffset, IBitmap src, RectInt32? srcRect)
+        public static void CopyFromBitmap(this IDeviceBitmap deviceBitmap, Point2Int32? dstOffset, IBitmap src, RectInt32? srcRect)
         {
-            PointInt32 dstOffset2 = dstOffset ?? PointInt32.Zero;
+            Point2Int32 dstOffset2 = dstOffset ?? Point2Int32.Zero;
             // A null source rectangle means the whole source.
             RectInt32 srcRect2 = srcRect ?? src.Bounds();
             RectInt32 dstRect = new RectInt32(dstOffset2, srcRect2.Size);
             // Clipping shrinks only the destination; the source lock keeps its full size, so the
             // copy is positioned by the clipped rectangle's origin.
-            RectInt32 dstRectClipped = RectInt32.Intersect(dstRect, new RectInt32(PointInt32.Zero, deviceBitmap.PixelSize));
+            RectInt32 dstRectClipped = RectInt32.Intersect(dstRect, new RectInt32(Point2Int32.Zero, deviceBitmap.PixelSize));
 
             // The lock is disposed after the copy so the source memory is released even if the
             // copy throws.
@@ -32,13 +32,13 @@ namespace PaintDotNet.Direct2D
             }
         }
 
-        public static void CopyFromSurface<TPixel>(this IDeviceBitmap deviceBitmap, PointInt32? dstOffset, ISurface<TPixel> src, RectInt32? srcRect)
+        public static void CopyFromSurface<TPixel>(this IDeviceBitmap deviceBitmap, Point2Int32? dstOffset, ISurface<TPixel> src, RectInt32? srcRect)
             where TPixel : struct, INaturalPixelInfo
         {
-            PointInt32 dstOffset2 = dstOffset ?? PointInt32.Zero;
+            Point2Int32 dstOffset2 = dstOffset ?? Point2Int32.Zero;
             RectInt32 srcRect2 = srcRect ?? src.Bounds();
             RectInt32 dstRect = new RectInt32(dstOffset2, srcRect2.Size);
-            RectInt32 dstRectClipped = RectInt32.Intersect(dstRect, new RectInt32(PointInt32.Zero, deviceBitmap.PixelSize));
+            RectInt32 dstRectClipped = RectInt32.Intersect(dstRect, new RectInt32(Point2Int32.Zero, deviceBitmap.PixelSize));
             // Copies straight from the surface's base pointer and stride, so a non-null source
             // rectangle changes only the destination size, not where reading starts.
             deviceBitmap.CopyFromMemory(dstRectClipped, src.Scan0, src.Stride);

@@ -525,8 +525,8 @@ namespace PaintDotNet.Direct2D
         }
 
         public void DrawLine(
-            PointFloat point0,
-            PointFloat point1,
+            Point2Float point0,
+            Point2Float point1,
             IBrush brush,
             float strokeWidth,
             IStrokeStyle strokeStyle)
@@ -709,7 +709,7 @@ namespace PaintDotNet.Direct2D
         }
 
         public void DrawTextLayout(
-            PointFloat origin,
+            Point2Float origin,
             ITextLayout textLayout,
             IBrush defaultForegroundBrush,
             DrawTextOptions options)

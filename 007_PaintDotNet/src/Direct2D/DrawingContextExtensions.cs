@@ -45,12 +45,12 @@ namespace PaintDotNet.Direct2D
             dc.DrawBitmap(resource, (RectFloat?)dstRect, (float)opacity, mode, (RectFloat?)srcRect);
         }
 
-        public static void DrawCircle(this IDrawingContext dc, PointDouble center, double radius, IBrushSource brush, double thickness)
+        public static void DrawCircle(this IDrawingContext dc, Point2Double center, double radius, IBrushSource brush, double thickness)
         {
             dc.DrawEllipse(new EllipseDouble(center, radius), brush, thickness);
         }
 
-        public static void DrawCircle(this IDrawingContext dc, PointDouble center, double radius, IPen pen)
+        public static void DrawCircle(this IDrawingContext dc, Point2Double center, double radius, IPen pen)
         {
             dc.DrawEllipse(new EllipseDouble(center, radius), pen);
         }
@@ -110,21 +110,21 @@ namespace PaintDotNet.Direct2D
 
         public static void DrawLine(this IDrawingContext dc, double x0, double y0, double x1, double y1, IBrushSource brush, double thickness)
         {
-            dc.DrawLine(new PointDouble(x0, y0), new PointDouble(x1, y1), brush, thickness);
+            dc.DrawLine(new Point2Double(x0, y0), new Point2Double(x1, y1), brush, thickness);
         }
 
-        public static void DrawLine(this IDrawingContext dc, PointDouble pt0, PointDouble pt1, IBrushSource brush, double thickness)
+        public static void DrawLine(this IDrawingContext dc, Point2Double pt0, Point2Double pt1, IBrushSource brush, double thickness)
         {
             IBrush brushResource = dc.GetCachedOrCreateResource(brush);
-            dc.DrawLine((PointFloat)pt0, (PointFloat)pt1, brushResource, (float)thickness);
+            dc.DrawLine((Point2Float)pt0, (Point2Float)pt1, brushResource, (float)thickness);
         }
 
         public static void DrawLine(this IDrawingContext dc, double x0, double y0, double x1, double y1, IPen pen)
         {
-            dc.DrawLine(new PointDouble(x0, y0), new PointDouble(x1, y1), pen);
+            dc.DrawLine(new Point2Double(x0, y0), new Point2Double(x1, y1), pen);
         }
 
-        public static void DrawLine(this IDrawingContext dc, PointDouble pt0, PointDouble pt1, IPen pen)
+        public static void DrawLine(this IDrawingContext dc, Point2Double pt0, Point2Double pt1, IPen pen)
         {
             IBrush brushResource = pen.GetCachedBrush(dc);
             if (brushResource is null)
@@ -133,7 +133,7 @@ namespace PaintDotNet.Direct2D
             }
 
             IStrokeStyle strokeStyleResource = dc.GetCachedOrCreateResource(pen);
-            dc.DrawLine((PointFloat)pt0, (PointFloat)pt1, brushResource, (float)pen.StrokeWidth, strokeStyleResource);
+            dc.DrawLine((Point2Float)pt0, (Point2Float)pt1, brushResource, (float)pen.StrokeWidth, strokeStyleResource);
         }
 
         public static void DrawRectangle(this IDrawingContext dc, RectDouble rect, IBrushSource brush, double thickness)
@@ -174,37 +174,37 @@ namespace PaintDotNet.Direct2D
 
         public static void DrawTextLayout(this IDrawingContext dc, double originX, double originY, ITextLayout textLayout, IBrushSource defaultForegroundBrush, DrawTextOptions options = DrawTextOptions.None)
         {
-            dc.DrawTextLayout(new PointDouble(originX, originY), textLayout, defaultForegroundBrush, options);
+            dc.DrawTextLayout(new Point2Double(originX, originY), textLayout, defaultForegroundBrush, options);
         }
 
-        public static void DrawTextLayout(this IDrawingContext dc, PointDouble origin, ITextLayout textLayout, IBrushSource defaultForegroundBrush, DrawTextOptions options = DrawTextOptions.None)
+        public static void DrawTextLayout(this IDrawingContext dc, Point2Double origin, ITextLayout textLayout, IBrushSource defaultForegroundBrush, DrawTextOptions options = DrawTextOptions.None)
         {
             IBrush brush = dc.GetCachedOrCreateResource(defaultForegroundBrush);
-            dc.DrawTextLayout((PointFloat)origin, textLayout, brush, options);
+            dc.DrawTextLayout((Point2Float)origin, textLayout, brush, options);
         }
 
         public static void DrawTextLayout(this IDrawingContext dc, double originX, double originY, ITextLayoutSource textLayout, IBrushSource defaultForegroundBrush, DrawTextOptions options = DrawTextOptions.None)
         {
-            dc.DrawTextLayout(new PointDouble(originX, originY), textLayout, defaultForegroundBrush, options);
+            dc.DrawTextLayout(new Point2Double(originX, originY), textLayout, defaultForegroundBrush, options);
         }
 
-        public static void DrawTextLayout(this IDrawingContext dc, PointDouble origin, ITextLayoutSource textLayout, IBrushSource defaultForegroundBrush, DrawTextOptions options = DrawTextOptions.None)
+        public static void DrawTextLayout(this IDrawingContext dc, Point2Double origin, ITextLayoutSource textLayout, IBrushSource defaultForegroundBrush, DrawTextOptions options = DrawTextOptions.None)
         {
             ITextLayout textLayoutRes = dc.GetCachedOrCreateResource(textLayout);
             IBrush brushRes = dc.GetCachedOrCreateResource(defaultForegroundBrush);
-            dc.DrawTextLayout((PointFloat)origin, textLayoutRes, brushRes, options);
+            dc.DrawTextLayout((Point2Float)origin, textLayoutRes, brushRes, options);
         }
 
         public static void FillCircle(this IDrawingContext dc, double centerX, double centerY, double radius, IBrushSource brush)
         {
-            dc.FillCircle(new PointDouble(centerX, centerY), radius, brush);
+            dc.FillCircle(new Point2Double(centerX, centerY), radius, brush);
         }
 
-        public static void FillCircle(this IDrawingContext dc, PointDouble center, double radius, IBrushSource brush)
+        public static void FillCircle(this IDrawingContext dc, Point2Double center, double radius, IBrushSource brush)
         {
             IBrush brushResource = dc.GetCachedOrCreateResource(brush);
             // The double center and radius are narrowed to float before drawing.
-            dc.FillEllipse(new EllipseFloat((PointFloat)center, (float)radius), brushResource);
+            dc.FillEllipse(new EllipseFloat((Point2Float)center, (float)radius), brushResource);
         }
 
         public static void FillEllipse(this IDrawingContext dc, EllipseDouble ellipse, IBrushSource brush)
@@ -233,7 +233,7 @@ namespace PaintDotNet.Direct2D
             dc.FillRectangle(new RectDouble(x, y, width, height), brush);
         }
 
-        public static void FillRectangle(this IDrawingContext dc, PointDouble location, SizeDouble size, IBrushSource brush)
+        public static void FillRectangle(this IDrawingContext dc, Point2Double location, SizeDouble size, IBrushSource brush)
         {
             dc.FillRectangle(new RectDouble(location, size), brush);
         }
@@ -502,7 +502,7 @@ namespace PaintDotNet.Direct2D
             return dc.UseScaleAtTransform(sx, sy, 0, 0, order);
         }
 
-        public static PushTransformScope UseScaleAtTransform(this IDrawingContext dc, float sx, float sy, PointFloat center, MatrixMultiplyOrder order = defaultMatrixMultiplyOrder)
+        public static PushTransformScope UseScaleAtTransform(this IDrawingContext dc, float sx, float sy, Point2Float center, MatrixMultiplyOrder order = defaultMatrixMultiplyOrder)
         {
             return dc.UseScaleAtTransform(sx, sy, center.X, center.Y, order);
         }
@@ -526,7 +526,7 @@ namespace PaintDotNet.Direct2D
             return dc.UseTransformMultiply(newTx, order);
         }
 
-        public static PushTransformScope UseRotateAtTransform(this IDrawingContext dc, float angle, PointFloat center, MatrixMultiplyOrder order = defaultMatrixMultiplyOrder)
+        public static PushTransformScope UseRotateAtTransform(this IDrawingContext dc, float angle, Point2Float center, MatrixMultiplyOrder order = defaultMatrixMultiplyOrder)
         {
             return dc.UseRotateAtTransform(angle, center.X, center.Y, order);
         }
@@ -684,7 +684,7 @@ namespace PaintDotNet.Direct2D
 
         public static void DrawCircle(
             this IDrawingContext dc,
-            PointFloat point,
+            Point2Float point,
             float radius,
             IBrush brush,
             float strokeWidth = DrawingContextExtensions.defaultStrokeWidth,
@@ -705,7 +705,7 @@ namespace PaintDotNet.Direct2D
             dc.DrawEllipse(xCenter, yCenter, radius, radius, brush, strokeWidth, strokeStyle);
         }
 
-        public static void FillCircle(this IDrawingContext dc, PointFloat point, float radius, IBrush brush)
+        public static void FillCircle(this IDrawingContext dc, Point2Float point, float radius, IBrush brush)
         {
             dc.FillEllipse(new EllipseFloat(point, radius), brush);
         }
@@ -717,7 +717,7 @@ namespace PaintDotNet.Direct2D
 
         public static void DrawEllipse(
             this IDrawingContext dc,
-            PointFloat point,
+            Point2Float point,
             float radiusX,
             float radiusY,
             IBrush brush,
@@ -737,7 +737,7 @@ namespace PaintDotNet.Direct2D
             float strokeWidth = DrawingContextExtensions.defaultStrokeWidth,
             IStrokeStyle strokeStyle = null)
         {
-            dc.DrawEllipse(new EllipseFloat(new PointFloat(xCenter, yCenter), radiusX, radiusY), brush, strokeWidth, strokeStyle);
+            dc.DrawEllipse(new EllipseFloat(new Point2Float(xCenter, yCenter), radiusX, radiusY), brush, strokeWidth, strokeStyle);
         }
 
         public static void DrawEllipse(
@@ -766,7 +766,7 @@ namespace PaintDotNet.Direct2D
             float strokeWidth = DrawingContextExtensions.defaultStrokeWidth,
             IStrokeStyle strokeStyle = null)
         {
-            dc.DrawLine(new PointFloat(x0, y0), new PointFloat(x1, y1), brush, strokeWidth, strokeStyle);
+            dc.DrawLine(new Point2Float(x0, y0), new Point2Float(x1, y1), brush, strokeWidth, strokeStyle);
         }
 
         public static void DrawRoundedRectangle(
@@ -823,7 +823,7 @@ namespace PaintDotNet.Direct2D
 
         public static void DrawTextLayout(this IDrawingContext dc, float originX, float originY, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options = DrawTextOptions.None)
         {
-            dc.DrawTextLayout(new PointFloat(originX, originY), textLayout, defaultForegroundBrush, options);
+            dc.DrawTextLayout(new Point2Float(originX, originY), textLayout, defaultForegroundBrush, options);
         }
 
         public static void FillOpacityMask(this IDrawingContext dc, IDeviceBitmap opacityMask, IBrush brush, RectFloat? dstRect = null, RectFloat? srcRect = null)
@@ -866,7 +866,7 @@ namespace PaintDotNet.Direct2D
             dc.FillRectangle(new RectFloat(x, y, width, height), brush);
         }
 
-        public static void FillRectangle(this IDrawingContext dc, PointFloat point, SizeFloat size, IBrush brush)
+        public static void FillRectangle(this IDrawingContext dc, Point2Float point, SizeFloat size, IBrush brush)
         {
             dc.FillRectangle(point.X, point.Y, size.Width, size.Height, brush);
         }

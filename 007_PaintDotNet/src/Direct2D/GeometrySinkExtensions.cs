@@ -14,25 +14,25 @@ namespace PaintDotNet.Direct2D
         {
             // Width and height are the arc's size and x, y its point; rotationAngle is passed
             // through unchanged.
-            geometrySink.AddArc(new PointFloat(x, y), new SizeFloat(width, height), rotationAngle, sweepDirection, arcSize);
+            geometrySink.AddArc(new Point2Float(x, y), new SizeFloat(width, height), rotationAngle, sweepDirection, arcSize);
         }
 
-        public static void AddArc(this IGeometrySink geometrySink, PointFloat point, SizeFloat size, float rotationAngle, SweepDirection sweepDirection, ArcSize arcSize)
+        public static void AddArc(this IGeometrySink geometrySink, Point2Float point, SizeFloat size, float rotationAngle, SweepDirection sweepDirection, ArcSize arcSize)
         {
             geometrySink.AddArc(new ArcFloat(point, size, rotationAngle, sweepDirection, arcSize));
         }
 
-        public static void AddBezier(this IGeometrySink geometrySink, PointFloat point1, PointFloat point2, PointFloat point3)
+        public static void AddBezier(this IGeometrySink geometrySink, Point2Float point1, Point2Float point2, Point2Float point3)
         {
             geometrySink.AddBezier(new BezierFloat(point1, point2, point3));
         }
 
         public static void AddLine(this IGeometrySink geometrySink, float x, float y)
         {
-            geometrySink.AddLine(new PointFloat(x, y));
+            geometrySink.AddLine(new Point2Float(x, y));
         }
 
-        public static void AddQuadraticBezier(this IGeometrySink geometrySink, PointFloat pt1, PointFloat pt2)
+        public static void AddQuadraticBezier(this IGeometrySink geometrySink, Point2Float pt1, Point2Float pt2)
         {
             // A quadratic Bezier takes only two points: the control point and the end point, since
             // the segment starts at the sink's current point.

@@ -30,25 +30,25 @@ namespace PaintDotNet.Direct2D
         /// <summary>
         /// Every point in the array is passed on as a line segment, starting at index 0.
         /// </summary>
-        public static void AddLines(this ISimplifiedGeometrySink geometrySink, params PointFloat[] points)
+        public static void AddLines(this ISimplifiedGeometrySink geometrySink, params Point2Float[] points)
         {
             Validate.IsNotNull(points, "points");
             geometrySink.AddLines(points, 0, points.Length);
         }
 
-        public static void AddLines(this ISimplifiedGeometrySink geometrySink, IReadOnlyList<PointFloat> points)
+        public static void AddLines(this ISimplifiedGeometrySink geometrySink, IReadOnlyList<Point2Float> points)
         {
             Validate.IsNotNull(points, "points");
             geometrySink.AddLines(points, 0, points.Count);
         }
 
         /// <summary>
-        /// Packs x and y into a PointFloat so callers can begin a figure without building the point
+        /// Packs x and y into a Point2Float so callers can begin a figure without building the point
         /// themselves.
         /// </summary>
         public static void BeginFigure(this ISimplifiedGeometrySink geometrySink, float x, float y, FigureBegin figureBegin)
         {
-            geometrySink.BeginFigure(new PointFloat(x,y), figureBegin);
+            geometrySink.BeginFigure(new Point2Float(x,y), figureBegin);
         }
     }
 }

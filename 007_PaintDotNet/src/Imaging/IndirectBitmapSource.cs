@@ -1,3 +1,4 @@
+using PaintDotNet.Rendering;
 using System;
 
 namespace PaintDotNet.Imaging;

@@ -13,7 +13,7 @@ namespace PaintDotNet.Rendering
         /// </summary>
         private object keepAlive;
 
-        protected override unsafe void OnRender(ISurface<ColorBgra> dstCropped, PointInt32 srcRect)
+        protected override unsafe void OnRender(ISurface<ColorBgra> dstCropped, Point2Int32 srcRect)
         {
             uint color = this.color.Bgra;
             int width = ((IRenderer<ColorBgra>)dstCropped).Width;

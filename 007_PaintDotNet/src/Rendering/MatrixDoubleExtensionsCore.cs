@@ -8,12 +8,12 @@ namespace PaintDotNet.Rendering
         /// Transforms the points in place and returns the rectangle enclosing the transformed
         /// points.
         /// </summary>
-        public static unsafe void TransformAndGetBounds(this MatrixDouble matrix, PointDouble[] points, out RectDouble bounds)
+        public static unsafe void TransformAndGetBounds(this MatrixDouble matrix, Point2Double[] points, out RectDouble bounds)
         {
             var pMatrix = &matrix;
             // Pinning keeps the array and the out parameter from moving while the native routine
             // writes through the pointers.
-            fixed (PointDouble* pPoints = points)
+            fixed (Point2Double* pPoints = points)
             {
                 fixed (RectDouble* pBounds = &bounds)
                 {
@@ -22,7 +22,7 @@ namespace PaintDotNet.Rendering
             }
         }
 
-        public static void Transform(this MatrixDouble matrix, PointDouble[] points)
+        public static void Transform(this MatrixDouble matrix, Point2Double[] points)
         {
             RectDouble bounds;
             TransformAndGetBounds(matrix, points, out bounds);

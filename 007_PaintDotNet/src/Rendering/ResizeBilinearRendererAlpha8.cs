@@ -64,7 +64,7 @@ namespace PaintDotNet.Rendering
 
         private static readonly ISurfaceAllocator<ColorAlpha8> allocator = SurfaceAllocator.Alpha8;
 
-        public void Render(ISurface<ColorAlpha8> dstCropped, PointInt32 renderOffset)
+        public void Render(ISurface<ColorAlpha8> dstCropped, Point2Int32 renderOffset)
         {
             double[] r2sCacheXLocal = this.r2sCacheX;
             double[] r2sCacheYLocal = this.r2sCacheY;
@@ -107,7 +107,7 @@ namespace PaintDotNet.Rendering
                 int srcBufWidth = srcBuf.Width;
                 int srcBufHeight = srcBuf.Height;
 
-                this.source.Render(srcBuf, new PointInt32(sourceLeft, sourceTop));
+                this.source.Render(srcBuf, new Point2Int32(sourceLeft, sourceTop));
 
                 // Render from this buffer into our output
                 for (int y = 0; y < renderHeight; ++y)

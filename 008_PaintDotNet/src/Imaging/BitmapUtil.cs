@@ -1,3 +1,4 @@
+using PaintDotNet.Rendering;
 using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
 using System.Runtime.Intrinsics;

@@ -1,4 +1,5 @@
 using PaintDotNet.Direct2D1;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;
 

@@ -1,3 +1,5 @@
+using PaintDotNet.Rendering;
+
 namespace PaintDotNet.Imaging;
 
 internal sealed partial class PooledBitmapAllocator

@@ -1,3 +1,4 @@
+using PaintDotNet.Rendering;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 

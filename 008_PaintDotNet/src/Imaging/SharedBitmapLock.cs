@@ -1,4 +1,5 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;
 

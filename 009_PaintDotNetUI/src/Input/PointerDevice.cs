@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using UPoint = PaintDotNet.Rendering.PointDouble;
+using UPoint = PaintDotNet.Rendering.Point2Double;
 using UVec2 = PaintDotNet.Rendering.VectorDouble;
 
 namespace PaintDotNet.UI.Input

@@ -199,7 +199,7 @@ namespace PaintDotNet.Controls
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawLine(PointFloat point0, PointFloat point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle)
+        public void DrawLine(Point2Float point0, Point2Float point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle)
         {
             this.innerRefT.DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
             this.FlushIfEnabled();
@@ -227,7 +227,7 @@ namespace PaintDotNet.Controls
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawTextLayout(PointFloat origin, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options)
+        public void DrawTextLayout(Point2Float origin, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options)
         {
             this.innerRefT.DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
             this.FlushIfEnabled();

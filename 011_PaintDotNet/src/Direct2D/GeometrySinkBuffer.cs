@@ -169,9 +169,9 @@ namespace PaintDotNet.Direct2D
         private sealed class AddLineCommand
             : GeometrySinkCommand
         {
-            private PointFloat point;
+            private Point2Float point;
 
-            public PointFloat Point
+            public Point2Float Point
             {
                 get
                 {
@@ -179,7 +179,7 @@ namespace PaintDotNet.Direct2D
                 }
             }
 
-            public AddLineCommand(PointFloat point)
+            public AddLineCommand(Point2Float point)
             {
                 this.point = point;
             }
@@ -193,9 +193,9 @@ namespace PaintDotNet.Direct2D
         private sealed class AddLinesCommand
             : GeometrySinkCommand
         {
-            private UnsafeList<PointFloat> points;
+            private UnsafeList<Point2Float> points;
 
-            public UnsafeList<PointFloat> Points
+            public UnsafeList<Point2Float> Points
             {
                 get
                 {
@@ -203,7 +203,7 @@ namespace PaintDotNet.Direct2D
                 }
             }
 
-            public unsafe void AddPoints(IReadOnlyList<PointFloat> points, int startIndex, int length)
+            public unsafe void AddPoints(IReadOnlyList<Point2Float> points, int startIndex, int length)
             {
                 if (length == 0)
                 {
@@ -215,18 +215,18 @@ namespace PaintDotNet.Direct2D
                 int newCount = this.points.Count + length;
                 this.points.GrowCapacity(newCount);
 
-                IUnsafeElementList<PointFloat> isl = points as IUnsafeElementList<PointFloat>;
+                IUnsafeElementList<Point2Float> isl = points as IUnsafeElementList<Point2Float>;
                 if (isl != null)
                 {
                     var accessor = isl.Accessor;
-                    PointFloat* pSrc = (PointFloat*)isl.Buffer;
-                    PointFloat[] dstArray;
+                    Point2Float* pSrc = (Point2Float*)isl.Buffer;
+                    Point2Float[] dstArray;
                     int dstOffset;
                     this.points.GetArrayReadOnly(out dstArray, out dstOffset);
                     // For example, 5 points of a 2-float struct is 5 * 8 = 40 bytes.
-                    ulong byteCount = (ulong)(length * sizeof(PointFloat));
+                    ulong byteCount = (ulong)(length * sizeof(Point2Float));
 
-                    fixed (PointFloat* pDst = dstArray)
+                    fixed (Point2Float* pDst = dstArray)
                     {
                         Memory.Copy(&pDst[dstOffset], &pSrc[startIndex], byteCount);
                     }
@@ -244,12 +244,12 @@ namespace PaintDotNet.Direct2D
 
             public AddLinesCommand()
             {
-                this.points = new UnsafeList<PointFloat>();
+                this.points = new UnsafeList<Point2Float>();
             }
 
             public override void Stream(IGeometrySink sink)
             {
-                PointFloat[] pointsArray;
+                Point2Float[] pointsArray;
                 int pointsCount;
                 this.points.GetArrayReadOnly(out pointsArray, out pointsCount);
 
@@ -351,8 +351,8 @@ namespace PaintDotNet.Direct2D
         private sealed class BeginFigureCommand
             : GeometrySinkCommand
         {
-            private PointFloat startPoint;
-            public PointFloat StartPoint
+            private Point2Float startPoint;
+            public Point2Float StartPoint
             {
                 get
                 {
@@ -369,7 +369,7 @@ namespace PaintDotNet.Direct2D
                 }
             }
 
-            public BeginFigureCommand(PointFloat startPoint, FigureBegin figureBegin)
+            public BeginFigureCommand(Point2Float startPoint, FigureBegin figureBegin)
             {
                 this.startPoint = startPoint;
                 this.figureBegin = figureBegin;
@@ -608,7 +608,7 @@ namespace PaintDotNet.Direct2D
             }
         }
 
-        public void AddLine(PointFloat point)
+        public void AddLine(Point2Float point)
         {
             VerifyIsNotClosed();
 
@@ -632,7 +632,7 @@ namespace PaintDotNet.Direct2D
             }
         }
 
-        public void AddLines(IReadOnlyList<PointFloat> points, int startIndex, int length)
+        public void AddLines(IReadOnlyList<Point2Float> points, int startIndex, int length)
         {
             VerifyIsNotClosed();
 
@@ -726,7 +726,7 @@ namespace PaintDotNet.Direct2D
             }
         }
 
-        public void BeginFigure(PointFloat startPoint, FigureBegin figureBegin)
+        public void BeginFigure(Point2Float startPoint, FigureBegin figureBegin)
         {
             VerifyIsNotClosed();
 

@@ -158,8 +158,8 @@ namespace PaintDotNet.Direct2D
         sealed class AddLineCommand
             : GeometrySinkCommand
         {
-            private PointFloat point;
-            public PointFloat Point
+            private Point2Float point;
+            public Point2Float Point
             {
                 get
                 {
@@ -167,7 +167,7 @@ namespace PaintDotNet.Direct2D
                 }
             }
        
-            public AddLineCommand(PointFloat point)
+            public AddLineCommand(Point2Float point)
             {
                 this.point = point;
             }
@@ -184,8 +184,8 @@ namespace PaintDotNet.Direct2D
             /// <summary>
             /// Holds the end points of a merged run of lines, in call order.
             /// </summary>
-            private UnsafeList<PointFloat> points;
-            public UnsafeList<PointFloat> Points
+            private UnsafeList<Point2Float> points;
+            public UnsafeList<Point2Float> Points
             {
                 get
                 {
@@ -197,7 +197,7 @@ namespace PaintDotNet.Direct2D
             /// Same append rules as AddBeziers: zero length is a no-op, and new points go after the
             /// existing ones.
             /// </summary>
-            public void AddPoints(IList<PointFloat> points, int startIndex, int length)
+            public void AddPoints(IList<Point2Float> points, int startIndex, int length)
             {
                 if (length == 0)
                 {
@@ -208,7 +208,7 @@ namespace PaintDotNet.Direct2D
                 int capacity = initialCount + length;
                 this.points.GrowCapacity(capacity);
 
-                IUnsafeElementList<PointFloat> unsafePoints = points as IUnsafeElementList<PointFloat>;
+                IUnsafeElementList<Point2Float> unsafePoints = points as IUnsafeElementList<Point2Float>;
 
                 if (unsafePoints != null)
                 {
@@ -216,16 +216,16 @@ namespace PaintDotNet.Direct2D
 
                     unsafe
                     {
-                        PointFloat* pPoints = (PointFloat*)unsafePoints.Buffer;
+                        Point2Float* pPoints = (Point2Float*)unsafePoints.Buffer;
 
-                        PointFloat[] pointsArray;
+                        Point2Float[] pointsArray;
                         int firstIndex;
                         // The second value is the one Stream uses as the count, so the copy
                         // appends.
                         this.points.GetArrayReadOnly(out pointsArray, out firstIndex);
-                        ulong byteSize = (ulong)(length * sizeof(PointFloat));
+                        ulong byteSize = (ulong)(length * sizeof(Point2Float));
 
-                        fixed (PointFloat* pDestPoints = pointsArray)
+                        fixed (Point2Float* pDestPoints = pointsArray)
                         {
                             SystemLayer.Memory.Copy(pDestPoints + firstIndex, pPoints + startIndex, byteSize);
                         }
@@ -245,12 +245,12 @@ namespace PaintDotNet.Direct2D
 
             public AddLinesCommand()
             {
-                this.points = new UnsafeList<PointFloat>();
+                this.points = new UnsafeList<Point2Float>();
             }
         
             public override void Stream(IGeometrySink sink) 
             {
-                PointFloat[] pointsArray;
+                Point2Float[] pointsArray;
                 int size;
                 this.points.GetArrayReadOnly(out pointsArray, out size);
                 sink.AddLines(pointsArray, 0, size);
@@ -362,8 +362,8 @@ namespace PaintDotNet.Direct2D
         sealed class BeginFigureCommand
             : GeometrySinkCommand
         {
-            private PointFloat startPoint;
-            public PointFloat StartPoint
+            private Point2Float startPoint;
+            public Point2Float StartPoint
             {
                 get
                 {
@@ -379,7 +379,7 @@ namespace PaintDotNet.Direct2D
                 }
             }
        
-            public BeginFigureCommand(PointFloat startPoint, FigureBegin figureBegin)
+            public BeginFigureCommand(Point2Float startPoint, FigureBegin figureBegin)
             {
                 this.startPoint = startPoint;
                 this.figureBegin = figureBegin;
@@ -616,7 +616,7 @@ namespace PaintDotNet.Direct2D
             }
         }
     
-        public void AddLine(PointFloat point)
+        public void AddLine(Point2Float point)
         {
             VerifyIsNotClosed();
 
@@ -643,7 +643,7 @@ namespace PaintDotNet.Direct2D
             }
         }
     
-        public void AddLines(IList<PointFloat> points, int startIndex, int length)
+        public void AddLines(IList<Point2Float> points, int startIndex, int length)
         {
             VerifyIsNotClosed();
 
@@ -750,7 +750,7 @@ namespace PaintDotNet.Direct2D
         /// Figure starts and ends are never merged. They also break any run, so lines and curves
         /// never merge across a figure boundary.
         /// </summary>
-        public void BeginFigure(PointFloat startPoint, FigureBegin figureBegin)
+        public void BeginFigure(Point2Float startPoint, FigureBegin figureBegin)
         {
             VerifyIsNotClosed();
             this.commands.Add(new BeginFigureCommand(startPoint, figureBegin));

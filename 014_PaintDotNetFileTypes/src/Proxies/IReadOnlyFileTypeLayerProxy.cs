@@ -1,3 +1,4 @@
+using PaintDotNet.Rendering;
 using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.FileTypes.Proxies;

@@ -17,7 +17,7 @@ namespace PaintDotNet.Rendering;
 [TypeConverter(typeof(ParsableTypeConverter<RectInt32>))]
 [ValueSerializer(typeof(ParsableValueSerializer<RectInt32>))]
 [DebuggerDisplay("{x},{y},{width},{height}")]
-public struct RectInt32
+public partial struct RectInt32
     : IEquatable<RectInt32>,
       IFormattable,
       IParsable<RectInt32>,

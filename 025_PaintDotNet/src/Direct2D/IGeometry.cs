@@ -48,7 +48,7 @@ namespace PaintDotNet.Direct2D
         /// <param name="point">The point to test.</param>
         /// <param name="worldTransform">The transform to apply to the geometry before testing.</param>
         bool FillContainsPoint(
-            PointFloat point,
+            Point2Float point,
             Matrix3x2Float? worldTransform = null,
             float? flatteningTolerance = null);
 
@@ -75,7 +75,7 @@ namespace PaintDotNet.Direct2D
         /// Determines whether a specified point is contained in the geometry's stroked outline.
         /// </summary>
         bool StrokeContainsPoint(
-            PointFloat point,
+            Point2Float point,
             float strokeWidth,
             IStrokeStyle strokeStyle = null,
             Matrix3x2Float? worldTransform = null,

@@ -30,7 +30,7 @@ namespace PaintDotNet.Direct2D
         /// Writes a line to the sink.
         /// </summary>
         void AddLine(
-            PointFloat point);
+            Point2Float point);
 
         /// <summary>
         /// Adds a quadratic bezier from the implied endpoint of the current figure to the specified endpoint.

@@ -17,11 +17,11 @@ namespace PaintDotNet.Direct2D
         /// <summary>
         /// Gets or sets the end of the gradient in local coordinates.
         /// </summary>
-        PointFloat EndPoint { get; set; }
+        Point2Float EndPoint { get; set; }
 
         /// <summary>
         /// Gets or sets the start of the gradient in local coordinates.
         /// </summary>
-        PointFloat StartPoint { get; set; }
+        Point2Float StartPoint { get; set; }
     }
 }

@@ -22,12 +22,12 @@ namespace PaintDotNet.Direct2D
         /// <summary>
         /// Gets or sets the center of the outer ellipse in local coordinates.
         /// </summary>
-        PointFloat Center { get; set; }
+        Point2Float Center { get; set; }
 
         /// <summary>
         /// Gets or sets the offset of the gradient's origin from the <see cref="Center"/>.
         /// </summary>
-        PointFloat GradientOriginOffset { get; set; }
+        Point2Float GradientOriginOffset { get; set; }
 
         /// <summary>
         /// Gets or sets the x-radius of the outer ellipse.

@@ -1,4 +1,5 @@
 using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 

@@ -1,3 +1,5 @@
+using PaintDotNet.Rendering;
+
 namespace PaintDotNet.Direct2D1.Proxies;
 
 /// <summary>

@@ -99,9 +99,9 @@ namespace PaintDotNet.UI.Parsers
             
             private char token;
             
-            private PointDouble previousStartPoint;
-            private PointDouble lastPoint;
-            private PointDouble secondLastPoint;
+            private Point2Double previousStartPoint;
+            private Point2Double lastPoint;
+            private Point2Double secondLastPoint;
             
             private PathFigureFactory factory;
             #endregion Private data
@@ -142,9 +142,9 @@ namespace PaintDotNet.UI.Parsers
                 
                 // The start point, the current point and the control point all begin at (0, 0), so
                 // relative coordinates in the first m are absolute.
-                previousStartPoint = PointDouble.Zero;
-                lastPoint = PointDouble.Zero;
-                secondLastPoint = PointDouble.Zero;
+                previousStartPoint = Point2Double.Zero;
+                lastPoint = Point2Double.Zero;
+                secondLastPoint = Point2Double.Zero;
                 
                 factory = new PathFigureFactory(geometry);
 
@@ -429,7 +429,7 @@ namespace PaintDotNet.UI.Parsers
 
                 do
                 {
-                    PointDouble firstControlPoint;
+                    Point2Double firstControlPoint;
 
                     if (currentCmd == 's' || currentCmd == 'S')
                     {
@@ -732,7 +732,7 @@ namespace PaintDotNet.UI.Parsers
             /// <summary>
             /// Reads in the next pair of floating point numbers.
             /// </summary>
-            private PointDouble ReadPoint(char cmd, bool allowComma)
+            private Point2Double ReadPoint(char cmd, bool allowComma)
             {
                 double x = ReadNumber(allowComma);
                 double y = ReadNumber(true /* allow comma */);
@@ -748,7 +748,7 @@ namespace PaintDotNet.UI.Parsers
                     y += lastPoint.Y;
                 }
 
-                return new PointDouble(x, y);
+                return new Point2Double(x, y);
             }
 
             /// <summary>
@@ -840,13 +840,13 @@ namespace PaintDotNet.UI.Parsers
             /// <summary>
             /// Calculate control point for smooth curve
             /// </summary>
-            private PointDouble GetSmoothedControlPoint()
+            private Point2Double GetSmoothedControlPoint()
             {
                 // Set the first control point of the current segment as the reflection of
                 // the second control point in the previous segment relative to the current
                 // point. If the previous path segment was not a curve, set the first control
                 // point equal to the current point
-                return new PointDouble(
+                return new Point2Double(
                     2.0 * lastPoint.X - secondLastPoint.X,
                     2.0 * lastPoint.Y - secondLastPoint.Y);
             }
@@ -886,7 +886,7 @@ namespace PaintDotNet.UI.Parsers
                 get { return currentFigure != null; }
             }
 
-            internal void BeginFigure(PointDouble point)
+            internal void BeginFigure(Point2Double point)
             {
                 currentFigure = new PathFigure();
                 // Every figure is filled and starts open. Only CloseFigure marks it as closed.
@@ -904,25 +904,25 @@ namespace PaintDotNet.UI.Parsers
                 currentFigure = null;
             }
 
-            internal void LineTo(PointDouble endPoint)
+            internal void LineTo(Point2Double endPoint)
             {
                 var lineSegment = new LineSegment(endPoint);
                 currentFigure.Segments.Add(lineSegment);
             }
 
-            internal void QuadraticBezierTo(PointDouble controlPoint1, PointDouble endPoint)
+            internal void QuadraticBezierTo(Point2Double controlPoint1, Point2Double endPoint)
             {
                 var quadraticBezierSegment = new QuadraticBezierSegment(controlPoint1, endPoint);
                 currentFigure.Segments.Add(quadraticBezierSegment);
             }
 
-            internal void BezierTo(PointDouble controlPoint1, PointDouble controlPoint2, PointDouble endPoint)
+            internal void BezierTo(Point2Double controlPoint1, Point2Double controlPoint2, Point2Double endPoint)
             {
                 var bezierSegment = new BezierSegment(controlPoint1, controlPoint2, endPoint);
                 currentFigure.Segments.Add(bezierSegment);
             }
 
-            internal void ArcTo(PointDouble endPoint, SizeDouble size, double rotationAngle, bool isLargeArc, SweepDirection sweepDirection)
+            internal void ArcTo(Point2Double endPoint, SizeDouble size, double rotationAngle, bool isLargeArc, SweepDirection sweepDirection)
             {
                 var arcSegment = new ArcSegment(endPoint, size, rotationAngle, isLargeArc, sweepDirection);
                 currentFigure.Segments.Add(arcSegment);

@@ -25,13 +25,13 @@ namespace PaintDotNet.Shapes.Basic
             // Points lie in a unit square, not in bounds, which is unused here. shapeModifier is
             // the apex's x from 0 to 1; for example, 0.5 centres the apex and 0 puts it above the
             // bottom-left corner.
-            pathFigure.StartPoint = new PointDouble(shapeModifier, 0);
+            pathFigure.StartPoint = new Point2Double(shapeModifier, 0);
 
             PolyLineSegment pls = new PolyLineSegment();
             // Joins stay sharp so the triangle keeps pointed corners.
             pls.IsSmoothJoin = false;
-            pls.Points.Add(new PointDouble(0, 1));
-            pls.Points.Add(new PointDouble(1, 1));
+            pls.Points.Add(new Point2Double(0, 1));
+            pls.Points.Add(new Point2Double(1, 1));
             pathFigure.Segments.Add(pls);
 
             pathGeometry.Figures.Add(pathFigure);

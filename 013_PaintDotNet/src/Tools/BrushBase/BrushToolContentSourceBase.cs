@@ -1,3 +1,5 @@
+using PaintDotNet.Rendering;
+
 namespace PaintDotNet.Tools.BrushBase;
 
 internal abstract partial class BrushToolContentSourceBase<TTool, TChanges, TUI>

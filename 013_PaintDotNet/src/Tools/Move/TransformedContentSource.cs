@@ -1,6 +1,7 @@
 namespace PaintDotNet.Tools.Move;
 
 using PaintDotNet.Diagnostics;
+using PaintDotNet.Rendering;
 using PaintDotNet.Threading;
 
 internal sealed partial class TransformedContentSource

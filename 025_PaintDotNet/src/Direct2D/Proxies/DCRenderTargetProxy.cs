@@ -151,7 +151,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawLine(PointFloat point0, PointFloat point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle)
+        public void DrawLine(Point2Float point0, Point2Float point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle)
         {
             ((IDrawingContext)this.innerRefT).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
         }
@@ -175,7 +175,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawTextLayout(PointFloat origin, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options)
+        public void DrawTextLayout(Point2Float origin, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options)
         {
             ((IDrawingContext)this.innerRefT).DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
         }

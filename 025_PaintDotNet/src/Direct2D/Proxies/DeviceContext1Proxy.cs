@@ -259,7 +259,7 @@ namespace PaintDotNet.Direct2D.Proxies
 
         /// <summary>Draws a line that joins the two points using the specified stroke.</summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawLine(PointFloat point0, PointFloat point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle)
+        public void DrawLine(Point2Float point0, Point2Float point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle)
         {
             ((IDrawingContext)innerRefT).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
         }
@@ -291,7 +291,7 @@ namespace PaintDotNet.Direct2D.Proxies
 
         /// <summary>Renders a layout at a specified position using the supplied rendering properties.</summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawTextLayout(PointFloat origin, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options)
+        public void DrawTextLayout(Point2Float origin, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options)
         {
             ((IDrawingContext)innerRefT).DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
         }

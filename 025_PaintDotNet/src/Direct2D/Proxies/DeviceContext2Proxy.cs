@@ -181,9 +181,9 @@ namespace PaintDotNet.Direct2D.Proxies
             ((IDrawingContext)innerRefT).DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
         }
 
-        /// <inheritdoc cref="IDrawingContext.DrawLine(PointFloat, PointFloat, IBrush, Single, IStrokeStyle)"/>
+        /// <inheritdoc cref="IDrawingContext.DrawLine(Point2Float, Point2Float, IBrush, Single, IStrokeStyle)"/>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawLine(PointFloat point0, PointFloat point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle)
+        public void DrawLine(Point2Float point0, Point2Float point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle)
         {
             ((IDrawingContext)innerRefT).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
         }
@@ -209,9 +209,9 @@ namespace PaintDotNet.Direct2D.Proxies
             innerRefT.DrawText(text, textFormat, layoutRect, defaultForegroundBrush, options, measuringMode);
         }
 
-        /// <inheritdoc cref="IDrawingContext.DrawTextLayout(PointFloat, DirectWrite.ITextLayout, IBrush, DrawTextOptions)"/>
+        /// <inheritdoc cref="IDrawingContext.DrawTextLayout(Point2Float, DirectWrite.ITextLayout, IBrush, DrawTextOptions)"/>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawTextLayout(PointFloat origin, PaintDotNet.DirectWrite.ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options)
+        public void DrawTextLayout(Point2Float origin, PaintDotNet.DirectWrite.ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options)
         {
             ((IDrawingContext)innerRefT).DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
         }

@@ -157,7 +157,7 @@ namespace PaintDotNet.Direct2D.Proxies
             ((IDrawingContext)innerRefT).DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawLine(PointFloat point0, PointFloat point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle) =>
+        public void DrawLine(Point2Float point0, Point2Float point1, IBrush brush, float strokeWidth, IStrokeStyle strokeStyle) =>
             ((IDrawingContext)innerRefT).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -173,7 +173,7 @@ namespace PaintDotNet.Direct2D.Proxies
             innerRefT.DrawText(text, textFormat, layoutRect, defaultForegroundBrush, options, measuringMode);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawTextLayout(PointFloat origin, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options) =>
+        public void DrawTextLayout(Point2Float origin, ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options) =>
             ((IDrawingContext)innerRefT).DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

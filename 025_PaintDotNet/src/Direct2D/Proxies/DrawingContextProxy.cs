@@ -99,7 +99,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawLine(PaintDotNet.Rendering.PointFloat point0, PaintDotNet.Rendering.PointFloat point1, PaintDotNet.Direct2D.IBrush brush, float strokeWidth, PaintDotNet.Direct2D.IStrokeStyle strokeStyle)
+        public void DrawLine(PaintDotNet.Rendering.Point2Float point0, PaintDotNet.Rendering.Point2Float point1, PaintDotNet.Direct2D.IBrush brush, float strokeWidth, PaintDotNet.Direct2D.IStrokeStyle strokeStyle)
         {
             innerRefT.DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
         }
@@ -123,7 +123,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void DrawTextLayout(PaintDotNet.Rendering.PointFloat origin, PaintDotNet.DirectWrite.ITextLayout textLayout, PaintDotNet.Direct2D.IBrush defaultForegroundBrush, global::PaintDotNet.Direct2D.DrawTextOptions options)
+        public void DrawTextLayout(PaintDotNet.Rendering.Point2Float origin, PaintDotNet.DirectWrite.ITextLayout textLayout, PaintDotNet.Direct2D.IBrush defaultForegroundBrush, global::PaintDotNet.Direct2D.DrawTextOptions options)
         {
             innerRefT.DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
         }

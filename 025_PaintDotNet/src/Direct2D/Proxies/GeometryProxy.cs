@@ -39,7 +39,7 @@ namespace PaintDotNet.Direct2D.Proxies
             return innerRefT.ComputePointAtLength(length, worldTransform, flatteningTolerance);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public bool FillContainsPoint(PaintDotNet.Rendering.PointFloat point, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        public bool FillContainsPoint(PaintDotNet.Rendering.Point2Float point, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
         {
             return innerRefT.FillContainsPoint(point, worldTransform, flatteningTolerance);
         }
@@ -64,7 +64,7 @@ namespace PaintDotNet.Direct2D.Proxies
             innerRefT.Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public bool StrokeContainsPoint(PaintDotNet.Rendering.PointFloat point, float strokeWidth, PaintDotNet.Direct2D.IStrokeStyle strokeStyle, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        public bool StrokeContainsPoint(PaintDotNet.Rendering.Point2Float point, float strokeWidth, PaintDotNet.Direct2D.IStrokeStyle strokeStyle, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
         {
             return innerRefT.StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
         }

@@ -191,7 +191,7 @@ namespace PaintDotNet.Direct2D.Proxies
         /// Returns true if the point was in the geometry, otherwise false.
         /// </returns>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public Boolean FillContainsPoint(PointFloat point, Matrix3x2Float? worldTransform, Single? flatteningTolerance)
+        public Boolean FillContainsPoint(Point2Float point, Matrix3x2Float? worldTransform, Single? flatteningTolerance)
         {
             return ((IGeometry)innerRefT).FillContainsPoint(point, worldTransform, flatteningTolerance);
         }
@@ -254,7 +254,7 @@ namespace PaintDotNet.Direct2D.Proxies
         /// <param name="worldTransform">The optional transform to apply to the geometry.</param>
         /// <param name="flatteningTolerance">The flattening tolerance level. Makes Bezier segments closer to lines when flattened.</param>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public Boolean StrokeContainsPoint(PointFloat point, Single strokeWidth, IStrokeStyle strokeStyle, Matrix3x2Float? worldTransform, Single? flatteningTolerance)
+        public Boolean StrokeContainsPoint(Point2Float point, Single strokeWidth, IStrokeStyle strokeStyle, Matrix3x2Float? worldTransform, Single? flatteningTolerance)
         {
             return ((IGeometry)innerRefT).StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
         }

@@ -144,8 +144,8 @@ public class DrawingContext1Proxy
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void DrawLine(
-        PointFloat point0,
-        PointFloat point1,
+        Point2Float point0,
+        Point2Float point1,
         IBrush brush,
         float strokeWidth,
         IStrokeStyle strokeStyle)
@@ -206,7 +206,7 @@ public class DrawingContext1Proxy
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void DrawTextLayout(
-        PointFloat origin,
+        Point2Float origin,
         ITextLayout textLayout,
         IBrush defaultForegroundBrush,
         DrawTextOptions options)

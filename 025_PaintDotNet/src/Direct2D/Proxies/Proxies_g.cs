@@ -152,9 +152,9 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        public bool FillContainsPoint(PointFloat point, System.Nullable<Matrix3x2Float> worldTransform, System.Nullable<float> flatteningTolerance)
+        public bool FillContainsPoint(Point2Float point, System.Nullable<Matrix3x2Float> worldTransform, System.Nullable<float> flatteningTolerance)
         {
-            return ((IGeometry)this.innerRefT).FillContainsPoint((PointFloat)point, (System.Nullable<Matrix3x2Float>)worldTransform, (System.Nullable<float>)flatteningTolerance);
+            return ((IGeometry)this.innerRefT).FillContainsPoint((Point2Float)point, (System.Nullable<Matrix3x2Float>)worldTransform, (System.Nullable<float>)flatteningTolerance);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
@@ -182,9 +182,9 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        public bool StrokeContainsPoint(PointFloat point, float strokeWidth, IStrokeStyle strokeStyle, System.Nullable<Matrix3x2Float> worldTransform, System.Nullable<float> flatteningTolerance)
+        public bool StrokeContainsPoint(Point2Float point, float strokeWidth, IStrokeStyle strokeStyle, System.Nullable<Matrix3x2Float> worldTransform, System.Nullable<float> flatteningTolerance)
         {
-            return ((IGeometry)this.innerRefT).StrokeContainsPoint((PointFloat)point, (float)strokeWidth, (IStrokeStyle)strokeStyle, (System.Nullable<Matrix3x2Float>)worldTransform, (System.Nullable<float>)flatteningTolerance);
+            return ((IGeometry)this.innerRefT).StrokeContainsPoint((Point2Float)point, (float)strokeWidth, (IStrokeStyle)strokeStyle, (System.Nullable<Matrix3x2Float>)worldTransform, (System.Nullable<float>)flatteningTolerance);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]

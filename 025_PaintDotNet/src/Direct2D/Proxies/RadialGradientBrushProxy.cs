@@ -49,7 +49,7 @@ public class RadialGradientBrushProxy
     }
 
     /// <inheritdoc/>
-    public PointFloat Center
+    public Point2Float Center
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get { return this.innerRefT.Center; }
@@ -58,7 +58,7 @@ public class RadialGradientBrushProxy
     }
 
     /// <inheritdoc/>
-    public PointFloat GradientOriginOffset
+    public Point2Float GradientOriginOffset
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get { return this.innerRefT.GradientOriginOffset; }

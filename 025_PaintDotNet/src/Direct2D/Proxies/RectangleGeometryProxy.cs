@@ -92,7 +92,7 @@ public class RectangleGeometryProxy
 
     /// <inheritdoc/>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool FillContainsPoint(PointFloat point, Matrix3x2Float? worldTransform, float? flatteningTolerance)
+    public bool FillContainsPoint(Point2Float point, Matrix3x2Float? worldTransform, float? flatteningTolerance)
     {
         return ((IGeometry)this.innerRefT).FillContainsPoint(point, worldTransform, flatteningTolerance);
     }
@@ -127,7 +127,7 @@ public class RectangleGeometryProxy
 
     /// <inheritdoc/>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool StrokeContainsPoint(PointFloat point, float strokeWidth, IStrokeStyle? strokeStyle, Matrix3x2Float? worldTransform, float? flatteningTolerance)
+    public bool StrokeContainsPoint(Point2Float point, float strokeWidth, IStrokeStyle? strokeStyle, Matrix3x2Float? worldTransform, float? flatteningTolerance)
     {
         return ((IGeometry)this.innerRefT).StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
     }

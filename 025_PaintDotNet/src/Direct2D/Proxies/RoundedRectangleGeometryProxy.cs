@@ -63,7 +63,7 @@ namespace PaintDotNet.Direct2D.Proxies
             => ((IGeometry)this.innerRefT).ComputePointAtLength(length, worldTransform, flatteningTolerance);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public bool FillContainsPoint(PointFloat point, Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        public bool FillContainsPoint(Point2Float point, Matrix3x2Float? worldTransform, float? flatteningTolerance)
             => ((IGeometry)this.innerRefT).FillContainsPoint(point, worldTransform, flatteningTolerance);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -83,7 +83,7 @@ namespace PaintDotNet.Direct2D.Proxies
             => ((IGeometry)this.innerRefT).Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public bool StrokeContainsPoint(PointFloat point, float strokeWidth, IStrokeStyle? strokeStyle, Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        public bool StrokeContainsPoint(Point2Float point, float strokeWidth, IStrokeStyle? strokeStyle, Matrix3x2Float? worldTransform, float? flatteningTolerance)
             => ((IGeometry)this.innerRefT).StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
