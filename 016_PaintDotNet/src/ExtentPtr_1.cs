@@ -89,6 +89,10 @@ public readonly unsafe struct ExtentPtr<T>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static ExtentPtr<T> UncheckedCreate(T* ptr, int length) => new ExtentPtr<T>(ptr, length, false);
 
+    /// <summary>Creates the extent from a native-sized count, which must fit an int.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static ExtentPtr<T> UncheckedCreate(T* ptr, nint length) => new ExtentPtr<T>(ptr, checked((int)length), false);
+
     /// <summary>The reference that a <c>fixed</c> statement pins: the first element, or null when empty.</summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public ref T GetPinnableReference()
