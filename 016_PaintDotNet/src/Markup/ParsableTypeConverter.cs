@@ -6,12 +6,12 @@ namespace PaintDotNet.Markup;
 
 /// <summary>
 /// A type converter for a value type that parses and formats itself: text is read with
-/// <see cref="IParsable{TSelf}.Parse"/> and written with <see cref="IFormattable.ToString(string?, IFormatProvider?)"/>,
+/// <see cref="IParsable{TSelf}.Parse"/> and written with <see cref="IFormattable.ToString(string?, IFormatProvider?)"/> where the type has it,
 /// both with the converter's culture (the invariant English one where none is given).
 /// </summary>
 public sealed class ParsableTypeConverter<T>
     : TypeConverter
-    where T : IParsable<T>, IFormattable
+    where T : IParsable<T>
 {
     public override bool CanConvertFrom(ITypeDescriptorContext? context, Type sourceType) =>
         sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
@@ -33,7 +33,7 @@ public sealed class ParsableTypeConverter<T>
     {
         if (destinationType == typeof(string) && value is T t)
         {
-            return t.ToString(null, culture ?? TypeConverterHelper.InvariantEnglishUS);
+            return t is IFormattable f ? f.ToString(null, culture ?? TypeConverterHelper.InvariantEnglishUS) : t.ToString();
         }
 
         return base.ConvertTo(context, culture, value, destinationType);

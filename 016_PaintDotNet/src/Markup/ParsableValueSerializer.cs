@@ -9,7 +9,7 @@ namespace PaintDotNet.Markup;
 /// </summary>
 public sealed class ParsableValueSerializer<T>
     : ValueSerializer
-    where T : IParsable<T>, IFormattable
+    where T : IParsable<T>
 {
     public override bool CanConvertFromString(string value, IValueSerializerContext context) => true;
 
@@ -22,7 +22,7 @@ public sealed class ParsableValueSerializer<T>
     {
         if (value is T t)
         {
-            return t.ToString(null, TypeConverterHelper.InvariantEnglishUS);
+            return t is IFormattable f ? f.ToString(null, TypeConverterHelper.InvariantEnglishUS) : t.ToString()!;
         }
 
         return base.ConvertToString(value, context);
