@@ -91,6 +91,8 @@ def parse_file(path, db):
     # MIDL C vtables give the exact slots
     for m in re.finditer(r'typedef\s+struct\s+(\w+)Vtbl\s*\{(.*?)\}\s*\w+Vtbl\s*;', code, flags=re.S):
         iname, body = m.group(1), m.group(2)
+        if iname.startswith('__x_ABI_'):
+            iname = iname.rsplit('_C', 1)[1]   # WinRT ABI interface: the short C++ name
         if iname in db['midlvtbl']: continue
         body = NOISE.sub(' ', clean(body))
         slots = []
@@ -117,7 +119,7 @@ def parse_file(path, db):
         if name in db['cppvtbl']: continue
         body = clean(body)
         methods = []
-        for mm in re.finditer(r'STDMETHOD(_?)\s*\((.*?)\)\s*\((.*?)\)\s*(CONST|const)?\s*PURE\s*;', body, flags=re.S):
+        for mm in re.finditer(r'(?:STDMETHOD|IFACEMETHOD)(_?)\s*\((.*?)\)\s*\((.*?)\)\s*(CONST|const)?\s*PURE\s*;', body, flags=re.S):
             if mm.group(1):
                 rt, nm = mm.group(2).rsplit(',', 1)
                 ret = parse_decl(rt.strip() + ' __r')
@@ -193,15 +195,19 @@ def parse_file(path, db):
     for m in re.finditer(r'\}\s*(\w+)\s*,([^;{}()]*);', code):
         for pm in re.finditer(r'(\*+)\s*(\w+)', m.group(2)):
             db['typedefs'].setdefault(pm.group(2), (m.group(1), len(pm.group(1)), base))
+    # typedef X *PX, *LPX;
+    for m in re.finditer(r'typedef\s+(\w+)\s+((?:\**\s*\w+\s*,\s*)+\**\s*\w+)\s*;', code):
+        for pm in re.finditer(r'(\**)\s*(\w+)', m.group(2)):
+            db['typedefs'].setdefault(pm.group(2), (m.group(1), len(pm.group(1)), base))
     # DECLARE_HANDLE
     for m in re.finditer(r'DECLARE_HANDLE\s*\(\s*(\w+)\s*\)', code):
         db['handles'].add(m.group(1))
     # functions: MACROAPI RET WINAPI Name(params);
-    for m in re.finditer(r'\b(WINUSERAPI|WINGDIAPI|WINADVAPI|WINBASEAPI|WINOLEAPI_\(\s*\w+\s*\)|WINOLEAPI|WINOLEAUTAPI_\(\s*\w+\s*\)|WINOLEAUTAPI|DWMAPI_\(\s*\w+\s*\)|DWMAPI|THEMEAPI_\(\s*\w+\s*\)|THEMEAPI|SHSTDAPI_\(\s*\w+\s*\)|SHSTDAPI|STDAPI_\(\s*\w+\s*\)|STDAPI|WINMMAPI|LWSTDAPI_\(\s*\w+\s*\)|LWSTDAPI|PSSTDAPI_\(\s*\w+\s*\)|PSSTDAPI|WINSHELLAPI|HRESULT\s+WINAPI|BOOL\s+WINAPI|DWORD\s+WINAPI|MMRESULT\s+WINAPI)\s+([\w\s\*]*?)\b(\w+)\s*\(([^;{}]*?)\)\s*;', code):
+    for m in re.finditer(r'\b(WINUSERAPI|WINGDIAPI|WINADVAPI|WINBASEAPI|WINOLEAPI_\(\s*\w+\s*\)|WINOLEAPI|WINOLEAUTAPI_\(\s*\w+\s*\)|WINOLEAUTAPI|DWMAPI_\(\s*\w+\s*\)|DWMAPI|THEMEAPI_\(\s*\w+\s*\)|THEMEAPI|SHSTDAPI_\(\s*\w+\s*\)|SHSTDAPI|STDAPI_\(\s*\w+\s*\)|STDAPI|WINMMAPI|LWSTDAPI_\(\s*\w+\s*\)|LWSTDAPI|PSSTDAPI_\(\s*\w+\s*\)|PSSTDAPI|WINSHELLAPI|HRESULT\s+WINAPI|HRESULT\s+DWRITE_EXPORT|BOOL\s+WINAPI|DWORD\s+WINAPI|MMRESULT\s+WINAPI)\s+([\w\s\*]*?)\b(\w+)\s*\(([^;{}]*?)\)\s*(?:WIN_NOEXCEPT\s*)?;', code):
         macro, ret, fname, params = m.group(1), m.group(2), m.group(3), m.group(4)
         mret = re.match(r'\w+_\(\s*(\w+)\s*\)', macro)
         if mret: ret = mret.group(1) + ' ' + ret
-        elif macro in ('STDAPI', 'WINOLEAPI', 'DWMAPI', 'THEMEAPI', 'SHSTDAPI', 'LWSTDAPI', 'PSSTDAPI'): ret = 'HRESULT ' + ret
+        elif macro in ('STDAPI', 'WINOLEAPI', 'WINOLEAUTAPI', 'DWMAPI', 'THEMEAPI', 'SHSTDAPI', 'LWSTDAPI', 'PSSTDAPI'): ret = 'HRESULT ' + ret
         elif macro.startswith(('HRESULT', 'BOOL', 'DWORD', 'MMRESULT')): ret = macro.split()[0] + ' ' + ret
         ret = NOISE.sub(' ', ret)
         rd = parse_decl(ret.strip() + ' __r')
@@ -214,7 +220,7 @@ def main():
     db = dict(defines={}, guids={}, iid={}, base={}, midlvtbl={}, cppvtbl={}, enums={}, structs={},
               typedefs={}, handles=set(), funcs={})
     files = sorted(glob.glob(os.path.join(root, 'shared', '*.h'))) + sorted(glob.glob(os.path.join(root, 'um', '*.h')))
-    files += [os.path.join(root, 'winrt', 'windows.ui.composition.interop.h')]
+    files += [os.path.join(root, 'winrt', f) for f in ('windows.ui.composition.interop.h', 'inspectable.h', 'windows.ui.composition.desktop.h', 'windows.ui.composition.h')]
     prio = ['guiddef', 'minwindef', 'windef', 'winnt', 'winerror', 'wtypesbase', 'wtypes', 'unknwnbase', 'objidlbase', 'objidl',
             'propidlbase', 'oaidl', 'ocidl', 'dxgiformat', 'dxgicommon', 'dxgitype', 'dxgi', 'dxgi1_', 'd3dcommon', 'd3d11',
             'dcommon', 'd2dbasetypes', 'd2d1', 'dwrite', 'dcomp', 'wincodec', 'uianimation', 'shobjidl', 'winuser', 'wingdi']

@@ -1,0 +1,10 @@
+using PaintDotNet.Rendering;
+
+namespace PaintDotNet.Imaging;
+
+// Members as forwarded by IIccBitmapProxy.2.cs.
+internal interface IIccBitmap<TPixel>
+    : IIccBitmapSource, IBitmap<TPixel>, IBitmap, IBitmapSource
+    where TPixel : unmanaged, INaturalPixelInfo
+{
+}

@@ -1,0 +1,9 @@
+
+namespace PaintDotNet.Imaging;
+
+// Members as forwarded by IIccBitmapSourceProxy.2.cs.
+internal interface IIccBitmapSource<TPixel>
+    : IIccBitmapSource, IBitmapSource
+    where TPixel : unmanaged, INaturalPixelInfo
+{
+}
