@@ -77,6 +77,19 @@ public class DocumentModelTests
         Assert.Equal(2, history.UndoStack.Count);
     }
 
+    [Fact]
+    public void SelectionPixelsAreThoseWhoseCentreIsInside()
+    {
+        Selection selection = new();
+        selection.SetContinuation([[new Point2Double(0, 0), new Point2Double(4, 0), new Point2Double(0, 4)]], SelectionCombineMode.Replace);
+        selection.SetInterimTransform(Matrix3x2Double.Translation(1, 0));
+
+        List<RectInt32> scans = selection.GetPixelScans(new RectInt32(0, 0, 3, 10));
+
+        // rows 0, 1, 2 cover centres x + 0.5 < 4.5 - y after the shift by one, clipped to x < 3
+        Assert.Equal([new RectInt32(1, 0, 2, 1), new RectInt32(1, 1, 2, 1), new RectInt32(1, 2, 1, 1)], scans);
+    }
+
 #if DOCUMENT_PIXELS_IN_BUILD
     private static BitmapLayer Filled(int width, int height, ColorBgra color)
     {
@@ -155,6 +168,7 @@ public class DocumentModelTests
         Assert.Equal(new SizeInt32(2, 2), workspace.Document.Size);
         Assert.Equal(10, c.Surface[0, 0].B);
         Assert.Equal(21, c.Surface[1, 1].B);
+        Assert.Equal(new RectInt32(0, 0, 2, 2), workspace.Selection.GetBounds());
         crop!.PerformUndo(null);
         Assert.Same(document, workspace.Document);
 

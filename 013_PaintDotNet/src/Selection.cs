@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using PaintDotNet.Rendering;
 
@@ -209,4 +210,77 @@ internal sealed partial class Selection
     /// The pixels the selection touches, rounded out to whole pixels.
     /// </summary>
     public RectInt32 GetBounds() => GetBoundsF().Int32Bound;
+
+    /// <summary>
+    /// The selected pixels within clip, as runs one pixel high, top to bottom and left to right.
+    /// A pixel is selected when its centre lies inside the polygons (nonzero winding rule).
+    /// </summary>
+    public List<RectInt32> GetPixelScans(RectInt32 clip)
+    {
+        Point2Double[][] polygons = GetPolygons();
+        List<RectInt32> scans = new();
+        List<(double X, int Winding)> crossings = new();
+
+        for (int y = clip.Top; y < clip.Bottom; ++y)
+        {
+            double sampleY = y + 0.5;
+            crossings.Clear();
+
+            foreach (Point2Double[] polygon in polygons)
+            {
+                for (int i = 0; i < polygon.Length; ++i)
+                {
+                    Point2Double a = polygon[i];
+                    Point2Double b = polygon[(i + 1) % polygon.Length];
+
+                    // An edge counts for the rows whose centre lies in [min y, max y).
+                    if ((a.Y <= sampleY && sampleY < b.Y) || (b.Y <= sampleY && sampleY < a.Y))
+                    {
+                        double x = a.X + (sampleY - a.Y) * (b.X - a.X) / (b.Y - a.Y);
+                        crossings.Add((x, a.Y < b.Y ? 1 : -1));
+                    }
+                }
+            }
+
+            crossings.Sort((p, q) => p.X.CompareTo(q.X));
+            int winding = 0;
+
+            for (int i = 0; i < crossings.Count; ++i)
+            {
+                int previous = winding;
+                winding += crossings[i].Winding;
+
+                if (previous == 0 && winding != 0)
+                {
+                    // The span runs from this crossing to the one where the winding returns to 0.
+                    double spanStart = crossings[i].X;
+                    int j = i + 1;
+
+                    for (; j < crossings.Count; ++j)
+                    {
+                        winding += crossings[j].Winding;
+
+                        if (winding == 0)
+                        {
+                            break;
+                        }
+                    }
+
+                    double spanEnd = j < crossings.Count ? crossings[j].X : double.PositiveInfinity;
+                    i = j;
+
+                    // Pixels whose centre x + 0.5 lies in [spanStart, spanEnd).
+                    int left = Math.Max(clip.Left, (int)Math.Ceiling(spanStart - 0.5));
+                    int right = (int)Math.Min(clip.Right, Math.Ceiling(spanEnd - 0.5));
+
+                    if (right > left)
+                    {
+                        scans.Add(new RectInt32(left, y, right - left, 1));
+                    }
+                }
+            }
+        }
+
+        return scans;
+    }
 }

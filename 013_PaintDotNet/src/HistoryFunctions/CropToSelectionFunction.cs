@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Rendering;
 using PaintDotNet.Resources;
@@ -5,8 +6,9 @@ using PaintDotNet.Resources;
 namespace PaintDotNet.HistoryFunctions;
 
 /// <summary>
-/// Replaces the document with one the size of the selection's bounds, holding each layer's pixels
-/// inside them; the selection moves with the pixels to the new origin.
+/// Replaces the document with one the size of the selection's bounds. Each layer keeps its pixels
+/// inside the selection; the pixels of the bounds outside it become transparent. The selection
+/// moves with the pixels to the new origin.
 /// </summary>
 internal sealed class CropToSelectionFunction
     : HistoryFunction
@@ -22,36 +24,39 @@ internal sealed class CropToSelectionFunction
     protected override HistoryMemento? OnExecute(IHistoryWorkspace historyWorkspace)
     {
         Document oldDocument = historyWorkspace.Document;
-        RectInt32 cropRect = RectInt32.Intersect(historyWorkspace.Selection.GetBounds(), oldDocument.Bounds);
+        Selection selection = historyWorkspace.Selection;
+        RectInt32 cropRect = RectInt32.Intersect(selection.GetBounds(), oldDocument.Bounds);
 
         if (cropRect.Width <= 0 || cropRect.Height <= 0)
         {
             return null;
         }
 
-        Document newDocument = Crop(oldDocument, cropRect);
-        SelectionData oldSelection = historyWorkspace.Selection.Save();
+        Document newDocument = Crop(oldDocument, cropRect, selection.GetPixelScans(cropRect));
 
         CompoundHistoryMemento result = new(StaticName, StaticImage);
-        result.AddMemento(new SelectionHistoryMemento(StaticName, StaticImage, historyWorkspace, oldSelection));
+        result.AddMemento(new SelectionHistoryMemento(StaticName, StaticImage, historyWorkspace));
         result.AddMemento(new ReplaceDocumentHistoryMemento(StaticName, StaticImage, historyWorkspace, oldDocument));
 
         EnterCriticalRegion();
         historyWorkspace.Document = newDocument;
 
-        using (historyWorkspace.Selection.UseChangeScope())
+        using (selection.UseChangeScope())
         {
-            historyWorkspace.Selection.Reset();
+            selection.CommitContinuation();
+            selection.SetInterimTransform(selection.GetInterimTransform() * Matrix3x2Double.Translation(-cropRect.X, -cropRect.Y));
+            selection.CommitInterimTransform();
         }
 
         return result;
     }
 
     /// <summary>
-    /// A new document of the rectangle's size: each layer's pixels inside it, with the layer's
-    /// properties, and the old document's metadata and resolution.
+    /// A new document of the rectangle's size, with the old document's metadata and resolution,
+    /// and for each layer its properties and the pixels of the given scans (in the old document's
+    /// coordinates, inside the rectangle); the other pixels are transparent.
     /// </summary>
-    public static Document Crop(Document document, RectInt32 rect)
+    public static Document Crop(Document document, RectInt32 rect, IEnumerable<RectInt32> scans)
     {
         Document cropped = new(rect.Size);
         cropped.ReplaceMetadataFrom(document);
@@ -60,7 +65,13 @@ internal sealed class CropToSelectionFunction
         {
             BitmapLayer oldLayer = (BitmapLayer)layer;
             BitmapLayer newLayer = new(rect.Size);
-            newLayer.Surface.CopySurface(oldLayer.Surface, rect);
+            newLayer.Surface.Clear();
+
+            foreach (RectInt32 scan in scans)
+            {
+                newLayer.Surface.CopySurface(oldLayer.Surface, new Point2Int32(scan.X - rect.X, scan.Y - rect.Y), scan);
+            }
+
             newLayer.LoadProperties(oldLayer);
             cropped.Layers.Add(newLayer);
         }

@@ -27,13 +27,13 @@ internal sealed class EraseSelectionFunction
         }
 
         int layerIndex = historyWorkspace.ActiveLayerIndex;
-        RectInt32 bounds = RectInt32.Intersect(historyWorkspace.Selection.GetBounds(), layer.Bounds);
+        RectInt32[] scans = historyWorkspace.Selection.GetPixelScans(layer.Bounds).ToArray();
         CompoundHistoryMemento result = new(StaticName, StaticImage);
         result.AddMemento(new BitmapHistoryMemento(StaticName, StaticImage, historyWorkspace, layerIndex));
         result.AddMemento(new SelectionHistoryMemento(StaticName, StaticImage, historyWorkspace));
 
         EnterCriticalRegion();
-        layer.Surface.Fill(historyWorkspace.Selection.GetCachedClippingMask().GetInteriorScans(bounds), ColorBgra.TransparentBlack);
+        layer.Surface.Fill(scans, ColorBgra.TransparentBlack);
         layer.Invalidate();
         historyWorkspace.Selection.Reset();
         return result;
