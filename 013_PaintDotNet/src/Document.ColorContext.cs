@@ -93,7 +93,14 @@ partial class Document
         Invalidate();
     }
 
-    public void SetColorProfile(IColorProfile? colorProfile) => SetColorContext(colorProfile);
+    /// <summary>
+    /// Replaces the colour context with the profile's; null leaves the document in sRGB.
+    /// </summary>
+    public void SetColorProfile(IColorProfile? colorProfile)
+    {
+        using IColorContext? colorContext = colorProfile?.GetColorContext();
+        SetColorContext(colorContext);
+    }
 
     /// <summary>
     /// The document's colour profile; sRGB when it has no colour context. The caller disposes it.
@@ -101,7 +108,7 @@ partial class Document
     public IColorProfile GetColorProfile()
     {
         using IColorContext? colorContext = GetColorContextRaw();
-        return colorContext is null ? ColorProfiles.sRgb.CreateRef() : ColorProfile.Create(colorContext);
+        return colorContext is null ? ColorProfiles.Srgb.CreateRef() : ColorProfile.Create(colorContext);
     }
 
     public IColorProfile GetColorProfileLinear()
