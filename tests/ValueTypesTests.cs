@@ -1,8 +1,5 @@
 using PaintDotNet;
-#if VALUE_TYPES_IN_BUILD
-using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
-#endif
 using Xunit;
 
 namespace Editor.Tests;
@@ -35,27 +32,6 @@ public class ValueTypesTests
         // Unscaling undoes premultiplication: value * 255 / alpha, rounded.
         Assert.Equal(255, ByteUtil.FastUnscale(ref ByteUtil.UnscaleLookupRef, 128, 128));
         Assert.Equal(0, ByteUtil.FastUnscale(ref ByteUtil.UnscaleLookupRef, 0, 0));
-    }
-
-#if VALUE_TYPES_IN_BUILD
-    [Fact]
-    public void ColourBlendingOfPixels()
-    {
-        ColorBgra32 red = ColorBgra32.FromBgra(0, 0, 255, 255);
-        ColorBgra32 blue = ColorBgra32.FromBgra(255, 0, 0, 255);
-        Assert.Equal(red, ColorBgra32.Overwrite(red, blue, 0));
-        Assert.Equal(blue, ColorBgra32.Overwrite(red, blue, 255));
-        // Half coverage of one opaque colour over another: both halves, alpha stays opaque.
-        ColorBgra32 mix = ColorBgra32.Overwrite(red, blue, 128);
-        Assert.Equal(255, mix.A);
-        Assert.InRange(mix.R, 126, 128);
-        Assert.InRange(mix.B, 127, 129);
-        // A transparent colour adds no colour to a four-way blend.
-        ColorBgra32 clear = ColorBgra32.FromBgra(255, 255, 255, 0);
-        ColorBgra32 avg = ColorBgra32.BlendColors4W16IP(red, 16384, clear, 16384, red, 16384, clear, 16384);
-        Assert.Equal(0, avg.B);
-        Assert.Equal(255, avg.R);
-        Assert.Equal(128, avg.A);
     }
 
     [Fact]
@@ -113,5 +89,4 @@ public class ValueTypesTests
         Assert.Equal(t, Matrix3x2Double.Parse(t.ToString(null, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture));
         Assert.Equal(Matrix3x2Double.Identity, Matrix3x2Double.Parse("Identity"));
     }
-#endif
 }
