@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using static PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.MethodOfAssessment;
+using static PaintDotNet.Base.DedicatedAnalysis.Inclusions.MethodOfAssessment;
 
 namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45 {
     /// <summary>

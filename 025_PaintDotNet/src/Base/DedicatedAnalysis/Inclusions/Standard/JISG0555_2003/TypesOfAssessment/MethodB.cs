@@ -4,8 +4,6 @@ using System.Linq;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Model;
 using System.Windows.Forms;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.LayoutUI.InclusionsFilter;
-using static PaintDotNet.Base.DedicatedAnalysis.Inclusions.MetallographicalGrading;
-using static PaintDotNet.Base.DedicatedAnalysis.Inclusions.ImageAdjustIconList;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Core;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.LayoutUI.ImageAdjust;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Storage.Upload;
