@@ -1,5 +1,6 @@
 using OpenCvSharp;
 using PaintDotNet.Base.DedicatedAnalysis.Porosity.Model;
+using PaintDotNet.Base.Functionodel;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,0 +1,30 @@
+using OpenCvSharp;
+using PaintDotNet.Base.DedicatedAnalysis.Inclusions;
+using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.GBT10561_2005.TypesOfAssessment;
+using Xunit;
+
+namespace Editor.Tests;
+
+// Inclusion rating through the standard's own method, on a synthetic binary image.
+public class RatingTests
+{
+    [Fact]
+    public void ThinStringerOf150MicronsRatesOneInTheFineSeriesOfTypeA()
+    {
+        // One dark bar, 150 x 4 px, at 1 micron per pixel: one elongated particle, so type A
+        // (no colour votes), width <= 4 is the fine series, and a length of 127 to 260 rates 1.
+        using var original = new Mat(300, 300, MatType.CV_8UC1, Scalar.All(255));
+        Cv2.Rectangle(original, new Rect(60, 140, 150, 4), Scalar.All(0), -1);
+        var binary = new Mat();
+        Cv2.CvtColor(original, binary, ColorConversionCodes.GRAY2BGR);
+
+        var method = new MethodA(1.0);
+        MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary,
+            new List<System.Drawing.RectangleF>(), 0, 0, 0, 0, InclusionsGlobalSettings.RollingDirection.HORIZONTAL);
+
+        Assert.Single(result.inclusions);
+        Assert.Equal("A", result.inclusions[0].type.type);
+        List<string> ratings = Assert.Single(result.resultBody.Values);
+        Assert.Equal(new[] { "1", "0", "0", "0", "0", "0", "0", "0", "0" }, ratings);
+    }
+}
