@@ -1,3 +1,5 @@
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 internal partial class Module1
 {
     [System.Runtime.CompilerServices.FixedAddressValueType]

@@ -10,6 +10,8 @@ using System.Runtime.InteropServices;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Dxgi;
 using PaintDotNet.SystemLayer.Native.x86.ComponentModel;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.x86
 {

@@ -2,6 +2,7 @@ using PaintDotNet.Interop;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using TerraFX.Interop.Windows;
 
 
 namespace PaintDotNet.SystemLayer.Native.x86

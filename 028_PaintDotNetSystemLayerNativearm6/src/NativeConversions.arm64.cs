@@ -35,7 +35,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64
             }
 
             private unsafe bool? TryCreateObjectUncached(
-                global::IUnknown* pUnknown,
+                global::TerraFX.Interop.Windows.IUnknown* pUnknown,
                 System.Type interfaceType,
                 ref PaintDotNet.ComponentModel.IObjectRef newObjectRef)
             {
@@ -50,12 +50,12 @@ namespace PaintDotNet.SystemLayer.Native.arm64
                 System.Type interfaceType,
                 ref PaintDotNet.ComponentModel.IObjectRef newObjectRef)
             {
-                var result = TryCreateObjectUncached((global::IUnknown*)pUnknown.ToPointer(), interfaceType, ref newObjectRef);
+                var result = TryCreateObjectUncached((global::TerraFX.Interop.Windows.IUnknown*)pUnknown.ToPointer(), interfaceType, ref newObjectRef);
                 GC.KeepAlive(this);
                 return result;
             }
 
-            private unsafe PaintDotNet.ComponentModel.IObjectRef TryCreateObject(global::IUnknown* pUnknown, Type interfaceType)
+            private unsafe PaintDotNet.ComponentModel.IObjectRef TryCreateObject(global::TerraFX.Interop.Windows.IUnknown* pUnknown, Type interfaceType)
             {
                 var result = ComponentModel.ComObjectRef.TryCreateWrapper2(pUnknown, interfaceType);
                 GC.KeepAlive(this);
@@ -64,7 +64,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64
 
             protected sealed override unsafe PaintDotNet.ComponentModel.IObjectRef TryCreateObject(IntPtr pUnknown, Type interfaceType)
             {
-                var result = TryCreateObject((global::IUnknown*)pUnknown.ToPointer(), interfaceType);
+                var result = TryCreateObject((global::TerraFX.Interop.Windows.IUnknown*)pUnknown.ToPointer(), interfaceType);
                 GC.KeepAlive(this);
                 return result;
             }
@@ -74,19 +74,19 @@ namespace PaintDotNet.SystemLayer.Native.arm64
         /// Returns null (default) when no wrapper can be made; the cast throws if the wrapper does
         /// not implement TInterface.
         /// </summary>
-        public static unsafe TInterface TryCreateObjectRef<TInterface>(global::IUnknown* pObject) => (TInterface)(object)TryCreateObjectRef(pObject, typeof(TInterface));
+        public static unsafe TInterface TryCreateObjectRef<TInterface>(global::TerraFX.Interop.Windows.IUnknown* pObject) => (TInterface)(object)TryCreateObjectRef(pObject, typeof(TInterface));
 
         public static unsafe PaintDotNet.ComponentModel.IObjectRef TryCreateObjectRef(
-            global::IUnknown* pObject,
+            global::TerraFX.Interop.Windows.IUnknown* pObject,
             Type interfaceType)
         {
             return s_rcwCache.TryCreateObjectRef((IntPtr)pObject, interfaceType);
         }
 
-        public static unsafe TIFx CreateObjectRef<TIFx>(global::IUnknown* pObject) where TIFx: class, PaintDotNet.ComponentModel.IObjectRef => (TIFx)(object)CreateObjectRef(pObject, typeof(TIFx));
+        public static unsafe TIFx CreateObjectRef<TIFx>(global::TerraFX.Interop.Windows.IUnknown* pObject) where TIFx: class, PaintDotNet.ComponentModel.IObjectRef => (TIFx)(object)CreateObjectRef(pObject, typeof(TIFx));
 
         public static unsafe PaintDotNet.ComponentModel.IObjectRef CreateObjectRef(
-            global::IUnknown* pObject,
+            global::TerraFX.Interop.Windows.IUnknown* pObject,
             Type interfaceType)
         {
             // A null native pointer maps to a null reference, not an exception.
@@ -183,7 +183,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64
             return ToPROPVARIANT(value, (global::tagPROPVARIANT*)pVariant);
         }
 
-        public static unsafe IReadOnlyList<PaintDotNet.Rendering.TriangleFloat> WrapTriangleBuffer(global::D2D1_TRIANGLE* prgArray, int nArrayLength)
+        public static unsafe IReadOnlyList<PaintDotNet.Rendering.TriangleFloat> WrapTriangleBuffer(global::TerraFX.Interop.DirectX.D2D1_TRIANGLE* prgArray, int nArrayLength)
         {
             // Only the pointer is checked; nArrayLength is passed on as given.
             PaintDotNet.Diagnostics.Validate.IsNotNull((void*)prgArray, "const_cast<TNative*>(prgArray)");
@@ -191,7 +191,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64
             // list.
             return new PaintDotNet.Collections.UnsafeListAdapter<PaintDotNet.Rendering.TriangleFloat>((long)prgArray, nArrayLength, true);
         }
-        public static unsafe IReadOnlyList<PaintDotNet.Rendering.TriangleFloat> WrapTriangleBufferChecked(global::D2D1_TRIANGLE* prgArray, int nArrayLength)
+        public static unsafe IReadOnlyList<PaintDotNet.Rendering.TriangleFloat> WrapTriangleBufferChecked(global::TerraFX.Interop.DirectX.D2D1_TRIANGLE* prgArray, int nArrayLength)
         {
             return WrapTriangleBuffer(prgArray, nArrayLength);
         }

@@ -16,7 +16,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64
         /// path runs only when something is to be reported.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static unsafe void ThrowOnErrorImpl(int hr, sbyte* szHr, global::IUnknown* pFxErrorInfo)
+        private static unsafe void ThrowOnErrorImpl(int hr, sbyte* szHr, global::TerraFX.Interop.Windows.IUnknown* pFxErrorInfo)
         {
             // Error info is reported even on a success code when the native side supplied an error
             // object.
@@ -47,7 +47,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64
         internal static unsafe InteropErrorInfo CreateErrorInfo(
             int hr,
             sbyte* szHr,
-            global::IUnknown* pFxErrorInfo)
+            global::TerraFX.Interop.Windows.IUnknown* pFxErrorInfo)
         {
             if (hr >= 0 && pFxErrorInfo == null)
             {
@@ -82,7 +82,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64
             return CreateErrorInfoImpl(hr, null, null);
         }
 
-        internal static unsafe void ThrowOnError(int hr, sbyte* szHr, global::IUnknown* pFxErrorInfo)
+        internal static unsafe void ThrowOnError(int hr, sbyte* szHr, global::TerraFX.Interop.Windows.IUnknown* pFxErrorInfo)
         {
             if ((hr < 0) || (pFxErrorInfo != null))
             {

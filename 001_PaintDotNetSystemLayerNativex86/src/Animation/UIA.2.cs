@@ -1,4 +1,5 @@
 using PaintDotNet.Animation;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.x86.Animation
 {

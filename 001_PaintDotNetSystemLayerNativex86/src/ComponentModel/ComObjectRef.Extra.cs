@@ -4,6 +4,8 @@ using PaintDotNet.SystemLayer.Native.x86.Direct3D11;
 using PaintDotNet.SystemLayer.Native.x86.DirectWrite;
 using PaintDotNet.SystemLayer.Native.x86.Dxgi;
 using PaintDotNet.SystemLayer.Native.x86.Imaging;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
 {

@@ -4,7 +4,9 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
 using PaintDotNet.Runtime;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
 {
@@ -58,7 +60,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// The base class gets the first chance to supply a proxy. Only if it returns null is the
         /// native object offered to the factory registered for interfaceType.
         /// </summary>
-        protected override unsafe IObjectRefProxy TryCreateProxy(Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        private protected override unsafe IObjectRefProxy TryCreateProxy(Type interfaceType, ObjectRefProxyOptions proxyOptions)
         {
             IObjectRefProxy proxy;
 

@@ -5,6 +5,7 @@ using PaintDotNet.Direct2D1;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
 using PaintDotNet.DirectWrite;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
 {

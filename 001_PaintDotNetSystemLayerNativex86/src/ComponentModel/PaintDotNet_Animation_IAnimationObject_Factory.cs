@@ -11,7 +11,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// The interfaceType argument is ignored; the same eight candidates are tried whatever type
         /// was asked for.
         /// </summary>
-        public unsafe sealed override PaintDotNet.ComponentModel.IObjectRefProxy TryCreateProxy(PaintDotNet.ComponentModel.IObjectRef innerRef, global::IUnknown* pUnknown, System.Type interfaceType, PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions)
+        public unsafe sealed override PaintDotNet.ComponentModel.IObjectRefProxy TryCreateProxy(PaintDotNet.ComponentModel.IObjectRef innerRef, global::TerraFX.Interop.Windows.IUnknown* pUnknown, System.Type interfaceType, PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions)
         {
             // The null-coalescing chain stops at the first non-null result, so list order decides
             // which interface wins when the object supports several; moving a line can change the
@@ -30,7 +30,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// Tries the same eight interfaces in the same order as TryCreateProxy, so both paths
         /// choose the same interface for a given object.
         /// </summary>
-        public unsafe sealed override PaintDotNet.ComponentModel.IObjectRef TryCreateWrapper(global::IUnknown* pUnknown, System.Type interfaceType)
+        public unsafe sealed override PaintDotNet.ComponentModel.IObjectRef TryCreateWrapper(global::TerraFX.Interop.Windows.IUnknown* pUnknown, System.Type interfaceType)
         {
             return ComObjectRef.TryCreateWrapper2(pUnknown, typeof(PaintDotNet.Animation.IAnimationInterpolator))
                 ?? ComObjectRef.TryCreateWrapper2(pUnknown, typeof(PaintDotNet.Animation.IAnimationManager))

@@ -1,6 +1,7 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Dxgi;
 using System;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
 {

@@ -10,7 +10,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// <summary>
         /// The interfaceType argument is not consulted; every call walks the same ten candidates.
         /// </summary>
-        public unsafe sealed override PaintDotNet.ComponentModel.IObjectRefProxy TryCreateProxy(PaintDotNet.ComponentModel.IObjectRef innerRef, global::IUnknown* pUnknown, System.Type interfaceType, PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions)
+        public unsafe sealed override PaintDotNet.ComponentModel.IObjectRefProxy TryCreateProxy(PaintDotNet.ComponentModel.IObjectRef innerRef, global::TerraFX.Interop.Windows.IUnknown* pUnknown, System.Type interfaceType, PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions)
         {
             // Evaluation stops at the first non-null proxy, so when an object implements more than
             // one listed interface, the earlier entry wins. For example, IBitmapDecoder is tried
@@ -31,7 +31,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// Keeps the same ten interfaces in the same order as TryCreateProxy, so wrapping and
         /// proxying agree on the chosen interface; change both lists together.
         /// </summary>
-        public unsafe sealed override PaintDotNet.ComponentModel.IObjectRef TryCreateWrapper(global::IUnknown* pUnknown, System.Type interfaceType)
+        public unsafe sealed override PaintDotNet.ComponentModel.IObjectRef TryCreateWrapper(global::TerraFX.Interop.Windows.IUnknown* pUnknown, System.Type interfaceType)
         {
             return ComObjectRef.TryCreateWrapper2(pUnknown, typeof(PaintDotNet.Imaging.IBitmapDecoder))
                 ?? ComObjectRef.TryCreateWrapper2(pUnknown, typeof(PaintDotNet.Imaging.IBitmapEncoder))

@@ -13,7 +13,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// Always returns null, ignoring all arguments, so callers must treat a null proxy as a
         /// possible result.
         /// </summary>
-        public sealed override unsafe global::PaintDotNet.ComponentModel.IObjectRefProxy TryCreateProxy(global::PaintDotNet.ComponentModel.IObjectRef innerRef, global::IUnknown* pUnknown, global::System.Type interfaceType, global::PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions)
+        public sealed override unsafe global::PaintDotNet.ComponentModel.IObjectRefProxy TryCreateProxy(global::PaintDotNet.ComponentModel.IObjectRef innerRef, global::TerraFX.Interop.Windows.IUnknown* pUnknown, global::System.Type interfaceType, global::PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions)
         {
             return default(global::PaintDotNet.ComponentModel.IObjectRefProxy);
         }
@@ -21,7 +21,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// <summary>
         /// Returns null whatever pointer or interface type is passed.
         /// </summary>
-        public sealed override unsafe global::PaintDotNet.ComponentModel.IObjectRef TryCreateWrapper(global::IUnknown* pUnknown, global::System.Type interfaceType)
+        public sealed override unsafe global::PaintDotNet.ComponentModel.IObjectRef TryCreateWrapper(global::TerraFX.Interop.Windows.IUnknown* pUnknown, global::System.Type interfaceType)
         {
             return default(global::PaintDotNet.ComponentModel.IObjectRef);
         }

@@ -7,6 +7,6 @@ namespace PaintDotNet.SystemLayer.Native.x86.DirectWrite
     /// </summary>
     internal unsafe class DWFontFace : DWObject, IFontFace
     {
-        private global::IDWriteFontFace* m_pFontFace;
+        private global::TerraFX.Interop.DirectX.IDWriteFontFace* m_pFontFace;
     }
 }

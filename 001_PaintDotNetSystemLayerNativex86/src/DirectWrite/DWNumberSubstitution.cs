@@ -7,6 +7,6 @@ namespace PaintDotNet.SystemLayer.Native.x86.DirectWrite
         /// <summary>
         /// Unmanaged pointer that the garbage collector neither tracks nor releases.
         /// </summary>
-        private global::IDWriteNumberSubstitution* m_pNumberSubstitution;
+        private global::TerraFX.Interop.DirectX.IDWriteNumberSubstitution* m_pNumberSubstitution;
     }
 }

@@ -7,6 +7,6 @@ namespace PaintDotNet.SystemLayer.Native.x86.DirectWrite
         /// <summary>
         /// Raw DirectWrite interface pointer that the garbage collector never releases.
         /// </summary>
-        private global::IDWritePixelSnapping* m_pPixelSnapping;
+        private global::TerraFX.Interop.DirectX.IDWritePixelSnapping* m_pPixelSnapping;
     }
 }

@@ -8,6 +8,6 @@ namespace PaintDotNet.SystemLayer.Native.x86.DirectWrite
     /// </summary>
     internal unsafe class DWTextRenderer : DWPixelSnapping, ITextRenderer
     {
-        private global::IDWriteTextRenderer* m_pTextRenderer;
+        private global::TerraFX.Interop.DirectX.IDWriteTextRenderer* m_pTextRenderer;
     }
 }

@@ -1,6 +1,6 @@
 namespace PaintDotNet.ComponentModel
 {
-    internal interface IObjectRefProxy : IObjectRef
+    public interface IObjectRefProxy : IObjectRef
     {
         /// <summary>
         /// The wrapped reference that calls are forwarded to.

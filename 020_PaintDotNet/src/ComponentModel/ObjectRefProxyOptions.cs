@@ -3,7 +3,7 @@ using System;
 namespace PaintDotNet.ComponentModel
 {
     [Flags]
-    internal enum ObjectRefProxyOptions
+    public enum ObjectRefProxyOptions
     {
         Default = 0,
         DoNotCreateRef = 0x00000001,

@@ -1,5 +1,6 @@
 using PaintDotNet.Animation;
 using System;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Animation
 {

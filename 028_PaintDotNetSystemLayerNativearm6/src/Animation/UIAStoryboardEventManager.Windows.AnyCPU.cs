@@ -3,6 +3,7 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Runtime;
 using System;
 using System.Collections.Generic;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Animation
 {

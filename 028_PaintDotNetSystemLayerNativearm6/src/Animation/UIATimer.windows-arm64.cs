@@ -1,5 +1,6 @@
 using PaintDotNet.Animation;
 using PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Animation
 {

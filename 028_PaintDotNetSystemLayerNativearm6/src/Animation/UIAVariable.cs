@@ -3,6 +3,7 @@ using PaintDotNet.ComponentModel;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Animation
 {

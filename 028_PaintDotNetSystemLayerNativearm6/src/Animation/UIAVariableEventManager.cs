@@ -5,6 +5,7 @@ using PaintDotNet.Runtime;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Animation
 {

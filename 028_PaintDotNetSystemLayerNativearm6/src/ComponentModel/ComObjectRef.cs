@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
 using PaintDotNet.Runtime;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
@@ -32,7 +33,7 @@ internal partial class ComObjectRef
         GC.KeepAlive(this);
     }
 
-    protected override unsafe IObjectRefProxy? TryCreateProxy(
+    private protected override unsafe IObjectRefProxy? TryCreateProxy(
         Type interfaceType,
         ObjectRefProxyOptions proxyOptions)
     {

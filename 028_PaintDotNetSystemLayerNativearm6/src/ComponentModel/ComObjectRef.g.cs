@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
 using PaintDotNet.ComponentModel;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 

@@ -18,12 +18,12 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         /// </summary>
         public abstract unsafe PaintDotNet.ComponentModel.IObjectRefProxy TryCreateProxy(
             PaintDotNet.ComponentModel.IObjectRef innerRef,
-            global::IUnknown* pUnknown,
+            global::TerraFX.Interop.Windows.IUnknown* pUnknown,
             Type interfaceType,
             PaintDotNet.ComponentModel.ObjectRefProxyOptions proxyOptions);
 
         public abstract unsafe PaintDotNet.ComponentModel.IObjectRef TryCreateWrapper(
-            global::IUnknown* pUnknown,
+            global::TerraFX.Interop.Windows.IUnknown* pUnknown,
             Type interfaceType);
     }
 }

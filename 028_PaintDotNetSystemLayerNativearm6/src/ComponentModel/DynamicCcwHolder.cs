@@ -4,6 +4,7 @@ using PaintDotNet.Runtime;
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
 {

@@ -13,16 +13,16 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         /// Does not add a reference. The pointer is valid only while this wrapper is alive and not
         /// disposed.
         /// </summary>
-        private unsafe global::IEnumUnknown* m_pEnumUnknown
+        private unsafe global::TerraFX.Interop.Windows.IEnumUnknown* m_pEnumUnknown
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get { return (global::IEnumUnknown*)GetNativeObjectNoAddRef(); }
+            get { return (global::TerraFX.Interop.Windows.IEnumUnknown*)GetNativeObjectNoAddRef(); }
         }
 
         /// <summary>
         /// The base class takes over the given interface pointer.
         /// </summary>
-        internal unsafe ObjectRefEnumerable(global::IEnumUnknown* pEnumUnknown)
+        internal unsafe ObjectRefEnumerable(global::TerraFX.Interop.Windows.IEnumUnknown* pEnumUnknown)
             : base((global::IUnknown*)pEnumUnknown)
         {
         }

@@ -1,6 +1,7 @@
 using PaintDotNet.ComponentModel;
 using System.Collections;
 using System.Collections.Generic;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
 {

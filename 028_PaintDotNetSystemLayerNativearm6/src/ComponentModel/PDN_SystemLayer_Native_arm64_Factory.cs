@@ -3,6 +3,7 @@ using PaintDotNet.SystemLayer.Native.arm64.Animation;
 using PaintDotNet.SystemLayer.Native.arm64.Imaging;
 using System;
 using System.Runtime.InteropServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
 {

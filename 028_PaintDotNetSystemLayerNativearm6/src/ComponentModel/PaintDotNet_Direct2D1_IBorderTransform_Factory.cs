@@ -1,6 +1,7 @@
 using PaintDotNet.ComponentModel;
 using System;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.Windows;
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
 {
     /// <summary>

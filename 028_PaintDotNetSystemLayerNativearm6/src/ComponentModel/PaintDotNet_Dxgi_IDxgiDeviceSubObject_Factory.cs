@@ -1,5 +1,6 @@
 using System;
 using PaintDotNet.ComponentModel;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
 {

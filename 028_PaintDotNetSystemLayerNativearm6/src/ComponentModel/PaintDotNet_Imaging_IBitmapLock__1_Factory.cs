@@ -1,6 +1,7 @@
 using System;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.SystemLayer.Native.arm64.Imaging;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
 {

@@ -14,7 +14,7 @@ using System;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 
-using IUnknown = global::IUnknown;
+using IUnknown = global::TerraFX.Interop.Windows.IUnknown;
 
 /// <summary>
 /// Each factory below maps one interface type to its proxy and wrapper creators and ignores

@@ -12,16 +12,16 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         /// <summary>
         /// Does not add a reference. It is valid only while this wrapper is alive.
         /// </summary>
-        private unsafe global::IEnumString* m_pEnumString
+        private unsafe global::TerraFX.Interop.Windows.IEnumString* m_pEnumString
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get { return (global::IEnumString*)GetNativeObjectNoAddRef(); }
+            get { return (global::TerraFX.Interop.Windows.IEnumString*)GetNativeObjectNoAddRef(); }
         }
 
         /// <summary>
         /// The base class takes over the given enumerator pointer.
         /// </summary>
-        internal unsafe StringEnumerable(global::IEnumString* pEnumString)
+        internal unsafe StringEnumerable(global::TerraFX.Interop.Windows.IEnumString* pEnumString)
             : base((global::IUnknown*)pEnumString)
         {
         }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
 {

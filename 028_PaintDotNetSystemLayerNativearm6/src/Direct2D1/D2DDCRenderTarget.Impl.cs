@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.Direct2D1;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {

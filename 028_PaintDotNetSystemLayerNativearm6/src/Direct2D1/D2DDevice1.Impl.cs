@@ -1,6 +1,7 @@
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Dxgi;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {

@@ -1,6 +1,7 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Direct2D1;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {

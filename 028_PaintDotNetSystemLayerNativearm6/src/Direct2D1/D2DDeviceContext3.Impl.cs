@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Dxgi;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {

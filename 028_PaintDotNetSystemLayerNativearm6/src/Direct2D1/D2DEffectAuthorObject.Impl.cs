@@ -3,6 +3,7 @@ using System.Diagnostics;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Direct2D1;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {

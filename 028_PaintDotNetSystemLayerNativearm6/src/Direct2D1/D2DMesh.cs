@@ -3,6 +3,7 @@ using System.Windows;
 using PaintDotNet.Direct2D1;
 using D2D1 = PaintDotNet.Direct2D1;
 using D3D11 = PaintDotNet.Direct3D11;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {

@@ -8,7 +8,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1;
 internal abstract class D2DObject
     : ComObjectRef
 {
-    internal unsafe D2DObject(global::IUnknown* pD2DObject)
+    internal unsafe D2DObject(global::TerraFX.Interop.Windows.IUnknown* pD2DObject)
         : base(pD2DObject) 
     {
     }

@@ -5,6 +5,7 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Dxgi;
 using PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {

@@ -3,6 +3,7 @@ using PaintDotNet.Direct2D1;
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {

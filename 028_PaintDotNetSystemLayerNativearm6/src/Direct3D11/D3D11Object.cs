@@ -2,6 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using ComponentModel = PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 using D3D11 = PaintDotNet.Direct3D11;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct3D11
 {

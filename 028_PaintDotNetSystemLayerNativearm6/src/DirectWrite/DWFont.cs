@@ -5,6 +5,8 @@ using System.Windows;
 using PaintDotNet.DirectWrite;
 using ComponentModel = PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 using DW = PaintDotNet.DirectWrite;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.DirectWrite
 {

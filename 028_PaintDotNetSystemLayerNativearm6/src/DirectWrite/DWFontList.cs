@@ -5,6 +5,7 @@ using System.Windows;
 using PaintDotNet.DirectWrite;
 using ComponentModel = PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 using DW = PaintDotNet.DirectWrite;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.DirectWrite
 {

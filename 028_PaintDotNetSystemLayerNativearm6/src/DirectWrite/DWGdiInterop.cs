@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.DirectWrite;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.DirectWrite
 {

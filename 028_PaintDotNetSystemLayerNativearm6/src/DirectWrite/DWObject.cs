@@ -2,6 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using ComponentModel = PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 using DW = PaintDotNet.DirectWrite;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.DirectWrite
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using PaintDotNet.DirectWrite;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.DirectWrite
 {

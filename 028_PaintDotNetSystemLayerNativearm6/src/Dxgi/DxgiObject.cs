@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.Dxgi;
 using PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Dxgi
 {

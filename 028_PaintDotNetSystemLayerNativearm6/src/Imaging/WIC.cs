@@ -5,6 +5,7 @@ using PaintDotNet.Rendering;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices.ComTypes;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging
 {

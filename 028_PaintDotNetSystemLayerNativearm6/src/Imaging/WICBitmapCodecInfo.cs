@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using PaintDotNet.Imaging;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging
 {

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using PaintDotNet.Collections;
 using PaintDotNet.Functional;
 using PaintDotNet.Imaging;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging
 {

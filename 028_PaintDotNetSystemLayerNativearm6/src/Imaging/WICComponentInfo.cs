@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.Imaging;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging
 {

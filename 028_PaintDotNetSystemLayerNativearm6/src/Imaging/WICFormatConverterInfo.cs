@@ -2,6 +2,7 @@ using PaintDotNet.Imaging;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using Windows.Win32;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging;
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Windows.Win32;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging;
 

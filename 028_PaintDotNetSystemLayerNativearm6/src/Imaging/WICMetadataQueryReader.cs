@@ -1,6 +1,7 @@
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging;
 

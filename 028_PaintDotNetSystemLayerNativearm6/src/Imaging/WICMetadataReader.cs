@@ -3,6 +3,7 @@ using PaintDotNet.Imaging;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging;
 

@@ -2,6 +2,7 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging;
 

@@ -1,5 +1,6 @@
 using PaintDotNet.Imaging;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging;
 

@@ -1,5 +1,6 @@
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Imaging;
 

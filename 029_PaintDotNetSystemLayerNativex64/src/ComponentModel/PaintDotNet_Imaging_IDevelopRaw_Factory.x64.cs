@@ -15,7 +15,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
         /// Always returns null, whatever the arguments. pUnknown is never read or reference-counted
         /// here, so the caller keeps its reference.
         /// </summary>
-        public sealed override unsafe IObjectRefProxy TryCreateProxy(IObjectRef innerRef, global::IUnknown* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        public sealed override unsafe IObjectRefProxy TryCreateProxy(IObjectRef innerRef, global::TerraFX.Interop.Windows.IUnknown* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
         {
             return null;
         }
@@ -23,7 +23,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
         /// <summary>
         /// Also always returns null, so this factory never produces a wrapper.
         /// </summary>
-        public sealed override unsafe IObjectRef TryCreateWrapper(global::IUnknown* pUnknown, Type interfaceType)
+        public sealed override unsafe IObjectRef TryCreateWrapper(global::TerraFX.Interop.Windows.IUnknown* pUnknown, Type interfaceType)
         {
             return null;
         }

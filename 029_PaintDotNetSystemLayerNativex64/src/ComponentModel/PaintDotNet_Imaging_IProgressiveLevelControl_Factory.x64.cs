@@ -15,7 +15,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
         /// Always returns null and ignores all arguments. The pUnknown reference count is left
         /// untouched, so the caller still owns it.
         /// </summary>
-        public sealed override unsafe IObjectRefProxy TryCreateProxy(IObjectRef innerRef, global::IUnknown* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
+        public sealed override unsafe IObjectRefProxy TryCreateProxy(IObjectRef innerRef, global::TerraFX.Interop.Windows.IUnknown* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
         {
             return null;
         }
@@ -23,7 +23,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
         /// <summary>
         /// Returns null for every interfaceType, so no wrapper is ever created here.
         /// </summary>
-        public sealed override unsafe IObjectRef TryCreateWrapper(global::IUnknown* pUnknown, Type interfaceType)
+        public sealed override unsafe IObjectRef TryCreateWrapper(global::TerraFX.Interop.Windows.IUnknown* pUnknown, Type interfaceType)
         {
             return null;
         }

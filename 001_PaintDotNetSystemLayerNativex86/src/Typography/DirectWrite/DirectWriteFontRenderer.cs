@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using PaintDotNet.Threading;
 using PaintDotNet.Typography;
+using TerraFX.Interop.DirectX;
 
 
 namespace PaintDotNet.SystemLayer.Native.x86.Typography.DirectWrite

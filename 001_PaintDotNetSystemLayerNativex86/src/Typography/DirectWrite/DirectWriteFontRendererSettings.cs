@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using PaintDotNet;
 using PaintDotNet.Typography;
+using TerraFX.Interop.DirectX;
 
 
 namespace PaintDotNet.SystemLayer.Native.x86.Typography.DirectWrite

@@ -7,6 +7,7 @@ using PaintDotNet.Rendering;
 using PaintDotNet.Threading;
 using PaintDotNet.Typography;
 using PaintDotNet.Typography.Drivers;
+using TerraFX.Interop.DirectX;
 
 
 namespace PaintDotNet.SystemLayer.Native.x86.Typography.DirectWrite
