@@ -75,7 +75,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// <summary>
         /// Wraps an IPropertyBag2 pointer in a PropertyBag2 wrapper.
         /// </summary>
-        internal static unsafe void WrapPropertyBag2(IPropertyBag2* pObject, ref PropertyBag2 rcwResult)
+        internal static unsafe void WrapPropertyBag2(TerraFX.Interop.Windows.IPropertyBag2* pObject, ref PropertyBag2 rcwResult)
         {
             rcwResult = new PropertyBag2(pObject);
         }

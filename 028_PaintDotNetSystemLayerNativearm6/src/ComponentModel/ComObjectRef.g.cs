@@ -173,7 +173,7 @@ internal partial class ComObjectRef
     }
 
     internal static unsafe void WrapPropertyBag2(
-        IPropertyBag2* pObject,
+        TerraFX.Interop.Windows.IPropertyBag2* pObject,
         ref PropertyBag2 rcwResult)
     {
         rcwResult = new PropertyBag2(pObject);
