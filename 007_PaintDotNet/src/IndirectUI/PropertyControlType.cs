@@ -79,6 +79,31 @@ namespace PaintDotNet.IndirectUI
         /// <summary>
         /// A LabelControl will be created.
         /// </summary>
-        Label
+        Label,
+
+        /// <summary>
+        /// A control that shows nothing and only carries the property's value for its parent.
+        /// </summary>
+        ItemController,
+
+        /// <summary>
+        /// The state carrier of a tab container will be created.
+        /// </summary>
+        TabContainerControl,
+
+        /// <summary>
+        /// An IccBitmapPropertyControl will be created.
+        /// </summary>
+        IccBitmap,
+
+        /// <summary>
+        /// A push button will be created.
+        /// </summary>
+        Button,
+
+        /// <summary>
+        /// An entropy (random seed) control will be created.
+        /// </summary>
+        EntropyControl
     }
 }

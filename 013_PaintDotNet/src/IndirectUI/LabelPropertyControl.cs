@@ -1,5 +1,6 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Controls;
+using PaintDotNet.PropertySystem;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
