@@ -182,11 +182,27 @@ namespace PaintDotNet.IndirectUI
                 types = ex.Types.Where(t => t is not null).ToArray()!;
             }
 
-            return types
-                .Select(t => (t, a: t.GetCustomAttribute<PropertyControlInfoAttribute>(false)))
-                .Where(x => x.a is not null && typeof(Control).IsAssignableFrom(x.t) && !x.t.IsAbstract)
-                .Select(x => new PropertyControlInfoAttributeEntry(x.t, x.a!))
-                .ToArray();
+            var found = new List<PropertyControlInfoAttributeEntry>();
+
+            foreach (Type type in types)
+            {
+                try
+                {
+                    PropertyControlInfoAttribute? attribute = type.GetCustomAttribute<PropertyControlInfoAttribute>(false);
+
+                    if (attribute is not null && !type.IsAbstract)
+                    {
+                        found.Add(new PropertyControlInfoAttributeEntry(type, attribute));
+                    }
+                }
+                catch (Exception ex) when (ex is TypeLoadException || ex is System.IO.FileNotFoundException)
+                {
+                    // A control class whose base cannot be loaded (no Windows Forms on this
+                    // machine) offers no control.
+                }
+            }
+
+            return found.ToArray();
         }
 
         private static IEnumerable<PropertyControlInfoAttributeEntry> For(Type propertyType)
@@ -261,7 +277,18 @@ namespace PaintDotNet.IndirectUI
 
             foreach (PropertyControlInfoAttributeEntry e in For(propertyType))
             {
-                foreach (PropertyInfo pi in e.ControlClass.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                PropertyInfo[] properties;
+
+                try
+                {
+                    properties = e.ControlClass.GetProperties(BindingFlags.Public | BindingFlags.Instance);
+                }
+                catch (Exception ex) when (ex is TypeLoadException || ex is System.IO.FileNotFoundException)
+                {
+                    continue;
+                }
+
+                foreach (PropertyInfo pi in properties)
                 {
                     PropertyControlPropertyAttribute? a = pi.GetCustomAttribute<PropertyControlPropertyAttribute>(true);
 

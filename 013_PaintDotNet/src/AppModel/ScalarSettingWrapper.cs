@@ -1,5 +1,4 @@
 using PaintDotNet.Data;
-using PaintDotNet.Fundamentals;
 using System;
 using PaintDotNet.Settings;
 using PaintDotNet.ComponentModel;

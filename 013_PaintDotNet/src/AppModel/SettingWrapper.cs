@@ -1,5 +1,4 @@
 using PaintDotNet.Data;
-using PaintDotNet.Fundamentals;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Settings;
 
