@@ -32,6 +32,11 @@ namespace PaintDotNet.IndirectUI
 
         private protected List<ControlInfo> GetChildControlsCore() => this.childControls;
 
+        /// <summary>
+        /// The child controls in order, for the Windows Forms controls that show them.
+        /// </summary>
+        internal IReadOnlyList<ControlInfo> GetChildControls() => this.childControls;
+
         public abstract ControlInfo Clone();
 
         object ICloneable.Clone() => Clone();
