@@ -5,11 +5,9 @@ using System;
 
 namespace PaintDotNet.ComponentModel;
 
-/// <summary>
-/// Forwards string enumeration to the wrapped reference, refusing use after disposal.
-/// </summary>
+// Members as forwarded by IStringEnumerableProxy.cs.
 public interface IStringEnumerable
-    : IEnumerable, IInternalImpl
+    : IEnumerable, IInternalImpl, IObjectRef
 {
     IEnumerator<string> GetEnumerator();
 }

@@ -17,3 +17,26 @@ namespace PaintDotNet.Functional
         void Invoke(T arg);
     }
 }
+
+namespace PaintDotNet.Functional
+{
+    /// <summary>
+    /// An action on a value in place: the code that runs it passes a reference to the value, which
+    /// the action may change.
+    /// </summary>
+    public interface IActionByRef<T>
+    {
+        void Invoke(ref T arg);
+    }
+}
+
+namespace PaintDotNet.Functional
+{
+    /// <summary>
+    /// A function as a type, like <see cref="IAction{T}"/>, that returns a result.
+    /// </summary>
+    public interface IFunc<in T, out TResult>
+    {
+        TResult Invoke(T arg);
+    }
+}

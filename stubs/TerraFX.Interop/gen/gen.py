@@ -11,7 +11,9 @@ repo, outdir = sys.argv[2], sys.argv[3]
 # ---------------------------------------------------------------- names the files use
 ids = collections.Counter()
 qual = collections.defaultdict(set)      # NAME -> classes it is qualified with (X.NAME)
-for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+bare_imports = collections.defaultdict(set)
+winrt_used = set()   # NAME -> union of the using-static classes of the files that use it bare
+for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     s = open(f, encoding='utf-8', errors='replace').read()
     if 'TerraFX' not in s and '005_' not in f:
         continue
@@ -20,9 +22,15 @@ for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
         ids[t] += 1
     for a, b in re.findall(r'\b(\w+)\s*\.\s*([A-Z_][A-Za-z0-9_]*)\b', s):
         qual[b].add(a)
+    winrt_used.update(re.findall(r'TerraFX\.Interop\.WinRT\.(\w+)', s))
+    if re.search(r'using TerraFX\.Interop\.WinRT\s*;', s):
+        winrt_used.update(re.findall(r'[A-Za-z_]\w*', s))
+    imps = set(re.findall(r'using static TerraFX\.Interop\.\w+\.(\w+)\s*;', s))
+    for b in set(re.findall(r'(?<![\w.])([A-Z][A-Z0-9_]+)\b', s)):
+        bare_imports[b] |= imps | {'(bare)'}
 
 static_imports = collections.Counter()
-for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     for ns_, cls_ in re.findall(r'using static TerraFX\.Interop\.(Windows|DirectX)\.(\w+);', open(f, encoding='utf-8', errors='replace').read()):
         static_imports[(ns_, cls_)] += 1
 static_class_ns = {}
@@ -30,7 +38,7 @@ for (ns_, cls_), cnt in static_imports.most_common():
     static_class_ns.setdefault(cls_, ns_)
 
 DX_HEADERS = re.compile(r'^(d2d1|d2dbasetypes|dcommon|dwrite|dcomp|dxgi|d3d11|d3dcommon|d2derr|dxgidebug|directxmath)')
-WINRT_HEADERS = re.compile(r'^windows\.ui\.composition\.interop')
+WINRT_HEADERS = re.compile(r'^(windows\.ui\.composition\.|inspectable)')
 
 def ns_of_header(h):
     if WINRT_HEADERS.match(h): return 'WinRT'
@@ -56,7 +64,7 @@ PRIM = {
     'REFIID': 'Guid*', 'REFGUID': 'Guid*', 'REFCLSID': 'Guid*', 'REFFMTID': 'Guid*', 'REFPROPVARIANT': 'PROPVARIANT*',
     'REFPROPERTYKEY': 'PROPERTYKEY*', 'HGLOBAL': 'HGLOBAL', 'HLOCAL': 'HLOCAL', 'HANDLE': 'HANDLE', 'HGDIOBJ': 'HGDIOBJ', 'HMODULE': 'HMODULE',
     'HINSTANCE': 'HINSTANCE', 'HKEY': 'HKEY', 'PROPVARIANT': 'PROPVARIANT', 'LARGE_INTEGER': 'LARGE_INTEGER', 'ULARGE_INTEGER': 'ULARGE_INTEGER',
-    'DXGI_RGBA': 'DXGI_RGBA', 'HTHEME': 'HTHEME', 'HPROFILE': 'HPROFILE', 'HTRANSFORM': 'HANDLE', 'HPAINTBUFFER': 'HPAINTBUFFER',
+    'DXGI_RGBA': 'DXGI_RGBA', 'HTHEME': 'HTHEME', 'HPROFILE': 'HPROFILE', 'HTRANSFORM': 'HTRANSFORM', 'HPOWERNOTIFY': 'HPOWERNOTIFY', 'HPAINTBUFFER': 'HPAINTBUFFER',
     'HCURSOR': 'HCURSOR', 'FARPROC': 'void*', 'LPUNKNOWN': 'IUnknown*', 'LPSTREAM': 'IStream*', 'SNB': 'char**',
     'PROPERTYKEY': 'PROPERTYKEY', 'VARIANT_BOOL': 'short', 'SCODE': 'int', 'CLIPFORMAT': 'ushort', 'HMETAFILEPICT': 'void*',
     'DPI_AWARENESS_CONTEXT': 'DPI_AWARENESS_CONTEXT', 'LPRECT': 'RECT*', 'LPCRECT': 'RECT*', 'LPPOINT': 'POINT*', 'LPSIZE': 'SIZE*',
@@ -68,7 +76,7 @@ PRIM = {
 }
 RENAMED = {'RTL_CRITICAL_SECTION': 'CRITICAL_SECTION', 'RTL_CONDITION_VARIABLE': 'CONDITION_VARIABLE', 'RTL_SRWLOCK': 'SRWLOCK'}
 HANDLE_TYPES = set(db['handles']) | {'HANDLE', 'HGDIOBJ', 'HGLOBAL', 'HLOCAL', 'HMODULE', 'HINSTANCE', 'HKEY', 'HTHEME', 'HPROFILE',
-                                     'HPAINTBUFFER', 'HCURSOR', 'DPI_AWARENESS_CONTEXT', 'HRSRC'}
+                                     'HPAINTBUFFER', 'HCURSOR', 'DPI_AWARENESS_CONTEXT', 'HRSRC', 'HTRANSFORM', 'HPOWERNOTIFY'}
 SPECIAL = {'HRESULT', 'BOOL', 'LPARAM', 'WPARAM', 'LRESULT', 'PROPVARIANT', 'LARGE_INTEGER', 'ULARGE_INTEGER', 'DXGI_RGBA'}
 HAND_WRITTEN = SPECIAL | HANDLE_TYPES | {'Guid', 'VARIANT', 'GUID', 'IID', 'CLSID', 'BLOB'}
 
@@ -135,12 +143,14 @@ for _src, _dst in RENAMED.items():
 for n in ('IUnknown', 'IStream'):
     pass
 declared = set()
-for f in glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True):
+for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     if '005_' in f or f.endswith(('PinvokeStructs.cs', 'DirectWrite/x64.cs')): continue
     s = open(f, encoding='utf-8', errors='replace').read()
     declared.update(re.findall(r'\b(?:class|struct|enum|interface|record|delegate\s+\w+)\s+(\w+)', s))
 SKIP_SEED = {'IServiceProvider'}   # System.IServiceProvider is what the files mean
 for n in ids:
+    if ns_of_header(header_of(n)) == 'WinRT' and n not in winrt_used:
+        continue
     if n in kind_of and n not in HAND_WRITTEN and n not in SKIP_SEED and (n not in declared or re.match(r'^[A-Z0-9_]+$', n) or (n in db['iid'] and n[0] == 'I')) and re.search(r'[A-Z]', n) and not header_of(n).startswith(('windowsnumerics', 'gdiplus', 'strmif', 'cloneviewhelper', 'd2d1helper')) and (kind_of[n] != 'iface' or (n in db['iid'] and n[0] == 'I')):
         need(n)
         if not re.match(r'^[A-Z0-9_]+$', n) and not (n in db['iid'] and n[0] == 'I'):
@@ -344,8 +354,8 @@ def emit_enum(name):
     if utype in ('UINT8', 'BYTE'): ut = 'byte'
     elif utype in ('UINT16', 'USHORT'): ut = 'ushort'
     else: ut = 'uint' if unsigned else 'int'
-    out = ['/// <summary>The <c>%s</c> enumeration (%s).</summary>' % (name, header_of(name))]
-    out.append('public enum %s%s' % (name, '' if ut == 'int' else ' : ' + ut))
+    out = ['/// <summary>The <c>%s</c> enumeration (%s).</summary>' % (RENAMED.get(name, name), header_of(name))]
+    out.append('public enum %s%s' % (RENAMED.get(name, name), '' if ut == 'int' else ' : ' + ut))
     out.append('{')
     for mn, v in vals:
         if ut == 'int':
@@ -509,7 +519,7 @@ func_lines = collections.defaultdict(list)
 DLL_BY_MACRO = {'WINUSERAPI': 'user32', 'WINGDIAPI': 'gdi32', 'WINADVAPI': 'advapi32', 'WINBASEAPI': 'kernel32', 'WINOLEAPI': 'ole32',
                 'WINOLEAUTAPI': 'oleaut32', 'DWMAPI': 'dwmapi', 'THEMEAPI': 'uxtheme', 'SHSTDAPI': 'shell32', 'WINMMAPI': 'winmm',
                 'LWSTDAPI': 'shlwapi', 'PSSTDAPI': 'propsys', 'WINSHELLAPI': 'shell32'}
-DLL_BY_HEADER = [('d2d1', 'd2d1'), ('dwrite', 'DWrite'), ('dxgi', 'dxgi'), ('d3d11', 'd3d11'), ('dcomp', 'dcomp'), ('wincodec', 'windowscodecs'),
+DLL_BY_HEADER = [('presentation', 'dcomp'), ('d2d1', 'd2d1'), ('dwrite', 'DWrite'), ('dxgi', 'dxgi'), ('d3d11', 'd3d11'), ('dcomp', 'dcomp'), ('wincodec', 'windowscodecs'),
                  ('propvarutil', 'propsys'), ('propsys', 'propsys'), ('icm', 'mscms'), ('combaseapi', 'ole32'), ('objbase', 'ole32'),
                  ('appmodel', 'kernel32'), ('shellscalingapi', 'shcore'), ('timeapi', 'winmm'), ('dwmapi', 'dwmapi'), ('uxtheme', 'uxtheme'),
                  ('shlobj', 'shell32'), ('shellapi', 'shell32'), ('oleauto', 'oleaut32'), ('ole2', 'ole32'), ('winuser', 'user32'),
@@ -558,7 +568,16 @@ def const_value(name, seen=()):
     m = re.match(r'^MAKE_DXGI_STATUS\(\s*(\d+)\s*\)$', v)
     if m:
         return 'HRESULT', str(0x087A0000 | int(m.group(1))), hdr
-    m = re.match(r'^\(\(HKEY\)\s*\(ULONG_PTR\)\(\(LONG\)(0x[0-9A-Fa-f]+)\)\s*\)$', v)
+    m = re.match(r'^MAKEINTRESOURCEW?\s*\(\s*(\d+)\s*\)$', v)
+    if m:
+        return 'RESOURCE', m.group(1), hdr
+    m = re.match(r'^HRESULT_FROM_WIN32\s*\(\s*(\w+)\s*\)$', v)
+    if m and m.group(1) in db['defines']:
+        w = c_int(db['defines'][m.group(1)][0], {})
+        if w is not None:
+            n = w if w <= 0 else ((w & 0xFFFF) | (7 << 16) | 0x80000000) - (1 << 32)
+            return 'HRESULT', str(n), hdr
+    m = re.match(r'^\(\s*\(\s*HKEY\s*\)\s*\(\s*ULONG_PTR\s*\)\s*\(\s*\(\s*LONG\s*\)\s*(0x[0-9A-Fa-f]+)\s*\)\s*\)$', v)
     if m:
         return 'HKEY', 'unchecked((nint)(int)%s)' % m.group(1), hdr
     n = c_int(v, {})
@@ -584,6 +603,16 @@ def emit_consts():
             ns = ns_of_header(hdr)
             if ns == 'WinRT': ns = 'Windows'
             cls = choose_class(n, ns)
+            if cls not in ('Windows', 'DirectX') and n in bare_imports and cls not in bare_imports[n]:
+                # also used bare in files that import only the Windows/DirectX class
+                dflt = 'Windows' if ns in ('Windows', 'WinRT') else 'DirectX'
+                if t not in ('HKEY', 'HRESULT', 'RESOURCE'):
+                    const_lines[dflt][dflt].append('    public const %s %s = %s;' % (t, n, v))
+                elif t == 'HRESULT':
+                    const_lines[dflt][dflt].append('    public const int %s = %s;' % (n, v))
+            if t == 'RESOURCE':
+                const_lines['Windows' if cls in ('Windows', 'DirectX') else cls_ns(cls, ns)][cls].append('    public static char* %s => (char*)%s;' % (n, v))
+                continue
             if t == 'HKEY':
                 const_lines['Windows']['HKEY'].append('    public static HKEY %s => (HKEY)(%s);' % (n, v))
                 continue
@@ -623,10 +652,27 @@ def ns_of(name):
     return ns_of_header(header_of(name))
 
 texts = collections.defaultdict(list)   # (ns, kind) -> texts
-for n in ids:
+# functions: only names called as Win32 functions, qualified with the Windows/DirectX class
+# (or an alias of it) or bare in a file that imports that class with using static
+called = set()
+for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
+    s_ = open(f, encoding='utf-8', errors='replace').read()
+    if 'TerraFX' not in s_:
+        continue
+    s_ = re.sub(r'//[^\n]*', '', s_)
+    aliases = {'Windows', 'DirectX'} | set(re.findall(r'using\s+(\w+)\s*=\s*TerraFX\.Interop\.(?:Windows\.Windows|DirectX\.DirectX)\s*;', s_))
+    called.update(b for a, b in re.findall(r'\b(\w+)\s*\.\s*(\w+)\s*\(', s_) if a in aliases)
+    if re.search(r'using static TerraFX\.Interop\.(?:Windows\.Windows|DirectX\.DirectX)\s*;', s_):
+        called.update(re.findall(r'(?<![\w.])(?<!new )(\w+)\s*\(', s_))
+for n in sorted(called):
     if n in db['funcs'] and n not in SKIP_FUNCS and n not in kind_of:
         emit_func(n)
 emit_consts()
+for n in list(ids):
+    if n not in kind_of and n in db['typedefs'] and ('_' + n) in db['enums'] and n not in declared:
+        RENAMED['_' + n] = n
+        kind_of['_' + n] = 'enum'
+        need('_' + n)
 need('IUnknown'); need('IStream'); handles_used.add('HANDLE')
 while queue:
     n = queue.pop(0)
@@ -697,8 +743,8 @@ public readonly unsafe partial struct %(h)s : IEquatable<%(h)s>
     public static bool operator !=(%(h)s left, %(h)s right) => left.Value != right.Value;
     public static explicit operator %(h)s(void* value) => new %(h)s(value);
     public static implicit operator void*(%(h)s value) => value.Value;
-    public static explicit operator %(h)s(nint value) => new %(h)s((void*)value);
-    public static explicit operator nint(%(h)s value) => (nint)value.Value;
+    public static implicit operator %(h)s(nint value) => new %(h)s((void*)value);
+    public static implicit operator nint(%(h)s value) => (nint)value.Value;
     public static explicit operator %(h)s(nuint value) => new %(h)s((void*)value);
     public static explicit operator nuint(%(h)s value) => (nuint)value.Value;%(conv)s
 
