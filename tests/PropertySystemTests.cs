@@ -70,8 +70,14 @@ public class PropertySystemTests
         useCustomColor.Value = false;
         Assert.True(color.ReadOnly);
 
-        // a clone has its own properties, and the rule is bound to them
+        // a clone has its own properties, with the same values, and the rule is bound to them
+        props[Names.Radius].Value = 42;
+        props[Names.Mode].Value = Mode.Fast;
         PropertyCollection clone = props.Clone();
+        Assert.Equal(42, clone[Names.Radius].Value);
+        Assert.Equal(Mode.Fast, clone[Names.Mode].Value);
+        Assert.Equal(0x123456, clone[Names.Color].Value);
+        Assert.True(clone[Names.Color].ReadOnly);
         clone[Names.UseCustomColor].Value = true;
         Assert.False(clone[Names.Color].ReadOnly);
         Assert.True(props[Names.Color].ReadOnly);

@@ -85,6 +85,16 @@ namespace PaintDotNet.PropertySystem
         public bool IsValueValid(object? potentialValue) => ValidateNewValue(potentialValue);
 
         /// <summary>
+        /// For copy constructors: takes a value that the original already validated, without
+        /// validation (the subclass's range or choices are not yet set while the base constructor
+        /// runs) and without events.
+        /// </summary>
+        private protected void InitializeValue(object? value)
+        {
+            this.value = value;
+        }
+
+        /// <summary>
         /// Lets code that owns the property change its value while it is read-only (for example the
         /// rules of a collection, or a control writing back UI state). With raiseEvents false, the
         /// changes made in the scope raise no ValueChanged.

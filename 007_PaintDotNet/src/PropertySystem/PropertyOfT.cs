@@ -21,7 +21,7 @@ namespace PaintDotNet.PropertySystem
         protected Property(Property<T> copyMe, Property<T> sentinelNotUsed)
             : base(copyMe.Name, typeof(T), copyMe.DefaultValue, false, copyMe.ValueValidationFailureResult)
         {
-            this.Value = copyMe.Value;
+            InitializeValue(copyMe.Value);
             this.ReadOnly = copyMe.ReadOnly;
         }
 
