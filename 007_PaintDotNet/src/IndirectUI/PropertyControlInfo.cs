@@ -254,12 +254,12 @@ namespace PaintDotNet.IndirectUI
                 return PropertyControlType.LinkLabel;
             }
 
-            if (propertyType.Name == "DoubleVectorProperty")
+            if (propertyType == typeof(DoubleVectorProperty))
             {
                 return PropertyControlType.PanAndSlider;
             }
 
-            if (propertyType.Name == "DoubleVector3Property")
+            if (propertyType == typeof(DoubleVector3Property))
             {
                 return PropertyControlType.RollBallAndSliders;
             }
