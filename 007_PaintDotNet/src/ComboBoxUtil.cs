@@ -14,7 +14,7 @@ namespace PaintDotNet
         public static void ShowComboBox(ComboBox comboBox, bool show)
         {
             // Reading Handle forces the handle to be created if it does not exist yet.
-            Windows.SendMessageW(
+            TerraFX.Interop.Windows.Windows.SendMessageW(
                 (HWND)comboBox.Handle,
                 (uint)CB.CB_SHOWDROPDOWN,
                 (WPARAM)(show ? 1u : 0u),
@@ -41,7 +41,7 @@ namespace PaintDotNet
 
             unsafe
             {
-                BOOL success = Windows.GetComboBoxInfo((HWND)comboBox.Handle, &info);
+                BOOL success = TerraFX.Interop.Windows.Windows.GetComboBoxInfo((HWND)comboBox.Handle, &info);
 
                 if (!success)
                 {

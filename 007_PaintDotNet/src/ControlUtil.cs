@@ -48,7 +48,7 @@ namespace PaintDotNet
             // If there is no handle, the count still changes but no message is sent.
             if (control.IsHandleCreated)
             {
-                Windows.SendMessageW(
+                TerraFX.Interop.Windows.Windows.SendMessageW(
                     (HWND)control.Handle,
                     (uint)WM.WM_SETREDRAW,
                     (WPARAM)(BOOL)enabled,
@@ -104,7 +104,7 @@ namespace PaintDotNet
         {
             unsafe
             {
-                Windows.InvalidateRect((HWND)hwnd, null, false);
+                TerraFX.Interop.Windows.Windows.InvalidateRect((HWND)hwnd, null, false);
             }
         }
 
@@ -121,7 +121,7 @@ namespace PaintDotNet
             }
 
             HWND hwnd = (HWND)control.Handle;
-            nint oldExStyles = Windows.GetWindowLongPtrW(hwnd, GWL.GWL_EXSTYLE);
+            nint oldExStyles = TerraFX.Interop.Windows.Windows.GetWindowLongPtrW(hwnd, GWL.GWL_EXSTYLE);
             byte oldAlpha = 255;
 
             unsafe
@@ -130,7 +130,7 @@ namespace PaintDotNet
                 // treated as 255.
                 if ((oldExStyles & WS.WS_EX_LAYERED) == WS.WS_EX_LAYERED)
                 {
-                    Windows.GetLayeredWindowAttributes(hwnd, null, &oldAlpha, null);
+                    TerraFX.Interop.Windows.Windows.GetLayeredWindowAttributes(hwnd, null, &oldAlpha, null);
                 }
             }
 
@@ -145,7 +145,7 @@ namespace PaintDotNet
 
             if (newExStyles != oldExStyles)
             {
-                Windows.SetWindowLongPtrW(hwnd, GWL.GWL_EXSTYLE, newExStyles);
+                TerraFX.Interop.Windows.Windows.SetWindowLongPtrW(hwnd, GWL.GWL_EXSTYLE, newExStyles);
                 changed = true;
             }
             else if (oldAlpha != newAlpha)
@@ -157,7 +157,7 @@ namespace PaintDotNet
             {
                 if ((newExStyles & WS.WS_EX_LAYERED) == WS.WS_EX_LAYERED)
                 {
-                    BOOL success = Windows.SetLayeredWindowAttributes(hwnd, default, newAlpha, LWA.LWA_ALPHA);
+                    BOOL success = TerraFX.Interop.Windows.Windows.SetLayeredWindowAttributes(hwnd, default, newAlpha, LWA.LWA_ALPHA);
 
                     if (!success)
                     {
@@ -172,7 +172,7 @@ namespace PaintDotNet
 
         public static bool HideHorizontalScrollBar(Control c)
         {
-            BOOL wasHidden = Windows.ShowScrollBar((HWND)c.Handle, SB.SB_HORZ, false);
+            BOOL wasHidden = TerraFX.Interop.Windows.Windows.ShowScrollBar((HWND)c.Handle, SB.SB_HORZ, false);
             return (bool)wasHidden;
         }
 
@@ -216,7 +216,7 @@ namespace PaintDotNet
             // Non-critical failures reading the style count as not composited.
             try
             {
-                return (Windows.GetWindowLongPtrW((HWND)hwnd, GWL.GWL_EXSTYLE) & WS.WS_EX_COMPOSITED) == WS.WS_EX_COMPOSITED;
+                return (TerraFX.Interop.Windows.Windows.GetWindowLongPtrW((HWND)hwnd, GWL.GWL_EXSTYLE) & WS.WS_EX_COMPOSITED) == WS.WS_EX_COMPOSITED;
             }
             catch (Exception ex)
             {
@@ -236,7 +236,7 @@ namespace PaintDotNet
         public static void EnableCloseBox(IWin32Window window, bool enabled)
         {
             HWND hwnd = (HWND)window.Handle;
-            HMENU systemMenu = Windows.GetSystemMenu(hwnd, false);
+            HMENU systemMenu = TerraFX.Interop.Windows.Windows.GetSystemMenu(hwnd, false);
 
             if (systemMenu == HMENU.NULL)
             {
@@ -244,9 +244,9 @@ namespace PaintDotNet
             }
 
             // EnableMenuItem returns the previous state, not success, so its result is ignored.
-            _ = Windows.EnableMenuItem(systemMenu, SC.SC_CLOSE, (uint)MF.MF_BYCOMMAND | (uint)(enabled ? MF.MF_ENABLED : MF.MF_GRAYED));
+            _ = TerraFX.Interop.Windows.Windows.EnableMenuItem(systemMenu, SC.SC_CLOSE, (uint)MF.MF_BYCOMMAND | (uint)(enabled ? MF.MF_ENABLED : MF.MF_GRAYED));
 
-            BOOL success = Windows.DrawMenuBar(hwnd);
+            BOOL success = TerraFX.Interop.Windows.Windows.DrawMenuBar(hwnd);
 
             if (!success)
             {
@@ -268,7 +268,7 @@ namespace PaintDotNet
 
             EventHandler handleCreatedHandler = delegate (object? sender, EventArgs e)
             {
-                HRESULTExtensions.ThrowOnError(Windows.BufferedPaintInit(), "BufferedPaintInit");
+                HRESULTExtensions.ThrowOnError(TerraFX.Interop.Windows.Windows.BufferedPaintInit(), "BufferedPaintInit");
 
                 // The subclass object is reused when the handle is recreated.
                 subclass ??= new GlassSubclass<TControl>(control);
@@ -277,7 +277,7 @@ namespace PaintDotNet
 
             EventHandler handleDestroyedHandler = delegate (object? sender, EventArgs e)
             {
-                HRESULTExtensions.ThrowOnError(Windows.BufferedPaintUnInit(), "BufferedPaintUnInit");
+                HRESULTExtensions.ThrowOnError(TerraFX.Interop.Windows.Windows.BufferedPaintUnInit(), "BufferedPaintUnInit");
 
                 subclass!.ReleaseHandle();
                 subclass = null;

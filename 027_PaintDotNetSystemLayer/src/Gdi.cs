@@ -4,10 +4,10 @@ using PaintDotNet.Rendering;
 using System;
 using System.Drawing;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.SystemLayer
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal sealed class GdiFontParameters
     {
         public string FaceName { get; private set; }

@@ -6,6 +6,8 @@ using WF = System.Windows.Forms;
 
 namespace PaintDotNet.SystemLayer;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Base for controls that paint animated frames through buffered paint, keeping two device-sized
 /// bitmaps cached between frames.

@@ -7,9 +7,10 @@ using Microsoft.Win32;
 using PaintDotNet.Interop;
 using PaintDotNet.SystemLayer;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.SystemLayer;
+
+using Windows = TerraFX.Interop.Windows.Windows;
 
 internal static partial class OS
 {

@@ -2,9 +2,10 @@ using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.SystemLayer;
+
+using Windows = TerraFX.Interop.Windows.Windows;
 
 internal static class PowerManagement
 {

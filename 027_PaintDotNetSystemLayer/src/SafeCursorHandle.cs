@@ -5,6 +5,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     [SecurityCritical]
     internal sealed class SafeCursorHandle
         : SafeHandleZeroOrMinusOneIsInvalid<HCURSOR>

@@ -6,6 +6,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     [SecurityCritical]
     internal sealed class SafeIconHandle
         : SafeHandleZeroOrMinusOneIsInvalid<HICON>

@@ -1,10 +1,10 @@
 using System.Security;
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.SystemLayer
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal sealed class SafePowerSettingNotificationHandle
         : SafeHandleZeroOrMinusOneIsInvalid<HPOWERNOTIFY>
     {

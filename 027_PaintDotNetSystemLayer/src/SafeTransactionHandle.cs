@@ -2,6 +2,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 internal class SafeTransactionHandle : PaintDotNet.Interop.SafeHandleZeroOrMinusOneIsInvalid<HANDLE>
 {
 	/// <summary>

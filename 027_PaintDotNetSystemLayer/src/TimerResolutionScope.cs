@@ -3,6 +3,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal sealed class TimerResolutionScope
         : Disposable
     {

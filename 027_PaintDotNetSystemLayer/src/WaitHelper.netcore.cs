@@ -4,6 +4,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal static class WaitHelper
     {
         public static unsafe int WaitForMultipleObjectsEx(

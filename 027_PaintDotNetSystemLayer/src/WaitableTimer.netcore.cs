@@ -7,6 +7,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal sealed class WaitableTimer
         : WaitHandle
     {

@@ -1,5 +1,6 @@
 using PaintDotNet.ComponentModel;
 using System.Diagnostics;
+using PaintDotNet.Interop;
 
 namespace PaintDotNet.Animation;
 

@@ -8,6 +8,7 @@ using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Composition
 {
+    using Windows = global::Windows;
     /// <summary>
     /// Wraps the native ICompositorDesktopInterop so a desktop window can host a composition
     /// target.

@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 [ComCallableWrapperImpl<ID2D1ImageBrush, IImageBrush>]
 internal partial struct CD2D1ImageBrushCcw
 {

@@ -5,6 +5,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 [ComCallableWrapperImpl<ID2D1Image, IDeviceImage>]
 internal partial struct CD2D1ImageCcw
 {

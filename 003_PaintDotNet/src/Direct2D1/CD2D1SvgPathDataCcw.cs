@@ -13,6 +13,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     [ComCallableWrapperImpl<ID2D1SvgPathData, ISvgPathData>]
     unsafe internal partial struct CD2D1SvgPathDataCcw
         : ID2D1SvgPathData.Interface,

@@ -23,6 +23,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Wraps a native bitmap render target, which draws offscreen into a bitmap it owns. All
     /// drawing goes through the device-context base class; this class adds the target interface

@@ -22,6 +22,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Wraps a native blend transform and exposes its blend description as a managed value.
     /// </summary>

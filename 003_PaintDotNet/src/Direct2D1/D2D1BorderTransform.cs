@@ -21,6 +21,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Wraps a native border transform and exposes its horizontal and vertical extend modes, which
     /// set how pixels beyond the input's edge are filled.

@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 [ComObjectRefImpl<ID2D1Brush>]
 internal class D2D1Brush
     : D2D1Resource,

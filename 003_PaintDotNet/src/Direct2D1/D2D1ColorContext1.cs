@@ -9,6 +9,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 
 [ComObjectRefImpl<ID2D1ColorContext1>]
 internal class D2D1ColorContext1

@@ -17,10 +17,11 @@ using TerraFX.Interop.Windows;
 
 using IUnknown = TerraFX.Interop.Windows.IUnknown;
 using TextMeasuringMode = PaintDotNet.DirectWrite.TextMeasuringMode;
-using Windows = TerraFX.Interop.Windows.Windows;
 using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
+
+using Windows = TerraFX.Interop.Windows.Windows;
 
 [ComObjectRefImpl<TerraFX.Interop.DirectX.ID2D1DeviceContext6>]
 internal partial class D2D1DeviceContext6

@@ -10,6 +10,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Associates this wrapper with the native ID2D1Geometry interface for object-reference lookup.
     /// </summary>

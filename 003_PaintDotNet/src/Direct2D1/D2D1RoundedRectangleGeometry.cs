@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Wraps a native rounded-rectangle geometry; the general geometry queries come from
     /// D2D1Geometry and are exposed through the explicit IGeometry methods below.

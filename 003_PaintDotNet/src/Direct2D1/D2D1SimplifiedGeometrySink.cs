@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Wraps a native simplified geometry sink that receives figures, lines and Bezier curves as a
     /// path is emitted.

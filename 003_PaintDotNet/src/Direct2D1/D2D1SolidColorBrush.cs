@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Wraps a native single-colour brush; the colour is exchanged as four 32-bit floats, red,
     /// green, blue and alpha.

@@ -6,6 +6,7 @@ using PaintDotNet.Direct2D1.Proxies;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     partial class D2D1Transform
     {
         /// <summary>

@@ -7,6 +7,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Direct2D1
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     partial class D2D1TransformedGeometry
     {
         /// <summary>

@@ -9,6 +9,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Wraps the debug interface that reports live objects still held when the debug layer is
     /// active.

@@ -8,6 +8,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Wraps a device to expose its adapter and GPU thread priority. The adapter wrapper is cached
     /// and owned by this instance.

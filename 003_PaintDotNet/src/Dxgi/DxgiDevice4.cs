@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Wraps an IDXGIDevice4 pointer; every native call goes through a SelfHandle so the wrapper is
 /// checked for disposal first and kept alive until the call returns.

@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Base wrapper for DXGI objects that a device owns. It adds a query for the owning device.
 /// </summary>

@@ -8,6 +8,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 [ComObjectRefImpl<IDXGIFactory1>]
 internal class DxgiFactory1Impl
     : DxgiFactoryImpl, IDxgiFactory1

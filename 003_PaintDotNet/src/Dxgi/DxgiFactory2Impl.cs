@@ -9,6 +9,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 [ComObjectRefImpl<IDXGIFactory2>]
 internal class DxgiFactory2Impl
     : DxgiFactory1Impl, IDxgiFactory2

@@ -6,6 +6,7 @@ using static TerraFX.Interop.DirectX.DXGI;
 
 namespace PaintDotNet.Dxgi
 {
+    using Windows = TerraFX.Interop.Windows;
     /// <summary>
     /// Wrapper for IDXGIOutput2, which adds the overlay support query.
     /// </summary>

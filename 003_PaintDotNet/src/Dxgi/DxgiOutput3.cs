@@ -6,6 +6,7 @@ using static TerraFX.Interop.DirectX.DXGI;
 
 namespace PaintDotNet.Dxgi
 {
+    using Windows = TerraFX.Interop.Windows;
     /// <summary>
     /// Wrapper for IDXGIOutput3, which reports overlay support per format and device.
     /// </summary>

@@ -6,6 +6,7 @@ using static TerraFX.Interop.DirectX.DXGI;
 
 namespace PaintDotNet.Dxgi
 {
+    using Windows = TerraFX.Interop.Windows;
     /// <summary>
     /// Wrapper for IDXGIOutput4, which adds overlay colour space checks.
     /// </summary>

@@ -6,6 +6,7 @@ using static TerraFX.Interop.DirectX.DXGI;
 
 namespace PaintDotNet.Dxgi
 {
+    using Windows = TerraFX.Interop.Windows;
     /// <summary>
     /// Wrapper for IDXGIOutput5, which starts screen duplication with a caller-chosen list of
     /// formats.

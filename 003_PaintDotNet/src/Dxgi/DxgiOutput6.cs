@@ -8,6 +8,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Managed wrapper over IDXGIOutput6 that adds the hardware composition query to what DxgiOutput5
 /// exposes.

@@ -8,6 +8,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Managed wrapper over IDXGIResource1, built on DxgiResource.
 /// </summary>

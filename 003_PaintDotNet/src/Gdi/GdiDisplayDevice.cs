@@ -1,5 +1,7 @@
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Holds one display device entry as returned by EnumDisplayDevicesW.
 /// </summary>

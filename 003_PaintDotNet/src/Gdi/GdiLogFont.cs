@@ -1,5 +1,7 @@
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Managed view with the same layout as LOGFONTW. It converts to and from the System.Drawing
 /// LOGFONT by a bit copy, so the field order and sizes here must never change.

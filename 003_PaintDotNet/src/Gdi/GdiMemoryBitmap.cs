@@ -3,6 +3,8 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Owns a memory DC with a top-down 32-bit DIB section selected into it, so GDI can draw into
 /// memory the caller reads through Pixels.

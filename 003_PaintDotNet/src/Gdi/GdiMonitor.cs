@@ -4,6 +4,8 @@ using System.Windows.Forms;
 
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Value wrapper around an HMONITOR. Two instances are equal only when they hold the same handle,
 /// and default (Null) holds the null handle.

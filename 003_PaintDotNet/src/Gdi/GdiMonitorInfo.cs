@@ -6,6 +6,8 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Snapshot of a monitor's rectangles and flags taken when it is created; later display changes are
 /// not reflected.

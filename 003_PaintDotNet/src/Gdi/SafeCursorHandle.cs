@@ -3,6 +3,8 @@ using System.Drawing;
 
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 internal sealed class SafeCursorHandle
     : SafeHandleZeroOrMinusOneIsInvalid<HCURSOR>
 {

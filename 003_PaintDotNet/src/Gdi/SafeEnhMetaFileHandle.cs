@@ -4,6 +4,8 @@ using PaintDotNet.Interop;
 
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 internal sealed unsafe class SafeEnhMetaFileHandle
     : SafeHandleZeroOrMinusOneIsInvalid<HENHMETAFILE>
 {

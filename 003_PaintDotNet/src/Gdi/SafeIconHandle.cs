@@ -3,6 +3,8 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 internal sealed class SafeIconHandle
     : SafeHandleZeroOrMinusOneIsInvalid<HICON>
 {

@@ -2,6 +2,8 @@ using PaintDotNet.Interop;
 
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Wraps an ICONINFO struct.
 /// </summary>

@@ -1,5 +1,7 @@
 namespace PaintDotNet.HighDpi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Value wrapper around a native DPI awareness context handle. Equality compares the raw handle
 /// values only, so two contexts that mean the same awareness but have different handle values

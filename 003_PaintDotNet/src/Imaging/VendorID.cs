@@ -1,26 +1,19 @@
 using System;
-using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Imaging;
 
 /// <summary>
-/// Identifies a vendor by a GUID value.
+/// Identifies the vendor of an imaging component (a codec or a metadata handler); the factory
+/// prefers that vendor's component where several handle a format. Encapsulates a <see cref="Guid"/>
+/// and has its layout, so it can be passed to the native factory as a GUID pointer.
 /// </summary>
-/// <remarks>
-/// This intentionally parallels <see cref="Guid"/>, since functionally it is typically
-/// used to identify named GUIDs.
-/// </remarks>
-[DebuggerDisplay("{GetName()}")]
-public readonly partial struct VendorID
+public readonly struct VendorID
     : IEquatable<VendorID>
 {
     private readonly Guid guid;
 
-    /// <summary>
-    /// Gets the <see cref="Guid"/> of this vendor ID.
-    /// </summary>
     public Guid Guid
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -28,7 +21,7 @@ public readonly partial struct VendorID
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static implicit operator VendorID(in Guid guid) => new(guid);
+    public static implicit operator VendorID(in Guid guid) => new(in guid);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static implicit operator Guid(in VendorID vendorID) => vendorID.Guid;
@@ -39,40 +32,15 @@ public readonly partial struct VendorID
         this.guid = guid;
     }
 
-    /// <summary>
-    /// Returns the raw GUID text. The debugger display shows GetName() instead.
-    /// </summary>
     public override string ToString() => this.guid.ToString();
 
-    /// <summary>
-    /// Forwards to the in overload, so both equality paths compare only the GUID.
-    /// </summary>
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool Equals(VendorID other) => Equals(in other);
+    public bool Equals(VendorID other) => this.guid.Equals(other.guid);
 
-    /// <summary>
-    /// Priority 1 makes calls with a VendorID argument bind here, passing by readonly reference,
-    /// instead of to the by-value IEquatable overload.
-    /// </summary>
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    [OverloadResolutionPriority(1)]
-    public bool Equals(in VendorID other) => this.guid.Equals(other.guid);
+    public override bool Equals([NotNullWhen(true)] object? obj) => (obj is VendorID other) && Equals(other);
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public override bool Equals([NotNullWhen(true)] object? obj) => EquatableUtil.Equals(this, obj);
-
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool operator ==(in VendorID a, in VendorID b) => a.Equals(in b);
-
-    /// <summary>
-    /// Hashes only the GUID, matching Equals, so equal IDs always hash equally.
-    /// </summary>
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override int GetHashCode() => this.guid.GetHashCode();
 
-    private object ToDump() => new
-    {
-        Name = this.GetName(),
-        Guid = this.Guid,
-    };
+    public static bool operator ==(in VendorID a, in VendorID b) => a.guid.Equals(b.guid);
+
+    public static bool operator !=(in VendorID a, in VendorID b) => !a.guid.Equals(b.guid);
 }

@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Imaging;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Wraps a native pixel-format info object. Every native call goes through a SelfHandle so a
 /// disposed wrapper throws first and the wrapper stays alive until the call returns.

@@ -6,6 +6,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Imaging;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Wraps native progressive-decoding level control. Levels are int on the managed side and uint on
 /// the native side.

@@ -8,6 +8,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Imaging;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Wraps a native metadata stream provider. Calls that can re-enter managed code run inside an
 /// ExceptionTunnel.

@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Interop;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 [ComCallableWrapperImpl<TerraFX.Interop.Windows.IPersist, IPersist>]
 internal unsafe partial struct CPersistCcw
     : TerraFX.Interop.Windows.IPersist.Interface,

@@ -8,6 +8,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Interop;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 [ComCallableWrapperImpl<TerraFX.Interop.Windows.IPersistStream, IPersistStream>]
 internal unsafe partial struct CPersistStreamCcw
     : TerraFX.Interop.Windows.IPersistStream.Interface,

@@ -3,6 +3,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Interop;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Owns one block from the COM task allocator and frees it with CoTaskMemFree on Dispose. Being a
 /// struct, a copy shares the same pointer, so only one copy may be disposed.

@@ -2,6 +2,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Interop;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// A ref struct cannot be boxed or captured, so the lock cannot outlive the stack frame that took
 /// it. Dispose must run on the same thread that entered.

@@ -3,6 +3,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Interop
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal sealed class SafeCursorHandle
         : SafeHandleZeroOrMinusOneIsInvalid<HCURSOR>
     {

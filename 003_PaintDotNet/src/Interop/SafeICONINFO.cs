@@ -3,6 +3,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Interop
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// A mutable struct: Dispose on a copy frees the bitmaps yet leaves them set in the original,
     /// so a later Dispose on the original deletes them again.

@@ -2,6 +2,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Interop
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal sealed class SafeIconHandle
         : SafeHandleZeroOrMinusOneIsInvalid<HICON>
     {

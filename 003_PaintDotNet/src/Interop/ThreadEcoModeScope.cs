@@ -5,9 +5,11 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Interop;
+
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Per-thread scope that turns Windows power throttling on or off for the current thread and
 /// restores the previous state when disposed; scopes must be disposed in reverse order on the

@@ -8,6 +8,8 @@ using PaintDotNet.Taskbar.Proxies;
 
 namespace PaintDotNet.Taskbar;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 [ComObjectRefImpl<ITaskbarList4>]
 internal class TaskbarList
     : ComObjectRef

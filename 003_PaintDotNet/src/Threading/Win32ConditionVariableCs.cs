@@ -3,9 +3,10 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Threading;
+
+using Windows = TerraFX.Interop.Windows.Windows;
 
 /// <summary>
 /// Wait must be called between Enter and Exit. SleepConditionVariableCS releases the section while

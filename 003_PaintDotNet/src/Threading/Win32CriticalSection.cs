@@ -2,9 +2,10 @@ using PaintDotNet.Interop;
 using System;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Threading;
+
+using Windows = TerraFX.Interop.Windows.Windows;
 
 internal sealed unsafe class Win32CriticalSection
     : CriticalSection

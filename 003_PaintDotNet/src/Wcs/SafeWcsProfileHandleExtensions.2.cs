@@ -6,6 +6,8 @@ using PaintDotNet.Interop;
 
 namespace PaintDotNet.Wcs;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 internal static partial class SafeWcsProfileHandleExtensions
 {
     /// <summary>

@@ -4,9 +4,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Wcs;
+
+using Windows = TerraFX.Interop.Windows.Windows;
 
 internal static partial class SafeWcsProfileHandleExtensions
 {

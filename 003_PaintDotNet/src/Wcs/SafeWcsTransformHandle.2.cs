@@ -3,6 +3,8 @@ using PaintDotNet.Interop;
 
 namespace PaintDotNet.Wcs;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Owns an HTRANSFORM; a zero handle is invalid and never released.
 /// </summary>

@@ -1,8 +1,9 @@
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Wcs;
+
+using Windows = TerraFX.Interop.Windows.Windows;
 
 internal sealed unsafe class SafeWcsTransformHandle
     : SafeHandleZeroIsInvalid<HTRANSFORM>

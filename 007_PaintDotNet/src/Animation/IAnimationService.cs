@@ -1,4 +1,5 @@
 using System;
+using PaintDotNet.Interop;
 
 namespace PaintDotNet.Animation;
 

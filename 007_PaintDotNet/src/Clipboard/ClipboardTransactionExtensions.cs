@@ -10,9 +10,10 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
 using PaintDotNet.IO;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Clipboard;
+
+using Windows = TerraFX.Interop.Windows.Windows;
 
 /// <summary>
 /// Provides extension methods for <see cref="IClipboardTransaction"/>.

@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Runtime;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Reads the current process's package identity; an unpackaged process gets false or null instead
 /// of an exception.

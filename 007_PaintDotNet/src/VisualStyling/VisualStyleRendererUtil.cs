@@ -8,6 +8,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.VisualStyling
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal static class VisualStyleRendererUtil
     {
         private const int TMT_TRANSITIONDURATIONS = 6000;

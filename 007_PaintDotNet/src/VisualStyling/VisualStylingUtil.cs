@@ -26,6 +26,7 @@ using ComponentModelWin32Exception = System.ComponentModel.Win32Exception;
 
 namespace PaintDotNet.VisualStyling
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal static class VisualStylingUtil
     {
         private static readonly Lock sync;

@@ -1,3 +1,4 @@
+using PaintDotNet.Interop;
 namespace PaintDotNet.Direct3D11;
 
 internal sealed partial class D3D11DeviceCache

@@ -1,5 +1,7 @@
 namespace PaintDotNet.Direct2D1;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 using CommunityToolkit.HighPerformance;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Interop;

@@ -3,10 +3,10 @@ using System;
 using System.Buffers;
 using System.Runtime.InteropServices;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Updates
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Reads registry markers that Windows and its update services leave while a restart is still
     /// owed.

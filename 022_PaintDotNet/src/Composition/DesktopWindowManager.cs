@@ -5,6 +5,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Composition
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal static class DesktopWindowManager
     {
         public static unsafe bool

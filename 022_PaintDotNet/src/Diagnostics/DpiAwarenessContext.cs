@@ -4,6 +4,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Diagnostics
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     // Wrapper for a DPI_AWARENESS_CONTEXT
     internal readonly struct DpiAwarenessContext : IEquatable<DpiAwarenessContext>
     {

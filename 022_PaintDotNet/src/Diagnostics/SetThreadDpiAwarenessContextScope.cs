@@ -5,6 +5,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Diagnostics
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal struct SetThreadDpiAwarenessContextScope
         : IDisposable
     {

@@ -7,6 +7,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal static partial class DxgiFactoryExtensions
     {
         public static IDxgiOutput6? GetOutputForHwnd(

@@ -7,6 +7,8 @@ using static PaintDotNet.Gdi.GdiHelpers;
 using static TerraFX.Interop.Windows.Windows;
 namespace PaintDotNet.Gdi;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Exposes <see cref="Control"/> functionality with built-in double buffering.
 /// No explicit double buffering approach is required. Instead, implementors simply

@@ -5,6 +5,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Extension helpers that read per-monitor DPI values for a GdiMonitor.
     /// </summary>

@@ -9,6 +9,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Small GDI drawing helpers. Each one creates its own GDI objects and releases them before
     /// returning.

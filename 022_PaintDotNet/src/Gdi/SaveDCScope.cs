@@ -4,6 +4,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Saves the DC state on construction and restores it on Dispose. A NULL hdc makes both steps
     /// do nothing.

@@ -4,6 +4,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.IO;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// Growable stream over a movable HGLOBAL, kept locked at pBuffer whenever memory is allocated so
 /// reads and writes go straight through the pointer. Once detached the handle belongs to the caller

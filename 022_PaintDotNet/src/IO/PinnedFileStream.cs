@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.IO;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 /// <summary>
 /// A <see cref="FileStream"/> subclass that pins the
 /// <see cref="SafeFileHandle"/> to prevent the underlying

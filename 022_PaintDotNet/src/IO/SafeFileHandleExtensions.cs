@@ -6,6 +6,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.IO;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 internal static unsafe class SafeFileHandleExtensions
 {
     /// <summary>

@@ -6,6 +6,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Input
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Routes a window's input through two paths into one sink: raw pointer messages go to the raw
     /// pointer processor, and Windows Forms mouse events go to the mouse adapter. Both adapters

@@ -8,6 +8,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Input
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     // Maintains maps from cursor IDs to devices, and from devices to their info, rects, and HIMETRIC transforms.
     internal sealed unsafe class PointerMap
     {

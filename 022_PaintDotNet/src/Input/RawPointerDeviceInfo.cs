@@ -6,6 +6,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Input
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal sealed unsafe class RawPointerDeviceInfo
     {
         public IntPtr Device { get; private set; }

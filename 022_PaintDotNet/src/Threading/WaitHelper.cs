@@ -2,6 +2,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Threading
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     internal static class WaitHelper
     {
         public static unsafe int WaitForMultipleObjectsEx(

@@ -5,6 +5,7 @@ using PaintDotNet.Rendering;
 using System.Collections.Generic;
 using System;
 using PaintDotNet.Direct2D;
+using PaintDotNet.Interop;
 
 namespace PaintDotNet.Direct2D1;
 

@@ -12,6 +12,8 @@ using PixelFormat = PaintDotNet.Imaging.PixelFormat;
 
 namespace PaintDotNet.SystemLayer.Clipboard;
 
+using Windows = TerraFX.Interop.Windows.Windows;
+
 internal static partial class ClipboardTransactionUtil
 {
     public static unsafe string[]? TryGetFileDropData(IClipboardTransaction clipTx)

@@ -8,6 +8,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.MemoryManagement
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// Allocates buffers from a Win32 heap; the heap is destroyed on dispose only when ownsHeap is
     /// true.

@@ -11,6 +11,7 @@ using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.SystemLayer.MemoryManagement
 {
+    using Windows = TerraFX.Interop.Windows.Windows;
     /// <summary>
     /// A block taken with HeapAlloc; it holds a reference to its allocator so the heap stays alive
     /// until this buffer has been freed.
