@@ -7,6 +7,7 @@ using static TerraFX.Interop.DirectX.DXGI;
 namespace PaintDotNet.Dxgi
 {
     using Windows = TerraFX.Interop.Windows;
+    using DirectX = TerraFX.Interop.DirectX;
     /// <summary>
     /// Base wrapper for a DXGI output; each numbered subclass adds the members of the matching
     /// interface version.

@@ -7,6 +7,7 @@ using static TerraFX.Interop.DirectX.DXGI;
 namespace PaintDotNet.Dxgi
 {
     using Windows = TerraFX.Interop.Windows;
+    using DirectX = TerraFX.Interop.DirectX;
     /// <summary>
     /// Wrapper for IDXGIOutput2, which adds the overlay support query.
     /// </summary>

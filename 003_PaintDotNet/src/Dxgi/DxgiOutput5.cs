@@ -7,6 +7,7 @@ using static TerraFX.Interop.DirectX.DXGI;
 namespace PaintDotNet.Dxgi
 {
     using Windows = TerraFX.Interop.Windows;
+    using DirectX = TerraFX.Interop.DirectX;
     /// <summary>
     /// Wrapper for IDXGIOutput5, which starts screen duplication with a caller-chosen list of
     /// formats.

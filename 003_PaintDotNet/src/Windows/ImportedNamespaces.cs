@@ -1,0 +1,23 @@
+// Namespaces that files import but from which they use no member yet (a "using" of each stands in
+// files of parts 007, 008, 009, 016, 021 and 025). Declared here so those imports resolve; the
+// types that belong in them will join them where callers come to need them.
+
+namespace PaintDotNet.Memory
+{
+}
+
+namespace PaintDotNet.Concurrency
+{
+}
+
+namespace PaintDotNet.Windows.Media
+{
+}
+
+namespace PaintDotNet.Windows.Primitives
+{
+}
+
+namespace PaintDotNet.Windows.Win32
+{
+}
