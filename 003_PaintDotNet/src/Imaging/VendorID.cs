@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 
@@ -7,8 +8,11 @@ namespace PaintDotNet.Imaging;
 /// <summary>
 /// Identifies the vendor of an imaging component (a codec or a metadata handler); the factory
 /// prefers that vendor's component where several handle a format. Encapsulates a <see cref="Guid"/>
-/// and has its layout, so it can be passed to the native factory as a GUID pointer.
+/// and has its layout, so it can be passed to the native factory as a GUID pointer. It is the newer
+/// name of part 025's <see cref="Vendor"/>, whose values (the <see cref="Vendors"/> list) convert
+/// to it.
 /// </summary>
+[DebuggerDisplay("{GetName()}")]
 public readonly struct VendorID
     : IEquatable<VendorID>
 {
@@ -27,12 +31,20 @@ public readonly struct VendorID
     public static implicit operator Guid(in VendorID vendorID) => vendorID.Guid;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static implicit operator VendorID(Vendor vendor) => new(vendor.Guid);
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public VendorID(in Guid guid)
     {
         this.guid = guid;
     }
 
     public override string ToString() => this.guid.ToString();
+
+    /// <summary>
+    /// The vendor's name in the <see cref="Vendors"/> list, or the GUID's text for an unknown one.
+    /// </summary>
+    public string GetName() => new Vendor(this.guid).GetName();
 
     public bool Equals(VendorID other) => this.guid.Equals(other.guid);
 
