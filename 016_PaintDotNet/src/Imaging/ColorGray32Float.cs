@@ -1,4 +1,3 @@
-using PaintDotNet.Windows.Primitives;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;

@@ -1,4 +1,3 @@
-using PaintDotNet.Windows.Primitives;
 using System.Runtime.InteropServices;
 using System.Numerics;
 using System.Runtime.CompilerServices;
