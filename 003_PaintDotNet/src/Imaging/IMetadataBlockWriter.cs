@@ -1,6 +1,5 @@
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
-using static PaintDotNet.Windows.Win32CheckNullExtensions;
 
 namespace PaintDotNet.Imaging;
 

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using PaintDotNet.Interop;
 using TerraFX.Interop.DirectX;
-using static PaintDotNet.Windows.Win32CheckNullExtensions;
 using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Imaging;

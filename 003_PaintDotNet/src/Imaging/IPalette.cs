@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
-using static PaintDotNet.Windows.Win32CheckNullExtensions;
 using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Imaging;
