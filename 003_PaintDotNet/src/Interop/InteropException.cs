@@ -6,7 +6,7 @@ namespace PaintDotNet.Interop
     /// <summary>
     /// An exception that is raised when an operation related to the interop boundary fails.
     /// </summary>
-    public abstract class InteropException
+    public abstract partial class InteropException
         : COMException
     {
         /// <summary>
