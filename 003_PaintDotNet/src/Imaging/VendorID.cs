@@ -6,18 +6,21 @@ using System.Runtime.CompilerServices;
 namespace PaintDotNet.Imaging;
 
 /// <summary>
-/// Identifies the vendor of an imaging component (a codec or a metadata handler); the factory
-/// prefers that vendor's component where several handle a format. Encapsulates a <see cref="Guid"/>
-/// and has its layout, so it can be passed to the native factory as a GUID pointer. It is the newer
-/// name of part 025's <see cref="Vendor"/>, whose values (the <see cref="Vendors"/> list) convert
-/// to it.
+/// Identifies a vendor by a GUID value.
 /// </summary>
+/// <remarks>
+/// This intentionally parallels <see cref="Guid"/>, since functionally it is typically
+/// used to identify named GUIDs.
+/// </remarks>
 [DebuggerDisplay("{GetName()}")]
-public readonly struct VendorID
+public readonly partial struct VendorID
     : IEquatable<VendorID>
 {
     private readonly Guid guid;
 
+    /// <summary>
+    /// Gets the <see cref="Guid"/> of this vendor ID.
+    /// </summary>
     public Guid Guid
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -25,13 +28,10 @@ public readonly struct VendorID
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static implicit operator VendorID(in Guid guid) => new(in guid);
+    public static implicit operator VendorID(in Guid guid) => new(guid);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static implicit operator Guid(in VendorID vendorID) => vendorID.Guid;
-
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static implicit operator VendorID(Vendor vendor) => new(vendor.Guid);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public VendorID(in Guid guid)
@@ -39,20 +39,40 @@ public readonly struct VendorID
         this.guid = guid;
     }
 
+    /// <summary>
+    /// Returns the raw GUID text. The debugger display shows GetName() instead.
+    /// </summary>
     public override string ToString() => this.guid.ToString();
 
     /// <summary>
-    /// The vendor's name in the <see cref="Vendors"/> list, or the GUID's text for an unknown one.
+    /// Forwards to the in overload, so both equality paths compare only the GUID.
     /// </summary>
-    public string GetName() => new Vendor(this.guid).GetName();
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public bool Equals(VendorID other) => Equals(in other);
 
-    public bool Equals(VendorID other) => this.guid.Equals(other.guid);
+    /// <summary>
+    /// Priority 1 makes calls with a VendorID argument bind here, passing by readonly reference,
+    /// instead of to the by-value IEquatable overload.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    [OverloadResolutionPriority(1)]
+    public bool Equals(in VendorID other) => this.guid.Equals(other.guid);
 
-    public override bool Equals([NotNullWhen(true)] object? obj) => (obj is VendorID other) && Equals(other);
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override bool Equals([NotNullWhen(true)] object? obj) => EquatableUtil.Equals(this, obj);
 
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static bool operator ==(in VendorID a, in VendorID b) => a.Equals(in b);
+
+    /// <summary>
+    /// Hashes only the GUID, matching Equals, so equal IDs always hash equally.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override int GetHashCode() => this.guid.GetHashCode();
 
-    public static bool operator ==(in VendorID a, in VendorID b) => a.guid.Equals(b.guid);
-
-    public static bool operator !=(in VendorID a, in VendorID b) => !a.guid.Equals(b.guid);
+    private object ToDump() => new
+    {
+        Name = this.GetName(),
+        Guid = this.Guid,
+    };
 }

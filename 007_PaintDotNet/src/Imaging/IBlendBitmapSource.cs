@@ -1,16 +1,19 @@
+using System.Numerics;
+using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Imaging;
 
-/// <summary>
-/// Every member calls VerifyNotDisposed before it touches InnerRef. After this reference is
-/// released, calls fail here instead of reaching the shared source.
-/// </summary>
-public interface IBlendBitmapSource
-    : IBitmapSource
+internal interface IBlendBitmapSource<TPixel>
+    : IBlendBitmapSource
+    where TPixel : unmanaged, INaturalPixelInfo
 {
-    IBitmapSource Destination { get; }
+    /// <summary>
+    /// The typed members back the untyped interface members, so implementers supply only the typed
+    /// ones.
+    /// </summary>
+    IBitmapSource<TPixel> Destination { get; }
+    IBitmapSource<TPixel> Source { get; }
 
-    IBitmapSource Source { get; }
-
-    ColorBlendMode BlendMode { get; }
+    IBitmapSource IBlendBitmapSource.Destination => Destination;
+    IBitmapSource IBlendBitmapSource.Source => Source;
 }
