@@ -458,7 +458,7 @@ namespace PaintDotNet.Effects
 
     internal interface IPropertyBasedEffectConfigForm<TDerived>
         : IEffectConfigForm
-        where TDerived : WelsatroBaseForm, IEffectConfigForm
+        where TDerived : PdnBaseForm, IEffectConfigForm
     {
         /// <summary>
         /// Static abstract members let generic host code create the form and its window properties

@@ -1,0 +1,125 @@
+using PaintDotNet.Resources;
+using System.Globalization;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace PaintDotNet;
+
+/// <summary>
+/// The program's start: sets up what the services read (resources, settings, the services that
+/// plugins are given), then runs the main window with Windows Forms until it closes.
+/// </summary>
+internal sealed class Program
+{
+    /// <summary>
+    /// The running program, or null before Main has created it.
+    /// </summary>
+    public static Program? Instance { get; private set; }
+
+    private readonly string[] args;
+
+    private Program(string[] args)
+    {
+        this.args = args;
+    }
+
+    /// <summary>
+    /// The command line the program was started with.
+    /// </summary>
+    public IReadOnlyList<string> Args => this.args;
+
+    /// <summary>
+    /// The main window, or null before it is created and after it is closed.
+    /// </summary>
+    public MainForm? MainForm { get; private set; }
+
+    [STAThread]
+    public static int Main(string[] args)
+    {
+        Program program = Start(args);
+        return program.Run();
+    }
+
+    /// <summary>
+    /// The steps before the first window: makes the program the running instance and sets up the
+    /// resources. Nothing here needs a window.
+    /// </summary>
+    internal static Program Start(string[] args)
+    {
+        ArgumentNullException.ThrowIfNull(args);
+
+        Program program = new(args);
+        Instance = program;
+
+        // Strings are looked up in the user's interface language.
+        PdnResources.Culture = CultureInfo.CurrentUICulture;
+
+        if (Thread.CurrentThread.Name is null)
+        {
+            Thread.CurrentThread.Name = "Main";
+        }
+
+        return program;
+    }
+
+    /// <summary>
+    /// The files named on the command line, as full paths: the arguments that are not switches
+    /// (a switch starts with '/' or '-').
+    /// </summary>
+    internal IReadOnlyList<string> GetFilesToOpen()
+    {
+        List<string> files = [];
+
+        foreach (string arg in this.args)
+        {
+            if (string.IsNullOrWhiteSpace(arg) || arg[0] == '/' || arg[0] == '-')
+            {
+                continue;
+            }
+
+            files.Add(Path.GetFullPath(arg));
+        }
+
+        return files;
+    }
+
+    /// <summary>
+    /// Runs the main window until it closes; the return value is the process's exit code.
+    /// </summary>
+    private int Run()
+    {
+        Application.SetHighDpiMode(HighDpiMode.PerMonitorV2);
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+        Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+        Application.ThreadException += OnApplicationThreadException;
+
+        using (MainForm mainForm = new(GetFilesToOpen()))
+        {
+            this.MainForm = mainForm;
+
+            try
+            {
+                Application.Run(mainForm);
+            }
+            finally
+            {
+                this.MainForm = null;
+            }
+        }
+
+        return 0;
+    }
+
+    private void OnApplicationThreadException(object? sender, ThreadExceptionEventArgs e)
+    {
+        // An error in a menu command or a paint does not end the program: it is shown, and the
+        // window goes on.
+        MessageBox.Show(
+            this.MainForm,
+            e.Exception.ToString(),
+            PdnInfo.BareProductName,
+            MessageBoxButtons.OK,
+            MessageBoxIcon.Error);
+    }
+}
