@@ -94,18 +94,16 @@ internal class AppWorkspace
     }
 
     /// <summary>
-    /// Opens a workspace for the document and makes it the active one.
+    /// Opens a new (empty) workspace and makes it the active one; the caller gives it its document.
     /// </summary>
-    public DocumentWorkspace AddNewDocumentWorkspace(Document? document = null, string? filePath = null)
+    public DocumentWorkspace AddNewDocumentWorkspace()
     {
         DocumentWorkspace docWorkspace = new(this)
         {
             Dock = DockStyle.Fill,
-            Visible = false,
-            FilePath = filePath
+            Visible = false
         };
 
-        docWorkspace.Document = document;
         this.documentWorkspaces.Add(docWorkspace);
         this.documentPanel.Controls.Add(docWorkspace);
         this.Widgets.DocumentStrip.AddDocumentWorkspace(docWorkspace);

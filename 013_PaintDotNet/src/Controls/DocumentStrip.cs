@@ -47,7 +47,6 @@ internal sealed class DocumentStrip
         button.Click += (_, _) => this.appWorkspace.ActiveDocumentWorkspace = docWorkspace;
         this.buttons.Add(docWorkspace, button);
         this.Items.Add(button);
-        docWorkspace.DocumentChanged += OnDocumentChanged;
         UpdateItems();
     }
 
@@ -55,15 +54,9 @@ internal sealed class DocumentStrip
     {
         if (this.buttons.Remove(docWorkspace, out ToolStripButton? button))
         {
-            docWorkspace.DocumentChanged -= OnDocumentChanged;
             this.Items.Remove(button);
             button.Dispose();
         }
-    }
-
-    private void OnDocumentChanged(object? sender, EventArgs e)
-    {
-        QueueUpdateItems();
     }
 
     /// <summary>
@@ -90,7 +83,7 @@ internal sealed class DocumentStrip
                 ? PdnResources.GetString("Untitled.FriendlyName") ?? "Untitled"
                 : Path.GetFileName(docWorkspace.FilePath);
 
-            button.Text = docWorkspace.Document?.Dirty == true ? name + "*" : name;
+            button.Text = name;
             button.Checked = ReferenceEquals(docWorkspace, this.appWorkspace.ActiveDocumentWorkspace);
         }
     }

@@ -1,6 +1,3 @@
-using PaintDotNet.HistoryFunctions;
-using PaintDotNet.HistoryMementos;
-using PaintDotNet.Threading.Tasks;
 using PaintDotNet.Tools;
 using System.Drawing;
 using System.Windows.Forms;
@@ -9,11 +6,11 @@ namespace PaintDotNet.Controls;
 
 /// <summary>
 /// One open document in the main window: the document, its selection and history, its file path,
-/// the active layer and tool, and how it is zoomed.
+/// the active layer and tool, and how it is zoomed. The members that hold the document model are
+/// in DocumentWorkspace.Document.cs.
 /// </summary>
-internal class DocumentWorkspace
-    : UserControl,
-      IHistoryWorkspace
+internal partial class DocumentWorkspace
+    : UserControl
 {
     /// <summary>
     /// The zoom steps, in percent, that ZoomIn and ZoomOut go through.
@@ -24,80 +21,45 @@ internal class DocumentWorkspace
         1000, 1200, 1600, 2000, 2400, 3200, 3600
     ];
 
-    private readonly TaskManager taskManager = new();
-    private Document? document;
     private ZoomBasis zoomBasis = ZoomBasis.FitToWindow;
     private double scaleFactor = 1.0;
+    private Size documentSize;
     private Tool? tool;
-    private int activeLayerIndex;
 
     public DocumentWorkspace(AppWorkspace appWorkspace)
     {
+        ArgumentNullException.ThrowIfNull(appWorkspace);
         this.AppWorkspace = appWorkspace;
-        this.History = new HistoryStack(this);
-        this.Selection = new Selection();
     }
 
     public AppWorkspace AppWorkspace { get; }
 
-    public HistoryStack History { get; }
-
-    public Selection Selection { get; }
-
-    public TaskManager TaskManager => this.taskManager;
-
-    public IWin32Window Window => this;
-
     /// <summary>
     /// The file the document was opened from or last saved to; null for a new document.
     /// </summary>
-    public string? FilePath { get; set; }
-
-    public event EventHandler<ValueChangedEventArgs<Document?>>? DocumentChanging;
-    public event EventHandler? DocumentChanged;
-
-    public Document? Document
+    public string? FilePath
     {
-        get => this.document;
-
+        get;
         set
         {
-            if (ReferenceEquals(this.document, value))
-            {
-                return;
-            }
+            field = value;
+            this.AppWorkspace.Widgets.DocumentStrip.QueueUpdateItems();
+        }
+    }
 
-            this.DocumentChanging?.Invoke(this, new ValueChangedEventArgs<Document?>(this.document, value));
-            this.document = value;
+    /// <summary>
+    /// The size of the document in pixels (empty without a document); what the zoom fits.
+    /// </summary>
+    public Size DocumentSize
+    {
+        get => this.documentSize;
 
-            // A layer index of the old document means nothing in the new one.
-            this.activeLayerIndex = value is null ? 0 : Math.Clamp(this.activeLayerIndex, 0, Math.Max(0, value.Layers.Count - 1));
+        protected set
+        {
+            this.documentSize = value;
             UpdateScaleFactorForBasis();
-            this.DocumentChanged?.Invoke(this, EventArgs.Empty);
             Invalidate();
         }
-    }
-
-    public int ActiveLayerIndex
-    {
-        get => this.activeLayerIndex;
-
-        set
-        {
-            int count = this.document?.Layers.Count ?? 0;
-
-            if (value < 0 || value >= Math.Max(1, count))
-            {
-                throw new ArgumentOutOfRangeException(nameof(value));
-            }
-
-            this.activeLayerIndex = value;
-        }
-    }
-
-    public IDisposable CreateWaitCursorChanger()
-    {
-        return new WaitCursorChanger(this);
     }
 
     #region Tool
@@ -146,98 +108,6 @@ internal class DocumentWorkspace
         oldTool.PerformDeactivate();
         oldTool.Dispose();
         this.ToolChanged?.Invoke(this, EventArgs.Empty);
-    }
-    #endregion
-
-    #region History
-    /// <summary>
-    /// Runs a history function on this workspace and pushes what it records onto the history.
-    /// Unless the function keeps the tool active, the tool is taken off while it runs.
-    /// </summary>
-    public HistoryFunctionResult ApplyFunction(HistoryFunction function)
-    {
-        ArgumentNullException.ThrowIfNull(function);
-
-        using PushNullToolMode? pushNullToolMode = function.ActionFlags.HasFlag(ActionFlags.KeepToolActive)
-            ? null
-            : new PushNullToolMode(this);
-
-        using IDisposable? waitCursor = function.ActionFlags.HasFlag(ActionFlags.DoNotUseWaitCursor)
-            ? null
-            : CreateWaitCursorChanger();
-
-        HistoryMemento? memento;
-
-        try
-        {
-            memento = function.Execute(this);
-        }
-        catch (HistoryFunctionNonFatalException)
-        {
-            return HistoryFunctionResult.NonFatalError;
-        }
-        catch (OutOfMemoryException)
-        {
-            return HistoryFunctionResult.OutOfMemory;
-        }
-        catch (OperationCanceledException)
-        {
-            return HistoryFunctionResult.Cancelled;
-        }
-
-        if (memento is null)
-        {
-            return HistoryFunctionResult.SuccessNoOp;
-        }
-
-        this.History.PushNewMemento(memento);
-        Invalidate();
-        return HistoryFunctionResult.Success;
-    }
-    #endregion
-
-    #region Saving
-    /// <summary>
-    /// Raised by PerformSave to write the document; the handler saves to the path and returns
-    /// true when the document is written.
-    /// </summary>
-    public Func<DocumentWorkspace, string, bool>? SaveHandler { get; set; }
-
-    /// <summary>
-    /// Saves the document to its file, asking for one if it has none. Returns false when nothing
-    /// was saved (no document, the user cancelled, or the write failed).
-    /// </summary>
-    public bool PerformSave()
-    {
-        if (this.document is null)
-        {
-            return false;
-        }
-
-        string? path = this.FilePath;
-
-        if (path is null)
-        {
-            using SaveFileDialog dialog = new();
-
-            if (dialog.ShowDialog(FindForm()) != DialogResult.OK)
-            {
-                return false;
-            }
-
-            path = dialog.FileName;
-        }
-
-        Func<DocumentWorkspace, string, bool>? saveHandler = this.SaveHandler ?? this.AppWorkspace.SaveHandler;
-
-        if (saveHandler is null || !saveHandler(this, path))
-        {
-            return false;
-        }
-
-        this.FilePath = path;
-        this.document.Dirty = false;
-        return true;
     }
     #endregion
 
@@ -296,7 +166,7 @@ internal class DocumentWorkspace
     /// </summary>
     private double GetFitToWindowScale()
     {
-        if (this.document is null || this.document.Width <= 0 || this.document.Height <= 0)
+        if (this.documentSize.Width <= 0 || this.documentSize.Height <= 0)
         {
             return 1.0;
         }
@@ -308,7 +178,7 @@ internal class DocumentWorkspace
             return 1.0;
         }
 
-        double scale = Math.Min((double)client.Width / this.document.Width, (double)client.Height / this.document.Height);
+        double scale = Math.Min((double)client.Width / this.documentSize.Width, (double)client.Height / this.documentSize.Height);
         return Math.Min(1.0, scale);
     }
 
@@ -318,10 +188,7 @@ internal class DocumentWorkspace
         {
             this.scaleFactor = GetFitToWindowScale();
 
-            if (this.document is not null)
-            {
-                this.DocumentCenter = new PointF(this.document.Width / 2f, this.document.Height / 2f);
-            }
+            this.DocumentCenter = new PointF(this.documentSize.Width / 2f, this.documentSize.Height / 2f);
         }
     }
 
@@ -367,33 +234,6 @@ internal class DocumentWorkspace
         }
 
         this.ScaleFactor = zoomPresets[0] / 100;
-    }
-
-    /// <summary>
-    /// Zooms so that the selection's bounds fill the view, centred on them. Without a selection
-    /// nothing changes.
-    /// </summary>
-    public void ZoomToSelection()
-    {
-        if (this.Selection.IsEmpty)
-        {
-            return;
-        }
-
-        RectDouble bounds = this.Selection.GetCachedClippingMask().Bounds;
-
-        if (bounds.Width <= 0 || bounds.Height <= 0)
-        {
-            return;
-        }
-
-        Size client = this.ClientSize;
-        double scale = Math.Min(
-            Math.Max(1, client.Width) / bounds.Width,
-            Math.Max(1, client.Height) / bounds.Height);
-
-        this.DocumentCenter = new PointF((float)(bounds.X + bounds.Width / 2), (float)(bounds.Y + bounds.Height / 2));
-        this.ScaleFactor = scale;
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace PaintDotNet.Tools;
 /// itself to the constructor), activates it when it becomes the active tool, and deactivates and
 /// disposes of it when another is chosen.
 /// </summary>
-internal abstract class Tool
+internal abstract partial class Tool
     : IDisposable
 {
     private bool isActive;
@@ -21,8 +21,6 @@ internal abstract class Tool
     public DocumentWorkspace DocumentWorkspace { get; }
 
     public AppWorkspace AppWorkspace => this.DocumentWorkspace.AppWorkspace;
-
-    public Document? Document => this.DocumentWorkspace.Document;
 
     public bool IsActive => this.isActive;
 

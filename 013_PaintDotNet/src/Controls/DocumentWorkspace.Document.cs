@@ -1,0 +1,193 @@
+using PaintDotNet.HistoryFunctions;
+using PaintDotNet.HistoryMementos;
+using PaintDotNet.Threading.Tasks;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace PaintDotNet.Controls;
+
+/// <summary>
+/// The document model half of the workspace: the document, its selection and history, and how
+/// history functions and saving act on them.
+/// </summary>
+internal partial class DocumentWorkspace
+    : IHistoryWorkspace
+{
+    private Document? document;
+    private int activeLayerIndex;
+
+    public HistoryStack History => field ??= new HistoryStack(this);
+
+    public Selection Selection => field ??= new Selection();
+
+    public TaskManager TaskManager => field ??= new TaskManager();
+
+    public IWin32Window Window => this;
+
+    public IDisposable CreateWaitCursorChanger()
+    {
+        return new WaitCursorChanger(this);
+    }
+
+    public event EventHandler<ValueChangedEventArgs<Document?>>? DocumentChanging;
+    public event EventHandler? DocumentChanged;
+
+    public Document? Document
+    {
+        get => this.document;
+
+        set
+        {
+            if (ReferenceEquals(this.document, value))
+            {
+                return;
+            }
+
+            this.DocumentChanging?.Invoke(this, new ValueChangedEventArgs<Document?>(this.document, value));
+            this.document = value;
+
+            // A layer index of the old document means nothing in the new one.
+            this.activeLayerIndex = value is null ? 0 : Math.Clamp(this.activeLayerIndex, 0, Math.Max(0, value.Layers.Count - 1));
+            this.DocumentSize = value is null ? Size.Empty : new Size(value.Width, value.Height);
+            this.DocumentChanged?.Invoke(this, EventArgs.Empty);
+            this.AppWorkspace.Widgets.DocumentStrip.QueueUpdateItems();
+        }
+    }
+
+    public int ActiveLayerIndex
+    {
+        get => this.activeLayerIndex;
+
+        set
+        {
+            int count = this.document?.Layers.Count ?? 0;
+
+            if (value < 0 || value >= Math.Max(1, count))
+            {
+                throw new ArgumentOutOfRangeException(nameof(value));
+            }
+
+            this.activeLayerIndex = value;
+        }
+    }
+
+    #region History
+    /// <summary>
+    /// Runs a history function on this workspace and pushes what it records onto the history.
+    /// Unless the function keeps the tool active, the tool is taken off while it runs.
+    /// </summary>
+    public HistoryFunctionResult ApplyFunction(HistoryFunction function)
+    {
+        ArgumentNullException.ThrowIfNull(function);
+
+        using PushNullToolMode? pushNullToolMode = function.ActionFlags.HasFlag(ActionFlags.KeepToolActive)
+            ? null
+            : new PushNullToolMode(this);
+
+        using IDisposable? waitCursor = function.ActionFlags.HasFlag(ActionFlags.DoNotUseWaitCursor)
+            ? null
+            : CreateWaitCursorChanger();
+
+        HistoryMemento? memento;
+
+        try
+        {
+            memento = function.Execute(this);
+        }
+        catch (HistoryFunctionNonFatalException)
+        {
+            return HistoryFunctionResult.NonFatalError;
+        }
+        catch (OutOfMemoryException)
+        {
+            return HistoryFunctionResult.OutOfMemory;
+        }
+        catch (OperationCanceledException)
+        {
+            return HistoryFunctionResult.Cancelled;
+        }
+
+        if (memento is null)
+        {
+            return HistoryFunctionResult.SuccessNoOp;
+        }
+
+        this.History.PushNewMemento(memento);
+        Invalidate();
+        return HistoryFunctionResult.Success;
+    }
+    #endregion
+
+    #region Saving
+    /// <summary>
+    /// Raised by PerformSave to write the document; the handler saves to the path and returns
+    /// true when the document is written.
+    /// </summary>
+    public Func<DocumentWorkspace, string, bool>? SaveHandler { get; set; }
+
+    /// <summary>
+    /// Saves the document to its file, asking for one if it has none. Returns false when nothing
+    /// was saved (no document, the user cancelled, or the write failed).
+    /// </summary>
+    public bool PerformSave()
+    {
+        if (this.document is null)
+        {
+            return false;
+        }
+
+        string? path = this.FilePath;
+
+        if (path is null)
+        {
+            using SaveFileDialog dialog = new();
+
+            if (dialog.ShowDialog(FindForm()) != DialogResult.OK)
+            {
+                return false;
+            }
+
+            path = dialog.FileName;
+        }
+
+        Func<DocumentWorkspace, string, bool>? saveHandler = this.SaveHandler ?? this.AppWorkspace.SaveHandler;
+
+        if (saveHandler is null || !saveHandler(this, path))
+        {
+            return false;
+        }
+
+        this.FilePath = path;
+        this.document.Dirty = false;
+        return true;
+    }
+    #endregion
+
+    /// <summary>
+    /// Zooms so that the selection's bounds fill the view, centred on them. Without a selection
+    /// nothing changes.
+    /// </summary>
+    public void ZoomToSelection()
+    {
+        if (this.Selection.IsEmpty)
+        {
+            return;
+        }
+
+        RectDouble bounds = this.Selection.GetCachedClippingMask().Bounds;
+
+        if (bounds.Width <= 0 || bounds.Height <= 0)
+        {
+            return;
+        }
+
+        Size client = this.ClientSize;
+        double scale = Math.Min(
+            Math.Max(1, client.Width) / bounds.Width,
+            Math.Max(1, client.Height) / bounds.Height);
+
+        this.DocumentCenter = new PointF((float)(bounds.X + bounds.Width / 2), (float)(bounds.Y + bounds.Height / 2));
+        this.ScaleFactor = scale;
+    }
+
+}
