@@ -1,3 +1,4 @@
+using PaintDotNet.HistoryFramework;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Threading.Tasks;
@@ -16,7 +17,7 @@ internal partial class DocumentWorkspace
     private Document? document;
     private int activeLayerIndex;
 
-    public HistoryStack History => field ??= new HistoryStack(this);
+    public HistoryStack History { get; } = new();
 
     public Selection Selection => field ??= new Selection();
 
@@ -53,6 +54,11 @@ internal partial class DocumentWorkspace
             this.AppWorkspace.Widgets.DocumentStrip.QueueUpdateItems();
         }
     }
+
+    /// <summary>
+    /// The layer that tools and layer commands act on.
+    /// </summary>
+    public Layer ActiveLayer => this.document.NotNull("Document").Layers[this.activeLayerIndex];
 
     public int ActiveLayerIndex
     {

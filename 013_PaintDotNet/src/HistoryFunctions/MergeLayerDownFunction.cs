@@ -3,7 +3,7 @@ using PaintDotNet.Resources;
 
 namespace PaintDotNet.HistoryFunctions;
 
-internal sealed class MergeLayerDownFunction
+internal sealed partial class MergeLayerDownFunction
     : HistoryFunction
 {
     /// <summary>

@@ -3,7 +3,7 @@ using PaintDotNet.Resources;
 
 namespace PaintDotNet.HistoryFunctions;
 
-internal sealed class SelectAllFunction
+internal sealed partial class SelectAllFunction
     : HistoryFunction
 {
     /// <summary>
