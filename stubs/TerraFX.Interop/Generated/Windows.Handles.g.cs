@@ -31,8 +31,8 @@ public readonly unsafe partial struct DPI_AWARENESS_CONTEXT : IEquatable<DPI_AWA
     public static bool operator !=(DPI_AWARENESS_CONTEXT left, DPI_AWARENESS_CONTEXT right) => left.Value != right.Value;
     public static explicit operator DPI_AWARENESS_CONTEXT(void* value) => new DPI_AWARENESS_CONTEXT(value);
     public static implicit operator void*(DPI_AWARENESS_CONTEXT value) => value.Value;
-    public static explicit operator DPI_AWARENESS_CONTEXT(nint value) => new DPI_AWARENESS_CONTEXT((void*)value);
-    public static explicit operator nint(DPI_AWARENESS_CONTEXT value) => (nint)value.Value;
+    public static implicit operator DPI_AWARENESS_CONTEXT(nint value) => new DPI_AWARENESS_CONTEXT((void*)value);
+    public static implicit operator nint(DPI_AWARENESS_CONTEXT value) => (nint)value.Value;
     public static explicit operator DPI_AWARENESS_CONTEXT(nuint value) => new DPI_AWARENESS_CONTEXT((void*)value);
     public static explicit operator nuint(DPI_AWARENESS_CONTEXT value) => (nuint)value.Value;
     public static implicit operator HANDLE(DPI_AWARENESS_CONTEXT value) => new HANDLE(value.Value);
@@ -62,8 +62,8 @@ public readonly unsafe partial struct HANDLE : IEquatable<HANDLE>
     public static bool operator !=(HANDLE left, HANDLE right) => left.Value != right.Value;
     public static explicit operator HANDLE(void* value) => new HANDLE(value);
     public static implicit operator void*(HANDLE value) => value.Value;
-    public static explicit operator HANDLE(nint value) => new HANDLE((void*)value);
-    public static explicit operator nint(HANDLE value) => (nint)value.Value;
+    public static implicit operator HANDLE(nint value) => new HANDLE((void*)value);
+    public static implicit operator nint(HANDLE value) => (nint)value.Value;
     public static explicit operator HANDLE(nuint value) => new HANDLE((void*)value);
     public static explicit operator nuint(HANDLE value) => (nuint)value.Value;
 
@@ -91,8 +91,8 @@ public readonly unsafe partial struct HBITMAP : IEquatable<HBITMAP>
     public static bool operator !=(HBITMAP left, HBITMAP right) => left.Value != right.Value;
     public static explicit operator HBITMAP(void* value) => new HBITMAP(value);
     public static implicit operator void*(HBITMAP value) => value.Value;
-    public static explicit operator HBITMAP(nint value) => new HBITMAP((void*)value);
-    public static explicit operator nint(HBITMAP value) => (nint)value.Value;
+    public static implicit operator HBITMAP(nint value) => new HBITMAP((void*)value);
+    public static implicit operator nint(HBITMAP value) => (nint)value.Value;
     public static explicit operator HBITMAP(nuint value) => new HBITMAP((void*)value);
     public static explicit operator nuint(HBITMAP value) => (nuint)value.Value;
     public static implicit operator HANDLE(HBITMAP value) => new HANDLE(value.Value);
@@ -122,8 +122,8 @@ public readonly unsafe partial struct HBRUSH : IEquatable<HBRUSH>
     public static bool operator !=(HBRUSH left, HBRUSH right) => left.Value != right.Value;
     public static explicit operator HBRUSH(void* value) => new HBRUSH(value);
     public static implicit operator void*(HBRUSH value) => value.Value;
-    public static explicit operator HBRUSH(nint value) => new HBRUSH((void*)value);
-    public static explicit operator nint(HBRUSH value) => (nint)value.Value;
+    public static implicit operator HBRUSH(nint value) => new HBRUSH((void*)value);
+    public static implicit operator nint(HBRUSH value) => (nint)value.Value;
     public static explicit operator HBRUSH(nuint value) => new HBRUSH((void*)value);
     public static explicit operator nuint(HBRUSH value) => (nuint)value.Value;
     public static implicit operator HANDLE(HBRUSH value) => new HANDLE(value.Value);
@@ -153,8 +153,8 @@ public readonly unsafe partial struct HCOLORSPACE : IEquatable<HCOLORSPACE>
     public static bool operator !=(HCOLORSPACE left, HCOLORSPACE right) => left.Value != right.Value;
     public static explicit operator HCOLORSPACE(void* value) => new HCOLORSPACE(value);
     public static implicit operator void*(HCOLORSPACE value) => value.Value;
-    public static explicit operator HCOLORSPACE(nint value) => new HCOLORSPACE((void*)value);
-    public static explicit operator nint(HCOLORSPACE value) => (nint)value.Value;
+    public static implicit operator HCOLORSPACE(nint value) => new HCOLORSPACE((void*)value);
+    public static implicit operator nint(HCOLORSPACE value) => (nint)value.Value;
     public static explicit operator HCOLORSPACE(nuint value) => new HCOLORSPACE((void*)value);
     public static explicit operator nuint(HCOLORSPACE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HCOLORSPACE value) => new HANDLE(value.Value);
@@ -184,8 +184,8 @@ public readonly unsafe partial struct HCURSOR : IEquatable<HCURSOR>
     public static bool operator !=(HCURSOR left, HCURSOR right) => left.Value != right.Value;
     public static explicit operator HCURSOR(void* value) => new HCURSOR(value);
     public static implicit operator void*(HCURSOR value) => value.Value;
-    public static explicit operator HCURSOR(nint value) => new HCURSOR((void*)value);
-    public static explicit operator nint(HCURSOR value) => (nint)value.Value;
+    public static implicit operator HCURSOR(nint value) => new HCURSOR((void*)value);
+    public static implicit operator nint(HCURSOR value) => (nint)value.Value;
     public static explicit operator HCURSOR(nuint value) => new HCURSOR((void*)value);
     public static explicit operator nuint(HCURSOR value) => (nuint)value.Value;
     public static implicit operator HANDLE(HCURSOR value) => new HANDLE(value.Value);
@@ -215,8 +215,8 @@ public readonly unsafe partial struct HDC : IEquatable<HDC>
     public static bool operator !=(HDC left, HDC right) => left.Value != right.Value;
     public static explicit operator HDC(void* value) => new HDC(value);
     public static implicit operator void*(HDC value) => value.Value;
-    public static explicit operator HDC(nint value) => new HDC((void*)value);
-    public static explicit operator nint(HDC value) => (nint)value.Value;
+    public static implicit operator HDC(nint value) => new HDC((void*)value);
+    public static implicit operator nint(HDC value) => (nint)value.Value;
     public static explicit operator HDC(nuint value) => new HDC((void*)value);
     public static explicit operator nuint(HDC value) => (nuint)value.Value;
     public static implicit operator HANDLE(HDC value) => new HANDLE(value.Value);
@@ -246,8 +246,8 @@ public readonly unsafe partial struct HENHMETAFILE : IEquatable<HENHMETAFILE>
     public static bool operator !=(HENHMETAFILE left, HENHMETAFILE right) => left.Value != right.Value;
     public static explicit operator HENHMETAFILE(void* value) => new HENHMETAFILE(value);
     public static implicit operator void*(HENHMETAFILE value) => value.Value;
-    public static explicit operator HENHMETAFILE(nint value) => new HENHMETAFILE((void*)value);
-    public static explicit operator nint(HENHMETAFILE value) => (nint)value.Value;
+    public static implicit operator HENHMETAFILE(nint value) => new HENHMETAFILE((void*)value);
+    public static implicit operator nint(HENHMETAFILE value) => (nint)value.Value;
     public static explicit operator HENHMETAFILE(nuint value) => new HENHMETAFILE((void*)value);
     public static explicit operator nuint(HENHMETAFILE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HENHMETAFILE value) => new HANDLE(value.Value);
@@ -277,8 +277,8 @@ public readonly unsafe partial struct HGDIOBJ : IEquatable<HGDIOBJ>
     public static bool operator !=(HGDIOBJ left, HGDIOBJ right) => left.Value != right.Value;
     public static explicit operator HGDIOBJ(void* value) => new HGDIOBJ(value);
     public static implicit operator void*(HGDIOBJ value) => value.Value;
-    public static explicit operator HGDIOBJ(nint value) => new HGDIOBJ((void*)value);
-    public static explicit operator nint(HGDIOBJ value) => (nint)value.Value;
+    public static implicit operator HGDIOBJ(nint value) => new HGDIOBJ((void*)value);
+    public static implicit operator nint(HGDIOBJ value) => (nint)value.Value;
     public static explicit operator HGDIOBJ(nuint value) => new HGDIOBJ((void*)value);
     public static explicit operator nuint(HGDIOBJ value) => (nuint)value.Value;
     public static implicit operator HANDLE(HGDIOBJ value) => new HANDLE(value.Value);
@@ -308,8 +308,8 @@ public readonly unsafe partial struct HGLOBAL : IEquatable<HGLOBAL>
     public static bool operator !=(HGLOBAL left, HGLOBAL right) => left.Value != right.Value;
     public static explicit operator HGLOBAL(void* value) => new HGLOBAL(value);
     public static implicit operator void*(HGLOBAL value) => value.Value;
-    public static explicit operator HGLOBAL(nint value) => new HGLOBAL((void*)value);
-    public static explicit operator nint(HGLOBAL value) => (nint)value.Value;
+    public static implicit operator HGLOBAL(nint value) => new HGLOBAL((void*)value);
+    public static implicit operator nint(HGLOBAL value) => (nint)value.Value;
     public static explicit operator HGLOBAL(nuint value) => new HGLOBAL((void*)value);
     public static explicit operator nuint(HGLOBAL value) => (nuint)value.Value;
     public static implicit operator HANDLE(HGLOBAL value) => new HANDLE(value.Value);
@@ -339,8 +339,8 @@ public readonly unsafe partial struct HICON : IEquatable<HICON>
     public static bool operator !=(HICON left, HICON right) => left.Value != right.Value;
     public static explicit operator HICON(void* value) => new HICON(value);
     public static implicit operator void*(HICON value) => value.Value;
-    public static explicit operator HICON(nint value) => new HICON((void*)value);
-    public static explicit operator nint(HICON value) => (nint)value.Value;
+    public static implicit operator HICON(nint value) => new HICON((void*)value);
+    public static implicit operator nint(HICON value) => (nint)value.Value;
     public static explicit operator HICON(nuint value) => new HICON((void*)value);
     public static explicit operator nuint(HICON value) => (nuint)value.Value;
     public static implicit operator HANDLE(HICON value) => new HANDLE(value.Value);
@@ -370,8 +370,8 @@ public readonly unsafe partial struct HINSTANCE : IEquatable<HINSTANCE>
     public static bool operator !=(HINSTANCE left, HINSTANCE right) => left.Value != right.Value;
     public static explicit operator HINSTANCE(void* value) => new HINSTANCE(value);
     public static implicit operator void*(HINSTANCE value) => value.Value;
-    public static explicit operator HINSTANCE(nint value) => new HINSTANCE((void*)value);
-    public static explicit operator nint(HINSTANCE value) => (nint)value.Value;
+    public static implicit operator HINSTANCE(nint value) => new HINSTANCE((void*)value);
+    public static implicit operator nint(HINSTANCE value) => (nint)value.Value;
     public static explicit operator HINSTANCE(nuint value) => new HINSTANCE((void*)value);
     public static explicit operator nuint(HINSTANCE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HINSTANCE value) => new HANDLE(value.Value);
@@ -401,8 +401,8 @@ public readonly unsafe partial struct HKEY : IEquatable<HKEY>
     public static bool operator !=(HKEY left, HKEY right) => left.Value != right.Value;
     public static explicit operator HKEY(void* value) => new HKEY(value);
     public static implicit operator void*(HKEY value) => value.Value;
-    public static explicit operator HKEY(nint value) => new HKEY((void*)value);
-    public static explicit operator nint(HKEY value) => (nint)value.Value;
+    public static implicit operator HKEY(nint value) => new HKEY((void*)value);
+    public static implicit operator nint(HKEY value) => (nint)value.Value;
     public static explicit operator HKEY(nuint value) => new HKEY((void*)value);
     public static explicit operator nuint(HKEY value) => (nuint)value.Value;
     public static implicit operator HANDLE(HKEY value) => new HANDLE(value.Value);
@@ -432,8 +432,8 @@ public readonly unsafe partial struct HLOCAL : IEquatable<HLOCAL>
     public static bool operator !=(HLOCAL left, HLOCAL right) => left.Value != right.Value;
     public static explicit operator HLOCAL(void* value) => new HLOCAL(value);
     public static implicit operator void*(HLOCAL value) => value.Value;
-    public static explicit operator HLOCAL(nint value) => new HLOCAL((void*)value);
-    public static explicit operator nint(HLOCAL value) => (nint)value.Value;
+    public static implicit operator HLOCAL(nint value) => new HLOCAL((void*)value);
+    public static implicit operator nint(HLOCAL value) => (nint)value.Value;
     public static explicit operator HLOCAL(nuint value) => new HLOCAL((void*)value);
     public static explicit operator nuint(HLOCAL value) => (nuint)value.Value;
     public static implicit operator HANDLE(HLOCAL value) => new HANDLE(value.Value);
@@ -463,8 +463,8 @@ public readonly unsafe partial struct HMENU : IEquatable<HMENU>
     public static bool operator !=(HMENU left, HMENU right) => left.Value != right.Value;
     public static explicit operator HMENU(void* value) => new HMENU(value);
     public static implicit operator void*(HMENU value) => value.Value;
-    public static explicit operator HMENU(nint value) => new HMENU((void*)value);
-    public static explicit operator nint(HMENU value) => (nint)value.Value;
+    public static implicit operator HMENU(nint value) => new HMENU((void*)value);
+    public static implicit operator nint(HMENU value) => (nint)value.Value;
     public static explicit operator HMENU(nuint value) => new HMENU((void*)value);
     public static explicit operator nuint(HMENU value) => (nuint)value.Value;
     public static implicit operator HANDLE(HMENU value) => new HANDLE(value.Value);
@@ -494,8 +494,8 @@ public readonly unsafe partial struct HMODULE : IEquatable<HMODULE>
     public static bool operator !=(HMODULE left, HMODULE right) => left.Value != right.Value;
     public static explicit operator HMODULE(void* value) => new HMODULE(value);
     public static implicit operator void*(HMODULE value) => value.Value;
-    public static explicit operator HMODULE(nint value) => new HMODULE((void*)value);
-    public static explicit operator nint(HMODULE value) => (nint)value.Value;
+    public static implicit operator HMODULE(nint value) => new HMODULE((void*)value);
+    public static implicit operator nint(HMODULE value) => (nint)value.Value;
     public static explicit operator HMODULE(nuint value) => new HMODULE((void*)value);
     public static explicit operator nuint(HMODULE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HMODULE value) => new HANDLE(value.Value);
@@ -525,8 +525,8 @@ public readonly unsafe partial struct HMONITOR : IEquatable<HMONITOR>
     public static bool operator !=(HMONITOR left, HMONITOR right) => left.Value != right.Value;
     public static explicit operator HMONITOR(void* value) => new HMONITOR(value);
     public static implicit operator void*(HMONITOR value) => value.Value;
-    public static explicit operator HMONITOR(nint value) => new HMONITOR((void*)value);
-    public static explicit operator nint(HMONITOR value) => (nint)value.Value;
+    public static implicit operator HMONITOR(nint value) => new HMONITOR((void*)value);
+    public static implicit operator nint(HMONITOR value) => (nint)value.Value;
     public static explicit operator HMONITOR(nuint value) => new HMONITOR((void*)value);
     public static explicit operator nuint(HMONITOR value) => (nuint)value.Value;
     public static implicit operator HANDLE(HMONITOR value) => new HANDLE(value.Value);
@@ -556,8 +556,8 @@ public readonly unsafe partial struct HPALETTE : IEquatable<HPALETTE>
     public static bool operator !=(HPALETTE left, HPALETTE right) => left.Value != right.Value;
     public static explicit operator HPALETTE(void* value) => new HPALETTE(value);
     public static implicit operator void*(HPALETTE value) => value.Value;
-    public static explicit operator HPALETTE(nint value) => new HPALETTE((void*)value);
-    public static explicit operator nint(HPALETTE value) => (nint)value.Value;
+    public static implicit operator HPALETTE(nint value) => new HPALETTE((void*)value);
+    public static implicit operator nint(HPALETTE value) => (nint)value.Value;
     public static explicit operator HPALETTE(nuint value) => new HPALETTE((void*)value);
     public static explicit operator nuint(HPALETTE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HPALETTE value) => new HANDLE(value.Value);
@@ -565,6 +565,37 @@ public readonly unsafe partial struct HPALETTE : IEquatable<HPALETTE>
 
     public override bool Equals(object obj) => obj is HPALETTE other && Equals(other);
     public bool Equals(HPALETTE other) => Value == other.Value;
+    public override int GetHashCode() => ((nuint)Value).GetHashCode();
+    public override string ToString() => ((nuint)Value).ToString("X");
+}
+
+/// <summary>The <c>HPOWERNOTIFY</c> handle.</summary>
+public readonly unsafe partial struct HPOWERNOTIFY : IEquatable<HPOWERNOTIFY>
+{
+    public readonly void* Value;
+
+    public HPOWERNOTIFY(void* value)
+    {
+        Value = value;
+    }
+
+    public static HPOWERNOTIFY INVALID_VALUE => new HPOWERNOTIFY((void*)(-1));
+
+    public static HPOWERNOTIFY NULL => new HPOWERNOTIFY(null);
+
+    public static bool operator ==(HPOWERNOTIFY left, HPOWERNOTIFY right) => left.Value == right.Value;
+    public static bool operator !=(HPOWERNOTIFY left, HPOWERNOTIFY right) => left.Value != right.Value;
+    public static explicit operator HPOWERNOTIFY(void* value) => new HPOWERNOTIFY(value);
+    public static implicit operator void*(HPOWERNOTIFY value) => value.Value;
+    public static implicit operator HPOWERNOTIFY(nint value) => new HPOWERNOTIFY((void*)value);
+    public static implicit operator nint(HPOWERNOTIFY value) => (nint)value.Value;
+    public static explicit operator HPOWERNOTIFY(nuint value) => new HPOWERNOTIFY((void*)value);
+    public static explicit operator nuint(HPOWERNOTIFY value) => (nuint)value.Value;
+    public static implicit operator HANDLE(HPOWERNOTIFY value) => new HANDLE(value.Value);
+    public static explicit operator HPOWERNOTIFY(HANDLE value) => new HPOWERNOTIFY(value.Value);
+
+    public override bool Equals(object obj) => obj is HPOWERNOTIFY other && Equals(other);
+    public bool Equals(HPOWERNOTIFY other) => Value == other.Value;
     public override int GetHashCode() => ((nuint)Value).GetHashCode();
     public override string ToString() => ((nuint)Value).ToString("X");
 }
@@ -587,8 +618,8 @@ public readonly unsafe partial struct HPROFILE : IEquatable<HPROFILE>
     public static bool operator !=(HPROFILE left, HPROFILE right) => left.Value != right.Value;
     public static explicit operator HPROFILE(void* value) => new HPROFILE(value);
     public static implicit operator void*(HPROFILE value) => value.Value;
-    public static explicit operator HPROFILE(nint value) => new HPROFILE((void*)value);
-    public static explicit operator nint(HPROFILE value) => (nint)value.Value;
+    public static implicit operator HPROFILE(nint value) => new HPROFILE((void*)value);
+    public static implicit operator nint(HPROFILE value) => (nint)value.Value;
     public static explicit operator HPROFILE(nuint value) => new HPROFILE((void*)value);
     public static explicit operator nuint(HPROFILE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HPROFILE value) => new HANDLE(value.Value);
@@ -618,8 +649,8 @@ public readonly unsafe partial struct HTHEME : IEquatable<HTHEME>
     public static bool operator !=(HTHEME left, HTHEME right) => left.Value != right.Value;
     public static explicit operator HTHEME(void* value) => new HTHEME(value);
     public static implicit operator void*(HTHEME value) => value.Value;
-    public static explicit operator HTHEME(nint value) => new HTHEME((void*)value);
-    public static explicit operator nint(HTHEME value) => (nint)value.Value;
+    public static implicit operator HTHEME(nint value) => new HTHEME((void*)value);
+    public static implicit operator nint(HTHEME value) => (nint)value.Value;
     public static explicit operator HTHEME(nuint value) => new HTHEME((void*)value);
     public static explicit operator nuint(HTHEME value) => (nuint)value.Value;
     public static implicit operator HANDLE(HTHEME value) => new HANDLE(value.Value);
@@ -627,6 +658,37 @@ public readonly unsafe partial struct HTHEME : IEquatable<HTHEME>
 
     public override bool Equals(object obj) => obj is HTHEME other && Equals(other);
     public bool Equals(HTHEME other) => Value == other.Value;
+    public override int GetHashCode() => ((nuint)Value).GetHashCode();
+    public override string ToString() => ((nuint)Value).ToString("X");
+}
+
+/// <summary>The <c>HTRANSFORM</c> handle.</summary>
+public readonly unsafe partial struct HTRANSFORM : IEquatable<HTRANSFORM>
+{
+    public readonly void* Value;
+
+    public HTRANSFORM(void* value)
+    {
+        Value = value;
+    }
+
+    public static HTRANSFORM INVALID_VALUE => new HTRANSFORM((void*)(-1));
+
+    public static HTRANSFORM NULL => new HTRANSFORM(null);
+
+    public static bool operator ==(HTRANSFORM left, HTRANSFORM right) => left.Value == right.Value;
+    public static bool operator !=(HTRANSFORM left, HTRANSFORM right) => left.Value != right.Value;
+    public static explicit operator HTRANSFORM(void* value) => new HTRANSFORM(value);
+    public static implicit operator void*(HTRANSFORM value) => value.Value;
+    public static implicit operator HTRANSFORM(nint value) => new HTRANSFORM((void*)value);
+    public static implicit operator nint(HTRANSFORM value) => (nint)value.Value;
+    public static explicit operator HTRANSFORM(nuint value) => new HTRANSFORM((void*)value);
+    public static explicit operator nuint(HTRANSFORM value) => (nuint)value.Value;
+    public static implicit operator HANDLE(HTRANSFORM value) => new HANDLE(value.Value);
+    public static explicit operator HTRANSFORM(HANDLE value) => new HTRANSFORM(value.Value);
+
+    public override bool Equals(object obj) => obj is HTRANSFORM other && Equals(other);
+    public bool Equals(HTRANSFORM other) => Value == other.Value;
     public override int GetHashCode() => ((nuint)Value).GetHashCode();
     public override string ToString() => ((nuint)Value).ToString("X");
 }
@@ -649,8 +711,8 @@ public readonly unsafe partial struct HWND : IEquatable<HWND>
     public static bool operator !=(HWND left, HWND right) => left.Value != right.Value;
     public static explicit operator HWND(void* value) => new HWND(value);
     public static implicit operator void*(HWND value) => value.Value;
-    public static explicit operator HWND(nint value) => new HWND((void*)value);
-    public static explicit operator nint(HWND value) => (nint)value.Value;
+    public static implicit operator HWND(nint value) => new HWND((void*)value);
+    public static implicit operator nint(HWND value) => (nint)value.Value;
     public static explicit operator HWND(nuint value) => new HWND((void*)value);
     public static explicit operator nuint(HWND value) => (nuint)value.Value;
     public static implicit operator HANDLE(HWND value) => new HANDLE(value.Value);
