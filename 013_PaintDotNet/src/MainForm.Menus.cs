@@ -5,8 +5,6 @@ using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Imaging;
 using PaintDotNet.Resources;
-using PaintDotNet.Settings.App;
-using PaintDotNet.Settings.UI;
 using System.Windows.Forms;
 
 namespace PaintDotNet;
@@ -79,7 +77,7 @@ internal sealed partial class MainForm
                 Item("Menu.Layers.Rotate180.Text", RotateLayer180Function.StaticName ?? "Rotate &180°", () => WithActiveDocument(dw => dw.ApplyFunction(new RotateLayer180Function(dw.ActiveLayerIndex))))),
 
             Menu("Menu.Settings.Text", "&Settings",
-                Item("Menu.Settings.Settings.Text", "&Settings...", ShowSettingsDialog)),
+                Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog())),
 
             Menu("Menu.Help.Text", "&Help",
                 Item("Menu.Help.About.Text", "&About...", ShowAboutDialog)),
@@ -133,11 +131,10 @@ internal sealed partial class MainForm
         dialog.ShowDialog(this);
     }
 
-    private void ShowSettingsDialog()
-    {
-        using SettingsDialog dialog = new(AppSettings.Instance);
-        dialog.ShowDialog(this);
-    }
+    /// <summary>
+    /// Shows the settings dialog (MainForm.Settings.cs).
+    /// </summary>
+    partial void ShowSettingsDialog();
 
     /// <summary>
     /// Shows the active document's colour profile and converts the document to the one chosen.

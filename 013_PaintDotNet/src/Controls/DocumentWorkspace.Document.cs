@@ -30,8 +30,13 @@ internal partial class DocumentWorkspace
         return new WaitCursorChanger(this);
     }
 
-    public event EventHandler<ValueChangedEventArgs<Document?>>? DocumentChanging;
     public event EventHandler? DocumentChanged;
+
+    /// <summary>
+    /// Raises DocumentChanging (DocumentWorkspace.DocumentChanging.cs) before the document is
+    /// replaced.
+    /// </summary>
+    partial void OnDocumentChanging(Document? oldValue, Document? newValue);
 
     public Document? Document
     {
@@ -44,7 +49,7 @@ internal partial class DocumentWorkspace
                 return;
             }
 
-            this.DocumentChanging?.Invoke(this, new ValueChangedEventArgs<Document?>(this.document, value));
+            OnDocumentChanging(this.document, value);
             this.document = value;
 
             // A layer index of the old document means nothing in the new one.
