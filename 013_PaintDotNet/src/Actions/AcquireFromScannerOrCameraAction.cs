@@ -8,7 +8,7 @@ namespace PaintDotNet.Actions
     /// <summary>
     /// The constructor takes no arguments and does no setup.
     /// </summary>
-    internal sealed class AcquireFromScannerOrCameraAction
+    internal sealed partial class AcquireFromScannerOrCameraAction
         : AppWorkspaceAction
     {
         public AcquireFromScannerOrCameraAction()

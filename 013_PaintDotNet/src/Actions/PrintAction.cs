@@ -8,7 +8,7 @@ using System.Diagnostics;
 
 namespace PaintDotNet.Actions
 {
-    internal sealed class PrintAction
+    internal sealed partial class PrintAction
         : DocumentWorkspaceAction
     {
         public PrintAction()
