@@ -9,7 +9,7 @@ namespace PaintDotNet;
 /// The program's start: sets up what the services read (resources, settings, the services that
 /// plugins are given), then runs the main window with Windows Forms until it closes.
 /// </summary>
-internal sealed class Program
+internal sealed partial class Program
 {
     /// <summary>
     /// The running program, or null before Main has created it.
@@ -42,7 +42,7 @@ internal sealed class Program
 
     /// <summary>
     /// The steps before the first window: makes the program the running instance and sets up the
-    /// resources. Nothing here needs a window.
+    /// resources and the settings. Nothing here needs a window.
     /// </summary>
     internal static Program Start(string[] args)
     {
@@ -51,8 +51,10 @@ internal sealed class Program
         Program program = new(args);
         Instance = program;
 
-        // Strings are looked up in the user's interface language.
+        // Strings are looked up in the user's interface language, unless the settings name
+        // another.
         PdnResources.Culture = CultureInfo.CurrentUICulture;
+        InitializeSettings();
 
         if (Thread.CurrentThread.Name is null)
         {
@@ -82,6 +84,11 @@ internal sealed class Program
 
         return files;
     }
+
+    /// <summary>
+    /// Reads the settings (Program.Settings.cs).
+    /// </summary>
+    static partial void InitializeSettings();
 
     /// <summary>
     /// Runs the main window until it closes; the return value is the process's exit code.

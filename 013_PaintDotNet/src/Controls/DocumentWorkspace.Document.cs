@@ -1,7 +1,6 @@
 using PaintDotNet.HistoryFramework;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
-using PaintDotNet.Threading.Tasks;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -20,15 +19,6 @@ internal partial class DocumentWorkspace
     public HistoryStack History { get; } = new();
 
     public Selection Selection => field ??= new Selection();
-
-    public TaskManager TaskManager => field ??= new TaskManager();
-
-    public IWin32Window Window => this;
-
-    public IDisposable CreateWaitCursorChanger()
-    {
-        return new WaitCursorChanger(this);
-    }
 
     public event EventHandler? DocumentChanged;
 
@@ -97,7 +87,7 @@ internal partial class DocumentWorkspace
 
         using IDisposable? waitCursor = function.ActionFlags.HasFlag(ActionFlags.DoNotUseWaitCursor)
             ? null
-            : CreateWaitCursorChanger();
+            : new WaitCursorChanger(this);
 
         HistoryMemento? memento;
 

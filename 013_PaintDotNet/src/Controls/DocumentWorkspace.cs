@@ -69,11 +69,15 @@ internal partial class DocumentWorkspace
 
     /// <summary>
     /// Makes an instance of the given tool type (whose constructor takes this workspace) the
-    /// active tool, after the current one is taken off.
+    /// active tool, after the current one is taken off; null leaves no tool.
     /// </summary>
-    public void SetTool(Type toolType)
+    public void SetTool(Type? toolType)
     {
-        ArgumentNullException.ThrowIfNull(toolType);
+        if (toolType is null)
+        {
+            ClearTool();
+            return;
+        }
 
         if (!typeof(Tool).IsAssignableFrom(toolType))
         {
