@@ -1,6 +1,7 @@
 using PaintDotNet.HistoryFramework;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
+using PaintDotNet.Rendering;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -175,7 +176,7 @@ internal partial class DocumentWorkspace
             return;
         }
 
-        RectDouble bounds = this.Selection.GetCachedClippingMask().Bounds;
+        RectInt32 bounds = this.Selection.GetBounds();
 
         if (bounds.Width <= 0 || bounds.Height <= 0)
         {
@@ -184,10 +185,10 @@ internal partial class DocumentWorkspace
 
         Size client = this.ClientSize;
         double scale = Math.Min(
-            Math.Max(1, client.Width) / bounds.Width,
-            Math.Max(1, client.Height) / bounds.Height);
+            Math.Max(1, client.Width) / (double)bounds.Width,
+            Math.Max(1, client.Height) / (double)bounds.Height);
 
-        this.DocumentCenter = new PointF((float)(bounds.X + bounds.Width / 2), (float)(bounds.Y + bounds.Height / 2));
+        this.DocumentCenter = new PointF(bounds.X + bounds.Width / 2f, bounds.Y + bounds.Height / 2f);
         this.ScaleFactor = scale;
     }
 
