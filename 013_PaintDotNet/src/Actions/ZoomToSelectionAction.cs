@@ -1,3 +1,6 @@
+using PaintDotNet.Controls;
+using PaintDotNet.HistoryMementos;
+
 namespace PaintDotNet.Actions;
 
 internal sealed class ZoomToSelectionAction
