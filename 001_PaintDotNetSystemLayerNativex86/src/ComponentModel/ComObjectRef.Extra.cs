@@ -4,6 +4,8 @@ using PaintDotNet.SystemLayer.Native.x86.Direct3D11;
 using PaintDotNet.SystemLayer.Native.x86.DirectWrite;
 using PaintDotNet.SystemLayer.Native.x86.Dxgi;
 using PaintDotNet.SystemLayer.Native.x86.Imaging;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
 {
@@ -73,7 +75,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
         /// <summary>
         /// Wraps an IPropertyBag2 pointer in a PropertyBag2 wrapper.
         /// </summary>
-        internal static unsafe void WrapPropertyBag2(IPropertyBag2* pObject, ref PropertyBag2 rcwResult)
+        internal static unsafe void WrapPropertyBag2(TerraFX.Interop.Windows.IPropertyBag2* pObject, ref PropertyBag2 rcwResult)
         {
             rcwResult = new PropertyBag2(pObject);
         }

@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
 using PaintDotNet.ComponentModel;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 
@@ -171,7 +173,7 @@ internal partial class ComObjectRef
     }
 
     internal static unsafe void WrapPropertyBag2(
-        IPropertyBag2* pObject,
+        TerraFX.Interop.Windows.IPropertyBag2* pObject,
         ref PropertyBag2 rcwResult)
     {
         rcwResult = new PropertyBag2(pObject);
