@@ -1,9 +1,7 @@
 using PaintDotNet.Actions;
 using PaintDotNet.Controls;
-using PaintDotNet.Dialogs;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
-using PaintDotNet.Imaging;
 using PaintDotNet.Resources;
 using System.Windows.Forms;
 
@@ -38,51 +36,40 @@ internal sealed partial class MainForm
 
     partial void AddMenus(ToolStripItemCollection items)
     {
-        items.AddRange(
-        [
-            Menu("Menu.File.Text", "&File",
-                Item("Menu.File.SaveAll.Text", "Save A&ll", () => PerformAppWorkspaceAction(new SaveAllAction()), Keys.Control | Keys.Alt | Keys.S),
-                Menu("Menu.File.Acquire.Text", "Ac&quire",
-                    Item("Menu.File.Acquire.FromScannerOrCamera.Text", "From &Scanner or Camera...", () => PerformAppWorkspaceAction(new AcquireFromScannerOrCameraAction())),
-                    Item("Menu.File.Acquire.FromWia.Text", "From &WIA Device...", () => PerformAppWorkspaceAction(new AcquireFromWiaAction()))),
-                Item("Menu.File.Print.Text", "&Print...", () => PerformDocumentWorkspaceAction(new PrintAction()), Keys.Control | Keys.P),
-                new ToolStripSeparator(),
-                Item("Menu.File.Exit.Text", "E&xit", Close)),
+        ToolStripMenuItem fileMenu = Menu("Menu.File.Text", "&File");
+        AddFileMenuItems(fileMenu.DropDownItems);
+        fileMenu.DropDownItems.Add(new ToolStripSeparator());
+        fileMenu.DropDownItems.Add(Item("Menu.File.Exit.Text", "E&xit", Close));
 
-            Menu("Menu.Edit.Text", "&Edit",
-                Item("Menu.Edit.Undo.Text", "&Undo", () => PerformDocumentWorkspaceAction(new HistoryUndoAction()), Keys.Control | Keys.Z),
-                Item("Menu.Edit.Redo.Text", "&Redo", () => PerformDocumentWorkspaceAction(new HistoryRedoAction()), Keys.Control | Keys.Y),
-                new ToolStripSeparator(),
-                Item("Menu.Edit.Cut.Text", "Cu&t", () => WithActiveDocument(dw => new CutAction().PerformAction(dw)), Keys.Control | Keys.X),
-                Item("Menu.Edit.Copy.Text", "&Copy", () => WithActiveDocument(dw => new CopyToClipboardAction(dw).PerformAction()), Keys.Control | Keys.C),
-                Item("Menu.Edit.CopyMerged.Text", "Copy &Merged", () => WithActiveDocument(dw => new CopyFlattenedToClipboardAction(dw).PerformAction()), Keys.Control | Keys.Shift | Keys.C),
-                Item("Menu.Edit.CopySelection.Text", "Copy Se&lection", () => WithActiveDocument(dw => new CopySelectionToClipboardAction(dw).PerformAction())),
-                Item("Menu.Edit.PasteInToNewLayer.Text", "Paste into New &Layer", () => WithActiveDocument(dw => new PasteInToNewLayerAction(dw).PerformAction()), Keys.Control | Keys.Shift | Keys.V),
-                new ToolStripSeparator(),
-                Item("Menu.Edit.SelectAll.Text", SelectAllFunction.StaticName ?? "Select &All", () => ApplyFunction(new SelectAllFunction()), Keys.Control | Keys.A)),
+        ToolStripMenuItem editMenu = Menu("Menu.Edit.Text", "&Edit");
+        AddEditMenuItems(editMenu.DropDownItems);
 
-            Menu("Menu.View.Text", "&View",
-                Item("Menu.View.ZoomIn.Text", "Zoom &In", () => PerformDocumentWorkspaceAction(new ZoomInAction()), Keys.Control | Keys.Oemplus),
-                Item("Menu.View.ZoomOut.Text", "Zoom &Out", () => PerformDocumentWorkspaceAction(new ZoomOutAction()), Keys.Control | Keys.OemMinus),
-                Item("Menu.View.ZoomToWindow.Text", "Zoom to &Window", () => PerformDocumentWorkspaceAction(new ZoomToWindowAction(false)), Keys.Control | Keys.B),
-                Item("Menu.View.ZoomToSelection.Text", "Zoom to &Selection", () => PerformDocumentWorkspaceAction(new ZoomToSelectionAction()), Keys.Control | Keys.Shift | Keys.A)),
+        ToolStripMenuItem viewMenu = Menu("Menu.View.Text", "&View");
+        AddViewMenuItems(viewMenu.DropDownItems);
 
-            Menu("Menu.Image.Text", "&Image",
-                Item("Menu.Image.CropToSelection.Text", "Crop to Se&lection", () => WithActiveDocument(CropToSelectionAction.PerformAction), Keys.Control | Keys.Shift | Keys.X),
-                Item("Menu.Image.Flatten.Text", "&Flatten", () => ApplyFunction(new FlattenFunction()), Keys.Control | Keys.Shift | Keys.F),
-                Item("Menu.Image.ColorProfile.Text", "Color &Profile...", ShowColorProfileDialog)),
+        ToolStripMenuItem imageMenu = Menu("Menu.Image.Text", "&Image");
+        AddImageMenuItems(imageMenu.DropDownItems);
 
-            Menu("Menu.Layers.Text", "&Layers",
-                Item("Menu.Layers.MergeLayerDown.Text", MergeLayerDownFunction.StaticName ?? "&Merge Layer Down", () => WithActiveDocument(dw => dw.ApplyFunction(new MergeLayerDownFunction(dw.ActiveLayerIndex))), Keys.Control | Keys.M),
-                Item("Menu.Layers.Rotate180.Text", RotateLayer180Function.StaticName ?? "Rotate &180°", () => WithActiveDocument(dw => dw.ApplyFunction(new RotateLayer180Function(dw.ActiveLayerIndex))))),
+        ToolStripMenuItem layersMenu = Menu("Menu.Layers.Text", "&Layers");
+        AddLayersMenuItems(layersMenu.DropDownItems);
 
-            Menu("Menu.Settings.Text", "&Settings",
-                Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog())),
+        ToolStripMenuItem settingsMenu = Menu("Menu.Settings.Text", "&Settings",
+            Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog()));
 
-            Menu("Menu.Help.Text", "&Help",
-                Item("Menu.Help.About.Text", "&About...", ShowAboutDialog)),
-        ]);
+        ToolStripMenuItem helpMenu = Menu("Menu.Help.Text", "&Help");
+        AddHelpMenuItems(helpMenu.DropDownItems);
+
+        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, settingsMenu, helpMenu]);
     }
+
+    // The items of each menu stand in a file of their own (MainForm.Menus.File.cs, ...), each
+    // built as soon as the actions it starts are.
+    partial void AddFileMenuItems(ToolStripItemCollection items);
+    partial void AddEditMenuItems(ToolStripItemCollection items);
+    partial void AddViewMenuItems(ToolStripItemCollection items);
+    partial void AddImageMenuItems(ToolStripItemCollection items);
+    partial void AddLayersMenuItems(ToolStripItemCollection items);
+    partial void AddHelpMenuItems(ToolStripItemCollection items);
 
     private void WithActiveDocument(Action<DocumentWorkspace> action)
     {
@@ -125,35 +112,8 @@ internal sealed partial class MainForm
         });
     }
 
-    private void ShowAboutDialog()
-    {
-        using AboutDialog dialog = new();
-        dialog.ShowDialog(this);
-    }
-
     /// <summary>
     /// Shows the settings dialog (MainForm.Settings.cs).
     /// </summary>
     partial void ShowSettingsDialog();
-
-    /// <summary>
-    /// Shows the active document's colour profile and converts the document to the one chosen.
-    /// </summary>
-    private void ShowColorProfileDialog()
-    {
-        WithActiveDocument(dw =>
-        {
-            using IColorProfile currentProfile = dw.Document!.GetColorProfile();
-            using ColorProfileDialog dialog = new();
-            dialog.CurrentColorProfile = currentProfile;
-            dialog.ShowDialog(this);
-
-            if (dialog.DialogResult == ColorProfileDialogResult.Convert
-                && dialog.SelectedColorProfile is IColorProfile newProfile
-                && ConvertColorProfileHistoryFunction.CanExecute(currentProfile, newProfile))
-            {
-                dw.ApplyFunction(new ConvertColorProfileHistoryFunction(newProfile));
-            }
-        });
-    }
 }
