@@ -1,37 +1,32 @@
-using System;
-
 namespace PaintDotNet.Controls;
 
 /// <summary>
-/// Switches the workspace to no tool until disposed, then back to the tool it had. Commands that
-/// replace the document or its pixels (crop, cut) run inside one, so no tool holds on to the old
-/// state meanwhile.
+/// Takes a workspace's tool off for as long as it lives, and puts a new tool of the same type back
+/// when it is disposed (unless another tool was set meanwhile).
 /// </summary>
 internal sealed class PushNullToolMode
     : IDisposable
 {
-    private DocumentWorkspace? documentWorkspace;
-    private readonly Type? oldToolType;
+    private DocumentWorkspace? docWorkspace;
+    private readonly Type? toolType;
 
-    public PushNullToolMode(DocumentWorkspace documentWorkspace)
+    public PushNullToolMode(DocumentWorkspace docWorkspace)
     {
-        this.documentWorkspace = documentWorkspace;
-        this.oldToolType = documentWorkspace.Tool?.GetType();
+        ArgumentNullException.ThrowIfNull(docWorkspace);
 
-        if (this.oldToolType is not null)
-        {
-            documentWorkspace.SetTool(null);
-        }
+        this.docWorkspace = docWorkspace;
+        this.toolType = docWorkspace.Tool?.GetType();
+        docWorkspace.ClearTool();
     }
 
     public void Dispose()
     {
-        DocumentWorkspace? workspace = this.documentWorkspace;
-        this.documentWorkspace = null;
+        DocumentWorkspace? workspace = this.docWorkspace;
+        this.docWorkspace = null;
 
-        if (workspace is not null && this.oldToolType is not null)
+        if (workspace is not null && this.toolType is not null && workspace.Tool is null && !workspace.IsDisposed)
         {
-            workspace.SetTool(this.oldToolType);
+            workspace.SetTool(this.toolType);
         }
     }
 }

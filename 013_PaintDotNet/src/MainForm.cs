@@ -1,0 +1,49 @@
+using PaintDotNet.Controls;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace PaintDotNet;
+
+/// <summary>
+/// The main window: its menus above the workspace that holds the open documents. The menus
+/// (MainForm.Menus.cs) run the actions and history functions on the workspace or its active
+/// document.
+/// </summary>
+internal sealed partial class MainForm
+    : PdnBaseForm
+{
+    private readonly MenuStrip menuStrip;
+    private readonly IReadOnlyList<string> filesToOpen;
+
+    public MainForm(IReadOnlyList<string> filesToOpen)
+    {
+        this.filesToOpen = filesToOpen;
+        this.AppWorkspace = new AppWorkspace { Dock = DockStyle.Fill };
+        this.menuStrip = new MenuStrip();
+
+        SuspendLayout();
+        this.AutoScaleMode = AutoScaleMode.Dpi;
+        this.AutoScaleDimensions = new SizeF(96F, 96F);
+        this.ClientSize = new Size(1024, 720);
+        this.StartPosition = FormStartPosition.WindowsDefaultLocation;
+        this.Text = PdnInfo.FullAppName;
+        this.MainMenuStrip = this.menuStrip;
+        AddMenus(this.menuStrip.Items);
+        this.Controls.Add(this.AppWorkspace);
+        this.Controls.Add(this.menuStrip);
+        ResumeLayout(false);
+        PerformLayout();
+    }
+
+    public AppWorkspace AppWorkspace { get; }
+
+    /// <summary>
+    /// The files named on the command line (full paths), for the file types to open.
+    /// </summary>
+    public IReadOnlyList<string> FilesToOpen => this.filesToOpen;
+
+    /// <summary>
+    /// Fills the menu bar (MainForm.Menus.cs).
+    /// </summary>
+    partial void AddMenus(ToolStripItemCollection items);
+}
