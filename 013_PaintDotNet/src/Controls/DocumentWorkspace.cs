@@ -1,3 +1,4 @@
+using PaintDotNet.Annotation.View.Document;
 using PaintDotNet.Tools;
 using System.Drawing;
 using System.Windows.Forms;
@@ -25,12 +26,20 @@ internal partial class DocumentWorkspace
     private double scaleFactor = 1.0;
     private Size documentSize;
     private Tool? tool;
+    private readonly AnnotationCanvas annotationCanvas = new() { Dock = DockStyle.Fill };
 
     public DocumentWorkspace(AppWorkspace appWorkspace)
     {
         ArgumentNullException.ThrowIfNull(appWorkspace);
         this.AppWorkspace = appWorkspace;
+        this.Controls.Add(this.annotationCanvas);
     }
+
+    /// <summary>
+    /// The annotation add-on's canvas over the document: it runs the annotation and measuring
+    /// tools from its mouse events, at the workspace's size and zoom.
+    /// </summary>
+    public AnnotationCanvas AnnotationCanvas => this.annotationCanvas;
 
     public AppWorkspace AppWorkspace { get; }
 
@@ -57,6 +66,7 @@ internal partial class DocumentWorkspace
         protected set
         {
             this.documentSize = value;
+            this.annotationCanvas.DocumentSize = value;
             UpdateScaleFactorForBasis();
             Invalidate();
         }
@@ -161,6 +171,7 @@ internal partial class DocumentWorkspace
 
     private void OnZoomChanged()
     {
+        this.annotationCanvas.ScaleRatio = this.scaleFactor;
         this.ZoomChanged?.Invoke(this, EventArgs.Empty);
         Invalidate();
     }
@@ -191,6 +202,7 @@ internal partial class DocumentWorkspace
         if (this.zoomBasis == ZoomBasis.FitToWindow)
         {
             this.scaleFactor = GetFitToWindowScale();
+            this.annotationCanvas.ScaleRatio = this.scaleFactor;
 
             this.DocumentCenter = new PointF(this.documentSize.Width / 2f, this.documentSize.Height / 2f);
         }
