@@ -50,7 +50,7 @@ namespace PaintDotNet
         /// Exceptions after which the process state cannot be trusted: they must never be
         /// swallowed.
         /// </summary>
-        public static bool IsCriticalException(Exception? ex)
+        public static bool IsCriticalException(this Exception? ex)
         {
             return ex is OutOfMemoryException
                 or InsufficientExecutionStackException

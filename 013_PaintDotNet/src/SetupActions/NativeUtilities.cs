@@ -2,6 +2,7 @@ using System;
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.Windows;
+using static TerraFX.Interop.Windows.S;
 
 namespace PaintDotNet.SetupActions
 {

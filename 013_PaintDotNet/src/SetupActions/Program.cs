@@ -195,15 +195,15 @@ namespace PaintDotNet.SetupActions
             // Of all the extensions, only .pdn makes the app the default ProgID. .heic, .heif and
             // .hif are tied to the IsWicHeifDecoderInstalled condition.
             RegistryHandler registryHandler = new RegistryHandler(
-                appProgId: "Paint.NET",
-                appProgId_1: "Paint.NET.1",
-                appExePath: appExePath,
-                appFriendlyName: "paintdotnet",
-                thumbnailProviderFriendlyName: "Paint.NET Thumbnail Provider",
-                thumbnailProviderProgId: "Paint.NET.ThumbnailProvider",
-                thumbnailProviderProgId_1: "Paint.NET.ThumbnailProvider.1",
+                appName: "Paint.NET",
+                appProgID: "Paint.NET.1",
+                appExeFilePath: appExePath,
+                protocolName: "paintdotnet",
+                thumbnailProviderDisplayName: "Paint.NET Thumbnail Provider",
+                thumbnailProviderProgid: "Paint.NET.ThumbnailProvider",
+                thumbnailProviderProgidCurVer: "Paint.NET.ThumbnailProvider.1",
                 thumbnailProviderClsid: "{FBF113F1-D7C8-477C-A23A-E600E7937E11}",
-                thumbnailProviderAssemblyPath: shellExtensionFilePath,
+                thumbnailProviderDllPath: shellExtensionFilePath,
                 fileAssociations: ImmutableArray.Create(
                     new FileAssociation(".pdn")
                     {

@@ -187,7 +187,7 @@ namespace PaintDotNet.SetupActions
 
             // This is reached even if File.Delete threw. A failure to remove the value is allowed
             // to propagate.
-            RegistryUtil.TryDeleteValue(RegistryHive.LocalMachine, softwarePdnKey, programsShortcutPathKey, throwOnError: true);
+            RegistryUtil.TryDeleteValue(RegistryHive.LocalMachine, softwarePdnKey, programsShortcutPathKey, failOnMissing: true);
         }
     }
 }

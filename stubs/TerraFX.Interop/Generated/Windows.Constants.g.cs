@@ -5174,7 +5174,7 @@ public static unsafe partial class Windows
 
     /// <summary>CoWaitForMultipleHandles, from ole32 (combaseapi.h).</summary>
     [DllImport("ole32", ExactSpelling = true)]
-    public static extern HRESULT CoWaitForMultipleHandles(uint dwFlags, uint dwTimeout, uint cHandles, HANDLE* pHandles, void** lpdwindex);
+    public static extern HRESULT CoWaitForMultipleHandles(uint dwFlags, uint dwTimeout, uint cHandles, HANDLE* pHandles, uint* lpdwindex);
 
     /// <summary>ColorProfileGetDeviceCapabilities, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
@@ -5442,7 +5442,7 @@ public static unsafe partial class Windows
 
     /// <summary>GetProductInfo, from kernel32 (sysinfoapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
-    public static extern BOOL GetProductInfo(uint dwOSMajorVersion, uint dwOSMinorVersion, uint dwSpMajorVersion, uint dwSpMinorVersion, void** pdwReturnedProductType);
+    public static extern BOOL GetProductInfo(uint dwOSMajorVersion, uint dwOSMinorVersion, uint dwSpMajorVersion, uint dwSpMinorVersion, uint* pdwReturnedProductType);
 
     /// <summary>GetSystemInfo, from kernel32 (sysinfoapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5482,7 +5482,7 @@ public static unsafe partial class Windows
 
     /// <summary>GetWindowThreadProcessId, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
-    public static extern uint GetWindowThreadProcessId(HWND hWnd, void** lpdwProcessId);
+    public static extern uint GetWindowThreadProcessId(HWND hWnd, uint* lpdwProcessId);
 
     /// <summary>GlobalAddAtomW, from kernel32 (winbase.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
