@@ -7,15 +7,10 @@ namespace PaintDotNet.Threading
     /// <summary>
     /// Runs work on the one thread that it is bound to (a window's UI thread).
     /// </summary>
-    internal interface IDispatcher
-        : IObjectRef
+    public interface IDispatcher
+        : IObjectRef,
+          IThreadAffinitizedObject
     {
-        /// <summary>True on the dispatcher's own thread.</summary>
-        bool CheckAccess();
-
-        /// <summary>Throws when called from any other thread than the dispatcher's own.</summary>
-        void VerifyAccess();
-
         /// <summary>
         /// Queues <paramref name="callback"/> to run on the dispatcher's thread and returns at
         /// once. The returned outcome completes when it has run: with success, or with what it

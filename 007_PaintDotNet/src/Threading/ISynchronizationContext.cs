@@ -6,7 +6,7 @@ namespace PaintDotNet.Threading
     /// A dispatcher that also takes work the way <see cref="SynchronizationContext"/> does: Post
     /// queues the callback and returns, Send waits until it has run.
     /// </summary>
-    internal interface ISynchronizationContext
+    public interface ISynchronizationContext
         : IDispatcher
     {
         void Post(SendOrPostCallback d, object state);

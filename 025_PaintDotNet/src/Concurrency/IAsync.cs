@@ -8,7 +8,7 @@ namespace PaintDotNet.Concurrency
     /// result once it is known (at once if it already is) and returns the outcome of that handler
     /// as a new <see cref="IAsync"/>, so handlers chain.
     /// </summary>
-    internal interface IAsync
+    public interface IAsync
     {
         IAsync Receive(Action<Result> handler);
     }
@@ -17,7 +17,7 @@ namespace PaintDotNet.Concurrency
     /// An <see cref="IAsync"/> whose successful result carries a value of type
     /// <typeparamref name="T"/>.
     /// </summary>
-    internal interface IAsync<T>
+    public interface IAsync<T>
         : IAsync
     {
         IAsync Receive(Action<Result<T>> handler);
@@ -27,13 +27,13 @@ namespace PaintDotNet.Concurrency
     /// The writable side of an <see cref="IAsync"/>: the first <see cref="SetResult"/> completes it
     /// and later calls return false.
     /// </summary>
-    internal interface IAsyncSource
+    public interface IAsyncSource
         : IAsync
     {
         bool SetResult(Result result);
     }
 
-    internal interface IAsyncSource<T>
+    public interface IAsyncSource<T>
         : IAsync<T>
     {
         bool SetResult(Result<T> result);

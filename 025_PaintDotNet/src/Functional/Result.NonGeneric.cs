@@ -10,7 +10,7 @@ namespace PaintDotNet.Functional
     /// <see cref="Observe"/> or <see cref="Error"/> is called.
     /// </summary>
     [Serializable]
-    internal abstract class Result
+    public abstract class Result
     {
         /// <summary>The type of the value that a success holds.</summary>
         public abstract Type ValueType { get; }

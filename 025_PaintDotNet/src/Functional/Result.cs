@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace PaintDotNet.Functional
 {
     [Serializable]
-    internal abstract class Result<T>
+    public abstract class Result<T>
         : Result
     {
         public bool IsValue => !IsError;
