@@ -12,6 +12,12 @@ namespace PaintDotNet.Interop
     /// </summary>
     internal static class ExceptionFactory
     {
+        /// <summary>
+        /// Tells GetExceptionForHR to ignore the thread's IErrorInfo, which may be left over from
+        /// an unrelated call.
+        /// </summary>
+        private static readonly IntPtr ignoreErrorInfo = new IntPtr(-1);
+
         public static void ThrowOnError(int hr, string? message, Exception? innerException)
         {
             ThrowOnError(hr, message, null, innerException);
@@ -41,7 +47,7 @@ namespace PaintDotNet.Interop
         private static Exception Create(int hr, string? message, string? messageTag, Exception? innerException)
         {
             // What .NET maps this HRESULT to; its message is the system's text for the code.
-            Exception mapped = Marshal.GetExceptionForHR(hr) ?? new COMException(null, hr);
+            Exception mapped = Marshal.GetExceptionForHR(hr, ignoreErrorInfo) ?? new COMException(null, hr);
 
             string text = message ?? mapped.Message;
             if (!string.IsNullOrEmpty(messageTag))

@@ -9,8 +9,8 @@ namespace PaintDotNet.Threading
     public interface ISynchronizationContext
         : IDispatcher
     {
-        void Post(SendOrPostCallback d, object state);
+        void Post(SendOrPostCallback d, object? state);
 
-        void Send(SendOrPostCallback d, object state);
+        void Send(SendOrPostCallback d, object? state);
     }
 }
