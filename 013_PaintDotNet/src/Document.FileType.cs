@@ -32,7 +32,7 @@ partial class Document
             foreach (Layer layer in this.Layers)
             {
                 BitmapLayer bitmapLayer = (BitmapLayer)layer;
-                IFileTypeBitmapLayer<ColorBgra32> ftLayer = result.CreateBitmapLayer(bitmapLayer.Surface.AsRegionPtr().Cast<ColorBgra32>());
+                using IFileTypeBitmapLayer<ColorBgra32> ftLayer = result.CreateBitmapLayer(bitmapLayer.Surface.AsRegionPtr().Cast<ColorBgra32>());
                 ftLayer.Name = layer.Name;
                 ftLayer.Visible = layer.Visible;
                 ftLayer.Opacity = layer.Opacity / 255.0f;

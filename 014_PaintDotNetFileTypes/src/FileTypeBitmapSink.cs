@@ -35,6 +35,8 @@ internal sealed class FileTypeBitmapSink<TPixel>
 
     public SizeInt32 Size => this.bitmapLock!.Size;
 
+    public PixelFormat PixelFormat => default(TPixel).PixelFormat;
+
     public Vector2Double Resolution
     {
         // Resolution is fixed at 96 DPI and cannot be changed through this sink.

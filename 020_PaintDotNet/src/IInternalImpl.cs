@@ -15,6 +15,6 @@ namespace PaintDotNet
         [DebuggerNonUserCode]
         [ExcludeFromCodeCoverage]
         [Obsolete("This interface may only be implemented internally.", true)]
-        internal void InternalImplementationOnly();
+        internal void InternalImplementationOnly() { }
     }
 }

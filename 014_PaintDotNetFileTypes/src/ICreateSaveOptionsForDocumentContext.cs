@@ -1,0 +1,6 @@
+namespace PaintDotNet.FileTypes;
+
+public interface ICreateSaveOptionsForDocumentContext
+    : ICreateSaveOptionsForDocumentContext1
+{
+}

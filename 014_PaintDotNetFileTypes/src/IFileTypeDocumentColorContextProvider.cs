@@ -1,0 +1,11 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Imaging;
+
+namespace PaintDotNet.FileTypes;
+
+internal interface IFileTypeDocumentColorContextProvider
+    : IReadOnlyFileTypeDocumentColorContextProvider,
+      IObjectRef
+{
+    void SetColorContext(IColorContext colorContext);
+}

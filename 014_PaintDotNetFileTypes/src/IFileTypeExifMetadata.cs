@@ -1,0 +1,12 @@
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.FileTypes;
+
+public interface IFileTypeExifMetadata
+    : IReadOnlyFileTypeExifMetadata,
+      IFileTypeMetadataSection,
+      IObjectRef,
+      IInternalImpl
+{
+    new IFileTypeExifMetadataTransaction CreateTransaction();
+}

@@ -1,0 +1,12 @@
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.FileTypes;
+
+public interface IFileTypeHdrMetadata
+    : IReadOnlyFileTypeHdrMetadata,
+      IFileTypeMetadataSection,
+      IObjectRef,
+      IInternalImpl
+{
+    new IFileTypeHdrMetadataTransaction CreateTransaction();
+}

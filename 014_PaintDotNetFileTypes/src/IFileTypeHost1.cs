@@ -1,0 +1,6 @@
+namespace PaintDotNet.FileTypes;
+
+public interface IFileTypeHost1
+{
+    IFileTypeServiceProvider Services { get; }
+}

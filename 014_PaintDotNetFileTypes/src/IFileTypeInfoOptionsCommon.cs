@@ -1,0 +1,6 @@
+namespace PaintDotNet.FileTypes;
+
+public interface IFileTypeInfoOptionsCommon
+    : IFileTypeInfoOptionsCommon1
+{
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace PaintDotNet.FileTypes;
+
+public interface IFileTypeLoadContext
+    : IFileTypeLoadContext1,
+      IDisposable,
+      IInternalImpl
+{
+}

@@ -1,0 +1,7 @@
+namespace PaintDotNet.FileTypes;
+
+public interface IFileTypesService
+    : IFileTypesService1,
+      IInternalImpl
+{
+}

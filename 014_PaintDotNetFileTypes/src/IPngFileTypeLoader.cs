@@ -1,0 +1,10 @@
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.FileTypes;
+
+public interface IPngFileTypeLoader
+    : IFileTypeLoader,
+      IObjectRef,
+      IInternalImpl
+{
+}

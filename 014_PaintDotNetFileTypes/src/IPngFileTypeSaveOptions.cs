@@ -1,0 +1,9 @@
+namespace PaintDotNet.FileTypes;
+
+/// <summary>
+/// The options of a PNG save.
+/// </summary>
+public interface IPngFileTypeSaveOptions
+    : IFileTypeSaveOptions
+{
+}

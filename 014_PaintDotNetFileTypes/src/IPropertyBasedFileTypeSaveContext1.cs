@@ -1,0 +1,7 @@
+namespace PaintDotNet.FileTypes;
+
+public interface IPropertyBasedFileTypeSaveContext1
+    : IFileTypeSaveContext
+{
+    new IPropertyBasedFileTypeSaveOptions Options { get; }
+}
