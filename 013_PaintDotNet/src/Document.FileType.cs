@@ -1,5 +1,6 @@
 using PaintDotNet.FileTypes;
 using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet;
 
@@ -11,7 +12,9 @@ partial class Document
     /// <summary>
     /// The document as a file-type document, which the codecs read: the layers (pixels, name,
     /// visibility, opacity, blend mode, user metadata), the resolution and the colour context.
-    /// With isFullTransfer the caller gives this document up, so its pixels need not stay intact.
+    /// With isFullTransfer the layers of the result use this document's pixel memory (no copy), so
+    /// this document must outlive the result; otherwise the pixels are copied and the result stands
+    /// on its own.
     /// </summary>
     internal IFileTypeDocument<ColorBgra32> ConvertToFileTypeDocument(IFileTypeDocumentFactory factory, bool isFullTransfer = false)
     {
@@ -32,7 +35,10 @@ partial class Document
             foreach (Layer layer in this.Layers)
             {
                 BitmapLayer bitmapLayer = (BitmapLayer)layer;
-                using IFileTypeBitmapLayer<ColorBgra32> ftLayer = result.CreateBitmapLayer(bitmapLayer.Surface.AsRegionPtr().Cast<ColorBgra32>());
+                RegionPtr<ColorBgra32> pixels = bitmapLayer.Surface.AsRegionPtr().Cast<ColorBgra32>();
+                using IFileTypeBitmapLayer<ColorBgra32> ftLayer = isFullTransfer
+                    ? result.CreateBitmapLayer(pixels)
+                    : CreateBitmapLayerCopy(result, pixels);
                 ftLayer.Name = layer.Name;
                 ftLayer.Visible = layer.Visible;
                 ftLayer.Opacity = layer.Opacity / 255.0f;
@@ -48,6 +54,15 @@ partial class Document
             result.Dispose();
             throw;
         }
+    }
+
+    private static IFileTypeBitmapLayer<ColorBgra32> CreateBitmapLayerCopy(FileTypeDocument<ColorBgra32> document, RegionPtr<ColorBgra32> pixels)
+    {
+        IFileTypeBitmapLayer<ColorBgra32> layer = document.CreateBitmapLayer();
+        using IFileTypeBitmapSink<ColorBgra32> sink = layer.GetBitmap();
+        using IFileTypeBitmapLock<ColorBgra32> bitmapLock = sink.Lock(new RectInt32(0, 0, pixels.Width, pixels.Height), BitmapLockOptions.Write);
+        pixels.CopyTo(bitmapLock.AsRegionPtr());
+        return layer;
     }
 
 }

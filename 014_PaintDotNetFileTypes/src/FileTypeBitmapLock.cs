@@ -20,7 +20,7 @@ internal sealed class FileTypeBitmapLock<TPixel>
     public FileTypeBitmapLock(IObjectRef owner, IBitmapLock<TPixel> bitmapLock)
     {
         this.owner = owner.CreateRef();
-        this.bitmapLock = bitmapLock.CreateRefT();
+        this.bitmapLock = (IBitmapLock<TPixel>)bitmapLock.CreateRef(typeof(IBitmapLock<TPixel>));
     }
 
     protected override void Dispose(bool disposing)

@@ -1,9 +1,12 @@
+using PaintDotNet.AppModel;
+
 namespace PaintDotNet.FileTypes;
 
 /// <summary>
 /// The options a file type is made with (its extensions and abilities).
 /// </summary>
 public interface IFileTypeOptions1
-    : IFileTypeInfoOptionsCommon
+    : IPluginOptions,
+      IFileTypeInfoOptionsCommon
 {
 }

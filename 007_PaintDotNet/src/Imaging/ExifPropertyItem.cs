@@ -1,3 +1,5 @@
+using PaintDotNet.Diagnostics;
+
 namespace PaintDotNet.Imaging;
 
 /// <summary>

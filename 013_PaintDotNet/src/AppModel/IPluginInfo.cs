@@ -1,4 +1,5 @@
 using System;
+using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.AppModel;
 
@@ -7,7 +8,9 @@ namespace PaintDotNet.AppModel;
 /// holds it, and who made it.
 /// </summary>
 public interface IPluginInfo
-    : IEquatable<IPluginInfo>
+    : IObjectRef,
+      IEquatable<IPluginInfo>,
+      IInternalImpl
 {
     PluginType PluginType { get; }
 

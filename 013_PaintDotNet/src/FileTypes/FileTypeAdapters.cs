@@ -92,7 +92,7 @@ namespace PaintDotNet.FileTypes
                 // The classic document is disposed after conversion, so the copy must not share
                 // its memory.
                 using var doc = this.fileType.FileTypeClassic.Load(context.Input);
-                return doc.ConvertToFileTypeDocument(context.Factory, makeCopy: true);
+                return doc.ConvertToFileTypeDocument(context.Factory, isFullTransfer: false);
             }
         }
 

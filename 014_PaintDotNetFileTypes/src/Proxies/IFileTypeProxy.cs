@@ -105,7 +105,7 @@ internal sealed class IFileTypeBitmapLayerProxy
     /// Setters check disposal before assigning, so a write to a released layer throws and never
     /// changes the wrapped object.
     /// </summary>
-    public PaintDotNet.FileTypes.LayerBlendMode BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode = value; } }
+    public PaintDotNet.LayerBlendMode BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode = value; } }
     public PaintDotNet.FileTypes.IFileTypeLayerMetadata Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Metadata; } }
     public string Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Name; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Name = value; } }
     public float Opacity { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Opacity; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Opacity = value; } }
@@ -121,7 +121,7 @@ internal sealed class IFileTypeBitmapLayerProxy
     /// Explicit read-only implementations. Their names clash with the writable properties above, so
     /// they must be explicit for both interfaces to be satisfied.
     /// </summary>
-    PaintDotNet.FileTypes.LayerBlendMode PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).BlendMode; } }
+    PaintDotNet.LayerBlendMode PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).BlendMode; } }
     PaintDotNet.FileTypes.IReadOnlyFileTypeLayerMetadata PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Metadata; } }
     string PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Name; } }
     public string NameRaw { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).NameRaw; } }
@@ -174,7 +174,7 @@ internal sealed class IFileTypeBitmapLayerProxy<TPixel>
     PaintDotNet.FileTypes.IFileTypeBitmapSink PaintDotNet.FileTypes.IFileTypeBitmapLayer.GetBitmap() { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeBitmapLayer)InnerRef).GetBitmap(); }
 
     #region Properties
-    public PaintDotNet.FileTypes.LayerBlendMode BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode = value; } }
+    public PaintDotNet.LayerBlendMode BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode = value; } }
     public PaintDotNet.FileTypes.IFileTypeLayerMetadata Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Metadata; } }
     public string Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Name; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Name = value; } }
     public float Opacity { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Opacity; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Opacity = value; } }
@@ -194,7 +194,7 @@ internal sealed class IFileTypeBitmapLayerProxy<TPixel>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     PaintDotNet.Imaging.IBitmap PaintDotNet.FileTypes.IReadOnlyFileTypeBitmapLayer.GetBitmapInternal() { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeBitmapLayer)InnerRef).GetBitmapInternal(); }
     #endregion
-    PaintDotNet.FileTypes.LayerBlendMode PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).BlendMode; } }
+    PaintDotNet.LayerBlendMode PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).BlendMode; } }
     PaintDotNet.FileTypes.IReadOnlyFileTypeLayerMetadata PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Metadata; } }
     string PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Name; } }
     public string NameRaw { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).NameRaw; } }

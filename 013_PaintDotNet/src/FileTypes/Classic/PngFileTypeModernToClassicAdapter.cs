@@ -83,7 +83,7 @@ namespace PaintDotNet.FileTypes.Classic
         {
             // The converted document is disposed after saving, so nothing may keep it once Save
             // returns.
-            using (var documentFileType = document.ConvertToFileTypeDocument(FileTypeDocumentFactory.Instance, fullyOwned: true))
+            using (var documentFileType = document.ConvertToFileTypeDocument(FileTypeDocumentFactory.Instance, isFullTransfer: true))
             {
                 using (var pngSaver = pngFileTypeRef.CreateSaver())
                 {

@@ -1,0 +1,13 @@
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.FileTypes;
+
+/// <summary>
+/// The built-in AVIF file type, so that it can be found among the file types by its interface.
+/// </summary>
+internal interface IAvifFileType
+    : IFileType,
+      IObjectRef,
+      IInternalImpl
+{
+}

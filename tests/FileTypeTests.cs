@@ -1,0 +1,65 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Imaging;
+using Xunit;
+
+namespace Editor.Tests;
+
+// No codec written in C# is in the build yet (the file types of parts 013 and 014 wait on the
+// colour-profile and collection types), so there is no save-then-load round trip to run here; these
+// are rules that documents rest on: the layer list's ownership of its layers and the order of the
+// keys of the EXIF metadata section.
+public class FileTypeTests
+{
+    private sealed class Item : RefTrackedObject
+    {
+    }
+
+    private sealed class ItemList : ObjectRefListBase
+    {
+    }
+
+    [Fact]
+    public void LayerListHoldsItsOwnReferenceToEachItem()
+    {
+        var kept = new Item();
+        var removed = new Item();
+        var list = new ItemList();
+        list.Add(kept);
+        list.Add(removed);
+
+        // A loader disposes its own reference once the layer is added: the list's keeps it alive.
+        kept.Dispose();
+        removed.Dispose();
+        Assert.False(kept.IsDisposed);
+        Assert.False(removed.IsDisposed);
+        Assert.Equal(1, list.IndexOf(removed));
+
+        // Removing an item releases the list's reference, which was the last one.
+        Assert.True(list.Remove(removed));
+        Assert.True(removed.IsDisposed);
+        Assert.Equal(1, list.Count);
+
+        // So does disposing the list.
+        list.Dispose();
+        Assert.True(kept.IsDisposed);
+    }
+
+    [Fact]
+    public void ExifPathsSortBySectionThenTag()
+    {
+        var imageWidth = new ExifPropertyPath(ExifSection.Image, 0x0100);
+        var imageHeight = new ExifPropertyPath(ExifSection.Image, 0x0101);
+        var photoExposure = new ExifPropertyPath(ExifSection.Photo, 0x829A);
+
+        Assert.True(imageWidth < imageHeight);
+        // The section decides before the tag, even where the tag is smaller.
+        Assert.True(imageHeight < photoExposure);
+        Assert.True(new ExifPropertyPath(ExifSection.Photo, 0x0001) > new ExifPropertyPath(ExifSection.Image, 0xFFFF));
+        Assert.Equal(0, imageWidth.CompareTo(new ExifPropertyPath(ExifSection.Image, 0x0100)));
+
+        // Through the untyped interface: after null, and not comparable with another type.
+        IComparable untyped = imageWidth;
+        Assert.True(untyped.CompareTo(null) > 0);
+        Assert.Throws<ArgumentException>(() => untyped.CompareTo("Image/0x0100"));
+    }
+}
