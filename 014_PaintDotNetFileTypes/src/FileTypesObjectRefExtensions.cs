@@ -1,6 +1,6 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
-using PaintDotNet.Metadata;
+using static PaintDotNet.Metadata;
 using System.Runtime.CompilerServices;
 
 

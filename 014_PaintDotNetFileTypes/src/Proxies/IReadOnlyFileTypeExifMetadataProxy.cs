@@ -1,3 +1,5 @@
+using System.Collections.Immutable;
+using PaintDotNet.Imaging;
 using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.FileTypes.Proxies;

@@ -1,3 +1,4 @@
+using PaintDotNet.Imaging;
 using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.FileTypes.Proxies;
