@@ -1,3 +1,4 @@
+using PaintDotNet.Diagnostics;
 using System;
 using System.Collections.Generic;
 using System.Linq;

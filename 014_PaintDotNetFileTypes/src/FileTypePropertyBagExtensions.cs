@@ -1,3 +1,4 @@
+using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
 using System;
 using System.Collections.Generic;
