@@ -2,7 +2,9 @@ using System.Diagnostics.CodeAnalysis;
 using PaintDotNet;
 using PaintDotNet.IndirectUI;
 using PaintDotNet.PropertySystem;
+using PaintDotNet.Gpu;
 using PaintDotNet.Settings;
+using PaintDotNet.Settings.App;
 using Xunit;
 
 namespace Editor.Tests;
@@ -202,5 +204,48 @@ public class PropertySystemTests
         Assert.False(managed.Canvas.EnableDropShadow.Value);
         Assert.True(managed.Canvas.EnableDropShadow.IsReadOnly);
         Assert.Throws<ReadOnlyException>(() => managed.Canvas.EnableDropShadow.Value = true);
+    }
+
+    [Fact]
+    public void ToolSettingSavedAndReadBackThroughToolsSection()
+    {
+        var storage = new MemoryStorage();
+        AppSettings.ToolsSection tools = new ToolSettings(storage).Tools;
+        Assert.Equal(2.0f, tools.Brush.Size.Value);
+
+        tools.Brush.Size.Value = 12.5f;
+        tools.FloodMode.Value = FloodMode.Global;
+        Assert.Equal("12.5", storage.Values[(SettingsHive.CurrentUser, "Tools/Brush/Size")]);
+        Assert.Throws<ArgumentOutOfRangeException>(() => tools.Tolerance.Value = 1.5f);
+
+        AppSettings.ToolsSection reread = new ToolSettings(storage).Tools;
+        Assert.Equal(12.5f, reread.Brush.Size.Value);
+        Assert.Equal(FloodMode.Global, reread.FloodMode.Value);
+        Assert.Equal(0.5f, reread.Tolerance.Value);
+    }
+
+    [Fact]
+    public void GpuChoiceSavedAndReadBack()
+    {
+        var storage = new MemoryStorage();
+        var settings = new AppSettings(storage);
+        Assert.Same(GpuChoice.Default, settings.Graphics.RenderingGpuChoice.Value);
+
+        // an adapter is named by its IDs; its description may hold the separator
+        var adapter = new GpuChoice(0x10DE, 0x2484, 0x1, 0xA1, "Vendor; Model 8GB");
+        settings.Graphics.RenderingGpuChoice.Value = adapter;
+        GpuChoice reread = new AppSettings(storage).Graphics.RenderingGpuChoice.Value;
+        Assert.Equal(adapter, reread);
+        Assert.Equal(GpuChoiceType.SpecificAdapter, reread.Type);
+        Assert.Equal("Vendor; Model 8GB", reread.GetDisplayName());
+        Assert.NotEqual(new GpuChoice(0x10DE, 0x2484, 0x1, 0xA2, "Vendor; Model 8GB"), reread);
+
+        settings.Graphics.RenderingGpuChoice.Value = GpuChoice.Software;
+        Assert.Equal("Software", storage.Values[(SettingsHive.CurrentUser, "Graphics/RenderingGpuChoice")]);
+        Assert.Same(GpuChoice.Software, new AppSettings(storage).Graphics.RenderingGpuChoice.Value);
+        Assert.Equal(2, AppSettings.EffectsSection.GetDefaultQualityLevelGpu(GpuChoice.Software));
+
+        storage.Values[(SettingsHive.CurrentUser, "Graphics/RenderingGpuChoice")] = "SpecificAdapter;10DE";
+        Assert.Same(GpuChoice.Default, new AppSettings(storage).Graphics.RenderingGpuChoice.Value);
     }
 }

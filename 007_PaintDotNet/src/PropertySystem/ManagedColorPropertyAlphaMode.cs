@@ -14,5 +14,12 @@ namespace PaintDotNet.PropertySystem
         /// The user can pick RGB and A (alpha composites).
         /// </summary>
         SupportsAlpha = 2,
+
+        // The names the effects and the colour wheel control use.
+        Ignore = 0, // alpha is neither shown nor used
+        IgnoreForUI = 1, // alpha is kept in the value but not shown
+        Straight = SupportsAlpha,
+        Show = SupportsAlpha,
+        NoAlpha = OpaqueOnly,
     }
 }

@@ -148,6 +148,16 @@ internal sealed partial class AppSettings
             this.DefaultQualityLevel = AddSetting(new Int32Setting(GetSettingPath(nameof(DefaultQualityLevel)), SettingScope.CurrentUser, 2, MinQualityLevel, MaxQualityLevel));
             this.DefaultQualityLevelGpu = AddSetting(new Int32Setting(GetSettingPath(nameof(DefaultQualityLevelGpu)), SettingScope.CurrentUser, 3, MinQualityLevel, MaxQualityLevel));
         }
+
+        /// <summary>
+        /// The quality GPU effects start with on the chosen GPU: on the software rasterizer they
+        /// run on the CPU, so they start at the CPU effects' default.
+        /// </summary>
+        public static int GetDefaultQualityLevelGpu(Gpu.GpuChoice gpuChoice)
+        {
+            ArgumentNullException.ThrowIfNull(gpuChoice);
+            return gpuChoice.Type == Gpu.GpuChoiceType.Software ? 2 : 3;
+        }
     }
 
     internal sealed partial class CanvasSection
@@ -182,12 +192,18 @@ internal sealed partial class AppSettings
         public readonly BooleanSetting EnableUseGpuOfDisplayWithWindow;
         public readonly BooleanSetting EnableWindowsAdvancedColor;
 
+        /// <summary>
+        /// The GPU that renders the canvas and the GPU effects.
+        /// </summary>
+        public readonly GpuChoiceSetting RenderingGpuChoice;
+
         public GraphicsSection(string path)
             : base(path)
         {
             this.EnableHardwareAccelerationForUI = AddSetting(new BooleanSetting(GetSettingPath(nameof(EnableHardwareAccelerationForUI)), SettingScope.CurrentUserWithSystemWideOverride, true));
             this.EnableUseGpuOfDisplayWithWindow = AddSetting(new BooleanSetting(GetSettingPath(nameof(EnableUseGpuOfDisplayWithWindow)), SettingScope.CurrentUser, true));
             this.EnableWindowsAdvancedColor = AddSetting(new BooleanSetting(GetSettingPath(nameof(EnableWindowsAdvancedColor)), SettingScope.CurrentUser, true));
+            this.RenderingGpuChoice = AddSetting(new GpuChoiceSetting(GetSettingPath(nameof(RenderingGpuChoice)), SettingScope.CurrentUser, Gpu.GpuChoice.Default));
         }
     }
 }

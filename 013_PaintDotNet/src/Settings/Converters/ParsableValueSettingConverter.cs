@@ -16,6 +16,8 @@ namespace PaintDotNet.Settings.Converters
         /// </summary>
         protected override string OnConvertToStorage(Type valueType, T value) => value.ToString(null, CultureInfo.InvariantCulture);
 
+        protected override T OnConvertFromStorage(Type valueType, string storageValue) => T.Parse(storageValue, CultureInfo.InvariantCulture);
+
         internal static readonly ParsableValueSettingConverter<T> Instance = new ParsableValueSettingConverter<T>();
     }
 }

@@ -1,0 +1,601 @@
+using PaintDotNet.PropertySystem;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace PaintDotNet.IndirectUI
+{
+    /// <summary>
+    /// The property controls that a dialog built from properties uses unless told otherwise (see
+    /// PropertyControlRegistry.GetDefaultControlType): a slider with an up-down box for whole and
+    /// real numbers, a check box for yes/no, a drop-down list or radio buttons for a choice, a text
+    /// box for text. Each shows the property's display name as a heading above it and its
+    /// description below, follows the property's value and read-only flag, and writes what the
+    /// user enters back into the property.
+    /// </summary>
+    internal static class StandardPropertyControls
+    {
+        /// <summary>
+        /// Lays out heading, body and description top-down and keeps the control's height fitted
+        /// to them; the body is the subclass's.
+        /// </summary>
+        public abstract class LabeledPropertyControl<TValue, TProperty>
+            : PropertyControl<TValue, TProperty>
+            where TProperty : Property<TValue>
+        {
+            private readonly Label header;
+            private readonly Label description;
+            private bool isUpdatingFromProperty;
+
+            protected LabeledPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                this.header = new Label { Name = "header", AutoSize = false, UseMnemonic = false };
+                this.description = new Label { Name = "description", AutoSize = false, UseMnemonic = false };
+                this.Controls.Add(this.header);
+                this.Controls.Add(this.description);
+                UpdateHeaderAndDescription();
+            }
+
+            /// <summary>
+            /// True while the controls are being set from the property's value, so that their
+            /// change events do not write it back.
+            /// </summary>
+            protected bool IsUpdatingFromProperty => this.isUpdatingFromProperty;
+
+            protected T GetControlPropertyValue<T>(ControlInfoPropertyNames name, T defaultValue)
+            {
+                object? value = this.ControlInfo.ControlProperties[name.ToString()]?.Value;
+
+                if (value is T t)
+                {
+                    return t;
+                }
+
+                // A number may be given as another numeric type (an int step for a real slider).
+                if (value is IConvertible && (typeof(T) == typeof(int) || typeof(T) == typeof(double)))
+                {
+                    try
+                    {
+                        return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+                    }
+                    catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException)
+                    {
+                    }
+                }
+
+                return defaultValue;
+            }
+
+            /// <summary>
+            /// Sets the property's value from the user's input; a value the property refuses leaves
+            /// the controls showing the property's own.
+            /// </summary>
+            protected void SetPropertyValueFromUI(TValue value)
+            {
+                if (this.isUpdatingFromProperty || this.Property.ReadOnly)
+                {
+                    return;
+                }
+
+                try
+                {
+                    this.Property.Value = value;
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    OnPropertyValueChanged();
+                }
+            }
+
+            protected sealed override void OnPropertyValueChanged()
+            {
+                this.isUpdatingFromProperty = true;
+
+                try
+                {
+                    OnUpdateFromProperty();
+                }
+                finally
+                {
+                    this.isUpdatingFromProperty = false;
+                }
+            }
+
+            protected abstract void OnUpdateFromProperty();
+
+            protected override void OnPropertyReadOnlyChanged()
+            {
+                bool enabled = !this.Property.ReadOnly;
+                foreach (Control control in this.Controls)
+                {
+                    control.Enabled = enabled;
+                }
+            }
+
+            protected override void OnDisplayNameChanged()
+            {
+                UpdateHeaderAndDescription();
+                PerformLayout();
+                base.OnDisplayNameChanged();
+            }
+
+            protected override void OnDescriptionChanged()
+            {
+                UpdateHeaderAndDescription();
+                PerformLayout();
+                base.OnDescriptionChanged();
+            }
+
+            /// <summary>
+            /// False where the body shows the description itself.
+            /// </summary>
+            protected virtual bool ShowDescriptionBelow => true;
+
+            private void UpdateHeaderAndDescription()
+            {
+                this.header.Text = this.DisplayName;
+                this.header.Visible = !string.IsNullOrEmpty(this.DisplayName);
+                this.description.Text = this.Description;
+                this.description.Visible = ShowDescriptionBelow && !string.IsNullOrEmpty(this.Description);
+            }
+
+            /// <summary>
+            /// Places the body's controls from y = top across the given width; returns the bottom.
+            /// </summary>
+            protected abstract int OnLayoutBody(int top, int width, int padding);
+
+            protected override void OnLayout(LayoutEventArgs levent)
+            {
+                int padding = LogicalToDeviceUnits(4);
+                int width = this.ClientSize.Width;
+                int y = 0;
+
+                if (this.header.Visible)
+                {
+                    int height = this.header.GetPreferredSize(new Size(width, 0)).Height;
+                    this.header.SetBounds(0, y, width, height);
+                    y = this.header.Bottom + padding;
+                }
+
+                y = OnLayoutBody(y, width, padding);
+
+                if (this.description.Visible)
+                {
+                    int height = this.description.GetPreferredSize(new Size(width, 0)).Height;
+                    this.description.SetBounds(0, y + padding, width, height);
+                    y = this.description.Bottom;
+                }
+
+                this.ClientSize = new Size(width, y);
+                base.OnLayout(levent);
+            }
+
+            protected override void OnHandleCreated(EventArgs e)
+            {
+                OnPropertyValueChanged();
+                base.OnHandleCreated(e);
+            }
+        }
+
+        /// <summary>
+        /// A track bar beside an up-down box over the property's range, with a button that puts the
+        /// default value back. The track bar works in steps of 10^-DecimalPlaces.
+        /// </summary>
+        public abstract class SliderPropertyControl<TValue, TProperty>
+            : LabeledPropertyControl<TValue, TProperty>
+            where TValue : struct, IComparable<TValue>
+            where TProperty : ScalarProperty<TValue>
+        {
+            private readonly TrackBar slider;
+            private readonly NumericUpDown upDown;
+            private readonly Button resetButton;
+
+            protected SliderPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                this.slider = new TrackBar { Name = "slider", AutoSize = false, TickStyle = TickStyle.None };
+                this.upDown = new NumericUpDown { Name = "upDown", TextAlign = HorizontalAlignment.Right };
+                this.resetButton = new Button { Name = "resetButton", Text = "\u21BA", AutoSize = false };
+
+                int decimalPlaces = GetDecimalPlaces();
+                decimal scale = Scale(decimalPlaces);
+                decimal min = ToDecimal(this.Property.MinValue);
+                decimal max = ToDecimal(this.Property.MaxValue);
+
+                this.upDown.DecimalPlaces = decimalPlaces;
+                this.upDown.Minimum = min;
+                this.upDown.Maximum = max;
+                this.upDown.Increment = (decimal)GetUpDownIncrement();
+
+                this.slider.Minimum = ClampToInt32(min * scale);
+                this.slider.Maximum = ClampToInt32(max * scale);
+                this.slider.SmallChange = Math.Max(1, ClampToInt32((decimal)GetSliderSmallChange() * scale));
+                this.slider.LargeChange = Math.Max(1, ClampToInt32((decimal)GetSliderLargeChange() * scale));
+                if (this.SliderShowTickMarks)
+                {
+                    this.slider.TickStyle = TickStyle.BottomRight;
+                    this.slider.TickFrequency = this.slider.LargeChange;
+                }
+
+                this.upDown.Visible = this.ShowUpDownControl;
+                this.resetButton.Visible = this.ShowResetButton;
+
+                this.slider.ValueChanged += (s, e) => SetPropertyValueFromUI(FromDecimal(this.slider.Value / scale));
+                this.upDown.ValueChanged += (s, e) => SetPropertyValueFromUI(FromDecimal(this.upDown.Value));
+                this.resetButton.Click += (s, e) => SetPropertyValueFromUI(this.Property.DefaultValue);
+
+                this.Controls.Add(this.slider);
+                this.Controls.Add(this.upDown);
+                this.Controls.Add(this.resetButton);
+                OnPropertyValueChanged();
+            }
+
+            [PropertyControlProperty(DefaultValue = true)]
+            public bool ShowUpDownControl => GetControlPropertyValue(ControlInfoPropertyNames.ShowUpDownControl, true);
+
+            [PropertyControlProperty(DefaultValue = true)]
+            public bool ShowResetButton => GetControlPropertyValue(ControlInfoPropertyNames.ShowResetButton, true);
+
+            [PropertyControlProperty(DefaultValue = false)]
+            public bool SliderShowTickMarks => GetControlPropertyValue(ControlInfoPropertyNames.SliderShowTickMarks, false);
+
+            protected abstract int GetDecimalPlaces();
+
+            protected abstract double GetUpDownIncrement();
+
+            protected abstract double GetSliderSmallChange();
+
+            protected abstract double GetSliderLargeChange();
+
+            protected abstract decimal ToDecimal(TValue value);
+
+            protected abstract TValue FromDecimal(decimal value);
+
+            private static decimal Scale(int decimalPlaces)
+            {
+                decimal scale = 1;
+                for (int i = 0; i < decimalPlaces; ++i)
+                {
+                    scale *= 10;
+                }
+
+                return scale;
+            }
+
+            private static int ClampToInt32(decimal value)
+            {
+                return (int)Math.Clamp(Math.Round(value), int.MinValue, int.MaxValue);
+            }
+
+            protected override void OnUpdateFromProperty()
+            {
+                decimal value = ToDecimal(this.Property.Value);
+                decimal scale = Scale(this.upDown.DecimalPlaces);
+                this.slider.Value = Math.Clamp(ClampToInt32(value * scale), this.slider.Minimum, this.slider.Maximum);
+                this.upDown.Value = Math.Clamp(value, this.upDown.Minimum, this.upDown.Maximum);
+                this.resetButton.Enabled = !this.Property.ReadOnly && this.Property.Value.CompareTo(this.Property.DefaultValue) != 0;
+            }
+
+            protected override bool OnFirstSelect()
+            {
+                return this.slider.Focus();
+            }
+
+            protected override int OnLayoutBody(int top, int width, int padding)
+            {
+                int upDownWidth = this.upDown.Visible ? LogicalToDeviceUnits(70) : 0;
+                int buttonWidth = this.resetButton.Visible ? this.upDown.PreferredHeight : 0;
+                int right = width;
+
+                if (this.resetButton.Visible)
+                {
+                    this.resetButton.SetBounds(right - buttonWidth, top, buttonWidth, this.upDown.PreferredHeight);
+                    right -= buttonWidth + padding;
+                }
+
+                if (this.upDown.Visible)
+                {
+                    this.upDown.SetBounds(right - upDownWidth, top, upDownWidth, this.upDown.PreferredHeight);
+                    right -= upDownWidth + padding;
+                }
+
+                int sliderHeight = this.slider.PreferredSize.Height;
+                this.slider.SetBounds(0, top, Math.Max(0, right), sliderHeight);
+                return top + Math.Max(sliderHeight, this.upDown.PreferredHeight);
+            }
+        }
+
+        [PropertyControlInfo(typeof(Int32Property), PropertyControlType.Slider, IsDefault = true)]
+        public sealed class Int32SliderPropertyControl
+            : SliderPropertyControl<int, Int32Property>
+        {
+            public Int32SliderPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+            }
+
+            [PropertyControlProperty(DefaultValue = 1)]
+            public int SliderSmallChange => GetControlPropertyValue(ControlInfoPropertyNames.SliderSmallChange, 1);
+
+            [PropertyControlProperty(DefaultValue = 5)]
+            public int SliderLargeChange => GetControlPropertyValue(ControlInfoPropertyNames.SliderLargeChange, 5);
+
+            [PropertyControlProperty(DefaultValue = 1)]
+            public int UpDownIncrement => GetControlPropertyValue(ControlInfoPropertyNames.UpDownIncrement, 1);
+
+            protected override int GetDecimalPlaces() => 0;
+
+            protected override double GetUpDownIncrement() => this.UpDownIncrement;
+
+            protected override double GetSliderSmallChange() => this.SliderSmallChange;
+
+            protected override double GetSliderLargeChange() => this.SliderLargeChange;
+
+            protected override decimal ToDecimal(int value) => value;
+
+            protected override int FromDecimal(decimal value) => (int)Math.Round(value);
+        }
+
+        [PropertyControlInfo(typeof(DoubleProperty), PropertyControlType.Slider, IsDefault = true)]
+        public sealed class DoubleSliderPropertyControl
+            : SliderPropertyControl<double, DoubleProperty>
+        {
+            public DoubleSliderPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+            }
+
+            /// <summary>
+            /// The digits shown after the point (at most 8); the slider moves in steps of the last.
+            /// </summary>
+            [PropertyControlProperty(DefaultValue = 2)]
+            public int DecimalPlaces => Math.Clamp(GetControlPropertyValue(ControlInfoPropertyNames.DecimalPlaces, 2), 0, 8);
+
+            [PropertyControlProperty(DefaultValue = 1.0)]
+            public double SliderSmallChange => GetControlPropertyValue(ControlInfoPropertyNames.SliderSmallChange, 1.0);
+
+            [PropertyControlProperty(DefaultValue = 5.0)]
+            public double SliderLargeChange => GetControlPropertyValue(ControlInfoPropertyNames.SliderLargeChange, 5.0);
+
+            [PropertyControlProperty(DefaultValue = 0.01)]
+            public double UpDownIncrement => GetControlPropertyValue(ControlInfoPropertyNames.UpDownIncrement, 0.01);
+
+            protected override int GetDecimalPlaces() => this.DecimalPlaces;
+
+            protected override double GetUpDownIncrement() => this.UpDownIncrement;
+
+            protected override double GetSliderSmallChange() => this.SliderSmallChange;
+
+            protected override double GetSliderLargeChange() => this.SliderLargeChange;
+
+            protected override decimal ToDecimal(double value)
+            {
+                return (decimal)Math.Clamp(value, (double)decimal.MinValue, (double)decimal.MaxValue);
+            }
+
+            protected override double FromDecimal(decimal value) => (double)value;
+        }
+
+        [PropertyControlInfo(typeof(BooleanProperty), PropertyControlType.CheckBox, IsDefault = true)]
+        public sealed class BooleanCheckBoxPropertyControl
+            : LabeledPropertyControl<bool, BooleanProperty>
+        {
+            private readonly CheckBox checkBox;
+
+            public BooleanCheckBoxPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                this.checkBox = new CheckBox { Name = "checkBox", AutoSize = false, UseMnemonic = false, Text = this.CheckBoxText };
+                this.checkBox.CheckedChanged += (s, e) => SetPropertyValueFromUI(this.checkBox.Checked);
+                this.Controls.Add(this.checkBox);
+                OnPropertyValueChanged();
+            }
+
+            /// <summary>
+            /// The text beside the box: the description, or the display name when there is none.
+            /// </summary>
+            private string CheckBoxText => this.Description.Length > 0 ? this.Description : this.DisplayName;
+
+            protected override bool ShowDescriptionBelow => false;
+
+            protected override void OnDescriptionChanged()
+            {
+                this.checkBox.Text = this.CheckBoxText;
+                base.OnDescriptionChanged();
+            }
+
+            protected override void OnDisplayNameChanged()
+            {
+                this.checkBox.Text = this.CheckBoxText;
+                base.OnDisplayNameChanged();
+            }
+
+            protected override void OnUpdateFromProperty()
+            {
+                this.checkBox.Checked = this.Property.Value;
+            }
+
+            protected override bool OnFirstSelect() => this.checkBox.Focus();
+
+            protected override int OnLayoutBody(int top, int width, int padding)
+            {
+                int height = this.checkBox.GetPreferredSize(new Size(width, 0)).Height;
+                this.checkBox.SetBounds(0, top, width, height);
+                return this.checkBox.Bottom;
+            }
+        }
+
+        /// <summary>
+        /// The choices of a StaticListChoiceProperty, shown by their value display names.
+        /// </summary>
+        public abstract class ChoicePropertyControl
+            : LabeledPropertyControl<object, StaticListChoiceProperty>
+        {
+            protected ChoicePropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                this.Choices = this.Property.ValueChoices;
+            }
+
+            protected object[] Choices { get; }
+
+            protected string GetChoiceText(object choice) => this.ControlInfo.GetValueDisplayName(choice);
+
+            protected int IndexOfValue() => Array.IndexOf(this.Choices, this.Property.Value);
+        }
+
+        [PropertyControlInfo(typeof(StaticListChoiceProperty), PropertyControlType.DropDown, IsDefault = true)]
+        public sealed class StaticListDropDownPropertyControl
+            : ChoicePropertyControl
+        {
+            private readonly ComboBox comboBox;
+
+            public StaticListDropDownPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                this.comboBox = new ComboBox { Name = "comboBox", DropDownStyle = ComboBoxStyle.DropDownList };
+                foreach (object choice in this.Choices)
+                {
+                    this.comboBox.Items.Add(GetChoiceText(choice));
+                }
+
+                this.comboBox.SelectedIndexChanged += (s, e) =>
+                {
+                    int index = this.comboBox.SelectedIndex;
+                    if (index >= 0)
+                    {
+                        SetPropertyValueFromUI(this.Choices[index]);
+                    }
+                };
+
+                this.Controls.Add(this.comboBox);
+                OnPropertyValueChanged();
+            }
+
+            protected override void OnUpdateFromProperty()
+            {
+                this.comboBox.SelectedIndex = IndexOfValue();
+            }
+
+            protected override bool OnFirstSelect() => this.comboBox.Focus();
+
+            protected override int OnLayoutBody(int top, int width, int padding)
+            {
+                this.comboBox.SetBounds(0, top, width, this.comboBox.PreferredHeight);
+                return this.comboBox.Bottom;
+            }
+        }
+
+        [PropertyControlInfo(typeof(StaticListChoiceProperty), PropertyControlType.RadioButton)]
+        public sealed class StaticListRadioButtonPropertyControl
+            : ChoicePropertyControl
+        {
+            private readonly List<RadioButton> radioButtons = new List<RadioButton>();
+
+            public StaticListRadioButtonPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                for (int i = 0; i < this.Choices.Length; ++i)
+                {
+                    int index = i;
+                    var radioButton = new RadioButton
+                    {
+                        Name = "radioButton" + i.ToString(CultureInfo.InvariantCulture),
+                        AutoSize = false,
+                        UseMnemonic = false,
+                        Text = GetChoiceText(this.Choices[i]),
+                    };
+
+                    radioButton.CheckedChanged += (s, e) =>
+                    {
+                        if (radioButton.Checked)
+                        {
+                            SetPropertyValueFromUI(this.Choices[index]);
+                        }
+                    };
+
+                    this.radioButtons.Add(radioButton);
+                    this.Controls.Add(radioButton);
+                }
+
+                OnPropertyValueChanged();
+            }
+
+            protected override void OnUpdateFromProperty()
+            {
+                int selected = IndexOfValue();
+                for (int i = 0; i < this.radioButtons.Count; ++i)
+                {
+                    this.radioButtons[i].Checked = i == selected;
+                }
+            }
+
+            protected override bool OnFirstSelect()
+            {
+                int selected = IndexOfValue();
+                return selected >= 0 && this.radioButtons[selected].Focus();
+            }
+
+            protected override int OnLayoutBody(int top, int width, int padding)
+            {
+                int y = top;
+                foreach (RadioButton radioButton in this.radioButtons)
+                {
+                    int height = radioButton.GetPreferredSize(new Size(width, 0)).Height;
+                    radioButton.SetBounds(0, y, width, height);
+                    y = radioButton.Bottom;
+                }
+
+                return y;
+            }
+        }
+
+        [PropertyControlInfo(typeof(StringProperty), PropertyControlType.TextBox, IsDefault = true)]
+        public sealed class StringTextBoxPropertyControl
+            : LabeledPropertyControl<string, StringProperty>
+        {
+            private readonly TextBox textBox;
+
+            public StringTextBoxPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                bool multiline = this.Multiline;
+                this.textBox = new TextBox
+                {
+                    Name = "textBox",
+                    Multiline = multiline,
+                    AcceptsReturn = multiline,
+                    ScrollBars = multiline ? ScrollBars.Vertical : ScrollBars.None,
+                    MaxLength = this.Property.MaxLength,
+                };
+
+                this.textBox.TextChanged += (s, e) => SetPropertyValueFromUI(this.textBox.Text);
+                this.Controls.Add(this.textBox);
+                OnPropertyValueChanged();
+            }
+
+            [PropertyControlProperty(DefaultValue = false)]
+            public bool Multiline => GetControlPropertyValue(ControlInfoPropertyNames.Multiline, false);
+
+            protected override void OnUpdateFromProperty()
+            {
+                if (this.textBox.Text != this.Property.Value)
+                {
+                    this.textBox.Text = this.Property.Value;
+                }
+            }
+
+            protected override bool OnFirstSelect() => this.textBox.Focus();
+
+            protected override int OnLayoutBody(int top, int width, int padding)
+            {
+                int height = this.textBox.Multiline ? this.textBox.PreferredHeight * 4 : this.textBox.PreferredHeight;
+                this.textBox.SetBounds(0, top, width, height);
+                return this.textBox.Bottom;
+            }
+        }
+    }
+}
