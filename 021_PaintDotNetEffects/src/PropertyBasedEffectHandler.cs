@@ -4,7 +4,7 @@ using PaintDotNet.PropertySystem;
 
 namespace PaintDotNet.Effects
 {
-    internal sealed class PropertyBasedEffectHandler<TEffect, TDialog>
+    internal sealed partial class PropertyBasedEffectHandler<TEffect, TDialog>
         where TEffect : class, IEffect<PropertyBasedEffectConfigToken>, IPropertyBasedEffectHost
         where TDialog : PdnBaseForm, IPropertyBasedEffectConfigForm<TDialog>
     {

@@ -210,10 +210,10 @@ namespace PaintDotNet.IndirectUI
                 this.upDown.Maximum = max;
                 this.upDown.Increment = (decimal)GetUpDownIncrement();
 
-                this.slider.Minimum = ClampToInt32(min * scale);
-                this.slider.Maximum = ClampToInt32(max * scale);
-                this.slider.SmallChange = Math.Max(1, ClampToInt32((decimal)GetSliderSmallChange() * scale));
-                this.slider.LargeChange = Math.Max(1, ClampToInt32((decimal)GetSliderLargeChange() * scale));
+                this.slider.Minimum = ScaleToInt32(min, scale);
+                this.slider.Maximum = ScaleToInt32(max, scale);
+                this.slider.SmallChange = Math.Max(1, ScaleToInt32((decimal)GetSliderSmallChange(), scale));
+                this.slider.LargeChange = Math.Max(1, ScaleToInt32((decimal)GetSliderLargeChange(), scale));
                 if (this.SliderShowTickMarks)
                 {
                     this.slider.TickStyle = TickStyle.BottomRight;
@@ -265,16 +265,16 @@ namespace PaintDotNet.IndirectUI
                 return scale;
             }
 
-            private static int ClampToInt32(decimal value)
+            private static int ScaleToInt32(decimal value, decimal scale)
             {
-                return (int)Math.Clamp(Math.Round(value), int.MinValue, int.MaxValue);
+                return (int)Math.Clamp(Math.Round((double)value * (double)scale), int.MinValue, int.MaxValue);
             }
 
             protected override void OnUpdateFromProperty()
             {
                 decimal value = ToDecimal(this.Property.Value);
                 decimal scale = Scale(this.upDown.DecimalPlaces);
-                this.slider.Value = Math.Clamp(ClampToInt32(value * scale), this.slider.Minimum, this.slider.Maximum);
+                this.slider.Value = Math.Clamp(ScaleToInt32(value, scale), this.slider.Minimum, this.slider.Maximum);
                 this.upDown.Value = Math.Clamp(value, this.upDown.Minimum, this.upDown.Maximum);
                 this.resetButton.Enabled = !this.Property.ReadOnly && this.Property.Value.CompareTo(this.Property.DefaultValue) != 0;
             }
@@ -373,7 +373,8 @@ namespace PaintDotNet.IndirectUI
 
             protected override decimal ToDecimal(double value)
             {
-                return (decimal)Math.Clamp(value, (double)decimal.MinValue, (double)decimal.MaxValue);
+                // The up-down box holds decimals; the widest ranges are cut to what it can show.
+                return (decimal)Math.Clamp(value, -1e28, 1e28);
             }
 
             protected override double FromDecimal(decimal value) => (double)value;
@@ -595,6 +596,215 @@ namespace PaintDotNet.IndirectUI
                 int height = this.textBox.Multiline ? this.textBox.PreferredHeight * 4 : this.textBox.PreferredHeight;
                 this.textBox.SetBounds(0, top, width, height);
                 return this.textBox.Bottom;
+            }
+        }
+
+        /// <summary>
+        /// A button that adds one to the value, back to the minimum past the maximum: the
+        /// "reseed" button of the effects that draw from a random seed.
+        /// </summary>
+        [PropertyControlInfo(typeof(Int32Property), PropertyControlType.IncrementButton)]
+        public sealed class Int32IncrementButtonPropertyControl
+            : LabeledPropertyControl<int, Int32Property>
+        {
+            private readonly Button button;
+
+            public Int32IncrementButtonPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                string text = this.ButtonText;
+                this.button = new Button { Name = "button", AutoSize = true, UseMnemonic = false, Text = text.Length > 0 ? text : "Reseed" };
+                this.button.Click += (s, e) =>
+                {
+                    int value = this.Property.Value;
+                    SetPropertyValueFromUI(value >= this.Property.MaxValue ? this.Property.MinValue : value + 1);
+                };
+
+                this.Controls.Add(this.button);
+            }
+
+            [PropertyControlProperty(DefaultValue = "")]
+            public string ButtonText => GetControlPropertyValue(ControlInfoPropertyNames.ButtonText, string.Empty);
+
+            protected override void OnUpdateFromProperty()
+            {
+            }
+
+            protected override bool OnFirstSelect() => this.button.Focus();
+
+            protected override int OnLayoutBody(int top, int width, int padding)
+            {
+                Size size = this.button.GetPreferredSize(Size.Empty);
+                this.button.SetBounds(0, top, Math.Min(width, Math.Max(size.Width, LogicalToDeviceUnits(75))), size.Height);
+                return this.button.Bottom;
+            }
+        }
+
+        /// <summary>
+        /// An angle in degrees: a dial whose hand points at the angle (counterclockwise from the
+        /// right, as on the unit circle; dragging in it turns the hand) beside an up-down box. An
+        /// angle from the dial is brought into the property's range by whole turns where it can be.
+        /// </summary>
+        [PropertyControlInfo(typeof(DoubleProperty), PropertyControlType.AngleChooser)]
+        public sealed class DoubleAngleChooserPropertyControl
+            : LabeledPropertyControl<double, DoubleProperty>
+        {
+            private readonly AngleDial dial;
+            private readonly NumericUpDown upDown;
+
+            public DoubleAngleChooserPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                this.dial = new AngleDial { Name = "dial" };
+                this.upDown = new NumericUpDown
+                {
+                    Name = "upDown",
+                    TextAlign = HorizontalAlignment.Right,
+                    DecimalPlaces = this.DecimalPlaces,
+                    Minimum = (decimal)Math.Clamp(this.Property.MinValue, -1e28, 1e28),
+                    Maximum = (decimal)Math.Clamp(this.Property.MaxValue, -1e28, 1e28),
+                    Increment = (decimal)this.UpDownIncrement,
+                };
+
+                this.dial.AngleChanged += (s, e) => SetPropertyValueFromUI(FitToRange(this.dial.Angle));
+                this.upDown.ValueChanged += (s, e) => SetPropertyValueFromUI((double)this.upDown.Value);
+                this.Controls.Add(this.dial);
+                this.Controls.Add(this.upDown);
+                OnPropertyValueChanged();
+            }
+
+            [PropertyControlProperty(DefaultValue = 2)]
+            public int DecimalPlaces => Math.Clamp(GetControlPropertyValue(ControlInfoPropertyNames.DecimalPlaces, 2), 0, 8);
+
+            [PropertyControlProperty(DefaultValue = 1.0)]
+            public double UpDownIncrement => GetControlPropertyValue(ControlInfoPropertyNames.UpDownIncrement, 1.0);
+
+            private double FitToRange(double degrees)
+            {
+                double min = this.Property.MinValue;
+                double max = this.Property.MaxValue;
+
+                while (degrees < min && degrees + 360.0 <= max)
+                {
+                    degrees += 360.0;
+                }
+
+                while (degrees > max && degrees - 360.0 >= min)
+                {
+                    degrees -= 360.0;
+                }
+
+                return Math.Clamp(degrees, min, max);
+            }
+
+            protected override void OnUpdateFromProperty()
+            {
+                this.dial.Angle = this.Property.Value;
+                this.upDown.Value = Math.Clamp((decimal)Math.Clamp(this.Property.Value, -1e28, 1e28), this.upDown.Minimum, this.upDown.Maximum);
+            }
+
+            protected override bool OnFirstSelect() => this.upDown.Focus();
+
+            protected override int OnLayoutBody(int top, int width, int padding)
+            {
+                int dialSize = LogicalToDeviceUnits(64);
+                this.dial.SetBounds(0, top, dialSize, dialSize);
+                int upDownWidth = LogicalToDeviceUnits(70);
+                this.upDown.SetBounds(Math.Max(dialSize + padding, width - upDownWidth), top, upDownWidth, this.upDown.PreferredHeight);
+                return top + Math.Max(dialSize, this.upDown.PreferredHeight);
+            }
+
+            /// <summary>
+            /// The dial: a circle with a hand at Angle (degrees, counterclockwise from the right).
+            /// </summary>
+            private sealed class AngleDial
+                : Control
+            {
+                private double angle;
+                private bool tracking;
+
+                public AngleDial()
+                {
+                    SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+                }
+
+                public event EventHandler? AngleChanged;
+
+                public double Angle
+                {
+                    get => this.angle;
+
+                    set
+                    {
+                        if (this.angle != value)
+                        {
+                            this.angle = value;
+                            Invalidate();
+                        }
+                    }
+                }
+
+                protected override void OnPaint(PaintEventArgs e)
+                {
+                    base.OnPaint(e);
+                    Graphics g = e.Graphics;
+                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+
+                    int diameter = Math.Min(this.ClientSize.Width, this.ClientSize.Height) - 2;
+                    if (diameter <= 0)
+                    {
+                        return;
+                    }
+
+                    var circle = new Rectangle(1, 1, diameter, diameter);
+                    PointF center = new PointF(circle.Left + (diameter / 2.0f), circle.Top + (diameter / 2.0f));
+                    double radians = this.angle * Math.PI / 180.0;
+                    PointF tip = new PointF(
+                        center.X + (float)(Math.Cos(radians) * diameter / 2.0),
+                        center.Y - (float)(Math.Sin(radians) * diameter / 2.0));
+
+                    using var pen = new Pen(this.Enabled ? this.ForeColor : SystemColors.GrayText);
+                    g.DrawEllipse(pen, circle);
+                    g.DrawLine(pen, center, tip);
+                }
+
+                protected override void OnMouseDown(MouseEventArgs e)
+                {
+                    base.OnMouseDown(e);
+                    if (e.Button == MouseButtons.Left)
+                    {
+                        this.tracking = true;
+                        TrackTo(e.Location);
+                    }
+                }
+
+                protected override void OnMouseMove(MouseEventArgs e)
+                {
+                    base.OnMouseMove(e);
+                    if (this.tracking)
+                    {
+                        TrackTo(e.Location);
+                    }
+                }
+
+                protected override void OnMouseUp(MouseEventArgs e)
+                {
+                    base.OnMouseUp(e);
+                    this.tracking = false;
+                }
+
+                private void TrackTo(Point pt)
+                {
+                    double dx = pt.X - (this.ClientSize.Width / 2.0);
+                    double dy = (this.ClientSize.Height / 2.0) - pt.Y;
+                    if (dx == 0 && dy == 0)
+                    {
+                        return;
+                    }
+
+                    this.Angle = Math.Atan2(dy, dx) * 180.0 / Math.PI;
+                    this.AngleChanged?.Invoke(this, EventArgs.Empty);
+                }
             }
         }
     }
