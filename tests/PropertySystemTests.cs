@@ -222,6 +222,12 @@ public class PropertySystemTests
         Assert.Equal(12.5f, reread.Brush.Size.Value);
         Assert.Equal(FloodMode.Global, reread.FloodMode.Value);
         Assert.Equal(0.5f, reread.Tolerance.Value);
+
+        // the defaults the user saved stand apart, under "ToolDefaults", in the same storage
+        new AppSettings(storage).ToolDefaults.Brush.Size.Value = 7.0f;
+        Assert.Equal("7", storage.Values[(SettingsHive.CurrentUser, "ToolDefaults/Brush/Size")]);
+        Assert.Equal(7.0f, new AppSettings(storage).ToolDefaults.Brush.Size.Value);
+        Assert.Equal(12.5f, new ToolSettings(storage).Tools.Brush.Size.Value);
     }
 
     [Fact]
