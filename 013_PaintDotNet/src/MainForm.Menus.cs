@@ -37,21 +37,35 @@ internal sealed partial class MainForm
     partial void AddMenus(ToolStripItemCollection items)
     {
         ToolStripMenuItem fileMenu = Menu("Menu.File.Text", "&File");
-        AddFileMenuItems(fileMenu.DropDownItems);
+        AddFileDocumentItems(fileMenu.DropDownItems);
+        AddSaveAllItem(fileMenu.DropDownItems);
+        fileMenu.DropDownItems.Add(new ToolStripSeparator());
+        AddAcquireItems(fileMenu.DropDownItems);
+        AddPrintItem(fileMenu.DropDownItems);
         fileMenu.DropDownItems.Add(new ToolStripSeparator());
         fileMenu.DropDownItems.Add(Item("Menu.File.Exit.Text", "E&xit", Close));
 
         ToolStripMenuItem editMenu = Menu("Menu.Edit.Text", "&Edit");
-        AddEditMenuItems(editMenu.DropDownItems);
+        AddUndoRedoItems(editMenu.DropDownItems);
+        editMenu.DropDownItems.Add(new ToolStripSeparator());
+        AddCutCopyItems(editMenu.DropDownItems);
+        AddCopySelectionItem(editMenu.DropDownItems);
+        AddPasteInToNewLayerItem(editMenu.DropDownItems);
+        editMenu.DropDownItems.Add(new ToolStripSeparator());
+        AddSelectAllItem(editMenu.DropDownItems);
 
         ToolStripMenuItem viewMenu = Menu("Menu.View.Text", "&View");
         AddViewMenuItems(viewMenu.DropDownItems);
 
         ToolStripMenuItem imageMenu = Menu("Menu.Image.Text", "&Image");
-        AddImageMenuItems(imageMenu.DropDownItems);
+        AddCropToSelectionItem(imageMenu.DropDownItems);
+        AddFlattenItem(imageMenu.DropDownItems);
+        imageMenu.DropDownItems.Add(new ToolStripSeparator());
+        AddColorProfileItem(imageMenu.DropDownItems);
 
         ToolStripMenuItem layersMenu = Menu("Menu.Layers.Text", "&Layers");
-        AddLayersMenuItems(layersMenu.DropDownItems);
+        AddMergeLayerDownItem(layersMenu.DropDownItems);
+        AddRotate180Item(layersMenu.DropDownItems);
 
         ToolStripMenuItem settingsMenu = Menu("Menu.Settings.Text", "&Settings",
             Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog()));
@@ -59,16 +73,48 @@ internal sealed partial class MainForm
         ToolStripMenuItem helpMenu = Menu("Menu.Help.Text", "&Help");
         AddHelpMenuItems(helpMenu.DropDownItems);
 
+        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, settingsMenu, helpMenu })
+        {
+            RemoveExtraSeparators(menu.DropDownItems);
+        }
+
         items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, settingsMenu, helpMenu]);
     }
 
-    // The items of each menu stand in a file of their own (MainForm.Menus.File.cs, ...), each
-    // built as soon as the actions it starts are.
-    partial void AddFileMenuItems(ToolStripItemCollection items);
-    partial void AddEditMenuItems(ToolStripItemCollection items);
+    /// <summary>
+    /// Takes out the separators that separate nothing (first, last, or next to another), which
+    /// are left where a group of items is not in the build yet.
+    /// </summary>
+    internal static void RemoveExtraSeparators(ToolStripItemCollection items)
+    {
+        for (int i = items.Count - 1; i >= 0; --i)
+        {
+            if (items[i] is ToolStripSeparator
+                && (i == 0 || i == items.Count - 1 || items[i - 1] is ToolStripSeparator))
+            {
+                items.RemoveAt(i);
+            }
+        }
+    }
+
+    // The items stand in files of their own, one for each job or group of jobs that build together
+    // (MainForm.Menus.File.cs, MainForm.Menus.Edit.History.cs, ...), each built as soon as the
+    // actions or functions it starts are; until then the item is not in its menu.
+    partial void AddFileDocumentItems(ToolStripItemCollection items);
+    partial void AddSaveAllItem(ToolStripItemCollection items);
+    partial void AddAcquireItems(ToolStripItemCollection items);
+    partial void AddPrintItem(ToolStripItemCollection items);
+    partial void AddUndoRedoItems(ToolStripItemCollection items);
+    partial void AddCutCopyItems(ToolStripItemCollection items);
+    partial void AddCopySelectionItem(ToolStripItemCollection items);
+    partial void AddPasteInToNewLayerItem(ToolStripItemCollection items);
+    partial void AddSelectAllItem(ToolStripItemCollection items);
     partial void AddViewMenuItems(ToolStripItemCollection items);
-    partial void AddImageMenuItems(ToolStripItemCollection items);
-    partial void AddLayersMenuItems(ToolStripItemCollection items);
+    partial void AddCropToSelectionItem(ToolStripItemCollection items);
+    partial void AddFlattenItem(ToolStripItemCollection items);
+    partial void AddColorProfileItem(ToolStripItemCollection items);
+    partial void AddMergeLayerDownItem(ToolStripItemCollection items);
+    partial void AddRotate180Item(ToolStripItemCollection items);
     partial void AddHelpMenuItems(ToolStripItemCollection items);
 
     private void WithActiveDocument(Action<DocumentWorkspace> action)

@@ -1,5 +1,5 @@
 // Namespaces that files import but from which they use no member yet (a "using" of each stands in
-// files of parts 003, 007, 008, 009, 011, 016, 021, 022 and 025). Declared here so those imports resolve; the
+// files of parts 003, 007, 008, 009, 011, 013, 016, 021, 022 and 025). Declared here so those imports resolve; the
 // types that belong in them will join them where callers come to need them.
 
 namespace PaintDotNet.Memory
@@ -23,5 +23,9 @@ namespace PaintDotNet.Windows.Win32
 }
 
 namespace PaintDotNet.Direct2D1.Interop
+{
+}
+
+namespace PaintDotNet.Components
 {
 }

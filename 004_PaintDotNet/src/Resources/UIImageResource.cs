@@ -35,6 +35,12 @@ internal sealed class UIImageResource
     public ImageResource ImageResource => PdnImageResource.Get(this.name);
 
     /// <summary>
+    /// The image with the scale it is drawn for: the program's images are drawn for 96 DPI
+    /// (UIScaleFactor.Legacy), and buttons and menus rescale them to the display's scale.
+    /// </summary>
+    public ScaledResource<Image> ScaledImage => field ??= new ScaledResource<Image>(this.ImageResource.Reference, UIScaleFactor.Legacy);
+
+    /// <summary>
     /// Returns null where the image cannot be made into an icon.
     /// </summary>
     public Icon? TryCreateIcon()

@@ -14,13 +14,18 @@ namespace PaintDotNet.Diagnostics
     {
         public static Validation Begin() => default;
 
-        public static void IsNotNull<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
+        /// <summary>
+        /// Returns the value, so that a constructor can check and store an argument in one line.
+        /// </summary>
+        public static T IsNotNull<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
             where T : class
         {
             if (value is null)
             {
                 throw new ArgumentNullException(paramName);
             }
+
+            return value;
         }
 
         public static unsafe void IsNotNull(void* pointer, [CallerArgumentExpression(nameof(pointer))] string? paramName = null)
@@ -31,9 +36,10 @@ namespace PaintDotNet.Diagnostics
             }
         }
 
-        public static void IsNotNullOrWhiteSpace([NotNull] string? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
+        public static string IsNotNullOrWhiteSpace([NotNull] string? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
         {
             Begin().IsNotNullOrWhiteSpace(value, paramName).Check();
+            return value!;
         }
 
         public static void IsNotNullOrDisposed<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)

@@ -54,6 +54,56 @@ internal class AppWorkspace
     public Func<DocumentWorkspace, string, bool>? SaveHandler { get; set; }
 
     /// <summary>
+    /// How OpenFile reads a document from a path (set by the file type system); returns null when
+    /// the file cannot be read.
+    /// </summary>
+    public Func<string, Document?>? LoadHandler { get; set; }
+
+    /// <summary>
+    /// Opens the file in a new workspace, which becomes the active one, or makes the workspace
+    /// that has it open already the active one. Throws when no file type system is set to read it
+    /// or when it cannot be read.
+    /// </summary>
+    public DocumentWorkspace OpenFile(string path)
+    {
+        ArgumentException.ThrowIfNullOrWhiteSpace(path);
+        string fullPath = Path.GetFullPath(path);
+
+        foreach (DocumentWorkspace open in this.documentWorkspaces)
+        {
+            if (string.Equals(open.FilePath, fullPath, StringComparison.OrdinalIgnoreCase))
+            {
+                this.ActiveDocumentWorkspace = open;
+                return open;
+            }
+        }
+
+        Func<string, Document?> loadHandler = this.LoadHandler
+            ?? throw new InvalidOperationException($"No file type is set up to open {fullPath}");
+        Document document = loadHandler(fullPath)
+            ?? throw new InvalidDataException($"{fullPath} could not be read");
+
+        DocumentWorkspace docWorkspace = AddNewDocumentWorkspace();
+        docWorkspace.Document = document;
+        docWorkspace.FilePath = fullPath;
+        document.Dirty = false;
+        return docWorkspace;
+    }
+
+    /// <summary>
+    /// Opens a document that was not read from a file (a new image) in a new workspace, which
+    /// becomes the active one.
+    /// </summary>
+    public DocumentWorkspace NewDocument(Document document)
+    {
+        ArgumentNullException.ThrowIfNull(document);
+        DocumentWorkspace docWorkspace = AddNewDocumentWorkspace();
+        docWorkspace.Document = document;
+        document.Dirty = false;
+        return docWorkspace;
+    }
+
+    /// <summary>
     /// The open documents, in the order they were opened.
     /// </summary>
     public IReadOnlyList<DocumentWorkspace> DocumentWorkspaces => this.documentWorkspaces;

@@ -133,16 +133,28 @@ internal partial class DocumentWorkspace
     /// </summary>
     public bool PerformSave()
     {
+        return Save(this.FilePath);
+    }
+
+    /// <summary>
+    /// Saves the document to a file the user picks, which becomes its file.
+    /// </summary>
+    public bool PerformSaveAs()
+    {
+        return Save(null);
+    }
+
+    private bool Save(string? path)
+    {
         if (this.document is null)
         {
             return false;
         }
 
-        string? path = this.FilePath;
-
         if (path is null)
         {
             using SaveFileDialog dialog = new();
+            dialog.FileName = this.FilePath is null ? string.Empty : Path.GetFileName(this.FilePath);
 
             if (dialog.ShowDialog(FindForm()) != DialogResult.OK)
             {

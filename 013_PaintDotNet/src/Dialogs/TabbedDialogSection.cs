@@ -1,3 +1,4 @@
+using PaintDotNet.Resources;
 using System;
 
 namespace PaintDotNet.Dialogs

@@ -1,4 +1,5 @@
 using PaintDotNet.Dialogs;
+using PaintDotNet.Resources;
 using PaintDotNet.Settings.App;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using PaintDotNet.Actions;
-using PaintDotNet.Controls;
 using PaintDotNet.HistoryFunctions;
 using System.Windows.Forms;
 using PaintDotNet.Dialogs;
@@ -9,14 +7,9 @@ namespace PaintDotNet;
 
 internal sealed partial class MainForm
 {
-    partial void AddImageMenuItems(ToolStripItemCollection items)
+    partial void AddColorProfileItem(ToolStripItemCollection items)
     {
-        items.AddRange(
-        [
-            Item("Menu.Image.CropToSelection.Text", "Crop to Se&lection", () => WithActiveDocument(CropToSelectionAction.PerformAction), Keys.Control | Keys.Shift | Keys.X),
-            Item("Menu.Image.Flatten.Text", "&Flatten", () => ApplyFunction(new FlattenFunction()), Keys.Control | Keys.Shift | Keys.F),
-            Item("Menu.Image.ColorProfile.Text", "Color &Profile...", ShowColorProfileDialog)
-        ]);
+        items.Add(Item("Menu.Image.ColorProfile.Text", "Color &Profile...", ShowColorProfileDialog));
     }
 
     /// <summary>

@@ -1,0 +1,23 @@
+using PaintDotNet.Collections;
+
+namespace PaintDotNet;
+
+/// <summary>
+/// value.GetBoxed(): the value as an object for the property systems that store values as objects,
+/// taken from the shared boxes of BooleanUtil, DoubleUtil, Int32Util and EnumUtil where they have
+/// one, so that setting a property to a common value does not allocate.
+/// </summary>
+internal static class BoxedValueExtensions
+{
+    public static object GetBoxed(this bool value) => BooleanUtil.GetBoxed(value);
+
+    public static object GetBoxed(this double value) => DoubleUtil.GetBoxed(value);
+
+    public static object GetBoxed(this int value) => Int32Util.GetBoxed(value);
+
+    public static object GetBoxed<TEnum>(this TEnum value)
+        where TEnum : struct, Enum
+    {
+        return EnumUtil.GetBoxed(value);
+    }
+}
