@@ -29,3 +29,7 @@ namespace PaintDotNet.Direct2D1.Interop
 namespace PaintDotNet.Components
 {
 }
+
+namespace PaintDotNet.CodeAnalysis
+{
+}
