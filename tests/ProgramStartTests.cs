@@ -1,13 +1,37 @@
 using System.Globalization;
+using System.Runtime.InteropServices;
 using PaintDotNet;
+using PaintDotNet.AppModel;
+using PaintDotNet.Effects;
+using PaintDotNet.HistoryFunctions;
+using PaintDotNet.HistoryMementos;
+using PaintDotNet.Interop;
+using PaintDotNet.Rendering;
 using PaintDotNet.Resources;
+using PaintDotNet.Settings;
+using PaintDotNet.Settings.App;
 using Xunit;
 
 namespace Editor.Tests;
 
-// What the program's start does before its first window (Windows Forms does not run here).
+// What the program's start does before its first window, and the jobs of the main window's menus
+// that run without one (Windows Forms does not run here, so they run on a workspace of the test's
+// own rather than on a DocumentWorkspace).
 public class ProgramStartTests
 {
+    private sealed class Workspace(Document document) : IHistoryWorkspace
+    {
+        public Document Document { get; set; } = document;
+        public Selection Selection { get; } = new();
+        public Layer ActiveLayer => Document.Layers[ActiveLayerIndex];
+        public int ActiveLayerIndex { get; set; }
+#if HISTORY_TASKS_IN_BUILD
+        public PaintDotNet.Threading.Tasks.TaskManager TaskManager => throw new NotSupportedException();
+        public System.Windows.Forms.IWin32Window? Window => null;
+        public IDisposable CreateWaitCursorChanger() => new MemoryStream();
+#endif
+    }
+
     [Fact]
     public void StartMakesTheRunningInstanceAndTakesTheFilesToOpenFromTheCommandLine()
     {
@@ -18,5 +42,68 @@ public class ProgramStartTests
         Assert.Equal(CultureInfo.CurrentUICulture, PdnResources.Culture);
         Assert.Equal(5, program.Args.Count);
         Assert.Equal([Path.GetFullPath("a.png"), Path.GetFullPath(nested)], program.GetFilesToOpen());
+    }
+
+    [Fact]
+    public void SelectAllSelectsTheDocumentAndItsUndoPutsTheOldSelectionBack()
+    {
+        Workspace workspace = new(new Document(40, 30));
+        HistoryMemento? memento = new SelectAllFunction().Execute(workspace);
+
+        Assert.NotNull(memento);
+        Assert.Equal(new RectInt32(0, 0, 40, 30), workspace.Selection.GetBounds());
+
+        memento.PerformUndo(null);
+        Assert.True(workspace.Selection.IsEmpty);
+    }
+
+    [Fact]
+    public void PluginsReadOnlyTheSettingsTheirKindMaySee()
+    {
+        if (!AppSettings.IsInitialized)
+        {
+            AppSettings.Initialize(NullStorageHandler.Instance);
+        }
+
+        ServiceProviderForEffects services = new();
+        ISettingsService settings = Assert.IsAssignableFrom<ISettingsService>(services.GetService(typeof(ISettingsService)));
+
+        Assert.Equal("Effects/DefaultQualityLevel", settings.GetSetting("Effects/DefaultQualityLevel").Path);
+        Assert.Throws<KeyNotFoundException>(() => settings.GetSetting("UI/Language"));
+        Assert.Same(AppInfoService.Instance, services.GetService(typeof(IAppInfoService)));
+    }
+
+    [Fact]
+    public void UIScaleRescalesArtMadeFor96DpiToTheDisplay()
+    {
+        UIScaleFactor display = new(144);
+
+        Assert.Equal(24, UIScaleFactor.RescalePixelsInt(16, UIScaleFactor.Legacy, display));
+        Assert.Equal(new SizeInt32(128, 36), display.ConvertDipsToPixelsInt(new SizeDouble(85, 24)));
+        Assert.Equal(2, display.ConvertDipsToPixelsInt(1));
+    }
+
+    [Fact]
+    public void FailingHResultsBecomeTheExceptionsTheyStandFor()
+    {
+        ExceptionFactory.ThrowOnError(0, null, null);
+        ExceptionFactory.ThrowOnError(1, null, null);
+
+        Assert.Throws<OutOfMemoryException>(() => ExceptionFactory.ThrowOnError(unchecked((int)0x8007000E), "alloc", null));
+        Assert.Throws<ArgumentException>(() => ExceptionFactory.ThrowOnError(unchecked((int)0x80070057), null, null));
+
+        Exception other = ExceptionFactory.CreateFromHR(unchecked((int)0x88990001), "draw");
+        Assert.IsAssignableFrom<COMException>(other);
+        Assert.Equal(unchecked((int)0x88990001), other.HResult);
+        Assert.StartsWith("draw", other.Message);
+    }
+
+    [Fact]
+    public void CommonValuesShareTheirBoxes()
+    {
+        Assert.Same(true.GetBoxed(), true.GetBoxed());
+        Assert.Same(1.0.GetBoxed(), 1.0.GetBoxed());
+        Assert.Same(7.GetBoxed(), 7.GetBoxed());
+        Assert.True(double.IsNegative((double)(-0.0).GetBoxed()));
     }
 }
