@@ -1,0 +1,136 @@
+using PaintDotNet.Rendering;
+using System.Windows.Forms;
+
+namespace PaintDotNet.Gdi;
+
+/// <summary>
+/// A control that paints with GDI: each paint hands OnGdiPaint the device context and the update
+/// rectangle (after OnBeforeGdiPaint, which may cancel it), and printing (WM_PRINTCLIENT) hands
+/// them to OnGdiPrint. The control paints all of the update rectangle, so no background is erased
+/// first; with DoubleBufferedGdiPaint it paints into an off-screen buffer that is then copied to
+/// the screen in one piece. Subclasses release their resources in OnDispose.
+/// </summary>
+public abstract class GdiControl
+    : Control
+{
+    protected GdiControl()
+    {
+        SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw, true);
+        SetStyle(ControlStyles.OptimizedDoubleBuffer, false);
+    }
+
+    /// <summary>
+    /// Paints through an off-screen buffer, so that the screen never shows a half-painted frame.
+    /// </summary>
+    protected bool DoubleBufferedGdiPaint
+    {
+        get => GetStyle(ControlStyles.OptimizedDoubleBuffer);
+        set => SetStyle(ControlStyles.OptimizedDoubleBuffer, value);
+    }
+
+    protected sealed override void OnPaintBackground(PaintEventArgs e)
+    {
+    }
+
+    protected override void OnPaint(PaintEventArgs e)
+    {
+        RectInt32 updateRect = e.ClipRectangle;
+        bool cancel = false;
+        OnBeforeGdiPaint(updateRect, ref cancel);
+
+        if (!cancel && updateRect.Width > 0 && updateRect.Height > 0)
+        {
+            nint hdc = e.Graphics.GetHdc();
+
+            try
+            {
+                using GdiPaintContext ctx = new(hdc, updateRect);
+                OnGdiPaint(ctx);
+            }
+            finally
+            {
+                e.Graphics.ReleaseHdc(hdc);
+            }
+        }
+
+        base.OnPaint(e);
+    }
+
+    protected override void OnPrint(PaintEventArgs e)
+    {
+        nint hdc = e.Graphics.GetHdc();
+
+        try
+        {
+            using GdiPaintContext ctx = new(hdc, e.ClipRectangle);
+            OnGdiPrint(ctx);
+        }
+        finally
+        {
+            e.Graphics.ReleaseHdc(hdc);
+        }
+    }
+
+    /// <summary>
+    /// Called before each paint; setting cancel skips it.
+    /// </summary>
+    protected virtual void OnBeforeGdiPaint(RectInt32 updateRect, ref bool cancel)
+    {
+    }
+
+    protected virtual void OnGdiPaint(IGdiPaintContext ctx)
+    {
+    }
+
+    /// <summary>
+    /// Printing draws what painting draws, unless a subclass draws it otherwise.
+    /// </summary>
+    private protected virtual void OnGdiPrint(IGdiPaintContext ctx)
+    {
+        OnGdiPaint(ctx);
+    }
+
+    protected override void OnHandleCreated(EventArgs e)
+    {
+        base.OnHandleCreated(e);
+        OnHandleCreatedInternal();
+    }
+
+    protected override void OnHandleDestroyed(EventArgs e)
+    {
+        OnHandleDestroyedInternal();
+        base.OnHandleDestroyed(e);
+    }
+
+    private protected virtual void OnHandleCreatedInternal()
+    {
+    }
+
+    private protected virtual void OnHandleDestroyedInternal()
+    {
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        try
+        {
+            DisposeInternal(disposing);
+        }
+        finally
+        {
+            base.Dispose(disposing);
+        }
+    }
+
+    private protected virtual void DisposeInternal(bool disposing)
+    {
+        OnDispose(disposing);
+    }
+
+    /// <summary>
+    /// Releases the subclass's resources; disposing is false on the finalizer's path.
+    /// </summary>
+    protected virtual void OnDispose(bool disposing)
+    {
+    }
+}
