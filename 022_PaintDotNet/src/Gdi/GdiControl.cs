@@ -13,10 +13,25 @@ namespace PaintDotNet.Gdi;
 public abstract class GdiControl
     : Control
 {
+    private readonly int ownerThreadId = Environment.CurrentManagedThreadId;
+
     protected GdiControl()
     {
         SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw, true);
         SetStyle(ControlStyles.OptimizedDoubleBuffer, false);
+    }
+
+    /// <summary>
+    /// Whether the calling thread is the one that made the control (the only one that may use it).
+    /// </summary>
+    public bool CheckAccess() => Environment.CurrentManagedThreadId == this.ownerThreadId;
+
+    public void VerifyAccess()
+    {
+        if (!CheckAccess())
+        {
+            throw new InvalidOperationException($"{GetType().Name} is used from a thread other than the one that made it");
+        }
     }
 
     /// <summary>
