@@ -33,3 +33,7 @@ namespace PaintDotNet.Components
 namespace PaintDotNet.CodeAnalysis
 {
 }
+
+namespace PaintDotNet.UI.Media.ExtensionMethods
+{
+}
