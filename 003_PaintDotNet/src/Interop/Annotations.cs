@@ -153,6 +153,13 @@ namespace PaintDotNet.Interop
             {
                 this.value = value;
             }
+
+            /// <summary>
+            /// The rectangle as a box one slice deep (front 0, back 1), as a copy between 2-D
+            /// textures takes it.
+            /// </summary>
+            public static explicit operator Direct3D11.D3D11Box(in CastRectInt32 cast) =>
+                new Direct3D11.D3D11Box(cast.value.Left, cast.value.Top, 0, cast.value.Right, cast.value.Bottom, 1);
         }
 
         // NOTE: RECT is not fully binary/memory compatible with RectInt32.

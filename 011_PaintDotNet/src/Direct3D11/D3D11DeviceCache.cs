@@ -1,3 +1,4 @@
+using PaintDotNet.Direct3D;
 using PaintDotNet.Interop;
 namespace PaintDotNet.Direct3D11;
 

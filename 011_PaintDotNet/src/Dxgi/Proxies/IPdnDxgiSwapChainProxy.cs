@@ -6,7 +6,7 @@ namespace PaintDotNet.Dxgi.Proxies;
 /// Forwards every member of the wrapped swap chain, checking first that this proxy is not disposed
 /// so a stale proxy fails at the call instead of reaching the inner object.
 /// </summary>
-internal sealed class IPdnDxgiSwapChainProxy
+internal class IPdnDxgiSwapChainProxy
     : ObjectRefProxy<IPdnDxgiSwapChain>,
       IPdnDxgiSwapChain
 {

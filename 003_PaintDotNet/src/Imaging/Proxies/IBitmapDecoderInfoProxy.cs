@@ -1,0 +1,290 @@
+using PaintDotNet.ComponentModel;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+
+namespace PaintDotNet.Imaging.Proxies;
+
+/// <summary>
+/// Forwarding wrapper for an IBitmapDecoderInfo. Besides its own members, it exposes the codec and
+/// component properties by reading them through IBitmapCodecInfo and IImagingComponentInfo casts of
+/// the wrapped object.
+/// </summary>
+internal sealed class IBitmapDecoderInfoProxy
+    : ObjectRefProxy<IBitmapDecoderInfo>,
+    IBitmapDecoderInfo
+{
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public IBitmapDecoderInfoProxy(
+        IBitmapDecoderInfo objectRef,
+        ObjectRefProxyOptions proxyOptions)
+        : base(objectRef, proxyOptions)
+    {
+        // Rejects an already-disposed info object at construction, so every later check concerns
+        // only the proxy's own lifetime.
+        objectRef.VerifyNotDisposed();
+    }
+
+    public IReadOnlyList<BitmapPattern> Patterns
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return InnerRef.Patterns;
+        }
+    }
+
+    /// <summary>
+    /// The created decoder is returned exactly as the wrapped object gives it, with no proxy around
+    /// it.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public IBitmapDecoder CreateInstance()
+    {
+        VerifyNotDisposed();
+        return InnerRef.CreateInstance();
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public IBitmapDecoder CreateInstance(Stream stream, BitmapDecodeOptions cacheOptions = BitmapDecodeOptions.None)
+    {
+        VerifyNotDisposed();
+        return InnerRef.CreateInstance(stream, cacheOptions);
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public bool MatchesPattern(Stream stream)
+    {
+        VerifyNotDisposed();
+        return InnerRef.MatchesPattern(stream);
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public BitmapDecoderCapabilities QueryCapability(Stream stream)
+    {
+        VerifyNotDisposed();
+        return InnerRef.QueryCapability(stream);
+    }
+
+    public string ColorManagementVersion
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            // Each codec-level property reads through an IBitmapCodecInfo cast. That cast throws
+            // InvalidCastException if the wrapped object lacks the interface.
+            return ((IBitmapCodecInfo)InnerRef).ColorManagementVersion;
+        }
+    }
+
+    public ContainerFormat ContainerFormat
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).ContainerFormat;
+        }
+    }
+
+    public string DeviceManufacturer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).DeviceManufacturer;
+        }
+    }
+
+    /// <summary>
+    /// The lists (DeviceModels, FileExtensions, MimeTypes, PixelFormats) are returned exactly as
+    /// the wrapped object hands them out.
+    /// </summary>
+    public IReadOnlyList<string> DeviceModels
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).DeviceModels;
+        }
+    }
+
+    public IReadOnlyList<string> FileExtensions
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).FileExtensions;
+        }
+    }
+
+    public IReadOnlyList<string> MimeTypes
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).MimeTypes;
+        }
+    }
+
+    public IReadOnlyList<PixelFormat> PixelFormats
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).PixelFormats;
+        }
+    }
+
+    public bool SupportsAnimation
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).SupportsAnimation;
+        }
+    }
+
+    public bool SupportsChromaKey
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).SupportsChromaKey;
+        }
+    }
+
+    public bool SupportsLossless
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).SupportsLossless;
+        }
+    }
+
+    public bool SupportsMultiframe
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IBitmapCodecInfo)InnerRef).SupportsMultiframe;
+        }
+    }
+
+    /// <summary>
+    /// mimeType passes unchanged. The wrapped object decides what counts as a match and how null is
+    /// treated.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public bool MatchesMimeType(string mimeType)
+    {
+        VerifyNotDisposed();
+        return ((IBitmapCodecInfo)InnerRef).MatchesMimeType(mimeType);
+    }
+
+    public string Author
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            // The component-level properties from here on read through IImagingComponentInfo in
+            // the same way.
+            return ((IImagingComponentInfo)InnerRef).Author;
+        }
+    }
+
+    public ImagingComponentID ComponentID
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IImagingComponentInfo)InnerRef).ComponentID;
+        }
+    }
+
+    public ImagingComponentType ComponentType
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IImagingComponentInfo)InnerRef).ComponentType;
+        }
+    }
+
+    public string FriendlyName
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IImagingComponentInfo)InnerRef).FriendlyName;
+        }
+    }
+
+    public ImagingComponentSigning SigningStatus
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IImagingComponentInfo)InnerRef).SigningStatus;
+        }
+    }
+
+    public string SpecificationVersion
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IImagingComponentInfo)InnerRef).SpecificationVersion;
+        }
+    }
+
+    public VendorID Vendor
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IImagingComponentInfo)InnerRef).Vendor;
+        }
+    }
+
+    public string Version
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return ((IImagingComponentInfo)InnerRef).Version;
+        }
+    }
+
+    /// <summary>
+    /// Error-level Obsolete turns any direct call into a compile error. The body mirrors the other
+    /// members by checking disposal before forwarding.
+    /// </summary>
+    [Obsolete("", true)]
+    void IInternalImpl.InternalImplementationOnly()
+    {
+        VerifyNotDisposed();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
+    }
+}
