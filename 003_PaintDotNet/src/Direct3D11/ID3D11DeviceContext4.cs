@@ -1,3 +1,4 @@
+using PaintDotNet.Direct3D;
 using PaintDotNet.Rendering;
 using System.Runtime.InteropServices;
 using System;

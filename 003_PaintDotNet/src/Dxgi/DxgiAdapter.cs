@@ -3,6 +3,9 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Direct3D12;
 using PaintDotNet.Dxgi.Proxies;
 using PaintDotNet.Interop;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Dxgi;
 

@@ -6,9 +6,9 @@ namespace PaintDotNet.Dxgi;
 /// The description of a swap chain made for a window. Fields follow the member order of the native
 /// DXGI_SWAP_CHAIN_DESC, with the HWND held as a pointer-sized integer and the BOOL as an int:
 /// <see cref="DxgiSwapChain.Description"/> bit-casts the native struct into this one, so keep
-/// their order and types.
+/// their order and types. The members whose types are internal are internal too.
 /// </summary>
-internal struct DxgiSwapChainDescription
+public struct DxgiSwapChainDescription
 {
     private DxgiModeDescription bufferDesc;
     private DxgiSampleDescription sampleDesc;
@@ -22,19 +22,19 @@ internal struct DxgiSwapChainDescription
     private DxgiSwapEffect swapEffect;
     private DxgiSwapChainFlags flags;
 
-    public DxgiModeDescription BufferDescription
+    internal DxgiModeDescription BufferDescription
     {
         readonly get => this.bufferDesc;
         set => this.bufferDesc = value;
     }
 
-    public DxgiSampleDescription SampleDescription
+    internal DxgiSampleDescription SampleDescription
     {
         readonly get => this.sampleDesc;
         set => this.sampleDesc = value;
     }
 
-    public DxgiUsage BufferUsage
+    internal DxgiUsage BufferUsage
     {
         readonly get => this.bufferUsage;
         set => this.bufferUsage = value;
@@ -61,13 +61,13 @@ internal struct DxgiSwapChainDescription
         set => this.windowed = (BOOL)value;
     }
 
-    public DxgiSwapEffect SwapEffect
+    internal DxgiSwapEffect SwapEffect
     {
         readonly get => this.swapEffect;
         set => this.swapEffect = value;
     }
 
-    public DxgiSwapChainFlags Flags
+    internal DxgiSwapChainFlags Flags
     {
         readonly get => this.flags;
         set => this.flags = value;

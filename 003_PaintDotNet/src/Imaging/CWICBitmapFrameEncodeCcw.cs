@@ -48,7 +48,7 @@ internal unsafe partial struct CWICBitmapFrameEncodeCcw
     }
 
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
-    private static HRESULT Initialize(CWICBitmapFrameEncodeCcw* pThis, @IPropertyBag2* arg1)
+    private static HRESULT Initialize(CWICBitmapFrameEncodeCcw* pThis, TerraFX.Interop.Windows.IPropertyBag2* arg1)
     {
         return (*pThis).Initialize(arg1);
     }
@@ -431,7 +431,7 @@ internal unsafe partial struct CWICBitmapFrameEncodeCcw
     }
 
     /// <inheritdoc cref="IWICBitmapFrameEncode.Interface.Initialize(IPropertyBag2*)"/>
-    public HRESULT Initialize(@IPropertyBag2* pIEncoderOptions)
+    public HRESULT Initialize(TerraFX.Interop.Windows.IPropertyBag2* pIEncoderOptions)
     {
         try
         {

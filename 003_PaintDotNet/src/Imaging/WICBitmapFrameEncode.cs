@@ -41,7 +41,7 @@ internal class WICBitmapFrameEncode
         tunnel.ThrowOnError(hr);
     }
 
-    public unsafe void Initialize(IPropertyBag2 encoderOptions)
+    public unsafe void Initialize(PaintDotNet.ComponentModel.IPropertyBag2 encoderOptions)
     {
         using var @this = this.AcquireSelfHandle();
 

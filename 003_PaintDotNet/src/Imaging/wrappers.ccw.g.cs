@@ -157,7 +157,7 @@ namespace PaintDotNet.Imaging
             }
         }
 
-        public unsafe HRESULT CreateNewFrame(IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions)
+        public unsafe HRESULT CreateNewFrame(IWICBitmapFrameEncode** ppIFrameEncode, TerraFX.Interop.Windows.IPropertyBag2** ppIEncoderOptions)
         {
             try
             {
@@ -390,7 +390,7 @@ namespace PaintDotNet.Imaging
             return (int)(*pThis).SetPreview(arg1);
         }
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvMemberFunction) })]
-        private static unsafe int CreateNewFrame(CWICBitmapEncoderCcw* pThis, IWICBitmapFrameEncode** arg1, IPropertyBag2** arg2)
+        private static unsafe int CreateNewFrame(CWICBitmapEncoderCcw* pThis, IWICBitmapFrameEncode** arg1, TerraFX.Interop.Windows.IPropertyBag2** arg2)
         {
             return (int)(*pThis).CreateNewFrame(arg1, arg2);
         }
