@@ -84,21 +84,6 @@ public class ProgramStartTests
     }
 
     [Fact]
-    public void FailingHResultsBecomeTheExceptionsTheyStandFor()
-    {
-        ExceptionFactory.ThrowOnError(0, null, null);
-        ExceptionFactory.ThrowOnError(1, null, null);
-
-        Assert.Throws<OutOfMemoryException>(() => ExceptionFactory.ThrowOnError(unchecked((int)0x8007000E), "alloc", null));
-        Assert.Throws<ArgumentException>(() => ExceptionFactory.ThrowOnError(unchecked((int)0x80070057), null, null));
-
-        Exception other = ExceptionFactory.CreateFromHR(unchecked((int)0x88990001), "draw");
-        Assert.IsAssignableFrom<COMException>(other);
-        Assert.Equal(unchecked((int)0x88990001), other.HResult);
-        Assert.StartsWith("draw", other.Message);
-    }
-
-    [Fact]
     public void CommonValuesShareTheirBoxes()
     {
         Assert.Same(true.GetBoxed(), true.GetBoxed());

@@ -1,41 +1,86 @@
-using System.ComponentModel;
+using System.Collections.Concurrent;
+using System.Threading;
+using System.Reflection;
 using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Interop;
 
 /// <summary>
-/// Turns a failing HRESULT into the .NET exception that stands for it (E_OUTOFMEMORY into
-/// OutOfMemoryException, E_INVALIDARG into ArgumentException, ...; any other failure into a
-/// COMException whose HResult is the code), with the caller's message, a tag that names the failing
-/// object, and the code in its message. Success codes (0 and above) throw nothing.
+/// Turns a failed HRESULT into the exception that stands for it. The error enums of the wrappers
+/// (DXGI, Direct3D 11, DirectWrite, ...) name, with an <see cref="ExceptionMappingAttribute"/> on each
+/// value, the exception type of that code; the imaging errors name theirs by convention (the value
+/// BadImage is thrown as BadImageException). Any other code becomes the exception the runtime maps
+/// it to (E_OUTOFMEMORY an <see cref="OutOfMemoryException"/>, E_INVALIDARG an
+/// <see cref="ArgumentException"/>, ...), or a <see cref="COMException"/>.
 /// </summary>
 internal static class ExceptionFactory
 {
-    private const int E_NOTIMPL = unchecked((int)0x80004001);
-    private const int E_NOINTERFACE = unchecked((int)0x80004002);
-    private const int E_POINTER = unchecked((int)0x80004003);
-    private const int E_ABORT = unchecked((int)0x80004004);
-    private const int E_ACCESSDENIED = unchecked((int)0x80070005);
-    private const int E_OUTOFMEMORY = unchecked((int)0x8007000E);
-    private const int E_INVALIDARG = unchecked((int)0x80070057);
-    private const int E_FILENOTFOUND = unchecked((int)0x80070002);
-    private const int E_PATHNOTFOUND = unchecked((int)0x80070003);
-    private const int E_CANCELLED = unchecked((int)0x800704C7);
-    private const int E_NOT_VALID_STATE = unchecked((int)0x8007139F);
+    private static readonly Lazy<Dictionary<int, Type>> mappedTypes = new(CreateMappedTypes, LazyThreadSafetyMode.ExecutionAndPublication);
 
+    private static Dictionary<int, Type> CreateMappedTypes()
+    {
+        var result = new Dictionary<int, Type>();
+        Assembly assembly = typeof(ExceptionFactory).Assembly;
+        Type[] types;
+        try
+        {
+            types = assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException ex)
+        {
+            types = ex.Types.Where(t => t is not null).ToArray()!;
+        }
+
+        foreach (Type type in types)
+        {
+            if (!type.IsEnum)
+            {
+                continue;
+            }
+
+            bool isImagingError = type.FullName == "PaintDotNet.Imaging.ImagingError";
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                // The error codes are HRESULTs, negative as int; enums of other sizes hold none.
+                int code;
+                switch (field.GetRawConstantValue())
+                {
+                    case int value: code = value; break;
+                    case uint value: code = unchecked((int)value); break;
+                    default: continue;
+                }
+
+                if (code >= 0)
+                {
+                    continue;
+                }
+
+                Type? exceptionType = field.GetCustomAttribute<ExceptionMappingAttribute>()?.ExceptionType;
+                if (exceptionType is null && isImagingError)
+                {
+                    exceptionType = assembly.GetType($"{type.Namespace}.{field.Name}Exception");
+                }
+
+                if (exceptionType is not null && typeof(Exception).IsAssignableFrom(exceptionType))
+                {
+                    result.TryAdd(code, exceptionType);
+                }
+            }
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Does nothing for a success code (0 or above); throws the exception for a failure.
+    /// </summary>
     public static void ThrowOnError(int hr, string? message, Exception? innerEx)
     {
         ThrowOnError(hr, message, null, innerEx);
     }
 
-    public static void ThrowOnError(IExceptionThrowerInfo? throwerInfo, int hr, string? message, Exception? innerEx)
-    {
-        if (hr < 0)
-        {
-            throw CreateFromHR(hr, message, throwerInfo?.GetExceptionMessageStaticTag(), innerEx);
-        }
-    }
-
+    /// <inheritdoc cref="ThrowOnError(int, string?, Exception?)"/>
+    /// <param name="messageTag">Added to the message in brackets, to tell which object failed.</param>
     public static void ThrowOnError(int hr, string? message, string? messageTag, Exception? innerEx)
     {
         if (hr < 0)
@@ -44,70 +89,86 @@ internal static class ExceptionFactory
         }
     }
 
+    /// <inheritdoc cref="ThrowOnError(int, string?, Exception?)"/>
+    public static void ThrowOnError(IExceptionThrowerInfo? throwerInfo, int hr, string? message, Exception? innerEx)
+    {
+        if (hr < 0)
+        {
+            throw CreateFromHR(hr, message, throwerInfo?.GetExceptionMessageStaticTag(), innerEx);
+        }
+    }
+
     public static Exception CreateFromHR(int hr, string? message)
     {
         return CreateFromHR(hr, message, null, null);
     }
 
+    /// <summary>
+    /// The exception for <paramref name="hr"/>, carrying the message (with the tag) and the inner
+    /// exception when they are given. Its HResult is <paramref name="hr"/>.
+    /// </summary>
     public static Exception CreateFromHR(int hr, string? message, string? messageTag, Exception? innerEx)
     {
-        string fullMessage = GetMessage(hr, message, messageTag);
-
-        Exception exception = hr switch
+        if (!string.IsNullOrEmpty(messageTag))
         {
-            E_OUTOFMEMORY => new OutOfMemoryException(fullMessage, innerEx),
-            E_INVALIDARG => new ArgumentException(fullMessage, innerEx),
-            E_POINTER => new ArgumentNullException(fullMessage, innerEx),
-            E_NOTIMPL => new NotImplementedException(fullMessage, innerEx),
-            E_NOINTERFACE => new InvalidCastException(fullMessage, innerEx),
-            E_ABORT or E_CANCELLED => new OperationCanceledException(fullMessage, innerEx),
-            E_ACCESSDENIED => new UnauthorizedAccessException(fullMessage, innerEx),
-            E_FILENOTFOUND => new FileNotFoundException(fullMessage, innerEx),
-            E_PATHNOTFOUND => new DirectoryNotFoundException(fullMessage, innerEx),
-            E_NOT_VALID_STATE => new InvalidOperationException(fullMessage, innerEx),
-            _ => new HResultException(fullMessage, hr, innerEx)
-        };
+            message = string.IsNullOrEmpty(message) ? $"[{messageTag}]" : $"{message} [{messageTag}]";
+        }
 
-        exception.HResult = hr;
-        return exception;
+        if (mappedTypes.Value.TryGetValue(hr, out Type? exceptionType))
+        {
+            Exception? mapped = TryCreate(exceptionType, message, innerEx);
+            if (mapped is not null)
+            {
+                return mapped;
+            }
+        }
+
+        Exception? runtime = Marshal.GetExceptionForHR(hr);
+        if (runtime is null || runtime is COMException || message is not null || innerEx is not null)
+        {
+            // The runtime's own exception types cannot take a message or an inner exception after
+            // the fact, so those come back as one of the same type made anew, or as a COMException.
+            Exception? again = runtime is null or COMException ? null : TryCreate(runtime.GetType(), message ?? runtime.Message, innerEx);
+            if (again is not null)
+            {
+                again.HResult = hr;
+                return again;
+            }
+
+            return new COMException(message ?? runtime?.Message, innerEx) { HResult = hr };
+        }
+
+        return runtime;
     }
 
     /// <summary>
-    /// "message [tag] (HRESULT 0x80070057: text of the system)", with the parts that are there.
+    /// Calls the constructor of <paramref name="exceptionType"/> that takes the most of a message and
+    /// an inner exception; null when it has none of the usual ones.
     /// </summary>
-    private static string GetMessage(int hr, string? message, string? messageTag)
+    private static Exception? TryCreate(Type exceptionType, string? message, Exception? innerEx)
     {
-        string systemText;
-
-        try
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        ConstructorInfo? ctor;
+        if (innerEx is not null && (ctor = exceptionType.GetConstructor(flags, [typeof(string), typeof(Exception)])) is not null)
         {
-            systemText = new Win32Exception(hr).Message;
-        }
-        catch (Exception ex) when (!ExceptionUtil.IsCriticalException(ex))
-        {
-            systemText = string.Empty;
+            return (Exception)ctor.Invoke([message, innerEx]);
         }
 
-        string code = string.IsNullOrWhiteSpace(systemText)
-            ? $"HRESULT 0x{hr:X8}"
-            : $"HRESULT 0x{hr:X8}: {systemText}";
-        string tag = string.IsNullOrWhiteSpace(messageTag) ? string.Empty : $" [{messageTag}]";
-
-        return string.IsNullOrWhiteSpace(message)
-            ? $"{code}{tag}"
-            : $"{message}{tag} ({code})";
-    }
-
-    /// <summary>
-    /// A failure that no more specific exception stands for; HResult is its code.
-    /// </summary>
-    private sealed class HResultException
-        : COMException
-    {
-        public HResultException(string message, int hr, Exception? innerEx)
-            : base(message, innerEx)
+        if (message is not null && (ctor = exceptionType.GetConstructor(flags, [typeof(string)])) is not null)
         {
-            this.HResult = hr;
+            return (Exception)ctor.Invoke([message]);
         }
+
+        if ((ctor = exceptionType.GetConstructor(flags, Type.EmptyTypes)) is not null)
+        {
+            return (Exception)ctor.Invoke(null);
+        }
+
+        if ((ctor = exceptionType.GetConstructor(flags, [typeof(string), typeof(Exception)])) is not null)
+        {
+            return (Exception)ctor.Invoke([message, innerEx]);
+        }
+
+        return null;
     }
 }
