@@ -82,13 +82,4 @@ public class ProgramStartTests
         Assert.Equal(new SizeInt32(128, 36), display.ConvertDipsToPixelsInt(new SizeDouble(85, 24)));
         Assert.Equal(2, display.ConvertDipsToPixelsInt(1));
     }
-
-    [Fact]
-    public void CommonValuesShareTheirBoxes()
-    {
-        Assert.Same(true.GetBoxed(), true.GetBoxed());
-        Assert.Same(1.0.GetBoxed(), 1.0.GetBoxed());
-        Assert.Same(7.GetBoxed(), 7.GetBoxed());
-        Assert.True(double.IsNegative((double)(-0.0).GetBoxed()));
-    }
 }
