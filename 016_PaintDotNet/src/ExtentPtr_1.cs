@@ -150,6 +150,14 @@ public readonly unsafe struct ExtentPtr<T>
     }
 
     /// <summary>Copies every element to <paramref name="destination"/>, which must be at least as long.</summary>
+    /// <summary>Sets every element to zero.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void Clear() => BufferUtil.Clear(this.ptr, (long)this.length * sizeof(T));
+
+    /// <summary>Sets every element to <paramref name="value"/>, bit for bit.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void Fill(T value) => BufferUtil.BitwiseFill(this.ptr, value, (long)this.length);
+
     public void CopyTo(ExtentPtr<T> destination) => AsSpan().CopyTo(destination.AsSpan());
 
     public void CopyTo(Span<T> destination) => AsSpan().CopyTo(destination);

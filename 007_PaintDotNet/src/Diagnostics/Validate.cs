@@ -31,6 +31,21 @@ namespace PaintDotNet.Diagnostics
             }
         }
 
+        /// <summary>
+        /// The typed form returns the pointer it checked, so that a field can be assigned in the same
+        /// statement.
+        /// </summary>
+        public static unsafe T* IsNotNull<T>(T* pointer, [CallerArgumentExpression(nameof(pointer))] string? paramName = null)
+            where T : unmanaged
+        {
+            if (pointer == null)
+            {
+                throw new ArgumentNullException(paramName);
+            }
+
+            return pointer;
+        }
+
         public static void IsNotNullOrWhiteSpace([NotNull] string? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
         {
             Begin().IsNotNullOrWhiteSpace(value, paramName).Check();
