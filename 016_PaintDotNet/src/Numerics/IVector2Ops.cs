@@ -336,7 +336,7 @@ namespace PaintDotNet.Numerics
 
         static abstract TVector2F64 Sin(TVector2F64 vector);
 
-        static abstract (TVector2F64, TVector2F64) SinCos(TVector2F64 vector);
+        static abstract (TVector2F64 Sin, TVector2F64 Cos) SinCos(TVector2F64 vector);
 
         /// <summary>
         /// Negative lanes give NaN.

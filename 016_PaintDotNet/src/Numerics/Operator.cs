@@ -15,7 +15,7 @@ namespace PaintDotNet.Numerics
 
         /// <inheritdoc cref="Invoke{TOperator, TInput1, TInput2, TOutput}(ExtentPtr{TOutput}, ExtentPtr{TInput1}, ExtentPtr{TInput2})" />
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static void Invoke<TOperator, TInput1, TInput2, TOutput>(ExtentPtr<TOutput> output, ExtentPtr<TInput1> input1, ExtentPtr<TInput2> input2)
+        public unsafe static void Invoke<TOperator, TInput1, TInput2, TOutput>(ExtentPtr<TOutput> output, ExtentPtr<TInput1> input1, ExtentPtr<TInput2> input2)
             where TOperator : struct, IBinaryOperator<TOperator, TInput1, TInput2, TOutput>
             where TInput1 : unmanaged
             where TInput2 : unmanaged
@@ -35,7 +35,7 @@ namespace PaintDotNet.Numerics
 
         /// <inheritdoc cref="Invoke{TOperator, TInput1, TInput2, TOutput}(ExtentPtr{TOutput}, ExtentPtr{TInput1}, ExtentPtr{TInput2})" />
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static void Invoke<TOperator, TInput1, TInput2, TOutput>(ExtentPtr<TOutput> output, ExtentPtr<TInput1> input1, TInput2 input2)
+        public unsafe static void Invoke<TOperator, TInput1, TInput2, TOutput>(ExtentPtr<TOutput> output, ExtentPtr<TInput1> input1, TInput2 input2)
             where TOperator : struct, IBinaryOperatorExtentConstIntoExtent<TOperator, TInput1, TInput2, TOutput>
             where TInput1 : unmanaged
             where TInput2 : unmanaged

@@ -118,6 +118,7 @@ internal static partial class Operators
             return Operator.Invoke<Vector4Impl>(input1x4, input2x4);
         }
 
+#if MIN_IMPL_REPEATED // Operators.2.cs declares the same Min.Impl<T>, which is the one built
         /// <summary>
         /// Scalar path over flat runs of T, for any numeric type that has a minimum and maximum
         /// value. The length is a count of T elements, not bytes, and every pointer must cover that
@@ -152,5 +153,6 @@ internal static partial class Operators
                     Span.Create<T>(pOutput, length));
             }
         }
+#endif
     }
 }
