@@ -5,7 +5,7 @@ using System.Runtime.Intrinsics.X86;
 
 namespace PaintDotNet
 {
-    public static class FloatUtil
+    public static partial class FloatUtil
     {
         /// <summary>
         /// Performs rounding away from zero.

@@ -71,7 +71,7 @@ internal static partial class Operators
             public static Vector512<int> Xyzw128ChannelConditionVector512 => Vector512.Create(-1, 0, 0, 0, -1, 0, 0, 0, -1, 0, 0, 0, -1, 0, 0, 0);
         }
 
-        private readonly struct Channel1Policy : IChannelPolicy
+        private readonly partial struct Channel1Policy : IChannelPolicy
         {
             public static int Channel => 1;
 
@@ -98,7 +98,7 @@ internal static partial class Operators
             public static Vector512<int> Xyzw128ChannelConditionVector512 => Vector512.Create(0, -1, 0, 0, 0, -1, 0, 0, 0, -1, 0, 0, 0, -1, 0, 0);
         }
 
-        private readonly struct Channel2Policy : IChannelPolicy
+        private readonly partial struct Channel2Policy : IChannelPolicy
         {
             public static int Channel => 2;
 
@@ -125,7 +125,7 @@ internal static partial class Operators
             public static Vector512<int> Xyzw128ChannelConditionVector512 => Vector512.Create(0, 0, -1, 0, 0, 0, -1, 0, 0, 0, -1, 0, 0, 0, -1, 0);
         }
 
-        private readonly struct Channel3Policy : IChannelPolicy
+        private readonly partial struct Channel3Policy : IChannelPolicy
         {
             public static int Channel => 3;
 
