@@ -89,4 +89,61 @@ public class ValueTypesTests
         Assert.Equal(t, Matrix3x2Double.Parse(t.ToString(null, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture));
         Assert.Equal(Matrix3x2Double.Identity, Matrix3x2Double.Parse("Identity"));
     }
+
+    [Fact]
+    public unsafe void PixelOperatorsOverStridedRegions()
+    {
+        // A 3x2 region of four-float pixels inside rows of 4 pixels: the fourth pixel of each row
+        // is margin, which an operator must neither read into its results nor write.
+        var a = new System.Runtime.Intrinsics.Vector128<float>[8];
+        var b = new System.Runtime.Intrinsics.Vector128<float>[8];
+        var o = new System.Runtime.Intrinsics.Vector128<float>[8];
+        for (int i = 0; i < 8; ++i)
+        {
+            a[i] = System.Runtime.Intrinsics.Vector128.Create(i, 10f * i, -i, 1f);
+            b[i] = System.Runtime.Intrinsics.Vector128.Create(100f, 2f * i, i, 0.5f);
+            o[i] = System.Runtime.Intrinsics.Vector128.Create(-7f);
+        }
+
+        int stride = 4 * sizeof(System.Runtime.Intrinsics.Vector128<float>);
+        fixed (System.Runtime.Intrinsics.Vector128<float>* pa = a, pb = b, po = o)
+        {
+            var ra = new RegionPtr<System.Runtime.Intrinsics.Vector128<float>>(pa, 3, 2, stride);
+            var rb = new RegionPtr<System.Runtime.Intrinsics.Vector128<float>>(pb, 3, 2, stride);
+            var ro = new RegionPtr<System.Runtime.Intrinsics.Vector128<float>>(po, 3, 2, stride);
+            PaintDotNet.Numerics.Operators.Add.Invoke(ro, ra, rb);
+            for (int i = 0; i < 8; ++i)
+            {
+                var expected = (i % 4 == 3) ? System.Runtime.Intrinsics.Vector128.Create(-7f) : a[i] + b[i];
+                Assert.Equal(expected, o[i]);
+            }
+
+            // Max keeps the larger lane; a size mismatch is refused before anything is written.
+            PaintDotNet.Numerics.Operators.Max.Invoke(ro, ra, rb);
+            Assert.Equal(System.Runtime.Intrinsics.Vector128.Create(100f, 50f, 5f, 1f), o[5]);
+            Assert.ThrowsAny<ArgumentException>(() => PaintDotNet.Numerics.Operators.Add.Invoke(ro, ra.SliceRows(0, 1), rb));
+        }
+
+        // Premultiplying and swapping x/z, then packing to bytes: (1, 0.5, 0.25, 0.5) premultiplied
+        // is (0.5, 0.25, 0.125, 0.5), swizzled (0.125, 0.25, 0.5, 0.5), in bytes 32, 64, 128, 128.
+        var src = new[] { System.Runtime.Intrinsics.Vector128.Create(1f, 0.5f, 0.25f, 0.5f) };
+        var packed = new uint[1];
+        PaintDotNet.Numerics.Operators.Xyza128FloatToPzyxa32.Invoke(packed, src);
+        Assert.Equal(32u | (64u << 8) | (128u << 16) | (128u << 24), packed[0]);
+
+        // Packed channels: replacing and reading back one byte leaves the others as they were.
+        var pixels = new uint[] { 0x44332211u, 0xDDCCBBAAu };
+        var channel = new byte[] { 0x99, 0x77 };
+        PaintDotNet.Numerics.Operators.SetChannel.Invoke(pixels, pixels, PaintDotNet.Numerics.ChannelIndex.Z, channel);
+        Assert.Equal(new uint[] { 0x44992211u, 0xDD77BBAAu }, pixels);
+        var extracted = new byte[2];
+        PaintDotNet.Numerics.Operators.ExtractChannel.Invoke(extracted, pixels, PaintDotNet.Numerics.ChannelIndex.W);
+        Assert.Equal(new byte[] { 0x44, 0xDD }, extracted);
+
+        // The division of 8-bit blending is exact over the whole ushort range.
+        for (int x = 0; x <= ushort.MaxValue; ++x)
+        {
+            Assert.Equal(x / 255, UInt16Util.FastDivideBy255((ushort)x));
+        }
+    }
 }
