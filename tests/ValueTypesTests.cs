@@ -146,4 +146,35 @@ public class ValueTypesTests
             Assert.Equal(x / 255, UInt16Util.FastDivideBy255((ushort)x));
         }
     }
+
+    [Fact]
+    public void PixelFormatDispatchHandsEachFormatItsPixelType()
+    {
+        // Every supported format maps to the pixel struct whose own PixelFormat is that format,
+        // and the generic callback receives that struct as TPixel.
+        var seen = PaintDotNet.Imaging.PixelFormats.InvokeAll(new FormatOfPixelFunc()).ToList();
+        Assert.Equal(seen.Count, seen.Distinct().Count());
+        foreach (var format in seen)
+        {
+            Assert.True(PaintDotNet.Imaging.PixelFormats.IsSupported(in format));
+            Assert.Equal(format, PaintDotNet.Imaging.PixelFormats.Invoke(new FormatOfPixelFunc(), in format, 0));
+        }
+
+        Assert.Equal(typeof(PaintDotNet.Imaging.ColorBgra32), PaintDotNet.Imaging.PixelFormats.GetPixelFormatColorType(PaintDotNet.Imaging.PixelFormats.Bgra32));
+        Assert.False(PaintDotNet.Imaging.PixelFormats.IsSupported(PaintDotNet.Imaging.PixelFormats.Indexed1));
+        Assert.ThrowsAny<ArgumentException>(() => PaintDotNet.Imaging.PixelFormats.Invoke(new FormatOfPixelFunc(), PaintDotNet.Imaging.PixelFormats.Indexed1, 0));
+    }
+
+    private sealed class FormatOfPixelFunc
+        : PaintDotNet.Imaging.IPixelFormatFunc<PaintDotNet.Imaging.PixelFormat>,
+          PaintDotNet.Imaging.IPixelFormatFunc<int, PaintDotNet.Imaging.PixelFormat>
+    {
+        public PaintDotNet.Imaging.PixelFormat Invoke<TPixel>()
+            where TPixel : unmanaged, PaintDotNet.Imaging.INaturalPixelInfo
+            => default(TPixel).PixelFormat;
+
+        public PaintDotNet.Imaging.PixelFormat Invoke<TPixel>(in int context)
+            where TPixel : unmanaged, PaintDotNet.Imaging.INaturalPixelInfo
+            => default(TPixel).PixelFormat;
+    }
 }

@@ -8,7 +8,7 @@ namespace PaintDotNet.Imaging;
 /// memory order and their size; "P" marks premultiplied alpha. The formats whose names start with
 /// an underscore are the fixed-point ones, which are read and converted but never worked in.
 /// </summary>
-public static class PixelFormats
+public static partial class PixelFormats
 {
     /// <summary>GUID_WICPixelFormat8bppAlpha.</summary>
     public static PixelFormat Alpha8 { get; } = new Guid("e6cd0116-eeba-4161-aa85-27dd9fb3a895");
