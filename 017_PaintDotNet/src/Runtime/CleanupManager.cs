@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace PaintDotNet.Runtime;
+
+/// <summary>
+/// Keeps a weak list of the <see cref="ITrimmable"/> objects of the process and asks each of them to
+/// trim: after every full (generation 2) collection with <see cref="TrimMode.Gen2"/>, and on request
+/// (<see cref="Trim"/>) with the mode the caller names. Registration does not keep an object alive;
+/// objects that have been collected drop out of the list.
+/// </summary>
+internal static class CleanupManager
+{
+    private static readonly object sync = new();
+    private static readonly List<System.WeakReference<ITrimmable>> trimmables = new();
+
+    static CleanupManager()
+    {
+        Gen2GCCallback.Register(static () =>
+        {
+            ThreadPool.UnsafeQueueUserWorkItem(static _ => Trim(TrimMode.Gen2), null);
+            return true;
+        });
+    }
+
+    public static void RegisterTrimmableObject(ITrimmable trimmable)
+    {
+        ArgumentNullException.ThrowIfNull(trimmable);
+        lock (sync)
+        {
+            trimmables.Add(new System.WeakReference<ITrimmable>(trimmable));
+        }
+    }
+
+    /// <summary>
+    /// Asks every registered object that is still alive to trim. An object that throws does not
+    /// keep the others from trimming; the first exception is thrown at the end.
+    /// </summary>
+    public static void Trim(TrimMode trimMode)
+    {
+        List<ITrimmable> alive = new();
+        lock (sync)
+        {
+            trimmables.RemoveAll(weak =>
+            {
+                if (weak.TryGetTarget(out ITrimmable? target))
+                {
+                    alive.Add(target);
+                    return false;
+                }
+
+                return true;
+            });
+        }
+
+        Exception? first = null;
+        foreach (ITrimmable trimmable in alive)
+        {
+            try
+            {
+                trimmable.Trim(trimMode);
+            }
+            catch (Exception ex)
+            {
+                first ??= ex;
+            }
+        }
+
+        if (first is not null)
+        {
+            throw new AggregateException(first);
+        }
+    }
+}
