@@ -14,13 +14,16 @@ namespace PaintDotNet.Diagnostics
     {
         public static Validation Begin() => default;
 
-        public static void IsNotNull<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
+        /// <summary>Returns the value it checked, so that a field can be assigned in the same statement.</summary>
+        public static T IsNotNull<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
             where T : class
         {
             if (value is null)
             {
                 throw new ArgumentNullException(paramName);
             }
+
+            return value;
         }
 
         public static unsafe void IsNotNull(void* pointer, [CallerArgumentExpression(nameof(pointer))] string? paramName = null)

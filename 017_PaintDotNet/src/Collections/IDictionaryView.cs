@@ -48,8 +48,14 @@ internal interface IDictionaryViewBuilder<TKey, TValue>
 
 /// <summary>A dictionary view that can be changed in place; readers take snapshots.</summary>
 internal interface IMutableDictionaryView<TKey, TValue>
-    : IDictionaryView<TKey, TValue>
+    : IEnumerable<KeyValuePair<TKey, TValue>>
 {
+    IEqualityComparer<TKey> KeyComparer { get; }
+
+    bool ContainsKey(TKey key);
+
+    bool TryGetValue(TKey key, [MaybeNullWhen(false)] out TValue value);
+
     void Clear();
 
     TValue GetOrAdd(TKey key, TValue value);

@@ -43,9 +43,12 @@ internal interface IReadOnlyWetList<T>
 /// made dry; dry items stay.
 /// </summary>
 internal interface IWetList<T>
-    : IReadOnlyWetList<T>,
-      IReadOnlyList<T>
+    : IReadOnlyWetList<T>
 {
+    int Count { get; }
+
+    T this[int index] { get; }
+
     int WetStartIndex { get; }
 
     IReadOnlyList<T> DryItems { get; }

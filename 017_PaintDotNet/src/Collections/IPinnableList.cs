@@ -34,7 +34,6 @@ internal interface IArrayList<T>
       IListCapacity,
       IListEnsureCapacity,
       IListRemoveRange,
-      ICollectionAddRange<T>,
       ICollectionAddRangeSpan<T>,
       ICollectionTrimExcess,
       IEnumerableToArray<T>
@@ -52,7 +51,6 @@ internal interface IPooledList<T>
       IListCapacity,
       IListEnsureCapacity,
       IListRemoveRange,
-      ICollectionAddRange<T>,
       ICollectionAddRangeSpan<T>,
       ICollectionTrimExcess,
       IEnumerableToArray<T>

@@ -64,3 +64,15 @@ internal interface ISetViewToFlattenedAsync<T>
 {
     Task<ISetView<T>> ToFlattenedAsync();
 }
+
+/// <summary>A set that makes its own view (instead of being wrapped).</summary>
+internal interface IToSetView<T>
+{
+    ISetView<T> ToSetView();
+}
+
+/// <summary>A set view that makes its own builder (instead of the generic layered one).</summary>
+internal interface IToSetViewBuilder<T>
+{
+    ISetViewBuilder<T> ToSetViewBuilder();
+}
