@@ -177,4 +177,38 @@ public class ValueTypesTests
             where TPixel : unmanaged, PaintDotNet.Imaging.INaturalPixelInfo
             => default(TPixel).PixelFormat;
     }
+
+    [Fact]
+    public unsafe void RegionPoolLendsZeroedContiguousRegionsAndTakesThemBack()
+    {
+        var pool = new RegionPtrPool();
+        nint first;
+        using (var ticket = pool.Use<PaintDotNet.Imaging.ColorBgra32>(new SizeInt32(5, 3)))
+        {
+            RegionPtr<PaintDotNet.Imaging.ColorBgra32> region = ticket;
+            Assert.Equal(new SizeInt32(5, 3), region.Size);
+            Assert.True(region.IsContiguous);
+            first = (nint)region.Ptr;
+            for (int y = 0; y < 3; ++y)
+            {
+                for (int x = 0; x < 5; ++x)
+                {
+                    Assert.Equal(0u, region[x, y].Bgra);
+                    region[x, y].Bgra = 0xFFFFFFFFu;
+                }
+            }
+        }
+
+        // The same buffer is lent again, and cleared again unless the caller waives the fill.
+        using (var ticket = pool.Use<PaintDotNet.Imaging.ColorBgra32>(4, 4))
+        {
+            Assert.Equal(first, (nint)ticket.Region.Ptr);
+            Assert.Equal(0u, ticket.Region[3, 3].Bgra);
+        }
+
+        var empty = pool.Use<byte>(0, 7);
+        Assert.True(empty.Region.IsEmpty);
+        empty.Dispose();
+        empty.Dispose();
+    }
 }
