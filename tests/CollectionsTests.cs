@@ -1,0 +1,39 @@
+using System.Linq;
+using PaintDotNet.Collections;
+using Xunit;
+
+namespace Editor.Tests;
+
+public class CollectionsTests
+{
+    [Fact]
+    public void DictionarySlimUpdatesInPlaceRemovesAndReusesSlots()
+    {
+        var dictionary = new DictionarySlim<int, int>();
+        for (int i = 0; i < 100; ++i)
+        {
+            dictionary.GetOrAddValueRef(i % 37) += i; // grows past its first table, sums per key
+        }
+
+        Assert.Equal(37, dictionary.Count);
+        Assert.True(dictionary.TryGetValue(3, out int sum3));
+        Assert.Equal(3 + 40 + 77, sum3);
+
+        Assert.True(dictionary.Remove(3));
+        Assert.False(dictionary.Remove(3));
+        Assert.False(dictionary.ContainsKey(3));
+        Assert.Equal(36, dictionary.Count);
+
+        // A removed slot is reused, and enumeration sees each live pair once.
+        dictionary.GetOrAddValueRef(1000) = 5;
+        Assert.Equal(37, dictionary.Count);
+        Assert.Equal(
+            Enumerable.Range(0, 37).Where(k => k != 3).Append(1000).OrderBy(k => k),
+            dictionary.Select(p => p.Key).OrderBy(k => k));
+        Assert.Equal(5, dictionary.First(p => p.Key == 1000).Value);
+
+        dictionary.Clear();
+        Assert.Equal(0, dictionary.Count);
+        Assert.Empty(dictionary);
+    }
+}
