@@ -2,6 +2,8 @@ using PaintDotNet;
 using PaintDotNet.Collections;
 using PaintDotNet.Concurrency;
 using PaintDotNet.Functional;
+using PaintDotNet.Threading;
+using PaintDotNet.Threading.Tasks;
 using Xunit;
 
 namespace Editor.Tests;
@@ -61,5 +63,43 @@ public class ConcurrencyTests
         Assert.Equal(["/install"], args);
         Assert.False(CommandLineUtil.TryRemoveArg(ref args, "DESKTOPSHORTCUT=1", out string? none));
         Assert.Null(none);
+    }
+
+    // A work-item queue on a one-thread dispatcher runs its items in the order they were queued;
+    // a thread task moves from not-yet-running through running to finished, with its function's
+    // value, and then leaves its manager's list.
+    [Fact]
+    public void WorkItemsRunInOrderAndAThreadTaskFinishesWithItsValue()
+    {
+        var dispatcher = new WorkItemDispatcher("test", 1);
+        var ran = new List<int>();
+        using var allRan = new CountdownEvent(5);
+        using var queue = new ActionWorkItemQueue(dispatcher, WorkItemQueuePriority.Normal);
+        for (int i = 0; i < 5; ++i)
+        {
+            int n = i;
+            queue.Enqueue(() => { lock (ran) { ran.Add(n); } allRan.Signal(); });
+        }
+
+        Assert.True(allRan.Wait(5000));
+        Assert.Equal([0, 1, 2, 3, 4], ran);
+
+        var manager = new TaskManager();
+        var states = new List<PdnTaskState>();
+        using var finished = new ManualResetEventSlim();
+        ThreadTask<int> task = manager.CreateThreadTask<int>(_ => 6 * 7);
+        task.StateChanged += (_, e) =>
+        {
+            lock (states) { states.Add(e.Value); }
+            if (e.Value == PdnTaskState.Finished) { finished.Set(); }
+        };
+
+        Assert.Equal(PdnTaskState.NotYetRunning, task.State);
+        Assert.Single(manager.Tasks);
+        task.Start();
+        Assert.True(finished.Wait(5000));
+        Assert.Equal([PdnTaskState.Running, PdnTaskState.Finished], states);
+        Assert.Equal(42, task.TaskResult.Value);
+        Assert.Empty(manager.Tasks);
     }
 }

@@ -19,6 +19,10 @@ namespace PaintDotNet.Functional
 
         public override Exception? Error => this.lazy.Value.Error;
 
+        public override Exception? PeekError() => this.lazy.Value.PeekError();
+
+        public override Result<TOther> CastError<TOther>() => this.lazy.Value.CastError<TOther>();
+
         public override T Value => this.lazy.Value.Value;
 
         public override bool EnsureEvaluated()

@@ -35,6 +35,20 @@ namespace PaintDotNet.Functional
         /// </summary>
         public abstract void Observe();
 
+        /// <summary>
+        /// The exception of an error result, without marking it observed; null for a value.
+        /// </summary>
+        public virtual Exception? PeekError() => null;
+
+        /// <summary>
+        /// The same error as a result of another value type (the exception and its stack trace are
+        /// kept); a value cannot be cast so.
+        /// </summary>
+        public virtual Result<T> CastError<T>()
+        {
+            throw new InvalidOperationException("Only an error result can take another value type");
+        }
+
         private protected Result()
         {
         }

@@ -50,6 +50,10 @@ namespace PaintDotNet.Functional
             Volatile.Write(ref this.isObserved, 1);
         }
 
+        public override Exception PeekError() => this.errorInfo.SourceException;
+
+        public override Result<TOther> CastError<TOther>() => new ResultError<TOther>(this.errorInfo, IsLibraryException);
+
         internal ResultError(ExceptionDispatchInfo errorInfo, bool libraryException)
         {
             ArgumentNullException.ThrowIfNull(errorInfo);

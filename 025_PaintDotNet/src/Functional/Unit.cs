@@ -5,7 +5,7 @@ namespace PaintDotNet.Functional
 {
     [Serializable]
     [StructLayout(LayoutKind.Sequential, Size = 0, Pack = 1)]
-    internal struct Unit
+    public struct Unit
         : IEquatable<Unit>
     {
         /// <summary>

@@ -6,7 +6,7 @@ namespace PaintDotNet.Threading.Tasks
     /// <summary>
     /// Task with no meaningful result; Unit serves as its void result type.
     /// </summary>
-    internal abstract class IterativeTask
+    public abstract class IterativeTask
         : IterativeTask<Functional.Unit>
     {
         public static IterativeTask Create(

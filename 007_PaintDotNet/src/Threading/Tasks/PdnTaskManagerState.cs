@@ -1,6 +1,6 @@
 namespace PaintDotNet.Threading.Tasks
 {
-    internal enum PdnTaskManagerState
+    public enum PdnTaskManagerState
     {
         /// <summary>
         /// Active is zero, so an unset field reads as Active.

@@ -1,6 +1,6 @@
 namespace PaintDotNet.Threading.Tasks
 {
-    internal enum PdnTaskState
+    public enum PdnTaskState
     {
         /// <summary>
         /// NotYetRunning is zero, which matches the documented default State of an iterative task.
