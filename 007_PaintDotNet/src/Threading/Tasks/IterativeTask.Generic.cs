@@ -76,6 +76,12 @@ namespace PaintDotNet.Threading.Tasks
 
         private void Step()
         {
+            // A cancel request before the first step has already finished the task.
+            if (this.State == TaskState.Finished)
+            {
+                return;
+            }
+
             if (this.State == TaskState.NotYetRunning)
             {
                 if (!IterativeTaskStepper.TryEnterRunning(this))
@@ -83,7 +89,15 @@ namespace PaintDotNet.Threading.Tasks
                     return;
                 }
 
-                this.enumerator = OnExecute();
+                try
+                {
+                    this.enumerator = OnExecute();
+                }
+                catch (Exception ex)
+                {
+                    Finish(Result.NewError<T>(ex, false));
+                    return;
+                }
             }
 
             if (this.IsCancelRequested)
