@@ -1,4 +1,5 @@
 using PaintDotNet.Rendering;
+using System.Windows;
 
 namespace PaintDotNet.UI;
 

@@ -110,7 +110,7 @@ namespace PaintDotNet.ObjectModel
             ((INotifyPropertyChanged)newCollection).PropertyChanged += this.onCollectionPropertyChanged;
         }
 
-        protected sealed override Freezable CreateInstanceCore()
+        protected override Freezable CreateInstanceCore()
         {
             // Can't use 'is' for this check: this method must construct the same concrete type as 'this'.
             if (this.GetType() == typeof(DependencyCollection<T>))

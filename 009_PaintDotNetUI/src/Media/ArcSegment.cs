@@ -68,7 +68,7 @@ namespace PaintDotNet.UI.Media
                 nameof(SweepDirection),
                 typeof(SweepDirection),
                 typeof(ArcSegment),
-                new PropertyMetadata(SweepDirection.CounterClockwise.GetBoxed()));
+                new PropertyMetadata(SweepDirection.Counterclockwise.GetBoxed()));
         public SweepDirection SweepDirection
         {
             get => (SweepDirection)this.GetValue(SweepDirectionProperty).NotNull();

@@ -205,6 +205,14 @@ internal sealed class FromDirect2DGeometrySink
         FlushSegment();
     }
 
+    public void AddBeziers(ReadOnlySpan<Direct2D1.BezierSegment> beziers)
+    {
+        foreach (ref readonly Direct2D1.BezierSegment bezier in beziers)
+        {
+            AddBezier(in bezier);
+        }
+    }
+
     public void AddBezier(in Direct2D1.BezierSegment bezier)
     {
         VerifyIsInFigure();
@@ -398,7 +406,7 @@ internal sealed class FromDirect2DGeometrySink
             this.pathGeometry = new PathGeometry();
         }
 
-        this.pathGeometry.FillRule = fillMode;
+        this.pathGeometry.FillRule = (FillRule)fillMode;
     }
 
     public void SetSegmentOptions(PathSegmentOptions options)

@@ -173,7 +173,7 @@ namespace PaintDotNet.UI.Media
             // Each child resource comes from the cache keyed on that child, so a child geometry
             // shared by several groups is created only once.
             IGeometryGroup geometryGroup = direct2DFactory.CreateGeometryGroup(
-                this.FillRule,
+                (FillMode)this.FillRule,
                 childGeometries.AsSpan().Slice(0, validChildCount));
 
             // The array is cleared on return so the pool does not keep the child geometries

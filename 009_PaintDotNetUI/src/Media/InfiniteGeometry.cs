@@ -2,6 +2,7 @@ using System;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
+using System.Windows;
 
 namespace PaintDotNet.UI.Media;
 

@@ -1,0 +1,11 @@
+using System;
+
+namespace PaintDotNet.UI.Input
+{
+    [Flags]
+    internal enum KeyStates
+    {
+        None = 0,
+        Down = 1
+    }
+}

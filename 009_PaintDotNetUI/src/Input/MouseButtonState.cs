@@ -1,0 +1,8 @@
+namespace PaintDotNet.UI.Input
+{
+    internal enum MouseButtonState
+    {
+        Released = 0,
+        Pressed = 1
+    }
+}

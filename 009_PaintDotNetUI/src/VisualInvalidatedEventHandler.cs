@@ -1,0 +1,4 @@
+namespace PaintDotNet.UI
+{
+    internal delegate void VisualInvalidatedEventHandler(object sender, VisualInvalidatedEventArgs e);
+}
