@@ -93,7 +93,7 @@ namespace PaintDotNet.UI.Media
                 return rect;
             }
 
-            return this.Value.Transform(in rect);
+            return this.Value.Transform(rect);
         }
 
         /// <exclude />

@@ -72,7 +72,7 @@ namespace PaintDotNet.UI.Media
                 if (m.M12 == 0.0 && m.M21 == 0.0)
                 {
                     var rect = g.Bounds;
-                    return m.Transform(ref rect);
+                    return m.Transform(rect);
                 }
 
                 return base.Bounds;
