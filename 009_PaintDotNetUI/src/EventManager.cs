@@ -1,5 +1,6 @@
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Threading;
+using System.Threading;
 using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.UI;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Windows;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Direct2D;
+using PropertyPath = PaintDotNet.ObjectModel.PropertyPath;
 
 namespace PaintDotNet.UI
 {
