@@ -14,6 +14,11 @@ namespace PaintDotNet.Direct2D1
     {
         private IDeviceEffectContext? effectContext;
 
+        protected TransformNode(IDeviceEffectContext effectContext)
+        {
+            this.effectContext = effectContext.CreateRef<IDeviceEffectContext>();
+        }
+
         public abstract int InputCount { get; }
 
         /// <summary>

@@ -2,7 +2,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    internal abstract class DrawTransform
+    internal abstract partial class DrawTransform
         : Transform
         , IDrawTransform
     {
