@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
+using PaintDotNet.Functional;
 
 #nullable enable
 
@@ -238,6 +239,12 @@ internal sealed unsafe partial class PooledNativeList<T>
         }
 
         return ref this.buffer[index];
+    }
+
+    public void ModifyByRef<TActionByRef>(int index, TActionByRef modifyAction)
+        where TActionByRef : struct, IActionByRef<T>
+    {
+        modifyAction.Invoke(ref GetElementRef(index));
     }
 
     public void EnsureCapacity(int minCapacity)

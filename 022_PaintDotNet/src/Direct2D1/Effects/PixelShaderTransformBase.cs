@@ -59,16 +59,10 @@ internal abstract class PixelShaderTransformBase<TShader>
     protected override void OnSetDrawInfo()
     {
         IDrawInfo drawInfo = this.DrawInfo!;
-        ShaderID shaderID = this.shader.GetShaderID();
 
         // One shader type is loaded once per effect context; every transform of that type shares it.
-        if (!this.EffectContext.IsShaderLoaded(in shaderID))
-        {
-            this.EffectContext.LoadPixelShader(in shaderID, TShader.HlslBytecode.Span);
-        }
-
-        // D2D1PixelOptions and PixelOptions both carry the values of D2D1_PIXEL_OPTIONS.
-        drawInfo.SetPixelShader(in shaderID, (PixelOptions)(int)TShader.PixelOptions);
+        this.EffectContext.LoadPixelShader<TShader>();
+        drawInfo.SetPixelShader<TShader>();
 
         int inputCount = D2D1PixelShader.GetInputCount<TShader>();
         for (int inputIndex = 0; inputIndex < inputCount; ++inputIndex)
