@@ -33,6 +33,17 @@ public class ShaderInfrastructureTests
         list.AddRange(list);
         Assert.Equal(new[] { -1, 0, 1, -1, 0, 1 }, list.ToArray());
 
+        // The extent lends the same memory: a write through it shows in the list.
+        unsafe
+        {
+            using (var handle = list.AcquireExtent())
+            {
+                Assert.Equal(6, handle.Extent.Length);
+                handle.Extent.Ptr[5] = 42;
+            }
+        }
+        Assert.Equal(42, list[5]);
+
         int capacity = list.Capacity;
         list.Dispose();
         list.Dispose(); // a second Dispose must not park the list twice

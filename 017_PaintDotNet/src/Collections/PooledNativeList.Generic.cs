@@ -206,6 +206,20 @@ internal sealed unsafe partial class PooledNativeList<T>
 
     public Span<T> AsSpan() => new Span<T>(this.buffer, this.count);
 
+    /// <summary>
+    /// Lends the elements as an extent until the handle is disposed (or ReleaseExtent is called).
+    /// Native memory does not move, so nothing is pinned; growing the list invalidates the extent.
+    /// </summary>
+    public ExtentPtrHandle<T> AcquireExtent()
+    {
+        VerifyNotDisposed();
+        return new ExtentPtrHandle<T>(this, new ExtentPtr<T>(this.buffer, this.count));
+    }
+
+    public void ReleaseExtent()
+    {
+    }
+
     public T this[int index]
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
