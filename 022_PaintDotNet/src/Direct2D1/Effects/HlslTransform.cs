@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// operand 1 an image, operand 2 a constant); the IValue*Shader interfaces let the generic
 /// transforms below build such a shader from its constants without knowing its type.
 /// </summary>
-internal abstract class HlslTransform
+internal abstract partial class HlslTransform
 {
     private protected HlslTransform()
     {
