@@ -25,3 +25,9 @@ namespace PaintDotNet.Windows.Win32
 namespace PaintDotNet.Direct2D1.Interop
 {
 }
+
+// Imported by 003's IDCDeviceContext.cs; the interop stand-in keeps the DirectWrite interfaces in
+// TerraFX.Interop.DirectX.
+namespace TerraFX.Interop.DirectWrite
+{
+}

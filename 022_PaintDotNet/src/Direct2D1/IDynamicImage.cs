@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1;
 
 // Members as forwarded by IDynamicImageProxy.cs.
 public interface IDynamicImage
-    : IInternalImpl, IObjectRef
+    : IDeviceImage
 {
     int InputCount { get; set; }
 
@@ -37,8 +37,4 @@ public interface IDynamicImage
     void SetValue(string propertyName, ReadOnlySpan<byte> value);
 
     void SetValueObject(string propertyName, object value);
-
-    IDirect2DFactory Factory { get; }
-
-    unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7);
 }

@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 
 // Members as forwarded by IAnalysisEffectProxy.cs.
 public interface IAnalysisEffect
-    : IInternalImpl, IObjectRef
+    : IDeviceImage
 {
     int InputCount { get; set; }
 
@@ -17,10 +17,6 @@ public interface IAnalysisEffect
     bool IsInputSet(int index);
 
     void SetInput(int index, IDeviceImage input, bool invalidate = true);
-
-    IDirect2DFactory Factory { get; }
-
-    unsafe global::TerraFX.Interop.Windows.HRESULT GetFactory(global::TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7);
 
     int PropertyCount { get; }
 

@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 
 // Members as forwarded by ColorManagementEffect.cs.
 public interface IColorManagementEffect
-    : IInternalImpl, IObjectRef
+    : IDeviceImage
 {
     internal ColorManagementEffect.Props Properties { get; }
 
@@ -19,10 +19,6 @@ public interface IColorManagementEffect
     bool IsInputSet(int index);
 
     void SetInput(int index, IDeviceImage input, bool invalidate = true);
-
-    IDirect2DFactory Factory { get; }
-
-    unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7);
 
     int PropertyCount { get; }
 
