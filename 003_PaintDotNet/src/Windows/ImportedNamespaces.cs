@@ -37,3 +37,9 @@ namespace PaintDotNet.CodeAnalysis
 namespace PaintDotNet.UI.Media.ExtensionMethods
 {
 }
+
+// Imported by 003's IDCDeviceContext.cs; the interop stand-in keeps the DirectWrite interfaces in
+// TerraFX.Interop.DirectX.
+namespace TerraFX.Interop.DirectWrite
+{
+}
