@@ -5,7 +5,7 @@ namespace PaintDotNet.Runtime;
 /// <see cref="CleanupManager"/>, it is asked to trim when memory runs short or after a full
 /// collection; each object decides which <see cref="TrimMode"/>s it acts on.
 /// </summary>
-internal interface ITrimmable
+public interface ITrimmable
 {
     void Trim(TrimMode trimMode);
 }

@@ -1,7 +1,7 @@
 namespace PaintDotNet.Runtime;
 
 /// <summary>Why a trim is asked for, from the mildest to the most pressing.</summary>
-internal enum TrimMode
+public enum TrimMode
 {
     /// <summary>Drop only what was kept for a short burst of work (e.g. pooled scratch buffers).</summary>
     TrimTransients,
