@@ -90,6 +90,44 @@ public class DocumentModelTests
         Assert.Equal([new RectInt32(1, 0, 2, 1), new RectInt32(1, 1, 2, 1), new RectInt32(1, 2, 1, 1)], scans);
     }
 
+    [Fact]
+    public void SelectionCombinesByGeometry()
+    {
+        Selection selection = new();
+        selection.SetContinuation(new RectDouble(0, 0, 4, 4), SelectionCombineMode.Replace);
+        selection.CommitContinuation();
+
+        // taking away the right half leaves the left half
+        selection.SetContinuation(new RectDouble(2, 0, 4, 4), SelectionCombineMode.Exclude);
+        selection.CommitContinuation();
+        Assert.Equal(new RectInt32(0, 0, 2, 4), selection.GetBounds());
+
+        // xor with a square across the edge: the left half loses rows 1-2 of column 1, gains 2-3
+        selection.SetContinuation(new RectDouble(1, 1, 2, 2), SelectionCombineMode.Xor);
+        Assert.Equal(
+            [new RectInt32(0, 0, 2, 1), new RectInt32(0, 1, 1, 1), new RectInt32(2, 1, 1, 1)],
+            selection.GetPixelScans(new RectInt32(0, 0, 4, 2)));
+    }
+
+    [Fact]
+    public void BooleanRegionsCombinePixelExactly()
+    {
+        BooleanRegion a = BooleanRegion.Create(new RectInt32(0, 0, 4, 2));
+        BooleanRegion b = BooleanRegion.Create(new RectInt32(2, 1, 4, 2));
+
+        // row 0: a only; row 1: a's left half and b's right half; row 2: b only
+        Assert.Equal(
+            [new RectInt32(0, 0, 4, 1), new RectInt32(0, 1, 2, 1), new RectInt32(4, 1, 2, 1), new RectInt32(2, 2, 4, 1)],
+            BooleanRegion.Combine(a, GeometryCombineMode.Xor, b).GetScans());
+        Assert.Equal([new RectInt32(0, 0, 4, 1), new RectInt32(0, 1, 2, 1)], BooleanRegion.Combine(a, GeometryCombineMode.Exclude, b).GetScans());
+        Assert.Equal([new RectInt32(2, 1, 2, 1)], BooleanRegion.Combine(a, GeometryCombineMode.Intersect, b).GetScans());
+        Assert.Equal(new RectInt32(0, 0, 6, 3), BooleanRegion.Combine(a, GeometryCombineMode.Union, b).Bounds);
+
+        // the outline of the union encloses exactly its pixels
+        GeometryList outline = BooleanRegion.Combine(a, GeometryCombineMode.Union, b).GetGeometry();
+        Assert.Equal(14, BooleanRegion.Create(outline).GetScans().Sum(r => r.Width * r.Height));
+    }
+
 #if DOCUMENT_PIXELS_IN_BUILD
     private static BitmapLayer Filled(int width, int height, ColorBgra color)
     {

@@ -14,7 +14,7 @@ namespace PaintDotNet;
 /// </summary>
 [Serializable]
 [StructLayout(LayoutKind.Sequential, Pack = 1, Size = 4)]
-public struct ColorBgra
+public partial struct ColorBgra
     : IEquatable<ColorBgra>
 {
     public byte B;

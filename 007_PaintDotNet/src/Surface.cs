@@ -14,6 +14,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace PaintDotNet
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Threading;
 
 namespace PaintDotNet.ComponentModel;
@@ -12,7 +13,8 @@ public abstract class RefTrackedObject
     : IObjectRef,
       IIsDisposed,
       IRefCountedObject,
-      IInternalImpl
+      IInternalImpl,
+      ISerializable
 {
     private int refCount = 1;
     private int isDisposed;
@@ -20,6 +22,23 @@ public abstract class RefTrackedObject
 
     protected RefTrackedObject()
     {
+    }
+
+    /// <summary>
+    /// For serializable derived classes: a deserialized object starts with one reference, like a
+    /// new one.
+    /// </summary>
+    protected RefTrackedObject(SerializationInfo info, StreamingContext context)
+    {
+    }
+
+    /// <summary>
+    /// Serializable derived classes add their values and then call this; the reference count and
+    /// disposal state are not stored.
+    /// </summary>
+    private protected virtual void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+        VerifyNotDisposed();
     }
 
     ~RefTrackedObject()
@@ -150,7 +169,11 @@ public abstract class RefTrackedObject
 
         if (!interfaceType.IsInstanceOfType(this))
         {
-            return false;
+            // A derived class may serve an interface it does not implement through a proxy of
+            // its own (a surface seen as a bitmap, say).
+            IObjectRefProxy? ownProxy = TryCreateProxy(interfaceType, ObjectRefProxyOptions.Default);
+            newObjectRef = ownProxy;
+            return ownProxy is not null;
         }
 
         if (!RefTrackedObjectConfiguration.AddRefDuringTryCreateRef)
@@ -173,13 +196,25 @@ public abstract class RefTrackedObject
     }
 
     /// <summary>
-    /// Makes a proxy of the innermost reference for the interface, or null when no proxy factory
-    /// serves it.
+    /// Makes a proxy of the innermost reference for the interface, or null when that reference
+    /// does not implement it or no proxy factory serves it.
     /// </summary>
     private protected virtual IObjectRefProxy? TryCreateProxy(Type interfaceType, ObjectRefProxyOptions proxyOptions)
     {
+        IObjectRef innermostRef = this.GetInnermostRef();
+
+        if (!interfaceType.IsInstanceOfType(innermostRef))
+        {
+            return null;
+        }
+
         ObjectRefProxyFactory? factory = ObjectRefProxyFactoryMap.Instance.TryGetProxyFactory(interfaceType);
-        return factory?.CreateProxy(this.GetInnermostRef(), proxyOptions);
+        return factory?.CreateProxy(innermostRef, proxyOptions);
+    }
+
+    void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+        GetObjectData(info, context);
     }
 
     void IObjectRef.InternalImplementationOnly()

@@ -7,5 +7,6 @@ namespace PaintDotNet.Rendering
     {
         Tiles,
         HorizontalSlices,
+        Squarish,
     }
 }
