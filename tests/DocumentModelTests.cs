@@ -128,6 +128,25 @@ public class DocumentModelTests
         Assert.Equal(14, BooleanRegion.Create(outline).GetScans().Sum(r => r.Width * r.Height));
     }
 
+    [Fact]
+    public void BlendOpsMixByTheirModeAndOpacity()
+    {
+        ColorBgra dst = ColorBgra.FromBgra(200, 100, 40, 255);
+
+        // multiply: each channel dst * src / 255
+        ColorBgra multiplied = UserBlendOps.Create(LayerBlendMode.Multiply).Apply(dst, ColorBgra.FromBgra(128, 255, 0, 255));
+        Assert.Equal((100, 100, 0, 255), (multiplied.B, multiplied.G, multiplied.R, multiplied.A));
+
+        // normal at half opacity: white over black gives mid gray
+        ColorBgra half = UserBlendOps.Create(LayerBlendMode.Normal).CreateWithOpacity(128)
+            .Apply(ColorBgra.FromBgra(0, 0, 0, 255), ColorBgra.FromBgra(255, 255, 255, 255));
+        Assert.Equal((128, 128, 128, 255), (half.B, half.G, half.R, half.A));
+
+        // a mode's formula applies only where both pixels are: over a transparent dst, src shows
+        ColorBgra overNothing = UserBlendOps.Create(LayerBlendMode.Difference).Apply(default, ColorBgra.FromBgra(10, 20, 30, 255));
+        Assert.Equal((10, 20, 30, 255), (overNothing.B, overNothing.G, overNothing.R, overNothing.A));
+    }
+
 #if DOCUMENT_PIXELS_IN_BUILD
     private static BitmapLayer Filled(int width, int height, ColorBgra color)
     {

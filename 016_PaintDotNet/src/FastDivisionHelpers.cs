@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 
 namespace PaintDotNet;
 
@@ -45,5 +46,37 @@ public static class FastDivisionHelpers
         return shiftIsNegative != 0
             ? (uint)(product << (int)shift)
             : (uint)(product >> (int)shift);
+    }
+
+    /// <summary>
+    /// The number of entries in the MAS table: three (multiplier, addend, shift) for each divisor
+    /// 0 to 255, at index divisor * 3. Then (n * multiplier + addend) &gt;&gt; shift is the floor of
+    /// n / divisor for every n below 2^24; divisor 0 has zeros.
+    /// </summary>
+    public const int MasTableLength = 256 * 3;
+
+    private static readonly unsafe uint* masTable = CreateMasTable();
+
+    /// <summary>
+    /// The MAS table, in native memory that lives as long as the process (native kernels are handed
+    /// its address).
+    /// </summary>
+    public static unsafe uint* MasTablePtr => masTable;
+
+    public static unsafe ExtentPtr<uint> MasTableExtent => new ExtentPtr<uint>(masTable, MasTableLength);
+
+    private static unsafe uint* CreateMasTable()
+    {
+        uint* table = (uint*)NativeMemory.AllocZeroed(MasTableLength, sizeof(uint));
+
+        for (int divisor = 1; divisor < 256; ++divisor)
+        {
+            GetMasValues((ushort)divisor, out uint mul, out uint shift, out _);
+            table[divisor * 3] = mul;
+            table[(divisor * 3) + 1] = 0;
+            table[(divisor * 3) + 2] = shift;
+        }
+
+        return table;
     }
 }
