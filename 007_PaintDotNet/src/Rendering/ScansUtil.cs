@@ -35,11 +35,18 @@ internal static class ScansUtil
         int previousStart = 0;
         int previousEnd = int.MinValue;
 
+        // The rectangles that cover the current band: those that start at or above it and end
+        // below it, kept as the sweep goes down.
+        Array.Sort(a, static (p, q) => p.Top.CompareTo(q.Top));
+        Array.Sort(b, static (p, q) => p.Top.CompareTo(q.Top));
+        Sweep sweepA = new(a);
+        Sweep sweepB = new(b);
+
         for (int i = 0; i + 1 < ys.Length; ++i)
         {
             int top = ys[i];
             int bottom = ys[i + 1];
-            List<(int Left, int Right)> spans = CombineBand(Covering(a, top), Covering(b, top), keep);
+            List<(int Left, int Right)> spans = CombineBand(sweepA.Covering(top), sweepB.Covering(top), keep);
 
             if (previousEnd == top && spans.SequenceEqual(previous))
             {
@@ -68,19 +75,24 @@ internal static class ScansUtil
     /// </summary>
     public static RectInt32[] MergeRows(IEnumerable<RectInt32> rows) => Union(rows);
 
-    private static List<(int Left, int Right)> Covering(RectInt32[] rects, int y)
+    /// <summary>
+    /// Walks rectangles sorted by their top edge down a series of increasing band tops.
+    /// </summary>
+    private sealed class Sweep(RectInt32[] sortedByTop)
     {
-        List<(int Left, int Right)> spans = new();
+        private readonly List<RectInt32> active = new();
+        private int next;
 
-        foreach (RectInt32 r in rects)
+        public List<(int Left, int Right)> Covering(int y)
         {
-            if (r.Top <= y && y < r.Bottom)
+            while (this.next < sortedByTop.Length && sortedByTop[this.next].Top <= y)
             {
-                spans.Add((r.Left, r.Right));
+                this.active.Add(sortedByTop[this.next++]);
             }
-        }
 
-        return spans;
+            this.active.RemoveAll(r => r.Bottom <= y);
+            return this.active.Select(r => (r.Left, r.Right)).ToList();
+        }
     }
 
     private static List<(int Left, int Right)> CombineBand(List<(int Left, int Right)> a, List<(int Left, int Right)> b, Func<bool, bool, bool> keep)
