@@ -1,4 +1,5 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Diagnostics;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;
