@@ -14,6 +14,7 @@ namespace PaintDotNet.Diagnostics
     {
         public static Validation Begin() => default;
 
+        /// <summary>Returns the value it checked, so that a field can be assigned in the same statement.</summary>
         public static T IsNotNull<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
             where T : class
         {
@@ -48,10 +49,9 @@ namespace PaintDotNet.Diagnostics
             return pointer;
         }
 
-        public static string IsNotNullOrWhiteSpace([NotNull] string? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
+        public static void IsNotNullOrWhiteSpace([NotNull] string? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
         {
             Begin().IsNotNullOrWhiteSpace(value, paramName).Check();
-            return value!;
         }
 
         public static void IsNotNullOrDisposed<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
@@ -132,15 +132,11 @@ namespace PaintDotNet.Diagnostics
             return new Validation(exceptions);
         }
 
-        /// <summary>
-        /// Throws what failed; when nothing did, returns this chain, so further checks can follow
-        /// (those that must not run on invalid arguments, such as disposal checks after null checks).
-        /// </summary>
-        public Validation Check()
+        public void Check()
         {
             if (this.exceptions is null || this.exceptions.Count == 0)
             {
-                return this;
+                return;
             }
 
             if (this.exceptions.Count == 1)
