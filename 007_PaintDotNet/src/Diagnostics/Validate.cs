@@ -49,9 +49,10 @@ namespace PaintDotNet.Diagnostics
             return pointer;
         }
 
-        public static void IsNotNullOrWhiteSpace([NotNull] string? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
+        public static string IsNotNullOrWhiteSpace([NotNull] string? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
         {
             Begin().IsNotNullOrWhiteSpace(value, paramName).Check();
+            return value!;
         }
 
         public static void IsNotNullOrDisposed<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
