@@ -270,6 +270,10 @@ namespace PaintDotNet.Imaging
         /// </summary>
         Bt2020TwelveBit = 15,
 
+        /// <summary>The short names some callers use for the 10-bit and 12-bit BT.2020 values.</summary>
+        Bt2020_10 = Bt2020TenBit,
+        Bt2020_12 = Bt2020TwelveBit,
+
         /// <summary>
         /// SMPTE ST 2084<br />
         /// ITU-R BT.2100-0 PQ
