@@ -78,6 +78,13 @@ public readonly unsafe struct ExtentPtr<T>
         this.length = length;
     }
 
+    /// <summary>A native-sized length, as buffer sizes come; it must fit in an int.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public ExtentPtr(T* ptr, nint length)
+        : this(ptr, checked((int)length))
+    {
+    }
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private ExtentPtr(T* ptr, int length, bool unused)
     {

@@ -52,6 +52,12 @@ public static class ImagingObjectRefExtensions
     /// implements both.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static IPalette CreateRef(this IPalette objectRef)
+    {
+        return (IPalette)objectRef.CreateRef(typeof(IPalette));
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     internal static IColorProfile CreateRef(this IColorProfile objectRef)
     {
         return (IColorProfile)objectRef.CreateRef(typeof(IColorProfile));

@@ -5,7 +5,7 @@ namespace PaintDotNet.Imaging;
 /// <summary>
 /// Wraps memory owned elsewhere; keepAliveRef holds the owner alive as long as the bitmap lives.
 /// </summary>
-internal sealed class SharedBitmap
+internal sealed partial class SharedBitmap
     : SharedBitmapBase
 {
     /// <summary>
@@ -31,7 +31,7 @@ internal sealed class SharedBitmap
     {
         // Rewraps the handle as object with the same ownership flag, so disposing the bitmap
         // releases the owner exactly as the original handle would.
-        RefHandle<object> objKeepAliveRef = RefHandle.Create(keepAliveRef.Ref, keepAliveRef.OwnsRef);
+        RefHandle<object> objKeepAliveRef = RefHandle.Create<object>(keepAliveRef.Ref, keepAliveRef.OwnsRef);
         return Create(objKeepAliveRef, pBuffer, size, bufferStride, in pixelFormat, dpiX, dpiY);
     }
 
@@ -100,9 +100,10 @@ internal sealed class SharedBitmap
         : IPixelFormatFunc<KeyValuePair<PixelFormat, Func<RefHandle<object>, IntPtr, SizeInt32, int, double, double, SharedBitmapBase>>>
     {
         public KeyValuePair<PixelFormat, Func<RefHandle<object>, IntPtr, SizeInt32, int, double, double, SharedBitmapBase>>
-            Invoke<TPixel>(in PixelFormat pixelFormat)
+            Invoke<TPixel>()
             where TPixel : unmanaged, INaturalPixelInfo
         {
+            PixelFormat pixelFormat = default(TPixel).PixelFormat;
             return new KeyValuePair<PixelFormat, Func<RefHandle<object>, IntPtr, SizeInt32, int, double, double, SharedBitmapBase>>(
                 pixelFormat,
                 SharedBitmap.Create<TPixel>);
