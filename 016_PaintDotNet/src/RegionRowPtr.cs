@@ -114,6 +114,8 @@ public readonly unsafe ref struct RegionRowPtr<T>
             this.countLeft = count;
         }
 
+        public ref T Current => ref *this.pCurrent;
+
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool MoveNext()
         {

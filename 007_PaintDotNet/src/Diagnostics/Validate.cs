@@ -133,11 +133,15 @@ namespace PaintDotNet.Diagnostics
             return new Validation(exceptions);
         }
 
-        public void Check()
+        /// <summary>
+        /// Throws what failed; when nothing did, returns this chain, so further checks can follow
+        /// (those that must not run on invalid arguments, such as disposal checks after null checks).
+        /// </summary>
+        public Validation Check()
         {
             if (this.exceptions is null || this.exceptions.Count == 0)
             {
-                return;
+                return this;
             }
 
             if (this.exceptions.Count == 1)

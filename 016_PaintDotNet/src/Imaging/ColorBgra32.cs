@@ -19,6 +19,9 @@ public struct ColorBgra32
 {
     private uint bgra;
 
+    /// <summary>All four channels zero: default(ColorBgra32).</summary>
+    public static ColorBgra32 Zero => default;
+
     /// <summary>
     /// Gets or sets the blue component.
     /// </summary>

@@ -1,5 +1,6 @@
 using PaintDotNet.Imaging;
 using PaintDotNet.Numerics;
+using PaintDotNet.Runtime;
 using PointerToolkit;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -9,7 +9,7 @@ namespace PaintDotNet.Runtime
     /// The method names in this class are <strong>intentionally verbose</strong>!
     /// In case of doubt, follow <see cref="Unsafe"/>'s method naming style and syntax.
     /// </summary>
-    internal static class UnsafeUtil
+    internal static partial class UnsafeUtil
     {
         /// <summary>
         /// Returns a pointer to the given by-ref parameter.

@@ -1,0 +1,33 @@
+using System.Runtime.InteropServices;
+
+namespace PaintDotNet.Runtime;
+
+internal static partial class UnsafeUtil
+{
+    /// <summary>
+    /// The address of a span's first element. The span must be over memory that does not move
+    /// (a constant table, the stack, or pinned memory).
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static unsafe T* DangerousAddressOf<T>(ReadOnlySpan<T> span)
+        where T : unmanaged
+    {
+        return (T*)Unsafe.AsPointer(ref MemoryMarshal.GetReference(span));
+    }
+
+    /// <summary>The distance in bytes from <paramref name="origin"/> to <paramref name="target"/>.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static unsafe nint ByteOffset<T>(T* origin, T* target)
+        where T : unmanaged
+    {
+        return (nint)((byte*)target - (byte*)origin);
+    }
+
+    /// <summary>The pointer moved back by <paramref name="byteOffset"/> bytes.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static unsafe T* SubtractOffset<T>(T* pointer, nint byteOffset)
+        where T : unmanaged
+    {
+        return (T*)((byte*)pointer - byteOffset);
+    }
+}
