@@ -1,11 +1,10 @@
-namespace PaintDotNet.Interop
+namespace PaintDotNet.Interop;
+
+/// <summary>
+/// An object whose failing calls say in the exception's message which object failed (for a
+/// Direct2D device context, e.g., its adapter), through a tag worked out once.
+/// </summary>
+public interface IExceptionThrowerInfo
 {
-    /// <summary>
-    /// An object that says who it is in the exceptions thrown for its failed native calls.
-    /// </summary>
-    public interface IExceptionThrowerInfo
-    {
-        /// <summary>A fixed text naming the thrower (for example its interface), added to the message.</summary>
-        string GetExceptionMessageStaticTag();
-    }
+    string GetExceptionMessageStaticTag();
 }
