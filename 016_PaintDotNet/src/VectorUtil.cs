@@ -7,10 +7,6 @@ namespace PaintDotNet
 {
     internal static class VectorUtil
     {
-        /// <summary>The name the pixel kernels use: four bytes widened to four uints.</summary>
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static unsafe Vector128<uint> ConvertByteX4ToVector128UInt32(uint* vector32) => ConvertToVector128UInt32(vector32);
-
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static unsafe Vector128<uint> ConvertToVector128UInt32(uint* vector32)
         {

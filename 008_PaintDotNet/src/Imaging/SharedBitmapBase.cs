@@ -194,7 +194,7 @@ internal abstract class SharedBitmapBase
         {
             // The window keeps this bitmap alive, so it stays usable even after the caller
             // disposes the original.
-            return new BitmapWindow(this, keepOriginalAlive: true, rect);
+            return new BitmapWindow(this, createRef: true, rect);
         }
     }
 

@@ -131,7 +131,7 @@ namespace PaintDotNet.Rendering
 
                 // Four mask bytes are widened to one uint per pixel, so the comparison yields a
                 // whole-pixel lane mask.
-                var maskVecInts = VectorUtil.ConvertByteX4ToVector128UInt32((uint*)pMask);
+                var maskVecInts = Numerics.VectorUtil.ConvertByteX4ToVector128UInt32((uint*)pMask);
                 var maskIsZeroVec = Vector128.Equals(maskVecInts, Vector128<uint>.Zero);
 
                 var outVec = Vector128.AndNot(dstVec, maskIsZeroVec);
