@@ -14,6 +14,7 @@ namespace PaintDotNet.Diagnostics
     {
         public static Validation Begin() => default;
 
+        /// <summary>Returns the value it checked, so that a field can be assigned in the same statement.</summary>
         public static T IsNotNull<T>([NotNull] T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
             where T : class
         {
@@ -132,11 +133,15 @@ namespace PaintDotNet.Diagnostics
             return new Validation(exceptions);
         }
 
-        public void Check()
+        /// <summary>
+        /// Throws what failed; when nothing did, returns this chain, so further checks can follow
+        /// (those that must not run on invalid arguments, such as disposal checks after null checks).
+        /// </summary>
+        public Validation Check()
         {
             if (this.exceptions is null || this.exceptions.Count == 0)
             {
-                return;
+                return this;
             }
 
             if (this.exceptions.Count == 1)
