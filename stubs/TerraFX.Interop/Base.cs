@@ -62,13 +62,37 @@ namespace TerraFX.Interop.Windows
         public const int FALSE = 0;
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static UuidOfType __uuidof<T>() where T : unmanaged, INativeGuid => new UuidOfType(T.NativeGuid);
+        // Only "unmanaged" is asked of T, as generic callers constrained to IUnknown.Interface
+        // need; the id is the type's own INativeGuid.NativeGuid, else its [Guid] attribute.
+        public static UuidOfType __uuidof<T>() where T : unmanaged => new UuidOfType(UuidOf<T>.Value);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static UuidOfType __uuidof<T>(T value) where T : unmanaged, INativeGuid => new UuidOfType(T.NativeGuid);
+        public static UuidOfType __uuidof<T>(T value) where T : unmanaged => new UuidOfType(UuidOf<T>.Value);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static UuidOfType __uuidof<T>(T* value) where T : unmanaged, INativeGuid => new UuidOfType(T.NativeGuid);
+        public static UuidOfType __uuidof<T>(T* value) where T : unmanaged => new UuidOfType(UuidOf<T>.Value);
+
+        private static class UuidOf<T> where T : unmanaged
+        {
+            public static readonly Guid* Value = Find();
+
+            private static Guid* Find()
+            {
+                if (typeof(INativeGuid).IsAssignableFrom(typeof(T)))
+                {
+                    var method = typeof(UuidOf<T>).GetMethod(nameof(FromNative), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!
+                        .MakeGenericMethod(typeof(T));
+                    return (Guid*)System.Reflection.Pointer.Unbox(method.Invoke(null, null)!);
+                }
+
+                // Held for the life of the process, as the ids of the generated types are.
+                Guid* pGuid = (Guid*)NativeMemory.Alloc((nuint)sizeof(Guid));
+                *pGuid = typeof(T).GUID;
+                return pGuid;
+            }
+
+            private static Guid* FromNative<U>() where U : unmanaged, INativeGuid => U.NativeGuid;
+        }
 
         public static ushort LOWORD(nint l) => unchecked((ushort)((nuint)l & 0xFFFF));
         public static ushort LOWORD(nuint l) => unchecked((ushort)(l & 0xFFFF));

@@ -14,6 +14,10 @@ namespace PaintDotNet.ComponentModel
         /// </summary>
         AssumeOwnership = DisposeInnerRef | DoNotCreateRef,
         ProhibitDispose = 0x00000004,
-        IgnoreDispose = 0x00000008
+        IgnoreDispose = 0x00000008,
+        // Older names of the same flags, as part 003's ComObjectRefProxyHelper uses them.
+        Compatible = DoNotCreateRef,
+        TransferOwnership = DisposeInnerRef,
+        NotDisposable = ProhibitDispose
     }
 }
