@@ -36,4 +36,32 @@ public class CollectionsTests
         Assert.Equal(0, dictionary.Count);
         Assert.Empty(dictionary);
     }
+
+    [Fact]
+    public void ConcurrencyLevelTakesPositiveValuesAsCountsAndScalesNamedOnes()
+    {
+        int cpus = System.Environment.ProcessorCount;
+        Assert.Equal(20, ConcurrentDictionaryUtil.GetLockCount((ConcurrencyLevel)20));
+        Assert.Equal(1, ConcurrentDictionaryUtil.GetLockCount(ConcurrencyLevel.SingleThreaded));
+        Assert.Equal(System.Math.Max(2, cpus / 4), ConcurrentDictionaryUtil.GetLockCount(ConcurrencyLevel.Default));
+        Assert.Equal(cpus, ConcurrentDictionaryUtil.GetLockCount(ConcurrencyLevel.NumCpuBoundThreads));
+        Assert.Throws<System.ComponentModel.InvalidEnumArgumentException>(() => ConcurrentDictionaryUtil.GetLockCount((ConcurrencyLevel)(-99)));
+    }
+
+    [Fact]
+    public void ConcurrentDequeDictionaryKeepsFirstValueAndDropsOldestFirst()
+    {
+        var dictionary = new ConcurrentDequeDictionary<int, string>();
+        Assert.Equal("a", dictionary.GetOrEnqueue(1, _ => "a"));
+        Assert.Equal("a", dictionary.GetOrEnqueue(1, _ => "other")); // existing value, factory unused
+        dictionary.GetOrEnqueue(2, _ => "b");
+
+        Assert.True(dictionary.TryDequeue()); // drops key 1, the oldest
+        Assert.Equal(1, dictionary.Count);
+        Assert.Equal("c", dictionary.GetOrEnqueue(1, _ => "c"));
+        Assert.True(dictionary.TryDequeue()); // then key 2
+        Assert.Equal("c", dictionary.GetOrEnqueue(1, _ => "d"));
+        Assert.True(dictionary.TryDequeue());
+        Assert.False(dictionary.TryDequeue());
+    }
 }
