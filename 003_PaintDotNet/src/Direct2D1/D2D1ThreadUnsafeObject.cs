@@ -2,6 +2,7 @@ using PaintDotNet.ComponentModel;
 using System.Runtime.CompilerServices;
 using TWD = TerraFX.Interop.DirectX;
 using TWW = TerraFX.Interop.Windows;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1
 {

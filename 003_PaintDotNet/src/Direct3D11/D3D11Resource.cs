@@ -12,13 +12,13 @@ namespace PaintDotNet.Direct3D11
     /// Wraps an ID3D11Resource pointer; the base class takes it as ID3D11DeviceChild, which is
     /// valid because the resource interface derives from it.
     /// </summary>
-    [ComObjectRefImpl<ID3D11Resource>]
+    [ComObjectRefImpl<TerraFX.Interop.DirectX.ID3D11Resource>]
     internal unsafe class D3D11Resource
         : D3D11DeviceChild,
           ID3D11Resource
     {
-        public D3D11Resource(ID3D11Resource* pObject)
-            : base((ID3D11DeviceChild*)pObject)
+        public D3D11Resource(TerraFX.Interop.DirectX.ID3D11Resource* pObject)
+            : base((TerraFX.Interop.DirectX.ID3D11DeviceChild*)pObject)
         {
         }
 
@@ -29,7 +29,7 @@ namespace PaintDotNet.Direct3D11
         /// Always returns a new wrapper; the nullable return type only matches the hiding
         /// signature, since this body never yields null.
         /// </summary>
-        internal static new D3D11Resource? Create(ID3D11Resource* pObject)
+        internal static new D3D11Resource? Create(TerraFX.Interop.DirectX.ID3D11Resource* pObject)
         {
             return new D3D11Resource(pObject);
         }
@@ -39,25 +39,25 @@ namespace PaintDotNet.Direct3D11
         /// </summary>
         internal static new D3D11Resource? TryCreate(IUnknown* pUnknown)
         {
-            using ComPtr<ID3D11Resource> d3d11Resource = default;
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11Resource> d3d11Resource = default;
             // The ComPtr releases its own reference at scope exit, so the new wrapper must take
             // its own reference rather than adopt this one.
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Resource>(), (void**)d3d11Resource.GetAddressOf());
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11Resource>(), (void**)d3d11Resource.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? Create(d3d11Resource.Get())
                 : null;
         }
 
-        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, ID3D11Resource* pObject, ObjectRefProxyOptions proxyOptions)
+        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, TerraFX.Interop.DirectX.ID3D11Resource* pObject, ObjectRefProxyOptions proxyOptions)
         {
             return new D3D11ResourceProxy(innerRef, pObject, proxyOptions);
         }
 
         internal static new IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
         {
-            using ComPtr<ID3D11Resource> d3d11Resource = default;
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Resource>(), (void**)d3d11Resource.GetAddressOf());
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11Resource> d3d11Resource = default;
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11Resource>(), (void**)d3d11Resource.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? CreateProxy(innerRef, d3d11Resource.Get(), proxyOptions)
@@ -77,10 +77,10 @@ namespace PaintDotNet.Direct3D11
             /// <summary>
             /// No AddRef is done, so the pointer is valid only while the handle is alive.
             /// </summary>
-            public ID3D11Resource* pD3D11Resource
+            public TerraFX.Interop.DirectX.ID3D11Resource* pD3D11Resource
             {
                 [MethodImpl(MethodImplOptions.AggressiveInlining)]
-                get => (ID3D11Resource*)self.DangerousGetNativeObjectNoAddRef();
+                get => (TerraFX.Interop.DirectX.ID3D11Resource*)self.DangerousGetNativeObjectNoAddRef();
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

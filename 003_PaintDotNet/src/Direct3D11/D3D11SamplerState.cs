@@ -12,13 +12,13 @@ namespace PaintDotNet.Direct3D11
     /// Wraps an ID3D11SamplerState pointer, passed to the base class as ID3D11DeviceChild, which
     /// the sampler state interface derives from.
     /// </summary>
-    [ComObjectRefImpl<ID3D11SamplerState>]
+    [ComObjectRefImpl<TerraFX.Interop.DirectX.ID3D11SamplerState>]
     internal unsafe class D3D11SamplerState
         : D3D11DeviceChild,
           ID3D11SamplerState
     {
-        public D3D11SamplerState(ID3D11SamplerState* pObject)
-            : base((ID3D11DeviceChild*)pObject)
+        public D3D11SamplerState(TerraFX.Interop.DirectX.ID3D11SamplerState* pObject)
+            : base((TerraFX.Interop.DirectX.ID3D11DeviceChild*)pObject)
         {
         }
 
@@ -29,7 +29,7 @@ namespace PaintDotNet.Direct3D11
         /// Always returns a new wrapper; the nullable return type only matches the hiding
         /// signature.
         /// </summary>
-        internal static new D3D11SamplerState? Create(ID3D11SamplerState* pObject)
+        internal static new D3D11SamplerState? Create(TerraFX.Interop.DirectX.ID3D11SamplerState* pObject)
         {
             return new D3D11SamplerState(pObject);
         }
@@ -39,11 +39,11 @@ namespace PaintDotNet.Direct3D11
         /// </summary>
         internal static new D3D11SamplerState? TryCreate(IUnknown* pUnknown)
         {
-            using ComPtr<ID3D11SamplerState> d3d11SamplerState = default;
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11SamplerState> d3d11SamplerState = default;
             // The ComPtr drops its reference at scope exit, so the wrapper must hold a reference
             // of its own.
             HResult hr = pUnknown->QueryInterface(
-                riid: __uuidof<ID3D11SamplerState>(),
+                riid: __uuidof<TerraFX.Interop.DirectX.ID3D11SamplerState>(),
                 ppvObject: (void**)d3d11SamplerState.GetAddressOf());
 
             return hr.SUCCEEDED
@@ -51,16 +51,16 @@ namespace PaintDotNet.Direct3D11
                 : null;
         }
 
-        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, ID3D11SamplerState* pObject, ObjectRefProxyOptions proxyOptions)
+        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, TerraFX.Interop.DirectX.ID3D11SamplerState* pObject, ObjectRefProxyOptions proxyOptions)
         {
             return new D3D11SamplerStateProxy(innerRef, pObject, proxyOptions);
         }
 
         internal static new IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
         {
-            using ComPtr<ID3D11SamplerState> d3d11SamplerState = default;
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11SamplerState> d3d11SamplerState = default;
             HResult hr = pUnknown->QueryInterface(
-                riid: __uuidof<ID3D11SamplerState>(),
+                riid: __uuidof<TerraFX.Interop.DirectX.ID3D11SamplerState>(),
                 ppvObject: (void**)d3d11SamplerState.GetAddressOf());
 
             return hr.SUCCEEDED
@@ -80,10 +80,10 @@ namespace PaintDotNet.Direct3D11
             /// <summary>
             /// Borrowed pointer with no AddRef; it must not be kept after the handle is disposed.
             /// </summary>
-            public ID3D11SamplerState* pD3D11SamplerState
+            public TerraFX.Interop.DirectX.ID3D11SamplerState* pD3D11SamplerState
             {
                 [MethodImpl(MethodImplOptions.AggressiveInlining)]
-                get => (ID3D11SamplerState*)self.DangerousGetNativeObjectNoAddRef();
+                get => (TerraFX.Interop.DirectX.ID3D11SamplerState*)self.DangerousGetNativeObjectNoAddRef();
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -12,13 +12,13 @@ namespace PaintDotNet.Direct3D11
     /// Wraps an ID3D11ShaderResourceView pointer, passed to the base class as ID3D11DeviceChild,
     /// which the view interface derives from.
     /// </summary>
-    [ComObjectRefImpl<ID3D11ShaderResourceView>]
+    [ComObjectRefImpl<TerraFX.Interop.DirectX.ID3D11ShaderResourceView>]
     internal unsafe class D3D11ShaderResourceView
         : D3D11DeviceChild,
           ID3D11ShaderResourceView
     {
-        public D3D11ShaderResourceView(ID3D11ShaderResourceView* pObject)
-            : base((ID3D11DeviceChild*)pObject)
+        public D3D11ShaderResourceView(TerraFX.Interop.DirectX.ID3D11ShaderResourceView* pObject)
+            : base((TerraFX.Interop.DirectX.ID3D11DeviceChild*)pObject)
         {
         }
 
@@ -29,7 +29,7 @@ namespace PaintDotNet.Direct3D11
         /// Always returns a new wrapper; the nullable return type only matches the hiding
         /// signature.
         /// </summary>
-        internal static new D3D11ShaderResourceView? Create(ID3D11ShaderResourceView* pObject)
+        internal static new D3D11ShaderResourceView? Create(TerraFX.Interop.DirectX.ID3D11ShaderResourceView* pObject)
         {
             return new D3D11ShaderResourceView(pObject);
         }
@@ -40,25 +40,25 @@ namespace PaintDotNet.Direct3D11
         /// </summary>
         internal static new D3D11ShaderResourceView? TryCreate(IUnknown* pUnknown)
         {
-            using ComPtr<ID3D11ShaderResourceView> d3d11ShaderResourceView = default;
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11ShaderResourceView> d3d11ShaderResourceView = default;
             // The ComPtr releases its reference when the method returns, so the wrapper needs its
             // own reference.
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11ShaderResourceView>(), (void**)d3d11ShaderResourceView.GetAddressOf());
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11ShaderResourceView>(), (void**)d3d11ShaderResourceView.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? Create(d3d11ShaderResourceView.Get())
                 : null;
         }
 
-        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, ID3D11ShaderResourceView* pObject, ObjectRefProxyOptions proxyOptions)
+        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, TerraFX.Interop.DirectX.ID3D11ShaderResourceView* pObject, ObjectRefProxyOptions proxyOptions)
         {
             return new D3D11ShaderResourceViewProxy(innerRef, pObject, proxyOptions);
         }
 
         internal static new IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
         {
-            using ComPtr<ID3D11ShaderResourceView> d3d11ShaderResourceView = default;
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11ShaderResourceView>(), (void**)d3d11ShaderResourceView.GetAddressOf());
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11ShaderResourceView> d3d11ShaderResourceView = default;
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11ShaderResourceView>(), (void**)d3d11ShaderResourceView.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? CreateProxy(innerRef, d3d11ShaderResourceView.Get(), proxyOptions)
@@ -77,10 +77,10 @@ namespace PaintDotNet.Direct3D11
             /// <summary>
             /// Borrowed pointer with no AddRef; it is valid only while the handle lives.
             /// </summary>
-            public ID3D11ShaderResourceView* pD3D11ShaderResourceView
+            public TerraFX.Interop.DirectX.ID3D11ShaderResourceView* pD3D11ShaderResourceView
             {
                 [MethodImpl(MethodImplOptions.AggressiveInlining)]
-                get => (ID3D11ShaderResourceView*)self.DangerousGetNativeObjectNoAddRef();
+                get => (TerraFX.Interop.DirectX.ID3D11ShaderResourceView*)self.DangerousGetNativeObjectNoAddRef();
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -12,13 +12,13 @@ namespace PaintDotNet.Direct3D11
     /// Wraps an ID3D11Texture1D pointer, passed to the base class as ID3D11Resource, which the
     /// texture interface derives from.
     /// </summary>
-    [ComObjectRefImpl<ID3D11Texture1D>]
+    [ComObjectRefImpl<TerraFX.Interop.DirectX.ID3D11Texture1D>]
     internal unsafe class D3D11Texture1D
         : D3D11Resource,
           ID3D11Texture1D
     {
-        public D3D11Texture1D(ID3D11Texture1D* pObject)
-            : base((ID3D11Resource*)pObject)
+        public D3D11Texture1D(TerraFX.Interop.DirectX.ID3D11Texture1D* pObject)
+            : base((TerraFX.Interop.DirectX.ID3D11Resource*)pObject)
         {
         }
 
@@ -29,7 +29,7 @@ namespace PaintDotNet.Direct3D11
         /// Always returns a new wrapper; the nullable return type only matches the hiding
         /// signature.
         /// </summary>
-        internal static new D3D11Texture1D? Create(ID3D11Texture1D* pObject)
+        internal static new D3D11Texture1D? Create(TerraFX.Interop.DirectX.ID3D11Texture1D* pObject)
         {
             return new D3D11Texture1D(pObject);
         }
@@ -39,25 +39,25 @@ namespace PaintDotNet.Direct3D11
         /// </summary>
         internal static new D3D11Texture1D? TryCreate(IUnknown* pUnknown)
         {
-            using ComPtr<ID3D11Texture1D> d3d11Texture1D = default;
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11Texture1D> d3d11Texture1D = default;
             // The ComPtr releases its reference at scope exit, so the wrapper must take its own
             // reference.
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Texture1D>(), (void**)d3d11Texture1D.GetAddressOf());
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11Texture1D>(), (void**)d3d11Texture1D.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? Create(d3d11Texture1D.Get())
                 : null;
         }
 
-        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, ID3D11Texture1D* pObject, ObjectRefProxyOptions proxyOptions)
+        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, TerraFX.Interop.DirectX.ID3D11Texture1D* pObject, ObjectRefProxyOptions proxyOptions)
         {
             return new D3D11Texture1DProxy(innerRef, pObject, proxyOptions);
         }
 
         internal static new IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
         {
-            using ComPtr<ID3D11Texture1D> d3d11Texture1D = default;
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Texture1D>(), (void**)d3d11Texture1D.GetAddressOf());
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11Texture1D> d3d11Texture1D = default;
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11Texture1D>(), (void**)d3d11Texture1D.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? CreateProxy(innerRef, d3d11Texture1D.Get(), proxyOptions)
@@ -76,10 +76,10 @@ namespace PaintDotNet.Direct3D11
             /// <summary>
             /// Borrowed pointer with no AddRef; it must not outlive the handle.
             /// </summary>
-            public ID3D11Texture1D* pD3D11Texture1D
+            public TerraFX.Interop.DirectX.ID3D11Texture1D* pD3D11Texture1D
             {
                 [MethodImpl(MethodImplOptions.AggressiveInlining)]
-                get => (ID3D11Texture1D*)self.DangerousGetNativeObjectNoAddRef();
+                get => (TerraFX.Interop.DirectX.ID3D11Texture1D*)self.DangerousGetNativeObjectNoAddRef();
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

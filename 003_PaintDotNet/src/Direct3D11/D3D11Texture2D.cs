@@ -12,13 +12,13 @@ namespace PaintDotNet.Direct3D11
     /// Wraps an ID3D11Texture2D pointer, passed to the base class as ID3D11Resource, which the
     /// texture interface derives from.
     /// </summary>
-    [ComObjectRefImpl<ID3D11Texture2D>]
+    [ComObjectRefImpl<TerraFX.Interop.DirectX.ID3D11Texture2D>]
     internal unsafe class D3D11Texture2D
         : D3D11Resource,
           ID3D11Texture2D
     {
-        public D3D11Texture2D(ID3D11Texture2D* pObject)
-            : base((ID3D11Resource*)pObject)
+        public D3D11Texture2D(TerraFX.Interop.DirectX.ID3D11Texture2D* pObject)
+            : base((TerraFX.Interop.DirectX.ID3D11Resource*)pObject)
         {
         }
 
@@ -47,7 +47,7 @@ namespace PaintDotNet.Direct3D11
         /// Always returns a new wrapper; the nullable return type only matches the hiding
         /// signature.
         /// </summary>
-        internal static new D3D11Texture2D? Create(ID3D11Texture2D* pObject)
+        internal static new D3D11Texture2D? Create(TerraFX.Interop.DirectX.ID3D11Texture2D* pObject)
         {
             return new D3D11Texture2D(pObject);
         }
@@ -57,25 +57,25 @@ namespace PaintDotNet.Direct3D11
         /// </summary>
         internal static new D3D11Texture2D? TryCreate(IUnknown* pUnknown)
         {
-            using ComPtr<ID3D11Texture2D> d3d11Texture2D = default;
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11Texture2D> d3d11Texture2D = default;
             // The ComPtr releases its reference at scope exit, so the wrapper needs its own
             // reference.
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Texture2D>(), (void**)d3d11Texture2D.GetAddressOf());
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11Texture2D>(), (void**)d3d11Texture2D.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? Create(d3d11Texture2D.Get())
                 : null;
         }
 
-        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, ID3D11Texture2D* pObject, ObjectRefProxyOptions proxyOptions)
+        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, TerraFX.Interop.DirectX.ID3D11Texture2D* pObject, ObjectRefProxyOptions proxyOptions)
         {
             return new D3D11Texture2DProxy(innerRef, pObject, proxyOptions);
         }
 
         internal static new IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
         {
-            using ComPtr<ID3D11Texture2D> d3d11Texture2D = default;
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Texture2D>(), (void**)d3d11Texture2D.GetAddressOf());
+            using ComPtr<TerraFX.Interop.DirectX.ID3D11Texture2D> d3d11Texture2D = default;
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11Texture2D>(), (void**)d3d11Texture2D.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? CreateProxy(innerRef, d3d11Texture2D.Get(), proxyOptions)
@@ -94,10 +94,10 @@ namespace PaintDotNet.Direct3D11
             /// <summary>
             /// Borrowed pointer with no AddRef; it is valid only while the handle lives.
             /// </summary>
-            public ID3D11Texture2D* pD3D11Texture2D
+            public TerraFX.Interop.DirectX.ID3D11Texture2D* pD3D11Texture2D
             {
                 [MethodImpl(MethodImplOptions.AggressiveInlining)]
-                get => (ID3D11Texture2D*)self.DangerousGetNativeObjectNoAddRef();
+                get => (TerraFX.Interop.DirectX.ID3D11Texture2D*)self.DangerousGetNativeObjectNoAddRef();
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -12,13 +12,13 @@ namespace PaintDotNet.Direct3D11
     /// Wraps an ID3D11Texture3D pointer, passed to the base class as ID3D11Resource, which the
     /// texture interface derives from.
     /// </summary>
-    [ComObjectRefImpl<ID3D11Texture3D>]
+    [ComObjectRefImpl<TerraFX.Interop.DirectX.ID3D11Texture3D>]
     internal unsafe class D3D11Texture3D
         : D3D11Resource,
           ID3D11Texture3D
     {
-        public D3D11Texture3D(ID3D11Texture3D* pObject)
-            : base((ID3D11Resource*)pObject)
+        public D3D11Texture3D(TerraFX.Interop.DirectX.ID3D11Texture3D* pObject)
+            : base((TerraFX.Interop.DirectX.ID3D11Resource*)pObject)
         {
         }
 
@@ -29,7 +29,7 @@ namespace PaintDotNet.Direct3D11
         /// Always returns a new wrapper; the nullable return type only matches the hiding
         /// signature.
         /// </summary>
-        internal static new D3D11Texture3D? Create(ID3D11Texture3D* pObject)
+        internal static new D3D11Texture3D? Create(TerraFX.Interop.DirectX.ID3D11Texture3D* pObject)
         {
             return new D3D11Texture3D(pObject);
         }
@@ -39,25 +39,25 @@ namespace PaintDotNet.Direct3D11
         /// </summary>
         internal static new D3D11Texture3D? TryCreate(IUnknown* pUnknown)
         {
-            using var d3d11Texture3D = default(ComPtr<ID3D11Texture3D>);
+            using var d3d11Texture3D = default(ComPtr<TerraFX.Interop.DirectX.ID3D11Texture3D>);
             // The ComPtr releases its reference at scope exit, so the wrapper needs its own
             // reference.
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Texture3D>(), (void**)d3d11Texture3D.GetAddressOf());
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11Texture3D>(), (void**)d3d11Texture3D.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? Create(d3d11Texture3D.Get())
                 : null;
         }
 
-        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, ID3D11Texture3D* pObject, ObjectRefProxyOptions proxyOptions)
+        internal static new IObjectRefProxy CreateProxy(IObjectRef innerRef, TerraFX.Interop.DirectX.ID3D11Texture3D* pObject, ObjectRefProxyOptions proxyOptions)
         {
             return new D3D11Texture3DProxy(innerRef, pObject, proxyOptions);
         }
 
         internal static new IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
         {
-            using var d3d11Texture3D = default(ComPtr<ID3D11Texture3D>);
-            HResult hr = pUnknown->QueryInterface(__uuidof<ID3D11Texture3D>(), (void**)d3d11Texture3D.GetAddressOf());
+            using var d3d11Texture3D = default(ComPtr<TerraFX.Interop.DirectX.ID3D11Texture3D>);
+            HResult hr = pUnknown->QueryInterface(__uuidof<TerraFX.Interop.DirectX.ID3D11Texture3D>(), (void**)d3d11Texture3D.GetAddressOf());
 
             return hr.SUCCEEDED
                 ? CreateProxy(innerRef, d3d11Texture3D.Get(), proxyOptions)
@@ -76,10 +76,10 @@ namespace PaintDotNet.Direct3D11
             /// <summary>
             /// Borrowed pointer with no AddRef; it must not outlive the handle.
             /// </summary>
-            public ID3D11Texture3D* pD3D11Texture3D
+            public TerraFX.Interop.DirectX.ID3D11Texture3D* pD3D11Texture3D
             {
                 [MethodImpl(MethodImplOptions.AggressiveInlining)]
-                get => (ID3D11Texture3D*)self.DangerousGetNativeObjectNoAddRef();
+                get => (TerraFX.Interop.DirectX.ID3D11Texture3D*)self.DangerousGetNativeObjectNoAddRef();
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -53,7 +53,7 @@ namespace PaintDotNet.DirectWrite
     internal interface IPaintReader
         : IObjectRef
     {
-        (PaintElement element, RectFloat colorBoundBox, PaintAttributes attributes) SetCurrentGlyph(int glyphIndex);
+        (PaintElement element, RectFloat paintBounds, PaintAttributes paintAttributes) SetCurrentGlyph(int glyphIndex);
         void SetTextColor(ColorRgba128Float textColor);
         void SetColorPaletteIndex(int colorPaletteIndex);
         /// <summary>

@@ -3,6 +3,8 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Dxgi.Proxies;
 using PaintDotNet.Interop;
 using PaintDotNet.Utility;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 

@@ -1,5 +1,6 @@
 using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi;
 

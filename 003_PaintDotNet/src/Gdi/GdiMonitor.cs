@@ -1,6 +1,7 @@
 using PaintDotNet.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi;
 

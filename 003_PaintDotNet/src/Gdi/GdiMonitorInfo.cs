@@ -3,6 +3,7 @@ using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
 using PaintDotNet.Runtime;
 using System.Runtime.InteropServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi;
 

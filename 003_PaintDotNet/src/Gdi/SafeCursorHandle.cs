@@ -1,5 +1,6 @@
 using PaintDotNet.Interop;
 using System.Drawing;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi;
 

@@ -1,6 +1,7 @@
 using PaintDotNet.Rendering;
 using System.Runtime.CompilerServices;
 using PaintDotNet.Interop;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi;
 

@@ -1,5 +1,6 @@
 using PaintDotNet.Interop;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi;
 

@@ -1,4 +1,5 @@
 using PaintDotNet.Interop;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Gdi;
 

@@ -7,6 +7,7 @@ using PaintDotNet.Interop;
 using PaintDotNet.Runtime;
 using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.Windows;
+using TerraFX.Interop;
 
 namespace PaintDotNet.Imaging;
 

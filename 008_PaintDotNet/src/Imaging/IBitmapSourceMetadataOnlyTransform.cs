@@ -2,19 +2,9 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;
 
-// Members as forwarded by IBitmapSourceMetadataOnlyTransformProxy.cs.
+// A marker: the members that IBitmapSourceMetadataOnlyTransformProxy.cs forwards are those of
+// IBitmapSourceTransform and IBitmapSource.
 internal interface IBitmapSourceMetadataOnlyTransform
     : IBitmapSource, IBitmapSourceTransform
 {
-    IBitmapSource Source { get; }
-
-    PixelFormat PixelFormat { get; }
-
-    Vector2Double Resolution { get; }
-
-    SizeInt32 Size { get; }
-
-    unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect);
-
-    IPalette GetPalette();
 }

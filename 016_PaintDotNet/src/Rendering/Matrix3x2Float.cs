@@ -305,6 +305,8 @@ public struct Matrix3x2Float
 
     public readonly bool Equals(Matrix3x2Float other) => this == other;
 
+    public readonly bool Equals(in Matrix3x2Float other) => this == other;
+
     public override readonly bool Equals([NotNullWhen(true)] object? obj) => EquatableUtil.Equals(this, obj);
 
     public static bool operator ==(in Matrix3x2Float a, in Matrix3x2Float b) =>

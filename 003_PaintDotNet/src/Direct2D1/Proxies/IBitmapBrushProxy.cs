@@ -1,5 +1,7 @@
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 

@@ -1,3 +1,6 @@
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
+
 namespace PaintDotNet.Direct2D1.Proxies;
 
 /// <summary>

@@ -1,4 +1,6 @@
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 

@@ -1,5 +1,7 @@
 using PaintDotNet.Rendering;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 

@@ -615,8 +615,8 @@ namespace PaintDotNet.DirectWrite.Proxies
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public (
-            PaintElement paintElement, 
-            RectFloat glyphImageBounds, 
+            PaintElement element, 
+            RectFloat paintBounds, 
             PaintAttributes paintAttributes) SetCurrentGlyph(int glyphIndex)
         {
             VerifyNotDisposed();

@@ -28,7 +28,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         /// a scale. The IFont is not wrapped here.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public (int MappedLength, IFont MappedFont, float Scale) MapCharacters(
+        public (int mappedLength, IFont mappedFont, float scale) MapCharacters(
             ITextAnalysisSource analysisSource,
             int textPosition,
             int textLength,
@@ -55,7 +55,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         /// it returns a font face instead of a font.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public (int MappedLength, IFontFace MappedFontFace, float Scale) MapCharacters(
+        public (int mappedLength, IFontFace mappedFontFace, float scale) MapCharacters(
             ITextAnalysisSource analysisSource,
             int textPosition,
             int textLength,

@@ -1,3 +1,5 @@
+using TerraFX.Interop.Windows;
+
 namespace PaintDotNet.Imaging.Proxies;
 
 /// <summary>
