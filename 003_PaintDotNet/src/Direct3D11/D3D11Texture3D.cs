@@ -5,6 +5,7 @@ using System;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
+using HResult = TerraFX.Interop.Windows.HRESULT;
 
 namespace PaintDotNet.Direct3D11
 {
