@@ -120,6 +120,10 @@ public static unsafe partial class Pointers
 
 public static unsafe partial class DirectX
 {
+    /// <summary>CreateDXGIFactory2, from dxgi (dxgi1_3.h).</summary>
+    [DllImport("dxgi", ExactSpelling = true)]
+    public static extern HRESULT CreateDXGIFactory2(uint Flags, Guid* riid, void** ppFactory);
+
     /// <summary>DCompositionCreateDevice3, from dcomp (dcomp.h).</summary>
     [DllImport("dcomp", ExactSpelling = true)]
     public static extern HRESULT DCompositionCreateDevice3(IUnknown* renderingDevice, Guid* iid, void** dcompositionDevice);

@@ -13,6 +13,168 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.DirectX;
 
+/// <summary>The <c>D2D_POINT_2F</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_POINT_2F
+{
+    public float x;
+    public float y;
+}
+
+/// <summary>The <c>D2D1_BEZIER_SEGMENT</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_BEZIER_SEGMENT
+{
+    public D2D_POINT_2F point1;
+    public D2D_POINT_2F point2;
+    public D2D_POINT_2F point3;
+}
+
+/// <summary>The <c>D2D1_QUADRATIC_BEZIER_SEGMENT</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_QUADRATIC_BEZIER_SEGMENT
+{
+    public D2D_POINT_2F point1;
+    public D2D_POINT_2F point2;
+}
+
+/// <summary>The <c>D2D1_ARC_SEGMENT</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_ARC_SEGMENT
+{
+    public D2D_POINT_2F point;
+    public D2D_SIZE_F size;
+    public float rotationAngle;
+    public D2D1_SWEEP_DIRECTION sweepDirection;
+    public D2D1_ARC_SIZE arcSize;
+}
+
+/// <summary>The <c>D2D1_TRIANGLE</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_TRIANGLE
+{
+    public D2D_POINT_2F point1;
+    public D2D_POINT_2F point2;
+    public D2D_POINT_2F point3;
+}
+
+/// <summary>The <c>D2D1_PROPERTY_BINDING</c> struct (d2d1effectauthor.h).</summary>
+public unsafe partial struct D2D1_PROPERTY_BINDING
+{
+    public char* propertyName;
+    public void* setFunction;
+    public void* getFunction;
+}
+
+/// <summary>The <c>DXGI_OUTPUT_DESC</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_OUTPUT_DESC
+{
+    public fixed char DeviceName[32];
+    public RECT DesktopCoordinates;
+    public BOOL AttachedToDesktop;
+    public DXGI_MODE_ROTATION Rotation;
+    public HMONITOR Monitor;
+}
+
+/// <summary>The <c>DXGI_ADAPTER_DESC3</c> struct (dxgi1_6.h).</summary>
+public unsafe partial struct DXGI_ADAPTER_DESC3
+{
+    public fixed char Description[128];
+    public uint VendorId;
+    public uint DeviceId;
+    public uint SubSysId;
+    public uint Revision;
+    public nuint DedicatedVideoMemory;
+    public nuint DedicatedSystemMemory;
+    public nuint SharedSystemMemory;
+    public LUID AdapterLuid;
+    public DXGI_ADAPTER_FLAG3 Flags;
+    public DXGI_GRAPHICS_PREEMPTION_GRANULARITY GraphicsPreemptionGranularity;
+    public DXGI_COMPUTE_PREEMPTION_GRANULARITY ComputePreemptionGranularity;
+}
+
+/// <summary>The <c>DXGI_ADAPTER_DESC2</c> struct (dxgi1_2.h).</summary>
+public unsafe partial struct DXGI_ADAPTER_DESC2
+{
+    public fixed char Description[128];
+    public uint VendorId;
+    public uint DeviceId;
+    public uint SubSysId;
+    public uint Revision;
+    public nuint DedicatedVideoMemory;
+    public nuint DedicatedSystemMemory;
+    public nuint SharedSystemMemory;
+    public LUID AdapterLuid;
+    public uint Flags;
+    public DXGI_GRAPHICS_PREEMPTION_GRANULARITY GraphicsPreemptionGranularity;
+    public DXGI_COMPUTE_PREEMPTION_GRANULARITY ComputePreemptionGranularity;
+}
+
+/// <summary>The <c>DXGI_ADAPTER_DESC1</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_ADAPTER_DESC1
+{
+    public fixed char Description[128];
+    public uint VendorId;
+    public uint DeviceId;
+    public uint SubSysId;
+    public uint Revision;
+    public nuint DedicatedVideoMemory;
+    public nuint DedicatedSystemMemory;
+    public nuint SharedSystemMemory;
+    public LUID AdapterLuid;
+    public uint Flags;
+}
+
+/// <summary>The <c>DXGI_ADAPTER_DESC</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_ADAPTER_DESC
+{
+    public fixed char Description[128];
+    public uint VendorId;
+    public uint DeviceId;
+    public uint SubSysId;
+    public uint Revision;
+    public nuint DedicatedVideoMemory;
+    public nuint DedicatedSystemMemory;
+    public nuint SharedSystemMemory;
+    public LUID AdapterLuid;
+}
+
+/// <summary>The <c>D2D1_ROUNDED_RECT</c> struct (d2d1.h).</summary>
+public unsafe partial struct D2D1_ROUNDED_RECT
+{
+    public D2D_RECT_F rect;
+    public float radiusX;
+    public float radiusY;
+}
+
+/// <summary>The <c>D2D_RECT_F</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_RECT_F
+{
+    public float left;
+    public float top;
+    public float right;
+    public float bottom;
+}
+
+/// <summary>The <c>D2D_RECT_U</c> struct (dcommon.h).</summary>
+public unsafe partial struct D2D_RECT_U
+{
+    public uint left;
+    public uint top;
+    public uint right;
+    public uint bottom;
+}
+
+/// <summary>The <c>DWRITE_FONT_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_FONT_METRICS
+{
+    public ushort designUnitsPerEm;
+    public ushort ascent;
+    public ushort descent;
+    public short lineGap;
+    public ushort capHeight;
+    public ushort xHeight;
+    public short underlinePosition;
+    public ushort underlineThickness;
+    public short strikethroughPosition;
+    public ushort strikethroughThickness;
+}
+
 /// <summary>The <c>D2D_SIZE_F</c> struct (dcommon.h).</summary>
 public unsafe partial struct D2D_SIZE_F
 {
@@ -46,15 +208,6 @@ public unsafe partial struct D2D_POINT_2U
 {
     public uint x;
     public uint y;
-}
-
-/// <summary>The <c>D2D_RECT_U</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_RECT_U
-{
-    public uint left;
-    public uint top;
-    public uint right;
-    public uint bottom;
 }
 
 /// <summary>The <c>D2D_MATRIX_3X2_F</c> struct (dcommon.h).</summary>
@@ -208,30 +361,6 @@ public unsafe partial struct D2D1_RADIAL_GRADIENT_BRUSH_PROPERTIES
 {
     public D2D_POINT_2F center;
     public D2D_POINT_2F gradientOriginOffset;
-    public float radiusX;
-    public float radiusY;
-}
-
-/// <summary>The <c>D2D_POINT_2F</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_POINT_2F
-{
-    public float x;
-    public float y;
-}
-
-/// <summary>The <c>D2D_RECT_F</c> struct (dcommon.h).</summary>
-public unsafe partial struct D2D_RECT_F
-{
-    public float left;
-    public float top;
-    public float right;
-    public float bottom;
-}
-
-/// <summary>The <c>D2D1_ROUNDED_RECT</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_ROUNDED_RECT
-{
-    public D2D_RECT_F rect;
     public float radiusX;
     public float radiusY;
 }
@@ -642,31 +771,6 @@ public unsafe partial struct D2D1_STROKE_STYLE_PROPERTIES1
     public D2D1_STROKE_TRANSFORM_TYPE transformType;
 }
 
-/// <summary>The <c>D2D1_BEZIER_SEGMENT</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_BEZIER_SEGMENT
-{
-    public D2D_POINT_2F point1;
-    public D2D_POINT_2F point2;
-    public D2D_POINT_2F point3;
-}
-
-/// <summary>The <c>D2D1_QUADRATIC_BEZIER_SEGMENT</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_QUADRATIC_BEZIER_SEGMENT
-{
-    public D2D_POINT_2F point1;
-    public D2D_POINT_2F point2;
-}
-
-/// <summary>The <c>D2D1_ARC_SEGMENT</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_ARC_SEGMENT
-{
-    public D2D_POINT_2F point;
-    public D2D_SIZE_F size;
-    public float rotationAngle;
-    public D2D1_SWEEP_DIRECTION sweepDirection;
-    public D2D1_ARC_SIZE arcSize;
-}
-
 /// <summary>The <c>D2D1_INK_BEZIER_SEGMENT</c> struct (d2d1_3.h).</summary>
 public unsafe partial struct D2D1_INK_BEZIER_SEGMENT
 {
@@ -705,14 +809,6 @@ public unsafe partial struct D2D1_HWND_RENDER_TARGET_PROPERTIES
     public HWND hwnd;
     public D2D_SIZE_U pixelSize;
     public D2D1_PRESENT_OPTIONS presentOptions;
-}
-
-/// <summary>The <c>D2D1_TRIANGLE</c> struct (d2d1.h).</summary>
-public unsafe partial struct D2D1_TRIANGLE
-{
-    public D2D_POINT_2F point1;
-    public D2D_POINT_2F point2;
-    public D2D_POINT_2F point3;
 }
 
 /// <summary>The <c>D3D11_BLEND_DESC</c> struct (d3d11.h).</summary>
@@ -783,21 +879,6 @@ public unsafe partial struct D3D11_TEXTURE2D_DESC
     public uint BindFlags;
     public uint CPUAccessFlags;
     public uint MiscFlags;
-}
-
-/// <summary>The <c>DWRITE_FONT_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_FONT_METRICS
-{
-    public ushort designUnitsPerEm;
-    public ushort ascent;
-    public ushort descent;
-    public short lineGap;
-    public ushort capHeight;
-    public ushort xHeight;
-    public short underlinePosition;
-    public ushort underlineThickness;
-    public short strikethroughPosition;
-    public ushort strikethroughThickness;
 }
 
 /// <summary>The <c>DWRITE_UNICODE_RANGE</c> struct (dwrite_1.h).</summary>
@@ -1002,11 +1083,330 @@ public unsafe partial struct DXGI_SURFACE_DESC
     public DXGI_SAMPLE_DESC SampleDesc;
 }
 
-/// <summary>The <c>DXGI_MAPPED_RECT</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_MAPPED_RECT
+/// <summary>The <c>D2D1_EFFECT_INPUT_DESCRIPTION</c> struct (d2d1_1.h).</summary>
+public unsafe partial struct D2D1_EFFECT_INPUT_DESCRIPTION
 {
-    public int Pitch;
-    public byte* pBits;
+    public ID2D1Effect* effect;
+    public uint inputIndex;
+    public D2D_RECT_F inputRectangle;
+}
+
+/// <summary>The <c>D3D11_SUBRESOURCE_DATA</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_SUBRESOURCE_DATA
+{
+    public void* pSysMem;
+    public uint SysMemPitch;
+    public uint SysMemSlicePitch;
+}
+
+/// <summary>The <c>D3D11_TEXTURE1D_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEXTURE1D_DESC
+{
+    public uint Width;
+    public uint MipLevels;
+    public uint ArraySize;
+    public DXGI_FORMAT Format;
+    public D3D11_USAGE Usage;
+    public uint BindFlags;
+    public uint CPUAccessFlags;
+    public uint MiscFlags;
+}
+
+/// <summary>The <c>D3D11_TEXTURE3D_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEXTURE3D_DESC
+{
+    public uint Width;
+    public uint Height;
+    public uint Depth;
+    public uint MipLevels;
+    public DXGI_FORMAT Format;
+    public D3D11_USAGE Usage;
+    public uint BindFlags;
+    public uint CPUAccessFlags;
+    public uint MiscFlags;
+}
+
+/// <summary>The <c>D3D11_SHADER_RESOURCE_VIEW_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_SHADER_RESOURCE_VIEW_DESC
+{
+    public DXGI_FORMAT Format;
+    public D3D_SRV_DIMENSION ViewDimension;
+    public _Anonymous_e__Union Anonymous;
+
+    [UnscopedRef]
+    public ref D3D11_BUFFER_SRV Buffer => ref Anonymous.Buffer;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_SRV Texture1D => ref Anonymous.Texture1D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_ARRAY_SRV Texture1DArray => ref Anonymous.Texture1DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_SRV Texture2D => ref Anonymous.Texture2D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_ARRAY_SRV Texture2DArray => ref Anonymous.Texture2DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2DMS_SRV Texture2DMS => ref Anonymous.Texture2DMS;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2DMS_ARRAY_SRV Texture2DMSArray => ref Anonymous.Texture2DMSArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX3D_SRV Texture3D => ref Anonymous.Texture3D;
+
+    [UnscopedRef]
+    public ref D3D11_TEXCUBE_SRV TextureCube => ref Anonymous.TextureCube;
+
+    [UnscopedRef]
+    public ref D3D11_TEXCUBE_ARRAY_SRV TextureCubeArray => ref Anonymous.TextureCubeArray;
+
+    [UnscopedRef]
+    public ref D3D11_BUFFEREX_SRV BufferEx => ref Anonymous.BufferEx;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct _Anonymous_e__Union
+    {
+        [FieldOffset(0)]
+        public D3D11_BUFFER_SRV Buffer;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_SRV Texture1D;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_ARRAY_SRV Texture1DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_SRV Texture2D;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_ARRAY_SRV Texture2DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2DMS_SRV Texture2DMS;
+        [FieldOffset(0)]
+        public D3D11_TEX2DMS_ARRAY_SRV Texture2DMSArray;
+        [FieldOffset(0)]
+        public D3D11_TEX3D_SRV Texture3D;
+        [FieldOffset(0)]
+        public D3D11_TEXCUBE_SRV TextureCube;
+        [FieldOffset(0)]
+        public D3D11_TEXCUBE_ARRAY_SRV TextureCubeArray;
+        [FieldOffset(0)]
+        public D3D11_BUFFEREX_SRV BufferEx;
+    }
+}
+
+/// <summary>The <c>D3D11_UNORDERED_ACCESS_VIEW_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_UNORDERED_ACCESS_VIEW_DESC
+{
+    public DXGI_FORMAT Format;
+    public D3D11_UAV_DIMENSION ViewDimension;
+    public _Anonymous_e__Union Anonymous;
+
+    [UnscopedRef]
+    public ref D3D11_BUFFER_UAV Buffer => ref Anonymous.Buffer;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_UAV Texture1D => ref Anonymous.Texture1D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_ARRAY_UAV Texture1DArray => ref Anonymous.Texture1DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_UAV Texture2D => ref Anonymous.Texture2D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_ARRAY_UAV Texture2DArray => ref Anonymous.Texture2DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX3D_UAV Texture3D => ref Anonymous.Texture3D;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct _Anonymous_e__Union
+    {
+        [FieldOffset(0)]
+        public D3D11_BUFFER_UAV Buffer;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_UAV Texture1D;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_ARRAY_UAV Texture1DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_UAV Texture2D;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_ARRAY_UAV Texture2DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX3D_UAV Texture3D;
+    }
+}
+
+/// <summary>The <c>D3D11_RENDER_TARGET_VIEW_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_RENDER_TARGET_VIEW_DESC
+{
+    public DXGI_FORMAT Format;
+    public D3D11_RTV_DIMENSION ViewDimension;
+    public _Anonymous_e__Union Anonymous;
+
+    [UnscopedRef]
+    public ref D3D11_BUFFER_RTV Buffer => ref Anonymous.Buffer;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_RTV Texture1D => ref Anonymous.Texture1D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_ARRAY_RTV Texture1DArray => ref Anonymous.Texture1DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_RTV Texture2D => ref Anonymous.Texture2D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_ARRAY_RTV Texture2DArray => ref Anonymous.Texture2DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2DMS_RTV Texture2DMS => ref Anonymous.Texture2DMS;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2DMS_ARRAY_RTV Texture2DMSArray => ref Anonymous.Texture2DMSArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX3D_RTV Texture3D => ref Anonymous.Texture3D;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct _Anonymous_e__Union
+    {
+        [FieldOffset(0)]
+        public D3D11_BUFFER_RTV Buffer;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_RTV Texture1D;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_ARRAY_RTV Texture1DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_RTV Texture2D;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_ARRAY_RTV Texture2DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2DMS_RTV Texture2DMS;
+        [FieldOffset(0)]
+        public D3D11_TEX2DMS_ARRAY_RTV Texture2DMSArray;
+        [FieldOffset(0)]
+        public D3D11_TEX3D_RTV Texture3D;
+    }
+}
+
+/// <summary>The <c>D3D11_DEPTH_STENCIL_VIEW_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_DEPTH_STENCIL_VIEW_DESC
+{
+    public DXGI_FORMAT Format;
+    public D3D11_DSV_DIMENSION ViewDimension;
+    public uint Flags;
+    public _Anonymous_e__Union Anonymous;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_DSV Texture1D => ref Anonymous.Texture1D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX1D_ARRAY_DSV Texture1DArray => ref Anonymous.Texture1DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_DSV Texture2D => ref Anonymous.Texture2D;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2D_ARRAY_DSV Texture2DArray => ref Anonymous.Texture2DArray;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2DMS_DSV Texture2DMS => ref Anonymous.Texture2DMS;
+
+    [UnscopedRef]
+    public ref D3D11_TEX2DMS_ARRAY_DSV Texture2DMSArray => ref Anonymous.Texture2DMSArray;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct _Anonymous_e__Union
+    {
+        [FieldOffset(0)]
+        public D3D11_TEX1D_DSV Texture1D;
+        [FieldOffset(0)]
+        public D3D11_TEX1D_ARRAY_DSV Texture1DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_DSV Texture2D;
+        [FieldOffset(0)]
+        public D3D11_TEX2D_ARRAY_DSV Texture2DArray;
+        [FieldOffset(0)]
+        public D3D11_TEX2DMS_DSV Texture2DMS;
+        [FieldOffset(0)]
+        public D3D11_TEX2DMS_ARRAY_DSV Texture2DMSArray;
+    }
+}
+
+/// <summary>The <c>D3D11_INPUT_ELEMENT_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_INPUT_ELEMENT_DESC
+{
+    public sbyte* SemanticName;
+    public uint SemanticIndex;
+    public DXGI_FORMAT Format;
+    public uint InputSlot;
+    public uint AlignedByteOffset;
+    public D3D11_INPUT_CLASSIFICATION InputSlotClass;
+    public uint InstanceDataStepRate;
+}
+
+/// <summary>The <c>D3D11_DEPTH_STENCIL_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_DEPTH_STENCIL_DESC
+{
+    public BOOL DepthEnable;
+    public D3D11_DEPTH_WRITE_MASK DepthWriteMask;
+    public D3D11_COMPARISON_FUNC DepthFunc;
+    public BOOL StencilEnable;
+    public byte StencilReadMask;
+    public byte StencilWriteMask;
+    public D3D11_DEPTH_STENCILOP_DESC FrontFace;
+    public D3D11_DEPTH_STENCILOP_DESC BackFace;
+}
+
+/// <summary>The <c>D3D11_RASTERIZER_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_RASTERIZER_DESC
+{
+    public D3D11_FILL_MODE FillMode;
+    public D3D11_CULL_MODE CullMode;
+    public BOOL FrontCounterClockwise;
+    public int DepthBias;
+    public float DepthBiasClamp;
+    public float SlopeScaledDepthBias;
+    public BOOL DepthClipEnable;
+    public BOOL ScissorEnable;
+    public BOOL MultisampleEnable;
+    public BOOL AntialiasedLineEnable;
+}
+
+/// <summary>The <c>D3D11_SAMPLER_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_SAMPLER_DESC
+{
+    public D3D11_FILTER Filter;
+    public D3D11_TEXTURE_ADDRESS_MODE AddressU;
+    public D3D11_TEXTURE_ADDRESS_MODE AddressV;
+    public D3D11_TEXTURE_ADDRESS_MODE AddressW;
+    public float MipLODBias;
+    public uint MaxAnisotropy;
+    public D3D11_COMPARISON_FUNC ComparisonFunc;
+    public fixed float BorderColor[4];
+    public float MinLOD;
+    public float MaxLOD;
+}
+
+/// <summary>The <c>DWRITE_MATRIX</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_MATRIX
+{
+    public float m11;
+    public float m12;
+    public float m21;
+    public float m22;
+    public float dx;
+    public float dy;
+}
+
+/// <summary>The <c>DWRITE_INLINE_OBJECT_METRICS</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_INLINE_OBJECT_METRICS
+{
+    public float width;
+    public float height;
+    public float baseline;
+    public BOOL supportsSideways;
 }
 
 /// <summary>The <c>DWRITE_TEXT_RANGE</c> struct (dwrite.h).</summary>
@@ -1099,18 +1499,58 @@ public unsafe partial struct DWRITE_HIT_TEST_METRICS
     public BOOL isTrimmed;
 }
 
-/// <summary>The <c>D2D1_EFFECT_INPUT_DESCRIPTION</c> struct (d2d1_1.h).</summary>
-public unsafe partial struct D2D1_EFFECT_INPUT_DESCRIPTION
+/// <summary>The <c>DWRITE_FONT_FEATURE</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_FONT_FEATURE
 {
-    public ID2D1Effect* effect;
-    public uint inputIndex;
-    public D2D_RECT_F inputRectangle;
+    public DWRITE_FONT_FEATURE_TAG nameTag;
+    public uint parameter;
 }
 
 /// <summary>The <c>DXGI_SHARED_RESOURCE</c> struct (dxgi.h).</summary>
 public unsafe partial struct DXGI_SHARED_RESOURCE
 {
     public HANDLE Handle;
+}
+
+/// <summary>The <c>DXGI_MAPPED_RECT</c> struct (dxgi.h).</summary>
+public unsafe partial struct DXGI_MAPPED_RECT
+{
+    public int Pitch;
+    public byte* pBits;
+}
+
+/// <summary>The <c>DXGI_PRESENT_PARAMETERS</c> struct (dxgi1_2.h).</summary>
+public unsafe partial struct DXGI_PRESENT_PARAMETERS
+{
+    public uint DirtyRectsCount;
+    public RECT* pDirtyRects;
+    public RECT* pScrollRect;
+    public POINT* pScrollOffset;
+}
+
+/// <summary>The <c>DWRITE_UNDERLINE</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_UNDERLINE
+{
+    public float width;
+    public float thickness;
+    public float offset;
+    public float runHeight;
+    public DWRITE_READING_DIRECTION readingDirection;
+    public DWRITE_FLOW_DIRECTION flowDirection;
+    public char* localeName;
+    public DWRITE_MEASURING_MODE measuringMode;
+}
+
+/// <summary>The <c>DWRITE_STRIKETHROUGH</c> struct (dwrite.h).</summary>
+public unsafe partial struct DWRITE_STRIKETHROUGH
+{
+    public float width;
+    public float thickness;
+    public float offset;
+    public DWRITE_READING_DIRECTION readingDirection;
+    public DWRITE_FLOW_DIRECTION flowDirection;
+    public char* localeName;
+    public DWRITE_MEASURING_MODE measuringMode;
 }
 
 /// <summary>The <c>D2D1_INPUT_ELEMENT_DESC</c> struct (d2d1effectauthor.h).</summary>
@@ -1121,28 +1561,6 @@ public unsafe partial struct D2D1_INPUT_ELEMENT_DESC
     public DXGI_FORMAT format;
     public uint inputSlot;
     public uint alignedByteOffset;
-}
-
-/// <summary>The <c>D2D1_PROPERTY_BINDING</c> struct (d2d1effectauthor.h).</summary>
-public unsafe partial struct D2D1_PROPERTY_BINDING
-{
-    public char* propertyName;
-    public void* setFunction;
-    public void* getFunction;
-}
-
-/// <summary>The <c>DXGI_ADAPTER_DESC</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_ADAPTER_DESC
-{
-    public fixed char Description[128];
-    public uint VendorId;
-    public uint DeviceId;
-    public uint SubSysId;
-    public uint Revision;
-    public nuint DedicatedVideoMemory;
-    public nuint DedicatedSystemMemory;
-    public nuint SharedSystemMemory;
-    public LUID AdapterLuid;
 }
 
 /// <summary>The <c>D3D11_RENDER_TARGET_BLEND_DESC</c> struct (d3d11.h).</summary>
@@ -1158,309 +1576,11 @@ public unsafe partial struct D3D11_RENDER_TARGET_BLEND_DESC
     public byte RenderTargetWriteMask;
 }
 
-/// <summary>The <c>D3D11_DEPTH_STENCIL_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_DEPTH_STENCIL_DESC
-{
-    public BOOL DepthEnable;
-    public D3D11_DEPTH_WRITE_MASK DepthWriteMask;
-    public D3D11_COMPARISON_FUNC DepthFunc;
-    public BOOL StencilEnable;
-    public byte StencilReadMask;
-    public byte StencilWriteMask;
-    public D3D11_DEPTH_STENCILOP_DESC FrontFace;
-    public D3D11_DEPTH_STENCILOP_DESC BackFace;
-}
-
-/// <summary>The <c>D3D11_DEPTH_STENCIL_VIEW_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_DEPTH_STENCIL_VIEW_DESC
-{
-    public DXGI_FORMAT Format;
-    public D3D11_DSV_DIMENSION ViewDimension;
-    public uint Flags;
-    public _Anonymous_e__Union Anonymous;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_DSV Texture1D => ref Anonymous.Texture1D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_ARRAY_DSV Texture1DArray => ref Anonymous.Texture1DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_DSV Texture2D => ref Anonymous.Texture2D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_ARRAY_DSV Texture2DArray => ref Anonymous.Texture2DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2DMS_DSV Texture2DMS => ref Anonymous.Texture2DMS;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2DMS_ARRAY_DSV Texture2DMSArray => ref Anonymous.Texture2DMSArray;
-
-    [StructLayout(LayoutKind.Explicit)]
-    public unsafe partial struct _Anonymous_e__Union
-    {
-        [FieldOffset(0)]
-        public D3D11_TEX1D_DSV Texture1D;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_ARRAY_DSV Texture1DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_DSV Texture2D;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_ARRAY_DSV Texture2DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2DMS_DSV Texture2DMS;
-        [FieldOffset(0)]
-        public D3D11_TEX2DMS_ARRAY_DSV Texture2DMSArray;
-    }
-}
-
-/// <summary>The <c>D3D11_SHADER_RESOURCE_VIEW_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_SHADER_RESOURCE_VIEW_DESC
-{
-    public DXGI_FORMAT Format;
-    public D3D_SRV_DIMENSION ViewDimension;
-    public _Anonymous_e__Union Anonymous;
-
-    [UnscopedRef]
-    public ref D3D11_BUFFER_SRV Buffer => ref Anonymous.Buffer;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_SRV Texture1D => ref Anonymous.Texture1D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_ARRAY_SRV Texture1DArray => ref Anonymous.Texture1DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_SRV Texture2D => ref Anonymous.Texture2D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_ARRAY_SRV Texture2DArray => ref Anonymous.Texture2DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2DMS_SRV Texture2DMS => ref Anonymous.Texture2DMS;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2DMS_ARRAY_SRV Texture2DMSArray => ref Anonymous.Texture2DMSArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX3D_SRV Texture3D => ref Anonymous.Texture3D;
-
-    [UnscopedRef]
-    public ref D3D11_TEXCUBE_SRV TextureCube => ref Anonymous.TextureCube;
-
-    [UnscopedRef]
-    public ref D3D11_TEXCUBE_ARRAY_SRV TextureCubeArray => ref Anonymous.TextureCubeArray;
-
-    [UnscopedRef]
-    public ref D3D11_BUFFEREX_SRV BufferEx => ref Anonymous.BufferEx;
-
-    [StructLayout(LayoutKind.Explicit)]
-    public unsafe partial struct _Anonymous_e__Union
-    {
-        [FieldOffset(0)]
-        public D3D11_BUFFER_SRV Buffer;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_SRV Texture1D;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_ARRAY_SRV Texture1DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_SRV Texture2D;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_ARRAY_SRV Texture2DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2DMS_SRV Texture2DMS;
-        [FieldOffset(0)]
-        public D3D11_TEX2DMS_ARRAY_SRV Texture2DMSArray;
-        [FieldOffset(0)]
-        public D3D11_TEX3D_SRV Texture3D;
-        [FieldOffset(0)]
-        public D3D11_TEXCUBE_SRV TextureCube;
-        [FieldOffset(0)]
-        public D3D11_TEXCUBE_ARRAY_SRV TextureCubeArray;
-        [FieldOffset(0)]
-        public D3D11_BUFFEREX_SRV BufferEx;
-    }
-}
-
-/// <summary>The <c>D3D11_SAMPLER_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_SAMPLER_DESC
-{
-    public D3D11_FILTER Filter;
-    public D3D11_TEXTURE_ADDRESS_MODE AddressU;
-    public D3D11_TEXTURE_ADDRESS_MODE AddressV;
-    public D3D11_TEXTURE_ADDRESS_MODE AddressW;
-    public float MipLODBias;
-    public uint MaxAnisotropy;
-    public D3D11_COMPARISON_FUNC ComparisonFunc;
-    public fixed float BorderColor[4];
-    public float MinLOD;
-    public float MaxLOD;
-}
-
-/// <summary>The <c>D3D11_UNORDERED_ACCESS_VIEW_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_UNORDERED_ACCESS_VIEW_DESC
-{
-    public DXGI_FORMAT Format;
-    public D3D11_UAV_DIMENSION ViewDimension;
-    public _Anonymous_e__Union Anonymous;
-
-    [UnscopedRef]
-    public ref D3D11_BUFFER_UAV Buffer => ref Anonymous.Buffer;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_UAV Texture1D => ref Anonymous.Texture1D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_ARRAY_UAV Texture1DArray => ref Anonymous.Texture1DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_UAV Texture2D => ref Anonymous.Texture2D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_ARRAY_UAV Texture2DArray => ref Anonymous.Texture2DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX3D_UAV Texture3D => ref Anonymous.Texture3D;
-
-    [StructLayout(LayoutKind.Explicit)]
-    public unsafe partial struct _Anonymous_e__Union
-    {
-        [FieldOffset(0)]
-        public D3D11_BUFFER_UAV Buffer;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_UAV Texture1D;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_ARRAY_UAV Texture1DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_UAV Texture2D;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_ARRAY_UAV Texture2DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX3D_UAV Texture3D;
-    }
-}
-
-/// <summary>The <c>D3D11_RASTERIZER_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_RASTERIZER_DESC
-{
-    public D3D11_FILL_MODE FillMode;
-    public D3D11_CULL_MODE CullMode;
-    public BOOL FrontCounterClockwise;
-    public int DepthBias;
-    public float DepthBiasClamp;
-    public float SlopeScaledDepthBias;
-    public BOOL DepthClipEnable;
-    public BOOL ScissorEnable;
-    public BOOL MultisampleEnable;
-    public BOOL AntialiasedLineEnable;
-}
-
-/// <summary>The <c>D3D11_RENDER_TARGET_VIEW_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_RENDER_TARGET_VIEW_DESC
-{
-    public DXGI_FORMAT Format;
-    public D3D11_RTV_DIMENSION ViewDimension;
-    public _Anonymous_e__Union Anonymous;
-
-    [UnscopedRef]
-    public ref D3D11_BUFFER_RTV Buffer => ref Anonymous.Buffer;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_RTV Texture1D => ref Anonymous.Texture1D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX1D_ARRAY_RTV Texture1DArray => ref Anonymous.Texture1DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_RTV Texture2D => ref Anonymous.Texture2D;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2D_ARRAY_RTV Texture2DArray => ref Anonymous.Texture2DArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2DMS_RTV Texture2DMS => ref Anonymous.Texture2DMS;
-
-    [UnscopedRef]
-    public ref D3D11_TEX2DMS_ARRAY_RTV Texture2DMSArray => ref Anonymous.Texture2DMSArray;
-
-    [UnscopedRef]
-    public ref D3D11_TEX3D_RTV Texture3D => ref Anonymous.Texture3D;
-
-    [StructLayout(LayoutKind.Explicit)]
-    public unsafe partial struct _Anonymous_e__Union
-    {
-        [FieldOffset(0)]
-        public D3D11_BUFFER_RTV Buffer;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_RTV Texture1D;
-        [FieldOffset(0)]
-        public D3D11_TEX1D_ARRAY_RTV Texture1DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_RTV Texture2D;
-        [FieldOffset(0)]
-        public D3D11_TEX2D_ARRAY_RTV Texture2DArray;
-        [FieldOffset(0)]
-        public D3D11_TEX2DMS_RTV Texture2DMS;
-        [FieldOffset(0)]
-        public D3D11_TEX2DMS_ARRAY_RTV Texture2DMSArray;
-        [FieldOffset(0)]
-        public D3D11_TEX3D_RTV Texture3D;
-    }
-}
-
-/// <summary>The <c>D3D11_TEXTURE1D_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEXTURE1D_DESC
-{
-    public uint Width;
-    public uint MipLevels;
-    public uint ArraySize;
-    public DXGI_FORMAT Format;
-    public D3D11_USAGE Usage;
-    public uint BindFlags;
-    public uint CPUAccessFlags;
-    public uint MiscFlags;
-}
-
 /// <summary>The <c>DXGI_SAMPLE_DESC</c> struct (dxgicommon.h).</summary>
 public unsafe partial struct DXGI_SAMPLE_DESC
 {
     public uint Count;
     public uint Quality;
-}
-
-/// <summary>The <c>D3D11_TEXTURE3D_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEXTURE3D_DESC
-{
-    public uint Width;
-    public uint Height;
-    public uint Depth;
-    public uint MipLevels;
-    public DXGI_FORMAT Format;
-    public D3D11_USAGE Usage;
-    public uint BindFlags;
-    public uint CPUAccessFlags;
-    public uint MiscFlags;
-}
-
-/// <summary>The <c>D3D11_SUBRESOURCE_DATA</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_SUBRESOURCE_DATA
-{
-    public void* pSysMem;
-    public uint SysMemPitch;
-    public uint SysMemSlicePitch;
-}
-
-/// <summary>The <c>D3D11_INPUT_ELEMENT_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_INPUT_ELEMENT_DESC
-{
-    public sbyte* SemanticName;
-    public uint SemanticIndex;
-    public DXGI_FORMAT Format;
-    public uint InputSlot;
-    public uint AlignedByteOffset;
-    public D3D11_INPUT_CLASSIFICATION InputSlotClass;
-    public uint InstanceDataStepRate;
 }
 
 /// <summary>The <c>D2D_VECTOR_4F</c> struct (dcommon.h).</summary>
@@ -1477,17 +1597,6 @@ public unsafe partial struct D2D_VECTOR_2F
 {
     public float x;
     public float y;
-}
-
-/// <summary>The <c>DWRITE_MATRIX</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_MATRIX
-{
-    public float m11;
-    public float m12;
-    public float m21;
-    public float m22;
-    public float dx;
-    public float dy;
 }
 
 /// <summary>The <c>DWRITE_FONT_AXIS_VALUE</c> struct (dwrite_3.h).</summary>
@@ -1539,15 +1648,6 @@ public unsafe partial struct DWRITE_GLYPH_IMAGE_DATA
     public POINT verticalBottomOrigin;
 }
 
-/// <summary>The <c>DWRITE_INLINE_OBJECT_METRICS</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_INLINE_OBJECT_METRICS
-{
-    public float width;
-    public float height;
-    public float baseline;
-    public BOOL supportsSideways;
-}
-
 /// <summary>The <c>DWRITE_TEXT_METRICS1</c> struct (dwrite_2.h).</summary>
 public unsafe partial struct DWRITE_TEXT_METRICS1
 {
@@ -1576,78 +1676,12 @@ public unsafe partial struct DWRITE_LINE_METRICS1
     public float leadingAfter;
 }
 
-/// <summary>The <c>DWRITE_UNDERLINE</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_UNDERLINE
-{
-    public float width;
-    public float thickness;
-    public float offset;
-    public float runHeight;
-    public DWRITE_READING_DIRECTION readingDirection;
-    public DWRITE_FLOW_DIRECTION flowDirection;
-    public char* localeName;
-    public DWRITE_MEASURING_MODE measuringMode;
-}
-
-/// <summary>The <c>DWRITE_STRIKETHROUGH</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_STRIKETHROUGH
-{
-    public float width;
-    public float thickness;
-    public float offset;
-    public DWRITE_READING_DIRECTION readingDirection;
-    public DWRITE_FLOW_DIRECTION flowDirection;
-    public char* localeName;
-    public DWRITE_MEASURING_MODE measuringMode;
-}
-
-/// <summary>The <c>DWRITE_FONT_FEATURE</c> struct (dwrite.h).</summary>
-public unsafe partial struct DWRITE_FONT_FEATURE
-{
-    public DWRITE_FONT_FEATURE_TAG nameTag;
-    public uint parameter;
-}
-
 /// <summary>The <c>DWRITE_FONT_PROPERTY</c> struct (dwrite_3.h).</summary>
 public unsafe partial struct DWRITE_FONT_PROPERTY
 {
     public DWRITE_FONT_PROPERTY_ID propertyId;
     public char* propertyValue;
     public char* localeName;
-}
-
-/// <summary>The <c>DXGI_ADAPTER_DESC1</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_ADAPTER_DESC1
-{
-    public fixed char Description[128];
-    public uint VendorId;
-    public uint DeviceId;
-    public uint SubSysId;
-    public uint Revision;
-    public nuint DedicatedVideoMemory;
-    public nuint DedicatedSystemMemory;
-    public nuint SharedSystemMemory;
-    public LUID AdapterLuid;
-    public uint Flags;
-}
-
-/// <summary>The <c>DXGI_OUTPUT_DESC</c> struct (dxgi.h).</summary>
-public unsafe partial struct DXGI_OUTPUT_DESC
-{
-    public fixed char DeviceName[32];
-    public RECT DesktopCoordinates;
-    public BOOL AttachedToDesktop;
-    public DXGI_MODE_ROTATION Rotation;
-    public HMONITOR Monitor;
-}
-
-/// <summary>The <c>DXGI_PRESENT_PARAMETERS</c> struct (dxgi1_2.h).</summary>
-public unsafe partial struct DXGI_PRESENT_PARAMETERS
-{
-    public uint DirtyRectsCount;
-    public RECT* pDirtyRects;
-    public RECT* pScrollRect;
-    public POINT* pScrollOffset;
 }
 
 /// <summary>The <c>DXGI_RATIONAL</c> struct (dxgicommon.h).</summary>
@@ -1674,69 +1708,6 @@ public unsafe partial struct DXGI_OUTPUT_DESC1
     public float MinLuminance;
     public float MaxLuminance;
     public float MaxFullFrameLuminance;
-}
-
-/// <summary>The <c>D3D11_DEPTH_STENCILOP_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_DEPTH_STENCILOP_DESC
-{
-    public D3D11_STENCIL_OP StencilFailOp;
-    public D3D11_STENCIL_OP StencilDepthFailOp;
-    public D3D11_STENCIL_OP StencilPassOp;
-    public D3D11_COMPARISON_FUNC StencilFunc;
-}
-
-/// <summary>The <c>D3D11_TEX1D_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX1D_DSV
-{
-    public uint MipSlice;
-}
-
-/// <summary>The <c>D3D11_TEX1D_ARRAY_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX1D_ARRAY_DSV
-{
-    public uint MipSlice;
-    public uint FirstArraySlice;
-    public uint ArraySize;
-}
-
-/// <summary>The <c>D3D11_TEX2D_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2D_DSV
-{
-    public uint MipSlice;
-}
-
-/// <summary>The <c>D3D11_TEX2D_ARRAY_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2D_ARRAY_DSV
-{
-    public uint MipSlice;
-    public uint FirstArraySlice;
-    public uint ArraySize;
-}
-
-/// <summary>The <c>D3D11_TEX2DMS_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2DMS_DSV
-{
-    public uint UnusedField_NothingToDefine;
-}
-
-/// <summary>The <c>D3D11_TEX2DMS_ARRAY_DSV</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_TEX2DMS_ARRAY_DSV
-{
-    public uint FirstArraySlice;
-    public uint ArraySize;
-}
-
-/// <summary>The <c>D3D11_CLASS_INSTANCE_DESC</c> struct (d3d11.h).</summary>
-public unsafe partial struct D3D11_CLASS_INSTANCE_DESC
-{
-    public uint InstanceId;
-    public uint InstanceIndex;
-    public uint TypeId;
-    public uint ConstantBuffer;
-    public uint BaseConstantBufferOffset;
-    public uint BaseTexture;
-    public uint BaseSampler;
-    public BOOL Created;
 }
 
 /// <summary>The <c>D3D11_BUFFER_SRV</c> struct (d3d11.h).</summary>
@@ -1980,4 +1951,67 @@ public unsafe partial struct D3D11_TEX3D_RTV
     public uint MipSlice;
     public uint FirstWSlice;
     public uint WSize;
+}
+
+/// <summary>The <c>D3D11_TEX1D_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX1D_DSV
+{
+    public uint MipSlice;
+}
+
+/// <summary>The <c>D3D11_TEX1D_ARRAY_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX1D_ARRAY_DSV
+{
+    public uint MipSlice;
+    public uint FirstArraySlice;
+    public uint ArraySize;
+}
+
+/// <summary>The <c>D3D11_TEX2D_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2D_DSV
+{
+    public uint MipSlice;
+}
+
+/// <summary>The <c>D3D11_TEX2D_ARRAY_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2D_ARRAY_DSV
+{
+    public uint MipSlice;
+    public uint FirstArraySlice;
+    public uint ArraySize;
+}
+
+/// <summary>The <c>D3D11_TEX2DMS_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2DMS_DSV
+{
+    public uint UnusedField_NothingToDefine;
+}
+
+/// <summary>The <c>D3D11_TEX2DMS_ARRAY_DSV</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_TEX2DMS_ARRAY_DSV
+{
+    public uint FirstArraySlice;
+    public uint ArraySize;
+}
+
+/// <summary>The <c>D3D11_DEPTH_STENCILOP_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_DEPTH_STENCILOP_DESC
+{
+    public D3D11_STENCIL_OP StencilFailOp;
+    public D3D11_STENCIL_OP StencilDepthFailOp;
+    public D3D11_STENCIL_OP StencilPassOp;
+    public D3D11_COMPARISON_FUNC StencilFunc;
+}
+
+/// <summary>The <c>D3D11_CLASS_INSTANCE_DESC</c> struct (d3d11.h).</summary>
+public unsafe partial struct D3D11_CLASS_INSTANCE_DESC
+{
+    public uint InstanceId;
+    public uint InstanceIndex;
+    public uint TypeId;
+    public uint ConstantBuffer;
+    public uint BaseConstantBufferOffset;
+    public uint BaseTexture;
+    public uint BaseSampler;
+    public BOOL Created;
 }

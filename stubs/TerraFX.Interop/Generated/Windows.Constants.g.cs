@@ -936,72 +936,12 @@ public static unsafe partial class IDC
 
 public static unsafe partial class IID
 {
-    public static ref readonly Guid IID_IUnknown
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IUIAnimationInterpolator
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xBA, 0xCB, 0x15, 0x78, 0xF7, 0xDD, 0x8C, 0x47, 0xA4, 0x6C, 0x7B, 0x6C, 0x73, 0x8B, 0x79, 0x78];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationManagerEventHandler
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xED, 0x21, 0x33, 0x78, 0xA3, 0x78, 0x66, 0x43, 0xB5, 0x74, 0x6A, 0xF6, 0x07, 0xA6, 0x47, 0x88];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationStoryboardEventHandler
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x08, 0x90, 0x5C, 0x3D, 0x7C, 0xEC, 0x64, 0x43, 0x9F, 0x8A, 0x9A, 0xF3, 0xC5, 0x8C, 0xBA, 0xE6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationStoryboard
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x8F, 0x12, 0xFF, 0xA8, 0xF9, 0x9B, 0xF1, 0x4A, 0x9E, 0x67, 0xE5, 0xE4, 0x10, 0xDE, 0xFB, 0x84];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationManager
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6C, 0x89, 0x69, 0x91, 0x8D, 0xAC, 0x7D, 0x4E, 0x94, 0xE5, 0x67, 0xFA, 0x4D, 0xC2, 0xF2, 0xE8];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationTimer
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD1, 0xFA, 0x0E, 0x6B, 0x53, 0xA0, 0xD6, 0x41, 0x90, 0x85, 0x33, 0xA6, 0x89, 0x14, 0x46, 0x65];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1036,6 +976,36 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IUIAnimationManager
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6C, 0x89, 0x69, 0x91, 0x8D, 0xAC, 0x7D, 0x4E, 0x94, 0xE5, 0x67, 0xFA, 0x4D, 0xC2, 0xF2, 0xE8];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationStoryboard
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x8F, 0x12, 0xFF, 0xA8, 0xF9, 0x9B, 0xF1, 0x4A, 0x9E, 0x67, 0xE5, 0xE4, 0x10, 0xDE, 0xFB, 0x84];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationTimer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD1, 0xFA, 0x0E, 0x6B, 0x53, 0xA0, 0xD6, 0x41, 0x90, 0x85, 0x33, 0xA6, 0x89, 0x14, 0x46, 0x65];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IUIAnimationVariable
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1046,22 +1016,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IUIAnimationVariableChangeHandler
+    public static ref readonly Guid IID_IUnknown
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xBA, 0xB7, 0x58, 0x63, 0xD2, 0x87, 0xD5, 0x42, 0xBF, 0x71, 0x82, 0xE9, 0x19, 0xDD, 0x58, 0x62];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IUIAnimationVariableIntegerChangeHandler
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x50, 0x15, 0x3E, 0xBB, 0x6E, 0x35, 0xB0, 0x44, 0x99, 0xDA, 0x85, 0xAC, 0x60, 0x17, 0x86, 0x5E];
+            ReadOnlySpan<byte> data = [0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1086,26 +1046,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IErrorLog
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x40, 0xCA, 0x27, 0x31, 0x6E, 0x44, 0xCE, 0x11, 0x81, 0x35, 0x00, 0xAA, 0x00, 0x4B, 0xB8, 0x51];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IStream
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0C, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IEnumString
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1116,92 +1056,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IWICBitmapSource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x20, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICImagingFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA9, 0xC8, 0x5E, 0xEC, 0x95, 0xC3, 0x14, 0x43, 0x9C, 0x77, 0x54, 0xD7, 0xA9, 0x35, 0xFF, 0x70];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IPrintDocumentPackageTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC4, 0xFE, 0x8E, 0x1B, 0x19, 0x30, 0x27, 0x4C, 0x96, 0x4E, 0x36, 0x72, 0x02, 0x15, 0x69, 0x06];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICColorContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x02, 0x3A, 0x61, 0x3C, 0xB2, 0x34, 0xEA, 0x44, 0x9A, 0x7C, 0x45, 0xAE, 0xA9, 0xC6, 0xFD, 0x6D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmapLock
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x23, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmap
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x21, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IFont
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x02, 0xE0, 0xF6, 0xBE, 0x74, 0xA8, 0x1A, 0x10, 0x8B, 0xBA, 0x00, 0xAA, 0x00, 0x30, 0x0C, 0xAB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IWICBitmapCodecInfo
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xC4, 0x44, 0x7A, 0xE8, 0x6E, 0xB7, 0x47, 0x4C, 0x8B, 0x09, 0x29, 0x8E, 0xB1, 0x2A, 0x27, 0x14];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICComponentInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0A, 0x3F, 0xBC, 0x23, 0x8B, 0x69, 0x57, 0x43, 0x88, 0x6B, 0xF2, 0x4D, 0x50, 0x67, 0x13, 0x34];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1226,32 +1086,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IWICPalette
+    public static ref readonly Guid IID_IWICBitmapEncoder
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x40, 0x00, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICMetadataQueryReader
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x68, 0x96, 0x98, 0x30, 0xC9, 0xE1, 0x97, 0x45, 0xB3, 0x95, 0x45, 0x8E, 0xED, 0xB8, 0x08, 0xDF];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICBitmapFrameDecode
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x1B, 0x81, 0x16, 0x3B, 0x43, 0x6A, 0xC9, 0x4E, 0xA8, 0x13, 0x3D, 0x93, 0x0C, 0x13, 0xB9, 0x40];
+            ReadOnlySpan<byte> data = [0x03, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1266,16 +1106,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IWICBitmapEncoder
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x03, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IWICBitmapFrameEncode
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1286,32 +1116,52 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IWICMetadataQueryWriter
+    public static ref readonly Guid IID_IWICFastMetadataEncoder
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x1A, 0x79, 0x21, 0xA7, 0xEF, 0x0D, 0x06, 0x4D, 0xBD, 0x91, 0x21, 0x18, 0xBF, 0x1D, 0xB1, 0x0B];
+            ReadOnlySpan<byte> data = [0x09, 0x2C, 0x4E, 0xB8, 0xC9, 0x78, 0xC4, 0x4A, 0x8B, 0xD3, 0x52, 0x4A, 0xE1, 0x66, 0x3A, 0x2F];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IWICDevelopRawNotificationCallback
+    public static ref readonly Guid IID_IWICFormatConverterInfo
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x6E, 0x5A, 0xC7, 0x95, 0x8C, 0x3E, 0xC2, 0x4E, 0x85, 0xA8, 0xAE, 0xBC, 0xC5, 0x51, 0xE5, 0x9B];
+            ReadOnlySpan<byte> data = [0x65, 0xFB, 0x34, 0x9F, 0xF4, 0x13, 0x15, 0x4F, 0xBC, 0x57, 0x37, 0x26, 0xB5, 0xE5, 0x3D, 0x9F];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IWICEnumMetadataItem
+    public static ref readonly Guid IID_IWICComponentFactory
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x6D, 0xB4, 0x2B, 0xDC, 0x07, 0x3F, 0x1E, 0x48, 0x86, 0x25, 0x22, 0x0C, 0x4A, 0xED, 0xBB, 0x33];
+            ReadOnlySpan<byte> data = [0x3A, 0x0C, 0x2D, 0x41, 0x50, 0x96, 0xFA, 0x44, 0xAF, 0x5B, 0xDD, 0x2A, 0x06, 0xC8, 0xE8, 0xFB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICComponentInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0A, 0x3F, 0xBC, 0x23, 0x8B, 0x69, 0x57, 0x43, 0x88, 0x6B, 0xF2, 0x4D, 0x50, 0x67, 0x13, 0x34];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICImagingFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA9, 0xC8, 0x5E, 0xEC, 0x95, 0xC3, 0x14, 0x43, 0x9C, 0x77, 0x54, 0xD7, 0xA9, 0x35, 0xFF, 0x70];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1322,26 +1172,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x8D, 0x2A, 0xAA, 0xFE, 0xF3, 0xB3, 0xE4, 0x43, 0xB2, 0x5C, 0xD1, 0xDE, 0x99, 0x0A, 0x1A, 0xE1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICMetadataReader
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x99, 0xFE, 0x04, 0x92, 0xFC, 0xD8, 0xD5, 0x4F, 0xA0, 0x01, 0x95, 0x36, 0xB0, 0x67, 0xA8, 0x99];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICMetadataWriter
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x16, 0x6E, 0x83, 0xF7, 0xE0, 0x3B, 0x0B, 0x47, 0x86, 0xBB, 0x16, 0x0D, 0x0A, 0xEC, 0xD7, 0xDE];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1366,6 +1196,36 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IWICMetadataQueryReader
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x68, 0x96, 0x98, 0x30, 0xC9, 0xE1, 0x97, 0x45, 0xB3, 0x95, 0x45, 0x8E, 0xED, 0xB8, 0x08, 0xDF];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICMetadataQueryWriter
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1A, 0x79, 0x21, 0xA7, 0xEF, 0x0D, 0x06, 0x4D, 0xBD, 0x91, 0x21, 0x18, 0xBF, 0x1D, 0xB1, 0x0B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICMetadataReader
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x99, 0xFE, 0x04, 0x92, 0xFC, 0xD8, 0xD5, 0x4F, 0xA0, 0x01, 0x95, 0x36, 0xB0, 0x67, 0xA8, 0x99];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IWICMetadataReaderInfo
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1376,12 +1236,202 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IWICMetadataWriter
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x16, 0x6E, 0x83, 0xF7, 0xE0, 0x3B, 0x0B, 0x47, 0x86, 0xBB, 0x16, 0x0D, 0x0A, 0xEC, 0xD7, 0xDE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_IWICMetadataWriterInfo
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xBA, 0x3F, 0x2E, 0xB2, 0x25, 0x39, 0x23, 0x43, 0xB5, 0xC1, 0x9E, 0xBF, 0xC4, 0x30, 0xF2, 0x36];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICPalette
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x40, 0x00, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICPixelFormatInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x01, 0xA6, 0xED, 0xE8, 0x48, 0x3D, 0x1A, 0x43, 0xAB, 0x44, 0x69, 0x05, 0x9B, 0xE8, 0x8B, 0xBE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICPixelFormatInfo2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA2, 0x33, 0xDB, 0xA9, 0x5F, 0xAF, 0xC7, 0x43, 0xB6, 0x79, 0x74, 0xF5, 0x98, 0x4B, 0x5A, 0xA4];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapLock
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x23, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapSource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x20, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IStream
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0C, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmap
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x21, 0x01, 0x00, 0x00, 0xF2, 0xA8, 0x77, 0x48, 0xBA, 0x0A, 0xFD, 0x2B, 0x66, 0x45, 0xFB, 0x94];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationManagerEventHandler
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xED, 0x21, 0x33, 0x78, 0xA3, 0x78, 0x66, 0x43, 0xB5, 0x74, 0x6A, 0xF6, 0x07, 0xA6, 0x47, 0x88];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationStoryboardEventHandler
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x08, 0x90, 0x5C, 0x3D, 0x7C, 0xEC, 0x64, 0x43, 0x9F, 0x8A, 0x9A, 0xF3, 0xC5, 0x8C, 0xBA, 0xE6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationVariableChangeHandler
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBA, 0xB7, 0x58, 0x63, 0xD2, 0x87, 0xD5, 0x42, 0xBF, 0x71, 0x82, 0xE9, 0x19, 0xDD, 0x58, 0x62];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IUIAnimationVariableIntegerChangeHandler
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x50, 0x15, 0x3E, 0xBB, 0x6E, 0x35, 0xB0, 0x44, 0x99, 0xDA, 0x85, 0xAC, 0x60, 0x17, 0x86, 0x5E];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IErrorLog
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x40, 0xCA, 0x27, 0x31, 0x6E, 0x44, 0xCE, 0x11, 0x81, 0x35, 0x00, 0xAA, 0x00, 0x4B, 0xB8, 0x51];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IPrintDocumentPackageTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC4, 0xFE, 0x8E, 0x1B, 0x19, 0x30, 0x27, 0x4C, 0x96, 0x4E, 0x36, 0x72, 0x02, 0x15, 0x69, 0x06];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICColorContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0x3A, 0x61, 0x3C, 0xB2, 0x34, 0xEA, 0x44, 0x9A, 0x7C, 0x45, 0xAE, 0xA9, 0xC6, 0xFD, 0x6D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IFont
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0xE0, 0xF6, 0xBE, 0x74, 0xA8, 0x1A, 0x10, 0x8B, 0xBA, 0x00, 0xAA, 0x00, 0x30, 0x0C, 0xAB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICBitmapFrameDecode
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1B, 0x81, 0x16, 0x3B, 0x43, 0x6A, 0xC9, 0x4E, 0xA8, 0x13, 0x3D, 0x93, 0x0C, 0x13, 0xB9, 0x40];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICDevelopRawNotificationCallback
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6E, 0x5A, 0xC7, 0x95, 0x8C, 0x3E, 0xC2, 0x4E, 0x85, 0xA8, 0xAE, 0xBC, 0xC5, 0x51, 0xE5, 0x9B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IWICEnumMetadataItem
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6D, 0xB4, 0x2B, 0xDC, 0x07, 0x3F, 0x1E, 0x48, 0x86, 0x25, 0x22, 0x0C, 0x4A, 0xED, 0xBB, 0x33];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1436,42 +1486,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IWICFastMetadataEncoder
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x09, 0x2C, 0x4E, 0xB8, 0xC9, 0x78, 0xC4, 0x4A, 0x8B, 0xD3, 0x52, 0x4A, 0xE1, 0x66, 0x3A, 0x2F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICFormatConverterInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x65, 0xFB, 0x34, 0x9F, 0xF4, 0x13, 0x15, 0x4F, 0xBC, 0x57, 0x37, 0x26, 0xB5, 0xE5, 0x3D, 0x9F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IWICImageEncoder
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xF8, 0x5B, 0xC7, 0x04, 0xE1, 0x3C, 0x3B, 0x47, 0xAC, 0xC5, 0x3C, 0xC4, 0xF5, 0xE9, 0x49, 0x99];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICComponentFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x3A, 0x0C, 0x2D, 0x41, 0x50, 0x96, 0xFA, 0x44, 0xAF, 0x5B, 0xDD, 0x2A, 0x06, 0xC8, 0xE8, 0xFB];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1492,16 +1512,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x6E, 0xF6, 0x39, 0x89, 0x6A, 0xC4, 0x21, 0x4C, 0xA9, 0xD1, 0x98, 0xB3, 0x27, 0xCE, 0x16, 0x79];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICPixelFormatInfo2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA2, 0x33, 0xDB, 0xA9, 0x5F, 0xAF, 0xC7, 0x43, 0xB6, 0x79, 0x74, 0xF5, 0x98, 0x4B, 0x5A, 0xA4];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1532,16 +1542,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x28, 0xEA, 0xD9, 0x40, 0x68, 0x47, 0xB3, 0x47, 0x8C, 0x12, 0x55, 0x8A, 0x48, 0xE9, 0x8E, 0x38];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IWICPixelFormatInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x01, 0xA6, 0xED, 0xE8, 0x48, 0x3D, 0x1A, 0x43, 0xAB, 0x44, 0x69, 0x05, 0x9B, 0xE8, 0x8B, 0xBE];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1656,12 +1656,52 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IUIAnimationTimerEventHandler
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEA, 0x7D, 0x4A, 0x27, 0x71, 0xD7, 0x95, 0x40, 0xAB, 0xBD, 0x8D, 0xF7, 0xAB, 0xD2, 0x3C, 0xE3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ISequentialStream
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x30, 0x3A, 0x73, 0x0C, 0x1C, 0x2A, 0xCE, 0x11, 0xAD, 0xE5, 0x00, 0xAA, 0x00, 0x44, 0x77, 0x3D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDispatch
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x00, 0x04, 0x02, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IRecordInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x2F, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IStorage
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0B, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0xC0, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x46];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1686,142 +1726,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IInspectable
+    public static ref readonly Guid IID_ID2D1BitmapBrush
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xE0, 0xE2, 0x86, 0xAF, 0x2D, 0xB1, 0x6A, 0x4C, 0x9C, 0x5A, 0xD7, 0xAA, 0x65, 0x10, 0x1E, 0x90];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ICompositorDesktopInterop
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFA, 0x91, 0xE6, 0x29, 0x67, 0x45, 0xCA, 0x4D, 0xB3, 0x19, 0xD0, 0xF2, 0x07, 0xEB, 0x68, 0x07];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDesktopWindowTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xCA, 0xD6, 0x29, 0x63, 0x66, 0x33, 0x0E, 0x49, 0x9D, 0xB3, 0x25, 0x31, 0x29, 0x29, 0xAC, 0x51];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ICompositorInterop
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5C, 0x7D, 0x29, 0x25, 0xD4, 0x3A, 0x9C, 0x4C, 0xB5, 0xCF, 0xE3, 0x6A, 0x38, 0x51, 0x23, 0x30];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ICompositionSurface
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0D, 0x54, 0x27, 0x15, 0xC7, 0x42, 0xA6, 0x47, 0xA4, 0x08, 0x66, 0x8F, 0x79, 0xA9, 0x0D, 0xFB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1AnalysisTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x30, 0xDC, 0x59, 0x03, 0xE6, 0x95, 0x68, 0x45, 0x90, 0x55, 0x27, 0x72, 0x0D, 0x13, 0x0E, 0x93];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Bitmap1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4C, 0xA8, 0x98, 0xA8, 0x73, 0x38, 0x88, 0x45, 0xB0, 0x8B, 0xEB, 0xBF, 0x97, 0x8D, 0xF0, 0x41];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Factory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x47, 0x22, 0x15, 0x06, 0x50, 0x6F, 0x5A, 0x46, 0x92, 0x45, 0x11, 0x8B, 0xFD, 0x3B, 0x60, 0x07];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ColorContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBB, 0x20, 0x48, 0x1C, 0x71, 0x57, 0x18, 0x45, 0xA5, 0x81, 0x2F, 0xE4, 0xDD, 0x0E, 0xC6, 0x57];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISurface
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6C, 0xB5, 0xFC, 0xCA, 0xC3, 0x6A, 0x89, 0x48, 0xBF, 0x47, 0x9E, 0x23, 0xBB, 0xD2, 0x60, 0xEC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Bitmap
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x57, 0x60, 0x29, 0xA2, 0x42, 0xEA, 0x99, 0x40, 0x98, 0x3B, 0x53, 0x9F, 0xB6, 0x50, 0x54, 0x26];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Image
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x75, 0x9F, 0x01, 0x65, 0xA2, 0x8D, 0x7C, 0x49, 0xB3, 0x2C, 0xDF, 0xA3, 0x4E, 0x48, 0xED, 0xE6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Resource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x91, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x94, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0xAA, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1836,12 +1746,42 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1BitmapBrush
+    public static ref readonly Guid IID_ID2D1BitmapRenderTarget
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xAA, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0x95, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BlendTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x32, 0x0B, 0xAC, 0x63, 0x44, 0xBA, 0x0F, 0x45, 0x88, 0x06, 0x7F, 0x4C, 0xA1, 0xFF, 0x2F, 0x1B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BorderTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5C, 0x73, 0x98, 0x49, 0x19, 0x3A, 0x3C, 0x47, 0x97, 0x81, 0x65, 0x68, 0x47, 0xE3, 0xA3, 0x47];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1BoundsAdjustmentTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE2, 0x32, 0xF7, 0x90, 0x92, 0x50, 0x06, 0x46, 0xA8, 0x19, 0x86, 0x51, 0x97, 0x0B, 0xAC, 0xCD];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1856,22 +1796,292 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1BitmapRenderTarget
+    public static ref readonly Guid IID_ID2D1ColorContext
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x95, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0xBB, 0x20, 0x48, 0x1C, 0x71, 0x57, 0x18, 0x45, 0xA5, 0x81, 0x2F, 0xE4, 0xDD, 0x0E, 0xC6, 0x57];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1SolidColorBrush
+    public static ref readonly Guid IID_ID2D1CommandList
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xA9, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0x19, 0x4A, 0xF3, 0xB4, 0x83, 0x23, 0x76, 0x4D, 0x94, 0xF6, 0xEC, 0x34, 0x36, 0x57, 0xC3, 0xDC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ConcreteTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x8A, 0x9D, 0x79, 0x1A, 0xF7, 0x69, 0x4C, 0x4E, 0x9F, 0xED, 0x43, 0x7C, 0xCC, 0x66, 0x84, 0xCC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DCRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x64, 0xBC, 0x51, 0x1C, 0x61, 0xDE, 0xFD, 0x46, 0x98, 0x99, 0x63, 0xA5, 0xD8, 0xF0, 0x39, 0x50];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Device
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5D, 0x57, 0xDD, 0x47, 0x05, 0xAC, 0xDD, 0x4C, 0x80, 0x49, 0x9B, 0x02, 0xCD, 0x16, 0xF4, 0x4C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Device1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE1, 0x68, 0x17, 0xD2, 0xA4, 0x23, 0x23, 0x48, 0xA1, 0x4B, 0x7C, 0x3E, 0xBA, 0x85, 0xD6, 0x58];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Device2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE1, 0x72, 0x44, 0xA4, 0xFB, 0x8D, 0x60, 0x4E, 0x84, 0x92, 0x6E, 0x28, 0x61, 0xC9, 0xCA, 0x8B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Bitmap
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x57, 0x60, 0x29, 0xA2, 0x42, 0xEA, 0x99, 0x40, 0x98, 0x3B, 0x53, 0x9F, 0xB6, 0x50, 0x54, 0x26];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Bitmap1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4C, 0xA8, 0x98, 0xA8, 0x73, 0x38, 0x88, 0x45, 0xB0, 0x8B, 0xEB, 0xBF, 0x97, 0x8D, 0xF0, 0x41];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x7A, 0xFE, 0xF7, 0xE8, 0x1C, 0x19, 0x6D, 0x46, 0xAD, 0x95, 0x97, 0x56, 0x78, 0xBD, 0xA9, 0x98];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE4, 0x57, 0x7F, 0xD3, 0x08, 0x69, 0x9F, 0x45, 0xA1, 0x99, 0xE7, 0x2F, 0x24, 0xF7, 0x99, 0x87];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA3, 0xA6, 0x4E, 0x39, 0x34, 0x0C, 0x21, 0x43, 0x95, 0x0B, 0x6C, 0xA2, 0x0F, 0x0B, 0xE6, 0xC7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x96, 0x74, 0x5A, 0x23, 0x51, 0x83, 0x4C, 0x41, 0xBC, 0xD4, 0x66, 0x72, 0xAB, 0x2D, 0x8E, 0x00];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x31, 0x78, 0x42, 0x8C, 0x90, 0x3D, 0x76, 0x44, 0xB6, 0x47, 0xC4, 0xFA, 0xE3, 0x49, 0xE4, 0xDB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DeviceContext5
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x48, 0xD2, 0x36, 0x78, 0xCC, 0x68, 0xF6, 0x4D, 0xB9, 0xE8, 0xDE, 0x99, 0x1B, 0xF6, 0x2E, 0xB7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Image
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x75, 0x9F, 0x01, 0x65, 0xA2, 0x8D, 0x7C, 0x49, 0xB3, 0x2C, 0xDF, 0xA3, 0x4E, 0x48, 0xED, 0xE6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Factory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x47, 0x22, 0x15, 0x06, 0x50, 0x6F, 0x5A, 0x46, 0x92, 0x45, 0x11, 0x8B, 0xFD, 0x3B, 0x60, 0x07];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Factory1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x62, 0xD3, 0x12, 0xBB, 0xEE, 0xDA, 0x9A, 0x4B, 0xAA, 0x1D, 0x14, 0xBA, 0x40, 0x1C, 0xFA, 0x1F];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DrawInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x32, 0xE6, 0x3C, 0x69, 0x2F, 0x7F, 0xDE, 0x45, 0x93, 0xFE, 0x18, 0xD8, 0x8B, 0x37, 0xAA, 0x21];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DrawingStateBlock
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x39, 0x6E, 0x50, 0x28, 0xF6, 0xEB, 0xA1, 0x46, 0xBB, 0x47, 0xFD, 0x85, 0x56, 0x5A, 0xB9, 0x57];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1DrawingStateBlock1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x85, 0x1F, 0x9F, 0x68, 0x2E, 0xC7, 0x33, 0x4E, 0x8F, 0x19, 0x85, 0x75, 0x4E, 0xFD, 0x5A, 0xCE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Effect
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x43, 0x1A, 0x21, 0x28, 0x89, 0x7D, 0x6F, 0x47, 0x81, 0x81, 0x2D, 0x61, 0x59, 0xB2, 0x20, 0xAD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1EffectContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6B, 0x91, 0x9F, 0x3D, 0xDC, 0x27, 0xD7, 0x4A, 0xB4, 0xF1, 0x64, 0x94, 0x53, 0x40, 0xF5, 0x63];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1EllipseGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA4, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GdiInteropRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC3, 0x51, 0xDB, 0xE0, 0x77, 0x6F, 0xAE, 0x4B, 0xB3, 0xD5, 0xE4, 0x75, 0x09, 0xB3, 0x58, 0x38];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Geometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometryGroup
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA6, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometryRealization
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD7, 0x07, 0x69, 0xA1, 0x02, 0xBC, 0x01, 0x48, 0x99, 0xE8, 0x8C, 0xF7, 0xF4, 0x85, 0xF7, 0x74];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1GeometrySink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9F, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1886,22 +2096,52 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1LinearGradientBrush
+    public static ref readonly Guid IID_ID2D1GradientStopCollection1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xAB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0xF4, 0x72, 0x15, 0xAE, 0xD0, 0x5D, 0x77, 0x47, 0x99, 0x8B, 0x92, 0x79, 0x47, 0x2A, 0xE6, 0x3B];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1RadialGradientBrush
+    public static ref readonly Guid IID_ID2D1HwndRenderTarget
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xAC, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0x98, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ImageBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4D, 0x98, 0x9E, 0xFE, 0x95, 0x3F, 0x7C, 0x40, 0xB5, 0xDB, 0xCB, 0x94, 0xD4, 0xE8, 0xF8, 0x7C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ImageSource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE5, 0x64, 0xB6, 0xC9, 0xA1, 0x74, 0x78, 0x43, 0x9A, 0xC2, 0xEE, 0xFC, 0x37, 0xA3, 0xF4, 0xD8];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1ImageSourceFromWic
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x41, 0x54, 0x39, 0x77, 0x8F, 0x1C, 0x55, 0x45, 0x86, 0x83, 0xF5, 0x0D, 0xAB, 0x0F, 0xE7, 0x92];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1916,12 +2156,152 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID2D1LinearGradientBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xAB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID2D1Mesh
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xC2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Multithread
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBC, 0xE7, 0xE6, 0x31, 0xFF, 0xE0, 0x46, 0x4D, 0x8C, 0x64, 0xA0, 0xA8, 0xC4, 0x1C, 0x15, 0xD3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1OffsetTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEA, 0xAD, 0xE6, 0x3F, 0x43, 0x76, 0x53, 0x4F, 0xBD, 0x14, 0xA0, 0xCE, 0x63, 0xF2, 0x40, 0x42];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1PathGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA5, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1PathGeometry1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD2, 0xA2, 0xBA, 0x62, 0x54, 0xAB, 0xB7, 0x41, 0xB8, 0x72, 0x78, 0x7E, 0x01, 0x06, 0xA4, 0x21];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Properties
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xD7, 0x73, 0x34, 0x48, 0x46, 0xCD, 0x9D, 0x4F, 0x9D, 0x3A, 0x31, 0x12, 0xAA, 0x80, 0x15, 0x9D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RadialGradientBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xAC, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RectangleGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RenderInfo
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBD, 0xE1, 0x9A, 0x51, 0x9A, 0xD1, 0x0D, 0x42, 0xB8, 0x49, 0x36, 0x4F, 0x59, 0x47, 0x76, 0xB7];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x94, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Resource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x91, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1RoundedRectangleGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA3, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SimplifiedGeometrySink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x9E, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SolidColorBrush
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA9, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1936,12 +2316,202 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1Geometry
+    public static ref readonly Guid IID_ID2D1StrokeStyle1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xA1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            ReadOnlySpan<byte> data = [0x66, 0x2A, 0xA7, 0x10, 0x1C, 0xE9, 0xF4, 0x43, 0x99, 0x3F, 0xDD, 0xF4, 0xB8, 0x2B, 0x0B, 0x4A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgDocument
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4D, 0x8E, 0xB8, 0x86, 0xA4, 0xAF, 0x7B, 0x4D, 0x88, 0xE4, 0x68, 0xA5, 0x1C, 0x4A, 0x0A, 0xEC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1SvgElement
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA6, 0x67, 0x7B, 0xAC, 0x3E, 0x18, 0xC1, 0x49, 0xA8, 0x23, 0x0E, 0xBE, 0x40, 0xB0, 0xDB, 0x29];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TessellationSink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1Transform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x7D, 0x28, 0x1A, 0xEF, 0x2A, 0x34, 0x76, 0x4F, 0x8F, 0xDB, 0xDA, 0x0D, 0x6E, 0xA9, 0xF9, 0x2B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformedGeometry
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformedImageSource
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE5, 0x79, 0x1F, 0x7F, 0x96, 0x27, 0x6C, 0x41, 0x8F, 0x55, 0x70, 0x0F, 0x91, 0x14, 0x45, 0xE5];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformGraph
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x38, 0x90, 0xD2, 0x13, 0xE6, 0xC3, 0x34, 0x40, 0x90, 0x81, 0x13, 0xB5, 0x3A, 0x41, 0x79, 0x92];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1TransformNode
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE7, 0xE1, 0xEF, 0xB2, 0x9F, 0x72, 0x02, 0x41, 0x94, 0x9F, 0x50, 0x5F, 0xA2, 0x1B, 0xF6, 0x66];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Device
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDB, 0x6D, 0x6F, 0xDB, 0x77, 0xAC, 0x88, 0x4E, 0x82, 0x53, 0x81, 0x9D, 0xF9, 0xBB, 0xF1, 0x40];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11DeviceChild
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC8, 0xE5, 0x41, 0x18, 0xB0, 0x16, 0x9B, 0x48, 0xBC, 0xC8, 0x44, 0xCF, 0xB0, 0xD5, 0xDE, 0xAE];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11DeviceContext
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6C, 0xA9, 0xBF, 0xC0, 0x89, 0xE0, 0xFB, 0x44, 0x8E, 0xAF, 0x26, 0xF8, 0x79, 0x61, 0x90, 0xDA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5A, 0xEE, 0x59, 0xB8, 0x38, 0xD8, 0x5B, 0x4B, 0xA2, 0xE8, 0x1A, 0xDC, 0x7D, 0x93, 0xDB, 0x48];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFont
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x96, 0x66, 0xD1, 0xAC, 0x14, 0x8C, 0x5D, 0x4F, 0x87, 0x7E, 0xFE, 0x3F, 0xC1, 0xD3, 0x27, 0x37];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontCollection
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0xEE, 0x4C, 0xA8, 0xEA, 0x3E, 0xEE, 0x4E, 0xA8, 0x27, 0x87, 0xC1, 0xA0, 0x2A, 0x0F, 0xCC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontFamily
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEF, 0xD8, 0x20, 0xDA, 0x2A, 0x81, 0x43, 0x4C, 0x98, 0x02, 0x62, 0xEC, 0x4A, 0xBD, 0x7A, 0xDD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontList
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x38, 0x84, 0x0D, 0x1A, 0x97, 0x1D, 0xC1, 0x4E, 0xAE, 0xF9, 0xA2, 0xFB, 0x86, 0xED, 0x6A, 0xCB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteGdiInterop
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x91, 0x94, 0xDD, 0x1E, 0x53, 0x98, 0x99, 0x42, 0x89, 0x8F, 0x64, 0x32, 0x98, 0x3B, 0x6F, 0x3A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteInlineObject
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE3, 0xFD, 0x39, 0x83, 0x6F, 0x10, 0xAB, 0x47, 0x83, 0x73, 0x1C, 0x62, 0x95, 0xEB, 0x10, 0xB3];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteLocalizedStrings
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x09, 0x62, 0x25, 0x08, 0x9A, 0x09, 0x34, 0x4B, 0xB8, 0x6D, 0xC2, 0x2B, 0x11, 0x0E, 0x77, 0x71];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -1976,62 +2546,252 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1DrawingStateBlock
+    public static ref readonly Guid IID_IDWriteTypography
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x39, 0x6E, 0x50, 0x28, 0xF6, 0xEB, 0xA1, 0x46, 0xBB, 0x47, 0xFD, 0x85, 0x56, 0x5A, 0xB9, 0x57];
+            ReadOnlySpan<byte> data = [0x2B, 0x11, 0xF1, 0x55, 0xC2, 0x1D, 0x3C, 0x4B, 0x95, 0x41, 0xF4, 0x68, 0x94, 0xED, 0x85, 0xB6];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1BlendTransform
+    public static ref readonly Guid IID_IDXGIAdapter
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x32, 0x0B, 0xAC, 0x63, 0x44, 0xBA, 0x0F, 0x45, 0x88, 0x06, 0x7F, 0x4C, 0xA1, 0xFF, 0x2F, 0x1B];
+            ReadOnlySpan<byte> data = [0xE1, 0xE7, 0x11, 0x24, 0xAC, 0x12, 0xCF, 0x4C, 0xBD, 0x14, 0x97, 0x98, 0xE8, 0x53, 0x4D, 0xC0];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1ConcreteTransform
+    public static ref readonly Guid IID_IDXGIAdapter1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x8A, 0x9D, 0x79, 0x1A, 0xF7, 0x69, 0x4C, 0x4E, 0x9F, 0xED, 0x43, 0x7C, 0xCC, 0x66, 0x84, 0xCC];
+            ReadOnlySpan<byte> data = [0x61, 0x8F, 0x03, 0x29, 0x39, 0x38, 0x26, 0x46, 0x91, 0xFD, 0x08, 0x68, 0x79, 0x01, 0x1A, 0x05];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1TransformNode
+    public static ref readonly Guid IID_IDXGIAdapter2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xE7, 0xE1, 0xEF, 0xB2, 0x9F, 0x72, 0x02, 0x41, 0x94, 0x9F, 0x50, 0x5F, 0xA2, 0x1B, 0xF6, 0x66];
+            ReadOnlySpan<byte> data = [0x0A, 0xAE, 0xA1, 0x0A, 0x0E, 0xFA, 0x84, 0x4B, 0x86, 0x44, 0xE0, 0x5F, 0xF8, 0xE5, 0xAC, 0xB5];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1BorderTransform
+    public static ref readonly Guid IID_IDXGIAdapter3
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x5C, 0x73, 0x98, 0x49, 0x19, 0x3A, 0x3C, 0x47, 0x97, 0x81, 0x65, 0x68, 0x47, 0xE3, 0xA3, 0x47];
+            ReadOnlySpan<byte> data = [0xA4, 0x67, 0x59, 0x64, 0x92, 0x13, 0x10, 0x43, 0xA7, 0x98, 0x80, 0x53, 0xCE, 0x3E, 0x93, 0xFD];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_ID2D1BoundsAdjustmentTransform
+    public static ref readonly Guid IID_IDXGIAdapter4
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xE2, 0x32, 0xF7, 0x90, 0x92, 0x50, 0x06, 0x46, 0xA8, 0x19, 0x86, 0x51, 0x97, 0x0B, 0xAC, 0xCD];
+            ReadOnlySpan<byte> data = [0xD1, 0x99, 0x8D, 0x3C, 0xBF, 0x4F, 0x81, 0x41, 0xA8, 0x2C, 0xAF, 0x66, 0xBF, 0x7B, 0xD2, 0x4E];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIDevice
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xFA, 0x77, 0xEC, 0x54, 0x77, 0x13, 0xE6, 0x44, 0x8C, 0x32, 0x88, 0xFD, 0x5F, 0x44, 0xC8, 0x4C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIDevice1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0F, 0x97, 0xDB, 0x77, 0x76, 0x62, 0xBA, 0x48, 0xBA, 0x28, 0x07, 0x01, 0x43, 0xB4, 0x39, 0x2C];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIDeviceSubObject
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x79, 0x03, 0x3E, 0x3D, 0xDE, 0xF9, 0x58, 0x4D, 0xBB, 0x6C, 0x18, 0xD6, 0x29, 0x92, 0xF1, 0xA6];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xEC, 0x66, 0x71, 0x7B, 0xC7, 0x21, 0xAE, 0x44, 0xB2, 0x1A, 0xC9, 0xAE, 0x32, 0x1A, 0xE3, 0x69];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x78, 0xAE, 0x0A, 0x77, 0x6F, 0xF2, 0xBA, 0x4D, 0xA8, 0x29, 0x25, 0x3C, 0x83, 0xD1, 0xB3, 0x87];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory2
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x1C, 0x3A, 0xC8, 0x50, 0x72, 0xE0, 0x48, 0x4C, 0x87, 0xB0, 0x36, 0x30, 0xFA, 0x36, 0xA6, 0xD0];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x23, 0x38, 0x48, 0x25, 0x46, 0xCD, 0x7D, 0x4C, 0x86, 0xCA, 0x47, 0xAA, 0x95, 0xB8, 0x37, 0xBD];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIFactory4
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x02, 0xEA, 0xC6, 0x1B, 0x36, 0xEF, 0x4F, 0x46, 0xBF, 0x0C, 0x21, 0xCA, 0x39, 0xE5, 0x16, 0x8A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIKeyedMutex
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x89, 0x12, 0x8E, 0x9D, 0xB3, 0xD7, 0x5F, 0x46, 0x81, 0x26, 0x25, 0x0E, 0x34, 0x9A, 0xF8, 0x5D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIObject
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xB8, 0x2F, 0xC2, 0xAE, 0xF3, 0x76, 0x39, 0x46, 0x9B, 0xE0, 0x28, 0xEB, 0x43, 0xA6, 0x7A, 0x2E];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGIOutput
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDB, 0xEE, 0x02, 0xAE, 0x35, 0xC7, 0x90, 0x46, 0x8D, 0x52, 0x5A, 0x8D, 0xC2, 0x02, 0x13, 0xAA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISurface
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x6C, 0xB5, 0xFC, 0xCA, 0xC3, 0x6A, 0x89, 0x48, 0xBF, 0x47, 0x9E, 0x23, 0xBB, 0xD2, 0x60, 0xEC];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA0, 0x36, 0x0D, 0x31, 0xE7, 0xD2, 0x0A, 0x4C, 0xAA, 0x04, 0x6A, 0x9D, 0x23, 0xB8, 0x88, 0x6A];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDXGISwapChain1
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xF7, 0x45, 0x0A, 0x79, 0x42, 0x0D, 0x76, 0x48, 0x98, 0x3A, 0x0A, 0x55, 0xCF, 0xE6, 0xF4, 0xAA];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteFontFace
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x4D, 0x80, 0x49, 0x5F, 0x24, 0x70, 0x43, 0x4D, 0xBF, 0xA9, 0xD2, 0x59, 0x84, 0xF5, 0x38, 0x49];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteNumberSubstitution
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xC9, 0x5C, 0x88, 0x14, 0xB0, 0xBA, 0x90, 0x4F, 0xB6, 0xED, 0x5C, 0x36, 0x6A, 0x2C, 0xD0, 0x3D];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWritePixelSnapping
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xDA, 0xA2, 0xF3, 0xEA, 0xF4, 0xEC, 0x24, 0x4D, 0xB6, 0x44, 0xB3, 0x4F, 0x68, 0x42, 0x02, 0x4B];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDWriteTextRenderer
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x35, 0x81, 0x8A, 0xEF, 0xC6, 0x5C, 0xFE, 0x45, 0x88, 0x25, 0xC5, 0xA0, 0x72, 0x4E, 0xB8, 0x19];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID2D1AnalysisTransform
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x30, 0xDC, 0x59, 0x03, 0xE6, 0x95, 0x68, 0x45, 0x90, 0x55, 0x27, 0x72, 0x0D, 0x13, 0x0E, 0x93];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2042,46 +2802,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x75, 0x28, 0xB4, 0x1A, 0x7F, 0xC5, 0xE9, 0x4B, 0xBD, 0x85, 0x9C, 0xD7, 0x8D, 0x6F, 0x55, 0xEE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RectangleGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA2, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SimplifiedGeometrySink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9E, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TessellationSink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC1, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1CommandList
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x19, 0x4A, 0xF3, 0xB4, 0x83, 0x23, 0x76, 0x4D, 0x94, 0xF6, 0xEC, 0x34, 0x36, 0x57, 0xC3, 0xDC];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2156,16 +2876,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1DCRenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x64, 0xBC, 0x51, 0x1C, 0x61, 0xDE, 0xFD, 0x46, 0x98, 0x99, 0x63, 0xA5, 0xD8, 0xF0, 0x39, 0x50];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID2D1Device6
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2176,82 +2886,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1DeviceContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x7A, 0xFE, 0xF7, 0xE8, 0x1C, 0x19, 0x6D, 0x46, 0xAD, 0x95, 0x97, 0x56, 0x78, 0xBD, 0xA9, 0x98];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID2D1PrintControl
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x7D, 0x86, 0x1D, 0x2C, 0x90, 0xC2, 0xC8, 0x41, 0xAE, 0x7E, 0x34, 0xA9, 0x87, 0x02, 0xE9, 0xA5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE4, 0x57, 0x7F, 0xD3, 0x08, 0x69, 0x9F, 0x45, 0xA1, 0x99, 0xE7, 0x2F, 0x24, 0xF7, 0x99, 0x87];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA3, 0xA6, 0x4E, 0x39, 0x34, 0x0C, 0x21, 0x43, 0x95, 0x0B, 0x6C, 0xA2, 0x0F, 0x0B, 0xE6, 0xC7];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIDevice
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFA, 0x77, 0xEC, 0x54, 0x77, 0x13, 0xE6, 0x44, 0x8C, 0x32, 0x88, 0xFD, 0x5F, 0x44, 0xC8, 0x4C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x96, 0x74, 0x5A, 0x23, 0x51, 0x83, 0x4C, 0x41, 0xBC, 0xD4, 0x66, 0x72, 0xAB, 0x2D, 0x8E, 0x00];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x31, 0x78, 0x42, 0x8C, 0x90, 0x3D, 0x76, 0x44, 0xB6, 0x47, 0xC4, 0xFA, 0xE3, 0x49, 0xE4, 0xDB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DeviceContext5
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x48, 0xD2, 0x36, 0x78, 0xCC, 0x68, 0xF6, 0x4D, 0xB9, 0xE8, 0xDE, 0x99, 0x1B, 0xF6, 0x2E, 0xB7];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2296,86 +2936,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1Device2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE1, 0x72, 0x44, 0xA4, 0xFB, 0x8D, 0x60, 0x4E, 0x84, 0x92, 0x6E, 0x28, 0x61, 0xC9, 0xCA, 0x8B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Device1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE1, 0x68, 0x17, 0xD2, 0xA4, 0x23, 0x23, 0x48, 0xA1, 0x4B, 0x7C, 0x3E, 0xBA, 0x85, 0xD6, 0x58];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Device
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5D, 0x57, 0xDD, 0x47, 0x05, 0xAC, 0xDD, 0x4C, 0x80, 0x49, 0x9B, 0x02, 0xCD, 0x16, 0xF4, 0x4C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GradientStopCollection1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF4, 0x72, 0x15, 0xAE, 0xD0, 0x5D, 0x77, 0x47, 0x99, 0x8B, 0x92, 0x79, 0x47, 0x2A, 0xE6, 0x3B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ImageBrush
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4D, 0x98, 0x9E, 0xFE, 0x95, 0x3F, 0x7C, 0x40, 0xB5, 0xDB, 0xCB, 0x94, 0xD4, 0xE8, 0xF8, 0x7C];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Effect
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x43, 0x1A, 0x21, 0x28, 0x89, 0x7D, 0x6F, 0x47, 0x81, 0x81, 0x2D, 0x61, 0x59, 0xB2, 0x20, 0xAD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometryRealization
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD7, 0x07, 0x69, 0xA1, 0x02, 0xBC, 0x01, 0x48, 0x99, 0xE8, 0x8C, 0xF7, 0xF4, 0x85, 0xF7, 0x74];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1ImageSourceFromWic
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x41, 0x54, 0x39, 0x77, 0x8F, 0x1C, 0x55, 0x45, 0x86, 0x83, 0xF5, 0x0D, 0xAB, 0x0F, 0xE7, 0x92];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID2D1LookupTable3D
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2386,62 +2946,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1ImageSource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE5, 0x64, 0xB6, 0xC9, 0xA1, 0x74, 0x78, 0x43, 0x9A, 0xC2, 0xEE, 0xFC, 0x37, 0xA3, 0xF4, 0xD8];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformedImageSource
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE5, 0x79, 0x1F, 0x7F, 0x96, 0x27, 0x6C, 0x41, 0x8F, 0x55, 0x70, 0x0F, 0x91, 0x14, 0x45, 0xE5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID2D1SvgGlyphStyle
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x49, 0x17, 0x67, 0xAF, 0x41, 0xD2, 0xB8, 0x4D, 0x8E, 0x41, 0xDC, 0xC2, 0xE5, 0xC1, 0xA4, 0x38];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgDocument
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4D, 0x8E, 0xB8, 0x86, 0xA4, 0xAF, 0x7B, 0x4D, 0x88, 0xE4, 0x68, 0xA5, 0x1C, 0x4A, 0x0A, 0xEC];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DrawInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x32, 0xE6, 0x3C, 0x69, 0x2F, 0x7F, 0xDE, 0x45, 0x93, 0xFE, 0x18, 0xD8, 0x8B, 0x37, 0xAA, 0x21];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RenderInfo
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBD, 0xE1, 0x9A, 0x51, 0x9A, 0xD1, 0x0D, 0x42, 0xB8, 0x49, 0x36, 0x4F, 0x59, 0x47, 0x76, 0xB7];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2476,36 +2986,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1Transform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x7D, 0x28, 0x1A, 0xEF, 0x2A, 0x34, 0x76, 0x4F, 0x8F, 0xDB, 0xDA, 0x0D, 0x6E, 0xA9, 0xF9, 0x2B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1DrawingStateBlock1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x85, 0x1F, 0x9F, 0x68, 0x2E, 0xC7, 0x33, 0x4E, 0x8F, 0x19, 0x85, 0x75, 0x4E, 0xFD, 0x5A, 0xCE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Properties
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD7, 0x73, 0x34, 0x48, 0x46, 0xCD, 0x9D, 0x4F, 0x9D, 0x3A, 0x31, 0x12, 0xAA, 0x80, 0x15, 0x9D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID2D1EffectContext2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2526,92 +3006,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1EffectContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6B, 0x91, 0x9F, 0x3D, 0xDC, 0x27, 0xD7, 0x4A, 0xB4, 0xF1, 0x64, 0x94, 0x53, 0x40, 0xF5, 0x63];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1OffsetTransform
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEA, 0xAD, 0xE6, 0x3F, 0x43, 0x76, 0x53, 0x4F, 0xBD, 0x14, 0xA0, 0xCE, 0x63, 0xF2, 0x40, 0x42];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1EllipseGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA4, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID2D1Factory7
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xD3, 0xBD, 0xC2, 0xBD, 0x6C, 0xB9, 0xE6, 0x4D, 0xBD, 0xF7, 0x99, 0xD4, 0x74, 0x54, 0x54, 0xDE];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometryGroup
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA6, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1TransformedGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBB, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1PathGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA5, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1StrokeStyle1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x66, 0x2A, 0xA7, 0x10, 0x1C, 0xE9, 0xF4, 0x43, 0x99, 0x3F, 0xDD, 0xF4, 0xB8, 0x2B, 0x0B, 0x4A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1PathGeometry1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD2, 0xA2, 0xBA, 0x62, 0x54, 0xAB, 0xB7, 0x41, 0xB8, 0x72, 0x78, 0x7E, 0x01, 0x06, 0xA4, 0x21];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2666,56 +3066,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1Factory1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x62, 0xD3, 0x12, 0xBB, 0xEE, 0xDA, 0x9A, 0x4B, 0xAA, 0x1D, 0x14, 0xBA, 0x40, 0x1C, 0xFA, 0x1F];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GeometrySink
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x9F, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1HwndRenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x98, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1Multithread
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBC, 0xE7, 0xE6, 0x31, 0xFF, 0xE0, 0x46, 0x4D, 0x8C, 0x64, 0xA0, 0xA8, 0xC4, 0x1C, 0x15, 0xD3];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1RoundedRectangleGeometry
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA3, 0x06, 0xD9, 0x2C, 0xE2, 0x12, 0xDC, 0x11, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID2D1SourceTransform
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2732,16 +3082,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0xDD, 0xB0, 0xCD, 0xC9, 0xC9, 0xF8, 0x70, 0x4E, 0xB7, 0xC2, 0x30, 0x1C, 0x80, 0x29, 0x2C, 0x5E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1SvgElement
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA6, 0x67, 0x7B, 0xAC, 0x3E, 0x18, 0xC1, 0x49, 0xA8, 0x23, 0x0E, 0xBE, 0x40, 0xB0, 0xDB, 0x29];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2786,16 +3126,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID2D1TransformGraph
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x38, 0x90, 0xD2, 0x13, 0xE6, 0xC3, 0x34, 0x40, 0x90, 0x81, 0x13, 0xB5, 0x3A, 0x41, 0x79, 0x92];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID2D1ComputeInfo
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2816,26 +3146,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFontFace
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x4D, 0x80, 0x49, 0x5F, 0x24, 0x70, 0x43, 0x4D, 0xBF, 0xA9, 0xD2, 0x59, 0x84, 0xF5, 0x38, 0x49];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIAdapter
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE1, 0xE7, 0x11, 0x24, 0xAC, 0x12, 0xCF, 0x4C, 0xBD, 0x14, 0x97, 0x98, 0xE8, 0x53, 0x4D, 0xC0];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteRenderingParams3
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2852,16 +3162,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x3F, 0xFD, 0x48, 0xA2, 0x6C, 0x3E, 0x63, 0x4E, 0x9F, 0x03, 0x7F, 0x68, 0xEC, 0xC9, 0x1D, 0xB9];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID2D1GdiInteropRenderTarget
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC3, 0x51, 0xDB, 0xE0, 0x77, 0x6F, 0xAE, 0x4B, 0xB3, 0xD5, 0xE4, 0x75, 0x09, 0xB3, 0x58, 0x38];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2902,16 +3202,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0xAA, 0x8F, 0xB6, 0x75, 0x7D, 0x34, 0x59, 0x41, 0x8F, 0x45, 0xA0, 0x64, 0x0F, 0x01, 0xCD, 0x9A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11DeviceChild
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC8, 0xE5, 0x41, 0x18, 0xB0, 0x16, 0x9B, 0x48, 0xBC, 0xC8, 0x44, 0xCF, 0xB0, 0xD5, 0xDE, 0xAE];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -2972,16 +3262,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x2A, 0xC9, 0xDA, 0x9F, 0x76, 0x18, 0xC3, 0x48, 0xAF, 0xAD, 0x25, 0xB9, 0x4F, 0x84, 0xA9, 0xB6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11DeviceContext
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x6C, 0xA9, 0xBF, 0xC0, 0x89, 0xE0, 0xFB, 0x44, 0x8E, 0xAF, 0x26, 0xF8, 0x79, 0x61, 0x90, 0xDA];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3156,26 +3436,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Device2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xFA, 0xDF, 0x06, 0x9D, 0xE5, 0xD1, 0x07, 0x4D, 0x83, 0xA8, 0x1B, 0xB1, 0x23, 0xF2, 0xF8, 0x41];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11Device3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x37, 0x8C, 0x5C, 0xA0, 0xC6, 0xD2, 0x32, 0x47, 0xB3, 0xA0, 0x9C, 0xE0, 0xB0, 0xDC, 0x9A, 0xE6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_ID3D11Device4
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3196,12 +3456,22 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_ID3D11Device
+    public static ref readonly Guid IID_ID3D11Device2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0xDB, 0x6D, 0x6F, 0xDB, 0x77, 0xAC, 0x88, 0x4E, 0x82, 0x53, 0x81, 0x9D, 0xF9, 0xBB, 0xF1, 0x40];
+            ReadOnlySpan<byte> data = [0xFA, 0xDF, 0x06, 0x9D, 0xE5, 0xD1, 0x07, 0x4D, 0x83, 0xA8, 0x1B, 0xB1, 0x23, 0xF2, 0xF8, 0x41];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ID3D11Device3
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x37, 0x8C, 0x5C, 0xA0, 0xC6, 0xD2, 0x32, 0x47, 0xB3, 0xA0, 0x9C, 0xE0, 0xB0, 0xDC, 0x9A, 0xE6];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3656,16 +3926,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteNumberSubstitution
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xC9, 0x5C, 0x88, 0x14, 0xB0, 0xBA, 0x90, 0x4F, 0xB6, 0xED, 0x5C, 0x36, 0x6A, 0x2C, 0xD0, 0x3D];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteFactory7
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3686,42 +3946,22 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFont
+    public static ref readonly Guid IID_IDWriteFontFace7
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x96, 0x66, 0xD1, 0xAC, 0x14, 0x8C, 0x5D, 0x4F, 0x87, 0x7E, 0xFE, 0x3F, 0xC1, 0xD3, 0x27, 0x37];
+            ReadOnlySpan<byte> data = [0x5B, 0xB8, 0x45, 0x39, 0x95, 0xBC, 0xF7, 0x40, 0xB7, 0x2C, 0x8B, 0x73, 0xBF, 0xC7, 0xE1, 0x3B];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
 
-    public static ref readonly Guid IID_IDWriteLocalizedStrings
+    public static ref readonly Guid IID_IDWritePaintReader
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
-            ReadOnlySpan<byte> data = [0x09, 0x62, 0x25, 0x08, 0x9A, 0x09, 0x34, 0x4B, 0xB8, 0x6D, 0xC2, 0x2B, 0x11, 0x0E, 0x77, 0x71];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteFontFamily
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEF, 0xD8, 0x20, 0xDA, 0x2A, 0x81, 0x43, 0x4C, 0x98, 0x02, 0x62, 0xEC, 0x4A, 0xBD, 0x7A, 0xDD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteFontCollection
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x02, 0xEE, 0x4C, 0xA8, 0xEA, 0x3E, 0xEE, 0x4E, 0xA8, 0x27, 0x87, 0xC1, 0xA0, 0x2A, 0x0F, 0xCC];
+            ReadOnlySpan<byte> data = [0x12, 0xE9, 0x28, 0x81, 0x97, 0x3B, 0xA5, 0x42, 0xAB, 0x6C, 0x24, 0xAA, 0xD3, 0xA8, 0x6E, 0x54];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3766,16 +4006,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFontList
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x38, 0x84, 0x0D, 0x1A, 0x97, 0x1D, 0xC1, 0x4E, 0xAE, 0xF9, 0xA2, 0xFB, 0x86, 0xED, 0x6A, 0xCB];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteFontFamily2
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3806,16 +4036,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteInlineObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xE3, 0xFD, 0x39, 0x83, 0x6F, 0x10, 0xAB, 0x47, 0x83, 0x73, 0x1C, 0x62, 0x95, 0xEB, 0x10, 0xB3];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteTextLayout4
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -3826,32 +4046,12 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWritePixelSnapping
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDA, 0xA2, 0xF3, 0xEA, 0xF4, 0xEC, 0x24, 0x4D, 0xB6, 0x44, 0xB3, 0x4F, 0x68, 0x42, 0x02, 0x4B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteTextRenderer1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0x34, 0xE9, 0xE0, 0xD3, 0xA0, 0x22, 0x7E, 0x42, 0xAA, 0xE4, 0x7D, 0x95, 0x74, 0xB5, 0x9D, 0xB1];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteTypography
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x2B, 0x11, 0xF1, 0x55, 0xC2, 0x1D, 0x3C, 0x4B, 0x95, 0x41, 0xF4, 0x68, 0x94, 0xED, 0x85, 0xB6];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -3946,46 +4146,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDXGIAdapter1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x61, 0x8F, 0x03, 0x29, 0x39, 0x38, 0x26, 0x46, 0x91, 0xFD, 0x08, 0x68, 0x79, 0x01, 0x1A, 0x05];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIAdapter2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0A, 0xAE, 0xA1, 0x0A, 0x0E, 0xFA, 0x84, 0x4B, 0x86, 0x44, 0xE0, 0x5F, 0xF8, 0xE5, 0xAC, 0xB5];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIAdapter3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA4, 0x67, 0x59, 0x64, 0x92, 0x13, 0x10, 0x43, 0xA7, 0x98, 0x80, 0x53, 0xCE, 0x3E, 0x93, 0xFD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIAdapter4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xD1, 0x99, 0x8D, 0x3C, 0xBF, 0x4F, 0x81, 0x41, 0xA8, 0x2C, 0xAF, 0x66, 0xBF, 0x7B, 0xD2, 0x4E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDXGIFactory7
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4012,26 +4172,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x0C, 0x5F, 0xA0, 0xC5, 0xF2, 0x16, 0xDF, 0x4A, 0x9F, 0x4D, 0xA8, 0xC4, 0xD5, 0x8A, 0xC5, 0x50];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xB8, 0x2F, 0xC2, 0xAE, 0xF3, 0x76, 0x39, 0x46, 0x9B, 0xE0, 0x28, 0xEB, 0x43, 0xA6, 0x7A, 0x2E];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIDevice1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x0F, 0x97, 0xDB, 0x77, 0x76, 0x62, 0xBA, 0x48, 0xBA, 0x28, 0x07, 0x01, 0x43, 0xB4, 0x39, 0x2C];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4066,76 +4206,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDXGIDeviceSubObject
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x79, 0x03, 0x3E, 0x3D, 0xDE, 0xF9, 0x58, 0x4D, 0xBB, 0x6C, 0x18, 0xD6, 0x29, 0x92, 0xF1, 0xA6];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x78, 0xAE, 0x0A, 0x77, 0x6F, 0xF2, 0xBA, 0x4D, 0xA8, 0x29, 0x25, 0x3C, 0x83, 0xD1, 0xB3, 0x87];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory2
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x1C, 0x3A, 0xC8, 0x50, 0x72, 0xE0, 0x48, 0x4C, 0x87, 0xB0, 0x36, 0x30, 0xFA, 0x36, 0xA6, 0xD0];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIOutput
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xDB, 0xEE, 0x02, 0xAE, 0x35, 0xC7, 0x90, 0x46, 0x8D, 0x52, 0x5A, 0x8D, 0xC2, 0x02, 0x13, 0xAA];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain1
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xF7, 0x45, 0x0A, 0x79, 0x42, 0x0D, 0x76, 0x48, 0x98, 0x3A, 0x0A, 0x55, 0xCF, 0xE6, 0xF4, 0xAA];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory3
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x23, 0x38, 0x48, 0x25, 0x46, 0xCD, 0x7D, 0x4C, 0x86, 0xCA, 0x47, 0xAA, 0x95, 0xB8, 0x37, 0xBD];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory4
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x02, 0xEA, 0xC6, 0x1B, 0x36, 0xEF, 0x4F, 0x46, 0xBF, 0x0C, 0x21, 0xCA, 0x39, 0xE5, 0x16, 0x8A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDXGIFactory5
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4152,26 +4222,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x4F, 0x69, 0xB6, 0xC1, 0x09, 0xFF, 0xA9, 0x44, 0xB0, 0x3C, 0x77, 0x90, 0x0A, 0x0A, 0x1D, 0x17];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGIFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xEC, 0x66, 0x71, 0x7B, 0xC7, 0x21, 0xAE, 0x44, 0xB2, 0x1A, 0xC9, 0xAE, 0x32, 0x1A, 0xE3, 0x69];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDXGISwapChain
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xA0, 0x36, 0x0D, 0x31, 0xE7, 0xD2, 0x0A, 0x4C, 0xAA, 0x04, 0x6A, 0x9D, 0x23, 0xB8, 0x88, 0x6A];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4356,16 +4406,6 @@ public static unsafe partial class IID
         }
     }
 
-    public static ref readonly Guid IID_IDWriteFactory
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x5A, 0xEE, 0x59, 0xB8, 0x38, 0xD8, 0x5B, 0x4B, 0xA2, 0xE8, 0x1A, 0xDC, 0x7D, 0x93, 0xDB, 0x48];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
     public static ref readonly Guid IID_IDWriteFont3
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4392,26 +4432,6 @@ public static unsafe partial class IID
         get
         {
             ReadOnlySpan<byte> data = [0x41, 0x51, 0x58, 0x53, 0xF8, 0xD9, 0x95, 0x40, 0x83, 0x21, 0xD7, 0x3C, 0xF6, 0xBD, 0x11, 0x6B];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteGdiInterop
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x91, 0x94, 0xDD, 0x1E, 0x53, 0x98, 0x99, 0x42, 0x89, 0x8F, 0x64, 0x32, 0x98, 0x3B, 0x6F, 0x3A];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_IDWriteTextRenderer
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0x35, 0x81, 0x8A, 0xEF, 0xC6, 0x5C, 0xFE, 0x45, 0x88, 0x25, 0xC5, 0xA0, 0x72, 0x4E, 0xB8, 0x19];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4556,6 +4576,16 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_ID3D11ClassLinkage
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xBA, 0x7C, 0xF5, 0xDD, 0x43, 0x95, 0xE4, 0x46, 0xA1, 0x2B, 0xF2, 0x07, 0xA0, 0xFE, 0x7F, 0xED];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID3D11ClassInstance
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -4576,22 +4606,22 @@ public static unsafe partial class IID
         }
     }
 
+    public static ref readonly Guid IID_IDWriteBitmapRenderTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xA3, 0x32, 0x5A, 0x5E, 0xFF, 0x8D, 0x73, 0x47, 0x9F, 0xF6, 0x06, 0x96, 0xEA, 0xB7, 0x72, 0x67];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
     public static ref readonly Guid IID_ID3D11Fence
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             ReadOnlySpan<byte> data = [0xD1, 0xE9, 0xFD, 0xAF, 0xF7, 0x1D, 0xB7, 0x4B, 0x8A, 0x34, 0x0F, 0x46, 0x25, 0x1D, 0xAB, 0x80];
-            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
-        }
-    }
-
-    public static ref readonly Guid IID_ID3D11ClassLinkage
-    {
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get
-        {
-            ReadOnlySpan<byte> data = [0xBA, 0x7C, 0xF5, 0xDD, 0x43, 0x95, 0xE4, 0x46, 0xA1, 0x2B, 0xF2, 0x07, 0xA0, 0xFE, 0x7F, 0xED];
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
@@ -4705,6 +4735,56 @@ public static unsafe partial class IID
             return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
         }
     }
+
+    public static ref readonly Guid IID_IInspectable
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xE0, 0xE2, 0x86, 0xAF, 0x2D, 0xB1, 0x6A, 0x4C, 0x9C, 0x5A, 0xD7, 0xAA, 0x65, 0x10, 0x1E, 0x90];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ICompositorDesktopInterop
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xFA, 0x91, 0xE6, 0x29, 0x67, 0x45, 0xCA, 0x4D, 0xB3, 0x19, 0xD0, 0xF2, 0x07, 0xEB, 0x68, 0x07];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_IDesktopWindowTarget
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0xCA, 0xD6, 0x29, 0x63, 0x66, 0x33, 0x0E, 0x49, 0x9D, 0xB3, 0x25, 0x31, 0x29, 0x29, 0xAC, 0x51];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ICompositorInterop
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x5C, 0x7D, 0x29, 0x25, 0xD4, 0x3A, 0x9C, 0x4C, 0xB5, 0xCF, 0xE3, 0x6A, 0x38, 0x51, 0x23, 0x30];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
+
+    public static ref readonly Guid IID_ICompositionSurface
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            ReadOnlySpan<byte> data = [0x0D, 0x54, 0x27, 0x15, 0xC7, 0x42, 0xA6, 0x47, 0xA4, 0x08, 0x66, 0x8F, 0x79, 0xA9, 0x0D, 0xFB];
+            return ref Unsafe.As<byte, Guid>(ref MemoryMarshal.GetReference(data));
+        }
+    }
 }
 
 public static unsafe partial class LWA
@@ -4786,17 +4866,37 @@ public static unsafe partial class WS
 
 public static unsafe partial class Windows
 {
+    public const int S_OK = 0;
+
+    public const int E_POINTER = -2147467261;
+
     public const int UI_E_STORYBOARD_ACTIVE = -2144730879;
 
     public const int S_FALSE = 1;
 
+    public const int E_NOTIMPL = -2147467263;
+
     public const int STGM_READ = 0;
 
+    public const int E_INVALIDARG = -2147024809;
+
     public const int ERROR = 0;
+
+    public const int ERROR_INSUFFICIENT_BUFFER = 122;
 
     public const int ERROR_NOT_FOUND = 1168;
 
     public const int LF_FACESIZE = 32;
+
+    public const int BI_RGB = 0;
+
+    public const int DIB_RGB_COLORS = 0;
+
+    public const int MM_ANISOTROPIC = 8;
+
+    public const int GM_ADVANCED = 2;
+
+    public const int MONITORINFOF_PRIMARY = 1;
 
     public const int WINCODEC_ERR_PALETTEUNAVAILABLE = -2003292347;
 
@@ -4813,6 +4913,8 @@ public static unsafe partial class Windows
     public const int WINCODEC_ERR_NOTINITIALIZED = -2003292404;
 
     public const int WINCODEC_ERR_PROPERTYNOTFOUND = -2003292352;
+
+    public const int E_FAIL = -2147467259;
 
     public const int RPC_C_AUTHN_WINNT = 10;
 
@@ -4838,6 +4940,8 @@ public static unsafe partial class Windows
 
     public const int CF_TEXT = 1;
 
+    public const int CF_BITMAP = 2;
+
     public const int CF_METAFILEPICT = 3;
 
     public const int CF_SYLK = 4;
@@ -4859,6 +4963,10 @@ public static unsafe partial class Windows
     public const int CF_WAVE = 12;
 
     public const int CF_UNICODETEXT = 13;
+
+    public const int CF_ENHMETAFILE = 14;
+
+    public const int CF_HDROP = 15;
 
     public const int CF_LOCALE = 16;
 
@@ -4998,13 +5106,13 @@ public static unsafe partial class Windows
 
     public const int KEY_WOW64_64KEY = 256;
 
+    public const int ERROR_MORE_DATA = 234;
+
     public const int REG_MULTI_SZ = 7;
 
     public const int BI_BITFIELDS = 3;
 
     public const int SRCCOPY = 13369376;
-
-    public const int BI_RGB = 0;
 
     public const int WM_DESTROY = 2;
 
@@ -5138,7 +5246,7 @@ public static unsafe partial class Windows
 
     /// <summary>AdjustTokenPrivileges, from advapi32 (securitybaseapi.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]
-    public static extern BOOL AdjustTokenPrivileges(HANDLE TokenHandle, BOOL DisableAllPrivileges, TOKEN_PRIVILEGES* NewState, uint BufferLength, TOKEN_PRIVILEGES* PreviousState, void** ReturnLength);
+    public static extern BOOL AdjustTokenPrivileges(HANDLE TokenHandle, BOOL DisableAllPrivileges, TOKEN_PRIVILEGES* NewState, uint BufferLength, TOKEN_PRIVILEGES* PreviousState, uint* ReturnLength);
 
     /// <summary>BitBlt, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
@@ -5168,6 +5276,10 @@ public static unsafe partial class Windows
     [DllImport("ole32", ExactSpelling = true)]
     public static extern HRESULT CoCreateInstance(Guid* rclsid, IUnknown* pUnkOuter, uint dwClsContext, Guid* riid, void** ppv);
 
+    /// <summary>CoTaskMemAlloc, from ole32 (combaseapi.h).</summary>
+    [DllImport("ole32", ExactSpelling = true)]
+    public static extern void* CoTaskMemAlloc(nuint cb);
+
     /// <summary>CoTaskMemFree, from ole32 (combaseapi.h).</summary>
     [DllImport("ole32", ExactSpelling = true)]
     public static extern void CoTaskMemFree(void* pv);
@@ -5195,6 +5307,10 @@ public static unsafe partial class Windows
     /// <summary>CreateCompatibleDC, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
     public static extern HDC CreateCompatibleDC(HDC hdc);
+
+    /// <summary>CreateDIBSection, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern HBITMAP CreateDIBSection(HDC hdc, BITMAPINFO* pbmi, uint usage, nint biBitCount, uint** offset);
 
     /// <summary>CreateIconIndirect, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
@@ -5300,6 +5416,10 @@ public static unsafe partial class Windows
     [DllImport("user32", ExactSpelling = true)]
     public static extern uint EnumClipboardFormats(uint format);
 
+    /// <summary>EnumDisplayDevicesW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL EnumDisplayDevicesW(char* lpDevice, uint iDevNum, DISPLAY_DEVICEW* lpDisplayDevice, uint dwFlags);
+
     /// <summary>ExitWindowsEx, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL ExitWindowsEx(uint uFlags, uint dwReason);
@@ -5312,9 +5432,17 @@ public static unsafe partial class Windows
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL FlashWindow(HWND hWnd, BOOL bInvert);
 
+    /// <summary>FormatMessageW, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint FormatMessageW(uint dwFlags, void* lpSource, uint dwMessageId, uint dwLanguageId, char* lpBuffer, uint nSize, void** Arguments);
+
     /// <summary>FreeLibrary, from kernel32 (libloaderapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL FreeLibrary(HMODULE hLibModule);
+
+    /// <summary>GdiFlush, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL GdiFlush();
 
     /// <summary>GetAncestor, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
@@ -5350,7 +5478,19 @@ public static unsafe partial class Windows
 
     /// <summary>GetCountColorProfileElements, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL GetCountColorProfileElements(HPROFILE hProfile, void** pnElementCount);
+    public static extern BOOL GetCountColorProfileElements(HPROFILE hProfile, uint* pnElementCount);
+
+    /// <summary>GetCurrentPackageFamilyName, from kernel32 (appmodel.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern int GetCurrentPackageFamilyName(uint* packageFamilyNameLength, char* packageFamilyName);
+
+    /// <summary>GetCurrentPackageFullName, from kernel32 (appmodel.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern int GetCurrentPackageFullName(uint* packageFullNameLength, char* packageFullName);
+
+    /// <summary>GetCurrentPackageId, from kernel32 (appmodel.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern int GetCurrentPackageId(uint* bufferLength, byte* buffer);
 
     /// <summary>GetCurrentProcess, from kernel32 (processthreadsapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5384,6 +5524,10 @@ public static unsafe partial class Windows
     [DllImport("shcore", ExactSpelling = true)]
     public static extern HRESULT GetDpiForMonitor(HMONITOR hmonitor, MONITOR_DPI_TYPE dpiType, uint* dpiX, uint* dpiY);
 
+    /// <summary>GetEnhMetaFileHeader, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern uint GetEnhMetaFileHeader(HENHMETAFILE hemf, uint nSize, ENHMETAHEADER* lpEnhMetaHeader);
+
     /// <summary>GetFinalPathNameByHandleW, from kernel32 (fileapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern uint GetFinalPathNameByHandleW(HANDLE hFile, char* lpszFilePath, uint cchFilePath, uint dwFlags);
@@ -5415,6 +5559,14 @@ public static unsafe partial class Windows
     /// <summary>GetMiterLimit, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
     public static extern BOOL GetMiterLimit(HDC hdc, float* plimit);
+
+    /// <summary>GetModuleFileNameW, from kernel32 (libloaderapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint GetModuleFileNameW(HMODULE hModule, char* lpFilename, uint nSize);
+
+    /// <summary>GetMonitorInfoW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetMonitorInfoW(HMONITOR hMonitor, MONITORINFO* lpmi);
 
     /// <summary>GetParent, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
@@ -5468,6 +5620,10 @@ public static unsafe partial class Windows
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL GetTitleBarInfo(HWND hwnd, TITLEBARINFO* pti);
 
+    /// <summary>GetVersion, from kernel32 (sysinfoapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern uint GetVersion();
+
     /// <summary>GetWindowLongPtrW, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern nint GetWindowLongPtrW(HWND hWnd, int nIndex);
@@ -5488,9 +5644,17 @@ public static unsafe partial class Windows
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern ushort GlobalAddAtomW(char* lpString);
 
+    /// <summary>GlobalAlloc, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HGLOBAL GlobalAlloc(uint uFlags, nuint dwBytes);
+
     /// <summary>GlobalDeleteAtom, from kernel32 (winbase.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern ushort GlobalDeleteAtom(ushort nAtom);
+
+    /// <summary>GlobalFree, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HGLOBAL GlobalFree(HGLOBAL hMem);
 
     /// <summary>GlobalLock, from kernel32 (winbase.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5504,6 +5668,10 @@ public static unsafe partial class Windows
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL GlobalMemoryStatusEx(MEMORYSTATUSEX* lpBuffer);
 
+    /// <summary>GlobalReAlloc, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HGLOBAL GlobalReAlloc(HGLOBAL hMem, nuint dwBytes, uint uFlags);
+
     /// <summary>GlobalSize, from kernel32 (winbase.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern nuint GlobalSize(HGLOBAL hMem);
@@ -5512,6 +5680,10 @@ public static unsafe partial class Windows
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL GlobalUnlock(HGLOBAL hMem);
 
+    /// <summary>HeapAlloc, from kernel32 (heapapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void* HeapAlloc(HANDLE hHeap, uint dwFlags, nuint dwBytes);
+
     /// <summary>HeapCreate, from kernel32 (heapapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern HANDLE HeapCreate(uint flOptions, nuint dwInitialSize, nuint dwMaximumSize);
@@ -5519,6 +5691,10 @@ public static unsafe partial class Windows
     /// <summary>HeapDestroy, from kernel32 (heapapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL HeapDestroy(HANDLE hHeap);
+
+    /// <summary>HeapFree, from kernel32 (heapapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL HeapFree(HANDLE hHeap, uint dwFlags, void* lpMem);
 
     /// <summary>HeapSize, from kernel32 (heapapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5572,6 +5748,10 @@ public static unsafe partial class Windows
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern HMODULE LoadLibraryW(char* lpLibFileName);
 
+    /// <summary>LocalFree, from kernel32 (winbase.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern HLOCAL LocalFree(HLOCAL hMem);
+
     /// <summary>LookupPrivilegeValueW, from advapi32 (winbase.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]
     public static extern BOOL LookupPrivilegeValueW(char* lpSystemName, char* lpName, LUID* lpLuid);
@@ -5612,6 +5792,10 @@ public static unsafe partial class Windows
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL PeekMessageW(MSG* lpMsg, HWND hWnd, uint wMsgFilterMin, uint wMsgFilterMax, uint wRemoveMsg);
 
+    /// <summary>PlayEnhMetaFile, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL PlayEnhMetaFile(HDC hdc, HENHMETAFILE hmf, RECT* lprect);
+
     /// <summary>PostMessageW, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL PostMessageW(HWND hWnd, uint Msg, WPARAM wParam, LPARAM lParam);
@@ -5630,7 +5814,7 @@ public static unsafe partial class Windows
 
     /// <summary>RegEnumValueW, from advapi32 (winreg.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegEnumValueW(HKEY hKey, uint dwIndex, char* lpValueName, void** lpcchValueName, void** lpReserved, void** lpType, void** lpData, void** lpcbData);
+    public static extern int RegEnumValueW(HKEY hKey, uint dwIndex, char* lpValueName, uint* lpcchValueName, uint* lpReserved, uint* lpType, void** lpData, uint* lpcbData);
 
     /// <summary>RegNotifyChangeKeyValue, from advapi32 (winreg.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]
@@ -5642,7 +5826,7 @@ public static unsafe partial class Windows
 
     /// <summary>RegQueryValueExW, from advapi32 (winreg.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegQueryValueExW(HKEY hKey, char* lpValueName, void** lpReserved, void** lpType, void** lpData, void** lpcbData);
+    public static extern int RegQueryValueExW(HKEY hKey, char* lpValueName, uint* lpReserved, uint* lpType, void** lpData, uint* lpcbData);
 
     /// <summary>RegisterClipboardFormatW, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
@@ -5696,9 +5880,17 @@ public static unsafe partial class Windows
     [DllImport("user32", ExactSpelling = true)]
     public static extern HCURSOR SetCursor(HCURSOR hCursor);
 
+    /// <summary>SetEnhMetaFileBits, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern HENHMETAFILE SetEnhMetaFileBits(uint nSize, byte* pb);
+
     /// <summary>SetGestureConfig, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL SetGestureConfig(HWND hwnd, uint dwReserved, uint cIDs, GESTURECONFIG* pGestureConfig, uint cbSize);
+
+    /// <summary>SetGraphicsMode, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern int SetGraphicsMode(HDC hdc, int iMode);
 
     /// <summary>SetHandleInformation, from kernel32 (handleapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5707,6 +5899,10 @@ public static unsafe partial class Windows
     /// <summary>SetLayeredWindowAttributes, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL SetLayeredWindowAttributes(HWND hwnd, uint crKey, byte bAlpha, uint dwFlags);
+
+    /// <summary>SetMapMode, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern int SetMapMode(HDC hdc, int iMode);
 
     /// <summary>SetPixelFormat, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
@@ -5732,6 +5928,18 @@ public static unsafe partial class Windows
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL SetThreadInformation(HANDLE hThread, THREAD_INFORMATION_CLASS ThreadInformationClass, void* ThreadInformation, uint ThreadInformationSize);
 
+    /// <summary>SetViewportExtEx, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL SetViewportExtEx(HDC hdc, int x, int y, SIZE* lpsz);
+
+    /// <summary>SetViewportOrgEx, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL SetViewportOrgEx(HDC hdc, int x, int y, POINT* lppt);
+
+    /// <summary>SetWindowExtEx, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL SetWindowExtEx(HDC hdc, int x, int y, SIZE* lpsz);
+
     /// <summary>SetWindowFeedbackSetting, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL SetWindowFeedbackSetting(HWND hwnd, FEEDBACK_TYPE feedback, uint dwFlags, uint size, void* configuration);
@@ -5747,6 +5955,10 @@ public static unsafe partial class Windows
     /// <summary>SetWindowTheme, from uxtheme (uxtheme.h).</summary>
     [DllImport("uxtheme", ExactSpelling = true)]
     public static extern HRESULT SetWindowTheme(HWND hwnd, char* pszSubAppName, char* pszSubIdList);
+
+    /// <summary>SetWorldTransform, from gdi32 (wingdi.h).</summary>
+    [DllImport("gdi32", ExactSpelling = true)]
+    public static extern BOOL SetWorldTransform(HDC hdc, XFORM* lpxf);
 
     /// <summary>ShowScrollBar, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
@@ -5772,6 +5984,10 @@ public static unsafe partial class Windows
     [DllImport("oleaut32", ExactSpelling = true)]
     public static extern void SysFreeString(char* bstrString);
 
+    /// <summary>SystemParametersInfoW, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL SystemParametersInfoW(uint uiAction, uint uiParam, void* pvParam, uint fWinIni);
+
     /// <summary>TrackPopupMenuEx, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL TrackPopupMenuEx(HMENU hMenu, uint uFlags, int x, int y, HWND hwnd, TPMPARAMS* lptpm);
@@ -5792,9 +6008,17 @@ public static unsafe partial class Windows
     [DllImport("oleaut32", ExactSpelling = true)]
     public static extern void VariantInit(VARIANT* pvarg);
 
+    /// <summary>VirtualAlloc, from kernel32 (memoryapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern void* VirtualAlloc(void* lpAddress, nuint dwSize, uint flAllocationType, uint flProtect);
+
     /// <summary>VirtualFree, from kernel32 (memoryapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL VirtualFree(void* lpAddress, nuint dwSize, uint dwFreeType);
+
+    /// <summary>VirtualProtect, from kernel32 (memoryapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL VirtualProtect(void* lpAddress, nuint dwSize, uint flNewProtect, uint* lpflOldProtect);
 
     /// <summary>WICGetMetadataContentSize, from windowscodecs (wincodecsdk.h).</summary>
     [DllImport("windowscodecs", ExactSpelling = true)]

@@ -97,6 +97,8 @@ public readonly unsafe partial struct HBITMAP : IEquatable<HBITMAP>
     public static explicit operator nuint(HBITMAP value) => (nuint)value.Value;
     public static implicit operator HANDLE(HBITMAP value) => new HANDLE(value.Value);
     public static explicit operator HBITMAP(HANDLE value) => new HBITMAP(value.Value);
+    public static implicit operator HGDIOBJ(HBITMAP value) => new HGDIOBJ(value.Value);
+    public static explicit operator HBITMAP(HGDIOBJ value) => new HBITMAP(value.Value);
 
     public override bool Equals(object obj) => obj is HBITMAP other && Equals(other);
     public bool Equals(HBITMAP other) => Value == other.Value;
@@ -128,6 +130,8 @@ public readonly unsafe partial struct HBRUSH : IEquatable<HBRUSH>
     public static explicit operator nuint(HBRUSH value) => (nuint)value.Value;
     public static implicit operator HANDLE(HBRUSH value) => new HANDLE(value.Value);
     public static explicit operator HBRUSH(HANDLE value) => new HBRUSH(value.Value);
+    public static implicit operator HGDIOBJ(HBRUSH value) => new HGDIOBJ(value.Value);
+    public static explicit operator HBRUSH(HGDIOBJ value) => new HBRUSH(value.Value);
 
     public override bool Equals(object obj) => obj is HBRUSH other && Equals(other);
     public bool Equals(HBRUSH other) => Value == other.Value;
@@ -562,6 +566,8 @@ public readonly unsafe partial struct HPALETTE : IEquatable<HPALETTE>
     public static explicit operator nuint(HPALETTE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HPALETTE value) => new HANDLE(value.Value);
     public static explicit operator HPALETTE(HANDLE value) => new HPALETTE(value.Value);
+    public static implicit operator HGDIOBJ(HPALETTE value) => new HGDIOBJ(value.Value);
+    public static explicit operator HPALETTE(HGDIOBJ value) => new HPALETTE(value.Value);
 
     public override bool Equals(object obj) => obj is HPALETTE other && Equals(other);
     public bool Equals(HPALETTE other) => Value == other.Value;

@@ -13,61 +13,6 @@ using static TerraFX.Interop.Windows.IID;
 
 namespace TerraFX.Interop.Windows;
 
-/// <summary>The <c>IUnknown</c> COM interface (unknwnbase.h).</summary>
-[Guid("00000000-0000-0000-C000-000000000046")]
-public unsafe partial struct IUnknown : IUnknown.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUnknown));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUnknown*, Guid*, void**, int>)(lpVtbl[0]))((IUnknown*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUnknown*, uint>)(lpVtbl[1]))((IUnknown*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUnknown*, uint>)(lpVtbl[2]))((IUnknown*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface
-    {
-        [VtblIndex(0)]
-        HRESULT QueryInterface(Guid* riid, void** ppvObject);
-
-        [VtblIndex(1)]
-        uint AddRef();
-
-        [VtblIndex(2)]
-        uint Release();
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-    }
-}
-
 /// <summary>The <c>IUIAnimationInterpolator</c> COM interface (uianimation.h).</summary>
 [Guid("7815CBBA-DDF7-478c-A46C-7B6C738B7978")]
 [NativeInheritance("IUnknown")]
@@ -203,443 +148,6 @@ public unsafe partial struct IUIAnimationInterpolator : IUIAnimationInterpolator
 
         [NativeTypeName("GetDependencies")]
         public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, UI_ANIMATION_DEPENDENCIES*, int> GetDependencies;
-    }
-}
-
-/// <summary>The <c>IUIAnimationManagerEventHandler</c> COM interface (uianimation.h).</summary>
-[Guid("783321ED-78A3-4366-B574-6AF607A64788")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationManagerEventHandler : IUIAnimationManagerEventHandler.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationManagerEventHandler));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT OnManagerStatusChanged(UI_ANIMATION_MANAGER_STATUS newStatus, UI_ANIMATION_MANAGER_STATUS previousStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, UI_ANIMATION_MANAGER_STATUS, UI_ANIMATION_MANAGER_STATUS, int>)(lpVtbl[3]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this), newStatus, previousStatus);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT OnManagerStatusChanged(UI_ANIMATION_MANAGER_STATUS newStatus, UI_ANIMATION_MANAGER_STATUS previousStatus);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("OnManagerStatusChanged")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_MANAGER_STATUS, UI_ANIMATION_MANAGER_STATUS, int> OnManagerStatusChanged;
-    }
-}
-
-/// <summary>The <c>IUIAnimationStoryboardEventHandler</c> COM interface (uianimation.h).</summary>
-[Guid("3D5C9008-EC7C-4364-9F8A-9AF3C58CBAE6")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationStoryboardEventHandler : IUIAnimationStoryboardEventHandler.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationStoryboardEventHandler));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT OnStoryboardStatusChanged(IUIAnimationStoryboard* storyboard, UI_ANIMATION_STORYBOARD_STATUS newStatus, UI_ANIMATION_STORYBOARD_STATUS previousStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS, UI_ANIMATION_STORYBOARD_STATUS, int>)(lpVtbl[3]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), storyboard, newStatus, previousStatus);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT OnStoryboardUpdated(IUIAnimationStoryboard* storyboard)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, IUIAnimationStoryboard*, int>)(lpVtbl[4]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), storyboard);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT OnStoryboardStatusChanged(IUIAnimationStoryboard* storyboard, UI_ANIMATION_STORYBOARD_STATUS newStatus, UI_ANIMATION_STORYBOARD_STATUS previousStatus);
-
-        [VtblIndex(4)]
-        HRESULT OnStoryboardUpdated(IUIAnimationStoryboard* storyboard);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("OnStoryboardStatusChanged")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS, UI_ANIMATION_STORYBOARD_STATUS, int> OnStoryboardStatusChanged;
-
-        [NativeTypeName("OnStoryboardUpdated")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard*, int> OnStoryboardUpdated;
-    }
-}
-
-/// <summary>The <c>IUIAnimationStoryboard</c> COM interface (uianimation.h).</summary>
-[Guid("A8FF128F-9BF9-4af1-9E67-E5E410DEFB84")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationStoryboard : IUIAnimationStoryboard.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationStoryboard));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[1]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[2]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, double, UI_ANIMATION_SCHEDULING_RESULT*, int>)(lpVtbl[11]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), timeNow, schedulingResult);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(11)]
-        HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* AddTransition;
-
-        public void* AddKeyframeAtOffset;
-
-        public void* AddKeyframeAfterTransition;
-
-        public void* AddTransitionAtKeyframe;
-
-        public void* AddTransitionBetweenKeyframes;
-
-        public void* RepeatBetweenKeyframes;
-
-        public void* HoldVariable;
-
-        public void* SetLongestAcceptableDelay;
-
-        [NativeTypeName("Schedule")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_SCHEDULING_RESULT*, int> Schedule;
-
-        public void* Conclude;
-
-        public void* Finish;
-
-        public void* Abandon;
-
-        public void* SetTag;
-
-        public void* GetTag;
-
-        public void* GetStatus;
-
-        public void* GetElapsedTime;
-
-        public void* SetStoryboardEventHandler;
-    }
-}
-
-/// <summary>The <c>IUIAnimationManager</c> COM interface (uianimation.h).</summary>
-[Guid("9169896C-AC8D-4e7d-94E5-67FA4DC2F2E8")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationManager : IUIAnimationManager.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationManager));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[1]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[2]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, double, UI_ANIMATION_UPDATE_RESULT*, int>)(lpVtbl[8]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), timeNow, updateResult);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Shutdown()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, int>)(lpVtbl[21]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(8)]
-        HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult);
-
-        [VtblIndex(21)]
-        HRESULT Shutdown();
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* CreateAnimationVariable;
-
-        public void* ScheduleTransition;
-
-        public void* CreateStoryboard;
-
-        public void* FinishAllStoryboards;
-
-        public void* AbandonAllStoryboards;
-
-        [NativeTypeName("Update")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_UPDATE_RESULT*, int> Update;
-
-        public void* GetVariableFromTag;
-
-        public void* GetStoryboardFromTag;
-
-        public void* GetStatus;
-
-        public void* SetAnimationMode;
-
-        public void* Pause;
-
-        public void* Resume;
-
-        public void* SetManagerEventHandler;
-
-        public void* SetCancelPriorityComparison;
-
-        public void* SetTrimPriorityComparison;
-
-        public void* SetCompressPriorityComparison;
-
-        public void* SetConcludePriorityComparison;
-
-        public void* SetDefaultLongestAcceptableDelay;
-
-        [NativeTypeName("Shutdown")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Shutdown;
-    }
-}
-
-/// <summary>The <c>IUIAnimationTimer</c> COM interface (uianimation.h).</summary>
-[Guid("6B0EFAD1-A053-41d6-9085-33A689144665")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationTimer : IUIAnimationTimer.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTimer));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, uint>)(lpVtbl[1]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, uint>)(lpVtbl[2]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Enable()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[5]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Disable()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[6]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT IsEnabled()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[7]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetTime(double* seconds)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, double*, int>)(lpVtbl[8]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this), seconds);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(5)]
-        HRESULT Enable();
-
-        [VtblIndex(6)]
-        HRESULT Disable();
-
-        [VtblIndex(7)]
-        HRESULT IsEnabled();
-
-        [VtblIndex(8)]
-        HRESULT GetTime(double* seconds);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* SetTimerUpdateHandler;
-
-        public void* SetTimerEventHandler;
-
-        [NativeTypeName("Enable")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Enable;
-
-        [NativeTypeName("Disable")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Disable;
-
-        [NativeTypeName("IsEnabled")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsEnabled;
-
-        [NativeTypeName("GetTime")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetTime;
-
-        public void* SetFrameRateThreshold;
     }
 }
 
@@ -1005,6 +513,310 @@ public unsafe partial struct IUIAnimationTransitionLibrary : IUIAnimationTransit
     }
 }
 
+/// <summary>The <c>IUIAnimationManager</c> COM interface (uianimation.h).</summary>
+[Guid("9169896C-AC8D-4e7d-94E5-67FA4DC2F2E8")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationManager : IUIAnimationManager.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationManager));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[1]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[2]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, double, UI_ANIMATION_UPDATE_RESULT*, int>)(lpVtbl[8]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), timeNow, updateResult);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Shutdown()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, int>)(lpVtbl[21]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(8)]
+        HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult);
+
+        [VtblIndex(21)]
+        HRESULT Shutdown();
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* CreateAnimationVariable;
+
+        public void* ScheduleTransition;
+
+        public void* CreateStoryboard;
+
+        public void* FinishAllStoryboards;
+
+        public void* AbandonAllStoryboards;
+
+        [NativeTypeName("Update")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_UPDATE_RESULT*, int> Update;
+
+        public void* GetVariableFromTag;
+
+        public void* GetStoryboardFromTag;
+
+        public void* GetStatus;
+
+        public void* SetAnimationMode;
+
+        public void* Pause;
+
+        public void* Resume;
+
+        public void* SetManagerEventHandler;
+
+        public void* SetCancelPriorityComparison;
+
+        public void* SetTrimPriorityComparison;
+
+        public void* SetCompressPriorityComparison;
+
+        public void* SetConcludePriorityComparison;
+
+        public void* SetDefaultLongestAcceptableDelay;
+
+        [NativeTypeName("Shutdown")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Shutdown;
+    }
+}
+
+/// <summary>The <c>IUIAnimationStoryboard</c> COM interface (uianimation.h).</summary>
+[Guid("A8FF128F-9BF9-4af1-9E67-E5E410DEFB84")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationStoryboard : IUIAnimationStoryboard.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationStoryboard));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[1]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[2]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, double, UI_ANIMATION_SCHEDULING_RESULT*, int>)(lpVtbl[11]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), timeNow, schedulingResult);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(11)]
+        HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* AddTransition;
+
+        public void* AddKeyframeAtOffset;
+
+        public void* AddKeyframeAfterTransition;
+
+        public void* AddTransitionAtKeyframe;
+
+        public void* AddTransitionBetweenKeyframes;
+
+        public void* RepeatBetweenKeyframes;
+
+        public void* HoldVariable;
+
+        public void* SetLongestAcceptableDelay;
+
+        [NativeTypeName("Schedule")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_SCHEDULING_RESULT*, int> Schedule;
+
+        public void* Conclude;
+
+        public void* Finish;
+
+        public void* Abandon;
+
+        public void* SetTag;
+
+        public void* GetTag;
+
+        public void* GetStatus;
+
+        public void* GetElapsedTime;
+
+        public void* SetStoryboardEventHandler;
+    }
+}
+
+/// <summary>The <c>IUIAnimationTimer</c> COM interface (uianimation.h).</summary>
+[Guid("6B0EFAD1-A053-41d6-9085-33A689144665")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationTimer : IUIAnimationTimer.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTimer));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, uint>)(lpVtbl[1]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, uint>)(lpVtbl[2]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Enable()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[5]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Disable()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[6]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT IsEnabled()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, int>)(lpVtbl[7]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetTime(double* seconds)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimer*, double*, int>)(lpVtbl[8]))((IUIAnimationTimer*)Unsafe.AsPointer(ref this), seconds);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(5)]
+        HRESULT Enable();
+
+        [VtblIndex(6)]
+        HRESULT Disable();
+
+        [VtblIndex(7)]
+        HRESULT IsEnabled();
+
+        [VtblIndex(8)]
+        HRESULT GetTime(double* seconds);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* SetTimerUpdateHandler;
+
+        public void* SetTimerEventHandler;
+
+        [NativeTypeName("Enable")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Enable;
+
+        [NativeTypeName("Disable")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Disable;
+
+        [NativeTypeName("IsEnabled")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> IsEnabled;
+
+        [NativeTypeName("GetTime")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetTime;
+
+        public void* SetFrameRateThreshold;
+    }
+}
+
 /// <summary>The <c>IUIAnimationVariable</c> COM interface (uianimation.h).</summary>
 [Guid("8CEEB155-2849-4ce5-9448-91FF70E1E4D9")]
 [NativeInheritance("IUnknown")]
@@ -1212,12 +1024,11 @@ public unsafe partial struct IUIAnimationVariable : IUIAnimationVariable.Interfa
     }
 }
 
-/// <summary>The <c>IUIAnimationVariableChangeHandler</c> COM interface (uianimation.h).</summary>
-[Guid("6358B7BA-87D2-42d5-BF71-82E919DD5862")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationVariableChangeHandler : IUIAnimationVariableChangeHandler.Interface, INativeGuid
+/// <summary>The <c>IUnknown</c> COM interface (unknwnbase.h).</summary>
+[Guid("00000000-0000-0000-C000-000000000046")]
+public unsafe partial struct IUnknown : IUnknown.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationVariableChangeHandler));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUnknown));
 
     public void** lpVtbl;
 
@@ -1225,26 +1036,33 @@ public unsafe partial struct IUIAnimationVariableChangeHandler : IUIAnimationVar
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationVariableChangeHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationVariableChangeHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUnknown*, Guid*, void**, int>)(lpVtbl[0]))((IUnknown*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationVariableChangeHandler*, uint>)(lpVtbl[1]))((IUIAnimationVariableChangeHandler*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IUnknown*, uint>)(lpVtbl[1]))((IUnknown*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationVariableChangeHandler*, uint>)(lpVtbl[2]))((IUIAnimationVariableChangeHandler*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IUnknown*, uint>)(lpVtbl[2]))((IUnknown*)Unsafe.AsPointer(ref this));
     }
 
-    public interface Interface : IUnknown.Interface
+    public interface Interface
     {
+        [VtblIndex(0)]
+        HRESULT QueryInterface(Guid* riid, void** ppvObject);
 
+        [VtblIndex(1)]
+        uint AddRef();
+
+        [VtblIndex(2)]
+        uint Release();
     }
 
     public partial struct Vtbl<TSelf>
@@ -1258,59 +1076,6 @@ public unsafe partial struct IUIAnimationVariableChangeHandler : IUIAnimationVar
 
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* OnValueChanged;
-    }
-}
-
-/// <summary>The <c>IUIAnimationVariableIntegerChangeHandler</c> COM interface (uianimation.h).</summary>
-[Guid("BB3E1550-356E-44b0-99DA-85AC6017865E")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IUIAnimationVariableIntegerChangeHandler : IUIAnimationVariableIntegerChangeHandler.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationVariableIntegerChangeHandler));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationVariableIntegerChangeHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationVariableIntegerChangeHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationVariableIntegerChangeHandler*, uint>)(lpVtbl[1]))((IUIAnimationVariableIntegerChangeHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IUIAnimationVariableIntegerChangeHandler*, uint>)(lpVtbl[2]))((IUIAnimationVariableIntegerChangeHandler*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* OnIntegerValueChanged;
     }
 }
 
@@ -1525,208 +1290,6 @@ public unsafe partial struct IPropertyBag2 : IPropertyBag2.Interface, INativeGui
     }
 }
 
-/// <summary>The <c>IErrorLog</c> COM interface (oaidl.h).</summary>
-[Guid("3127CA40-446E-11CE-8135-00AA004BB851")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IErrorLog : IErrorLog.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IErrorLog));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IErrorLog*, Guid*, void**, int>)(lpVtbl[0]))((IErrorLog*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[1]))((IErrorLog*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[2]))((IErrorLog*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* AddError;
-    }
-}
-
-/// <summary>The <c>IStream</c> COM interface (objidlbase.h).</summary>
-[Guid("0000000c-0000-0000-C000-000000000046")]
-[NativeInheritance("ISequentialStream")]
-public unsafe partial struct IStream : IStream.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IStream));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, Guid*, void**, int>)(lpVtbl[0]))((IStream*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IStream*, uint>)(lpVtbl[1]))((IStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IStream*, uint>)(lpVtbl[2]))((IStream*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Read(void* pv, uint cb, uint* pcbRead)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, void*, uint, uint*, int>)(lpVtbl[3]))((IStream*)Unsafe.AsPointer(ref this), pv, cb, pcbRead);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Write(void* pv, uint cb, uint* pcbWritten)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, void*, uint, uint*, int>)(lpVtbl[4]))((IStream*)Unsafe.AsPointer(ref this), pv, cb, pcbWritten);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Seek(LARGE_INTEGER dlibMove, uint dwOrigin, ULARGE_INTEGER* plibNewPosition)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, LARGE_INTEGER, uint, ULARGE_INTEGER*, int>)(lpVtbl[5]))((IStream*)Unsafe.AsPointer(ref this), dlibMove, dwOrigin, plibNewPosition);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetSize(ULARGE_INTEGER libNewSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, ULARGE_INTEGER, int>)(lpVtbl[6]))((IStream*)Unsafe.AsPointer(ref this), libNewSize);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyTo(IStream* pstm, ULARGE_INTEGER cb, ULARGE_INTEGER* pcbRead, ULARGE_INTEGER* pcbWritten)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, IStream*, ULARGE_INTEGER, ULARGE_INTEGER*, ULARGE_INTEGER*, int>)(lpVtbl[7]))((IStream*)Unsafe.AsPointer(ref this), pstm, cb, pcbRead, pcbWritten);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Commit(uint grfCommitFlags)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, uint, int>)(lpVtbl[8]))((IStream*)Unsafe.AsPointer(ref this), grfCommitFlags);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, STATSTG*, uint, int>)(lpVtbl[12]))((IStream*)Unsafe.AsPointer(ref this), pstatstg, grfStatFlag);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IStream** ppstm)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, IStream**, int>)(lpVtbl[13]))((IStream*)Unsafe.AsPointer(ref this), ppstm);
-    }
-
-    public interface Interface : ISequentialStream.Interface
-    {
-        [VtblIndex(5)]
-        HRESULT Seek(LARGE_INTEGER dlibMove, uint dwOrigin, ULARGE_INTEGER* plibNewPosition);
-
-        [VtblIndex(6)]
-        HRESULT SetSize(ULARGE_INTEGER libNewSize);
-
-        [VtblIndex(7)]
-        HRESULT CopyTo(IStream* pstm, ULARGE_INTEGER cb, ULARGE_INTEGER* pcbRead, ULARGE_INTEGER* pcbWritten);
-
-        [VtblIndex(8)]
-        HRESULT Commit(uint grfCommitFlags);
-
-        [VtblIndex(12)]
-        HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag);
-
-        [VtblIndex(13)]
-        HRESULT Clone(IStream** ppstm);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Read")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Read;
-
-        [NativeTypeName("Write")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Write;
-
-        [NativeTypeName("Seek")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, LARGE_INTEGER, uint, ULARGE_INTEGER*, int> Seek;
-
-        [NativeTypeName("SetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ULARGE_INTEGER, int> SetSize;
-
-        [NativeTypeName("CopyTo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, ULARGE_INTEGER, ULARGE_INTEGER*, ULARGE_INTEGER*, int> CopyTo;
-
-        [NativeTypeName("Commit")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Commit;
-
-        public void* Revert;
-
-        public void* LockRegion;
-
-        public void* UnlockRegion;
-
-        [NativeTypeName("Stat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, STATSTG*, uint, int> Stat;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream**, int> Clone;
-    }
-}
-
 /// <summary>The <c>IEnumString</c> COM interface (objidlbase.h).</summary>
 [Guid("00000101-0000-0000-C000-000000000046")]
 [NativeInheritance("IUnknown")]
@@ -1823,954 +1386,6 @@ public unsafe partial struct IEnumString : IEnumString.Interface, INativeGuid
 
         [NativeTypeName("Clone")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> Clone;
-    }
-}
-
-/// <summary>The <c>IWICBitmapSource</c> COM interface (wincodec.h).</summary>
-[Guid("00000120-a8f2-4877-ba0a-fd2b6645fb94")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICBitmapSource : IWICBitmapSource.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapSource));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, uint>)(lpVtbl[1]))((IWICBitmapSource*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, uint>)(lpVtbl[2]))((IWICBitmapSource*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormat(Guid* pPixelFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, Guid*, int>)(lpVtbl[4]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), pPixelFormat);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, double*, double*, int>)(lpVtbl[5]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPalette(IWICPalette* pIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, IWICPalette*, int>)(lpVtbl[6]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), pIPalette);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetSize(uint* puiWidth, uint* puiHeight);
-
-        [VtblIndex(4)]
-        HRESULT GetPixelFormat(Guid* pPixelFormat);
-
-        [VtblIndex(5)]
-        HRESULT GetResolution(double* pDpiX, double* pDpiY);
-
-        [VtblIndex(6)]
-        HRESULT CopyPalette(IWICPalette* pIPalette);
-
-        [VtblIndex(7)]
-        HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
-
-        [NativeTypeName("GetPixelFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
-
-        [NativeTypeName("GetResolution")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
-
-        [NativeTypeName("CopyPalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
-
-        [NativeTypeName("CopyPixels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
-    }
-}
-
-/// <summary>The <c>IWICImagingFactory</c> COM interface (wincodec.h).</summary>
-[Guid("ec5ec8a9-c395-4314-9c77-54d7a935ff70")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICImagingFactory : IWICImagingFactory.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICImagingFactory));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, void**, int>)(lpVtbl[0]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint>)(lpVtbl[1]))((IWICImagingFactory*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint>)(lpVtbl[2]))((IWICImagingFactory*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int>)(lpVtbl[4]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), pIStream, pguidVendor, metadataOptions, ppIDecoder);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, IWICComponentInfo**, int>)(lpVtbl[6]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), clsidComponent, ppIInfo);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, Guid*, IWICBitmapDecoder**, int>)(lpVtbl[7]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIDecoder);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, Guid*, IWICBitmapEncoder**, int>)(lpVtbl[8]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIEncoder);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePalette(IWICPalette** ppIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICPalette**, int>)(lpVtbl[9]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIPalette);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapScaler**, int>)(lpVtbl[11]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIBitmapScaler);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapClipper**, int>)(lpVtbl[12]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIBitmapClipper);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapFlipRotator**, int>)(lpVtbl[13]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIBitmapFlipRotator);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICColorContext**, int>)(lpVtbl[15]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIWICColorContext);
-    }
-
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICColorTransform**, int>)(lpVtbl[16]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIWICColorTransform);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int>)(lpVtbl[17]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, option, ppIBitmap);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int>)(lpVtbl[20]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, cbStride, cbBufferSize, pbBuffer, ppIBitmap);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int>)(lpVtbl[21]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), hBitmap, hPalette, options, ppIBitmap);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, HICON, IWICBitmap**, int>)(lpVtbl[22]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), hIcon, ppIBitmap);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint, uint, IEnumUnknown**, int>)(lpVtbl[23]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), componentTypes, options, ppIEnumUnknown);
-    }
-
-    [VtblIndex(24)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int>)(lpVtbl[24]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), pIDecoder, ppIFastEncoder);
-    }
-
-    [VtblIndex(25)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int>)(lpVtbl[25]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), pIFrameDecoder, ppIFastEncoder);
-    }
-
-    [VtblIndex(26)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[26]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, ppIQueryWriter);
-    }
-
-    [VtblIndex(27)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[27]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), pIQueryReader, pguidVendor, ppIQueryWriter);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(4)]
-        HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder);
-
-        [VtblIndex(6)]
-        HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo);
-
-        [VtblIndex(7)]
-        HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder);
-
-        [VtblIndex(8)]
-        HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder);
-
-        [VtblIndex(9)]
-        HRESULT CreatePalette(IWICPalette** ppIPalette);
-
-        [VtblIndex(11)]
-        HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler);
-
-        [VtblIndex(12)]
-        HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper);
-
-        [VtblIndex(13)]
-        HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator);
-
-        [VtblIndex(15)]
-        HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext);
-
-        [VtblIndex(16)]
-        HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform);
-
-        [VtblIndex(17)]
-        HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap);
-
-        [VtblIndex(20)]
-        HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap);
-
-        [VtblIndex(21)]
-        HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap);
-
-        [VtblIndex(22)]
-        HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap);
-
-        [VtblIndex(23)]
-        HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown);
-
-        [VtblIndex(24)]
-        HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder);
-
-        [VtblIndex(25)]
-        HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder);
-
-        [VtblIndex(26)]
-        HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter);
-
-        [VtblIndex(27)]
-        HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* CreateDecoderFromFilename;
-
-        [NativeTypeName("CreateDecoderFromStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int> CreateDecoderFromStream;
-
-        public void* CreateDecoderFromFileHandle;
-
-        [NativeTypeName("CreateComponentInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IWICComponentInfo**, int> CreateComponentInfo;
-
-        [NativeTypeName("CreateDecoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapDecoder**, int> CreateDecoder;
-
-        [NativeTypeName("CreateEncoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapEncoder**, int> CreateEncoder;
-
-        [NativeTypeName("CreatePalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette**, int> CreatePalette;
-
-        public void* CreateFormatConverter;
-
-        [NativeTypeName("CreateBitmapScaler")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapScaler**, int> CreateBitmapScaler;
-
-        [NativeTypeName("CreateBitmapClipper")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapClipper**, int> CreateBitmapClipper;
-
-        [NativeTypeName("CreateBitmapFlipRotator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFlipRotator**, int> CreateBitmapFlipRotator;
-
-        public void* CreateStream;
-
-        [NativeTypeName("CreateColorContext")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> CreateColorContext;
-
-        [NativeTypeName("CreateColorTransformer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorTransform**, int> CreateColorTransformer;
-
-        [NativeTypeName("CreateBitmap")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int> CreateBitmap;
-
-        public void* CreateBitmapFromSource;
-
-        public void* CreateBitmapFromSourceRect;
-
-        [NativeTypeName("CreateBitmapFromMemory")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int> CreateBitmapFromMemory;
-
-        [NativeTypeName("CreateBitmapFromHBITMAP")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int> CreateBitmapFromHBITMAP;
-
-        [NativeTypeName("CreateBitmapFromHICON")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HICON, IWICBitmap**, int> CreateBitmapFromHICON;
-
-        [NativeTypeName("CreateComponentEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, IEnumUnknown**, int> CreateComponentEnumerator;
-
-        [NativeTypeName("CreateFastMetadataEncoderFromDecoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromDecoder;
-
-        [NativeTypeName("CreateFastMetadataEncoderFromFrameDecode")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromFrameDecode;
-
-        [NativeTypeName("CreateQueryWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriter;
-
-        [NativeTypeName("CreateQueryWriterFromReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromReader;
-    }
-}
-
-/// <summary>The <c>IPrintDocumentPackageTarget</c> COM interface (documenttarget.h).</summary>
-[Guid("1b8efec4-3019-4c27-964e-367202156906")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IPrintDocumentPackageTarget : IPrintDocumentPackageTarget.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPrintDocumentPackageTarget));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPrintDocumentPackageTarget*, Guid*, void**, int>)(lpVtbl[0]))((IPrintDocumentPackageTarget*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IPrintDocumentPackageTarget*, uint>)(lpVtbl[1]))((IPrintDocumentPackageTarget*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IPrintDocumentPackageTarget*, uint>)(lpVtbl[2]))((IPrintDocumentPackageTarget*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Cancel()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPrintDocumentPackageTarget*, int>)(lpVtbl[5]))((IPrintDocumentPackageTarget*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(5)]
-        HRESULT Cancel();
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* GetPackageTargetTypes;
-
-        public void* GetPackageTarget;
-
-        [NativeTypeName("Cancel")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Cancel;
-    }
-}
-
-/// <summary>The <c>IWICColorContext</c> COM interface (wincodec.h).</summary>
-[Guid("3C613A02-34B2-44ea-9A7C-45AEA9C6FD6D")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICColorContext : IWICColorContext.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICColorContext));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, Guid*, void**, int>)(lpVtbl[0]))((IWICColorContext*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint>)(lpVtbl[1]))((IWICColorContext*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint>)(lpVtbl[2]))((IWICColorContext*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromFilename(char* wzFilename)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, char*, int>)(lpVtbl[3]))((IWICColorContext*)Unsafe.AsPointer(ref this), wzFilename);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromMemory(byte* pbBuffer, uint cbBufferSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, byte*, uint, int>)(lpVtbl[4]))((IWICColorContext*)Unsafe.AsPointer(ref this), pbBuffer, cbBufferSize);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromExifColorSpace(uint @value)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint, int>)(lpVtbl[5]))((IWICColorContext*)Unsafe.AsPointer(ref this), @value);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetType(WICColorContextType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, WICColorContextType*, int>)(lpVtbl[6]))((IWICColorContext*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetProfileBytes(uint cbBuffer, byte* pbBuffer, uint* pcbActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint, byte*, uint*, int>)(lpVtbl[7]))((IWICColorContext*)Unsafe.AsPointer(ref this), cbBuffer, pbBuffer, pcbActual);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetExifColorSpace(uint* pValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint*, int>)(lpVtbl[8]))((IWICColorContext*)Unsafe.AsPointer(ref this), pValue);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT InitializeFromFilename(char* wzFilename);
-
-        [VtblIndex(4)]
-        HRESULT InitializeFromMemory(byte* pbBuffer, uint cbBufferSize);
-
-        [VtblIndex(5)]
-        HRESULT InitializeFromExifColorSpace(uint @value);
-
-        [VtblIndex(6)]
-        HRESULT GetType(WICColorContextType* pType);
-
-        [VtblIndex(7)]
-        HRESULT GetProfileBytes(uint cbBuffer, byte* pbBuffer, uint* pcbActual);
-
-        [VtblIndex(8)]
-        HRESULT GetExifColorSpace(uint* pValue);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("InitializeFromFilename")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, int> InitializeFromFilename;
-
-        [NativeTypeName("InitializeFromMemory")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, byte*, uint, int> InitializeFromMemory;
-
-        [NativeTypeName("InitializeFromExifColorSpace")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> InitializeFromExifColorSpace;
-
-        [NativeTypeName("GetType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICColorContextType*, int> GetType;
-
-        [NativeTypeName("GetProfileBytes")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, byte*, uint*, int> GetProfileBytes;
-
-        [NativeTypeName("GetExifColorSpace")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetExifColorSpace;
-    }
-}
-
-/// <summary>The <c>IWICBitmapLock</c> COM interface (wincodec.h).</summary>
-[Guid("00000123-a8f2-4877-ba0a-fd2b6645fb94")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICBitmapLock : IWICBitmapLock.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapLock));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint>)(lpVtbl[1]))((IWICBitmapLock*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint>)(lpVtbl[2]))((IWICBitmapLock*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetStride(uint* pcbStride)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, int>)(lpVtbl[4]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pcbStride);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDataPointer(uint* pcbBufferSize, byte** ppbData)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, byte**, int>)(lpVtbl[5]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pcbBufferSize, ppbData);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormat(Guid* pPixelFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, Guid*, int>)(lpVtbl[6]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pPixelFormat);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetSize(uint* puiWidth, uint* puiHeight);
-
-        [VtblIndex(4)]
-        HRESULT GetStride(uint* pcbStride);
-
-        [VtblIndex(5)]
-        HRESULT GetDataPointer(uint* pcbBufferSize, byte** ppbData);
-
-        [VtblIndex(6)]
-        HRESULT GetPixelFormat(Guid* pPixelFormat);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
-
-        [NativeTypeName("GetStride")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetStride;
-
-        [NativeTypeName("GetDataPointer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, byte**, int> GetDataPointer;
-
-        [NativeTypeName("GetPixelFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
-    }
-}
-
-/// <summary>The <c>IWICBitmap</c> COM interface (wincodec.h).</summary>
-[Guid("00000121-a8f2-4877-ba0a-fd2b6645fb94")]
-[NativeInheritance("IWICBitmapSource")]
-public unsafe partial struct IWICBitmap : IWICBitmap.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmap));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmap*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmap*, uint>)(lpVtbl[1]))((IWICBitmap*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmap*, uint>)(lpVtbl[2]))((IWICBitmap*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmap*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormat(Guid* pPixelFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, Guid*, int>)(lpVtbl[4]))((IWICBitmap*)Unsafe.AsPointer(ref this), pPixelFormat);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, double*, double*, int>)(lpVtbl[5]))((IWICBitmap*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPalette(IWICPalette* pIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, IWICPalette*, int>)(lpVtbl[6]))((IWICBitmap*)Unsafe.AsPointer(ref this), pIPalette);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICBitmap*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Lock(WICRect* prcLock, uint flags, IWICBitmapLock** ppILock)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, WICRect*, uint, IWICBitmapLock**, int>)(lpVtbl[8]))((IWICBitmap*)Unsafe.AsPointer(ref this), prcLock, flags, ppILock);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetPalette(IWICPalette* pIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, IWICPalette*, int>)(lpVtbl[9]))((IWICBitmap*)Unsafe.AsPointer(ref this), pIPalette);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetResolution(double dpiX, double dpiY)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, double, double, int>)(lpVtbl[10]))((IWICBitmap*)Unsafe.AsPointer(ref this), dpiX, dpiY);
-    }
-
-    public interface Interface : IWICBitmapSource.Interface
-    {
-        [VtblIndex(8)]
-        HRESULT Lock(WICRect* prcLock, uint flags, IWICBitmapLock** ppILock);
-
-        [VtblIndex(9)]
-        HRESULT SetPalette(IWICPalette* pIPalette);
-
-        [VtblIndex(10)]
-        HRESULT SetResolution(double dpiX, double dpiY);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
-
-        [NativeTypeName("GetPixelFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
-
-        [NativeTypeName("GetResolution")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
-
-        [NativeTypeName("CopyPalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
-
-        [NativeTypeName("CopyPixels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
-
-        [NativeTypeName("Lock")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, IWICBitmapLock**, int> Lock;
-
-        [NativeTypeName("SetPalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> SetPalette;
-
-        [NativeTypeName("SetResolution")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, int> SetResolution;
-    }
-}
-
-/// <summary>The <c>IFont</c> COM interface (ocidl.h).</summary>
-[Guid("BEF6E002-A874-101A-8BBA-00AA00300CAB")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IFont : IFont.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IFont));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IFont*, Guid*, void**, int>)(lpVtbl[0]))((IFont*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IFont*, uint>)(lpVtbl[1]))((IFont*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IFont*, uint>)(lpVtbl[2]))((IFont*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IFont** ppFont)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IFont*, IFont**, int>)(lpVtbl[20]))((IFont*)Unsafe.AsPointer(ref this), ppFont);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(20)]
-        HRESULT Clone(IFont** ppFont);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* get_Name;
-
-        public void* put_Name;
-
-        public void* get_Size;
-
-        public void* put_Size;
-
-        public void* get_Bold;
-
-        public void* put_Bold;
-
-        public void* get_Italic;
-
-        public void* put_Italic;
-
-        public void* get_Underline;
-
-        public void* put_Underline;
-
-        public void* get_Strikethrough;
-
-        public void* put_Strikethrough;
-
-        public void* get_Weight;
-
-        public void* put_Weight;
-
-        public void* get_Charset;
-
-        public void* put_Charset;
-
-        public void* get_hFont;
-
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IFont**, int> Clone;
-
-        public void* IsEqual;
-
-        public void* SetRatio;
-
-        public void* QueryTextMetrics;
-
-        public void* AddRefHfont;
-
-        public void* ReleaseHfont;
-
-        public void* SetHdc;
     }
 }
 
@@ -3054,157 +1669,6 @@ public unsafe partial struct IWICBitmapCodecInfo : IWICBitmapCodecInfo.Interface
 
         [NativeTypeName("MatchesMimeType")]
         public delegate* unmanaged[MemberFunction]<TSelf*, char*, BOOL*, int> MatchesMimeType;
-    }
-}
-
-/// <summary>The <c>IWICComponentInfo</c> COM interface (wincodec.h).</summary>
-[Guid("23BC3F0A-698B-4357-886B-F24D50671334")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICComponentInfo : IWICComponentInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICComponentInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint>)(lpVtbl[1]))((IWICComponentInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint>)(lpVtbl[2]))((IWICComponentInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, int>)(lpVtbl[4]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint*, int>)(lpVtbl[5]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, int>)(lpVtbl[7]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetComponentType(WICComponentType* pType);
-
-        [VtblIndex(4)]
-        HRESULT GetCLSID(Guid* pclsid);
-
-        [VtblIndex(5)]
-        HRESULT GetSigningStatus(uint* pStatus);
-
-        [VtblIndex(6)]
-        HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual);
-
-        [VtblIndex(7)]
-        HRESULT GetVendorGUID(Guid* pguidVendor);
-
-        [VtblIndex(8)]
-        HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual);
-
-        [VtblIndex(9)]
-        HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual);
-
-        [VtblIndex(10)]
-        HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
     }
 }
 
@@ -3684,12 +2148,12 @@ public unsafe partial struct IWICBitmapDecoderInfo : IWICBitmapDecoderInfo.Inter
     }
 }
 
-/// <summary>The <c>IWICPalette</c> COM interface (wincodec.h).</summary>
-[Guid("00000040-a8f2-4877-ba0a-fd2b6645fb94")]
+/// <summary>The <c>IWICBitmapEncoder</c> COM interface (wincodec.h).</summary>
+[Guid("00000103-a8f2-4877-ba0a-fd2b6645fb94")]
 [NativeInheritance("IUnknown")]
-public unsafe partial struct IWICPalette : IWICPalette.Interface, INativeGuid
+public unsafe partial struct IWICBitmapEncoder : IWICBitmapEncoder.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPalette));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapEncoder));
 
     public void** lpVtbl;
 
@@ -3697,241 +2161,124 @@ public unsafe partial struct IWICPalette : IWICPalette.Interface, INativeGuid
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, Guid*, void**, int>)(lpVtbl[0]))((IWICPalette*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICPalette*, uint>)(lpVtbl[1]))((IWICPalette*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, uint>)(lpVtbl[1]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICPalette*, uint>)(lpVtbl[2]))((IWICPalette*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, uint>)(lpVtbl[2]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializePredefined(WICBitmapPaletteType ePaletteType, BOOL fAddTransparentColor)
+    public HRESULT Initialize(IStream* pIStream, WICBitmapEncoderCacheOption cacheOption)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, WICBitmapPaletteType, BOOL, int>)(lpVtbl[3]))((IWICPalette*)Unsafe.AsPointer(ref this), ePaletteType, fAddTransparentColor);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IStream*, WICBitmapEncoderCacheOption, int>)(lpVtbl[3]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pIStream, cacheOption);
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeCustom(uint* pColors, uint cCount)
+    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, uint*, uint, int>)(lpVtbl[4]))((IWICPalette*)Unsafe.AsPointer(ref this), pColors, cCount);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, Guid*, int>)(lpVtbl[4]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pguidContainerFormat);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromBitmap(IWICBitmapSource* pISurface, uint cCount, BOOL fAddTransparentColor)
+    public HRESULT GetEncoderInfo(IWICBitmapEncoderInfo** ppIEncoderInfo)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, IWICBitmapSource*, uint, BOOL, int>)(lpVtbl[5]))((IWICPalette*)Unsafe.AsPointer(ref this), pISurface, cCount, fAddTransparentColor);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICBitmapEncoderInfo**, int>)(lpVtbl[5]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), ppIEncoderInfo);
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT InitializeFromPalette(IWICPalette* pIPalette)
+    public HRESULT SetColorContexts(uint cCount, IWICColorContext** ppIColorContext)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, IWICPalette*, int>)(lpVtbl[6]))((IWICPalette*)Unsafe.AsPointer(ref this), pIPalette);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, uint, IWICColorContext**, int>)(lpVtbl[6]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), cCount, ppIColorContext);
     }
 
     [VtblIndex(7)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetType(WICBitmapPaletteType* pePaletteType)
+    public HRESULT SetPalette(IWICPalette* pIPalette)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, WICBitmapPaletteType*, int>)(lpVtbl[7]))((IWICPalette*)Unsafe.AsPointer(ref this), pePaletteType);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICPalette*, int>)(lpVtbl[7]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pIPalette);
     }
 
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetColorCount(uint* pcCount)
+    public HRESULT SetThumbnail(IWICBitmapSource* pIThumbnail)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, uint*, int>)(lpVtbl[8]))((IWICPalette*)Unsafe.AsPointer(ref this), pcCount);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICBitmapSource*, int>)(lpVtbl[8]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pIThumbnail);
     }
 
     [VtblIndex(9)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetColors(uint cCount, uint* pColors, uint* pcActualColors)
+    public HRESULT SetPreview(IWICBitmapSource* pIPreview)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, uint, uint*, uint*, int>)(lpVtbl[9]))((IWICPalette*)Unsafe.AsPointer(ref this), cCount, pColors, pcActualColors);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICBitmapSource*, int>)(lpVtbl[9]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pIPreview);
     }
 
     [VtblIndex(10)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT IsBlackWhite(BOOL* pfIsBlackWhite)
+    public HRESULT CreateNewFrame(IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, BOOL*, int>)(lpVtbl[10]))((IWICPalette*)Unsafe.AsPointer(ref this), pfIsBlackWhite);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICBitmapFrameEncode**, IPropertyBag2**, int>)(lpVtbl[10]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), ppIFrameEncode, ppIEncoderOptions);
     }
 
     [VtblIndex(11)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT IsGrayscale(BOOL* pfIsGrayscale)
+    public HRESULT Commit()
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, BOOL*, int>)(lpVtbl[11]))((IWICPalette*)Unsafe.AsPointer(ref this), pfIsGrayscale);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, int>)(lpVtbl[11]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(12)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT HasAlpha(BOOL* pfHasAlpha)
+    public HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, BOOL*, int>)(lpVtbl[12]))((IWICPalette*)Unsafe.AsPointer(ref this), pfHasAlpha);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICMetadataQueryWriter**, int>)(lpVtbl[12]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), ppIMetadataQueryWriter);
     }
 
     public interface Interface : IUnknown.Interface
     {
         [VtblIndex(3)]
-        HRESULT InitializePredefined(WICBitmapPaletteType ePaletteType, BOOL fAddTransparentColor);
+        HRESULT Initialize(IStream* pIStream, WICBitmapEncoderCacheOption cacheOption);
 
         [VtblIndex(4)]
-        HRESULT InitializeCustom(uint* pColors, uint cCount);
-
-        [VtblIndex(5)]
-        HRESULT InitializeFromBitmap(IWICBitmapSource* pISurface, uint cCount, BOOL fAddTransparentColor);
-
-        [VtblIndex(6)]
-        HRESULT InitializeFromPalette(IWICPalette* pIPalette);
-
-        [VtblIndex(7)]
-        HRESULT GetType(WICBitmapPaletteType* pePaletteType);
-
-        [VtblIndex(8)]
-        HRESULT GetColorCount(uint* pcCount);
-
-        [VtblIndex(9)]
-        HRESULT GetColors(uint cCount, uint* pColors, uint* pcActualColors);
-
-        [VtblIndex(10)]
-        HRESULT IsBlackWhite(BOOL* pfIsBlackWhite);
-
-        [VtblIndex(11)]
-        HRESULT IsGrayscale(BOOL* pfIsGrayscale);
-
-        [VtblIndex(12)]
-        HRESULT HasAlpha(BOOL* pfHasAlpha);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("InitializePredefined")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapPaletteType, BOOL, int> InitializePredefined;
-
-        [NativeTypeName("InitializeCustom")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint, int> InitializeCustom;
-
-        [NativeTypeName("InitializeFromBitmap")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, uint, BOOL, int> InitializeFromBitmap;
-
-        [NativeTypeName("InitializeFromPalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> InitializeFromPalette;
-
-        [NativeTypeName("GetType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapPaletteType*, int> GetType;
-
-        [NativeTypeName("GetColorCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetColorCount;
-
-        [NativeTypeName("GetColors")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint*, uint*, int> GetColors;
-
-        [NativeTypeName("IsBlackWhite")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> IsBlackWhite;
-
-        [NativeTypeName("IsGrayscale")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> IsGrayscale;
-
-        [NativeTypeName("HasAlpha")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> HasAlpha;
-    }
-}
-
-/// <summary>The <c>IWICMetadataQueryReader</c> COM interface (wincodec.h).</summary>
-[Guid("30989668-E1C9-4597-B395-458EEDB808DF")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICMetadataQueryReader : IWICMetadataQueryReader.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataQueryReader));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint>)(lpVtbl[1]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint>)(lpVtbl[2]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), pguidContainerFormat);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint, char*, uint*, int>)(lpVtbl[4]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), cchMaxLength, wzNamespace, pcchActualLength);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, char*, PROPVARIANT*, int>)(lpVtbl[5]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), wzName, pvarValue);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IEnumString** ppIEnumString)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, IEnumString**, int>)(lpVtbl[6]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), ppIEnumString);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
         HRESULT GetContainerFormat(Guid* pguidContainerFormat);
 
-        [VtblIndex(4)]
-        HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength);
-
         [VtblIndex(5)]
-        HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue);
+        HRESULT GetEncoderInfo(IWICBitmapEncoderInfo** ppIEncoderInfo);
 
         [VtblIndex(6)]
-        HRESULT GetEnumerator(IEnumString** ppIEnumString);
+        HRESULT SetColorContexts(uint cCount, IWICColorContext** ppIColorContext);
+
+        [VtblIndex(7)]
+        HRESULT SetPalette(IWICPalette* pIPalette);
+
+        [VtblIndex(8)]
+        HRESULT SetThumbnail(IWICBitmapSource* pIThumbnail);
+
+        [VtblIndex(9)]
+        HRESULT SetPreview(IWICBitmapSource* pIPreview);
+
+        [VtblIndex(10)]
+        HRESULT CreateNewFrame(IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions);
+
+        [VtblIndex(11)]
+        HRESULT Commit();
+
+        [VtblIndex(12)]
+        HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter);
     }
 
     public partial struct Vtbl<TSelf>
@@ -3945,154 +2292,36 @@ public unsafe partial struct IWICMetadataQueryReader : IWICMetadataQueryReader.I
 
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Initialize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, WICBitmapEncoderCacheOption, int> Initialize;
 
         [NativeTypeName("GetContainerFormat")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
 
-        [NativeTypeName("GetLocation")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetLocation;
+        [NativeTypeName("GetEncoderInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapEncoderInfo**, int> GetEncoderInfo;
 
-        [NativeTypeName("GetMetadataByName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> GetMetadataByName;
+        [NativeTypeName("SetColorContexts")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICColorContext**, int> SetColorContexts;
 
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> GetEnumerator;
-    }
-}
+        [NativeTypeName("SetPalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> SetPalette;
 
-/// <summary>The <c>IWICBitmapFrameDecode</c> COM interface (wincodec.h).</summary>
-[Guid("3B16811B-6A43-4ec9-A813-3D930C13B940")]
-[NativeInheritance("IWICBitmapSource")]
-public unsafe partial struct IWICBitmapFrameDecode : IWICBitmapFrameDecode.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapFrameDecode));
+        [NativeTypeName("SetThumbnail")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, int> SetThumbnail;
 
-    public void** lpVtbl;
+        [NativeTypeName("SetPreview")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, int> SetPreview;
 
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
+        [NativeTypeName("CreateNewFrame")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameEncode**, IPropertyBag2**, int> CreateNewFrame;
 
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint>)(lpVtbl[1]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this));
-    }
+        [NativeTypeName("Commit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Commit;
 
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint>)(lpVtbl[2]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormat(Guid* pPixelFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, Guid*, int>)(lpVtbl[4]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pPixelFormat);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, double*, double*, int>)(lpVtbl[5]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPalette(IWICPalette* pIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICPalette*, int>)(lpVtbl[6]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pIPalette);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataQueryReader(IWICMetadataQueryReader** ppIMetadataQueryReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICMetadataQueryReader**, int>)(lpVtbl[8]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), ppIMetadataQueryReader);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetColorContexts(uint cCount, IWICColorContext** ppIColorContexts, uint* pcActualCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint, IWICColorContext**, uint*, int>)(lpVtbl[9]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), cCount, ppIColorContexts, pcActualCount);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetThumbnail(IWICBitmapSource** ppIThumbnail)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICBitmapSource**, int>)(lpVtbl[10]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), ppIThumbnail);
-    }
-
-    public interface Interface : IWICBitmapSource.Interface
-    {
-        [VtblIndex(8)]
-        HRESULT GetMetadataQueryReader(IWICMetadataQueryReader** ppIMetadataQueryReader);
-
-        [VtblIndex(9)]
-        HRESULT GetColorContexts(uint cCount, IWICColorContext** ppIColorContexts, uint* pcActualCount);
-
-        [VtblIndex(10)]
-        HRESULT GetThumbnail(IWICBitmapSource** ppIThumbnail);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetSize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
-
-        [NativeTypeName("GetPixelFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
-
-        [NativeTypeName("GetResolution")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
-
-        [NativeTypeName("CopyPalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
-
-        [NativeTypeName("CopyPixels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
-
-        [NativeTypeName("GetMetadataQueryReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader**, int> GetMetadataQueryReader;
-
-        [NativeTypeName("GetColorContexts")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICColorContext**, uint*, int> GetColorContexts;
-
-        [NativeTypeName("GetThumbnail")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource**, int> GetThumbnail;
+        [NativeTypeName("GetMetadataQueryWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryWriter**, int> GetMetadataQueryWriter;
     }
 }
 
@@ -4356,183 +2585,6 @@ public unsafe partial struct IWICBitmapEncoderInfo : IWICBitmapEncoderInfo.Inter
     }
 }
 
-/// <summary>The <c>IWICBitmapEncoder</c> COM interface (wincodec.h).</summary>
-[Guid("00000103-a8f2-4877-ba0a-fd2b6645fb94")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICBitmapEncoder : IWICBitmapEncoder.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapEncoder));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, uint>)(lpVtbl[1]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, uint>)(lpVtbl[2]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Initialize(IStream* pIStream, WICBitmapEncoderCacheOption cacheOption)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IStream*, WICBitmapEncoderCacheOption, int>)(lpVtbl[3]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pIStream, cacheOption);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, Guid*, int>)(lpVtbl[4]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pguidContainerFormat);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEncoderInfo(IWICBitmapEncoderInfo** ppIEncoderInfo)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICBitmapEncoderInfo**, int>)(lpVtbl[5]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), ppIEncoderInfo);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetColorContexts(uint cCount, IWICColorContext** ppIColorContext)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, uint, IWICColorContext**, int>)(lpVtbl[6]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), cCount, ppIColorContext);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetPalette(IWICPalette* pIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICPalette*, int>)(lpVtbl[7]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pIPalette);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetThumbnail(IWICBitmapSource* pIThumbnail)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICBitmapSource*, int>)(lpVtbl[8]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pIThumbnail);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetPreview(IWICBitmapSource* pIPreview)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICBitmapSource*, int>)(lpVtbl[9]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), pIPreview);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateNewFrame(IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICBitmapFrameEncode**, IPropertyBag2**, int>)(lpVtbl[10]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), ppIFrameEncode, ppIEncoderOptions);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Commit()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, int>)(lpVtbl[11]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapEncoder*, IWICMetadataQueryWriter**, int>)(lpVtbl[12]))((IWICBitmapEncoder*)Unsafe.AsPointer(ref this), ppIMetadataQueryWriter);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Initialize(IStream* pIStream, WICBitmapEncoderCacheOption cacheOption);
-
-        [VtblIndex(4)]
-        HRESULT GetContainerFormat(Guid* pguidContainerFormat);
-
-        [VtblIndex(5)]
-        HRESULT GetEncoderInfo(IWICBitmapEncoderInfo** ppIEncoderInfo);
-
-        [VtblIndex(6)]
-        HRESULT SetColorContexts(uint cCount, IWICColorContext** ppIColorContext);
-
-        [VtblIndex(7)]
-        HRESULT SetPalette(IWICPalette* pIPalette);
-
-        [VtblIndex(8)]
-        HRESULT SetThumbnail(IWICBitmapSource* pIThumbnail);
-
-        [VtblIndex(9)]
-        HRESULT SetPreview(IWICBitmapSource* pIPreview);
-
-        [VtblIndex(10)]
-        HRESULT CreateNewFrame(IWICBitmapFrameEncode** ppIFrameEncode, IPropertyBag2** ppIEncoderOptions);
-
-        [VtblIndex(11)]
-        HRESULT Commit();
-
-        [VtblIndex(12)]
-        HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Initialize")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, WICBitmapEncoderCacheOption, int> Initialize;
-
-        [NativeTypeName("GetContainerFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
-
-        [NativeTypeName("GetEncoderInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapEncoderInfo**, int> GetEncoderInfo;
-
-        [NativeTypeName("SetColorContexts")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICColorContext**, int> SetColorContexts;
-
-        [NativeTypeName("SetPalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> SetPalette;
-
-        [NativeTypeName("SetThumbnail")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, int> SetThumbnail;
-
-        [NativeTypeName("SetPreview")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, int> SetPreview;
-
-        [NativeTypeName("CreateNewFrame")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameEncode**, IPropertyBag2**, int> CreateNewFrame;
-
-        [NativeTypeName("Commit")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Commit;
-
-        [NativeTypeName("GetMetadataQueryWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryWriter**, int> GetMetadataQueryWriter;
-    }
-}
-
 /// <summary>The <c>IWICBitmapFrameEncode</c> COM interface (wincodec.h).</summary>
 [Guid("00000105-a8f2-4877-ba0a-fd2b6645fb94")]
 [NativeInheritance("IUnknown")]
@@ -4723,12 +2775,12 @@ public unsafe partial struct IWICBitmapFrameEncode : IWICBitmapFrameEncode.Inter
     }
 }
 
-/// <summary>The <c>IWICMetadataQueryWriter</c> COM interface (wincodec.h).</summary>
-[Guid("A721791A-0DEF-4d06-BD91-2118BF1DB10B")]
-[NativeInheritance("IWICMetadataQueryReader")]
-public unsafe partial struct IWICMetadataQueryWriter : IWICMetadataQueryWriter.Interface, INativeGuid
+/// <summary>The <c>IWICFastMetadataEncoder</c> COM interface (wincodec.h).</summary>
+[Guid("B84E2C09-78C9-4AC4-8BD3-524AE1663A2F")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICFastMetadataEncoder : IWICFastMetadataEncoder.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataQueryWriter));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFastMetadataEncoder));
 
     public void** lpVtbl;
 
@@ -4736,72 +2788,173 @@ public unsafe partial struct IWICMetadataQueryWriter : IWICMetadataQueryWriter.I
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, Guid*, void**, int>)(lpVtbl[0]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint>)(lpVtbl[1]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, uint>)(lpVtbl[1]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint>)(lpVtbl[2]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, uint>)(lpVtbl[2]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
+    public HRESULT Commit()
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), pguidContainerFormat);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, int>)(lpVtbl[3]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength)
+    public HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint, char*, uint*, int>)(lpVtbl[4]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), cchMaxLength, wzNamespace, pcchActualLength);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, IWICMetadataQueryWriter**, int>)(lpVtbl[4]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this), ppIMetadataQueryWriter);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Commit();
+
+        [VtblIndex(4)]
+        HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Commit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Commit;
+
+        [NativeTypeName("GetMetadataQueryWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryWriter**, int> GetMetadataQueryWriter;
+    }
+}
+
+/// <summary>The <c>IWICFormatConverterInfo</c> COM interface (wincodec.h).</summary>
+[Guid("9F34FB65-13F4-4f15-BC57-3726B5E53D9F")]
+[NativeInheritance("IWICComponentInfo")]
+public unsafe partial struct IWICFormatConverterInfo : IWICFormatConverterInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFormatConverterInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint>)(lpVtbl[1]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint>)(lpVtbl[2]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, int>)(lpVtbl[4]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pclsid);
     }
 
     [VtblIndex(5)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
+    public HRESULT GetSigningStatus(uint* pStatus)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, PROPVARIANT*, int>)(lpVtbl[5]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName, pvarValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint*, int>)(lpVtbl[5]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pStatus);
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IEnumString** ppIEnumString)
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, IEnumString**, int>)(lpVtbl[6]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), ppIEnumString);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
     }
 
     [VtblIndex(7)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName, pvarValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, int>)(lpVtbl[7]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pguidVendor);
     }
 
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RemoveMetadataByName(char* wzName)
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, int>)(lpVtbl[8]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
     }
 
-    public interface Interface : IWICMetadataQueryReader.Interface
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
     {
-        [VtblIndex(7)]
-        HRESULT SetMetadataByName(char* wzName, PROPVARIANT* pvarValue);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
 
-        [VtblIndex(8)]
-        HRESULT RemoveMetadataByName(char* wzName);
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormats(uint cFormats, Guid* pPixelFormatGUIDs, uint* pcActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, Guid*, uint*, int>)(lpVtbl[11]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cFormats, pPixelFormatGUIDs, pcActual);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInstance(IWICFormatConverter** ppIConverter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, IWICFormatConverter**, int>)(lpVtbl[12]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), ppIConverter);
+    }
+
+    public interface Interface : IWICComponentInfo.Interface
+    {
+        [VtblIndex(11)]
+        HRESULT GetPixelFormats(uint cFormats, Guid* pPixelFormatGUIDs, uint* pcActual);
+
+        [VtblIndex(12)]
+        HRESULT CreateInstance(IWICFormatConverter** ppIConverter);
     }
 
     public partial struct Vtbl<TSelf>
@@ -4816,32 +2969,44 @@ public unsafe partial struct IWICMetadataQueryWriter : IWICMetadataQueryWriter.I
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("GetContainerFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
 
-        [NativeTypeName("GetLocation")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetLocation;
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
 
-        [NativeTypeName("GetMetadataByName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> GetMetadataByName;
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
 
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> GetEnumerator;
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
 
-        [NativeTypeName("SetMetadataByName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> SetMetadataByName;
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
 
-        [NativeTypeName("RemoveMetadataByName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, char*, int> RemoveMetadataByName;
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+
+        [NativeTypeName("GetPixelFormats")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetPixelFormats;
+
+        [NativeTypeName("CreateInstance")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICFormatConverter**, int> CreateInstance;
     }
 }
 
-/// <summary>The <c>IWICDevelopRawNotificationCallback</c> COM interface (wincodec.h).</summary>
-[Guid("95c75a6e-3e8c-4ec2-85a8-aebcc551e59b")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICDevelopRawNotificationCallback : IWICDevelopRawNotificationCallback.Interface, INativeGuid
+/// <summary>The <c>IWICComponentFactory</c> COM interface (wincodecsdk.h).</summary>
+[Guid("412D0C3A-9650-44FA-AF5B-DD2A06C8E8FB")]
+[NativeInheritance("IWICImagingFactory")]
+public unsafe partial struct IWICComponentFactory : IWICComponentFactory.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICDevelopRawNotificationCallback));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICComponentFactory));
 
     public void** lpVtbl;
 
@@ -4849,124 +3014,227 @@ public unsafe partial struct IWICDevelopRawNotificationCallback : IWICDevelopRaw
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICDevelopRawNotificationCallback*, Guid*, void**, int>)(lpVtbl[0]))((IWICDevelopRawNotificationCallback*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, void**, int>)(lpVtbl[0]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICDevelopRawNotificationCallback*, uint>)(lpVtbl[1]))((IWICDevelopRawNotificationCallback*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint>)(lpVtbl[1]))((IWICComponentFactory*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<IWICDevelopRawNotificationCallback*, uint>)(lpVtbl[2]))((IWICDevelopRawNotificationCallback*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Notify(uint NotificationMask)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICDevelopRawNotificationCallback*, uint, int>)(lpVtbl[3]))((IWICDevelopRawNotificationCallback*)Unsafe.AsPointer(ref this), NotificationMask);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Notify(uint NotificationMask);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Notify")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Notify;
-    }
-}
-
-/// <summary>The <c>IWICEnumMetadataItem</c> COM interface (wincodec.h).</summary>
-[Guid("DC2BB46D-3F07-481E-8625-220C4AEDBB33")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICEnumMetadataItem : IWICEnumMetadataItem.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICEnumMetadataItem));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, Guid*, void**, int>)(lpVtbl[0]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint>)(lpVtbl[1]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint>)(lpVtbl[2]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Next(uint celt, PROPVARIANT* rgeltSchema, PROPVARIANT* rgeltId, PROPVARIANT* rgeltValue, uint* pceltFetched)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, uint*, int>)(lpVtbl[3]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), celt, rgeltSchema, rgeltId, rgeltValue, pceltFetched);
+        return ((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint>)(lpVtbl[2]))((IWICComponentFactory*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(4)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Skip(uint celt)
+    public HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint, int>)(lpVtbl[4]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), celt);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Reset()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, int>)(lpVtbl[5]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int>)(lpVtbl[4]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIStream, pguidVendor, metadataOptions, ppIDecoder);
     }
 
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Clone(IWICEnumMetadataItem** ppIEnumMetadataItem)
+    public HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, IWICEnumMetadataItem**, int>)(lpVtbl[6]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), ppIEnumMetadataItem);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, IWICComponentInfo**, int>)(lpVtbl[6]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), clsidComponent, ppIInfo);
     }
 
-    public interface Interface : IUnknown.Interface
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder)
     {
-        [VtblIndex(3)]
-        HRESULT Next(uint celt, PROPVARIANT* rgeltSchema, PROPVARIANT* rgeltId, PROPVARIANT* rgeltValue, uint* pceltFetched);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICBitmapDecoder**, int>)(lpVtbl[7]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIDecoder);
+    }
 
-        [VtblIndex(4)]
-        HRESULT Skip(uint celt);
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICBitmapEncoder**, int>)(lpVtbl[8]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIEncoder);
+    }
 
-        [VtblIndex(5)]
-        HRESULT Reset();
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePalette(IWICPalette** ppIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICPalette**, int>)(lpVtbl[9]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIPalette);
+    }
 
-        [VtblIndex(6)]
-        HRESULT Clone(IWICEnumMetadataItem** ppIEnumMetadataItem);
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapScaler**, int>)(lpVtbl[11]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapScaler);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapClipper**, int>)(lpVtbl[12]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapClipper);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapFlipRotator**, int>)(lpVtbl[13]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapFlipRotator);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICColorContext**, int>)(lpVtbl[15]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIWICColorContext);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICColorTransform**, int>)(lpVtbl[16]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIWICColorTransform);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int>)(lpVtbl[17]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, option, ppIBitmap);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int>)(lpVtbl[20]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, cbStride, cbBufferSize, pbBuffer, ppIBitmap);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int>)(lpVtbl[21]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), hBitmap, hPalette, options, ppIBitmap);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, HICON, IWICBitmap**, int>)(lpVtbl[22]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), hIcon, ppIBitmap);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, IEnumUnknown**, int>)(lpVtbl[23]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), componentTypes, options, ppIEnumUnknown);
+    }
+
+    [VtblIndex(24)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int>)(lpVtbl[24]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIDecoder, ppIFastEncoder);
+    }
+
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int>)(lpVtbl[25]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIFrameDecoder, ppIFastEncoder);
+    }
+
+    [VtblIndex(26)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[26]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, ppIQueryWriter);
+    }
+
+    [VtblIndex(27)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[27]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIQueryReader, pguidVendor, ppIQueryWriter);
+    }
+
+    [VtblIndex(28)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateMetadataReader(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int>)(lpVtbl[28]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, dwOptions, pIStream, ppIReader);
+    }
+
+    [VtblIndex(29)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateMetadataReaderFromContainer(Guid* guidContainerFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int>)(lpVtbl[29]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, dwOptions, pIStream, ppIReader);
+    }
+
+    [VtblIndex(30)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateMetadataWriter(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwMetadataOptions, IWICMetadataWriter** ppIWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IWICMetadataWriter**, int>)(lpVtbl[30]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, dwMetadataOptions, ppIWriter);
+    }
+
+    [VtblIndex(31)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateMetadataWriterFromReader(IWICMetadataReader* pIReader, Guid* pguidVendor, IWICMetadataWriter** ppIWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataReader*, Guid*, IWICMetadataWriter**, int>)(lpVtbl[31]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIReader, pguidVendor, ppIWriter);
+    }
+
+    [VtblIndex(32)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryReaderFromBlockReader(IWICMetadataBlockReader* pIBlockReader, IWICMetadataQueryReader** ppIQueryReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataBlockReader*, IWICMetadataQueryReader**, int>)(lpVtbl[32]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIBlockReader, ppIQueryReader);
+    }
+
+    [VtblIndex(33)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriterFromBlockWriter(IWICMetadataBlockWriter* pIBlockWriter, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataBlockWriter*, IWICMetadataQueryWriter**, int>)(lpVtbl[33]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIBlockWriter, ppIQueryWriter);
+    }
+
+    [VtblIndex(34)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateEncoderPropertyBag(PROPBAG2* ppropOptions, uint cCount, IPropertyBag2** ppIPropertyBag)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, PROPBAG2*, uint, IPropertyBag2**, int>)(lpVtbl[34]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppropOptions, cCount, ppIPropertyBag);
+    }
+
+    public interface Interface : IWICImagingFactory.Interface
+    {
+        [VtblIndex(28)]
+        HRESULT CreateMetadataReader(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader);
+
+        [VtblIndex(29)]
+        HRESULT CreateMetadataReaderFromContainer(Guid* guidContainerFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader);
+
+        [VtblIndex(30)]
+        HRESULT CreateMetadataWriter(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwMetadataOptions, IWICMetadataWriter** ppIWriter);
+
+        [VtblIndex(31)]
+        HRESULT CreateMetadataWriterFromReader(IWICMetadataReader* pIReader, Guid* pguidVendor, IWICMetadataWriter** ppIWriter);
+
+        [VtblIndex(32)]
+        HRESULT CreateQueryReaderFromBlockReader(IWICMetadataBlockReader* pIBlockReader, IWICMetadataQueryReader** ppIQueryReader);
+
+        [VtblIndex(33)]
+        HRESULT CreateQueryWriterFromBlockWriter(IWICMetadataBlockWriter* pIBlockWriter, IWICMetadataQueryWriter** ppIQueryWriter);
+
+        [VtblIndex(34)]
+        HRESULT CreateEncoderPropertyBag(PROPBAG2* ppropOptions, uint cCount, IPropertyBag2** ppIPropertyBag);
     }
 
     public partial struct Vtbl<TSelf>
@@ -4981,17 +3249,552 @@ public unsafe partial struct IWICEnumMetadataItem : IWICEnumMetadataItem.Interfa
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("Next")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, uint*, int> Next;
+        public void* CreateDecoderFromFilename;
 
-        [NativeTypeName("Skip")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
+        [NativeTypeName("CreateDecoderFromStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int> CreateDecoderFromStream;
 
-        [NativeTypeName("Reset")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
+        public void* CreateDecoderFromFileHandle;
 
-        [NativeTypeName("Clone")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> Clone;
+        [NativeTypeName("CreateComponentInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IWICComponentInfo**, int> CreateComponentInfo;
+
+        [NativeTypeName("CreateDecoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapDecoder**, int> CreateDecoder;
+
+        [NativeTypeName("CreateEncoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapEncoder**, int> CreateEncoder;
+
+        [NativeTypeName("CreatePalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette**, int> CreatePalette;
+
+        public void* CreateFormatConverter;
+
+        [NativeTypeName("CreateBitmapScaler")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapScaler**, int> CreateBitmapScaler;
+
+        [NativeTypeName("CreateBitmapClipper")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapClipper**, int> CreateBitmapClipper;
+
+        [NativeTypeName("CreateBitmapFlipRotator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFlipRotator**, int> CreateBitmapFlipRotator;
+
+        public void* CreateStream;
+
+        [NativeTypeName("CreateColorContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> CreateColorContext;
+
+        [NativeTypeName("CreateColorTransformer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorTransform**, int> CreateColorTransformer;
+
+        [NativeTypeName("CreateBitmap")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int> CreateBitmap;
+
+        public void* CreateBitmapFromSource;
+
+        public void* CreateBitmapFromSourceRect;
+
+        [NativeTypeName("CreateBitmapFromMemory")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int> CreateBitmapFromMemory;
+
+        [NativeTypeName("CreateBitmapFromHBITMAP")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int> CreateBitmapFromHBITMAP;
+
+        [NativeTypeName("CreateBitmapFromHICON")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HICON, IWICBitmap**, int> CreateBitmapFromHICON;
+
+        [NativeTypeName("CreateComponentEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, IEnumUnknown**, int> CreateComponentEnumerator;
+
+        [NativeTypeName("CreateFastMetadataEncoderFromDecoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromDecoder;
+
+        [NativeTypeName("CreateFastMetadataEncoderFromFrameDecode")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromFrameDecode;
+
+        [NativeTypeName("CreateQueryWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriter;
+
+        [NativeTypeName("CreateQueryWriterFromReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromReader;
+
+        [NativeTypeName("CreateMetadataReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int> CreateMetadataReader;
+
+        [NativeTypeName("CreateMetadataReaderFromContainer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int> CreateMetadataReaderFromContainer;
+
+        [NativeTypeName("CreateMetadataWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IWICMetadataWriter**, int> CreateMetadataWriter;
+
+        [NativeTypeName("CreateMetadataWriterFromReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataReader*, Guid*, IWICMetadataWriter**, int> CreateMetadataWriterFromReader;
+
+        [NativeTypeName("CreateQueryReaderFromBlockReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockReader*, IWICMetadataQueryReader**, int> CreateQueryReaderFromBlockReader;
+
+        [NativeTypeName("CreateQueryWriterFromBlockWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockWriter*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromBlockWriter;
+
+        [NativeTypeName("CreateEncoderPropertyBag")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPBAG2*, uint, IPropertyBag2**, int> CreateEncoderPropertyBag;
+    }
+}
+
+/// <summary>The <c>IWICComponentInfo</c> COM interface (wincodec.h).</summary>
+[Guid("23BC3F0A-698B-4357-886B-F24D50671334")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICComponentInfo : IWICComponentInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICComponentInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint>)(lpVtbl[1]))((IWICComponentInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint>)(lpVtbl[2]))((IWICComponentInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, int>)(lpVtbl[4]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint*, int>)(lpVtbl[5]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, Guid*, int>)(lpVtbl[7]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICComponentInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetComponentType(WICComponentType* pType);
+
+        [VtblIndex(4)]
+        HRESULT GetCLSID(Guid* pclsid);
+
+        [VtblIndex(5)]
+        HRESULT GetSigningStatus(uint* pStatus);
+
+        [VtblIndex(6)]
+        HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual);
+
+        [VtblIndex(7)]
+        HRESULT GetVendorGUID(Guid* pguidVendor);
+
+        [VtblIndex(8)]
+        HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual);
+
+        [VtblIndex(9)]
+        HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual);
+
+        [VtblIndex(10)]
+        HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+    }
+}
+
+/// <summary>The <c>IWICImagingFactory</c> COM interface (wincodec.h).</summary>
+[Guid("ec5ec8a9-c395-4314-9c77-54d7a935ff70")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICImagingFactory : IWICImagingFactory.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICImagingFactory));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, void**, int>)(lpVtbl[0]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint>)(lpVtbl[1]))((IWICImagingFactory*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint>)(lpVtbl[2]))((IWICImagingFactory*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int>)(lpVtbl[4]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), pIStream, pguidVendor, metadataOptions, ppIDecoder);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, IWICComponentInfo**, int>)(lpVtbl[6]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), clsidComponent, ppIInfo);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, Guid*, IWICBitmapDecoder**, int>)(lpVtbl[7]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIDecoder);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, Guid*, IWICBitmapEncoder**, int>)(lpVtbl[8]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIEncoder);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePalette(IWICPalette** ppIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICPalette**, int>)(lpVtbl[9]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIPalette);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapScaler**, int>)(lpVtbl[11]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIBitmapScaler);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapClipper**, int>)(lpVtbl[12]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIBitmapClipper);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapFlipRotator**, int>)(lpVtbl[13]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIBitmapFlipRotator);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICColorContext**, int>)(lpVtbl[15]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIWICColorContext);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICColorTransform**, int>)(lpVtbl[16]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), ppIWICColorTransform);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int>)(lpVtbl[17]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, option, ppIBitmap);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int>)(lpVtbl[20]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, cbStride, cbBufferSize, pbBuffer, ppIBitmap);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int>)(lpVtbl[21]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), hBitmap, hPalette, options, ppIBitmap);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, HICON, IWICBitmap**, int>)(lpVtbl[22]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), hIcon, ppIBitmap);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, uint, uint, IEnumUnknown**, int>)(lpVtbl[23]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), componentTypes, options, ppIEnumUnknown);
+    }
+
+    [VtblIndex(24)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int>)(lpVtbl[24]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), pIDecoder, ppIFastEncoder);
+    }
+
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int>)(lpVtbl[25]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), pIFrameDecoder, ppIFastEncoder);
+    }
+
+    [VtblIndex(26)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, Guid*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[26]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, ppIQueryWriter);
+    }
+
+    [VtblIndex(27)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICImagingFactory*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[27]))((IWICImagingFactory*)Unsafe.AsPointer(ref this), pIQueryReader, pguidVendor, ppIQueryWriter);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(4)]
+        HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder);
+
+        [VtblIndex(6)]
+        HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo);
+
+        [VtblIndex(7)]
+        HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder);
+
+        [VtblIndex(8)]
+        HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder);
+
+        [VtblIndex(9)]
+        HRESULT CreatePalette(IWICPalette** ppIPalette);
+
+        [VtblIndex(11)]
+        HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler);
+
+        [VtblIndex(12)]
+        HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper);
+
+        [VtblIndex(13)]
+        HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator);
+
+        [VtblIndex(15)]
+        HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext);
+
+        [VtblIndex(16)]
+        HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform);
+
+        [VtblIndex(17)]
+        HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap);
+
+        [VtblIndex(20)]
+        HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap);
+
+        [VtblIndex(21)]
+        HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap);
+
+        [VtblIndex(22)]
+        HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap);
+
+        [VtblIndex(23)]
+        HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown);
+
+        [VtblIndex(24)]
+        HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder);
+
+        [VtblIndex(25)]
+        HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder);
+
+        [VtblIndex(26)]
+        HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter);
+
+        [VtblIndex(27)]
+        HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* CreateDecoderFromFilename;
+
+        [NativeTypeName("CreateDecoderFromStream")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int> CreateDecoderFromStream;
+
+        public void* CreateDecoderFromFileHandle;
+
+        [NativeTypeName("CreateComponentInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IWICComponentInfo**, int> CreateComponentInfo;
+
+        [NativeTypeName("CreateDecoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapDecoder**, int> CreateDecoder;
+
+        [NativeTypeName("CreateEncoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapEncoder**, int> CreateEncoder;
+
+        [NativeTypeName("CreatePalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette**, int> CreatePalette;
+
+        public void* CreateFormatConverter;
+
+        [NativeTypeName("CreateBitmapScaler")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapScaler**, int> CreateBitmapScaler;
+
+        [NativeTypeName("CreateBitmapClipper")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapClipper**, int> CreateBitmapClipper;
+
+        [NativeTypeName("CreateBitmapFlipRotator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFlipRotator**, int> CreateBitmapFlipRotator;
+
+        public void* CreateStream;
+
+        [NativeTypeName("CreateColorContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> CreateColorContext;
+
+        [NativeTypeName("CreateColorTransformer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorTransform**, int> CreateColorTransformer;
+
+        [NativeTypeName("CreateBitmap")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int> CreateBitmap;
+
+        public void* CreateBitmapFromSource;
+
+        public void* CreateBitmapFromSourceRect;
+
+        [NativeTypeName("CreateBitmapFromMemory")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int> CreateBitmapFromMemory;
+
+        [NativeTypeName("CreateBitmapFromHBITMAP")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int> CreateBitmapFromHBITMAP;
+
+        [NativeTypeName("CreateBitmapFromHICON")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HICON, IWICBitmap**, int> CreateBitmapFromHICON;
+
+        [NativeTypeName("CreateComponentEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, IEnumUnknown**, int> CreateComponentEnumerator;
+
+        [NativeTypeName("CreateFastMetadataEncoderFromDecoder")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromDecoder;
+
+        [NativeTypeName("CreateFastMetadataEncoderFromFrameDecode")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromFrameDecode;
+
+        [NativeTypeName("CreateQueryWriter")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriter;
+
+        [NativeTypeName("CreateQueryWriterFromReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromReader;
     }
 }
 
@@ -5091,290 +3894,6 @@ public unsafe partial struct IWICMetadataBlockReader : IWICMetadataBlockReader.I
 
         [NativeTypeName("GetEnumerator")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IEnumUnknown**, int> GetEnumerator;
-    }
-}
-
-/// <summary>The <c>IWICMetadataReader</c> COM interface (wincodecsdk.h).</summary>
-[Guid("9204FE99-D8FC-4FD5-A001-9536B067A899")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICMetadataReader : IWICMetadataReader.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataReader));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint>)(lpVtbl[1]))((IWICMetadataReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint>)(lpVtbl[2]))((IWICMetadataReader*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, IWICMetadataHandlerInfo**, int>)(lpVtbl[4]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), ppIHandler);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCount(uint* pcCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint*, int>)(lpVtbl[5]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pcCount);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[6]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, IWICEnumMetadataItem**, int>)(lpVtbl[8]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT GetMetadataFormat(Guid* pguidMetadataFormat);
-
-        [VtblIndex(4)]
-        HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler);
-
-        [VtblIndex(5)]
-        HRESULT GetCount(uint* pcCount);
-
-        [VtblIndex(6)]
-        HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
-
-        [VtblIndex(7)]
-        HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
-
-        [VtblIndex(8)]
-        HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetMetadataFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
-
-        [NativeTypeName("GetMetadataHandlerInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataHandlerInfo**, int> GetMetadataHandlerInfo;
-
-        [NativeTypeName("GetCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
-
-        [NativeTypeName("GetValueByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValueByIndex;
-
-        [NativeTypeName("GetValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValue;
-
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> GetEnumerator;
-    }
-}
-
-/// <summary>The <c>IWICMetadataWriter</c> COM interface (wincodecsdk.h).</summary>
-[Guid("F7836E16-3BE0-470B-86BB-160D0AECD7DE")]
-[NativeInheritance("IWICMetadataReader")]
-public unsafe partial struct IWICMetadataWriter : IWICMetadataWriter.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataWriter));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint>)(lpVtbl[1]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint>)(lpVtbl[2]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, IWICMetadataHandlerInfo**, int>)(lpVtbl[4]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), ppIHandler);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCount(uint* pcCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint*, int>)(lpVtbl[5]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pcCount);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[6]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, IWICEnumMetadataItem**, int>)(lpVtbl[8]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[9]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[10]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RemoveValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[11]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RemoveValueByIndex(uint nIndex)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, int>)(lpVtbl[12]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex);
-    }
-
-    public interface Interface : IWICMetadataReader.Interface
-    {
-        [VtblIndex(9)]
-        HRESULT SetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
-
-        [VtblIndex(10)]
-        HRESULT SetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
-
-        [VtblIndex(11)]
-        HRESULT RemoveValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId);
-
-        [VtblIndex(12)]
-        HRESULT RemoveValueByIndex(uint nIndex);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetMetadataFormat")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
-
-        [NativeTypeName("GetMetadataHandlerInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataHandlerInfo**, int> GetMetadataHandlerInfo;
-
-        [NativeTypeName("GetCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
-
-        [NativeTypeName("GetValueByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValueByIndex;
-
-        [NativeTypeName("GetValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValue;
-
-        [NativeTypeName("GetEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> GetEnumerator;
-
-        [NativeTypeName("SetValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> SetValue;
-
-        [NativeTypeName("SetValueByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> SetValueByIndex;
-
-        [NativeTypeName("RemoveValue")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, int> RemoveValue;
-
-        [NativeTypeName("RemoveValueByIndex")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> RemoveValueByIndex;
     }
 }
 
@@ -5748,6 +4267,343 @@ public unsafe partial struct IWICMetadataHandlerInfo : IWICMetadataHandlerInfo.I
     }
 }
 
+/// <summary>The <c>IWICMetadataQueryReader</c> COM interface (wincodec.h).</summary>
+[Guid("30989668-E1C9-4597-B395-458EEDB808DF")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICMetadataQueryReader : IWICMetadataQueryReader.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataQueryReader));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint>)(lpVtbl[1]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint>)(lpVtbl[2]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), pguidContainerFormat);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, uint, char*, uint*, int>)(lpVtbl[4]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), cchMaxLength, wzNamespace, pcchActualLength);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, char*, PROPVARIANT*, int>)(lpVtbl[5]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), wzName, pvarValue);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetEnumerator(IEnumString** ppIEnumString)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryReader*, IEnumString**, int>)(lpVtbl[6]))((IWICMetadataQueryReader*)Unsafe.AsPointer(ref this), ppIEnumString);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetContainerFormat(Guid* pguidContainerFormat);
+
+        [VtblIndex(4)]
+        HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength);
+
+        [VtblIndex(5)]
+        HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue);
+
+        [VtblIndex(6)]
+        HRESULT GetEnumerator(IEnumString** ppIEnumString);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetContainerFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
+
+        [NativeTypeName("GetLocation")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetLocation;
+
+        [NativeTypeName("GetMetadataByName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> GetMetadataByName;
+
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> GetEnumerator;
+    }
+}
+
+/// <summary>The <c>IWICMetadataQueryWriter</c> COM interface (wincodec.h).</summary>
+[Guid("A721791A-0DEF-4d06-BD91-2118BF1DB10B")]
+[NativeInheritance("IWICMetadataQueryReader")]
+public unsafe partial struct IWICMetadataQueryWriter : IWICMetadataQueryWriter.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataQueryWriter));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint>)(lpVtbl[1]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint>)(lpVtbl[2]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetContainerFormat(Guid* pguidContainerFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), pguidContainerFormat);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetLocation(uint cchMaxLength, char* wzNamespace, uint* pcchActualLength)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, uint, char*, uint*, int>)(lpVtbl[4]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), cchMaxLength, wzNamespace, pcchActualLength);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, PROPVARIANT*, int>)(lpVtbl[5]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName, pvarValue);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetEnumerator(IEnumString** ppIEnumString)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, IEnumString**, int>)(lpVtbl[6]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), ppIEnumString);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetMetadataByName(char* wzName, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName, pvarValue);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RemoveMetadataByName(char* wzName)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataQueryWriter*, char*, int>)(lpVtbl[8]))((IWICMetadataQueryWriter*)Unsafe.AsPointer(ref this), wzName);
+    }
+
+    public interface Interface : IWICMetadataQueryReader.Interface
+    {
+        [VtblIndex(7)]
+        HRESULT SetMetadataByName(char* wzName, PROPVARIANT* pvarValue);
+
+        [VtblIndex(8)]
+        HRESULT RemoveMetadataByName(char* wzName);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetContainerFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetContainerFormat;
+
+        [NativeTypeName("GetLocation")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetLocation;
+
+        [NativeTypeName("GetMetadataByName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> GetMetadataByName;
+
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IEnumString**, int> GetEnumerator;
+
+        [NativeTypeName("SetMetadataByName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, PROPVARIANT*, int> SetMetadataByName;
+
+        [NativeTypeName("RemoveMetadataByName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, int> RemoveMetadataByName;
+    }
+}
+
+/// <summary>The <c>IWICMetadataReader</c> COM interface (wincodecsdk.h).</summary>
+[Guid("9204FE99-D8FC-4FD5-A001-9536B067A899")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICMetadataReader : IWICMetadataReader.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataReader));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint>)(lpVtbl[1]))((IWICMetadataReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint>)(lpVtbl[2]))((IWICMetadataReader*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, Guid*, int>)(lpVtbl[3]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, IWICMetadataHandlerInfo**, int>)(lpVtbl[4]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), ppIHandler);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCount(uint* pcCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint*, int>)(lpVtbl[5]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pcCount);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[6]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataReader*, IWICEnumMetadataItem**, int>)(lpVtbl[8]))((IWICMetadataReader*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetMetadataFormat(Guid* pguidMetadataFormat);
+
+        [VtblIndex(4)]
+        HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler);
+
+        [VtblIndex(5)]
+        HRESULT GetCount(uint* pcCount);
+
+        [VtblIndex(6)]
+        HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
+
+        [VtblIndex(7)]
+        HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
+
+        [VtblIndex(8)]
+        HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetMetadataFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+
+        [NativeTypeName("GetMetadataHandlerInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataHandlerInfo**, int> GetMetadataHandlerInfo;
+
+        [NativeTypeName("GetCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
+
+        [NativeTypeName("GetValueByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValueByIndex;
+
+        [NativeTypeName("GetValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValue;
+
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> GetEnumerator;
+    }
+}
+
 /// <summary>The <c>IWICMetadataReaderInfo</c> COM interface (wincodecsdk.h).</summary>
 [Guid("EEBF1F5B-07C1-4447-A3AB-22ACAF78A804")]
 [NativeInheritance("IWICMetadataHandlerInfo")]
@@ -5984,6 +4840,165 @@ public unsafe partial struct IWICMetadataReaderInfo : IWICMetadataReaderInfo.Int
     }
 }
 
+/// <summary>The <c>IWICMetadataWriter</c> COM interface (wincodecsdk.h).</summary>
+[Guid("F7836E16-3BE0-470B-86BB-160D0AECD7DE")]
+[NativeInheritance("IWICMetadataReader")]
+public unsafe partial struct IWICMetadataWriter : IWICMetadataWriter.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICMetadataWriter));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, Guid*, void**, int>)(lpVtbl[0]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint>)(lpVtbl[1]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint>)(lpVtbl[2]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataFormat(Guid* pguidMetadataFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, Guid*, int>)(lpVtbl[3]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pguidMetadataFormat);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataHandlerInfo(IWICMetadataHandlerInfo** ppIHandler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, IWICMetadataHandlerInfo**, int>)(lpVtbl[4]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), ppIHandler);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCount(uint* pcCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint*, int>)(lpVtbl[5]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pcCount);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[6]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[7]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetEnumerator(IWICEnumMetadataItem** ppIEnumMetadata)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, IWICEnumMetadataItem**, int>)(lpVtbl[8]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), ppIEnumMetadata);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[9]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[10]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex, pvarSchema, pvarId, pvarValue);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RemoveValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, PROPVARIANT*, PROPVARIANT*, int>)(lpVtbl[11]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), pvarSchema, pvarId);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RemoveValueByIndex(uint nIndex)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICMetadataWriter*, uint, int>)(lpVtbl[12]))((IWICMetadataWriter*)Unsafe.AsPointer(ref this), nIndex);
+    }
+
+    public interface Interface : IWICMetadataReader.Interface
+    {
+        [VtblIndex(9)]
+        HRESULT SetValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
+
+        [VtblIndex(10)]
+        HRESULT SetValueByIndex(uint nIndex, PROPVARIANT* pvarSchema, PROPVARIANT* pvarId, PROPVARIANT* pvarValue);
+
+        [VtblIndex(11)]
+        HRESULT RemoveValue(PROPVARIANT* pvarSchema, PROPVARIANT* pvarId);
+
+        [VtblIndex(12)]
+        HRESULT RemoveValueByIndex(uint nIndex);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetMetadataFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetMetadataFormat;
+
+        [NativeTypeName("GetMetadataHandlerInfo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataHandlerInfo**, int> GetMetadataHandlerInfo;
+
+        [NativeTypeName("GetCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetCount;
+
+        [NativeTypeName("GetValueByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValueByIndex;
+
+        [NativeTypeName("GetValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> GetValue;
+
+        [NativeTypeName("GetEnumerator")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> GetEnumerator;
+
+        [NativeTypeName("SetValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> SetValue;
+
+        [NativeTypeName("SetValueByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, int> SetValueByIndex;
+
+        [NativeTypeName("RemoveValue")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, PROPVARIANT*, PROPVARIANT*, int> RemoveValue;
+
+        [NativeTypeName("RemoveValueByIndex")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> RemoveValueByIndex;
+    }
+}
+
 /// <summary>The <c>IWICMetadataWriterInfo</c> COM interface (wincodecsdk.h).</summary>
 [Guid("B22E3FBA-3925-4323-B5C1-9EBFC430F236")]
 [NativeInheritance("IWICMetadataHandlerInfo")]
@@ -6204,6 +5219,1952 @@ public unsafe partial struct IWICMetadataWriterInfo : IWICMetadataWriterInfo.Int
 
         [NativeTypeName("CreateInstance")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataWriter**, int> CreateInstance;
+    }
+}
+
+/// <summary>The <c>IWICPalette</c> COM interface (wincodec.h).</summary>
+[Guid("00000040-a8f2-4877-ba0a-fd2b6645fb94")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICPalette : IWICPalette.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPalette));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, Guid*, void**, int>)(lpVtbl[0]))((IWICPalette*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPalette*, uint>)(lpVtbl[1]))((IWICPalette*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPalette*, uint>)(lpVtbl[2]))((IWICPalette*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializePredefined(WICBitmapPaletteType ePaletteType, BOOL fAddTransparentColor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, WICBitmapPaletteType, BOOL, int>)(lpVtbl[3]))((IWICPalette*)Unsafe.AsPointer(ref this), ePaletteType, fAddTransparentColor);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeCustom(uint* pColors, uint cCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, uint*, uint, int>)(lpVtbl[4]))((IWICPalette*)Unsafe.AsPointer(ref this), pColors, cCount);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromBitmap(IWICBitmapSource* pISurface, uint cCount, BOOL fAddTransparentColor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, IWICBitmapSource*, uint, BOOL, int>)(lpVtbl[5]))((IWICPalette*)Unsafe.AsPointer(ref this), pISurface, cCount, fAddTransparentColor);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromPalette(IWICPalette* pIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, IWICPalette*, int>)(lpVtbl[6]))((IWICPalette*)Unsafe.AsPointer(ref this), pIPalette);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetType(WICBitmapPaletteType* pePaletteType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, WICBitmapPaletteType*, int>)(lpVtbl[7]))((IWICPalette*)Unsafe.AsPointer(ref this), pePaletteType);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetColorCount(uint* pcCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, uint*, int>)(lpVtbl[8]))((IWICPalette*)Unsafe.AsPointer(ref this), pcCount);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetColors(uint cCount, uint* pColors, uint* pcActualColors)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, uint, uint*, uint*, int>)(lpVtbl[9]))((IWICPalette*)Unsafe.AsPointer(ref this), cCount, pColors, pcActualColors);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT IsBlackWhite(BOOL* pfIsBlackWhite)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, BOOL*, int>)(lpVtbl[10]))((IWICPalette*)Unsafe.AsPointer(ref this), pfIsBlackWhite);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT IsGrayscale(BOOL* pfIsGrayscale)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, BOOL*, int>)(lpVtbl[11]))((IWICPalette*)Unsafe.AsPointer(ref this), pfIsGrayscale);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT HasAlpha(BOOL* pfHasAlpha)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPalette*, BOOL*, int>)(lpVtbl[12]))((IWICPalette*)Unsafe.AsPointer(ref this), pfHasAlpha);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT InitializePredefined(WICBitmapPaletteType ePaletteType, BOOL fAddTransparentColor);
+
+        [VtblIndex(4)]
+        HRESULT InitializeCustom(uint* pColors, uint cCount);
+
+        [VtblIndex(5)]
+        HRESULT InitializeFromBitmap(IWICBitmapSource* pISurface, uint cCount, BOOL fAddTransparentColor);
+
+        [VtblIndex(6)]
+        HRESULT InitializeFromPalette(IWICPalette* pIPalette);
+
+        [VtblIndex(7)]
+        HRESULT GetType(WICBitmapPaletteType* pePaletteType);
+
+        [VtblIndex(8)]
+        HRESULT GetColorCount(uint* pcCount);
+
+        [VtblIndex(9)]
+        HRESULT GetColors(uint cCount, uint* pColors, uint* pcActualColors);
+
+        [VtblIndex(10)]
+        HRESULT IsBlackWhite(BOOL* pfIsBlackWhite);
+
+        [VtblIndex(11)]
+        HRESULT IsGrayscale(BOOL* pfIsGrayscale);
+
+        [VtblIndex(12)]
+        HRESULT HasAlpha(BOOL* pfHasAlpha);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("InitializePredefined")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapPaletteType, BOOL, int> InitializePredefined;
+
+        [NativeTypeName("InitializeCustom")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint, int> InitializeCustom;
+
+        [NativeTypeName("InitializeFromBitmap")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource*, uint, BOOL, int> InitializeFromBitmap;
+
+        [NativeTypeName("InitializeFromPalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> InitializeFromPalette;
+
+        [NativeTypeName("GetType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapPaletteType*, int> GetType;
+
+        [NativeTypeName("GetColorCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetColorCount;
+
+        [NativeTypeName("GetColors")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint*, uint*, int> GetColors;
+
+        [NativeTypeName("IsBlackWhite")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> IsBlackWhite;
+
+        [NativeTypeName("IsGrayscale")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> IsGrayscale;
+
+        [NativeTypeName("HasAlpha")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> HasAlpha;
+    }
+}
+
+/// <summary>The <c>IWICPixelFormatInfo</c> COM interface (wincodec.h).</summary>
+[Guid("E8EDA601-3D48-431a-AB44-69059BE88BBE")]
+[NativeInheritance("IWICComponentInfo")]
+public unsafe partial struct IWICPixelFormatInfo : IWICPixelFormatInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPixelFormatInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint>)(lpVtbl[1]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint>)(lpVtbl[2]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[4]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[5]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[7]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFormatGUID(Guid* pFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[11]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pFormat);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetColorContext(IWICColorContext** ppIColorContext)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, IWICColorContext**, int>)(lpVtbl[12]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), ppIColorContext);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetBitsPerPixel(uint* puiBitsPerPixel)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[13]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), puiBitsPerPixel);
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetChannelCount(uint* puiChannelCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[14]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), puiChannelCount);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, uint, byte*, uint*, int>)(lpVtbl[15]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), uiChannelIndex, cbMaskBuffer, pbMaskBuffer, pcbActual);
+    }
+
+    public interface Interface : IWICComponentInfo.Interface
+    {
+        [VtblIndex(11)]
+        HRESULT GetFormatGUID(Guid* pFormat);
+
+        [VtblIndex(12)]
+        HRESULT GetColorContext(IWICColorContext** ppIColorContext);
+
+        [VtblIndex(13)]
+        HRESULT GetBitsPerPixel(uint* puiBitsPerPixel);
+
+        [VtblIndex(14)]
+        HRESULT GetChannelCount(uint* puiChannelCount);
+
+        [VtblIndex(15)]
+        HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+
+        [NativeTypeName("GetFormatGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetFormatGUID;
+
+        [NativeTypeName("GetColorContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> GetColorContext;
+
+        [NativeTypeName("GetBitsPerPixel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetBitsPerPixel;
+
+        [NativeTypeName("GetChannelCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetChannelCount;
+
+        [NativeTypeName("GetChannelMask")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, byte*, uint*, int> GetChannelMask;
+    }
+}
+
+/// <summary>The <c>IWICPixelFormatInfo2</c> COM interface (wincodec.h).</summary>
+[Guid("A9DB33A2-AF5F-43C7-B679-74F5984B5AA4")]
+[NativeInheritance("IWICPixelFormatInfo")]
+public unsafe partial struct IWICPixelFormatInfo2 : IWICPixelFormatInfo2.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPixelFormatInfo2));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, Guid*, void**, int>)(lpVtbl[0]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint>)(lpVtbl[1]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint>)(lpVtbl[2]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetComponentType(WICComponentType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, WICComponentType*, int>)(lpVtbl[3]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetCLSID(Guid* pclsid)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, Guid*, int>)(lpVtbl[4]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pclsid);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSigningStatus(uint* pStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint*, int>)(lpVtbl[5]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pStatus);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVendorGUID(Guid* pguidVendor)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, Guid*, int>)(lpVtbl[7]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pguidVendor);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetFormatGUID(Guid* pFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, Guid*, int>)(lpVtbl[11]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pFormat);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetColorContext(IWICColorContext** ppIColorContext)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, IWICColorContext**, int>)(lpVtbl[12]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), ppIColorContext);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetBitsPerPixel(uint* puiBitsPerPixel)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint*, int>)(lpVtbl[13]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), puiBitsPerPixel);
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetChannelCount(uint* puiChannelCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint*, int>)(lpVtbl[14]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), puiChannelCount);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, uint, byte*, uint*, int>)(lpVtbl[15]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), uiChannelIndex, cbMaskBuffer, pbMaskBuffer, pcbActual);
+    }
+
+    [VtblIndex(16)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SupportsTransparency(BOOL* pfSupportsTransparency)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, BOOL*, int>)(lpVtbl[16]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pfSupportsTransparency);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetNumericRepresentation(WICPixelFormatNumericRepresentation* pNumericRepresentation)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, WICPixelFormatNumericRepresentation*, int>)(lpVtbl[17]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pNumericRepresentation);
+    }
+
+    public interface Interface : IWICPixelFormatInfo.Interface
+    {
+        [VtblIndex(16)]
+        HRESULT SupportsTransparency(BOOL* pfSupportsTransparency);
+
+        [VtblIndex(17)]
+        HRESULT GetNumericRepresentation(WICPixelFormatNumericRepresentation* pNumericRepresentation);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetComponentType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
+
+        [NativeTypeName("GetCLSID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
+
+        [NativeTypeName("GetSigningStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
+
+        [NativeTypeName("GetAuthor")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
+
+        [NativeTypeName("GetVendorGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
+
+        [NativeTypeName("GetVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
+
+        [NativeTypeName("GetSpecVersion")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
+
+        [NativeTypeName("GetFriendlyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
+
+        [NativeTypeName("GetFormatGUID")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetFormatGUID;
+
+        [NativeTypeName("GetColorContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> GetColorContext;
+
+        [NativeTypeName("GetBitsPerPixel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetBitsPerPixel;
+
+        [NativeTypeName("GetChannelCount")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetChannelCount;
+
+        [NativeTypeName("GetChannelMask")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, byte*, uint*, int> GetChannelMask;
+
+        [NativeTypeName("SupportsTransparency")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> SupportsTransparency;
+
+        [NativeTypeName("GetNumericRepresentation")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICPixelFormatNumericRepresentation*, int> GetNumericRepresentation;
+    }
+}
+
+/// <summary>The <c>IWICBitmapLock</c> COM interface (wincodec.h).</summary>
+[Guid("00000123-a8f2-4877-ba0a-fd2b6645fb94")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICBitmapLock : IWICBitmapLock.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapLock));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint>)(lpVtbl[1]))((IWICBitmapLock*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint>)(lpVtbl[2]))((IWICBitmapLock*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetStride(uint* pcbStride)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, int>)(lpVtbl[4]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pcbStride);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDataPointer(uint* pcbBufferSize, byte** ppbData)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, uint*, byte**, int>)(lpVtbl[5]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pcbBufferSize, ppbData);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormat(Guid* pPixelFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapLock*, Guid*, int>)(lpVtbl[6]))((IWICBitmapLock*)Unsafe.AsPointer(ref this), pPixelFormat);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetSize(uint* puiWidth, uint* puiHeight);
+
+        [VtblIndex(4)]
+        HRESULT GetStride(uint* pcbStride);
+
+        [VtblIndex(5)]
+        HRESULT GetDataPointer(uint* pcbBufferSize, byte** ppbData);
+
+        [VtblIndex(6)]
+        HRESULT GetPixelFormat(Guid* pPixelFormat);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
+
+        [NativeTypeName("GetStride")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetStride;
+
+        [NativeTypeName("GetDataPointer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, byte**, int> GetDataPointer;
+
+        [NativeTypeName("GetPixelFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
+    }
+}
+
+/// <summary>The <c>IWICBitmapSource</c> COM interface (wincodec.h).</summary>
+[Guid("00000120-a8f2-4877-ba0a-fd2b6645fb94")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICBitmapSource : IWICBitmapSource.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapSource));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, uint>)(lpVtbl[1]))((IWICBitmapSource*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, uint>)(lpVtbl[2]))((IWICBitmapSource*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormat(Guid* pPixelFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, Guid*, int>)(lpVtbl[4]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), pPixelFormat);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, double*, double*, int>)(lpVtbl[5]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyPalette(IWICPalette* pIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, IWICPalette*, int>)(lpVtbl[6]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), pIPalette);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapSource*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICBitmapSource*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT GetSize(uint* puiWidth, uint* puiHeight);
+
+        [VtblIndex(4)]
+        HRESULT GetPixelFormat(Guid* pPixelFormat);
+
+        [VtblIndex(5)]
+        HRESULT GetResolution(double* pDpiX, double* pDpiY);
+
+        [VtblIndex(6)]
+        HRESULT CopyPalette(IWICPalette* pIPalette);
+
+        [VtblIndex(7)]
+        HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
+
+        [NativeTypeName("GetPixelFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
+
+        [NativeTypeName("GetResolution")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
+
+        [NativeTypeName("CopyPalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
+
+        [NativeTypeName("CopyPixels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
+    }
+}
+
+/// <summary>The <c>IStream</c> COM interface (objidlbase.h).</summary>
+[Guid("0000000c-0000-0000-C000-000000000046")]
+[NativeInheritance("ISequentialStream")]
+public unsafe partial struct IStream : IStream.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IStream));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, Guid*, void**, int>)(lpVtbl[0]))((IStream*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IStream*, uint>)(lpVtbl[1]))((IStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IStream*, uint>)(lpVtbl[2]))((IStream*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Read(void* pv, uint cb, uint* pcbRead)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, void*, uint, uint*, int>)(lpVtbl[3]))((IStream*)Unsafe.AsPointer(ref this), pv, cb, pcbRead);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Write(void* pv, uint cb, uint* pcbWritten)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, void*, uint, uint*, int>)(lpVtbl[4]))((IStream*)Unsafe.AsPointer(ref this), pv, cb, pcbWritten);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Seek(LARGE_INTEGER dlibMove, uint dwOrigin, ULARGE_INTEGER* plibNewPosition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, LARGE_INTEGER, uint, ULARGE_INTEGER*, int>)(lpVtbl[5]))((IStream*)Unsafe.AsPointer(ref this), dlibMove, dwOrigin, plibNewPosition);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetSize(ULARGE_INTEGER libNewSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, ULARGE_INTEGER, int>)(lpVtbl[6]))((IStream*)Unsafe.AsPointer(ref this), libNewSize);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyTo(IStream* pstm, ULARGE_INTEGER cb, ULARGE_INTEGER* pcbRead, ULARGE_INTEGER* pcbWritten)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, IStream*, ULARGE_INTEGER, ULARGE_INTEGER*, ULARGE_INTEGER*, int>)(lpVtbl[7]))((IStream*)Unsafe.AsPointer(ref this), pstm, cb, pcbRead, pcbWritten);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Commit(uint grfCommitFlags)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, uint, int>)(lpVtbl[8]))((IStream*)Unsafe.AsPointer(ref this), grfCommitFlags);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, STATSTG*, uint, int>)(lpVtbl[12]))((IStream*)Unsafe.AsPointer(ref this), pstatstg, grfStatFlag);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Clone(IStream** ppstm)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStream*, IStream**, int>)(lpVtbl[13]))((IStream*)Unsafe.AsPointer(ref this), ppstm);
+    }
+
+    public interface Interface : ISequentialStream.Interface
+    {
+        [VtblIndex(5)]
+        HRESULT Seek(LARGE_INTEGER dlibMove, uint dwOrigin, ULARGE_INTEGER* plibNewPosition);
+
+        [VtblIndex(6)]
+        HRESULT SetSize(ULARGE_INTEGER libNewSize);
+
+        [VtblIndex(7)]
+        HRESULT CopyTo(IStream* pstm, ULARGE_INTEGER cb, ULARGE_INTEGER* pcbRead, ULARGE_INTEGER* pcbWritten);
+
+        [VtblIndex(8)]
+        HRESULT Commit(uint grfCommitFlags);
+
+        [VtblIndex(12)]
+        HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag);
+
+        [VtblIndex(13)]
+        HRESULT Clone(IStream** ppstm);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Read")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Read;
+
+        [NativeTypeName("Write")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Write;
+
+        [NativeTypeName("Seek")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, LARGE_INTEGER, uint, ULARGE_INTEGER*, int> Seek;
+
+        [NativeTypeName("SetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ULARGE_INTEGER, int> SetSize;
+
+        [NativeTypeName("CopyTo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, ULARGE_INTEGER, ULARGE_INTEGER*, ULARGE_INTEGER*, int> CopyTo;
+
+        [NativeTypeName("Commit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Commit;
+
+        public void* Revert;
+
+        public void* LockRegion;
+
+        public void* UnlockRegion;
+
+        [NativeTypeName("Stat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, STATSTG*, uint, int> Stat;
+
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IStream**, int> Clone;
+    }
+}
+
+/// <summary>The <c>IWICBitmap</c> COM interface (wincodec.h).</summary>
+[Guid("00000121-a8f2-4877-ba0a-fd2b6645fb94")]
+[NativeInheritance("IWICBitmapSource")]
+public unsafe partial struct IWICBitmap : IWICBitmap.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmap));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmap*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmap*, uint>)(lpVtbl[1]))((IWICBitmap*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmap*, uint>)(lpVtbl[2]))((IWICBitmap*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmap*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormat(Guid* pPixelFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, Guid*, int>)(lpVtbl[4]))((IWICBitmap*)Unsafe.AsPointer(ref this), pPixelFormat);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, double*, double*, int>)(lpVtbl[5]))((IWICBitmap*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyPalette(IWICPalette* pIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, IWICPalette*, int>)(lpVtbl[6]))((IWICBitmap*)Unsafe.AsPointer(ref this), pIPalette);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICBitmap*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Lock(WICRect* prcLock, uint flags, IWICBitmapLock** ppILock)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, WICRect*, uint, IWICBitmapLock**, int>)(lpVtbl[8]))((IWICBitmap*)Unsafe.AsPointer(ref this), prcLock, flags, ppILock);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetPalette(IWICPalette* pIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, IWICPalette*, int>)(lpVtbl[9]))((IWICBitmap*)Unsafe.AsPointer(ref this), pIPalette);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetResolution(double dpiX, double dpiY)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmap*, double, double, int>)(lpVtbl[10]))((IWICBitmap*)Unsafe.AsPointer(ref this), dpiX, dpiY);
+    }
+
+    public interface Interface : IWICBitmapSource.Interface
+    {
+        [VtblIndex(8)]
+        HRESULT Lock(WICRect* prcLock, uint flags, IWICBitmapLock** ppILock);
+
+        [VtblIndex(9)]
+        HRESULT SetPalette(IWICPalette* pIPalette);
+
+        [VtblIndex(10)]
+        HRESULT SetResolution(double dpiX, double dpiY);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
+
+        [NativeTypeName("GetPixelFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
+
+        [NativeTypeName("GetResolution")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
+
+        [NativeTypeName("CopyPalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
+
+        [NativeTypeName("CopyPixels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
+
+        [NativeTypeName("Lock")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, IWICBitmapLock**, int> Lock;
+
+        [NativeTypeName("SetPalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> SetPalette;
+
+        [NativeTypeName("SetResolution")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, double, int> SetResolution;
+    }
+}
+
+/// <summary>The <c>IUIAnimationManagerEventHandler</c> COM interface (uianimation.h).</summary>
+[Guid("783321ED-78A3-4366-B574-6AF607A64788")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationManagerEventHandler : IUIAnimationManagerEventHandler.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationManagerEventHandler));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT OnManagerStatusChanged(UI_ANIMATION_MANAGER_STATUS newStatus, UI_ANIMATION_MANAGER_STATUS previousStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManagerEventHandler*, UI_ANIMATION_MANAGER_STATUS, UI_ANIMATION_MANAGER_STATUS, int>)(lpVtbl[3]))((IUIAnimationManagerEventHandler*)Unsafe.AsPointer(ref this), newStatus, previousStatus);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT OnManagerStatusChanged(UI_ANIMATION_MANAGER_STATUS newStatus, UI_ANIMATION_MANAGER_STATUS previousStatus);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("OnManagerStatusChanged")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_MANAGER_STATUS, UI_ANIMATION_MANAGER_STATUS, int> OnManagerStatusChanged;
+    }
+}
+
+/// <summary>The <c>IUIAnimationStoryboardEventHandler</c> COM interface (uianimation.h).</summary>
+[Guid("3D5C9008-EC7C-4364-9F8A-9AF3C58CBAE6")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationStoryboardEventHandler : IUIAnimationStoryboardEventHandler.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationStoryboardEventHandler));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT OnStoryboardStatusChanged(IUIAnimationStoryboard* storyboard, UI_ANIMATION_STORYBOARD_STATUS newStatus, UI_ANIMATION_STORYBOARD_STATUS previousStatus)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS, UI_ANIMATION_STORYBOARD_STATUS, int>)(lpVtbl[3]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), storyboard, newStatus, previousStatus);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT OnStoryboardUpdated(IUIAnimationStoryboard* storyboard)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboardEventHandler*, IUIAnimationStoryboard*, int>)(lpVtbl[4]))((IUIAnimationStoryboardEventHandler*)Unsafe.AsPointer(ref this), storyboard);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT OnStoryboardStatusChanged(IUIAnimationStoryboard* storyboard, UI_ANIMATION_STORYBOARD_STATUS newStatus, UI_ANIMATION_STORYBOARD_STATUS previousStatus);
+
+        [VtblIndex(4)]
+        HRESULT OnStoryboardUpdated(IUIAnimationStoryboard* storyboard);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("OnStoryboardStatusChanged")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS, UI_ANIMATION_STORYBOARD_STATUS, int> OnStoryboardStatusChanged;
+
+        [NativeTypeName("OnStoryboardUpdated")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard*, int> OnStoryboardUpdated;
+    }
+}
+
+/// <summary>The <c>IUIAnimationVariableChangeHandler</c> COM interface (uianimation.h).</summary>
+[Guid("6358B7BA-87D2-42d5-BF71-82E919DD5862")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationVariableChangeHandler : IUIAnimationVariableChangeHandler.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationVariableChangeHandler));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationVariableChangeHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationVariableChangeHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationVariableChangeHandler*, uint>)(lpVtbl[1]))((IUIAnimationVariableChangeHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationVariableChangeHandler*, uint>)(lpVtbl[2]))((IUIAnimationVariableChangeHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* OnValueChanged;
+    }
+}
+
+/// <summary>The <c>IUIAnimationVariableIntegerChangeHandler</c> COM interface (uianimation.h).</summary>
+[Guid("BB3E1550-356E-44b0-99DA-85AC6017865E")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationVariableIntegerChangeHandler : IUIAnimationVariableIntegerChangeHandler.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationVariableIntegerChangeHandler));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationVariableIntegerChangeHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationVariableIntegerChangeHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationVariableIntegerChangeHandler*, uint>)(lpVtbl[1]))((IUIAnimationVariableIntegerChangeHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationVariableIntegerChangeHandler*, uint>)(lpVtbl[2]))((IUIAnimationVariableIntegerChangeHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* OnIntegerValueChanged;
+    }
+}
+
+/// <summary>The <c>IErrorLog</c> COM interface (oaidl.h).</summary>
+[Guid("3127CA40-446E-11CE-8135-00AA004BB851")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IErrorLog : IErrorLog.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IErrorLog));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IErrorLog*, Guid*, void**, int>)(lpVtbl[0]))((IErrorLog*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[1]))((IErrorLog*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IErrorLog*, uint>)(lpVtbl[2]))((IErrorLog*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* AddError;
+    }
+}
+
+/// <summary>The <c>IPrintDocumentPackageTarget</c> COM interface (documenttarget.h).</summary>
+[Guid("1b8efec4-3019-4c27-964e-367202156906")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IPrintDocumentPackageTarget : IPrintDocumentPackageTarget.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IPrintDocumentPackageTarget));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPrintDocumentPackageTarget*, Guid*, void**, int>)(lpVtbl[0]))((IPrintDocumentPackageTarget*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPrintDocumentPackageTarget*, uint>)(lpVtbl[1]))((IPrintDocumentPackageTarget*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IPrintDocumentPackageTarget*, uint>)(lpVtbl[2]))((IPrintDocumentPackageTarget*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Cancel()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IPrintDocumentPackageTarget*, int>)(lpVtbl[5]))((IPrintDocumentPackageTarget*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(5)]
+        HRESULT Cancel();
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* GetPackageTargetTypes;
+
+        public void* GetPackageTarget;
+
+        [NativeTypeName("Cancel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Cancel;
+    }
+}
+
+/// <summary>The <c>IWICColorContext</c> COM interface (wincodec.h).</summary>
+[Guid("3C613A02-34B2-44ea-9A7C-45AEA9C6FD6D")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICColorContext : IWICColorContext.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICColorContext));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, Guid*, void**, int>)(lpVtbl[0]))((IWICColorContext*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint>)(lpVtbl[1]))((IWICColorContext*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint>)(lpVtbl[2]))((IWICColorContext*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromFilename(char* wzFilename)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, char*, int>)(lpVtbl[3]))((IWICColorContext*)Unsafe.AsPointer(ref this), wzFilename);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromMemory(byte* pbBuffer, uint cbBufferSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, byte*, uint, int>)(lpVtbl[4]))((IWICColorContext*)Unsafe.AsPointer(ref this), pbBuffer, cbBufferSize);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT InitializeFromExifColorSpace(uint @value)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint, int>)(lpVtbl[5]))((IWICColorContext*)Unsafe.AsPointer(ref this), @value);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetType(WICColorContextType* pType)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, WICColorContextType*, int>)(lpVtbl[6]))((IWICColorContext*)Unsafe.AsPointer(ref this), pType);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetProfileBytes(uint cbBuffer, byte* pbBuffer, uint* pcbActual)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint, byte*, uint*, int>)(lpVtbl[7]))((IWICColorContext*)Unsafe.AsPointer(ref this), cbBuffer, pbBuffer, pcbActual);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetExifColorSpace(uint* pValue)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICColorContext*, uint*, int>)(lpVtbl[8]))((IWICColorContext*)Unsafe.AsPointer(ref this), pValue);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT InitializeFromFilename(char* wzFilename);
+
+        [VtblIndex(4)]
+        HRESULT InitializeFromMemory(byte* pbBuffer, uint cbBufferSize);
+
+        [VtblIndex(5)]
+        HRESULT InitializeFromExifColorSpace(uint @value);
+
+        [VtblIndex(6)]
+        HRESULT GetType(WICColorContextType* pType);
+
+        [VtblIndex(7)]
+        HRESULT GetProfileBytes(uint cbBuffer, byte* pbBuffer, uint* pcbActual);
+
+        [VtblIndex(8)]
+        HRESULT GetExifColorSpace(uint* pValue);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("InitializeFromFilename")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, int> InitializeFromFilename;
+
+        [NativeTypeName("InitializeFromMemory")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, byte*, uint, int> InitializeFromMemory;
+
+        [NativeTypeName("InitializeFromExifColorSpace")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> InitializeFromExifColorSpace;
+
+        [NativeTypeName("GetType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICColorContextType*, int> GetType;
+
+        [NativeTypeName("GetProfileBytes")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, byte*, uint*, int> GetProfileBytes;
+
+        [NativeTypeName("GetExifColorSpace")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetExifColorSpace;
+    }
+}
+
+/// <summary>The <c>IFont</c> COM interface (ocidl.h).</summary>
+[Guid("BEF6E002-A874-101A-8BBA-00AA00300CAB")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IFont : IFont.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IFont));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IFont*, Guid*, void**, int>)(lpVtbl[0]))((IFont*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IFont*, uint>)(lpVtbl[1]))((IFont*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IFont*, uint>)(lpVtbl[2]))((IFont*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Clone(IFont** ppFont)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IFont*, IFont**, int>)(lpVtbl[20]))((IFont*)Unsafe.AsPointer(ref this), ppFont);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(20)]
+        HRESULT Clone(IFont** ppFont);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* get_Name;
+
+        public void* put_Name;
+
+        public void* get_Size;
+
+        public void* put_Size;
+
+        public void* get_Bold;
+
+        public void* put_Bold;
+
+        public void* get_Italic;
+
+        public void* put_Italic;
+
+        public void* get_Underline;
+
+        public void* put_Underline;
+
+        public void* get_Strikethrough;
+
+        public void* put_Strikethrough;
+
+        public void* get_Weight;
+
+        public void* put_Weight;
+
+        public void* get_Charset;
+
+        public void* put_Charset;
+
+        public void* get_hFont;
+
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IFont**, int> Clone;
+
+        public void* IsEqual;
+
+        public void* SetRatio;
+
+        public void* QueryTextMetrics;
+
+        public void* AddRefHfont;
+
+        public void* ReleaseHfont;
+
+        public void* SetHdc;
+    }
+}
+
+/// <summary>The <c>IWICBitmapFrameDecode</c> COM interface (wincodec.h).</summary>
+[Guid("3B16811B-6A43-4ec9-A813-3D930C13B940")]
+[NativeInheritance("IWICBitmapSource")]
+public unsafe partial struct IWICBitmapFrameDecode : IWICBitmapFrameDecode.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICBitmapFrameDecode));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, Guid*, void**, int>)(lpVtbl[0]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint>)(lpVtbl[1]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint>)(lpVtbl[2]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSize(uint* puiWidth, uint* puiHeight)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint*, uint*, int>)(lpVtbl[3]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), puiWidth, puiHeight);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetPixelFormat(Guid* pPixelFormat)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, Guid*, int>)(lpVtbl[4]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pPixelFormat);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetResolution(double* pDpiX, double* pDpiY)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, double*, double*, int>)(lpVtbl[5]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pDpiX, pDpiY);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyPalette(IWICPalette* pIPalette)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICPalette*, int>)(lpVtbl[6]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), pIPalette);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyPixels(WICRect* prc, uint cbStride, uint cbBufferSize, byte* pbBuffer)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, WICRect*, uint, uint, byte*, int>)(lpVtbl[7]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), prc, cbStride, cbBufferSize, pbBuffer);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetMetadataQueryReader(IWICMetadataQueryReader** ppIMetadataQueryReader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICMetadataQueryReader**, int>)(lpVtbl[8]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), ppIMetadataQueryReader);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetColorContexts(uint cCount, IWICColorContext** ppIColorContexts, uint* pcActualCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, uint, IWICColorContext**, uint*, int>)(lpVtbl[9]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), cCount, ppIColorContexts, pcActualCount);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetThumbnail(IWICBitmapSource** ppIThumbnail)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICBitmapFrameDecode*, IWICBitmapSource**, int>)(lpVtbl[10]))((IWICBitmapFrameDecode*)Unsafe.AsPointer(ref this), ppIThumbnail);
+    }
+
+    public interface Interface : IWICBitmapSource.Interface
+    {
+        [VtblIndex(8)]
+        HRESULT GetMetadataQueryReader(IWICMetadataQueryReader** ppIMetadataQueryReader);
+
+        [VtblIndex(9)]
+        HRESULT GetColorContexts(uint cCount, IWICColorContext** ppIColorContexts, uint* pcActualCount);
+
+        [VtblIndex(10)]
+        HRESULT GetThumbnail(IWICBitmapSource** ppIThumbnail);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, uint*, int> GetSize;
+
+        [NativeTypeName("GetPixelFormat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetPixelFormat;
+
+        [NativeTypeName("GetResolution")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, double*, int> GetResolution;
+
+        [NativeTypeName("CopyPalette")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette*, int> CopyPalette;
+
+        [NativeTypeName("CopyPixels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, WICRect*, uint, uint, byte*, int> CopyPixels;
+
+        [NativeTypeName("GetMetadataQueryReader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader**, int> GetMetadataQueryReader;
+
+        [NativeTypeName("GetColorContexts")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IWICColorContext**, uint*, int> GetColorContexts;
+
+        [NativeTypeName("GetThumbnail")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapSource**, int> GetThumbnail;
+    }
+}
+
+/// <summary>The <c>IWICDevelopRawNotificationCallback</c> COM interface (wincodec.h).</summary>
+[Guid("95c75a6e-3e8c-4ec2-85a8-aebcc551e59b")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICDevelopRawNotificationCallback : IWICDevelopRawNotificationCallback.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICDevelopRawNotificationCallback));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICDevelopRawNotificationCallback*, Guid*, void**, int>)(lpVtbl[0]))((IWICDevelopRawNotificationCallback*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICDevelopRawNotificationCallback*, uint>)(lpVtbl[1]))((IWICDevelopRawNotificationCallback*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICDevelopRawNotificationCallback*, uint>)(lpVtbl[2]))((IWICDevelopRawNotificationCallback*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Notify(uint NotificationMask)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICDevelopRawNotificationCallback*, uint, int>)(lpVtbl[3]))((IWICDevelopRawNotificationCallback*)Unsafe.AsPointer(ref this), NotificationMask);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Notify(uint NotificationMask);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Notify")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Notify;
+    }
+}
+
+/// <summary>The <c>IWICEnumMetadataItem</c> COM interface (wincodec.h).</summary>
+[Guid("DC2BB46D-3F07-481E-8625-220C4AEDBB33")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IWICEnumMetadataItem : IWICEnumMetadataItem.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICEnumMetadataItem));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, Guid*, void**, int>)(lpVtbl[0]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint>)(lpVtbl[1]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint>)(lpVtbl[2]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Next(uint celt, PROPVARIANT* rgeltSchema, PROPVARIANT* rgeltId, PROPVARIANT* rgeltValue, uint* pceltFetched)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, uint*, int>)(lpVtbl[3]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), celt, rgeltSchema, rgeltId, rgeltValue, pceltFetched);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Skip(uint celt)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, uint, int>)(lpVtbl[4]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), celt);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Reset()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, int>)(lpVtbl[5]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Clone(IWICEnumMetadataItem** ppIEnumMetadataItem)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICEnumMetadataItem*, IWICEnumMetadataItem**, int>)(lpVtbl[6]))((IWICEnumMetadataItem*)Unsafe.AsPointer(ref this), ppIEnumMetadataItem);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(3)]
+        HRESULT Next(uint celt, PROPVARIANT* rgeltSchema, PROPVARIANT* rgeltId, PROPVARIANT* rgeltValue, uint* pceltFetched);
+
+        [VtblIndex(4)]
+        HRESULT Skip(uint celt);
+
+        [VtblIndex(5)]
+        HRESULT Reset();
+
+        [VtblIndex(6)]
+        HRESULT Clone(IWICEnumMetadataItem** ppIEnumMetadataItem);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("Next")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, PROPVARIANT*, PROPVARIANT*, PROPVARIANT*, uint*, int> Next;
+
+        [NativeTypeName("Skip")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Skip;
+
+        [NativeTypeName("Reset")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Reset;
+
+        [NativeTypeName("Clone")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IWICEnumMetadataItem**, int> Clone;
     }
 }
 
@@ -7119,232 +8080,6 @@ public unsafe partial struct IWICDevelopRaw : IWICDevelopRaw.Interface, INativeG
     }
 }
 
-/// <summary>The <c>IWICFastMetadataEncoder</c> COM interface (wincodec.h).</summary>
-[Guid("B84E2C09-78C9-4AC4-8BD3-524AE1663A2F")]
-[NativeInheritance("IUnknown")]
-public unsafe partial struct IWICFastMetadataEncoder : IWICFastMetadataEncoder.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFastMetadataEncoder));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, Guid*, void**, int>)(lpVtbl[0]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, uint>)(lpVtbl[1]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, uint>)(lpVtbl[2]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT Commit()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, int>)(lpVtbl[3]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFastMetadataEncoder*, IWICMetadataQueryWriter**, int>)(lpVtbl[4]))((IWICFastMetadataEncoder*)Unsafe.AsPointer(ref this), ppIMetadataQueryWriter);
-    }
-
-    public interface Interface : IUnknown.Interface
-    {
-        [VtblIndex(3)]
-        HRESULT Commit();
-
-        [VtblIndex(4)]
-        HRESULT GetMetadataQueryWriter(IWICMetadataQueryWriter** ppIMetadataQueryWriter);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("Commit")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> Commit;
-
-        [NativeTypeName("GetMetadataQueryWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryWriter**, int> GetMetadataQueryWriter;
-    }
-}
-
-/// <summary>The <c>IWICFormatConverterInfo</c> COM interface (wincodec.h).</summary>
-[Guid("9F34FB65-13F4-4f15-BC57-3726B5E53D9F")]
-[NativeInheritance("IWICComponentInfo")]
-public unsafe partial struct IWICFormatConverterInfo : IWICFormatConverterInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICFormatConverterInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint>)(lpVtbl[1]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint>)(lpVtbl[2]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, int>)(lpVtbl[4]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint*, int>)(lpVtbl[5]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, Guid*, int>)(lpVtbl[7]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetPixelFormats(uint cFormats, Guid* pPixelFormatGUIDs, uint* pcActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, uint, Guid*, uint*, int>)(lpVtbl[11]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), cFormats, pPixelFormatGUIDs, pcActual);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInstance(IWICFormatConverter** ppIConverter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICFormatConverterInfo*, IWICFormatConverter**, int>)(lpVtbl[12]))((IWICFormatConverterInfo*)Unsafe.AsPointer(ref this), ppIConverter);
-    }
-
-    public interface Interface : IWICComponentInfo.Interface
-    {
-        [VtblIndex(11)]
-        HRESULT GetPixelFormats(uint cFormats, Guid* pPixelFormatGUIDs, uint* pcActual);
-
-        [VtblIndex(12)]
-        HRESULT CreateInstance(IWICFormatConverter** ppIConverter);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-
-        [NativeTypeName("GetPixelFormats")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, uint*, int> GetPixelFormats;
-
-        [NativeTypeName("CreateInstance")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICFormatConverter**, int> CreateInstance;
-    }
-}
-
 /// <summary>The <c>IWICImageEncoder</c> COM interface (wincodec.h).</summary>
 [Guid("04C75BF8-3CE1-473B-ACC5-3CC4F5E94999")]
 [NativeInheritance("IUnknown")]
@@ -7428,346 +8163,6 @@ public unsafe partial struct IWICImageEncoder : IWICImageEncoder.Interface, INat
 
         [NativeTypeName("WriteThumbnail")]
         public delegate* unmanaged[MemberFunction]<TSelf*, ID2D1Image*, IWICBitmapEncoder*, WICImageParameters*, int> WriteThumbnail;
-    }
-}
-
-/// <summary>The <c>IWICComponentFactory</c> COM interface (wincodecsdk.h).</summary>
-[Guid("412D0C3A-9650-44FA-AF5B-DD2A06C8E8FB")]
-[NativeInheritance("IWICImagingFactory")]
-public unsafe partial struct IWICComponentFactory : IWICComponentFactory.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICComponentFactory));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, void**, int>)(lpVtbl[0]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint>)(lpVtbl[1]))((IWICComponentFactory*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint>)(lpVtbl[2]))((IWICComponentFactory*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDecoderFromStream(IStream* pIStream, Guid* pguidVendor, WICDecodeOptions metadataOptions, IWICBitmapDecoder** ppIDecoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int>)(lpVtbl[4]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIStream, pguidVendor, metadataOptions, ppIDecoder);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComponentInfo(Guid* clsidComponent, IWICComponentInfo** ppIInfo)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, IWICComponentInfo**, int>)(lpVtbl[6]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), clsidComponent, ppIInfo);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDecoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapDecoder** ppIDecoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICBitmapDecoder**, int>)(lpVtbl[7]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIDecoder);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateEncoder(Guid* guidContainerFormat, Guid* pguidVendor, IWICBitmapEncoder** ppIEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICBitmapEncoder**, int>)(lpVtbl[8]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, ppIEncoder);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePalette(IWICPalette** ppIPalette)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICPalette**, int>)(lpVtbl[9]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIPalette);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapScaler(IWICBitmapScaler** ppIBitmapScaler)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapScaler**, int>)(lpVtbl[11]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapScaler);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapClipper(IWICBitmapClipper** ppIBitmapClipper)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapClipper**, int>)(lpVtbl[12]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapClipper);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFlipRotator(IWICBitmapFlipRotator** ppIBitmapFlipRotator)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapFlipRotator**, int>)(lpVtbl[13]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIBitmapFlipRotator);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateColorContext(IWICColorContext** ppIWICColorContext)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICColorContext**, int>)(lpVtbl[15]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIWICColorContext);
-    }
-
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateColorTransformer(IWICColorTransform** ppIWICColorTransform)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICColorTransform**, int>)(lpVtbl[16]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppIWICColorTransform);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmap(uint uiWidth, uint uiHeight, Guid* pixelFormat, WICBitmapCreateCacheOption option, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int>)(lpVtbl[17]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, option, ppIBitmap);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromMemory(uint uiWidth, uint uiHeight, Guid* pixelFormat, uint cbStride, uint cbBufferSize, byte* pbBuffer, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int>)(lpVtbl[20]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), uiWidth, uiHeight, pixelFormat, cbStride, cbBufferSize, pbBuffer, ppIBitmap);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromHBITMAP(HBITMAP hBitmap, HPALETTE hPalette, WICBitmapAlphaChannelOption options, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int>)(lpVtbl[21]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), hBitmap, hPalette, options, ppIBitmap);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBitmapFromHICON(HICON hIcon, IWICBitmap** ppIBitmap)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, HICON, IWICBitmap**, int>)(lpVtbl[22]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), hIcon, ppIBitmap);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComponentEnumerator(uint componentTypes, uint options, IEnumUnknown** ppIEnumUnknown)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, uint, uint, IEnumUnknown**, int>)(lpVtbl[23]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), componentTypes, options, ppIEnumUnknown);
-    }
-
-    [VtblIndex(24)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateFastMetadataEncoderFromDecoder(IWICBitmapDecoder* pIDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int>)(lpVtbl[24]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIDecoder, ppIFastEncoder);
-    }
-
-    [VtblIndex(25)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateFastMetadataEncoderFromFrameDecode(IWICBitmapFrameDecode* pIFrameDecoder, IWICFastMetadataEncoder** ppIFastEncoder)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int>)(lpVtbl[25]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIFrameDecoder, ppIFastEncoder);
-    }
-
-    [VtblIndex(26)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriter(Guid* guidMetadataFormat, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[26]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, ppIQueryWriter);
-    }
-
-    [VtblIndex(27)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriterFromReader(IWICMetadataQueryReader* pIQueryReader, Guid* pguidVendor, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int>)(lpVtbl[27]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIQueryReader, pguidVendor, ppIQueryWriter);
-    }
-
-    [VtblIndex(28)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateMetadataReader(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int>)(lpVtbl[28]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, dwOptions, pIStream, ppIReader);
-    }
-
-    [VtblIndex(29)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateMetadataReaderFromContainer(Guid* guidContainerFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int>)(lpVtbl[29]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidContainerFormat, pguidVendor, dwOptions, pIStream, ppIReader);
-    }
-
-    [VtblIndex(30)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateMetadataWriter(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwMetadataOptions, IWICMetadataWriter** ppIWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, Guid*, Guid*, uint, IWICMetadataWriter**, int>)(lpVtbl[30]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), guidMetadataFormat, pguidVendor, dwMetadataOptions, ppIWriter);
-    }
-
-    [VtblIndex(31)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateMetadataWriterFromReader(IWICMetadataReader* pIReader, Guid* pguidVendor, IWICMetadataWriter** ppIWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataReader*, Guid*, IWICMetadataWriter**, int>)(lpVtbl[31]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIReader, pguidVendor, ppIWriter);
-    }
-
-    [VtblIndex(32)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryReaderFromBlockReader(IWICMetadataBlockReader* pIBlockReader, IWICMetadataQueryReader** ppIQueryReader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataBlockReader*, IWICMetadataQueryReader**, int>)(lpVtbl[32]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIBlockReader, ppIQueryReader);
-    }
-
-    [VtblIndex(33)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateQueryWriterFromBlockWriter(IWICMetadataBlockWriter* pIBlockWriter, IWICMetadataQueryWriter** ppIQueryWriter)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, IWICMetadataBlockWriter*, IWICMetadataQueryWriter**, int>)(lpVtbl[33]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), pIBlockWriter, ppIQueryWriter);
-    }
-
-    [VtblIndex(34)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateEncoderPropertyBag(PROPBAG2* ppropOptions, uint cCount, IPropertyBag2** ppIPropertyBag)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICComponentFactory*, PROPBAG2*, uint, IPropertyBag2**, int>)(lpVtbl[34]))((IWICComponentFactory*)Unsafe.AsPointer(ref this), ppropOptions, cCount, ppIPropertyBag);
-    }
-
-    public interface Interface : IWICImagingFactory.Interface
-    {
-        [VtblIndex(28)]
-        HRESULT CreateMetadataReader(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader);
-
-        [VtblIndex(29)]
-        HRESULT CreateMetadataReaderFromContainer(Guid* guidContainerFormat, Guid* pguidVendor, uint dwOptions, IStream* pIStream, IWICMetadataReader** ppIReader);
-
-        [VtblIndex(30)]
-        HRESULT CreateMetadataWriter(Guid* guidMetadataFormat, Guid* pguidVendor, uint dwMetadataOptions, IWICMetadataWriter** ppIWriter);
-
-        [VtblIndex(31)]
-        HRESULT CreateMetadataWriterFromReader(IWICMetadataReader* pIReader, Guid* pguidVendor, IWICMetadataWriter** ppIWriter);
-
-        [VtblIndex(32)]
-        HRESULT CreateQueryReaderFromBlockReader(IWICMetadataBlockReader* pIBlockReader, IWICMetadataQueryReader** ppIQueryReader);
-
-        [VtblIndex(33)]
-        HRESULT CreateQueryWriterFromBlockWriter(IWICMetadataBlockWriter* pIBlockWriter, IWICMetadataQueryWriter** ppIQueryWriter);
-
-        [VtblIndex(34)]
-        HRESULT CreateEncoderPropertyBag(PROPBAG2* ppropOptions, uint cCount, IPropertyBag2** ppIPropertyBag);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        public void* CreateDecoderFromFilename;
-
-        [NativeTypeName("CreateDecoderFromStream")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IStream*, Guid*, WICDecodeOptions, IWICBitmapDecoder**, int> CreateDecoderFromStream;
-
-        public void* CreateDecoderFromFileHandle;
-
-        [NativeTypeName("CreateComponentInfo")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, IWICComponentInfo**, int> CreateComponentInfo;
-
-        [NativeTypeName("CreateDecoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapDecoder**, int> CreateDecoder;
-
-        [NativeTypeName("CreateEncoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICBitmapEncoder**, int> CreateEncoder;
-
-        [NativeTypeName("CreatePalette")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICPalette**, int> CreatePalette;
-
-        public void* CreateFormatConverter;
-
-        [NativeTypeName("CreateBitmapScaler")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapScaler**, int> CreateBitmapScaler;
-
-        [NativeTypeName("CreateBitmapClipper")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapClipper**, int> CreateBitmapClipper;
-
-        [NativeTypeName("CreateBitmapFlipRotator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFlipRotator**, int> CreateBitmapFlipRotator;
-
-        public void* CreateStream;
-
-        [NativeTypeName("CreateColorContext")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> CreateColorContext;
-
-        [NativeTypeName("CreateColorTransformer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorTransform**, int> CreateColorTransformer;
-
-        [NativeTypeName("CreateBitmap")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, WICBitmapCreateCacheOption, IWICBitmap**, int> CreateBitmap;
-
-        public void* CreateBitmapFromSource;
-
-        public void* CreateBitmapFromSourceRect;
-
-        [NativeTypeName("CreateBitmapFromMemory")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, Guid*, uint, uint, byte*, IWICBitmap**, int> CreateBitmapFromMemory;
-
-        [NativeTypeName("CreateBitmapFromHBITMAP")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HBITMAP, HPALETTE, WICBitmapAlphaChannelOption, IWICBitmap**, int> CreateBitmapFromHBITMAP;
-
-        [NativeTypeName("CreateBitmapFromHICON")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HICON, IWICBitmap**, int> CreateBitmapFromHICON;
-
-        [NativeTypeName("CreateComponentEnumerator")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, IEnumUnknown**, int> CreateComponentEnumerator;
-
-        [NativeTypeName("CreateFastMetadataEncoderFromDecoder")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapDecoder*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromDecoder;
-
-        [NativeTypeName("CreateFastMetadataEncoderFromFrameDecode")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICBitmapFrameDecode*, IWICFastMetadataEncoder**, int> CreateFastMetadataEncoderFromFrameDecode;
-
-        [NativeTypeName("CreateQueryWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriter;
-
-        [NativeTypeName("CreateQueryWriterFromReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataQueryReader*, Guid*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromReader;
-
-        [NativeTypeName("CreateMetadataReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int> CreateMetadataReader;
-
-        [NativeTypeName("CreateMetadataReaderFromContainer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IStream*, IWICMetadataReader**, int> CreateMetadataReaderFromContainer;
-
-        [NativeTypeName("CreateMetadataWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, Guid*, uint, IWICMetadataWriter**, int> CreateMetadataWriter;
-
-        [NativeTypeName("CreateMetadataWriterFromReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataReader*, Guid*, IWICMetadataWriter**, int> CreateMetadataWriterFromReader;
-
-        [NativeTypeName("CreateQueryReaderFromBlockReader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockReader*, IWICMetadataQueryReader**, int> CreateQueryReaderFromBlockReader;
-
-        [NativeTypeName("CreateQueryWriterFromBlockWriter")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICMetadataBlockWriter*, IWICMetadataQueryWriter**, int> CreateQueryWriterFromBlockWriter;
-
-        [NativeTypeName("CreateEncoderPropertyBag")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, PROPBAG2*, uint, IPropertyBag2**, int> CreateEncoderPropertyBag;
     }
 }
 
@@ -8133,209 +8528,6 @@ public unsafe partial struct IWICJpegFrameDecode : IWICJpegFrameDecode.Interface
     }
 }
 
-/// <summary>The <c>IWICPixelFormatInfo2</c> COM interface (wincodec.h).</summary>
-[Guid("A9DB33A2-AF5F-43C7-B679-74F5984B5AA4")]
-[NativeInheritance("IWICPixelFormatInfo")]
-public unsafe partial struct IWICPixelFormatInfo2 : IWICPixelFormatInfo2.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPixelFormatInfo2));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, Guid*, void**, int>)(lpVtbl[0]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint>)(lpVtbl[1]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint>)(lpVtbl[2]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, WICComponentType*, int>)(lpVtbl[3]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, Guid*, int>)(lpVtbl[4]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint*, int>)(lpVtbl[5]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, Guid*, int>)(lpVtbl[7]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFormatGUID(Guid* pFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, Guid*, int>)(lpVtbl[11]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pFormat);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetColorContext(IWICColorContext** ppIColorContext)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, IWICColorContext**, int>)(lpVtbl[12]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), ppIColorContext);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetBitsPerPixel(uint* puiBitsPerPixel)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint*, int>)(lpVtbl[13]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), puiBitsPerPixel);
-    }
-
-    [VtblIndex(14)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetChannelCount(uint* puiChannelCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint*, int>)(lpVtbl[14]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), puiChannelCount);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, uint, uint, byte*, uint*, int>)(lpVtbl[15]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), uiChannelIndex, cbMaskBuffer, pbMaskBuffer, pcbActual);
-    }
-
-    [VtblIndex(16)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT SupportsTransparency(BOOL* pfSupportsTransparency)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, BOOL*, int>)(lpVtbl[16]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pfSupportsTransparency);
-    }
-
-    [VtblIndex(17)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetNumericRepresentation(WICPixelFormatNumericRepresentation* pNumericRepresentation)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo2*, WICPixelFormatNumericRepresentation*, int>)(lpVtbl[17]))((IWICPixelFormatInfo2*)Unsafe.AsPointer(ref this), pNumericRepresentation);
-    }
-
-    public interface Interface : IWICPixelFormatInfo.Interface
-    {
-        [VtblIndex(16)]
-        HRESULT SupportsTransparency(BOOL* pfSupportsTransparency);
-
-        [VtblIndex(17)]
-        HRESULT GetNumericRepresentation(WICPixelFormatNumericRepresentation* pNumericRepresentation);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-
-        [NativeTypeName("GetFormatGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetFormatGUID;
-
-        [NativeTypeName("GetColorContext")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> GetColorContext;
-
-        [NativeTypeName("GetBitsPerPixel")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetBitsPerPixel;
-
-        [NativeTypeName("GetChannelCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetChannelCount;
-
-        [NativeTypeName("GetChannelMask")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, byte*, uint*, int> GetChannelMask;
-
-        [NativeTypeName("SupportsTransparency")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, BOOL*, int> SupportsTransparency;
-
-        [NativeTypeName("GetNumericRepresentation")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICPixelFormatNumericRepresentation*, int> GetNumericRepresentation;
-    }
-}
-
 /// <summary>The <c>IWICProgressiveLevelControl</c> COM interface (wincodec.h).</summary>
 [Guid("DAAC296F-7AA5-4dbf-8D15-225C5976F891")]
 [NativeInheritance("IUnknown")]
@@ -8565,198 +8757,6 @@ public unsafe partial struct IWICBitmapFrameChainWriter : IWICBitmapFrameChainWr
 
         [NativeTypeName("DoesSupportChainType")]
         public delegate* unmanaged[MemberFunction]<TSelf*, WICBitmapChainType, BOOL*, int> DoesSupportChainType;
-    }
-}
-
-/// <summary>The <c>IWICPixelFormatInfo</c> COM interface (wincodec.h).</summary>
-[Guid("E8EDA601-3D48-431a-AB44-69059BE88BBE")]
-[NativeInheritance("IWICComponentInfo")]
-public unsafe partial struct IWICPixelFormatInfo : IWICPixelFormatInfo.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IWICPixelFormatInfo));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, void**, int>)(lpVtbl[0]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint>)(lpVtbl[1]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint>)(lpVtbl[2]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetComponentType(WICComponentType* pType)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, WICComponentType*, int>)(lpVtbl[3]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pType);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetCLSID(Guid* pclsid)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[4]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pclsid);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSigningStatus(uint* pStatus)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[5]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pStatus);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetAuthor(uint cchAuthor, char* wzAuthor, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[6]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchAuthor, wzAuthor, pcchActual);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVendorGUID(Guid* pguidVendor)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[7]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pguidVendor);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetVersion(uint cchVersion, char* wzVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[8]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchVersion, wzVersion, pcchActual);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetSpecVersion(uint cchSpecVersion, char* wzSpecVersion, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[9]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchSpecVersion, wzSpecVersion, pcchActual);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFriendlyName(uint cchFriendlyName, char* wzFriendlyName, uint* pcchActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, char*, uint*, int>)(lpVtbl[10]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), cchFriendlyName, wzFriendlyName, pcchActual);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetFormatGUID(Guid* pFormat)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, Guid*, int>)(lpVtbl[11]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), pFormat);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetColorContext(IWICColorContext** ppIColorContext)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, IWICColorContext**, int>)(lpVtbl[12]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), ppIColorContext);
-    }
-
-    [VtblIndex(13)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetBitsPerPixel(uint* puiBitsPerPixel)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[13]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), puiBitsPerPixel);
-    }
-
-    [VtblIndex(14)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetChannelCount(uint* puiChannelCount)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint*, int>)(lpVtbl[14]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), puiChannelCount);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<IWICPixelFormatInfo*, uint, uint, byte*, uint*, int>)(lpVtbl[15]))((IWICPixelFormatInfo*)Unsafe.AsPointer(ref this), uiChannelIndex, cbMaskBuffer, pbMaskBuffer, pcbActual);
-    }
-
-    public interface Interface : IWICComponentInfo.Interface
-    {
-        [VtblIndex(11)]
-        HRESULT GetFormatGUID(Guid* pFormat);
-
-        [VtblIndex(12)]
-        HRESULT GetColorContext(IWICColorContext** ppIColorContext);
-
-        [VtblIndex(13)]
-        HRESULT GetBitsPerPixel(uint* puiBitsPerPixel);
-
-        [VtblIndex(14)]
-        HRESULT GetChannelCount(uint* puiChannelCount);
-
-        [VtblIndex(15)]
-        HRESULT GetChannelMask(uint uiChannelIndex, uint cbMaskBuffer, byte* pbMaskBuffer, uint* pcbActual);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetComponentType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, WICComponentType*, int> GetComponentType;
-
-        [NativeTypeName("GetCLSID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetCLSID;
-
-        [NativeTypeName("GetSigningStatus")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSigningStatus;
-
-        [NativeTypeName("GetAuthor")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetAuthor;
-
-        [NativeTypeName("GetVendorGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetVendorGUID;
-
-        [NativeTypeName("GetVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetVersion;
-
-        [NativeTypeName("GetSpecVersion")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetSpecVersion;
-
-        [NativeTypeName("GetFriendlyName")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, char*, uint*, int> GetFriendlyName;
-
-        [NativeTypeName("GetFormatGUID")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, int> GetFormatGUID;
-
-        [NativeTypeName("GetColorContext")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, IWICColorContext**, int> GetColorContext;
-
-        [NativeTypeName("GetBitsPerPixel")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetBitsPerPixel;
-
-        [NativeTypeName("GetChannelCount")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetChannelCount;
-
-        [NativeTypeName("GetChannelMask")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint, uint, byte*, uint*, int> GetChannelMask;
     }
 }
 
@@ -9900,6 +9900,61 @@ public unsafe partial struct IPresentationFactory : IPresentationFactory.Interfa
     }
 }
 
+/// <summary>The <c>IUIAnimationTimerEventHandler</c> COM interface (uianimation.h).</summary>
+[Guid("274A7DEA-D771-4095-ABBD-8DF7ABD23CE3")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IUIAnimationTimerEventHandler : IUIAnimationTimerEventHandler.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IUIAnimationTimerEventHandler));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationTimerEventHandler*, Guid*, void**, int>)(lpVtbl[0]))((IUIAnimationTimerEventHandler*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimerEventHandler*, uint>)(lpVtbl[1]))((IUIAnimationTimerEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IUIAnimationTimerEventHandler*, uint>)(lpVtbl[2]))((IUIAnimationTimerEventHandler*)Unsafe.AsPointer(ref this));
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* OnPreUpdate;
+
+        public void* OnPostUpdate;
+
+        public void* OnRenderingTooSlow;
+    }
+}
+
 /// <summary>The <c>ISequentialStream</c> COM interface (objidlbase.h).</summary>
 [Guid("0c733a30-2a1c-11ce-ade5-00aa0044773d")]
 [NativeInheritance("IUnknown")]
@@ -9970,6 +10025,294 @@ public unsafe partial struct ISequentialStream : ISequentialStream.Interface, IN
 
         [NativeTypeName("Write")]
         public delegate* unmanaged[MemberFunction]<TSelf*, void*, uint, uint*, int> Write;
+    }
+}
+
+/// <summary>The <c>IDispatch</c> COM interface (oaidl.h).</summary>
+[Guid("00020400-0000-0000-C000-000000000046")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IDispatch : IDispatch.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IDispatch));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDispatch*, Guid*, void**, int>)(lpVtbl[0]))((IDispatch*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDispatch*, uint>)(lpVtbl[1]))((IDispatch*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDispatch*, uint>)(lpVtbl[2]))((IDispatch*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Invoke(int dispIdMember, Guid* riid, uint lcid, ushort wFlags, DISPPARAMS* pDispParams, VARIANT* pVarResult, EXCEPINFO* pExcepInfo, uint* puArgErr)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDispatch*, int, Guid*, uint, ushort, DISPPARAMS*, VARIANT*, EXCEPINFO*, uint*, int>)(lpVtbl[6]))((IDispatch*)Unsafe.AsPointer(ref this), dispIdMember, riid, lcid, wFlags, pDispParams, pVarResult, pExcepInfo, puArgErr);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(6)]
+        HRESULT Invoke(int dispIdMember, Guid* riid, uint lcid, ushort wFlags, DISPPARAMS* pDispParams, VARIANT* pVarResult, EXCEPINFO* pExcepInfo, uint* puArgErr);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* GetTypeInfoCount;
+
+        public void* GetTypeInfo;
+
+        public void* GetIDsOfNames;
+
+        [NativeTypeName("Invoke")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int, Guid*, uint, ushort, DISPPARAMS*, VARIANT*, EXCEPINFO*, uint*, int> Invoke;
+    }
+}
+
+/// <summary>The <c>IRecordInfo</c> COM interface (oaidl.h).</summary>
+[Guid("0000002F-0000-0000-C000-000000000046")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IRecordInfo : IRecordInfo.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IRecordInfo));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IRecordInfo*, Guid*, void**, int>)(lpVtbl[0]))((IRecordInfo*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IRecordInfo*, uint>)(lpVtbl[1]))((IRecordInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IRecordInfo*, uint>)(lpVtbl[2]))((IRecordInfo*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetName(char** pbstrName)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IRecordInfo*, char**, int>)(lpVtbl[7]))((IRecordInfo*)Unsafe.AsPointer(ref this), pbstrName);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetSize(uint* pcbSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IRecordInfo*, uint*, int>)(lpVtbl[8]))((IRecordInfo*)Unsafe.AsPointer(ref this), pcbSize);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetField(void* pvData, char* szFieldName, VARIANT* pvarField)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IRecordInfo*, void*, char*, VARIANT*, int>)(lpVtbl[10]))((IRecordInfo*)Unsafe.AsPointer(ref this), pvData, szFieldName, pvarField);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(7)]
+        HRESULT GetName(char** pbstrName);
+
+        [VtblIndex(8)]
+        HRESULT GetSize(uint* pcbSize);
+
+        [VtblIndex(10)]
+        HRESULT GetField(void* pvData, char* szFieldName, VARIANT* pvarField);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* RecordInit;
+
+        public void* RecordClear;
+
+        public void* RecordCopy;
+
+        public void* GetGuid;
+
+        [NativeTypeName("GetName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char**, int> GetName;
+
+        [NativeTypeName("GetSize")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint*, int> GetSize;
+
+        public void* GetTypeInfo;
+
+        [NativeTypeName("GetField")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, char*, VARIANT*, int> GetField;
+
+        public void* GetFieldNoCopy;
+
+        public void* PutField;
+
+        public void* PutFieldNoCopy;
+
+        public void* GetFieldNames;
+
+        public void* IsMatchingType;
+
+        public void* RecordCreate;
+
+        public void* RecordCreateCopy;
+
+        public void* RecordDestroy;
+    }
+}
+
+/// <summary>The <c>IStorage</c> COM interface (objidl.h).</summary>
+[Guid("0000000b-0000-0000-C000-000000000046")]
+[NativeInheritance("IUnknown")]
+public unsafe partial struct IStorage : IStorage.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_IStorage));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStorage*, Guid*, void**, int>)(lpVtbl[0]))((IStorage*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IStorage*, uint>)(lpVtbl[1]))((IStorage*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IStorage*, uint>)(lpVtbl[2]))((IStorage*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CopyTo(uint ciidExclude, Guid* rgiidExclude, char** snbExclude, IStorage* pstgDest)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStorage*, uint, Guid*, char**, IStorage*, int>)(lpVtbl[7]))((IStorage*)Unsafe.AsPointer(ref this), ciidExclude, rgiidExclude, snbExclude, pstgDest);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Commit(uint grfCommitFlags)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStorage*, uint, int>)(lpVtbl[9]))((IStorage*)Unsafe.AsPointer(ref this), grfCommitFlags);
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IStorage*, STATSTG*, uint, int>)(lpVtbl[17]))((IStorage*)Unsafe.AsPointer(ref this), pstatstg, grfStatFlag);
+    }
+
+    public interface Interface : IUnknown.Interface
+    {
+        [VtblIndex(7)]
+        HRESULT CopyTo(uint ciidExclude, Guid* rgiidExclude, char** snbExclude, IStorage* pstgDest);
+
+        [VtblIndex(9)]
+        HRESULT Commit(uint grfCommitFlags);
+
+        [VtblIndex(17)]
+        HRESULT Stat(STATSTG* pstatstg, uint grfStatFlag);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        public void* CreateStream;
+
+        public void* OpenStream;
+
+        public void* CreateStorage;
+
+        public void* OpenStorage;
+
+        [NativeTypeName("CopyTo")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, Guid*, char**, IStorage*, int> CopyTo;
+
+        public void* MoveElementTo;
+
+        [NativeTypeName("Commit")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, int> Commit;
+
+        public void* Revert;
+
+        public void* EnumElements;
+
+        public void* DestroyElement;
+
+        public void* RenameElement;
+
+        public void* SetElementTimes;
+
+        public void* SetClass;
+
+        public void* SetStateBits;
+
+        [NativeTypeName("Stat")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, STATSTG*, uint, int> Stat;
     }
 }
 

@@ -30,6 +30,1030 @@ public unsafe partial struct CONDITION_VARIABLE
     public void* Ptr;
 }
 
+/// <summary>The <c>tagVARIANT</c> struct (oaidl.h).</summary>
+public unsafe partial struct tagVARIANT
+{
+    public ___VARIANT_NAME_1_e__Union __VARIANT_NAME_1;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct ___VARIANT_NAME_1_e__Union
+    {
+        [FieldOffset(0)]
+        public ___VARIANT_NAME_2_e__Struct __VARIANT_NAME_2;
+        [FieldOffset(0)]
+        public DECIMAL decVal;
+
+        public unsafe partial struct ___VARIANT_NAME_2_e__Struct
+        {
+            public ushort vt;
+            public ushort wReserved1;
+            public ushort wReserved2;
+            public ushort wReserved3;
+            public ___VARIANT_NAME_3_e__Union __VARIANT_NAME_3;
+
+            [StructLayout(LayoutKind.Explicit)]
+            public unsafe partial struct ___VARIANT_NAME_3_e__Union
+            {
+                [FieldOffset(0)]
+                public long llVal;
+                [FieldOffset(0)]
+                public int lVal;
+                [FieldOffset(0)]
+                public byte bVal;
+                [FieldOffset(0)]
+                public short iVal;
+                [FieldOffset(0)]
+                public float fltVal;
+                [FieldOffset(0)]
+                public double dblVal;
+                [FieldOffset(0)]
+                public short boolVal;
+                [FieldOffset(0)]
+                public short __OBSOLETE__VARIANT_BOOL;
+                [FieldOffset(0)]
+                public int scode;
+                [FieldOffset(0)]
+                public CY cyVal;
+                [FieldOffset(0)]
+                public double date;
+                [FieldOffset(0)]
+                public char* bstrVal;
+                [FieldOffset(0)]
+                public IUnknown* punkVal;
+                [FieldOffset(0)]
+                public IDispatch* pdispVal;
+                [FieldOffset(0)]
+                public SAFEARRAY* parray;
+                [FieldOffset(0)]
+                public byte* pbVal;
+                [FieldOffset(0)]
+                public short* piVal;
+                [FieldOffset(0)]
+                public int* plVal;
+                [FieldOffset(0)]
+                public long* pllVal;
+                [FieldOffset(0)]
+                public float* pfltVal;
+                [FieldOffset(0)]
+                public double* pdblVal;
+                [FieldOffset(0)]
+                public short* pboolVal;
+                [FieldOffset(0)]
+                public short* __OBSOLETE__VARIANT_PBOOL;
+                [FieldOffset(0)]
+                public int* pscode;
+                [FieldOffset(0)]
+                public CY* pcyVal;
+                [FieldOffset(0)]
+                public double* pdate;
+                [FieldOffset(0)]
+                public char** pbstrVal;
+                [FieldOffset(0)]
+                public IUnknown** ppunkVal;
+                [FieldOffset(0)]
+                public IDispatch** ppdispVal;
+                [FieldOffset(0)]
+                public SAFEARRAY** pparray;
+                [FieldOffset(0)]
+                public VARIANT* pvarVal;
+                [FieldOffset(0)]
+                public void* byref;
+                [FieldOffset(0)]
+                public sbyte cVal;
+                [FieldOffset(0)]
+                public ushort uiVal;
+                [FieldOffset(0)]
+                public uint ulVal;
+                [FieldOffset(0)]
+                public ulong ullVal;
+                [FieldOffset(0)]
+                public int intVal;
+                [FieldOffset(0)]
+                public uint uintVal;
+                [FieldOffset(0)]
+                public DECIMAL* pdecVal;
+                [FieldOffset(0)]
+                public sbyte* pcVal;
+                [FieldOffset(0)]
+                public ushort* puiVal;
+                [FieldOffset(0)]
+                public uint* pulVal;
+                [FieldOffset(0)]
+                public ulong* pullVal;
+                [FieldOffset(0)]
+                public int* pintVal;
+                [FieldOffset(0)]
+                public uint* puintVal;
+                [FieldOffset(0)]
+                public ___VARIANT_NAME_4_e__Struct __VARIANT_NAME_4;
+
+                public unsafe partial struct ___VARIANT_NAME_4_e__Struct
+                {
+                    public void* pvRecord;
+                    public IRecordInfo* pRecInfo;
+                }
+            }
+        }
+    }
+}
+
+/// <summary>The <c>WICRect</c> struct (wincodec.h).</summary>
+public unsafe partial struct WICRect
+{
+    public int X;
+    public int Y;
+    public int Width;
+    public int Height;
+}
+
+/// <summary>The <c>tagPROPVARIANT</c> struct (propidlbase.h).</summary>
+public unsafe partial struct tagPROPVARIANT
+{
+    public _Anonymous_e__Union Anonymous;
+
+    [UnscopedRef]
+    public ref DECIMAL decVal => ref Anonymous.decVal;
+
+    [UnscopedRef]
+    public ref ushort vt => ref Anonymous.Anonymous.vt;
+
+    [UnscopedRef]
+    public ref byte wReserved1 => ref Anonymous.Anonymous.wReserved1;
+
+    [UnscopedRef]
+    public ref byte wReserved2 => ref Anonymous.Anonymous.wReserved2;
+
+    [UnscopedRef]
+    public ref uint wReserved3 => ref Anonymous.Anonymous.wReserved3;
+
+    [UnscopedRef]
+    public ref sbyte cVal => ref Anonymous.Anonymous.Anonymous.cVal;
+
+    [UnscopedRef]
+    public ref byte bVal => ref Anonymous.Anonymous.Anonymous.bVal;
+
+    [UnscopedRef]
+    public ref short iVal => ref Anonymous.Anonymous.Anonymous.iVal;
+
+    [UnscopedRef]
+    public ref ushort uiVal => ref Anonymous.Anonymous.Anonymous.uiVal;
+
+    [UnscopedRef]
+    public ref int lVal => ref Anonymous.Anonymous.Anonymous.lVal;
+
+    [UnscopedRef]
+    public ref uint ulVal => ref Anonymous.Anonymous.Anonymous.ulVal;
+
+    [UnscopedRef]
+    public ref int intVal => ref Anonymous.Anonymous.Anonymous.intVal;
+
+    [UnscopedRef]
+    public ref uint uintVal => ref Anonymous.Anonymous.Anonymous.uintVal;
+
+    [UnscopedRef]
+    public ref LARGE_INTEGER hVal => ref Anonymous.Anonymous.Anonymous.hVal;
+
+    [UnscopedRef]
+    public ref ULARGE_INTEGER uhVal => ref Anonymous.Anonymous.Anonymous.uhVal;
+
+    [UnscopedRef]
+    public ref float fltVal => ref Anonymous.Anonymous.Anonymous.fltVal;
+
+    [UnscopedRef]
+    public ref double dblVal => ref Anonymous.Anonymous.Anonymous.dblVal;
+
+    [UnscopedRef]
+    public ref short boolVal => ref Anonymous.Anonymous.Anonymous.boolVal;
+
+    [UnscopedRef]
+    public ref short __OBSOLETE__VARIANT_BOOL => ref Anonymous.Anonymous.Anonymous.__OBSOLETE__VARIANT_BOOL;
+
+    [UnscopedRef]
+    public ref int scode => ref Anonymous.Anonymous.Anonymous.scode;
+
+    [UnscopedRef]
+    public ref CY cyVal => ref Anonymous.Anonymous.Anonymous.cyVal;
+
+    [UnscopedRef]
+    public ref double date => ref Anonymous.Anonymous.Anonymous.date;
+
+    [UnscopedRef]
+    public ref FILETIME filetime => ref Anonymous.Anonymous.Anonymous.filetime;
+
+    [UnscopedRef]
+    public ref Guid* puuid => ref Anonymous.Anonymous.Anonymous.puuid;
+
+    [UnscopedRef]
+    public ref CLIPDATA* pclipdata => ref Anonymous.Anonymous.Anonymous.pclipdata;
+
+    [UnscopedRef]
+    public ref char* bstrVal => ref Anonymous.Anonymous.Anonymous.bstrVal;
+
+    [UnscopedRef]
+    public ref BSTRBLOB bstrblobVal => ref Anonymous.Anonymous.Anonymous.bstrblobVal;
+
+    [UnscopedRef]
+    public ref BLOB blob => ref Anonymous.Anonymous.Anonymous.blob;
+
+    [UnscopedRef]
+    public ref sbyte* pszVal => ref Anonymous.Anonymous.Anonymous.pszVal;
+
+    [UnscopedRef]
+    public ref char* pwszVal => ref Anonymous.Anonymous.Anonymous.pwszVal;
+
+    [UnscopedRef]
+    public ref IUnknown* punkVal => ref Anonymous.Anonymous.Anonymous.punkVal;
+
+    [UnscopedRef]
+    public ref IDispatch* pdispVal => ref Anonymous.Anonymous.Anonymous.pdispVal;
+
+    [UnscopedRef]
+    public ref IStream* pStream => ref Anonymous.Anonymous.Anonymous.pStream;
+
+    [UnscopedRef]
+    public ref IStorage* pStorage => ref Anonymous.Anonymous.Anonymous.pStorage;
+
+    [UnscopedRef]
+    public ref VERSIONEDSTREAM* pVersionedStream => ref Anonymous.Anonymous.Anonymous.pVersionedStream;
+
+    [UnscopedRef]
+    public ref SAFEARRAY* parray => ref Anonymous.Anonymous.Anonymous.parray;
+
+    [UnscopedRef]
+    public ref CAC cac => ref Anonymous.Anonymous.Anonymous.cac;
+
+    [UnscopedRef]
+    public ref CAUB caub => ref Anonymous.Anonymous.Anonymous.caub;
+
+    [UnscopedRef]
+    public ref CAI cai => ref Anonymous.Anonymous.Anonymous.cai;
+
+    [UnscopedRef]
+    public ref CAUI caui => ref Anonymous.Anonymous.Anonymous.caui;
+
+    [UnscopedRef]
+    public ref CAL cal => ref Anonymous.Anonymous.Anonymous.cal;
+
+    [UnscopedRef]
+    public ref CAUL caul => ref Anonymous.Anonymous.Anonymous.caul;
+
+    [UnscopedRef]
+    public ref CAH cah => ref Anonymous.Anonymous.Anonymous.cah;
+
+    [UnscopedRef]
+    public ref CAUH cauh => ref Anonymous.Anonymous.Anonymous.cauh;
+
+    [UnscopedRef]
+    public ref CAFLT caflt => ref Anonymous.Anonymous.Anonymous.caflt;
+
+    [UnscopedRef]
+    public ref CADBL cadbl => ref Anonymous.Anonymous.Anonymous.cadbl;
+
+    [UnscopedRef]
+    public ref CABOOL cabool => ref Anonymous.Anonymous.Anonymous.cabool;
+
+    [UnscopedRef]
+    public ref CASCODE cascode => ref Anonymous.Anonymous.Anonymous.cascode;
+
+    [UnscopedRef]
+    public ref CACY cacy => ref Anonymous.Anonymous.Anonymous.cacy;
+
+    [UnscopedRef]
+    public ref CADATE cadate => ref Anonymous.Anonymous.Anonymous.cadate;
+
+    [UnscopedRef]
+    public ref CAFILETIME cafiletime => ref Anonymous.Anonymous.Anonymous.cafiletime;
+
+    [UnscopedRef]
+    public ref CACLSID cauuid => ref Anonymous.Anonymous.Anonymous.cauuid;
+
+    [UnscopedRef]
+    public ref CACLIPDATA caclipdata => ref Anonymous.Anonymous.Anonymous.caclipdata;
+
+    [UnscopedRef]
+    public ref CABSTR cabstr => ref Anonymous.Anonymous.Anonymous.cabstr;
+
+    [UnscopedRef]
+    public ref CABSTRBLOB cabstrblob => ref Anonymous.Anonymous.Anonymous.cabstrblob;
+
+    [UnscopedRef]
+    public ref CALPSTR calpstr => ref Anonymous.Anonymous.Anonymous.calpstr;
+
+    [UnscopedRef]
+    public ref CALPWSTR calpwstr => ref Anonymous.Anonymous.Anonymous.calpwstr;
+
+    [UnscopedRef]
+    public ref CAPROPVARIANT capropvar => ref Anonymous.Anonymous.Anonymous.capropvar;
+
+    [UnscopedRef]
+    public ref sbyte* pcVal => ref Anonymous.Anonymous.Anonymous.pcVal;
+
+    [UnscopedRef]
+    public ref byte* pbVal => ref Anonymous.Anonymous.Anonymous.pbVal;
+
+    [UnscopedRef]
+    public ref short* piVal => ref Anonymous.Anonymous.Anonymous.piVal;
+
+    [UnscopedRef]
+    public ref ushort* puiVal => ref Anonymous.Anonymous.Anonymous.puiVal;
+
+    [UnscopedRef]
+    public ref int* plVal => ref Anonymous.Anonymous.Anonymous.plVal;
+
+    [UnscopedRef]
+    public ref uint* pulVal => ref Anonymous.Anonymous.Anonymous.pulVal;
+
+    [UnscopedRef]
+    public ref int* pintVal => ref Anonymous.Anonymous.Anonymous.pintVal;
+
+    [UnscopedRef]
+    public ref uint* puintVal => ref Anonymous.Anonymous.Anonymous.puintVal;
+
+    [UnscopedRef]
+    public ref float* pfltVal => ref Anonymous.Anonymous.Anonymous.pfltVal;
+
+    [UnscopedRef]
+    public ref double* pdblVal => ref Anonymous.Anonymous.Anonymous.pdblVal;
+
+    [UnscopedRef]
+    public ref short* pboolVal => ref Anonymous.Anonymous.Anonymous.pboolVal;
+
+    [UnscopedRef]
+    public ref DECIMAL* pdecVal => ref Anonymous.Anonymous.Anonymous.pdecVal;
+
+    [UnscopedRef]
+    public ref int* pscode => ref Anonymous.Anonymous.Anonymous.pscode;
+
+    [UnscopedRef]
+    public ref CY* pcyVal => ref Anonymous.Anonymous.Anonymous.pcyVal;
+
+    [UnscopedRef]
+    public ref double* pdate => ref Anonymous.Anonymous.Anonymous.pdate;
+
+    [UnscopedRef]
+    public ref char** pbstrVal => ref Anonymous.Anonymous.Anonymous.pbstrVal;
+
+    [UnscopedRef]
+    public ref IUnknown** ppunkVal => ref Anonymous.Anonymous.Anonymous.ppunkVal;
+
+    [UnscopedRef]
+    public ref IDispatch** ppdispVal => ref Anonymous.Anonymous.Anonymous.ppdispVal;
+
+    [UnscopedRef]
+    public ref SAFEARRAY** pparray => ref Anonymous.Anonymous.Anonymous.pparray;
+
+    [UnscopedRef]
+    public ref PROPVARIANT* pvarVal => ref Anonymous.Anonymous.Anonymous.pvarVal;
+
+    [StructLayout(LayoutKind.Explicit)]
+    public unsafe partial struct _Anonymous_e__Union
+    {
+        [FieldOffset(0)]
+        public _Anonymous_e__Struct Anonymous;
+        [FieldOffset(0)]
+        public DECIMAL decVal;
+
+        [UnscopedRef]
+        public ref ushort vt => ref Anonymous.vt;
+
+        [UnscopedRef]
+        public ref byte wReserved1 => ref Anonymous.wReserved1;
+
+        [UnscopedRef]
+        public ref byte wReserved2 => ref Anonymous.wReserved2;
+
+        [UnscopedRef]
+        public ref uint wReserved3 => ref Anonymous.wReserved3;
+
+        [UnscopedRef]
+        public ref sbyte cVal => ref Anonymous.Anonymous.cVal;
+
+        [UnscopedRef]
+        public ref byte bVal => ref Anonymous.Anonymous.bVal;
+
+        [UnscopedRef]
+        public ref short iVal => ref Anonymous.Anonymous.iVal;
+
+        [UnscopedRef]
+        public ref ushort uiVal => ref Anonymous.Anonymous.uiVal;
+
+        [UnscopedRef]
+        public ref int lVal => ref Anonymous.Anonymous.lVal;
+
+        [UnscopedRef]
+        public ref uint ulVal => ref Anonymous.Anonymous.ulVal;
+
+        [UnscopedRef]
+        public ref int intVal => ref Anonymous.Anonymous.intVal;
+
+        [UnscopedRef]
+        public ref uint uintVal => ref Anonymous.Anonymous.uintVal;
+
+        [UnscopedRef]
+        public ref LARGE_INTEGER hVal => ref Anonymous.Anonymous.hVal;
+
+        [UnscopedRef]
+        public ref ULARGE_INTEGER uhVal => ref Anonymous.Anonymous.uhVal;
+
+        [UnscopedRef]
+        public ref float fltVal => ref Anonymous.Anonymous.fltVal;
+
+        [UnscopedRef]
+        public ref double dblVal => ref Anonymous.Anonymous.dblVal;
+
+        [UnscopedRef]
+        public ref short boolVal => ref Anonymous.Anonymous.boolVal;
+
+        [UnscopedRef]
+        public ref short __OBSOLETE__VARIANT_BOOL => ref Anonymous.Anonymous.__OBSOLETE__VARIANT_BOOL;
+
+        [UnscopedRef]
+        public ref int scode => ref Anonymous.Anonymous.scode;
+
+        [UnscopedRef]
+        public ref CY cyVal => ref Anonymous.Anonymous.cyVal;
+
+        [UnscopedRef]
+        public ref double date => ref Anonymous.Anonymous.date;
+
+        [UnscopedRef]
+        public ref FILETIME filetime => ref Anonymous.Anonymous.filetime;
+
+        [UnscopedRef]
+        public ref Guid* puuid => ref Anonymous.Anonymous.puuid;
+
+        [UnscopedRef]
+        public ref CLIPDATA* pclipdata => ref Anonymous.Anonymous.pclipdata;
+
+        [UnscopedRef]
+        public ref char* bstrVal => ref Anonymous.Anonymous.bstrVal;
+
+        [UnscopedRef]
+        public ref BSTRBLOB bstrblobVal => ref Anonymous.Anonymous.bstrblobVal;
+
+        [UnscopedRef]
+        public ref BLOB blob => ref Anonymous.Anonymous.blob;
+
+        [UnscopedRef]
+        public ref sbyte* pszVal => ref Anonymous.Anonymous.pszVal;
+
+        [UnscopedRef]
+        public ref char* pwszVal => ref Anonymous.Anonymous.pwszVal;
+
+        [UnscopedRef]
+        public ref IUnknown* punkVal => ref Anonymous.Anonymous.punkVal;
+
+        [UnscopedRef]
+        public ref IDispatch* pdispVal => ref Anonymous.Anonymous.pdispVal;
+
+        [UnscopedRef]
+        public ref IStream* pStream => ref Anonymous.Anonymous.pStream;
+
+        [UnscopedRef]
+        public ref IStorage* pStorage => ref Anonymous.Anonymous.pStorage;
+
+        [UnscopedRef]
+        public ref VERSIONEDSTREAM* pVersionedStream => ref Anonymous.Anonymous.pVersionedStream;
+
+        [UnscopedRef]
+        public ref SAFEARRAY* parray => ref Anonymous.Anonymous.parray;
+
+        [UnscopedRef]
+        public ref CAC cac => ref Anonymous.Anonymous.cac;
+
+        [UnscopedRef]
+        public ref CAUB caub => ref Anonymous.Anonymous.caub;
+
+        [UnscopedRef]
+        public ref CAI cai => ref Anonymous.Anonymous.cai;
+
+        [UnscopedRef]
+        public ref CAUI caui => ref Anonymous.Anonymous.caui;
+
+        [UnscopedRef]
+        public ref CAL cal => ref Anonymous.Anonymous.cal;
+
+        [UnscopedRef]
+        public ref CAUL caul => ref Anonymous.Anonymous.caul;
+
+        [UnscopedRef]
+        public ref CAH cah => ref Anonymous.Anonymous.cah;
+
+        [UnscopedRef]
+        public ref CAUH cauh => ref Anonymous.Anonymous.cauh;
+
+        [UnscopedRef]
+        public ref CAFLT caflt => ref Anonymous.Anonymous.caflt;
+
+        [UnscopedRef]
+        public ref CADBL cadbl => ref Anonymous.Anonymous.cadbl;
+
+        [UnscopedRef]
+        public ref CABOOL cabool => ref Anonymous.Anonymous.cabool;
+
+        [UnscopedRef]
+        public ref CASCODE cascode => ref Anonymous.Anonymous.cascode;
+
+        [UnscopedRef]
+        public ref CACY cacy => ref Anonymous.Anonymous.cacy;
+
+        [UnscopedRef]
+        public ref CADATE cadate => ref Anonymous.Anonymous.cadate;
+
+        [UnscopedRef]
+        public ref CAFILETIME cafiletime => ref Anonymous.Anonymous.cafiletime;
+
+        [UnscopedRef]
+        public ref CACLSID cauuid => ref Anonymous.Anonymous.cauuid;
+
+        [UnscopedRef]
+        public ref CACLIPDATA caclipdata => ref Anonymous.Anonymous.caclipdata;
+
+        [UnscopedRef]
+        public ref CABSTR cabstr => ref Anonymous.Anonymous.cabstr;
+
+        [UnscopedRef]
+        public ref CABSTRBLOB cabstrblob => ref Anonymous.Anonymous.cabstrblob;
+
+        [UnscopedRef]
+        public ref CALPSTR calpstr => ref Anonymous.Anonymous.calpstr;
+
+        [UnscopedRef]
+        public ref CALPWSTR calpwstr => ref Anonymous.Anonymous.calpwstr;
+
+        [UnscopedRef]
+        public ref CAPROPVARIANT capropvar => ref Anonymous.Anonymous.capropvar;
+
+        [UnscopedRef]
+        public ref sbyte* pcVal => ref Anonymous.Anonymous.pcVal;
+
+        [UnscopedRef]
+        public ref byte* pbVal => ref Anonymous.Anonymous.pbVal;
+
+        [UnscopedRef]
+        public ref short* piVal => ref Anonymous.Anonymous.piVal;
+
+        [UnscopedRef]
+        public ref ushort* puiVal => ref Anonymous.Anonymous.puiVal;
+
+        [UnscopedRef]
+        public ref int* plVal => ref Anonymous.Anonymous.plVal;
+
+        [UnscopedRef]
+        public ref uint* pulVal => ref Anonymous.Anonymous.pulVal;
+
+        [UnscopedRef]
+        public ref int* pintVal => ref Anonymous.Anonymous.pintVal;
+
+        [UnscopedRef]
+        public ref uint* puintVal => ref Anonymous.Anonymous.puintVal;
+
+        [UnscopedRef]
+        public ref float* pfltVal => ref Anonymous.Anonymous.pfltVal;
+
+        [UnscopedRef]
+        public ref double* pdblVal => ref Anonymous.Anonymous.pdblVal;
+
+        [UnscopedRef]
+        public ref short* pboolVal => ref Anonymous.Anonymous.pboolVal;
+
+        [UnscopedRef]
+        public ref DECIMAL* pdecVal => ref Anonymous.Anonymous.pdecVal;
+
+        [UnscopedRef]
+        public ref int* pscode => ref Anonymous.Anonymous.pscode;
+
+        [UnscopedRef]
+        public ref CY* pcyVal => ref Anonymous.Anonymous.pcyVal;
+
+        [UnscopedRef]
+        public ref double* pdate => ref Anonymous.Anonymous.pdate;
+
+        [UnscopedRef]
+        public ref char** pbstrVal => ref Anonymous.Anonymous.pbstrVal;
+
+        [UnscopedRef]
+        public ref IUnknown** ppunkVal => ref Anonymous.Anonymous.ppunkVal;
+
+        [UnscopedRef]
+        public ref IDispatch** ppdispVal => ref Anonymous.Anonymous.ppdispVal;
+
+        [UnscopedRef]
+        public ref SAFEARRAY** pparray => ref Anonymous.Anonymous.pparray;
+
+        [UnscopedRef]
+        public ref PROPVARIANT* pvarVal => ref Anonymous.Anonymous.pvarVal;
+
+        public unsafe partial struct _Anonymous_e__Struct
+        {
+            public ushort vt;
+            public byte wReserved1;
+            public byte wReserved2;
+            public uint wReserved3;
+            public _Anonymous_e__Union Anonymous;
+
+            [UnscopedRef]
+            public ref sbyte cVal => ref Anonymous.cVal;
+
+            [UnscopedRef]
+            public ref byte bVal => ref Anonymous.bVal;
+
+            [UnscopedRef]
+            public ref short iVal => ref Anonymous.iVal;
+
+            [UnscopedRef]
+            public ref ushort uiVal => ref Anonymous.uiVal;
+
+            [UnscopedRef]
+            public ref int lVal => ref Anonymous.lVal;
+
+            [UnscopedRef]
+            public ref uint ulVal => ref Anonymous.ulVal;
+
+            [UnscopedRef]
+            public ref int intVal => ref Anonymous.intVal;
+
+            [UnscopedRef]
+            public ref uint uintVal => ref Anonymous.uintVal;
+
+            [UnscopedRef]
+            public ref LARGE_INTEGER hVal => ref Anonymous.hVal;
+
+            [UnscopedRef]
+            public ref ULARGE_INTEGER uhVal => ref Anonymous.uhVal;
+
+            [UnscopedRef]
+            public ref float fltVal => ref Anonymous.fltVal;
+
+            [UnscopedRef]
+            public ref double dblVal => ref Anonymous.dblVal;
+
+            [UnscopedRef]
+            public ref short boolVal => ref Anonymous.boolVal;
+
+            [UnscopedRef]
+            public ref short __OBSOLETE__VARIANT_BOOL => ref Anonymous.__OBSOLETE__VARIANT_BOOL;
+
+            [UnscopedRef]
+            public ref int scode => ref Anonymous.scode;
+
+            [UnscopedRef]
+            public ref CY cyVal => ref Anonymous.cyVal;
+
+            [UnscopedRef]
+            public ref double date => ref Anonymous.date;
+
+            [UnscopedRef]
+            public ref FILETIME filetime => ref Anonymous.filetime;
+
+            [UnscopedRef]
+            public ref Guid* puuid => ref Anonymous.puuid;
+
+            [UnscopedRef]
+            public ref CLIPDATA* pclipdata => ref Anonymous.pclipdata;
+
+            [UnscopedRef]
+            public ref char* bstrVal => ref Anonymous.bstrVal;
+
+            [UnscopedRef]
+            public ref BSTRBLOB bstrblobVal => ref Anonymous.bstrblobVal;
+
+            [UnscopedRef]
+            public ref BLOB blob => ref Anonymous.blob;
+
+            [UnscopedRef]
+            public ref sbyte* pszVal => ref Anonymous.pszVal;
+
+            [UnscopedRef]
+            public ref char* pwszVal => ref Anonymous.pwszVal;
+
+            [UnscopedRef]
+            public ref IUnknown* punkVal => ref Anonymous.punkVal;
+
+            [UnscopedRef]
+            public ref IDispatch* pdispVal => ref Anonymous.pdispVal;
+
+            [UnscopedRef]
+            public ref IStream* pStream => ref Anonymous.pStream;
+
+            [UnscopedRef]
+            public ref IStorage* pStorage => ref Anonymous.pStorage;
+
+            [UnscopedRef]
+            public ref VERSIONEDSTREAM* pVersionedStream => ref Anonymous.pVersionedStream;
+
+            [UnscopedRef]
+            public ref SAFEARRAY* parray => ref Anonymous.parray;
+
+            [UnscopedRef]
+            public ref CAC cac => ref Anonymous.cac;
+
+            [UnscopedRef]
+            public ref CAUB caub => ref Anonymous.caub;
+
+            [UnscopedRef]
+            public ref CAI cai => ref Anonymous.cai;
+
+            [UnscopedRef]
+            public ref CAUI caui => ref Anonymous.caui;
+
+            [UnscopedRef]
+            public ref CAL cal => ref Anonymous.cal;
+
+            [UnscopedRef]
+            public ref CAUL caul => ref Anonymous.caul;
+
+            [UnscopedRef]
+            public ref CAH cah => ref Anonymous.cah;
+
+            [UnscopedRef]
+            public ref CAUH cauh => ref Anonymous.cauh;
+
+            [UnscopedRef]
+            public ref CAFLT caflt => ref Anonymous.caflt;
+
+            [UnscopedRef]
+            public ref CADBL cadbl => ref Anonymous.cadbl;
+
+            [UnscopedRef]
+            public ref CABOOL cabool => ref Anonymous.cabool;
+
+            [UnscopedRef]
+            public ref CASCODE cascode => ref Anonymous.cascode;
+
+            [UnscopedRef]
+            public ref CACY cacy => ref Anonymous.cacy;
+
+            [UnscopedRef]
+            public ref CADATE cadate => ref Anonymous.cadate;
+
+            [UnscopedRef]
+            public ref CAFILETIME cafiletime => ref Anonymous.cafiletime;
+
+            [UnscopedRef]
+            public ref CACLSID cauuid => ref Anonymous.cauuid;
+
+            [UnscopedRef]
+            public ref CACLIPDATA caclipdata => ref Anonymous.caclipdata;
+
+            [UnscopedRef]
+            public ref CABSTR cabstr => ref Anonymous.cabstr;
+
+            [UnscopedRef]
+            public ref CABSTRBLOB cabstrblob => ref Anonymous.cabstrblob;
+
+            [UnscopedRef]
+            public ref CALPSTR calpstr => ref Anonymous.calpstr;
+
+            [UnscopedRef]
+            public ref CALPWSTR calpwstr => ref Anonymous.calpwstr;
+
+            [UnscopedRef]
+            public ref CAPROPVARIANT capropvar => ref Anonymous.capropvar;
+
+            [UnscopedRef]
+            public ref sbyte* pcVal => ref Anonymous.pcVal;
+
+            [UnscopedRef]
+            public ref byte* pbVal => ref Anonymous.pbVal;
+
+            [UnscopedRef]
+            public ref short* piVal => ref Anonymous.piVal;
+
+            [UnscopedRef]
+            public ref ushort* puiVal => ref Anonymous.puiVal;
+
+            [UnscopedRef]
+            public ref int* plVal => ref Anonymous.plVal;
+
+            [UnscopedRef]
+            public ref uint* pulVal => ref Anonymous.pulVal;
+
+            [UnscopedRef]
+            public ref int* pintVal => ref Anonymous.pintVal;
+
+            [UnscopedRef]
+            public ref uint* puintVal => ref Anonymous.puintVal;
+
+            [UnscopedRef]
+            public ref float* pfltVal => ref Anonymous.pfltVal;
+
+            [UnscopedRef]
+            public ref double* pdblVal => ref Anonymous.pdblVal;
+
+            [UnscopedRef]
+            public ref short* pboolVal => ref Anonymous.pboolVal;
+
+            [UnscopedRef]
+            public ref DECIMAL* pdecVal => ref Anonymous.pdecVal;
+
+            [UnscopedRef]
+            public ref int* pscode => ref Anonymous.pscode;
+
+            [UnscopedRef]
+            public ref CY* pcyVal => ref Anonymous.pcyVal;
+
+            [UnscopedRef]
+            public ref double* pdate => ref Anonymous.pdate;
+
+            [UnscopedRef]
+            public ref char** pbstrVal => ref Anonymous.pbstrVal;
+
+            [UnscopedRef]
+            public ref IUnknown** ppunkVal => ref Anonymous.ppunkVal;
+
+            [UnscopedRef]
+            public ref IDispatch** ppdispVal => ref Anonymous.ppdispVal;
+
+            [UnscopedRef]
+            public ref SAFEARRAY** pparray => ref Anonymous.pparray;
+
+            [UnscopedRef]
+            public ref PROPVARIANT* pvarVal => ref Anonymous.pvarVal;
+
+            [StructLayout(LayoutKind.Explicit)]
+            public unsafe partial struct _Anonymous_e__Union
+            {
+                [FieldOffset(0)]
+                public sbyte cVal;
+                [FieldOffset(0)]
+                public byte bVal;
+                [FieldOffset(0)]
+                public short iVal;
+                [FieldOffset(0)]
+                public ushort uiVal;
+                [FieldOffset(0)]
+                public int lVal;
+                [FieldOffset(0)]
+                public uint ulVal;
+                [FieldOffset(0)]
+                public int intVal;
+                [FieldOffset(0)]
+                public uint uintVal;
+                [FieldOffset(0)]
+                public LARGE_INTEGER hVal;
+                [FieldOffset(0)]
+                public ULARGE_INTEGER uhVal;
+                [FieldOffset(0)]
+                public float fltVal;
+                [FieldOffset(0)]
+                public double dblVal;
+                [FieldOffset(0)]
+                public short boolVal;
+                [FieldOffset(0)]
+                public short __OBSOLETE__VARIANT_BOOL;
+                [FieldOffset(0)]
+                public int scode;
+                [FieldOffset(0)]
+                public CY cyVal;
+                [FieldOffset(0)]
+                public double date;
+                [FieldOffset(0)]
+                public FILETIME filetime;
+                [FieldOffset(0)]
+                public Guid* puuid;
+                [FieldOffset(0)]
+                public CLIPDATA* pclipdata;
+                [FieldOffset(0)]
+                public char* bstrVal;
+                [FieldOffset(0)]
+                public BSTRBLOB bstrblobVal;
+                [FieldOffset(0)]
+                public BLOB blob;
+                [FieldOffset(0)]
+                public sbyte* pszVal;
+                [FieldOffset(0)]
+                public char* pwszVal;
+                [FieldOffset(0)]
+                public IUnknown* punkVal;
+                [FieldOffset(0)]
+                public IDispatch* pdispVal;
+                [FieldOffset(0)]
+                public IStream* pStream;
+                [FieldOffset(0)]
+                public IStorage* pStorage;
+                [FieldOffset(0)]
+                public VERSIONEDSTREAM* pVersionedStream;
+                [FieldOffset(0)]
+                public SAFEARRAY* parray;
+                [FieldOffset(0)]
+                public CAC cac;
+                [FieldOffset(0)]
+                public CAUB caub;
+                [FieldOffset(0)]
+                public CAI cai;
+                [FieldOffset(0)]
+                public CAUI caui;
+                [FieldOffset(0)]
+                public CAL cal;
+                [FieldOffset(0)]
+                public CAUL caul;
+                [FieldOffset(0)]
+                public CAH cah;
+                [FieldOffset(0)]
+                public CAUH cauh;
+                [FieldOffset(0)]
+                public CAFLT caflt;
+                [FieldOffset(0)]
+                public CADBL cadbl;
+                [FieldOffset(0)]
+                public CABOOL cabool;
+                [FieldOffset(0)]
+                public CASCODE cascode;
+                [FieldOffset(0)]
+                public CACY cacy;
+                [FieldOffset(0)]
+                public CADATE cadate;
+                [FieldOffset(0)]
+                public CAFILETIME cafiletime;
+                [FieldOffset(0)]
+                public CACLSID cauuid;
+                [FieldOffset(0)]
+                public CACLIPDATA caclipdata;
+                [FieldOffset(0)]
+                public CABSTR cabstr;
+                [FieldOffset(0)]
+                public CABSTRBLOB cabstrblob;
+                [FieldOffset(0)]
+                public CALPSTR calpstr;
+                [FieldOffset(0)]
+                public CALPWSTR calpwstr;
+                [FieldOffset(0)]
+                public CAPROPVARIANT capropvar;
+                [FieldOffset(0)]
+                public sbyte* pcVal;
+                [FieldOffset(0)]
+                public byte* pbVal;
+                [FieldOffset(0)]
+                public short* piVal;
+                [FieldOffset(0)]
+                public ushort* puiVal;
+                [FieldOffset(0)]
+                public int* plVal;
+                [FieldOffset(0)]
+                public uint* pulVal;
+                [FieldOffset(0)]
+                public int* pintVal;
+                [FieldOffset(0)]
+                public uint* puintVal;
+                [FieldOffset(0)]
+                public float* pfltVal;
+                [FieldOffset(0)]
+                public double* pdblVal;
+                [FieldOffset(0)]
+                public short* pboolVal;
+                [FieldOffset(0)]
+                public DECIMAL* pdecVal;
+                [FieldOffset(0)]
+                public int* pscode;
+                [FieldOffset(0)]
+                public CY* pcyVal;
+                [FieldOffset(0)]
+                public double* pdate;
+                [FieldOffset(0)]
+                public char** pbstrVal;
+                [FieldOffset(0)]
+                public IUnknown** ppunkVal;
+                [FieldOffset(0)]
+                public IDispatch** ppdispVal;
+                [FieldOffset(0)]
+                public SAFEARRAY** pparray;
+                [FieldOffset(0)]
+                public PROPVARIANT* pvarVal;
+            }
+        }
+    }
+}
+
+/// <summary>The <c>WICMetadataHeader</c> struct (wincodecsdk.h).</summary>
+public unsafe partial struct WICMetadataHeader
+{
+    public ULARGE_INTEGER Position;
+    public uint Length;
+    public byte* Header;
+    public ULARGE_INTEGER DataOffset;
+}
+
+/// <summary>The <c>WICMetadataPattern</c> struct (wincodecsdk.h).</summary>
+public unsafe partial struct WICMetadataPattern
+{
+    public ULARGE_INTEGER Position;
+    public uint Length;
+    public byte* Pattern;
+    public byte* Mask;
+    public ULARGE_INTEGER DataOffset;
+}
+
+/// <summary>The <c>WICBitmapPattern</c> struct (wincodec.h).</summary>
+public unsafe partial struct WICBitmapPattern
+{
+    public ULARGE_INTEGER Position;
+    public uint Length;
+    public byte* Pattern;
+    public byte* Mask;
+    public BOOL EndOfStream;
+}
+
 /// <summary>The <c>STATSTG</c> struct (objidlbase.h).</summary>
 public unsafe partial struct STATSTG
 {
@@ -62,6 +1086,17 @@ public unsafe partial struct POINT
     public int y;
 }
 
+/// <summary>The <c>DISPLAY_DEVICEW</c> struct (wingdi.h).</summary>
+public unsafe partial struct DISPLAY_DEVICEW
+{
+    public uint cb;
+    public fixed char DeviceName[32];
+    public fixed char DeviceString[128];
+    public uint StateFlags;
+    public fixed char DeviceID[128];
+    public fixed char DeviceKey[128];
+}
+
 /// <summary>The <c>LOGFONTW</c> struct (wingdi.h).</summary>
 public unsafe partial struct LOGFONTW
 {
@@ -81,42 +1116,100 @@ public unsafe partial struct LOGFONTW
     public fixed char lfFaceName[32];
 }
 
-/// <summary>The <c>WICBitmapPattern</c> struct (wincodec.h).</summary>
-public unsafe partial struct WICBitmapPattern
+/// <summary>The <c>BITMAPINFO</c> struct (wingdi.h).</summary>
+public unsafe partial struct BITMAPINFO
 {
-    public ULARGE_INTEGER Position;
-    public uint Length;
-    public byte* Pattern;
-    public byte* Mask;
-    public BOOL EndOfStream;
+    public BITMAPINFOHEADER bmiHeader;
+    public _bmiColors_e__FixedBuffer bmiColors;
+
+    [InlineArray(1)]
+    public partial struct _bmiColors_e__FixedBuffer
+    {
+        public RGBQUAD e0;
+    }
 }
 
-/// <summary>The <c>WICRect</c> struct (wincodec.h).</summary>
-public unsafe partial struct WICRect
+/// <summary>The <c>BITMAPINFOHEADER</c> struct (wingdi.h).</summary>
+public unsafe partial struct BITMAPINFOHEADER
 {
-    public int X;
-    public int Y;
-    public int Width;
-    public int Height;
+    public uint biSize;
+    public int biWidth;
+    public int biHeight;
+    public ushort biPlanes;
+    public ushort biBitCount;
+    public uint biCompression;
+    public uint biSizeImage;
+    public int biXPelsPerMeter;
+    public int biYPelsPerMeter;
+    public uint biClrUsed;
+    public uint biClrImportant;
 }
 
-/// <summary>The <c>WICMetadataPattern</c> struct (wincodecsdk.h).</summary>
-public unsafe partial struct WICMetadataPattern
+/// <summary>The <c>SIZE</c> struct (windef.h).</summary>
+public unsafe partial struct SIZE
 {
-    public ULARGE_INTEGER Position;
-    public uint Length;
-    public byte* Pattern;
-    public byte* Mask;
-    public ULARGE_INTEGER DataOffset;
+    public int cx;
+    public int cy;
 }
 
-/// <summary>The <c>WICMetadataHeader</c> struct (wincodecsdk.h).</summary>
-public unsafe partial struct WICMetadataHeader
+/// <summary>The <c>XFORM</c> struct (wingdi.h).</summary>
+public unsafe partial struct XFORM
 {
-    public ULARGE_INTEGER Position;
-    public uint Length;
-    public byte* Header;
-    public ULARGE_INTEGER DataOffset;
+    public float eM11;
+    public float eM12;
+    public float eM21;
+    public float eM22;
+    public float eDx;
+    public float eDy;
+}
+
+/// <summary>The <c>MONITORINFOEXW</c> struct (winuser.h).</summary>
+public unsafe partial struct MONITORINFOEXW
+{
+    public fixed char szDevice[32];
+}
+
+/// <summary>The <c>MONITORINFO</c> struct (winuser.h).</summary>
+public unsafe partial struct MONITORINFO
+{
+    public uint cbSize;
+    public RECT rcMonitor;
+    public RECT rcWork;
+    public uint dwFlags;
+}
+
+/// <summary>The <c>ICONINFO</c> struct (winuser.h).</summary>
+public unsafe partial struct ICONINFO
+{
+    public BOOL fIcon;
+    public uint xHotspot;
+    public uint yHotspot;
+    public HBITMAP hbmMask;
+    public HBITMAP hbmColor;
+}
+
+/// <summary>The <c>ENHMETAHEADER</c> struct (wingdi.h).</summary>
+public unsafe partial struct ENHMETAHEADER
+{
+    public uint iType;
+    public uint nSize;
+    public RECTL rclBounds;
+    public RECTL rclFrame;
+    public uint dSignature;
+    public uint nVersion;
+    public uint nBytes;
+    public uint nRecords;
+    public ushort nHandles;
+    public ushort sReserved;
+    public uint nDescription;
+    public uint offDescription;
+    public uint nPalEntries;
+    public SIZEL szlDevice;
+    public SIZEL szlMillimeters;
+    public uint cbPixelFormat;
+    public uint offPixelFormat;
+    public uint bOpenGL;
+    public SIZEL szlMicrometers;
 }
 
 /// <summary>The <c>PROPBAG2</c> struct (ocidl.h).</summary>
@@ -163,16 +1256,6 @@ public unsafe partial struct WICImageParameters
     public float Left;
     public uint PixelWidth;
     public uint PixelHeight;
-}
-
-/// <summary>The <c>ICONINFO</c> struct (winuser.h).</summary>
-public unsafe partial struct ICONINFO
-{
-    public BOOL fIcon;
-    public uint xHotspot;
-    public uint yHotspot;
-    public HBITMAP hbmMask;
-    public HBITMAP hbmColor;
 }
 
 /// <summary>The <c>THREAD_POWER_THROTTLING_STATE</c> struct (processthreadsapi.h).</summary>
@@ -332,22 +1415,6 @@ public unsafe partial struct BITMAPFILEHEADER
     public uint bfOffBits;
 }
 
-/// <summary>The <c>BITMAPINFOHEADER</c> struct (wingdi.h).</summary>
-public unsafe partial struct BITMAPINFOHEADER
-{
-    public uint biSize;
-    public int biWidth;
-    public int biHeight;
-    public ushort biPlanes;
-    public ushort biBitCount;
-    public uint biCompression;
-    public uint biSizeImage;
-    public int biXPelsPerMeter;
-    public int biYPelsPerMeter;
-    public uint biClrUsed;
-    public uint biClrImportant;
-}
-
 /// <summary>The <c>TITLEBARINFOEX</c> struct (winuser.h).</summary>
 public unsafe partial struct TITLEBARINFOEX
 {
@@ -473,19 +1540,6 @@ public unsafe partial struct NEWTEXTMETRICEXW
 {
     public NEWTEXTMETRICW ntmTm;
     public FONTSIGNATURE ntmFontSig;
-}
-
-/// <summary>The <c>BITMAPINFO</c> struct (wingdi.h).</summary>
-public unsafe partial struct BITMAPINFO
-{
-    public BITMAPINFOHEADER bmiHeader;
-    public _bmiColors_e__FixedBuffer bmiColors;
-
-    [InlineArray(1)]
-    public partial struct _bmiColors_e__FixedBuffer
-    {
-        public RGBQUAD e0;
-    }
 }
 
 /// <summary>The <c>POINTER_DEVICE_CURSOR_INFO</c> struct (winuser.h).</summary>
@@ -704,6 +1758,234 @@ public unsafe partial struct FILETIME
     public uint dwHighDateTime;
 }
 
+/// <summary>The <c>SAFEARRAY</c> struct (oaidl.h).</summary>
+public unsafe partial struct SAFEARRAY
+{
+    public ushort cDims;
+    public ushort fFeatures;
+    public uint cbElements;
+    public uint cLocks;
+    public void* pvData;
+    public _rgsabound_e__FixedBuffer rgsabound;
+
+    [InlineArray(1)]
+    public partial struct _rgsabound_e__FixedBuffer
+    {
+        public SAFEARRAYBOUND e0;
+    }
+}
+
+/// <summary>The <c>DECIMAL</c> struct (wtypes.h).</summary>
+public unsafe partial struct DECIMAL
+{
+    public ushort wReserved;
+    public byte scale;
+    public byte sign;
+    public uint Hi32;
+    public ulong Lo64;
+}
+
+/// <summary>The <c>CLIPDATA</c> struct (wtypes.h).</summary>
+public unsafe partial struct CLIPDATA
+{
+    public uint cbSize;
+    public int ulClipFmt;
+    public byte* pClipData;
+}
+
+/// <summary>The <c>BSTRBLOB</c> struct (wtypes.h).</summary>
+public unsafe partial struct BSTRBLOB
+{
+    public uint cbSize;
+    public byte* pData;
+}
+
+/// <summary>The <c>VERSIONEDSTREAM</c> struct (propidlbase.h).</summary>
+public unsafe partial struct VERSIONEDSTREAM
+{
+    public Guid guidVersion;
+    public IStream* pStream;
+}
+
+/// <summary>The <c>CAC</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAC
+{
+    public uint cElems;
+    public sbyte* pElems;
+}
+
+/// <summary>The <c>CAUB</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAUB
+{
+    public uint cElems;
+    public byte* pElems;
+}
+
+/// <summary>The <c>CAI</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAI
+{
+    public uint cElems;
+    public short* pElems;
+}
+
+/// <summary>The <c>CAUI</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAUI
+{
+    public uint cElems;
+    public ushort* pElems;
+}
+
+/// <summary>The <c>CAL</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAL
+{
+    public uint cElems;
+    public int* pElems;
+}
+
+/// <summary>The <c>CAUL</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAUL
+{
+    public uint cElems;
+    public uint* pElems;
+}
+
+/// <summary>The <c>CAH</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAH
+{
+    public uint cElems;
+    public LARGE_INTEGER* pElems;
+}
+
+/// <summary>The <c>CAUH</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAUH
+{
+    public uint cElems;
+    public ULARGE_INTEGER* pElems;
+}
+
+/// <summary>The <c>CAFLT</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAFLT
+{
+    public uint cElems;
+    public float* pElems;
+}
+
+/// <summary>The <c>CADBL</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CADBL
+{
+    public uint cElems;
+    public double* pElems;
+}
+
+/// <summary>The <c>CABOOL</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CABOOL
+{
+    public uint cElems;
+    public short* pElems;
+}
+
+/// <summary>The <c>CASCODE</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CASCODE
+{
+    public uint cElems;
+    public int* pElems;
+}
+
+/// <summary>The <c>CACY</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CACY
+{
+    public uint cElems;
+    public CY* pElems;
+}
+
+/// <summary>The <c>CADATE</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CADATE
+{
+    public uint cElems;
+    public double* pElems;
+}
+
+/// <summary>The <c>CAFILETIME</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAFILETIME
+{
+    public uint cElems;
+    public FILETIME* pElems;
+}
+
+/// <summary>The <c>CACLSID</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CACLSID
+{
+    public uint cElems;
+    public Guid* pElems;
+}
+
+/// <summary>The <c>CACLIPDATA</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CACLIPDATA
+{
+    public uint cElems;
+    public CLIPDATA* pElems;
+}
+
+/// <summary>The <c>CABSTR</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CABSTR
+{
+    public uint cElems;
+    public char** pElems;
+}
+
+/// <summary>The <c>CABSTRBLOB</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CABSTRBLOB
+{
+    public uint cElems;
+    public BSTRBLOB* pElems;
+}
+
+/// <summary>The <c>CALPSTR</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CALPSTR
+{
+    public uint cElems;
+    public sbyte** pElems;
+}
+
+/// <summary>The <c>CALPWSTR</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CALPWSTR
+{
+    public uint cElems;
+    public char** pElems;
+}
+
+/// <summary>The <c>CAPROPVARIANT</c> struct (propidlbase.h).</summary>
+public unsafe partial struct CAPROPVARIANT
+{
+    public uint cElems;
+    public PROPVARIANT* pElems;
+}
+
+/// <summary>The <c>RGBQUAD</c> struct (wingdi.h).</summary>
+public unsafe partial struct RGBQUAD
+{
+    public byte rgbBlue;
+    public byte rgbGreen;
+    public byte rgbRed;
+    public byte rgbReserved;
+}
+
+/// <summary>The <c>RECTL</c> struct (windef.h).</summary>
+public unsafe partial struct RECTL
+{
+    public int left;
+    public int top;
+    public int right;
+    public int bottom;
+}
+
+/// <summary>The <c>SIZEL</c> struct (wtypes.h).</summary>
+public unsafe partial struct SIZEL
+{
+    public int cx;
+    public int cy;
+}
+
 /// <summary>The <c>CIEXYZTRIPLE</c> struct (wingdi.h).</summary>
 public unsafe partial struct CIEXYZTRIPLE
 {
@@ -805,15 +2087,6 @@ public unsafe partial struct FONTSIGNATURE
     public fixed uint fsCsb[2];
 }
 
-/// <summary>The <c>RGBQUAD</c> struct (wingdi.h).</summary>
-public unsafe partial struct RGBQUAD
-{
-    public byte rgbBlue;
-    public byte rgbGreen;
-    public byte rgbRed;
-    public byte rgbReserved;
-}
-
 /// <summary>The <c>PALETTEENTRY</c> struct (wtypes.h).</summary>
 public unsafe partial struct PALETTEENTRY
 {
@@ -845,6 +2118,36 @@ public unsafe partial struct LIST_ENTRY
 {
     public void** Flink;
     public void** Blink;
+}
+
+/// <summary>The <c>DISPPARAMS</c> struct (oaidl.h).</summary>
+public unsafe partial struct DISPPARAMS
+{
+    public VARIANT* rgvarg;
+    public int* rgdispidNamedArgs;
+    public uint cArgs;
+    public uint cNamedArgs;
+}
+
+/// <summary>The <c>EXCEPINFO</c> struct (oaidl.h).</summary>
+public unsafe partial struct EXCEPINFO
+{
+    public ushort wCode;
+    public ushort wReserved;
+    public char* bstrSource;
+    public char* bstrDescription;
+    public char* bstrHelpFile;
+    public uint dwHelpContext;
+    public nuint pvReserved;
+    public nuint pfnDeferredFillIn;
+    public int scode;
+}
+
+/// <summary>The <c>SAFEARRAYBOUND</c> struct (oaidl.h).</summary>
+public unsafe partial struct SAFEARRAYBOUND
+{
+    public uint cElements;
+    public int lLbound;
 }
 
 /// <summary>The <c>MPEG_HEADER_BITS_MIDL</c> struct (mpeg2bits.h).</summary>

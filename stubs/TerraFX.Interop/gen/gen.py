@@ -12,6 +12,7 @@ repo, outdir = sys.argv[2], sys.argv[3]
 ids = collections.Counter()
 qual = collections.defaultdict(set)      # NAME -> classes it is qualified with (X.NAME)
 bare_imports = collections.defaultdict(set)
+bare_import_sets = collections.defaultdict(set)   # NAME -> the using-static sets of each file that uses it bare
 winrt_used = set()   # NAME -> union of the using-static classes of the files that use it bare
 for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     s = open(f, encoding='utf-8', errors='replace').read()
@@ -28,6 +29,7 @@ for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True))
     imps = set(re.findall(r'using static TerraFX\.Interop\.\w+\.(\w+)\s*;', s))
     for b in set(re.findall(r'(?<![\w.])([A-Z][A-Z0-9_]+)\b', s)):
         bare_imports[b] |= imps | {'(bare)'}
+        bare_import_sets[b].add(frozenset(imps))
 
 static_imports = collections.Counter()
 for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
@@ -603,8 +605,8 @@ def emit_consts():
             ns = ns_of_header(hdr)
             if ns == 'WinRT': ns = 'Windows'
             cls = choose_class(n, ns)
-            if cls not in ('Windows', 'DirectX') and n in bare_imports and cls not in bare_imports[n]:
-                # also used bare in files that import only the Windows/DirectX class
+            if cls not in ('Windows', 'DirectX') and (any(cls not in imps for imps in bare_import_sets.get(n, ())) or qual.get(n, set()) & {'Windows', 'DirectX'}):
+                # also used bare in a file that does not import its class, or qualified with the Windows/DirectX class
                 dflt = 'Windows' if ns in ('Windows', 'WinRT') else 'DirectX'
                 if t not in ('HKEY', 'HRESULT', 'RESOURCE'):
                     const_lines[dflt][dflt].append('    public const %s %s = %s;' % (t, n, v))
@@ -657,7 +659,7 @@ texts = collections.defaultdict(list)   # (ns, kind) -> texts
 called = set()
 for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     s_ = open(f, encoding='utf-8', errors='replace').read()
-    if 'TerraFX' not in s_:
+    if 'TerraFX' not in s_ and 'DirectX.' not in s_:   # some reach the classes through global usings
         continue
     s_ = re.sub(r'//[^\n]*', '', s_)
     aliases = {'Windows', 'DirectX'} | set(re.findall(r'using\s+(\w+)\s*=\s*TerraFX\.Interop\.(?:Windows\.Windows|DirectX\.DirectX)\s*;', s_))
@@ -720,11 +722,17 @@ for ns in ('Windows', 'DirectX'):
         parts.append('public static unsafe partial class %s\n{\n%s\n}' % (ns, '\n\n'.join(func_lines[ns])))
     open(os.path.join(outdir, '%s.Constants.g.cs' % ns), 'w').write(HEAD % ns + '\n\n'.join(parts) + '\n')
 handles_used.update(n for n in ids if n in HANDLE_TYPES)
+GDI_OBJECTS = {'HBITMAP', 'HBRUSH', 'HFONT', 'HPALETTE', 'HPEN', 'HRGN'}
 hl = []
 for h in sorted(handles_used):
     conv = '' if h == 'HANDLE' else '''
     public static implicit operator HANDLE(%(h)s value) => new HANDLE(value.Value);
     public static explicit operator %(h)s(HANDLE value) => new %(h)s(value.Value);''' % {'h': h}
+    if h in GDI_OBJECTS:   # a GDI object's handle is also an HGDIOBJ (SelectObject, DeleteObject)
+        handles_used.add('HGDIOBJ')
+        conv += '''
+    public static implicit operator HGDIOBJ(%(h)s value) => new HGDIOBJ(value.Value);
+    public static explicit operator %(h)s(HGDIOBJ value) => new %(h)s(value.Value);''' % {'h': h}
     hl.append('''/// <summary>The <c>%(h)s</c> handle.</summary>
 public readonly unsafe partial struct %(h)s : IEquatable<%(h)s>
 {

@@ -106,8 +106,11 @@ def parse_file(path, db):
     pat = re.compile(r'interface\s+(?:DX_DECLARE_INTERFACE|DWRITE_DECLARE_INTERFACE|DECLSPEC_UUID)\s*\(\s*' + GUIDRE +
                      r'\s*\)\s*(?:DECLSPEC_NOVTABLE\s*)?(\w+)\s*:\s*public\s+(\w+)\s*\{')
     pat2 = re.compile(r'DECLARE_INTERFACE_IID_\s*\(\s*(\w+)\s*,\s*(\w+)\s*,\s*' + GUIDRE + r'\s*\)\s*\{')
-    for m in list(pat.finditer(code)) + list(pat2.finditer(code)):
+    # dwrite_3.h's newer form: DWRITE_BEGIN_INTERFACE(name, "iid") : base {
+    pat3 = re.compile(r'DWRITE_BEGIN_INTERFACE\s*\(\s*(\w+)\s*,\s*' + GUIDRE + r'\s*\)\s*:\s*(?:public\s+)?(\w+)\s*\{')
+    for m in list(pat.finditer(code)) + list(pat2.finditer(code)) + list(pat3.finditer(code)):
         if m.re is pat: guid, name, bname = m.group(1), m.group(2), m.group(3)
+        elif m.re is pat3: name, guid, bname = m.group(1), m.group(2), m.group(3)
         else: name, bname, guid = m.group(1), m.group(2), m.group(3)
         # body up to matching brace
         i, depth = m.end(), 1
@@ -202,8 +205,10 @@ def parse_file(path, db):
     # DECLARE_HANDLE
     for m in re.finditer(r'DECLARE_HANDLE\s*\(\s*(\w+)\s*\)', code):
         db['handles'].add(m.group(1))
-    # functions: MACROAPI RET WINAPI Name(params);
-    for m in re.finditer(r'\b(WINUSERAPI|WINGDIAPI|WINADVAPI|WINBASEAPI|WINOLEAPI_\(\s*\w+\s*\)|WINOLEAPI|WINOLEAUTAPI_\(\s*\w+\s*\)|WINOLEAUTAPI|DWMAPI_\(\s*\w+\s*\)|DWMAPI|THEMEAPI_\(\s*\w+\s*\)|THEMEAPI|SHSTDAPI_\(\s*\w+\s*\)|SHSTDAPI|STDAPI_\(\s*\w+\s*\)|STDAPI|WINMMAPI|LWSTDAPI_\(\s*\w+\s*\)|LWSTDAPI|PSSTDAPI_\(\s*\w+\s*\)|PSSTDAPI|WINSHELLAPI|HRESULT\s+WINAPI|HRESULT\s+DWRITE_EXPORT|BOOL\s+WINAPI|DWORD\s+WINAPI|MMRESULT\s+WINAPI)\s+([\w\s\*]*?)\b(\w+)\s*\(([^;{}]*?)\)\s*(?:WIN_NOEXCEPT\s*)?;', code):
+    # functions: MACROAPI RET WINAPI Name(params); SAL annotations (_Success_(...), _Ret_...) may stand
+    # between the macro and the return type, so they are taken out first.
+    fcode = SAL.sub(' ', code)
+    for m in re.finditer(r'\b(WINUSERAPI|WINGDIAPI|WINADVAPI|WINBASEAPI|WINOLEAPI_\(\s*\w+\s*\)|WINOLEAPI|WINOLEAUTAPI_\(\s*\w+\s*\)|WINOLEAUTAPI|DWMAPI_\(\s*\w+\s*\)|DWMAPI|THEMEAPI_\(\s*\w+\s*\)|THEMEAPI|SHSTDAPI_\(\s*\w+\s*\)|SHSTDAPI|STDAPI_\(\s*\w+\s*\)|STDAPI|WINMMAPI|LWSTDAPI_\(\s*\w+\s*\)|LWSTDAPI|PSSTDAPI_\(\s*\w+\s*\)|PSSTDAPI|WINSHELLAPI|HRESULT\s+WINAPI|HRESULT\s+DWRITE_EXPORT|BOOL\s+WINAPI|DWORD\s+WINAPI|MMRESULT\s+WINAPI)\s+([\w\s\*]*?)\b(\w+)\s*\(([^;{}]*?)\)\s*(?:WIN_NOEXCEPT\s*)?;', fcode):
         macro, ret, fname, params = m.group(1), m.group(2), m.group(3), m.group(4)
         mret = re.match(r'\w+_\(\s*(\w+)\s*\)', macro)
         if mret: ret = mret.group(1) + ' ' + ret
