@@ -5726,11 +5726,11 @@ public static unsafe partial class Windows
 
     /// <summary>IsColorProfileTagPresent, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL IsColorProfileTagPresent(HPROFILE hProfile, uint tag, void** pbPresent);
+    public static extern BOOL IsColorProfileTagPresent(HPROFILE hProfile, uint tag, BOOL* pbPresent);
 
     /// <summary>IsColorProfileValid, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true)]
-    public static extern BOOL IsColorProfileValid(HPROFILE hProfile, void** pbValid);
+    public static extern BOOL IsColorProfileValid(HPROFILE hProfile, BOOL* pbValid);
 
     /// <summary>IsWow64Process2, from kernel32 (wow64apiset.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
@@ -5814,7 +5814,7 @@ public static unsafe partial class Windows
 
     /// <summary>RegEnumValueW, from advapi32 (winreg.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegEnumValueW(HKEY hKey, uint dwIndex, char* lpValueName, uint* lpcchValueName, uint* lpReserved, uint* lpType, void** lpData, uint* lpcbData);
+    public static extern int RegEnumValueW(HKEY hKey, uint dwIndex, char* lpValueName, uint* lpcchValueName, uint* lpReserved, uint* lpType, byte* lpData, uint* lpcbData);
 
     /// <summary>RegNotifyChangeKeyValue, from advapi32 (winreg.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]
@@ -5826,7 +5826,7 @@ public static unsafe partial class Windows
 
     /// <summary>RegQueryValueExW, from advapi32 (winreg.h).</summary>
     [DllImport("advapi32", ExactSpelling = true)]
-    public static extern int RegQueryValueExW(HKEY hKey, char* lpValueName, uint* lpReserved, uint* lpType, void** lpData, uint* lpcbData);
+    public static extern int RegQueryValueExW(HKEY hKey, char* lpValueName, uint* lpReserved, uint* lpType, byte* lpData, uint* lpcbData);
 
     /// <summary>RegisterClipboardFormatW, from user32 (winuser.h).</summary>
     [DllImport("user32", ExactSpelling = true)]

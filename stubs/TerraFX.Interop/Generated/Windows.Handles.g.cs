@@ -37,6 +37,10 @@ public readonly unsafe partial struct DPI_AWARENESS_CONTEXT : IEquatable<DPI_AWA
     public static explicit operator nuint(DPI_AWARENESS_CONTEXT value) => (nuint)value.Value;
     public static implicit operator HANDLE(DPI_AWARENESS_CONTEXT value) => new HANDLE(value.Value);
     public static explicit operator DPI_AWARENESS_CONTEXT(HANDLE value) => new DPI_AWARENESS_CONTEXT(value.Value);
+    public static explicit operator LPARAM(DPI_AWARENESS_CONTEXT value) => new LPARAM((nint)value.Value);
+    public static explicit operator DPI_AWARENESS_CONTEXT(LPARAM value) => new DPI_AWARENESS_CONTEXT((void*)value.Value);
+    public static explicit operator WPARAM(DPI_AWARENESS_CONTEXT value) => new WPARAM((nuint)value.Value);
+    public static explicit operator DPI_AWARENESS_CONTEXT(WPARAM value) => new DPI_AWARENESS_CONTEXT((void*)value.Value);
 
     public override bool Equals(object obj) => obj is DPI_AWARENESS_CONTEXT other && Equals(other);
     public bool Equals(DPI_AWARENESS_CONTEXT other) => Value == other.Value;
@@ -97,6 +101,10 @@ public readonly unsafe partial struct HBITMAP : IEquatable<HBITMAP>
     public static explicit operator nuint(HBITMAP value) => (nuint)value.Value;
     public static implicit operator HANDLE(HBITMAP value) => new HANDLE(value.Value);
     public static explicit operator HBITMAP(HANDLE value) => new HBITMAP(value.Value);
+    public static explicit operator LPARAM(HBITMAP value) => new LPARAM((nint)value.Value);
+    public static explicit operator HBITMAP(LPARAM value) => new HBITMAP((void*)value.Value);
+    public static explicit operator WPARAM(HBITMAP value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HBITMAP(WPARAM value) => new HBITMAP((void*)value.Value);
     public static implicit operator HGDIOBJ(HBITMAP value) => new HGDIOBJ(value.Value);
     public static explicit operator HBITMAP(HGDIOBJ value) => new HBITMAP(value.Value);
 
@@ -130,6 +138,10 @@ public readonly unsafe partial struct HBRUSH : IEquatable<HBRUSH>
     public static explicit operator nuint(HBRUSH value) => (nuint)value.Value;
     public static implicit operator HANDLE(HBRUSH value) => new HANDLE(value.Value);
     public static explicit operator HBRUSH(HANDLE value) => new HBRUSH(value.Value);
+    public static explicit operator LPARAM(HBRUSH value) => new LPARAM((nint)value.Value);
+    public static explicit operator HBRUSH(LPARAM value) => new HBRUSH((void*)value.Value);
+    public static explicit operator WPARAM(HBRUSH value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HBRUSH(WPARAM value) => new HBRUSH((void*)value.Value);
     public static implicit operator HGDIOBJ(HBRUSH value) => new HGDIOBJ(value.Value);
     public static explicit operator HBRUSH(HGDIOBJ value) => new HBRUSH(value.Value);
 
@@ -163,6 +175,10 @@ public readonly unsafe partial struct HCOLORSPACE : IEquatable<HCOLORSPACE>
     public static explicit operator nuint(HCOLORSPACE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HCOLORSPACE value) => new HANDLE(value.Value);
     public static explicit operator HCOLORSPACE(HANDLE value) => new HCOLORSPACE(value.Value);
+    public static explicit operator LPARAM(HCOLORSPACE value) => new LPARAM((nint)value.Value);
+    public static explicit operator HCOLORSPACE(LPARAM value) => new HCOLORSPACE((void*)value.Value);
+    public static explicit operator WPARAM(HCOLORSPACE value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HCOLORSPACE(WPARAM value) => new HCOLORSPACE((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HCOLORSPACE other && Equals(other);
     public bool Equals(HCOLORSPACE other) => Value == other.Value;
@@ -194,6 +210,10 @@ public readonly unsafe partial struct HCURSOR : IEquatable<HCURSOR>
     public static explicit operator nuint(HCURSOR value) => (nuint)value.Value;
     public static implicit operator HANDLE(HCURSOR value) => new HANDLE(value.Value);
     public static explicit operator HCURSOR(HANDLE value) => new HCURSOR(value.Value);
+    public static explicit operator LPARAM(HCURSOR value) => new LPARAM((nint)value.Value);
+    public static explicit operator HCURSOR(LPARAM value) => new HCURSOR((void*)value.Value);
+    public static explicit operator WPARAM(HCURSOR value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HCURSOR(WPARAM value) => new HCURSOR((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HCURSOR other && Equals(other);
     public bool Equals(HCURSOR other) => Value == other.Value;
@@ -225,6 +245,10 @@ public readonly unsafe partial struct HDC : IEquatable<HDC>
     public static explicit operator nuint(HDC value) => (nuint)value.Value;
     public static implicit operator HANDLE(HDC value) => new HANDLE(value.Value);
     public static explicit operator HDC(HANDLE value) => new HDC(value.Value);
+    public static explicit operator LPARAM(HDC value) => new LPARAM((nint)value.Value);
+    public static explicit operator HDC(LPARAM value) => new HDC((void*)value.Value);
+    public static explicit operator WPARAM(HDC value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HDC(WPARAM value) => new HDC((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HDC other && Equals(other);
     public bool Equals(HDC other) => Value == other.Value;
@@ -256,6 +280,10 @@ public readonly unsafe partial struct HENHMETAFILE : IEquatable<HENHMETAFILE>
     public static explicit operator nuint(HENHMETAFILE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HENHMETAFILE value) => new HANDLE(value.Value);
     public static explicit operator HENHMETAFILE(HANDLE value) => new HENHMETAFILE(value.Value);
+    public static explicit operator LPARAM(HENHMETAFILE value) => new LPARAM((nint)value.Value);
+    public static explicit operator HENHMETAFILE(LPARAM value) => new HENHMETAFILE((void*)value.Value);
+    public static explicit operator WPARAM(HENHMETAFILE value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HENHMETAFILE(WPARAM value) => new HENHMETAFILE((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HENHMETAFILE other && Equals(other);
     public bool Equals(HENHMETAFILE other) => Value == other.Value;
@@ -287,6 +315,10 @@ public readonly unsafe partial struct HGDIOBJ : IEquatable<HGDIOBJ>
     public static explicit operator nuint(HGDIOBJ value) => (nuint)value.Value;
     public static implicit operator HANDLE(HGDIOBJ value) => new HANDLE(value.Value);
     public static explicit operator HGDIOBJ(HANDLE value) => new HGDIOBJ(value.Value);
+    public static explicit operator LPARAM(HGDIOBJ value) => new LPARAM((nint)value.Value);
+    public static explicit operator HGDIOBJ(LPARAM value) => new HGDIOBJ((void*)value.Value);
+    public static explicit operator WPARAM(HGDIOBJ value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HGDIOBJ(WPARAM value) => new HGDIOBJ((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HGDIOBJ other && Equals(other);
     public bool Equals(HGDIOBJ other) => Value == other.Value;
@@ -318,6 +350,10 @@ public readonly unsafe partial struct HGLOBAL : IEquatable<HGLOBAL>
     public static explicit operator nuint(HGLOBAL value) => (nuint)value.Value;
     public static implicit operator HANDLE(HGLOBAL value) => new HANDLE(value.Value);
     public static explicit operator HGLOBAL(HANDLE value) => new HGLOBAL(value.Value);
+    public static explicit operator LPARAM(HGLOBAL value) => new LPARAM((nint)value.Value);
+    public static explicit operator HGLOBAL(LPARAM value) => new HGLOBAL((void*)value.Value);
+    public static explicit operator WPARAM(HGLOBAL value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HGLOBAL(WPARAM value) => new HGLOBAL((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HGLOBAL other && Equals(other);
     public bool Equals(HGLOBAL other) => Value == other.Value;
@@ -349,6 +385,10 @@ public readonly unsafe partial struct HICON : IEquatable<HICON>
     public static explicit operator nuint(HICON value) => (nuint)value.Value;
     public static implicit operator HANDLE(HICON value) => new HANDLE(value.Value);
     public static explicit operator HICON(HANDLE value) => new HICON(value.Value);
+    public static explicit operator LPARAM(HICON value) => new LPARAM((nint)value.Value);
+    public static explicit operator HICON(LPARAM value) => new HICON((void*)value.Value);
+    public static explicit operator WPARAM(HICON value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HICON(WPARAM value) => new HICON((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HICON other && Equals(other);
     public bool Equals(HICON other) => Value == other.Value;
@@ -380,6 +420,10 @@ public readonly unsafe partial struct HINSTANCE : IEquatable<HINSTANCE>
     public static explicit operator nuint(HINSTANCE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HINSTANCE value) => new HANDLE(value.Value);
     public static explicit operator HINSTANCE(HANDLE value) => new HINSTANCE(value.Value);
+    public static explicit operator LPARAM(HINSTANCE value) => new LPARAM((nint)value.Value);
+    public static explicit operator HINSTANCE(LPARAM value) => new HINSTANCE((void*)value.Value);
+    public static explicit operator WPARAM(HINSTANCE value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HINSTANCE(WPARAM value) => new HINSTANCE((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HINSTANCE other && Equals(other);
     public bool Equals(HINSTANCE other) => Value == other.Value;
@@ -411,6 +455,10 @@ public readonly unsafe partial struct HKEY : IEquatable<HKEY>
     public static explicit operator nuint(HKEY value) => (nuint)value.Value;
     public static implicit operator HANDLE(HKEY value) => new HANDLE(value.Value);
     public static explicit operator HKEY(HANDLE value) => new HKEY(value.Value);
+    public static explicit operator LPARAM(HKEY value) => new LPARAM((nint)value.Value);
+    public static explicit operator HKEY(LPARAM value) => new HKEY((void*)value.Value);
+    public static explicit operator WPARAM(HKEY value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HKEY(WPARAM value) => new HKEY((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HKEY other && Equals(other);
     public bool Equals(HKEY other) => Value == other.Value;
@@ -442,6 +490,10 @@ public readonly unsafe partial struct HLOCAL : IEquatable<HLOCAL>
     public static explicit operator nuint(HLOCAL value) => (nuint)value.Value;
     public static implicit operator HANDLE(HLOCAL value) => new HANDLE(value.Value);
     public static explicit operator HLOCAL(HANDLE value) => new HLOCAL(value.Value);
+    public static explicit operator LPARAM(HLOCAL value) => new LPARAM((nint)value.Value);
+    public static explicit operator HLOCAL(LPARAM value) => new HLOCAL((void*)value.Value);
+    public static explicit operator WPARAM(HLOCAL value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HLOCAL(WPARAM value) => new HLOCAL((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HLOCAL other && Equals(other);
     public bool Equals(HLOCAL other) => Value == other.Value;
@@ -473,6 +525,10 @@ public readonly unsafe partial struct HMENU : IEquatable<HMENU>
     public static explicit operator nuint(HMENU value) => (nuint)value.Value;
     public static implicit operator HANDLE(HMENU value) => new HANDLE(value.Value);
     public static explicit operator HMENU(HANDLE value) => new HMENU(value.Value);
+    public static explicit operator LPARAM(HMENU value) => new LPARAM((nint)value.Value);
+    public static explicit operator HMENU(LPARAM value) => new HMENU((void*)value.Value);
+    public static explicit operator WPARAM(HMENU value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HMENU(WPARAM value) => new HMENU((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HMENU other && Equals(other);
     public bool Equals(HMENU other) => Value == other.Value;
@@ -504,6 +560,10 @@ public readonly unsafe partial struct HMODULE : IEquatable<HMODULE>
     public static explicit operator nuint(HMODULE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HMODULE value) => new HANDLE(value.Value);
     public static explicit operator HMODULE(HANDLE value) => new HMODULE(value.Value);
+    public static explicit operator LPARAM(HMODULE value) => new LPARAM((nint)value.Value);
+    public static explicit operator HMODULE(LPARAM value) => new HMODULE((void*)value.Value);
+    public static explicit operator WPARAM(HMODULE value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HMODULE(WPARAM value) => new HMODULE((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HMODULE other && Equals(other);
     public bool Equals(HMODULE other) => Value == other.Value;
@@ -535,6 +595,10 @@ public readonly unsafe partial struct HMONITOR : IEquatable<HMONITOR>
     public static explicit operator nuint(HMONITOR value) => (nuint)value.Value;
     public static implicit operator HANDLE(HMONITOR value) => new HANDLE(value.Value);
     public static explicit operator HMONITOR(HANDLE value) => new HMONITOR(value.Value);
+    public static explicit operator LPARAM(HMONITOR value) => new LPARAM((nint)value.Value);
+    public static explicit operator HMONITOR(LPARAM value) => new HMONITOR((void*)value.Value);
+    public static explicit operator WPARAM(HMONITOR value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HMONITOR(WPARAM value) => new HMONITOR((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HMONITOR other && Equals(other);
     public bool Equals(HMONITOR other) => Value == other.Value;
@@ -566,6 +630,10 @@ public readonly unsafe partial struct HPALETTE : IEquatable<HPALETTE>
     public static explicit operator nuint(HPALETTE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HPALETTE value) => new HANDLE(value.Value);
     public static explicit operator HPALETTE(HANDLE value) => new HPALETTE(value.Value);
+    public static explicit operator LPARAM(HPALETTE value) => new LPARAM((nint)value.Value);
+    public static explicit operator HPALETTE(LPARAM value) => new HPALETTE((void*)value.Value);
+    public static explicit operator WPARAM(HPALETTE value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HPALETTE(WPARAM value) => new HPALETTE((void*)value.Value);
     public static implicit operator HGDIOBJ(HPALETTE value) => new HGDIOBJ(value.Value);
     public static explicit operator HPALETTE(HGDIOBJ value) => new HPALETTE(value.Value);
 
@@ -599,6 +667,10 @@ public readonly unsafe partial struct HPOWERNOTIFY : IEquatable<HPOWERNOTIFY>
     public static explicit operator nuint(HPOWERNOTIFY value) => (nuint)value.Value;
     public static implicit operator HANDLE(HPOWERNOTIFY value) => new HANDLE(value.Value);
     public static explicit operator HPOWERNOTIFY(HANDLE value) => new HPOWERNOTIFY(value.Value);
+    public static explicit operator LPARAM(HPOWERNOTIFY value) => new LPARAM((nint)value.Value);
+    public static explicit operator HPOWERNOTIFY(LPARAM value) => new HPOWERNOTIFY((void*)value.Value);
+    public static explicit operator WPARAM(HPOWERNOTIFY value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HPOWERNOTIFY(WPARAM value) => new HPOWERNOTIFY((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HPOWERNOTIFY other && Equals(other);
     public bool Equals(HPOWERNOTIFY other) => Value == other.Value;
@@ -630,6 +702,10 @@ public readonly unsafe partial struct HPROFILE : IEquatable<HPROFILE>
     public static explicit operator nuint(HPROFILE value) => (nuint)value.Value;
     public static implicit operator HANDLE(HPROFILE value) => new HANDLE(value.Value);
     public static explicit operator HPROFILE(HANDLE value) => new HPROFILE(value.Value);
+    public static explicit operator LPARAM(HPROFILE value) => new LPARAM((nint)value.Value);
+    public static explicit operator HPROFILE(LPARAM value) => new HPROFILE((void*)value.Value);
+    public static explicit operator WPARAM(HPROFILE value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HPROFILE(WPARAM value) => new HPROFILE((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HPROFILE other && Equals(other);
     public bool Equals(HPROFILE other) => Value == other.Value;
@@ -661,6 +737,10 @@ public readonly unsafe partial struct HTHEME : IEquatable<HTHEME>
     public static explicit operator nuint(HTHEME value) => (nuint)value.Value;
     public static implicit operator HANDLE(HTHEME value) => new HANDLE(value.Value);
     public static explicit operator HTHEME(HANDLE value) => new HTHEME(value.Value);
+    public static explicit operator LPARAM(HTHEME value) => new LPARAM((nint)value.Value);
+    public static explicit operator HTHEME(LPARAM value) => new HTHEME((void*)value.Value);
+    public static explicit operator WPARAM(HTHEME value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HTHEME(WPARAM value) => new HTHEME((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HTHEME other && Equals(other);
     public bool Equals(HTHEME other) => Value == other.Value;
@@ -692,6 +772,10 @@ public readonly unsafe partial struct HTRANSFORM : IEquatable<HTRANSFORM>
     public static explicit operator nuint(HTRANSFORM value) => (nuint)value.Value;
     public static implicit operator HANDLE(HTRANSFORM value) => new HANDLE(value.Value);
     public static explicit operator HTRANSFORM(HANDLE value) => new HTRANSFORM(value.Value);
+    public static explicit operator LPARAM(HTRANSFORM value) => new LPARAM((nint)value.Value);
+    public static explicit operator HTRANSFORM(LPARAM value) => new HTRANSFORM((void*)value.Value);
+    public static explicit operator WPARAM(HTRANSFORM value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HTRANSFORM(WPARAM value) => new HTRANSFORM((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HTRANSFORM other && Equals(other);
     public bool Equals(HTRANSFORM other) => Value == other.Value;
@@ -723,6 +807,10 @@ public readonly unsafe partial struct HWND : IEquatable<HWND>
     public static explicit operator nuint(HWND value) => (nuint)value.Value;
     public static implicit operator HANDLE(HWND value) => new HANDLE(value.Value);
     public static explicit operator HWND(HANDLE value) => new HWND(value.Value);
+    public static explicit operator LPARAM(HWND value) => new LPARAM((nint)value.Value);
+    public static explicit operator HWND(LPARAM value) => new HWND((void*)value.Value);
+    public static explicit operator WPARAM(HWND value) => new WPARAM((nuint)value.Value);
+    public static explicit operator HWND(WPARAM value) => new HWND((void*)value.Value);
 
     public override bool Equals(object obj) => obj is HWND other && Equals(other);
     public bool Equals(HWND other) => Value == other.Value;

@@ -727,7 +727,11 @@ hl = []
 for h in sorted(handles_used):
     conv = '' if h == 'HANDLE' else '''
     public static implicit operator HANDLE(%(h)s value) => new HANDLE(value.Value);
-    public static explicit operator %(h)s(HANDLE value) => new %(h)s(value.Value);''' % {'h': h}
+    public static explicit operator %(h)s(HANDLE value) => new %(h)s(value.Value);
+    public static explicit operator LPARAM(%(h)s value) => new LPARAM((nint)value.Value);
+    public static explicit operator %(h)s(LPARAM value) => new %(h)s((void*)value.Value);
+    public static explicit operator WPARAM(%(h)s value) => new WPARAM((nuint)value.Value);
+    public static explicit operator %(h)s(WPARAM value) => new %(h)s((void*)value.Value);''' % {'h': h}
     if h in GDI_OBJECTS:   # a GDI object's handle is also an HGDIOBJ (SelectObject, DeleteObject)
         handles_used.add('HGDIOBJ')
         conv += '''

@@ -183,7 +183,7 @@ def parse_file(path, db):
     for m in re.finditer(r'typedef\s+([\w\s\*]+?)\s*;', code):
         d = m.group(1)
         toks = d.replace('*', ' * ').split()
-        toks = [t for t in toks if t not in ('const', 'CONST', 'struct', 'enum', 'union', '__RPC_FAR', 'UNALIGNED', 'interface')]
+        toks = [t for t in toks if t not in ('const', 'CONST', 'struct', 'enum', 'union', '__RPC_FAR', 'UNALIGNED', 'interface', 'far', 'near', 'FAR', 'NEAR')]
         if len(toks) < 2: continue
         tname = toks[-1]; ptr = toks.count('*')
         src = ' '.join(t for t in toks[:-1] if t != '*')
