@@ -94,6 +94,9 @@ namespace TerraFX.Interop.Windows
 
         public static HRESULT HRESULT_FROM_WIN32(uint x) => HRESULT_FROM_WIN32(unchecked((int)x));
 
+        /// <summary>Clears a PROPVARIANT to VT_EMPTY, as the inline function in propidl.h (no DLL export).</summary>
+        public static void PropVariantInit(PROPVARIANT* pvar) => Unsafe.InitBlockUnaligned(pvar, 0, (uint)sizeof(PROPVARIANT));
+
         public static void ThrowIfFailed(HRESULT value)
         {
             if (value.FAILED)

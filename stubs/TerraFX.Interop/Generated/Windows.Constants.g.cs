@@ -4898,6 +4898,16 @@ public static unsafe partial class Windows
 
     public const int MONITORINFOF_PRIMARY = 1;
 
+    public static DPI_AWARENESS_CONTEXT DPI_AWARENESS_CONTEXT_UNAWARE => (DPI_AWARENESS_CONTEXT)(-1);
+
+    public static DPI_AWARENESS_CONTEXT DPI_AWARENESS_CONTEXT_SYSTEM_AWARE => (DPI_AWARENESS_CONTEXT)(-2);
+
+    public static DPI_AWARENESS_CONTEXT DPI_AWARENESS_CONTEXT_PER_MONITOR_AWARE => (DPI_AWARENESS_CONTEXT)(-3);
+
+    public static DPI_AWARENESS_CONTEXT DPI_AWARENESS_CONTEXT_PER_MONITOR_AWARE_V2 => (DPI_AWARENESS_CONTEXT)(-4);
+
+    public static DPI_AWARENESS_CONTEXT DPI_AWARENESS_CONTEXT_UNAWARE_GDISCALED => (DPI_AWARENESS_CONTEXT)(-5);
+
     public const int WINCODEC_ERR_PALETTEUNAVAILABLE = -2003292347;
 
     public const int WINCODEC_ERR_UNSUPPORTEDOPERATION = -2003292287;
@@ -5094,6 +5104,8 @@ public static unsafe partial class Windows
 
     public const int LOGPIXELSY = 90;
 
+    public const int ERROR_KEY_DELETED = 1018;
+
     public const int SHCNE_ASSOCCHANGED = 134217728;
 
     public const int SHCNF_IDLIST = 0;
@@ -5109,6 +5121,8 @@ public static unsafe partial class Windows
     public const int ERROR_MORE_DATA = 234;
 
     public const int REG_MULTI_SZ = 7;
+
+    public const int ERROR_NO_MORE_ITEMS = 259;
 
     public const int BI_BITFIELDS = 3;
 

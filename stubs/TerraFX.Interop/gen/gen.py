@@ -13,6 +13,7 @@ ids = collections.Counter()
 qual = collections.defaultdict(set)      # NAME -> classes it is qualified with (X.NAME)
 bare_imports = collections.defaultdict(set)
 bare_import_sets = collections.defaultdict(set)   # NAME -> the using-static sets of each file that uses it bare
+class_qualified = set()   # names written Windows.NAME or DirectX.NAME
 winrt_used = set()   # NAME -> union of the using-static classes of the files that use it bare
 for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True)):
     s = open(f, encoding='utf-8', errors='replace').read()
@@ -23,6 +24,7 @@ for f in sorted(glob.glob(os.path.join(repo, '0*/src/**/*.cs'), recursive=True))
         ids[t] += 1
     for a, b in re.findall(r'\b(\w+)\s*\.\s*([A-Z_][A-Za-z0-9_]*)\b', s):
         qual[b].add(a)
+    class_qualified.update(re.findall(r'(?=\b(?:Windows|DirectX)\s*\.\s*([A-Z_][A-Za-z0-9_]*)\b)', s))
     winrt_used.update(re.findall(r'TerraFX\.Interop\.WinRT\.(\w+)', s))
     if re.search(r'using TerraFX\.Interop\.WinRT\s*;', s):
         winrt_used.update(re.findall(r'[A-Za-z_]\w*', s))
@@ -579,6 +581,9 @@ def const_value(name, seen=()):
         if w is not None:
             n = w if w <= 0 else ((w & 0xFFFF) | (7 << 16) | 0x80000000) - (1 << 32)
             return 'HRESULT', str(n), hdr
+    m = re.match(r'^\(\s*\(\s*(\w+)\s*\)\s*(-\s*\d+)\s*\)$', v)   # ((DPI_AWARENESS_CONTEXT)-1)
+    if m and m.group(1) in HANDLE_TYPES:
+        return 'HANDLE ' + m.group(1), m.group(2).replace(' ', ''), hdr
     m = re.match(r'^\(\s*\(\s*HKEY\s*\)\s*\(\s*ULONG_PTR\s*\)\s*\(\s*\(\s*LONG\s*\)\s*(0x[0-9A-Fa-f]+)\s*\)\s*\)$', v)
     if m:
         return 'HKEY', 'unchecked((nint)(int)%s)' % m.group(1), hdr
@@ -605,15 +610,18 @@ def emit_consts():
             ns = ns_of_header(hdr)
             if ns == 'WinRT': ns = 'Windows'
             cls = choose_class(n, ns)
-            if cls not in ('Windows', 'DirectX') and (any(cls not in imps for imps in bare_import_sets.get(n, ())) or qual.get(n, set()) & {'Windows', 'DirectX'}):
+            if cls not in ('Windows', 'DirectX') and (any(cls not in imps for imps in bare_import_sets.get(n, ())) or n in class_qualified):
                 # also used bare in a file that does not import its class, or qualified with the Windows/DirectX class
                 dflt = 'Windows' if ns in ('Windows', 'WinRT') else 'DirectX'
-                if t not in ('HKEY', 'HRESULT', 'RESOURCE'):
+                if t not in ('HKEY', 'HRESULT', 'RESOURCE') and not t.startswith('HANDLE '):
                     const_lines[dflt][dflt].append('    public const %s %s = %s;' % (t, n, v))
                 elif t == 'HRESULT':
                     const_lines[dflt][dflt].append('    public const int %s = %s;' % (n, v))
             if t == 'RESOURCE':
                 const_lines['Windows' if cls in ('Windows', 'DirectX') else cls_ns(cls, ns)][cls].append('    public static char* %s => (char*)%s;' % (n, v))
+                continue
+            if t.startswith('HANDLE '):   # a handle value: a property of the Windows class
+                const_lines['Windows']['Windows'].append('    public static %s %s => (%s)(%s);' % (t[7:], n, t[7:], v))
                 continue
             if t == 'HKEY':
                 const_lines['Windows']['HKEY'].append('    public static HKEY %s => (HKEY)(%s);' % (n, v))
