@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Runtime.InteropServices;
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
@@ -34,8 +35,8 @@ internal sealed unsafe class SafeWcsProfileHandle
 
     /// <summary>
     /// Opens a profile, read only, from its bytes (a memory buffer, which mscms copies, so the
-    /// bytes need stay pinned only for the call). A NULL result throws with the thread's last
-    /// Win32 error.
+    /// bytes need stay pinned only for the call). A NULL result throws a Win32Exception with the
+    /// thread's last Win32 error.
     /// </summary>
     public static SafeWcsProfileHandle Open(ReadOnlySpan<byte> profileBytes)
     {
@@ -53,7 +54,7 @@ internal sealed unsafe class SafeWcsProfileHandle
         if (hProfile == HPROFILE.NULL)
         {
             int error = Marshal.GetLastSystemError();
-            WindowsUtil.ThrowWin32Error(nameof(Windows.OpenColorProfileW), error);
+            throw new Win32Exception(error, $"{nameof(Windows.OpenColorProfileW)} ({error})");
         }
 
         return new SafeWcsProfileHandle(hProfile, true);
