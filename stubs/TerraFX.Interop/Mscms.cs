@@ -1,8 +1,6 @@
 // Stand-in for the TerraFX.Interop.Windows package, written by hand: the colour-management (mscms,
-// icm.h) names that the generator (gen/gen.py) does not emit, and the pointer parameters that it
-// emits as void** where icm.h declares PDWORD or PBOOL (GetCountColorProfileElements,
-// IsColorProfileTagPresent, IsColorProfileValid): overloads with the header's types, which the
-// callers pass. Values from the Windows SDK headers (icm.h, winnt.h, fileapi.h).
+// icm.h) names that the generator (gen/gen.py) does not emit. Values from the Windows SDK headers
+// (icm.h, winnt.h, fileapi.h).
 #pragma warning disable CS1591
 
 using System.Runtime.InteropServices;
@@ -50,16 +48,4 @@ public static unsafe partial class Windows
     /// <summary>GetColorProfileElement, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true, SetLastError = true)]
     public static extern BOOL GetColorProfileElement(HPROFILE hProfile, uint tag, uint dwOffset, uint* pcbElement, void* pElement, BOOL* pbReference);
-
-    /// <summary>GetCountColorProfileElements, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true, SetLastError = true)]
-    public static extern BOOL GetCountColorProfileElements(HPROFILE hProfile, uint* pnElementCount);
-
-    /// <summary>IsColorProfileTagPresent, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true, SetLastError = true)]
-    public static extern BOOL IsColorProfileTagPresent(HPROFILE hProfile, uint tag, BOOL* pbPresent);
-
-    /// <summary>IsColorProfileValid, from mscms (icm.h).</summary>
-    [DllImport("mscms", ExactSpelling = true, SetLastError = true)]
-    public static extern BOOL IsColorProfileValid(HPROFILE hProfile, BOOL* pbValid);
 }
