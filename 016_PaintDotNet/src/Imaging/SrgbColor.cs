@@ -79,13 +79,13 @@ public readonly struct SrgbColor
     /// Converts a 24-bit RGB color to an sRGB color.
     /// </summary>
     /// <param name="color">The color to convert.</param>
-    public static explicit operator SrgbColor(ColorBgr24 color) => new(color);
+    public static implicit operator SrgbColor(ColorBgr24 color) => new(color);
 
     /// <summary>
     /// Converts a 32-bit RGBX color to an sRGB color.
     /// </summary>
     /// <param name="color">The color to convert.</param>
-    public static explicit operator SrgbColor(ColorBgr32 color) => new(color);
+    public static explicit operator SrgbColor(ColorBgr32 color) => new((ColorBgr24)color);
 
     /// <summary>
     /// Converts a 48-bit RGB color to an sRGB color.
@@ -103,7 +103,7 @@ public readonly struct SrgbColor
     /// Converts a 32-bit RGBX color to an sRGB color.
     /// </summary>
     /// <param name="color">The color to convert.</param>
-    public static explicit operator SrgbColor(ColorRgb32 color) => new(color);
+    public static explicit operator SrgbColor(ColorRgb32 color) => new((ColorRgb24)color);
 
     /// <summary>
     /// Converts a 48-bit RGB color to an sRGB color.
@@ -127,7 +127,7 @@ public readonly struct SrgbColor
     /// Converts a half-precision floating-point RGBX color to an sRGB color.
     /// </summary>
     /// <param name="color">The color to convert.</param>
-    public static explicit operator SrgbColor(ColorRgb64Half color) => new(color);
+    public static explicit operator SrgbColor(ColorRgb64Half color) => new((ColorRgb96Float)color);
 
     /// <summary>
     /// Converts a 32-bit floating-point RGB color to an sRGB color.
@@ -139,7 +139,7 @@ public readonly struct SrgbColor
     /// Converts a 32-bit floating-point RGBX color to an sRGB color.
     /// </summary>
     /// <param name="color">The color to convert.</param>
-    public static explicit operator SrgbColor(ColorRgb128Float color) => new(color);
+    public static explicit operator SrgbColor(ColorRgb128Float color) => new((ColorRgb96Float)color);
 
     /// <summary>
     /// Converts a linear color to an sRGB color.
