@@ -1,3 +1,4 @@
+using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Tools.BrushBase;

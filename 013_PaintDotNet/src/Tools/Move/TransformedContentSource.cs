@@ -1,6 +1,7 @@
 namespace PaintDotNet.Tools.Move;
 
 using PaintDotNet.Diagnostics;
+using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using PaintDotNet.Threading;
 

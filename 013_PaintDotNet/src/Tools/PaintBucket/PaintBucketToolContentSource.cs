@@ -1,3 +1,5 @@
+using PaintDotNet.Imaging;
+
 namespace PaintDotNet.Tools.PaintBucket;
 
 using SampleFormat = ColorBgra32;
