@@ -10,5 +10,20 @@ namespace PaintDotNet
         {
             return value ?? defaultValue;
         }
+
+        /// <summary>
+        /// The strings one after another with <paramref name="separator"/> between each two (as
+        /// string.Join); an empty sequence gives an empty string.
+        /// </summary>
+        public static string Join(this IEnumerable<string> values, string separator)
+        {
+            return string.Join(separator, values);
+        }
+
+        /// <inheritdoc cref="Join(IEnumerable{string}, string)"/>
+        public static string Join(this IEnumerable<string> values, char separator)
+        {
+            return string.Join(separator, values);
+        }
     }
 }
