@@ -5,7 +5,7 @@ using System.Threading;
 
 namespace PaintDotNet.ObjectModel
 {
-    internal readonly struct ResourceID
+    public readonly struct ResourceID
         : IEquatable<ResourceID>
     {
         /// <summary>

@@ -660,7 +660,7 @@ namespace PaintDotNet.Direct2D
             return this.outerContext.CreateLinearGradientBrush(linearGradientBrushProperties, brushProperties, gradientStopCollection);
         }
 
-        public PaintDotNet.DirectWrite.ITextRenderingParams TextRenderingParams
+        public ITextRenderingParams TextRenderingParams
         {
             get
             {
