@@ -7,7 +7,7 @@ namespace PaintDotNet.ComponentModel
     /// A reference of its own to an inner object: calls are forwarded to the inner reference, and
     /// the proxy's lifetime holds the inner object alive as the options say.
     /// </summary>
-    internal abstract class ObjectRefProxy
+    public abstract class ObjectRefProxy
         : RefTrackedObject,
           IObjectRefProxy
     {

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 namespace PaintDotNet.ComponentModel
 {
     [Serializable]
-    internal abstract class ObjectRefProxy<TInnerRef> : ObjectRefProxy
+    public abstract class ObjectRefProxy<TInnerRef> : ObjectRefProxy
         where TInnerRef : class, IObjectRef
     {
         /// <summary>
@@ -16,6 +16,11 @@ namespace PaintDotNet.ComponentModel
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => Unsafe.As<TInnerRef>(base.InnerRef);
         }
+
+        /// <summary>
+        /// The inner reference as the generated forwarders of the older proxies name it.
+        /// </summary>
+        protected TInnerRef innerRefT => this.InnerRef;
 
         protected ObjectRefProxy(TInnerRef objectRef, ObjectRefProxyOptions proxyOptions)
             : base(objectRef, proxyOptions)
