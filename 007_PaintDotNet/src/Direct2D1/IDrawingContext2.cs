@@ -11,7 +11,9 @@ using PaintDotNet.Interop;
 
 namespace PaintDotNet.Direct2D1;
 
-// Members as forwarded by DrawingContext2Proxy.cs.
+// Members as forwarded by DrawingContext2Proxy.cs. BitmapProperties1 is BitmapProperties (see
+// OlderName.BitmapProperties1.cs), so the proxy's version-1 CreateBitmap and CreateSharedBitmap
+// forms are the IDeviceBitmap ones below; LayerParameters1 is LayerParameters likewise.
 internal interface IDrawingContext2
     : IDeviceContext2, IDrawingContext1, IDeviceContext1, IDrawingContext, IDeviceContext, IRenderTarget, IFactoryProperty, IObjectRef
 {
@@ -33,9 +35,7 @@ internal interface IDrawingContext2
 
     UnitMode UnitMode { get; set; }
 
-    unsafe IDeviceBitmap1 CreateBitmap(SizeInt32 size, void* pSrcData, int stride, BitmapProperties1 bitmapProperties);
 
-    IDeviceBitmap1 CreateBitmap(IBitmapSource bitmapSource, BitmapProperties1? bitmapProperties = null);
 
     ICommandList CreateCommandList();
 
@@ -43,7 +43,6 @@ internal interface IDrawingContext2
 
     IImageBrush CreateImageBrush(IDeviceImage image, ImageBrushProperties imageBrushProperties, BrushProperties? brushProperties = null);
 
-    IDeviceBitmap1 CreateSharedBitmap(IDxgiSurface surface, BitmapProperties1? bitmapProperties);
 
     void DrawBitmap(IDeviceBitmap bitmap, RectFloat? dstRect = null, float opacity = 1.0f, InterpolationMode interpolationMode = InterpolationMode.Linear, RectFloat? srcRect = null, Matrix4x4Float? perspectiveTransform = null);
 
@@ -63,7 +62,6 @@ internal interface IDrawingContext2
 
     bool IsDxgiFormatSupported(DxgiFormat format);
 
-    void PushLayer(ILayer layer, LayerParameters1 layerParameters);
 
     void SetTarget(IDeviceImage target);
 
