@@ -16,7 +16,7 @@ namespace PaintDotNet.Direct2D.Proxies
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public DrawingStateBlock1Proxy(IDrawingStateBlock1 objectRef, ObjectRefProxyOptions proxyOptions) : base(objectRef, proxyOptions) { }
         
-        public PaintDotNet.Direct2D.DrawingStateDescription1 Description
+        public DrawingStateDescription1 Description
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.Description;
@@ -24,7 +24,7 @@ namespace PaintDotNet.Direct2D.Proxies
             set => innerRefT.Description = value;
         }
 
-        PaintDotNet.Direct2D.DrawingStateDescription global::PaintDotNet.Direct2D.IDrawingStateBlock.Description
+        DrawingStateDescription global::PaintDotNet.Direct2D.IDrawingStateBlock.Description
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => ((IDrawingStateBlock)innerRefT).Description;
@@ -32,7 +32,7 @@ namespace PaintDotNet.Direct2D.Proxies
             set => ((IDrawingStateBlock)innerRefT).Description = value;
         }
 
-        public PaintDotNet.DirectWrite.ITextRenderingParams TextRenderingParams
+        public ITextRenderingParams TextRenderingParams
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.TextRenderingParams;

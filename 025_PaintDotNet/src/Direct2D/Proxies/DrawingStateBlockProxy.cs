@@ -21,7 +21,7 @@ namespace PaintDotNet.Direct2D.Proxies
             set => innerRefT.Description = value;
         }
 
-        public PaintDotNet.DirectWrite.ITextRenderingParams TextRenderingParams
+        public ITextRenderingParams TextRenderingParams
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.TextRenderingParams;

@@ -45,7 +45,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IStrokeStyle CreateStrokeStyle(PaintDotNet.Direct2D.StrokeStyleProperties strokeStyleProperties, System.Collections.Generic.IReadOnlyList<System.Single> dashes, System.Int32 startIndex, System.Int32 length)
+        public PaintDotNet.Direct2D.IStrokeStyle CreateStrokeStyle(StrokeStyleProperties strokeStyleProperties, System.Collections.Generic.IReadOnlyList<System.Single> dashes, System.Int32 startIndex, System.Int32 length)
         {
             return innerRefT.CreateStrokeStyle(strokeStyleProperties, dashes, startIndex, length);
         }

@@ -45,7 +45,7 @@ namespace PaintDotNet.Direct2D.Proxies
             return ((PaintDotNet.Direct2D.IGeometry)innerRefT).ComputeLength(worldTransform, flatteningTolerance);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Rendering.PointAndTangentFloat ComputePointAtLength(float length, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        public PointAndTangentFloat ComputePointAtLength(float length, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
         {
             return ((PaintDotNet.Direct2D.IGeometry)innerRefT).ComputePointAtLength(length, worldTransform, flatteningTolerance);
         }

@@ -34,7 +34,7 @@ namespace PaintDotNet.Direct2D.Proxies
             return innerRefT.ComputeLength(worldTransform, flatteningTolerance);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Rendering.PointAndTangentFloat ComputePointAtLength(float length, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
+        public PointAndTangentFloat ComputePointAtLength(float length, PaintDotNet.Rendering.Matrix3x2Float? worldTransform, float? flatteningTolerance)
         {
             return innerRefT.ComputePointAtLength(length, worldTransform, flatteningTolerance);
         }
