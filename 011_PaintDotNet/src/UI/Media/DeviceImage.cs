@@ -9,7 +9,7 @@ namespace PaintDotNet.UI.Media
     /// Base for images that become cached Direct2D device images; the resource ID and version come
     /// from DependencyResource.
     /// </summary>
-    internal abstract class DeviceImage
+    public abstract class DeviceImage
         : DependencyResource,
         IResourceProvider<IDeviceImage>
     {
