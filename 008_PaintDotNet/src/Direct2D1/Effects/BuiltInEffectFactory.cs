@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1.Effects
 {
     internal static class BuiltInEffectFactory
     {
-        private static volatile BuiltInEffectCatalog? defaultCatalog;
+        private static volatile BuiltInEffectCatalog defaultCatalog;
         private static IBuiltInEffectFactory? alternateEffectFactory;
 
         public static BuiltInEffectCatalog DefaultCatalog
@@ -18,6 +18,8 @@ namespace PaintDotNet.Direct2D1.Effects
             get => defaultCatalog!;
             set => defaultCatalog = value;
         }
+
+        public static IBuiltInEffectFactory? AlternateEffectFactory => Volatile.Read(ref alternateEffectFactory);
 
         public static void InstallAlternateEffectFactory(IBuiltInEffectFactory factory)
         {
