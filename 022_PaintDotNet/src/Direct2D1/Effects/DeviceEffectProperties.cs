@@ -103,6 +103,20 @@ public abstract class DeviceEffectProperties
         return CreatePropertyAccessor(index, ValueAsBlobPropertyConverter<T>.Instance, valueSpec);
     }
 
+    /// <summary>
+    /// A list of unmanaged values, stored as a blob of their bytes.
+    /// </summary>
+    protected internal EffectPropertyAccessor<IReadOnlyList<T>> CreateReadOnlyListAsBlobPropertyAccessor<T>(int index, EffectPropertyValueSpec? valueSpec = null)
+        where T : unmanaged
+    {
+        return CreatePropertyAccessor(index, ReadOnlyListAsBlobPropertyConverter<T>.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<IDeviceColorContext?> CreateColorContextPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor<IDeviceColorContext?>(index, ColorContextPropertyConverter.Instance!, valueSpec);
+    }
+
     protected internal EffectPropertyAccessor<T> CreateObjectRefPropertyAccessor<T>(int index, EffectPropertyValueSpec? valueSpec = null)
         where T : class, PaintDotNet.ComponentModel.IObjectRef
     {

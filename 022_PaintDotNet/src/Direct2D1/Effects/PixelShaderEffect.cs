@@ -1,0 +1,76 @@
+using ComputeSharp.D2D1.Interop;
+
+namespace PaintDotNet.Direct2D1.Effects;
+
+/// <summary>
+/// An effect that runs one pixel shader: its inputs are the shader's inputs, and its Constants
+/// property holds the shader struct, whose fields are the shader's constants. The effect is
+/// registered once for each shader type (the class ID is that of the closed Props type).
+/// </summary>
+internal sealed class PixelShaderEffect<TShader>
+    : CustomEffect<PixelShaderEffect<TShader>.Props>
+    where TShader : unmanaged, IPixelShader<TShader>
+{
+    public PixelShaderEffect(IDeviceEffectFactory factory)
+        : base(factory)
+    {
+    }
+
+    public PixelShaderEffect(IDeviceEffectFactory factory, in TShader constants)
+        : this(factory)
+    {
+        this.Properties.Constants.SetValue(in constants);
+    }
+
+    public sealed class Props
+        : CustomEffectProperties
+    {
+        protected internal override string GetDisplayName() => typeof(TShader).Name;
+        protected internal override string GetCategory() => EffectCategories.Hlsl;
+        protected internal override string GetAuthor() => "Paint.NET";
+        protected internal override string GetDescription() => $"Runs the pixel shader {typeof(TShader).FullName}.";
+
+        /// <summary>
+        /// The number of inputs is the shader's.
+        /// </summary>
+        protected override int? GetMinInputs() => D2D1PixelShader.GetInputCount<TShader>();
+        protected override int? GetMaxInputs() => D2D1PixelShader.GetInputCount<TShader>();
+
+        public EffectPropertyAccessor<TShader> Constants => CreateValueAsBlobPropertyAccessor<TShader>(0);
+
+        protected override CustomEffectImpl CreateImpl()
+        {
+            return new Impl();
+        }
+    }
+
+    private sealed class Impl
+        : CustomEffectImpl<Props>
+    {
+        private PixelShaderTransform<TShader>? transform;
+
+        public Impl()
+        {
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            DisposableUtil.Free(ref this.transform, disposing);
+            base.Dispose(disposing);
+        }
+
+        protected override void OnInitialize()
+        {
+            this.Properties.Constants.SetValue(default(TShader));
+            this.transform = new PixelShaderTransform<TShader>(this.EffectContext);
+            this.TransformGraph.SetSingleTransformNode(this.transform);
+            base.OnInitialize();
+        }
+
+        protected override void OnPrepareForRender(ChangeType changeType)
+        {
+            this.transform!.SetConstants(this.Properties.Constants.GetValue());
+            base.OnPrepareForRender(changeType);
+        }
+    }
+}
