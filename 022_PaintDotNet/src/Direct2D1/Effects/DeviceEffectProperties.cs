@@ -1,3 +1,5 @@
+using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -92,6 +94,54 @@ public abstract class DeviceEffectProperties
     protected internal EffectPropertyAccessor<bool> CreateBooleanPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
     {
         return CreatePropertyAccessor(index, BooleanPropertyConverter.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<int> CreateInt32PropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, Int32PropertyConverter.Instance, valueSpec);
+    }
+
+    /// <summary>
+    /// An int stored as the effect's unsigned 32-bit property.
+    /// </summary>
+    protected internal EffectPropertyAccessor<int> CreateInt32AsUInt32PropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, Int32AsUInt32PropertyConverter.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<uint> CreateUInt32PropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, UInt32PropertyConverter.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<Vector2Float> CreateVector2FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, Vector2FloatPropertyConverter.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<Vector4Float> CreateVector4FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, Vector4FloatPropertyConverter.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<Matrix4x4Float> CreateMatrix4x4FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, Matrix4x4FloatPropertyConverter.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<Point2Float> CreatePoint2FloatAsVector2FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, Point2FloatAsVector2FloatPropertyConverter.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<ColorRgb96Float> CreateColorRgb96FloatAsVector3FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, ColorRgb96FloatAsVector3FloatPropertyConverter.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<ColorRgba128Float> CreateColorRgba128FloatAsVector4FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, ColorRgba128FloatAsVector4FloatPropertyConverter.Instance, valueSpec);
     }
 
     /// <summary>
