@@ -250,10 +250,10 @@ public struct GradientMeshPatch
             Unsafe.BitCast<ColorRgba128Float, DXGI_RGBA>(color1),
             Unsafe.BitCast<ColorRgba128Float, DXGI_RGBA>(color2),
             Unsafe.BitCast<ColorRgba128Float, DXGI_RGBA>(color3),
-            topEdgeMode,
-            leftEdgeMode,
-            bottomEdgeMode,
-            rightEdgeMode);
+            (D2D1_PATCH_EDGE_MODE)topEdgeMode,
+            (D2D1_PATCH_EDGE_MODE)leftEdgeMode,
+            (D2D1_PATCH_EDGE_MODE)bottomEdgeMode,
+            (D2D1_PATCH_EDGE_MODE)rightEdgeMode);
 
         // This is a reinterpretation of the native struct, not a field-by-field copy. It is
         // correct only while this struct's layout matches D2D1_GRADIENT_MESH_PATCH exactly.

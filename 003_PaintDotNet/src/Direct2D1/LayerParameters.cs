@@ -107,7 +107,7 @@ public struct LayerParameters
         return this.contentBounds.Equals(other.contentBounds)
             && ObjectRefExtensions.InnermostRefEquals(this.geometricMask, other.geometricMask)
             && maskAntialiasMode == other.maskAntialiasMode
-            && this.maskTransform.Equals(ref other.maskTransform)
+            && this.maskTransform.Equals(in other.maskTransform)
             && this.opacity.Equals(other.opacity)
             && ObjectRefExtensions.InnermostRefEquals(this.opacityBrush, other.opacityBrush)
             && this.layerOptions == other.layerOptions

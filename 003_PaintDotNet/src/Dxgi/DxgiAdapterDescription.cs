@@ -4,7 +4,7 @@ namespace PaintDotNet.Dxgi
     /// Immutable snapshot of an adapter description. Values are stored exactly as passed, with no
     /// validation.
     /// </summary>
-    internal sealed class DxgiAdapterDescription
+    public sealed class DxgiAdapterDescription
     {
         private readonly string description;
         private readonly uint vendorID;

@@ -8,7 +8,7 @@ namespace PaintDotNet.Dxgi;
 
 [NativeInterface<IDXGIAdapter>]
 [PreferDerivedInterface<IDxgiAdapter1>]
-internal partial interface IDxgiAdapter
+public partial interface IDxgiAdapter
     : IDxgiObject
 {
     new DxgiAdapterDescription Description { get; }

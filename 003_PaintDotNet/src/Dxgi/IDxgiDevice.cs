@@ -7,7 +7,7 @@ namespace PaintDotNet.Dxgi;
 
 [NativeInterface<IDXGIDevice>]
 [PreferDerivedInterface<IDxgiDevice1>]
-internal partial interface IDxgiDevice
+public partial interface IDxgiDevice
     : IDxgiObject
 {
     IDxgiAdapter Adapter { get; }

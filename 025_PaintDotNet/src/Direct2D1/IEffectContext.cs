@@ -14,7 +14,7 @@ namespace PaintDotNet.Direct2D1
         /// <summary>
         /// Returns the highest level from the given list that the device supports.
         /// </summary>
-        Direct3D.FeatureLevel GetMaximumSupportedFeatureLevel(IReadOnlyList<Direct3D.FeatureLevel> featureLevels);
+        Direct3D.D3DFeatureLevel GetMaximumSupportedFeatureLevel(IReadOnlyList<Direct3D.D3DFeatureLevel> featureLevels);
         ITransformNode CreateTransformNodeFromEffect(IEffect effect);
         IBlendTransform CreateBlendTransform(int inputCount, BlendDescription blendDescription);
         IBorderTransform CreateBorderTransform(ExtendMode extendModeX, ExtendMode extendModeY);

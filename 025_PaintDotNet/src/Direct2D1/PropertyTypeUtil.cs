@@ -1,5 +1,6 @@
 using PaintDotNet.Rendering;
 using System;
+using IColorContext = PaintDotNet.Direct2D1.IDeviceColorContext;
 
 namespace PaintDotNet.Direct2D1
 {
