@@ -1334,17 +1334,35 @@ public unsafe partial struct PROFILEHEADER
     public uint phClass;
     public uint phDataColorSpace;
     public uint phConnectionSpace;
-    public fixed uint phDateTime[3];
+    public _phDateTime_e__FixedBuffer phDateTime;
     public uint phSignature;
     public uint phPlatform;
     public uint phProfileFlags;
     public uint phManufacturer;
     public uint phModel;
-    public fixed uint phAttributes[2];
+    public _phAttributes_e__FixedBuffer phAttributes;
     public uint phRenderingIntent;
     public CIEXYZ phIlluminant;
     public uint phCreator;
-    public fixed byte phReserved[44];
+    public _phReserved_e__FixedBuffer phReserved;
+
+    [InlineArray(3)]
+    public partial struct _phDateTime_e__FixedBuffer
+    {
+        public uint e0;
+    }
+
+    [InlineArray(2)]
+    public partial struct _phAttributes_e__FixedBuffer
+    {
+        public uint e0;
+    }
+
+    [InlineArray(44)]
+    public partial struct _phReserved_e__FixedBuffer
+    {
+        public byte e0;
+    }
 }
 
 /// <summary>The <c>CIEXYZ</c> struct (wingdi.h).</summary>

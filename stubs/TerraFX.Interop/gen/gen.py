@@ -375,6 +375,9 @@ def emit_enum(name):
 
 # ---------------------------------------------------------------- structs
 PRIM_CS = {'byte', 'sbyte', 'char', 'short', 'ushort', 'int', 'uint', 'long', 'ulong', 'float', 'double', 'nint', 'nuint'}
+# Structs whose arrays of primitives the files index outside unsafe code: those arrays become
+# inline arrays (as arrays of structs always are) instead of fixed buffers.
+INLINE_ARRAY_STRUCTS = {'PROFILEHEADER'}
 
 def split_members(body):
     """-> list of member strings at depth 0, keeping nested { } blocks with their declarator."""
@@ -461,7 +464,7 @@ class StructEmitter:
                 bf[:] = []
                 if arrays:
                     n = array_len(arrays)
-                    if t in PRIM_CS:
+                    if t in PRIM_CS and name not in INLINE_ARRAY_STRUCTS:
                         fields.append(('fixed ' + t, '%s[%d]' % (nm, n)))
                     else:
                         bt = '_%s_e__FixedBuffer' % nm
