@@ -1,6 +1,8 @@
+using PaintDotNet.ComponentModel;
 using PaintDotNet.Interop;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Direct2D1;
 
@@ -16,12 +18,22 @@ public interface IFactoryProperty
 
     /// <summary>
     /// Hands back the native factory with an added reference, which the caller releases, and tells
-    /// whether it could be had. By default it asks <see cref="Factory"/> for its native
-    /// <c>ID2D1Factory7</c>; an object that holds the native factory itself answers directly.
+    /// whether it could be had. By default it queries the COM object behind <see cref="Factory"/>
+    /// for its native <c>ID2D1Factory7</c> (E_NOINTERFACE when the factory wraps none); an object
+    /// that holds the native factory itself answers directly.
     /// </summary>
     unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
-        return ComObject.GetIUnknown(this.Factory, ppFactory7);
+        if (ppFactory7 is null)
+        {
+            return E.E_POINTER;
+        }
+
+        *ppFactory7 = null;
+        using RefHandle<IComObjectRef> comObject = this.Factory.TryCastOrCreateRefUnsafe<IComObjectRef>();
+        return comObject.HasRef
+            ? comObject.Ref.QueryInterface(__uuidof<ID2D1Factory7>(), (void**)ppFactory7)
+            : E.E_NOINTERFACE;
     }
 }
 
