@@ -82,4 +82,51 @@ public class ProgramStartTests
         Assert.Equal(new SizeInt32(128, 36), display.ConvertDipsToPixelsInt(new SizeDouble(85, 24)));
         Assert.Equal(2, display.ConvertDipsToPixelsInt(1));
     }
+
+    // The window system's context as the UI thread's pump: it keeps what is posted to it until
+    // the test runs it.
+    private sealed class PumpContext : SynchronizationContext
+    {
+        public List<(SendOrPostCallback Callback, object? State)> Posted { get; } = [];
+
+        public override void Post(SendOrPostCallback d, object? state) => Posted.Add((d, state));
+    }
+
+    [Fact]
+    public void TheSynchronizationContextGoesOverTheWindowSystemsAndRunsPostedWorkByPriority()
+    {
+        List<string> ran = [];
+        Exception? failure = null;
+        Thread uiThread = new(() =>
+        {
+            try
+            {
+                PumpContext pump = new();
+                SynchronizationContext.SetSynchronizationContext(pump);
+                PaintDotNet.Threading.PdnSynchronizationContext context = Program.InstallSynchronizationContext();
+
+                Assert.Same(context, SynchronizationContext.Current);
+                Assert.True(context.CheckAccess());
+                context.Post(_ => ran.Add("low"), null, PaintDotNet.Threading.SendOrPostPriority.Low);
+                context.Post(_ => ran.Add("normal"), null);
+                context.Post(_ => ran.Add("high"), null, PaintDotNet.Threading.SendOrPostPriority.High);
+
+                // One drain is posted to the pump for the three callbacks.
+                (SendOrPostCallback drain, object? state) = Assert.Single(pump.Posted);
+                drain(state);
+                context.Uninstall();
+                Assert.Same(pump, SynchronizationContext.Current);
+            }
+            catch (Exception ex)
+            {
+                failure = ex;
+            }
+        });
+
+        uiThread.Start();
+        uiThread.Join();
+
+        Assert.Null(failure);
+        Assert.Equal(["high", "normal", "low"], ran);
+    }
 }

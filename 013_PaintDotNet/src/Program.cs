@@ -1,4 +1,5 @@
 using PaintDotNet.Resources;
+using PaintDotNet.Threading;
 using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
@@ -86,6 +87,16 @@ internal sealed partial class Program
     }
 
     /// <summary>
+    /// Puts the program's synchronization context over the calling thread's current one (the
+    /// window system's on the UI thread), which becomes its pump; the thread is the UI thread
+    /// from then on.
+    /// </summary>
+    internal static PdnSynchronizationContext InstallSynchronizationContext()
+    {
+        return PdnSynchronizationContext.Install();
+    }
+
+    /// <summary>
     /// Reads the settings (Program.Settings.cs).
     /// </summary>
     static partial void InitializeSettings();
@@ -100,6 +111,12 @@ internal sealed partial class Program
         Application.SetCompatibleTextRenderingDefault(false);
         Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
         Application.ThreadException += OnApplicationThreadException;
+
+        // The window system's context runs posted work on this thread; the program's own goes
+        // over it before the first window, so that work posted to the UI thread runs by priority
+        // and waits while a non-alertable wait region is open.
+        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+        InstallSynchronizationContext();
 
         using (MainForm mainForm = new(GetFilesToOpen()))
         {

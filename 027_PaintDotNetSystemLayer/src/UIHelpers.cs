@@ -26,6 +26,7 @@ using static TerraFX.Interop.Windows.Windows;
 
 using POINT = TerraFX.Interop.Windows.POINT;
 using RECT = TerraFX.Interop.Windows.RECT;
+using DpiAwarenessContext = PaintDotNet.HighDpi.DpiAwarenessContext;
 
 namespace PaintDotNet.SystemLayer
 {

@@ -2,7 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.DirectWrite;
 using PaintDotNet.Dxgi;
-using PaintDotNet.Graphics.Text;
+// using PaintDotNet.Graphics.Text; (no such namespace: it would hide System.Drawing.Graphics in the PaintDotNet namespaces)
 using PaintDotNet.Imaging;
 using PaintDotNet.Interop;
 using PaintDotNet.Rendering;

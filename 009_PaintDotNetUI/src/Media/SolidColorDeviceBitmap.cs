@@ -1,7 +1,7 @@
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Direct2D1;
-using PaintDotNet.Graphics;
+// using PaintDotNet.Graphics; (no such namespace: it would hide System.Drawing.Graphics in the PaintDotNet namespaces)
 using PaintDotNet.Imaging;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;

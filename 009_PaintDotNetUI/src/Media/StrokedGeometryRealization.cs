@@ -1,6 +1,6 @@
 using PaintDotNet.Rendering;
 using PaintDotNet.Direct2D1;
-using PaintDotNet.Graphics;
+// using PaintDotNet.Graphics; (no such namespace: it would hide System.Drawing.Graphics in the PaintDotNet namespaces)
 using PaintDotNet.ObjectModel;
 using System;
 using System.Windows;

@@ -8,6 +8,7 @@ using PaintDotNet.Drawing;
 using PaintDotNet.Gdi;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.VisualStyling;
+using IDeviceContext = System.Drawing.IDeviceContext;
 
 #nullable enable
 

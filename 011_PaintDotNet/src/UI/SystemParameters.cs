@@ -42,5 +42,23 @@ namespace PaintDotNet.UI
         public static double MinimumHorizontalDragDistance => System.Windows.Forms.SystemInformation.DragSize.Width;
 
         public static double MinimumVerticalDragDistance => System.Windows.Forms.SystemInformation.DragSize.Height;
+
+        /// <summary>
+        /// Whether the system animates controls inside windows (the "animate controls and elements
+        /// inside windows" setting); true when the setting cannot be read.
+        /// </summary>
+        public static unsafe bool ClientAreaAnimation
+        {
+            get
+            {
+                TerraFX.Interop.Windows.BOOL enabled = false;
+                bool read = TerraFX.Interop.Windows.Windows.SystemParametersInfoW(
+                    TerraFX.Interop.Windows.Windows.SPI_GETCLIENTAREAANIMATION,
+                    0,
+                    &enabled,
+                    0);
+                return !read || enabled;
+            }
+        }
     }
 }

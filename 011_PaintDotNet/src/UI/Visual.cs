@@ -9,6 +9,7 @@ using System.Windows;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Direct2D;
 using PropertyPath = PaintDotNet.ObjectModel.PropertyPath;
+using Transform = PaintDotNet.UI.Media.Transform;
 
 namespace PaintDotNet.UI
 {

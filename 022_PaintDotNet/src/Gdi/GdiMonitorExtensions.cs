@@ -16,7 +16,7 @@ namespace PaintDotNet.Gdi
             uint dpiX = 0;
             uint dpiY = 0;
 
-            var hr = (HRESULT)Windows.GetDpiForMonitor((HMONITOR)monitor, dpiType, &dpiX, &dpiY);
+            var hr = (HRESULT)Windows.GetDpiForMonitor((HMONITOR)monitor, (MONITOR_DPI_TYPE)dpiType, &dpiX, &dpiY);
             hr.Assert();
 
             if (!hr.SUCCEEDED)

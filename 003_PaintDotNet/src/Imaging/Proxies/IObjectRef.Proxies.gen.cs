@@ -7,7 +7,7 @@ using PaintDotNet.Direct3D11.Effects;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Effects;
 using PaintDotNet.Effects.Jpeg;
-using PaintDotNet.Graphics.Text;
+// using PaintDotNet.Graphics.Text; (no such namespace: it would hide System.Drawing.Graphics in the PaintDotNet namespaces)
 using PaintDotNet.Imaging;
 using PaintDotNet.Imaging.Proxies;
 using PaintDotNet.Rendering;
