@@ -9,6 +9,21 @@ namespace PaintDotNet.SystemLayer
     public static class UIUtil
     {
         /// <summary>
+        /// Whether keyboard, mouse, pointer or raw input waits in the calling thread's message
+        /// queue, so that work that can wait should let the input go first.
+        /// </summary>
+        public static bool IsInputPending
+        {
+            get
+            {
+                // The high word tells what is in the queue now; the low word, what came since the
+                // last look.
+                uint status = TerraFX.Interop.Windows.Windows.GetQueueStatus((uint)TerraFX.Interop.Windows.Windows.QS_INPUT);
+                return (status >> 16) != 0;
+            }
+        }
+
+        /// <summary>
         /// A modal UI frame: while it is open, the top-level window of its owner is disabled and a
         /// nested message loop runs; the cursor over the thread's windows is the frame's (a stack
         /// of normal and wait cursors over its default). <see cref="Close"/> ends it.

@@ -8,7 +8,7 @@ using TerraFX.Interop.Windows;
 namespace PaintDotNet.SystemLayer
 {
     using Windows = TerraFX.Interop.Windows.Windows;
-    internal sealed class WaitableTimer
+    internal sealed partial class WaitableTimer
         : WaitHandle
     {
         private readonly bool manualReset;

@@ -5,7 +5,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Composition
 {
-    internal static class CompositorClock
+    internal static partial class CompositorClock
     {
         public static bool IsAvailable => OSInfo.IsWin11OrLater;
 

@@ -3,6 +3,7 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Collections;
 using PaintDotNet.Interop;
 using PaintDotNet.Runtime;
+using PaintDotNet.SystemLayer;
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

@@ -5238,6 +5238,8 @@ public static unsafe partial class Windows
 
     public const int QS_ALLINPUT = 7423;
 
+    public const int QS_INPUT = 7175;
+
     public const int MWMO_INPUTAVAILABLE = 4;
 
     public const int MWMO_ALERTABLE = 2;
@@ -5610,6 +5612,10 @@ public static unsafe partial class Windows
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern BOOL GetProductInfo(uint dwOSMajorVersion, uint dwOSMinorVersion, uint dwSpMajorVersion, uint dwSpMinorVersion, uint* pdwReturnedProductType);
 
+    /// <summary>GetQueueStatus, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern uint GetQueueStatus(uint flags);
+
     /// <summary>GetSystemInfo, from kernel32 (sysinfoapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern void GetSystemInfo(SYSTEM_INFO* lpSystemInfo);
@@ -5949,6 +5955,10 @@ public static unsafe partial class Windows
     /// <summary>SetViewportOrgEx, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
     public static extern BOOL SetViewportOrgEx(HDC hdc, int x, int y, POINT* lppt);
+
+    /// <summary>SetWaitableTimer, from kernel32 (synchapi.h).</summary>
+    [DllImport("kernel32", ExactSpelling = true)]
+    public static extern BOOL SetWaitableTimer(HANDLE hTimer, LARGE_INTEGER* lpDueTime, int lPeriod, nint pfnCompletionRoutine, void* lpArgToCompletionRoutine, BOOL fResume);
 
     /// <summary>SetWindowExtEx, from gdi32 (wingdi.h).</summary>
     [DllImport("gdi32", ExactSpelling = true)]
