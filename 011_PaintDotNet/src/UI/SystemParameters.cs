@@ -1,6 +1,8 @@
 using PaintDotNet.Rendering;
 using System;
 using System.Linq;
+using System.Threading;
+using Microsoft.Win32;
 using WinFormsRectangle = System.Drawing.Rectangle;
 
 namespace PaintDotNet.UI
@@ -58,6 +60,53 @@ namespace PaintDotNet.UI
                     &enabled,
                     0);
                 return !read || enabled;
+            }
+        }
+
+        private static int isWatchingCursorScale;
+        private static int lastCursorScale;
+        private static EventHandler? cursorScaleChanged;
+
+        /// <summary>
+        /// The size of the mouse pointer as a multiple of the standard size (the accessibility
+        /// setting, 1 to 15); 1 when it is not set.
+        /// </summary>
+        public static int CursorScale
+        {
+            get
+            {
+                using RegistryKey? key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Accessibility");
+                return key?.GetValue("CursorSize") is int size && size >= 1 ? size : 1;
+            }
+        }
+
+        /// <summary>
+        /// Raised, on the thread that watches the system's settings, when the user changes the
+        /// size of the mouse pointer.
+        /// </summary>
+        public static event EventHandler? CursorScaleChanged
+        {
+            add
+            {
+                if (Interlocked.Exchange(ref isWatchingCursorScale, 1) == 0)
+                {
+                    Volatile.Write(ref lastCursorScale, CursorScale);
+                    SystemEvents.UserPreferenceChanged += OnUserPreferenceChanged;
+                }
+
+                cursorScaleChanged += value;
+            }
+
+            remove => cursorScaleChanged -= value;
+        }
+
+        private static void OnUserPreferenceChanged(object sender, UserPreferenceChangedEventArgs e)
+        {
+            // The pointer size comes with a general settings change; only a new size is told.
+            int cursorScale = CursorScale;
+            if (Interlocked.Exchange(ref lastCursorScale, cursorScale) != cursorScale)
+            {
+                cursorScaleChanged?.Invoke(null, EventArgs.Empty);
             }
         }
     }
