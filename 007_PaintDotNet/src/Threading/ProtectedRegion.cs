@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 
@@ -15,7 +16,6 @@ namespace PaintDotNet.Threading
     {
         private readonly string name;
         private readonly ProtectedRegionOptions options;
-        private readonly ThreadLocal<int>? threadDepth;
         private readonly AsyncLocal<int>? flowDepth;
         private int threadsInside;
         private int firstThreadID;
@@ -29,10 +29,6 @@ namespace PaintDotNet.Threading
             {
                 this.flowDepth = new AsyncLocal<int>();
             }
-            else
-            {
-                this.threadDepth = new ThreadLocal<int>();
-            }
         }
 
         public string Name => this.name;
@@ -44,18 +40,38 @@ namespace PaintDotNet.Threading
         /// </summary>
         public bool IsThreadEntered => this.Depth > 0;
 
+        /// <summary>
+        /// The regions the calling thread is inside, with how deep; a region leaves the map when
+        /// the thread leaves it, so a region costs nothing on the threads that are not inside.
+        /// </summary>
+        [ThreadStatic]
+        private static Dictionary<ProtectedRegion, int>? threadDepths;
+
         private int Depth
         {
-            get => this.flowDepth is not null ? this.flowDepth.Value : this.threadDepth!.Value;
+            get
+            {
+                if (this.flowDepth is not null)
+                {
+                    return this.flowDepth.Value;
+                }
+
+                return threadDepths is not null && threadDepths.TryGetValue(this, out int depth) ? depth : 0;
+            }
+
             set
             {
                 if (this.flowDepth is not null)
                 {
                     this.flowDepth.Value = value;
                 }
+                else if (value > 0)
+                {
+                    (threadDepths ??= new Dictionary<ProtectedRegion, int>())[this] = value;
+                }
                 else
                 {
-                    this.threadDepth!.Value = value;
+                    threadDepths?.Remove(this);
                 }
             }
         }
