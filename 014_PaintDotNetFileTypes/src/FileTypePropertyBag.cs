@@ -1,4 +1,5 @@
 using PaintDotNet.Collections;
+using PaintDotNet.Diagnostics;
 using System;
 using System.Collections;
 using System.Collections.Generic;

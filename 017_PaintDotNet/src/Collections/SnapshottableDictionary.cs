@@ -13,7 +13,7 @@ namespace PaintDotNet.Collections
     /// backing data store being accidentally modified.
     /// </summary>
     internal sealed class SnapshottableDictionary<TKey, TValue>
-        : IDictionary<TKey, TValue>, IDictionaryView<TKey, TValue>,
+        : IDictionary<TKey, TValue>, IReadOnlyDictionary<TKey, TValue>, IDictionaryView<TKey, TValue>,
           IEnumerableToArray<KeyValuePair<TKey, TValue>>, IToImmutableDictionary<TKey, TValue>
     {
         /// <summary>
