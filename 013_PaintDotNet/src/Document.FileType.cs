@@ -65,4 +65,62 @@ partial class Document
         return layer;
     }
 
+    /// <summary>
+    /// A document made from a file-type document that a codec read: its layers (pixels copied, so
+    /// the result stands on its own), their name, visibility, opacity, blend mode and user
+    /// metadata, the resolution and the colour context. The result is not dirty.
+    /// </summary>
+    internal static Document FromFileTypeDocument(IReadOnlyFileTypeDocument<ColorBgra32> source)
+    {
+        ArgumentNullException.ThrowIfNull(source);
+        Document document = new(source.Size);
+
+        try
+        {
+            document.Resolution = source.Resolution;
+
+            using (IColorContext colorContext = source.GetColorContext())
+            {
+                document.SetColorContext(colorContext);
+            }
+
+            // The list is a list of both generic and non-generic layers, so it is read through the
+            // generic view.
+            IReadOnlyList<IReadOnlyFileTypeLayer<ColorBgra32>> ftLayers = source.Layers;
+            for (int i = 0; i < ftLayers.Count; ++i)
+            {
+                IReadOnlyFileTypeLayer<ColorBgra32> ftLayer = ftLayers[i];
+                BitmapLayer layer = new(source.Size);
+
+                try
+                {
+                    using (IFileTypeBitmapSource<ColorBgra32> bitmap = ftLayer.GetBitmap())
+                    using (IFileTypeBitmapLock<ColorBgra32> bitmapLock = bitmap.Lock())
+                    {
+                        bitmapLock.AsRegionPtr().CopyTo(layer.Surface.AsRegionPtr().Cast<ColorBgra32>());
+                    }
+
+                    layer.Name = ftLayer.Name;
+                    layer.Visible = ftLayer.Visible;
+                    layer.Opacity = (byte)Math.Clamp(Math.Round(ftLayer.Opacity * 255.0f), 0, 255);
+                    layer.BlendMode = ftLayer.BlendMode;
+                    layer.Metadata.ReplaceWithDataFrom(ftLayer.Metadata.Custom.ToArray());
+                    document.Layers.Add(layer);
+                }
+                catch
+                {
+                    layer.Dispose();
+                    throw;
+                }
+            }
+
+            document.Dirty = false;
+            return document;
+        }
+        catch
+        {
+            document.Dispose();
+            throw;
+        }
+    }
 }

@@ -20,6 +20,7 @@ internal sealed partial class MainForm
         this.filesToOpen = filesToOpen;
         this.AppWorkspace = new AppWorkspace { Dock = DockStyle.Fill };
         this.menuStrip = new MenuStrip();
+        SetUpFileTypes();
 
         SuspendLayout();
         this.AutoScaleMode = AutoScaleMode.Dpi;
@@ -46,4 +47,10 @@ internal sealed partial class MainForm
     /// Fills the menu bar (MainForm.Menus.cs).
     /// </summary>
     partial void AddMenus(ToolStripItemCollection items);
+
+    /// <summary>
+    /// Sets the workspace's LoadHandler and SaveHandler to the file types
+    /// (MainForm.Documents.FileTypes.cs).
+    /// </summary>
+    partial void SetUpFileTypes();
 }
