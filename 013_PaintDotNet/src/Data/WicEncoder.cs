@@ -2,6 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
+using PaintDotNet.FileTypes;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -1,4 +1,5 @@
 using PaintDotNet.Diagnostics;
+using PaintDotNet.FileTypes;
 using System;
 
 namespace PaintDotNet.Data

@@ -4,6 +4,7 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
 using PaintDotNet.PropertySystem;
 using PaintDotNet.Rendering;
+using PaintDotNet.FileTypes;
 using System;
 using System.Buffers;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using PaintDotNet.Runtime;
+using PaintDotNet.FileTypes;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

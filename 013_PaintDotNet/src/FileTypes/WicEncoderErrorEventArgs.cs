@@ -1,4 +1,5 @@
 using PaintDotNet.Diagnostics;
+using PaintDotNet.Imaging;
 using System;
 
 namespace PaintDotNet.FileTypes;

@@ -8,6 +8,7 @@ using System.Collections.Immutable;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using PaintDotNet.ComponentModel;
+using PaintDotNet.FileTypes;
 
 namespace PaintDotNet.Imaging
 {
