@@ -1,4 +1,5 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.FileTypes;
 using PaintDotNet.Imaging;
 using Xunit;
 
@@ -7,7 +8,8 @@ namespace Editor.Tests;
 // No codec written in C# is in the build yet (the file types of parts 013 and 014 wait on the
 // colour-profile and collection types), so there is no save-then-load round trip to run here; these
 // are rules that documents rest on: the layer list's ownership of its layers and the order of the
-// keys of the EXIF metadata section.
+// keys of the EXIF metadata section, and the text form in which the property bags keep a file type's
+// enum options.
 public class FileTypeTests
 {
     private sealed class Item : RefTrackedObject
@@ -61,5 +63,21 @@ public class FileTypeTests
         IComparable untyped = imageWidth;
         Assert.True(untyped.CompareTo(null) > 0);
         Assert.Throws<ArgumentException>(() => untyped.CompareTo("Image/0x0100"));
+    }
+
+    [Fact]
+    public void EnumOptionsReadBackFromTheirText()
+    {
+        // A property bag keeps an option as its ToString() text and reads it back through TryParse.
+        var stored = new ParsableEnum<FileShare>(FileShare.ReadWrite).ToString();
+        Assert.True(ParsableEnum<FileShare>.TryParse(stored, null, out var read));
+        Assert.Equal(FileShare.ReadWrite, read.Value);
+
+        // Names in another case and numbers are read too; text that names no value is refused.
+        Assert.Equal(FileShare.Delete, ParsableEnum<FileShare>.Parse("delete", null).Value);
+        Assert.Equal(FileShare.Write, ParsableEnum<FileShare>.Parse("2", null).Value);
+        Assert.False(ParsableEnum<FileShare>.TryParse("Sideways", null, out _));
+        Assert.False(ParsableEnum<FileShare>.TryParse(null, null, out _));
+        Assert.Throws<FormatException>(() => ParsableEnum<FileShare>.Parse("", null));
     }
 }
