@@ -77,10 +77,21 @@ namespace PaintDotNet.Diagnostics
             Begin().IsPositive(value, paramName).Check();
         }
 
-        public static void IsNotNegative<T>(T value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
+        public static T IsNotNegative<T>(T value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
             where T : INumber<T>
         {
             Begin().IsNotNegative(value, paramName).Check();
+            return value;
+        }
+
+        /// <summary>
+        /// Throws ArgumentOutOfRangeException unless value is at most max; returns value.
+        /// </summary>
+        public static T IsLessThanOrEqualTo<T>(T value, T max, [CallerArgumentExpression(nameof(value))] string? paramName = null)
+            where T : INumber<T>
+        {
+            Begin().IsLessThanOrEqualTo(value, max, paramName).Check();
+            return value;
         }
 
         public static void IsNotZero<T>(T value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
@@ -215,6 +226,14 @@ namespace PaintDotNet.Diagnostics
             return value >= T.Zero
                 ? this
                 : AddException(new ArgumentOutOfRangeException(paramName, value, "must not be negative"));
+        }
+
+        public Validation IsLessThanOrEqualTo<T>(T value, T max, [CallerArgumentExpression(nameof(value))] string? paramName = null)
+            where T : INumber<T>
+        {
+            return value <= max
+                ? this
+                : AddException(new ArgumentOutOfRangeException(paramName, value, $"must not be greater than {max}"));
         }
 
         public Validation IsNotZero<T>(T value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
