@@ -64,4 +64,17 @@ public class CollectionsTests
         Assert.True(dictionary.TryDequeue());
         Assert.False(dictionary.TryDequeue());
     }
+
+    [Fact]
+    public void RentedArrayTakesASequenceOfUnknownLength()
+    {
+        // Neither a list nor a collection: the rented array grows as the items come.
+        IEnumerable<int> items = Enumerable.Range(1, 37).Where(i => i % 2 == 1);
+        using var rented = PaintDotNet.RentedArray.Create(items);
+        Assert.Equal(19, rented.Length);
+        Assert.Equal(items, rented.Span.ToArray());
+
+        using var none = PaintDotNet.RentedArray.Create(Enumerable.Empty<int>().Where(i => i > 0));
+        Assert.Equal(0, none.Length);
+    }
 }

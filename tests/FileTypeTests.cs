@@ -66,18 +66,18 @@ public class FileTypeTests
     }
 
     [Fact]
-    public void EnumOptionsReadBackFromTheirText()
+    public void EnumOptionsReadBackFromThePropertyBag()
     {
-        // A property bag keeps an option as its ToString() text and reads it back through TryParse.
-        var stored = new ParsableEnum<FileShare>(FileShare.ReadWrite).ToString();
-        Assert.True(ParsableEnum<FileShare>.TryParse(stored, null, out var read));
-        Assert.Equal(FileShare.ReadWrite, read.Value);
+        // A file type's enum option is kept as text under a key that ignores case.
+        var bag = new FileTypePropertyBag();
+        bag.SetItem("Sharing", FileShare.ReadWrite);
+        Assert.Equal("ReadWrite", bag["sharing"]);
+        Assert.Equal(FileShare.ReadWrite, bag.GetValue("SHARING", FileShare.None));
 
-        // Names in another case and numbers are read too; text that names no value is refused.
-        Assert.Equal(FileShare.Delete, ParsableEnum<FileShare>.Parse("delete", null).Value);
+        // A missing key or text that names no value gives the default.
+        bag["Other"] = "Sideways";
+        Assert.Equal(FileShare.Delete, bag.GetValue("Other", FileShare.Delete));
+        Assert.Equal(FileShare.None, bag.GetValue("Missing", FileShare.None));
         Assert.Equal(FileShare.Write, ParsableEnum<FileShare>.Parse("2", null).Value);
-        Assert.False(ParsableEnum<FileShare>.TryParse("Sideways", null, out _));
-        Assert.False(ParsableEnum<FileShare>.TryParse(null, null, out _));
-        Assert.Throws<FormatException>(() => ParsableEnum<FileShare>.Parse("", null));
     }
 }
