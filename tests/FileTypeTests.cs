@@ -1,4 +1,5 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.FileTypes;
 using PaintDotNet.Imaging;
 using Xunit;
 
@@ -7,7 +8,8 @@ namespace Editor.Tests;
 // No codec written in C# is in the build yet (the file types of parts 013 and 014 wait on the
 // colour-profile and collection types), so there is no save-then-load round trip to run here; these
 // are rules that documents rest on: the layer list's ownership of its layers and the order of the
-// keys of the EXIF metadata section.
+// keys of the EXIF metadata section, and the text form in which the property bags keep a file type's
+// enum options.
 public class FileTypeTests
 {
     private sealed class Item : RefTrackedObject
@@ -61,5 +63,21 @@ public class FileTypeTests
         IComparable untyped = imageWidth;
         Assert.True(untyped.CompareTo(null) > 0);
         Assert.Throws<ArgumentException>(() => untyped.CompareTo("Image/0x0100"));
+    }
+
+    [Fact]
+    public void EnumOptionsReadBackFromThePropertyBag()
+    {
+        // A file type's enum option is kept as text under a key that ignores case.
+        var bag = new FileTypePropertyBag();
+        bag.SetItem("Sharing", FileShare.ReadWrite);
+        Assert.Equal("ReadWrite", bag["sharing"]);
+        Assert.Equal(FileShare.ReadWrite, bag.GetValue("SHARING", FileShare.None));
+
+        // A missing key or text that names no value gives the default.
+        bag["Other"] = "Sideways";
+        Assert.Equal(FileShare.Delete, bag.GetValue("Other", FileShare.Delete));
+        Assert.Equal(FileShare.None, bag.GetValue("Missing", FileShare.None));
+        Assert.Equal(FileShare.Write, ParsableEnum<FileShare>.Parse("2", null).Value);
     }
 }
