@@ -9,6 +9,7 @@ namespace PaintDotNet.DirectWrite;
 [NativeInterface<IDWritePixelSnapping>]
 [PreferDerivedInterface<ITextRenderer>]
 public partial interface ITextPixelSnapping
+    : IObjectRef
 {
     /// <summary>
     /// The renderer reports its transform and pixel density here so that layout can snap glyphs to

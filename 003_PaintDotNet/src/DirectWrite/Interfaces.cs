@@ -17,7 +17,7 @@ namespace PaintDotNet.DirectWrite
 {
     [NativeInterface(typeof(IDWriteGlyphRunAnalysis))]
     internal interface IGlyphRunAnalysis
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         /// <summary>
         /// An empty rectangle means the run draws nothing with this texture type.
@@ -51,7 +51,7 @@ namespace PaintDotNet.DirectWrite
 
     [NativeInterface(typeof(IDWritePaintReader))]
     internal interface IPaintReader
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         (PaintElement element, RectFloat paintBounds, PaintAttributes paintAttributes) SetCurrentGlyph(int glyphIndex);
         void SetTextColor(ColorRgba128Float textColor);
@@ -113,7 +113,7 @@ namespace PaintDotNet.DirectWrite
 
     [NativeInterface<IDWriteFontFile>]
     internal interface IFontFile
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         FontFileAnalysis Analyze();
         IFontFileLoader GetLoader();
@@ -122,14 +122,14 @@ namespace PaintDotNet.DirectWrite
 
     [NativeInterface(typeof(IDWriteFontSet1))]
     internal interface IFontSet
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         int FontCount { get; }
     }
 
     [NativeInterface(typeof(IDWriteFontFallbackBuilder))]
     internal interface IFontFallbackBuilder
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         /// <summary>
         /// Characters in ranges map to the first available family in targetFamilyNames. scale
@@ -150,7 +150,7 @@ namespace PaintDotNet.DirectWrite
 
     [NativeInterface(typeof(IDWriteFontSetBuilder1))]
     internal interface IFontSetBuilder
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         void AddFontFile(IFontFile fontFile);
 
@@ -165,7 +165,7 @@ namespace PaintDotNet.DirectWrite
     [NativeInterface(typeof(IDWriteFontFallback1))]
     [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Keeping this consistent with the others we have to link to 'Native' libraries.")]
     internal interface IFontFallback
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         (int mappedLength, IFont mappedFont, float scale) MapCharacters(
             ITextAnalysisSource analysisSource,
@@ -191,7 +191,7 @@ namespace PaintDotNet.DirectWrite
     /// </summary>
     [NativeInterface(typeof(IDWriteFontList2))]
     public interface IFontList
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         IFontCollection FontCollection { get; }
         Int32 FontCount { get; }
@@ -217,7 +217,7 @@ namespace PaintDotNet.DirectWrite
     [NativeInterface(typeof(IDWriteFontFace5))]
     [PreferDerivedInterface(typeof(IFontFace6))]
     public interface IFontFace
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         FontMetrics Metrics { get; }
         bool IsColorFont { get; }
@@ -299,7 +299,7 @@ namespace PaintDotNet.DirectWrite
     /// </remarks>
     [NativeInterface(typeof(IDWriteLocalizedStrings))]
     public interface ILocalizedStrings
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         /// <summary>
         /// Gets the number of language/string pairs.
@@ -316,7 +316,7 @@ namespace PaintDotNet.DirectWrite
     [NativeInterface(typeof(IDWriteFactory7))]
     [SuppressMessage("Style", "SA1300:Element should begin with upper-case letter", Justification=WindowsConstants.InterfaceNameJustification)]
     public interface IDirectWriteFactory
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         /// <summary>
         /// Obtains the system font collection.
@@ -377,7 +377,7 @@ namespace PaintDotNet.DirectWrite
 
     [NativeInterface(typeof(IDWriteGdiInterop1))]
     public interface IDirectWriteGdiInterop
-        : IObjectRef
+        : IInternalImpl, IObjectRef
     {
         IFont CreateFontFromLogFont(in GdiLogFont logFont);
         /// <summary>

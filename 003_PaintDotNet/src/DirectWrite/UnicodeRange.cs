@@ -1,3 +1,4 @@
+using PaintDotNet.Diagnostics;
 using DWRITE_UNICODE_RANGE = TerraFX.Interop.DirectX.DWRITE_UNICODE_RANGE;
 
 namespace PaintDotNet.DirectWrite;
