@@ -29,6 +29,7 @@ internal static class TextRenderingDefaults
 
 [NativeInterface<IDWriteRenderingParams3>]
 public partial interface ITextRenderingParameters
+    : IObjectRef
 {
     float Gamma { get; }
     float EnhancedContrast { get; }

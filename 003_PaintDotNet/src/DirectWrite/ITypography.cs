@@ -8,6 +8,7 @@ namespace PaintDotNet.DirectWrite;
 
 [NativeInterface<IDWriteTypography>]
 public partial interface ITypography
+    : IObjectRef
 {
     /// <summary>
     /// Features are read back by index from 0 up to FontFeatureCount minus 1.

@@ -1,3 +1,4 @@
+using PaintDotNet.Direct2D1;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet.DirectWrite;

@@ -1,3 +1,5 @@
+using PaintDotNet.Interop;
+
 namespace PaintDotNet.DirectWrite;
 
 /// <summary>

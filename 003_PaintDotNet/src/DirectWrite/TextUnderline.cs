@@ -1,3 +1,5 @@
+using PaintDotNet.Interop;
+
 namespace PaintDotNet.DirectWrite;
 /// <summary>
 /// Same layout as TextStrikethrough, with an extra runHeight after offset. The field order must

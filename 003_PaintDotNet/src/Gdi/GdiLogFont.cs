@@ -1,4 +1,6 @@
+using CommunityToolkit.HighPerformance;
 using PaintDotNet.Diagnostics;
+using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
 namespace PaintDotNet.Gdi;
 
