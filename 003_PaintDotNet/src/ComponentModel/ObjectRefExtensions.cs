@@ -140,16 +140,4 @@ internal static class ObjectRefExtensions
     {
         return UnsafeObjectRef.Create(objectRef);
     }
-
-    /// <summary>
-    /// Throws <see cref="ObjectDisposedException"/> when the object is disposed.
-    /// </summary>
-    public static void VerifyNotDisposed(this IIsDisposed objectRef)
-    {
-        ArgumentNullException.ThrowIfNull(objectRef);
-        if (objectRef.IsDisposed)
-        {
-            ExceptionUtil.ThrowObjectDisposedException(objectRef);
-        }
-    }
 }
