@@ -17,7 +17,7 @@ using TerraFX.Interop.Windows;
 namespace PaintDotNet.DirectWrite;
 /// <inheritdoc/>
 [ComObjectRefImpl<IDWriteLocalizedStrings>]
-internal class DWriteLocalizedStrings
+internal partial class DWriteLocalizedStrings
     : ComObjectRef,
         ILocalizedStrings
 {

@@ -1,6 +1,8 @@
 using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
 using TerraFX.Interop.Windows;
+using System.Runtime.InteropServices;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Gdi;
 

@@ -2,6 +2,8 @@ using PaintDotNet.Rendering;
 using System.Runtime.CompilerServices;
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
+using System.Runtime.InteropServices;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Gdi;
 
