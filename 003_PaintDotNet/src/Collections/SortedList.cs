@@ -1,37 +1,27 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace PaintDotNet.Collections;
 
 /// <summary>
-/// A list that keeps its items in the order of their comparer (by default their own
-/// <see cref="IComparable{T}"/>), like <see cref="SortedList{TKey, TValue}"/> with the item as its
-/// own key: adding an item that compares equal to one already held throws.
+/// A list kept in ascending order of its items' own comparison. Like the keyed SortedList of the
+/// base library, it holds each ordering key once: adding an item that compares equal to one
+/// already in the list throws.
 /// </summary>
 internal sealed class SortedList<T>
     : IReadOnlyList<T>
+    where T : IComparable<T>
 {
-    private readonly List<T> items = new List<T>();
-    private readonly IComparer<T> comparer;
-
-    public SortedList()
-        : this(null)
-    {
-    }
-
-    public SortedList(IComparer<T>? comparer)
-    {
-        this.comparer = comparer ?? Comparer<T>.Default;
-    }
+    private readonly List<T> items = [];
 
     public int Count => this.items.Count;
 
     public T this[int index] => this.items[index];
 
+    /// <summary>
+    /// Inserts item at its place in the order.
+    /// </summary>
+    /// <exception cref="ArgumentException">An item that compares equal is already in the list.</exception>
     public void Add(T item)
     {
-        int index = this.items.BinarySearch(item, this.comparer);
+        int index = this.items.BinarySearch(item, Comparer<T>.Default);
         if (index >= 0)
         {
             throw new ArgumentException("An item with the same ordering key has already been added.", nameof(item));
@@ -44,5 +34,5 @@ internal sealed class SortedList<T>
 
     IEnumerator<T> IEnumerable<T>.GetEnumerator() => GetEnumerator();
 
-    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 }

@@ -1,3 +1,7 @@
+using CommunityToolkit.HighPerformance;
+using PaintDotNet.Diagnostics;
+using PaintDotNet.Interop;
+using TerraFX.Interop.Windows;
 namespace PaintDotNet.Gdi;
 
 using Windows = TerraFX.Interop.Windows.Windows;
