@@ -2,7 +2,7 @@ using PaintDotNet;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
 using PaintDotNet.Interop;
-using PaintDotNet.Rendering.Imaging;
+// using PaintDotNet.Rendering.Imaging;  (no such namespace here: it would hide PaintDotNet.Imaging from the Rendering files that name Imaging.X)
 using PointerToolkit;
 using System;
 using System.Runtime.CompilerServices;

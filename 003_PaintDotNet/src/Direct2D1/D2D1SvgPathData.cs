@@ -1,7 +1,7 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
 using PaintDotNet.Interop;
-using PaintDotNet.Rendering.Imaging;
+// using PaintDotNet.Rendering.Imaging;  (no such namespace here: it would hide PaintDotNet.Imaging from the Rendering files that name Imaging.X)
 using System;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.DirectX;

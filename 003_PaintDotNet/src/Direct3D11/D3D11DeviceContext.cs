@@ -15,7 +15,7 @@ using static TerraFX.Interop.Windows.Windows;
 namespace PaintDotNet.Direct3D11
 {
     [ComObjectRefImpl<TerraFX.Interop.DirectX.ID3D11DeviceContext>]
-    internal unsafe class D3D11DeviceContext(TerraFX.Interop.DirectX.ID3D11DeviceContext* pObject)
+    internal unsafe partial class D3D11DeviceContext(TerraFX.Interop.DirectX.ID3D11DeviceContext* pObject)
         : D3D11DeviceChild((TerraFX.Interop.DirectX.ID3D11DeviceChild*)(PID3D11DeviceContext)pObject), ID3D11DeviceContext
     {
         public void ClearState()

@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using HResult = TerraFX.Interop.Windows.HRESULT;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Direct3D11
 {

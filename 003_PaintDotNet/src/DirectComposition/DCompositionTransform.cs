@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.DirectComposition.Proxies;
-using PaintDotNet.DirectX;
+// using PaintDotNet.DirectX;  (no such namespace here: it would hide the interop DirectX class and aliases that the other files name)
 using PaintDotNet.Interop;
 using PaintDotNet.Windows;
 using TerraFX.Interop.DirectX;

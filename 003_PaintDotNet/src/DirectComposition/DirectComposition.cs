@@ -1,7 +1,7 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.DirectComposition.Proxies;
-using PaintDotNet.DirectX;
-using PaintDotNet.DirectX.Proxies;
+// using PaintDotNet.DirectX;  (no such namespace here: it would hide the interop DirectX class and aliases that the other files name)
+// using PaintDotNet.DirectX.Proxies;  (no such namespace here: it would hide the interop DirectX class and aliases that the other files name)
 using PaintDotNet.Interop;
 using System;
 using System.Diagnostics.CodeAnalysis;
@@ -129,7 +129,7 @@ namespace PaintDotNet.DirectComposition
     /// rules as the arithmetic composite effect.
     /// </summary>
     [ComObjectRefImpl<IDCompositionBlendEffect>]
-    internal unsafe class DCompositionBlendEffect
+    internal unsafe partial class DCompositionBlendEffect
         : DCompositionFilterEffect, ICompositionBlendEffect
     {
         /// <summary>

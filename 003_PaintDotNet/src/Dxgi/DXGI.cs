@@ -3,8 +3,10 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Dxgi.Proxies;
 using PaintDotNet.Interop;
 using PaintDotNet.Utility;
+using System.Runtime.InteropServices;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Dxgi;
 

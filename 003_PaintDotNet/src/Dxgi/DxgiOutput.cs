@@ -13,7 +13,7 @@ namespace PaintDotNet.Dxgi
     /// interface version.
     /// </summary>
     [ComObjectRefImpl<DirectX.IDXGIOutput>]
-    internal unsafe class DxgiOutput : DxgiObject, IDxgiOutput
+    internal unsafe partial class DxgiOutput : DxgiObject, IDxgiOutput
     {
         private DxgiOutputDescription description;
 

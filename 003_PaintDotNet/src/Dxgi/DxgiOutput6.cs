@@ -15,7 +15,7 @@ using Windows = TerraFX.Interop.Windows.Windows;
 /// exposes.
 /// </summary>
 [ComObjectRefImpl<IDXGIOutput6>]
-internal class DxgiOutput6
+internal partial class DxgiOutput6
     : DxgiOutput5
     , IDxgiOutput6
 {

@@ -18,7 +18,7 @@ internal readonly struct DxgiOutputDuplicationDescription
     /// </summary>
     public DxgiModeDescription ModeDescription => Unsafe.BitCast<DXGI_MODE_DESC, DxgiModeDescription>(desc.ModeDesc);
 
-    public DxgiModeRotation Rotation => desc.Rotation;
+    public DxgiModeRotation Rotation => (DxgiModeRotation)desc.Rotation;
 
     public bool DesktopImageInSystemMemory => desc.DesktopImageInSystemMemory;
 }

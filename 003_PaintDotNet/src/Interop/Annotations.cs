@@ -252,6 +252,10 @@ namespace PaintDotNet.Interop
             {
                 this.value = value;
             }
+
+            public static implicit operator D2D_RECT_F(in CastRectFloat cast) => cast.value.IsInfinite
+                ? new D2D_RECT_F { left = float.NegativeInfinity, top = float.NegativeInfinity, right = float.PositiveInfinity, bottom = float.PositiveInfinity }
+                : new D2D_RECT_F { left = cast.value.Left, top = cast.value.Top, right = cast.value.Right, bottom = cast.value.Bottom };
         }
 
         public readonly ref struct CastRectFloatNullable

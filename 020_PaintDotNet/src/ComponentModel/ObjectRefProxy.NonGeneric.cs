@@ -11,6 +11,12 @@ namespace PaintDotNet.ComponentModel
         : RefTrackedObject,
           IObjectRefProxy
     {
+        /// <summary>
+        /// The message of the [Obsolete] mark on the proxies' IInternalImpl members, which only the
+        /// program's own types may implement.
+        /// </summary>
+        protected const string ObsoletedInternalImplementationOnlyMessage = "This member may only be implemented internally.";
+
         private IObjectRef? innerRef;
         private readonly ObjectRefProxyOptions proxyOptions;
         private int holdsAddedRef;

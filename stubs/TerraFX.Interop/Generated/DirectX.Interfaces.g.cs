@@ -18707,6 +18707,13 @@ public unsafe partial struct ID3D11DeviceContext : ID3D11DeviceContext.Interface
         ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext*, uint, D3D11_VIEWPORT*, void>)(lpVtbl[44]))((ID3D11DeviceContext*)Unsafe.AsPointer(ref this), NumViewports, pViewports);
     }
 
+    [VtblIndex(45)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void RSSetScissorRects(uint NumRects, RECT* pRects)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext*, uint, RECT*, void>)(lpVtbl[45]))((ID3D11DeviceContext*)Unsafe.AsPointer(ref this), NumRects, pRects);
+    }
+
     [VtblIndex(46)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CopySubresourceRegion(ID3D11Resource* pDstResource, uint DstSubresource, uint DstX, uint DstY, uint DstZ, ID3D11Resource* pSrcResource, uint SrcSubresource, D3D11_BOX* pSrcBox)
@@ -18863,6 +18870,9 @@ public unsafe partial struct ID3D11DeviceContext : ID3D11DeviceContext.Interface
 
         [VtblIndex(44)]
         void RSSetViewports(uint NumViewports, D3D11_VIEWPORT* pViewports);
+
+        [VtblIndex(45)]
+        void RSSetScissorRects(uint NumRects, RECT* pRects);
 
         [VtblIndex(46)]
         void CopySubresourceRegion(ID3D11Resource* pDstResource, uint DstSubresource, uint DstX, uint DstY, uint DstZ, ID3D11Resource* pSrcResource, uint SrcSubresource, D3D11_BOX* pSrcBox);
@@ -19023,7 +19033,8 @@ public unsafe partial struct ID3D11DeviceContext : ID3D11DeviceContext.Interface
         [NativeTypeName("RSSetViewports")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, D3D11_VIEWPORT*, void> RSSetViewports;
 
-        public void* RSSetScissorRects;
+        [NativeTypeName("RSSetScissorRects")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, RECT*, void> RSSetScissorRects;
 
         [NativeTypeName("CopySubresourceRegion")]
         public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, uint, uint, uint, uint, ID3D11Resource*, uint, D3D11_BOX*, void> CopySubresourceRegion;
@@ -21709,9 +21720,17 @@ public unsafe partial struct IDXGIAdapter2 : IDXGIAdapter2.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIAdapter2*, DXGI_ADAPTER_DESC1*, int>)(lpVtbl[10]))((IDXGIAdapter2*)Unsafe.AsPointer(ref this), pDesc);
     }
 
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDesc2(DXGI_ADAPTER_DESC2* pDesc)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIAdapter2*, DXGI_ADAPTER_DESC2*, int>)(lpVtbl[11]))((IDXGIAdapter2*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
     public interface Interface : IDXGIAdapter1.Interface
     {
-
+        [VtblIndex(11)]
+        HRESULT GetDesc2(DXGI_ADAPTER_DESC2* pDesc);
     }
 
     public partial struct Vtbl<TSelf>
@@ -21747,7 +21766,8 @@ public unsafe partial struct IDXGIAdapter2 : IDXGIAdapter2.Interface, INativeGui
         [NativeTypeName("GetDesc1")]
         public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_ADAPTER_DESC1*, int> GetDesc1;
 
-        public void* GetDesc2;
+        [NativeTypeName("GetDesc2")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_ADAPTER_DESC2*, int> GetDesc2;
     }
 }
 
@@ -21816,6 +21836,13 @@ public unsafe partial struct IDXGIAdapter3 : IDXGIAdapter3.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIAdapter3*, DXGI_ADAPTER_DESC1*, int>)(lpVtbl[10]))((IDXGIAdapter3*)Unsafe.AsPointer(ref this), pDesc);
     }
 
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDesc2(DXGI_ADAPTER_DESC2* pDesc)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIAdapter3*, DXGI_ADAPTER_DESC2*, int>)(lpVtbl[11]))((IDXGIAdapter3*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
     [VtblIndex(14)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryVideoMemoryInfo(uint NodeIndex, DXGI_MEMORY_SEGMENT_GROUP MemorySegmentGroup, DXGI_QUERY_VIDEO_MEMORY_INFO* pVideoMemoryInfo)
@@ -21862,7 +21889,8 @@ public unsafe partial struct IDXGIAdapter3 : IDXGIAdapter3.Interface, INativeGui
         [NativeTypeName("GetDesc1")]
         public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_ADAPTER_DESC1*, int> GetDesc1;
 
-        public void* GetDesc2;
+        [NativeTypeName("GetDesc2")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_ADAPTER_DESC2*, int> GetDesc2;
 
         public void* RegisterHardwareContentProtectionTeardownStatusEvent;
 
@@ -21944,6 +21972,13 @@ public unsafe partial struct IDXGIAdapter4 : IDXGIAdapter4.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIAdapter4*, DXGI_ADAPTER_DESC1*, int>)(lpVtbl[10]))((IDXGIAdapter4*)Unsafe.AsPointer(ref this), pDesc);
     }
 
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDesc2(DXGI_ADAPTER_DESC2* pDesc)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIAdapter4*, DXGI_ADAPTER_DESC2*, int>)(lpVtbl[11]))((IDXGIAdapter4*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
     [VtblIndex(14)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryVideoMemoryInfo(uint NodeIndex, DXGI_MEMORY_SEGMENT_GROUP MemorySegmentGroup, DXGI_QUERY_VIDEO_MEMORY_INFO* pVideoMemoryInfo)
@@ -21951,9 +21986,17 @@ public unsafe partial struct IDXGIAdapter4 : IDXGIAdapter4.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIAdapter4*, uint, DXGI_MEMORY_SEGMENT_GROUP, DXGI_QUERY_VIDEO_MEMORY_INFO*, int>)(lpVtbl[14]))((IDXGIAdapter4*)Unsafe.AsPointer(ref this), NodeIndex, MemorySegmentGroup, pVideoMemoryInfo);
     }
 
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDesc3(DXGI_ADAPTER_DESC3* pDesc)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIAdapter4*, DXGI_ADAPTER_DESC3*, int>)(lpVtbl[18]))((IDXGIAdapter4*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
     public interface Interface : IDXGIAdapter3.Interface
     {
-
+        [VtblIndex(18)]
+        HRESULT GetDesc3(DXGI_ADAPTER_DESC3* pDesc);
     }
 
     public partial struct Vtbl<TSelf>
@@ -21989,7 +22032,8 @@ public unsafe partial struct IDXGIAdapter4 : IDXGIAdapter4.Interface, INativeGui
         [NativeTypeName("GetDesc1")]
         public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_ADAPTER_DESC1*, int> GetDesc1;
 
-        public void* GetDesc2;
+        [NativeTypeName("GetDesc2")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_ADAPTER_DESC2*, int> GetDesc2;
 
         public void* RegisterHardwareContentProtectionTeardownStatusEvent;
 
@@ -22004,7 +22048,8 @@ public unsafe partial struct IDXGIAdapter4 : IDXGIAdapter4.Interface, INativeGui
 
         public void* UnregisterVideoMemoryBudgetChangeNotification;
 
-        public void* GetDesc3;
+        [NativeTypeName("GetDesc3")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_ADAPTER_DESC3*, int> GetDesc3;
     }
 }
 
@@ -33588,6 +33633,13 @@ public unsafe partial struct ID3D11DeviceContext1 : ID3D11DeviceContext1.Interfa
         ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext1*, uint, D3D11_VIEWPORT*, void>)(lpVtbl[44]))((ID3D11DeviceContext1*)Unsafe.AsPointer(ref this), NumViewports, pViewports);
     }
 
+    [VtblIndex(45)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void RSSetScissorRects(uint NumRects, RECT* pRects)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext1*, uint, RECT*, void>)(lpVtbl[45]))((ID3D11DeviceContext1*)Unsafe.AsPointer(ref this), NumRects, pRects);
+    }
+
     [VtblIndex(46)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CopySubresourceRegion(ID3D11Resource* pDstResource, uint DstSubresource, uint DstX, uint DstY, uint DstZ, ID3D11Resource* pSrcResource, uint SrcSubresource, D3D11_BOX* pSrcBox)
@@ -33815,7 +33867,8 @@ public unsafe partial struct ID3D11DeviceContext1 : ID3D11DeviceContext1.Interfa
         [NativeTypeName("RSSetViewports")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, D3D11_VIEWPORT*, void> RSSetViewports;
 
-        public void* RSSetScissorRects;
+        [NativeTypeName("RSSetScissorRects")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, RECT*, void> RSSetScissorRects;
 
         [NativeTypeName("CopySubresourceRegion")]
         public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, uint, uint, uint, uint, ID3D11Resource*, uint, D3D11_BOX*, void> CopySubresourceRegion;
@@ -34180,6 +34233,13 @@ public unsafe partial struct ID3D11DeviceContext2 : ID3D11DeviceContext2.Interfa
         ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext2*, uint, D3D11_VIEWPORT*, void>)(lpVtbl[44]))((ID3D11DeviceContext2*)Unsafe.AsPointer(ref this), NumViewports, pViewports);
     }
 
+    [VtblIndex(45)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void RSSetScissorRects(uint NumRects, RECT* pRects)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext2*, uint, RECT*, void>)(lpVtbl[45]))((ID3D11DeviceContext2*)Unsafe.AsPointer(ref this), NumRects, pRects);
+    }
+
     [VtblIndex(46)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CopySubresourceRegion(ID3D11Resource* pDstResource, uint DstSubresource, uint DstX, uint DstY, uint DstZ, ID3D11Resource* pSrcResource, uint SrcSubresource, D3D11_BOX* pSrcBox)
@@ -34406,7 +34466,8 @@ public unsafe partial struct ID3D11DeviceContext2 : ID3D11DeviceContext2.Interfa
         [NativeTypeName("RSSetViewports")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, D3D11_VIEWPORT*, void> RSSetViewports;
 
-        public void* RSSetScissorRects;
+        [NativeTypeName("RSSetScissorRects")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, RECT*, void> RSSetScissorRects;
 
         [NativeTypeName("CopySubresourceRegion")]
         public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, uint, uint, uint, uint, ID3D11Resource*, uint, D3D11_BOX*, void> CopySubresourceRegion;
@@ -34791,6 +34852,13 @@ public unsafe partial struct ID3D11DeviceContext3 : ID3D11DeviceContext3.Interfa
         ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext3*, uint, D3D11_VIEWPORT*, void>)(lpVtbl[44]))((ID3D11DeviceContext3*)Unsafe.AsPointer(ref this), NumViewports, pViewports);
     }
 
+    [VtblIndex(45)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void RSSetScissorRects(uint NumRects, RECT* pRects)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext3*, uint, RECT*, void>)(lpVtbl[45]))((ID3D11DeviceContext3*)Unsafe.AsPointer(ref this), NumRects, pRects);
+    }
+
     [VtblIndex(46)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CopySubresourceRegion(ID3D11Resource* pDstResource, uint DstSubresource, uint DstX, uint DstY, uint DstZ, ID3D11Resource* pSrcResource, uint SrcSubresource, D3D11_BOX* pSrcBox)
@@ -35025,7 +35093,8 @@ public unsafe partial struct ID3D11DeviceContext3 : ID3D11DeviceContext3.Interfa
         [NativeTypeName("RSSetViewports")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, D3D11_VIEWPORT*, void> RSSetViewports;
 
-        public void* RSSetScissorRects;
+        [NativeTypeName("RSSetScissorRects")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, RECT*, void> RSSetScissorRects;
 
         [NativeTypeName("CopySubresourceRegion")]
         public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, uint, uint, uint, uint, ID3D11Resource*, uint, D3D11_BOX*, void> CopySubresourceRegion;
@@ -35417,6 +35486,13 @@ public unsafe partial struct ID3D11DeviceContext4 : ID3D11DeviceContext4.Interfa
         ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext4*, uint, D3D11_VIEWPORT*, void>)(lpVtbl[44]))((ID3D11DeviceContext4*)Unsafe.AsPointer(ref this), NumViewports, pViewports);
     }
 
+    [VtblIndex(45)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void RSSetScissorRects(uint NumRects, RECT* pRects)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11DeviceContext4*, uint, RECT*, void>)(lpVtbl[45]))((ID3D11DeviceContext4*)Unsafe.AsPointer(ref this), NumRects, pRects);
+    }
+
     [VtblIndex(46)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CopySubresourceRegion(ID3D11Resource* pDstResource, uint DstSubresource, uint DstX, uint DstY, uint DstZ, ID3D11Resource* pSrcResource, uint SrcSubresource, D3D11_BOX* pSrcBox)
@@ -35658,7 +35734,8 @@ public unsafe partial struct ID3D11DeviceContext4 : ID3D11DeviceContext4.Interfa
         [NativeTypeName("RSSetViewports")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, D3D11_VIEWPORT*, void> RSSetViewports;
 
-        public void* RSSetScissorRects;
+        [NativeTypeName("RSSetScissorRects")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, RECT*, void> RSSetScissorRects;
 
         [NativeTypeName("CopySubresourceRegion")]
         public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, uint, uint, uint, uint, ID3D11Resource*, uint, D3D11_BOX*, void> CopySubresourceRegion;

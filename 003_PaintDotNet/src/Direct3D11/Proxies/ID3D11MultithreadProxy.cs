@@ -11,6 +11,7 @@ namespace PaintDotNet.Direct3D11.Proxies
     internal sealed class ID3D11MultithreadProxy
         : ObjectRefProxy<ID3D11Multithread>
         , ID3D11Multithread
+        , IInternalImpl
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ID3D11MultithreadProxy(ID3D11Multithread objectRef, ObjectRefProxyOptions proxyOptions)

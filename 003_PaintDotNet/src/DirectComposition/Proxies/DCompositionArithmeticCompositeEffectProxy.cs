@@ -30,6 +30,8 @@ namespace PaintDotNet.DirectComposition.Proxies
 
         public IObjectRef InnerRef => innerRef;
 
+        public ObjectRefProxyOptions ProxyOptions => proxyOptions;
+
         protected unsafe override void Dispose(bool disposing)
         {
             // innerRef and cleanupRef are handed back to the helper before the base class releases

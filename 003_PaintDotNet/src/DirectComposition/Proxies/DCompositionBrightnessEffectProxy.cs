@@ -30,6 +30,8 @@ namespace PaintDotNet.DirectComposition.Proxies
 
         public IObjectRef InnerRef => innerRef;
 
+        public ObjectRefProxyOptions ProxyOptions => proxyOptions;
+
         protected unsafe override void Dispose(bool disposing)
         {
             // The helper runs its cleanup before the base class disposes the native object.

@@ -30,6 +30,8 @@ namespace PaintDotNet.DirectComposition.Proxies
 
         public IObjectRef InnerRef => innerRef;
 
+        public ObjectRefProxyOptions ProxyOptions => proxyOptions;
+
         protected unsafe override void Dispose(bool disposing)
         {
             // Proxy cleanup comes before the base class releases the native clip.

@@ -29,6 +29,8 @@ namespace PaintDotNet.DirectComposition.Proxies
 
         public IObjectRef InnerRef => this.innerRef!;
 
+        public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
+
         protected override void Dispose(bool disposing)
         {
             // Runs before the base dispose so the inner reference is released first.
