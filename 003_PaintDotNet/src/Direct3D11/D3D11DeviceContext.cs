@@ -78,7 +78,7 @@ namespace PaintDotNet.Direct3D11
             fixed (uint* pStrides = &strides.GetPinnableReference())
             fixed (uint* pOffsets = &offsets.GetPinnableReference())
             {
-                self.pD3D11DeviceContext->IASetVertexBuffers((uint)startSlot, (uint)numBuffers, nativeVertexBuffers.GetAddressOfElement(0), pStrides, pOffsets);
+                self.pD3D11DeviceContext->IASetVertexBuffers((uint)startSlot, (uint)numBuffers, (TerraFX.Interop.DirectX.ID3D11Buffer**)nativeVertexBuffers.GetAddressOfElement(0), pStrides, pOffsets);
             }
         }
 
@@ -112,7 +112,7 @@ namespace PaintDotNet.Direct3D11
             GetNativePointers(shaderResourceViews, nativeSRVs);
 
             using SelfHandle self = AcquireSelfHandle();
-            self.pD3D11DeviceContext->PSSetShaderResources((uint)startSlot, (uint)numSRVs, nativeSRVs.GetAddressOfElement(0));
+            self.pD3D11DeviceContext->PSSetShaderResources((uint)startSlot, (uint)numSRVs, (TerraFX.Interop.DirectX.ID3D11ShaderResourceView**)nativeSRVs.GetAddressOfElement(0));
         }
 
         public void PSSetSamplers(int startSlot, ReadOnlySpan<ID3D11SamplerState> samplers)
@@ -124,7 +124,7 @@ namespace PaintDotNet.Direct3D11
             GetNativePointers(samplers, nativeSamplers);
 
             using SelfHandle self = AcquireSelfHandle();
-            self.pD3D11DeviceContext->PSSetSamplers((uint)startSlot, (uint)numSamplers, nativeSamplers.GetAddressOfElement(0));
+            self.pD3D11DeviceContext->PSSetSamplers((uint)startSlot, (uint)numSamplers, (TerraFX.Interop.DirectX.ID3D11SamplerState**)nativeSamplers.GetAddressOfElement(0));
         }
 
         public void PSSetConstantBuffers(int startSlot, ReadOnlySpan<ID3D11Buffer> constantBuffers)
@@ -136,7 +136,7 @@ namespace PaintDotNet.Direct3D11
             GetNativePointers(constantBuffers, nativeCBs);
 
             using SelfHandle self = AcquireSelfHandle();
-            self.pD3D11DeviceContext->PSSetConstantBuffers((uint)startSlot, (uint)numCBs, nativeCBs.GetAddressOfElement(0));
+            self.pD3D11DeviceContext->PSSetConstantBuffers((uint)startSlot, (uint)numCBs, (TerraFX.Interop.DirectX.ID3D11Buffer**)nativeCBs.GetAddressOfElement(0));
         }
 
         public void CSSetShader(ID3D11ComputeShader computeShader)
@@ -158,7 +158,7 @@ namespace PaintDotNet.Direct3D11
             GetNativePointers(shaderResourceViews, nativeSRVs);
 
             using SelfHandle self = AcquireSelfHandle();
-            self.pD3D11DeviceContext->CSSetShaderResources((uint)startSlot, (uint)numSRVs, nativeSRVs.GetAddressOfElement(0));
+            self.pD3D11DeviceContext->CSSetShaderResources((uint)startSlot, (uint)numSRVs, (TerraFX.Interop.DirectX.ID3D11ShaderResourceView**)nativeSRVs.GetAddressOfElement(0));
         }
 
         public void CSSetSamplers(int startSlot, ReadOnlySpan<ID3D11SamplerState> samplers)
@@ -170,7 +170,7 @@ namespace PaintDotNet.Direct3D11
             GetNativePointers(samplers, nativeSamplers);
 
             using SelfHandle self = AcquireSelfHandle();
-            self.pD3D11DeviceContext->CSSetSamplers((uint)startSlot, (uint)numSamplers, nativeSamplers.GetAddressOfElement(0));
+            self.pD3D11DeviceContext->CSSetSamplers((uint)startSlot, (uint)numSamplers, (TerraFX.Interop.DirectX.ID3D11SamplerState**)nativeSamplers.GetAddressOfElement(0));
         }
 
         public void CSSetConstantBuffers(int startSlot, ReadOnlySpan<ID3D11Buffer> constantBuffers)
@@ -182,7 +182,7 @@ namespace PaintDotNet.Direct3D11
             GetNativePointers(constantBuffers, nativeCBs);
 
             using SelfHandle self = AcquireSelfHandle();
-            self.pD3D11DeviceContext->CSSetConstantBuffers((uint)startSlot, (uint)numCBs, nativeCBs.GetAddressOfElement(0));
+            self.pD3D11DeviceContext->CSSetConstantBuffers((uint)startSlot, (uint)numCBs, (TerraFX.Interop.DirectX.ID3D11Buffer**)nativeCBs.GetAddressOfElement(0));
         }
 
         public void CSSetUnorderedAccessViews(int startSlot, ReadOnlySpan<ID3D11UnorderedAccessView> unorderedAccessViews, ReadOnlySpan<uint> uavInitialCounts)
@@ -203,7 +203,7 @@ namespace PaintDotNet.Direct3D11
             // reaches the native call.
             fixed (uint* pUAVInitialCounts = &uavInitialCounts.GetPinnableReference())
             {
-                self.pD3D11DeviceContext->CSSetUnorderedAccessViews((uint)startSlot, (uint)numUAVs, nativeUAVs.GetAddressOfElement(0), pUAVInitialCounts);
+                self.pD3D11DeviceContext->CSSetUnorderedAccessViews((uint)startSlot, (uint)numUAVs, (TerraFX.Interop.DirectX.ID3D11UnorderedAccessView**)nativeUAVs.GetAddressOfElement(0), pUAVInitialCounts);
             }
         }
 
@@ -243,7 +243,7 @@ namespace PaintDotNet.Direct3D11
             ComObject.GetIUnknown<TerraFX.Interop.DirectX.ID3D11DepthStencilView>(depthStencilView, pDepthStencilView.GetAddressOf()).ThrowOnError();
 
             using SelfHandle self = AcquireSelfHandle();
-            self.pD3D11DeviceContext->OMSetRenderTargets((uint)numRTVs, nativeRTVs.GetAddressOfElement(0), pDepthStencilView);
+            self.pD3D11DeviceContext->OMSetRenderTargets((uint)numRTVs, (TerraFX.Interop.DirectX.ID3D11RenderTargetView**)nativeRTVs.GetAddressOfElement(0), pDepthStencilView);
         }
 
         public void OMSetBlendState(ID3D11BlendState blendState, ReadOnlySpan<float> blendFactor, uint sampleMask)

@@ -1,3 +1,4 @@
+using PaintDotNet.Interop;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 

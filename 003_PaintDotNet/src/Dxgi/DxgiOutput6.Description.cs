@@ -1,3 +1,4 @@
+using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
 using TerraFX.Interop.DirectX;
 

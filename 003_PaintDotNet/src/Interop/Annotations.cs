@@ -308,10 +308,10 @@ namespace PaintDotNet.Interop
                 else
                 {
                     return RectFloat.FromEdges(
-                        left: cast.value.left,
-                        top: cast.value.top,
-                        right: cast.value.right,
-                        bottom: cast.value.bottom);
+                        leftOrRight: cast.value.left,
+                        topOrBottom: cast.value.top,
+                        rightOrLeft: cast.value.right,
+                        bottomOrTop: cast.value.bottom);
                 }
             }
         }

@@ -6,7 +6,7 @@ namespace PaintDotNet.Interop;
 /// This holds either a function pointer or a delegate. The constructor that was used leaves the
 /// other field null.
 /// </summary>
-internal readonly struct ComObjectFactory
+internal readonly partial struct ComObjectFactory
 {
     private readonly unsafe delegate*<void*, object, Guid*, void**, int> invokePtr;
     private readonly CoCreateInstanceDelegate invokeDelegate;

@@ -100,6 +100,16 @@ internal unsafe struct NativeAlloc
         return NewArray<T>(length, zeroFill);
     }
 
+    /// <summary>
+    /// The same allocation for the callers that name the flag zeroInit.
+    /// </summary>
+    public static NativeAlloc<T> New<T>(long length, bool zeroInit)
+        where T : unmanaged
+    {
+        ArgumentOutOfRangeException.ThrowIfNegative(length);
+        return NewArray<T>((nuint)length, zeroInit);
+    }
+
     public static NativeAlloc<T> New<T>(nint length, bool initMemory)
         where T : unmanaged
     {

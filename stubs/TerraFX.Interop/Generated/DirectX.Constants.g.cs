@@ -39,6 +39,8 @@ public static unsafe partial class DWRITE
 
 public static unsafe partial class DXGI
 {
+    public const int DXGI_ERROR_INVALID_CALL = -2005270527;
+
     public static ref readonly Guid DXGI_DEBUG_ALL
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -110,19 +112,19 @@ public static unsafe partial class DXGI
     }
 
     public const int DXGI_ERROR_NOT_FOUND = -2005270526;
-
-    public const int DXGI_ERROR_INVALID_CALL = -2005270527;
-}
-
-public static unsafe partial class Pointers
-{
 }
 
 public static unsafe partial class DirectX
 {
+    public const int D3D11_SDK_VERSION = 7;
+
     /// <summary>CreateDXGIFactory2, from dxgi (dxgi1_3.h).</summary>
     [DllImport("dxgi", ExactSpelling = true)]
     public static extern HRESULT CreateDXGIFactory2(uint Flags, Guid* riid, void** ppFactory);
+
+    /// <summary>D3D11CreateDevice, from d3d11 (d3d11.h).</summary>
+    [DllImport("d3d11", ExactSpelling = true)]
+    public static extern HRESULT D3D11CreateDevice(IDXGIAdapter* pAdapter, D3D_DRIVER_TYPE DriverType, HMODULE Software, uint Flags, D3D_FEATURE_LEVEL* pFeatureLevels, uint FeatureLevels, uint SDKVersion, ID3D11Device** ppDevice, D3D_FEATURE_LEVEL* pFeatureLevel, ID3D11DeviceContext** ppImmediateContext);
 
     /// <summary>DCompositionCreateDevice3, from dcomp (dcomp.h).</summary>
     [DllImport("dcomp", ExactSpelling = true)]
@@ -139,4 +141,8 @@ public static unsafe partial class DirectX
     /// <summary>DXGIGetDebugInterface1, from dxgi (dxgi1_3.h).</summary>
     [DllImport("dxgi", ExactSpelling = true)]
     public static extern HRESULT DXGIGetDebugInterface1(uint Flags, Guid* riid, void** pDebug);
+}
+
+public static unsafe partial class Pointers
+{
 }

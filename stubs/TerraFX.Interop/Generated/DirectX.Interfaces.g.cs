@@ -18287,11 +18287,32 @@ public unsafe partial struct ID3D11Device : ID3D11Device.Interface, INativeGuid
         return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
     }
 
+    [VtblIndex(37)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public D3D_FEATURE_LEVEL GetFeatureLevel()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device*, D3D_FEATURE_LEVEL>)(lpVtbl[37]))((ID3D11Device*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(38)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device*, uint>)(lpVtbl[38]))((ID3D11Device*)Unsafe.AsPointer(ref this));
+    }
+
     [VtblIndex(39)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetDeviceRemovedReason()
     {
         return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device*, int>)(lpVtbl[39]))((ID3D11Device*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(40)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext(ID3D11DeviceContext** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device*, ID3D11DeviceContext**, void>)(lpVtbl[40]))((ID3D11Device*)Unsafe.AsPointer(ref this), ppImmediateContext);
     }
 
     public interface Interface : IUnknown.Interface
@@ -18353,8 +18374,17 @@ public unsafe partial struct ID3D11Device : ID3D11Device.Interface, INativeGuid
         [VtblIndex(33)]
         HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize);
 
+        [VtblIndex(37)]
+        D3D_FEATURE_LEVEL GetFeatureLevel();
+
+        [VtblIndex(38)]
+        uint GetCreationFlags();
+
         [VtblIndex(39)]
         HRESULT GetDeviceRemovedReason();
+
+        [VtblIndex(40)]
+        void GetImmediateContext(ID3D11DeviceContext** ppImmediateContext);
     }
 
     public partial struct Vtbl<TSelf>
@@ -18456,14 +18486,17 @@ public unsafe partial struct ID3D11Device : ID3D11Device.Interface, INativeGuid
 
         public void* SetPrivateDataInterface;
 
-        public void* GetFeatureLevel;
+        [NativeTypeName("GetFeatureLevel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D_FEATURE_LEVEL> GetFeatureLevel;
 
-        public void* GetCreationFlags;
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
 
         [NativeTypeName("GetDeviceRemovedReason")]
         public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
 
-        public void* GetImmediateContext;
+        [NativeTypeName("GetImmediateContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext**, void> GetImmediateContext;
 
         public void* SetExceptionMode;
 
@@ -22819,9 +22852,17 @@ public unsafe partial struct IDXGIFactory3 : IDXGIFactory3.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory3*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int>)(lpVtbl[24]))((IDXGIFactory3*)Unsafe.AsPointer(ref this), pDevice, pDesc, pRestrictToOutput, ppSwapChain);
     }
 
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDXGIFactory3*, uint>)(lpVtbl[25]))((IDXGIFactory3*)Unsafe.AsPointer(ref this));
+    }
+
     public interface Interface : IDXGIFactory2.Interface
     {
-
+        [VtblIndex(25)]
+        uint GetCreationFlags();
     }
 
     public partial struct Vtbl<TSelf>
@@ -22887,7 +22928,8 @@ public unsafe partial struct IDXGIFactory3 : IDXGIFactory3.Interface, INativeGui
         [NativeTypeName("CreateSwapChainForComposition")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int> CreateSwapChainForComposition;
 
-        public void* GetCreationFlags;
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
     }
 }
 
@@ -22970,6 +23012,13 @@ public unsafe partial struct IDXGIFactory4 : IDXGIFactory4.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory4*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int>)(lpVtbl[24]))((IDXGIFactory4*)Unsafe.AsPointer(ref this), pDevice, pDesc, pRestrictToOutput, ppSwapChain);
     }
 
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDXGIFactory4*, uint>)(lpVtbl[25]))((IDXGIFactory4*)Unsafe.AsPointer(ref this));
+    }
+
     [VtblIndex(27)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT EnumWarpAdapter(Guid* riid, void** ppvAdapter)
@@ -23046,7 +23095,8 @@ public unsafe partial struct IDXGIFactory4 : IDXGIFactory4.Interface, INativeGui
         [NativeTypeName("CreateSwapChainForComposition")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int> CreateSwapChainForComposition;
 
-        public void* GetCreationFlags;
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
 
         public void* EnumAdapterByLuid;
 
@@ -32768,6 +32818,534 @@ public unsafe partial struct ID3D11DepthStencilView : ID3D11DepthStencilView.Int
     }
 }
 
+/// <summary>The <c>ID3D11Texture1D</c> COM interface (d3d11.h).</summary>
+[Guid("f8fb5c27-c6b3-4f75-a4c8-439af2ef564c")]
+[NativeInheritance("ID3D11Resource")]
+public unsafe partial struct ID3D11Texture1D : ID3D11Texture1D.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Texture1D));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, uint>)(lpVtbl[1]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, uint>)(lpVtbl[2]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDevice(ID3D11Device** ppDevice)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this), ppDevice);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetType(D3D11_RESOURCE_DIMENSION* pResourceDimension)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, D3D11_RESOURCE_DIMENSION*, void>)(lpVtbl[7]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this), pResourceDimension);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDesc(D3D11_TEXTURE1D_DESC* pDesc)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, D3D11_TEXTURE1D_DESC*, void>)(lpVtbl[10]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
+    public interface Interface : ID3D11Resource.Interface
+    {
+        [VtblIndex(10)]
+        void GetDesc(D3D11_TEXTURE1D_DESC* pDesc);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetDevice")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RESOURCE_DIMENSION*, void> GetType;
+
+        public void* SetEvictionPriority;
+
+        public void* GetEvictionPriority;
+
+        [NativeTypeName("GetDesc")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, void> GetDesc;
+    }
+}
+
+/// <summary>The <c>ID3D11Texture2D</c> COM interface (d3d11.h).</summary>
+[Guid("6f15aaf2-d208-4e89-9ab4-489535d34f9c")]
+[NativeInheritance("ID3D11Resource")]
+public unsafe partial struct ID3D11Texture2D : ID3D11Texture2D.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Texture2D));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, uint>)(lpVtbl[1]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, uint>)(lpVtbl[2]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDevice(ID3D11Device** ppDevice)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this), ppDevice);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetType(D3D11_RESOURCE_DIMENSION* pResourceDimension)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, D3D11_RESOURCE_DIMENSION*, void>)(lpVtbl[7]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this), pResourceDimension);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDesc(D3D11_TEXTURE2D_DESC* pDesc)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, D3D11_TEXTURE2D_DESC*, void>)(lpVtbl[10]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
+    public interface Interface : ID3D11Resource.Interface
+    {
+        [VtblIndex(10)]
+        void GetDesc(D3D11_TEXTURE2D_DESC* pDesc);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetDevice")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RESOURCE_DIMENSION*, void> GetType;
+
+        public void* SetEvictionPriority;
+
+        public void* GetEvictionPriority;
+
+        [NativeTypeName("GetDesc")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, void> GetDesc;
+    }
+}
+
+/// <summary>The <c>ID3D11Texture3D</c> COM interface (d3d11.h).</summary>
+[Guid("037e866e-f56d-4357-a8af-9dabbe6e250e")]
+[NativeInheritance("ID3D11Resource")]
+public unsafe partial struct ID3D11Texture3D : ID3D11Texture3D.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Texture3D));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, uint>)(lpVtbl[1]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, uint>)(lpVtbl[2]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDevice(ID3D11Device** ppDevice)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this), ppDevice);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetType(D3D11_RESOURCE_DIMENSION* pResourceDimension)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, D3D11_RESOURCE_DIMENSION*, void>)(lpVtbl[7]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this), pResourceDimension);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDesc(D3D11_TEXTURE3D_DESC* pDesc)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, D3D11_TEXTURE3D_DESC*, void>)(lpVtbl[10]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
+    public interface Interface : ID3D11Resource.Interface
+    {
+        [VtblIndex(10)]
+        void GetDesc(D3D11_TEXTURE3D_DESC* pDesc);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetDevice")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetType")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RESOURCE_DIMENSION*, void> GetType;
+
+        public void* SetEvictionPriority;
+
+        public void* GetEvictionPriority;
+
+        [NativeTypeName("GetDesc")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, void> GetDesc;
+    }
+}
+
+/// <summary>The <c>ID3D11UnorderedAccessView</c> COM interface (d3d11.h).</summary>
+[Guid("28acf509-7f5c-48f6-8611-f316010a6380")]
+[NativeInheritance("ID3D11View")]
+public unsafe partial struct ID3D11UnorderedAccessView : ID3D11UnorderedAccessView.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11UnorderedAccessView));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, uint>)(lpVtbl[1]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, uint>)(lpVtbl[2]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDevice(ID3D11Device** ppDevice)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this), ppDevice);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetResource(ID3D11Resource** ppResource)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, ID3D11Resource**, void>)(lpVtbl[7]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this), ppResource);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDesc(D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, void>)(lpVtbl[8]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
+    public interface Interface : ID3D11View.Interface
+    {
+        [VtblIndex(8)]
+        void GetDesc(D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetDevice")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetResource")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource**, void> GetResource;
+
+        [NativeTypeName("GetDesc")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, void> GetDesc;
+    }
+}
+
+/// <summary>The <c>ID3D11ShaderResourceView</c> COM interface (d3d11.h).</summary>
+[Guid("b0e06fe0-8192-4e1a-b1ca-36d7414710b2")]
+[NativeInheritance("ID3D11View")]
+public unsafe partial struct ID3D11ShaderResourceView : ID3D11ShaderResourceView.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11ShaderResourceView));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, uint>)(lpVtbl[1]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, uint>)(lpVtbl[2]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDevice(ID3D11Device** ppDevice)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this), ppDevice);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetResource(ID3D11Resource** ppResource)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, ID3D11Resource**, void>)(lpVtbl[7]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this), ppResource);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDesc(D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, D3D11_SHADER_RESOURCE_VIEW_DESC*, void>)(lpVtbl[8]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
+    public interface Interface : ID3D11View.Interface
+    {
+        [VtblIndex(8)]
+        void GetDesc(D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetDevice")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetResource")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource**, void> GetResource;
+
+        [NativeTypeName("GetDesc")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SHADER_RESOURCE_VIEW_DESC*, void> GetDesc;
+    }
+}
+
+/// <summary>The <c>ID3D11RenderTargetView</c> COM interface (d3d11.h).</summary>
+[Guid("dfdba067-0b8d-4865-875b-d7b4516cc164")]
+[NativeInheritance("ID3D11View")]
+public unsafe partial struct ID3D11RenderTargetView : ID3D11RenderTargetView.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11RenderTargetView));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, uint>)(lpVtbl[1]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, uint>)(lpVtbl[2]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDevice(ID3D11Device** ppDevice)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this), ppDevice);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetResource(ID3D11Resource** ppResource)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, ID3D11Resource**, void>)(lpVtbl[7]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this), ppResource);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetDesc(D3D11_RENDER_TARGET_VIEW_DESC* pDesc)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, D3D11_RENDER_TARGET_VIEW_DESC*, void>)(lpVtbl[8]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this), pDesc);
+    }
+
+    public interface Interface : ID3D11View.Interface
+    {
+        [VtblIndex(8)]
+        void GetDesc(D3D11_RENDER_TARGET_VIEW_DESC* pDesc);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("GetDevice")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetResource")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource**, void> GetResource;
+
+        [NativeTypeName("GetDesc")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RENDER_TARGET_VIEW_DESC*, void> GetDesc;
+    }
+}
+
 /// <summary>The <c>ID3D11InputLayout</c> COM interface (d3d11.h).</summary>
 [Guid("e4819ddc-4cf0-4025-bd26-5de82a3e07b7")]
 [NativeInheritance("ID3D11DeviceChild")]
@@ -32963,12 +33541,12 @@ public unsafe partial struct ID3D11PixelShader : ID3D11PixelShader.Interface, IN
     }
 }
 
-/// <summary>The <c>ID3D11ShaderResourceView</c> COM interface (d3d11.h).</summary>
-[Guid("b0e06fe0-8192-4e1a-b1ca-36d7414710b2")]
-[NativeInheritance("ID3D11View")]
-public unsafe partial struct ID3D11ShaderResourceView : ID3D11ShaderResourceView.Interface, INativeGuid
+/// <summary>The <c>ID3D11RasterizerState</c> COM interface (d3d11.h).</summary>
+[Guid("9bb4ab81-ab1a-4d8f-b506-fc04200b6ee7")]
+[NativeInheritance("ID3D11DeviceChild")]
+public unsafe partial struct ID3D11RasterizerState : ID3D11RasterizerState.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11ShaderResourceView));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11RasterizerState));
 
     public void** lpVtbl;
 
@@ -32976,48 +33554,41 @@ public unsafe partial struct ID3D11ShaderResourceView : ID3D11ShaderResourceView
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, uint>)(lpVtbl[1]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, uint>)(lpVtbl[1]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, uint>)(lpVtbl[2]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, uint>)(lpVtbl[2]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void GetDevice(ID3D11Device** ppDevice)
     {
-        ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this), ppDevice);
+        ((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this), ppDevice);
     }
 
     [VtblIndex(7)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetResource(ID3D11Resource** ppResource)
+    public void GetDesc(D3D11_RASTERIZER_DESC* pDesc)
     {
-        ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, ID3D11Resource**, void>)(lpVtbl[7]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this), ppResource);
+        ((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, D3D11_RASTERIZER_DESC*, void>)(lpVtbl[7]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this), pDesc);
     }
 
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDesc(D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc)
+    public interface Interface : ID3D11DeviceChild.Interface
     {
-        ((delegate* unmanaged[MemberFunction]<ID3D11ShaderResourceView*, D3D11_SHADER_RESOURCE_VIEW_DESC*, void>)(lpVtbl[8]))((ID3D11ShaderResourceView*)Unsafe.AsPointer(ref this), pDesc);
-    }
-
-    public interface Interface : ID3D11View.Interface
-    {
-        [VtblIndex(8)]
-        void GetDesc(D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc);
+        [VtblIndex(7)]
+        void GetDesc(D3D11_RASTERIZER_DESC* pDesc);
     }
 
     public partial struct Vtbl<TSelf>
@@ -33041,11 +33612,8 @@ public unsafe partial struct ID3D11ShaderResourceView : ID3D11ShaderResourceView
 
         public void* SetPrivateDataInterface;
 
-        [NativeTypeName("GetResource")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource**, void> GetResource;
-
         [NativeTypeName("GetDesc")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SHADER_RESOURCE_VIEW_DESC*, void> GetDesc;
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, void> GetDesc;
     }
 }
 
@@ -33125,12 +33693,12 @@ public unsafe partial struct ID3D11SamplerState : ID3D11SamplerState.Interface, 
     }
 }
 
-/// <summary>The <c>ID3D11UnorderedAccessView</c> COM interface (d3d11.h).</summary>
-[Guid("28acf509-7f5c-48f6-8611-f316010a6380")]
-[NativeInheritance("ID3D11View")]
-public unsafe partial struct ID3D11UnorderedAccessView : ID3D11UnorderedAccessView.Interface, INativeGuid
+/// <summary>The <c>ID3D11Device1</c> COM interface (d3d11_1.h).</summary>
+[Guid("a04bfb29-08ef-43d6-a49c-a9bdbdcbe686")]
+[NativeInheritance("ID3D11Device")]
+public unsafe partial struct ID3D11Device1 : ID3D11Device1.Interface, INativeGuid
 {
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11UnorderedAccessView));
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device1));
 
     public void** lpVtbl;
 
@@ -33138,296 +33706,195 @@ public unsafe partial struct ID3D11UnorderedAccessView : ID3D11UnorderedAccessVi
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this), riid, ppvObject);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device1*)Unsafe.AsPointer(ref this), riid, ppvObject);
     }
 
     [VtblIndex(1)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, uint>)(lpVtbl[1]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device1*, uint>)(lpVtbl[1]))((ID3D11Device1*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(2)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, uint>)(lpVtbl[2]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this));
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device1*, uint>)(lpVtbl[2]))((ID3D11Device1*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(3)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDevice(ID3D11Device** ppDevice)
+    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
     {
-        ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this), ppDevice);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
     }
 
     [VtblIndex(7)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetResource(ID3D11Resource** ppResource)
+    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
     {
-        ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, ID3D11Resource**, void>)(lpVtbl[7]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this), ppResource);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
     }
 
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDesc(D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc)
+    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
     {
-        ((delegate* unmanaged[MemberFunction]<ID3D11UnorderedAccessView*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, void>)(lpVtbl[8]))((ID3D11UnorderedAccessView*)Unsafe.AsPointer(ref this), pDesc);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
     }
 
-    public interface Interface : ID3D11View.Interface
-    {
-        [VtblIndex(8)]
-        void GetDesc(D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetDevice")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        [NativeTypeName("GetResource")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource**, void> GetResource;
-
-        [NativeTypeName("GetDesc")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, void> GetDesc;
-    }
-}
-
-/// <summary>The <c>ID3D11RasterizerState</c> COM interface (d3d11.h).</summary>
-[Guid("9bb4ab81-ab1a-4d8f-b506-fc04200b6ee7")]
-[NativeInheritance("ID3D11DeviceChild")]
-public unsafe partial struct ID3D11RasterizerState : ID3D11RasterizerState.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11RasterizerState));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
+    [VtblIndex(9)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
     {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, uint>)(lpVtbl[1]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, uint>)(lpVtbl[2]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDevice(ID3D11Device** ppDevice)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this), ppDevice);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDesc(D3D11_RASTERIZER_DESC* pDesc)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11RasterizerState*, D3D11_RASTERIZER_DESC*, void>)(lpVtbl[7]))((ID3D11RasterizerState*)Unsafe.AsPointer(ref this), pDesc);
-    }
-
-    public interface Interface : ID3D11DeviceChild.Interface
-    {
-        [VtblIndex(7)]
-        void GetDesc(D3D11_RASTERIZER_DESC* pDesc);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetDevice")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        [NativeTypeName("GetDesc")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, void> GetDesc;
-    }
-}
-
-/// <summary>The <c>ID3D11RenderTargetView</c> COM interface (d3d11.h).</summary>
-[Guid("dfdba067-0b8d-4865-875b-d7b4516cc164")]
-[NativeInheritance("ID3D11View")]
-public unsafe partial struct ID3D11RenderTargetView : ID3D11RenderTargetView.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11RenderTargetView));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, uint>)(lpVtbl[1]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, uint>)(lpVtbl[2]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDevice(ID3D11Device** ppDevice)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this), ppDevice);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetResource(ID3D11Resource** ppResource)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, ID3D11Resource**, void>)(lpVtbl[7]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this), ppResource);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDesc(D3D11_RENDER_TARGET_VIEW_DESC* pDesc)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11RenderTargetView*, D3D11_RENDER_TARGET_VIEW_DESC*, void>)(lpVtbl[8]))((ID3D11RenderTargetView*)Unsafe.AsPointer(ref this), pDesc);
-    }
-
-    public interface Interface : ID3D11View.Interface
-    {
-        [VtblIndex(8)]
-        void GetDesc(D3D11_RENDER_TARGET_VIEW_DESC* pDesc);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetDevice")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        [NativeTypeName("GetResource")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource**, void> GetResource;
-
-        [NativeTypeName("GetDesc")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RENDER_TARGET_VIEW_DESC*, void> GetDesc;
-    }
-}
-
-/// <summary>The <c>ID3D11Texture2D</c> COM interface (d3d11.h).</summary>
-[Guid("6f15aaf2-d208-4e89-9ab4-489535d34f9c")]
-[NativeInheritance("ID3D11Resource")]
-public unsafe partial struct ID3D11Texture2D : ID3D11Texture2D.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Texture2D));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, uint>)(lpVtbl[1]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, uint>)(lpVtbl[2]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDevice(ID3D11Device** ppDevice)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this), ppDevice);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetType(D3D11_RESOURCE_DIMENSION* pResourceDimension)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, D3D11_RESOURCE_DIMENSION*, void>)(lpVtbl[7]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this), pResourceDimension);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
     }
 
     [VtblIndex(10)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDesc(D3D11_TEXTURE2D_DESC* pDesc)
+    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
     {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture2D*, D3D11_TEXTURE2D_DESC*, void>)(lpVtbl[10]))((ID3D11Texture2D*)Unsafe.AsPointer(ref this), pDesc);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
     }
 
-    public interface Interface : ID3D11Resource.Interface
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
     {
-        [VtblIndex(10)]
-        void GetDesc(D3D11_TEXTURE2D_DESC* pDesc);
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
+    }
+
+    [VtblIndex(29)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device1*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
+    }
+
+    [VtblIndex(30)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device1*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
+    }
+
+    [VtblIndex(33)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device1*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
+    }
+
+    [VtblIndex(37)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public D3D_FEATURE_LEVEL GetFeatureLevel()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D_FEATURE_LEVEL>)(lpVtbl[37]))((ID3D11Device1*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(38)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device1*, uint>)(lpVtbl[38]))((ID3D11Device1*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(39)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceRemovedReason()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, int>)(lpVtbl[39]))((ID3D11Device1*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(40)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext(ID3D11DeviceContext** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11DeviceContext**, void>)(lpVtbl[40]))((ID3D11Device1*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    [VtblIndex(43)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext1(ID3D11DeviceContext1** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11DeviceContext1**, void>)(lpVtbl[43]))((ID3D11Device1*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    public interface Interface : ID3D11Device.Interface
+    {
+        [VtblIndex(43)]
+        void GetImmediateContext1(ID3D11DeviceContext1** ppImmediateContext);
     }
 
     public partial struct Vtbl<TSelf>
@@ -33442,8 +33909,86 @@ public unsafe partial struct ID3D11Texture2D : ID3D11Texture2D.Interface, INativ
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        [NativeTypeName("GetDevice")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
+        [NativeTypeName("CreateBuffer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
+
+        [NativeTypeName("CreateTexture1D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
+
+        [NativeTypeName("CreateTexture2D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
+
+        [NativeTypeName("CreateTexture3D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
+
+        [NativeTypeName("CreateShaderResourceView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
+
+        [NativeTypeName("CreateUnorderedAccessView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
+
+        [NativeTypeName("CreateRenderTargetView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
+
+        [NativeTypeName("CreateDepthStencilView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
+
+        [NativeTypeName("CreateInputLayout")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
+
+        [NativeTypeName("CreateVertexShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
+
+        public void* CreateGeometryShader;
+
+        public void* CreateGeometryShaderWithStreamOutput;
+
+        [NativeTypeName("CreatePixelShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
+
+        public void* CreateHullShader;
+
+        public void* CreateDomainShader;
+
+        [NativeTypeName("CreateComputeShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
+
+        public void* CreateClassLinkage;
+
+        [NativeTypeName("CreateBlendState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
+
+        [NativeTypeName("CreateDepthStencilState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
+
+        [NativeTypeName("CreateRasterizerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
+
+        [NativeTypeName("CreateSamplerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
+
+        public void* CreateQuery;
+
+        public void* CreatePredicate;
+
+        public void* CreateCounter;
+
+        public void* CreateDeferredContext;
+
+        public void* OpenSharedResource;
+
+        [NativeTypeName("CheckFormatSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
+
+        [NativeTypeName("CheckMultisampleQualityLevels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
+
+        public void* CheckCounterInfo;
+
+        public void* CheckCounter;
+
+        [NativeTypeName("CheckFeatureSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
 
         public void* GetPrivateData;
 
@@ -33451,15 +33996,36 @@ public unsafe partial struct ID3D11Texture2D : ID3D11Texture2D.Interface, INativ
 
         public void* SetPrivateDataInterface;
 
-        [NativeTypeName("GetType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RESOURCE_DIMENSION*, void> GetType;
+        [NativeTypeName("GetFeatureLevel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D_FEATURE_LEVEL> GetFeatureLevel;
 
-        public void* SetEvictionPriority;
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
 
-        public void* GetEvictionPriority;
+        [NativeTypeName("GetDeviceRemovedReason")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
 
-        [NativeTypeName("GetDesc")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, void> GetDesc;
+        [NativeTypeName("GetImmediateContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext**, void> GetImmediateContext;
+
+        public void* SetExceptionMode;
+
+        public void* GetExceptionMode;
+
+        [NativeTypeName("GetImmediateContext1")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext1**, void> GetImmediateContext1;
+
+        public void* CreateDeferredContext1;
+
+        public void* CreateBlendState1;
+
+        public void* CreateRasterizerState1;
+
+        public void* CreateDeviceContextState;
+
+        public void* OpenSharedResource1;
+
+        public void* OpenSharedResourceByName;
     }
 }
 
@@ -34060,6 +34626,1492 @@ public unsafe partial struct ID3D11DeviceContext1 : ID3D11DeviceContext1.Interfa
         public void* ClearView;
 
         public void* DiscardView1;
+    }
+}
+
+/// <summary>The <c>ID3D11Device2</c> COM interface (d3d11_2.h).</summary>
+[Guid("9d06dffa-d1e5-4d07-83a8-1bb123f2f841")]
+[NativeInheritance("ID3D11Device1")]
+public unsafe partial struct ID3D11Device2 : ID3D11Device2.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device2));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device2*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device2*, uint>)(lpVtbl[1]))((ID3D11Device2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device2*, uint>)(lpVtbl[2]))((ID3D11Device2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
+    }
+
+    [VtblIndex(29)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device2*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
+    }
+
+    [VtblIndex(30)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device2*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
+    }
+
+    [VtblIndex(33)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device2*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
+    }
+
+    [VtblIndex(37)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public D3D_FEATURE_LEVEL GetFeatureLevel()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D_FEATURE_LEVEL>)(lpVtbl[37]))((ID3D11Device2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(38)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device2*, uint>)(lpVtbl[38]))((ID3D11Device2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(39)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceRemovedReason()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, int>)(lpVtbl[39]))((ID3D11Device2*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(40)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext(ID3D11DeviceContext** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11DeviceContext**, void>)(lpVtbl[40]))((ID3D11Device2*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    [VtblIndex(43)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext1(ID3D11DeviceContext1** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11DeviceContext1**, void>)(lpVtbl[43]))((ID3D11Device2*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    public interface Interface : ID3D11Device1.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("CreateBuffer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
+
+        [NativeTypeName("CreateTexture1D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
+
+        [NativeTypeName("CreateTexture2D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
+
+        [NativeTypeName("CreateTexture3D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
+
+        [NativeTypeName("CreateShaderResourceView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
+
+        [NativeTypeName("CreateUnorderedAccessView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
+
+        [NativeTypeName("CreateRenderTargetView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
+
+        [NativeTypeName("CreateDepthStencilView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
+
+        [NativeTypeName("CreateInputLayout")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
+
+        [NativeTypeName("CreateVertexShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
+
+        public void* CreateGeometryShader;
+
+        public void* CreateGeometryShaderWithStreamOutput;
+
+        [NativeTypeName("CreatePixelShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
+
+        public void* CreateHullShader;
+
+        public void* CreateDomainShader;
+
+        [NativeTypeName("CreateComputeShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
+
+        public void* CreateClassLinkage;
+
+        [NativeTypeName("CreateBlendState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
+
+        [NativeTypeName("CreateDepthStencilState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
+
+        [NativeTypeName("CreateRasterizerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
+
+        [NativeTypeName("CreateSamplerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
+
+        public void* CreateQuery;
+
+        public void* CreatePredicate;
+
+        public void* CreateCounter;
+
+        public void* CreateDeferredContext;
+
+        public void* OpenSharedResource;
+
+        [NativeTypeName("CheckFormatSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
+
+        [NativeTypeName("CheckMultisampleQualityLevels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
+
+        public void* CheckCounterInfo;
+
+        public void* CheckCounter;
+
+        [NativeTypeName("CheckFeatureSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetFeatureLevel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D_FEATURE_LEVEL> GetFeatureLevel;
+
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
+
+        [NativeTypeName("GetDeviceRemovedReason")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
+
+        [NativeTypeName("GetImmediateContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext**, void> GetImmediateContext;
+
+        public void* SetExceptionMode;
+
+        public void* GetExceptionMode;
+
+        [NativeTypeName("GetImmediateContext1")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext1**, void> GetImmediateContext1;
+
+        public void* CreateDeferredContext1;
+
+        public void* CreateBlendState1;
+
+        public void* CreateRasterizerState1;
+
+        public void* CreateDeviceContextState;
+
+        public void* OpenSharedResource1;
+
+        public void* OpenSharedResourceByName;
+
+        public void* GetImmediateContext2;
+
+        public void* CreateDeferredContext2;
+
+        public void* GetResourceTiling;
+
+        public void* CheckMultisampleQualityLevels1;
+    }
+}
+
+/// <summary>The <c>ID3D11Device3</c> COM interface (d3d11_3.h).</summary>
+[Guid("A05C8C37-D2C6-4732-B3A0-9CE0B0DC9AE6")]
+[NativeInheritance("ID3D11Device2")]
+public unsafe partial struct ID3D11Device3 : ID3D11Device3.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device3));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device3*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device3*, uint>)(lpVtbl[1]))((ID3D11Device3*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device3*, uint>)(lpVtbl[2]))((ID3D11Device3*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
+    }
+
+    [VtblIndex(29)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device3*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
+    }
+
+    [VtblIndex(30)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device3*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
+    }
+
+    [VtblIndex(33)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device3*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
+    }
+
+    [VtblIndex(37)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public D3D_FEATURE_LEVEL GetFeatureLevel()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D_FEATURE_LEVEL>)(lpVtbl[37]))((ID3D11Device3*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(38)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device3*, uint>)(lpVtbl[38]))((ID3D11Device3*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(39)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceRemovedReason()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, int>)(lpVtbl[39]))((ID3D11Device3*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(40)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext(ID3D11DeviceContext** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11DeviceContext**, void>)(lpVtbl[40]))((ID3D11Device3*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    [VtblIndex(43)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext1(ID3D11DeviceContext1** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11DeviceContext1**, void>)(lpVtbl[43]))((ID3D11Device3*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    public interface Interface : ID3D11Device2.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("CreateBuffer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
+
+        [NativeTypeName("CreateTexture1D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
+
+        [NativeTypeName("CreateTexture2D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
+
+        [NativeTypeName("CreateTexture3D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
+
+        [NativeTypeName("CreateShaderResourceView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
+
+        [NativeTypeName("CreateUnorderedAccessView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
+
+        [NativeTypeName("CreateRenderTargetView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
+
+        [NativeTypeName("CreateDepthStencilView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
+
+        [NativeTypeName("CreateInputLayout")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
+
+        [NativeTypeName("CreateVertexShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
+
+        public void* CreateGeometryShader;
+
+        public void* CreateGeometryShaderWithStreamOutput;
+
+        [NativeTypeName("CreatePixelShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
+
+        public void* CreateHullShader;
+
+        public void* CreateDomainShader;
+
+        [NativeTypeName("CreateComputeShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
+
+        public void* CreateClassLinkage;
+
+        [NativeTypeName("CreateBlendState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
+
+        [NativeTypeName("CreateDepthStencilState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
+
+        [NativeTypeName("CreateRasterizerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
+
+        [NativeTypeName("CreateSamplerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
+
+        public void* CreateQuery;
+
+        public void* CreatePredicate;
+
+        public void* CreateCounter;
+
+        public void* CreateDeferredContext;
+
+        public void* OpenSharedResource;
+
+        [NativeTypeName("CheckFormatSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
+
+        [NativeTypeName("CheckMultisampleQualityLevels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
+
+        public void* CheckCounterInfo;
+
+        public void* CheckCounter;
+
+        [NativeTypeName("CheckFeatureSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetFeatureLevel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D_FEATURE_LEVEL> GetFeatureLevel;
+
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
+
+        [NativeTypeName("GetDeviceRemovedReason")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
+
+        [NativeTypeName("GetImmediateContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext**, void> GetImmediateContext;
+
+        public void* SetExceptionMode;
+
+        public void* GetExceptionMode;
+
+        [NativeTypeName("GetImmediateContext1")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext1**, void> GetImmediateContext1;
+
+        public void* CreateDeferredContext1;
+
+        public void* CreateBlendState1;
+
+        public void* CreateRasterizerState1;
+
+        public void* CreateDeviceContextState;
+
+        public void* OpenSharedResource1;
+
+        public void* OpenSharedResourceByName;
+
+        public void* GetImmediateContext2;
+
+        public void* CreateDeferredContext2;
+
+        public void* GetResourceTiling;
+
+        public void* CheckMultisampleQualityLevels1;
+
+        public void* CreateTexture2D1;
+
+        public void* CreateTexture3D1;
+
+        public void* CreateRasterizerState2;
+
+        public void* CreateShaderResourceView1;
+
+        public void* CreateUnorderedAccessView1;
+
+        public void* CreateRenderTargetView1;
+
+        public void* CreateQuery1;
+
+        public void* GetImmediateContext3;
+
+        public void* CreateDeferredContext3;
+
+        public void* WriteToSubresource;
+
+        public void* ReadFromSubresource;
+    }
+}
+
+/// <summary>The <c>ID3D11Device4</c> COM interface (d3d11_4.h).</summary>
+[Guid("8992ab71-02e6-4b8d-ba48-b056dcda42c4")]
+[NativeInheritance("ID3D11Device3")]
+public unsafe partial struct ID3D11Device4 : ID3D11Device4.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device4));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device4*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, uint>)(lpVtbl[1]))((ID3D11Device4*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, uint>)(lpVtbl[2]))((ID3D11Device4*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
+    }
+
+    [VtblIndex(29)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device4*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
+    }
+
+    [VtblIndex(30)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device4*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
+    }
+
+    [VtblIndex(33)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device4*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
+    }
+
+    [VtblIndex(37)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public D3D_FEATURE_LEVEL GetFeatureLevel()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D_FEATURE_LEVEL>)(lpVtbl[37]))((ID3D11Device4*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(38)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, uint>)(lpVtbl[38]))((ID3D11Device4*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(39)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceRemovedReason()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, int>)(lpVtbl[39]))((ID3D11Device4*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(40)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext(ID3D11DeviceContext** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11DeviceContext**, void>)(lpVtbl[40]))((ID3D11Device4*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    [VtblIndex(43)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext1(ID3D11DeviceContext1** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11DeviceContext1**, void>)(lpVtbl[43]))((ID3D11Device4*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    [VtblIndex(65)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RegisterDeviceRemovedEvent(HANDLE hEvent, uint* pdwCookie)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, HANDLE, uint*, int>)(lpVtbl[65]))((ID3D11Device4*)Unsafe.AsPointer(ref this), hEvent, pdwCookie);
+    }
+
+    [VtblIndex(66)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void UnregisterDeviceRemoved(uint dwCookie)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, uint, void>)(lpVtbl[66]))((ID3D11Device4*)Unsafe.AsPointer(ref this), dwCookie);
+    }
+
+    public interface Interface : ID3D11Device3.Interface
+    {
+        [VtblIndex(65)]
+        HRESULT RegisterDeviceRemovedEvent(HANDLE hEvent, uint* pdwCookie);
+
+        [VtblIndex(66)]
+        void UnregisterDeviceRemoved(uint dwCookie);
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("CreateBuffer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
+
+        [NativeTypeName("CreateTexture1D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
+
+        [NativeTypeName("CreateTexture2D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
+
+        [NativeTypeName("CreateTexture3D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
+
+        [NativeTypeName("CreateShaderResourceView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
+
+        [NativeTypeName("CreateUnorderedAccessView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
+
+        [NativeTypeName("CreateRenderTargetView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
+
+        [NativeTypeName("CreateDepthStencilView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
+
+        [NativeTypeName("CreateInputLayout")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
+
+        [NativeTypeName("CreateVertexShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
+
+        public void* CreateGeometryShader;
+
+        public void* CreateGeometryShaderWithStreamOutput;
+
+        [NativeTypeName("CreatePixelShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
+
+        public void* CreateHullShader;
+
+        public void* CreateDomainShader;
+
+        [NativeTypeName("CreateComputeShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
+
+        public void* CreateClassLinkage;
+
+        [NativeTypeName("CreateBlendState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
+
+        [NativeTypeName("CreateDepthStencilState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
+
+        [NativeTypeName("CreateRasterizerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
+
+        [NativeTypeName("CreateSamplerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
+
+        public void* CreateQuery;
+
+        public void* CreatePredicate;
+
+        public void* CreateCounter;
+
+        public void* CreateDeferredContext;
+
+        public void* OpenSharedResource;
+
+        [NativeTypeName("CheckFormatSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
+
+        [NativeTypeName("CheckMultisampleQualityLevels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
+
+        public void* CheckCounterInfo;
+
+        public void* CheckCounter;
+
+        [NativeTypeName("CheckFeatureSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetFeatureLevel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D_FEATURE_LEVEL> GetFeatureLevel;
+
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
+
+        [NativeTypeName("GetDeviceRemovedReason")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
+
+        [NativeTypeName("GetImmediateContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext**, void> GetImmediateContext;
+
+        public void* SetExceptionMode;
+
+        public void* GetExceptionMode;
+
+        [NativeTypeName("GetImmediateContext1")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext1**, void> GetImmediateContext1;
+
+        public void* CreateDeferredContext1;
+
+        public void* CreateBlendState1;
+
+        public void* CreateRasterizerState1;
+
+        public void* CreateDeviceContextState;
+
+        public void* OpenSharedResource1;
+
+        public void* OpenSharedResourceByName;
+
+        public void* GetImmediateContext2;
+
+        public void* CreateDeferredContext2;
+
+        public void* GetResourceTiling;
+
+        public void* CheckMultisampleQualityLevels1;
+
+        public void* CreateTexture2D1;
+
+        public void* CreateTexture3D1;
+
+        public void* CreateRasterizerState2;
+
+        public void* CreateShaderResourceView1;
+
+        public void* CreateUnorderedAccessView1;
+
+        public void* CreateRenderTargetView1;
+
+        public void* CreateQuery1;
+
+        public void* GetImmediateContext3;
+
+        public void* CreateDeferredContext3;
+
+        public void* WriteToSubresource;
+
+        public void* ReadFromSubresource;
+
+        [NativeTypeName("RegisterDeviceRemovedEvent")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HANDLE, uint*, int> RegisterDeviceRemovedEvent;
+
+        [NativeTypeName("UnregisterDeviceRemoved")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, void> UnregisterDeviceRemoved;
+    }
+}
+
+/// <summary>The <c>ID3D11Device5</c> COM interface (d3d11_4.h).</summary>
+[Guid("8ffde202-a0e7-45df-9e01-e837801b5ea0")]
+[NativeInheritance("ID3D11Device4")]
+public unsafe partial struct ID3D11Device5 : ID3D11Device5.Interface, INativeGuid
+{
+    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device5));
+
+    public void** lpVtbl;
+
+    [VtblIndex(0)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device5*)Unsafe.AsPointer(ref this), riid, ppvObject);
+    }
+
+    [VtblIndex(1)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint AddRef()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, uint>)(lpVtbl[1]))((ID3D11Device5*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(2)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint Release()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, uint>)(lpVtbl[2]))((ID3D11Device5*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
+    }
+
+    [VtblIndex(10)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
+    }
+
+    [VtblIndex(20)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
+    }
+
+    [VtblIndex(21)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
+    }
+
+    [VtblIndex(22)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
+    }
+
+    [VtblIndex(23)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
+    }
+
+    [VtblIndex(29)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device5*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
+    }
+
+    [VtblIndex(30)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device5*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
+    }
+
+    [VtblIndex(33)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device5*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
+    }
+
+    [VtblIndex(37)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public D3D_FEATURE_LEVEL GetFeatureLevel()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D_FEATURE_LEVEL>)(lpVtbl[37]))((ID3D11Device5*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(38)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, uint>)(lpVtbl[38]))((ID3D11Device5*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(39)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetDeviceRemovedReason()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, int>)(lpVtbl[39]))((ID3D11Device5*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(40)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext(ID3D11DeviceContext** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11DeviceContext**, void>)(lpVtbl[40]))((ID3D11Device5*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    [VtblIndex(43)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void GetImmediateContext1(ID3D11DeviceContext1** ppImmediateContext)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11DeviceContext1**, void>)(lpVtbl[43]))((ID3D11Device5*)Unsafe.AsPointer(ref this), ppImmediateContext);
+    }
+
+    [VtblIndex(65)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RegisterDeviceRemovedEvent(HANDLE hEvent, uint* pdwCookie)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, HANDLE, uint*, int>)(lpVtbl[65]))((ID3D11Device5*)Unsafe.AsPointer(ref this), hEvent, pdwCookie);
+    }
+
+    [VtblIndex(66)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void UnregisterDeviceRemoved(uint dwCookie)
+    {
+        ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, uint, void>)(lpVtbl[66]))((ID3D11Device5*)Unsafe.AsPointer(ref this), dwCookie);
+    }
+
+    public interface Interface : ID3D11Device4.Interface
+    {
+
+    }
+
+    public partial struct Vtbl<TSelf>
+        where TSelf : unmanaged, Interface
+    {
+        [NativeTypeName("QueryInterface")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
+
+        [NativeTypeName("AddRef")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
+
+        [NativeTypeName("Release")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
+
+        [NativeTypeName("CreateBuffer")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
+
+        [NativeTypeName("CreateTexture1D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
+
+        [NativeTypeName("CreateTexture2D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
+
+        [NativeTypeName("CreateTexture3D")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
+
+        [NativeTypeName("CreateShaderResourceView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
+
+        [NativeTypeName("CreateUnorderedAccessView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
+
+        [NativeTypeName("CreateRenderTargetView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
+
+        [NativeTypeName("CreateDepthStencilView")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
+
+        [NativeTypeName("CreateInputLayout")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
+
+        [NativeTypeName("CreateVertexShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
+
+        public void* CreateGeometryShader;
+
+        public void* CreateGeometryShaderWithStreamOutput;
+
+        [NativeTypeName("CreatePixelShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
+
+        public void* CreateHullShader;
+
+        public void* CreateDomainShader;
+
+        [NativeTypeName("CreateComputeShader")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
+
+        public void* CreateClassLinkage;
+
+        [NativeTypeName("CreateBlendState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
+
+        [NativeTypeName("CreateDepthStencilState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
+
+        [NativeTypeName("CreateRasterizerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
+
+        [NativeTypeName("CreateSamplerState")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
+
+        public void* CreateQuery;
+
+        public void* CreatePredicate;
+
+        public void* CreateCounter;
+
+        public void* CreateDeferredContext;
+
+        public void* OpenSharedResource;
+
+        [NativeTypeName("CheckFormatSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
+
+        [NativeTypeName("CheckMultisampleQualityLevels")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
+
+        public void* CheckCounterInfo;
+
+        public void* CheckCounter;
+
+        [NativeTypeName("CheckFeatureSupport")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
+
+        public void* GetPrivateData;
+
+        public void* SetPrivateData;
+
+        public void* SetPrivateDataInterface;
+
+        [NativeTypeName("GetFeatureLevel")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, D3D_FEATURE_LEVEL> GetFeatureLevel;
+
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
+
+        [NativeTypeName("GetDeviceRemovedReason")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
+
+        [NativeTypeName("GetImmediateContext")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext**, void> GetImmediateContext;
+
+        public void* SetExceptionMode;
+
+        public void* GetExceptionMode;
+
+        [NativeTypeName("GetImmediateContext1")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11DeviceContext1**, void> GetImmediateContext1;
+
+        public void* CreateDeferredContext1;
+
+        public void* CreateBlendState1;
+
+        public void* CreateRasterizerState1;
+
+        public void* CreateDeviceContextState;
+
+        public void* OpenSharedResource1;
+
+        public void* OpenSharedResourceByName;
+
+        public void* GetImmediateContext2;
+
+        public void* CreateDeferredContext2;
+
+        public void* GetResourceTiling;
+
+        public void* CheckMultisampleQualityLevels1;
+
+        public void* CreateTexture2D1;
+
+        public void* CreateTexture3D1;
+
+        public void* CreateRasterizerState2;
+
+        public void* CreateShaderResourceView1;
+
+        public void* CreateUnorderedAccessView1;
+
+        public void* CreateRenderTargetView1;
+
+        public void* CreateQuery1;
+
+        public void* GetImmediateContext3;
+
+        public void* CreateDeferredContext3;
+
+        public void* WriteToSubresource;
+
+        public void* ReadFromSubresource;
+
+        [NativeTypeName("RegisterDeviceRemovedEvent")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, HANDLE, uint*, int> RegisterDeviceRemovedEvent;
+
+        [NativeTypeName("UnregisterDeviceRemoved")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, void> UnregisterDeviceRemoved;
+
+        public void* OpenSharedFence;
+
+        public void* CreateFence;
     }
 }
 
@@ -36058,1828 +38110,6 @@ public unsafe partial struct ID3D11Multithread : ID3D11Multithread.Interface, IN
 
         [NativeTypeName("GetMultithreadProtected")]
         public delegate* unmanaged[MemberFunction]<TSelf*, int> GetMultithreadProtected;
-    }
-}
-
-/// <summary>The <c>ID3D11Texture1D</c> COM interface (d3d11.h).</summary>
-[Guid("f8fb5c27-c6b3-4f75-a4c8-439af2ef564c")]
-[NativeInheritance("ID3D11Resource")]
-public unsafe partial struct ID3D11Texture1D : ID3D11Texture1D.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Texture1D));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, uint>)(lpVtbl[1]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, uint>)(lpVtbl[2]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDevice(ID3D11Device** ppDevice)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this), ppDevice);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetType(D3D11_RESOURCE_DIMENSION* pResourceDimension)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, D3D11_RESOURCE_DIMENSION*, void>)(lpVtbl[7]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this), pResourceDimension);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDesc(D3D11_TEXTURE1D_DESC* pDesc)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture1D*, D3D11_TEXTURE1D_DESC*, void>)(lpVtbl[10]))((ID3D11Texture1D*)Unsafe.AsPointer(ref this), pDesc);
-    }
-
-    public interface Interface : ID3D11Resource.Interface
-    {
-        [VtblIndex(10)]
-        void GetDesc(D3D11_TEXTURE1D_DESC* pDesc);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetDevice")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        [NativeTypeName("GetType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RESOURCE_DIMENSION*, void> GetType;
-
-        public void* SetEvictionPriority;
-
-        public void* GetEvictionPriority;
-
-        [NativeTypeName("GetDesc")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, void> GetDesc;
-    }
-}
-
-/// <summary>The <c>ID3D11Texture3D</c> COM interface (d3d11.h).</summary>
-[Guid("037e866e-f56d-4357-a8af-9dabbe6e250e")]
-[NativeInheritance("ID3D11Resource")]
-public unsafe partial struct ID3D11Texture3D : ID3D11Texture3D.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Texture3D));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, uint>)(lpVtbl[1]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, uint>)(lpVtbl[2]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDevice(ID3D11Device** ppDevice)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, ID3D11Device**, void>)(lpVtbl[3]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this), ppDevice);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetType(D3D11_RESOURCE_DIMENSION* pResourceDimension)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, D3D11_RESOURCE_DIMENSION*, void>)(lpVtbl[7]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this), pResourceDimension);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void GetDesc(D3D11_TEXTURE3D_DESC* pDesc)
-    {
-        ((delegate* unmanaged[MemberFunction]<ID3D11Texture3D*, D3D11_TEXTURE3D_DESC*, void>)(lpVtbl[10]))((ID3D11Texture3D*)Unsafe.AsPointer(ref this), pDesc);
-    }
-
-    public interface Interface : ID3D11Resource.Interface
-    {
-        [VtblIndex(10)]
-        void GetDesc(D3D11_TEXTURE3D_DESC* pDesc);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("GetDevice")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Device**, void> GetDevice;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        [NativeTypeName("GetType")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RESOURCE_DIMENSION*, void> GetType;
-
-        public void* SetEvictionPriority;
-
-        public void* GetEvictionPriority;
-
-        [NativeTypeName("GetDesc")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, void> GetDesc;
-    }
-}
-
-/// <summary>The <c>ID3D11Device1</c> COM interface (d3d11_1.h).</summary>
-[Guid("a04bfb29-08ef-43d6-a49c-a9bdbdcbe686")]
-[NativeInheritance("ID3D11Device")]
-public unsafe partial struct ID3D11Device1 : ID3D11Device1.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device1));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device1*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device1*, uint>)(lpVtbl[1]))((ID3D11Device1*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device1*, uint>)(lpVtbl[2]))((ID3D11Device1*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
-    }
-
-    [VtblIndex(18)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device1*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
-    }
-
-    [VtblIndex(29)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device1*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
-    }
-
-    [VtblIndex(30)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device1*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
-    }
-
-    [VtblIndex(33)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device1*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
-    }
-
-    [VtblIndex(39)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceRemovedReason()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device1*, int>)(lpVtbl[39]))((ID3D11Device1*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : ID3D11Device.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("CreateBuffer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
-
-        [NativeTypeName("CreateTexture1D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
-
-        [NativeTypeName("CreateTexture2D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
-
-        [NativeTypeName("CreateTexture3D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
-
-        [NativeTypeName("CreateShaderResourceView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
-
-        [NativeTypeName("CreateUnorderedAccessView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
-
-        [NativeTypeName("CreateRenderTargetView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
-
-        [NativeTypeName("CreateDepthStencilView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
-
-        [NativeTypeName("CreateInputLayout")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
-
-        [NativeTypeName("CreateVertexShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
-
-        public void* CreateGeometryShader;
-
-        public void* CreateGeometryShaderWithStreamOutput;
-
-        [NativeTypeName("CreatePixelShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
-
-        public void* CreateHullShader;
-
-        public void* CreateDomainShader;
-
-        [NativeTypeName("CreateComputeShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
-
-        public void* CreateClassLinkage;
-
-        [NativeTypeName("CreateBlendState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
-
-        [NativeTypeName("CreateDepthStencilState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
-
-        [NativeTypeName("CreateRasterizerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
-
-        [NativeTypeName("CreateSamplerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
-
-        public void* CreateQuery;
-
-        public void* CreatePredicate;
-
-        public void* CreateCounter;
-
-        public void* CreateDeferredContext;
-
-        public void* OpenSharedResource;
-
-        [NativeTypeName("CheckFormatSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
-
-        [NativeTypeName("CheckMultisampleQualityLevels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
-
-        public void* CheckCounterInfo;
-
-        public void* CheckCounter;
-
-        [NativeTypeName("CheckFeatureSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        public void* GetFeatureLevel;
-
-        public void* GetCreationFlags;
-
-        [NativeTypeName("GetDeviceRemovedReason")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
-
-        public void* GetImmediateContext;
-
-        public void* SetExceptionMode;
-
-        public void* GetExceptionMode;
-
-        public void* GetImmediateContext1;
-
-        public void* CreateDeferredContext1;
-
-        public void* CreateBlendState1;
-
-        public void* CreateRasterizerState1;
-
-        public void* CreateDeviceContextState;
-
-        public void* OpenSharedResource1;
-
-        public void* OpenSharedResourceByName;
-    }
-}
-
-/// <summary>The <c>ID3D11Device4</c> COM interface (d3d11_4.h).</summary>
-[Guid("8992ab71-02e6-4b8d-ba48-b056dcda42c4")]
-[NativeInheritance("ID3D11Device3")]
-public unsafe partial struct ID3D11Device4 : ID3D11Device4.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device4));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device4*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, uint>)(lpVtbl[1]))((ID3D11Device4*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device4*, uint>)(lpVtbl[2]))((ID3D11Device4*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
-    }
-
-    [VtblIndex(18)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device4*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
-    }
-
-    [VtblIndex(29)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device4*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
-    }
-
-    [VtblIndex(30)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device4*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
-    }
-
-    [VtblIndex(33)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device4*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
-    }
-
-    [VtblIndex(39)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceRemovedReason()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, int>)(lpVtbl[39]))((ID3D11Device4*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(65)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RegisterDeviceRemovedEvent(HANDLE hEvent, uint* pdwCookie)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device4*, HANDLE, uint*, int>)(lpVtbl[65]))((ID3D11Device4*)Unsafe.AsPointer(ref this), hEvent, pdwCookie);
-    }
-
-    public interface Interface : ID3D11Device3.Interface
-    {
-        [VtblIndex(65)]
-        HRESULT RegisterDeviceRemovedEvent(HANDLE hEvent, uint* pdwCookie);
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("CreateBuffer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
-
-        [NativeTypeName("CreateTexture1D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
-
-        [NativeTypeName("CreateTexture2D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
-
-        [NativeTypeName("CreateTexture3D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
-
-        [NativeTypeName("CreateShaderResourceView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
-
-        [NativeTypeName("CreateUnorderedAccessView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
-
-        [NativeTypeName("CreateRenderTargetView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
-
-        [NativeTypeName("CreateDepthStencilView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
-
-        [NativeTypeName("CreateInputLayout")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
-
-        [NativeTypeName("CreateVertexShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
-
-        public void* CreateGeometryShader;
-
-        public void* CreateGeometryShaderWithStreamOutput;
-
-        [NativeTypeName("CreatePixelShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
-
-        public void* CreateHullShader;
-
-        public void* CreateDomainShader;
-
-        [NativeTypeName("CreateComputeShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
-
-        public void* CreateClassLinkage;
-
-        [NativeTypeName("CreateBlendState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
-
-        [NativeTypeName("CreateDepthStencilState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
-
-        [NativeTypeName("CreateRasterizerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
-
-        [NativeTypeName("CreateSamplerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
-
-        public void* CreateQuery;
-
-        public void* CreatePredicate;
-
-        public void* CreateCounter;
-
-        public void* CreateDeferredContext;
-
-        public void* OpenSharedResource;
-
-        [NativeTypeName("CheckFormatSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
-
-        [NativeTypeName("CheckMultisampleQualityLevels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
-
-        public void* CheckCounterInfo;
-
-        public void* CheckCounter;
-
-        [NativeTypeName("CheckFeatureSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        public void* GetFeatureLevel;
-
-        public void* GetCreationFlags;
-
-        [NativeTypeName("GetDeviceRemovedReason")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
-
-        public void* GetImmediateContext;
-
-        public void* SetExceptionMode;
-
-        public void* GetExceptionMode;
-
-        public void* GetImmediateContext1;
-
-        public void* CreateDeferredContext1;
-
-        public void* CreateBlendState1;
-
-        public void* CreateRasterizerState1;
-
-        public void* CreateDeviceContextState;
-
-        public void* OpenSharedResource1;
-
-        public void* OpenSharedResourceByName;
-
-        public void* GetImmediateContext2;
-
-        public void* CreateDeferredContext2;
-
-        public void* GetResourceTiling;
-
-        public void* CheckMultisampleQualityLevels1;
-
-        public void* CreateTexture2D1;
-
-        public void* CreateTexture3D1;
-
-        public void* CreateRasterizerState2;
-
-        public void* CreateShaderResourceView1;
-
-        public void* CreateUnorderedAccessView1;
-
-        public void* CreateRenderTargetView1;
-
-        public void* CreateQuery1;
-
-        public void* GetImmediateContext3;
-
-        public void* CreateDeferredContext3;
-
-        public void* WriteToSubresource;
-
-        public void* ReadFromSubresource;
-
-        [NativeTypeName("RegisterDeviceRemovedEvent")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HANDLE, uint*, int> RegisterDeviceRemovedEvent;
-
-        public void* UnregisterDeviceRemoved;
-    }
-}
-
-/// <summary>The <c>ID3D11Device5</c> COM interface (d3d11_4.h).</summary>
-[Guid("8ffde202-a0e7-45df-9e01-e837801b5ea0")]
-[NativeInheritance("ID3D11Device4")]
-public unsafe partial struct ID3D11Device5 : ID3D11Device5.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device5));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device5*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, uint>)(lpVtbl[1]))((ID3D11Device5*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device5*, uint>)(lpVtbl[2]))((ID3D11Device5*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
-    }
-
-    [VtblIndex(18)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device5*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
-    }
-
-    [VtblIndex(29)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device5*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
-    }
-
-    [VtblIndex(30)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device5*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
-    }
-
-    [VtblIndex(33)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device5*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
-    }
-
-    [VtblIndex(39)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceRemovedReason()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, int>)(lpVtbl[39]))((ID3D11Device5*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(65)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT RegisterDeviceRemovedEvent(HANDLE hEvent, uint* pdwCookie)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device5*, HANDLE, uint*, int>)(lpVtbl[65]))((ID3D11Device5*)Unsafe.AsPointer(ref this), hEvent, pdwCookie);
-    }
-
-    public interface Interface : ID3D11Device4.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("CreateBuffer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
-
-        [NativeTypeName("CreateTexture1D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
-
-        [NativeTypeName("CreateTexture2D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
-
-        [NativeTypeName("CreateTexture3D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
-
-        [NativeTypeName("CreateShaderResourceView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
-
-        [NativeTypeName("CreateUnorderedAccessView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
-
-        [NativeTypeName("CreateRenderTargetView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
-
-        [NativeTypeName("CreateDepthStencilView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
-
-        [NativeTypeName("CreateInputLayout")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
-
-        [NativeTypeName("CreateVertexShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
-
-        public void* CreateGeometryShader;
-
-        public void* CreateGeometryShaderWithStreamOutput;
-
-        [NativeTypeName("CreatePixelShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
-
-        public void* CreateHullShader;
-
-        public void* CreateDomainShader;
-
-        [NativeTypeName("CreateComputeShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
-
-        public void* CreateClassLinkage;
-
-        [NativeTypeName("CreateBlendState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
-
-        [NativeTypeName("CreateDepthStencilState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
-
-        [NativeTypeName("CreateRasterizerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
-
-        [NativeTypeName("CreateSamplerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
-
-        public void* CreateQuery;
-
-        public void* CreatePredicate;
-
-        public void* CreateCounter;
-
-        public void* CreateDeferredContext;
-
-        public void* OpenSharedResource;
-
-        [NativeTypeName("CheckFormatSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
-
-        [NativeTypeName("CheckMultisampleQualityLevels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
-
-        public void* CheckCounterInfo;
-
-        public void* CheckCounter;
-
-        [NativeTypeName("CheckFeatureSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        public void* GetFeatureLevel;
-
-        public void* GetCreationFlags;
-
-        [NativeTypeName("GetDeviceRemovedReason")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
-
-        public void* GetImmediateContext;
-
-        public void* SetExceptionMode;
-
-        public void* GetExceptionMode;
-
-        public void* GetImmediateContext1;
-
-        public void* CreateDeferredContext1;
-
-        public void* CreateBlendState1;
-
-        public void* CreateRasterizerState1;
-
-        public void* CreateDeviceContextState;
-
-        public void* OpenSharedResource1;
-
-        public void* OpenSharedResourceByName;
-
-        public void* GetImmediateContext2;
-
-        public void* CreateDeferredContext2;
-
-        public void* GetResourceTiling;
-
-        public void* CheckMultisampleQualityLevels1;
-
-        public void* CreateTexture2D1;
-
-        public void* CreateTexture3D1;
-
-        public void* CreateRasterizerState2;
-
-        public void* CreateShaderResourceView1;
-
-        public void* CreateUnorderedAccessView1;
-
-        public void* CreateRenderTargetView1;
-
-        public void* CreateQuery1;
-
-        public void* GetImmediateContext3;
-
-        public void* CreateDeferredContext3;
-
-        public void* WriteToSubresource;
-
-        public void* ReadFromSubresource;
-
-        [NativeTypeName("RegisterDeviceRemovedEvent")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, HANDLE, uint*, int> RegisterDeviceRemovedEvent;
-
-        public void* UnregisterDeviceRemoved;
-
-        public void* OpenSharedFence;
-
-        public void* CreateFence;
-    }
-}
-
-/// <summary>The <c>ID3D11Device2</c> COM interface (d3d11_2.h).</summary>
-[Guid("9d06dffa-d1e5-4d07-83a8-1bb123f2f841")]
-[NativeInheritance("ID3D11Device1")]
-public unsafe partial struct ID3D11Device2 : ID3D11Device2.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device2));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device2*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device2*, uint>)(lpVtbl[1]))((ID3D11Device2*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device2*, uint>)(lpVtbl[2]))((ID3D11Device2*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
-    }
-
-    [VtblIndex(18)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device2*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
-    }
-
-    [VtblIndex(29)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device2*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
-    }
-
-    [VtblIndex(30)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device2*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
-    }
-
-    [VtblIndex(33)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device2*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
-    }
-
-    [VtblIndex(39)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceRemovedReason()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device2*, int>)(lpVtbl[39]))((ID3D11Device2*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : ID3D11Device1.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("CreateBuffer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
-
-        [NativeTypeName("CreateTexture1D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
-
-        [NativeTypeName("CreateTexture2D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
-
-        [NativeTypeName("CreateTexture3D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
-
-        [NativeTypeName("CreateShaderResourceView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
-
-        [NativeTypeName("CreateUnorderedAccessView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
-
-        [NativeTypeName("CreateRenderTargetView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
-
-        [NativeTypeName("CreateDepthStencilView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
-
-        [NativeTypeName("CreateInputLayout")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
-
-        [NativeTypeName("CreateVertexShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
-
-        public void* CreateGeometryShader;
-
-        public void* CreateGeometryShaderWithStreamOutput;
-
-        [NativeTypeName("CreatePixelShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
-
-        public void* CreateHullShader;
-
-        public void* CreateDomainShader;
-
-        [NativeTypeName("CreateComputeShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
-
-        public void* CreateClassLinkage;
-
-        [NativeTypeName("CreateBlendState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
-
-        [NativeTypeName("CreateDepthStencilState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
-
-        [NativeTypeName("CreateRasterizerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
-
-        [NativeTypeName("CreateSamplerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
-
-        public void* CreateQuery;
-
-        public void* CreatePredicate;
-
-        public void* CreateCounter;
-
-        public void* CreateDeferredContext;
-
-        public void* OpenSharedResource;
-
-        [NativeTypeName("CheckFormatSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
-
-        [NativeTypeName("CheckMultisampleQualityLevels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
-
-        public void* CheckCounterInfo;
-
-        public void* CheckCounter;
-
-        [NativeTypeName("CheckFeatureSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        public void* GetFeatureLevel;
-
-        public void* GetCreationFlags;
-
-        [NativeTypeName("GetDeviceRemovedReason")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
-
-        public void* GetImmediateContext;
-
-        public void* SetExceptionMode;
-
-        public void* GetExceptionMode;
-
-        public void* GetImmediateContext1;
-
-        public void* CreateDeferredContext1;
-
-        public void* CreateBlendState1;
-
-        public void* CreateRasterizerState1;
-
-        public void* CreateDeviceContextState;
-
-        public void* OpenSharedResource1;
-
-        public void* OpenSharedResourceByName;
-
-        public void* GetImmediateContext2;
-
-        public void* CreateDeferredContext2;
-
-        public void* GetResourceTiling;
-
-        public void* CheckMultisampleQualityLevels1;
-    }
-}
-
-/// <summary>The <c>ID3D11Device3</c> COM interface (d3d11_3.h).</summary>
-[Guid("A05C8C37-D2C6-4732-B3A0-9CE0B0DC9AE6")]
-[NativeInheritance("ID3D11Device2")]
-public unsafe partial struct ID3D11Device3 : ID3D11Device3.Interface, INativeGuid
-{
-    static Guid* INativeGuid.NativeGuid => (Guid*)Unsafe.AsPointer(ref Unsafe.AsRef(in IID_ID3D11Device3));
-
-    public void** lpVtbl;
-
-    [VtblIndex(0)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT QueryInterface(Guid* riid, void** ppvObject)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, Guid*, void**, int>)(lpVtbl[0]))((ID3D11Device3*)Unsafe.AsPointer(ref this), riid, ppvObject);
-    }
-
-    [VtblIndex(1)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device3*, uint>)(lpVtbl[1]))((ID3D11Device3*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(2)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint Release()
-    {
-        return ((delegate* unmanaged[MemberFunction]<ID3D11Device3*, uint>)(lpVtbl[2]))((ID3D11Device3*)Unsafe.AsPointer(ref this));
-    }
-
-    [VtblIndex(3)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBuffer(D3D11_BUFFER_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Buffer** ppBuffer)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int>)(lpVtbl[3]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppBuffer);
-    }
-
-    [VtblIndex(4)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture1D(D3D11_TEXTURE1D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture1D** ppTexture1D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int>)(lpVtbl[4]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture1D);
-    }
-
-    [VtblIndex(5)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture2D(D3D11_TEXTURE2D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture2D** ppTexture2D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int>)(lpVtbl[5]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture2D);
-    }
-
-    [VtblIndex(6)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateTexture3D(D3D11_TEXTURE3D_DESC* pDesc, D3D11_SUBRESOURCE_DATA* pInitialData, ID3D11Texture3D** ppTexture3D)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int>)(lpVtbl[6]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDesc, pInitialData, ppTexture3D);
-    }
-
-    [VtblIndex(7)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateShaderResourceView(ID3D11Resource* pResource, D3D11_SHADER_RESOURCE_VIEW_DESC* pDesc, ID3D11ShaderResourceView** ppSRView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int>)(lpVtbl[7]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pResource, pDesc, ppSRView);
-    }
-
-    [VtblIndex(8)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateUnorderedAccessView(ID3D11Resource* pResource, D3D11_UNORDERED_ACCESS_VIEW_DESC* pDesc, ID3D11UnorderedAccessView** ppUAView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int>)(lpVtbl[8]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pResource, pDesc, ppUAView);
-    }
-
-    [VtblIndex(9)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRenderTargetView(ID3D11Resource* pResource, D3D11_RENDER_TARGET_VIEW_DESC* pDesc, ID3D11RenderTargetView** ppRTView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int>)(lpVtbl[9]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pResource, pDesc, ppRTView);
-    }
-
-    [VtblIndex(10)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilView(ID3D11Resource* pResource, D3D11_DEPTH_STENCIL_VIEW_DESC* pDesc, ID3D11DepthStencilView** ppDepthStencilView)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int>)(lpVtbl[10]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pResource, pDesc, ppDepthStencilView);
-    }
-
-    [VtblIndex(11)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateInputLayout(D3D11_INPUT_ELEMENT_DESC* pInputElementDescs, uint NumElements, void* pShaderBytecodeWithInputSignature, nuint BytecodeLength, ID3D11InputLayout** ppInputLayout)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int>)(lpVtbl[11]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pInputElementDescs, NumElements, pShaderBytecodeWithInputSignature, BytecodeLength, ppInputLayout);
-    }
-
-    [VtblIndex(12)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateVertexShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11VertexShader** ppVertexShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int>)(lpVtbl[12]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppVertexShader);
-    }
-
-    [VtblIndex(15)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreatePixelShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11PixelShader** ppPixelShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int>)(lpVtbl[15]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppPixelShader);
-    }
-
-    [VtblIndex(18)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateComputeShader(void* pShaderBytecode, nuint BytecodeLength, ID3D11ClassLinkage* pClassLinkage, ID3D11ComputeShader** ppComputeShader)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int>)(lpVtbl[18]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pShaderBytecode, BytecodeLength, pClassLinkage, ppComputeShader);
-    }
-
-    [VtblIndex(20)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateBlendState(D3D11_BLEND_DESC* pBlendStateDesc, ID3D11BlendState** ppBlendState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_BLEND_DESC*, ID3D11BlendState**, int>)(lpVtbl[20]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pBlendStateDesc, ppBlendState);
-    }
-
-    [VtblIndex(21)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateDepthStencilState(D3D11_DEPTH_STENCIL_DESC* pDepthStencilDesc, ID3D11DepthStencilState** ppDepthStencilState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int>)(lpVtbl[21]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pDepthStencilDesc, ppDepthStencilState);
-    }
-
-    [VtblIndex(22)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateRasterizerState(D3D11_RASTERIZER_DESC* pRasterizerDesc, ID3D11RasterizerState** ppRasterizerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int>)(lpVtbl[22]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pRasterizerDesc, ppRasterizerState);
-    }
-
-    [VtblIndex(23)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CreateSamplerState(D3D11_SAMPLER_DESC* pSamplerDesc, ID3D11SamplerState** ppSamplerState)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int>)(lpVtbl[23]))((ID3D11Device3*)Unsafe.AsPointer(ref this), pSamplerDesc, ppSamplerState);
-    }
-
-    [VtblIndex(29)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFormatSupport(DXGI_FORMAT Format, uint* pFormatSupport)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, DXGI_FORMAT, uint*, int>)(lpVtbl[29]))((ID3D11Device3*)Unsafe.AsPointer(ref this), Format, pFormatSupport);
-    }
-
-    [VtblIndex(30)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckMultisampleQualityLevels(DXGI_FORMAT Format, uint SampleCount, uint* pNumQualityLevels)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, DXGI_FORMAT, uint, uint*, int>)(lpVtbl[30]))((ID3D11Device3*)Unsafe.AsPointer(ref this), Format, SampleCount, pNumQualityLevels);
-    }
-
-    [VtblIndex(33)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT CheckFeatureSupport(D3D11_FEATURE Feature, void* pFeatureSupportData, uint FeatureSupportDataSize)
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, D3D11_FEATURE, void*, uint, int>)(lpVtbl[33]))((ID3D11Device3*)Unsafe.AsPointer(ref this), Feature, pFeatureSupportData, FeatureSupportDataSize);
-    }
-
-    [VtblIndex(39)]
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetDeviceRemovedReason()
-    {
-        return (HRESULT)((delegate* unmanaged[MemberFunction]<ID3D11Device3*, int>)(lpVtbl[39]))((ID3D11Device3*)Unsafe.AsPointer(ref this));
-    }
-
-    public interface Interface : ID3D11Device2.Interface
-    {
-
-    }
-
-    public partial struct Vtbl<TSelf>
-        where TSelf : unmanaged, Interface
-    {
-        [NativeTypeName("QueryInterface")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> QueryInterface;
-
-        [NativeTypeName("AddRef")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> AddRef;
-
-        [NativeTypeName("Release")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
-
-        [NativeTypeName("CreateBuffer")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BUFFER_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Buffer**, int> CreateBuffer;
-
-        [NativeTypeName("CreateTexture1D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE1D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture1D**, int> CreateTexture1D;
-
-        [NativeTypeName("CreateTexture2D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE2D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture2D**, int> CreateTexture2D;
-
-        [NativeTypeName("CreateTexture3D")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_TEXTURE3D_DESC*, D3D11_SUBRESOURCE_DATA*, ID3D11Texture3D**, int> CreateTexture3D;
-
-        [NativeTypeName("CreateShaderResourceView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_SHADER_RESOURCE_VIEW_DESC*, ID3D11ShaderResourceView**, int> CreateShaderResourceView;
-
-        [NativeTypeName("CreateUnorderedAccessView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_UNORDERED_ACCESS_VIEW_DESC*, ID3D11UnorderedAccessView**, int> CreateUnorderedAccessView;
-
-        [NativeTypeName("CreateRenderTargetView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_RENDER_TARGET_VIEW_DESC*, ID3D11RenderTargetView**, int> CreateRenderTargetView;
-
-        [NativeTypeName("CreateDepthStencilView")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, ID3D11Resource*, D3D11_DEPTH_STENCIL_VIEW_DESC*, ID3D11DepthStencilView**, int> CreateDepthStencilView;
-
-        [NativeTypeName("CreateInputLayout")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_INPUT_ELEMENT_DESC*, uint, void*, nuint, ID3D11InputLayout**, int> CreateInputLayout;
-
-        [NativeTypeName("CreateVertexShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11VertexShader**, int> CreateVertexShader;
-
-        public void* CreateGeometryShader;
-
-        public void* CreateGeometryShaderWithStreamOutput;
-
-        [NativeTypeName("CreatePixelShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11PixelShader**, int> CreatePixelShader;
-
-        public void* CreateHullShader;
-
-        public void* CreateDomainShader;
-
-        [NativeTypeName("CreateComputeShader")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, void*, nuint, ID3D11ClassLinkage*, ID3D11ComputeShader**, int> CreateComputeShader;
-
-        public void* CreateClassLinkage;
-
-        [NativeTypeName("CreateBlendState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_BLEND_DESC*, ID3D11BlendState**, int> CreateBlendState;
-
-        [NativeTypeName("CreateDepthStencilState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_DEPTH_STENCIL_DESC*, ID3D11DepthStencilState**, int> CreateDepthStencilState;
-
-        [NativeTypeName("CreateRasterizerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_RASTERIZER_DESC*, ID3D11RasterizerState**, int> CreateRasterizerState;
-
-        [NativeTypeName("CreateSamplerState")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_SAMPLER_DESC*, ID3D11SamplerState**, int> CreateSamplerState;
-
-        public void* CreateQuery;
-
-        public void* CreatePredicate;
-
-        public void* CreateCounter;
-
-        public void* CreateDeferredContext;
-
-        public void* OpenSharedResource;
-
-        [NativeTypeName("CheckFormatSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint*, int> CheckFormatSupport;
-
-        [NativeTypeName("CheckMultisampleQualityLevels")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, DXGI_FORMAT, uint, uint*, int> CheckMultisampleQualityLevels;
-
-        public void* CheckCounterInfo;
-
-        public void* CheckCounter;
-
-        [NativeTypeName("CheckFeatureSupport")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, D3D11_FEATURE, void*, uint, int> CheckFeatureSupport;
-
-        public void* GetPrivateData;
-
-        public void* SetPrivateData;
-
-        public void* SetPrivateDataInterface;
-
-        public void* GetFeatureLevel;
-
-        public void* GetCreationFlags;
-
-        [NativeTypeName("GetDeviceRemovedReason")]
-        public delegate* unmanaged[MemberFunction]<TSelf*, int> GetDeviceRemovedReason;
-
-        public void* GetImmediateContext;
-
-        public void* SetExceptionMode;
-
-        public void* GetExceptionMode;
-
-        public void* GetImmediateContext1;
-
-        public void* CreateDeferredContext1;
-
-        public void* CreateBlendState1;
-
-        public void* CreateRasterizerState1;
-
-        public void* CreateDeviceContextState;
-
-        public void* OpenSharedResource1;
-
-        public void* OpenSharedResourceByName;
-
-        public void* GetImmediateContext2;
-
-        public void* CreateDeferredContext2;
-
-        public void* GetResourceTiling;
-
-        public void* CheckMultisampleQualityLevels1;
-
-        public void* CreateTexture2D1;
-
-        public void* CreateTexture3D1;
-
-        public void* CreateRasterizerState2;
-
-        public void* CreateShaderResourceView1;
-
-        public void* CreateUnorderedAccessView1;
-
-        public void* CreateRenderTargetView1;
-
-        public void* CreateQuery1;
-
-        public void* GetImmediateContext3;
-
-        public void* CreateDeferredContext3;
-
-        public void* WriteToSubresource;
-
-        public void* ReadFromSubresource;
     }
 }
 
@@ -47226,6 +47456,13 @@ public unsafe partial struct IDXGIFactory7 : IDXGIFactory7.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory7*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int>)(lpVtbl[24]))((IDXGIFactory7*)Unsafe.AsPointer(ref this), pDevice, pDesc, pRestrictToOutput, ppSwapChain);
     }
 
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDXGIFactory7*, uint>)(lpVtbl[25]))((IDXGIFactory7*)Unsafe.AsPointer(ref this));
+    }
+
     [VtblIndex(27)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT EnumWarpAdapter(Guid* riid, void** ppvAdapter)
@@ -47315,7 +47552,8 @@ public unsafe partial struct IDXGIFactory7 : IDXGIFactory7.Interface, INativeGui
         [NativeTypeName("CreateSwapChainForComposition")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int> CreateSwapChainForComposition;
 
-        public void* GetCreationFlags;
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
 
         public void* EnumAdapterByLuid;
 
@@ -48018,6 +48256,13 @@ public unsafe partial struct IDXGIFactory5 : IDXGIFactory5.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory5*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int>)(lpVtbl[24]))((IDXGIFactory5*)Unsafe.AsPointer(ref this), pDevice, pDesc, pRestrictToOutput, ppSwapChain);
     }
 
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDXGIFactory5*, uint>)(lpVtbl[25]))((IDXGIFactory5*)Unsafe.AsPointer(ref this));
+    }
+
     [VtblIndex(27)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT EnumWarpAdapter(Guid* riid, void** ppvAdapter)
@@ -48101,7 +48346,8 @@ public unsafe partial struct IDXGIFactory5 : IDXGIFactory5.Interface, INativeGui
         [NativeTypeName("CreateSwapChainForComposition")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int> CreateSwapChainForComposition;
 
-        public void* GetCreationFlags;
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
 
         public void* EnumAdapterByLuid;
 
@@ -48190,6 +48436,13 @@ public unsafe partial struct IDXGIFactory6 : IDXGIFactory6.Interface, INativeGui
     public HRESULT CreateSwapChainForComposition(IUnknown* pDevice, DXGI_SWAP_CHAIN_DESC1* pDesc, IDXGIOutput* pRestrictToOutput, IDXGISwapChain1** ppSwapChain)
     {
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory6*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int>)(lpVtbl[24]))((IDXGIFactory6*)Unsafe.AsPointer(ref this), pDevice, pDesc, pRestrictToOutput, ppSwapChain);
+    }
+
+    [VtblIndex(25)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public uint GetCreationFlags()
+    {
+        return ((delegate* unmanaged[MemberFunction]<IDXGIFactory6*, uint>)(lpVtbl[25]))((IDXGIFactory6*)Unsafe.AsPointer(ref this));
     }
 
     [VtblIndex(27)]
@@ -48282,7 +48535,8 @@ public unsafe partial struct IDXGIFactory6 : IDXGIFactory6.Interface, INativeGui
         [NativeTypeName("CreateSwapChainForComposition")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IUnknown*, DXGI_SWAP_CHAIN_DESC1*, IDXGIOutput*, IDXGISwapChain1**, int> CreateSwapChainForComposition;
 
-        public void* GetCreationFlags;
+        [NativeTypeName("GetCreationFlags")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint> GetCreationFlags;
 
         public void* EnumAdapterByLuid;
 

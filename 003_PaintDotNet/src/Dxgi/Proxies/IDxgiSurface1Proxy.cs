@@ -13,7 +13,7 @@ namespace PaintDotNet.Dxgi.Proxies;
 /// interface that declares it.
 /// </summary>
 [EditorBrowsable(EditorBrowsableState.Never)]
-internal sealed class IDxgiSurface1Proxy
+internal sealed partial class IDxgiSurface1Proxy
     : ObjectRefProxy<IDxgiSurface1>,
         IDxgiSurface1
 {

@@ -13,7 +13,7 @@ namespace PaintDotNet.Dxgi.Proxies;
 /// through the interface that declares it.
 /// </summary>
 [EditorBrowsable(EditorBrowsableState.Never)]
-internal sealed class IDxgiSurface2Proxy
+internal sealed partial class IDxgiSurface2Proxy
     : ObjectRefProxy<IDxgiSurface2>,
         IDxgiSurface2
 {
