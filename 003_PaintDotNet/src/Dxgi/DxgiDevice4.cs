@@ -18,7 +18,7 @@ internal class DxgiDevice4
     : DxgiDevice3, IDxgiDevice4
 {
     public unsafe DxgiDevice4(IDXGIDevice4* pObject)
-        : base(pObject)
+        : base((IDXGIDevice3*)pObject)
     {
     }
 

@@ -16,7 +16,7 @@ using Windows = TerraFX.Interop.Windows.Windows;
 internal class DxgiDeviceSubObject : DxgiObject, IDxgiDeviceSubObject
 {
     internal unsafe DxgiDeviceSubObject(IDXGIDeviceSubObject* pObject)
-        : base(pObject)
+        : base((IDXGIObject*)pObject)
     {
     }
 

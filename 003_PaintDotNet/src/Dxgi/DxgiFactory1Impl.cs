@@ -15,7 +15,7 @@ internal class DxgiFactory1Impl
     : DxgiFactoryImpl, IDxgiFactory1
 {
     public unsafe DxgiFactory1Impl(IDXGIFactory1* pObject)
-        : base(pObject)
+        : base((IDXGIFactory*)pObject)
     {
     }
 
