@@ -3,6 +3,8 @@ using PaintDotNet.Interop;
 using System;
 using System.Runtime.CompilerServices;
 using static TerraFX.Interop.DirectX.DXGI;
+using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Dxgi
 {

@@ -37,6 +37,22 @@ internal static class ComObjectRefProxyHelper
         innerRefField = innerRef;
     }
 
+    /// <summary>
+    /// The same set-up for the proxies that fill the two fields as out arguments (the COM
+    /// wrapper proxies of DirectComposition): both fields start empty and are set here.
+    /// </summary>
+    public static void Initialize(
+        ComObjectRef self,
+        IObjectRef innerRef,
+        out IObjectRef? innerRefField,
+        ObjectRefProxyOptions proxyOptions,
+        out IObjectRef? cleanupRefField)
+    {
+        innerRefField = null;
+        cleanupRefField = null;
+        Initialize(self, innerRef, ref innerRefField, proxyOptions, ref cleanupRefField);
+    }
+
     public static void OnDispose(
         RefTrackedObject self,
         ref IObjectRef? innerRef,
