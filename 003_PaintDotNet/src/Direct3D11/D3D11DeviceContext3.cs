@@ -36,7 +36,7 @@ internal class D3D11DeviceContext3
         if (hEvent is null)
         {
             self.pD3D11DeviceContext3->Flush1(
-                contextType,
+                (D3D11_CONTEXT_TYPE)contextType,
                 HANDLE.NULL);
         }
         else
@@ -44,7 +44,7 @@ internal class D3D11DeviceContext3
             using SafeHandleValue spawn = hEvent.UseHandle();
 
             self.pD3D11DeviceContext3->Flush1(
-                contextType,
+                (D3D11_CONTEXT_TYPE)contextType,
                 (HANDLE)spawn.Value);
         }
     }

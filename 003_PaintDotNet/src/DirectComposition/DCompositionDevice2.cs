@@ -69,8 +69,8 @@ namespace PaintDotNet.DirectComposition
             self.pDCompositionDevice2->CreateSurface(
                     (uint)width,
                     (uint)height,
-                    pixelFormat,
-                    alphaMode,
+                    (DXGI_FORMAT)pixelFormat,
+                    (DXGI_ALPHA_MODE)alphaMode,
                     spSurface.GetAddressOf())
                 .ThrowOnError();
 
@@ -96,8 +96,8 @@ namespace PaintDotNet.DirectComposition
             self.pDCompositionDevice2->CreateVirtualSurface(
                     (uint)initialWidth,
                     (uint)initialHeight,
-                    pixelFormat,
-                    alphaMode,
+                    (DXGI_FORMAT)pixelFormat,
+                    (DXGI_ALPHA_MODE)alphaMode,
                     spVirtualSurface.GetAddressOf())
                 .ThrowOnError();
 

@@ -36,7 +36,7 @@ namespace PaintDotNet.Dxgi
             DXGI_QUERY_VIDEO_MEMORY_INFO dxgiMemqVideoMemoryInfo;
             self.pDXGIAdapter3->QueryVideoMemoryInfo(
                 unchecked((uint)nodeIndex),
-                memorySegmentGroup,
+                (DXGI_MEMORY_SEGMENT_GROUP)memorySegmentGroup,
                 &dxgiMemqVideoMemoryInfo
             ).ThrowOnError();
 

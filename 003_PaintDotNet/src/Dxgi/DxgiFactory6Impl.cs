@@ -32,7 +32,7 @@ internal unsafe class DxgiFactory6Impl
         // so to null.
         var hr = self.pDXGIFactory6->EnumAdapterByGpuPreference(
             (uint)index,
-            gpuPreference,
+            (DXGI_GPU_PREFERENCE)gpuPreference,
             __uuidof<IDXGIAdapter>(),
             (void**)spAdapter.GetAddressOf());
 
