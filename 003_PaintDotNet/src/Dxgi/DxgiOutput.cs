@@ -3,6 +3,8 @@ using PaintDotNet.Interop;
 using System;
 using System.Runtime.CompilerServices;
 using static TerraFX.Interop.DirectX.DXGI;
+using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Dxgi
 {
@@ -13,7 +15,7 @@ namespace PaintDotNet.Dxgi
     /// interface version.
     /// </summary>
     [ComObjectRefImpl<DirectX.IDXGIOutput>]
-    internal unsafe class DxgiOutput : DxgiObject, IDxgiOutput
+    internal unsafe partial class DxgiOutput : DxgiObject, IDxgiOutput
     {
         private DxgiOutputDescription description;
 

@@ -6,11 +6,13 @@ namespace PaintDotNet.Interop;
 internal static partial class ComObject
 {
     /// <summary>
-    /// The factory that <see cref="RegisterCcwFactory{TCcw, TIManaged}"/> registers: allocates a
-    /// <typeparamref name="TCcw"/>, binds it to the managed object (which the wrapper does not
-    /// dispose) and hands out the interface asked for, which holds the wrapper's only reference.
-    /// A managed object that is not a <typeparamref name="TIManaged"/> gives E_NOINTERFACE; since the
-    /// wrapper's inner IUnknown is its own, aggregation is not offered (CLASS_E_NOAGGREGATION).
+    /// The factory that <see cref="RegisterCcwFactory{TCcw, TIManaged}"/> registers: it makes a
+    /// <typeparamref name="TCcw"/> in COM memory for an object that implements
+    /// <typeparamref name="TIManaged"/> and hands out the interface asked for. A new wrapper's count
+    /// starts at zero; the first reference is taken here and dropped after the query, so a failed
+    /// query frees the wrapper again. Objects of another type answer E_NOINTERFACE, so the next
+    /// factory is tried. Aggregation is not offered (CLASS_E_NOAGGREGATION): the inner IUnknown that
+    /// it needs is private to each wrapper.
     /// </summary>
     private static unsafe int CreateCcwInstance<TCcw, TIManaged>(void* pUnkOuter, object @object, Guid* riid, void** ppvObject)
         where TCcw : unmanaged, IUnknown.Interface, IComCallableWrapper<TIManaged>
@@ -23,44 +25,42 @@ internal static partial class ComObject
 
         *ppvObject = null;
 
-        if (pUnkOuter is not null)
-        {
-            return CLASS_E_NOAGGREGATION;
-        }
-
         if (@object is not TIManaged managedObject)
         {
             return E.E_NOINTERFACE;
         }
 
-        NativeAlloc<TCcw> alloc = TryAllocComObject<TCcw>();
-        if (!alloc.IsAllocated)
+        if (pUnkOuter is not null)
+        {
+            return CLASS_E_NOAGGREGATION;
+        }
+
+        TCcw* pCcw = TryAllocComObject<TCcw>().Detach();
+        if (pCcw is null)
         {
             return E_OUTOFMEMORY;
         }
 
-        TCcw* pCcw = alloc.Get();
-        HRESULT hr = pCcw->Initialize(null, managedObject, false);
+        HRESULT hr = pCcw->Initialize(null, managedObject, disposeObject: false);
         if (hr.FAILED)
         {
-            alloc.Dispose();
-            return hr;
+            FreeComObject(ref *pCcw);
+            return hr.Value;
         }
 
-        // The wrapper now owns its memory and is freed by its final Release. Its count starts at
-        // zero: a successful QueryInterface takes the reference handed out, and otherwise one
-        // AddRef/Release pair brings it back to zero, which frees it.
-        alloc.Detach();
+        pCcw->AddRef();
         hr = pCcw->QueryInterface(riid, ppvObject);
-        if (hr.FAILED)
-        {
-            pCcw->AddRef();
-            pCcw->Release();
-        }
-
-        return hr;
+        pCcw->Release();
+        return hr.Value;
     }
 
+    /// <summary>
+    /// CLASS_E_NOAGGREGATION (winerror.h): the class cannot be created as part of an aggregate.
+    /// </summary>
     private const int CLASS_E_NOAGGREGATION = unchecked((int)0x80040110);
+
+    /// <summary>
+    /// E_OUTOFMEMORY (winerror.h): the wrapper's memory could not be had.
+    /// </summary>
     private const int E_OUTOFMEMORY = unchecked((int)0x8007000E);
 }

@@ -4,30 +4,21 @@ using TerraFX.Interop.Windows;
 namespace PaintDotNet.Interop;
 
 /// <summary>
-/// Creates a COM object for a managed object, as CoCreateInstance does for a class: the outer
-/// IUnknown when aggregated (or null), the managed object, the IID asked for, and where the
-/// interface goes. Returns an HRESULT.
+/// Makes the COM-callable wrapper of a managed object for the interface riid, aggregated in
+/// pUnkOuter when that is not null; returns the HRESULT (E_NOINTERFACE when this factory does not
+/// serve riid).
 /// </summary>
 internal unsafe delegate int CoCreateInstanceDelegate(void* pUnkOuter, object @object, Guid* riid, void** ppvObject);
 
 internal readonly partial struct ComObjectFactory
 {
     /// <summary>
-    /// Calls whichever of the function pointer and the delegate this factory was made with.
+    /// Calls whichever of the two forms this factory was made with.
     /// </summary>
     public unsafe HRESULT CreateInstance(IUnknown* pUnkOuter, object? @object, Guid* riid, void** ppvObject)
     {
-        if (this.invokePtr is not null)
-        {
-            return this.invokePtr(pUnkOuter, @object!, riid, ppvObject);
-        }
-
-        if (this.invokeDelegate is not null)
-        {
-            return this.invokeDelegate(pUnkOuter, @object!, riid, ppvObject);
-        }
-
-        // A default-constructed factory has neither.
-        return unchecked((int)0x8000FFFF); // E_UNEXPECTED
+        return this.invokePtr is not null
+            ? (HRESULT)this.invokePtr(pUnkOuter, @object!, riid, ppvObject)
+            : (HRESULT)this.invokeDelegate(pUnkOuter, @object!, riid, ppvObject);
     }
 }
