@@ -29,5 +29,4 @@ internal interface IMatrix5x4<T>
     T M53 { get; set; }
     T M54 { get; set; }
 
-    T this[int row, int column] { get; set; }
 }
