@@ -3,7 +3,7 @@ using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 
-internal struct PushAntialiasModeScope
+public struct PushAntialiasModeScope
     : IDisposable
 {
     private IRenderTarget renderTarget;

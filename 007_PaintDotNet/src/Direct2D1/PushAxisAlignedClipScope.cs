@@ -4,7 +4,7 @@ using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 
-internal struct PushAxisAlignedClipScope
+public struct PushAxisAlignedClipScope
     : IDisposable
 {
     private IRenderTarget renderTarget;

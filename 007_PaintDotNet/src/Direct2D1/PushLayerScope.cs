@@ -3,7 +3,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1;
 
-internal struct PushLayerScope
+public struct PushLayerScope
     : IDisposable
 {
     // Either IRenderTarget or IDeviceContext

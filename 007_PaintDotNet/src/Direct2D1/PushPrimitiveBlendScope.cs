@@ -3,7 +3,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1;
 
-internal struct PushPrimitiveBlendScope
+public struct PushPrimitiveBlendScope
     : IDisposable
 {
     private IDeviceContext deviceContext;

@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace PaintDotNet.Direct2D1;
 
-internal struct PushTargetScope
+public struct PushTargetScope
     : IDisposable
 {
     private IDeviceContext deviceContext;

@@ -2,7 +2,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1;
 
-internal struct PushTextAntialiasModeScope
+public struct PushTextAntialiasModeScope
     : IDisposable
 {
     private IRenderTarget renderTarget;

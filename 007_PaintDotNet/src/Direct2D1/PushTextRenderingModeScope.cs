@@ -3,7 +3,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1;
 
-internal struct PushTextRenderingModeScope
+public struct PushTextRenderingModeScope
     : IDisposable
 {
     private IRenderTarget renderTarget;

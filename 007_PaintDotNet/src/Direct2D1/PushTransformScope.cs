@@ -3,7 +3,7 @@ using System;
 
 namespace PaintDotNet.Direct2D1;
 
-internal struct PushTransformScope
+public struct PushTransformScope
     : IDisposable
 {
     private IRenderTarget renderTarget;
