@@ -1,7 +1,8 @@
 namespace PaintDotNet.Imaging;
 
 /// <summary>
-/// The directory (IFD) of an EXIF block that a tag belongs to.
+/// The directory (IFD) of an EXIF block that a tag belongs to. A sub-directory's value is the tag
+/// that points to it, which the metadata writers use as its query path ("/{ushort=34665}").
 /// </summary>
 public enum ExifSection
 {
@@ -12,11 +13,11 @@ public enum ExifSection
     Image = 1,
 
     /// <summary>The EXIF sub-directory, which describes how the photo was taken.</summary>
-    Photo = 2,
+    Photo = 34665,
 
     /// <summary>The GPS sub-directory.</summary>
-    GpsInfo = 3,
+    GpsInfo = 34853,
 
     /// <summary>The interoperability sub-directory.</summary>
-    Interop = 4
+    Interop = 40965
 }
