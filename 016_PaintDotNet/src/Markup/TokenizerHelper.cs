@@ -62,6 +62,27 @@ internal ref struct TokenizerHelper
     }
 
     /// <summary>
+    /// The older form, with the values boxed: each is written with the format and provider where it
+    /// is formattable, as its plain text otherwise.
+    /// </summary>
+    public static string ConvertToString(string? format, IFormatProvider? provider, params object[] values)
+    {
+        char sep = GetNumericListSeparator(provider);
+        StringBuilder sb = new StringBuilder();
+        for (int i = 0; i < values.Length; ++i)
+        {
+            if (i > 0)
+            {
+                sb.Append(sep);
+            }
+
+            sb.Append(values[i] is IFormattable formattable ? formattable.ToString(format, provider) : values[i]?.ToString());
+        }
+
+        return sb.ToString();
+    }
+
+    /// <summary>
     /// Reads the next token, or returns false when the text has no more tokens. A separator with
     /// no token before it (",,", or a leading ",") is a malformed list and also returns false.
     /// </summary>

@@ -29,7 +29,7 @@ namespace PaintDotNet.Rendering
             /// equality and hashing all go through, so those behaviours stay consistent with the
             /// other matrix types built on the same generic math.
             /// </summary>
-            public static Matrix5x4Math<float, FloatMath, Matrix5x4Float> Instance;
+            public static Matrix5x4Math<float, Matrix5x4Float> Instance;
 
             static Matrix5x4FloatMath()
             {
