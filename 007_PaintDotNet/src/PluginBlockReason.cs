@@ -7,6 +7,7 @@ namespace PaintDotNet
     internal enum PluginBlockReason : long
     {
         NotBlocked = 0,
+        None = NotBlocked,
         NowBuiltIn = (1 << 0),
         Unstable = (1 << 1),
         Incompatible = (1 << 2),

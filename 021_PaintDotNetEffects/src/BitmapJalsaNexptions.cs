@@ -1,3 +1,5 @@
+using System.Text;
+
 namespace PaintDotNet.Effects;
 
 /// <summary>

@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1;
 /// BeginDraw in the constructor, EndDraw on Dispose. Dispose clears the field, so a second call
 /// does nothing; a default instance never calls EndDraw.
 /// </summary>
-internal struct DrawingScope
+public struct DrawingScope
     : IDisposable
 {
     private IRenderTarget renderTarget;
