@@ -135,6 +135,32 @@ internal static class ObjectRefExtensions
             : new RefHandle<TInterface>(newRef, true);
     }
 
+    /// <summary>
+    /// The handle that <see cref="TryCastOrCreateRefUnsafe{TInterface}"/> gives: the object itself
+    /// when it is a <typeparamref name="TInterface"/>, else a new reference, else no reference.
+    /// </summary>
+    public static RefHandle<TInterface> TryCastOrCreateRef<TInterface>(this IObjectRef objectRef)
+        where TInterface : class, IObjectRef
+    {
+        return objectRef.TryCastOrCreateRefUnsafe<TInterface>();
+    }
+
+    /// <summary>
+    /// As <see cref="TryCastOrCreateRef{TInterface}"/>, but the object must be reachable as a
+    /// <typeparamref name="TInterface"/>: a handle without a reference is an error.
+    /// </summary>
+    public static RefHandle<TInterface> CastOrCreateRef<TInterface>(this IObjectRef objectRef)
+        where TInterface : class, IObjectRef
+    {
+        RefHandle<TInterface> handle = objectRef.TryCastOrCreateRefUnsafe<TInterface>();
+        if (!handle.HasRef)
+        {
+            throw new InvalidCastException($"The object cannot be had as {typeof(TInterface).Name}");
+        }
+
+        return handle;
+    }
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static UnsafeObjectRef CreateUnsafeRef(this IObjectRef objectRef)
     {
