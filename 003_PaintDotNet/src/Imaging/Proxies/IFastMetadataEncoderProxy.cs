@@ -3,7 +3,7 @@ using System.Numerics;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using PaintDotNet.ComponentModel;
-// using PaintDotNet.Reflection;  (no type of that namespace stands anywhere, and the file needs none)
+using PaintDotNet.Reflection;
 
 namespace PaintDotNet.Imaging.Proxies
 {

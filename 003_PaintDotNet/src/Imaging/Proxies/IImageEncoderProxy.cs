@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.ComponentModel;
-// using PaintDotNet.Reflection;  (no type of that namespace stands anywhere, and the file needs none)
+using PaintDotNet.Reflection;
 
 namespace PaintDotNet.Imaging.Proxies
 {
