@@ -4,3 +4,21 @@
 namespace PaintDotNet.Reflection
 {
 }
+
+// Imported by files of parts 003 and 013 that use no member of them yet.
+
+namespace PaintDotNet.Primitives
+{
+}
+
+namespace PaintDotNet.Direct2D1.Primitives
+{
+}
+
+namespace PaintDotNet.Numerics
+{
+    /// <summary>Imported with <c>using static</c> by the SVG wrappers of part 003, which call none of its members yet.</summary>
+    internal static class UnsafeNumericCasts
+    {
+    }
+}
