@@ -7,7 +7,7 @@ namespace PaintDotNet.Animation
     /// Each overload asks for a new ref typed as that interface, so callers can hold an
     /// independently owned copy.
     /// </summary>
-    internal static class AnimationObjectRefExtensionsInternal
+    internal static partial class AnimationObjectRefExtensionsInternal
     {
         /// <summary>
         /// The cast is valid only if CreateRef hands back an object that implements the requested

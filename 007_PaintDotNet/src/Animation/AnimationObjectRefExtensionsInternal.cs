@@ -7,7 +7,7 @@ namespace PaintDotNet.Animation
     /// Typed wrappers that ask the object-ref system for a reference exposing exactly the named
     /// interface.
     /// </summary>
-    internal static class AnimationObjectRefExtensionsInternal
+    internal static partial class AnimationObjectRefExtensionsInternal
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static IAnimatedValue CreateRef(this IAnimatedValue objectRef)

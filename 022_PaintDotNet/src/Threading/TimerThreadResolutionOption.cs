@@ -8,5 +8,9 @@ namespace PaintDotNet.Threading
         NeverHighResolution,
         AlwaysHighResolution,
         HighResolutionWhenEnabled,
+
+        // The names that the animation timer and the control update timer use.
+        System = NeverHighResolution,
+        Precise = AlwaysHighResolution,
     }
 }
