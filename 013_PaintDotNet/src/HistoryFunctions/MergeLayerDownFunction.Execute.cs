@@ -1,4 +1,5 @@
 using PaintDotNet.HistoryMementos;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.HistoryFunctions;
 
