@@ -12,6 +12,16 @@ namespace PaintDotNet
     internal static class DisposableUtil
     {
         /// <summary>
+        /// A new, empty value of a disposable struct (such as a COM pointer that an out parameter
+        /// fills), for a <c>using var</c> declaration that names its type only here.
+        /// </summary>
+        public static T New<T>()
+            where T : struct, IDisposable
+        {
+            return new T();
+        }
+
+        /// <summary>
         /// Disposes the object and sets the field to null.
         /// </summary>
         public static void Free<T>(ref T? obj)

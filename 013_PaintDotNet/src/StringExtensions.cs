@@ -1,3 +1,5 @@
+using System.Diagnostics.CodeAnalysis;
+
 namespace PaintDotNet
 {
     internal static class StringExtensions
@@ -9,6 +11,14 @@ namespace PaintDotNet
         public static string ValueOrDefault(this string? value, string defaultValue)
         {
             return value ?? defaultValue;
+        }
+
+        /// <summary>
+        /// As string.IsNullOrEmpty, called on the string itself.
+        /// </summary>
+        public static bool IsNullOrEmpty([NotNullWhen(false)] this string? value)
+        {
+            return string.IsNullOrEmpty(value);
         }
 
         /// <summary>

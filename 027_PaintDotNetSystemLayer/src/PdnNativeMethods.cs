@@ -29,17 +29,17 @@ internal static partial class PdnNativeMethods
         /// </summary>
         private const string dllName = @"PaintDotNet.SystemLayer.Native.x64.dll";
 
-        [LibraryImport(dllName, SetLastError = false, EntryPoint = nameof(ConvertFloatToHalfAvx2), ExactSpelling = true)]
+        [LibraryImport(dllName, SetLastError = false, EntryPoint = nameof(ConvertFloatToHalfAvx2))]
         [UnmanagedCallConv(CallConvs = [typeof(CallConvStdcall)])]
         [DefaultDllImportSearchPaths(dllImportSearchPath)]
         internal static unsafe partial int ConvertFloatToHalfAvx2(Half* pDst, float* pSrc, nint count);
 
-        [LibraryImport(dllName, SetLastError = false, EntryPoint = nameof(ConvertHalfToFloatAvx2), ExactSpelling = true)]
+        [LibraryImport(dllName, SetLastError = false, EntryPoint = nameof(ConvertHalfToFloatAvx2))]
         [UnmanagedCallConv(CallConvs = [typeof(CallConvStdcall)])]
         [DefaultDllImportSearchPaths(dllImportSearchPath)]
         internal static unsafe partial int ConvertHalfToFloatAvx2(float* pDst, Half* pSrc, nint count);
 
-        [LibraryImport(dllName, SetLastError = false, EntryPoint = nameof(EstablishNvApiApplicationProfile), ExactSpelling = true)]
+        [LibraryImport(dllName, SetLastError = false, EntryPoint = nameof(EstablishNvApiApplicationProfile))]
         [UnmanagedCallConv(CallConvs = [typeof(CallConvStdcall)])]
         [DefaultDllImportSearchPaths(dllImportSearchPath)]
         internal static unsafe partial NvAPI_Status EstablishNvApiApplicationProfile(

@@ -474,6 +474,18 @@ namespace TerraFX.Interop.Windows
         [UnscopedRef]
         public readonly ref T* GetPinnableReference() => ref Unsafe.AsRef(in this).ptr_;
 
+        /// <summary>
+        /// The address of the held pointer as the out parameter of a function that creates or
+        /// queries an interface (the <c>operator&amp;</c> of the C++ ComPtr): the reference held
+        /// now is released first, and the result converts to <c>IUnknown**</c> or <c>void**</c>.
+        /// </summary>
+        public readonly ComPtrRef<T> AsPointerRef() => new ComPtrRef<T>(Unsafe.AsRef(in this).ReleaseAndGetAddressOf());
+
+        /// <summary>
+        /// As <see cref="AsPointerRef"/>, typed as the <c>void**</c> that QueryInterface takes.
+        /// </summary>
+        public readonly void** AsVoidPointerRef() => (void**)Unsafe.AsRef(in this).ReleaseAndGetAddressOf();
+
         public T** ReleaseAndGetAddressOf()
         {
             _ = InternalRelease();
@@ -519,6 +531,26 @@ namespace TerraFX.Interop.Windows
 
             return @ref;
         }
+    }
+
+    /// <summary>
+    /// The address of a <see cref="ComPtr{T}"/>'s pointer, from <see cref="ComPtr{T}.AsPointerRef"/>,
+    /// for the out parameter of a creating function whose pointer-to-pointer type is not the
+    /// interface's own.
+    /// </summary>
+    public readonly unsafe struct ComPtrRef<T>
+        where T : unmanaged, IUnknown.Interface
+    {
+        private readonly T** pointer;
+
+        public ComPtrRef(T** pointer)
+        {
+            this.pointer = pointer;
+        }
+
+        public static implicit operator IUnknown**(ComPtrRef<T> value) => (IUnknown**)value.pointer;
+
+        public static implicit operator void**(ComPtrRef<T> value) => (void**)value.pointer;
     }
 
     file static class Debug

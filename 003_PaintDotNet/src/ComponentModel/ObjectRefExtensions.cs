@@ -64,6 +64,19 @@ internal static class ObjectRefExtensions
     }
 
     /// <summary>
+    /// A proxy of the object as the interface <typeparamref name="TInterface"/>, made by that
+    /// interface's proxy factory; the options say whether the proxy takes a reference of its own
+    /// and what disposing it does to the object. Throws when no factory serves the interface.
+    /// </summary>
+    public static TInterface CreateProxy<TInterface>(this TInterface objectRef, ObjectRefProxyOptions proxyOptions = ObjectRefProxyOptions.Default)
+        where TInterface : class, IObjectRef
+    {
+        ArgumentNullException.ThrowIfNull(objectRef);
+        ObjectRefProxyFactory factory = ObjectRefProxyFactoryMap.Instance.GetProxyFactory(typeof(TInterface));
+        return (TInterface)(object)factory.CreateProxy(objectRef, proxyOptions);
+    }
+
+    /// <summary>
     /// Follows the proxies' inner references down to the object they all stand for.
     /// </summary>
     public static IObjectRef GetInnermostRef(this IObjectRef objectRef)

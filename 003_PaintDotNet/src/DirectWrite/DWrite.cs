@@ -20,7 +20,7 @@ internal static unsafe class DWrite
         using var spFactory = DisposableUtil.New<ComPtr<IDWriteFactory7>>();
         // A failing HRESULT throws here. spFactory releases its own reference on exit, so the
         // returned wrapper depends on CreateRef holding a separate one.
-        DWriteCreateFactory(factoryType, IID.Get<IDWriteFactory7>(), spFactory.AsPointerRef())
+        DWriteCreateFactory((DWRITE_FACTORY_TYPE)factoryType, IID.Get<IDWriteFactory7>(), spFactory.AsPointerRef())
             .ThrowOnError();
 
         return ComObjectRef

@@ -35,7 +35,7 @@ internal static unsafe partial class DWriteCore
     public static unsafe IDirectWriteFactory CreateFactory7(DirectWriteFactoryType factoryType)
     {
         using var spFactory = DisposableUtil.New<ComPtr<IDWriteFactory7>>();
-        ((HRESULT)DWriteCoreCreateFactory(factoryType, IID.Get<IDWriteFactory7>(), spFactory.AsPointerRef()))
+        ((HRESULT)DWriteCoreCreateFactory((DWRITE_FACTORY_TYPE)factoryType, IID.Get<IDWriteFactory7>(), spFactory.AsPointerRef()))
             .ThrowOnError();
 
         return ComObjectRef

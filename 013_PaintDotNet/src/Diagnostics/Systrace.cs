@@ -22,7 +22,7 @@ namespace PaintDotNet.Diagnostics
         /// <summary>
         /// Without a name, the event is named after the calling member.
         /// </summary>
-        public static EventScope BeginEvent([CallerMemberName] string? name = null)
+        public static BeginEventScope BeginEvent([CallerMemberName] string? name = null)
         {
             if (!IsTracing)
             {
@@ -31,26 +31,15 @@ namespace PaintDotNet.Diagnostics
 
             string eventName = string.IsNullOrEmpty(name) ? "(unnamed)" : name;
             eventSource.Begin(eventName);
-            return new EventScope(eventName);
+            return new BeginEventScope(eventName);
         }
 
-        public readonly struct EventScope
-            : IDisposable
+        /// <summary>
+        /// Writes the end event of a scope that <see cref="BeginEvent"/> began.
+        /// </summary>
+        internal static void EndEvent(string name)
         {
-            private readonly string? name;
-
-            internal EventScope(string name)
-            {
-                this.name = name;
-            }
-
-            public void Dispose()
-            {
-                if (this.name is not null)
-                {
-                    eventSource.End(this.name);
-                }
-            }
+            eventSource.End(name);
         }
 
         [EventSource(Name = "PaintDotNet-Systrace")]
@@ -62,6 +51,29 @@ namespace PaintDotNet.Diagnostics
 
             [Event(2, Opcode = EventOpcode.Stop, Level = EventLevel.Verbose)]
             public void End(string name) => WriteEvent(2, name);
+        }
+    }
+
+    /// <summary>
+    /// The scope of a trace event that <see cref="Systrace.BeginEvent"/> began: disposing it
+    /// writes the matching end event. The default value (tracing was off) writes nothing.
+    /// </summary>
+    internal readonly struct BeginEventScope
+        : IDisposable
+    {
+        private readonly string? name;
+
+        internal BeginEventScope(string name)
+        {
+            this.name = name;
+        }
+
+        public void Dispose()
+        {
+            if (this.name is not null)
+            {
+                Systrace.EndEvent(this.name);
+            }
         }
     }
 }
