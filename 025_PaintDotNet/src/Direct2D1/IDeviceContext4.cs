@@ -80,7 +80,7 @@ public interface IDeviceContext4
 
     (Tag, Tag) Flush();
 
-    PaintDotNet.DirectWrite.ITextRenderingParams GetTextRenderingParams();
+    ITextRenderingParams GetTextRenderingParams();
 
     bool IsSupported(RenderTargetProperties renderTargetProperties);
 
@@ -94,7 +94,7 @@ public interface IDeviceContext4
 
     void SaveDrawingState(IDrawingStateBlock drawingStateBlock);
 
-    void SetTextRenderingParams(PaintDotNet.DirectWrite.ITextRenderingParams value);
+    void SetTextRenderingParams(ITextRenderingParams value);
 
     PaintDotNet.Interop.InteropErrorInfo TryCreateEffect(EffectID effectID, out IEffect effect);
 

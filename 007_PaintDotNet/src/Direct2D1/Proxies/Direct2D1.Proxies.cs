@@ -491,7 +491,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public (Tag Tag1, Tag Tag2) Flush() => InnerRef.Flush();
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.DirectWrite.ITextRenderingParams GetTextRenderingParams() => InnerRef.GetTextRenderingParams();
+        public ITextRenderingParams GetTextRenderingParams() => InnerRef.GetTextRenderingParams();
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsSupported(PaintDotNet.Direct2D1.RenderTargetProperties renderTargetProperties) => InnerRef.IsSupported(renderTargetProperties);
@@ -529,7 +529,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// A null value is forwarded as null. Whatever it means is decided by the inner object.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void SetTextRenderingParams(PaintDotNet.DirectWrite.ITextRenderingParams? value) => InnerRef.SetTextRenderingParams(value);
+        public void SetTextRenderingParams(ITextRenderingParams? value) => InnerRef.SetTextRenderingParams(value);
 
         // IEffectFactory
 

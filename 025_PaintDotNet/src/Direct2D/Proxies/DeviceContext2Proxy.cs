@@ -136,7 +136,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         /// <inheritdoc cref="IDrawingContext1.TextRenderingParams"/>
-        public PaintDotNet.DirectWrite.ITextRenderingParams TextRenderingParams
+        public ITextRenderingParams TextRenderingParams
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.TextRenderingParams;

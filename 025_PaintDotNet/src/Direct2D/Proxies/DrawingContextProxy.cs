@@ -58,7 +58,7 @@ namespace PaintDotNet.Direct2D.Proxies
             set => innerRefT.TextAntialiasMode = value;
         }
         
-        public PaintDotNet.DirectWrite.ITextRenderingParams TextRenderingParams
+        public ITextRenderingParams TextRenderingParams
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.TextRenderingParams;

@@ -86,7 +86,7 @@ namespace PaintDotNet.Direct2D.Proxies
             set => this.innerRefT.TextAntialiasMode = value;
         }
 
-        public PaintDotNet.DirectWrite.ITextRenderingParams? TextRenderingParams
+        public ITextRenderingParams? TextRenderingParams
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => this.innerRefT.TextRenderingParams;

@@ -421,7 +421,7 @@ namespace PaintDotNet.Direct2D1.Proxies
 
         /// <inheritdoc cref="IRenderTarget.GetTextRenderingParams"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.DirectWrite.ITextRenderingParams GetTextRenderingParams()
+        public ITextRenderingParams GetTextRenderingParams()
         {
             return InnerRef.GetTextRenderingParams();
         }
@@ -483,9 +483,9 @@ namespace PaintDotNet.Direct2D1.Proxies
             InnerRef.SaveDrawingState(drawingStateBlock);
         }
 
-        /// <inheritdoc cref="IRenderTarget.SetTextRenderingParams(PaintDotNet.DirectWrite.ITextRenderingParams)"/>
+        /// <inheritdoc cref="IRenderTarget.SetTextRenderingParams(ITextRenderingParams)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        public void SetTextRenderingParams(PaintDotNet.DirectWrite.ITextRenderingParams value)
+        public void SetTextRenderingParams(ITextRenderingParams value)
         {
             // Forwarded as given, null included.
             InnerRef.SetTextRenderingParams(value);

@@ -565,7 +565,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             => InnerRef.Flush();
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public DirectWrite.ITextRenderingParams GetTextRenderingParams()
+        public ITextRenderingParams GetTextRenderingParams()
             => InnerRef.GetTextRenderingParams();
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -601,7 +601,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             => InnerRef.SaveDrawingState(drawingStateBlock);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void SetTextRenderingParams(DirectWrite.ITextRenderingParams value)
+        public void SetTextRenderingParams(ITextRenderingParams value)
             => InnerRef.SetTextRenderingParams(value);
 
         /// <summary>

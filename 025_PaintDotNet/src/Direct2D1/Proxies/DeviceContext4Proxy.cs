@@ -660,7 +660,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.DirectWrite.ITextRenderingParams GetTextRenderingParams()
+        public ITextRenderingParams GetTextRenderingParams()
         {
             return InnerRef.GetTextRenderingParams();
         }
@@ -716,7 +716,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void SetTextRenderingParams(PaintDotNet.DirectWrite.ITextRenderingParams value)
+        public void SetTextRenderingParams(ITextRenderingParams value)
         {
             InnerRef.SetTextRenderingParams(value);
         }

@@ -56,7 +56,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// Pass a typed description to pick one.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public IDrawingStateBlock1 CreateDrawingStateBlock(DrawingStateDescription1? drawingStateDescription = null, DirectWrite.ITextRenderingParams? textRenderingParams = null) => InnerRef.CreateDrawingStateBlock(drawingStateDescription, textRenderingParams);
+        public IDrawingStateBlock1 CreateDrawingStateBlock(DrawingStateDescription1? drawingStateDescription = null, ITextRenderingParams? textRenderingParams = null) => InnerRef.CreateDrawingStateBlock(drawingStateDescription, textRenderingParams);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPathGeometry1 CreatePathGeometry() => InnerRef.CreatePathGeometry();
@@ -95,7 +95,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// if it is implemented explicitly. It returns the older IDrawingStateBlock type.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public IDrawingStateBlock CreateDrawingStateBlock(DrawingStateDescription? drawingStateDescription = null, DirectWrite.ITextRenderingParams? textRenderingParams = null) => ((IDirect2DFactory)InnerRef).CreateDrawingStateBlock(drawingStateDescription, textRenderingParams);
+        public IDrawingStateBlock CreateDrawingStateBlock(DrawingStateDescription? drawingStateDescription = null, ITextRenderingParams? textRenderingParams = null) => ((IDirect2DFactory)InnerRef).CreateDrawingStateBlock(drawingStateDescription, textRenderingParams);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IRenderTarget CreateDxgiSurfaceRenderTarget(Dxgi.IDxgiSurface dxgiSurface, RenderTargetProperties renderTargetProperties) => InnerRef.CreateDxgiSurfaceRenderTarget(dxgiSurface, renderTargetProperties);
