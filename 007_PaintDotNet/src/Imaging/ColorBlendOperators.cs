@@ -12,7 +12,7 @@ internal static partial class ColorBlendOperators
     /// </summary>
     /// <typeparam name="TSelf">Identifies the derived operator type.</typeparam>
     /// <typeparam name="TBlend">The <see cref="IBlend{TBlend}"/> used to blend color values.</typeparam>
-    public abstract class BaseOperator<TSelf, TBlend> : ColorBlendOperator, ColorBlendOperators.IBlend<TBlend>, IVector4FloatBinaryFuncIndirectInvokeSource
+    public abstract partial class BaseOperator<TSelf, TBlend> : ColorBlendOperator, ColorBlendOperators.IBlend<TBlend>, IVector4FloatBinaryFuncIndirectInvokeSource
         where TSelf : BaseOperator<TSelf, TBlend>, new()
         where TBlend : struct, IBlend<TBlend>
     {
@@ -333,9 +333,9 @@ internal static partial class ColorBlendOperators
         }
     }
 
-    public sealed class Reflect : BaseOperator<Reflect, Reflect.Blend>
+    public sealed partial class Reflect : BaseOperator<Reflect, Reflect.Blend>
     {
-        public readonly struct Blend : IBlend<Blend>
+        public readonly partial struct Blend : IBlend<Blend>
         {
             /// <summary>
             /// These members are public rather than explicit interface implementations so that Glow
@@ -1027,7 +1027,8 @@ internal static partial class ColorBlendOperators
 
         static abstract float BlendComponent(float dst, float src);
 
-        static abstract TVector4F32 BlendRgbx<TVector4Ops, TVector4F32, TVector4I32>(TVector4F32 dstRgb, TVector4F32 srcRgb)
-            where TVector4Ops : IVector4Ops<TVector4Ops, TVector4F32, TVector4I32>;
+        static virtual TVector4F32 BlendRgbx<TVector4Ops, TVector4F32, TVector4I32>(TVector4F32 dstRgb, TVector4F32 srcRgb)
+            where TVector4Ops : IVector4Ops<TVector4Ops, TVector4F32, TVector4I32>
+            => BlendVector4Util.BlendPerComponent<TSelf, TVector4F32>(dstRgb, srcRgb);
     }
 }

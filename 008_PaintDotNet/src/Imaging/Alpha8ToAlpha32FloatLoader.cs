@@ -4,6 +4,8 @@ using PaintDotNet.Numerics;
 
 namespace PaintDotNet.Imaging
 {
+    using VectorUtil = PaintDotNet.Numerics.VectorUtil;
+
     internal readonly struct Alpha8ToAlpha32FloatLoader : IFloatLoader<ColorAlpha8>
     {
         public static bool IsIdentity

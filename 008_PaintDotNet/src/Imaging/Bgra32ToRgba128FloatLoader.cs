@@ -4,6 +4,8 @@ using PaintDotNet.Numerics;
 
 namespace PaintDotNet.Imaging
 {
+    using VectorUtil = PaintDotNet.Numerics.VectorUtil;
+
     internal readonly struct Bgra32ToRgba128FloatLoader : IVector4FloatLoader<ColorBgra32>
     {
         public static bool IsIdentity
