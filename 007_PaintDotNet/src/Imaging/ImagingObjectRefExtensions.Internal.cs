@@ -7,7 +7,7 @@ namespace PaintDotNet.Imaging;
 /// Helpers that create a new reference typed as the same interface as the one they are called on.
 /// The generic overloads are named CreateRefT, and the non-generic ones CreateRef.
 /// </summary>
-internal static class ImagingObjectRefExtensionsInternal
+internal static partial class ImagingObjectRefExtensionsInternal
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBlendBitmapSource CreateRef(this IBlendBitmapSource objectRef) => (IBlendBitmapSource)objectRef.CreateRef(typeof(IBlendBitmapSource));

@@ -12,6 +12,7 @@ namespace PaintDotNet.Imaging;
 internal sealed class IccBitmap<TPixel>
     : RefTrackedObject
     , IIccBitmap<TPixel>
+    , IBitmapLock<TPixel>, IBitmapCreateWindow<TPixel>
     where TPixel : unmanaged, INaturalPixelInfo
 {
     private IBitmap<TPixel> bitmap;

@@ -7,7 +7,7 @@ namespace PaintDotNet.Imaging;
 /// Each helper adds a reference to the same underlying object and returns it typed as the requested
 /// interface. Every result is a separate ref that the caller must dispose.
 /// </summary>
-internal static class ImagingObjectRefExtensionsInternal
+internal static partial class ImagingObjectRefExtensionsInternal
 {
     /// <summary>
     /// The typeof argument must match the cast type. Otherwise, the proxy created for the requested

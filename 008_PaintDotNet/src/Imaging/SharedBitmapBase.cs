@@ -188,7 +188,7 @@ internal abstract class SharedBitmapBase
         // wrapper.
         if (rect == this.Bounds())
         {
-            return this.CreateRef();
+            return ((IBitmap)this).CreateRef();
         }
         else
         {

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Imaging
 {
-    internal static class ImagingObjectRefExtensionsInternal
+    internal static partial class ImagingObjectRefExtensionsInternal
     {
         /// <summary>
         /// Typed shorthand over CreateRef, asking for the generic row cache interface of the same

@@ -166,7 +166,7 @@ public static class ImagingObjectRefExtensions
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     internal static IImagingFactoryInternal CreateRef(this IImagingFactoryInternal objectRef)
     {
-        return (IImagingFactoryInternal)objectRef.CreateRef(typeof(IImagingFactoryInternal));
+        return (IImagingFactoryInternal)((IObjectRef)objectRef).CreateRef(typeof(IImagingFactoryInternal));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -64,8 +64,8 @@ public struct MetadataPattern
 
         // Each copy is independent, so the pattern and mask arrays never share storage with the
         // native buffers or with each other.
-        this.pattern = ArrayUtil.FromNative(pbPattern, this.length);
-        this.mask = ArrayUtil.FromNative(pbMask, this.length);
+        this.pattern = ArrayUtil.FromNative(pbPattern, checked((int)this.length));
+        this.mask = ArrayUtil.FromNative(pbMask, checked((int)this.length));
     }
 
     /// <inheritdoc />
