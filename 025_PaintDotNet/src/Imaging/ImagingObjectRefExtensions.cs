@@ -8,7 +8,7 @@ namespace PaintDotNet.Imaging;
 /// casting. Each wrapper asks for exactly the interface it returns, so the cast only fails if the
 /// object hands back something that does not implement the requested type.
 /// </summary>
-public static class ImagingObjectRefExtensions
+public static partial class ImagingObjectRefExtensions
 {
     /// <summary>
     /// Inlined so the wrapper adds no call beyond the untyped CreateRef itself.
