@@ -8,7 +8,7 @@ namespace PaintDotNet.Imaging;
 /// casting. Each wrapper asks for exactly the interface it returns, so the cast only fails if the
 /// object hands back something that does not implement the requested type.
 /// </summary>
-public static class ImagingObjectRefExtensions
+public static partial class ImagingObjectRefExtensions
 {
     /// <summary>
     /// Inlined so the wrapper adds no call beyond the untyped CreateRef itself.
@@ -166,7 +166,7 @@ public static class ImagingObjectRefExtensions
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     internal static IImagingFactoryInternal CreateRef(this IImagingFactoryInternal objectRef)
     {
-        return (IImagingFactoryInternal)objectRef.CreateRef(typeof(IImagingFactoryInternal));
+        return (IImagingFactoryInternal)((IObjectRef)objectRef).CreateRef(typeof(IImagingFactoryInternal));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
