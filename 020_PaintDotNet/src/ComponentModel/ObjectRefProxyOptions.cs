@@ -18,6 +18,10 @@ namespace PaintDotNet.ComponentModel
         // Older names of the same flags, as part 003's ComObjectRefProxyHelper uses them.
         Compatible = DoNotCreateRef,
         TransferOwnership = DisposeInnerRef,
-        NotDisposable = ProhibitDispose
+        NotDisposable = ProhibitDispose,
+        // The names that the colour contexts, bitmaps and animation transitions of parts 007 and 008 use.
+        None = Default,
+        CopyRef = Default,
+        DisposeOwner = AssumeOwnership
     }
 }
