@@ -11,9 +11,9 @@ using PaintDotNet.Interop;
 
 namespace PaintDotNet.Direct2D1;
 
-// Members as forwarded by DrawingContext2Proxy.cs. BitmapProperties1 is BitmapProperties (see
-// OlderName.BitmapProperties1.cs), so the proxy's version-1 CreateBitmap and CreateSharedBitmap
-// forms are the IDeviceBitmap ones below; LayerParameters1 is LayerParameters likewise.
+// Members as forwarded by DrawingContext2Proxy.cs. BitmapProperties1 and LayerParameters1
+// convert to BitmapProperties and LayerParameters, so the proxy's version-1 CreateBitmap,
+// CreateSharedBitmap and PushLayer forms reach the ones below.
 internal interface IDrawingContext2
     : IDeviceContext2, IDrawingContext1, IDeviceContext1, IDrawingContext, IDeviceContext, IRenderTarget, IFactoryProperty, IObjectRef
 {
