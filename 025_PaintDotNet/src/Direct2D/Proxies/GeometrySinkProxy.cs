@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Rendering;
+
+namespace PaintDotNet.Direct2D.Proxies
+{
+    /// <summary>
+    /// Passes each figure and segment call on to the wrapped sink unchanged, in the order it is
+    /// made; GeometrySinkProxyFactory creates it.
+    /// </summary>
+    public class GeometrySinkProxy
+        : ObjectRefProxy<IGeometrySink>,
+          IGeometrySink
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public GeometrySinkProxy(IGeometrySink objectRef, ObjectRefProxyOptions proxyOptions)
+            : base(objectRef, proxyOptions)
+        {
+        }
+
+        public void AddArc(ArcFloat arc) => this.innerRefT.AddArc(arc);
+
+        public void AddBezier(BezierFloat bezier) => this.innerRefT.AddBezier(bezier);
+
+        public void AddLine(Point2Float point) => this.innerRefT.AddLine(point);
+
+        public void AddQuadraticBezier(QuadraticBezierFloat bezier) => this.innerRefT.AddQuadraticBezier(bezier);
+
+        public void AddQuadraticBeziers(IReadOnlyList<QuadraticBezierFloat> beziers, int startIndex, int length)
+            => this.innerRefT.AddQuadraticBeziers(beziers, startIndex, length);
+
+        public void AddBeziers(IReadOnlyList<BezierFloat> beziers, int startIndex, int length)
+            => this.innerRefT.AddBeziers(beziers, startIndex, length);
+
+        public void AddLines(IReadOnlyList<Point2Float> points, int startIndex, int length)
+            => this.innerRefT.AddLines(points, startIndex, length);
+
+        public void BeginFigure(Point2Float startPoint, FigureBegin figureBegin)
+            => this.innerRefT.BeginFigure(startPoint, figureBegin);
+
+        public void Close() => this.innerRefT.Close();
+
+        public void EndFigure(FigureEnd figureEnd) => this.innerRefT.EndFigure(figureEnd);
+
+        public void SetFillMode(FillMode fillMode) => this.innerRefT.SetFillMode(fillMode);
+
+        public void SetSegmentOptions(PathSegmentOptions options) => this.innerRefT.SetSegmentOptions(options);
+    }
+}
