@@ -7,10 +7,12 @@ namespace PaintDotNet.Direct2D.Proxies
 {
     /// <summary>
     /// Passes each figure and segment call on to the wrapped sink unchanged, in the order it is
-    /// made; GeometrySinkProxyFactory creates it.
+    /// made: the simplified sink's calls through SimplifiedGeometrySinkProxy, the single segments
+    /// and the quadratic Béziers, which IGeometrySink adds, here; GeometrySinkProxyFactory creates
+    /// it.
     /// </summary>
     public class GeometrySinkProxy
-        : ObjectRefProxy<IGeometrySink>,
+        : SimplifiedGeometrySinkProxy,
           IGeometrySink
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -19,32 +21,17 @@ namespace PaintDotNet.Direct2D.Proxies
         {
         }
 
-        public void AddArc(ArcFloat arc) => this.innerRefT.AddArc(arc);
+        private IGeometrySink Sink => (IGeometrySink)this.innerRefT;
 
-        public void AddBezier(BezierFloat bezier) => this.innerRefT.AddBezier(bezier);
+        public void AddArc(ArcFloat arc) => this.Sink.AddArc(arc);
 
-        public void AddLine(Point2Float point) => this.innerRefT.AddLine(point);
+        public void AddBezier(BezierFloat bezier) => this.Sink.AddBezier(bezier);
 
-        public void AddQuadraticBezier(QuadraticBezierFloat bezier) => this.innerRefT.AddQuadraticBezier(bezier);
+        public void AddLine(Point2Float point) => this.Sink.AddLine(point);
+
+        public void AddQuadraticBezier(QuadraticBezierFloat bezier) => this.Sink.AddQuadraticBezier(bezier);
 
         public void AddQuadraticBeziers(IReadOnlyList<QuadraticBezierFloat> beziers, int startIndex, int length)
-            => this.innerRefT.AddQuadraticBeziers(beziers, startIndex, length);
-
-        public void AddBeziers(IReadOnlyList<BezierFloat> beziers, int startIndex, int length)
-            => this.innerRefT.AddBeziers(beziers, startIndex, length);
-
-        public void AddLines(IReadOnlyList<Point2Float> points, int startIndex, int length)
-            => this.innerRefT.AddLines(points, startIndex, length);
-
-        public void BeginFigure(Point2Float startPoint, FigureBegin figureBegin)
-            => this.innerRefT.BeginFigure(startPoint, figureBegin);
-
-        public void Close() => this.innerRefT.Close();
-
-        public void EndFigure(FigureEnd figureEnd) => this.innerRefT.EndFigure(figureEnd);
-
-        public void SetFillMode(FillMode fillMode) => this.innerRefT.SetFillMode(fillMode);
-
-        public void SetSegmentOptions(PathSegmentOptions options) => this.innerRefT.SetSegmentOptions(options);
+            => this.Sink.AddQuadraticBeziers(beziers, startIndex, length);
     }
 }

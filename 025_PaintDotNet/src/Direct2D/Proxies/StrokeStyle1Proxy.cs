@@ -1,15 +1,15 @@
-using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.Direct2D.Proxies
 {
     /// <summary>
-    /// Forwards every member of the version-1 stroke style, the transform type included, to the
-    /// wrapped object; StrokeStyle1ProxyFactory creates it.
+    /// Forwards the version-1 stroke style to the wrapped object: the members of IStrokeStyle
+    /// through StrokeStyleProxy, and the transform type, which version 1 adds, here;
+    /// StrokeStyle1ProxyFactory creates it.
     /// </summary>
     public class StrokeStyle1Proxy
-        : ObjectRefProxy<IStrokeStyle1>,
+        : StrokeStyleProxy,
           IStrokeStyle1
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -18,24 +18,6 @@ namespace PaintDotNet.Direct2D.Proxies
         {
         }
 
-        public StrokeTransformType TransformType => this.innerRefT.TransformType;
-
-        public CapStyle DashCap => this.innerRefT.DashCap;
-
-        public IReadOnlyList<float> Dashes => this.innerRefT.Dashes;
-
-        public float DashOffset => this.innerRefT.DashOffset;
-
-        public DashStyle DashStyle => this.innerRefT.DashStyle;
-
-        public CapStyle EndCap => this.innerRefT.EndCap;
-
-        public LineJoin LineJoin => this.innerRefT.LineJoin;
-
-        public float MiterLimit => this.innerRefT.MiterLimit;
-
-        public CapStyle StartCap => this.innerRefT.StartCap;
-
-        public IDirect2DFactory Factory => this.innerRefT.Factory;
+        public StrokeTransformType TransformType => ((IStrokeStyle1)this.innerRefT).TransformType;
     }
 }
