@@ -16,7 +16,7 @@ namespace PaintDotNet
             return Cache<TEnum>.Values;
         }
 
-        public static object GetBoxed<TEnum>(this TEnum value)
+        public static object GetBoxed<TEnum>(TEnum value)
             where TEnum : struct, Enum
         {
             return Cache<TEnum>.Boxed.GetOrAdd(value, static v => v);

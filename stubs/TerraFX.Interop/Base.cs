@@ -196,6 +196,7 @@ namespace TerraFX.Interop.Windows
         public static implicit operator BOOL(int value) => new BOOL(value);
         public static implicit operator int(BOOL value) => value.Value;
         public static explicit operator uint(BOOL value) => unchecked((uint)value.Value);
+        public static explicit operator WPARAM(BOOL value) => new WPARAM(unchecked((nuint)value.Value));
         public static explicit operator byte(BOOL value) => unchecked((byte)value.Value);
 
         public int CompareTo(object obj) => obj is BOOL other ? CompareTo(other) : throw new ArgumentException("obj is not an instance of BOOL.");

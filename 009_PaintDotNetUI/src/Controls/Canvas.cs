@@ -2,6 +2,7 @@ using PaintDotNet.Rendering;
 using PaintDotNet.UI;
 using System.Windows;
 using System.Windows.Controls;
+using PaintDotNet.Collections;
 
 namespace PaintDotNet.UI.Controls
 {

@@ -2,6 +2,7 @@ using PaintDotNet.Diagnostics;
 using System;
 using System.Linq;
 using System.Windows;
+using PaintDotNet.Collections;
 
 namespace PaintDotNet.UI.Input
 {

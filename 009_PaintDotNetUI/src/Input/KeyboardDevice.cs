@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using PaintDotNet.Collections;
 
 namespace PaintDotNet.UI.Input
 {

@@ -2,6 +2,7 @@ using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using System.Windows;
 using System.Windows.Markup;
+using PaintDotNet.Collections;
 
 namespace PaintDotNet.UI.Media;
 

@@ -3,6 +3,7 @@ using System.Windows;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Imaging;
+using SystemColors = PaintDotNet.Imaging.SystemColors;
 
 namespace PaintDotNet.UI.Media
 {

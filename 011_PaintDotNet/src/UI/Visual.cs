@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Windows;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Direct2D;
+using IDrawingContext = PaintDotNet.Direct2D1.IDrawingContext;
 using PropertyPath = PaintDotNet.ObjectModel.PropertyPath;
 using Transform = PaintDotNet.UI.Media.Transform;
 

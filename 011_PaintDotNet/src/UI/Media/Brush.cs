@@ -4,6 +4,7 @@ using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using IBrush = PaintDotNet.Direct2D1.IDeviceBrush;
 
 namespace PaintDotNet.UI.Media
 {

@@ -7,6 +7,8 @@ using PaintDotNet.Rendering;
 using System;
 using System.Windows;
 using PaintDotNet.Direct2D;
+using PaintDotNet.Collections;
+using IDeviceBitmap1 = PaintDotNet.Direct2D1.IDeviceBitmap;
 
 namespace PaintDotNet.UI.Media
 {

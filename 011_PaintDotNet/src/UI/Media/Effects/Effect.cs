@@ -5,6 +5,8 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Functional;
 using PaintDotNet.ObjectModel;
+using EffectID = PaintDotNet.Direct2D1.DeviceEffectID;
+using IEffect = PaintDotNet.Direct2D1.IDeviceEffect;
 
 namespace PaintDotNet.UI.Media.Effects
 {
