@@ -21,6 +21,7 @@ using Point = System.Drawing.Point;
 using PSize = System.Drawing.Size;
 using Range = System.Range;
 using Rectangle = System.Drawing.Rectangle;
+using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
 using System.Threading;
 
 namespace PaintDotNet.Controls;
@@ -604,7 +605,7 @@ public abstract class Direct2DControl
     }
 
     System.Type IDirect2DControl.GetControlType() => GetType();
-    T? IDirect2DControl.FindUIService<T>() => ((Control)this).FindUIService<T>();
+    T? IDirect2DControl.FindUIService<T>() where T : class => ((Control)this).FindUIService<T>();
     bool IDirect2DControl.IsCompositedExStyleActive() => ControlUtil.IsCompositedExStyleActive((Control)this);
     bool IDirect2DControl.IsDisposed => base.IsDisposed;
     bool IDirect2DControl.IsHandleCreated => base.IsHandleCreated;

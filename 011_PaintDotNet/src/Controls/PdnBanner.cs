@@ -16,7 +16,7 @@ using PaintDotNet.VisualStyling;
 namespace PaintDotNet.Controls
 {
     internal sealed class PdnBanner 
-        : Direct2DControl
+        : InternalDirect2DControl
         , IOnThemeConfigChanged
     {
         /// <summary>

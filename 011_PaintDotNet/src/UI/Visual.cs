@@ -9,6 +9,8 @@ using System.Windows;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Direct2D;
 using IDrawingContext = PaintDotNet.Direct2D1.IDrawingContext;
+using IDrawingStateBlock1 = PaintDotNet.Direct2D1.IDrawingStateBlock;
+using LayerOptions = PaintDotNet.Direct2D1.LayerOptions;
 using PropertyPath = PaintDotNet.ObjectModel.PropertyPath;
 using Transform = PaintDotNet.UI.Media.Transform;
 
