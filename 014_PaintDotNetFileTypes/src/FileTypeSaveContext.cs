@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
+using PaintDotNet.Diagnostics;
 
 namespace PaintDotNet.FileTypes;
 
