@@ -4,7 +4,8 @@ using TerraFX.Interop.DirectX;
 namespace PaintDotNet.Direct2D1;
 
 public unsafe interface IDeviceEffectFactory
-    : IInternalImpl
+    : IObjectRef,
+      IInternalImpl
 {
     /// <summary>
     /// Only effects already registered with the factory under effectID can be created.

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    internal sealed class ColorPrgba128FloatAsVector4FloatPropertyConverter : EffectPropertyConverter<ColorPrgba128Float>
+    internal sealed partial class ColorPrgba128FloatAsVector4FloatPropertyConverter : EffectPropertyConverter<ColorPrgba128Float>
     {
         private static readonly ColorPrgba128FloatAsVector4FloatPropertyConverter instance = new();
 

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    internal sealed class ColorRgb96FloatAsVector3FloatPropertyConverter : EffectPropertyConverter<ColorRgb96Float>
+    internal sealed partial class ColorRgb96FloatAsVector3FloatPropertyConverter : EffectPropertyConverter<ColorRgb96Float>
     {
         private static readonly ColorRgb96FloatAsVector3FloatPropertyConverter instance = new();
 

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    internal sealed class ColorRgba128FloatAsVector4FloatPropertyConverter : EffectPropertyConverter<ColorRgba128Float>
+    internal sealed partial class ColorRgba128FloatAsVector4FloatPropertyConverter : EffectPropertyConverter<ColorRgba128Float>
     {
         private static readonly ColorRgba128FloatAsVector4FloatPropertyConverter instance = new();
 

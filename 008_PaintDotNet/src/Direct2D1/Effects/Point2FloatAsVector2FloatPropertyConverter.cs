@@ -9,7 +9,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Reads a Vector2 property as a point by reinterpreting its bytes, so both types must share
     /// the same two-float layout.
     /// </summary>
-    internal sealed class Point2FloatAsVector2FloatPropertyConverter
+    internal sealed partial class Point2FloatAsVector2FloatPropertyConverter
         : EffectPropertyConverter<Point2Float>
     {
         private static readonly Point2FloatAsVector2FloatPropertyConverter instance = new Point2FloatAsVector2FloatPropertyConverter();

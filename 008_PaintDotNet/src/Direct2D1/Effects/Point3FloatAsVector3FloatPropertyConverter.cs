@@ -9,7 +9,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Exposes a Vector3 property as a point; reading uses the explicit conversion from
     /// Vector3Float.
     /// </summary>
-    internal sealed class Point3FloatAsVector3FloatPropertyConverter
+    internal sealed partial class Point3FloatAsVector3FloatPropertyConverter
         : EffectPropertyConverter<Point3Float>
     {
         private static readonly Point3FloatAsVector3FloatPropertyConverter instance = new Point3FloatAsVector3FloatPropertyConverter();

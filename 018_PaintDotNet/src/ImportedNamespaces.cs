@@ -1,0 +1,7 @@
+// Namespaces that GPU effect files of parts 013 and 018 import but from which they use no member.
+// Declared here so the imports resolve; no type of the program bears these names, so they hide
+// nothing.
+
+namespace PaintDotNet.Rendering.Shaders.Effects
+{
+}
