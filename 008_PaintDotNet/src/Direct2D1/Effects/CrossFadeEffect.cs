@@ -43,10 +43,10 @@ public sealed class CrossFadeEffect(IDeviceEffectFactory factory)
     {
         // Takes a reference on the destination image, so the caller keeps ownership of its own
         // reference to it.
-        Properties.Destination.Set(destination, takeReference: true);
+        Properties.Destination.Set(destination);
         // The source is the image blended in by the weight; it goes in input 1, while the
         // destination goes in input 0.
-        Properties.Source.Set(source, takeReference: true);
+        Properties.Source.Set(source);
         // The weight is passed straight through with no clamping; at 0.5 (the default) both images
         // contribute equally.
         Properties.SourceWeight.SetValue(in sourceWeight);

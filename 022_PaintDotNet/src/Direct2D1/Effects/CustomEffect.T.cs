@@ -1,4 +1,5 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
 using System;
 using TerraFX.Interop.Windows;
 
