@@ -48,7 +48,7 @@ namespace PaintDotNet.Direct2D1.Effects
 
                 if (ind.Index == inputIndex)
                 {
-                    inputDescription = new Direct2D1_InputDescription(ind.Filter, ind.LevelOfDetailCount);
+                    inputDescription = new Direct2D1_InputDescription((TextureFilter)ind.Filter, ind.LevelOfDetailCount);
                     return true;
                 }
             }
