@@ -4,3 +4,8 @@
 namespace PaintDotNet.Reflection
 {
 }
+
+// Imported by 003's D2D1CommandList.cs.
+namespace PaintDotNet.Direct2D1.Specialized
+{
+}

@@ -1,6 +1,6 @@
 namespace PaintDotNet.Animation;
 
-internal enum AnimationSlope
+public enum AnimationSlope
 {
     /// <summary>
     /// Increasing is 0, the value an unset field holds.

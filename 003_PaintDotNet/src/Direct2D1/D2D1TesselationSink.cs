@@ -1,5 +1,7 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
 using System.Runtime.CompilerServices;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1
 {
@@ -13,7 +15,7 @@ namespace PaintDotNet.Direct2D1
         {
         }
 
-        public void AddTriangles(ReadOnlySpan<PaintDotNet.Triangle> triangles)
+        public void AddTriangles(ReadOnlySpan<Triangle> triangles)
         {
             // Empty input returns early, so an empty span is never pinned and the native sink is
             // not called, even when the wrapper is disposed.
@@ -24,7 +26,7 @@ namespace PaintDotNet.Direct2D1
 
             using var selfHandle = AcquireSelfHandle();
 
-            fixed (PaintDotNet.Triangle* pTriangles = &triangles.GetPinnableReference())
+            fixed (Triangle* pTriangles = &triangles.GetPinnableReference())
             {
                 // The native AddTriangles returns no HRESULT, so failures are not reported here.
                 selfHandle.pD2D1TessellationSink->AddTriangles((TerraFX.Interop.DirectX.D2D1_TRIANGLE*)pTriangles, (uint)triangles.Length);

@@ -19,7 +19,7 @@ namespace PaintDotNet.Imaging;
 /// pointer cast relies on the handler info interface extending the component info interface.
 /// </summary>
 [ComObjectRefImpl<IWICMetadataHandlerInfo>]
-internal unsafe class WICMetadataHandlerInfo(IWICMetadataHandlerInfo* pObject)
+internal unsafe partial class WICMetadataHandlerInfo(IWICMetadataHandlerInfo* pObject)
      : WICComponentInfo((IWICComponentInfo*)pObject), IMetadataHandlerInfo
 {
     /// <summary>

@@ -29,6 +29,8 @@ internal sealed unsafe class D2D1TransformedImageSourceProxy
 
     public IObjectRef InnerRef => this.innerRef;
 
+    public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
+
     protected override void Dispose(bool disposing)
     {
         // Releases the proxy references before the base disposes the cached source and native
