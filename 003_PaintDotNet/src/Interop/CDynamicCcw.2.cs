@@ -15,7 +15,7 @@ namespace PaintDotNet.Interop
         : IUnknown.Interface, INativeGuid, IComObjectImpl<(DynamicCcwHolder holder, object @object)>
     {
         // Holds a per-IID inner CCW; disposing it drops that reference.
-        private struct CcwEntry
+        private partial struct CcwEntry
         {
             private readonly Guid iid;
             private ComPtr<IUnknown> spCcw;

@@ -11,7 +11,7 @@ namespace PaintDotNet.Interop
     /// never disposes it.
     /// </summary>
     [SuppressMessage("Usage", "CA2213:Disposable fields should be disposed", Justification = "IDisposable unknown")]
-    internal sealed unsafe class DynamicCcwHolder
+    internal sealed unsafe partial class DynamicCcwHolder
     {
         #region objectToSelfMap
         /// <summary>

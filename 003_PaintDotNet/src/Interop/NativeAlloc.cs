@@ -251,6 +251,23 @@ internal unsafe struct NativeAlloc<T>
         return Get() + index;
     }
 
+    public readonly T* GetAddressOfElement(nint index)
+    {
+        if (index < 0)
+        {
+            throw new ArgumentOutOfRangeException(nameof(index));
+        }
+
+        return GetAddressOfElement((nuint)index);
+    }
+
+    /// <summary>
+    /// The element at <paramref name="index"/>, checked against <see cref="Length"/>.
+    /// </summary>
+    public readonly ref T this[nuint index] => ref *GetAddressOfElement(index);
+
+    public readonly ref T this[nint index] => ref *GetAddressOfElement(index);
+
     public static implicit operator T*(NativeAlloc<T> alloc) => alloc.Get();
 
     /// <summary>
