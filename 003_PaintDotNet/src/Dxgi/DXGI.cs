@@ -10,7 +10,7 @@ using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Dxgi;
 
-internal static class DXGI
+internal static partial class DXGI
 {
     internal static unsafe HRESULT CreateFactory7(uint Flags, IDXGIFactory7** ppFactory7)
     {
