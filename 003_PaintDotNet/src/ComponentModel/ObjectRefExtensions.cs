@@ -161,6 +161,17 @@ internal static class ObjectRefExtensions
         return handle;
     }
 
+    /// <summary>
+    /// The form of <see cref="CastOrCreateRef{TInterface}"/> that the wrappers name: the handle
+    /// borrows the object or owns a new reference, and an object that cannot be had as
+    /// <typeparamref name="TInterface"/> is an error.
+    /// </summary>
+    public static RefHandle<TInterface> CastOrCreateRefUnsafe<TInterface>(this IObjectRef objectRef)
+        where TInterface : class, IObjectRef
+    {
+        return objectRef.CastOrCreateRef<TInterface>();
+    }
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static UnsafeObjectRef CreateUnsafeRef(this IObjectRef objectRef)
     {

@@ -31,7 +31,7 @@ internal unsafe class DxgiFactory5Impl
             // The buffer length has to match the size of the structure for that feature, or the
             // call fails and ThrowOnError throws.
             self.pDXGIFactory5->CheckFeatureSupport(
-                feature,
+                (DXGI_FEATURE)feature,
                 pData,
                 checked((uint)data.Length))
                 .ThrowOnError();

@@ -35,7 +35,7 @@ internal unsafe partial class DxgiSwapChain3
 
         // If the query fails, ThrowOnError throws, so this zero is never returned as a result.
         uint flags = 0;
-        self.pDXGISwapChain3->CheckColorSpaceSupport(colorSpace, &flags).ThrowOnError();
+        self.pDXGISwapChain3->CheckColorSpaceSupport((DXGI_COLOR_SPACE_TYPE)colorSpace, &flags).ThrowOnError();
         return (DxgiSwapChainColorSpaceSupportFlags)flags;
     }
 
@@ -44,7 +44,7 @@ internal unsafe partial class DxgiSwapChain3
         using var self = this.AcquireSelfHandle();
 
         // The native IDXGISwapChain3 method for this is SetColorSpace1.
-        self.pDXGISwapChain3->SetColorSpace1(colorSpace).ThrowOnError();
+        self.pDXGISwapChain3->SetColorSpace1((DXGI_COLOR_SPACE_TYPE)colorSpace).ThrowOnError();
     }
 
     /// <summary>

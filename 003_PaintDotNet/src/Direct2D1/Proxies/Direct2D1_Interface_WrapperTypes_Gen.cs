@@ -399,7 +399,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
 
     }
@@ -570,7 +570,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
 
     }

@@ -50,7 +50,7 @@ internal sealed unsafe class IDeviceContextProxy
     void IInternalImpl.InternalImplementationOnly()
     {
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 
     /// <summary>

@@ -1151,7 +1151,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
 
         /// <summary>

@@ -20,6 +20,6 @@ internal sealed class ID3D11BlendStateProxy : ObjectRefProxy<ID3D11BlendState>, 
         // The proxy checks its own disposal first, then forwards to the inner reference, which
         // applies its own checks.
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 }

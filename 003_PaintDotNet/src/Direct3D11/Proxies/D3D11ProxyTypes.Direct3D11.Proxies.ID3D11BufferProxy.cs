@@ -30,6 +30,6 @@ internal sealed class ID3D11BufferProxy : ObjectRefProxy<ID3D11Buffer>, ID3D11Bu
     void IInternalImpl.InternalImplementationOnly()
     {
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 }

@@ -20,6 +20,6 @@ internal sealed class ID3D11ComputeShaderProxy : ObjectRefProxy<ID3D11ComputeSha
         // Marked obsolete as an error so that code cannot call it directly; it forwards only after
         // the disposal check.
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 }

@@ -110,7 +110,7 @@ internal sealed class IDxgiFactory7Proxy
     void IInternalImpl.InternalImplementationOnly()
     {
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 
     /// <summary>

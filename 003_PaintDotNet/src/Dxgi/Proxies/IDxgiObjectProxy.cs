@@ -30,6 +30,6 @@ internal sealed class IDxgiObjectProxy
     void IInternalImpl.InternalImplementationOnly()
     {
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 }

@@ -43,6 +43,6 @@ internal sealed class IDxgiOutput1Proxy
     void IInternalImpl.InternalImplementationOnly()
     {
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 }

@@ -53,6 +53,6 @@ internal sealed class IDxgiOutput2Proxy
     void IInternalImpl.InternalImplementationOnly()
     {
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 }

@@ -63,6 +63,6 @@ internal sealed class IDxgiOutput3Proxy
     void IInternalImpl.InternalImplementationOnly()
     {
         VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 }
