@@ -39,7 +39,7 @@ namespace PaintDotNet.Dxgi
                 // Starts at zero so no stale bits leak into the result if the native call writes
                 // nothing.
                 uint* pOverlaySupportFlags = stackalloc uint[1] { 0 };
-                s.pDXGIOutput3->CheckOverlaySupport((DXGI_FORMAT)format, spConcernedDevice, pOverlaySupportFlags).ThrowOnError();
+                s.pDXGIOutput3->CheckOverlaySupport((TerraFX.Interop.DirectX.DXGI_FORMAT)format, spConcernedDevice, pOverlaySupportFlags).ThrowOnError();
 
                 DxgiOverlaySupportFlags result = (DxgiOverlaySupportFlags)pOverlaySupportFlags[0];
                 return result;

@@ -41,7 +41,7 @@ namespace PaintDotNet.Dxgi
 
                 // Zeroed so that the result is empty if nothing is written.
                 uint* pOverlaySupportFlags = stackalloc uint[1] { 0 };
-                s.pDXGIOutput4->CheckOverlayColorSpaceSupport((DXGI_FORMAT)format, (DXGI_COLOR_SPACE_TYPE)colorSpace, spConcernedDevice, pOverlaySupportFlags).ThrowOnError();
+                s.pDXGIOutput4->CheckOverlayColorSpaceSupport((TerraFX.Interop.DirectX.DXGI_FORMAT)format, (TerraFX.Interop.DirectX.DXGI_COLOR_SPACE_TYPE)colorSpace, spConcernedDevice, pOverlaySupportFlags).ThrowOnError();
 
                 DxgiOverlayColorSpaceSupportFlags result = (DxgiOverlayColorSpaceSupportFlags)pOverlaySupportFlags[0];
                 return result;
