@@ -30,6 +30,8 @@ internal sealed unsafe class D2D1ImageSourceFromWicProxy
 
     public IObjectRef InnerRef => this.innerRef;
 
+    public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
+
     protected override void Dispose(bool disposing)
     {
         // Proxy state is cleaned up first, then the base frees the cached source and native

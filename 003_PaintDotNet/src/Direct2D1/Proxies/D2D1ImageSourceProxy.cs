@@ -30,6 +30,8 @@ internal sealed unsafe class D2D1ImageSourceProxy
 
     public IObjectRef InnerRef => this.innerRef;
 
+    public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
+
     protected override void Dispose(bool disposing)
     {
         // Proxy references are released before the base drops the native pointer.

@@ -29,6 +29,8 @@ internal sealed unsafe class WICImagingFactoryProxy
 
     public IObjectRef InnerRef => this.innerRef!;
 
+    public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
+
     protected override void Dispose(bool disposing)
     {
         // Proxy bookkeeping is released before the base releases the native factory, so the inner

@@ -22,6 +22,8 @@ internal sealed class WICPixelFormatInfoProxy
 
     public IObjectRef InnerRef => innerRef;
 
+    public ObjectRefProxyOptions ProxyOptions => proxyOptions;
+
     protected override void Dispose(bool disposing)
     {
         // The proxy's references are handled before the base wrapper disposes its own state.
