@@ -22,3 +22,8 @@ namespace PaintDotNet.Numerics
     {
     }
 }
+
+// Imported by 003's D2D1CommandList.cs.
+namespace PaintDotNet.Direct2D1.Specialized
+{
+}
