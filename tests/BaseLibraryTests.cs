@@ -47,7 +47,7 @@ public class BaseLibraryTests
         Assert.Equal(0, obj.ReleaseRef(true));
         Assert.Equal(1, obj.DisposeCount);
         Assert.True(obj.IsDisposed);
-        Assert.Throws<ObjectDisposedException>(obj.VerifyNotDisposed);
+        Assert.Throws<ObjectDisposedException>(() => obj.VerifyNotDisposed());
         Assert.False(obj.TryAddRef());
         Assert.Null(obj.TryCreateRef(typeof(IObjectRef), out _));
 
