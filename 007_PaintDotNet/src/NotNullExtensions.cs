@@ -34,6 +34,17 @@ namespace PaintDotNet
             return value.Value;
         }
 
+        /// <summary>
+        /// <c>value.IsNotNull()</c>: the same check as NotNull, under the name Validate.IsNotNull has,
+        /// for a reference that is checked and passed on in one expression.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static T IsNotNull<T>([NotNull] this T? value, [CallerArgumentExpression(nameof(value))] string? name = null)
+            where T : class
+        {
+            return NotNull(value, name);
+        }
+
         [DoesNotReturn]
         private static void ThrowNull(string? name)
         {

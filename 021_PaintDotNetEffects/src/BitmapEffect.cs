@@ -1,4 +1,13 @@
+using PaintDotNet.Collections;
+using PaintDotNet.Diagnostics;
+using PaintDotNet.Direct2D1;
+using PaintDotNet.Functional;
+using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
+using PaintDotNet.Threading;
+using System.Collections;
+using System.Drawing;
+using System.Threading;
 
 namespace PaintDotNet.Effects;
 
@@ -346,7 +355,7 @@ public abstract class BitmapEffect : EffectBase, IBitmapEffect, ISupportBitmapEf
     /// Geometry is available. The explicit IEffectEnvironment members return the unwrapped base
     /// objects.
     /// </summary>
-    private sealed class BitmapEffectEnvironment : RefTrackedObject, IBitmapEffectEnvironment
+    private sealed class BitmapEffectEnvironment : RefTrackedObject, IBitmapEffectEnvironment, IBitmapEffectSelectionInfo
     {
         private readonly BitmapEffect owner;
         private BitmapEffectDocumentInfo? bitmapDocumentInfo;

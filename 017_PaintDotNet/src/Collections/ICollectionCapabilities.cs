@@ -47,3 +47,10 @@ internal interface IEnumerableToArray<T>
 {
     T[] ToArray();
 }
+
+/// <summary>A list whose element at an index can be changed in place, through a reference to it.</summary>
+internal interface IListModifyElementByRef<T>
+{
+    void ModifyByRef<TActionByRef>(int index, TActionByRef modifyAction)
+        where TActionByRef : struct, PaintDotNet.Functional.IActionByRef<T>;
+}

@@ -10,7 +10,7 @@ namespace PaintDotNet.Effects.Gpu
     /// <summary>
     /// Represents an input image for GPU effects.
     /// </summary>
-    internal sealed class GpuEffectInputImage : ComObjectRefWrapper<IDeviceImage>, IGpuEffectInputImage
+    internal sealed class GpuEffectInputImage : ComObjectRefWrapper<IDeviceImage>, IGpuEffectInputImage, ICustomImage
     {
         /// <summary>
         /// A separate reference from the one held by the base wrapper, so this object keeps the

@@ -14,6 +14,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using PaintDotNet;
 using PaintDotNet.Threading;
+using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
 
 namespace PaintDotNet.Effects.Gpu
 {
