@@ -1,0 +1,35 @@
+using System;
+using System.Buffers.Binary;
+using System.IO;
+
+namespace PaintDotNet.IO
+{
+    /// <summary>
+    /// Reads and writes 32-bit integers as four little-endian bytes, the length and count prefixes
+    /// of the chunked streams, the command buffer and the pooled lists' deferred serialization.
+    /// </summary>
+    internal static class StreamExtensions
+    {
+        public static void WriteInt32(this Stream output, int value)
+        {
+            Span<byte> bytes = stackalloc byte[sizeof(int)];
+            BinaryPrimitives.WriteInt32LittleEndian(bytes, value);
+            output.Write(bytes);
+        }
+
+        /// <summary>
+        /// Null when the stream ends before four bytes could be read.
+        /// </summary>
+        public static int? TryReadInt32(this Stream input)
+        {
+            Span<byte> bytes = stackalloc byte[sizeof(int)];
+            int read = input.ReadAtLeast(bytes, bytes.Length, throwOnEndOfStream: false);
+            if (read < bytes.Length)
+            {
+                return null;
+            }
+
+            return BinaryPrimitives.ReadInt32LittleEndian(bytes);
+        }
+    }
+}
