@@ -54,7 +54,7 @@ namespace PaintDotNet.Effects
 
         [Obsolete("The classic effect system has been deprecated. Please move over to the modern replacements: BitmapEffect for CPU rendering, and GpuEffect for GPU rendering via Direct2D.", true)]
         private protected ClassicEffectBase(string name, string? submenuName, JalsaNexptions options)
-            : this(name, image: null, submenuName, options)
+            : this(name, (object?)null, submenuName, options)
         {
         }
 

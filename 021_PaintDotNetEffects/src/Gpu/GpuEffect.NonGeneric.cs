@@ -25,7 +25,7 @@ namespace PaintDotNet.Effects.Gpu
         private const int ColorManagementSourceColorContext = 0;
         private const int ColorManagementDestinationColorContext = 2;
 
-        private readonly CriticalSection renderSync = new Win32CriticalSection();
+        private readonly CriticalSection renderSync = new MonitorCriticalSection();
         private IReadOnlyGpuEffectRenderInfo? gpuRenderInfo;
 
         /// <summary>
@@ -223,9 +223,17 @@ namespace PaintDotNet.Effects.Gpu
                     else
                     {
                         using ICommandList commandList = deviceContext.CreateCommandList();
-                        using (deviceContext.UseTarget(commandList))
+                        using (IDeviceImage oldTarget = deviceContext.GetTarget())
                         {
-                            this.OnDraw(deviceContext, renderRect);
+                            deviceContext.SetTarget(commandList);
+                            try
+                            {
+                                this.OnDraw(deviceContext, renderRect);
+                            }
+                            finally
+                            {
+                                deviceContext.SetTarget(oldTarget);
+                            }
                         }
 
                         commandList.Close();
@@ -233,8 +241,8 @@ namespace PaintDotNet.Effects.Gpu
                         using IDeviceImage finalImage = this.CreateOutputPostProcessingImage(deviceContext, commandList, unPremultiply, colorConvert);
                         deviceContext.DrawImage(
                             finalImage,
-                            renderRect.Location,
-                            renderRect,
+                            new Point2Float(renderRect.X, renderRect.Y),
+                            new RectFloat(renderRect.X, renderRect.Y, renderRect.Width, renderRect.Height),
                             InterpolationMode.NearestNeighbor,
                             CompositeMode.SourceCopy);
                     }
