@@ -121,7 +121,7 @@ namespace PaintDotNet.Effects
 
             set
             {
-                Validate.IsNotNull(value, nameof(value));
+                PaintDotNet.Diagnostics.Validate.IsNotNull(value, nameof(value));
 
                 IEffect newRef = ((IEffect)value).CreateRef();
                 DisposableUtil.Free(ref this.effectRef);
@@ -182,7 +182,7 @@ namespace PaintDotNet.Effects
         /// </summary>
         void IEffectConfigForm.SetEffect(IEffect effect)
         {
-            Validate.IsNotNull(effect, nameof(effect));
+            PaintDotNet.Diagnostics.Validate.IsNotNull(effect, nameof(effect));
 
             if (this.effect != null)
             {

@@ -182,7 +182,7 @@ namespace PaintDotNet.Effects
 
             set
             {
-                Validate.Begin()
+                PaintDotNet.Diagnostics.Validate.Begin()
                     .IsNotNull(value, nameof(value))
                     .Check();
 

@@ -287,7 +287,7 @@ namespace PaintDotNet.Effects.Gpu
                     document.ColorContextLinear);
                 using IDeviceColorContext dstColorContext = deviceContext.CreateColorContext(document.ColorContext);
 
-                IDeviceEffect colorManagement = deviceContext.CreateEffect(DeviceEffectID.ColorManagement);
+                IDeviceEffect colorManagement = deviceContext.CreateEffect(DeviceEffectIDs.ColorManagement);
                 colorManagement.SetInput(0, image);
                 colorManagement.SetValueRef(ColorManagementSourceColorContext, srcColorContext);
                 colorManagement.SetValueRef(ColorManagementDestinationColorContext, dstColorContext);
@@ -297,7 +297,7 @@ namespace PaintDotNet.Effects.Gpu
 
             if (unPremultiply && renderInfo.OutputAlphaMode == GpuEffectAlphaMode.Premultiplied)
             {
-                IDeviceEffect unPremultiplyEffect = deviceContext.CreateEffect(DeviceEffectID.UnPremultiply);
+                IDeviceEffect unPremultiplyEffect = deviceContext.CreateEffect(DeviceEffectIDs.UnPremultiply);
                 unPremultiplyEffect.SetInput(0, image);
                 image.Dispose();
                 image = unPremultiplyEffect;
