@@ -289,8 +289,8 @@ namespace PaintDotNet.Effects.Gpu
 
                 IDeviceEffect colorManagement = deviceContext.CreateEffect(DeviceEffectIDs.ColorManagement);
                 colorManagement.SetInput(0, image);
-                colorManagement.SetValueRef(ColorManagementSourceColorContext, srcColorContext);
-                colorManagement.SetValueRef(ColorManagementDestinationColorContext, dstColorContext);
+                colorManagement.SetValueRef(ColorManagementSourceColorContext, DeviceEffectPropertyType.Unknown, srcColorContext);
+                colorManagement.SetValueRef(ColorManagementDestinationColorContext, DeviceEffectPropertyType.Unknown, dstColorContext);
                 image.Dispose();
                 image = colorManagement;
             }
