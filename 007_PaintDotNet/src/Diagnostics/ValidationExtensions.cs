@@ -1,20 +1,10 @@
-using System.Diagnostics.CodeAnalysis;
-using System.Runtime.CompilerServices;
-
 namespace PaintDotNet.Diagnostics
 {
     /// <summary>
-    /// Extensions of <see cref="Validation"/> and the checks that callers chain on a value.
+    /// Extensions of <see cref="Validation"/>. The files that import it with <c>using static</c>
+    /// call only <see cref="Validation"/>'s own checks so far.
     /// </summary>
     internal static class ValidationExtensions
     {
-        /// <summary>
-        /// Throws <see cref="System.ArgumentNullException"/> when <paramref name="value"/> is null; returns it otherwise.
-        /// </summary>
-        public static T IsNotNull<T>([NotNull] this T? value, [CallerArgumentExpression(nameof(value))] string? paramName = null)
-            where T : class
-        {
-            return Validate.IsNotNull(value, paramName);
-        }
     }
 }
