@@ -102,9 +102,9 @@ internal class TextFormat
     public static readonly DependencyProperty TextAlignmentProperty = 
         DependencyProperty.Register(
             nameof(TextAlignment),
-            typeof(TextAlignment),
+            typeof(DirectWrite.TextAlignment),
             typeof(TextFormat),
-            new PropertyMetadata(TextAlignment.Leading.GetBoxed()));
+            new PropertyMetadata(DirectWrite.TextAlignment.Leading.GetBoxed()));
 
     /// <summary>
     /// With the default of None, CreateTextFormat skips trimming entirely and TrimmingStyle has no
@@ -236,9 +236,9 @@ internal class TextFormat
         set => SetValue(ParagraphAlignmentProperty, value.GetBoxed());
     }
 
-    public TextAlignment TextAlignment
+    public DirectWrite.TextAlignment TextAlignment
     {
-        get => (TextAlignment)GetValue(TextAlignmentProperty).NotNull();
+        get => (DirectWrite.TextAlignment)GetValue(TextAlignmentProperty).NotNull();
         set => SetValue(TextAlignmentProperty, value.GetBoxed());
     }
 
