@@ -45,6 +45,15 @@ namespace PaintDotNet
         }
 
         /// <summary>
+        /// <c>disposing.Free(ref field)</c>: the same as <see cref="Free{T}(ref T, bool)"/>, written from a Dispose(bool).
+        /// </summary>
+        public static void Free<T>(this bool disposing, ref T? obj)
+            where T : class, IDisposable
+        {
+            Free(ref obj, disposing);
+        }
+
+        /// <summary>
         /// Disposes the object on the thread pool; the field is cleared at once.
         /// </summary>
         public static Task FreeAsync<T>(ref T? obj)
