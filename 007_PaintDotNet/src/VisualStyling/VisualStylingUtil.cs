@@ -364,10 +364,10 @@ namespace PaintDotNet.VisualStyling
 
                     return new WindowColorizationInfo(
                         colorPrevalence == 1,
-                        preConvAccentColor,
-                        preConvAccentColorInactive,
-                        windowTitleText,
-                        windowTitleFadedText);
+                        (SrgbColorA)preConvAccentColor,
+                        (SrgbColorA)preConvAccentColorInactive,
+                        (SrgbColorA)windowTitleText,
+                        (SrgbColorA)windowTitleFadedText);
                 }
             }
             catch (SecurityException)
