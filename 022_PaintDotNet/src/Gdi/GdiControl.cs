@@ -26,6 +26,21 @@ public abstract class GdiControl
     /// </summary>
     public bool CheckAccess() => Environment.CurrentManagedThreadId == this.ownerThreadId;
 
+    /// <summary>
+    /// Appends the control's type name to the message of an exception that escapes one of its
+    /// handlers, so that the report shows which control raised it; the exception is then rethrown
+    /// by the caller.
+    /// </summary>
+    internal void AmendExceptionMessage(Exception? ex)
+    {
+        if (ex is null)
+        {
+            return;
+        }
+
+        ExceptionUtil.SetMessage(ex, ex.Message + " (" + GetType().FullName + ")");
+    }
+
     public void VerifyAccess()
     {
         if (!CheckAccess())
