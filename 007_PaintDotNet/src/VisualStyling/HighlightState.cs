@@ -11,5 +11,12 @@ namespace PaintDotNet.VisualStyling
         Checked = 1,
         Hover = 2,
         Disabled = 3,
+        Focused = 4,
+        MouseOverFocused = 5,
+        None = Default,
+        Normal = Default,
+        Enabled = Default,
+        Selected = Checked,
+        MouseOver = Hover,
     }
 }
