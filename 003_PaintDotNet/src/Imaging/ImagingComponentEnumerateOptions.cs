@@ -13,4 +13,6 @@ public enum ImagingComponentEnumerateOptions
     /// </summary>
     BuiltInOnly = 0x20000000,
     Refresh = 0x1,
+    IncludeDisabled = Disabled,
+    IncludeUntrusted = Unsigned,
 }

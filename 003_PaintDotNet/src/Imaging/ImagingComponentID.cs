@@ -38,7 +38,7 @@ public readonly struct ImagingComponentID
     /// A pixel format's GUID is also the ID of the component that describes it.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static explicit operator ImagingComponentID(in PixelFormat pixelFormat) => new((Guid)pixelFormat);
+    public static implicit operator ImagingComponentID(in PixelFormat pixelFormat) => new((Guid)pixelFormat);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool Equals(ImagingComponentID other) => this.guid.Equals(other.guid);

@@ -11,6 +11,7 @@ public enum ImagingComponentType
     MetadataReader = 0x8,
     MetadataWriter = 0x10,
     PixelFormat = 0x20,
+    PixelFormatInfo = PixelFormat,
     /// <summary>
     /// This is every flag above combined: 0x1 through 0x20 ORed together gives 0x3F.
     /// </summary>

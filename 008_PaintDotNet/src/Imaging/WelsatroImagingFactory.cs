@@ -24,7 +24,7 @@ using M = System.Numerics.Matrix4x4;
 
 namespace PaintDotNet.Imaging
 {
-    internal partial class WelsatroImagingFactory
+    internal partial class PdnImagingFactory
         : ImagingComponentFactoryWrapper
     {
         private IColorContext? srgbColorContext = null;
@@ -308,7 +308,7 @@ namespace PaintDotNet.Imaging
 
         public static IImagingComponentFactory Create(IImagingComponentFactory factory)
         {
-            return new WelsatroImagingFactory(factory);
+            return new PdnImagingFactory(factory);
         }
 
         /// <summary>
@@ -391,7 +391,7 @@ namespace PaintDotNet.Imaging
             return isOverridden;
         }
 
-        protected WelsatroImagingFactory(IImagingComponentFactory factory)
+        protected PdnImagingFactory(IImagingComponentFactory factory)
             : base(factory)
         {
         }
@@ -1278,7 +1278,7 @@ namespace PaintDotNet.Imaging
             public bool MatchesMimeType(string mimeType) => InnerRef.MatchesMimeType(mimeType);
         }
 
-        private sealed class BitmapEncoderWrapper
+        private sealed partial class BitmapEncoderWrapper
             : ComObjectRefWrapper<IBitmapEncoder>,
             IBitmapEncoder
         {
@@ -1343,7 +1343,7 @@ namespace PaintDotNet.Imaging
             }
         }
 
-        private sealed class BitmapFrameEncodeWrapper
+        private sealed partial class BitmapFrameEncodeWrapper
             : ComObjectRefWrapper<IBitmapFrameEncode>,
             IBitmapFrameEncode
         {
