@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using TerraFX.Interop.Windows;
+using IStream = TerraFX.Interop.Windows.IStream;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Interop;
@@ -18,7 +19,7 @@ using static TerraFX.Interop.Windows.WINCODEC_ERR;
 
 namespace PaintDotNet.Imaging;
 
-internal static class WIC
+internal static partial class WIC
 {
     /// <summary>
     /// Loaded only from System32 so that a same-named DLL beside the application or on the search
