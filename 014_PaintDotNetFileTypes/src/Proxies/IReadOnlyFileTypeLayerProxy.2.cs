@@ -159,7 +159,7 @@ namespace PaintDotNet.FileTypes.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
     }
 }

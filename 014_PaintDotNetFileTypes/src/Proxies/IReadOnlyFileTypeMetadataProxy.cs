@@ -105,7 +105,7 @@ namespace PaintDotNet.FileTypes.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
 
         // ICloneable

@@ -84,7 +84,7 @@ namespace PaintDotNet.FileTypes.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
 
         // ICloneable

@@ -54,7 +54,7 @@ namespace PaintDotNet.Effects.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
     }
 }

@@ -45,7 +45,7 @@ namespace PaintDotNet.Effects.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             this.VerifyNotDisposed();
-            this.InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)this.InnerRef).InternalImplementationOnly();
         }
     }
 }

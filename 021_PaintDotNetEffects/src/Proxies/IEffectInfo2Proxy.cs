@@ -106,7 +106,7 @@ namespace PaintDotNet.Effects.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
 
         /// <summary>

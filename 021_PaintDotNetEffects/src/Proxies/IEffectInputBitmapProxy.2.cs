@@ -57,7 +57,7 @@ namespace PaintDotNet.Effects.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
 
         public PixelFormat PixelFormat

@@ -215,6 +215,6 @@ internal sealed class IAnalysisEffectProxy
     void IInternalImpl.InternalImplementationOnly()
     {
         this.VerifyNotDisposed();
-        this.InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)this.InnerRef).InternalImplementationOnly();
     }
 }

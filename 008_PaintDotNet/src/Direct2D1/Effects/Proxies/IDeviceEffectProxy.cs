@@ -220,6 +220,6 @@ internal sealed class IDeviceEffectProxy<TProperties>
     void IInternalImpl.InternalImplementationOnly()
     {
         this.VerifyNotDisposed();
-        this.InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)this.InnerRef).InternalImplementationOnly();
     }
 }

@@ -101,6 +101,6 @@ internal sealed class IHistogramDataProxy
     void IInternalImpl.InternalImplementationOnly()
     {
         this.VerifyNotDisposed();
-        this.InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)this.InnerRef).InternalImplementationOnly();
     }
 }

@@ -54,7 +54,7 @@ internal sealed class IPassthroughAnalysisDataProxy
     void IInternalImpl.InternalImplementationOnly()
     {
         this.VerifyNotDisposed();
-        InnerRef.InternalImplementationOnly();
+        ((IInternalImpl)InnerRef).InternalImplementationOnly();
     }
 
     /// <summary>
