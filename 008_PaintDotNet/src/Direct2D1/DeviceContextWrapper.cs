@@ -22,7 +22,8 @@ namespace PaintDotNet.Direct2D1
     /// </summary>
     internal class DeviceContextWrapper
         : ComObjectRefWrapper<IDeviceContext>,
-            IDeviceContext
+            IDeviceContext,
+            IResourceCacheHolder
     {
         /// <summary>
         /// A separate ref to the wrapped context's cache slot, so the cache calls below reach the
@@ -260,7 +261,7 @@ namespace PaintDotNet.Direct2D1
 
         public virtual IGradientStopCollection CreateGradientStopCollection(
             ReadOnlySpan<GradientStop> gradientStops,
-            GradientStopGamma colorInterpolationGamma = GradientStopGamma.Space2_2,
+            GradientStopGamma colorInterpolationGamma = GradientStopGamma.Srgb,
             ExtendMode extendMode = ExtendMode.Clamp)
         {
             return base.InnerRef.CreateGradientStopCollection(

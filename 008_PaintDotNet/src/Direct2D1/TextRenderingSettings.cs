@@ -117,7 +117,7 @@ namespace PaintDotNet.Direct2D1
                                 return TextAntialiasMode.Grayscale;
 
                             case 2:
-                                return TextAntialiasMode.Cleartype;
+                                return TextAntialiasMode.ClearType;
                         }
                     }
                 }

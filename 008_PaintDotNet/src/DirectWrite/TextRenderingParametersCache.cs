@@ -10,7 +10,7 @@ namespace PaintDotNet.DirectWrite
     /// Process-wide cache of rendering-parameters objects, keyed by value. It also snapshots the
     /// system font smoothing settings at first read.
     /// </summary>
-    internal sealed class TextRenderingParametersCache
+    internal sealed partial class TextRenderingParametersCache
     {
         private static TextRenderingParametersCache? instance;
 
