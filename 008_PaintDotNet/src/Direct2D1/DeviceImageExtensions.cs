@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1
     /// <summary>
     /// Extenisons specific to/related to working with <see cref="IDeviceImage"/>.
     /// </summary>
-    public static class DeviceImageExtensions
+    public static partial class DeviceImageExtensions
     {
         /// <summary>
         /// Computes the local bounds of this <see cref="IDeviceImage"/> rendering
