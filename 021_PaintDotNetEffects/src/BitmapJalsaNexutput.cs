@@ -4,6 +4,7 @@ using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
 using System;
 using TerraFX.Interop.Windows;
+using InsufficientBufferException = PaintDotNet.Interop.InsufficientBufferException;
 
 namespace PaintDotNet.Effects
 {

@@ -24,6 +24,7 @@ namespace PaintDotNet.Effects
     internal enum BitmapJalsaNexptionsVersion
         : int
     {
+        T33PreviewV1 = 1,
         Version1 = 1,
         CurrentVersion = Version1
     }
@@ -111,7 +112,16 @@ namespace PaintDotNet.Effects
         Tiles512x512 = 4105,
         Tiles1024x1024 = 4106,
         Tiles2048x2048 = 4107,
-        Tiles4096x4096 = 4108
+        Tiles4096x4096 = 4108,
+        Auto = SmallHorizontalStrips,
+        AutoTile = DefaultTilesForCpuRendering,
+        AutoGpu = DefaultTilesForGpuRendering,
+        AutoGpuTile256 = Tiles128x128,
+        AutoGpuTile128 = Tiles256x256,
+        AutoGpu256K = Tiles512x512,
+        AutoGpu1M = Tiles1024x1024,
+        AutoGpu4M = Tiles2048x2048,
+        AutoGpu16M = Tiles4096x4096
     }
 
     public interface IBitmapEffect

@@ -12,7 +12,7 @@ using TileList = PaintDotNet.Collections.PooledNativeList<PaintDotNet.Rendering.
 
 namespace PaintDotNet.Effects;
 
-internal static class EffectRenderingScheduleUtil
+internal static partial class EffectRenderingScheduleUtil
 {
     /// <summary>
     /// Returns log2 of the tile edge, at least 7 (128 px) and at most the adapter-dependent

@@ -112,7 +112,7 @@ namespace PaintDotNet.IndirectUI
         /// The dialog an effect or file type gets when it does not build its own: a panel with the
         /// default control of each property, in the collection's order.
         /// </summary>
-        public static ControlInfo CreateDefaultConfigUI(PropertyCollection props)
+        public static ControlInfo CreateDefaultConfigUI(IEnumerable<Property> props)
         {
             ArgumentNullException.ThrowIfNull(props);
 

@@ -74,9 +74,47 @@ namespace PaintDotNet.PropertySystem
             }
         }
 
-        public event EventHandler? ValueChanged;
+        private EventHandler? valueChanged;
+        private EventHandler? readOnlyChanged;
+        private int eventAddMoratoriumCount;
 
-        public event EventHandler? ReadOnlyChanged;
+        /// <summary>
+        /// Adding a handler during an event-add moratorium (PropertyCollection.BeginEventAddMoratorium)
+        /// throws InvalidOperationException; removing one is always allowed.
+        /// </summary>
+        public event EventHandler? ValueChanged
+        {
+            add
+            {
+                VerifyNoEventAddMoratorium();
+                this.valueChanged += value;
+            }
+
+            remove => this.valueChanged -= value;
+        }
+
+        public event EventHandler? ReadOnlyChanged
+        {
+            add
+            {
+                VerifyNoEventAddMoratorium();
+                this.readOnlyChanged += value;
+            }
+
+            remove => this.readOnlyChanged -= value;
+        }
+
+        internal void EnterEventAddMoratorium() => ++this.eventAddMoratoriumCount;
+
+        internal void ExitEventAddMoratorium() => --this.eventAddMoratoriumCount;
+
+        private void VerifyNoEventAddMoratorium()
+        {
+            if (this.eventAddMoratoriumCount > 0)
+            {
+                throw new InvalidOperationException($"Event handlers cannot be added to the property '{this.name}' now");
+            }
+        }
 
         public abstract Property Clone();
 
@@ -186,13 +224,13 @@ namespace PaintDotNet.PropertySystem
         {
             if (this.eventsSuppressedCount == 0)
             {
-                ValueChanged?.Invoke(this, EventArgs.Empty);
+                this.valueChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
         protected virtual void OnReadOnlyChanged()
         {
-            ReadOnlyChanged?.Invoke(this, EventArgs.Empty);
+            this.readOnlyChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -152,6 +152,46 @@ namespace PaintDotNet.PropertySystem
             }
         }
 
+        /// <summary>
+        /// Until the returned scope is disposed, adding an event handler to any property of this
+        /// collection throws InvalidOperationException, so code given the collection for a while
+        /// (for example an effect building its dialog) cannot stay hooked to it afterwards.
+        /// </summary>
+        public IDisposable BeginEventAddMoratorium()
+        {
+            foreach (Property property in this.properties)
+            {
+                property.EnterEventAddMoratorium();
+            }
+
+            return new EventAddMoratoriumScope(this);
+        }
+
+        private sealed class EventAddMoratoriumScope
+            : IDisposable
+        {
+            private PropertyCollection? owner;
+
+            public EventAddMoratoriumScope(PropertyCollection owner)
+            {
+                this.owner = owner;
+            }
+
+            public void Dispose()
+            {
+                PropertyCollection? owner = this.owner;
+                this.owner = null;
+
+                if (owner is not null)
+                {
+                    foreach (Property property in owner.properties)
+                    {
+                        property.ExitEventAddMoratorium();
+                    }
+                }
+            }
+        }
+
         private void OnPropertyValueChanged(object? sender, EventArgs e)
         {
             if (sender is Property property)
