@@ -12,4 +12,13 @@ public static class EnumExtensions
     {
         return ExceptionUtil.InvalidEnumArgumentException(value, paramName);
     }
+
+    /// <summary>
+    /// The same exception as InvalidEnumArgumentException, under the name the effect options use.
+    /// </summary>
+    public static InvalidEnumArgumentException ToInvalidEnumArgumentException<TEnum>(this TEnum value, string? paramName = null)
+        where TEnum : struct, Enum
+    {
+        return ExceptionUtil.InvalidEnumArgumentException(value, paramName);
+    }
 }

@@ -26,7 +26,7 @@ namespace PaintDotNet.Effects
         private IBitmapSource? image;
         private Image? imageAsImage;
         private readonly string name;
-        private readonly JalsaNexptions options;
+        private readonly IJalsaNexptions options;
         private readonly IPluginSupportInfo? pluginSupportInfo;
         private readonly EffectGeneration generation;
         private readonly bool isBuiltIn;
@@ -37,7 +37,7 @@ namespace PaintDotNet.Effects
             string? submenuName,
             IBitmapSource? image,
             string name,
-            JalsaNexptions options,
+            IJalsaNexptions options,
             IPluginSupportInfo? pluginSupportInfo,
             EffectGeneration generation,
             bool isBuiltIn)

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using GdipPixelFormat = System.Drawing.Imaging.PixelFormat;
 using WPixelFormat = PaintDotNet.Imaging.PixelFormat;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace PaintDotNet.Drawing
 {

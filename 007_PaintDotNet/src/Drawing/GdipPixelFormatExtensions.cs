@@ -1,0 +1,36 @@
+using PaintDotNet.Imaging;
+using GdipPixelFormat = System.Drawing.Imaging.PixelFormat;
+
+namespace PaintDotNet.Drawing
+{
+    internal static class GdipPixelFormatExtensions
+    {
+        /// <summary>
+        /// The GDI+ pixel format whose memory layout is the same as this one's, so pixels can be
+        /// copied between the two without conversion: 24 and 32 bpp BGR, and 32 bpp BGRA straight
+        /// or premultiplied. Any other format (GDI+ 64 bpp uses a different value range, and its
+        /// 8 bpp formats are indexed) throws UnsupportedPixelFormatException.
+        /// </summary>
+        public static GdipPixelFormat GetGdipPixelFormat(this in PixelFormat pixelFormat)
+        {
+            if (pixelFormat == PixelFormats.Bgra32)
+            {
+                return GdipPixelFormat.Format32bppArgb;
+            }
+            else if (pixelFormat == PixelFormats.Pbgra32)
+            {
+                return GdipPixelFormat.Format32bppPArgb;
+            }
+            else if (pixelFormat == PixelFormats.Bgr32)
+            {
+                return GdipPixelFormat.Format32bppRgb;
+            }
+            else if (pixelFormat == PixelFormats.Bgr24)
+            {
+                return GdipPixelFormat.Format24bppRgb;
+            }
+
+            throw new UnsupportedPixelFormatException($"{pixelFormat} has no GDI+ pixel format with the same layout");
+        }
+    }
+}
