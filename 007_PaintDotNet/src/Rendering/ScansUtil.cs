@@ -65,6 +65,35 @@ internal static class ScansUtil
     }
 
     /// <summary>
+    /// The index of the first scan that reaches row <paramref name="y"/> or a later row (its bottom
+    /// is below y), or the count when none does. Scans in bands top to bottom have bottoms that
+    /// never decrease, so this is a binary search.
+    /// </summary>
+    public static int GetScansRowStartIndex(this IReadOnlyList<RectInt32> scans, int y)
+    {
+        ArgumentNullException.ThrowIfNull(scans);
+
+        int lo = 0;
+        int hi = scans.Count;
+
+        while (lo < hi)
+        {
+            int mid = lo + ((hi - lo) >> 1);
+
+            if (scans[mid].Bottom > y)
+            {
+                hi = mid;
+            }
+            else
+            {
+                lo = mid + 1;
+            }
+        }
+
+        return lo;
+    }
+
+    /// <summary>
     /// The scans of the pixels in any of the rectangles.
     /// </summary>
     public static RectInt32[] Union(IEnumerable<RectInt32> rects) => Combine(rects, GeometryCombineMode.Union, Array.Empty<RectInt32>());
