@@ -343,6 +343,7 @@ namespace PaintDotNet.Effects.Proxies
             return GetCompositeBitmap(in pixelFormat);
         }
 
+        [Obsolete("", true)]
         IEffectInputBitmap IEffectDocumentInfo.GetBitmap(in PixelFormat pixelFormat)
         {
             return GetBitmap(in pixelFormat);

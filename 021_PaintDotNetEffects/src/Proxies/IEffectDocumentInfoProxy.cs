@@ -137,6 +137,7 @@ internal sealed class IEffectDocumentInfoProxy
         return GetCompositeBitmap(in pixelFormat);
     }
 
+    [Obsolete("", true)]
     IEffectInputBitmap IEffectDocumentInfo.GetBitmap(
         in PaintDotNet.Imaging.PixelFormat pixelFormat)
     {
