@@ -151,6 +151,9 @@ public static partial class PixelFormats
     /// <summary>GUID_WICPixelFormat128bppRGBFloat.</summary>
     public static PixelFormat Rgb128Float { get; } = new Guid("6fddc324-4e03-4bfe-b185-3d77768dc91b");
 
+    /// <summary>GUID_WICPixelFormat32bppRGBE: shared-exponent RGB (Radiance HDR), read and converted only.</summary>
+    internal static PixelFormat _Rgbe32 { get; } = new Guid("6fddc324-4e03-4bfe-b185-3d77768dc93d");
+
     /// <summary>GUID_WICPixelFormat32bppRGBA.</summary>
     public static PixelFormat Rgba32 { get; } = new Guid("f5c7ad2d-6a8d-43dd-a7a8-a29935261ae9");
 
