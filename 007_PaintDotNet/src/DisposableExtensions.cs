@@ -1,0 +1,39 @@
+using System;
+
+namespace PaintDotNet;
+
+/// <summary>
+/// The Dispose(bool disposing) helpers in extension form: a field is disposed only when
+/// disposing is true (from a finalizer other managed objects must not be touched).
+/// </summary>
+internal static class DisposableExtensions
+{
+    /// <summary>
+    /// disposing.Free(ref this.field): clears the field, and disposes what it held when disposing.
+    /// </summary>
+    public static void Free<T>(this bool disposing, ref T? obj)
+        where T : class, IDisposable
+    {
+        DisposableUtil.Free(ref obj, disposing);
+    }
+
+    /// <summary>
+    /// this.field.Free(disposing): disposes the object when disposing; the field keeps its value.
+    /// </summary>
+    public static void Free(this IDisposable? obj, bool disposing)
+    {
+        if (disposing)
+        {
+            obj?.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Clears the field, and disposes what it held when disposing.
+    /// </summary>
+    public static void Dispose<T>(ref T? obj, bool disposing)
+        where T : class, IDisposable
+    {
+        DisposableUtil.Free(ref obj, disposing);
+    }
+}
