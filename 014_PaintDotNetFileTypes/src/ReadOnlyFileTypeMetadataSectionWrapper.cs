@@ -20,7 +20,7 @@ namespace PaintDotNet.FileTypes
         public ReadOnlyFileTypeMetadataSectionWrapper(TInterface innerRef)
         {
             // The wrapper owns this reference and frees it in Dispose.
-            this.innerRef = innerRef.CreateRef();
+            this.innerRef = innerRef.CreateRef<TInterface>();
         }
 
         protected override void Dispose(bool disposing)

@@ -25,7 +25,7 @@ namespace PaintDotNet.FileTypes
 
         protected ReadOnlyFileTypeMetadataWrapperBase(TMetadata metadata)
         {
-            this.metadata = metadata.CreateRef();
+            this.metadata = metadata.CreateRef<TMetadata>();
         }
 
         protected override void Dispose(bool disposing)
