@@ -1,4 +1,6 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Diagnostics;
+using PaintDotNet.Interop;
 using System.Runtime.CompilerServices;
 using TWD = TerraFX.Interop.DirectX;
 using TWW = TerraFX.Interop.Windows;

@@ -7,7 +7,9 @@ namespace PaintDotNet.Direct2D1;
 /// Keeps a factory reference attached to an object so the factory can be recovered later.
 /// </summary>
 internal unsafe interface IDirect2DFactoryStaplee
-    : IFactoryProperty
+    : IFactoryProperty,
+      IObjectRef,
+      IInternalImpl
 {
     void EnsureFactoryStapledTo(IDirect2DFactory factory);
     void EnsureFactoryStapledTo(ID2D1Factory7* pFactory);

@@ -17,7 +17,7 @@ namespace PaintDotNet.ComponentModel
     /// Being a struct, Dispose, Detach and Cast change only this copy. Other copies keep their ref
     /// and ownsRef flag.
     /// </summary>
-    internal struct RefHandle<T> : IRef<T>, IDisposable, IIsDisposed
+    internal partial struct RefHandle<T> : IRef<T>, IDisposable, IIsDisposed
         where T : class
     {
         private T? refT;
