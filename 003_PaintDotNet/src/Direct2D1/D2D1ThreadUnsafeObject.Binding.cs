@@ -1,4 +1,5 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Diagnostics;
 using PaintDotNet.Interop;
 using TWD = TerraFX.Interop.DirectX;
 using TWW = TerraFX.Interop.Windows;
@@ -19,6 +20,42 @@ namespace PaintDotNet.Direct2D1
         {
             this.pLock = NativeAlloc.New<TWW.CRITICAL_SECTION>(clear: true);
             InitializeCriticalSection(this.pLock.Get());
+        }
+
+        protected D2D1ThreadUnsafeObject(TWD.ID2D1TransformNode* pObject)
+            : this((IUnknown*)pObject)
+        {
+        }
+
+        protected D2D1ThreadUnsafeObject(TWD.ID2D1ColorContext1* pObject)
+            : this((IUnknown*)pObject)
+        {
+        }
+
+        /// <summary>
+        /// Staples this object's factory to another object (a node added to a graph, say), so
+        /// both belong to the same factory. Throws when this object is not bound yet.
+        /// </summary>
+        protected void EnsureFactoryStapledTo(IObjectRef target)
+        {
+            Validate.IsNotNull(target);
+
+            TWD.ID2D1Factory7* pFactory = null;
+            GetFactory(&pFactory);
+
+            if (pFactory == null)
+            {
+                throw new NotInitializedException("Not bound to a factory");
+            }
+
+            try
+            {
+                Direct2DFactoryStapler.EnsureStapledTo(target, pFactory);
+            }
+            finally
+            {
+                pFactory->Release();
+            }
         }
 
         /// <summary>
