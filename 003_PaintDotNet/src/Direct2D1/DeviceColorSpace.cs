@@ -12,5 +12,8 @@ public enum DeviceColorSpace
     Srgb = 1,
 
     /// <summary>scRGB: linear (gamma 1.0) with Rec. 709 primaries.</summary>
-    ScRgb = 2
+    ScRgb = 2,
+
+    /// <summary>No built-in space; the older name of <see cref="Custom"/>.</summary>
+    Invalid = Custom
 }

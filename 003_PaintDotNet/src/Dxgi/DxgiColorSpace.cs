@@ -44,5 +44,9 @@ public enum DxgiColorSpace
     /// <summary>
     /// The native constant does not fit in int without unchecked, hence the cast.
     /// </summary>
-    Custom = unchecked((int)DXGI_COLOR_SPACE_CUSTOM)
+    Custom = unchecked((int)DXGI_COLOR_SPACE_CUSTOM),
+
+    // Older names, as the device colour context helpers of part 008 use them.
+    srgb = RgbFullGamma22NoneP709,
+    scrgb = RgbFullGamma10NoneP709
 }
