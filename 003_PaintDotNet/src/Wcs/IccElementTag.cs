@@ -95,5 +95,28 @@ namespace PaintDotNet.Wcs
         /// viewingConditionsType
         /// </summary>
         viewingConditionsTag = 1986618743U,
+        // Older names of the same tags, as part 008's ColorProfile uses them.
+        A2B0Type = AToB0Tag,
+        A2B1Type = AToB1Tag,
+        A2B2Type = AToB2Tag,
+        B2A0Type = BToA0Tag,
+        B2A1Type = BToA1Tag,
+        B2A2Type = BToA2Tag,
+        B2D0Type = BToD0Tag,
+        B2D1Type = BToD1Tag,
+        B2D2Type = BToD2Tag,
+        B2D3Type = BToD3Tag,
+        D2B0Type = DToB0Tag,
+        D2B1Type = DToB1Tag,
+        D2B2Type = DToB2Tag,
+        D2B3Type = DToB3Tag,
+        Description = profileDescriptionTag,
+        RedColorant = redColorantTag,
+        GreenColorant = greenColorantTag,
+        BlueColorant = blueColorantTag,
+        RedTrc = redTRCTag,
+        GreenTrc = greenTRCTag,
+        BlueTrc = blueTRCTag,
+        GrayTrc = grayTRCTag,
     }
 }

@@ -24,5 +24,8 @@ namespace PaintDotNet.Wcs
         Generic6Channel = 910380114,
         Generic7Channel = 927157330,
         Generic8Channel = 943934546,
+        // Older names, as part 008's ColorProfile uses them.
+        RGB = Rgb,
+        CMYK = Cmyk,
     }
 }
