@@ -14,6 +14,16 @@ namespace PaintDotNet
         }
 
         /// <summary>
+        /// The text up to (not including) its first NUL character, or the whole string when it has
+        /// none (for fixed-length text fields padded or terminated with NULs).
+        /// </summary>
+        public static string TrimToNull(this string value)
+        {
+            int index = value.IndexOf('\0');
+            return index < 0 ? value : value.Substring(0, index);
+        }
+
+        /// <summary>
         /// As string.IsNullOrEmpty, called on the string itself.
         /// </summary>
         public static bool IsNullOrEmpty([NotNullWhen(false)] this string? value)

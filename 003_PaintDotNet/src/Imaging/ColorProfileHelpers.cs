@@ -84,7 +84,7 @@ internal static class ColorProfileHelpers
         return true;
     }
 
-    public static int CreateLogicalHashCode(ReadOnlySpan<byte> profile)
+    public static int CreateLogicalHashCode(this ReadOnlySpan<byte> profile)
     {
         VerifyLength(profile.Length);
 
@@ -94,7 +94,7 @@ internal static class ColorProfileHelpers
         return HashCodeUtil.CreateHashCode(profile, logicalEqualityRanges);
     }
 
-    public static ColorProfileBigHash CreateLogicalBigHash(ReadOnlySpan<byte> profile)
+    public static ColorProfileBigHash CreateLogicalBigHash(this ReadOnlySpan<byte> profile)
     {
         VerifyLength(profile.Length);
 
