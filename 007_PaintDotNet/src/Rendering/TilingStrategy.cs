@@ -8,5 +8,21 @@ namespace PaintDotNet.Rendering
         Tiles,
         HorizontalSlices,
         Squarish,
+
+        /// <summary>
+        /// Square tiles in row-major order; the name GetTiles(size, tilingStrategy, ...) uses.
+        /// </summary>
+        RegularGrid = Tiles,
+
+        /// <summary>
+        /// The strategy taken when the caller names none: a regular grid of square tiles.
+        /// </summary>
+        Default = RegularGrid,
+
+        /// <summary>
+        /// Lets the copy choose the split from how the work is used (slices for row-ordered
+        /// sources, tiles otherwise) instead of the caller fixing one.
+        /// </summary>
+        UsageBased,
     }
 }
