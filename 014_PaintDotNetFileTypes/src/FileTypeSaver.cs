@@ -1,4 +1,5 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Rendering;
 using PaintDotNet.Diagnostics;
 using System;
 using System.Collections.Generic;
