@@ -10,6 +10,7 @@ namespace PaintDotNet.AppModel
     /// one folder per program version, so that a new version never reads an older one's cache.
     /// </summary>
     internal sealed class FileSystemService
+        : IFileSystemService
     {
         private const string appCacheDirName = "AppCache";
 
@@ -76,6 +77,40 @@ namespace PaintDotNet.AppModel
             {
                 throw new AggregateException("Could not delete every app cache folder", errors);
             }
+        }
+
+        /// <summary>
+        /// Each plugin type has a folder named after it (Effects, FileTypes) in the install folder
+        /// (Normal) and in the user's documents folder (User); the program's folder comes first.
+        /// </summary>
+        public IEnumerable<PluginDirectoryInfo> GetPluginDirectoryInfos()
+        {
+            string installDir = AppInfoService.Instance.InstallDirectory;
+            string documentsDir = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify);
+
+            foreach (PluginType pluginType in new[] { PluginType.Effect, PluginType.FileType })
+            {
+                string folderName = GetPluginFolderName(pluginType);
+
+                yield return new PluginDirectoryInfo(pluginType, PluginInstallCategory.Normal, Path.Combine(installDir, folderName));
+
+                // There may be no documents folder (e.g. a service account); then only the
+                // program's folders are searched.
+                if (!string.IsNullOrEmpty(documentsDir))
+                {
+                    yield return new PluginDirectoryInfo(pluginType, PluginInstallCategory.User, Path.Combine(documentsDir, PdnInfo.BareProductName, folderName));
+                }
+            }
+        }
+
+        private static string GetPluginFolderName(PluginType pluginType)
+        {
+            return pluginType switch
+            {
+                PluginType.Effect => "Effects",
+                PluginType.FileType => "FileTypes",
+                _ => throw ExceptionUtil.InvalidEnumArgumentException(pluginType, nameof(pluginType))
+            };
         }
     }
 }
