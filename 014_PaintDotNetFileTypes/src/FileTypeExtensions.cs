@@ -1,6 +1,6 @@
 namespace PaintDotNet.FileTypes;
 
-internal static class FileTypeExtensions
+internal static partial class FileTypeExtensions
 {
     /// <summary>
     /// A new reference to the file type's info, which the caller owns and must dispose; the file

@@ -419,7 +419,7 @@ namespace PaintDotNet.FileTypes
         }
     }
 
-    internal static class FileTypeExtensions
+    internal static partial class FileTypeExtensions
     {
         public static FileTypeOptions CreateModernFileTypeOptions(this PaintDotNet.FileType fileTypeClassic)
         {
