@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
 
 namespace PaintDotNet.Controls;
 
