@@ -107,7 +107,7 @@ namespace PaintDotNet.Imaging
         /// </summary>
         private unsafe IBitmap<TPixel> CreateWindowImpl(RectInt32 rect)
         {
-            if (rect == this.Bounds())
+            if (rect == new RectInt32(Point2Int32.Zero, this.Size))
             {
                 return ((IObjectRef)this).CreateRef<IBitmap<TPixel>>();
             }

@@ -186,7 +186,7 @@ internal abstract class SharedBitmapBase
     {
         // A window covering the whole bounds returns another reference to this bitmap instead of a
         // wrapper.
-        if (rect == this.Bounds())
+        if (rect == new RectInt32(Point2Int32.Zero, this.Size))
         {
             return ((IBitmap)this).CreateRef();
         }
