@@ -235,5 +235,27 @@ public class DocumentModelTests
         Assert.Equal(11, layer.Surface[1, 0].B);
         Assert.Equal(10, layer.Surface[1, 1].B);
     }
+
+    [Fact]
+    public void MergeLayerDownBlendsIntoTheLayerBelowAndUndoRestoresBoth()
+    {
+        Document document = new(1, 1);
+        document.Layers.Add(Filled(1, 1, ColorBgra.FromBgra(200, 100, 40, 255)));
+        BitmapLayer top = Filled(1, 1, ColorBgra.FromBgra(255, 255, 255, 255));
+        top.Opacity = 128;
+        document.Layers.Add(top);
+        Workspace workspace = new(document) { ActiveLayerIndex = 1 };
+
+        HistoryMemento? merge = new MergeLayerDownFunction(1).Execute(workspace);
+
+        Assert.Single(document.Layers);
+        ColorBgra c = ((BitmapLayer)document.Layers[0]).Surface[0, 0];
+        Assert.InRange(c.B, 227, 228);  // halfway from 200 to 255
+        Assert.InRange(c.R, 147, 148);  // halfway from 40 to 255
+        merge!.PerformUndo(null);
+        Assert.Equal(2, document.Layers.Count);
+        Assert.Equal(ColorBgra.FromBgra(200, 100, 40, 255).Bgra, ((BitmapLayer)document.Layers[0]).Surface[0, 0].Bgra);
+        Assert.Same(top, document.Layers[1]);
+    }
 #endif
 }
