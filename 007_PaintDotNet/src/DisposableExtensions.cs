@@ -36,4 +36,23 @@ internal static class DisposableExtensions
     {
         DisposableUtil.Free(ref obj, disposing);
     }
+
+    /// <summary>
+    /// list.FreeContents(): disposes each item and clears its slot (see
+    /// <see cref="DisposableUtil.FreeContents{T}(IList{T})"/>).
+    /// </summary>
+    public static void FreeContents<T>(this IList<T?>? list)
+        where T : class, IDisposable
+    {
+        DisposableUtil.FreeContents(list);
+    }
+
+    /// <summary>
+    /// span.FreeContents(): disposes each item and clears its slot.
+    /// </summary>
+    public static void FreeContents<T>(this Span<T?> span)
+        where T : class, IDisposable
+    {
+        DisposableUtil.FreeContents(span);
+    }
 }

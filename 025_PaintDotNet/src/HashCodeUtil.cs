@@ -8,7 +8,7 @@ namespace PaintDotNet
     /// differs from one process to the next; the Deterministic members and GetTypeNameCookie give
     /// the same value in every process, for values that are stored or compared across runs.
     /// </summary>
-    internal static class HashCodeUtil
+    internal static partial class HashCodeUtil
     {
         private const uint FnvOffsetBasis = 2166136261;
         private const uint FnvPrime = 16777619;

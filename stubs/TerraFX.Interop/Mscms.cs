@@ -48,4 +48,8 @@ public static unsafe partial class Windows
     /// <summary>GetColorProfileElement, from mscms (icm.h).</summary>
     [DllImport("mscms", ExactSpelling = true, SetLastError = true)]
     public static extern BOOL GetColorProfileElement(HPROFILE hProfile, uint tag, uint dwOffset, uint* pcbElement, void* pElement, BOOL* pbReference);
+
+    /// <summary>GetColorProfileFromHandle, from mscms (icm.h).</summary>
+    [DllImport("mscms", ExactSpelling = true, SetLastError = true)]
+    public static extern BOOL GetColorProfileFromHandle(HPROFILE hProfile, byte* pProfile, uint* pcbProfile);
 }

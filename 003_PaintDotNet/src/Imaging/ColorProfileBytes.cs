@@ -79,7 +79,7 @@ internal static class ColorProfileBytes
     /// or checksum will not match. Returns false for an empty span since every known profile is
     /// nonempty.
     /// </summary>
-    public static bool ContainsWicConvertibleProfile(ReadOnlySpan<byte> profileBytes)
+    public static bool ContainsWicConvertibleProfile(this ReadOnlySpan<byte> profileBytes)
     {
         // For color contexts embedded in WIC image sources, these seem to be the only ones
         // which will be respected when converting directly to 32-bit float.

@@ -263,7 +263,7 @@ internal sealed partial class ColorProfile
         // ICC and the source handle is then disposed.
         SafeWcsProfileHandle sourceWcsProfileHandle = SafeWcsProfileHandle.Open(profileBytes);
 
-        if (!sourceWcsProfileHandle.IsColorProfileValid(strict: true))
+        if (!sourceWcsProfileHandle.IsColorProfileValid(throwException: true))
         {
             throw new InvalidProfileException();
         }

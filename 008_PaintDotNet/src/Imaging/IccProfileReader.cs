@@ -1,3 +1,6 @@
+using System.Buffers.Binary;
+using PaintDotNet.Rendering;
+
 namespace PaintDotNet.Imaging;
 
 internal static class IccProfileReader

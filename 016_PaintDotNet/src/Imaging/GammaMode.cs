@@ -7,4 +7,6 @@ internal enum GammaMode
 {
     Linear,
     Companded,
+    SRgb = Companded,
+    Srgb = Companded,
 }

@@ -22,6 +22,11 @@ namespace PaintDotNet.ComponentModel
         // The names that the colour contexts, bitmaps and animation transitions of parts 007 and 008 use.
         None = Default,
         CopyRef = Default,
-        DisposeOwner = AssumeOwnership
+        DisposeOwner = AssumeOwnership,
+        // The names that part 008's ColorProfiles uses for its protected refs: the proxy takes a
+        // reference of its own and leaves the one handed in to the caller (the default), and
+        // (a flag of its own) marks a proxy whose refs stand for the inner object.
+        DoNotTakeOwnership = Default,
+        TransformRef = 0x00000010
     }
 }

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.ComponentModel
 {
-    internal static class RefHandleExtensions
+    internal static partial class RefHandleExtensions
     {
         /// <summary>
         /// Leaves the handle untouched and always returns a fresh ref, even when the handle owns

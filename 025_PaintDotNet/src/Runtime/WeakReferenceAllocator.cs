@@ -29,7 +29,7 @@ namespace PaintDotNet.Runtime
             : Disposable, ILooseReference<T>
             where T : class
         {
-            private GCHandle<T> weakRef;
+            private GCHandleT<T> weakRef;
 
             public T? Target
             {
@@ -52,7 +52,7 @@ namespace PaintDotNet.Runtime
             
             public WeakLooseReference(T target)
             {
-                this.weakRef = GCHandle<T>.Alloc(target, GCHandleType.Weak);
+                this.weakRef = GCHandleT<T>.Alloc(target, GCHandleType.Weak);
             }
 
             protected override void Dispose(bool disposing)

@@ -1,0 +1,80 @@
+using PaintDotNet.Rendering;
+using PaintDotNet.Wcs;
+using System;
+using System.Collections.Generic;
+
+namespace PaintDotNet.Imaging;
+
+internal sealed partial class ColorProfile
+{
+    /// <summary>
+    /// Builds a profile over an opened ICC handle, which it takes over: the bytes are read back
+    /// from the handle (they differ from the source bytes when a WCS profile was converted to
+    /// ICC), and the flags, element tags and colorant matrix are read from its elements. The WIC
+    /// color context is made here from those bytes; a profile that WIC cannot take gets none,
+    /// and its WIC flags stay clear. The Direct2D flags are not probed here.
+    /// </summary>
+    private static ColorProfile CreateImpl(SafeWcsProfileHandle hwcsProfile)
+    {
+        try
+        {
+            byte[] profileBytes = hwcsProfile.GetColorProfileBytes();
+            IReadOnlyList<IccElementTag> elementTags = hwcsProfile.GetColorProfileElementTags();
+
+            // the handle was opened and passed strict validation in CreateIccWcsProfileHandle
+            ColorProfileFlags flags = ColorProfileFlags.WcsCanOpenProfile | ColorProfileFlags.WcsIsValidProfile;
+            if (ColorProfile.IsLinear(hwcsProfile))
+            {
+                flags |= ColorProfileFlags.IsLinear;
+            }
+
+            Matrix4x4Double? matrix = null;
+            if (hwcsProfile.TryGetColorProfileElement(IccElementTag.BlueColorant, out byte[]? bXYZ)
+                && hwcsProfile.TryGetColorProfileElement(IccElementTag.GreenColorant, out byte[]? gXYZ)
+                && hwcsProfile.TryGetColorProfileElement(IccElementTag.RedColorant, out byte[]? rXYZ)
+                && bXYZ.Length >= 20 && gXYZ.Length >= 20 && rXYZ.Length >= 20
+                && ColorProfile.TryGetMatrix(bXYZ, gXYZ, rXYZ, out Matrix4x4Double colorantMatrix))
+            {
+                matrix = colorantMatrix;
+            }
+
+            IColorContext? colorContext = null;
+            try
+            {
+                colorContext = ImagingFactory.Instance.CreateColorContext(profileBytes);
+                flags |= ColorProfileFlags.WicCanCreateColorContext;
+
+                PixelFormat sourceFormat = hwcsProfile.GetColorProfileHeader().DataColorSpace == WcsColorSpace.CMYK
+                    ? PixelFormats.Cmyk32
+                    : PixelFormats.Bgra32;
+                if (ColorProfile.CanWicColorConvertFrom(colorContext, sourceFormat))
+                {
+                    flags |= ColorProfileFlags.WicCanColorTransformFrom;
+                }
+
+                if (ColorProfile.CanWicColorConvertTo(colorContext, PixelFormats.Bgra32))
+                {
+                    flags |= ColorProfileFlags.WicCanColorTransformTo;
+                }
+            }
+            catch (Exception ex) when (!ex.IsCriticalException())
+            {
+            }
+
+            try
+            {
+                // the constructor adds its own reference to the color context
+                return new ColorProfile(flags, profileBytes, hwcsProfile, colorContext, elementTags, matrix);
+            }
+            finally
+            {
+                colorContext?.Dispose();
+            }
+        }
+        catch
+        {
+            hwcsProfile.Dispose();
+            throw;
+        }
+    }
+}
