@@ -6,7 +6,7 @@ namespace PaintDotNet.Imaging;
 /// A color profile (or the EXIF color space standing for one) cannot be read or used, for example
 /// because it is malformed, of an unrecognized kind, or cannot be linearized.
 /// </summary>
-public sealed class InvalidProfileException
+public sealed partial class InvalidProfileException
     : Exception
 {
     public InvalidProfileException()

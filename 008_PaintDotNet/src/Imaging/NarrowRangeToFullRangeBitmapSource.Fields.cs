@@ -1,0 +1,7 @@
+namespace PaintDotNet.Imaging
+{
+    internal sealed partial class NarrowRangeToFullRangeBitmapSource
+    {
+        private CopyPixelsBufferingSource<ColorRgba128Float>? source;
+    }
+}
