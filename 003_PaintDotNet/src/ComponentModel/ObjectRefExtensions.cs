@@ -190,4 +190,14 @@ internal static class ObjectRefExtensions
     {
         return UnsafeObjectRef.Create(objectRef);
     }
+
+    /// <summary>
+    /// A counted reference held for a stack scope, or none (HasRef false) when the object is
+    /// already disposed: the check that an object is still alive before working on it.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static UnsafeObjectRef TryCreateUnsafeRef(this IObjectRef objectRef)
+    {
+        return UnsafeObjectRef.TryCreate(objectRef);
+    }
 }
