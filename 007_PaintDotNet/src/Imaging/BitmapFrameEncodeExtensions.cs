@@ -4,7 +4,7 @@ namespace PaintDotNet.Imaging
     using System.Diagnostics.CodeAnalysis;
     using PaintDotNet.Rendering;
 
-    internal static class BitmapFrameEncodeExtensions
+    internal static partial class BitmapFrameEncodeExtensions
     {
         public static void SetColorContexts(
             this IBitmapFrameEncode frame,

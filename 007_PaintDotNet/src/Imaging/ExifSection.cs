@@ -12,6 +12,9 @@ public enum ExifSection
     /// <summary>The main directory (IFD0), which describes the image.</summary>
     Image = 1,
 
+    /// <summary>The older name of <see cref="Image"/> (IFD0, the main image directory).</summary>
+    Main = Image,
+
     /// <summary>The EXIF sub-directory, which describes how the photo was taken.</summary>
     Photo = 34665,
 
