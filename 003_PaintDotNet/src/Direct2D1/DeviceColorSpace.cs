@@ -15,5 +15,17 @@ public enum DeviceColorSpace
     ScRgb = 2,
 
     /// <summary>No built-in space; the older name of <see cref="Custom"/>.</summary>
-    Invalid = Custom
+    Invalid = Custom,
+
+    // Other names of the same spaces that callers use: sRGB as the gamma (companded) space and
+    // as the space of CSS colours, scRGB as the linear one; no built-in space as unknown.
+    SRgb = Srgb,
+    sRGB = Srgb,
+    sRgb = Srgb,
+    GammaSrgb = Srgb,
+    CssSrgb = Srgb,
+    ScRGB = ScRgb,
+    Scrgb = ScRgb,
+    ScRgbLinear = ScRgb,
+    Unknown = Custom
 }
