@@ -55,4 +55,19 @@ internal static class DisposableExtensions
     {
         DisposableUtil.FreeContents(span);
     }
+
+    /// <summary>
+    /// field = field.ReplaceRef(newRef): disposes the reference held and returns the new one,
+    /// which the caller then holds (the same object handed back again is kept, not disposed).
+    /// </summary>
+    public static T? ReplaceRef<T>(this T? oldRef, T? newRef)
+        where T : class, IDisposable
+    {
+        if (!ReferenceEquals(oldRef, newRef))
+        {
+            oldRef?.Dispose();
+        }
+
+        return newRef;
+    }
 }
