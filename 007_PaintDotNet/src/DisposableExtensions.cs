@@ -36,4 +36,38 @@ internal static class DisposableExtensions
     {
         DisposableUtil.Free(ref obj, disposing);
     }
+
+    /// <summary>
+    /// list.FreeContents(): disposes each item and clears its slot (see
+    /// <see cref="DisposableUtil.FreeContents{T}(IList{T})"/>).
+    /// </summary>
+    public static void FreeContents<T>(this IList<T?>? list)
+        where T : class, IDisposable
+    {
+        DisposableUtil.FreeContents(list);
+    }
+
+    /// <summary>
+    /// span.FreeContents(): disposes each item and clears its slot.
+    /// </summary>
+    public static void FreeContents<T>(this Span<T?> span)
+        where T : class, IDisposable
+    {
+        DisposableUtil.FreeContents(span);
+    }
+
+    /// <summary>
+    /// field = field.ReplaceRef(newRef): disposes the reference held and returns the new one,
+    /// which the caller then holds (the same object handed back again is kept, not disposed).
+    /// </summary>
+    public static T? ReplaceRef<T>(this T? oldRef, T? newRef)
+        where T : class, IDisposable
+    {
+        if (!ReferenceEquals(oldRef, newRef))
+        {
+            oldRef?.Dispose();
+        }
+
+        return newRef;
+    }
 }
