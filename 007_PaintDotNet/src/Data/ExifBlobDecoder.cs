@@ -360,14 +360,14 @@ internal static class ExifBlobDecoder
     {
         // The 8-byte reversal relies on the array length being a multiple of 8, which holds
         // because the size is count times 8.
-        Span<ulong> longs = MemoryMarshal.Cast<byte, ulong>(values);
+        Span<ulong> longs = MemoryMarshal.Cast<byte, ulong>(values.AsSpan());
         BinaryPrimitives.ReverseEndianness(longs, longs);
     }
 
     private static void SwapLongArrayToLittleEndian(byte[] values)
     {
         // NOTE: This also happens to swap rationals/float!
-        Span<uint> ints = MemoryMarshal.Cast<byte, uint>(values);
+        Span<uint> ints = MemoryMarshal.Cast<byte, uint>(values.AsSpan());
         BinaryPrimitives.ReverseEndianness(ints, ints);
     }
 
@@ -378,7 +378,7 @@ internal static class ExifBlobDecoder
 
     private static void SwapShortArrayToLittleEndian(byte[] values)
     {
-        Span<ushort> shorts = MemoryMarshal.Cast<byte, ushort>(values);
+        Span<ushort> shorts = MemoryMarshal.Cast<byte, ushort>(values.AsSpan());
         BinaryPrimitives.ReverseEndianness(shorts, shorts);
     }
 

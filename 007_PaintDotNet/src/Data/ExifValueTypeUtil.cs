@@ -7,7 +7,7 @@ internal static class ExifValueTypeUtil
     /// <summary>
     /// Size of one value of the type in bytes; unknown types give 0.
     /// </summary>
-    public static int GetSizeInBytes(ExifValueType type)
+    public static int GetSizeInBytes(this ExifValueType type)
     {
         return type switch
         {
@@ -23,7 +23,7 @@ internal static class ExifValueTypeUtil
     /// True when count values fit in the 4-byte offset field of an IFD entry, e.g. 2 Shorts = 4
     /// bytes fit but 3 don't; 8-byte types never fit.
     /// </summary>
-    public static bool ValueFitsInOffsetField(ExifValueType type, uint count)
+    public static bool ValueFitsInOffsetField(this ExifValueType type, uint count)
     {
         return type switch
         {
