@@ -62,7 +62,7 @@ internal static class DeviceEffectFactoryUtil
             exTunnel.ThrowOnError(hr);
             using (floodEffect)
             {
-                var factoryRef = floodEffect.Factory.CreateRef();
+                var factoryRef = (IDirect2DFactory)floodEffect.Factory.CreateRef();
                 // The flag marks that the handle owns this new reference, which outlives the
                 // disposed effect.
                 return new(factoryRef, true);

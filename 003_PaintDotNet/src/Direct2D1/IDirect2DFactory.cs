@@ -50,7 +50,7 @@ public interface IDirect2DFactory
 
     IReadOnlyList<DeviceEffectID> GetRegisteredEffects();
 
-    void RegisterEffect(EffectRegistrationInfo registrationInfo);
+    internal void RegisterEffect(EffectRegistrationInfo registrationInfo);
 
     /// <summary>
     /// Internal, as the native property bindings are.

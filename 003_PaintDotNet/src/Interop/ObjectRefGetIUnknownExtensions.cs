@@ -1,3 +1,4 @@
+using System;
 using PaintDotNet.ComponentModel;
 using TerraFX.Interop.Windows;
 
@@ -9,6 +10,11 @@ namespace PaintDotNet.Interop;
 /// </summary>
 internal static class ObjectRefGetIUnknownExtensions
 {
+    public static unsafe HRESULT GetIUnknown(this IObjectRef objectRef, Guid iid, void** ppvObject)
+    {
+        return ComObject.GetIUnknown(objectRef, iid, ppvObject);
+    }
+
     public static unsafe HRESULT GetIUnknown<T>(this IObjectRef objectRef, T** ppObject)
         where T : unmanaged, IUnknown.Interface
     {

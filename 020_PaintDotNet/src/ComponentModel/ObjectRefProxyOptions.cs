@@ -22,6 +22,8 @@ namespace PaintDotNet.ComponentModel
         // The names that the colour contexts, bitmaps and animation transitions of parts 007 and 008 use.
         None = Default,
         CopyRef = Default,
-        DisposeOwner = AssumeOwnership
+        DisposeOwner = AssumeOwnership,
+        // Part 007's Direct2DEffect: the proxy takes its own reference and disposes the inner one.
+        KeepAliveAndDisposeInner = DisposeInnerRef
     }
 }

@@ -16,7 +16,7 @@ namespace PaintDotNet.Direct2D1
         /// <summary>
         /// An effect must be registered before TryCreateEffect can create it from its ID.
         /// </summary>
-        void RegisterEffect(EffectRegistrationInfo registrationInfo);
+        internal void RegisterEffect(EffectRegistrationInfo registrationInfo);
         void UnregisterEffect(EffectID effectID);
 
         /// <summary>
