@@ -22,7 +22,7 @@ namespace PaintDotNet.Direct2D1;
 /// Provides access to <c>ID2D1Properties</c>.
 /// </summary>
 [ComObjectRefImpl<ID2D1Properties>]
-internal class D2D1Properties
+internal partial class D2D1Properties
     : D2D1ThreadUnsafeObject,
     IDeviceEffectProperties
 {

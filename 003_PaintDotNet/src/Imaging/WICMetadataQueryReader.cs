@@ -8,7 +8,7 @@ using static TerraFX.Interop.Windows.Windows;
 namespace PaintDotNet.Imaging;
 
 [ComObjectRefImpl<IWICMetadataQueryReader>]
-internal class WICMetadataQueryReader
+internal partial class WICMetadataQueryReader
     : ComObjectRef,
       IMetadataQueryReader
 {

@@ -8,7 +8,7 @@ using static TerraFX.Interop.Windows.Windows;
 namespace PaintDotNet.Imaging;
 
 [ComObjectRefImpl<IWICMetadataQueryWriter>]
-internal class WICMetadataQueryWriter
+internal partial class WICMetadataQueryWriter
     : WICMetadataQueryReader,
       IMetadataQueryWriter
 {

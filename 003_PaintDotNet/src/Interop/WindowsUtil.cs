@@ -16,7 +16,7 @@ namespace PaintDotNet.Interop
     /// Win32 error helpers, integer scaling, module paths, system metrics, window/thread lookups,
     /// gesture setup and wait wrappers.
     /// </summary>
-    internal static class WindowsUtil
+    internal static partial class WindowsUtil
     {
         /// <summary>
         /// DoesNotReturn tells flow analysis that code after a call is unreachable, so callers need

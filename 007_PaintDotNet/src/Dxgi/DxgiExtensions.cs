@@ -37,7 +37,7 @@ namespace PaintDotNet.Dxgi
         {
             // CastOrTransferRef passes the reference returned by GetDevice on to the caller as the
             // requested interface.
-            return subObject.GetDevice(typeof(TInterface)).CastOrTransferRef<TInterface>();
+            return subObject.GetDevice().CastOrTransferRef<TInterface>();
         }
     }
 
@@ -166,7 +166,7 @@ namespace PaintDotNet.Dxgi
         public static TInterface GetParent<TInterface>(this IDxgiObject dxgiObject)
             where TInterface : class, IObjectRef
         {
-            return dxgiObject.GetParent(typeof(TInterface)).CastOrTransferRef<TInterface>();
+            return dxgiObject.GetParent().CastOrTransferRef<TInterface>();
         }
     }
 

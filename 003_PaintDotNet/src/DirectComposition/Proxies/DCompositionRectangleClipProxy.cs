@@ -1,0 +1,34 @@
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
+
+namespace PaintDotNet.DirectComposition.Proxies;
+
+/// <summary>
+/// The DCompositionRectangleClip wrapper as a proxy of another reference: it holds the inner reference as the options
+/// say, and releases it before the wrapper releases the native object.
+/// </summary>
+internal sealed unsafe class DCompositionRectangleClipProxy
+    : DCompositionRectangleClip,
+      IObjectRefProxy
+{
+    private IObjectRef? innerRef;
+    private IObjectRef? cleanupRef;
+    private readonly ObjectRefProxyOptions proxyOptions;
+
+    public DCompositionRectangleClipProxy(IObjectRef innerRef, TerraFX.Interop.DirectX.IDCompositionRectangleClip* pObject, ObjectRefProxyOptions proxyOptions)
+        : base(pObject)
+    {
+        this.proxyOptions = proxyOptions;
+        ComObjectRefProxyHelper.Initialize(this, innerRef, ref this.innerRef, proxyOptions, ref this.cleanupRef);
+    }
+
+    public IObjectRef InnerRef => this.innerRef!;
+
+    public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
+
+    protected override void Dispose(bool disposing)
+    {
+        ComObjectRefProxyHelper.OnDispose(this, ref this.innerRef, this.proxyOptions, ref this.cleanupRef, disposing);
+        base.Dispose(disposing);
+    }
+}
