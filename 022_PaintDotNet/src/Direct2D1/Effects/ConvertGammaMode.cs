@@ -10,6 +10,9 @@ namespace PaintDotNet.Direct2D1.Effects
         LinearToSrgb = 1,
         CustomExponent = 2,
         InverseCustomExponent = 3,
-        Passthrough = 4
+        Passthrough = 4,
+        // The names GaussianBlurGpuEffect uses.
+        ToLinear = SrgbToLinear,
+        FromLinear = LinearToSrgb
     }
 }
