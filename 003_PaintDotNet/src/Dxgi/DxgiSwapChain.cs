@@ -47,7 +47,7 @@ internal unsafe partial class DxgiSwapChain
 
         using var scopedSelf = AcquireSelfHandle();
 
-        var maybeInterfaceId = interfaceType.TryGetNativeInterfaceID();
+        var maybeInterfaceId = NativeInterfaceUtil.TryGetNativeInterfaceID(interfaceType);
         // Types with no native interface ID cannot be requested from the swap chain. They are
         // rejected here, before any native call.
         if (!maybeInterfaceId.HasValue)
@@ -83,7 +83,7 @@ internal unsafe partial class DxgiSwapChain
         using var scopedSelf = AcquireSelfHandle();
         // The counts and sizes are reinterpreted as uint, so negative values reach DXGI as huge
         // numbers and fail there.
-        scopedSelf.pDXGISwapChain->ResizeBuffers((uint)bufferCount, (uint)width, (uint)height, newFormat, (uint)swapChainFlags).ThrowOnError();
+        scopedSelf.pDXGISwapChain->ResizeBuffers((uint)bufferCount, (uint)width, (uint)height, (DXGI_FORMAT)newFormat, (uint)swapChainFlags).ThrowOnError();
     }
 
     internal static DxgiSwapChain Create(IDXGISwapChain* pObject) => new(pObject);
