@@ -472,6 +472,9 @@ namespace TerraFX.Interop.Windows
         /// </summary>
         public readonly T** GetAddressOf() => (T**)Unsafe.AsPointer(ref Unsafe.AsRef(in this));
 
+        /// <summary>The same address as <see cref="GetAddressOf"/>, typed as <c>void**</c>.</summary>
+        public readonly void** GetVoidAddressOf() => (void**)GetAddressOf();
+
         [UnscopedRef]
         public readonly ref T* GetPinnableReference() => ref Unsafe.AsRef(in this).ptr_;
 
