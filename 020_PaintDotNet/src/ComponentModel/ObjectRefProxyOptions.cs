@@ -27,6 +27,8 @@ namespace PaintDotNet.ComponentModel
         // reference of its own and leaves the one handed in to the caller (the default), and
         // (a flag of its own) marks a proxy whose refs stand for the inner object.
         DoNotTakeOwnership = Default,
-        TransformRef = 0x00000010
+        TransformRef = 0x00000010,
+        // Part 007's Direct2DEffect: the proxy takes its own reference and disposes the inner one.
+        KeepAliveAndDisposeInner = DisposeInnerRef
     }
 }
