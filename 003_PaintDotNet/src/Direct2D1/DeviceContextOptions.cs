@@ -14,4 +14,5 @@ public enum DeviceContextOptions
     /// Spreads rendering work across threads where Direct2D can.
     /// </summary>
     EnableMultithreadedOptimizations = 1,
+    EnableMultiThreadedOptimizations = EnableMultithreadedOptimizations,
 }

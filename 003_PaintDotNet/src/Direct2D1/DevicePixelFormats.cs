@@ -1,3 +1,4 @@
+using PaintDotNet.Direct2D;
 using PaintDotNet.Dxgi;
 
 namespace PaintDotNet.Direct2D1;

@@ -17,4 +17,5 @@ public enum D3DFeatureLevel
     Level_12_0 = 0xc000,
     Level_12_1 = 0xc100,
     Level_12_2 = 0xc200,
+    D3DFeatureLevel110 = Level_11_0,
 }

@@ -19,4 +19,6 @@ public enum D3D11CreateDeviceFlag
     PreventAlteringLayerSettingsFromRegistry = 0x80,
     DisableGpuTimeout = 0x100,
     VideoSupport = 0x800,
+    D3D11CreateDeviceBgraSupport = BgraSupport,
+    D3D11CreateDeviceDisableGpuTimeout = DisableGpuTimeout,
 }

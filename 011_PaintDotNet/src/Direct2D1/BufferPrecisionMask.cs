@@ -14,5 +14,9 @@ namespace PaintDotNet.Direct2D1
         UInt16Normalized = 0x00000008,
         Float16 = 0x00000010,
         Float32 = 0x00000020,
+        Unsigned8Bit = UInt8Normalized,
+        Unsigned16Bit = UInt16Normalized,
+        Float16Bit = Float16,
+        Float32Bit = Float32,
     }
 }

@@ -19,5 +19,10 @@ namespace PaintDotNet.Direct2D1
         R16G16B16A16_UNorm = 0x00000010,
         R16G16B16A16_Float = 0x00000020,
         R32G32B32A32_Float = 0x00000040,
+        Bgra8Unorm = B8G8R8A8_UNorm,
+        Rgba8Unorm = R8G8B8A8_UNorm,
+        Rgba16Unorm = R16G16B16A16_UNorm,
+        Rgba16Float = R16G16B16A16_Float,
+        Rgba32Float = R32G32B32A32_Float,
     }
 }

@@ -7,4 +7,5 @@ internal enum GammaMode
 {
     Linear,
     Companded,
+    Srgb = Companded,
 }

@@ -10,5 +10,6 @@ public enum PixelFormatNumericRepresentation
     UnsignedInteger,
     SignedInteger,
     Fixed,
-    Float
+    Float,
+    FloatingPoint = Float
 }
