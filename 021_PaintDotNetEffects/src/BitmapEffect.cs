@@ -257,19 +257,19 @@ public abstract class BitmapEffect : EffectBase, IBitmapEffect, ISupportBitmapEf
         var bufferIcc = this.GetRenderColorProfileNoAddRef(in bufferPixelFormat);
         // Non-null here, because the flag checked above is only set after bitmapRenderInfo is
         // assigned.
-        var outputIcc = this.GetRenderColorProfileNoAddRef(in this.bitmapRenderInfo!.OutputPixelFormat);
+        var outputIcc = this.GetRenderColorProfileNoAddRef(this.bitmapRenderInfo!.OutputPixelFormat);
 
         // The output wraps the caller's buffer and is disposed once OnRender returns or throws.
         using (BitmapJalsaNexutput output = new(
-            pBuffer: pBuffer,
-            bufferStride: bufferStride,
-            bufferSize: bufferSize,
-            bufferPixelFormat: in bufferPixelFormat,
-            bufferColorProfile: bufferIcc,
+            pRendererBuffer: pBuffer,
+            rendererBufferStride: bufferStride,
+            rendererBufferSize: bufferSize,
+            rendererBufferPixelFormat: in bufferPixelFormat,
+            rendererColorProfile: bufferIcc,
             renderRect: renderRect,
-            outputPixelFormat: in this.bitmapRenderInfo.OutputPixelFormat,
+            outputPixelFormat: this.bitmapRenderInfo.OutputPixelFormat,
             outputColorProfile: outputIcc,
-            allocationOptions: this.BitmapRenderInfo.Flags.GetBitmapAllocationOptions()))
+            lockBufferAllocOptions: this.BitmapRenderInfo.Flags.GetBitmapAllocationOptions()))
         {
             this.Render(output);
         }

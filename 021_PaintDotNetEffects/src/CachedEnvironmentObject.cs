@@ -78,7 +78,7 @@ namespace PaintDotNet.Effects
                 {
                     T value = this.valueLazy!.Value;
                     // Callers get a separate reference, while the lazy keeps the original.
-                    this.valueRef = value.CreateRef();
+                    this.valueRef = (T)value.CreateRef();
                 }
 
                 // Marks the value as used, so the next NotifyBeginDraw keeps the strong reference.

@@ -10,7 +10,7 @@ namespace PaintDotNet.Effects
     /// <summary>
     /// Provides extension methods to <see cref="IEffectEnvironment"/>;
     /// </summary>
-    public static class EffectEnvironmentExtensions
+    public static partial class EffectEnvironmentExtensions
     {
         /// <summary>
         /// Uses the document's own pixel format, so the bitmap comes back in the same format the

@@ -23,7 +23,7 @@ namespace PaintDotNet.Effects
         public static Icon? GetImageAsIcon(this IEffectInfo2 effectInfo)
         {
             using IBitmapSource? image = effectInfo.GetImage();
-            return image?.ToIcon();
+            return image?.ToGdipBitmap().ToIcon(disposeSource: true);
         }
     }
 }

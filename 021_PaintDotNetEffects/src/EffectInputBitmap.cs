@@ -65,7 +65,7 @@ namespace PaintDotNet.Effects
             // The wrapper owns its own references to source and profile, released in Dispose, so
             // callers may dispose theirs right after construction.
             this.source = source.CreateRefT();
-            this.colorProfile = colorProfile?.CreateRef();
+            this.colorProfile = (IColorProfile?)colorProfile?.CreateRef();
         }
 
         protected override void Dispose(bool disposing)
@@ -136,7 +136,7 @@ namespace PaintDotNet.Effects
             // the whole source.
             if (this.cachedBitmap == null)
             {
-                lock (this.Sync())
+                lock (this.Sync)
                 {
                     if (this.cachedBitmap == null)
                     {

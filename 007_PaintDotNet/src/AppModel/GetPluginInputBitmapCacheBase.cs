@@ -13,7 +13,7 @@ namespace PaintDotNet.AppModel;
 /// Caches converted input bitmaps per pixel format. Entries are soft references, so the memory
 /// manager may drop them between requests.
 /// </summary>
-internal abstract class GetPluginInputBitmapCacheBase<TIInputBitmap>
+internal abstract partial class GetPluginInputBitmapCacheBase<TIInputBitmap>
     : Disposable
     where TIInputBitmap : class, IBitmapSource
 {

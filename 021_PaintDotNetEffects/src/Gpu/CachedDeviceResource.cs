@@ -49,12 +49,12 @@ internal sealed class CachedDeviceResource<TResource>(
         {
             // A reference of our own is kept, so the caller's context can be released
             // independently; passing null leaves no context.
-            this.deviceContext = deviceContext.CreateRef();
+            this.deviceContext = (IDeviceContext)deviceContext.CreateRef();
         }
     }
 
     public void InvalidateDeviceResources()
     {
-        Invalidate(invokeCleanup: true);
+        Invalidate(notFinalizing: true);
     }
 }

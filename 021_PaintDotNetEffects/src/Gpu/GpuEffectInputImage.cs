@@ -22,7 +22,7 @@ namespace PaintDotNet.Effects.Gpu
             : base(image)
         {
             // The extra reference taken here is released in Dispose.
-            this.image = image.CreateRef();
+            this.image = (IBitmapImage)image.CreateRef();
         }
 
         protected override void Dispose(bool disposing)
@@ -45,7 +45,7 @@ namespace PaintDotNet.Effects.Gpu
 
         public AlphaMode AlphaMode => ((IDeviceImageFormatInfo)this.image!).AlphaMode;
 
-        IDeviceImage ICustomImage.CreateInnerImageRef() => this.image!.CreateRef();
+        IDeviceImage ICustomImage.CreateInnerImageRef() => (IDeviceImage)this.image!.CreateRef();
 
         void IInternalImpl.InternalImplementationOnly()
         {
