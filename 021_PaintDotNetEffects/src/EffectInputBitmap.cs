@@ -4,7 +4,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Effects
 {
-    internal static class EffectInputBitmap
+    internal static partial class EffectInputBitmap
     {
         public static IEffectInputBitmap Create(
             IBitmapSource source,

@@ -102,4 +102,30 @@ internal static class ScansHelpers
             scans.RemoveAt(scans.Count - 1);
         }
     }
+
+    /// <summary>
+    /// For scans sorted by top, the index of the first scan that reaches below
+    /// <paramref name="top"/>; scans before it end above the rows from top to bottom and cannot
+    /// touch them. The count when there is none.
+    /// </summary>
+    public static int GetScansRowStartIndex<TList>(TList scans, int top, int bottom)
+        where TList : IReadOnlyList<RectInt32>
+    {
+        int count = scans.Count;
+        for (int i = 0; i < count; ++i)
+        {
+            RectInt32 scan = scans[i];
+            if (scan.Top >= bottom)
+            {
+                return i;
+            }
+
+            if (scan.Bottom > top)
+            {
+                return i;
+            }
+        }
+
+        return count;
+    }
 }
