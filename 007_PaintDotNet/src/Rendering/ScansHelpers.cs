@@ -128,4 +128,32 @@ internal static class ScansHelpers
 
         return count;
     }
+
+    /// <summary>
+    /// Divides non-negative rects by <paramref name="scale"/>, rounding outward (a rect from 3 to
+    /// 9 at scale 4 becomes 0 to 3), and adds to <paramref name="dst"/> the union of the results
+    /// as scans sorted by top-left.
+    /// </summary>
+    public static void UnscaleNonNegativeRects<TList>(IReadOnlyList<RectInt32> src, int scale, TList dst)
+        where TList : IList<RectInt32>
+    {
+        var unscaled = new RectInt32[src.Count];
+        for (int i = 0; i < unscaled.Length; ++i)
+        {
+            RectInt32 rect = src[i];
+            int left = rect.Left / scale;
+            int top = rect.Top / scale;
+            int right = (rect.Right + scale - 1) / scale;
+            int bottom = (rect.Bottom + scale - 1) / scale;
+            unscaled[i] = RectInt32.FromEdges(left, top, right, bottom);
+        }
+
+        var scans = new List<RectInt32>(ScansUtil.Union(unscaled));
+        SortScansByTopLeft(scans);
+        ConsolidateSortedScansInPlace(scans);
+        foreach (RectInt32 scan in scans)
+        {
+            dst.Add(scan);
+        }
+    }
 }

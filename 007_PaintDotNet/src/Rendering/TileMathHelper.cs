@@ -262,14 +262,14 @@ namespace PaintDotNet.Rendering
                 GeometryList geometry = tileRegion.GetGeometry();
                 geometry.Freeze();
 
-                IReadOnlyList<IPinnableReadOnlyList<Point2Double>> polygonList = geometry.GetPolygonList();
+                IReadOnlyList<IReadOnlyList<Point2Double>> polygonList = geometry.GetPolygonList();
                 PooledArrayList<PooledNativeList<Point2Double>> clonedPolygonList = PooledArrayList<PooledNativeList<Point2Double>>.Get();
                 clonedPolygonList.Count = polygonList.Count;
 
                 int newTileEdgeLog2 = this.tileEdgeLog2 - tileEdgeDecreaseLog2;
                 SizeInt32 newTileSize = GetTileSizeForSourceSize(new (this.sourceWidth, this.sourceHeight), newTileEdgeLog2);
 
-                var clampMax = Vector128.Create<double>(newTileSize.Width, newTileSize.Height);
+                var clampMax = Vector128.Create((double)newTileSize.Width, newTileSize.Height);
 
                 for (int i = 0, nEnd = clonedPolygonList.Count; i < nEnd; i++)
                 {
