@@ -15,5 +15,7 @@ public enum DeviceColorSpace
     ScRgb = 2,
 
     /// <summary>No built-in space; the older name of <see cref="Custom"/>.</summary>
-    Invalid = Custom
+    Invalid = Custom,
+
+    GammaSrgb = Srgb
 }
