@@ -1,3 +1,4 @@
+using PaintDotNet.Collections;
 using System.Collections.Generic;
 
 namespace PaintDotNet.Rendering;
@@ -155,5 +156,39 @@ internal static class ScansHelpers
         {
             dst.Add(scan);
         }
+    }
+
+    /// <summary>
+    /// Every pixel of the scans, row by row within each scan.
+    /// </summary>
+    public static IEnumerable<Point2Int32> ScansToPoints(IEnumerable<RectInt32> scans)
+    {
+        foreach (RectInt32 scan in scans)
+        {
+            for (int y = scan.Top; y < scan.Bottom; ++y)
+            {
+                for (int x = scan.Left; x < scan.Right; ++x)
+                {
+                    yield return new Point2Int32(x, y);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The union of rects that may overlap and come in any order, as non-overlapping scans sorted
+    /// by top-left, in a pooled list the caller disposes.
+    /// </summary>
+    public static PooledNativeList<RectInt32> GetScansForUnionOfUnorganizedRects(IEnumerable<RectInt32> rects)
+    {
+        PooledNativeList<RectInt32> scans = PooledNativeList<RectInt32>.Get();
+        foreach (RectInt32 scan in ScansUtil.Union(rects))
+        {
+            scans.Add(scan);
+        }
+
+        SortScansByTopLeft(scans);
+        ConsolidateSortedScansInPlace(scans);
+        return scans;
     }
 }
