@@ -16,7 +16,7 @@ namespace PaintDotNet.Direct2D1
     /// bare IObjectRef. Every overload follows the same three-step pattern, and a new interface
     /// needs its own overload written the same way.
     /// </summary>
-    public static class Direct2D1ObjectRefExtensions
+    public static partial class Direct2D1ObjectRefExtensions
     {
         /// <summary>
         /// The requested type is passed as typeof of the same interface that the return value is

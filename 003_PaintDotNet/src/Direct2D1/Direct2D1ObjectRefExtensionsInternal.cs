@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1
     /// Typed wrappers over CreateRef(Type). Each one asks for a new reference of the same interface
     /// and casts the result back, so callers avoid writing the cast themselves.
     /// </summary>
-    internal static class Direct2D1ObjectRefExtensionsInternal
+    internal static partial class Direct2D1ObjectRefExtensionsInternal
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static IAnalysisTransform CreateRef(this IAnalysisTransform objectRef) => (IAnalysisTransform)objectRef.CreateRef(typeof(IAnalysisTransform));

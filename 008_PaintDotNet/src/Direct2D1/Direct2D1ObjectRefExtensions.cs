@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1;
 /// <summary>
 /// Provides helpful extensions for types in <see cref="PaintDotNet.Direct2D1"/>
 /// </summary>
-public static class Direct2D1ObjectRefExtensions
+public static partial class Direct2D1ObjectRefExtensions
 {
     /// <summary>
     /// Creates a new <see cref="IDeviceContext2"/> reference from an existing one.

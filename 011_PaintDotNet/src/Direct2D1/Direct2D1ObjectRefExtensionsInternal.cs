@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1
 {
-    internal static class Direct2D1ObjectRefExtensionsInternal
+    internal static partial class Direct2D1ObjectRefExtensionsInternal
     {
         /// <summary>
         /// Passing the interface type makes the new reference come back typed as this interface.

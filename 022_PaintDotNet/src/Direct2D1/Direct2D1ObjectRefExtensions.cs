@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1
     /// The internal overloads cover internal interfaces. Each passes its exact interface type so
     /// the matching proxy factory is chosen, and it returns a new reference of that type.
     /// </summary>
-    internal static class Direct2D1ObjectRefExtensionsInternal
+    internal static partial class Direct2D1ObjectRefExtensionsInternal
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static DynamicImage.Impl.IOutputEffectHost CreateRef(this DynamicImage.Impl.IOutputEffectHost objectRef) =>
@@ -26,7 +26,7 @@ namespace PaintDotNet.Direct2D1
     /// Each overload returns a new reference that the caller must dispose separately from the
     /// source.
     /// </summary>
-    public static class Direct2D1ObjectRefExtensions
+    public static partial class Direct2D1ObjectRefExtensions
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static IBitmapImage CreateRef(this IBitmapImage objectRef) =>
