@@ -19,5 +19,14 @@ namespace PaintDotNet.DirectWrite
         /// Hide hotkey prefixes.
         /// </summary>
         Hide = 2,
+
+        // Older names of the members above, as callers still use them.
+        Normal = Ignore,
+        None = Ignore,
+        Suppressed = Ignore,
+        ShowHotkeys = Show,
+        Enabled = Show,
+        Disabled = Hide,
+        DisplayHiddenOnPrefix = Hide,
     }
 }

@@ -18,6 +18,11 @@ namespace PaintDotNet.DirectWrite
         /// <summary>
         /// GDI natural mode.
         /// </summary>
-        GdiNatural = 2
+        GdiNatural = 2,
+
+        // Older names of the members above, as callers still use them.
+        Normal = DirectWrite,
+        Ideal = DirectWrite,
+        GdiClassic = Gdi
     }
 }

@@ -9,7 +9,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using UPoint = PaintDotNet.Rendering.Point2Double;
-using UVec2 = PaintDotNet.Rendering.VectorDouble;
+using UVec2 = PaintDotNet.Rendering.Vector2Double;
 
 namespace PaintDotNet.UI.Input
 {

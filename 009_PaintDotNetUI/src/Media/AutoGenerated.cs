@@ -533,7 +533,7 @@ public sealed partial class PathGeometry : Geometry
         Validate.IsNotNull<IGeometrySink>(sink, "sink");
         // The fill mode must be set before any figure is begun, since Direct2D applies it to the
         // whole path.
-        sink.SetFillMode(this.FillRule);
+        sink.SetFillMode((FillMode)this.FillRule);
         PathFigureCollection figures = this.Figures;
         if (figures != null)
         {

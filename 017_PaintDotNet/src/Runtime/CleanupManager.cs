@@ -8,18 +8,22 @@ namespace PaintDotNet.Runtime;
 /// Keeps a weak list of the <see cref="ITrimmable"/> objects of the process and asks each of them to
 /// trim: after every full (generation 2) collection with <see cref="TrimMode.Gen2"/>, and on request
 /// (<see cref="Trim"/>) with the mode the caller names. Registration does not keep an object alive;
-/// objects that have been collected drop out of the list.
+/// objects that have been collected drop out of the list. It also holds the registered
+/// <see cref="CleanupSource"/>s (strongly, until removed) and has them clean after every full
+/// collection.
 /// </summary>
 internal static class CleanupManager
 {
     private static readonly object sync = new();
     private static readonly List<System.WeakReference<ITrimmable>> trimmables = new();
+    private static readonly List<CleanupSource> cleanupSources = new();
 
     static CleanupManager()
     {
         Gen2GCCallback.Register(static () =>
         {
             ThreadPool.UnsafeQueueUserWorkItem(static _ => Trim(TrimMode.Gen2), null);
+            RequestCleanupOfAllSources();
             return true;
         });
     }
@@ -31,6 +35,43 @@ internal static class CleanupManager
         {
             trimmables.Add(new System.WeakReference<ITrimmable>(trimmable));
         }
+    }
+
+    public static void AddCleanupSource(CleanupSource cleanupSource)
+    {
+        ArgumentNullException.ThrowIfNull(cleanupSource);
+        lock (sync)
+        {
+            cleanupSources.Add(cleanupSource);
+        }
+    }
+
+    public static void RemoveCleanupSource(CleanupSource cleanupSource)
+    {
+        ArgumentNullException.ThrowIfNull(cleanupSource);
+        lock (sync)
+        {
+            cleanupSources.Remove(cleanupSource);
+        }
+    }
+
+    private static void RequestCleanupOfAllSources()
+    {
+        CleanupSource[] sources;
+        lock (sync)
+        {
+            sources = cleanupSources.ToArray();
+        }
+
+        foreach (CleanupSource source in sources)
+        {
+            source.RequestCleanup();
+        }
+    }
+
+    internal static void QueueCleanup(CleanupSource cleanupSource)
+    {
+        ThreadPool.UnsafeQueueUserWorkItem(static source => source.PerformCleanup(), cleanupSource, preferLocal: false);
     }
 
     /// <summary>
