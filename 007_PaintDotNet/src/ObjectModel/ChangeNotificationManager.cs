@@ -75,8 +75,8 @@ namespace PaintDotNet.ObjectModel
                 return false;
             }
 
-            GCHandle<Freezable> weakSource = GCHandle<Freezable>.Alloc(source, GCHandleType.Weak);
-            GCHandle<IObjectChangedSink> weakSink = GCHandle<IObjectChangedSink>.Alloc(sink, GCHandleType.Weak);
+            GCHandleT<Freezable> weakSource = GCHandleT<Freezable>.Alloc(source, GCHandleType.Weak);
+            GCHandleT<IObjectChangedSink> weakSink = GCHandleT<IObjectChangedSink>.Alloc(sink, GCHandleType.Weak);
 
             // The lambda captures only the weak sink handle, so the subscription itself does not
             // root the sink; once the sink is collected the next change unsubscribes.
@@ -102,7 +102,7 @@ namespace PaintDotNet.ObjectModel
 
             // The handler is held only weakly here; what keeps it alive is the source's Changed
             // delegate list added below.
-            GCHandle<EventHandler> weakHandler = GCHandle<EventHandler>.Alloc(handler, GCHandleType.Weak);
+            GCHandleT<EventHandler> weakHandler = GCHandleT<EventHandler>.Alloc(handler, GCHandleType.Weak);
             Subscription sub = new Subscription(weakSource, weakSink, rootedSinkContext, weakHandler);
             int bucketID = GetBucketID(source);
 
@@ -277,12 +277,12 @@ namespace PaintDotNet.ObjectModel
         /// </summary>
         private struct Subscription : IDisposable
         {
-            private GCHandle<Freezable> weakSource;
-            private GCHandle<IObjectChangedSink> weakSink;
+            private GCHandleT<Freezable> weakSource;
+            private GCHandleT<IObjectChangedSink> weakSink;
             private object sinkContext;
-            private GCHandle<EventHandler> weakHandler;
+            private GCHandleT<EventHandler> weakHandler;
 
-            public GCHandle<Freezable> WeakSource
+            public GCHandleT<Freezable> WeakSource
             {
                 get
                 {
@@ -290,7 +290,7 @@ namespace PaintDotNet.ObjectModel
                 }
             }
 
-            public GCHandle<IObjectChangedSink> WeakSink
+            public GCHandleT<IObjectChangedSink> WeakSink
             {
                 get
                 {
@@ -306,7 +306,7 @@ namespace PaintDotNet.ObjectModel
                 }
             }
 
-            public GCHandle<EventHandler> WeakHandler
+            public GCHandleT<EventHandler> WeakHandler
             {
                 get
                 {
@@ -314,7 +314,7 @@ namespace PaintDotNet.ObjectModel
                 }
             }
 
-            public Subscription(GCHandle<Freezable> weakSource, GCHandle<IObjectChangedSink> weakSink, object sinkContext, GCHandle<EventHandler> weakHandler)
+            public Subscription(GCHandleT<Freezable> weakSource, GCHandleT<IObjectChangedSink> weakSink, object sinkContext, GCHandleT<EventHandler> weakHandler)
             {
                 this.weakSource = weakSource;
                 this.weakSink = weakSink;
