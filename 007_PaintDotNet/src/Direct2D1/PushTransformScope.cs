@@ -6,14 +6,14 @@ namespace PaintDotNet.Direct2D1;
 public struct PushTransformScope
     : IDisposable
 {
-    private IRenderTarget renderTarget;
+    private IDeviceContext renderTarget;
     private Rendering.Matrix3x2Float oldTx;
 
     /// <summary>
     /// The transform is read before the target is checked, so a null target throws here. An
     /// unchanged transform leaves nothing to restore.
     /// </summary>
-    internal PushTransformScope(IRenderTarget renderTarget, Rendering.Matrix3x2Float newTx)
+    internal PushTransformScope(IDeviceContext renderTarget, Rendering.Matrix3x2Float newTx)
     {
         this.renderTarget = renderTarget;
         this.oldTx = this.renderTarget.Transform;
