@@ -9,7 +9,7 @@ namespace PaintDotNet;
 /// knows which of them is shown modally, whether its frame is drawn active, and tells when the
 /// system's battery saver is switched on or off.
 /// </summary>
-public class PdnBaseForm
+public partial class PdnBaseForm
     : Form
 {
     private static readonly System.Threading.Lock modalSync = new();
@@ -164,6 +164,7 @@ public class PdnBaseForm
             this.isNonClientActive = m.WParam != 0;
         }
 
+        OnGlassRelatedMessage(ref m);
         base.WndProc(ref m);
     }
 
