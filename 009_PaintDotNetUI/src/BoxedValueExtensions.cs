@@ -20,4 +20,18 @@ internal static class BoxedValueExtensions
     {
         return EnumUtil.GetBoxed(value);
     }
+
+    // value.Box(): the older name of GetBoxed, as some callers still write it.
+
+    public static object Box(this bool value) => value.GetBoxed();
+
+    public static object Box(this double value) => value.GetBoxed();
+
+    public static object Box(this int value) => value.GetBoxed();
+
+    public static object Box<TEnum>(this TEnum value)
+        where TEnum : struct, Enum
+    {
+        return value.GetBoxed();
+    }
 }
