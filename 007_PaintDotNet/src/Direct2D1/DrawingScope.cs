@@ -10,9 +10,9 @@ namespace PaintDotNet.Direct2D1;
 public struct DrawingScope
     : IDisposable
 {
-    private IRenderTarget renderTarget;
+    private IDeviceContext renderTarget;
 
-    public DrawingScope(IRenderTarget renderTarget)
+    public DrawingScope(IDeviceContext renderTarget)
     {
         Validate.IsNotNull(renderTarget, nameof(renderTarget));
 

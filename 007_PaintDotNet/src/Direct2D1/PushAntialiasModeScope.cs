@@ -6,14 +6,14 @@ namespace PaintDotNet.Direct2D1;
 public struct PushAntialiasModeScope
     : IDisposable
 {
-    private IRenderTarget renderTarget;
+    private IDeviceContext renderTarget;
     private AntialiasMode oldAAMode;
 
     /// <summary>
     /// The target is kept only when the mode actually changes, so Dispose never writes a value that
     /// is already set.
     /// </summary>
-    internal PushAntialiasModeScope(IRenderTarget renderTarget, AntialiasMode aaMode)
+    internal PushAntialiasModeScope(IDeviceContext renderTarget, AntialiasMode aaMode)
     {
         this.oldAAMode = renderTarget.AntialiasMode;
 

@@ -7,13 +7,13 @@ namespace PaintDotNet.Direct2D1;
 public struct PushAxisAlignedClipScope
     : IDisposable
 {
-    private IRenderTarget renderTarget;
+    private IDeviceContext renderTarget;
 
     /// <summary>
     /// Every push needs exactly one pop. Disposing twice is harmless because the field is cleared,
     /// but a default instance pops nothing.
     /// </summary>
-    internal PushAxisAlignedClipScope(IRenderTarget renderTarget, RectFloat clipRect, AntialiasMode aaMode)
+    internal PushAxisAlignedClipScope(IDeviceContext renderTarget, RectFloat clipRect, AntialiasMode aaMode)
     {
         this.renderTarget = renderTarget;
         this.renderTarget.PushAxisAlignedClip(clipRect, aaMode);

@@ -5,14 +5,14 @@ namespace PaintDotNet.Direct2D1;
 public struct PushTextAntialiasModeScope
     : IDisposable
 {
-    private IRenderTarget renderTarget;
+    private IDeviceContext renderTarget;
     private TextAntialiasMode oldTextAAMode;
 
     /// <summary>
     /// This works like PushAntialiasModeScope, but for the text antialias mode, and restores
     /// nothing when the mode is unchanged.
     /// </summary>
-    internal PushTextAntialiasModeScope(IRenderTarget renderTarget, TextAntialiasMode textAAMode)
+    internal PushTextAntialiasModeScope(IDeviceContext renderTarget, TextAntialiasMode textAAMode)
     {
         oldTextAAMode = renderTarget.TextAntialiasMode;
         
