@@ -1,4 +1,5 @@
 using PaintDotNet.Dxgi;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 
