@@ -1,5 +1,6 @@
 using PaintDotNet.Direct2D;
 using PaintDotNet.Dxgi;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1;
 
