@@ -9,7 +9,7 @@ namespace PaintDotNet.DirectWrite
     /// Typed overloads of CreateRef for each DirectWrite interface, so callers get back the same
     /// interface they passed in without casting the result themselves.
     /// </summary>
-    public static class DirectWriteObjectRefExtensions
+    public static partial class DirectWriteObjectRefExtensions
     {
         /// <summary>
         /// Passing the interface type asks for a reference of exactly that type, and the cast

@@ -6,7 +6,7 @@ namespace PaintDotNet.DirectWrite;
 /// Typed CreateRef wrappers over ObjectRefExtensions.CreateRef. Each passes its own interface type,
 /// and the result is cast back to that type.
 /// </summary>
-internal static class DirectWriteObjectRefExtensionsInternal
+internal static partial class DirectWriteObjectRefExtensionsInternal
 {
     /// <summary>
     /// Each call creates a new reference that the caller must dispose, separate from the source

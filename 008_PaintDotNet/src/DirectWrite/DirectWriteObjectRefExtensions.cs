@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.DirectWrite
 {
-    public static class DirectWriteObjectRefExtensions
+    public static partial class DirectWriteObjectRefExtensions
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static IFontMap CreateRef(this IFontMap objectRef) => (IFontMap)objectRef.CreateRef(typeof(IFontMap));
@@ -18,7 +18,7 @@ namespace PaintDotNet.DirectWrite
     /// <summary>
     /// Same pattern for the internal interfaces, which are not visible outside the assembly.
     /// </summary>
-    internal static class DirectWriteObjectRefExtensionsInternal
+    internal static partial class DirectWriteObjectRefExtensionsInternal
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static IFontMapInternal CreateRef(this IFontMapInternal objectRef) => (IFontMapInternal)objectRef.CreateRef(typeof(IFontMapInternal));
