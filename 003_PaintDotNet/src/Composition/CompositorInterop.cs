@@ -139,7 +139,7 @@ internal class CompositorInterop : ComObjectRef, ICompositorInterop
 /// Typed shortcuts for IObjectRef.CreateRef that cast the new reference back to the interface
 /// requested.
 /// </summary>
-internal static class CompositionObjectRefExtensionsInternal
+internal static partial class CompositionObjectRefExtensionsInternal
 {
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static ICompositorDesktopInterop CreateRef (this ICompositorDesktopInterop objectRef)

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Composition;
 
-internal static class CompositionObjectRefExtensionsInternal
+internal static partial class CompositionObjectRefExtensionsInternal
 {
     /// <summary>
     /// Typed wrappers over the untyped CreateRef, which returns an object that is cast back to the

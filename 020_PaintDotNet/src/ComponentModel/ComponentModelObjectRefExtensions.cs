@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.ComponentModel;
 
-public static class ComponentModelObjectRefExtensions
+public static partial class ComponentModelObjectRefExtensions
 {
     /// <summary>
     /// Asks the object for a new reference typed as the wrapper interface.

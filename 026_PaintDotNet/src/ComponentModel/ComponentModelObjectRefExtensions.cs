@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.ComponentModel
 {
-    public static class ComponentModelObjectRefExtensions
+    public static partial class ComponentModelObjectRefExtensions
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal static IServiceProviderRef CreateRef(this IServiceProviderRef objectRef)

@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Typed helper that returns a new reference to the same analysis effect, already cast to the
 /// interface the caller holds.
 /// </summary>
-public static class EffectsObjectRefExtensions
+public static partial class EffectsObjectRefExtensions
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IAnalysisEffect CreateRef(this IAnalysisEffect objectRef)

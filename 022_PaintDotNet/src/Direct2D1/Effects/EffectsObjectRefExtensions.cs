@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Public helpers that return a shared reference of the given interface type; a null input is
 /// passed through to ObjectRefExtensions.CreateRef as is.
 /// </summary>
-public static class EffectsObjectRefExtensions
+public static partial class EffectsObjectRefExtensions
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IHistogramData? CreateRef(this IHistogramData? objectRef) => (IHistogramData?)ObjectRefExtensions.CreateRef(objectRef, typeof(IHistogramData));
