@@ -27,6 +27,10 @@ namespace PaintDotNet.ComponentModel
         // reference of its own and leaves the one handed in to the caller (the default), and
         // (a flag of its own) marks a proxy whose refs stand for the inner object.
         DoNotTakeOwnership = Default,
-        TransformRef = 0x00000010
+        TransformRef = 0x00000010,
+        // The names that the native system layer's ComObjectRefProxyHelper (parts 001, 028, 029) uses.
+        DoNotAddRef = DoNotCreateRef,
+        Dispose = DisposeInnerRef,
+        DoNotDispose = ProhibitDispose
     }
 }
