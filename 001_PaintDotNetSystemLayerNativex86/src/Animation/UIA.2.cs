@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.Animation
     /// <summary>
     /// Holds a raw Windows Animation Manager interpolator pointer.
     /// </summary>
-    internal class UIAInterpolator
+    internal partial class UIAInterpolator
         : UIAObject,
           IAnimationInterpolator
     {
@@ -19,7 +19,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.Animation
     /// <summary>
     /// Holds a raw Windows Animation Manager transition pointer.
     /// </summary>
-    internal class UIATransition
+    internal partial class UIATransition
         : UIAObject, IAnimationTransition
     {
         private unsafe IUIAnimationTransition* m_pTransition;
@@ -31,7 +31,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.Animation
     /// <summary>
     /// Holds a raw transition factory pointer.
     /// </summary>
-    internal class UIATransitionFactory
+    internal partial class UIATransitionFactory
         : UIAObject, IAnimationTransitionFactory
     {
         private unsafe IUIAnimationTransitionFactory* m_pTransitionFactory;
@@ -43,7 +43,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.Animation
     /// <summary>
     /// Holds a raw transition library pointer.
     /// </summary>
-    internal class UIATransitionLibrary
+    internal partial class UIATransitionLibrary
         : UIAObject, IAnimationTransitionLibrary
     {
         private unsafe IUIAnimationTransitionLibrary* m_pTransitionLibrary;
