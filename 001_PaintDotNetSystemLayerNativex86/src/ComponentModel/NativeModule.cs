@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
 {
@@ -10,24 +9,12 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     internal static class NativeModule
     {
         /// <summary>
-        /// The wrapper classes of the native library: every ComObjectRef subclass of this assembly
-        /// that is not itself a proxy.
+        /// The wrapper classes of the native library: every ComObjectRef subclass that is not
+        /// itself a proxy.
         /// </summary>
         internal static IEnumerable<Type> GetNativeLibraryTypes()
         {
-            Type[] types = typeof(ComObjectRef).Assembly.GetTypes();
-            List<Type> result = new List<Type>();
-
-            for (int i = 0; i < types.Length; i++)
-            {
-                Type type = types[i];
-                if (typeof(ComObjectRef).IsAssignableFrom(type) && !typeof(IObjectRefProxy).IsAssignableFrom(type))
-                {
-                    result.Add(type);
-                }
-            }
-
-            return result;
+            return NativeLibraryTypes.Get(typeof(ComObjectRef));
         }
     }
 }
