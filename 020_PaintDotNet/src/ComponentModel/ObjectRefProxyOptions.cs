@@ -29,6 +29,10 @@ namespace PaintDotNet.ComponentModel
         DoNotTakeOwnership = Default,
         TransformRef = 0x00000010,
         // Part 007's Direct2DEffect: the proxy takes its own reference and disposes the inner one.
-        KeepAliveAndDisposeInner = DisposeInnerRef
+        KeepAliveAndDisposeInner = DisposeInnerRef,
+        // The names that the native system layer's ComObjectRefProxyHelper (parts 001, 028, 029) uses.
+        DoNotAddRef = DoNotCreateRef,
+        Dispose = DisposeInnerRef,
+        DoNotDispose = ProhibitDispose
     }
 }
