@@ -6,7 +6,9 @@ namespace PaintDotNet.Runtime.Loader;
 internal static class LoadContextExtensions
 {
     /// <summary>
-    /// Loads the raw assembly's image (patched, for a patched one) into the load context.
+    /// Loads the raw assembly's image (patched, for a patched one) into the load context. The
+    /// assembly comes from bytes, so it has no Location; the file it was read from is recorded for
+    /// the plugins' Assembly.Location detour (AssemblyDetours).
     /// </summary>
     public static Assembly LoadFromRawAssembly(this ILoadContext loadContext, RawAssembly rawAssembly)
     {
@@ -14,6 +16,8 @@ internal static class LoadContextExtensions
         ArgumentNullException.ThrowIfNull(rawAssembly);
 
         using MemoryStream stream = new(rawAssembly.GetBytes(), writable: false);
-        return loadContext.LoadFromStream(stream);
+        Assembly assembly = loadContext.LoadFromStream(stream);
+        AssemblyDetours.SetLocation(assembly, rawAssembly.AssemblyPath);
+        return assembly;
     }
 }
