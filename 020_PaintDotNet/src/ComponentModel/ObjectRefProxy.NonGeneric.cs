@@ -23,6 +23,16 @@ namespace PaintDotNet.ComponentModel
 
         public IObjectRef InnerRef => this.innerRef!;
 
+        /// <summary>
+        /// A proxy of the object as the interface <typeparamref name="TInterface"/>, made by that
+        /// interface's proxy factory (<see cref="ObjectRefExtensions.CreateProxy{TInterface}"/>).
+        /// </summary>
+        public static TInterface CreateProxy<TInterface>(TInterface objectRef, ObjectRefProxyOptions proxyOptions)
+            where TInterface : class, IObjectRef
+        {
+            return objectRef.CreateProxy(proxyOptions);
+        }
+
         public ObjectRefProxyOptions ProxyOptions => this.proxyOptions;
 
         protected ObjectRefProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions)

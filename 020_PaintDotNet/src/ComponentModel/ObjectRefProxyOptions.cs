@@ -22,6 +22,15 @@ namespace PaintDotNet.ComponentModel
         // The names that the colour contexts, bitmaps and animation transitions of parts 007 and 008 use.
         None = Default,
         CopyRef = Default,
-        DisposeOwner = AssumeOwnership
+        DisposeOwner = AssumeOwnership,
+        // The names that PluginCollection (part 013) uses for its published plugin infos: the
+        // proxy counts a reference of its own and may be disposed, which is the default.
+        RefCounting = Default,
+        AllowDispose = Default,
+        /// <summary>
+        /// Asks that calls through the proxy be serialized with a lock (a new flag: no other member
+        /// means it). The generated proxies forward their calls without one.
+        /// </summary>
+        EnableLocking = 0x00000010
     }
 }
