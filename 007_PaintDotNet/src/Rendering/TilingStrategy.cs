@@ -15,6 +15,11 @@ namespace PaintDotNet.Rendering
         RegularGrid = Tiles,
 
         /// <summary>
+        /// Square tiles: the name part 016's RectInt32Extensions.GetTiles uses.
+        /// </summary>
+        Tile16x16 = Tiles,
+
+        /// <summary>
         /// The strategy taken when the caller names none: a regular grid of square tiles.
         /// </summary>
         Default = RegularGrid,
