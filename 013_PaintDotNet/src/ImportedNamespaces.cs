@@ -1,0 +1,7 @@
+// Namespaces that files of part 013 import but from which they use no member (the effect drivers
+// and the PNG file type's classic adapter import PaintDotNet.Indexing). Declared here so the
+// imports resolve; no type of the program bears these names, so they hide nothing.
+
+namespace PaintDotNet.Indexing
+{
+}
