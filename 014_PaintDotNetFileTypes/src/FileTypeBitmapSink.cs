@@ -57,7 +57,7 @@ internal sealed class FileTypeBitmapSink<TPixel>
             pBuffer,
             bufferStride,
             bufferSize,
-            ref srcRect);
+            in srcRect);
 
         this.CopyPixels(clippedRegion, sourceOffset);
     }
