@@ -4,7 +4,7 @@ namespace PaintDotNet.FileTypes
         : FileTypePluginLoader
     {
         public DefaultFileTypePluginLoader()
-            : base(printLoadMessage: true)
+            : base(allowSharedMetadataLoadContext: true)
         {
         }
     }
