@@ -6,10 +6,11 @@ namespace PaintDotNet.FileTypes;
 
 /// <summary>
 /// Describes a file type without loading it: its name, extensions and abilities, and the plugin
-/// it comes from; <see cref="CreateInstance"/> makes the file type itself.
+/// it comes from; <see cref="IFileTypeInfo1.CreateInstance"/> makes the file type itself.
 /// </summary>
 public interface IFileTypeInfo
     : IPluginInfo,
+      IFileTypeInfo1,
       IFileTypeInfoOptionsCommon1,
       IEquatable<IFileTypeInfo>,
       IObjectRef,
@@ -22,6 +23,4 @@ public interface IFileTypeInfo
     string OptionsSerializationKey { get; }
 
     internal PluginBlockReason PluginBlockReason { get; }
-
-    IFileType CreateInstance();
 }
