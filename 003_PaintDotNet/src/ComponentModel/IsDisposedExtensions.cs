@@ -17,4 +17,14 @@ internal static class IsDisposedExtensions
             ExceptionUtil.ThrowObjectDisposedException(objectRef);
         }
     }
+
+    /// <summary>
+    /// The same check with the object's type named, as the file types' generated proxies call it
+    /// (IsDisposedExtensions.VerifyNotDisposed&lt;IFileTypeBitmapLayer&lt;TPixel&gt;&gt;(objectRef)).
+    /// </summary>
+    public static void VerifyNotDisposed<T>(T objectRef)
+        where T : IIsDisposed
+    {
+        VerifyNotDisposed((IIsDisposed)objectRef);
+    }
 }
