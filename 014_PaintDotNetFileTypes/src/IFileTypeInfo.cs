@@ -11,7 +11,7 @@ namespace PaintDotNet.FileTypes;
 public interface IFileTypeInfo
     : IPluginInfo,
       IFileTypeInfo1,
-      IFileTypeInfoOptionsCommon1,
+      IFileTypeInfoOptionsCommon,
       IEquatable<IFileTypeInfo>,
       IObjectRef,
       IInternalImpl
