@@ -41,7 +41,7 @@ internal abstract class FileTypeWrapper
     public abstract IFileTypeSaver CreateSaver();
 
     public IPluginSupportInfo GetPluginSupportInfo() =>
-        FileTypes.PluginSupportInfo.GetPluginSupportInfo(this.InnerFileType);
+        PaintDotNet.PluginSupportInfo.GetPluginSupportInfo(this.InnerFileType);
 
     protected FileTypeWrapper(
         IFileType innerFileType,

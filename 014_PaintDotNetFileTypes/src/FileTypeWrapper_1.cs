@@ -20,7 +20,7 @@ internal sealed class FileTypeWrapperInfo<TFileTypeWrapper>
               fileType.GetType(),
               fileType.Name,
               fileType.Options,
-              FileTypes.PluginSupportInfo.GetPluginSupportInfo(fileType),
+              PaintDotNet.PluginSupportInfo.GetPluginSupportInfo(fileType),
               fileType.IsBuiltIn)
     {
         this.fileType = fileType;
