@@ -11,11 +11,17 @@ public interface IMaskedBitmapSource<TContent, TMask>
 {
     void CopyPixels(RegionPtr<TContent> dstContent, RegionPtr<TMask>? dstMask, Point2Int32 sourceOffset);
 
-    PixelFormat ContentPixelFormat { get; }
+    /// <summary>
+    /// The content's pixels have the type TContent, so this is its format.
+    /// </summary>
+    PixelFormat ContentPixelFormat => default(TContent).PixelFormat;
 
     bool HasContentMask { get; }
 
-    PixelFormat MaskPixelFormat { get; }
+    /// <summary>
+    /// The mask's pixels have the type TMask, so this is its format.
+    /// </summary>
+    PixelFormat MaskPixelFormat => default(TMask).PixelFormat;
 
     SizeInt32 Size { get; }
 }
