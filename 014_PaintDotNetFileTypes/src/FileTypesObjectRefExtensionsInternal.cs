@@ -8,7 +8,7 @@ namespace PaintDotNet.FileTypes;
 /// passes the interface type explicitly, so the resulting proxy exposes that interface even when
 /// the object implements others.
 /// </summary>
-internal static class FileTypesObjectRefExtensionsInternal
+internal static partial class FileTypesObjectRefExtensionsInternal
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IFileTypeDocumentColorContextProvider CreateRef(this IFileTypeDocumentColorContextProvider objectRef) => (IFileTypeDocumentColorContextProvider)ObjectRefExtensions.CreateRef(objectRef, typeof(IFileTypeDocumentColorContextProvider));

@@ -7,7 +7,7 @@ namespace PaintDotNet.FileTypes;
 /// Typed CreateRef overloads, one per file-type interface, so callers get back the same interface
 /// they passed in instead of a bare object reference.
 /// </summary>
-internal static class FileTypesObjectRefExtensionsInternal
+internal static partial class FileTypesObjectRefExtensionsInternal
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IAvifFileType CreateRef(this IAvifFileType objectRef) => (IAvifFileType)objectRef.CreateRef(typeof(IAvifFileType));
