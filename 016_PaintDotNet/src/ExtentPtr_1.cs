@@ -10,7 +10,7 @@ namespace PaintDotNet;
 /// does not keep the memory alive.
 /// </summary>
 [DebuggerDisplay("Ptr = {(nint)ptr}, Length = {length}")]
-public readonly unsafe struct ExtentPtr<T>
+public readonly unsafe partial struct ExtentPtr<T>
     : IEquatable<ExtentPtr<T>>
     where T : unmanaged
 {

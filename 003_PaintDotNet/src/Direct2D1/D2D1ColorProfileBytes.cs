@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using PaintDotNet.Diagnostics;
+using PaintDotNet.Direct2D;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
 

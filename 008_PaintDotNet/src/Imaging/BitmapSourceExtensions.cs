@@ -689,7 +689,7 @@ internal static partial class BitmapSourceExtensions
         // The factory reference is released on return, while the created transformer stays with
         // the caller.
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap(source, sourceContext, dstContext, in dstPixelFormat);
+        return imagingFactory.CreateColorTransformedBitmap(source, sourceContext, dstContext, in dstPixelFormat);
     }
 
     internal static IBitmapSource CreateColorTransformer(
@@ -699,7 +699,7 @@ internal static partial class BitmapSourceExtensions
         in PixelFormat dstPixelFormat)
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap(source, sourceProfile, dstProfile, in dstPixelFormat);
+        return imagingFactory.CreateColorTransformedBitmap(source, sourceProfile, dstProfile, in dstPixelFormat);
     }
 
     public static IBitmapSource<TPixel> CreateColorTransformer<TPixel>(
@@ -709,7 +709,7 @@ internal static partial class BitmapSourceExtensions
         where TPixel : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap<TPixel>(source, sourceContext, dstContext);
+        return imagingFactory.CreateColorTransformedBitmap<TPixel>(source, sourceContext, dstContext);
     }
 
     internal static IBitmapSource<TPixel> CreateColorTransformer<TPixel>(
@@ -719,7 +719,7 @@ internal static partial class BitmapSourceExtensions
         where TPixel : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap<TPixel>(source, sourceProfile, dstProfile);
+        return imagingFactory.CreateColorTransformedBitmap<TPixel>(source, sourceProfile, dstProfile);
     }
 
     internal static IBitmapSource<ColorPrgba128Float> CreateGammaConverter(
@@ -768,7 +768,7 @@ internal static partial class BitmapSourceExtensions
         BitmapPaletteType paletteTranslate)
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateFormatConvertedBitmap(source, in dstFormat, dither, palette, alphaThresholdPercent, paletteTranslate);
+        return imagingFactory.CreateFormatConvertedBitmap(source, in dstFormat, dither, palette, alphaThresholdPercent, paletteTranslate);
     }
 
     public static IBitmapSource<TPixelDst> CreateFormatConverter<TPixelDst>(
@@ -780,7 +780,7 @@ internal static partial class BitmapSourceExtensions
         where TPixelDst : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateFormatConvertedBitmap<TPixelDst>(source, dither, palette, alphaThresholdPercent, paletteTranslate);
+        return imagingFactory.CreateFormatConvertedBitmap<TPixelDst>(source, dither, palette, alphaThresholdPercent, paletteTranslate);
     }
 
     public static IBitmapSource CreateFormatConverter(
@@ -788,7 +788,7 @@ internal static partial class BitmapSourceExtensions
         in PixelFormat dstFormat)
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateFormatConvertedBitmap(source, in dstFormat);
+        return imagingFactory.CreateFormatConvertedBitmap(source, in dstFormat);
     }
 
     public static IBitmapSource CreateFormatConverter(
@@ -801,7 +801,7 @@ internal static partial class BitmapSourceExtensions
         BitmapPaletteType paletteTranslate)
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateFormatConvertedBitmap(source, in dstFormat, dither, ditherLevel, palette, alphaThresholdPercent, paletteTranslate);
+        return imagingFactory.CreateFormatConvertedBitmap(source, in dstFormat, dither, ditherLevel, palette, alphaThresholdPercent, paletteTranslate);
     }
 
     public static IBitmapSource<TDstPixel> CreateFormatConverter<TDstPixel>(
@@ -814,7 +814,7 @@ internal static partial class BitmapSourceExtensions
         where TDstPixel : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateFormatConvertedBitmap<TDstPixel>(source, dither, ditherLevel, palette, alphaThresholdPercent, paletteTranslate);
+        return imagingFactory.CreateFormatConvertedBitmap<TDstPixel>(source, dither, ditherLevel, palette, alphaThresholdPercent, paletteTranslate);
     }
 
     public static IBitmapSource<TPixelDst> CreateFormatConverter<TPixelDst>(
@@ -822,7 +822,7 @@ internal static partial class BitmapSourceExtensions
         where TPixelDst : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateFormatConvertedBitmap<TPixelDst>(source);
+        return imagingFactory.CreateFormatConvertedBitmap<TPixelDst>(source);
     }
 
     public static IBitmapSource CreateScaler(
@@ -974,7 +974,7 @@ internal static partial class BitmapSourceExtensions
         in PixelFormat dstFormat)
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap(source, sourceCicpColorSpace, dstColorContext, in dstFormat);
+        return imagingFactory.CreateColorTransformedBitmap(source, sourceCicpColorSpace, dstColorContext, in dstFormat);
     }
 
     internal static IBitmapSource CreateColorTransformer(
@@ -984,7 +984,7 @@ internal static partial class BitmapSourceExtensions
         in PixelFormat dstFormat)
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap(source, sourceCicpColorSpace, dstColorProfile, in dstFormat);
+        return imagingFactory.CreateColorTransformedBitmap(source, sourceCicpColorSpace, dstColorProfile, in dstFormat);
     }
 
     public static IBitmapSource<TPixelDst> CreateColorTransformer<TPixelDst>(
@@ -994,7 +994,7 @@ internal static partial class BitmapSourceExtensions
         where TPixelDst : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap<TPixelDst>(source, sourceCicpColorSpace, dstColorContext);
+        return imagingFactory.CreateColorTransformedBitmap<TPixelDst>(source, sourceCicpColorSpace, dstColorContext);
     }
 
     internal static IBitmapSource<TPixelDst> CreateColorTransformer<TPixelDst>(
@@ -1004,7 +1004,7 @@ internal static partial class BitmapSourceExtensions
         where TPixelDst : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap<TPixelDst>(source, sourceCicpColorSpace, dstColorProfile);
+        return imagingFactory.CreateColorTransformedBitmap<TPixelDst>(source, sourceCicpColorSpace, dstColorProfile);
     }
 
     public static IBitmapSource<TPixel> CreateColorTransformer<TPixel>(
@@ -1014,7 +1014,7 @@ internal static partial class BitmapSourceExtensions
         where TPixel : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap<TPixel>(source, sourceCicpColorSpace, dstColorContext);
+        return imagingFactory.CreateColorTransformedBitmap<TPixel>(source, sourceCicpColorSpace, dstColorContext);
     }
 
     internal static IBitmapSource<TPixel> CreateColorTransformer<TPixel>(
@@ -1024,7 +1024,7 @@ internal static partial class BitmapSourceExtensions
         where TPixel : unmanaged, INaturalPixelInfo
     {
         using var imagingFactory = ImagingFactory.CreateRef();
-        return imagingFactory.Value.CreateColorTransformedBitmap<TPixel>(source, sourceCicpColorSpace, dstColorProfile);
+        return imagingFactory.CreateColorTransformedBitmap<TPixel>(source, sourceCicpColorSpace, dstColorProfile);
     }
 
     internal static bool TryCreateColorTransformer(

@@ -8,7 +8,7 @@ internal static partial class CicpHelpers
     /// of their primaries (see TryCreateCicpDecodeKernel); any other CICP colour space is
     /// described by the ICC profile made from it. The caller owns the result.
     /// </summary>
-    private static IIccBitmapSource CreateColorTransformableBitmap(
+    internal static IIccBitmapSource CreateColorTransformableBitmap(
         IImagingFactory factory,
         IBitmapSource source,
         CicpColorSpace sourceCicpColorSpace)

@@ -9,7 +9,7 @@ namespace PaintDotNet.Imaging;
 /// Typed bitmap wrapper with a color profile that also exposes the pixel buffer through a held
 /// bitmap lock, so it can be used as a locked bitmap directly.
 /// </summary>
-internal sealed class IccBitmap<TPixel>
+internal sealed partial class IccBitmap<TPixel>
     : RefTrackedObject
     , IIccBitmap<TPixel>
     , IBitmapLock<TPixel>, IBitmapCreateWindow<TPixel>

@@ -1,5 +1,8 @@
 using System.Collections.Immutable;
 using System.Runtime.Intrinsics;
+using System.Threading;
+using PaintDotNet.Rendering;
+using PaintDotNet.Threading;
 
 namespace PaintDotNet.Imaging;
 
@@ -163,7 +166,7 @@ internal sealed class ImageColorsAnalysis
     /// Counts distinct colours, which are kept only while every pixel has alpha 0 or 255, and
     /// classifies the alpha mix of the whole image.
     /// </summary>
-    public static ImageColorsAnalysis Create(IBitmapSource<ColorBgra32> source, ICancellationToken? cancelToken = null)
+    public static unsafe ImageColorsAnalysis Create(IBitmapSource<ColorBgra32> source, ICancellationToken? cancelToken = null)
     {
         using var ps = Systrace.BeginEvent($"{nameof(ImageColorsAnalysis)}::{nameof(Create)}");
 
@@ -174,7 +177,7 @@ internal sealed class ImageColorsAnalysis
         if (source.IsSolidColorBitmapSource(out var scColor) &&
             (sourceSize.Width > 1 || sourceSize.Height > 1))
         {
-            using var smallSource = source.CreateClipper(new(0, 0, 1, 1));
+            using var smallSource = source.CreateClipper(new RectInt32(0, 0, 1, 1));
             return Create(smallSource, cancelToken);
         }
 

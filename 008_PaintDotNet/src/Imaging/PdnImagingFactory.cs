@@ -1,3 +1,4 @@
+using CommunityToolkit.HighPerformance;
 using PaintDotNet.ApplicationModel;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Drawing;

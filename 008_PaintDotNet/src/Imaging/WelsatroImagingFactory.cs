@@ -438,7 +438,7 @@ namespace PaintDotNet.Imaging
             // BitmapUtil. Anything shorter is refused before any read.
             if (bufferSize < bufferSizeExpected)
             {
-                throw new Interop.InsufficientBufferException();
+                throw new PaintDotNet.Interop.InsufficientBufferException();
             }
 
             var bytesPerPixel = bitsPerPixel / 8;

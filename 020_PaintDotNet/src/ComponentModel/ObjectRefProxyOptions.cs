@@ -27,6 +27,11 @@ namespace PaintDotNet.ComponentModel
         // reference of its own and leaves the one handed in to the caller (the default), and
         // (a flag of its own) marks a proxy whose refs stand for the inner object.
         DoNotTakeOwnership = Default,
-        TransformRef = 0x00000010
+        TransformRef = 0x00000010,
+        // The names part 008's PixelFormatInfo cache uses: its shared proxies may not be disposed by
+        // the callers they are handed to (the same as ProhibitDispose), and (a flag of its own) the
+        // inner object may be called from any thread without the proxy serializing the calls.
+        LockDispose = ProhibitDispose,
+        AssumeThreadSafe = 0x00000020
     }
 }
