@@ -12,5 +12,8 @@ public enum DeviceColorContextType
     Simple = 1,
 
     /// <summary>A DXGI color space.</summary>
-    Dxgi = 2
+    Dxgi = 2,
+
+    // The longer name part 008's imaging factory extensions use for Simple.
+    SimpleColorProfile = Simple
 }

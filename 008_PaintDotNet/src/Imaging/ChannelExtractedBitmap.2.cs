@@ -2,7 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Runtime.Intrinsics;
 using PaintDotNet.Numerics;
-using PaintDotNet.Numerics.Operators;
+using static PaintDotNet.Numerics.Operators;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;

@@ -2,7 +2,7 @@ using PaintDotNet.Numerics;
 using PaintDotNet.Rendering;
 using System;
 using System.Runtime.Intrinsics;
-using PaintDotNet.Numerics.Operators;
+using static PaintDotNet.Numerics.Operators;
 
 namespace PaintDotNet.Imaging;
 

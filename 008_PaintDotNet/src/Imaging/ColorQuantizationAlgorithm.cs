@@ -15,5 +15,8 @@ namespace PaintDotNet.Imaging
         /// Octree Color Quantization
         /// </summary>
         Octree = 1,
+        // The name the imaging factory's extensions use for the same algorithm: WIC's adaptive
+        // palette, which MedianCutWicPaletteBuilder asks for.
+        WicAdaptive = MedianCut,
     }
 }

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Runtime.Intrinsics;
-using PaintDotNet.Numerics.Operators;
+using static PaintDotNet.Numerics.Operators;
 
 namespace PaintDotNet.Imaging;
 
