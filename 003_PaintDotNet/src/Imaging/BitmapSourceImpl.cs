@@ -3,7 +3,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging
 {
-    internal abstract class BitmapSourceImpl
+    internal abstract partial class BitmapSourceImpl
         : RefTrackedObject
         , IBitmapSource
     {
@@ -11,7 +11,7 @@ namespace PaintDotNet.Imaging
         /// Adapts the untyped source to IBitmapSource&lt;TPixel&gt; by forwarding every member to
         /// the inner object, so pixel data is never converted.
         /// </summary>
-        private sealed class Proxy<
+        private sealed partial class Proxy<
             TPixel
             >
             : ObjectRefProxy<

@@ -2,7 +2,7 @@
 namespace PaintDotNet.Imaging;
 
 // Members as forwarded by IBitmapSourceProxy.cs.
-public interface IBitmapSource<TPixel>
+public partial interface IBitmapSource<TPixel>
     : IBitmapSource
     where TPixel : unmanaged, INaturalPixelInfo
 {

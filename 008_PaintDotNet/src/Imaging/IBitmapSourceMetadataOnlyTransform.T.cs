@@ -8,4 +8,6 @@ internal interface IBitmapSourceMetadataOnlyTransform<TPixel>
     where TPixel : unmanaged, INaturalPixelInfo
 {
     new IBitmapSource<TPixel> Source { get; }
+
+    IBitmapSource IBitmapSourceTransform.Source => Source;
 }
