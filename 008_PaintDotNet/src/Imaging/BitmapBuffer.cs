@@ -48,7 +48,7 @@ namespace PaintDotNet.Imaging
             }
         }
 
-        public unsafe void* Ptr => (void*)this.ptr;
+        public unsafe void* Ptr => this.ptr.Get();
 
         public nuint Size => this.ptr.Size;
 
@@ -183,7 +183,7 @@ namespace PaintDotNet.Imaging
                 this,
                 ref this.cachedDeviceContext,
                 ref this.cachedDeviceContextStride,
-                (void*)this.ptr,
+                this.ptr.Get(),
                 this.Size,
                 factory,
                 in pixelFormat,
