@@ -12,7 +12,7 @@ namespace PaintDotNet.Imaging;
 /// Chooses how pixels are read for slice enumeration: from a read lock, from cached tiles, or by
 /// copying into a buffer. Dispose releases the source ref it holds.
 /// </summary>
-internal struct CopyPixelsBufferingSource<TPixelSource>
+internal partial struct CopyPixelsBufferingSource<TPixelSource>
     : IDisposable
     where TPixelSource : unmanaged, INaturalPixelInfo
 {
@@ -222,7 +222,7 @@ internal struct CopyPixelsBufferingSource<TPixelSource>
         }
     }
 
-    public ref struct Enumerator<TPixelDst>
+    public ref partial struct Enumerator<TPixelDst>
         : IEnumerator<CopyPixelsBufferingSlice<TPixelSource, TPixelDst>>
         where TPixelDst : unmanaged
     {
