@@ -7,7 +7,7 @@ namespace PaintDotNet.ComponentModel;
 /// The reference operations every <see cref="IObjectRef"/> has, built on
 /// <see cref="IObjectRef.TryCreateRef(Type, out IObjectRef?)"/>.
 /// </summary>
-internal static class ObjectRefExtensions
+internal static partial class ObjectRefExtensions
 {
     /// <summary>
     /// A new reference to the object as the interface; the caller disposes it.

@@ -189,7 +189,7 @@ internal unsafe struct NativeAlloc
 /// <summary>
 /// An owned block of native memory holding elements of <typeparamref name="T"/>.
 /// </summary>
-internal unsafe struct NativeAlloc<T>
+internal unsafe partial struct NativeAlloc<T>
     : IDisposable
     where T : unmanaged
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using PaintDotNet.Rendering;
 using PhotoSauce.MagicScaler;
 
 namespace PaintDotNet.Imaging;

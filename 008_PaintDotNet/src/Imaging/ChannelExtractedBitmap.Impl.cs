@@ -8,6 +8,19 @@ internal static partial class ChannelExtractedBitmap
 {
     private abstract partial class ImplBase<TPixelSource, TPixelOutput>
     {
+        /// <summary>
+        /// The per-format forms reinterpret the pixels as vectors of fixed size: the source pixel
+        /// must be <paramref name="sourcePixelSize"/> bytes and the output pixel
+        /// <paramref name="otherPixelSize"/> bytes, or the type cannot be used.
+        /// </summary>
+        protected static unsafe void VerifyPixelSizes(int sourcePixelSize, int otherPixelSize)
+        {
+            if (sizeof(TPixelSource) != sourcePixelSize || sizeof(TPixelOutput) != otherPixelSize)
+            {
+                throw new System.InvalidOperationException($"{typeof(TPixelSource).Name} ({sizeof(TPixelSource)} bytes) and {typeof(TPixelOutput).Name} ({sizeof(TPixelOutput)} bytes) are not {sourcePixelSize} and {otherPixelSize} bytes");
+            }
+        }
+
         private CopyPixelsBufferingSource<TPixelSource> source;
         private readonly int channelIndex;
 

@@ -9,6 +9,19 @@ internal static partial class ChannelReplacedBitmap
 {
     private abstract partial class ImplBase<TPixelSource, TPixelChannel>
     {
+        /// <summary>
+        /// The per-format forms reinterpret the pixels as vectors of fixed size: the source pixel
+        /// must be <paramref name="sourcePixelSize"/> bytes and the channel pixel
+        /// <paramref name="otherPixelSize"/> bytes, or the type cannot be used.
+        /// </summary>
+        protected static unsafe void VerifyPixelSizes(int sourcePixelSize, int otherPixelSize)
+        {
+            if (sizeof(TPixelSource) != sourcePixelSize || sizeof(TPixelChannel) != otherPixelSize)
+            {
+                throw new System.InvalidOperationException($"{typeof(TPixelSource).Name} ({sizeof(TPixelSource)} bytes) and {typeof(TPixelChannel).Name} ({sizeof(TPixelChannel)} bytes) are not {sourcePixelSize} and {otherPixelSize} bytes");
+            }
+        }
+
         private IBitmapSource<TPixelSource> source;
         private readonly int channelIndex;
         private CopyPixelsBufferingSource<TPixelChannel> channelSource;

@@ -329,7 +329,7 @@ internal partial struct CopyPixelsBufferingSource<TPixelSource>
         private void InitializeForDefault(SizeInt32 dstSize)
         {
             // 16KB buffer ~= 4096*1 (RGBA, 4bpp) or 2048*2 (Rgba64, 8bpp) or 1024*4 (Rgba128Float, 16bpp)
-            int bufferingHeightLog2 = BitmapUtil.GetBufferingHeightLog2(dstSize, totalMaxBytesLog2: 14, minHeightLog2: 5);
+            int bufferingHeightLog2 = BitmapUtil.GetBufferingHeightLog2(dstSize, 14, 5);
             // The buffer is never taller than the destination. The buffered height is a power of
             // two, at least 32 rows, and keeps the buffer near 16KB.
             int bufferingHeight = Math.Min(dstSize.Height, 1 << bufferingHeightLog2);

@@ -81,6 +81,15 @@ internal partial class PdnImagingFactory
     private sealed partial class PixelFormatInfoWrapper
         : IPixelFormatInfo2
     {
+        /// <summary>
+        /// The inner info's colour context in this factory's colour-context wrapper (null when the
+        /// format has none); the inner info keeps its own.
+        /// </summary>
+        private IColorContext? CreateColorContext()
+        {
+            IColorContext? innerColorContext = InnerRef.ColorContext;
+            return innerColorContext is null ? null : ColorContextWrapper.Create(innerColorContext);
+        }
     }
 
     private sealed partial class BitmapEncoderWrapper

@@ -4,7 +4,7 @@ namespace PaintDotNet.Imaging
 {
     internal partial class SolidColorBitmapSource
     {
-        private sealed class Impl<TPixel>
+        private sealed partial class Impl<TPixel>
             : SolidColorBitmapSource<TPixel>
             where TPixel : unmanaged, INaturalPixelInfo
         {

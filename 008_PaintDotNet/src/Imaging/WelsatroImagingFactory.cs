@@ -594,7 +594,7 @@ namespace PaintDotNet.Imaging
             {
                 if (!IsComponentOverridden(innerComponentInfo.ComponentID))
                 {
-                    yield return WrapComponentInfo(RefHandle.Create(innerComponentInfo, attach: true));
+                    yield return WrapComponentInfo(RefHandle.Create(innerComponentInfo, ownsRef: true));
                 }
                 else
                 {
@@ -661,7 +661,7 @@ namespace PaintDotNet.Imaging
             }
             else
             {
-                return WrapComponentInfo(RefHandle.Create(InnerRef.CreateComponentInfo(componentID), attach: true));
+                return WrapComponentInfo(RefHandle.Create(InnerRef.CreateComponentInfo(componentID), ownsRef: true));
             }
         }
 

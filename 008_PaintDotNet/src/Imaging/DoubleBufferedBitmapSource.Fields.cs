@@ -1,0 +1,7 @@
+namespace PaintDotNet.Imaging;
+
+internal sealed partial class DoubleBufferedBitmapSource<TPixel>
+{
+    // The source read through the buffer, held by a reference of its own.
+    private IBitmapSource<TPixel> source;
+}
