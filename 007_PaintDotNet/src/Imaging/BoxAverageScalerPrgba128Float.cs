@@ -9,7 +9,7 @@ namespace PaintDotNet.Imaging;
 /// <summary>
 /// Its output is newSize; sourceSize is stored when the object is built.
 /// </summary>
-internal sealed class BoxAverageScalerPrgba128Float
+internal sealed partial class BoxAverageScalerPrgba128Float
     : BitmapSourceBase<ColorPrgba128Float>
 {
     private IBitmapSource<ColorPrgba128Float> source;

@@ -73,4 +73,59 @@ internal static partial class BitmapSourceExtensions
     {
         return ImagingFactory.Instance.CreateColorTransformedBitmap<TPixel>((IBitmapSource)source, sourceProfile, dstProfile);
     }
+
+    /// <summary>
+    /// The untyped form: whether the source is one colour (a solid-colour source, or a
+    /// metadata-only transform of one), with that colour's bytes in its own pixel format. The
+    /// caller disposes the bytes.
+    /// </summary>
+    internal static bool IsSolidColorBitmapSource(
+        this IBitmapSource source,
+        out SolidColorBytes color)
+    {
+        using var solidSource = source.TryCastOrCreateRefUnsafe<ISolidColorBitmapSource>();
+
+        if (solidSource.HasRef)
+        {
+            color = new SolidColorBytes(solidSource.Ref, source.PixelFormat);
+            return true;
+        }
+
+        using var xform = source.TryCastOrCreateRefUnsafe<IBitmapSourceMetadataOnlyTransform>();
+        if (xform.HasRef)
+        {
+            return IsSolidColorBitmapSource(xform.Ref.Source, out color);
+        }
+
+        color = default;
+        return false;
+    }
+}
+
+/// <summary>
+/// The bytes of one pixel of a solid-colour source, in a rented array that Dispose returns.
+/// </summary>
+internal struct SolidColorBytes
+    : System.IDisposable
+{
+    private byte[]? bytes;
+    private readonly int length;
+
+    public SolidColorBytes(ISolidColorBitmapSource source, in PixelFormat pixelFormat)
+    {
+        this.length = (pixelFormat.GetBitsPerPixel() + 7) / 8;
+        this.bytes = System.Buffers.ArrayPool<byte>.Shared.Rent(this.length);
+        source.GetColor(this.bytes.AsSpan(0, this.length));
+    }
+
+    public readonly System.ReadOnlySpan<byte> AsSpan() => this.bytes.AsSpan(0, this.length);
+
+    public void Dispose()
+    {
+        if (this.bytes != null)
+        {
+            System.Buffers.ArrayPool<byte>.Shared.Return(this.bytes);
+            this.bytes = null;
+        }
+    }
 }
