@@ -13,4 +13,19 @@ public readonly unsafe partial struct ExtentPtr<T>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get => (nint)this.length * sizeof(T);
     }
+
+    /// <summary>The element at <paramref name="index"/> (a native-sized index), checked against the length.</summary>
+    public ref T this[nint index]
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            if (unchecked((nuint)index >= (nuint)this.length))
+            {
+                throw new System.IndexOutOfRangeException();
+            }
+
+            return ref this.ptr[index];
+        }
+    }
 }

@@ -18,7 +18,7 @@ namespace PaintDotNet.Rendering;
 [TypeConverter(typeof(ParsableTypeConverter<SizeInt32>))]
 [ValueSerializer(typeof(ParsableValueSerializer<SizeInt32>))]
 [DebuggerDisplay("{width},{height}")]
-public struct SizeInt32
+public partial struct SizeInt32
     : IEquatable<SizeInt32>,
       IFormattable,
       IParsable<SizeInt32>,
