@@ -269,4 +269,27 @@ public static partial class ImagingFactoryExtensions
     {
         return ToTypedSource<TPixelOutput>(factory.CreateChannelExtractedBitmap(source, channelIndex, default(TPixelOutput).PixelFormat));
     }
+
+    /// <summary>
+    /// The ICC source transformed to the destination context in the pixel type
+    /// <typeparamref name="TPixel"/>, as a typed ICC source.
+    /// </summary>
+    internal static IIccBitmapSource<TPixel> CreateColorTransformedBitmap<TPixel>(
+        this IImagingFactory factory,
+        IIccBitmapSource source,
+        IColorContext dstContext)
+        where TPixel : unmanaged, INaturalPixelInfo
+    {
+        return factory.CreateColorTransformedBitmap(source, dstContext, default(TPixel).PixelFormat)
+            .CastOrTransferRef<IIccBitmapSource<TPixel>>();
+    }
+
+    internal static IIccBitmapSource<TPixel> CreateColorTransformedBitmap<TPixel>(
+        this IImagingFactory factory,
+        IIccBitmapSource source,
+        IColorProfile dstProfile)
+        where TPixel : unmanaged, INaturalPixelInfo
+    {
+        return factory.CreateColorTransformedBitmap<TPixel>(source, dstProfile.GetColorContextNoAddRef());
+    }
 }

@@ -19,6 +19,14 @@ internal static partial class PixelFormatExtensions
         return false;
     }
 
+    /// <summary>
+    /// Whether the format has a pixel type of its own (one the typed code paths can dispatch to).
+    /// </summary>
+    internal static bool IsSupported(this in PixelFormat format)
+    {
+        return PixelFormats.TryInvoke(GetRgbaFormatFunc.Instance, in format, default(object?), out RgbaFormat? _);
+    }
+
     private sealed class GetRgbaFormatFunc
         : IPixelFormatFunc<object?, RgbaFormat?>
     {
