@@ -438,7 +438,7 @@ namespace PaintDotNet.Imaging
             // BitmapUtil. Anything shorter is refused before any read.
             if (bufferSize < bufferSizeExpected)
             {
-                throw new Interop.InsufficientBufferException();
+                throw new PaintDotNet.Interop.InsufficientBufferException();
             }
 
             var bytesPerPixel = bitsPerPixel / 8;
@@ -594,7 +594,7 @@ namespace PaintDotNet.Imaging
             {
                 if (!IsComponentOverridden(innerComponentInfo.ComponentID))
                 {
-                    yield return WrapComponentInfo(RefHandle.Create(innerComponentInfo, attach: true));
+                    yield return WrapComponentInfo(RefHandle.Create(innerComponentInfo, ownsRef: true));
                 }
                 else
                 {
@@ -661,7 +661,7 @@ namespace PaintDotNet.Imaging
             }
             else
             {
-                return WrapComponentInfo(RefHandle.Create(InnerRef.CreateComponentInfo(componentID), attach: true));
+                return WrapComponentInfo(RefHandle.Create(InnerRef.CreateComponentInfo(componentID), ownsRef: true));
             }
         }
 

@@ -42,6 +42,11 @@ namespace PaintDotNet.ComponentModel
         /// Asks that calls through the proxy be serialized with a lock (a new flag: no other member
         /// means it). The generated proxies forward their calls without one.
         /// </summary>
-        EnableLocking = 0x00000020
+        EnableLocking = 0x00000020,
+        // The names part 008's PixelFormatInfo cache uses: its shared proxies may not be disposed by
+        // the callers they are handed to (the same as ProhibitDispose), and (a flag of its own) the
+        // inner object may be called from any thread without the proxy serializing the calls.
+        LockDispose = ProhibitDispose,
+        AssumeThreadSafe = 0x00000040
     }
 }
