@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Threading;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Runtime;
+using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1
 {

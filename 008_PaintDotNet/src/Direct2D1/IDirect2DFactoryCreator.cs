@@ -1,3 +1,5 @@
+using PaintDotNet.Direct2D;
+
 namespace PaintDotNet.Direct2D1
 {
     internal interface IDirect2DFactoryCreator

@@ -18,6 +18,7 @@ namespace PaintDotNet.Direct2D1
     {
         SingleThreaded = 0,
         MultiThreaded = 1,
+        Multithreaded = MultiThreaded,
     }
 
     public enum FeatureLevel
