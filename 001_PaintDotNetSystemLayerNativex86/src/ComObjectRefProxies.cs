@@ -14,7 +14,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// stands for. The reference goes to ComObjectRefProxyHelper at most once, on the first
         /// Dispose that still finds it set. After that, InnerRef reads null.
         /// </summary>
-        internal sealed partial class TessellationSinkRefProxy : D2DTessellationSink, IObjectRefProxy
+        internal sealed class TessellationSinkRefProxy : D2DTessellationSink, IObjectRefProxy
         {
             /// <summary>
             /// Set while the proxy is live. Null means the reference has already gone to the helper
@@ -96,7 +96,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a D2DTransform. It hands its inner reference to the helper once, then lets the
         /// base clean up, as TessellationSinkRefProxy does.
         /// </summary>
-        internal sealed partial class TransformRefProxy : D2DTransform, IObjectRefProxy
+        internal sealed class TransformRefProxy : D2DTransform, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -145,7 +145,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a D2DTransformedGeometry. It releases in the same order: inner reference to
         /// the helper first, base cleanup after, with the base step in finally.
         /// </summary>
-        internal sealed partial class TransformedGeometryRefProxy : D2DTransformedGeometry, IObjectRefProxy
+        internal sealed class TransformedGeometryRefProxy : D2DTransformedGeometry, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -194,7 +194,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a D2DTransformedImageSource. Its inner reference is handed over at most once,
         /// and InnerRef reads null afterwards.
         /// </summary>
-        internal sealed partial class TransformedImageSourceRefProxy : D2DTransformedImageSource, IObjectRefProxy
+        internal sealed class TransformedImageSourceRefProxy : D2DTransformedImageSource, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -242,7 +242,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a D2DTransformGraph. Both dispose paths release the inner reference before the
         /// base cleanup, and the base step runs even on failure.
         /// </summary>
-        internal sealed partial class TransformGraphRefProxy : D2DTransformGraph, IObjectRefProxy
+        internal sealed class TransformGraphRefProxy : D2DTransformGraph, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -290,7 +290,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a D2DTransformNode. It uses the same single hand-over guarded by the null
         /// check on m_innerRef.
         /// </summary>
-        internal sealed partial class TransformNodeRefProxy : D2DTransformNode, IObjectRefProxy
+        internal sealed class TransformNodeRefProxy : D2DTransformNode, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -338,7 +338,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a D3D11Device. It gives its inner reference to the helper once, and the base
         /// Dispose runs in finally.
         /// </summary>
-        internal sealed partial class D3D11DeviceRefProxy : D3D11Device, IObjectRefProxy
+        internal sealed class D3D11DeviceRefProxy : D3D11Device, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -388,7 +388,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a D3D11DeviceChild. It follows the same order: helper first, then base
         /// cleanup, on both paths.
         /// </summary>
-        internal sealed partial class D3D11DeviceChildRefProxy : D3D11DeviceChild, IObjectRefProxy
+        internal sealed class D3D11DeviceChildRefProxy : D3D11DeviceChild, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -436,7 +436,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a D3D11DeviceContext. Repeated Dispose calls reach the helper only while
         /// m_innerRef is still set.
         /// </summary>
-        internal sealed partial class D3D11DeviceContextRefProxy : D3D11DeviceContext, IObjectRefProxy
+        internal sealed class D3D11DeviceContextRefProxy : D3D11DeviceContext, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -484,7 +484,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWFactory. It releases its inner reference once, and the base Dispose always
         /// follows, even when the helper throws.
         /// </summary>
-        internal sealed partial class DWriteFactoryRefProxy : DWFactory, IObjectRefProxy
+        internal sealed class DWriteFactoryRefProxy : DWFactory, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -532,7 +532,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWFont. It uses the same release sequence, and InnerRef is null once the
         /// reference has been handed over.
         /// </summary>
-        internal sealed partial class DWriteFontRefProxy : DWFont, IObjectRefProxy
+        internal sealed class DWriteFontRefProxy : DWFont, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -580,7 +580,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWFontCollection. The inner reference is released before the base class
         /// finishes, and the base step is protected by finally.
         /// </summary>
-        internal sealed partial class DWriteFontCollectionRefProxy : DWFontCollection, IObjectRefProxy
+        internal sealed class DWriteFontCollectionRefProxy : DWFontCollection, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -628,7 +628,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWFontFamily. It hands over at most once per successful release, guarded by
         /// the null check.
         /// </summary>
-        internal sealed partial class DWriteFontFamilyRefProxy : DWFontFamily, IObjectRefProxy
+        internal sealed class DWriteFontFamilyRefProxy : DWFontFamily, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -676,7 +676,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWFontList. Both disposing values lead to the same hand-over followed by
         /// base cleanup.
         /// </summary>
-        internal sealed partial class DWriteFontListRefProxy : DWFontList, IObjectRefProxy
+        internal sealed class DWriteFontListRefProxy : DWFontList, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -724,7 +724,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWGdiInterop. It releases its inner reference through the helper, then runs
         /// the base Dispose in finally.
         /// </summary>
-        internal sealed partial class DWriteGdiInteropRefProxy : DWGdiInterop, IObjectRefProxy
+        internal sealed class DWriteGdiInteropRefProxy : DWGdiInterop, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -772,7 +772,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWInlineObject. It uses the same single hand-over, and InnerRef reads null
         /// afterwards.
         /// </summary>
-        internal sealed partial class DWriteInlineObjectRefProxy : DWInlineObject, IObjectRefProxy
+        internal sealed class DWriteInlineObjectRefProxy : DWInlineObject, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -820,7 +820,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWLocalizedStrings. The helper is called only while m_innerRef is non-null,
         /// and the base cleanup always runs after it.
         /// </summary>
-        internal sealed partial class DWriteLocalizedStringsRefProxy : DWLocalizedStrings, IObjectRefProxy
+        internal sealed class DWriteLocalizedStringsRefProxy : DWLocalizedStrings, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -868,7 +868,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWTextFormat. It releases in the same order as the other proxies: inner
         /// reference first, base class last.
         /// </summary>
-        internal sealed partial class DWriteTextFormatRefProxy : DWTextFormat, IObjectRefProxy
+        internal sealed class DWriteTextFormatRefProxy : DWTextFormat, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -916,7 +916,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWTextLayout. A second Dispose skips the helper, because the field was
         /// cleared after the first successful hand-over.
         /// </summary>
-        internal sealed partial class DWriteTextLayoutRefProxy : DWTextLayout, IObjectRefProxy
+        internal sealed class DWriteTextLayoutRefProxy : DWTextLayout, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -964,7 +964,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWTextRenderingParams. It hands over once and runs the base cleanup in
         /// finally on both paths.
         /// </summary>
-        internal sealed partial class DWriteTextRenderingParamsRefProxy : DWTextRenderingParams, IObjectRefProxy
+        internal sealed class DWriteTextRenderingParamsRefProxy : DWTextRenderingParams, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -1012,7 +1012,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DWTypography. It uses the same release sequence guarded by the null check on
         /// m_innerRef.
         /// </summary>
-        internal sealed partial class DWriteTypographyRefProxy : DWTypography, IObjectRefProxy
+        internal sealed class DWriteTypographyRefProxy : DWTypography, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -1060,7 +1060,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DxgiAdapter. Its inner reference goes to the helper once, before the base
         /// Dispose.
         /// </summary>
-        internal sealed partial class DxgiAdapterRefProxy : DxgiAdapter, IObjectRefProxy
+        internal sealed class DxgiAdapterRefProxy : DxgiAdapter, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;
@@ -1108,7 +1108,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         /// Proxy for a DxgiAdapter1. It is separate from DxgiAdapterRefProxy because each proxy
         /// derives from the type it stands in for. The release steps are identical.
         /// </summary>
-        internal sealed partial class DxgiAdapter1RefProxy : DxgiAdapter1, IObjectRefProxy
+        internal sealed class DxgiAdapter1RefProxy : DxgiAdapter1, IObjectRefProxy
         {
             private IObjectRef? m_innerRef;
             private ObjectRefProxyOptions m_proxyOptions;

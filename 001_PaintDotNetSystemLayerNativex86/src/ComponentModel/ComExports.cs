@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Proxy over a DxgiAdapter2 that can hold an inner object reference. Either Dispose path hands
     /// that reference to ComObjectRefProxyHelper once, and base disposal always runs afterwards.
     /// </summary>
-    internal sealed partial class DxgiAdapter2Proxy
+    internal sealed class DxgiAdapter2Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiAdapter2
         , IObjectRefProxy
     {
@@ -87,7 +87,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern as DxgiAdapter2Proxy, over DxgiAdapter3: the inner reference goes to the helper
     /// once, and base disposal runs even if the helper throws.
     /// </summary>
-    internal sealed partial class DxgiAdapter3Proxy
+    internal sealed class DxgiAdapter3Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiAdapter3
         , IObjectRefProxy
     {
@@ -146,7 +146,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiAdapter4: the reference is released once, then base.Dispose runs in
     /// the finally block.
     /// </summary>
-    internal sealed partial class DxgiAdapter4Proxy
+    internal sealed class DxgiAdapter4Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiAdapter4
         , IObjectRefProxy
     {
@@ -205,7 +205,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiDevice: the helper gets the inner reference once, before base
     /// disposal.
     /// </summary>
-    internal sealed partial class DxgiDeviceProxy
+    internal sealed class DxgiDeviceProxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiDevice
         , IObjectRefProxy
     {
@@ -264,7 +264,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiDevice1: the inner reference is released once, and base disposal
     /// follows even on failure.
     /// </summary>
-    internal sealed partial class DxgiDevice1Proxy
+    internal sealed class DxgiDevice1Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiDevice1
         , IObjectRefProxy
     {
@@ -322,7 +322,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same pattern over DxgiDeviceSubObject: one release through the helper, then base.Dispose.
     /// </summary>
-    internal sealed partial class DxgiDeviceSubObjectProxy
+    internal sealed class DxgiDeviceSubObjectProxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiDeviceSubObject
         , IObjectRefProxy
     {
@@ -381,7 +381,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiFactory: the inner reference is released once, then base disposal runs
     /// in finally.
     /// </summary>
-    internal sealed partial class DxgiFactoryProxy
+    internal sealed class DxgiFactoryProxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiFactory
         , IObjectRefProxy
     {
@@ -439,7 +439,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same pattern over DxgiFactory1: one helper call per reference, then base.Dispose.
     /// </summary>
-    internal sealed partial class DxgiFactory1Proxy
+    internal sealed class DxgiFactory1Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiFactory1
         , IObjectRefProxy
     {
@@ -498,7 +498,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiFactory2: the helper releases the inner reference once, and the base
     /// class tears down last.
     /// </summary>
-    internal sealed partial class DxgiFactory2Proxy
+    internal sealed class DxgiFactory2Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiFactory2
         , IObjectRefProxy
     {
@@ -556,7 +556,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same pattern over DxgiFactory3: one release, then base disposal even if the helper throws.
     /// </summary>
-    internal sealed partial class DxgiFactory3Proxy
+    internal sealed class DxgiFactory3Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiFactory3
         , IObjectRefProxy
     {
@@ -615,7 +615,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiFactory4: the inner reference goes to the helper once, before
     /// base.Dispose.
     /// </summary>
-    internal sealed partial class DxgiFactory4Proxy
+    internal sealed class DxgiFactory4Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiFactory4
         , IObjectRefProxy
     {
@@ -674,7 +674,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiKeyedMutex: one release through the helper, then base disposal in
     /// finally.
     /// </summary>
-    internal sealed partial class DxgiKeyedMutexProxy
+    internal sealed class DxgiKeyedMutexProxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiKeyedMutex
         , IObjectRefProxy
     {
@@ -733,7 +733,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiObject: the inner reference is released once, and the base class tears
     /// down last.
     /// </summary>
-    internal sealed partial class DxgiObjectProxy
+    internal sealed class DxgiObjectProxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiObject
         , IObjectRefProxy
     {
@@ -791,7 +791,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same pattern over DxgiOutput: one helper call, then base.Dispose even on failure.
     /// </summary>
-    internal sealed partial class DxgiOutputProxy
+    internal sealed class DxgiOutputProxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiOutput
         , IObjectRefProxy
     {
@@ -850,7 +850,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiSurface: the inner reference goes to the helper once, before base
     /// disposal.
     /// </summary>
-    internal sealed partial class DxgiSurfaceProxy
+    internal sealed class DxgiSurfaceProxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiSurface
         , IObjectRefProxy
     {
@@ -908,7 +908,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same pattern over DxgiSwapChain: one release, then base.Dispose in finally.
     /// </summary>
-    internal sealed partial class DxgiSwapChainProxy
+    internal sealed class DxgiSwapChainProxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiSwapChain
         , IObjectRefProxy
     {
@@ -967,7 +967,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over DxgiSwapChain1: one release through the helper, and the base class tears
     /// down last.
     /// </summary>
-    internal sealed partial class DxgiSwapChain1Proxy
+    internal sealed class DxgiSwapChain1Proxy
         : PaintDotNet.SystemLayer.Native.x86.Dxgi.DxgiSwapChain1
         , IObjectRefProxy
     {
@@ -1026,7 +1026,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over WICBitmap: the inner reference is released once, then base disposal runs
     /// even if the helper throws.
     /// </summary>
-    internal sealed partial class WicBitmapProxy
+    internal sealed class WicBitmapProxy
         : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmap
         , IObjectRefProxy
     {
@@ -1084,7 +1084,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same pattern over WICBitmapCodecInfo: one helper call, then base.Dispose.
     /// </summary>
-    internal sealed partial class WicBitmapCodecInfoProxy
+    internal sealed class WicBitmapCodecInfoProxy
         : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapCodecInfo
         , IObjectRefProxy
     {
@@ -1143,7 +1143,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over WICBitmapDecoder: the inner reference goes to the helper once, before base
     /// disposal.
     /// </summary>
-    internal sealed partial class WicBitmapDecoderProxy
+    internal sealed class WicBitmapDecoderProxy
         : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapDecoder
         , IObjectRefProxy
     {
@@ -1201,7 +1201,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same pattern over WICBitmapDecoderInfo: one release, then base.Dispose in finally.
     /// </summary>
-    internal sealed partial class WicBitmapDecoderInfoProxy
+    internal sealed class WicBitmapDecoderInfoProxy
         : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapDecoderInfo
         , IObjectRefProxy
     {
@@ -1260,7 +1260,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over WICBitmapEncoder: one release through the helper, and the base class tears
     /// down last.
     /// </summary>
-    internal sealed partial class WicBitmapEncoderProxy
+    internal sealed class WicBitmapEncoderProxy
         : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapEncoder
         , IObjectRefProxy
     {
@@ -1319,7 +1319,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern over WICBitmapEncoderInfo: the inner reference is released once, then base
     /// disposal runs even on failure.
     /// </summary>
-    internal sealed partial class WicBitmapEncoderInfoProxy
+    internal sealed class WicBitmapEncoderInfoProxy
         : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapEncoderInfo
         , IObjectRefProxy
     {

@@ -8,7 +8,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// then drops the reference so later calls do nothing. Every proxy below follows these same
     /// steps.
     /// </summary>
-    internal sealed partial class ImageBrushProxy : Direct2D1.D2DImageBrush, IObjectRefProxy {
+    internal sealed class ImageBrushProxy : Direct2D1.D2DImageBrush, IObjectRefProxy {
         private IObjectRef m_innerRef;
         /// <summary>
         /// Passed to the helper unchanged on both the dispose path and the finalize path.
@@ -60,7 +60,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DImageSource, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class ImageSourceProxy : Direct2D1.D2DImageSource, IObjectRefProxy {
+    internal sealed class ImageSourceProxy : Direct2D1.D2DImageSource, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -83,7 +83,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// Proxy over D2DImageSourceFromBitmapSource, with disposal handled the same way as
     /// ImageBrushProxy.
     /// </summary>
-    internal sealed partial class ImageSourceFromBitmapSourceProxy : Direct2D1.D2DImageSourceFromBitmapSource, IObjectRefProxy {
+    internal sealed class ImageSourceFromBitmapSourceProxy : Direct2D1.D2DImageSourceFromBitmapSource, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -105,7 +105,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DLayer, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class LayerProxy : Direct2D1.D2DLayer, IObjectRefProxy {
+    internal sealed class LayerProxy : Direct2D1.D2DLayer, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -127,7 +127,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DLinearGradientBrush, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class LinearGradientBrushProxy : Direct2D1.D2DLinearGradientBrush, IObjectRefProxy {
+    internal sealed class LinearGradientBrushProxy : Direct2D1.D2DLinearGradientBrush, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -149,7 +149,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DMesh, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class MeshProxy : Direct2D1.D2DMesh, IObjectRefProxy {
+    internal sealed class MeshProxy : Direct2D1.D2DMesh, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -171,7 +171,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DMultithread, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class MultithreadProxy : Direct2D1.D2DMultithread, IObjectRefProxy {
+    internal sealed class MultithreadProxy : Direct2D1.D2DMultithread, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -193,7 +193,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DOffsetTransform, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class OffsetTransformProxy : Direct2D1.D2DOffsetTransform, IObjectRefProxy {
+    internal sealed class OffsetTransformProxy : Direct2D1.D2DOffsetTransform, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -215,7 +215,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DPathGeometry, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class PathGeometryProxy : Direct2D1.D2DPathGeometry, IObjectRefProxy {
+    internal sealed class PathGeometryProxy : Direct2D1.D2DPathGeometry, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -238,7 +238,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// Proxy over D2DPathGeometry1, kept as a separate type from PathGeometryProxy because it
     /// derives from a different base class.
     /// </summary>
-    internal sealed partial class PathGeometry1Proxy : Direct2D1.D2DPathGeometry1, IObjectRefProxy {
+    internal sealed class PathGeometry1Proxy : Direct2D1.D2DPathGeometry1, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -260,7 +260,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DProperties, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class PropertiesProxy : Direct2D1.D2DProperties, IObjectRefProxy {
+    internal sealed class PropertiesProxy : Direct2D1.D2DProperties, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -282,7 +282,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DRadialGradientBrush, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class RadialGradientBrushProxy : Direct2D1.D2DRadialGradientBrush, IObjectRefProxy {
+    internal sealed class RadialGradientBrushProxy : Direct2D1.D2DRadialGradientBrush, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -304,7 +304,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DRectangleGeometry, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class RectangleGeometryProxy : Direct2D1.D2DRectangleGeometry, IObjectRefProxy {
+    internal sealed class RectangleGeometryProxy : Direct2D1.D2DRectangleGeometry, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -326,7 +326,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DRenderInfo, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class RenderInfoProxy : Direct2D1.D2DRenderInfo, IObjectRefProxy {
+    internal sealed class RenderInfoProxy : Direct2D1.D2DRenderInfo, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -348,7 +348,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DRenderTarget, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class RenderTargetProxy : Direct2D1.D2DRenderTarget, IObjectRefProxy {
+    internal sealed class RenderTargetProxy : Direct2D1.D2DRenderTarget, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -370,7 +370,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DResource, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class ResourceProxy : Direct2D1.D2DResource, IObjectRefProxy {
+    internal sealed class ResourceProxy : Direct2D1.D2DResource, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -393,7 +393,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// Proxy over D2DRoundedRectangleGeometry, with disposal handled the same way as
     /// ImageBrushProxy.
     /// </summary>
-    internal sealed partial class RoundedRectangleGeometryProxy : Direct2D1.D2DRoundedRectangleGeometry, IObjectRefProxy {
+    internal sealed class RoundedRectangleGeometryProxy : Direct2D1.D2DRoundedRectangleGeometry, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -415,7 +415,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DSimplifiedGeometrySink, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class SimplifiedGeometrySinkProxy : Direct2D1.D2DSimplifiedGeometrySink, IObjectRefProxy {
+    internal sealed class SimplifiedGeometrySinkProxy : Direct2D1.D2DSimplifiedGeometrySink, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -437,7 +437,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DSolidColorBrush, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class SolidColorBrushProxy : Direct2D1.D2DSolidColorBrush, IObjectRefProxy {
+    internal sealed class SolidColorBrushProxy : Direct2D1.D2DSolidColorBrush, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -459,7 +459,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DStrokeStyle, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class StrokeStyleProxy : Direct2D1.D2DStrokeStyle, IObjectRefProxy {
+    internal sealed class StrokeStyleProxy : Direct2D1.D2DStrokeStyle, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -482,7 +482,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// Proxy over D2DStrokeStyle1, kept as a separate type from StrokeStyleProxy because it derives
     /// from a different base class.
     /// </summary>
-    internal sealed partial class StrokeStyle1Proxy : Direct2D1.D2DStrokeStyle1, IObjectRefProxy {
+    internal sealed class StrokeStyle1Proxy : Direct2D1.D2DStrokeStyle1, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -504,7 +504,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DSvgDocument, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class SvgDocumentProxy : Direct2D1.D2DSvgDocument, IObjectRefProxy {
+    internal sealed class SvgDocumentProxy : Direct2D1.D2DSvgDocument, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }
@@ -526,7 +526,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel {
     /// <summary>
     /// Proxy over D2DSvgElement, with disposal handled the same way as ImageBrushProxy.
     /// </summary>
-    internal sealed partial class SvgElementProxy : Direct2D1.D2DSvgElement, IObjectRefProxy {
+    internal sealed class SvgElementProxy : Direct2D1.D2DSvgElement, IObjectRefProxy {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
         private void OnDestroy() { OnDispose(true); }

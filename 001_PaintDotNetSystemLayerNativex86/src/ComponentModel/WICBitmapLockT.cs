@@ -8,7 +8,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Proxy over a WIC bitmap lock of ColorAlpha8 pixels. It may hold an inner reference, which is
     /// released on disposal before the base class releases the native lock.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockAlpha8Proxy
                :
                WICBitmapLockT<ColorAlpha8>,
@@ -60,7 +60,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Lock proxy for ColorIndexed8 pixels. Disposal releases the inner reference, then the native
     /// lock, as in the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockIndexed8Proxy
                :
                WICBitmapLockT<ColorIndexed8>,
@@ -102,7 +102,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorBgr24 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockBgr24Proxy
                :
                WICBitmapLockT<ColorBgr24>,
@@ -144,7 +144,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorBgr32 pixels. The inner reference is released before the native lock.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockBgr32Proxy
                :
                WICBitmapLockT<ColorBgr32>,
@@ -186,7 +186,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorBgr48 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockBgr48Proxy
                :
                WICBitmapLockT<ColorBgr48>,
@@ -226,7 +226,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorBgra32 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockBgra32Proxy
                :
                WICBitmapLockT<ColorBgra32>,
@@ -266,7 +266,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorBgra64 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockBgra64Proxy
                :
                WICBitmapLockT<ColorBgra64>,
@@ -306,7 +306,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorPbgra32 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockPbgra32Proxy
                :
                WICBitmapLockT<ColorPbgra32>,
@@ -346,7 +346,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorPbgra64 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockPbgra64Proxy
                :
                WICBitmapLockT<ColorPbgra64>,
@@ -386,7 +386,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorPrgba32 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockPrgba32Proxy
                :
                WICBitmapLockT<ColorPrgba32>,
@@ -426,7 +426,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorPrgba64 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockPrgba64Proxy
                :
                WICBitmapLockT<ColorPrgba64>,
@@ -467,7 +467,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Lock proxy for ColorPrgba128Float pixels, with the same release order as the Alpha8 lock
     /// proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockPrgba128FloatProxy
                :
                WICBitmapLockT<ColorPrgba128Float>,
@@ -507,7 +507,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorRgba32 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockRgba32Proxy
                :
                WICBitmapLockT<ColorRgba32>,
@@ -547,7 +547,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Lock proxy for ColorRgba64 pixels, with the same release order as the Alpha8 lock proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockRgba64Proxy
                :
                WICBitmapLockT<ColorRgba64>,
@@ -588,7 +588,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Lock proxy for ColorRgba128Float pixels, with the same release order as the Alpha8 lock
     /// proxy.
     /// </summary>
-    internal sealed partial class 
+    internal sealed class 
         WicBitmapLockRgba128FloatProxy
                :
                WICBitmapLockT<ColorRgba128Float>,

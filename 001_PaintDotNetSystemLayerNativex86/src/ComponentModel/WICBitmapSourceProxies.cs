@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Wraps a WIC bitmap source of ColorBgr48 pixels and owns a reference to an inner object,
     /// which it hands back through ComObjectRefProxyHelper when disposed.
     /// </summary>
-    internal sealed partial class ColorBgr48BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorBgr48>, IObjectRefProxy
+    internal sealed class ColorBgr48BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorBgr48>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -72,7 +72,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same pattern as ColorBgr48BitmapSourceProxy, for ColorBgra32 pixels; keep the two in step
     /// when changing disposal order.
     /// </summary>
-    internal sealed partial class ColorBgra32BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorBgra32>, IObjectRefProxy
+    internal sealed class ColorBgra32BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorBgra32>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -125,7 +125,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorBgra64 pixels.
     /// </summary>
-    internal sealed partial class ColorBgra64BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorBgra64>, IObjectRefProxy
+    internal sealed class ColorBgra64BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorBgra64>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -178,7 +178,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorPbgra32 pixels.
     /// </summary>
-    internal sealed partial class ColorPbgra32BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPbgra32>, IObjectRefProxy
+    internal sealed class ColorPbgra32BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPbgra32>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -231,7 +231,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorPbgra64 pixels.
     /// </summary>
-    internal sealed partial class ColorPbgra64BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPbgra64>, IObjectRefProxy
+    internal sealed class ColorPbgra64BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPbgra64>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -284,7 +284,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorPrgba32 pixels.
     /// </summary>
-    internal sealed partial class ColorPrgba32BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPrgba32>, IObjectRefProxy
+    internal sealed class ColorPrgba32BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPrgba32>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -337,7 +337,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorPrgba64 pixels.
     /// </summary>
-    internal sealed partial class ColorPrgba64BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPrgba64>, IObjectRefProxy
+    internal sealed class ColorPrgba64BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPrgba64>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -390,7 +390,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorPrgba128Float pixels.
     /// </summary>
-    internal sealed partial class ColorPrgba128FloatBitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPrgba128Float>, IObjectRefProxy
+    internal sealed class ColorPrgba128FloatBitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorPrgba128Float>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -443,7 +443,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorRgba32 pixels.
     /// </summary>
-    internal sealed partial class ColorRgba32BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorRgba32>, IObjectRefProxy
+    internal sealed class ColorRgba32BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorRgba32>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -496,7 +496,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorRgba64 pixels.
     /// </summary>
-    internal sealed partial class ColorRgba64BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorRgba64>, IObjectRefProxy
+    internal sealed class ColorRgba64BitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorRgba64>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -549,7 +549,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, for ColorRgba128Float pixels.
     /// </summary>
-    internal sealed partial class ColorRgba128FloatBitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorRgba128Float>, IObjectRefProxy
+    internal sealed class ColorRgba128FloatBitmapSourceProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICBitmapSourceT<PaintDotNet.Imaging.ColorRgba128Float>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -603,7 +603,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Same disposal pattern, wrapping an EXIF color space color context rather than a bitmap
     /// source.
     /// </summary>
-    internal sealed partial class ExifColorSpaceColorContextProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICExifColorSpaceColorContext, IObjectRefProxy
+    internal sealed class ExifColorSpaceColorContextProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICExifColorSpaceColorContext, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -660,7 +660,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same disposal pattern, wrapping a profile-based color context.
     /// </summary>
-    internal sealed partial class ProfileColorContextProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICProfileColorContext, IObjectRefProxy
+    internal sealed class ProfileColorContextProxy : PaintDotNet.SystemLayer.Native.x86.Imaging.WICProfileColorContext, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;

@@ -8,7 +8,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Proxy over a WIC bitmap source of ColorAlpha8 pixels. On disposal the inner reference is
     /// released before the base class releases the native source.
     /// </summary>
-    internal sealed partial class
+    internal sealed class
         WicBitmapSourceAlpha8Proxy
                :
                WICBitmapSourceT<ColorAlpha8>,
@@ -53,7 +53,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Source proxy for ColorIndexed8 pixels, with the same release order as the Alpha8 source
     /// proxy.
     /// </summary>
-    internal sealed partial class
+    internal sealed class
         WicBitmapSourceIndexed8Proxy
                :
                WICBitmapSourceT<ColorIndexed8>,
@@ -93,7 +93,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Source proxy for ColorBgr24 pixels, with the same release order as the Alpha8 source proxy.
     /// </summary>
-    internal sealed partial class
+    internal sealed class
         WicBitmapSourceBgr24Proxy
                :
                WICBitmapSourceT<ColorBgr24>,
@@ -133,7 +133,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Source proxy for ColorBgr32 pixels, with the same release order as the Alpha8 source proxy.
     /// </summary>
-    internal sealed partial class
+    internal sealed class
         WicBitmapSourceBgr32Proxy
                :
                WICBitmapSourceT<ColorBgr32>,

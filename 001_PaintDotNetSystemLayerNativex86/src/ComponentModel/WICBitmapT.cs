@@ -8,7 +8,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// Proxy over a WIC bitmap of ColorRgba32 pixels. On disposal the inner reference is released
     /// first, then the base class releases the native bitmap.
     /// </summary>
-    internal sealed partial class
+    internal sealed class
         WicBitmapRgba32Proxy
                :
                WICBitmapT<ColorRgba32>,
@@ -54,7 +54,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same release order as the Rgba32 proxy, for ColorRgba64 pixels.
     /// </summary>
-    internal sealed partial class
+    internal sealed class
         WicBitmapRgba64Proxy
                :
                WICBitmapT<ColorRgba64>,
@@ -94,7 +94,7 @@ namespace PaintDotNet.SystemLayer.Native.x86.ComponentModel
     /// <summary>
     /// Same release order as the Rgba32 proxy, for ColorRgba128Float pixels.
     /// </summary>
-    internal sealed partial class
+    internal sealed class
         WicBitmapRgba128FloatProxy
                :
                WICBitmapT<ColorRgba128Float>,

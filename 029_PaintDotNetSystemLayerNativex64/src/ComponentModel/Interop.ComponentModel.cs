@@ -9,7 +9,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// ComObjectRefProxyHelper when disposed or finalized. Every class below follows the same
 	/// pattern and differs only in its base type.
 	/// </summary>
-	internal sealed partial class UIATransitionFactoryRefProxy
+	internal sealed class UIATransitionFactoryRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Animation.UIATransitionFactory, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		/// <summary>
@@ -117,7 +117,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a
 	/// UIATransitionLibrary base.
 	/// </summary>
-	internal sealed partial class UIATransitionLibraryRefProxy
+	internal sealed class UIATransitionLibraryRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Animation.UIATransitionLibrary, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -183,7 +183,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// <summary>
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a UIAVariable base.
 	/// </summary>
-	internal sealed partial class UIAVariableRefProxy
+	internal sealed class UIAVariableRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Animation.UIAVariable, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -250,7 +250,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a ComObjectRef base.
 	/// Here the inner reference is released before ComObjectRef's own disposal runs.
 	/// </summary>
-	internal sealed partial class ComObjectRefProxy
+	internal sealed class ComObjectRefProxy
 		: ComObjectRef, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -317,7 +317,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over an
 	/// ObjectRefEnumerable base.
 	/// </summary>
-	internal sealed partial class ObjectRefEnumerableProxy
+	internal sealed class ObjectRefEnumerableProxy
 		: ObjectRefEnumerable, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -383,7 +383,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// <summary>
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a PropertyBag2 base.
 	/// </summary>
-	internal sealed partial class PropertyBag2RefProxy
+	internal sealed class PropertyBag2RefProxy
 		: PropertyBag2, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -450,7 +450,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a StringEnumerable
 	/// base.
 	/// </summary>
-	internal sealed partial class StringEnumerableRefProxy
+	internal sealed class StringEnumerableRefProxy
 		: StringEnumerable, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -517,7 +517,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DBitmapBrush
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DBitmapBrushRefProxy
+	internal sealed class D2DBitmapBrushRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DBitmapBrush, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -584,7 +584,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DBitmapBrush1
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DBitmapBrush1RefProxy
+	internal sealed class D2DBitmapBrush1RefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DBitmapBrush1, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -651,7 +651,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a
 	/// D2DBitmapRenderTarget base.
 	/// </summary>
-	internal sealed partial class D2DBitmapRenderTargetRefProxy
+	internal sealed class D2DBitmapRenderTargetRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DBitmapRenderTarget, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -718,7 +718,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DBlendTransform
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DBlendTransformRefProxy
+	internal sealed class D2DBlendTransformRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DBlendTransform, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -785,7 +785,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DBorderTransform
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DBorderTransformRefProxy
+	internal sealed class D2DBorderTransformRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DBorderTransform, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -852,7 +852,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a
 	/// D2DBoundsAdjustmentTransform base.
 	/// </summary>
-	internal sealed partial class D2DBoundsAdjustmentTransformRefProxy
+	internal sealed class D2DBoundsAdjustmentTransformRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DBoundsAdjustmentTransform, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -918,7 +918,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// <summary>
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DBrush base.
 	/// </summary>
-	internal sealed partial class D2DBrushRefProxy
+	internal sealed class D2DBrushRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DBrush, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -985,7 +985,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DColorContext
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DColorContextRefProxy
+	internal sealed class D2DColorContextRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DColorContext, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -1052,7 +1052,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DCommandList
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DCommandListRefProxy
+	internal sealed class D2DCommandListRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DCommandList, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -1119,7 +1119,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a
 	/// D2DConcreteTransform base.
 	/// </summary>
-	internal sealed partial class D2DConcreteTransformRefProxy
+	internal sealed class D2DConcreteTransformRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DConcreteTransform, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -1186,7 +1186,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DDCRenderTarget
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DDCRenderTargetRefProxy
+	internal sealed class D2DDCRenderTargetRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DDCRenderTarget, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -1252,7 +1252,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// <summary>
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DDevice base.
 	/// </summary>
-	internal sealed partial class D2DDeviceRefProxy
+	internal sealed class D2DDeviceRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DDevice, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -1318,7 +1318,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// <summary>
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DDevice1 base.
 	/// </summary>
-	internal sealed partial class D2DDevice1RefProxy
+	internal sealed class D2DDevice1RefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DDevice1, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -1384,7 +1384,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// <summary>
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DDevice2 base.
 	/// </summary>
-	internal sealed partial class D2DDevice2RefProxy
+	internal sealed class D2DDevice2RefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DDevice2, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -1451,7 +1451,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DDeviceBitmap
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DDeviceBitmapRefProxy
+	internal sealed class D2DDeviceBitmapRefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DDeviceBitmap, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;
@@ -1518,7 +1518,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
 	/// This has the same release pattern as UIATransitionFactoryRefProxy, over a D2DDeviceBitmap1
 	/// base.
 	/// </summary>
-	internal sealed partial class D2DDeviceBitmap1RefProxy
+	internal sealed class D2DDeviceBitmap1RefProxy
 		: PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DDeviceBitmap1, PaintDotNet.ComponentModel.IObjectRefProxy
 	{
 		PaintDotNet.ComponentModel.IObjectRef m_innerRef;

@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// Exposes a wrapped object ref through the D2DImageBrush surface. ComObjectRefProxyHelper does
     /// all the release work, and this class only makes sure that hand-off happens once.
     /// </summary>
-    internal sealed partial class D2DImageBrushProxy
+    internal sealed class D2DImageBrushProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DImageBrush,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -88,7 +88,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Follows the same release-once pattern as D2DImageBrushProxy, here over D2DImageSource.
     /// </summary>
-    internal sealed partial class D2DImageSourceProxy
+    internal sealed class D2DImageSourceProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DImageSource,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -152,7 +152,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// Proxy over D2DImageSourceFromBitmapSource. It passes the held ref to the shared helper
     /// exactly once.
     /// </summary>
-    internal sealed partial class D2DImageSourceFromBitmapSourceProxy
+    internal sealed class D2DImageSourceFromBitmapSourceProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DImageSourceFromBitmapSource,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -217,7 +217,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DLayer that uses the same once-only hand-off to ComObjectRefProxyHelper.
     /// </summary>
-    internal sealed partial class D2DLayerProxy
+    internal sealed class D2DLayerProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DLayer,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -279,7 +279,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DLinearGradientBrush. Its disposal and finalization share OnDispose.
     /// </summary>
-    internal sealed partial class D2DLinearGradientBrushProxy
+    internal sealed class D2DLinearGradientBrushProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DLinearGradientBrush,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -343,7 +343,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DMesh that releases its held ref through the shared helper.
     /// </summary>
-    internal sealed partial class D2DMeshProxy
+    internal sealed class D2DMeshProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DMesh,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -405,7 +405,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DMultithread that follows the same once-only release rule.
     /// </summary>
-    internal sealed partial class D2DMultithreadProxy
+    internal sealed class D2DMultithreadProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DMultithread,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -467,7 +467,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DOffsetTransform. The wrapped ref is handed off once, then dropped.
     /// </summary>
-    internal sealed partial class D2DOffsetTransformProxy
+    internal sealed class D2DOffsetTransformProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DOffsetTransform,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -529,7 +529,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DPathGeometry that uses the shared release helper.
     /// </summary>
-    internal sealed partial class D2DPathGeometryProxy
+    internal sealed class D2DPathGeometryProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DPathGeometry,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -591,7 +591,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DPathGeometry1. The pattern matches D2DPathGeometryProxy.
     /// </summary>
-    internal sealed partial class D2DPathGeometry1Proxy
+    internal sealed class D2DPathGeometry1Proxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DPathGeometry1,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -654,7 +654,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DProperties that releases its held ref once.
     /// </summary>
-    internal sealed partial class D2DPropertiesProxy
+    internal sealed class D2DPropertiesProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DProperties,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -717,7 +717,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DRadialGradientBrush that follows the same once-only hand-off.
     /// </summary>
-    internal sealed partial class D2DRadialGradientBrushProxy
+    internal sealed class D2DRadialGradientBrushProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DRadialGradientBrush,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -780,7 +780,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DRectangleGeometry that passes its ref to ComObjectRefProxyHelper.
     /// </summary>
-    internal sealed partial class D2DRectangleGeometryProxy
+    internal sealed class D2DRectangleGeometryProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DRectangleGeometry,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -842,7 +842,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DRenderInfo that follows the release-once pattern.
     /// </summary>
-    internal sealed partial class D2DRenderInfoProxy
+    internal sealed class D2DRenderInfoProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DRenderInfo,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -904,7 +904,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DRenderTarget. The held ref goes to the shared helper before base teardown.
     /// </summary>
-    internal sealed partial class D2DRenderTargetProxy
+    internal sealed class D2DRenderTargetProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DRenderTarget,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -966,7 +966,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DResource that hands off its ref exactly once through the helper.
     /// </summary>
-    internal sealed partial class D2DResourceProxy
+    internal sealed class D2DResourceProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DResource,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -1028,7 +1028,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DRoundedRectangleGeometry that shares the same disposal rules.
     /// </summary>
-    internal sealed partial class D2DRoundedRectangleGeometryProxy
+    internal sealed class D2DRoundedRectangleGeometryProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DRoundedRectangleGeometry,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -1090,7 +1090,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DSimplifiedGeometrySink that releases its held ref through the shared helper.
     /// </summary>
-    internal sealed partial class D2DSimplifiedGeometrySinkProxy
+    internal sealed class D2DSimplifiedGeometrySinkProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DSimplifiedGeometrySink,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -1152,7 +1152,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DSolidColorBrush that follows the once-only hand-off.
     /// </summary>
-    internal sealed partial class D2DSolidColorBrushProxy
+    internal sealed class D2DSolidColorBrushProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DSolidColorBrush,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -1214,7 +1214,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DStrokeStyle that hands its ref to ComObjectRefProxyHelper on disposal.
     /// </summary>
-    internal sealed partial class D2DStrokeStyleProxy
+    internal sealed class D2DStrokeStyleProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DStrokeStyle,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -1276,7 +1276,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DStrokeStyle1. The pattern matches D2DStrokeStyleProxy.
     /// </summary>
-    internal sealed partial class D2DStrokeStyle1Proxy
+    internal sealed class D2DStrokeStyle1Proxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DStrokeStyle1,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -1338,7 +1338,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DSvgDocument that releases its held ref once through the helper.
     /// </summary>
-    internal sealed partial class D2DSvgDocumentProxy
+    internal sealed class D2DSvgDocumentProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DSvgDocument,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
@@ -1400,7 +1400,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.ComponentModel
     /// <summary>
     /// Proxy over D2DSvgElement that follows the same release-once pattern.
     /// </summary>
-    internal sealed partial class D2DSvgElementProxy
+    internal sealed class D2DSvgElementProxy
         : PaintDotNet.SystemLayer.Native.x64.Direct2D1.D2DSvgElement,
         PaintDotNet.ComponentModel.IObjectRefProxy
     {
