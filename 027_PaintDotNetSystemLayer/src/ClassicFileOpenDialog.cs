@@ -1,3 +1,4 @@
+using PaintDotNet.Shell;
 using System.Windows.Forms;
 
 namespace PaintDotNet.SystemLayer;

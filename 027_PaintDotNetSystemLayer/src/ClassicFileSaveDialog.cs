@@ -1,3 +1,4 @@
+using PaintDotNet.Shell;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 

@@ -1,5 +1,6 @@
 #nullable enable
 
+using PaintDotNet.Shell;
 
 namespace PaintDotNet.SystemLayer;
 

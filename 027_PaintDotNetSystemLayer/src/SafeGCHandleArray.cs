@@ -35,7 +35,7 @@ namespace PaintDotNet.SystemLayer
         {
             // The byte count is computed in ulong, so a large length cannot overflow int
             // arithmetic.
-            this.prgGCHandles = (GCHandle*)Memory.Allocate((ulong)Marshal.SizeOf(typeof(GCHandle)) * (ulong)length, true);
+            this.prgGCHandles = (GCHandle*)MemoryUtil.Allocate((ulong)Marshal.SizeOf(typeof(GCHandle)) * (ulong)length, true);
             this.length = length;
         }
 

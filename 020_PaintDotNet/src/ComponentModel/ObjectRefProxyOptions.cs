@@ -47,6 +47,9 @@ namespace PaintDotNet.ComponentModel
         // the callers they are handed to (the same as ProhibitDispose), and (a flag of its own) the
         // inner object may be called from any thread without the proxy serializing the calls.
         LockDispose = ProhibitDispose,
-        AssumeThreadSafe = 0x00000040
+        AssumeThreadSafe = 0x00000040,
+        // The name part 022's MemoryManager gives its singleton's proxy: the proxy takes over the
+        // reference of the object it was made for, so the object is disposed with the last proxy.
+        DisposeSelfOnFinalDispose = AssumeOwnership
     }
 }
