@@ -95,7 +95,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IDirect2DFactory1 Factory
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => InnerRef.Factory;
+            get => (IDirect2DFactory1)InnerRef.Factory;
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ public class GeometryRealizationProxy
     {
     }
 
-    public IDirect2DFactory1 Factory => InnerRef.Factory;
+    public IDirect2DFactory1 Factory => (IDirect2DFactory1)InnerRef.Factory;
 
     IDirect2DFactory IFactoryProperty.Factory => ((IFactoryProperty)InnerRef).Factory;
 }

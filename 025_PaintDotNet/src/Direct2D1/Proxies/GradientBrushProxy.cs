@@ -37,7 +37,7 @@ public class GradientBrushProxy
         set => InnerRef.Transform = value;
     }
 
-    public IDirect2DFactory1 Factory => InnerRef.Factory;
+    public IDirect2DFactory1 Factory => (IDirect2DFactory1)InnerRef.Factory;
 
     /// <summary>
     /// Explicit because the public Factory has type IDirect2DFactory1, not IDirect2DFactory.

@@ -126,7 +126,7 @@ public class ImageBrushProxy
     public IDirect2DFactory1 Factory
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => this.InnerRef.Factory;
+        get => (IDirect2DFactory1)this.InnerRef.Factory;
     }
 
     /// <inheritdoc/>

@@ -145,7 +145,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
             {
-                return this.InnerRef.Factory;
+                return (IDirect2DFactory1)this.InnerRef.Factory;
             }
         }
 
