@@ -8,7 +8,7 @@ namespace PaintDotNet.Imaging.Proxies
     /// Every member forwards to InnerRef. The proxy keeps no state of its own, so results depend
     /// entirely on the inner bitmap.
     /// </summary>
-    public class BitmapProxy
+    public partial class BitmapProxy
         : ObjectRefProxy<IBitmap>, IBitmap
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -57,7 +57,7 @@ namespace PaintDotNet.Imaging.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public IPalette CopyPalette() => InnerRef.CopyPalette();
+        public IPalette CopyPalette() => InnerRef.GetPalette();
 
         /// <summary>
         /// The pointer, stride and size are passed on unchanged. Any buffer bounds checking is up
