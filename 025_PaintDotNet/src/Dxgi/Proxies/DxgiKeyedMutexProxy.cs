@@ -8,7 +8,7 @@ namespace PaintDotNet.Dxgi.Proxies
     /// Forwarding wrapper for a keyed mutex; it adds no locking, so acquire and release pairing is
     /// left to callers.
     /// </summary>
-    public class DxgiKeyedMutexProxy
+    public partial class DxgiKeyedMutexProxy
         : ObjectRefProxy<IDxgiKeyedMutex>,
           IDxgiKeyedMutex
     {
