@@ -5,7 +5,7 @@ using System.Buffers;
 using System.Collections.Generic;
 using System.Linq;
 
-using static PaintDotNet.SystemLayer.GpcWrapper;
+using PaintDotNet.SystemLayer.GpcWrapper;
 using static PaintDotNet.SystemLayer.GpcWrapper.NativeConstants;
 
 namespace PaintDotNet.SystemLayer;
@@ -169,9 +169,9 @@ internal static class FastMath
                 gpcSubject.num_contours = subjectPolyCount;
                 // checked makes an oversized count throw instead of wrapping into a too-small
                 // allocation.
-                gpcSubject.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * (ulong)sizeof(int)), clear: true);
+                gpcSubject.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * (ulong)sizeof(int)), zeroFill: true);
                 *gpcSubject.prgIsHole = TerraFX.Interop.Windows.BOOL.TRUE;
-                gpcSubject.prgContour = (NativeStructs.gpc_vertex_list*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * (ulong)sizeof(NativeStructs.gpc_vertex_list)), clear: true);
+                gpcSubject.prgContour = (NativeStructs.gpc_vertex_list*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * (ulong)sizeof(NativeStructs.gpc_vertex_list)), zeroFill: true);
 
                 for (int i = 0, n = subject.Count; i < n; ++i)
                 {
@@ -190,9 +190,9 @@ internal static class FastMath
                 int clipPolyCounter = 0;
 
                 gpcClip.num_contours = clipPolyCount;
-                gpcClip.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * (ulong)sizeof(int)), clear: true);
+                gpcClip.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * (ulong)sizeof(int)), zeroFill: true);
                 *gpcClip.prgIsHole = TerraFX.Interop.Windows.BOOL.TRUE;
-                gpcClip.prgContour = (NativeStructs.gpc_vertex_list*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * (ulong)sizeof(NativeStructs.gpc_vertex_list)), clear: true);
+                gpcClip.prgContour = (NativeStructs.gpc_vertex_list*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * (ulong)sizeof(NativeStructs.gpc_vertex_list)), zeroFill: true);
 
                 for (int i = 0, n = clip.Count; i < n; ++i)
                 {

@@ -21,7 +21,7 @@ namespace PaintDotNet.SystemLayer
             this.arrays = PooledArrayList<PooledNativeList<T>>.Get();
             // Releasing the pins on dispose lets the GC move the data again, so native code must
             // stop using the pointers first.
-            this.handles = [];
+            this.handles = new();
         }
 
         protected override void Dispose(bool disposing)

@@ -2,7 +2,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer;
 
-internal readonly struct TitleBarInfo
+internal readonly unsafe struct TitleBarInfo
 {
     private readonly TerraFX.Interop.Windows.TITLEBARINFOEX data;
 

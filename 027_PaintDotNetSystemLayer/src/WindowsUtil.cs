@@ -11,7 +11,7 @@ using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.SystemLayer
 {
-    internal static class WindowsUtil
+    internal static partial class WindowsUtil
     {
         [DoesNotReturn]
         public static void ThrowWin32Error(string message, int lastWin32Error)
