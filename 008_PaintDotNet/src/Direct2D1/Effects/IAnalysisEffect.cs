@@ -6,45 +6,13 @@ using System;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
-// Members as forwarded by IAnalysisEffectProxy.cs.
+/// <summary>
+/// An effect that is run for what it measures rather than for its pixels: it is drawn into a
+/// throwaway target (see DeviceContextExtensions.RunAnalysisEffect) and hands its results out
+/// through its properties. Its members are those of an effect, which IAnalysisEffectProxy
+/// forwards.
+/// </summary>
 public interface IAnalysisEffect
-    : IDeviceImage
+    : IDeviceEffect
 {
-    int InputCount { get; set; }
-
-    IDeviceImage GetInput(int index);
-
-    bool IsInputSet(int index);
-
-    void SetInput(int index, IDeviceImage input, bool invalidate = true);
-
-    int PropertyCount { get; }
-
-    void GetValue(int index, DeviceEffectPropertyType type, Span<byte> data);
-
-    void GetValueByName(string name, DeviceEffectPropertyType type, Span<byte> data);
-
-    IObjectRef GetValueRef(int index, DeviceEffectPropertyType type, Type interfaceType);
-
-    unsafe global::TerraFX.Interop.Windows.HRESULT GetValueRef(int index, DeviceEffectPropertyType type, Guid* iid, void** ppValueRef);
-
-    IObjectRef GetValueRefByName(string name, DeviceEffectPropertyType type, Type interfaceType);
-
-    void SetValue(int index, DeviceEffectPropertyType type, ReadOnlySpan<byte> data);
-
-    void SetValueByName(string name, DeviceEffectPropertyType type, ReadOnlySpan<byte> data);
-
-    void SetValueRef(int index, DeviceEffectPropertyType type, IObjectRef valueRef);
-
-    void SetValueRefByName(string name, DeviceEffectPropertyType type, IObjectRef valueRef);
-
-    bool TryGetPropertyIndex(string name, out int index);
-
-    bool TryGetPropertyName(int index, [NotNullWhen(true)] out string? name);
-
-    bool TryGetPropertyType(int index, out DeviceEffectPropertyType type);
-
-    bool TryGetSubProperties(int index, [NotNullWhen(true)] out IDeviceEffectProperties? subProperties);
-
-    bool TryGetValueSize(int index, out int size);
 }
