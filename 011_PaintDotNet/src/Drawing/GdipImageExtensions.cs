@@ -1,3 +1,9 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using PaintDotNet.Imaging;
+using PaintDotNet.UI.Media;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
+
 namespace PaintDotNet.Drawing;
 
 internal static partial class GdipImageExtensions

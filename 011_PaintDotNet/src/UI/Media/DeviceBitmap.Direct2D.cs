@@ -6,6 +6,7 @@ using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using System;
 using PaintDotNet.Direct2D;
+using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
 
 namespace PaintDotNet.UI.Media
 {
