@@ -5,7 +5,7 @@ namespace PaintDotNet.Drawing;
 /// alpha (the pixels of a surface, typically), as straight alpha (a GDI+ bitmap's own ARGB), or
 /// not at all (the pixels are taken as opaque RGB).
 /// </summary>
-internal enum BitmapAlphaMode
+public enum BitmapAlphaMode
 {
     Premultiplied = 1,
     Straight = 2,
