@@ -32,7 +32,7 @@ internal sealed class GdipImageBitmapSourceAdapter
 
         this.image = image;
         this.pixelFormat = pixelFormat ?? GetPixelFormat(image.PixelFormat);
-        this.gdipPixelFormat = GetGdipPixelFormat(this.pixelFormat);
+        this.gdipPixelFormat = this.pixelFormat.GetGdipPixelFormat();
         this.size = new SizeInt32(image.Width, image.Height);
         this.resolution = new Vector2Double(image.HorizontalResolution, image.VerticalResolution);
     }
@@ -53,30 +53,6 @@ internal sealed class GdipImageBitmapSourceAdapter
             case GdipPixelFormat.Format32bppArgb:
             default:
                 return PixelFormats.Bgra32;
-        }
-    }
-
-    private static GdipPixelFormat GetGdipPixelFormat(PixelFormat pixelFormat)
-    {
-        if (pixelFormat == PixelFormats.Bgra32)
-        {
-            return GdipPixelFormat.Format32bppArgb;
-        }
-        else if (pixelFormat == PixelFormats.Pbgra32)
-        {
-            return GdipPixelFormat.Format32bppPArgb;
-        }
-        else if (pixelFormat == PixelFormats.Bgr32)
-        {
-            return GdipPixelFormat.Format32bppRgb;
-        }
-        else if (pixelFormat == PixelFormats.Bgr24)
-        {
-            return GdipPixelFormat.Format24bppRgb;
-        }
-        else
-        {
-            throw new UnsupportedPixelFormatException(pixelFormat);
         }
     }
 
