@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Drawing.Imaging;
 using PaintDotNet.Imaging;
 using PaintDotNet.UI.Media;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
