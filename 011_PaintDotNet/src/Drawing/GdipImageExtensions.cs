@@ -1,3 +1,8 @@
+using System.Drawing;
+using PaintDotNet.Imaging;
+using PaintDotNet.UI.Media;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
+
 namespace PaintDotNet.Drawing;
 
 internal static partial class GdipImageExtensions
