@@ -1,3 +1,5 @@
+using PaintDotNet.Collections;
+
 namespace PaintDotNet;
 
 /// <summary>

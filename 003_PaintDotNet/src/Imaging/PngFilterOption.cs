@@ -15,4 +15,7 @@ public enum PngFilterOption
     Average = 0x04,
     Paeth = 0x05,
     Adaptive = 0x06,
+    Default = Unspecified,
+    NoFilter = None,
+    NoNeighborSamples = None,
 }

@@ -63,6 +63,11 @@ public readonly struct InteropErrorInfo
         }
     }
 
+    /// <summary>
+    /// Callers that only ask whether a Try call worked test the value as a bool: true on success.
+    /// </summary>
+    public static implicit operator bool(InteropErrorInfo errorInfo) => errorInfo.IsSuccess;
+
     public override string ToString() =>
         this.IsError ? $"0x{this.hResult:X8} ({this.exception?.Message ?? "error"})" : $"0x{this.hResult:X8}";
 }

@@ -14,7 +14,7 @@ namespace PaintDotNet.Data
     /// Writes XMP into JPEG APP1 segments. A packet whose segment would exceed 65535 bytes is split
     /// into a small standard stub plus extended segments linked by an MD5 digest.
     /// </summary>
-    internal sealed class JpegXmpEncoder
+    internal sealed partial class JpegXmpEncoder
         : XmpEncoder 
     {
         private IImagingComponentFactory? factory;

@@ -1,4 +1,5 @@
 using System;
+using PaintDotNet.Collections;
 using System.Collections.Generic;
 
 namespace PaintDotNet.Imaging;

@@ -1,3 +1,4 @@
+using PaintDotNet.Collections;
 using System.Collections.Generic;
 
 #pragma warning disable IDE0060

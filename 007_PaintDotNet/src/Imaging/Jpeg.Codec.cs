@@ -568,7 +568,7 @@ namespace PaintDotNet.Imaging
         }
     }
     
-    internal sealed class JpegXmpMetadataEncoder
+    internal sealed partial class JpegXmpMetadataEncoder
         : XmpMetadataEncoder
     {
         private IImagingComponentFactory? factory;

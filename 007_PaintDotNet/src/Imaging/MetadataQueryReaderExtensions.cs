@@ -9,7 +9,7 @@ using System.Numerics;
 
 namespace PaintDotNet.Imaging
 {
-    internal static class MetadataQueryReaderExtensions
+    internal static partial class MetadataQueryReaderExtensions
     {
         /// <summary>
         /// Never throws while listing names. If the names cannot be fetched or the enumerator
@@ -88,7 +88,7 @@ namespace PaintDotNet.Imaging
         {
             var errorInfo = metadata.TryGetMetadataByName(name, out object? value);
 
-            if (!errorInfo.IsSuccess)
+            if (!errorInfo)
             {
                 return null;
             }

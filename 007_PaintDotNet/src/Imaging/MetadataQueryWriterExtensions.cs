@@ -1,6 +1,6 @@
 namespace PaintDotNet.Imaging
 {
-    internal static class MetadataQueryWriterExtensions
+    internal static partial class MetadataQueryWriterExtensions
     {
         /// <summary>
         /// Throwing wrappers: any error reported by the Try call becomes an exception.

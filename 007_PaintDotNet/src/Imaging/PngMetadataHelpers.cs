@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PaintDotNet;
+using PaintDotNet.Collections;
 
 namespace PaintDotNet.Imaging
 {
