@@ -1,5 +1,6 @@
 using CommunityToolkit.HighPerformance;
 using PaintDotNet.Collections;
+using PaintDotNet.Data;
 using PaintDotNet.Diagnostics;
 using System.Buffers.Binary;
 using System.Runtime.CompilerServices;

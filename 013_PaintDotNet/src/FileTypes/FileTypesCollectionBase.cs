@@ -13,7 +13,7 @@ namespace PaintDotNet.FileTypes;
 /// Collects file type plugins from modern and classic factory interfaces and enforces the block
 /// rules on each one.
 /// </summary>
-internal abstract class FileTypesCollectionBase
+internal abstract partial class FileTypesCollectionBase
     : PluginCollection<IFileTypeInfo>,
     IFileTypesService,
     IFileTypesService1,

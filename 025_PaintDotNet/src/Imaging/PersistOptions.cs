@@ -10,6 +10,7 @@ public enum PersistOptions
     /// LittleEndian equals Default, so leaving BigEndian unset means little-endian.
     /// </summary>
     LittleEndian = Default,
+    None = Default,
     BigEndian = 1,
     StrictFormat = 2,
     NoCacheStream = 4,

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+
+namespace PaintDotNet;
+
+/// <summary>
+/// A classic file type's options: the extensions it loads and saves (with the leading '.') and
+/// what its saver can do. Set once with an object initializer; ToFrozen gives the copy a file type
+/// keeps, which no later change to the caller's lists can reach.
+/// </summary>
+public sealed class FileTypeOptions
+{
+    private static readonly IReadOnlyList<string> noExtensions = Array.Empty<string>();
+
+    public IReadOnlyList<string> LoadExtensions { get; init; } = noExtensions;
+
+    public IReadOnlyList<string> SaveExtensions { get; init; } = noExtensions;
+
+    public bool SupportsLayers { get; init; }
+
+    public bool SupportsCancellation { get; init; }
+
+    public bool IsFrozen { get; private init; }
+
+    public FileTypeOptions ToFrozen()
+    {
+        if (this.IsFrozen)
+        {
+            return this;
+        }
+
+        return new FileTypeOptions()
+        {
+            LoadExtensions = [.. this.LoadExtensions],
+            SaveExtensions = [.. this.SaveExtensions],
+            SupportsLayers = this.SupportsLayers,
+            SupportsCancellation = this.SupportsCancellation,
+            IsFrozen = true,
+        };
+    }
+}
