@@ -3,7 +3,7 @@ using System;
 
 namespace PaintDotNet.Imaging;
 
-internal sealed class HeifHdrCicpMetadataDecoder
+internal sealed partial class HeifHdrCicpMetadataDecoder
     : Disposable,
       IHdrCicpMetadataDecoder
 {

@@ -10,5 +10,10 @@ namespace PaintDotNet.Imaging
         MinimumMasteringDisplayLuminanceLevel = 3,
         MaximumMasteringDisplayLuminanceLevel = 4,
         CustomVideoPrimaries = 5,
+        ContentLightLevelMaximum = MaximumLuminanceLevel,
+        ContentLightLevelAverage = MaximumFrameAverageLuminanceLevel,
+        MasterDisplayMinLuminance = MinimumMasteringDisplayLuminanceLevel,
+        MasterDisplayMaxLuminance = MaximumMasteringDisplayLuminanceLevel,
+        MasterDisplayPrimaries = CustomVideoPrimaries,
     }
 }

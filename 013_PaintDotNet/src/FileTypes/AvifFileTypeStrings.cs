@@ -44,6 +44,6 @@ internal sealed class AvifFileTypeStrings : PaintDotNet.FileTypes.Avif.IAvifFile
     {
         // The older interface goes through the same lookup, so both interfaces return the same
         // strings.
-        return this.TryGetString(name);
+        return this.TryGetString((AvifFileTypeStringNames)name);
     }
 }

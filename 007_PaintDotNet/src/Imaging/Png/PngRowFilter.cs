@@ -78,7 +78,7 @@ internal static class PngRowFilter
     {
         // One extra byte holds the filter-type tag at index 0.
         int filteredRowLength = rawRow.Length + 1;
-        using RentedArray<byte> testFilteredRow_ = new RentedArray<byte>(filteredRowLength, clear: true);
+        using RentedArray<byte> testFilteredRow_ = new RentedArray<byte>(filteredRowLength, zeroFill: true);
         Span<byte> testFilteredRow = testFilteredRow_.Span;
 
         // Only a fallback: any finite cost beats long.MaxValue, so the first filter always

@@ -1,0 +1,14 @@
+using System;
+using System.ComponentModel;
+
+namespace PaintDotNet.WebP;
+
+/// <summary>
+/// The older form of the add-in's strings interface, kept for add-ins built against it.
+/// </summary>
+[Obsolete]
+[EditorBrowsable(EditorBrowsableState.Never)]
+public interface IWebPFileTypeStrings
+{
+    string? TryGetString(WebPFileTypeStringNames name);
+}
