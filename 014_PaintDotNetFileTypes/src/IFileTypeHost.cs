@@ -4,6 +4,7 @@ namespace PaintDotNet.FileTypes;
 /// What the program gives a file type: the services it may ask for.
 /// </summary>
 public interface IFileTypeHost
-    : IFileTypeHost1
+    : IFileTypeHost1,
+      IInternalImpl
 {
 }

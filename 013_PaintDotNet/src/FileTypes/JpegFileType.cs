@@ -150,7 +150,7 @@ namespace PaintDotNet.FileTypes
             }
         }
 
-        internal sealed class SaveOptions : PropertyBasedFileTypeSaveOptions, IJpegFileTypeSaveOptions
+        internal sealed class SaveOptions : PropertyBasedFileTypeSaveOptions, IJpegFileTypeSaveOptions, ICustomPropertyBasedFileTypeSaveOptions<SaveOptions>
         {
             public static SaveOptions Create(PropertyCollection properties) => new(properties);
 
