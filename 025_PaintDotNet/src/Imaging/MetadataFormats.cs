@@ -3,7 +3,7 @@ namespace PaintDotNet.Imaging;
 /// <summary>
 /// Contains the list of well-known <see cref="MetadataFormat"/>s supported by WIC.
 /// </summary>
-public static class MetadataFormats
+public static partial class MetadataFormats
 {
     #pragma warning disable 1591
 

@@ -1,0 +1,25 @@
+namespace PaintDotNet.Imaging;
+
+/// <summary>
+/// The older names of metadata formats that the metadata coders still use, each the same format as
+/// the member it names.
+/// </summary>
+public static partial class MetadataFormats
+{
+    public static MetadataFormat Xmp => XMP;
+
+    public static MetadataFormat Iptc => IPTC;
+
+    public static MetadataFormat Irb => IRB;
+
+    public static MetadataFormat _8bimIptc => _8BIMIPTC;
+
+    public static MetadataFormat Chunk_tEXt => ChunktEXt;
+
+    public static MetadataFormat Chunk_iTXt => ChunkiTXt;
+
+    /// <summary>
+    /// A TIFF image file directory: the IFD format.
+    /// </summary>
+    public static MetadataFormat Tiff_Ifd => Ifd;
+}
