@@ -29,12 +29,18 @@ internal static class DisposableExtensions
     }
 
     /// <summary>
-    /// Clears the field, and disposes what it held when disposing.
+    /// Clears the field, and disposes what it held when disposing. The field may also be a
+    /// disposable struct (the converters' CopyPixelsBufferingSource), which is reset to its default.
     /// </summary>
     public static void Dispose<T>(ref T? obj, bool disposing)
-        where T : class, IDisposable
+        where T : IDisposable
     {
-        DisposableUtil.Free(ref obj, disposing);
+        T? old = obj;
+        obj = default;
+        if (disposing)
+        {
+            old?.Dispose();
+        }
     }
 
     /// <summary>

@@ -9,7 +9,8 @@ namespace PaintDotNet.Imaging;
 /// </summary>
 public interface IColorContext
     : IObjectRef,
-      IInternalImpl
+      IInternalImpl,
+      IEquatable<IColorContext>
 {
     ColorContextType Type { get; }
 

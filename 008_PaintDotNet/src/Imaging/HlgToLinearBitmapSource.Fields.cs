@@ -2,7 +2,7 @@ namespace PaintDotNet.Imaging
 {
     internal sealed partial class HlgToLinearBitmapSource
     {
-        private CopyPixelsBufferingSource<ColorRgba128Float>? source;
+        private CopyPixelsBufferingSource<ColorRgba128Float> source;
         private readonly float peakLuminance;
         private readonly float sceneReferredSdrWhiteLevelNits;
 
@@ -13,5 +13,8 @@ namespace PaintDotNet.Imaging
         private readonly float gammaMinusOne;
 
         private IColorProfile? colorProfile;
+
+        /// <summary>The reciprocal of the HLG curve constant a (0.17883277).</summary>
+        private const float InvA = 1.0f / 0.17883277f;
     }
 }

@@ -8,7 +8,7 @@ namespace PaintDotNet.Imaging;
 /// Typed counterpart of IccBitmapSource for a known pixel type; same ownership rule: the source,
 /// the profile and the cached context are each released once in Dispose.
 /// </summary>
-internal sealed class IccBitmapSource<TPixel>
+internal sealed partial class IccBitmapSource<TPixel>
     : RefTrackedObject
     , IIccBitmapSource<TPixel>
     where TPixel : unmanaged, INaturalPixelInfo

@@ -321,7 +321,7 @@ namespace PaintDotNet.Imaging
                 // Each thread gets its own scale transform from the factory, so one shared source
                 // can be read from several threads at once.
                 IPixelSource transform = new PerThreadPixelSource(
-                    valueFactory: () => TransformFactory.CreateScaleTransform(
+                    outputFactory: () => TransformFactory.CreateScaleTransform(
                         source,
                         newWidth,
                         newHeight,

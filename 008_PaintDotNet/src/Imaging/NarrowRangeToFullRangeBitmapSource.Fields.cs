@@ -2,6 +2,6 @@ namespace PaintDotNet.Imaging
 {
     internal sealed partial class NarrowRangeToFullRangeBitmapSource
     {
-        private CopyPixelsBufferingSource<ColorRgba128Float>? source;
+        private CopyPixelsBufferingSource<ColorRgba128Float> source;
     }
 }

@@ -483,7 +483,7 @@ namespace PaintDotNet.Imaging
                 // by hand before a smaller solid source is built.
                 if (!bounds.Contains(rect))
                 {
-                    throw new ArgumentException($"{nameof(rect)} ({rect}) is not contained within {nameof(source)}.{nameof(source.Bounds)} ({bounds})");
+                    throw new ArgumentException($"{nameof(rect)} ({rect}) is not contained within {nameof(source)}.{nameof(BitmapSourceExtensions.Bounds)} ({bounds})");
                 }
                 
                 var dstSize = rect.Size;

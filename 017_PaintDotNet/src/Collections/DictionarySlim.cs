@@ -111,6 +111,22 @@ internal sealed class DictionarySlim<TKey, TValue>
     }
 
     /// <summary>
+    /// The slot of <paramref name="key"/>'s value, added with <paramref name="valueIfAdded"/>
+    /// when the key is missing. The reference is valid until the next addition.
+    /// </summary>
+    public ref TValue GetOrAddValueRef(TKey key, TValue valueIfAdded)
+    {
+        bool exists = ContainsKey(key);
+        ref TValue value = ref GetOrAddValueRef(key);
+        if (!exists)
+        {
+            value = valueIfAdded;
+        }
+
+        return ref value;
+    }
+
+    /// <summary>
     /// The slot of <paramref name="key"/>'s value, added with a default value when the key is
     /// missing. The reference is valid until the next addition, which may move the entries.
     /// </summary>
