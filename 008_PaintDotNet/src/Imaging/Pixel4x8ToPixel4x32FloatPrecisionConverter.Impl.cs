@@ -23,12 +23,7 @@ namespace PaintDotNet.Imaging
                 {
                     for (int x = 0; x < dstSlice.Width; ++x)
                     {
-                        uint bytes = Unsafe.BitCast<TPixel4x8, uint>(src[x, y]);
-                        Vector4 v = new Vector4(
-                            (byte)bytes,
-                            (byte)(bytes >> 8),
-                            (byte)(bytes >> 16),
-                            (byte)(bytes >> 24)) * (1.0f / 255.0f);
+                        Vector4 v = Pixel4xNChannels.Unpack8(src[x, y]);
                         dstSlice[x, y] = Unsafe.BitCast<Vector4, TPixel4x32Float>(Pixel4x32FloatPolicy.Apply<TPolicy>(v));
                     }
                 }
