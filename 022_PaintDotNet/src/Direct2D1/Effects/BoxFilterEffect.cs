@@ -8,7 +8,7 @@ using static PaintDotNet.Direct2D1.Effects.HlslHelpers;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    internal sealed class BoxFilterEffect
+    internal sealed partial class BoxFilterEffect
         : CustomEffect<BoxFilterEffect.Props>
     {
         public BoxFilterEffect(IDeviceEffectFactory factory)
