@@ -12,7 +12,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// <summary>
 /// Unpacks one of the two float16s stored in each pixel, based on the user's choice of channel.
 /// </summary>
-public sealed class UnpackFloat16Effect
+public sealed partial class UnpackFloat16Effect
     : CustomEffect<UnpackFloat16Effect.Props>
 {
     private sealed class Impl
