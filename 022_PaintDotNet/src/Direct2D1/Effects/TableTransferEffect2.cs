@@ -10,7 +10,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
-public sealed class TableTransferEffect2 : CustomEffect<TableTransferEffect2.Props>
+public sealed partial class TableTransferEffect2 : CustomEffect<TableTransferEffect2.Props>
 {
     public TableTransferEffect2(IDeviceEffectFactory factory)
         : base(factory)
@@ -45,7 +45,7 @@ public sealed class TableTransferEffect2 : CustomEffect<TableTransferEffect2.Pro
         public EffectPropertyAccessor<TableTransferAlphaMode2> AlphaMode => CreateEnumPropertyAccessor<TableTransferAlphaMode2>(9);
     }
 
-    internal sealed class Impl : CustomEffectImpl<Props>
+    internal sealed partial class Impl : CustomEffectImpl<Props>
     {
         [AutoConstructor]
         [D2DInputCount(1)]
