@@ -7,6 +7,8 @@ namespace PaintDotNet.Direct2D1.Effects
         /// </summary>
         Premultiply = 1,
         UnPremultiply = 2,
+        StraightToPremultiplied = Premultiply,
+        PremultipliedToStraight = UnPremultiply,
         Passthrough = 3
     }
 }
