@@ -109,7 +109,7 @@ public sealed class BorderEffect2
     public BorderEffect2(Direct2D1.IDeviceEffectFactory factory, Direct2D1.IDeviceImage input, BorderEdgeMode2 edgeMode)
         : this(factory)
     {
-        Properties.Input.Set(input, input: true);
+        Properties.Input.Set(input, invalidate: true);
         Properties.EdgeMode.SetValue(edgeMode);
     }
 }

@@ -10,7 +10,7 @@ using static ComputeSharp.Hlsl;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
-internal sealed class TransparentEdgeModeTransform
+internal sealed partial class TransparentEdgeModeTransform
     : DrawTransform
 {
     private RectInt32 inputRect;
