@@ -11,5 +11,11 @@ public enum BufferPrecision
     UInt8NormalizedSrgb = 2,
     UInt16Normalized = 3,
     Float16 = 4,
-    Float32 = 5
+    Float32 = 5,
+
+    // Older names (the resource textures of part 022 use them)
+    Bits8UInt = UInt8Normalized,
+    Bits16UIntNormalized = UInt16Normalized,
+    Bits16Float = Float16,
+    Bits32Float = Float32
 }

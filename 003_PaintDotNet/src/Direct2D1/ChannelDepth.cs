@@ -8,5 +8,9 @@ public enum ChannelDepth
 {
     Default = 0,
     One = 1,
-    Four = 4
+    Four = 4,
+
+    // Older names (the resource textures of part 022 use them)
+    X = One,
+    RGBA = Four
 }
