@@ -112,8 +112,15 @@ public abstract class CustomEffectProperties
 
     private static IEnumerable<EffectPropertyFieldInfo> GetEnumFields(Type enumType)
     {
+        // An enum may name one value twice (an older name kept as an alias); each value is one field.
+        var seen = new HashSet<int>();
         foreach (object value in Enum.GetValues(enumType))
         {
+            if (!seen.Add(Convert.ToInt32(value)))
+            {
+                continue;
+            }
+
             string name = Enum.GetName(enumType, value)!;
             yield return new EffectPropertyFieldInfo(name, name, Convert.ToInt32(value));
         }
