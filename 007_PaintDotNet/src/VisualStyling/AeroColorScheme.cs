@@ -10,5 +10,7 @@ namespace PaintDotNet.VisualStyling
         Blue = 0,
         Light = 1,
         Dark = 2,
+        // The older name of the light scheme.
+        Normal = Light,
     }
 }

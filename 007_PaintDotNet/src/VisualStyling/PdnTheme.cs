@@ -9,5 +9,10 @@ namespace PaintDotNet.VisualStyling
         /// </summary>
         Classic = 0,
         Aero = 1,
+        // Names of the same themed (non-classic) look in other versions; AeroColors gives its light or dark scheme.
+        Light = Aero,
+        Dark = Aero,
+        Arctic = Aero,
+        Windows11 = Aero,
     }
 }

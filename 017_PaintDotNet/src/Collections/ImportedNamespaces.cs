@@ -1,6 +1,11 @@
-// A namespace that EnumerableExtensions imports but from which it uses no member yet. Declared here
-// so the import resolves; the iterator types that belong in it will join it where callers need them.
+// Namespaces that files of this part import but from which they use no member yet (EnumerableExtensions
+// imports the first, SoftCache the second). Declared here so the imports resolve; the types that
+// belong in them will join them where callers need them.
 
 namespace PaintDotNet.Collections.Iterators
+{
+}
+
+namespace PaintDotNet.ExtensionMethods
 {
 }

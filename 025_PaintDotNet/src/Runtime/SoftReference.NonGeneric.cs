@@ -45,6 +45,15 @@ namespace PaintDotNet.Runtime
 
         public bool IsAlive => this.strongTarget is not null || this.weakTarget.IsAlive;
 
+        /// <summary>
+        /// Drops the strong hold at once (the reference is being replaced or dropped), so the target
+        /// lives on only while something else holds it.
+        /// </summary>
+        public void Release()
+        {
+            this.strongTarget = null;
+        }
+
         public bool TryGetTarget([NotNullWhen(true)] out object? target)
         {
             target = this.Target;

@@ -11,5 +11,13 @@ namespace PaintDotNet.Runtime
         {
             return softRef.TryGetTarget(out T? target) ? target : null;
         }
+
+        /// <summary>
+        /// Lets go of a soft reference that is being replaced or dropped; null is allowed.
+        /// </summary>
+        public static void Free(this SoftReference? softRef)
+        {
+            softRef?.Release();
+        }
     }
 }
