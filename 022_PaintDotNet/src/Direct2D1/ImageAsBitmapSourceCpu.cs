@@ -9,7 +9,7 @@ namespace PaintDotNet.Direct2D1
     /// <summary>
     /// Renders a device image to a bitmap source through a locked CPU-side buffer of TPixel.
     /// </summary>
-    internal sealed class ImageAsBitmapSourceCpu<TPixel>
+    internal sealed partial class ImageAsBitmapSourceCpu<TPixel>
         : BitmapSourceBase<TPixel>
         where TPixel : unmanaged, INaturalPixelInfo
     {
