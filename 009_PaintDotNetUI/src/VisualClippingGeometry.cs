@@ -1,4 +1,5 @@
 using PaintDotNet.Direct2D1;
+using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using PaintDotNet.UI.Media;
 using System;

@@ -611,7 +611,7 @@ public sealed partial class PathGeometry : Geometry
         Validate.IsNotNull<IPathGeometry>(d2dPathGeometry, "d2dPathGeometry");
         // The sink collects figures while Direct2D replays the path into it, and the result is
         // read before the sink is disposed.
-        using (PathGeometry.FromDirect2DGeometrySink fromDirect2DGeometrySink = new PathGeometry.FromDirect2DGeometrySink())
+        using (FromDirect2DGeometrySink fromDirect2DGeometrySink = new FromDirect2DGeometrySink())
         {
             d2dPathGeometry.Stream(fromDirect2DGeometrySink);
             return fromDirect2DGeometrySink.PathGeometry;

@@ -72,7 +72,8 @@ partial class Geometry
         using IGeometry geometry = GetCachedDirect2DGeometry();
         using IGeometry otherGeometry = other.GetCachedDirect2DGeometry();
         GeometryRelation relation = geometry.CompareWithGeometry(otherGeometry, null, ToFloatTolerance(tolerance));
-        result = relation == GeometryRelation.Contains || relation == GeometryRelation.IsEqual;
+        // Direct2D has no relation of its own for equal shapes: they compare as Contains.
+        result = relation == GeometryRelation.Contains;
     }
 
     partial void GetAreaWithDirect2D(double? tolerance, ref double? result)

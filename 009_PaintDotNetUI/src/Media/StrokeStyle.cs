@@ -274,37 +274,37 @@ namespace PaintDotNet.UI.Media
         {
             var dashStyle = DashStyle;
 
-            D2D::DashStyle d2dDashStyle;
+            Direct2D.DashStyle d2dDashStyle;
             float dashOffset;
             PooledNativeList<float>? dashes;
             // The null check is kept even though coercion already maps null to Solid.
             if (dashStyle is null || dashStyle.IsSolid)
             {
-                d2dDashStyle = D2D::DashStyle.Solid;
+                d2dDashStyle = Direct2D.DashStyle.Solid;
                 dashOffset = 0.0f;
                 dashes = null;
             }
             else if (ReferenceEquals(dashStyle, DashStyles.Dash))
             {
-                d2dDashStyle = D2D::DashStyle.Dash;
+                d2dDashStyle = Direct2D.DashStyle.Dash;
                 dashOffset = 0.0f;
                 dashes = null;
             }
             else if (ReferenceEquals(dashStyle, DashStyles.DashDot))
             {
-                d2dDashStyle = D2D::DashStyle.DashDot;
+                d2dDashStyle = Direct2D.DashStyle.DashDot;
                 dashOffset = 0.0f;
                 dashes = null;
             }
             else if (ReferenceEquals(dashStyle, DashStyles.DashDotDot))
             {
-                d2dDashStyle = D2D::DashStyle.DashDotDot;
+                d2dDashStyle = Direct2D.DashStyle.DashDotDot;
                 dashOffset = 0.0f;
                 dashes = null;
             }
             else if (ReferenceEquals(dashStyle, DashStyles.Dot))
             {
-                d2dDashStyle = D2D::DashStyle.Dot;
+                d2dDashStyle = Direct2D.DashStyle.Dot;
                 dashOffset = 0.0f;
                 dashes = null;
             }
@@ -312,7 +312,7 @@ namespace PaintDotNet.UI.Media
             {
                 // Only custom patterns carry an offset and a dash array; the predefined branches
                 // leave the offset at zero and the array empty.
-                d2dDashStyle = D2D::DashStyle.Custom;
+                d2dDashStyle = Direct2D.DashStyle.Custom;
                 dashOffset = (float)dashStyle.Offset;
                 // The double dashes are narrowed to float in a pooled native list of the same
                 // length, e.g. {2.0, 1.0} becomes {2f, 1f}.

@@ -7,5 +7,9 @@ namespace PaintDotNet.Rendering;
 public enum ArcSize
 {
     Small = 0,
-    Large = 1
+    Large = 1,
+
+    // The older names.
+    SmallArc = Small,
+    LargeArc = Large
 }

@@ -92,7 +92,7 @@ namespace PaintDotNet.Direct2D1
             // is disposed so the path is finalized.
             using (var geometrySink = geometry.Open())
             {
-                geometrySink.SetFillMode(pathGeometry.FillRule);
+                geometrySink.SetFillMode((FillMode)pathGeometry.FillRule);
 
                 foreach (var pathFigure in pathGeometry.Figures)
                 {
@@ -189,7 +189,7 @@ namespace PaintDotNet.Direct2D1
                 (Point2Float)arcSegment.Point,
                 (SizeFloat)arcSegment.Size,
                 (float)arcSegment.RotationAngle,
-                arcSegment.SweepDirection,
+                (Rendering.SweepDirection)arcSegment.SweepDirection,
                 arcSegment.IsLargeArc ? ArcSize.LargeArc : ArcSize.SmallArc);
 
             sink.AddArc(in arc);
@@ -291,7 +291,7 @@ namespace PaintDotNet.Direct2D1
             RectangleGeometry rectangleGeometry,
             float? flatteningTolerance)
         {
-            RectFloat rect = (RectFloat)rectangleGeometry.Rect;
+            RectFloat rect = (RectFloat)(RectDouble)rectangleGeometry.Rect;
             float xRadius = (float)rectangleGeometry.RadiusX;
             float yRadius = (float)rectangleGeometry.RadiusY;
             // The rounded form is used whenever either radius is non-zero. Only a 0, 0 pair
@@ -316,7 +316,7 @@ namespace PaintDotNet.Direct2D1
             return Convert(d2dFactory, pg, flatteningTolerance);
         }
 
-        private static void EnsureTransformed(IDirect2DFactory d2dFactory, ref IGeometry geometry, Transform? transform)
+        private static void EnsureTransformed(IDirect2DFactory d2dFactory, ref IGeometry geometry, System.Windows.Media.Transform? transform)
         {
             if (transform is null)
             {

@@ -36,12 +36,18 @@ namespace PaintDotNet.Direct2D1
     {
         Filled = 0,
         Hollow = 1,
+        // The older names, with the enum's name as prefix.
+        FigureBeginFilled = Filled,
+        FigureBeginHollow = Hollow,
     }
     
     public enum FigureEnd
     {
         Open = 0,
         Closed = 1,
+        // The older names, with the enum's name as prefix.
+        FigureEndOpen = Open,
+        FigureEndClosed = Closed,
     }
 
     public enum FillMode
