@@ -9,7 +9,7 @@ using System.Windows.Media;
 
 namespace PaintDotNet.Direct2D1
 {
-    internal sealed class Direct2DToWpfGeometrySink
+    internal sealed partial class Direct2DToWpfGeometrySink
         : RefTrackedObject,
         IGeometrySink,
         ISimplifiedGeometrySink
