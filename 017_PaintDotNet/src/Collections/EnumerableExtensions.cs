@@ -33,7 +33,7 @@ internal readonly struct EmptyEnumerator<T>
     }
 }
 
-internal static class EnumerableExtensions
+internal static partial class EnumerableExtensions
 {
     /// <summary>
     /// Returns the position in enumeration order of the first match, or -1 when none is found; this
