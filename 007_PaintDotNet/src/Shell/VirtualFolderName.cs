@@ -41,5 +41,9 @@ namespace PaintDotNet.Shell
         /// The path returned is for the "Fonts" folder in the Windows directory.
         /// </summary>
         SystemFonts,
+
+        // The older names of the user's documents folder.
+        Personal = UserDocuments,
+        Documents = UserDocuments,
     }
 }
