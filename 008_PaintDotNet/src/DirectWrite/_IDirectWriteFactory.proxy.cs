@@ -11,7 +11,7 @@ namespace PaintDotNet.DirectWrite
     /// Process-wide configuration for DirectWrite factories. The three settings below must be
     /// assigned before the first read of Instance, because that read freezes them.
     /// </summary>
-    public static class DirectWriteFactory
+    public static partial class DirectWriteFactory
     {
         private static bool useDWriteCore = false;
         private static bool instanceCreated = false;
