@@ -27,3 +27,16 @@ namespace PaintDotNet.Numerics
 namespace PaintDotNet.Direct2D1.Specialized
 {
 }
+
+// Imported by 003's D2D1LinearGradientBrush.cs and D2D1OffsetTransform.cs.
+namespace PaintDotNet.Direct2D1.Styles
+{
+}
+
+namespace PaintDotNet
+{
+    /// <summary>Imported with <c>using static</c> by 003's WICBitmapSource.cs, which calls none of its members.</summary>
+    internal static class NativeConstructs
+    {
+    }
+}

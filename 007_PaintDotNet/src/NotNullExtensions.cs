@@ -6,9 +6,10 @@ namespace PaintDotNet
 {
     /// <summary>
     /// <c>value.NotNull()</c> passes a value on and throws where it is null, naming the expression
-    /// (or the name given) in the exception.
+    /// (or the name given) in the exception. Part 003 also calls it in the static form,
+    /// <c>ObjectExtensions.NotNull(value, name)</c>.
     /// </summary>
-    internal static class NotNullExtensions
+    internal static class ObjectExtensions
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static T NotNull<T>([NotNull] this T? value, [CallerArgumentExpression(nameof(value))] string? name = null)

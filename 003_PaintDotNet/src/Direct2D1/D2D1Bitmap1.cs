@@ -87,7 +87,7 @@ namespace PaintDotNet.Direct2D1
             {
                 using var selfHandle = AcquireSelfHandle();
 
-                return selfHandle.pD2D1Bitmap1->GetOptions();
+                return (BitmapOptions)selfHandle.pD2D1Bitmap1->GetOptions();
             }
         }
 
@@ -255,7 +255,7 @@ namespace PaintDotNet.Direct2D1
             using var selfHandle = AcquireSelfHandle();
 
             D2D1_MAPPED_RECT rect;
-            selfHandle.pD2D1Bitmap1->Map(options, &rect)
+            selfHandle.pD2D1Bitmap1->Map((D2D1_MAP_OPTIONS)options, &rect)
                 .ThrowOnError();
 
             // Relies on MappedRect having the same layout as D2D1_MAPPED_RECT.

@@ -65,13 +65,13 @@ namespace PaintDotNet.Direct2D1
 
                 // Uses the Direct2D 1.1 interpolation getter, so modes beyond the older
                 // bitmap-brush set are kept.
-                return selfHandle.pD2D1BitmapBrush1->GetInterpolationMode1();
+                return (InterpolationMode)selfHandle.pD2D1BitmapBrush1->GetInterpolationMode1();
             }
             set
             {
                 using var selfHandle = AcquireSelfHandle();
 
-                selfHandle.pD2D1BitmapBrush1->SetInterpolationMode1(value);
+                selfHandle.pD2D1BitmapBrush1->SetInterpolationMode1((D2D1_INTERPOLATION_MODE)value);
             }
         }
 

@@ -15,7 +15,7 @@ using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
 using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
-using PaintDotNet.Systrace;
+using PaintDotNet.Diagnostics;
 using PointerToolkit.TerraFX.Interop.Windows;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;

@@ -53,7 +53,7 @@ internal class D2D1ColorContext1
             using var selfHandle = AcquireSelfHandle();
             using var lockScope = EnterFactoryLock();
 
-            return selfHandle.pD2D1ColorContext1->GetColorContextType();
+            return (DeviceColorContextType)selfHandle.pD2D1ColorContext1->GetColorContextType();
         }
     }
 
@@ -65,7 +65,7 @@ internal class D2D1ColorContext1
             using var selfHandle = AcquireSelfHandle();
             using var lockScope = EnterFactoryLock();
 
-            return selfHandle.pD2D1ColorContext1->GetColorSpace();
+            return (DeviceColorSpace)selfHandle.pD2D1ColorContext1->GetColorSpace();
         }
     }
 
@@ -77,7 +77,7 @@ internal class D2D1ColorContext1
             using var selfHandle = AcquireSelfHandle();
             using var lockScope = EnterFactoryLock();
 
-            return selfHandle.pD2D1ColorContext1->GetDXGIColorSpace();
+            return (DxgiColorSpace)selfHandle.pD2D1ColorContext1->GetDXGIColorSpace();
         }
     }
 

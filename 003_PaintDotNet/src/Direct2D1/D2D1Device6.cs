@@ -82,13 +82,13 @@ namespace PaintDotNet.Direct2D1
             get
             {
                 using var self = AcquireSelfHandle();
-                return self.pD2D1Device6->GetRenderingPriority();
+                return (RenderingPriority)self.pD2D1Device6->GetRenderingPriority();
             }
 
             set
             {
                 using var self = AcquireSelfHandle();
-                self.pD2D1Device6->SetRenderingPriority(value);
+                self.pD2D1Device6->SetRenderingPriority((D2D1_RENDERING_PRIORITY)value);
             }
         }
 
@@ -100,7 +100,7 @@ namespace PaintDotNet.Direct2D1
             using ComPtr<ID2D1DeviceContext6> spDeviceContext6 = default;
 
             // Failure throws here, so a null context is never wrapped.
-            _ = self.pD2D1Device6->CreateDeviceContext(options, spDeviceContext6.GetAddressOf())
+            self.pD2D1Device6->CreateDeviceContext((D2D1_DEVICE_CONTEXT_OPTIONS)options, spDeviceContext6.GetAddressOf())
                 .ThrowOnError();
 
             return ComObjectRef.CreateRef<IDeviceContext>(spDeviceContext6).NotNull();

@@ -122,7 +122,7 @@ internal partial class D2D1DeviceContext6
         return GetAdapterName((TerraFX.Interop.DirectX.IDXGIAdapter*)dxgiAdapter);
     }
 
-    T? IResourceCacheHolder.TryGetResourceCache<T>()
+    T? IResourceCacheHolder.TryGetResourceCache<T>() where T : class
     {
         // Volatile.Read pairs with the Interlocked store in TrySetResourceCache, so a reader sees
         // either null or a fully published cache.

@@ -54,7 +54,7 @@ namespace PaintDotNet.Direct2D1
                 {
                     // The caller picks a buffer sized for the feature; a size mismatch comes back
                     // as a failing HRESULT and throws.
-                    self.pD2D1EffectContext2->CheckFeatureSupport(feature, pData, checked((uint)data.Length))
+                    self.pD2D1EffectContext2->CheckFeatureSupport((D2D1_FEATURE)feature, pData, checked((uint)data.Length))
                         .ThrowOnError();
                 }
             }
@@ -154,7 +154,7 @@ namespace PaintDotNet.Direct2D1
                 // length.
                 self.pD2D1EffectContext2
                     ->CreateColorContext(
-                        space,
+                        (D2D1_COLOR_SPACE)space,
                         null,
                         0,
                         spColorContext.GetAddressOf())
@@ -252,7 +252,7 @@ namespace PaintDotNet.Direct2D1
             using (EnterFactoryLock())
             {
                 self.pD2D1EffectContext2->CreateColorContextFromDxgiColorSpace(
-                        colorSpace,
+                        (DXGI_COLOR_SPACE_TYPE)colorSpace,
                         spColorContext.GetAddressOf())
                     .ThrowOnError();
             }
@@ -346,7 +346,7 @@ namespace PaintDotNet.Direct2D1
             using (EnterFactoryLock())
             {
                 self.pD2D1EffectContext2->CreateLookupTable3D(
-                        precision,
+                        (D2D1_BUFFER_PRECISION)precision,
                         extents,
                         data.Ptr,
                         checked((uint)data.BufferSize),
@@ -535,7 +535,7 @@ namespace PaintDotNet.Direct2D1
 
             using (EnterFactoryLock())
             {
-                return self.pD2D1EffectContext2->IsBufferPrecisionSupported(bufferPrecision);
+                return self.pD2D1EffectContext2->IsBufferPrecisionSupported((D2D1_BUFFER_PRECISION)bufferPrecision);
             }
         }
 

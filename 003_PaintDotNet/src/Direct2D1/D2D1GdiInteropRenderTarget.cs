@@ -36,7 +36,7 @@ namespace PaintDotNet.Direct2D1
 
             // A failed HRESULT throws here, so a null handle is never returned to the caller.
             self.pD2D1GdiInteropRenderTarget->GetDC(
-                mode,
+                (D2D1_DC_INITIALIZE_MODE)mode,
                 &hdc)
                 .ThrowOnError();
 

@@ -91,7 +91,7 @@ namespace PaintDotNet.Direct2D1
                     // A null nullable yields a null reference here, so the native call receives a
                     // null matrix and applies no transform. A present value is pinned so its
                     // address stays fixed during the call.
-                    fixed (Matrix3x2Float* pInputGeometryTransform = &inputGeometryTransform.DangerousGetValueOrNullReference())
+                    fixed (Matrix3x2Float* pInputGeometryTransform = &Unsafe.AsRef(in inputGeometryTransform).DangerousGetValueOrNullReference())
                     {
                         using ExceptionTunnel tunnel = new();
 
@@ -143,7 +143,7 @@ namespace PaintDotNet.Direct2D1
                 // HRESULT, because a failure throws first.
                 GeometryRelation geometryRelation;
 
-                fixed (Matrix3x2Float* pInputGeometryTransform = &inputGeometryTransform.DangerousGetValueOrNullReference())
+                fixed (Matrix3x2Float* pInputGeometryTransform = &Unsafe.AsRef(in inputGeometryTransform).DangerousGetValueOrNullReference())
                 {
                     hr = selfHandle.pD2D1Geometry->CompareWithGeometry(
                         pInputGeometry,
@@ -175,7 +175,7 @@ namespace PaintDotNet.Direct2D1
             using var selfHandle = AcquireSelfHandle();
             float area;
 
-            fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+            fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
             {
                 HRESULT hr = selfHandle.pD2D1Geometry->ComputeArea(
                     (D2D_MATRIX_3X2_F*)pWorldTransform,
@@ -201,7 +201,7 @@ namespace PaintDotNet.Direct2D1
             using var selfHandle = AcquireSelfHandle();
             float length;
 
-            fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+            fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
             {
                 HRESULT hr = selfHandle.pD2D1Geometry->ComputeLength(
                     (D2D_MATRIX_3X2_F*)pWorldTransform,
@@ -230,7 +230,7 @@ namespace PaintDotNet.Direct2D1
             D2D_POINT_2F result;
             D2D_POINT_2F resultTangentVec;
 
-            fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+            fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
             {
                 HRESULT hr = selfHandle.pD2D1Geometry->ComputePointAtLength(
                     length,
@@ -258,7 +258,7 @@ namespace PaintDotNet.Direct2D1
             using var selfHandle = AcquireSelfHandle();
             BOOL result;
 
-            fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+            fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
             {
                 HRESULT hr = selfHandle.pD2D1Geometry->FillContainsPoint(
                     Unsafe.BitCast<Point2Float, D2D_POINT_2F>(point),
@@ -280,7 +280,7 @@ namespace PaintDotNet.Direct2D1
 
             D2D_RECT_F result;
 
-            fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+            fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
             {
                 HRESULT hr = selfHandle.pD2D1Geometry->GetBounds(
                     (D2D_MATRIX_3X2_F*)pWorldTransform,
@@ -324,7 +324,7 @@ namespace PaintDotNet.Direct2D1
 
                 D2D_RECT_F result;
 
-                fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+                fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
                 {
                     hr = selfHandle.pD2D1Geometry->GetWidenedBounds(
                         strokeWidth,
@@ -371,7 +371,7 @@ namespace PaintDotNet.Direct2D1
                 HRESULT hr = ComObject.GetIUnknown(geometrySink, &pSimplifiedGeometrySink);
                 hr.ThrowOnError();
 
-                fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+                fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
                 {
                     using ExceptionTunnel tunnel = new();
 
@@ -409,7 +409,7 @@ namespace PaintDotNet.Direct2D1
                 HRESULT hr = ComObject.GetIUnknown(geometrySink, &pSimplifiedGeometrySink);
                 hr.ThrowOnError();
 
-                fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+                fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
                 {
                     using var tunnel = new ExceptionTunnel();
 
@@ -447,7 +447,7 @@ namespace PaintDotNet.Direct2D1
 
                 BOOL result;
 
-                fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+                fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
                 {
                     hr = selfHandle.pD2D1Geometry->StrokeContainsPoint(
                         Unsafe.BitCast<Point2Float, D2D_POINT_2F>(point),
@@ -487,7 +487,7 @@ namespace PaintDotNet.Direct2D1
                 HRESULT hr = ComObject.GetIUnknown(tessellationSink, &pTessellationSink);
                 hr.ThrowOnError();
 
-                fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+                fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
                 {
                     using var tunnel = new ExceptionTunnel();
 
@@ -533,7 +533,7 @@ namespace PaintDotNet.Direct2D1
                     hr = ComObject.GetIUnknown(strokeStyle, &pStrokeStyle);
                     hr.ThrowOnError();
 
-                    fixed (Matrix3x2Float* pWorldTransform = &worldTransform.DangerousGetValueOrNullReference())
+                    fixed (Matrix3x2Float* pWorldTransform = &Unsafe.AsRef(in worldTransform).DangerousGetValueOrNullReference())
                     {
                         using var tunnel = new ExceptionTunnel();
 

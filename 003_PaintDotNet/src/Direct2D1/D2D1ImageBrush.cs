@@ -66,13 +66,13 @@ internal partial class D2D1ImageBrush
         get
         {
             using var self = AcquireSelfHandle();
-            return self.pD2D1ImageBrush->GetInterpolationMode();
+            return (InterpolationMode)self.pD2D1ImageBrush->GetInterpolationMode();
         }
 
         set
         {
             using var self = AcquireSelfHandle();
-            self.pD2D1ImageBrush->SetInterpolationMode(value);
+            self.pD2D1ImageBrush->SetInterpolationMode((D2D1_INTERPOLATION_MODE)value);
         }
     }
 

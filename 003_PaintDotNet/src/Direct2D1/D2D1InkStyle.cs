@@ -27,13 +27,13 @@ internal partial class D2D1InkStyle
         {
             using var self = AcquireSelfHandle();
             // The nib shape enum is passed through unchanged between the native and managed sides.
-            return self.pD2D1InkStyle->GetNibShape();
+            return (InkNibShape)self.pD2D1InkStyle->GetNibShape();
         }
 
         set
         {
             using var self = AcquireSelfHandle();
-            self.pD2D1InkStyle->SetNibShape(value);
+            self.pD2D1InkStyle->SetNibShape((D2D1_INK_NIB_SHAPE)value);
         }
     }
 

@@ -166,7 +166,7 @@ namespace PaintDotNet.Direct2D1
             {
                 // The pointer cast requires ColorRgba128Float to match DXGI_RGBA exactly: four
                 // consecutive floats in r, g, b, a order.
-                self.pD2D1SvgDocument->CreatePaint(paintType, (DXGI_RGBA*)&color, pId, spPaint.GetAddressOf()).ThrowOnError();
+                self.pD2D1SvgDocument->CreatePaint((D2D1_SVG_PAINT_TYPE)paintType, (DXGI_RGBA*)&color, pId, spPaint.GetAddressOf()).ThrowOnError();
             }
 
             return ComObjectRef.CreateRef<ISvgPaint>(spPaint).NotNull();

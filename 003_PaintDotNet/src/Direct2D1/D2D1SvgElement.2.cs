@@ -321,7 +321,7 @@ namespace PaintDotNet.Direct2D1
             fixed (char* pName = name)
             fixed (char* pValue = value)
             {
-                spThis.pD2D1SvgElement->SetAttributeValue(pName, type, pValue).ThrowOnError();
+                spThis.pD2D1SvgElement->SetAttributeValue(pName, (D2D1_SVG_ATTRIBUTE_STRING_TYPE)type, pValue).ThrowOnError();
             }
         }
         public unsafe void GetAttributeValue(string name, SvgAttributePodType type, Span<byte> value)
@@ -330,7 +330,7 @@ namespace PaintDotNet.Direct2D1
             fixed (char* pName = name)
             fixed (byte* pValue = &value.GetPinnableReference())
             {
-                spThis.pD2D1SvgElement->GetAttributeValue(pName, type, pValue, (uint)value.Length).ThrowOnError();
+                spThis.pD2D1SvgElement->GetAttributeValue(pName, (D2D1_SVG_ATTRIBUTE_POD_TYPE)type, pValue, (uint)value.Length).ThrowOnError();
             }
         }
         public unsafe void SetAttributeValue(string name, SvgAttributePodType type, ReadOnlySpan<byte> value)
@@ -339,7 +339,7 @@ namespace PaintDotNet.Direct2D1
             fixed (char* pName = name)
             fixed (byte* pValue = &value.GetPinnableReference())
             {
-                spThis.pD2D1SvgElement->SetAttributeValue(pName, type, pValue, (uint)value.Length).ThrowOnError();
+                spThis.pD2D1SvgElement->SetAttributeValue(pName, (D2D1_SVG_ATTRIBUTE_POD_TYPE)type, pValue, (uint)value.Length).ThrowOnError();
             }
         }
         public unsafe PaintDotNet.ComponentModel.IObjectRef GetAttributeValueRef(string name, Type interfaceType)

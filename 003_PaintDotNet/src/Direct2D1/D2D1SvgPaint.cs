@@ -32,13 +32,13 @@ namespace PaintDotNet.Direct2D1
             {
                 using var self = AcquireSelfHandle();
 
-                return self.pD2D1SvgPaint->GetPaintType();
+                return (SvgPaintType)self.pD2D1SvgPaint->GetPaintType();
             }
             set
             {
                 using var self = AcquireSelfHandle();
 
-                self.pD2D1SvgPaint->SetPaintType(value).ThrowOnError();
+                self.pD2D1SvgPaint->SetPaintType((D2D1_SVG_PAINT_TYPE)value).ThrowOnError();
             }
         }
 

@@ -50,7 +50,7 @@ namespace PaintDotNet.Direct2D1
             using var self = AcquireSelfHandle();
 
             using var spPathGeometry = default(ComPtr<ID2D1PathGeometry1>);
-            self.pD2D1SvgPathData->CreatePathGeometry(fillMode, spPathGeometry.GetAddressOf()).ThrowOnError();
+            self.pD2D1SvgPathData->CreatePathGeometry((D2D1_FILL_MODE)fillMode, spPathGeometry.GetAddressOf()).ThrowOnError();
             // NotNull throws if no geometry comes back even though the call reported success.
             return ComObjectRef.CreateRef<IPathGeometry>(spPathGeometry).NotNull();
         }

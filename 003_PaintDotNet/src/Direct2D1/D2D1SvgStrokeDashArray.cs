@@ -1,4 +1,5 @@
 using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
 using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1

@@ -5,7 +5,7 @@ namespace PaintDotNet.Direct2D1;
 
 [NativeInterface<ID2D1BlendTransform>]
 public interface IBlendTransform
-    : IConcreteTransform
+    : IConcreteTransform, IInternalImpl
 {
     /// <summary>
     /// Blend settings used when this transform combines its inputs.

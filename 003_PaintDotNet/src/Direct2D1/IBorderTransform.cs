@@ -5,7 +5,7 @@ namespace PaintDotNet.Direct2D1;
 
 [NativeInterface<ID2D1BorderTransform>]
 public interface IBorderTransform
-    : IConcreteTransform
+    : IConcreteTransform, IInternalImpl
 {
     /// <summary>
     /// How pixels beyond the input's edges are produced on each axis.

@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1;
 
 [NativeInterface<ID2D1BoundsAdjustmentTransform>]
 public interface IBoundsAdjustmentTransform
-    : ITransformNode
+    : ITransformNode, IInternalImpl
 {
     /// <summary>
     /// Fixes the output rectangle in pixels instead of the one worked out from the inputs.

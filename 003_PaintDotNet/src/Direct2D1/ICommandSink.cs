@@ -14,6 +14,7 @@ namespace PaintDotNet.Direct2D1;
 [CustomImplementationAllowed]
 [NativeInterface<ID2D1CommandSink5>]
 public unsafe interface ICommandSink
+    : PaintDotNet.ComponentModel.IObjectRef
 {
     /// <summary>
     /// Marks the start of a stream; EndDraw marks its end.

@@ -5,7 +5,7 @@ namespace PaintDotNet.Direct2D1;
 
 [NativeInterface<ID2D1Multithread>]
 public unsafe interface IDirect2DMultithread
-    : IInternalImpl
+    : IInternalImpl, PaintDotNet.ComponentModel.IObjectRef
 {
     bool IsMultithreadProtected { get; }
 

@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1;
 
 [NativeInterface<ID2D1GdiInteropRenderTarget>]
 public unsafe interface IGdiInteropDeviceContext
-    : IInternalImpl
+    : IInternalImpl, PaintDotNet.ComponentModel.IObjectRef
 {
     /// <summary>
     /// Every GetDC must be followed by ReleaseDC before Direct2D draws again on this context.

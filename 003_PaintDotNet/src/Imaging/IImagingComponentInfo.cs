@@ -7,7 +7,7 @@ namespace PaintDotNet.Imaging;
 
 // Members as forwarded by the proxies.
 public interface IImagingComponentInfo
-    : IObjectRef
+    : IObjectRef, IInternalImpl
 {
     string Author { get; }
 

@@ -160,6 +160,26 @@ namespace PaintDotNet.Interop
             /// </summary>
             public static explicit operator Direct3D11.D3D11Box(in CastRectInt32 cast) =>
                 new Direct3D11.D3D11Box(cast.value.Left, cast.value.Top, 0, cast.value.Right, cast.value.Bottom, 1);
+
+            /// <summary>
+            /// The edges of the rectangle; a logically infinite rectangle becomes the infinite RECT
+            /// (int.MinValue to int.MaxValue on both axes), the reverse of the CastRECT operator.
+            /// </summary>
+            public static explicit operator RECT(in CastRectInt32 cast) => cast.value.IsLogicallyInfinite
+                ? new RECT(int.MinValue, int.MinValue, int.MaxValue, int.MaxValue)
+                : new RECT(cast.value.Left, cast.value.Top, cast.value.Right, cast.value.Bottom);
+
+            /// <summary>
+            /// The edges of the rectangle as unsigned values: a rectangle with a negative edge
+            /// throws OverflowException instead of wrapping.
+            /// </summary>
+            public static explicit operator D2D_RECT_U(in CastRectInt32 cast) => new D2D_RECT_U
+            {
+                left = checked((uint)cast.value.Left),
+                top = checked((uint)cast.value.Top),
+                right = checked((uint)cast.value.Right),
+                bottom = checked((uint)cast.value.Bottom)
+            };
         }
 
         // NOTE: RECT is not fully binary/memory compatible with RectInt32.

@@ -22447,6 +22447,13 @@ public unsafe partial struct IDXGIFactory : IDXGIFactory.Interface, INativeGuid
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory*, Guid*, void**, int>)(lpVtbl[6]))((IDXGIFactory*)Unsafe.AsPointer(ref this), riid, ppParent);
     }
 
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory*, uint, IDXGIAdapter**, int>)(lpVtbl[7]))((IDXGIFactory*)Unsafe.AsPointer(ref this), Adapter, ppAdapter);
+    }
+
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT MakeWindowAssociation(HWND WindowHandle, uint Flags)
@@ -22463,6 +22470,9 @@ public unsafe partial struct IDXGIFactory : IDXGIFactory.Interface, INativeGuid
 
     public interface Interface : IDXGIObject.Interface
     {
+        [VtblIndex(7)]
+        HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter);
+
         [VtblIndex(8)]
         HRESULT MakeWindowAssociation(HWND WindowHandle, uint Flags);
 
@@ -22491,7 +22501,8 @@ public unsafe partial struct IDXGIFactory : IDXGIFactory.Interface, INativeGuid
         [NativeTypeName("GetParent")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetParent;
 
-        public void* EnumAdapters;
+        [NativeTypeName("EnumAdapters")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDXGIAdapter**, int> EnumAdapters;
 
         [NativeTypeName("MakeWindowAssociation")]
         public delegate* unmanaged[MemberFunction]<TSelf*, HWND, uint, int> MakeWindowAssociation;
@@ -22540,6 +22551,13 @@ public unsafe partial struct IDXGIFactory1 : IDXGIFactory1.Interface, INativeGui
     public HRESULT GetParent(Guid* riid, void** ppParent)
     {
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory1*, Guid*, void**, int>)(lpVtbl[6]))((IDXGIFactory1*)Unsafe.AsPointer(ref this), riid, ppParent);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory1*, uint, IDXGIAdapter**, int>)(lpVtbl[7]))((IDXGIFactory1*)Unsafe.AsPointer(ref this), Adapter, ppAdapter);
     }
 
     [VtblIndex(8)]
@@ -22600,7 +22618,8 @@ public unsafe partial struct IDXGIFactory1 : IDXGIFactory1.Interface, INativeGui
         [NativeTypeName("GetParent")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetParent;
 
-        public void* EnumAdapters;
+        [NativeTypeName("EnumAdapters")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDXGIAdapter**, int> EnumAdapters;
 
         [NativeTypeName("MakeWindowAssociation")]
         public delegate* unmanaged[MemberFunction]<TSelf*, HWND, uint, int> MakeWindowAssociation;
@@ -22655,6 +22674,13 @@ public unsafe partial struct IDXGIFactory2 : IDXGIFactory2.Interface, INativeGui
     public HRESULT GetParent(Guid* riid, void** ppParent)
     {
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory2*, Guid*, void**, int>)(lpVtbl[6]))((IDXGIFactory2*)Unsafe.AsPointer(ref this), riid, ppParent);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory2*, uint, IDXGIAdapter**, int>)(lpVtbl[7]))((IDXGIFactory2*)Unsafe.AsPointer(ref this), Adapter, ppAdapter);
     }
 
     [VtblIndex(8)]
@@ -22729,7 +22755,8 @@ public unsafe partial struct IDXGIFactory2 : IDXGIFactory2.Interface, INativeGui
         [NativeTypeName("GetParent")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetParent;
 
-        public void* EnumAdapters;
+        [NativeTypeName("EnumAdapters")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDXGIAdapter**, int> EnumAdapters;
 
         [NativeTypeName("MakeWindowAssociation")]
         public delegate* unmanaged[MemberFunction]<TSelf*, HWND, uint, int> MakeWindowAssociation;
@@ -22810,6 +22837,13 @@ public unsafe partial struct IDXGIFactory3 : IDXGIFactory3.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory3*, Guid*, void**, int>)(lpVtbl[6]))((IDXGIFactory3*)Unsafe.AsPointer(ref this), riid, ppParent);
     }
 
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory3*, uint, IDXGIAdapter**, int>)(lpVtbl[7]))((IDXGIFactory3*)Unsafe.AsPointer(ref this), Adapter, ppAdapter);
+    }
+
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT MakeWindowAssociation(HWND WindowHandle, uint Flags)
@@ -22886,7 +22920,8 @@ public unsafe partial struct IDXGIFactory3 : IDXGIFactory3.Interface, INativeGui
         [NativeTypeName("GetParent")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetParent;
 
-        public void* EnumAdapters;
+        [NativeTypeName("EnumAdapters")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDXGIAdapter**, int> EnumAdapters;
 
         [NativeTypeName("MakeWindowAssociation")]
         public delegate* unmanaged[MemberFunction]<TSelf*, HWND, uint, int> MakeWindowAssociation;
@@ -22968,6 +23003,13 @@ public unsafe partial struct IDXGIFactory4 : IDXGIFactory4.Interface, INativeGui
     public HRESULT GetParent(Guid* riid, void** ppParent)
     {
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory4*, Guid*, void**, int>)(lpVtbl[6]))((IDXGIFactory4*)Unsafe.AsPointer(ref this), riid, ppParent);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory4*, uint, IDXGIAdapter**, int>)(lpVtbl[7]))((IDXGIFactory4*)Unsafe.AsPointer(ref this), Adapter, ppAdapter);
     }
 
     [VtblIndex(8)]
@@ -23053,7 +23095,8 @@ public unsafe partial struct IDXGIFactory4 : IDXGIFactory4.Interface, INativeGui
         [NativeTypeName("GetParent")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetParent;
 
-        public void* EnumAdapters;
+        [NativeTypeName("EnumAdapters")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDXGIAdapter**, int> EnumAdapters;
 
         [NativeTypeName("MakeWindowAssociation")]
         public delegate* unmanaged[MemberFunction]<TSelf*, HWND, uint, int> MakeWindowAssociation;
@@ -47414,6 +47457,13 @@ public unsafe partial struct IDXGIFactory7 : IDXGIFactory7.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory7*, Guid*, void**, int>)(lpVtbl[6]))((IDXGIFactory7*)Unsafe.AsPointer(ref this), riid, ppParent);
     }
 
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory7*, uint, IDXGIAdapter**, int>)(lpVtbl[7]))((IDXGIFactory7*)Unsafe.AsPointer(ref this), Adapter, ppAdapter);
+    }
+
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT MakeWindowAssociation(HWND WindowHandle, uint Flags)
@@ -47510,7 +47560,8 @@ public unsafe partial struct IDXGIFactory7 : IDXGIFactory7.Interface, INativeGui
         [NativeTypeName("GetParent")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetParent;
 
-        public void* EnumAdapters;
+        [NativeTypeName("EnumAdapters")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDXGIAdapter**, int> EnumAdapters;
 
         [NativeTypeName("MakeWindowAssociation")]
         public delegate* unmanaged[MemberFunction]<TSelf*, HWND, uint, int> MakeWindowAssociation;
@@ -48214,6 +48265,13 @@ public unsafe partial struct IDXGIFactory5 : IDXGIFactory5.Interface, INativeGui
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory5*, Guid*, void**, int>)(lpVtbl[6]))((IDXGIFactory5*)Unsafe.AsPointer(ref this), riid, ppParent);
     }
 
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory5*, uint, IDXGIAdapter**, int>)(lpVtbl[7]))((IDXGIFactory5*)Unsafe.AsPointer(ref this), Adapter, ppAdapter);
+    }
+
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT MakeWindowAssociation(HWND WindowHandle, uint Flags)
@@ -48304,7 +48362,8 @@ public unsafe partial struct IDXGIFactory5 : IDXGIFactory5.Interface, INativeGui
         [NativeTypeName("GetParent")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetParent;
 
-        public void* EnumAdapters;
+        [NativeTypeName("EnumAdapters")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDXGIAdapter**, int> EnumAdapters;
 
         [NativeTypeName("MakeWindowAssociation")]
         public delegate* unmanaged[MemberFunction]<TSelf*, HWND, uint, int> MakeWindowAssociation;
@@ -48394,6 +48453,13 @@ public unsafe partial struct IDXGIFactory6 : IDXGIFactory6.Interface, INativeGui
     public HRESULT GetParent(Guid* riid, void** ppParent)
     {
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory6*, Guid*, void**, int>)(lpVtbl[6]))((IDXGIFactory6*)Unsafe.AsPointer(ref this), riid, ppParent);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EnumAdapters(uint Adapter, IDXGIAdapter** ppAdapter)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIFactory6*, uint, IDXGIAdapter**, int>)(lpVtbl[7]))((IDXGIFactory6*)Unsafe.AsPointer(ref this), Adapter, ppAdapter);
     }
 
     [VtblIndex(8)]
@@ -48493,7 +48559,8 @@ public unsafe partial struct IDXGIFactory6 : IDXGIFactory6.Interface, INativeGui
         [NativeTypeName("GetParent")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetParent;
 
-        public void* EnumAdapters;
+        [NativeTypeName("EnumAdapters")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDXGIAdapter**, int> EnumAdapters;
 
         [NativeTypeName("MakeWindowAssociation")]
         public delegate* unmanaged[MemberFunction]<TSelf*, HWND, uint, int> MakeWindowAssociation;

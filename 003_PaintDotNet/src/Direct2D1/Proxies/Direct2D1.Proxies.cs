@@ -7,6 +7,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1.Proxies
 {
+    using Interop = PaintDotNet.Interop;
+
     /// <summary>
     /// Wraps an ID2D1CommandList through its base class while also holding the shared reference it
     /// was built from. Every proxy in this file repeats this shape, so a change to one should be

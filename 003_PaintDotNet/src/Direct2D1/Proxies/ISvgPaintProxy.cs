@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using PaintDotNet.Imaging;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 

@@ -1,3 +1,4 @@
+using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Imaging.Proxies;
