@@ -70,7 +70,7 @@ namespace PaintDotNet
         /// As <see cref="IsCriticalException"/>, except that running out of memory is not counted
         /// (callers recover from a failed large allocation).
         /// </summary>
-        public static bool IsCriticalNonOomException(Exception? ex)
+        public static bool IsCriticalNonOomException(this Exception? ex)
         {
             return ex is not OutOfMemoryException && IsCriticalException(ex);
         }

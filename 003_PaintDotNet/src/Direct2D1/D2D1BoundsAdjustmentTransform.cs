@@ -16,7 +16,7 @@ internal class D2D1BoundsAdjustmentTransform
 {
     /// <inheritdoc cref="D2D1Resource.D2D1Resource(ID2D1Resource*)"/>
     public unsafe D2D1BoundsAdjustmentTransform(ID2D1BoundsAdjustmentTransform* pObject)
-        : base(pObject)
+        : base((ID2D1TransformNode*)pObject)
     {
     }
 

@@ -54,7 +54,7 @@ internal class D2D1CommandSink
     {
         using SelfHandle selfHandle = AcquireSelfHandle();
         using ExceptionTunnel tunnel = new();
-        HRESULT hr = selfHandle.pD2D1CommandSink5->SetAntialiasMode(antialiasMode);
+        HRESULT hr = selfHandle.pD2D1CommandSink5->SetAntialiasMode((D2D1_ANTIALIAS_MODE)antialiasMode);
         tunnel.ThrowOnError(hr);
     }
 
@@ -70,7 +70,7 @@ internal class D2D1CommandSink
     {
         using SelfHandle selfHandle = AcquireSelfHandle();
         using ExceptionTunnel tunnel = new();
-        HRESULT hr = selfHandle.pD2D1CommandSink5->SetTextAntialiasMode(textAntialiasMode);
+        HRESULT hr = selfHandle.pD2D1CommandSink5->SetTextAntialiasMode((D2D1_TEXT_ANTIALIAS_MODE)textAntialiasMode);
         tunnel.ThrowOnError(hr);
     }
 
@@ -124,15 +124,15 @@ internal class D2D1CommandSink
         // every other value to the base SetPrimitiveBlend.
         if (primitiveBlend is >= PrimitiveBlend.Min and <= PrimitiveBlend.Add)
         {
-            hr = selfHandle.pD2D1CommandSink5->SetPrimitiveBlend1(primitiveBlend);
+            hr = selfHandle.pD2D1CommandSink5->SetPrimitiveBlend1((D2D1_PRIMITIVE_BLEND)primitiveBlend);
         }
         else if (primitiveBlend == PrimitiveBlend.Max)
         {
-            hr = selfHandle.pD2D1CommandSink5->SetPrimitiveBlend2(primitiveBlend);
+            hr = selfHandle.pD2D1CommandSink5->SetPrimitiveBlend2((D2D1_PRIMITIVE_BLEND)primitiveBlend);
         }
         else
         {
-            hr = selfHandle.pD2D1CommandSink5->SetPrimitiveBlend(primitiveBlend);
+            hr = selfHandle.pD2D1CommandSink5->SetPrimitiveBlend((D2D1_PRIMITIVE_BLEND)primitiveBlend);
         }
 
         tunnel.ThrowOnError(hr);
@@ -142,7 +142,7 @@ internal class D2D1CommandSink
     {
         using SelfHandle selfHandle = AcquireSelfHandle();
         using ExceptionTunnel tunnel = new();
-        HRESULT hr = selfHandle.pD2D1CommandSink5->SetUnitMode(unitMode);
+        HRESULT hr = selfHandle.pD2D1CommandSink5->SetUnitMode((D2D1_UNIT_MODE)unitMode);
         tunnel.ThrowOnError(hr);
     }
 
@@ -251,7 +251,7 @@ internal class D2D1CommandSink
                                     &glyphRun2,
                                     p_glyphRunDescription2,
                                     p_ForegroundBush,
-                                    measuringMode);
+                                    (DWRITE_MEASURING_MODE)measuringMode);
 
                                 tunnel.ThrowOnError(hr);
                             }
@@ -375,7 +375,7 @@ internal class D2D1CommandSink
             p_Bitmap,
             rect.DangerousGetAddressOfValueOrNull(),
             opacity,
-            interpolationMode,
+            (D2D1_INTERPOLATION_MODE)interpolationMode,
             sourceRectangle2.DangerousGetAddressOfValueOrNull(),
             (D2D_MATRIX_4X4_F*)perspectiveTransform2.DangerousGetAddressOfValueOrNull());
 
@@ -402,8 +402,8 @@ internal class D2D1CommandSink
             p_Image,
             (D2D_POINT_2F*)targetOffset.DangerousGetAddressOfValueOrNull(),
             imageRectangle2.DangerousGetAddressOfValueOrNull(),
-            interpolationMode,
-            compositeMode);
+            (D2D1_INTERPOLATION_MODE)interpolationMode,
+            (D2D1_COMPOSITE_MODE)compositeMode);
 
         tunnel.ThrowOnError(hr);
     }
@@ -552,7 +552,7 @@ internal class D2D1CommandSink
 
         D2D_RECT_F clipRect2 = (D2D_RECT_F)CastOperators.__cast(in clipRect);
         using ExceptionTunnel tunnel = new();
-        HRESULT hr = selfHandle.pD2D1CommandSink5->PushAxisAlignedClip(&clipRect2, antialiasMode);
+        HRESULT hr = selfHandle.pD2D1CommandSink5->PushAxisAlignedClip(&clipRect2, (D2D1_ANTIALIAS_MODE)antialiasMode);
         tunnel.ThrowOnError(hr);
     }
 
@@ -590,11 +590,11 @@ internal class D2D1CommandSink
         {
             contentBounds = (D2D_RECT_F)CastOperators.__cast(in contentBounds),
             geometricMask = p_Mask,
-            maskAntialiasMode = layerParameters.MaskAntialiasMode,
+            maskAntialiasMode = (D2D1_ANTIALIAS_MODE)layerParameters.MaskAntialiasMode,
             maskTransform = Safe.As<Matrix3x2Float, D2D_MATRIX_3X2_F>(ref maskTransform),
             opacity = layerParameters.Opacity,
             opacityBrush = p_OpacityBrush,
-            layerOptions = layerParameters.LayerOptions,
+            layerOptions = (D2D1_LAYER_OPTIONS1)layerParameters.LayerOptions,
         };
 
         using ExceptionTunnel tunnel = new();
@@ -691,8 +691,8 @@ internal class D2D1CommandSink
                 checked((uint)startIndex),
                 checked((uint)spriteCount),
                 p_Bitmap,
-                interpolationMode,
-                spriteOptions);
+                (D2D1_BITMAP_INTERPOLATION_MODE)interpolationMode,
+                (D2D1_SPRITE_OPTIONS)spriteOptions);
 
             tunnel.ThrowOnError(hr);
         }
@@ -718,10 +718,10 @@ internal class D2D1CommandSink
 
         hr = selfHandle.pD2D1CommandSink5->BlendImage(
             p_Image,
-            blendMode,
+            (D2D1_BLEND_MODE)blendMode,
             (D2D_POINT_2F*)targetOffset.DangerousGetAddressOfValueOrNull(),
             imageRectangle2.DangerousGetAddressOfValueOrNull(),
-            interpolationMode);
+            (D2D1_INTERPOLATION_MODE)interpolationMode);
 
         tunnel.ThrowOnError(hr);
     }

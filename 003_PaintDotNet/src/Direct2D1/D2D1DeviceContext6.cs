@@ -285,14 +285,14 @@ internal partial class D2D1DeviceContext6
         {
             using var self = AcquireSelfHandle();
 
-            return self.pD2D1DeviceContext6->GetAntialiasMode();
+            return (AntialiasMode)self.pD2D1DeviceContext6->GetAntialiasMode();
         }
 
         set
         {
             using var self = AcquireSelfHandle();
 
-            self.pD2D1DeviceContext6->SetAntialiasMode(value);
+            self.pD2D1DeviceContext6->SetAntialiasMode((D2D1_ANTIALIAS_MODE)value);
         }
     }
 
@@ -302,14 +302,14 @@ internal partial class D2D1DeviceContext6
         {
             using var self = AcquireSelfHandle();
 
-            return self.pD2D1DeviceContext6->GetTextAntialiasMode();
+            return (TextAntialiasMode)self.pD2D1DeviceContext6->GetTextAntialiasMode();
         }
 
         set
         {
             using var self = AcquireSelfHandle();
 
-            self.pD2D1DeviceContext6->SetTextAntialiasMode(value);
+            self.pD2D1DeviceContext6->SetTextAntialiasMode((D2D1_TEXT_ANTIALIAS_MODE)value);
         }
     }
 
@@ -341,14 +341,14 @@ internal partial class D2D1DeviceContext6
         {
             using var self = AcquireSelfHandle();
 
-            return self.pD2D1DeviceContext6->GetPrimitiveBlend();
+            return (PrimitiveBlend)self.pD2D1DeviceContext6->GetPrimitiveBlend();
         }
 
         set
         {
             using var self = AcquireSelfHandle();
 
-            self.pD2D1DeviceContext6->SetPrimitiveBlend(value);
+            self.pD2D1DeviceContext6->SetPrimitiveBlend((D2D1_PRIMITIVE_BLEND)value);
         }
     }
 
@@ -358,14 +358,14 @@ internal partial class D2D1DeviceContext6
         {
             using var self = AcquireSelfHandle();
 
-            return self.pD2D1DeviceContext6->GetUnitMode();
+            return (UnitMode)self.pD2D1DeviceContext6->GetUnitMode();
         }
 
         set
         {
             using var self = AcquireSelfHandle();
 
-            self.pD2D1DeviceContext6->SetUnitMode(value);
+            self.pD2D1DeviceContext6->SetUnitMode((D2D1_UNIT_MODE)value);
         }
     }
 
@@ -406,7 +406,7 @@ internal partial class D2D1DeviceContext6
             D2D1_RENDERING_CONTROLS renderingControls;
             self.pD2D1DeviceContext6->GetRenderingControls(&renderingControls);
 
-            return renderingControls.bufferPrecision;
+            return (BufferPrecision)renderingControls.bufferPrecision;
         }
 
         set
@@ -416,7 +416,7 @@ internal partial class D2D1DeviceContext6
             D2D1_RENDERING_CONTROLS renderingControls;
             self.pD2D1DeviceContext6->GetRenderingControls(&renderingControls);
 
-            renderingControls.bufferPrecision = value;
+            renderingControls.bufferPrecision = (D2D1_BUFFER_PRECISION)value;
 
             self.pD2D1DeviceContext6->SetRenderingControls(&renderingControls);
         }
@@ -497,14 +497,14 @@ internal partial class D2D1DeviceContext6
     {
         using var self = AcquireSelfHandle();
 
-        return self.pD2D1DeviceContext6->IsDxgiFormatSupported(format);
+        return self.pD2D1DeviceContext6->IsDxgiFormatSupported((DXGI_FORMAT)format);
     }
 
     public unsafe bool IsBufferPrecisionSupported(BufferPrecision bufferPrecision)
     {
         using var self = AcquireSelfHandle();
 
-        return self.pD2D1DeviceContext6->IsBufferPrecisionSupported(bufferPrecision);
+        return self.pD2D1DeviceContext6->IsBufferPrecisionSupported((D2D1_BUFFER_PRECISION)bufferPrecision);
     }
 
     #region drawing methods
@@ -617,11 +617,11 @@ internal partial class D2D1DeviceContext6
         {
             contentBounds = (D2D_RECT_F)(RectFloat)layerParameters.ContentBounds,
             geometricMask = (ID2D1Geometry*)spGeometricMask,
-            maskAntialiasMode = layerParameters.MaskAntialiasMode,
+            maskAntialiasMode = (D2D1_ANTIALIAS_MODE)layerParameters.MaskAntialiasMode,
             maskTransform = Safe.As<Matrix3x2Float, D2D_MATRIX_3X2_F>(layerParameters.MaskTransform),
             opacity = layerParameters.Opacity,
             opacityBrush = (ID2D1Brush*)spOpacityBrush,
-            layerOptions = layerParameters.LayerOptions,
+            layerOptions = (D2D1_LAYER_OPTIONS1)layerParameters.LayerOptions,
         };
 
         self.pD2D1DeviceContext6->PushLayer(&d2dLayerParameters, (ID2D1Layer*)spLayer);
@@ -649,7 +649,7 @@ internal partial class D2D1DeviceContext6
         using var self = AcquireSelfHandle();
 
         D2D_RECT_F d2dClipRect = clipRect;
-        self.pD2D1DeviceContext6->PushAxisAlignedClip(&d2dClipRect, antialiasMode);
+        self.pD2D1DeviceContext6->PushAxisAlignedClip(&d2dClipRect, (D2D1_ANTIALIAS_MODE)antialiasMode);
     }
 
     #endregion
@@ -840,7 +840,7 @@ internal partial class D2D1DeviceContext6
         pBitmapProperties->pixelFormat = Unsafe.BitCast<DevicePixelFormat, D2D1_PIXEL_FORMAT>(pixelFormat);
         pBitmapProperties->dpiX = bitmapProperties.Dpi.x;
         pBitmapProperties->dpiY = bitmapProperties.Dpi.y;
-        pBitmapProperties->bitmapOptions = bitmapProperties.Options;
+        pBitmapProperties->bitmapOptions = (D2D1_BITMAP_OPTIONS)bitmapProperties.Options;
         // The native struct borrows the color context held by *ppColorContext. The caller's ComPtr
         // must therefore stay alive until the native create call has returned, which is why each
         // caller declares spColorContext in the same scope as that call.
@@ -900,7 +900,7 @@ internal partial class D2D1DeviceContext6
 
         using ComPtr<ID2D1ColorContext> spColorContext = default;
         self.pD2D1DeviceContext6->CreateColorContext(
-            space: space,
+            space: (D2D1_COLOR_SPACE)space,
             profile: null,
             profileSize: 0,
             colorContext: spColorContext.GetAddressOf()).ThrowOnError(this);
@@ -974,7 +974,7 @@ internal partial class D2D1DeviceContext6
 
         using ComPtr<ID2D1ColorContext1> spColorContext = default;
         self.pD2D1DeviceContext6->CreateColorContextFromDxgiColorSpace(
-            colorSpace,
+            (DXGI_COLOR_SPACE_TYPE)colorSpace,
             spColorContext.GetAddressOf()).ThrowOnError(this);
 
         var pResult = ComObjectRef.CreateRef<IDeviceColorContext>(spColorContext)
@@ -1101,7 +1101,7 @@ internal partial class D2D1DeviceContext6
             self.pD2D1DeviceContext6->CreateGradientStopCollection(
                 gradientStops: (D2D1_GRADIENT_STOP*)pGradientStops,
                 gradientStopsCount: checked((uint)gradientStops.Length),
-                colorInterpolationGamma: colorInterpolationGamma,
+                colorInterpolationGamma: (D2D1_GAMMA)colorInterpolationGamma,
                 extendMode: (D2D1_EXTEND_MODE)extendMode,
                 gradientStopCollection: spGradientStopCollection.GetAddressOf()).ThrowOnError(this);
         }
@@ -1272,7 +1272,7 @@ internal partial class D2D1DeviceContext6
         using ComPtr<ID2D1LookupTable3D> d2dLookupTable3D = default;
 
         self.pD2D1DeviceContext6->CreateLookupTable3D(
-            precision: precision,
+            precision: (D2D1_BUFFER_PRECISION)precision,
             extents: extents,
             data: data.Ptr,
             dataCount: checked((uint)data.BufferSize),
@@ -1526,10 +1526,10 @@ internal partial class D2D1DeviceContext6
 
         self.pD2D1DeviceContext6->BlendImage(
             image: (ID2D1Image*)spImage,
-            blendMode: blendMode,
+            blendMode: (D2D1_BLEND_MODE)blendMode,
             targetOffset: (D2D_POINT_2F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref targetOffset),
             imageRectangle: (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dImageRect),
-            interpolationMode: interpolationMode);
+            interpolationMode: (D2D1_INTERPOLATION_MODE)interpolationMode);
     }
 
     /// <inheritdoc cref="IDeviceContext.DrawBitmap(IDeviceBitmap, in RectFloat?, float, InterpolationMode, in RectFloat?, in Matrix4x4Float?)"/>
@@ -1563,7 +1563,7 @@ internal partial class D2D1DeviceContext6
                 d2dBitmap,
                 (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dDstRect),
                 opacity,
-                interpolationMode,
+                (D2D1_INTERPOLATION_MODE)interpolationMode,
                 (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dSrcRect),
                 (D2D_MATRIX_4X4_F*)pPerspectiveTransform);
         }
@@ -1771,7 +1771,7 @@ internal partial class D2D1DeviceContext6
                 glyphRun: &d2dGlyphRun,
                 glyphRunDescription: pD2DGlyphRunDescription,
                 foregroundBrush: (ID2D1Brush*)spForegroundBrush,
-                measuringMode: measuringMode);
+                measuringMode: (DWRITE_MEASURING_MODE)measuringMode);
         }
     }
 
@@ -1822,7 +1822,7 @@ internal partial class D2D1DeviceContext6
                 defaultFillBrush: (ID2D1Brush*)spDefaultFillBrush,
                 svgGlyphStyle: (ID2D1SvgGlyphStyle*)spSvgGlyphStyle,
                 colorPaletteIndex: checked((uint)colorPaletteIndex),
-                measuringMode: measuringMode);
+                measuringMode: (DWRITE_MEASURING_MODE)measuringMode);
         }
     }
 
@@ -1861,8 +1861,8 @@ internal partial class D2D1DeviceContext6
             image: (ID2D1Image*)spImage,
             targetOffset: (D2D_POINT_2F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref targetOffset),
             imageRectangle: (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dImageRect),
-            interpolationMode: interpolationMode,
-            compositeMode: compositeMode);
+            interpolationMode: (D2D1_INTERPOLATION_MODE)interpolationMode,
+            compositeMode: (D2D1_COMPOSITE_MODE)compositeMode);
     }
 
     /// <inheritdoc cref="IDeviceContext.DrawInk(IDeviceInk, IDeviceBrush, IDeviceInkStyle)"/>
@@ -1987,8 +1987,8 @@ internal partial class D2D1DeviceContext6
             startIndex: unchecked((uint)startIndex),
             spriteCount: unchecked((uint)spriteCount),
             bitmap: spBitmap,
-            interpolationMode: interpolationMode,
-            spriteOptions: spriteOptions);
+            interpolationMode: (D2D1_BITMAP_INTERPOLATION_MODE)interpolationMode,
+            spriteOptions: (D2D1_SPRITE_OPTIONS)spriteOptions);
     }
 
     /// <inheritdoc cref="IDeviceContext.DrawSvgDocument(ISvgDocument)"/>
@@ -2032,8 +2032,8 @@ internal partial class D2D1DeviceContext6
                 spTextFormat,
                 &d2dLayoutRect,
                 spDefaultFillBrush,
-                options,
-                measuringMode);
+                (D2D1_DRAW_TEXT_OPTIONS)options,
+                (DWRITE_MEASURING_MODE)measuringMode);
         }
     }
 
@@ -2074,8 +2074,8 @@ internal partial class D2D1DeviceContext6
                 spDefaultFillBrush,
                 spSvgGlyphStyle,
                 checked((uint)colorPaletteIndex),
-                options,
-                measuringMode);
+                (D2D1_DRAW_TEXT_OPTIONS)options,
+                (DWRITE_MEASURING_MODE)measuringMode);
         }
     }
 
@@ -2100,7 +2100,7 @@ internal partial class D2D1DeviceContext6
             origin: Unsafe.BitCast<Point2Float, D2D_POINT_2F>(origin),
             textLayout: spTextLayout,
             defaultFillBrush: spDefaultFillBrush,
-            options: options);
+            options: (D2D1_DRAW_TEXT_OPTIONS)options);
     }
 
     /// <inheritdoc cref="IDeviceContext.DrawTextLayout(Point2Float, ITextLayout, IDeviceBrush, ISvgGlyphStyle, int, DrawTextOptions)"/>
@@ -2132,7 +2132,7 @@ internal partial class D2D1DeviceContext6
             defaultFillBrush: spDefaultFillBrush,
             svgGlyphStyle: spSvgGlyphStyle,
             colorPaletteIndex: checked((uint)colorPaletteIndex),
-            options: options);
+            options: (D2D1_DRAW_TEXT_OPTIONS)options);
     }
 
     ///<inheritdoc />
@@ -2276,7 +2276,7 @@ internal partial class D2D1DeviceContext6
         fixed (Matrix3x2Float* pGlyphTransform = &glyphTransform)
         {
             self.pD2D1DeviceContext6->GetColorBitmapGlyphImage(
-                glyphImageFormat: glyphImageFormat,
+                glyphImageFormat: (DWRITE_GLYPH_IMAGE_FORMATS)glyphImageFormat,
                 glyphOrigin: Unsafe.BitCast<Point2Float, D2D_POINT_2F>(glyphOrigin),
                 fontFace: spFontFace,
                 fontEmSize: fontEmSize,

@@ -171,8 +171,8 @@ internal unsafe partial class D2D1Factory7
 
         using ComPtr<ID2D1GeometryGroup> spGeometryGroup = default;
         hResult = self.pD2D1Factory7->CreateGeometryGroup(
-            fillMode,
-            geometryPtrs.GetAddressOfElement(0),
+            (D2D1_FILL_MODE)fillMode,
+            (ID2D1Geometry**)geometryPtrs.GetAddressOfElement(0),
             (uint)geometries.Length,
             spGeometryGroup.GetAddressOf());
         hResult.ThrowOnError();

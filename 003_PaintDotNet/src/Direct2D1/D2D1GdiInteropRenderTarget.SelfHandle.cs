@@ -1,13 +1,30 @@
 using System;
+using PaintDotNet.Interop;
+using PaintDotNet.Rendering;
+using TerraFX.Interop.Windows;
+using static PaintDotNet.Interop.CastOperators;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.Direct2D1;
 
-// The scoped native-pointer access of D2D1GdiInteropRenderTarget, as the other wrappers have it: it hides the base
+// ReleaseDC, which IGdiInteropDeviceContext.ReleaseDC forwards to, and the scoped native-pointer
+// access of D2D1GdiInteropRenderTarget, as the other wrappers have it: it hides the base
 // class's AcquireSelfHandle so the members get the pointer of their own interface.
 internal unsafe partial class D2D1GdiInteropRenderTarget
 {
+    /// <summary>
+    /// Gives back the device context that GetDC handed out; the rectangle is the part GDI changed
+    /// (null: the whole target). A failed HRESULT throws.
+    /// </summary>
+    public void ReleaseDC(in RectInt32? update)
+    {
+        using var self = AcquireSelfHandle();
+
+        RECT updateNative = update.HasValue ? (RECT)__cast(update.GetValueOrDefault()) : default;
+        self.pD2D1GdiInteropRenderTarget->ReleaseDC(update.HasValue ? &updateNative : null).ThrowOnError();
+    }
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     protected new SelfHandle AcquireSelfHandle() => new(this);
 

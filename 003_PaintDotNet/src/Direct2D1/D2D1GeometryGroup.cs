@@ -82,7 +82,7 @@ namespace PaintDotNet.Direct2D1
                         // reference.
                         using var vecspSourceGeometries = new ComPtrArray<ID2D1Geometry>(checked((int)c));
                         self.pD2D1GeometryGroup->GetSourceGeometries(
-                            vecspSourceGeometries.GetAddressOfElement(0),
+                            (ID2D1Geometry**)vecspSourceGeometries.GetAddressOfElement(0),
                             c);
 
                         var pSourceGeometries = new IGeometry[c];

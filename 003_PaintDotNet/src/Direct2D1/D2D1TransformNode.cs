@@ -56,7 +56,7 @@ internal unsafe class D2D1TransformNode
         // reference if it keeps the pointer.
         using var pD2D1TransformNode = new ComPtr<ID2D1TransformNode>();
         // Returns null instead of throwing when the object does not support the interface.
-        return pUnknown->QueryInterface(pD2D1TransformNode)
+        return pUnknown->QueryInterface(TerraFX.Interop.Windows.Windows.__uuidof<ID2D1TransformNode>(), (void**)pD2D1TransformNode.GetAddressOf())
             .SUCCEEDED
             ? D2D1TransformNode.Create(pD2D1TransformNode)
             : null;
@@ -78,7 +78,7 @@ internal unsafe class D2D1TransformNode
         // As in TryCreate, the query result is released when the scope ends and a failed query
         // yields null.
         using var pD2D1TransformNode = new ComPtr<ID2D1TransformNode>();
-        return pUnknown->QueryInterface(pD2D1TransformNode)
+        return pUnknown->QueryInterface(TerraFX.Interop.Windows.Windows.__uuidof<ID2D1TransformNode>(), (void**)pD2D1TransformNode.GetAddressOf())
             .SUCCEEDED
             ? D2D1TransformNode.CreateProxy(innerRef, pD2D1TransformNode, proxyOptions)
             : null;

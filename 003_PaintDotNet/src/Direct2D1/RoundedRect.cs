@@ -12,7 +12,7 @@ namespace PaintDotNet.Direct2D1;
 /// </summary>
 [Serializable]
 [StructLayout(LayoutKind.Sequential)]
-public struct RoundedRect
+public partial struct RoundedRect
     : IEquatable<RoundedRect>
 {
     private RectFloat rect;

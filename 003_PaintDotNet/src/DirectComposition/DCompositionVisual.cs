@@ -80,13 +80,13 @@ namespace PaintDotNet.DirectComposition
         public unsafe void SetBitmapInterpolationMode(CompositionBitmapInterpolationMode interpolationMode)
         {
             using var selfHandle = AcquireSelfHandle();
-            selfHandle.pDCompositionVisual->SetBitmapInterpolationMode(interpolationMode).ThrowOnError();
+            selfHandle.pDCompositionVisual->SetBitmapInterpolationMode((DCOMPOSITION_BITMAP_INTERPOLATION_MODE)interpolationMode).ThrowOnError();
         }
 
         public unsafe void SetBorderMode(CompositionBorderMode borderMode)
         {
             using var selfHandle = AcquireSelfHandle();
-            selfHandle.pDCompositionVisual->SetBorderMode(borderMode).ThrowOnError();
+            selfHandle.pDCompositionVisual->SetBorderMode((DCOMPOSITION_BORDER_MODE)borderMode).ThrowOnError();
         }
 
         public unsafe void SetClip(ICompositionClip clip)
@@ -123,7 +123,7 @@ namespace PaintDotNet.DirectComposition
         public unsafe void SetCompositeMode(CompositionCompositeMode compositeMode)
         {
             using var selfHandle = AcquireSelfHandle();
-            selfHandle.pDCompositionVisual->SetCompositeMode(compositeMode).ThrowOnError();
+            selfHandle.pDCompositionVisual->SetCompositeMode((DCOMPOSITION_COMPOSITE_MODE)compositeMode).ThrowOnError();
         }
 
         /// <summary>

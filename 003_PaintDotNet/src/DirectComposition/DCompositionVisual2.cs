@@ -24,13 +24,13 @@ namespace PaintDotNet.DirectComposition
         {
             using var selfHandle = AcquireSelfHandle();
             // The disposal check in this class's handle runs before the Visual2 pointer is used.
-            selfHandle.pDCompositionVisual2->SetBackFaceVisibility(visibility).ThrowOnError();
+            selfHandle.pDCompositionVisual2->SetBackFaceVisibility((DCOMPOSITION_BACKFACE_VISIBILITY)visibility).ThrowOnError();
         }
 
         public unsafe void SetOpacityMode(CompositionOpacityMode mode)
         {
             using var selfHandle = AcquireSelfHandle();
-            selfHandle.pDCompositionVisual2->SetOpacityMode(mode).ThrowOnError();
+            selfHandle.pDCompositionVisual2->SetOpacityMode((DCOMPOSITION_OPACITY_MODE)mode).ThrowOnError();
         }
 
         /// <summary>

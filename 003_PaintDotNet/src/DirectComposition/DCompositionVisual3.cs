@@ -33,7 +33,7 @@ namespace PaintDotNet.DirectComposition
             // The handle checks disposal before the native pointer is read and keeps this wrapper
             // alive until the native call returns.
             using var self = AcquireSelfHandle();
-            self.pDCompositionVisual3->SetDepthMode(mode).ThrowOnError();
+            self.pDCompositionVisual3->SetDepthMode((DCOMPOSITION_DEPTH_MODE)mode).ThrowOnError();
         }
 
         public unsafe void SetOffsetZ(ICompositionAnimation animation)

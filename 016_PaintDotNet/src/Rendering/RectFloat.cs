@@ -14,7 +14,7 @@ namespace PaintDotNet.Rendering;
 [TypeConverter(typeof(ParsableTypeConverter<RectFloat>))]
 [ValueSerializer(typeof(ParsableValueSerializer<RectFloat>))]
 [System.Diagnostics.DebuggerDisplay("{x},{y},{width},{height}")]
-public struct RectFloat
+public partial struct RectFloat
     : IEquatable<RectFloat>
     , IFormattable
     , IParsable<RectFloat>
