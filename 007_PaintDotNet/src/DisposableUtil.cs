@@ -101,6 +101,31 @@ namespace PaintDotNet
         }
 
         /// <summary>
+        /// Disposes each item of a read-only list (a list that can be written also has its slots
+        /// cleared). Ranked below the other overloads, so a List or an array goes to those.
+        /// </summary>
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(-1)]
+        public static void FreeContents<T>(IReadOnlyList<T?>? list)
+            where T : class, IDisposable
+        {
+            if (list is IList<T?> writableList)
+            {
+                FreeContents(writableList);
+                return;
+            }
+
+            if (list is null)
+            {
+                return;
+            }
+
+            for (int i = 0; i < list.Count; ++i)
+            {
+                list[i]?.Dispose();
+            }
+        }
+
+        /// <summary>
         /// Disposes each item of the array and sets the field to null.
         /// </summary>
         public static void FreeArray<T>(ref T?[]? array)

@@ -34,7 +34,7 @@ namespace PaintDotNet.Animation
             // A failing HRESULT becomes an exception, so no partly built transition is ever
             // returned.
             selfRef.pUIAnimationTransitionLibrary->CreateAccelerateDecelerateTransition(
-                duration,
+                (double)duration,
                 finalValue,
                 accelerationRatio,
                 decelerationRatio,
@@ -52,7 +52,7 @@ namespace PaintDotNet.Animation
         {
             using var selfRef = AcquireSelfHandle();
             using ComPtr<IUIAnimationTransition> spTransition = default;
-            selfRef.pUIAnimationTransitionLibrary->CreateConstantTransition(duration, spTransition.GetAddressOf())
+            selfRef.pUIAnimationTransitionLibrary->CreateConstantTransition((double)duration, spTransition.GetAddressOf())
                 .ThrowOnError();
             return ComObjectRef.CreateRef<IAnimationTransition>(spTransition).NotNull();
         }
@@ -65,7 +65,7 @@ namespace PaintDotNet.Animation
             using var selfRef = AcquireSelfHandle();
             using ComPtr<IUIAnimationTransition> spTransition = default;
             selfRef.pUIAnimationTransitionLibrary->CreateCubicTransition(
-                duration,
+                (double)duration,
                 finalValue,
                 finalVelocity,
                 spTransition.GetAddressOf())
@@ -85,9 +85,9 @@ namespace PaintDotNet.Animation
             using var selfRef = AcquireSelfHandle();
             using ComPtr<IUIAnimationTransition> spTransition = default;
             selfRef.pUIAnimationTransitionLibrary->CreateDiscreteTransition(
-                delay,
+                (double)delay,
                 finalValue,
-                hold,
+                (double)hold,
                 spTransition.GetAddressOf())
                 .ThrowOnError();
             return ComObjectRef.CreateRef<IAnimationTransition>(spTransition).NotNull();
@@ -112,7 +112,7 @@ namespace PaintDotNet.Animation
             using var selfRef = AcquireSelfHandle();
             using ComPtr<IUIAnimationTransition> spTransition = default;
             selfRef.pUIAnimationTransitionLibrary->CreateLinearTransition(
-                duration,
+                (double)duration,
                 finalValue,
                 spTransition.GetAddressOf())
                 .ThrowOnError();
@@ -158,7 +158,7 @@ namespace PaintDotNet.Animation
         {
             using var selfRef = AcquireSelfHandle();
             using ComPtr<IUIAnimationTransition> spTransition = default;
-            selfRef.pUIAnimationTransitionLibrary->CreateReversalTransition(duration, spTransition.GetAddressOf())
+            selfRef.pUIAnimationTransitionLibrary->CreateReversalTransition((double)duration, spTransition.GetAddressOf())
                 .ThrowOnError();
             return ComObjectRef.CreateRef<IAnimationTransition>(spTransition).NotNull();
         }
@@ -177,11 +177,11 @@ namespace PaintDotNet.Animation
             using var selfRef = AcquireSelfHandle();
             using ComPtr<IUIAnimationTransition> spTransition = default;
             selfRef.pUIAnimationTransitionLibrary->CreateSinusoidalTransitionFromRange(
-                duration,
+                (double)duration,
                 minimumValue,
                 maximumValue,
-                period,
-                slope,
+                (double)period,
+                (UI_ANIMATION_SLOPE)slope,
                 spTransition.GetAddressOf())
                 .ThrowOnError();
             return ComObjectRef.CreateRef<IAnimationTransition>(spTransition).NotNull();
@@ -197,8 +197,8 @@ namespace PaintDotNet.Animation
             using var selfRef = AcquireSelfHandle();
             using ComPtr<IUIAnimationTransition> spTransition = default;
             selfRef.pUIAnimationTransitionLibrary->CreateSinusoidalTransitionFromVelocity(
-                duration,
-                period,
+                (double)duration,
+                (double)period,
                 spTransition.GetAddressOf())
                 .ThrowOnError();
             return ComObjectRef.CreateRef<IAnimationTransition>(spTransition).NotNull();
@@ -214,7 +214,7 @@ namespace PaintDotNet.Animation
             using var selfRef = AcquireSelfHandle();
             using ComPtr<IUIAnimationTransition> spTransition = default;
             selfRef.pUIAnimationTransitionLibrary->CreateSmoothStopTransition(
-                maximumDuration,
+                (double)maximumDuration,
                 finalValue,
                 spTransition.GetAddressOf())
                 .ThrowOnError();

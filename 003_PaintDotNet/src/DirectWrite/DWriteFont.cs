@@ -93,7 +93,7 @@ internal unsafe class DWriteFont
         get
         {
             using var self = AcquireSelfHandle();
-            return self.pDWriteFont->GetSimulations();
+            return (FontSimulations)self.pDWriteFont->GetSimulations();
         }
     }
 
@@ -102,7 +102,7 @@ internal unsafe class DWriteFont
         get
         {
             using var self = AcquireSelfHandle();
-            return self.pDWriteFont->GetStretch();
+            return (FontStretch)self.pDWriteFont->GetStretch();
         }
     }
 
@@ -111,7 +111,7 @@ internal unsafe class DWriteFont
         get
         {
             using var self = AcquireSelfHandle();
-            return self.pDWriteFont->GetStyle();
+            return (FontStyle)self.pDWriteFont->GetStyle();
         }
     }
 
@@ -120,7 +120,7 @@ internal unsafe class DWriteFont
         get
         {
             using var self = AcquireSelfHandle();
-            return self.pDWriteFont->GetWeight();
+            return (FontWeight)self.pDWriteFont->GetWeight();
         }
     }
 
@@ -154,7 +154,7 @@ internal unsafe class DWriteFont
         ComPtr<IDWriteLocalizedStrings> spInformationalStrings = default;
         try
         {
-            self.pDWriteFont->GetInformationalStrings(informationalStringID, spInformationalStrings.GetAddressOf(), &exists).ThrowOnError();
+            self.pDWriteFont->GetInformationalStrings((TerraFX.Interop.DirectX.DWRITE_INFORMATIONAL_STRING_ID)informationalStringID, spInformationalStrings.GetAddressOf(), &exists).ThrowOnError();
             return ComObjectRef.CreateRef<ILocalizedStrings>(spInformationalStrings);
         }
         finally

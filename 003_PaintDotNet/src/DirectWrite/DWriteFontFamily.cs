@@ -67,7 +67,7 @@ internal unsafe class DWriteFontFamily
         using var self = AcquireSelfHandle();
 
         using ComPtr<IDWriteFont> spMatchingFont = default;
-        self.pDWriteFontFamily->GetFirstMatchingFont(weight, stretch, style, spMatchingFont.GetAddressOf()).ThrowOnError();
+        self.pDWriteFontFamily->GetFirstMatchingFont((TerraFX.Interop.DirectX.DWRITE_FONT_WEIGHT)weight, (TerraFX.Interop.DirectX.DWRITE_FONT_STRETCH)stretch, (TerraFX.Interop.DirectX.DWRITE_FONT_STYLE)style, spMatchingFont.GetAddressOf()).ThrowOnError();
         return ComObjectRef.CreateRef<IFont>(spMatchingFont).NotNull();
     }
 
@@ -79,7 +79,7 @@ internal unsafe class DWriteFontFamily
         using var self = AcquireSelfHandle();
 
         using ComPtr<IDWriteFontList> spMatchingFonts = default;
-        self.pDWriteFontFamily->GetMatchingFonts(weight, stretch, style, spMatchingFonts.GetAddressOf()).ThrowOnError();
+        self.pDWriteFontFamily->GetMatchingFonts((TerraFX.Interop.DirectX.DWRITE_FONT_WEIGHT)weight, (TerraFX.Interop.DirectX.DWRITE_FONT_STRETCH)stretch, (TerraFX.Interop.DirectX.DWRITE_FONT_STYLE)style, spMatchingFonts.GetAddressOf()).ThrowOnError();
         return ComObjectRef.CreateRef<IFontList>(spMatchingFonts).NotNull();
     }
 

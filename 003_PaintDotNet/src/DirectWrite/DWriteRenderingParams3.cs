@@ -68,7 +68,7 @@ internal class DWriteRenderingParams3
         {
             using var self = AcquireSelfHandle();
             // Returns the native enum as PixelGeometry, so the two must share underlying values.
-            return self.pDWriteRenderingParams3->GetPixelGeometry();
+            return (PixelGeometry)self.pDWriteRenderingParams3->GetPixelGeometry();
         }
     }
     /// <inheritdoc/>
@@ -79,7 +79,7 @@ internal class DWriteRenderingParams3
             using var self = AcquireSelfHandle();
             // GetRenderingMode1 returns the newer mode set, which TextRenderingMode must mirror
             // value for value.
-            return self.pDWriteRenderingParams3->GetRenderingMode1();
+            return (TextRenderingMode)self.pDWriteRenderingParams3->GetRenderingMode1();
         }
     }
     /// <inheritdoc/>
@@ -90,7 +90,7 @@ internal class DWriteRenderingParams3
             using var self = AcquireSelfHandle();
             // Read live from the native object; GridFitMode relies on matching the native enum
             // values.
-            return self.pDWriteRenderingParams3->GetGridFitMode();
+            return (GridFitMode)self.pDWriteRenderingParams3->GetGridFitMode();
         }
     }
 

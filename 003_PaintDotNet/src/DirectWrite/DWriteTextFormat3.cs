@@ -46,14 +46,14 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetFlowDirection();
+                return (FlowDirection)pDWriteTextFormat3->GetFlowDirection();
             }
 
             set
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                pDWriteTextFormat3->SetFlowDirection(value).ThrowOnError();
+                pDWriteTextFormat3->SetFlowDirection((DWRITE_FLOW_DIRECTION)value).ThrowOnError();
             }
         }
 
@@ -137,7 +137,7 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetFontStretch();
+                return (FontStretch)pDWriteTextFormat3->GetFontStretch();
             }
         }
 
@@ -147,7 +147,7 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetFontStyle();
+                return (FontStyle)pDWriteTextFormat3->GetFontStyle();
             }
         }
 
@@ -157,7 +157,7 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetFontWeight();
+                return (FontWeight)pDWriteTextFormat3->GetFontWeight();
             }
         }
 
@@ -256,14 +256,14 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetOpticalAlignment();
+                return (OpticalAlignment)pDWriteTextFormat3->GetOpticalAlignment();
             }
 
             set
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                pDWriteTextFormat3->SetOpticalAlignment(value).ThrowOnError();
+                pDWriteTextFormat3->SetOpticalAlignment((DWRITE_OPTICAL_ALIGNMENT)value).ThrowOnError();
             }
         }
 
@@ -273,14 +273,14 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetParagraphAlignment();
+                return (ParagraphAlignment)pDWriteTextFormat3->GetParagraphAlignment();
             }
 
             set
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                pDWriteTextFormat3->SetParagraphAlignment(value).ThrowOnError();
+                pDWriteTextFormat3->SetParagraphAlignment((DWRITE_PARAGRAPH_ALIGNMENT)value).ThrowOnError();
             }
         }
 
@@ -290,14 +290,14 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetReadingDirection();
+                return (ReadingDirection)pDWriteTextFormat3->GetReadingDirection();
             }
 
             set
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                pDWriteTextFormat3->SetReadingDirection(value).ThrowOnError();
+                pDWriteTextFormat3->SetReadingDirection((DWRITE_READING_DIRECTION)value).ThrowOnError();
             }
         }
 
@@ -307,14 +307,14 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetTextAlignment();
+                return (TextAlignment)pDWriteTextFormat3->GetTextAlignment();
             }
 
             set
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                pDWriteTextFormat3->SetTextAlignment(value).ThrowOnError();
+                pDWriteTextFormat3->SetTextAlignment((DWRITE_TEXT_ALIGNMENT)value).ThrowOnError();
             }
         }
 
@@ -373,14 +373,14 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetVerticalGlyphOrientation();
+                return (VerticalGlyphOrientation)pDWriteTextFormat3->GetVerticalGlyphOrientation();
             }
 
             set
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                pDWriteTextFormat3->SetVerticalGlyphOrientation(value).ThrowOnError();
+                pDWriteTextFormat3->SetVerticalGlyphOrientation((DWRITE_VERTICAL_GLYPH_ORIENTATION)value).ThrowOnError();
             }
         }
 
@@ -390,14 +390,14 @@ namespace PaintDotNet.DirectWrite
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                return pDWriteTextFormat3->GetWordWrapping();
+                return (WordWrapping)pDWriteTextFormat3->GetWordWrapping();
             }
 
             set
             {
                 using var scopedRef = AcquireSelfHandle();
                 var pDWriteTextFormat3 = scopedRef.pDWriteTextFormat3;
-                pDWriteTextFormat3->SetWordWrapping(value).ThrowOnError();
+                pDWriteTextFormat3->SetWordWrapping((DWRITE_WORD_WRAPPING)value).ThrowOnError();
             }
         }
 

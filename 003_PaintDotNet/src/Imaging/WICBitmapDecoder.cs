@@ -86,7 +86,7 @@ namespace PaintDotNet.Imaging
 
                 using (var exceptionTunnel = new ExceptionTunnel())
                 {
-                    hr = self.pWICBitmapDecoder->Initialize(spStream, cacheOptions);
+                    hr = self.pWICBitmapDecoder->Initialize(spStream, (WICDecodeOptions)cacheOptions);
                     exceptionTunnel.ThrowOnError(hr);
                 }
             }

@@ -149,7 +149,7 @@ internal class WICBitmapDecoderInfo
             self.pWICBitmapDecoderInfo->CreateInstance(spBitmapDecoder.GetAddressOf()).ThrowOnError();
             // The decoder is bound to the stream before it is wrapped, so callers never see an
             // uninitialized decoder.
-            spBitmapDecoder.Get()->Initialize(spStream.Get(), cacheOptions).ThrowOnError();
+            spBitmapDecoder.Get()->Initialize(spStream.Get(), (WICDecodeOptions)cacheOptions).ThrowOnError();
             return ComObjectRef.CreateRef<IBitmapDecoder>(spBitmapDecoder).NotNull();
         }
         finally

@@ -24,7 +24,7 @@ namespace PaintDotNet.Imaging
 
             uint chainCount;
 
-            HRESULT hr = selfHandle.pWICBitmapFrameChainReader->GetChainedFrameCount(chainType, &chainCount);
+            HRESULT hr = selfHandle.pWICBitmapFrameChainReader->GetChainedFrameCount((WICBitmapChainType)chainType, &chainCount);
             hr.ThrowOnError();
 
             return (int)chainCount;
@@ -41,7 +41,7 @@ namespace PaintDotNet.Imaging
 
             // Frames are indexed per chain type, so the index range depends on the count for the
             // same chain type.
-            HRESULT hr = selfHandle.pWICBitmapFrameChainReader->GetChainedFrame(chainType, (uint)index, spBitmapFrame.GetAddressOf());
+            HRESULT hr = selfHandle.pWICBitmapFrameChainReader->GetChainedFrame((WICBitmapChainType)chainType, (uint)index, spBitmapFrame.GetAddressOf());
             hr.ThrowOnError();
 
             return ComObjectRef.CreateRef<IBitmapFrameDecode>(spBitmapFrame).NotNull();

@@ -24,7 +24,7 @@ namespace PaintDotNet.Imaging
             using SelfHandle selfHandle = AcquireSelfHandle();
 
             BOOL result;
-            HRESULT hr = selfHandle.pWICBitmapFrameChainWriter->DoesSupportChainType(chainType, &result);
+            HRESULT hr = selfHandle.pWICBitmapFrameChainWriter->DoesSupportChainType((WICBitmapChainType)chainType, &result);
             hr.ThrowOnError();
 
             return (bool)result;
@@ -40,7 +40,7 @@ namespace PaintDotNet.Imaging
             using ComPtr<IWICBitmapFrameEncode> spFrameEncode = default;
             using ComPtr<TerraFX.Interop.Windows.IPropertyBag2> spEncoderOptions = default;
 
-            HRESULT hr = selfHandle.pWICBitmapFrameChainWriter->AppendFrameToChain(chainType, spFrameEncode.GetAddressOf(), spEncoderOptions.GetAddressOf());
+            HRESULT hr = selfHandle.pWICBitmapFrameChainWriter->AppendFrameToChain((WICBitmapChainType)chainType, spFrameEncode.GetAddressOf(), spEncoderOptions.GetAddressOf());
             hr.ThrowOnError();
 
             var result = ComObjectRef.CreateRef<IBitmapFrameEncode>(spFrameEncode).NotNull();

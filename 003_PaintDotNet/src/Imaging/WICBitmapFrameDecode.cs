@@ -94,12 +94,12 @@ namespace PaintDotNet.Imaging
                     // each one is made by the factory first.
                     for (int i = 0; i < (int)count; ++i)
                     {
-                        hr = spImagingFactory.Get()->CreateColorContext(vecspColorContexts.GetAddressOfElement(i));
+                        hr = spImagingFactory.Get()->CreateColorContext((IWICColorContext**)vecspColorContexts.GetAddressOfElement(i));
                         hr.ThrowOnError();
                     }
 
                     uint actualCount = 0;
-                    hr = selfHandle.pWICBitmapFrameDecode->GetColorContexts(count, vecspColorContexts.GetAddressOfElement(0), &actualCount);
+                    hr = selfHandle.pWICBitmapFrameDecode->GetColorContexts(count, (IWICColorContext**)vecspColorContexts.GetAddressOfElement(0), &actualCount);
                     hr.ThrowOnError();
 
                     // Fewer or more than the count just reported would leave slots unfilled or

@@ -56,10 +56,10 @@ internal static class WICFormatConverter
                     return pWICFormatConverter->Initialize(
                         spSource,
                         (Guid*)pDstFormat,
-                        dither,
+                        (WICBitmapDitherType)dither,
                         spPalette,
                         alphaThresholdPercent,
-                        paletteTranslate);
+                        (WICBitmapPaletteType)paletteTranslate);
                 }
             }
             finally

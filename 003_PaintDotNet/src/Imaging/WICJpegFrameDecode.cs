@@ -54,7 +54,7 @@ internal unsafe class WICJpegFrameDecode(IWICJpegFrameDecode* pObject)
     {
         using var self = AcquireSelfHandle();
         self.pWICJpegFrameDecode->SetIndexing(
-            options,
+            (WICJpegIndexingOptions)options,
             checked((uint)horizontalIntervalSize))
             .ThrowOnError();
     }

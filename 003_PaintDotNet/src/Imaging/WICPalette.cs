@@ -36,7 +36,7 @@ internal class WICPalette
     {
         using SelfHandle h = AcquireSelfHandle();
 
-        h.pWICPalette->InitializePredefined(paletteType, addTransparentColor).ThrowOnError();
+        h.pWICPalette->InitializePredefined((WICBitmapPaletteType)paletteType, addTransparentColor).ThrowOnError();
 
         // Cleared only after the native call succeeds, so a failed initialize leaves the previous
         // cache in place.
@@ -164,7 +164,7 @@ internal class WICPalette
 
             // Returned directly, relying on BitmapPaletteType being convertible from the native
             // enum.
-            return paletteType;
+            return (BitmapPaletteType)paletteType;
         }
     }
 

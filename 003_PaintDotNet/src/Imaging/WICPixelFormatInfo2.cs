@@ -173,7 +173,7 @@ internal unsafe class WICPixelFormatInfo2
             using var h = AcquireSelfHandle();
             var value = default(WICPixelFormatNumericRepresentation);
             h.pWICPixelFormatInfo2->GetNumericRepresentation(&value).ThrowOnError();
-            return value;
+            return (PixelFormatNumericRepresentation)value;
         }
     }
 

@@ -152,7 +152,7 @@ internal class TaskbarList : ComObjectRef, ITaskbarList
 
         handle.pTaskbarList4->SetProgressState(
             (HWND)hwnd,
-            state).ThrowOnError();
+            (TBPFLAG)state).ThrowOnError();
     }
 
     public unsafe void SetProgressValue(nint hwnd, long completed, long total)

@@ -1,0 +1,22 @@
+using TerraFX.Interop.Windows;
+
+namespace PaintDotNet.Imaging;
+
+internal static partial class WIC
+{
+    /// <summary>
+    /// Hands out the shared native imaging factory (the one behind ImagingFactory) with a
+    /// reference added, which the caller releases.
+    /// </summary>
+    public static unsafe HRESULT GetImagingFactory(IWICImagingFactory2** ppFactory)
+    {
+        if (ppFactory == null)
+        {
+            return unchecked((int)0x80004003); // E_POINTER
+        }
+
+        pImagingFactory->AddRef();
+        *ppFactory = pImagingFactory;
+        return 0; // S_OK
+    }
+}
