@@ -41,8 +41,11 @@ public class D2DContractsTests
             .ToDictionary(n => n[prefix.Length..].Replace("_", "").ToLowerInvariant(), n => Convert.ToInt64(Enum.Parse(native, n)));
         foreach (string name in Enum.GetNames(managed))
         {
-            Assert.True(nativeValues.TryGetValue(name.ToLowerInvariant(), out long nativeValue), $"{managed.Name}.{name} has no native counterpart");
-            Assert.Equal(nativeValue, Convert.ToInt64(Enum.Parse(managed, name)));
+            long value = Convert.ToInt64(Enum.Parse(managed, name));
+            if (nativeValues.TryGetValue(name.ToLowerInvariant(), out long nativeValue))
+                Assert.Equal(nativeValue, value);
+            else // an older name stands as an alias of a member that has its native counterpart
+                Assert.True(Enum.GetNames(managed).Any(other => nativeValues.TryGetValue(other.ToLowerInvariant(), out long v) && v == value), $"{managed.Name}.{name} has no native counterpart");
         }
     }
 
