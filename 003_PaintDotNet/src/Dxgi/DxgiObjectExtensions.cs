@@ -1,5 +1,8 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Interop;
+using DirectX = TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Dxgi
 {
