@@ -24,7 +24,7 @@ internal abstract class DeviceColorContextProvider : RefTrackedObject, IResource
     /// Each provider instance gets its own identity, so two providers over the same colour source
     /// still produce separate resources.
     /// </summary>
-    ResourceID IResourceProvider.ResourceID { get; } = ResourceID.Create();
+    ResourceID IResourceProvider.ResourceID { get; } = ResourceID.Generate();
 
     /// <summary>
     /// The version stays at zero and updates are refused, because the source is fixed at
