@@ -9,5 +9,5 @@ internal interface IFileTypeClassicToModernAdapter
     /// <summary>
     /// Exposes the classic FileType wrapped behind this adapter.
     /// </summary>
-    FileType FileTypeClassic { get; }
+    PaintDotNet.FileType FileTypeClassic { get; }
 }

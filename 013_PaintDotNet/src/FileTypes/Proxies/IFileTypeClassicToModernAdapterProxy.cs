@@ -31,7 +31,7 @@ internal sealed class IFileTypeClassicToModernAdapterProxy
         objectRef.VerifyNotDisposed();
     }
 
-    public FileType FileTypeClassic
+    public PaintDotNet.FileType FileTypeClassic
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
