@@ -239,7 +239,7 @@ sealed class IDocumentBitmapLayerOverlayProxy
     /// IDocumentLayerOverlay declares Layer with the base Layer type. Both names must exist, so
     /// this one is reachable only through the interface.
     /// </summary>
-    global::PaintDotNet.Canvas.Layer global::PaintDotNet.Canvas.IDocumentLayerOverlay.Layer
+    global::PaintDotNet.Layer global::PaintDotNet.Canvas.IDocumentLayerOverlay.Layer
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
@@ -376,7 +376,7 @@ sealed class IDocumentLayerOverlayProxy
             return retVal;
         }
     }
-    public global::PaintDotNet.Canvas.Layer Layer
+    public global::PaintDotNet.Layer Layer
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
