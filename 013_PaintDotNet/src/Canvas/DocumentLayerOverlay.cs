@@ -11,7 +11,7 @@ namespace PaintDotNet.Canvas;
 /// Base for overlays that supply floating-point pixels for a region of one layer; pixel copies stop
 /// with OperationCanceledException once Cancel has been called.
 /// </summary>
-internal abstract class DocumentLayerOverlay
+internal abstract partial class DocumentLayerOverlay
     : BitmapSourceBase<ColorRgba128Float>, IDocumentLayerOverlay<ColorRgba128Float>
 {
     private readonly CancellationTokenSource cancellationTokenSource = new();
