@@ -17,9 +17,13 @@ internal static class CleanupManager
     private static readonly object sync = new();
     private static readonly List<System.WeakReference<ITrimmable>> trimmables = new();
     private static readonly List<CleanupSource> cleanupSources = new();
+    private static readonly GCCollectCleanupSource gcCollectCleanupSource = new();
+    private static readonly object pendingSync = new();
+    private static int pendingCleanupCount;
 
     static CleanupManager()
     {
+        AddCleanupSource(gcCollectCleanupSource);
         Gen2GCCallback.Register(static () =>
         {
             ThreadPool.UnsafeQueueUserWorkItem(static _ => Trim(TrimMode.Gen2), null);
@@ -69,9 +73,51 @@ internal static class CleanupManager
         }
     }
 
+    /// <summary>
+    /// Has every registered source clean up, with a garbage collection of the given strength (a
+    /// stronger request still pending is kept). Use <see cref="WaitForPendingCleanup"/> to wait
+    /// for it.
+    /// </summary>
+    public static void RequestCleanup(CleanupMode cleanupMode)
+    {
+        gcCollectCleanupSource.SetNextCleanupMode(cleanupMode);
+        RequestCleanupOfAllSources();
+    }
+
+    /// <summary>
+    /// Blocks until every cleanup queued so far (and any queued while waiting) has run.
+    /// </summary>
+    public static void WaitForPendingCleanup()
+    {
+        lock (pendingSync)
+        {
+            while (Volatile.Read(ref pendingCleanupCount) != 0)
+            {
+                Monitor.Wait(pendingSync);
+            }
+        }
+    }
+
     internal static void QueueCleanup(CleanupSource cleanupSource)
     {
-        ThreadPool.UnsafeQueueUserWorkItem(static source => source.PerformCleanup(), cleanupSource, preferLocal: false);
+        Interlocked.Increment(ref pendingCleanupCount);
+        ThreadPool.UnsafeQueueUserWorkItem(static source =>
+        {
+            try
+            {
+                source.PerformCleanup();
+            }
+            finally
+            {
+                if (Interlocked.Decrement(ref pendingCleanupCount) == 0)
+                {
+                    lock (pendingSync)
+                    {
+                        Monitor.PulseAll(pendingSync);
+                    }
+                }
+            }
+        }, cleanupSource, preferLocal: false);
     }
 
     /// <summary>

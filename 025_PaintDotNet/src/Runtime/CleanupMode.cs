@@ -16,6 +16,11 @@ namespace PaintDotNet.Runtime
         IncludeFullGC = 2,
 
         /// <summary>A full collection that also compacts the large object heap.</summary>
-        IncludeFullGCAndLohCompaction = 3
+        IncludeFullGCAndLohCompaction = 3,
+
+        // Older names (callers in parts 007, 011 and 013 use them for the strongest cleanup)
+        CollectGarbageAggressively = IncludeFullGCAndLohCompaction,
+        Aggressive = IncludeFullGCAndLohCompaction,
+        OutOfMemory = IncludeFullGCAndLohCompaction
     }
 }
