@@ -45,5 +45,5 @@ internal abstract class InternalDirect2DControl
     }
 
     private static readonly PdnThreadLocal<IDirect2DFactory> perThreadFactory
-        = new("InternalDirect2DControl.perThreadFactory", () => Direct2DFactory.Create());
+        = new("InternalDirect2DControl.perThreadFactory", () => PaintDotNet.Direct2D1.Direct2DFactory.Create());
 }
