@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1
     /// Attaches a raw bitmap source to a device context and looks up sources behind proxies and
     /// object refs.
     /// </summary>
-    internal static class BitmapDeviceContextSource
+    internal static partial class BitmapDeviceContextSource
     {
         private static readonly object sourceKey = new object();
 
