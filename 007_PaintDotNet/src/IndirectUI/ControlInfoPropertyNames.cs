@@ -49,5 +49,8 @@ namespace PaintDotNet.IndirectUI
         ColorGradientStops,
         AutoPopulateFileTypeDialog,
         AllowAll,
+        Decimal_SliderSmallChange,
+        Decimal_SliderLargeChange,
+        Decimal_UpDownIncrement,
     }
 }
