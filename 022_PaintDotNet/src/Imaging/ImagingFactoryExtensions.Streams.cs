@@ -100,7 +100,8 @@ namespace PaintDotNet.Imaging
             Validate.IsNotNull(stream, nameof(stream));
 
             using IBitmapDecoder decoder = factory.CreateDecoder(stream, BitmapDecodeOptions.MetadataCacheOnLoad);
-            using IBitmapFrameDecode frame = decoder.Frames[0];
+            // The decoder keeps its frames, so the frame is not released here.
+            IBitmapFrameDecode frame = decoder.Frames[0];
 
             IBitmapSource source = frame;
             IBitmapSource? converted = null;
