@@ -59,12 +59,13 @@ namespace PaintDotNet.Imaging
 
         private static IColorContext CreateColorContext(IImagingFactory factory, IResourceProviderRef<IDeviceColorContext> provider)
         {
-            using IBitmap bitmap = factory.CreateBitmap(1, 1, PixelFormats.Pbgra32);
+            // The device context draws into a 1x1 WIC bitmap; only its colour context factory is used.
+            using IBitmap bitmap = WIC.ImagingFactory.CreateBitmap(1, 1, PixelFormats.Pbgra32);
             using var d2dFactory = D2D1.CreateFactory7(FactoryType.SingleThreaded, new FactoryOptions(DebugLevel.None));
             using var deviceContext = d2dFactory.CreateBitmapDeviceContext(bitmap);
             using IObjectRef resource = ((IResourceProvider)provider).CreateResource(new DeviceColorContextFactoryServices(deviceContext));
             using IDeviceColorContext deviceColorContext = resource.CreateRef<IDeviceColorContext>();
-            return factory.CreateColorContext(deviceColorContext.GetProfileBytes().Span);
+            return factory.CreateColorContext(deviceColorContext);
         }
 
         /// <summary>
