@@ -170,6 +170,12 @@ namespace PaintDotNet.Effects
             None = 0,
             RecreateOutput = 1,
             UpdateOutput = 2,
+
+            // Names the effects use for a change that OnUpdateOutput applies to the existing output.
+            Invalidate = UpdateOutput,
+            PostUpdateOutput = UpdateOutput,
+            RasterizeTemporaryAndUpdateOutput = UpdateOutput,
+            RenderOnlyIfPreview = UpdateOutput,
         }
 
         public interface IGpuEffectEnvironment
