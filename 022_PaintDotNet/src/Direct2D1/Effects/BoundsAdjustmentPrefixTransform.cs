@@ -27,7 +27,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// temporary image allocation to bleed in.
 /// </para>
 /// </remarks>
-internal class BoundsAdjustmentPrefixTransform
+internal partial class BoundsAdjustmentPrefixTransform
     : Direct2DFactoryStaplee,
       IDrawTransform
 {
