@@ -3,7 +3,8 @@ using PaintDotNet.Direct2D1.Effects;
 namespace PaintDotNet.Direct2D1
 {
     // The forms of the TransformGraphExtensions helpers that callers of other generations use:
-    // the AddNode flag under its other names, and ConnectNode/ConnectToEffectInput with the input
+    // the AddNode flag under its other names (preferPoolRetention, addRef, disposeWhenDone, cache,
+    // takeOwnership, initialize), and ConnectNode/ConnectToEffectInput with the input
     // index named inputIndex or left out (then it is input 0).
     //
     // Every caller of the AddNode forms passes a new effect, keeps the returned node in a field
@@ -37,6 +38,18 @@ namespace PaintDotNet.Direct2D1
     {
         public static EffectTransform<TEffect> AddNode<TEffect>(this ITransformGraph graph, TEffect effect, in bool cache) where TEffect : DeviceEffect =>
             graph.AddNode(effect, takeOwnershipOfEffect: cache);
+    }
+
+    internal static class TransformGraphTakeOwnershipExtensions
+    {
+        public static EffectTransform<TEffect> AddNode<TEffect>(this ITransformGraph graph, TEffect effect, in bool takeOwnership) where TEffect : DeviceEffect =>
+            graph.AddNode(effect, takeOwnershipOfEffect: takeOwnership);
+    }
+
+    internal static class TransformGraphInitializeExtensions
+    {
+        public static EffectTransform<TEffect> AddNode<TEffect>(this ITransformGraph graph, TEffect effect, in bool initialize) where TEffect : DeviceEffect =>
+            graph.AddNode(effect, takeOwnershipOfEffect: initialize);
     }
 
     internal static class TransformGraphInputIndexExtensions
