@@ -82,6 +82,12 @@ namespace PaintDotNet.Direct2D1
         public static void ConnectNode(this ITransformGraph graph, IEffectTransform fromNode, ITransformNode toNode) =>
             graph.ConnectNode(fromNode.Transform, toNode, 0);
 
+        public static void ConnectToEffectInput(this ITransformGraph graph, int toEffectInputIndex, ITransformNode node, in int inputIndex) =>
+            graph.ConnectToEffectInput(toEffectInputIndex, node, toNodeInputIndex: inputIndex);
+
+        public static void ConnectToEffectInput(this ITransformGraph graph, int toEffectInputIndex, IEffectTransform node, in int inputIndex) =>
+            graph.ConnectToEffectInput(toEffectInputIndex, node.Transform, inputIndex);
+
         /// <summary>
         /// Without a node input index the effect input feeds input 0 of the node.
         /// </summary>

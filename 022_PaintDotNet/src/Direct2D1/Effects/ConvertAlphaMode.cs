@@ -9,6 +9,10 @@ namespace PaintDotNet.Direct2D1.Effects
         UnPremultiply = 2,
         StraightToPremultiplied = Premultiply,
         PremultipliedToStraight = UnPremultiply,
+        StraightAlphaToPremultipliedAlpha = Premultiply,
+        PremultipliedAlphaToStraightAlpha = UnPremultiply,
+        Unpremultiply = UnPremultiply,
+        PassThrough = Passthrough,
         Passthrough = 3
     }
 }

@@ -71,6 +71,16 @@ public abstract class DeviceEffectProperties
         return new EffectInputAccessor(index, this.factory!, this.Storage);
     }
 
+    /// <summary>
+    /// The form of the callers that name the index inputIndex. It is taken 'in' so that a call
+    /// that passes the index by position keeps to the form above.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    protected internal EffectInputAccessor CreateInputAccessor(in int inputIndex)
+    {
+        return CreateInputAccessor(index: inputIndex);
+    }
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private protected EffectPropertyAccessor<T> CreatePropertyAccessor<T>(
         int index,

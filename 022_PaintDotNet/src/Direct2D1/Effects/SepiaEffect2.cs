@@ -176,7 +176,7 @@ public sealed class SepiaEffect2
             // The chain order is: unpremultiply, encode to sRGB, grayscale, tint, decode,
             // premultiply. Both conversion pairs have to wrap the two color steps in this order so
             // that each undoes the other.
-            this.TransformGraph.ConnectToEffectInput(inputIndex: 0, convertInputAlphaTransform, inputIndex: 0);
+            this.TransformGraph.ConnectToEffectInput(toEffectInputIndex: 0, convertInputAlphaTransform, inputIndex: 0);
             this.TransformGraph.ConnectNode(convertInputAlphaTransform, convertInputGammaTransform, inputIndex: 0);
             this.TransformGraph.ConnectNode(convertInputGammaTransform, grayscaleTransform, inputIndex: 0);
             this.TransformGraph.ConnectNode(grayscaleTransform, gammaTransferTransform, inputIndex: 0);
