@@ -24,7 +24,7 @@ internal sealed class FileTypeWrapperInfo<TFileTypeWrapper>
               fileType.IsBuiltIn)
     {
         this.fileType = fileType;
-        this.fileTypeRef = fileType.CreateRef();
+        this.fileTypeRef = ((IFileType)fileType).CreateRef();
     }
 
     /// <summary>
@@ -55,7 +55,7 @@ internal sealed class FileTypeWrapperInfo<TFileTypeWrapper>
     /// <summary>
     /// Returns a new reference to the existing wrapper, not a new instance.
     /// </summary>
-    public override IFileType CreateInstance() => this.fileType.CreateRef();
+    public override IFileType CreateInstance() => ((IFileType)this.fileType).CreateRef();
 }
 
 /// <summary>

@@ -14,6 +14,14 @@ internal sealed class NativeFileTypeDocument<TPixel> : RefTrackedObject, INative
     private IReadOnlyFileTypeDocument<TPixel> document;
 
     /// <summary>
+    /// Takes over the given reference: it is released when this is disposed.
+    /// </summary>
+    public NativeFileTypeDocument(IReadOnlyFileTypeDocument<TPixel> document)
+    {
+        this.document = document;
+    }
+
+    /// <summary>
     /// Releases the wrapped document first, then lets the base class finish disposing.
     /// </summary>
     protected override void Dispose(bool disposing)
