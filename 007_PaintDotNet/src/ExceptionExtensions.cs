@@ -10,4 +10,14 @@ internal static class ExceptionExtensions
     {
         ExceptionUtil.SetMessage(exception, message);
     }
+
+    /// <summary>
+    /// Whether any of the exceptions the aggregate holds, at any depth of nesting, is a
+    /// TException.
+    /// </summary>
+    public static bool HasAny<TException>(this AggregateException exception)
+        where TException : Exception
+    {
+        return exception.Flatten().InnerExceptions.Any(ex => ex is TException);
+    }
 }

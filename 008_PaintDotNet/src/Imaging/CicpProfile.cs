@@ -290,6 +290,8 @@ namespace PaintDotNet.Imaging
         /// ITU-R BT.2100-0 HLG
         /// </summary>
         AribStdB67Hlg = 18,
+
+        TRC_ARIB_STD_B67 = AribStdB67Hlg,
     }
 
     /// <summary>
