@@ -6,12 +6,13 @@ using PaintDotNet.Imaging;
 namespace PaintDotNet;
 
 /// <summary>
-/// The EXIF and IPTC property items of the metadata.
+/// The EXIF and IPTC property items and the XMP packet of the metadata.
 /// </summary>
 partial class Metadata
 {
     private readonly List<ExifPropertyItem> exifPropertyItems = new();
     private readonly List<IptcPropertyItem> iptcPropertyItems = new();
+    private XmpPacket? xmpPacket;
 
     partial void OnReplaceWithDataFrom(Metadata source)
     {
@@ -19,6 +20,21 @@ partial class Metadata
         this.exifPropertyItems.AddRange(source.exifPropertyItems);
         this.iptcPropertyItems.Clear();
         this.iptcPropertyItems.AddRange(source.iptcPropertyItems);
+        this.xmpPacket = source.xmpPacket;
+    }
+
+    /// <summary>
+    /// The XMP packet, or null when the image has none.
+    /// </summary>
+    public XmpPacket? TryGetXmpPacket() => this.xmpPacket;
+
+    /// <summary>
+    /// Null removes the packet.
+    /// </summary>
+    public void SetXmpPacket(XmpPacket? xmpPacket)
+    {
+        this.xmpPacket = xmpPacket;
+        OnChanged();
     }
 
     public ExifPropertyItem[] GetExifPropertyItems() => this.exifPropertyItems.ToArray();

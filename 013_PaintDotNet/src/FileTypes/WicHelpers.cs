@@ -87,7 +87,7 @@ internal static partial class WicHelpers
 
                         // HDR CICP data stays default when no metadata is found, and
                         // CreateFinalSource receives it either way.
-                        metadataToDecode.TryGetHdrCicpMetadata(ref hdrCicpMetadata);
+                        metadataToDecode.TryGetHdrCicpMetadata(out hdrCicpMetadata);
                     }
                 }
 
