@@ -246,7 +246,7 @@ namespace PaintDotNet.FileTypes
             {
                 // Converted to BGRA32, then to a classic document; both are disposed when the
                 // method ends.
-                using var nativeDoc = context.Document.ConvertToNative<ColorBgra32>(makeCopy: true);
+                using var nativeDoc = context.Document.ConvertToNative<ColorBgra32>(reuseAllocations: false);
                 using var classicDoc = nativeDoc.ConvertToClassic(true);
                 // The cast assumes the options came from this saver; other option types throw
                 // InvalidCastException.

@@ -39,7 +39,7 @@ namespace PaintDotNet.FileTypes.Classic
             using var modernDocument = loader.Load(input);
             // The document is converted to 32-bit BGRA because the older Document model holds only
             // that pixel format.
-            using var modernDocumentBgra = modernDocument.ConvertToNative<ColorBgra32>(isFullTransfer: true);
+            using var modernDocumentBgra = modernDocument.ConvertToNative<ColorBgra32>(reuseAllocations: true);
             var classicDocument = modernDocumentBgra.ConvertToClassic(preserveHistoryEvents: true);
             return classicDocument;
         }

@@ -59,7 +59,7 @@ namespace PaintDotNet.FileTypes.Classic
         {
             using var loader = jpegFileTypeRef.CreateLoader();
             using var documentModern = loader.Load(input);
-            using var documentModernBgra = documentModern.ConvertToNative<ColorBgra32>(isFullTransfer: true);
+            using var documentModernBgra = documentModern.ConvertToNative<ColorBgra32>(reuseAllocations: true);
             var documentClassic = documentModernBgra.ConvertToClassic(preserveHistoryEvents: true);
             return documentClassic;
         }

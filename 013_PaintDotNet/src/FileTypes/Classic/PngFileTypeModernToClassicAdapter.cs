@@ -67,7 +67,7 @@ namespace PaintDotNet.FileTypes.Classic
                 {
                     // Each conversion takes full ownership of its input, and every intermediate is
                     // disposed on the way out.
-                    using (var nativeDocument = fileTypeDocument.ConvertToNative<ColorBgra32>(fullyOwned: true))
+                    using (var nativeDocument = fileTypeDocument.ConvertToNative<ColorBgra32>(reuseAllocations: true))
                     {
                         return nativeDocument.ConvertToClassic(fullyOwned: true);
                     }
