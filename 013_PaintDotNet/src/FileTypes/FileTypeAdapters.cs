@@ -1,3 +1,5 @@
+using PaintDotNet.AppModel;
+using PaintDotNet.Collections;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Data;
 using PaintDotNet.Diagnostics;
@@ -425,7 +427,7 @@ namespace PaintDotNet.FileTypes
         {
             // Starts from default options and copies only these five settings from the classic
             // type.
-            var options = new FileTypeOptions(default)
+            var options = new FileTypeOptions(default(FileTypeOptionsVersion))
             {
                 LoadExtensions = fileTypeClassic.Options.LoadExtensions,
                 SaveExtensions = fileTypeClassic.Options.SaveExtensions,
