@@ -1,3 +1,5 @@
+using PaintDotNet.AppModel;
+using PaintDotNet.Collections;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Data;
 using PaintDotNet.Diagnostics;
@@ -246,7 +248,7 @@ namespace PaintDotNet.FileTypes
             {
                 // Converted to BGRA32, then to a classic document; both are disposed when the
                 // method ends.
-                using var nativeDoc = context.Document.ConvertToNative<ColorBgra32>(makeCopy: true);
+                using var nativeDoc = context.Document.ConvertToNative<ColorBgra32>(reuseAllocations: false);
                 using var classicDoc = nativeDoc.ConvertToClassic(true);
                 // The cast assumes the options came from this saver; other option types throw
                 // InvalidCastException.
@@ -425,7 +427,7 @@ namespace PaintDotNet.FileTypes
         {
             // Starts from default options and copies only these five settings from the classic
             // type.
-            var options = new FileTypeOptions(default)
+            var options = new FileTypeOptions(default(FileTypeOptionsVersion))
             {
                 LoadExtensions = fileTypeClassic.Options.LoadExtensions,
                 SaveExtensions = fileTypeClassic.Options.SaveExtensions,
