@@ -5,3 +5,8 @@
 namespace PaintDotNet.Indexing
 {
 }
+
+// Imported by the JPEG, JPEG XL and JPEG XR file types of part 013, which use no member of it.
+namespace PaintDotNet.Fundamentals
+{
+}

@@ -69,6 +69,13 @@ namespace PaintDotNet.Collections
             ++this.version;
         }
 
+        /// <summary>The item at <paramref name="index"/>, counted from the front (as GetElement and SetElement).</summary>
+        public T this[int index]
+        {
+            get => GetElement(index);
+            set => SetElement(index, value);
+        }
+
         /// <summary>Copies the items, front first, into <paramref name="array"/>.</summary>
         public void CopyTo(T[] array, int arrayIndex)
         {

@@ -20,6 +20,7 @@ using PaintDotNet.Settings;
 using PaintDotNet.UI;
 using PaintDotNet.UI.Media;
 using PaintDotNet.Windows;
+using SystemFonts = System.Drawing.SystemFonts;
 
 namespace PaintDotNet.Dialogs;
 

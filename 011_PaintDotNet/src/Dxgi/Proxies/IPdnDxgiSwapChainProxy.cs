@@ -1,3 +1,6 @@
+using PaintDotNet.Interop;
+using PaintDotNet.Imaging;
+using System.Threading;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Dxgi.Proxies;
