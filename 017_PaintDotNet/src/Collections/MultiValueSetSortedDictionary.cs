@@ -5,7 +5,7 @@ namespace PaintDotNet.Collections;
 /// Keys enumerate in IComparer order. The equality comparer handed to the base is only reported by
 /// KeyEqualityComparer, while the SortedDictionary itself decides key identity by keyComparer.
 /// </summary>
-internal sealed class MultiValueSetSortedDictionary<TKey, TValue>
+internal sealed partial class MultiValueSetSortedDictionary<TKey, TValue>
     : MultiValueDictionary<
         TKey,
         TValue,
