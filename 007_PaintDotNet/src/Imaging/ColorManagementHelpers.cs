@@ -128,7 +128,7 @@ internal static partial class ColorManagementHelpers
     /// Throwing counterpart of TryGetTargetRgbaFormat, for callers that cannot continue without a
     /// target.
     /// </summary>
-    public static PixelFormat GetTargetRgbaFormat(in PixelFormat sourceFormat)
+    public static PixelFormat GetTargetRgbaFormat(this in PixelFormat sourceFormat)
     {
         if (!TryGetTargetRgbaFormat(in sourceFormat, out PixelFormat rgbaFormat))
         {
@@ -143,7 +143,7 @@ internal static partial class ColorManagementHelpers
     /// profile the caller owns independently of it.
     /// </summary>
     public static IColorProfile GetColorProfileForTargetPixelFormat(
-        IColorContext sourceColorContextRaw,
+        this IColorContext sourceColorContextRaw,
         in PixelFormat sourceFormat,
         in PixelFormat targetFormat)
     {
@@ -179,7 +179,7 @@ internal static partial class ColorManagementHelpers
     /// it; the caller owns the returned context.
     /// </summary>
     public static IColorContext GetColorContextForTargetPixelFormat(
-        IColorContext sourceColorContextRaw,
+        this IColorContext sourceColorContextRaw,
         in PixelFormat sourceFormat,
         in PixelFormat targetFormat)
     {

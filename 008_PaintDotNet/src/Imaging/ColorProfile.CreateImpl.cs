@@ -36,6 +36,12 @@ internal sealed partial class ColorProfile
                 && ColorProfile.TryGetMatrix(bXYZ, gXYZ, rXYZ, out Matrix4x4Double colorantMatrix))
             {
                 matrix = colorantMatrix;
+                flags |= ColorProfileFlags.MatrixColumnVectorsCalculated;
+            }
+
+            if (elementTags.Contains(IccElementTag.mediaWhitePointTag))
+            {
+                flags |= ColorProfileFlags.MediaWhitePointTagPresent;
             }
 
             IColorContext? colorContext = null;

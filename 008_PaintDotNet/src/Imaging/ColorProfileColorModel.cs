@@ -92,6 +92,16 @@ namespace PaintDotNet.Imaging
         IsLinear = 1 << 9,
 
         /// <summary>
+        /// The red, green and blue colorant tags were read into the profile's matrix.
+        /// </summary>
+        MatrixColumnVectorsCalculated = 1 << 10,
+
+        /// <summary>
+        /// The profile has a media white point tag.
+        /// </summary>
+        MediaWhitePointTagPresent = 1 << 11,
+
+        /// <summary>
         /// The color space can be used to create color contexts.
         /// </summary>
         CanCreateColorContexts = WcsCanOpenProfile | WcsIsValidProfile | WicCanCreateColorContext | Direct2DCanCreateColorContext,
