@@ -3,7 +3,7 @@ using System;
 
 namespace PaintDotNet;
 
-public static class LayerBlendModeUtil
+public static partial class LayerBlendModeUtil
 {
     /// <summary>
     /// Opacity defaults to 0xff, fully opaque, and runs from 0 to 255.

@@ -7,5 +7,5 @@ internal interface ICompositeBitmapSource<TPixel>
     : ICompositeBitmapSource, IIccBitmapSource, IBitmapSource
     where TPixel : unmanaged, INaturalPixelInfo
 {
-    ICompositeBitmapSource<TPixel> WithOverlays(ReadOnlySpan<(object key, IBitmapSource bitmap, IColorProfile? colorProfile)> newSourceLayerOverlays);
+    ICompositeBitmapSource<TPixel> WithOverlays(ReadOnlySpan<(object? layerKey, IBitmapSource bitmapSource, IColorProfile? iccProfile)> newSourceLayerOverlays);
 }

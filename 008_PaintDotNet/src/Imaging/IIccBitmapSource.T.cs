@@ -3,7 +3,7 @@ namespace PaintDotNet.Imaging;
 
 // Members as forwarded by IIccBitmapSourceProxy.2.cs.
 internal interface IIccBitmapSource<TPixel>
-    : IIccBitmapSource, IBitmapSource
+    : IIccBitmapSource, IBitmapSource<TPixel>, IBitmapSource
     where TPixel : unmanaged, INaturalPixelInfo
 {
 }

@@ -25,7 +25,7 @@ internal sealed class ICompositeBitmapSourceProxy<TPixel>
     /// this proxy's release check.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public ICompositeBitmapSource<TPixel> WithOverlays(ReadOnlySpan<(object key, IBitmapSource bitmap, IColorProfile? colorProfile)> newSourceLayerOverlays)
+    public ICompositeBitmapSource<TPixel> WithOverlays(ReadOnlySpan<(object? layerKey, IBitmapSource bitmapSource, IColorProfile? iccProfile)> newSourceLayerOverlays)
     {
         VerifyNotDisposed();
         return InnerRef.WithOverlays(newSourceLayerOverlays);
