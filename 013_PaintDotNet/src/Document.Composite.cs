@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 
@@ -61,5 +62,44 @@ partial class Document
 
         flattened.Layers.Add(layer);
         return flattened;
+    }
+
+    /// <summary>
+    /// The visible layers as one composite source: each layer (keyed by the layer, for overlays)
+    /// in the document's profile, blended with its blend mode and opacity in the linear form of
+    /// that profile, and put out in the document's profile. The source holds its own references
+    /// to the layers' pixels, so later edits to the layers show through it.
+    /// </summary>
+    public ICompositeBitmapSource<ColorRgba128Float> CreateCompositeSource()
+    {
+        using IColorProfile colorProfile = GetColorProfile();
+        using IColorProfile compositingColorProfile = DocumentHelpers.GetColorProfileLinearFromColorProfile(colorProfile);
+
+        List<(object? LayerKey, IBitmapSource Source, IColorProfile SourceIccProfile, ColorBlendOperator BlendOp)> sources = new();
+        try
+        {
+            foreach (Layer layer in this.Layers)
+            {
+                if (layer.Visible && layer.Opacity != 0)
+                {
+                    ColorBlendOperator blendOp = LayerBlendModeUtil.CreateColorBlendOperator(layer.BlendMode, layer.Opacity / 255.0f);
+                    sources.Add((layer, layer.CreateSource(), colorProfile, blendOp));
+                }
+            }
+
+            return CompositeBitmapSource.Create(
+                this.Size,
+                compositingColorProfile,
+                colorProfile,
+                CollectionsMarshal.AsSpan(sources),
+                []);
+        }
+        finally
+        {
+            foreach (var source in sources)
+            {
+                source.Source.Dispose();
+            }
+        }
     }
 }
