@@ -60,7 +60,7 @@ internal sealed class FileTypeDocumentFactory : RefTrackedObject, IFileTypeDocum
     /// those are read lazily through properties, but the constructor must not touch them; static
     /// fields initialise in declaration order.
     /// </summary>
-    public static readonly IFileTypeDocumentFactory Instance = new IFileTypeDocumentFactoryProxy(new FileTypeDocumentFactory());
+    public static readonly IFileTypeDocumentFactory Instance = new IFileTypeDocumentFactoryProxy(new FileTypeDocumentFactory(), ObjectRefProxyOptions.AssumeOwnership);
 
     private static readonly IReadOnlyList<PixelFormat> nativePixelFormats = [PixelFormats.Bgra32];
     private static readonly IReadOnlyList<PixelFormat> supportedPixelFormats = CreateSupportedPixelFormats();

@@ -60,6 +60,9 @@ public static partial class PixelFormats
     /// <summary>True when the format has a natural pixel type, so that Invoke can dispatch on it.</summary>
     public static bool IsSupported(in PixelFormat pixelFormat) => entries.ContainsKey(pixelFormat);
 
+    /// <summary>The formats that have a natural pixel type, i.e. those Invoke can dispatch on.</summary>
+    internal static IReadOnlyList<PixelFormat> GetSupportedFormatsList() => entries.Keys;
+
     /// <summary>The natural pixel type of the format (e.g. ColorBgra32 for Bgra32).</summary>
     /// <exception cref="ArgumentException">The format has no natural pixel type.</exception>
     public static Type GetPixelFormatColorType(in PixelFormat pixelFormat) => GetEntry(in pixelFormat).PixelType;
