@@ -257,5 +257,40 @@ public class DocumentModelTests
         Assert.Equal(ColorBgra.FromBgra(200, 100, 40, 255).Bgra, ((BitmapLayer)document.Layers[0]).Surface[0, 0].Bgra);
         Assert.Same(top, document.Layers[1]);
     }
+
+    [Fact]
+    public void ConvertToFileTypeDocumentCopiesLayersAndPixels()
+    {
+        Document document = new(3, 2);
+        document.Layers.Add(Filled(3, 2, ColorBgra.FromBgra(10, 20, 30, 255)));
+        BitmapLayer top = Filled(3, 2, ColorBgra.FromBgra(0, 0, 0, 0));
+        top.Surface[2, 1] = ColorBgra.FromBgra(1, 2, 3, 128);
+        top.Name = "top";
+        top.BlendMode = LayerBlendMode.Multiply;
+        document.Layers.Add(top);
+
+        using PaintDotNet.FileTypes.IFileTypeDocument<PaintDotNet.Imaging.ColorBgra32> converted =
+            document.ConvertToFileTypeDocument(PaintDotNet.FileTypes.FileTypeDocumentFactory.Instance);
+        top.Surface[2, 1] = ColorBgra.FromBgra(9, 9, 9, 9);   // the conversion copied the pixels
+
+        Assert.Equal(new SizeInt32(3, 2), converted.Size);
+        PaintDotNet.FileTypes.IReadOnlyFileTypeDocument<PaintDotNet.Imaging.ColorBgra32> readOnly = converted;
+        IReadOnlyList<PaintDotNet.FileTypes.IReadOnlyFileTypeLayer<PaintDotNet.Imaging.ColorBgra32>> layers = readOnly.Layers;
+        Assert.Equal(2, layers.Count);
+        Assert.Equal("top", layers[1].Name);
+        Assert.Equal(LayerBlendMode.Multiply, layers[1].BlendMode);
+        Surface pixels = new(3, 2);
+        // Read through the layer's sink: the read-only view tags the bitmap with a colour context,
+        // which needs the imaging library of Windows.
+        var ftLayer = (PaintDotNet.FileTypes.IFileTypeBitmapLayer<PaintDotNet.Imaging.ColorBgra32>)layers[1];
+        using (PaintDotNet.FileTypes.IFileTypeBitmapSink<PaintDotNet.Imaging.ColorBgra32> bitmap = ftLayer.GetBitmap())
+        using (PaintDotNet.FileTypes.IFileTypeBitmapLock<PaintDotNet.Imaging.ColorBgra32> bitmapLock = bitmap.Lock(new RectInt32(0, 0, 3, 2), PaintDotNet.Imaging.BitmapLockOptions.Read))
+        {
+            PaintDotNet.Imaging.BitmapLockExtensions.AsRegionPtr(bitmapLock).CopyTo(pixels.AsRegionPtr().Cast<PaintDotNet.Imaging.ColorBgra32>());
+        }
+
+        Assert.Equal(ColorBgra.FromBgra(1, 2, 3, 128).Bgra, pixels[2, 1].Bgra);
+        Assert.Equal(0u, pixels[0, 0].Bgra);
+    }
 #endif
 }
