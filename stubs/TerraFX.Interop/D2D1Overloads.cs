@@ -20,3 +20,34 @@ public unsafe partial struct ID2D1Ink
         return StreamAsGeometry(inkStyle, worldTransform, 0.25f, geometrySink);
     }
 }
+
+public unsafe partial struct ID2D1DeviceContext6
+{
+    /// <summary>d2d1.h: EndDraw without the tags of the first failing call.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT EndDraw()
+    {
+        return EndDraw(null, null);
+    }
+
+    /// <summary>d2d1.h: Flush without the tags of the first failing call.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Flush()
+    {
+        return Flush(null, null);
+    }
+
+    /// <summary>d2d1.h: CreateLayer with a size passed by value.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateLayer(D2D_SIZE_F size, ID2D1Layer** layer)
+    {
+        return CreateLayer(&size, layer);
+    }
+
+    /// <summary>d2d1.h: CreateLayer with no size (the layer grows as needed).</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateLayer(ID2D1Layer** layer)
+    {
+        return CreateLayer(null, layer);
+    }
+}

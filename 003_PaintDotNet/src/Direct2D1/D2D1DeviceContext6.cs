@@ -1127,11 +1127,11 @@ internal partial class D2D1DeviceContext6
             self.pD2D1DeviceContext6->CreateGradientStopCollection(
                 straightAlphaGradientStops: (D2D1_GRADIENT_STOP*)pGradientStops,
                 straightAlphaGradientStopsCount: checked((uint)straightAlphaGradientStops.Length),
-                preInterpolationSpace: preInterpolationSpace,
-                postInterpolationSpace: postInterpolationSpace,
-                bufferPrecision: bufferPrecision,
+                preInterpolationSpace: (D2D1_COLOR_SPACE)preInterpolationSpace,
+                postInterpolationSpace: (D2D1_COLOR_SPACE)postInterpolationSpace,
+                bufferPrecision: (D2D1_BUFFER_PRECISION)bufferPrecision,
                 extendMode: (D2D1_EXTEND_MODE)extendMode,
-                colorInterpolationMode: colorInterpolationMode,
+                colorInterpolationMode: (D2D1_COLOR_INTERPOLATION_MODE)colorInterpolationMode,
                 gradientStopCollection: spGradientStopCollection.GetAddressOf()).ThrowOnError(this);
         }
 
@@ -1604,11 +1604,11 @@ internal partial class D2D1DeviceContext6
             };
 
             self.pD2D1DeviceContext6->DrawColorBitmapGlyphRun(
-                glyphImageFormat: glyphImageFormats,
+                glyphImageFormat: (DWRITE_GLYPH_IMAGE_FORMATS)glyphImageFormats,
                 baselineOrigin: Unsafe.BitCast<Point2Float, D2D_POINT_2F>(baselineOrigin),
                 glyphRun: &d2dGlyphRun,
-                measuringMode: measuringMode,
-                snapOption: bitmapSnapOption);
+                measuringMode: (DWRITE_MEASURING_MODE)measuringMode,
+                snapOption: (D2D1_COLOR_BITMAP_GLYPH_SNAP_OPTION)bitmapSnapOption);
         }
     }
 

@@ -1,6 +1,7 @@
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Direct2D1.Proxies;
 using PaintDotNet.Interop;
+using PaintDotNet.Runtime;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;

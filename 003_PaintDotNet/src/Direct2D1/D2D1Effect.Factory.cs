@@ -1,3 +1,4 @@
+using PaintDotNet.Direct2D1.Proxies;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;

@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1;
 /// Wraps a managed factory so native code can call it through a stdcall function pointer; the
 /// delegate is kept in a field so it outlives any pointer handed out.
 /// </summary>
-internal sealed class DeviceEffectImplFactoryTrampoline
+internal sealed partial class DeviceEffectImplFactoryTrampoline
 {
     private readonly DeviceEffectImplFactory effectImplFactory;
     private readonly CreateEffectDelegate createEffectDelegate;

@@ -14,7 +14,8 @@ public abstract class RefTrackedObject
       IIsDisposed,
       IRefCountedObject,
       IInternalImpl,
-      ISerializable
+      ISerializable,
+      PaintDotNet.Interop.IGetHandle
 {
     private int refCount = 1;
     private int isDisposed;

@@ -15,6 +15,16 @@ internal static partial class UnsafeUtil
         return (T*)Unsafe.AsPointer(ref MemoryMarshal.GetReference(span));
     }
 
+    /// <summary>
+    /// The address of a by-ref value, as <see cref="Unsafe.AsPointer{T}(ref T)"/> gives it; the
+    /// value must not move while the pointer is used (a local, or a parameter passed down from one).
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static unsafe void* AsPointer<T>(in T value)
+    {
+        return Unsafe.AsPointer(ref Unsafe.AsRef(in value));
+    }
+
     /// <summary>The distance in bytes from <paramref name="origin"/> to <paramref name="target"/>.</summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static unsafe nint ByteOffset<T>(T* origin, T* target)
