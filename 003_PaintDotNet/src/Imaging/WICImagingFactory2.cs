@@ -15,7 +15,7 @@ using static TerraFX.Interop.Windows.Windows;
 namespace PaintDotNet.Imaging;
 
 [ComObjectRefImpl<IWICImagingFactory2>]
-internal class WICImagingFactory2
+internal partial class WICImagingFactory2
     : ComObjectRef, IImagingFactory
 {
     public unsafe WICImagingFactory2(IWICImagingFactory2* pObject)

@@ -13,7 +13,7 @@ namespace PaintDotNet.Imaging;
 /// Wraps the native writer description for a metadata format and can create fresh writers from it.
 /// </summary>
 [ComObjectRefImpl<IWICMetadataWriterInfo>]
-internal class WICMetadataWriterInfo
+internal partial class WICMetadataWriterInfo
     : WICMetadataHandlerInfo,
       IMetadataWriterInfo
 {

@@ -29,7 +29,7 @@ namespace PaintDotNet.Interop
     /// Public counterparts for the persistence interfaces. Each call yields a new reference that
     /// the caller must dispose.
     /// </summary>
-    public static class InteropObjectRefExtensions
+    internal static class InteropObjectRefExtensions
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static IPersist CreateRef(this IPersist objectRef)
