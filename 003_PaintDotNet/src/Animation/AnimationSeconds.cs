@@ -21,7 +21,10 @@ public readonly struct AnimationSeconds
         this.seconds = seconds;
     }
 
-    public static explicit operator AnimationSeconds(double seconds) => new(seconds);
+    /// <summary>
+    /// Implicit, as callers pass durations and offsets as plain numbers of seconds (1.0, 0.5, 0).
+    /// </summary>
+    public static implicit operator AnimationSeconds(double seconds) => new(seconds);
 
     public static explicit operator double(AnimationSeconds value) => value.seconds;
 
