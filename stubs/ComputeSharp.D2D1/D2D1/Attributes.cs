@@ -50,7 +50,7 @@ public sealed class D2DOutputBufferAttribute(D2D1BufferPrecision bufferPrecision
     public D2D1ChannelDepth ChannelDepth { get; } = channelDepth;
 }
 
-[AttributeUsage(AttributeTargets.Struct | AttributeTargets.Assembly, AllowMultiple = false)]
+[AttributeUsage(AttributeTargets.Struct | AttributeTargets.Method | AttributeTargets.Assembly, AllowMultiple = false)]
 public sealed class D2DShaderProfileAttribute(D2D1ShaderProfile shaderProfile) : Attribute
 {
     public D2D1ShaderProfile ShaderProfile { get; } = shaderProfile;

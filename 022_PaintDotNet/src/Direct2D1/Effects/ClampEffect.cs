@@ -37,6 +37,12 @@ public sealed partial class ClampEffect
         public EffectInputAccessor Input => CreateInputAccessor(0);
         public EffectPropertyAccessor<ClampAlphaMode> AlphaMode => CreateEnumPropertyAccessor<ClampAlphaMode>(0, alphaModeSpec);
 
+        /// <summary>
+        /// When false the effect passes its input through unchanged (the node stays in its graph).
+        /// </summary>
+        public EffectPropertyAccessor<bool> Enabled => CreateBooleanPropertyAccessor(1, enabledSpec);
+        private static readonly EffectPropertyValueSpec enabledSpec = new(true);
+
         protected override CustomEffectImpl CreateImpl()
         {
             return new Impl();
@@ -61,6 +67,7 @@ public sealed partial class ClampEffect
         protected override void OnInitialize()
         {
             this.Properties.AlphaMode.SetValue(ClampAlphaMode.Premultiplied);
+            this.Properties.Enabled.SetValue(true);
 
             this.clampTransform = new PixelShaderTransform<ClampShader>(this.EffectContext);
             this.TransformGraph.SetSingleTransformNode(this.clampTransform);
@@ -72,6 +79,15 @@ public sealed partial class ClampEffect
         {
             bool premultiplied = this.Properties.AlphaMode.GetValue() == ClampAlphaMode.Premultiplied;
             this.clampTransform!.SetConstants(new ClampShader(premultiplied ? 1 : 0));
+
+            if (this.Properties.Enabled.GetValue())
+            {
+                this.TransformGraph.SetSingleTransformNode(this.clampTransform);
+            }
+            else
+            {
+                this.TransformGraph.SetPassthroughGraph(0);
+            }
             base.OnPrepareForRender(changeType);
         }
 

@@ -13,6 +13,11 @@ namespace PaintDotNet.Direct2D1.Effects
         PremultipliedAlphaToStraightAlpha = UnPremultiply,
         Unpremultiply = UnPremultiply,
         PassThrough = Passthrough,
+        None = Passthrough,
+        StraightToStraight = Passthrough,
+        PremultipliedToPremultiplied = Passthrough,
+        PremultipliedToAlpha = UnPremultiply,
+        AlphaToPremultiplied = Premultiply,
         Passthrough = 3
     }
 }

@@ -71,7 +71,7 @@ public abstract class CustomEffectProperties
 
     internal EffectPropertiesInfo CreatePropertiesInfo()
     {
-        var properties = new List<(PropertyInfo Property, IEffectPropertyAccessor Accessor)>();
+        var properties = new List<(string Name, IEffectPropertyAccessor Accessor)>();
 
         foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
         {
@@ -81,9 +81,14 @@ public abstract class CustomEffectProperties
                 var accessor = (IEffectPropertyAccessor)property.GetValue(this)!;
                 if (accessor.Index >= 0)
                 {
-                    properties.Add((property, accessor));
+                    properties.Add((property.Name, accessor));
                 }
             }
+        }
+
+        foreach ((string name, IEffectPropertyAccessor accessor) in GetIndexedPropertyAccessors())
+        {
+            properties.Add((name, accessor));
         }
 
         properties.Sort((a, b) => a.Accessor.Index.CompareTo(b.Accessor.Index));
@@ -98,17 +103,23 @@ public abstract class CustomEffectProperties
         var infos = new EffectPropertyInfo[properties.Count];
         for (int i = 0; i < infos.Length; ++i)
         {
-            var (property, accessor) = properties[i];
+            var (name, accessor) = properties[i];
             infos[i] = new EffectPropertyInfo(
-                property.Name,
+                name,
                 accessor.PropertyType,
-                property.Name,
+                name,
                 accessor.ValueSpec,
                 accessor.PropertyType == DeviceEffectPropertyType.Enum ? GetEnumFields(accessor.ValueType) : null);
         }
 
         return new EffectPropertiesInfo(GetDisplayName(), GetAuthor(), GetCategory(), GetDescription(), infos);
     }
+
+    /// <summary>
+    /// Properties reached by a method with an index rather than by an accessor property (a pixel
+    /// shader's resource textures, say), each with its registration name.
+    /// </summary>
+    private protected virtual IEnumerable<(string Name, IEffectPropertyAccessor Accessor)> GetIndexedPropertyAccessors() => [];
 
     private static IEnumerable<EffectPropertyFieldInfo> GetEnumFields(Type enumType)
     {

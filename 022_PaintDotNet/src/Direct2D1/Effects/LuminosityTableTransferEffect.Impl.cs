@@ -19,7 +19,7 @@ namespace PaintDotNet.Direct2D1.Effects
         /// Runs a three-node graph: an optional alpha conversion, the luminance shader, then the
         /// matching conversion back.
         /// </summary>
-        internal sealed class Impl
+        internal sealed partial class Impl
             : CustomEffectImpl<LuminosityTableTransferEffect.Props>
         {
             private EffectTransform<ConvertAlphaEffect> convertInputAlpha;

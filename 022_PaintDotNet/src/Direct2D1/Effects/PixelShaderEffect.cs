@@ -1,4 +1,6 @@
 using ComputeSharp.D2D1.Interop;
+using System;
+using System.Collections.Generic;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
@@ -38,6 +40,49 @@ internal sealed class PixelShaderEffect<TShader>
 
         public EffectPropertyAccessor<TShader> Constants => CreateValueAsBlobPropertyAccessor<TShader>(0);
 
+        /// <summary>
+        /// Filters and level-of-detail counts that replace those the shader declares for its inputs.
+        /// </summary>
+        public EffectPropertyAccessor<IReadOnlyList<InputDescriptionOverride>> InputDescriptionOverrides => CreateReadOnlyListAsBlobPropertyAccessor<InputDescriptionOverride>(1);
+
+        /// <summary>
+        /// The texture for the shader's resource texture at resourceTextureIndex (the index of its
+        /// D2DResourceTextureIndex field). These properties follow InputDescriptionOverrides, one for each of the
+        /// shader's resource textures in index order.
+        /// </summary>
+        public EffectPropertyAccessor<IPixelShaderResourceTexture> ResourceTexture(int resourceTextureIndex)
+        {
+            ReadOnlySpan<D2D1ResourceTextureDescription> descriptions = D2D1PixelShader.GetResourceTextureDescriptions<TShader>().Span;
+            int position = 0;
+            bool found = false;
+            foreach (D2D1ResourceTextureDescription description in descriptions)
+            {
+                if (description.Index == resourceTextureIndex)
+                {
+                    found = true;
+                }
+                else if (description.Index < resourceTextureIndex)
+                {
+                    ++position;
+                }
+            }
+
+            if (!found)
+            {
+                throw new ArgumentOutOfRangeException(nameof(resourceTextureIndex), resourceTextureIndex, $"{typeof(TShader).Name} has no resource texture at this index");
+            }
+
+            return CreatePropertyAccessor(2 + position, ObjectRefPropertyConverter<IPixelShaderResourceTexture>.Instance);
+        }
+
+        private protected override IEnumerable<(string Name, IEffectPropertyAccessor Accessor)> GetIndexedPropertyAccessors()
+        {
+            foreach (D2D1ResourceTextureDescription description in D2D1PixelShader.GetResourceTextureDescriptions<TShader>().ToArray())
+            {
+                yield return ($"ResourceTexture{description.Index}", ResourceTexture(description.Index));
+            }
+        }
+
         protected override CustomEffectImpl CreateImpl()
         {
             return new Impl();
@@ -70,6 +115,13 @@ internal sealed class PixelShaderEffect<TShader>
         protected override void OnPrepareForRender(ChangeType changeType)
         {
             this.transform!.SetConstants(this.Properties.Constants.GetValue());
+            this.transform.SetInputDescriptionOverrides(this.Properties.InputDescriptionOverrides.GetValue());
+
+            foreach (D2D1ResourceTextureDescription description in D2D1PixelShader.GetResourceTextureDescriptions<TShader>().Span)
+            {
+                using IPixelShaderResourceTexture? resourceTexture = this.Properties.ResourceTexture(description.Index).GetValue();
+                this.transform.SetResourceTexture(description.Index, resourceTexture);
+            }
             base.OnPrepareForRender(changeType);
         }
     }

@@ -1,4 +1,5 @@
 using ComputeSharp.D2D1.Interop;
+using PaintDotNet.ComponentModel;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Direct2D1.Effects;
@@ -15,6 +16,8 @@ internal abstract class PixelShaderTransformBase<TShader>
 {
     private TShader shader;
     private IPixelShaderTransformImpl? impl;
+    private readonly Dictionary<int, (PixelShaderResourceTexture Source, IResourceTexture Texture)> resourceTextures = new();
+    private InputDescriptionOverride[] inputDescriptionOverrides = [];
 
     protected PixelShaderTransformBase(IDeviceEffectContext effectContext)
         : this(effectContext, default(TShader))
@@ -31,6 +34,16 @@ internal abstract class PixelShaderTransformBase<TShader>
     protected override void Dispose(bool disposing)
     {
         DisposableUtil.Free(ref this.impl, disposing);
+        if (disposing)
+        {
+            foreach ((PixelShaderResourceTexture _, IResourceTexture texture) in this.resourceTextures.Values)
+            {
+                texture.Dispose();
+            }
+
+            this.resourceTextures.Clear();
+        }
+
         base.Dispose(disposing);
     }
 
@@ -56,6 +69,93 @@ internal abstract class PixelShaderTransformBase<TShader>
         UpdateConstantBuffer();
     }
 
+    /// <summary>
+    /// Binds a resource texture at the shader's resource texture index (the index of its
+    /// D2DResourceTextureIndex field). The Direct2D texture is built from it in this transform's
+    /// effect context and bound once the draw info is known; setting the same texture again keeps
+    /// the one built. A null texture leaves the slot as it is.
+    /// </summary>
+    public void SetResourceTexture(int resourceTextureIndex, IPixelShaderResourceTexture? psResourceTexture)
+    {
+        IObjectRef? objectRef = psResourceTexture;
+        while (objectRef is IObjectRefProxy proxy)
+        {
+            objectRef = proxy.InnerRef;
+        }
+
+        if (objectRef is null)
+        {
+            return;
+        }
+
+        if (objectRef is not PixelShaderResourceTexture source)
+        {
+            throw new ArgumentException("the resource texture was not made by PixelShaderResourceTexture1D, 2D or 3D", nameof(psResourceTexture));
+        }
+
+        if (this.resourceTextures.TryGetValue(resourceTextureIndex, out var current))
+        {
+            if (ReferenceEquals(current.Source, source))
+            {
+                return;
+            }
+
+            this.resourceTextures.Remove(resourceTextureIndex);
+            current.Texture.Dispose();
+        }
+
+        IResourceTexture texture = source.CreateResourceTexture(this.EffectContext);
+        this.resourceTextures.Add(resourceTextureIndex, (source, texture));
+        this.DrawInfo?.SetResourceTexture(resourceTextureIndex, texture);
+    }
+
+    /// <summary>
+    /// Replaces the filters and level-of-detail counts the shader declares for the given inputs (a
+    /// null part keeps the shader's own); inputs not listed keep the shader's descriptions. Once the
+    /// draw info is known the descriptions go to Direct2D at once.
+    /// </summary>
+    public void SetInputDescriptionOverrides(IReadOnlyList<InputDescriptionOverride> overrides)
+    {
+        ArgumentNullException.ThrowIfNull(overrides);
+        this.inputDescriptionOverrides = [.. overrides];
+
+        if (this.DrawInfo is IDrawInfo drawInfo)
+        {
+            UpdateInputDescriptions(drawInfo);
+        }
+    }
+
+    private void UpdateInputDescriptions(IDrawInfo drawInfo)
+    {
+        int inputCount = D2D1PixelShader.GetInputCount<TShader>();
+        for (int inputIndex = 0; inputIndex < inputCount; ++inputIndex)
+        {
+            // Inputs with no declared description and no override keep Direct2D's default sampling,
+            // which an override starts from (linear filtering, no level-of-detail count).
+            bool hasDescription = D2D1PixelShaderUtil.TryGetInputDescription<TShader>(inputIndex, out InputDescription inputDescription);
+            if (!hasDescription)
+            {
+                inputDescription = new InputDescription(TextureFilter.MinMagMipLinear, 0);
+            }
+
+            foreach (InputDescriptionOverride descriptionOverride in this.inputDescriptionOverrides)
+            {
+                if (descriptionOverride.InputIndex == inputIndex)
+                {
+                    hasDescription = true;
+                    inputDescription = new InputDescription(
+                        descriptionOverride.Filter ?? inputDescription.Filter,
+                        descriptionOverride.LevelOfDetailCount ?? inputDescription.LevelOfDetailCount);
+                }
+            }
+
+            if (hasDescription)
+            {
+                drawInfo.SetInputDescription(inputIndex, inputDescription);
+            }
+        }
+    }
+
     protected override void OnSetDrawInfo()
     {
         IDrawInfo drawInfo = this.DrawInfo!;
@@ -64,14 +164,11 @@ internal abstract class PixelShaderTransformBase<TShader>
         this.EffectContext.LoadPixelShader<TShader>();
         drawInfo.SetPixelShader<TShader>();
 
-        int inputCount = D2D1PixelShader.GetInputCount<TShader>();
-        for (int inputIndex = 0; inputIndex < inputCount; ++inputIndex)
+        UpdateInputDescriptions(drawInfo);
+
+        foreach (KeyValuePair<int, (PixelShaderResourceTexture Source, IResourceTexture Texture)> entry in this.resourceTextures)
         {
-            // Inputs with no declared description keep Direct2D's default sampling.
-            if (D2D1PixelShaderUtil.TryGetInputDescription<TShader>(inputIndex, out InputDescription inputDescription))
-            {
-                drawInfo.SetInputDescription(inputIndex, inputDescription);
-            }
+            drawInfo.SetResourceTexture(entry.Key, entry.Value.Texture);
         }
 
         UpdateConstantBuffer();
