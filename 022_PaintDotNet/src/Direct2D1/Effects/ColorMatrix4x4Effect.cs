@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    internal sealed class ColorMatrix4x4Effect
+    internal sealed partial class ColorMatrix4x4Effect
         : CustomEffect<ColorMatrix4x4Effect.Props>
     {
         public ColorMatrix4x4Effect(IDeviceEffectFactory factory)
@@ -49,7 +49,7 @@ namespace PaintDotNet.Direct2D1.Effects
             public EffectPropertyAccessor<bool> ClampOutput => CreateBooleanPropertyAccessor(2);
         }
 
-        internal sealed class Impl(): CustomEffectImpl<Props>
+        internal sealed partial class Impl(): CustomEffectImpl<Props>
         {
             private EffectTransform<ConvertAlphaEffect>? convertInputAlpha;
             private PixelShaderTransform<Shader4x4>? shader4x4;
