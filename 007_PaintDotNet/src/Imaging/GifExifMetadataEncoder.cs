@@ -19,7 +19,7 @@ internal sealed class GifExifMetadataEncoder
     {
         this.target = target.CreateRef();
         this.frame0 = frame0.CreateRef();
-        factory = ImagingFactory.Instance!.CreateRef();
+        factory = ImagingFactory.Instance!.CreateRef<IImagingComponentFactory>();
     }
 
     protected override void Dispose(bool disposing)
@@ -64,7 +64,7 @@ internal sealed class GifExifMetadataEncoder
 
             // The text is passed as a char array, the form this comment writer's TextEntry value
             // takes.
-            commentWriter.SetValue(name: null, value: "/TextEntry", chars);
+            commentWriter.SetValue(null, "/TextEntry", chars);
             frameQueryWriter.AddWriter(commentWriter);
 
             return true;

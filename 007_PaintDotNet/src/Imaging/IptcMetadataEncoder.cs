@@ -57,7 +57,7 @@ internal abstract class IptcMetadataEncoder
             {
                 IptcStringArrayValue stringArrayValue = (IptcStringArrayValue)iptcValue;
                 string str = string.Join(',', stringArrayValue.Value);
-                iptcMetadataWriter.SetValue(id: null, setValueObject, str);
+                iptcMetadataWriter.SetValue(null, setValueObject, str);
             }
             else
             {

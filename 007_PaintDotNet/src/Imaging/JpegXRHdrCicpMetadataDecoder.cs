@@ -40,7 +40,7 @@ namespace PaintDotNet.Imaging
             var pixelFormat = source.Frames[0].PixelFormat;
             if (pixelFormat.IsHdrSupported())
             {
-                metadata = new HdrCicpMetadata(isImageHdr: true);
+                metadata = new HdrCicpMetadata(IsHdr: true, null, null, null);
                 return true;
             }
 

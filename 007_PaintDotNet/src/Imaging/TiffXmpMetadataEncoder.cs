@@ -25,7 +25,7 @@ namespace PaintDotNet.Imaging
             // TIFF tag 700 is the standard XMP packet tag.
             int tagId = 700;
             // The tag is addressed by ID alone, so no name is passed.
-            ifdWriter.SetValue(name: null, tagId, xmpTagValue);
+            ifdWriter.SetValue(null, tagId, xmpTagValue);
         }
     }
 }

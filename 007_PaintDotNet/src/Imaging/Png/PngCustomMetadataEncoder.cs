@@ -14,7 +14,7 @@ namespace PaintDotNet.Imaging.Png
         {
             // A reference to the shared factory is held for the encoder's lifetime and released in
             // Dispose.
-            this.factory = ImagingFactory.Instance.CreateRef();
+            this.factory = ImagingFactory.Instance.CreateRef<IImagingComponentFactory>();
         }
 
         protected override void Dispose(bool disposing)
