@@ -36,5 +36,41 @@ namespace PaintDotNet.Imaging
                 return new InteropErrorInfo(ex.HResult, 0, ex);
             }
         }
+
+        /// <summary>
+        /// The older error-returning form of the reader's item-by-index call: the item's schema, ID
+        /// and value come out separately, and the caller takes ownership of them.
+        /// </summary>
+        public static InteropErrorInfo TryGetValueByIndex(this IMetadataReader reader, int index, out object? schema, out object? id, out object? value)
+        {
+            try
+            {
+                IMetadataItem item = reader.GetItemByIndex(index);
+                schema = item.Schema;
+                id = item.ID;
+                value = item.Value;
+                return default;
+            }
+            catch (Exception ex)
+            {
+                schema = null;
+                id = null;
+                value = null;
+                return new InteropErrorInfo(ex.HResult, 0, ex);
+            }
+        }
+
+        /// <summary>
+        /// The reader's TryGetValue once returned an error info and now returns whether the value
+        /// was found; a value that is not found is the "property not found" error the native
+        /// reader reports.
+        /// </summary>
+        public static void ThrowIfError(this bool found)
+        {
+            if (!found)
+            {
+                new InteropErrorInfo(TerraFX.Interop.Windows.Windows.WINCODEC_ERR_PROPERTYNOTFOUND, 0).ThrowIfError();
+            }
+        }
     }
 }

@@ -107,7 +107,7 @@ namespace PaintDotNet.Imaging
             return reader.ToMetadataWriter(reader.HandlerInfo.Vendor);
         }
 
-        public static IMetadataWriter ToMetadataWriter(this IMetadataReader reader, Vendor? vendor)
+        public static IMetadataWriter ToMetadataWriter(this IMetadataReader reader, VendorID? vendor)
         {
             // The factory reference is released as soon as the writer has been created.
             using (var imagingFactory = ImagingFactory.Instance.CastOrCreateRef<IImagingComponentFactory>())
