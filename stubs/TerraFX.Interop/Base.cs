@@ -61,6 +61,12 @@ namespace TerraFX.Interop.Windows
         public const int TRUE = 1;
         public const int FALSE = 0;
 
+        // wingdi.h gives these colour-space types as four-character literals, which the generator
+        // does not read.
+        public const int LCS_sRGB = 0x73524742; // 'sRGB'
+        public const int LCS_WINDOWS_COLOR_SPACE = 0x57696E20; // 'Win '
+        public const int PROFILE_EMBEDDED = 0x4D424544; // 'MBED'
+
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         // Only "unmanaged" is asked of T, as generic callers constrained to IUnknown.Interface
         // need; the id is the type's own INativeGuid.NativeGuid, else its [Guid] attribute.
