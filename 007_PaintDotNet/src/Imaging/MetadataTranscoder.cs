@@ -5,7 +5,7 @@ namespace PaintDotNet.Imaging;
 /// <summary>
 /// Raw stream decoding and encoding are opt-in; the base class returns null for both.
 /// </summary>
-internal abstract class MetadataTranscoder
+internal abstract partial class MetadataTranscoder
     : IMetadataTranscoder
 {
     public abstract IMetadataDecoder? TryCreateMetadataDecoder(IBitmapDecoder source);

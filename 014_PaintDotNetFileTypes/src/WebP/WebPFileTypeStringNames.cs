@@ -62,5 +62,20 @@ namespace PaintDotNet.FileTypes.WebP
         /// {0}: string: Lossless encoding preserves image data, but it normally gets rid of most color data from transparent areas.
         /// </summary>
         Lossless_Description,
+
+        // The error messages (the program maps each to the resource "WebPFileType." + its name). The
+        // older list (PaintDotNet.WebP.WebPFileTypeStringNames) has none of them, so they follow on
+        // after its last member, in the order the program lists them.
+        ErrBadSignature,
+        ErrInvalidParam,
+        ErrBitstreamError,
+        ErrInvalidConfiguration,
+        ErrBitstreamOutOfMemory,
+        ErrFileOutOfMemory,
+        ErrNotEnoughData,
+        ErrOutOfMemory,
+        ErrReaderCallback,
+        ErrWriterCallback,
+        ErrUnknown,
     }
 }

@@ -45,6 +45,7 @@ internal sealed partial class AppSettings
     public readonly EffectsSection Effects;
     public readonly CanvasSection Canvas;
     public readonly GraphicsSection Graphics;
+    public readonly FileTypesSection FileTypes;
 
     public AppSettings(SettingsStorageHandler storageHandler)
         : base(storageHandler)
@@ -56,6 +57,7 @@ internal sealed partial class AppSettings
         this.Effects = RegisterSectionDuringCtor(new EffectsSection("Effects"));
         this.Canvas = RegisterSectionDuringCtor(new CanvasSection("Canvas"));
         this.Graphics = RegisterSectionDuringCtor(new GraphicsSection("Graphics"));
+        this.FileTypes = RegisterSectionDuringCtor(new FileTypesSection("FileTypes", storageHandler));
         EndInit();
     }
 
