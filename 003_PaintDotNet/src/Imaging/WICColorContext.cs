@@ -357,7 +357,7 @@ internal class WICColorContext
             {
                 try
                 {
-                    profileHash = CreateLogicalBigHash(buffer);
+                    profileHash = ColorProfileHelpers.CreateLogicalBigHash(buffer);
                 }
                 catch (Exception ex) when (!ExceptionUtil.IsCriticalException(ex))
                 {

@@ -1,9 +1,13 @@
+using System.Runtime.InteropServices;
+using CommunityToolkit.HighPerformance;
+using PaintDotNet.Collections;
 using PaintDotNet.Imaging.Proxies;
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
 using static PaintDotNet.Interop.ComObject;
 using static PaintDotNet.Interop.HRESULTExtensions;
 using static TerraFX.Interop.Windows.Windows;
+using IPropertyBag2 = TerraFX.Interop.Windows.IPropertyBag2;
 
 namespace PaintDotNet.Imaging;
 

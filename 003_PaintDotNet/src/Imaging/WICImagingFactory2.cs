@@ -164,7 +164,7 @@ internal partial class WICImagingFactory2
 
             using ComPtr<IWICBitmapFlipRotator> spFlipRotator = default;
             self.pWICImagingFactory2->CreateBitmapFlipRotator(spFlipRotator.GetAddressOf()).ThrowOnError();
-            spFlipRotator.Get()->Initialize(spOldBitmapSource, options).ThrowOnError();
+            spFlipRotator.Get()->Initialize(spOldBitmapSource, (WICBitmapTransformOptions)options).ThrowOnError();
             return ComObjectRef.CreateRef<IBitmapSource>(spFlipRotator).NotNull();
         }
         finally
@@ -178,7 +178,7 @@ internal partial class WICImagingFactory2
         using SelfHandle self = AcquireSelfHandle();
 
         using ComPtr<IWICBitmap> spBitmap = default;
-        self.pWICImagingFactory2->CreateBitmapFromHBITMAP((HBITMAP)hBitmap, (HPALETTE)hPalette, option, spBitmap.GetAddressOf()).ThrowOnError();
+        self.pWICImagingFactory2->CreateBitmapFromHBITMAP((HBITMAP)hBitmap, (HPALETTE)hPalette, (WICBitmapAlphaChannelOption)option, spBitmap.GetAddressOf()).ThrowOnError();
         return ComObjectRef.CreateRef<IBitmap>(spBitmap).NotNull();
     }
 
@@ -204,7 +204,7 @@ internal partial class WICImagingFactory2
             self.pWICImagingFactory2->CreateBitmapScaler(spScaler.GetAddressOf()).ThrowOnError();
             // The sizes are cast to uint without a check, so negative values become huge ones and
             // fail in the native call.
-            spScaler.Get()->Initialize(spOldBitmapSource, (uint)dstWidth, (uint)dstHeight, mode).ThrowOnError();
+            spScaler.Get()->Initialize(spOldBitmapSource, (uint)dstWidth, (uint)dstHeight, (WICBitmapInterpolationMode)mode).ThrowOnError();
             return ComObjectRef.CreateRef<IBitmapSource>(spScaler).NotNull();
         }
         finally
@@ -367,11 +367,11 @@ internal partial class WICImagingFactory2
                 if (containerFormat.HasValue)
                 {
                     self.pWICImagingFactory2->CreateDecoder((Guid*)pContainerFormat, (Guid*)pPreferredVendor, spDecoder.GetAddressOf()).ThrowOnError();
-                    tunnel.ThrowOnError(spDecoder.Get()->Initialize(spStream, metadataOptions));
+                    tunnel.ThrowOnError(spDecoder.Get()->Initialize(spStream, (WICDecodeOptions)metadataOptions));
                 }
                 else
                 {
-                    tunnel.ThrowOnError(self.pWICImagingFactory2->CreateDecoderFromStream(spStream, (Guid*)pPreferredVendor, metadataOptions, spDecoder.GetAddressOf()));
+                    tunnel.ThrowOnError(self.pWICImagingFactory2->CreateDecoderFromStream(spStream, (Guid*)pPreferredVendor, (WICDecodeOptions)metadataOptions, spDecoder.GetAddressOf()));
                 }
             }
 
@@ -608,7 +608,7 @@ internal partial class WICImagingFactory2
 
         using ComPtr<IWICPalette> spPalette = default;
         self.pWICImagingFactory2->CreatePalette(spPalette.GetAddressOf()).ThrowOnError();
-        spPalette.Get()->InitializePredefined(paletteType, addTransparentColor).ThrowOnError();
+        spPalette.Get()->InitializePredefined((WICBitmapPaletteType)paletteType, addTransparentColor).ThrowOnError();
         return ComObjectRef.CreateRef<IPalette>(spPalette).NotNull();
     }
 

@@ -6,16 +6,19 @@ internal static partial class ComObject
 {
     /// <summary>
     /// Releases the interface the field holds, if any, and clears the field first, so a second
-    /// call (or a call during the release) finds null.
+    /// call (or a call during the release) finds null. Returns the count Release gives, or 0 when
+    /// the field held nothing.
     /// </summary>
-    public static unsafe void SafeRelease<T>(ref T* pObject)
+    public static unsafe uint SafeRelease<T>(ref T* pObject)
         where T : unmanaged, IUnknown.Interface
     {
         T* p = pObject;
         pObject = null;
         if (p != null)
         {
-            p->Release();
+            return p->Release();
         }
+
+        return 0;
     }
 }
