@@ -9,7 +9,8 @@ namespace PaintDotNet.ObjectModel
     internal abstract class ResourceCache
         : RefTrackedObject,
           IResourceCacheController,
-          IResourceCache
+          IResourceCache,
+          IServiceProvider
     {
         private IResourceCacheHost? host;
         private PooledArrayList<KeyValuePair<Type, IObjectRef>>? services;

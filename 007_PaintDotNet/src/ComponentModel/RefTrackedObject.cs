@@ -160,6 +160,19 @@ public abstract class RefTrackedObject
     /// </summary>
     public bool? TryCreateRef(Type interfaceType, [NotNullWhen(true)] out IObjectRef? newObjectRef)
     {
+        return TryCreateRef(interfaceType, ObjectRefProxyOptions.Default, out newObjectRef);
+    }
+
+    /// <summary>
+    /// As TryCreateRef(Type, out IObjectRef), with the options handed to the proxy that is made.
+    /// With <see cref="ObjectRefProxyOptions.IncludeSelfRef"/>, an interface this object implements
+    /// is served by this object itself with one more reference.
+    /// </summary>
+    public bool? TryCreateRef(Type interfaceType, ObjectRefProxyOptions proxyOptions, [NotNullWhen(true)] out IObjectRef? newObjectRef)
+    {
+        bool includeSelfRef = (proxyOptions & ObjectRefProxyOptions.IncludeSelfRef) != 0;
+        proxyOptions &= ~ObjectRefProxyOptions.IncludeSelfRef;
+
         ArgumentNullException.ThrowIfNull(interfaceType);
         newObjectRef = null;
 
@@ -172,14 +185,14 @@ public abstract class RefTrackedObject
         {
             // A derived class may serve an interface it does not implement through a proxy of
             // its own (a surface seen as a bitmap, say).
-            IObjectRefProxy? ownProxy = TryCreateProxy(interfaceType, ObjectRefProxyOptions.Default);
+            IObjectRefProxy? ownProxy = TryCreateProxy(interfaceType, proxyOptions);
             newObjectRef = ownProxy;
             return ownProxy is not null;
         }
 
-        if (!RefTrackedObjectConfiguration.AddRefDuringTryCreateRef)
+        if (!includeSelfRef && !RefTrackedObjectConfiguration.AddRefDuringTryCreateRef)
         {
-            IObjectRefProxy? proxy = TryCreateProxy(interfaceType, ObjectRefProxyOptions.Default);
+            IObjectRefProxy? proxy = TryCreateProxy(interfaceType, proxyOptions);
             if (proxy is not null)
             {
                 newObjectRef = proxy;

@@ -169,6 +169,18 @@ internal sealed class DictionarySlim<TKey, TValue>
         return ref newEntry.value;
     }
 
+    /// <summary>The values, in no particular order; the dictionary must not change meanwhile.</summary>
+    public IEnumerable<TValue> Values
+    {
+        get
+        {
+            foreach (KeyValuePair<TKey, TValue> pair in this)
+            {
+                yield return pair.Value;
+            }
+        }
+    }
+
     public Enumerator GetEnumerator() => new(this);
 
     IEnumerator<KeyValuePair<TKey, TValue>> IEnumerable<KeyValuePair<TKey, TValue>>.GetEnumerator() => GetEnumerator();

@@ -50,6 +50,12 @@ namespace PaintDotNet.ComponentModel
         AssumeThreadSafe = 0x00000040,
         // The name part 022's MemoryManager gives its singleton's proxy: the proxy takes over the
         // reference of the object it was made for, so the object is disposed with the last proxy.
-        DisposeSelfOnFinalDispose = AssumeOwnership
+        DisposeSelfOnFinalDispose = AssumeOwnership,
+        /// <summary>
+        /// Part 008's device context resource cache asks for its services with this (a new flag: no
+        /// other member means it): where the object itself implements the interface, the new
+        /// reference is the object itself with one more reference, not a proxy of it.
+        /// </summary>
+        IncludeSelfRef = 0x00000080
     }
 }
