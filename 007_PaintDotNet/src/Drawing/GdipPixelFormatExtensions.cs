@@ -32,5 +32,34 @@ namespace PaintDotNet.Drawing
 
             throw new UnsupportedPixelFormatException($"{pixelFormat} has no GDI+ pixel format with the same layout");
         }
+
+        /// <summary>
+        /// The imaging pixel format with the same memory layout as this GDI+ one (the converse of
+        /// <see cref="GetGdipPixelFormat"/>); other formats throw UnsupportedPixelFormatException.
+        /// </summary>
+        public static PixelFormat GetImagingPixelFormat(this GdipPixelFormat pixelFormat)
+        {
+            switch (pixelFormat)
+            {
+                case GdipPixelFormat.Format32bppArgb:
+                    return PixelFormats.Bgra32;
+
+                case GdipPixelFormat.Format32bppPArgb:
+                    return PixelFormats.Pbgra32;
+
+                case GdipPixelFormat.Format32bppRgb:
+                    return PixelFormats.Bgr32;
+
+                case GdipPixelFormat.Format24bppRgb:
+                    return PixelFormats.Bgr24;
+            }
+
+            throw new UnsupportedPixelFormatException($"{pixelFormat} has no imaging pixel format with the same layout");
+        }
+
+        public static bool HasAlpha(this GdipPixelFormat pixelFormat)
+        {
+            return System.Drawing.Image.IsAlphaPixelFormat(pixelFormat);
+        }
     }
 }
