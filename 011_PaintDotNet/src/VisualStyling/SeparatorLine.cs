@@ -1,3 +1,4 @@
+using PaintDotNet.UI.Media;
 using PaintDotNet.Imaging;
 
 namespace PaintDotNet.VisualStyling

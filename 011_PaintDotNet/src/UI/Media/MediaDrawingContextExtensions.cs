@@ -24,4 +24,15 @@ internal static class MediaDrawingContextExtensions
         IDeviceBrush brushResource = dc.GetCachedOrCreateResource<IDeviceBrush>(defaultForegroundBrush);
         dc.DrawTextLayout((Point2Float)origin, textLayoutResource, brushResource, options);
     }
+
+    public static void DrawLine(this IDrawingContext dc, double x0, double y0, double x1, double y1, Brush brush, double thickness)
+    {
+        DrawLine(dc, new Point2Double(x0, y0), new Point2Double(x1, y1), brush, thickness);
+    }
+
+    public static void DrawLine(this IDrawingContext dc, Point2Double pt0, Point2Double pt1, Brush brush, double thickness)
+    {
+        IDeviceBrush brushResource = dc.GetCachedOrCreateResource<IDeviceBrush>(brush);
+        dc.DrawLine((Point2Float)pt0, (Point2Float)pt1, brushResource, (float)thickness);
+    }
 }
