@@ -35,4 +35,15 @@ internal static class MediaDrawingContextExtensions
         IDeviceBrush brushResource = dc.GetCachedOrCreateResource<IDeviceBrush>(brush);
         dc.DrawLine((Point2Float)pt0, (Point2Float)pt1, brushResource, (float)thickness);
     }
+
+    public static void DrawBitmap(this IDrawingContext dc, DeviceBitmap bitmap, RectDouble? dstRect = null, double opacity = 1.0, InterpolationMode interpolationMode = InterpolationMode.Linear, RectDouble? srcRect = null)
+    {
+        IDeviceBitmap bitmapResource = dc.GetCachedOrCreateResource<IDeviceBitmap>(bitmap);
+        dc.DrawBitmap(
+            bitmapResource,
+            dstRect.HasValue ? (RectFloat)dstRect.GetValueOrDefault() : null,
+            (float)opacity,
+            interpolationMode,
+            srcRect.HasValue ? (RectFloat)srcRect.GetValueOrDefault() : null);
+    }
 }
