@@ -27,5 +27,8 @@ public enum DeviceColorSpace
     ScRGB = ScRgb,
     Scrgb = ScRgb,
     ScRgbLinear = ScRgb,
-    Unknown = Custom
+    Unknown = Custom,
+    // Part 011's PdnListBox: its highlight colours are used as given, with no conversion, which is
+    // what the sRGB space does (the linear one converts, and any other throws there).
+    Ignore = Srgb
 }

@@ -1,10 +1,10 @@
 using PaintDotNet.Direct2D;
-using IDrawingContext = PaintDotNet.Direct2D1.IDrawingContext;
-using IDeviceBitmap = PaintDotNet.Direct2D1.IDeviceBitmap;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.DirectWrite;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
+using IDrawingContext = PaintDotNet.Direct2D1.IDrawingContext;
+using IDeviceBitmap = PaintDotNet.Direct2D1.IDeviceBitmap;
 
 namespace PaintDotNet.UI.Media;
 
