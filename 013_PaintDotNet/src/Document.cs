@@ -62,14 +62,33 @@ internal sealed partial class Document
     public event EventHandler? DirtyChanged;
 
     /// <summary>
-    /// Raised when the pixels shown by the document may have changed.
+    /// Raised when the pixels shown by the document may have changed, with the reason (and the
+    /// layer, when one layer's properties changed).
     /// </summary>
-    public event EventHandler? RendererInvalidated;
+    public event EventHandler<DocumentRendererInvalidatedEventArgs>? RendererInvalidated;
 
     public void Invalidate()
     {
         this.Dirty = true;
-        this.RendererInvalidated?.Invoke(this, EventArgs.Empty);
+        OnRendererInvalidated(DocumentRendererInvalidatedReason.Document, null);
+    }
+
+    /// <summary>
+    /// Raised by the layer list when layers are added, removed, replaced or moved.
+    /// </summary>
+    internal void Invalidate(DocumentRendererInvalidatedReason reason, Layer? invalidatedLayer)
+    {
+        this.Dirty = true;
+        OnRendererInvalidated(reason, invalidatedLayer);
+    }
+
+    /// <summary>
+    /// Raises <see cref="RendererInvalidated"/> alone; the layer list calls it when a layer's
+    /// properties change (the layer's own history records that change).
+    /// </summary>
+    internal void OnRendererInvalidated(DocumentRendererInvalidatedReason reason, Layer? invalidatedLayer)
+    {
+        this.RendererInvalidated?.Invoke(this, new DocumentRendererInvalidatedEventArgs(reason, invalidatedLayer));
     }
 
     /// <summary>

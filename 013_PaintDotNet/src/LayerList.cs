@@ -40,26 +40,44 @@ internal sealed class LayerList
     {
         CheckLayer(item);
         base.InsertItem(index, item);
+        item.PropertyChanged += OnLayerPropertyChanged;
         OnChanged();
     }
 
     protected override void SetItem(int index, Layer item)
     {
         CheckLayer(item);
+        this[index].PropertyChanged -= OnLayerPropertyChanged;
         base.SetItem(index, item);
+        item.PropertyChanged += OnLayerPropertyChanged;
         OnChanged();
     }
 
     protected override void RemoveItem(int index)
     {
+        this[index].PropertyChanged -= OnLayerPropertyChanged;
         base.RemoveItem(index);
         OnChanged();
     }
 
     protected override void ClearItems()
     {
+        foreach (Layer layer in this)
+        {
+            layer.PropertyChanged -= OnLayerPropertyChanged;
+        }
+
         base.ClearItems();
         OnChanged();
+    }
+
+    /// <summary>
+    /// A layer's visibility, opacity or blend mode decides how the document composites, so a
+    /// change to them invalidates the document's renderers.
+    /// </summary>
+    private void OnLayerPropertyChanged(object? sender, EventArgs e)
+    {
+        this.owner.OnRendererInvalidated(DocumentRendererInvalidatedReason.LayerProperties, (Layer?)sender);
     }
 
     private void CheckLayer(Layer item)
@@ -75,6 +93,6 @@ internal sealed class LayerList
     private void OnChanged()
     {
         this.Changed?.Invoke(this, EventArgs.Empty);
-        this.owner.Invalidate();
+        this.owner.Invalidate(DocumentRendererInvalidatedReason.LayerList, null);
     }
 }

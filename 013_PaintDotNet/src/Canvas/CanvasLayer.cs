@@ -20,6 +20,7 @@ internal abstract class CanvasLayer
 {
     private readonly List<CanvasView> canvasViews = [];
     private bool isVisible = true;
+    private bool isTopMost;
 
     protected CanvasLayer()
     {
@@ -94,6 +95,26 @@ internal abstract class CanvasLayer
     protected virtual void OnIsVisibleChanged(bool oldValue, bool newValue)
     {
         Invalidate();
+    }
+
+    /// <summary>
+    /// A topmost layer is rendered after all the others (a busy spinner over the handles and the
+    /// selection), whatever its place in the canvas's list of layers.
+    /// </summary>
+    public bool IsTopMost
+    {
+        get => this.isTopMost;
+
+        set
+        {
+            VerifyAccess();
+
+            if (value != this.isTopMost)
+            {
+                this.isTopMost = value;
+                Invalidate();
+            }
+        }
     }
 
     /// <summary>

@@ -42,6 +42,7 @@ internal partial class DocumentWorkspace
 
             OnDocumentChanging(this.document, value);
             this.document = value;
+            UpdateDocumentCanvas();
 
             // A layer index of the old document means nothing in the new one.
             this.activeLayerIndex = value is null ? 0 : Math.Clamp(this.activeLayerIndex, 0, Math.Max(0, value.Layers.Count - 1));

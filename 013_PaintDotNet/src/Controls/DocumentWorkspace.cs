@@ -289,6 +289,7 @@ internal partial class DocumentWorkspace
         if (disposing)
         {
             ClearTool();
+            DisposeDocumentCanvas();
         }
 
         base.Dispose(disposing);
