@@ -1,4 +1,7 @@
+using PaintDotNet.AppModel;
 using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
+using PaintDotNet.Settings.App;
 using System;
 
 namespace PaintDotNet.VisualStyling;
@@ -31,8 +34,11 @@ internal static class CheckerboardUtil
         }
 
         (SrgbColor lightened, SrgbColor darkend) = GetStandardColors(0.0f);
-        ColorBgr32 color1 = lightened;
-        ColorBgr32 color2 = darkend;
+        Render(checkerSize, lightened, darkend, pPixels, pixelsWidth, pixelsHeight, stride, offsetX, offsetY);
+    }
+
+    private static unsafe void Render(int checkerSize, ColorBgr32 color1, ColorBgr32 color2, ColorBgr32* pPixels, int pixelsWidth, int pixelsHeight, int stride, int offsetX, int offsetY)
+    {
         for (int y = 0; y < pixelsHeight; ++y)
         {
             ColorBgr32* pRow = (ColorBgr32*)((byte*)pPixels + ((long)y * stride));
@@ -45,5 +51,63 @@ internal static class CheckerboardUtil
                 pRow[x] = ((row + column) & 1) == 0 ? color1 : color2;
             }
         }
+    }
+
+    /// <summary>
+    /// The side of a square at multiplier 1, in pixels.
+    /// </summary>
+    private const int baseCheckerSize = 8;
+
+    /// <summary>
+    /// The colours in use: the standard ones at the canvas's checkerboard brightness setting (at
+    /// brightness 0 until the settings are loaded).
+    /// </summary>
+    public static (SrgbColor Color1, SrgbColor Color2) GetColors()
+    {
+        return AppSettings.IsInitialized
+            ? AppSettings.Instance.Canvas.GetCheckerboardColors()
+            : GetStandardColors(0.0f);
+    }
+
+    /// <summary>
+    /// How many base squares (of 8 pixels) wide a square of <paramref name="tileSize"/> is: 1, 2 or 4.
+    /// </summary>
+    public static int GetCheckerboardSizeMultiplier(CheckerboardTileSize tileSize)
+    {
+        return tileSize switch
+        {
+            CheckerboardTileSize.Small => 1,
+            CheckerboardTileSize.Medium => 2,
+            CheckerboardTileSize.Large => 4,
+            _ => throw new ArgumentOutOfRangeException(nameof(tileSize))
+        };
+    }
+
+    /// <summary>
+    /// The side of the smallest bitmap that tiles into the checkerboard: two squares.
+    /// </summary>
+    public static int GetBitmapLength(int multiplier)
+    {
+        if (multiplier <= 0)
+        {
+            throw new ArgumentOutOfRangeException(nameof(multiplier));
+        }
+
+        return 2 * baseCheckerSize * multiplier;
+    }
+
+    /// <summary>
+    /// Fills <paramref name="region"/> with squares of <paramref name="multiplier"/> base squares
+    /// in the colours in use (<see cref="GetColors"/>), the pattern anchored at -<paramref name="offset"/>.
+    /// </summary>
+    public static unsafe void Render(int multiplier, RegionPtr<ColorBgr32> region, Point2Int32 offset)
+    {
+        if (multiplier <= 0)
+        {
+            throw new ArgumentOutOfRangeException(nameof(multiplier));
+        }
+
+        (SrgbColor color1, SrgbColor color2) = GetColors();
+        Render(baseCheckerSize * multiplier, color1, color2, (ColorBgr32*)region.Ptr, region.Width, region.Height, region.Stride, offset.X, offset.Y);
     }
 }
