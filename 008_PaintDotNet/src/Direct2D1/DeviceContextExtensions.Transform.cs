@@ -14,6 +14,15 @@ namespace PaintDotNet.Direct2D1
         }
 
         /// <summary>
+        /// The same as <see cref="UseTransform(IDeviceContext, in Matrix3x2Float)"/>: sets the
+        /// transform until the returned scope is disposed.
+        /// </summary>
+        public static PushTransformScope PushTransform(this IDeviceContext deviceContext, in Matrix3x2Float transform)
+        {
+            return UseTransform(deviceContext, in transform);
+        }
+
+        /// <summary>
         /// Combines <paramref name="transform"/> with the device context's current transform in the
         /// given order (or replaces it), and returns a scope that puts the previous transform back
         /// when disposed. Prepending makes the new matrix act first, in the current local space.

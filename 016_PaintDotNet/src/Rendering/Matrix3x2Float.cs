@@ -38,6 +38,11 @@ public struct Matrix3x2Float
         get => new Matrix3x2Float(1, 0, 0, 1, 0, 0);
     }
 
+    /// <summary>
+    /// The identity as a field, for passing by reference (<c>in</c>) without a copy.
+    /// </summary>
+    public static readonly Matrix3x2Float IdentityV = Identity;
+
     public static object BoxedIdentity
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
