@@ -25,6 +25,11 @@ internal sealed class DocumentCanvasLayer
     {
         if (disposing)
         {
+            if (this.document is not null)
+            {
+                this.document.RendererInvalidated -= OnDocumentRendererInvalidated;
+            }
+
             DisposableUtil.Free(ref this.documentRenderer);
             this.document = null;
         }
@@ -49,14 +54,32 @@ internal sealed class DocumentCanvasLayer
                 return;
             }
 
+            if (this.document is not null)
+            {
+                this.document.RendererInvalidated -= OnDocumentRendererInvalidated;
+            }
+
             DisposableUtil.Free(ref this.documentRenderer);
             this.document = value;
 
             if (value is not null)
             {
                 this.documentRenderer = new DocumentRenderer(this);
+                value.RendererInvalidated += OnDocumentRendererInvalidated;
             }
 
+            Invalidate();
+        }
+    }
+
+    /// <summary>
+    /// The renderer rebuilds its composite on its own; the layer repaints what it shows (when the
+    /// change comes on the layer's thread).
+    /// </summary>
+    private void OnDocumentRendererInvalidated(object? sender, DocumentRendererInvalidatedEventArgs e)
+    {
+        if (!this.IsDisposed && CheckAccess())
+        {
             Invalidate();
         }
     }
