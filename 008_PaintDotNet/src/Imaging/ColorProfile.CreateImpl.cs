@@ -12,7 +12,9 @@ internal sealed partial class ColorProfile
     /// from the handle (they differ from the source bytes when a WCS profile was converted to
     /// ICC), and the flags, element tags and colorant matrix are read from its elements. The WIC
     /// color context is made here from those bytes; a profile that WIC cannot take gets none,
-    /// and its WIC flags stay clear. The Direct2D flags are not probed here.
+    /// and its WIC flags stay clear. Direct2D makes a custom color context from any profile that
+    /// passed validation; its color management works on RGBA pixels, so it transforms only from
+    /// and to RGB profiles of a device or color-space class (not links, abstract or named ones).
     /// </summary>
     private static ColorProfile CreateImpl(SafeWcsProfileHandle hwcsProfile)
     {
@@ -44,13 +46,21 @@ internal sealed partial class ColorProfile
                 flags |= ColorProfileFlags.MediaWhitePointTagPresent;
             }
 
+            flags |= ColorProfileFlags.Direct2DCanCreateColorContext;
+            WcsProfileHeader header = hwcsProfile.GetColorProfileHeader();
+            if (header.DataColorSpace == WcsColorSpace.RGB
+                && header.Class is WcsClass.Scanner or WcsClass.Monitor or WcsClass.Printer or WcsClass.ColorSpace)
+            {
+                flags |= ColorProfileFlags.Direct2DCanColorTransformFrom | ColorProfileFlags.Direct2DCanColorTransformTo;
+            }
+
             IColorContext? colorContext = null;
             try
             {
                 colorContext = ImagingFactory.Instance.CreateColorContext(profileBytes);
                 flags |= ColorProfileFlags.WicCanCreateColorContext;
 
-                PixelFormat sourceFormat = hwcsProfile.GetColorProfileHeader().DataColorSpace == WcsColorSpace.CMYK
+                PixelFormat sourceFormat = header.DataColorSpace == WcsColorSpace.CMYK
                     ? PixelFormats.Cmyk32
                     : PixelFormats.Bgra32;
                 if (ColorProfile.CanWicColorConvertFrom(colorContext, sourceFormat))

@@ -102,6 +102,11 @@ namespace PaintDotNet.Imaging
         MediaWhitePointTagPresent = 1 << 11,
 
         /// <summary>
+        /// The older name of MatrixColumnVectorsCalculated: the profile is a matrix/shaper one.
+        /// </summary>
+        SupportsMatrixShaper = MatrixColumnVectorsCalculated,
+
+        /// <summary>
         /// The color space can be used to create color contexts.
         /// </summary>
         CanCreateColorContexts = WcsCanOpenProfile | WcsIsValidProfile | WicCanCreateColorContext | Direct2DCanCreateColorContext,
@@ -112,6 +117,11 @@ namespace PaintDotNet.Imaging
         CanColorTransformFrom = CanCreateColorContexts | WicCanColorTransformFrom | Direct2DCanColorTransformFrom,
 
         /// <summary>
+        /// The older name of CanColorTransformFrom (its value, 0xDE).
+        /// </summary>
+        Unknown_0x00DE = CanColorTransformFrom,
+
+        /// <summary>
         /// The color space can be transformed to.
         /// </summary>
         CanColorTransformTo = CanCreateColorContexts | WicCanColorTransformTo | Direct2DCanColorTransformTo,
@@ -120,6 +130,12 @@ namespace PaintDotNet.Imaging
         /// The color space can be transformed to or from.
         /// </summary>
         CanColorTransform = WcsIsValidProfile | CanColorTransformFrom | CanColorTransformTo,
+
+        /// <summary>
+        /// What an imported profile needs for any use in this editor: it opens and validates,
+        /// and color contexts can be made from it.
+        /// </summary>
+        AnyMask = CanCreateColorContexts,
 
         /// <summary>
         /// All flags are set.
