@@ -292,5 +292,83 @@ public class DocumentModelTests
         Assert.Equal(ColorBgra.FromBgra(1, 2, 3, 128).Bgra, pixels[2, 1].Bgra);
         Assert.Equal(0u, pixels[0, 0].Bgra);
     }
+
+    [Fact]
+    public void FlattenFunctionReplacesTheDocumentKeepsTheSelectionAndUndoPutsTheLayersBack()
+    {
+        Document document = new(2, 2);
+        document.Layers.Add(Filled(2, 2, ColorBgra.FromBgra(0, 0, 255, 255)));
+        document.Layers.Add(Filled(2, 2, ColorBgra.FromBgra(0, 0, 0, 0)));
+        Workspace workspace = new(document);
+        workspace.Selection.SetContinuation(new RectDouble(0, 0, 1, 2), SelectionCombineMode.Replace);
+
+        HistoryMemento? flatten = new FlattenFunction().Execute(workspace);
+
+        Assert.NotSame(document, workspace.Document);
+        Assert.Single(workspace.Document.Layers);
+        Assert.Equal(ColorBgra.FromBgra(0, 0, 255, 255).Bgra, ((BitmapLayer)workspace.Document.Layers[0]).Surface[1, 1].Bgra);
+        Assert.Equal(new RectInt32(0, 0, 1, 2), workspace.Selection.GetBounds());
+
+        flatten!.PerformUndo(null);
+        Assert.Same(document, workspace.Document);
+        Assert.Equal(2, document.Layers.Count);
+        Assert.Equal(new RectInt32(0, 0, 1, 2), workspace.Selection.GetBounds());
+    }
+
+    [Fact]
+    public void RotateLayer180FunctionDeselectsTurnsTheLayerAndUndoRestoresBoth()
+    {
+        Document document = new(2, 1);
+        BitmapLayer layer = Filled(2, 1, ColorBgra.FromBgra(1, 0, 0, 255));
+        layer.Surface[1, 0] = ColorBgra.FromBgra(2, 0, 0, 255);
+        document.Layers.Add(layer);
+        Workspace workspace = new(document);
+        workspace.Selection.SetContinuation(new RectDouble(0, 0, 1, 1), SelectionCombineMode.Replace);
+
+        HistoryMemento rotate = new RotateLayer180Function(0).Execute(workspace)!;
+
+        Assert.True(workspace.Selection.IsEmpty);
+        Assert.Equal(2, layer.Surface[0, 0].B);
+        Assert.Equal(1, layer.Surface[1, 0].B);
+
+        rotate.PerformUndo(null);
+        Assert.Equal(1, layer.Surface[0, 0].B);
+        Assert.Equal(2, layer.Surface[1, 0].B);
+        Assert.Equal(new RectInt32(0, 0, 1, 1), workspace.Selection.GetBounds());
+    }
+
+    [Fact]
+    public void EraseSelectionClearsOnlySelectedPixelsDeselectsAndUndoesInOneStep()
+    {
+        Document document = new(2, 1);
+        document.Layers.Add(Filled(2, 1, ColorBgra.FromBgra(9, 9, 9, 255)));
+        Workspace workspace = new(document);
+        workspace.Selection.SetContinuation(new RectDouble(1, 0, 1, 1), SelectionCombineMode.Replace);
+        Surface surface = ((BitmapLayer)document.Layers[0]).Surface;
+
+        HistoryMemento? erase = new EraseSelectionFunction().Execute(workspace);
+
+        Assert.Equal(0u, surface[1, 0].Bgra);
+        Assert.Equal(ColorBgra.FromBgra(9, 9, 9, 255).Bgra, surface[0, 0].Bgra);
+        Assert.True(workspace.Selection.IsEmpty);
+
+        erase!.PerformUndo(null);
+        Assert.Equal(ColorBgra.FromBgra(9, 9, 9, 255).Bgra, ((BitmapLayer)document.Layers[0]).Surface[1, 0].Bgra);
+        Assert.Equal(new RectInt32(1, 0, 1, 1), workspace.Selection.GetBounds());
+    }
+
+    [Fact]
+    public void DeselectRecordsNothingWithoutASelectionAndItsUndoReselects()
+    {
+        Workspace workspace = new(new Document(4, 4));
+        Assert.Null(new DeselectFunction().Execute(workspace));
+
+        workspace.Selection.SetContinuation(new RectDouble(1, 1, 2, 2), SelectionCombineMode.Replace);
+        HistoryMemento? deselect = new DeselectFunction().Execute(workspace);
+        Assert.True(workspace.Selection.IsEmpty);
+
+        deselect!.PerformUndo(null);
+        Assert.Equal(new RectInt32(1, 1, 2, 2), workspace.Selection.GetBounds());
+    }
 #endif
 }
