@@ -1,7 +1,9 @@
 using PaintDotNet.Controls;
+using DebugLevel = PaintDotNet.Direct2D.DebugLevel;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
 using System.Diagnostics;
 
 namespace PaintDotNet.Actions;
@@ -18,11 +20,14 @@ internal sealed partial class PrintAction
     {
         Document document = docWorkspace.Document.NotNull("docWorkspace.Document");
 
+        // The composite is converted to BGRA32 in the document's own colour profile, the context
+        // CreatePrintImage tags the image with.
+        using ICompositeBitmapSource<ColorRgba128Float> composite = document.CreateCompositeSource();
         PrintJobState state = new()
         {
             docWorkspace = docWorkspace,
             tempPath = Path.Combine(Path.GetTempPath(), Path.ChangeExtension(Path.GetRandomFileName(), ".png")),
-            docSourceBgra32 = document.CreateCompositeSource()
+            docSourceBgra32 = composite.CreateColorTransformer<ColorBgra32>(composite.ColorProfile)
         };
 
         try
