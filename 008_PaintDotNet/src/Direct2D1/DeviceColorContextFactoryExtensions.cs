@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
+using Imaging_Assert = PaintDotNet.Imaging.ImagingAssert;
 
 namespace PaintDotNet.Direct2D1;
 
