@@ -1,18 +1,25 @@
-using System;
+using PaintDotNet.Interop;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
+using static TerraFX.Interop.DirectX.DirectX;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Direct2D1;
 
 /// <summary>
-/// Stand-in: the entry point that creates the Direct2D factory (ID2D1Factory7). The native
-/// factory's wrapper (D2D1Factory7) is not in the build yet, so no factory can be created here;
-/// the call throws <see cref="NotImplementedException"/>, the exception that the colour-profile
-/// code (D2D1ColorProfileBytes) catches to fall back to its built-in sRGB, scRGB and Adobe RGB
-/// profiles. On Linux there is no Direct2D at all.
+/// The entry point that creates the Direct2D factory (ID2D1Factory7) through d2d1.dll and wraps it.
+/// On Linux there is no d2d1.dll, so the call fails there.
 /// </summary>
-internal static class D2D1
+internal static unsafe class D2D1
 {
     public static IDirect2DFactory CreateFactory7(FactoryType factoryType, FactoryOptions factoryOptions)
     {
-        throw new NotImplementedException($"The Direct2D factory ({factoryType}, {factoryOptions.DebugLevel}) is not in this build (stand-in)");
+        D2D1_FACTORY_OPTIONS options = new() { debugLevel = (D2D1_DEBUG_LEVEL)factoryOptions.DebugLevel };
+        using ComPtr<ID2D1Factory7> spFactory = default;
+        D2D1CreateFactory((D2D1_FACTORY_TYPE)factoryType, __uuidof<ID2D1Factory7>(), &options, (void**)spFactory.GetAddressOf())
+            .ThrowOnError();
+
+        // The wrapper takes its own reference; spFactory releases this call's one.
+        return D2D1Factory7.Create(spFactory.Get());
     }
 }
