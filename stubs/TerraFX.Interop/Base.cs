@@ -354,6 +354,22 @@ namespace TerraFX.Interop.Windows
         [FieldOffset(8)] public BLOB blob;
         [FieldOffset(8)] public void* parray;
         [FieldOffset(8)] public void* byref;
+        [FieldOffset(8)] public CY cyVal;
+        [FieldOffset(8)] public FILETIME filetime;
+        [FieldOffset(8)] public CAC cac;
+        [FieldOffset(8)] public CAUB caub;
+        [FieldOffset(8)] public CAI cai;
+        [FieldOffset(8)] public CAUI caui;
+        [FieldOffset(8)] public CAL cal;
+        [FieldOffset(8)] public CAUL caul;
+        [FieldOffset(8)] public CAH cah;
+        [FieldOffset(8)] public CAUH cauh;
+        [FieldOffset(8)] public CAFLT caflt;
+        [FieldOffset(8)] public CADBL cadbl;
+        [FieldOffset(8)] public CABOOL cabool;
+        [FieldOffset(8)] public CACLSID cauuid;
+        [FieldOffset(8)] public CALPSTR calpstr;
+        [FieldOffset(8)] public CALPWSTR calpwstr;
     }
 
     /// <summary>The automation VARIANT of oaidl.h, read with the same header and value layout.</summary>
