@@ -3,7 +3,7 @@ using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.Imaging
 {
-    internal sealed class MetadataItem
+    internal sealed partial class MetadataItem
         : Disposable,
           IMetadataItem
     {
