@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1;
 /// Mutable ellipse described by a center and two radii. Equality compares the exact float values of
 /// all three parts.
 /// </summary>
-public struct Ellipse
+public partial struct Ellipse
     : IEquatable<Ellipse>
 {
     private Point2Float center;

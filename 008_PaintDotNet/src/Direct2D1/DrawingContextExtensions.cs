@@ -23,8 +23,8 @@ namespace PaintDotNet.Direct2D1
             var bitmapRaw = dc.GetCachedOrCreateResource(bitmap);
             // Nullable rectangles and the perspective transform stay null when not given, so the
             // device call falls back to its own defaults for those arguments.
-            DeviceContextExtensions.DrawBitmap(
-                dc, bitmapRaw,
+            dc.DrawBitmap(
+                bitmapRaw,
                 ((RectFloat?)dstRect), (float)opacity, mode,
                 ((RectFloat?)srcRect), ((Matrix4x4Float?)perspectiveTransform));
         }

@@ -1,3 +1,4 @@
+using PaintDotNet.Direct2D1;
 using PaintDotNet.Imaging;
 using PaintDotNet.UI.Media;
 using System;
@@ -67,13 +68,13 @@ namespace PaintDotNet.VisualStyling
                 switch (highlightState)
                 {
                     case HighlightState.Focused:
-                        return SystemColors.HighlightText;
+                        return (SrgbColorA)SystemColors.HighlightText;
                     case HighlightState.None:
-                        return SystemColors.WindowText;
+                        return (SrgbColorA)SystemColors.WindowText;
                     case HighlightState.Disabled:
-                        return SystemColors.GrayText;
+                        return (SrgbColorA)SystemColors.GrayText;
                     case HighlightState.Selected:
-                        return SystemColors.HighlightText;
+                        return (SrgbColorA)SystemColors.HighlightText;
                     default:
                         throw ExceptionUtil.InvalidEnumArgumentException(highlightState);
                 }
@@ -86,7 +87,7 @@ namespace PaintDotNet.VisualStyling
                     case HighlightState.None:
                     case HighlightState.Disabled:
                     case HighlightState.Selected:
-                        return AeroColors.FormTextColor;
+                        return (SrgbColorA)AeroColors.FormTextColor;
                     default:
                         throw ExceptionUtil.InvalidEnumArgumentException(highlightState);
                 }
@@ -119,13 +120,13 @@ namespace PaintDotNet.VisualStyling
                 switch (state)
                 {
                     case HighlightState.Focused:
-                        return SystemColors.Highlight;
+                        return (SrgbColorA)SystemColors.Highlight;
                     case HighlightState.None:
-                        return SystemColors.Window;
+                        return (SrgbColorA)SystemColors.Window;
                     case HighlightState.Disabled:
-                        return SystemColors.InactiveCaption;
+                        return (SrgbColorA)SystemColors.InactiveCaption;
                     case HighlightState.Selected:
-                        return SystemColors.Highlight;
+                        return (SrgbColorA)SystemColors.Highlight;
                     default:
                         throw ExceptionUtil.InvalidEnumArgumentException(state);
                 }
@@ -138,7 +139,7 @@ namespace PaintDotNet.VisualStyling
                     case HighlightState.None:
                     case HighlightState.Disabled:
                     case HighlightState.Selected:
-                        return AeroColors.FormBackColor;
+                        return (SrgbColorA)AeroColors.FormBackColor;
                     default:
                         throw ExceptionUtil.InvalidEnumArgumentException(state);
                 }
