@@ -1,7 +1,9 @@
+using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using System;
+using System.Drawing;
 using System.Drawing.Imaging;
 using PixelFormat = PaintDotNet.Imaging.PixelFormat;
 
@@ -10,7 +12,7 @@ namespace PaintDotNet.Drawing;
 /// <summary>
 /// Draws with Direct2D into GDI+ surfaces.
 /// </summary>
-internal static class DrawingContextUtil
+internal static partial class DrawingContextUtil
 {
     /// <summary>
     /// Draws into locked GDI+ bitmap bits; <paramref name="pixelFormat"/> is the imaging format of
@@ -30,5 +32,53 @@ internal static class DrawingContextUtil
             bitmapData.Stride,
             in pixelFormat,
             drawingCallback);
+    }
+    /// <summary>
+    /// Draws into the given rectangle of a GDI+ surface. The drawing goes to an offscreen
+    /// premultiplied bitmap the size of <paramref name="rect"/> (the callback draws in the
+    /// surface's coordinates: the context is translated by the rectangle's location), which is
+    /// then copied over that rectangle of <paramref name="g"/>.
+    /// </summary>
+    public static void Draw(
+        IDirect2DFactory factory,
+        Graphics g,
+        RectInt32 rect,
+        bool antiAliasing,
+        Action<IDrawingContext> drawingCallback)
+    {
+        if (rect.Width <= 0 || rect.Height <= 0)
+        {
+            return;
+        }
+
+        using Bitmap bitmap = new(rect.Width, rect.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+        BitmapData bitmapData = bitmap.LockBits(
+            new Rectangle(0, 0, rect.Width, rect.Height),
+            ImageLockMode.ReadWrite,
+            System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+        try
+        {
+            Draw(factory, bitmapData, PixelFormats.Pbgra32, dc =>
+            {
+                dc.AntialiasMode = antiAliasing ? AntialiasMode.PerPrimitive : AntialiasMode.Aliased;
+                dc.Transform = Matrix3x2Float.Translation(-rect.X, -rect.Y);
+                drawingCallback(dc);
+            });
+        }
+        finally
+        {
+            bitmap.UnlockBits(bitmapData);
+        }
+
+        var oldCompositingMode = g.CompositingMode;
+        g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+        try
+        {
+            g.DrawImageUnscaled(bitmap, rect.X, rect.Y);
+        }
+        finally
+        {
+            g.CompositingMode = oldCompositingMode;
+        }
     }
 }
