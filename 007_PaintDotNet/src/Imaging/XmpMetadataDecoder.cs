@@ -96,7 +96,7 @@ internal sealed class XmpMetadataDecoder
                 continue;
             }
 
-            yield return xmpQueryReader;
+            yield return (IMetadataReader)xmpQueryReader;
         }
     }
 }
