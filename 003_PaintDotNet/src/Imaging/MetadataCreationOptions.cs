@@ -13,6 +13,8 @@ public enum MetadataCreationOptions
     /// </summary>
     Default = 0,
 
+    None = Default,
+
     /// <summary>
     /// Allows the creation of the <see cref="IMetadataReader"/> even if the metadata format is not recognized. Unknown
     /// metadata is treated as a binary large object and presented to the caller as <see cref="byte"/>
