@@ -184,7 +184,7 @@ internal sealed class PngExifMetadataEncoder
             using (IColorContext? preferred = colorContexts.GetPreferredColorContext())
             {
                 if (preferred is null
-                    || !preferred.TryGetCicpColorSpaceExact(ref cicpColorSpace))
+                    || !preferred.TryGetCicpColorSpaceExact(out cicpColorSpace))
                 {
                     return false;
                 }
