@@ -124,7 +124,7 @@ internal sealed class PngExifMetadataDecoder
         }
     }
 
-    private static Stream? TryGetExifData(IMetadataWriter writer)
+    private static Stream? TryGetExifData(IMetadataReader writer)
     {
         byte[] buffer;
         int length;

@@ -141,7 +141,7 @@ internal sealed class PngHdrCicpMetadataDecoder
         return new(x, y);
     }
 
-    private static bool TryGetChunkData(IMetadataWriter writer, out byte[] data, out int length)
+    private static bool TryGetChunkData(IMetadataReader writer, out byte[] data, out int length)
     {
         using (MemoryStream ms = new())
         {
