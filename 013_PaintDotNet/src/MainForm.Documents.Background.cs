@@ -14,7 +14,7 @@ internal sealed partial class MainForm
             Name = PdnResources.GetString("Layer.Background.Name") ?? "Background"
         };
 
-        layer.Surface.Clear(ColorBgra.White);
+        layer.Surface.Fill(ColorBgra.White);
         document.Layers.Add(layer);
     }
 }
