@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Lightweight handle pairing an input index with the effect that owns it; copies share that same
 /// effect.
 /// </summary>
-public readonly unsafe struct EffectInputAccessor
+public readonly unsafe partial struct EffectInputAccessor
 {
     public int Index { get; }
 
