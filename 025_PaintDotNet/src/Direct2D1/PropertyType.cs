@@ -26,5 +26,18 @@ namespace PaintDotNet.Direct2D1
         Matrix4x4Float = 16,
         Matrix5x4Float = 17,
         ColorContext = 18,
+        // Older names of the same members, as the property extensions and marshalers of part 007 use them.
+        Bytes = Unknown,
+        Bool = Boolean,
+        Vector2 = Vector2Float,
+        Vector3 = Vector3Float,
+        Vector4 = Vector4Float,
+        IUnknown = IObjectRef,
+        Clsid = ClassID,
+        ClassId = ClassID,
+        Matrix3x2 = Matrix3x2Float,
+        Matrix4x3 = Matrix4x3Float,
+        Matrix4x4 = Matrix4x4Float,
+        Matrix5x4 = Matrix5x4Float,
     }
 }

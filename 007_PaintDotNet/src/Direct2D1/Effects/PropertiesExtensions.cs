@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using IColorContext = PaintDotNet.Direct2D1.IDeviceColorContext;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
