@@ -2,6 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Interop;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
 using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Direct2D1.Effects
@@ -18,6 +19,12 @@ namespace PaintDotNet.Direct2D1.Effects
           IDeviceEffectProperties
     {
         /// <summary>
+        /// One view per storage, made on first use and kept for as long as the storage lives, so
+        /// the accessors that the wrappers make on every property read share it.
+        /// </summary>
+        private static readonly ConditionalWeakTable<IProperties, IDeviceEffectProperties> views = new();
+
+        /// <summary>
         /// Null stays null, so an accessor made before its properties are bound carries a null
         /// storage as before. An effect is seen as an IDeviceEffect, so its inputs can be reached.
         /// </summary>
@@ -28,9 +35,15 @@ namespace PaintDotNet.Direct2D1.Effects
             {
                 null => null,
                 IDeviceEffectProperties deviceEffectProperties => deviceEffectProperties,
-                IEffect effect => new EffectAsDeviceEffect(effect),
-                _ => new PropertiesAsDeviceEffectProperties(storage)
+                _ => views.GetValue(storage, CreateView)
             };
+        }
+
+        private static IDeviceEffectProperties CreateView(IProperties storage)
+        {
+            return storage is IEffect effect
+                ? new EffectAsDeviceEffect(effect)
+                : new PropertiesAsDeviceEffectProperties(storage);
         }
 
         protected PropertiesAsDeviceEffectProperties(IProperties storage)
