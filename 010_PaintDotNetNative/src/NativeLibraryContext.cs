@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Native
 {
-    internal abstract class NativeLibraryContext : Disposable
+    internal abstract partial class NativeLibraryContext : Disposable
     {
         // GCHandle needs to be 'Normal' for callbacks, since the callbacks (like IJxlDecoderEvents) can be invoked
         // on any arbitrary thread

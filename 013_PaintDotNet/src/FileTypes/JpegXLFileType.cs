@@ -27,7 +27,7 @@ using PaintDotNet.JpegXL;
 using PaintDotNet.ManagedCodecs;
 using PaintDotNet.PropertySystem;
 using PaintDotNet.Settings;
-using PaintDotNet.Systrace;
+using static PaintDotNet.Diagnostics.Systrace;
 using PaintDotNet.SystrackEvents;
 using PaintDotNet.UI;
 using PaintDotNet.Windows;
