@@ -24,5 +24,10 @@ internal enum KeyNotFoundResult
     /// <summary>
     /// Returns the name of the resource key.
     /// </summary>
-    ReturnStringName
+    ReturnStringName,
+
+    /// <summary>
+    /// The older name of <see cref="ReturnNull"/>: the default of the string type.
+    /// </summary>
+    ReturnDefault = ReturnNull
 }

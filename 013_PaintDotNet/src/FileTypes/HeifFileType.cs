@@ -108,7 +108,7 @@ internal abstract class HeifFileType
                 return WicHelpers.Load(
                     context.Factory,
                     context.Input,
-                    containerFormat: null,
+                    forcedContainerFormat: null,
                     VendorIDs.Microsoft,
                     context.MetadataForSaveOptions);
             }

@@ -27,6 +27,7 @@ using PaintDotNet.IndirectUI;
 using PaintDotNet.JpegXL;
 using PaintDotNet.ManagedCodecs;
 using PaintDotNet.PropertySystem;
+using PaintDotNet.Resources;
 using PaintDotNet.Settings;
 using static PaintDotNet.Diagnostics.Systrace;
 using PaintDotNet.SystrackEvents;
@@ -146,7 +147,7 @@ namespace PaintDotNet.FileTypes
                 // containerFormat is null, so WIC detects the format from the stream contents
                 // rather than forcing JPEG. MetadataForSaveOptions lets the loaded file's settings
                 // seed the save options.
-                return WicHelpers.Load(factory, input, containerFormat: null, VendorIDs.Microsoft, context.MetadataForSaveOptions);
+                return WicHelpers.Load(factory, input, forcedContainerFormat: null, VendorIDs.Microsoft, context.MetadataForSaveOptions);
             }
         }
 
@@ -211,8 +212,8 @@ namespace PaintDotNet.FileTypes
                     new Int32Property(
                         name: SavePropertyNames.Quality,
                         defaultValue: 95,
-                        minimum: 0,
-                        maximum: 100));
+                        minValue: 0,
+                        maxValue: 100));
 
                 // defaultChoiceIndex 1 points into this array, so the default is Subsample422.
                 // Reordering the choices changes the default.

@@ -27,6 +27,7 @@ using PaintDotNet.IndirectUI;
 using PaintDotNet.JpegXL;
 using PaintDotNet.ManagedCodecs;
 using PaintDotNet.PropertySystem;
+using PaintDotNet.Resources;
 using PaintDotNet.Settings;
 using static PaintDotNet.Diagnostics.Systrace;
 using PaintDotNet.SystrackEvents;
@@ -40,7 +41,7 @@ namespace PaintDotNet.FileTypes
     /// JPEG XR support depends on the WIC codec being installed. Decoder and encoder availability
     /// are probed separately, once per process.
     /// </summary>
-    internal sealed class JpegXRFileType
+    internal sealed partial class JpegXRFileType
         : InternalPropertyBasedFileType<JpegXRFileType>, IJpegXRFileType
     {
         // Item1: Decoder available
@@ -122,7 +123,7 @@ namespace PaintDotNet.FileTypes
                 Stream input = context.Input;
 
                 // Like JPEG, the container format is detected from the stream rather than forced.
-                return WicHelpers.Load(factory, input, containerFormat: null, VendorIDs.Microsoft, context.MetadataForSaveOptions);
+                return WicHelpers.Load(factory, input, forcedContainerFormat: null, VendorIDs.Microsoft, context.MetadataForSaveOptions);
             }
         }
 
@@ -142,8 +143,8 @@ namespace PaintDotNet.FileTypes
                     new Int32Property(
                         name: PropertyNames.Quality,
                         defaultValue: 90,
-                        minimum: 0,
-                        maximum: 100),
+                        minValue: 0,
+                        maxValue: 100),
 
                     StaticListChoiceProperty.CreateForEnum<BitDepthUIChoices>(
                         name: PropertyNames.BitDepth,
@@ -222,7 +223,7 @@ namespace PaintDotNet.FileTypes
                     encoderOptions,
                     bitDepth,
                     paletteTable,
-                    alphaThreshold: 0,
+                    ditherLevelForIndexed: 0,
                     progressCallback,
                     this);
             }

@@ -9,7 +9,7 @@ using System.IO;
 
 namespace PaintDotNet.FileTypes
 {
-    internal sealed class TiffFileType
+    internal sealed partial class TiffFileType
         : InternalPropertyBasedFileType<TiffFileType>,
         ITiffFileType
     {

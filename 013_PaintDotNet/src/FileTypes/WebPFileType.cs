@@ -148,7 +148,7 @@ namespace PaintDotNet.FileTypes
         [Obsolete]
         string? PaintDotNet.WebP.IWebPFileTypeStrings.TryGetString(PaintDotNet.WebP.WebPFileTypeStringNames name)
         {
-            return TryGetString(name);
+            return TryGetString((PaintDotNet.FileTypes.WebP.WebPFileTypeStringNames)name);
         }
     }
 }

@@ -10,22 +10,22 @@ namespace PaintDotNet.FileTypes;
 internal static partial class WicHelpers
 {
     /// <summary>
-    /// Saves the source at the given bit depth: the source is converted to the bit depth's pixel
-    /// format (unless it is in it already) and then encoded. The indexed depths map the pixels
+    /// Saves the input at the given bit depth (inputResolution in dots per inch): the input is
+    /// converted to the bit depth's pixel format (unless it is in it already) and then encoded. The indexed depths map the pixels
     /// onto paletteForIndexed (which they require), with error diffusion at
     /// ditherLevelForIndexed (0 for none); for Indexed8Alpha1 the pixels below half opacity take
     /// the palette's transparent entry.
     /// </summary>
     public static void Save(
-        IBitmapSource source,
-        Vector2Double dpi,
+        IBitmapSource input,
+        Vector2Double inputResolution,
         IEnumerable<ExifPropertyItem> exifPropertyItems,
         IEnumerable<IptcPropertyItem> iptcPropertyItems,
         XmpPacket? xmpPacket,
         IEnumerable<CustomPropertyItem>? customPropertyItems,
         Stream output,
         in ContainerFormat containerFormat,
-        in VendorID? preferredVendor,
+        in VendorID? vendorID,
         IMetadataTranscoder? metadataTranscoder,
         IEnumerable<KeyValuePair<PropertyBagKey, object?>>? encoderOptions,
         SavableBitDepths bitDepth,
@@ -41,14 +41,14 @@ internal static partial class WicHelpers
         IBitmapSource? convertedSource = null;
         try
         {
-            IBitmapSource encodeSource = source;
-            if (source.PixelFormat != targetFormat)
+            IBitmapSource encodeSource = input;
+            if (input.PixelFormat != targetFormat)
             {
                 if (isIndexed)
                 {
                     ArgumentNullException.ThrowIfNull(paletteForIndexed);
                     palette = paletteForIndexed.CreatePalette();
-                    convertedSource = source.CreateFormatConverter(
+                    convertedSource = input.CreateFormatConverter(
                         in targetFormat,
                         ditherLevelForIndexed > 0 ? BitmapDitherType.ErrorDiffusion : BitmapDitherType.None,
                         ditherLevelForIndexed,
@@ -58,7 +58,7 @@ internal static partial class WicHelpers
                 }
                 else
                 {
-                    convertedSource = source.CreateFormatConverter(in targetFormat);
+                    convertedSource = input.CreateFormatConverter(in targetFormat);
                 }
 
                 encodeSource = convertedSource;
@@ -66,14 +66,14 @@ internal static partial class WicHelpers
 
             Save(
                 encodeSource,
-                dpi,
+                inputResolution,
                 exifPropertyItems,
                 iptcPropertyItems,
                 xmpPacket,
                 customPropertyItems,
                 output,
                 in containerFormat,
-                in preferredVendor,
+                in vendorID,
                 metadataTranscoder,
                 encoderOptions,
                 progressCallback,
