@@ -19,5 +19,11 @@ namespace PaintDotNet.Imaging
         /// A writable packet wrapper.
         /// </summary>
         Writable = 2,
+
+        /// <summary>
+        /// The older name of <see cref="ReadOnly"/>, which the PNG XMP encoder of the older
+        /// metadata coders writes its iTXt entry with.
+        /// </summary>
+        PartialXmp = ReadOnly,
     }
 }
