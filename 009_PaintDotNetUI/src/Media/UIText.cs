@@ -16,7 +16,7 @@ namespace PaintDotNet.UI.Media
     /// Static entry point that forwards every call to one shared UITextFactory, so all UI text
     /// layouts go through the same creation path.
     /// </summary>
-    internal static class UIText
+    internal static partial class UIText
     {
         /// <summary>
         /// One instance for the whole process. CreateFormat and both terminal CreateLayout

@@ -89,7 +89,7 @@ namespace PaintDotNet.Controls
                 {
                     case AeroColorScheme.Blue:
                     case AeroColorScheme.Normal:
-                        return Colors.White;
+                        return Color.White;
 
                     default:
                         return AeroColors.FormBackColor;
@@ -152,7 +152,7 @@ namespace PaintDotNet.Controls
                 this.bannerLogoImage = uiImageResource.ImageResource;
                 // The device bitmap wraps the aliased bitmap, so both must be created from the
                 // same image resource.
-                this.bannerLogoBitmap = this.bannerLogoImage.Reference.CreateAliasedBitmapSource();
+                this.bannerLogoBitmap = this.bannerLogoImage.Reference.CreateBitmapSourceAdapter();
                 this.bannerLogoDeviceBitmap = new DeviceBitmap(this.bannerLogoBitmap);
             }
 

@@ -10,6 +10,7 @@ using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using PaintDotNet.UI.Media;
 using PaintDotNet.VisualStyling;
+using SystemColors = System.Drawing.SystemColors;
 
 #nullable enable
 

@@ -3,6 +3,7 @@ using PaintDotNet.Direct2D1.Effects;
 using PaintDotNet.Drawing;
 using PaintDotNet.DirectWrite;
 using PaintDotNet.IndirectUI;
+using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using PaintDotNet.Resources;
 using PaintDotNet.UI.Media;
@@ -366,8 +367,8 @@ namespace PaintDotNet.Controls
             float y = (float)e.ContentBounds.Top + ((float)e.ContentBounds.Height - drawingTextLayout.Metrics.Height) / 2;
 
             e.DrawingContext.DrawTextLayout(
-                x: x,
-                y: y,
+                originX: x,
+                originY: y,
                 textLayout,
                 this.selectionHighlightRenderer.EmbeddedTextBrush,
                 DrawTextOptions.EnableColorFont);

@@ -9,11 +9,14 @@ using PaintDotNet.Gdi;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.VisualStyling;
 using IDeviceContext = System.Drawing.IDeviceContext;
+using static PaintDotNet.Imaging.BitmapExtensions;
+using static PaintDotNet.Imaging.BitmapLockExtensions;
 
 #nullable enable
 
 namespace PaintDotNet.Controls
 {
+    using TextAlignment = PaintDotNet.DirectWrite.TextAlignment;
     /// <summary>
     /// Draws an optional image to the left of centered text. Image bitmaps are built lazily and
     /// dropped on image change, dispose and theme change.

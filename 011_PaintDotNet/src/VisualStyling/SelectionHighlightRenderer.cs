@@ -10,7 +10,7 @@ namespace PaintDotNet.VisualStyling
     /// Picks text and selection-background colors for list items per highlight state, converting
     /// sRGB theme colors into the color space given at construction.
     /// </summary>
-    internal sealed class SelectionHighlightRenderer : IDisposable
+    internal sealed partial class SelectionHighlightRenderer : IDisposable
     {
         private readonly Direct2D1.DeviceColorSpace colorSpace;
         private LinearGradientBrush? backFillLinearGradientBrush;

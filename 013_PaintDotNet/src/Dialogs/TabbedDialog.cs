@@ -173,7 +173,7 @@ internal abstract class TabbedDialog
         get
         {
             CreateParams cp = base.CreateParams;
-            cp.AddCompositedExStyleToCreateParams();
+            ControlUtil.AddCompositedExStyleToCreateParams(cp);
             return cp;
         }
     }
@@ -363,7 +363,7 @@ internal abstract class TabbedDialog
             e.DrawingContext,
             section.DisplayName,
             e.DrawItemEventArgs.Font.NotNull(),
-            renderMode: textHotkeyMode,
+            hotkeyRenderMode: textHotkeyMode,
             maxWidth: textSpace,
             wordWrapping: WordWrapping.NoWrap);
 
@@ -373,8 +373,8 @@ internal abstract class TabbedDialog
             sectionNameLayout,
             textSpace,
             e.ContentBounds.Height,
-            minSizeFactor: 0.6,
-            minSizeStep: 0.025);
+            minFraction: 0.6,
+            fractionGranularity: 0.025);
 
         ITextLayout sectionNameLayoutCached = e.DrawingContext.GetCachedOrCreateResource(sectionNameLayout);
 
@@ -382,8 +382,8 @@ internal abstract class TabbedDialog
         // been resized.
         float textTop = e.ContentBounds.Top + (e.ContentBounds.Height - sectionNameLayoutCached.Metrics.Height) / 2;
         e.DrawingContext.DrawTextLayout(
-            left: textLeft,
-            top: textTop,
+            originX: textLeft,
+            originY: textTop,
             sectionNameLayout,
             e.EmbeddedTextBrush,
             DrawTextOptions.EnableColorFont);

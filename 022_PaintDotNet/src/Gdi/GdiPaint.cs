@@ -23,7 +23,7 @@ namespace PaintDotNet.Gdi
 
         private static unsafe void ClearRect(HDC hdc, RectInt32 rect)
         {
-            RECT rc = rect;
+            RECT rc = (RECT)CastOperators.__cast(in rect);
 
             // The brush is created for this call only and deleted at the end, so no GDI handle
             // outlives the call.
@@ -49,7 +49,7 @@ namespace PaintDotNet.Gdi
         /// </summary>
         private static unsafe void ClearRect(HDC hdc, RectInt32 rect, uint color)
         {
-            RECT rc = rect;
+            RECT rc = (RECT)CastOperators.__cast(in rect);
 
             HBRUSH hbrush = Windows.CreateSolidBrush(color);
             HGDIOBJ hbrushPrev = Windows.SelectObject(hdc, hbrush);
