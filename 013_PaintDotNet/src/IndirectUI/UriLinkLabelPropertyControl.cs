@@ -1,5 +1,5 @@
 using PaintDotNet.Controls;
-using PaintDotNet.ObjectExtensions;
+using static PaintDotNet.ObjectExtensions;
 using PaintDotNet.PropertySystem;
 using PaintDotNet.Shell;
 using System;
