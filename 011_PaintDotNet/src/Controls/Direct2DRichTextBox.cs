@@ -16,8 +16,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
+using SystemColors = System.Drawing.SystemColors;
 
 namespace PaintDotNet.Controls;
+using TextAlignment = PaintDotNet.DirectWrite.TextAlignment;
 
 internal sealed partial class Direct2DRichTextBox
     : InternalDirect2DControlHW
@@ -742,7 +744,7 @@ internal sealed partial class Direct2DRichTextBox
                 dc =>
                 {
                     var newTextLayout = CreateTextLayout(dc, layoutWidth);
-                    var dwNewTextLayout = dc.CreateResource(newTextLayout);
+                    var dwNewTextLayout = (ITextLayout)dc.CreateResource(newTextLayout);
                     return dwNewTextLayout;
                 });
 
