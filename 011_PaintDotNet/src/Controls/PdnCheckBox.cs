@@ -13,6 +13,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using IDeviceContext = System.Drawing.IDeviceContext;
+using SystemColors = System.Drawing.SystemColors;
 
 namespace PaintDotNet.Controls
 {

@@ -9,6 +9,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
+using IDeviceContext = System.Drawing.IDeviceContext;
+using SystemColors = System.Drawing.SystemColors;
 
 namespace PaintDotNet.Controls
 {

@@ -60,7 +60,7 @@ namespace PaintDotNet.Controls
                     // stays tabbable.
                     this.TabStop = true;
                     this.OnIsCheckedChanged();
-                    this.PerformVisualStateChange();
+                    this.PerformVisualStateChange(false);
                 }
             }
         }
