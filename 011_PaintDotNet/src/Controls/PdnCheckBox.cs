@@ -14,9 +14,11 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using IDeviceContext = System.Drawing.IDeviceContext;
 using SystemColors = System.Drawing.SystemColors;
+using TextMetrics = PaintDotNet.DirectWrite.TextMetrics;
 
 namespace PaintDotNet.Controls
 {
+    using TextAlignment = PaintDotNet.DirectWrite.TextAlignment;
     /// <summary>
     /// Checkbox that measures and paints its own box and label, so measuring and drawing share one
     /// path and cannot disagree on size.
@@ -197,8 +199,8 @@ namespace PaintDotNet.Controls
                         dc,
                         this.Text,
                         this.Font,
-                        textMaxWidth: textMaxWidth,
-                        textMaxHeight: enableDrawing ? clientRect.Height : ushort.MaxValue,
+                        maxWidth: textMaxWidth,
+                        maxHeight: enableDrawing ? clientRect.Height : ushort.MaxValue,
                         hotkeyRenderMode: hotkeyRenderMode);
 
                     textLayout.ParagraphAlignment = ParagraphAlignment.Near;
