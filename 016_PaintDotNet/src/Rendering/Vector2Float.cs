@@ -201,10 +201,10 @@ public struct Vector2Float
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public Vector2Float(float x, float y)
+    public Vector2Float(float X, float Y)
     {
-        this.x = x;
-        this.y = y;
+        this.x = X;
+        this.y = Y;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

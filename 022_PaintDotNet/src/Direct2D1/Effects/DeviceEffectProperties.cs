@@ -144,6 +144,11 @@ public abstract class DeviceEffectProperties
         return CreatePropertyAccessor(index, Point2FloatAsVector2FloatPropertyConverter.Instance, valueSpec);
     }
 
+    protected internal EffectPropertyAccessor<RectFloat> CreateRectFloatAsVector4FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, RectFloatAsVector4FloatPropertyConverter.Instance, valueSpec);
+    }
+
     protected internal EffectPropertyAccessor<ColorRgb96Float> CreateColorRgb96FloatAsVector3FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
     {
         return CreatePropertyAccessor(index, ColorRgb96FloatAsVector3FloatPropertyConverter.Instance, valueSpec);

@@ -9,7 +9,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace PaintDotNet.Effects.Gpu
 {
     public sealed partial class PdnMosaicEffect
-        : CustomEffect<Props>
+        : CustomEffect<PdnMosaicEffect.Props>
     {
         [AutoConstructor]
         internal readonly partial struct ShaderConstants

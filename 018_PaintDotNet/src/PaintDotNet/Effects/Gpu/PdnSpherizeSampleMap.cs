@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Effects.Gpu
 {
-    internal sealed class PdnSpherizeSampleMap
+    internal sealed partial class PdnSpherizeSampleMap
         : CustomEffect<PdnSpherizeSampleMap.Props>
     {
         public PdnSpherizeSampleMap(IDeviceEffectFactory factory)

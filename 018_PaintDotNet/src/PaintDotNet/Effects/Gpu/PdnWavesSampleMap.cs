@@ -10,7 +10,7 @@ using PaintDotNet.Runtime;
 
 namespace PaintDotNet.Effects.Gpu;
 
-internal sealed class PdnWavesSampleMap
+internal sealed partial class PdnWavesSampleMap
     : CustomEffect<PdnWavesSampleMap.Props>
 {
     public PdnWavesSampleMap(IDeviceEffectFactory factory)
