@@ -7,6 +7,7 @@ namespace PaintDotNet.Direct2D1;
 public enum TextureFilter
 {
     MinMagMipPoint = 0x00,
+    Nearest = MinMagMipPoint,
     MinMagPointMipLinear = 0x01,
     MinPointMagLinearMipPoint = 0x04,
     MinPointMagMipLinear = 0x05,

@@ -18,6 +18,10 @@ namespace PaintDotNet.Direct2D1.Effects
         PremultipliedToPremultiplied = Passthrough,
         PremultipliedToAlpha = UnPremultiply,
         AlphaToPremultiplied = Premultiply,
+        // Names the effects use for data that keeps its alpha form: straight stays straight and
+        // premultiplied stays premultiplied.
+        Straight = Passthrough,
+        Premultiplied = Passthrough,
         Passthrough = 3
     }
 }

@@ -596,8 +596,8 @@ public sealed partial class PdnOilPaintingEffect
             using var samplingOffsetsTexture = EffectContext.CreateResourceTexture1D(
                 null,
                 checked((int)samplingOffsetsRle.Length),
-                precision: BufferPrecision.Float32,
-                channels: ChannelDepth.Four,
+                bufferPrecision: BufferPrecision.Float32,
+                channelDepth: ChannelDepth.Four,
                 filter: TextureFilter.Nearest,
                 extendMode: ExtendMode.Clamp,
                 samplingOffsetsRle.Cast<byte>());

@@ -14,7 +14,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Effects.Gpu;
 
-public sealed class PdnLinocutEffect : CustomEffect<PdnLinocutEffect.Props>
+public sealed partial class PdnLinocutEffect : CustomEffect<PdnLinocutEffect.Props>
 {
     public PdnLinocutEffect(IDeviceEffectFactory factory)
         : base(factory)

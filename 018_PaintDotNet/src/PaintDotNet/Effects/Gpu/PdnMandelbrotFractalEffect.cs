@@ -13,7 +13,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Effects.Gpu
 {
-    public sealed class PdnMandelbrotFractalEffect
+    public sealed partial class PdnMandelbrotFractalEffect
         : CustomEffect<PdnMandelbrotFractalEffect.Props>
     {
         public PdnMandelbrotFractalEffect(IDeviceEffectFactory factory)
@@ -131,7 +131,7 @@ namespace PaintDotNet.Effects.Gpu
                 null);
         }
 
-        internal sealed class Impl : CustomEffectImpl<Props>
+        internal sealed partial class Impl : CustomEffectImpl<Props>
         {
             private PooledArrayList<PixelShaderTransform<MandelbrotFractalShader>> mandelbrotFractalTransforms;
             private EffectTransform<WeightedAverageEffect>? resolvePartials;

@@ -12,7 +12,7 @@ using PaintDotNet.Resources;
 
 namespace PaintDotNet.Effects.Gpu;
 
-public sealed class PdnOrderedDitherEffect
+public sealed partial class PdnOrderedDitherEffect
     : CustomEffect<PdnOrderedDitherEffect.Props>
 {
     private static readonly EffectPropertyValueSpec matrixSpec = new(PdnOrderedDitherMatrix.Bayer8x8, null, null);

@@ -30,18 +30,18 @@ public sealed partial class PdnOutlineEffect
 
         private static readonly EffectPropertyValueSpec radiusSpec = new(
             defaultValue: 3f,
-            minimumValue: 0f,
-            maximumValue: (float)MaxRadius);
+            minValue: 0f,
+            maxValue: (float)MaxRadius);
 
         private static readonly EffectPropertyValueSpec intensitySpec = new(
             defaultValue: 0.5f,
-            minimumValue: 0f,
-            maximumValue: 1f);
+            minValue: 0f,
+            maxValue: 1f);
 
         private static readonly EffectPropertyValueSpec precisionBitsSpec = new(
             defaultValue: 8,
-            minimumValue: 1,
-            maximumValue: 32);
+            minValue: 1,
+            maxValue: 32);
 
         private static readonly EffectPropertyValueSpec edgeModeSpec = new(
             defaultValue: PdnOutlineEdgeMode.Transparent);

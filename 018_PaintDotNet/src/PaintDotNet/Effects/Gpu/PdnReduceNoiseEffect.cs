@@ -15,7 +15,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Effects.Gpu;
 
-public sealed class PdnReduceNoiseEffect(IDeviceEffectFactory factory)
+public sealed partial class PdnReduceNoiseEffect(IDeviceEffectFactory factory)
     : CustomEffect<PdnReduceNoiseEffect.Props>(factory)
 {
     public sealed class Props
@@ -78,7 +78,7 @@ public sealed class PdnReduceNoiseEffect(IDeviceEffectFactory factory)
             defaultValue: PdnReduceNoiseAlphaMode.Premultiplied);
     }
 
-    internal sealed class Impl
+    internal sealed partial class Impl
         : CustomEffectImpl<Props>
     {
         private const int AbsMaxRadius = 50;
