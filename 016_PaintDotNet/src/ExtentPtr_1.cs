@@ -85,6 +85,13 @@ public readonly unsafe partial struct ExtentPtr<T>
     {
     }
 
+    /// <summary>An unsigned native-sized length; it must fit in an int.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public ExtentPtr(T* ptr, nuint length)
+        : this(ptr, checked((int)length))
+    {
+    }
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private ExtentPtr(T* ptr, int length, bool unused)
     {
@@ -144,6 +151,18 @@ public readonly unsafe partial struct ExtentPtr<T>
         return UncheckedCreate(this.ptr + start, this.length - (int)start);
     }
 
+    /// <summary>The elements from <paramref name="start"/> on; a start past the end throws.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public ExtentPtr<T> Slice(nuint start)
+    {
+        if (start > (nuint)this.length)
+        {
+            ThrowArgumentOutOfRange(nameof(start));
+        }
+
+        return UncheckedCreate(this.ptr + start, this.length - (int)start);
+    }
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public ExtentPtr<T> Slice(nint start, nint length)
     {
@@ -157,6 +176,9 @@ public readonly unsafe partial struct ExtentPtr<T>
     }
 
     /// <summary>Copies every element to <paramref name="destination"/>, which must be at least as long.</summary>
+    /// <summary>A rented copy of the elements, as <c>ReadOnlySpanExtensions.ToRentedArray</c> makes it.</summary>
+    internal RentedArray<T> ToRentedArray(bool zeroFill = true) => Collections.ReadOnlySpanExtensions.ToRentedArray((ReadOnlySpan<T>)this, zeroFill);
+
     /// <summary>Sets every element to zero.</summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Clear() => BufferUtil.Clear(this.ptr, (long)this.length * sizeof(T));

@@ -49,7 +49,7 @@ namespace PaintDotNet.Imaging
 
             if (bufferSize < minBufferSize)
             {
-                throw new Interop.InsufficientBufferException($"{nameof(bufferSize)} ({bufferSize}) is insufficient for {nameof(size)} ({size}) and {nameof(stride)} ({stride}); required: {minBufferSize}");
+                throw new PaintDotNet.Interop.InsufficientBufferException($"{nameof(bufferSize)} ({bufferSize}) is insufficient for {nameof(size)} ({size}) and {nameof(stride)} ({stride}); required: {minBufferSize}");
             }
 
             // For a bottom-up buffer, pBuffer points at the last row in memory; stepping back
@@ -84,7 +84,7 @@ namespace PaintDotNet.Imaging
             nuint copyDstBufferSize = BitmapUtil.GetBufferSize(srcRect.Size, dstBufferStride, PixelFormat);
             if (dstBufferSize < copyDstBufferSize)
             {
-                throw new Interop.InsufficientBufferException();
+                throw new PaintDotNet.Interop.InsufficientBufferException();
             }
 
             ExtentPtr<byte> srcBuffer = new(pSourceBuffer, sourceBufferLength);
