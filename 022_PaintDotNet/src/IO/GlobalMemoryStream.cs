@@ -1,4 +1,6 @@
+using System.Threading;
 using System.Runtime.InteropServices;
+using PaintDotNet.Imaging;
 using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
 
@@ -272,7 +274,7 @@ internal sealed unsafe class GlobalMemoryStream : Stream
                 VerifyIsAllocated();
                 VerifyIsLocked();
 
-                callback(new ExtentPtr<byte>(pBuffer, length));
+                callback(new ExtentPtr<byte>(pBuffer, checked((nint)length)));
                 GC.KeepAlive(this);
             }
         }
