@@ -1,6 +1,8 @@
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Runtime;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace PaintDotNet.Clipboard;
@@ -29,5 +31,53 @@ internal static class ClipboardExtensions
             },
             10,
             100);
+    }
+
+    /// <summary>
+    /// One reader over several: the readers are asked in the order given, and the first that
+    /// yields data wins. Null slots stand for readers that do not apply and are skipped.
+    /// </summary>
+    public static IClipboardReader<T> CreateCombinedReader<T>(this IClipboard clipboard, params IClipboardReader<T>?[] readers)
+        where T : class
+    {
+        return CreateCombinedReader(clipboard, (IEnumerable<IClipboardReader<T>?>)readers);
+    }
+
+    public static IClipboardReader<T> CreateCombinedReader<T>(this IClipboard clipboard, IEnumerable<IClipboardReader<T>?> readers)
+        where T : class
+    {
+        Validate.Begin()
+            .IsNotNull(clipboard)
+            .IsNotNull(readers)
+            .Check();
+
+        return new CombinedClipboardReader<T>(readers.OfType<IClipboardReader<T>>().ToArray());
+    }
+
+    private sealed class CombinedClipboardReader<T>(IClipboardReader<T>[] readers)
+        : ClipboardReader<T>
+        where T : class
+    {
+        protected override bool OnIsDataMaybeAvailable()
+        {
+            return readers.Any(reader => reader.IsDataMaybeAvailable());
+        }
+
+        protected override T? OnMaybeGetDataT()
+        {
+            foreach (IClipboardReader<T> reader in readers)
+            {
+                if (reader.IsDataMaybeAvailable())
+                {
+                    T? data = reader.MaybeGetData();
+                    if (data is not null)
+                    {
+                        return data;
+                    }
+                }
+            }
+
+            return null;
+        }
     }
 }
