@@ -420,6 +420,90 @@ public partial struct Float4
     public readonly Float4 ZZYZ => new(Z, Z, Y, Z);
     public readonly Float4 ZZZX => new(Z, Z, Z, X);
     public readonly Float4 ZZZY => new(Z, Z, Z, Y);
+    public readonly Float4 WWWW => new(W, W, W, W);
+    public readonly Float4 WWWY => new(W, W, W, Y);
+    public readonly Float4 WWYW => new(W, W, Y, W);
+    public readonly Float4 WWZX => new(W, W, Z, X);
+    public readonly Float4 WXWX => new(W, X, W, X);
+    public readonly Float4 WXXX => new(W, X, X, X);
+    public readonly Float4 WXXZ => new(W, X, X, Z);
+    public Float4 WXYZ { readonly get => new(W, X, Y, Z); set { W = value.X; X = value.Y; Y = value.Z; Z = value.W; } }
+    public Float4 WXZY { readonly get => new(W, X, Z, Y); set { W = value.X; X = value.Y; Z = value.Z; Y = value.W; } }
+    public readonly Float4 WYXX => new(W, Y, X, X);
+    public Float4 WYXZ { readonly get => new(W, Y, X, Z); set { W = value.X; Y = value.Y; X = value.Z; Z = value.W; } }
+    public readonly Float4 WYYX => new(W, Y, Y, X);
+    public Float4 WYZX { readonly get => new(W, Y, Z, X); set { W = value.X; Y = value.Y; Z = value.Z; X = value.W; } }
+    public readonly Float4 WYZY => new(W, Y, Z, Y);
+    public readonly Float4 WZWZ => new(W, Z, W, Z);
+    public readonly Float4 WZXW => new(W, Z, X, W);
+    public readonly Float4 WZXZ => new(W, Z, X, Z);
+    public readonly Float4 WZYW => new(W, Z, Y, W);
+    public readonly Float4 WZYY => new(W, Z, Y, Y);
+    public readonly Float4 WZZW => new(W, Z, Z, W);
+    public readonly Float4 WZZZ => new(W, Z, Z, Z);
+    public readonly Float4 XWWX => new(X, W, W, X);
+    public readonly Float4 XWWZ => new(X, W, W, Z);
+    public readonly Float4 XWXW => new(X, W, X, W);
+    public readonly Float4 XWXZ => new(X, W, X, Z);
+    public readonly Float4 XWYW => new(X, W, Y, W);
+    public readonly Float4 XWYY => new(X, W, Y, Y);
+    public readonly Float4 XWZW => new(X, W, Z, W);
+    public readonly Float4 XWZZ => new(X, W, Z, Z);
+    public readonly Float4 XXWX => new(X, X, W, X);
+    public readonly Float4 XXXY => new(X, X, X, Y);
+    public readonly Float4 XXXZ => new(X, X, X, Z);
+    public readonly Float4 XXYX => new(X, X, Y, X);
+    public readonly Float4 XXYY => new(X, X, Y, Y);
+    public readonly Float4 XXZW => new(X, X, Z, W);
+    public readonly Float4 XYWX => new(X, Y, W, X);
+    public readonly Float4 XYXX => new(X, Y, X, X);
+    public readonly Float4 XYYW => new(X, Y, Y, W);
+    public readonly Float4 XYYZ => new(X, Y, Y, Z);
+    public readonly Float4 XYZY => new(X, Y, Z, Y);
+    public readonly Float4 XZXX => new(X, Z, X, X);
+    public readonly Float4 XZXZ => new(X, Z, X, Z);
+    public Float4 XZYW { readonly get => new(X, Z, Y, W); set { X = value.X; Z = value.Y; Y = value.Z; W = value.W; } }
+    public readonly Float4 XZYX => new(X, Z, Y, X);
+    public readonly Float4 XZYY => new(X, Z, Y, Y);
+    public readonly Float4 XZZX => new(X, Z, Z, X);
+    public readonly Float4 XZZY => new(X, Z, Z, Y);
+    public readonly Float4 YWWW => new(Y, W, W, W);
+    public readonly Float4 YWXW => new(Y, W, X, W);
+    public readonly Float4 YWYW => new(Y, W, Y, W);
+    public readonly Float4 YWYX => new(Y, W, Y, X);
+    public readonly Float4 YWYY => new(Y, W, Y, Y);
+    public readonly Float4 YWZW => new(Y, W, Z, W);
+    public readonly Float4 YWZZ => new(Y, W, Z, Z);
+    public readonly Float4 YXXY => new(Y, X, X, Y);
+    public readonly Float4 YXXZ => new(Y, X, X, Z);
+    public readonly Float4 YXYX => new(Y, X, Y, X);
+    public Float4 YXZW { readonly get => new(Y, X, Z, W); set { Y = value.X; X = value.Y; Z = value.Z; W = value.W; } }
+    public readonly Float4 YXZZ => new(Y, X, Z, Z);
+    public readonly Float4 YYWW => new(Y, Y, W, W);
+    public readonly Float4 YYWZ => new(Y, Y, W, Z);
+    public readonly Float4 YYXY => new(Y, Y, X, Y);
+    public readonly Float4 YYZY => new(Y, Y, Z, Y);
+    public Float4 YZXW { readonly get => new(Y, Z, X, W); set { Y = value.X; Z = value.Y; X = value.Z; W = value.W; } }
+    public readonly Float4 YZXZ => new(Y, Z, X, Z);
+    public readonly Float4 YZYW => new(Y, Z, Y, W);
+    public readonly Float4 YZYY => new(Y, Z, Y, Y);
+    public readonly Float4 YZZX => new(Y, Z, Z, X);
+    public readonly Float4 ZWWW => new(Z, W, W, W);
+    public readonly Float4 ZWWY => new(Z, W, W, Y);
+    public readonly Float4 ZWYW => new(Z, W, Y, W);
+    public readonly Float4 ZWZW => new(Z, W, Z, W);
+    public readonly Float4 ZXXZ => new(Z, X, X, Z);
+    public readonly Float4 ZXYZ => new(Z, X, Y, Z);
+    public readonly Float4 ZXZW => new(Z, X, Z, W);
+    public readonly Float4 ZYYX => new(Z, Y, Y, X);
+    public readonly Float4 ZYZX => new(Z, Y, Z, X);
+    public readonly Float4 ZYZY => new(Z, Y, Z, Y);
+    public readonly Float4 ZZXW => new(Z, Z, X, W);
+    public readonly Float4 ZZXZ => new(Z, Z, X, Z);
+    public readonly Float4 ZZYW => new(Z, Z, Y, W);
+    public readonly Float4 ZZYY => new(Z, Z, Y, Y);
+    public readonly Float4 ZZZW => new(Z, Z, Z, W);
+    public readonly Float4 ZZZZ => new(Z, Z, Z, Z);
 
     public static Float4 operator +(Float4 a, Float4 b) => new(a.X + b.X, a.Y + b.Y, a.Z + b.Z, a.W + b.W);
     public static Float4 operator +(Float4 a, float b) => new(a.X + b, a.Y + b, a.Z + b, a.W + b);

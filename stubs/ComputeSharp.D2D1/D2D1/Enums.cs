@@ -15,6 +15,9 @@ public enum D2D1PixelOptions
     None = 0,
     /// <summary>The shader reads each simple input only at the output pixel's position.</summary>
     TrivialSampling = 1,
+    /// <summary>Older names of <see cref="TrivialSampling"/>.</summary>
+    Trivial = TrivialSampling,
+    TransformMapsToOutput = TrivialSampling,
 }
 
 public enum D2D1BufferPrecision

@@ -50,7 +50,7 @@ public sealed class PixelSwizzleEffect
         /// <summary>
         /// Gets an accessor for the pixel swizzle mode of the effect.
         /// </summary>
-        public EffectPropertyAccessor<PixelSwizzle> Swizzle => CreateEnumPropertyAccessor(0, swizzleSpec);
+        public EffectPropertyAccessor<PixelSwizzle> Swizzle => CreateEnumPropertyAccessor<PixelSwizzle>(0, swizzleSpec);
 
         /// <summary>
         /// The alpha mode property defaults to premultiplied.
@@ -60,7 +60,7 @@ public sealed class PixelSwizzleEffect
         /// <summary>
         /// Gets an accessor for the pixel swizzle alpha mode of the effect.
         /// </summary>
-        public EffectPropertyAccessor<PixelSwizzleAlphaMode> AlphaMode => CreateEnumPropertyAccessor(1, alphaModeSpec);
+        public EffectPropertyAccessor<PixelSwizzleAlphaMode> AlphaMode => CreateEnumPropertyAccessor<PixelSwizzleAlphaMode>(1, alphaModeSpec);
     }
 
     private sealed class Impl : CustomEffectImpl<Props>
@@ -173,7 +173,7 @@ public sealed class PixelSwizzleEffect
         : this(factory)
     {
         // The input is set before the swizzle and alpha mode properties.
-        Properties.Input.Set(input, clearHistory: true);
+        Properties.Input.Set(input, invalidate: true);
 
         Properties.Swizzle.SetValue(ref swizzle);
         Properties.AlphaMode.SetValue(ref alphaMode);

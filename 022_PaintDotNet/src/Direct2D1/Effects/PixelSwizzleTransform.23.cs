@@ -5,10 +5,10 @@ using System.Collections.Immutable;
 using System.Numerics;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.Windows;
-using static TerraFX.Interop.Windows.D2D1;
+using static TerraFX.Interop.DirectX.D2D1;
 using static TerraFX.Interop.Windows.D3D11;
-using static TerraFX.Interop.Windows.D3D_DRIVER_TYPE;
-using static TerraFX.Interop.Windows.DXGI;
+using static TerraFX.Interop.DirectX.D3D_DRIVER_TYPE;
+using static TerraFX.Interop.DirectX.DXGI;
 
 namespace PaintDotNet.Direct2D1.Effects
 {

@@ -73,12 +73,13 @@ public interface ID2D1PixelShaderDescriptor<T>
 internal static class D2D1ShaderAttributes<T>
     where T : unmanaged
 {
-    public static readonly int InputCount = typeof(T).GetCustomAttribute<D2DInputCountAttribute>()?.Count ?? 0;
+    public static readonly int InputCount = typeof(T).GetCustomAttributes<D2DInputCountAttribute>().FirstOrDefault()?.Count ?? 0;
 
     public static readonly D2D1PixelShaderInputType[] InputTypes = GetInputTypes();
 
     public static readonly D2D1InputDescription[] InputDescriptions = typeof(T)
         .GetCustomAttributes<D2DInputDescriptionAttribute>()
+        .DistinctBy(a => a.Index)
         .Select(a => new D2D1InputDescription(a.Index, a.Filter) { LevelOfDetailCount = a.LevelOfDetailCount })
         .OrderBy(d => d.Index)
         .ToArray();
@@ -89,19 +90,19 @@ internal static class D2D1ShaderAttributes<T>
     public static readonly int ConstantBufferSize =
         typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Length == 0 ? 0 : Unsafe.SizeOf<T>();
 
-    public static readonly D2D1PixelOptions PixelOptions = typeof(T).GetCustomAttribute<D2DPixelOptionsAttribute>()?.PixelOptions ?? D2D1PixelOptions.None;
+    public static readonly D2D1PixelOptions PixelOptions = typeof(T).GetCustomAttributes<D2DPixelOptionsAttribute>().FirstOrDefault()?.PixelOptions ?? D2D1PixelOptions.None;
 
-    public static readonly D2D1BufferPrecision BufferPrecision = typeof(T).GetCustomAttribute<D2DOutputBufferAttribute>()?.BufferPrecision ?? D2D1BufferPrecision.Unknown;
+    public static readonly D2D1BufferPrecision BufferPrecision = typeof(T).GetCustomAttributes<D2DOutputBufferAttribute>().FirstOrDefault()?.BufferPrecision ?? D2D1BufferPrecision.Unknown;
 
-    public static readonly D2D1ChannelDepth ChannelDepth = typeof(T).GetCustomAttribute<D2DOutputBufferAttribute>()?.ChannelDepth ?? D2D1ChannelDepth.Default;
+    public static readonly D2D1ChannelDepth ChannelDepth = typeof(T).GetCustomAttributes<D2DOutputBufferAttribute>().FirstOrDefault()?.ChannelDepth ?? D2D1ChannelDepth.Default;
 
     public static readonly D2D1ShaderProfile ShaderProfile =
-        typeof(T).GetCustomAttribute<D2DShaderProfileAttribute>()?.ShaderProfile
+        typeof(T).GetCustomAttributes<D2DShaderProfileAttribute>().FirstOrDefault()?.ShaderProfile
         ?? typeof(T).Assembly.GetCustomAttribute<D2DShaderProfileAttribute>()?.ShaderProfile
         ?? D2D1ShaderProfile.PixelShader50;
 
     public static readonly D2D1CompileOptions CompileOptions =
-        typeof(T).GetCustomAttribute<D2DCompileOptionsAttribute>()?.Options
+        typeof(T).GetCustomAttributes<D2DCompileOptionsAttribute>().FirstOrDefault()?.Options
         ?? typeof(T).Assembly.GetCustomAttribute<D2DCompileOptionsAttribute>()?.Options
         ?? D2D1CompileOptions.Default;
 
