@@ -62,6 +62,11 @@ public static partial class Hlsl
     public static Float3 Asin(Float3 x) => new(MathF.Asin(x.X), MathF.Asin(x.Y), MathF.Asin(x.Z));
     public static Float4 Asin(Float4 x) => new(MathF.Asin(x.X), MathF.Asin(x.Y), MathF.Asin(x.Z), MathF.Asin(x.W));
 
+    public static float Acos(float x) => MathF.Acos(x);
+    public static Float2 Acos(Float2 x) => new(MathF.Acos(x.X), MathF.Acos(x.Y));
+    public static Float3 Acos(Float3 x) => new(MathF.Acos(x.X), MathF.Acos(x.Y), MathF.Acos(x.Z));
+    public static Float4 Acos(Float4 x) => new(MathF.Acos(x.X), MathF.Acos(x.Y), MathF.Acos(x.Z), MathF.Acos(x.W));
+
     public static float Atan(float x) => MathF.Atan(x);
     public static Float2 Atan(Float2 x) => new(MathF.Atan(x.X), MathF.Atan(x.Y));
     public static Float3 Atan(Float3 x) => new(MathF.Atan(x.X), MathF.Atan(x.Y), MathF.Atan(x.Z));

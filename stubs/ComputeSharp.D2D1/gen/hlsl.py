@@ -26,7 +26,7 @@ w('{')
 unary = {
  'Abs': 'MathF.Abs(x#)', 'Floor': 'MathF.Floor(x#)', 'Ceil': 'MathF.Ceiling(x#)', 'Round': 'MathF.Round(x#)',
  'Frac': '(x# - MathF.Floor(x#))', 'Trunc': 'MathF.Truncate(x#)', 'Saturate': 'Math.Clamp(x#, 0f, 1f)',
- 'Sin': 'MathF.Sin(x#)', 'Cos': 'MathF.Cos(x#)', 'Tan': 'MathF.Tan(x#)', 'Asin': 'MathF.Asin(x#)',
+ 'Sin': 'MathF.Sin(x#)', 'Cos': 'MathF.Cos(x#)', 'Tan': 'MathF.Tan(x#)', 'Asin': 'MathF.Asin(x#)', 'Acos': 'MathF.Acos(x#)',
  'Atan': 'MathF.Atan(x#)', 'Sinh': 'MathF.Sinh(x#)', 'Tanh': 'MathF.Tanh(x#)',
  'Exp': 'MathF.Exp(x#)', 'Exp2': 'MathF.Pow(2f, x#)', 'Log': 'MathF.Log(x#)', 'Log2': 'MathF.Log2(x#)', 'Log10': 'MathF.Log10(x#)',
  'Sqrt': 'MathF.Sqrt(x#)', 'Rsqrt': '(1f / MathF.Sqrt(x#))', 'Rcp': '(1f / x#)',
