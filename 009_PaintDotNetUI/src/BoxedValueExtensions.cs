@@ -34,4 +34,10 @@ internal static class BoxedValueExtensions
     {
         return value.GetBoxed();
     }
+
+    // value.Boxed(): another older name of GetBoxed, as FrameworkElement writes it.
+
+    public static object Boxed(this bool value) => value.GetBoxed();
+
+    public static object Boxed(this double value) => value.GetBoxed();
 }

@@ -1,4 +1,6 @@
+using PaintDotNet.Direct2D1;
 using PaintDotNet.Rendering;
+using PaintDotNet.UI.Input;
 using System.Windows;
 
 namespace PaintDotNet.UI;

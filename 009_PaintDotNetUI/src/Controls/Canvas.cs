@@ -16,14 +16,14 @@ namespace PaintDotNet.UI.Controls
         static Canvas()
         {
             LeftProperty = FrameworkProperty.RegisterAttached(
-                nameof(Left),
+                "Left",
                 typeof(double),
                 typeof(UIElement),
                 typeof(Canvas),
                 new FrameworkPropertyMetadata(DoubleUtil.GetBoxed(0d), FrameworkPropertyMetadataOptions.AffectsArrange));
 
             TopProperty = FrameworkProperty.RegisterAttached(
-                nameof(Top),
+                "Top",
                 typeof(double),
                 typeof(UIElement),
                 typeof(Canvas),

@@ -1,3 +1,4 @@
+using PaintDotNet.SystemLayer;
 using s = System.Windows.Forms;
 
 namespace PaintDotNet.UI.Input

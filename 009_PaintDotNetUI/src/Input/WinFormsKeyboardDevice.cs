@@ -38,7 +38,7 @@ namespace PaintDotNet.UI.Input
             ProcessEnter();
         }
 
-        public void RelayKeyDown(KeyEventArgs e)
+        public void RelayKeyDown(System.Windows.Forms.KeyEventArgs e)
         {
             var key = WinFormsInputHelpers.FromWinFormsKey(e.KeyCode);
 
@@ -49,7 +49,7 @@ namespace PaintDotNet.UI.Input
             }
         }
 
-        public void RelayKeyUp(KeyEventArgs e)
+        public void RelayKeyUp(System.Windows.Forms.KeyEventArgs e)
         {
             var key = WinFormsInputHelpers.FromWinFormsKey(e.KeyCode);
 

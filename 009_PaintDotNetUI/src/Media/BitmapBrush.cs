@@ -90,7 +90,7 @@ namespace PaintDotNet.UI.Media
             // A null Bitmap falls back to DeviceBitmap.Empty so that the cache and the brush
             // always receive a bitmap object.
             var deviceBitmap = Bitmap ?? DeviceBitmap.Empty;
-            var deviceBitmap2 = resourceCache.GetCachedOrCreateResource(deviceBitmap);
+            var deviceBitmap2 = resourceCache.GetCachedOrCreateResource<IDeviceBitmap>(deviceBitmap);
             var resource = deviceContext.CreateBitmapBrush(
                 deviceBitmap2,
                 new BitmapBrushProperties(ExtendModeX, ExtendModeY, InterpolationMode),
@@ -133,7 +133,7 @@ namespace PaintDotNet.UI.Media
             // device resource the brush already holds, which lets the reference check below skip
             // SetBitmap.
             var deviceBitmap = Bitmap ?? DeviceBitmap.Empty;
-            var bitmapLink = resourceCache.GetCachedOrCreateResource(deviceBitmap);
+            var bitmapLink = resourceCache.GetCachedOrCreateResource<IDeviceBitmap>(deviceBitmap);
 
             // GetBitmap hands back a reference that has to be released, hence the using; the
             // comparison looks at the innermost object because wrappers from the cache can differ

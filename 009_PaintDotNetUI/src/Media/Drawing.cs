@@ -109,7 +109,7 @@ internal abstract class Drawing
                         // The effect wrapper is created once per drawing and frozen so the device
                         // cache can reuse its resource.
                         this.colorMgmtEffect ??= new UninitializedDeviceEffect<ColorManagementEffect>().EnsureFrozen();
-                        ColorManagementEffect colorMgmtEffect = dc.GetCachedOrCreateResource(this.colorMgmtEffect);
+                        ColorManagementEffect colorMgmtEffect = dc.GetCachedOrCreateResource<ColorManagementEffect>(this.colorMgmtEffect);
                         colorMgmtEffect.Properties.Source.Set(cl, true);
                         colorMgmtEffect.Properties.SourceColorContext.SetValue(neededColorContext);
                         colorMgmtEffect.Properties.DestinationColorContext.SetValue(originalColorContext);

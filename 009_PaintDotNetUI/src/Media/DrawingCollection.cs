@@ -1,5 +1,6 @@
 using PaintDotNet.ObjectModel;
 using System;
+using System.Windows;
 using System.Collections.Generic;
 
 namespace PaintDotNet.UI.Media;

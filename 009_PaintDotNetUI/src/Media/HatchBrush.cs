@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using HatchStyle = System.Drawing.Drawing2D.HatchStyle;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Drawing;

@@ -62,12 +62,12 @@ namespace PaintDotNet.UI
                 return updateLayoutCountdownMax;
             });
 
-        private static readonly ThreadLocal<TimerThread> updateLayoutTimerThread = new ThreadLocal<TimerThread>(
+        private static readonly ThreadLocal<IWaitableTimerTimerThread> updateLayoutTimerThread = new ThreadLocal<IWaitableTimerTimerThread>(
             delegate ()
             {
                 // Created disabled; EnsureUpdateLayoutQueued sets the interval and enables it only
                 // when layout is actually invalid.
-                TimerThread tt = new TimerThread("LayoutManager.TimerThread", defaultUpdateLayoutHz, startNow: false);
+                IWaitableTimerTimerThread tt = TimerThread.CreateUsingWaitableTimer("LayoutManager.TimerThread", defaultUpdateLayoutHz);
                 tt.Tick += OnUpdateLayoutTimerThreadTick;
                 return tt;
             });
