@@ -44,6 +44,11 @@ public abstract class PooledEventArgs
     private protected abstract void ReturnToPool();
 
     /// <summary>
+    /// Rents another instance holding the same values; the caller disposes it like any other.
+    /// </summary>
+    public abstract object Clone();
+
+    /// <summary>
     /// Clears the values and returns the instance to its pool; a second call does nothing.
     /// </summary>
     public void Dispose()
@@ -78,6 +83,8 @@ public abstract class PooledEventArgs<TDerived, T1>
         args.MarkRented();
         return args;
     }
+
+    public override TDerived Clone() => Get(this.Value1);
 
     protected override void ClearValues()
     {
@@ -116,6 +123,8 @@ public abstract class PooledEventArgs<TDerived, T1, T2>
         args.MarkRented();
         return args;
     }
+
+    public override TDerived Clone() => Get(this.Value1, this.Value2);
 
     protected override void ClearValues()
     {
@@ -158,6 +167,8 @@ public abstract class PooledEventArgs<TDerived, T1, T2, T3>
         args.MarkRented();
         return args;
     }
+
+    public override TDerived Clone() => Get(this.Value1, this.Value2, this.Value3);
 
     protected override void ClearValues()
     {
@@ -204,6 +215,8 @@ public abstract class PooledEventArgs<TDerived, T1, T2, T3, T4>
         args.MarkRented();
         return args;
     }
+
+    public override TDerived Clone() => Get(this.Value1, this.Value2, this.Value3, this.Value4);
 
     protected override void ClearValues()
     {
@@ -254,6 +267,8 @@ public abstract class PooledEventArgs<TDerived, T1, T2, T3, T4, T5>
         args.MarkRented();
         return args;
     }
+
+    public override TDerived Clone() => Get(this.Value1, this.Value2, this.Value3, this.Value4, this.Value5);
 
     protected override void ClearValues()
     {
@@ -308,6 +323,8 @@ public abstract class PooledEventArgs<TDerived, T1, T2, T3, T4, T5, T6>
         args.MarkRented();
         return args;
     }
+
+    public override TDerived Clone() => Get(this.Value1, this.Value2, this.Value3, this.Value4, this.Value5, this.Value6);
 
     protected override void ClearValues()
     {
@@ -366,6 +383,8 @@ public abstract class PooledEventArgs<TDerived, T1, T2, T3, T4, T5, T6, T7>
         args.MarkRented();
         return args;
     }
+
+    public override TDerived Clone() => Get(this.Value1, this.Value2, this.Value3, this.Value4, this.Value5, this.Value6, this.Value7);
 
     protected override void ClearValues()
     {

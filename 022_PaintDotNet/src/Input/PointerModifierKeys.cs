@@ -11,5 +11,6 @@ namespace PaintDotNet.Input
         None = 0b0000_0000,
         Shift = 0b0000_0100,
         Control = 0b0000_1000,
+        Ctrl = Control,
     }
 }

@@ -45,7 +45,7 @@ internal readonly partial struct RawPointerPenInfo(in POINTER_PEN_INFO data)
 
     public ulong PerformanceCount => data.pointerInfo.PerformanceCount;
 
-    public PointerButtonChangeType ButtonChangeType => data.pointerInfo.ButtonChangeType;
+    public PointerButtonChangeType ButtonChangeType => (PointerButtonChangeType)data.pointerInfo.ButtonChangeType;
 
     public RawPenFlags PenFlags => (RawPenFlags)data.penFlags;
 
