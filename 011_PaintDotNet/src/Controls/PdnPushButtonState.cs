@@ -11,5 +11,6 @@ namespace PaintDotNet.Controls
         Disabled = 4,
         Default = 5,
         DefaultAnimate = 6,
+        DefaultFocused = DefaultAnimate,
     }
 }
