@@ -1,4 +1,5 @@
 using PhotoSauce.MagicScaler;
+using System.Threading;
 
 namespace PaintDotNet.Rendering;
 

@@ -33,6 +33,7 @@ namespace PaintDotNet.Rendering
         {
         }
 
+        public Guid Format => default(TPixel).PixelFormat;
         public int Width => source.Width;
         public int Height => source.Height;
 

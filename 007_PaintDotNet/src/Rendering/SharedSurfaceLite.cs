@@ -59,6 +59,8 @@ namespace PaintDotNet.Rendering
 
         public IntPtr Scan0 => this.scan0;
 
+        unsafe TPixel* ISurface<TPixel>.Scan0 => (TPixel*)this.scan0;
+
         public int Stride => this.stride;
 
         /// <summary>

@@ -52,6 +52,8 @@ namespace PaintDotNet.Rendering
             }
         }
 
+        unsafe TPixel* ISurface<TPixel>.Scan0 => this.pScan0;
+
         public int Width
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -40,7 +40,7 @@ namespace PaintDotNet.Rendering
             int dstWidth = dst.Width;
             int dstHeight = dst.Height;
             int dstStride = dst.Stride;
-            byte* dstData = (byte*)dst.Scan0.ToPointer();
+            byte* dstData = (byte*)dst.Scan0;
 
             // With one-byte pixels, stride equal to width means the rows are packed end to end, so
             // the whole area is one run; e.g. 100x50 fills 5000 bytes at once.

@@ -33,7 +33,7 @@ namespace PaintDotNet.Rendering
             int dstWidth = dst.Width;
             int dstHeight = dst.Height;
             int dstStride = dst.Stride;
-            ColorBgra* dstData = (ColorBgra*)dst.Scan0.ToPointer();
+            ColorBgra* dstData = (ColorBgra*)dst.Scan0;
 
             // Rows are contiguous only when the stride is exactly width times 4 bytes; e.g. width
             // 100 needs stride 400.
