@@ -15,4 +15,7 @@ internal static class SerializationInfoExtensions
 
     public static bool TryGetValue<T>(this SerializationInfo info, string name, [NotNullWhen(true)] out T? value)
         => InternalSerializationInfoExtensions.TryGetValue(info, name, out value);
+
+    public static SerializationEntry? TryGetEntry(this SerializationInfo info, string name)
+        => InternalSerializationInfoExtensions.TryGetEntry(info, name);
 }

@@ -14,7 +14,7 @@ namespace PaintDotNet.Rendering
     /// <summary>
     /// Provides pixel processing kernels.
     /// </summary>
-    public static class PixelKernels
+    public static partial class PixelKernels
     {
         /// <summary>
         /// Applies an alpha mask to copy a src to a dst.
