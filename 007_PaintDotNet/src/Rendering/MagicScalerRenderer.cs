@@ -1,5 +1,4 @@
 using PhotoSauce.MagicScaler;
-using System.Threading;
 
 namespace PaintDotNet.Rendering;
 
