@@ -198,7 +198,7 @@ public sealed partial class TableTransferEffect2 : CustomEffect<TableTransferEff
             clampOutput.Effect.Properties.Enabled.SetValue(clamp);
             convertOutputAlpha.Effect.Properties.Mode.SetValue(
                 alphaMode == TableTransferAlphaMode2.Straight
-                    ? ConvertAlphaMode.Premultiply
+                    ? ConvertAlphaMode.UnPremultiply
                     : ConvertAlphaMode.Straight);
 
             base.OnPrepareForRender(changeType);
