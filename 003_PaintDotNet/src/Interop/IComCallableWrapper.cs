@@ -28,3 +28,14 @@ internal interface IComObjectImpl<TArgs>
 
     HRESULT Initialize(TArgs args);
 }
+
+/// <summary>
+/// A <see cref="IComCallableWrapper{T}"/> whose native methods return no HRESULT: it keeps the
+/// exception of a failed call (see <see cref="IComGetObjectHR{T}"/>) for the next call that can
+/// report one.
+/// </summary>
+internal unsafe interface IComCallableWrapperHR<T>
+    : IComCallableWrapper<T>
+    where T : class
+{
+}
