@@ -11,7 +11,7 @@ namespace PaintDotNet.Imaging;
 /// through the species checks below, so a wrapped object always matches TPixel.
 /// </summary>
 [SpeciesInterfaceImpl(typeof(IBitmap), typeof(IBitmap<>))]
-internal class WICBitmap<TPixel>
+internal partial class WICBitmap<TPixel>
     : WICBitmap,
       IBitmap<TPixel>
     where TPixel : unmanaged, INaturalPixelInfo

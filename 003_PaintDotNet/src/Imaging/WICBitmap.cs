@@ -15,7 +15,7 @@ using static TerraFX.Interop.Windows.Windows;
 namespace PaintDotNet.Imaging;
 
 [ComObjectRefImpl<IWICBitmap>]
-internal unsafe class WICBitmap
+internal unsafe partial class WICBitmap
     : WICBitmapSource,
       IBitmap
 {
@@ -25,7 +25,7 @@ internal unsafe class WICBitmap
     /// </summary>
     private static readonly FrozenDictionary<PixelFormat, Type> formatToIBitmapT = PixelFormats.InvokeAll(new PixelFormatToIBitmapTTypeFunc()).ToFrozenDictionary();
 
-    private sealed class PixelFormatToIBitmapTTypeFunc
+    private sealed partial class PixelFormatToIBitmapTTypeFunc
         : IPixelFormatFunc<KeyValuePair<PixelFormat, Type>>
     {
     }

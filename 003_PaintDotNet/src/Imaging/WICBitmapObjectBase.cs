@@ -7,7 +7,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Imaging;
 
-internal abstract unsafe class WICBitmapObjectBase(IUnknown* pObject)
+internal abstract unsafe partial class WICBitmapObjectBase(IUnknown* pObject)
     : ComObjectRef(pObject)
 {
     /// <summary>

@@ -230,7 +230,7 @@ internal unsafe class WICBitmapSource
         public KeyValuePair<PixelFormat, Type> Invoke<TPixel>()
             where TPixel : unmanaged, INaturalPixelInfo
         {
-            return new(TPixel.PixelFormat, typeof(IBitmapSource<TPixel>));
+            return new(PixelFormats.Get<TPixel>(), typeof(IBitmapSource<TPixel>));
         }
     }
 

@@ -57,6 +57,11 @@ public static partial class PixelFormats
         return all.ToFrozenDictionary(e => e.PixelFormat);
     }
 
+    /// <summary>The pixel format of the natural pixel type <typeparamref name="TPixel"/>.</summary>
+    public static PixelFormat Get<TPixel>()
+        where TPixel : unmanaged, INaturalPixelInfo
+        => default(TPixel).PixelFormat;
+
     /// <summary>True when the format has a natural pixel type, so that Invoke can dispatch on it.</summary>
     public static bool IsSupported(in PixelFormat pixelFormat) => entries.ContainsKey(pixelFormat);
 

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Collections;
 
-internal static class ReadOnlyDictionaryExtensions
+internal static partial class ReadOnlyDictionaryExtensions
 {
     /// <summary>
     /// Contains and enumeration go to the wrapped dictionary, so lookups use its own matching even
