@@ -11,7 +11,7 @@ using static TerraFX.Interop.Windows.Windows;
 namespace PaintDotNet.Imaging;
 
 [ComObjectRefImpl<IWICBitmapFrameEncode>]
-internal class WICBitmapFrameEncode
+internal partial class WICBitmapFrameEncode
     : ComObjectRef,
     IBitmapFrameEncode
 {
