@@ -357,6 +357,7 @@ public sealed class ComCallableWrapperGenerator : IIncrementalGenerator
         // The thunks of the native interface's vtable, in its slot order.
         INamedTypeSymbol? vtblDef = native.GetTypeMembers("Vtbl", 1).FirstOrDefault();
         var slots = new List<string>();
+        var slotCasts = new Dictionary<string, string>();
         if (vtblDef is not null)
         {
             INamedTypeSymbol vtbl = vtblDef.Construct(self);
@@ -370,6 +371,18 @@ public sealed class ComCallableWrapperGenerator : IIncrementalGenerator
                 slots.Add(f.Name);
                 if (HasThunk(f.Name))
                 {
+                    // A thunk of the wrapper's own files that returns HRESULT where the slot says int
+                    // has the same native form; its address is cast to the slot's type.
+                    IMethodSymbol own = members.OfType<IMethodSymbol>().First(m => m.Name == f.Name && m.IsStatic
+                        && m.Parameters.Length > 0 && m.Parameters[0].Type is IPointerTypeSymbol p && SymbolEqualityComparer.Default.Equals(p.PointedAtType, self));
+                    if (!fp.Signature.ReturnsVoid && !SymbolEqualityComparer.Default.Equals(own.ReturnType, fp.Signature.ReturnType)
+                        && own.Parameters.Length == fp.Signature.Parameters.Length)
+                    {
+                        string ownType = "delegate* unmanaged[MemberFunction]<" + string.Join(", ", own.Parameters.Select(x => x.Type.ToDisplayString(Fq)))
+                            + ", " + own.ReturnType.ToDisplayString(Fq) + ">";
+                        slotCasts[f.Name] = $"({fp.ToDisplayString(Fq)})({ownType})";
+                    }
+
                     continue;
                 }
 
@@ -422,7 +435,7 @@ public sealed class ComCallableWrapperGenerator : IIncrementalGenerator
             sb.AppendLine($"        {vtblN}* pVtbl = ({vtblN}*)global::System.Runtime.CompilerServices.RuntimeHelpers.AllocateTypeAssociatedMemory(typeof({S}), sizeof({vtblN}));");
             foreach (string slot in slots)
             {
-                sb.AppendLine($"        pVtbl->{slot} = &{slot};");
+                sb.AppendLine($"        pVtbl->{slot} = {(slotCasts.TryGetValue(slot, out string? cast) ? cast : "")}&{slot};");
             }
 
             sb.AppendLine("        return pVtbl;");
@@ -434,7 +447,10 @@ public sealed class ComCallableWrapperGenerator : IIncrementalGenerator
             sb.AppendLine($"    private static {vtblU}* CreateVtblInternalIUnknown()");
             sb.AppendLine("    {");
             sb.AppendLine($"        {vtblU}* pVtbl = ({vtblU}*)global::System.Runtime.CompilerServices.RuntimeHelpers.AllocateTypeAssociatedMemory(typeof({S}), sizeof({vtblU}));");
-            sb.AppendLine("        pVtbl->QueryInterface = &InternalQueryInterface;");
+            IMethodSymbol? ownQI = members.OfType<IMethodSymbol>().FirstOrDefault(m => m.Name == "InternalQueryInterface" && m.IsStatic && m.Parameters.Length == 3);
+            sb.AppendLine(ownQI is not null && ownQI.ReturnType.Name == "HRESULT"
+                ? $"        pVtbl->QueryInterface = (delegate* unmanaged[MemberFunction]<{S}*, global::System.Guid*, void**, int>)(delegate* unmanaged[MemberFunction]<{S}*, global::System.Guid*, void**, {HRESULT}>)&InternalQueryInterface;"
+                : "        pVtbl->QueryInterface = &InternalQueryInterface;");
             sb.AppendLine("        pVtbl->AddRef = &InternalAddRef;");
             sb.AppendLine("        pVtbl->Release = &InternalRelease;");
             sb.AppendLine("        return pVtbl;");
