@@ -84,7 +84,7 @@ public readonly struct LinearColor
     /// <remarks>
     /// This function decodes the sRGB companding curve for each RGB channel.
     /// </remarks>
-    public static explicit operator LinearColor(SrgbColor color) => color.ToLinear();
+    public static implicit operator LinearColor(SrgbColor color) => color.ToLinear();
 
     /// <summary>
     /// Gets an equivalent color in the <see cref="ColorPrgba64Half"/> color space.

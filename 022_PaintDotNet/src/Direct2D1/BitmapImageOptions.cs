@@ -24,6 +24,19 @@ namespace PaintDotNet.Direct2D1
         /// <summary>
         /// The pixels are not converted from the source's color context to the device context's.
         /// </summary>
-        DisableColorSpaceConversion = 4
+        DisableColorSpaceConversion = 4,
+
+        /// <summary>
+        /// The older name of <see cref="DisableColorSpaceConversion"/>: the caller has prepared the
+        /// pixels itself, so the image keeps the source's color context and does no conversion.
+        /// </summary>
+        Prepared = DisableColorSpaceConversion,
+
+        /// <summary>
+        /// The source's pixels are taken as premultiplied as they stand: a straight-alpha format is
+        /// read as its premultiplied twin and no alpha step runs, so the values reach the image
+        /// unchanged (a caller that does its own alpha and color steps, as printing does).
+        /// </summary>
+        Premultiplied = 8
     }
 }

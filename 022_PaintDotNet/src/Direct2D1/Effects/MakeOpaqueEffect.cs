@@ -1,0 +1,38 @@
+using PaintDotNet.Rendering;
+
+namespace PaintDotNet.Direct2D1.Effects;
+
+/// <summary>
+/// Sets every pixel's alpha to 1 and leaves its color as it stands: Direct2D's color matrix
+/// effect with the identity for color, 0 for the alpha column's inputs and 1 as its offset, in
+/// straight mode so the color is never divided or multiplied by the old alpha.
+/// </summary>
+internal sealed class MakeOpaqueEffect
+    : DeviceEffect<MakeOpaqueEffect.Props>
+{
+    private static readonly Matrix5x4Float opaqueMatrix = new(
+        1, 0, 0, 0,
+        0, 1, 0, 0,
+        0, 0, 1, 0,
+        0, 0, 0, 0,
+        0, 0, 0, 1);
+
+    public MakeOpaqueEffect(IDeviceEffectFactory factory)
+        : base(factory, BuiltInEffectCatalog.Default)
+    {
+        this.Properties.ColorMatrix.SetValue(opaqueMatrix);
+        this.Properties.AlphaMode.SetValue(ColorMatrixAlphaMode.Straight);
+    }
+
+    public sealed class Props
+        : DeviceEffectProperties
+    {
+        protected override DeviceEffectID ClassID => DeviceEffectIDs.ColorMatrix;
+
+        public EffectInputAccessor Input => CreateInputAccessor(0);
+
+        internal EffectPropertyAccessor<Matrix5x4Float> ColorMatrix => CreatePropertyAccessor(0, Matrix5x4FloatPropertyConverter.Instance);
+
+        internal EffectPropertyAccessor<ColorMatrixAlphaMode> AlphaMode => CreateEnumPropertyAccessor<ColorMatrixAlphaMode>(1);
+    }
+}
