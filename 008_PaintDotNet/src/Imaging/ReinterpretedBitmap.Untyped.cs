@@ -10,7 +10,8 @@ namespace PaintDotNet.Imaging;
 /// </summary>
 internal partial class ReinterpretedBitmap
     : RefTrackedObject,
-      IBitmap
+      IBitmap,
+      IBitmapCreateWindow
 {
     private IBitmap source;
     private readonly PixelFormat pixelFormat;
@@ -84,6 +85,14 @@ internal partial class ReinterpretedBitmap
         IBitmapLock sourceLock = this.source.Lock(rect, lockOptions);
         return new ReinterpretedLock(sourceLock, this.pixelFormat);
     }
+
+    /// <summary>
+    /// A window of this bitmap, so its pixels are seen under the new format too; it keeps this
+    /// bitmap alive.
+    /// </summary>
+    IBitmap IBitmapCreateWindow.CreateWindow(RectInt32 rect) => new BitmapWindow(this, createRef: true, rect);
+
+    IBitmapSource IBitmapSourceCreateClipper.CreateClipper(RectInt32 rect) => new BitmapWindow(this, createRef: true, rect);
 
     /// <summary>
     /// A lock on the source, reporting the new pixel format. It owns the source's lock, so
