@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// straight mode so the color is never divided or multiplied by the old alpha.
 /// </summary>
 internal sealed class MakeOpaqueEffect
-    : DeviceEffect<MakeOpaqueEffect.Props>
+    : DeviceEffect<ColorMatrixEffect.Props>
 {
     private static readonly Matrix5x4Float opaqueMatrix = new(
         1, 0, 0, 0,
@@ -22,17 +22,5 @@ internal sealed class MakeOpaqueEffect
     {
         this.Properties.ColorMatrix.SetValue(opaqueMatrix);
         this.Properties.AlphaMode.SetValue(ColorMatrixAlphaMode.Straight);
-    }
-
-    public sealed class Props
-        : DeviceEffectProperties
-    {
-        protected override DeviceEffectID ClassID => DeviceEffectIDs.ColorMatrix;
-
-        public EffectInputAccessor Input => CreateInputAccessor(0);
-
-        internal EffectPropertyAccessor<Matrix5x4Float> ColorMatrix => CreatePropertyAccessor(0, Matrix5x4FloatPropertyConverter.Instance);
-
-        internal EffectPropertyAccessor<ColorMatrixAlphaMode> AlphaMode => CreateEnumPropertyAccessor<ColorMatrixAlphaMode>(1);
     }
 }
