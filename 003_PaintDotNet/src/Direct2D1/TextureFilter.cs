@@ -15,5 +15,7 @@ public enum TextureFilter
     MinLinearMagPointMipLinear = 0x11,
     MinMagLinearMipPoint = 0x14,
     MinMagMipLinear = 0x15,
+    MinificationLinearMagnificationLinearMipLinear = MinMagMipLinear,
+    San_Multisample_Linear = MinMagMipLinear,
     Anisotropic = 0x55
 }

@@ -134,6 +134,25 @@ public struct Matrix3x2Double
         get => m11 == 1 && m12 == 0 && m21 == 0 && m22 == 1;
     }
 
+    /// <summary>True when the matrix only translates, and by whole numbers of pixels.</summary>
+    public readonly bool IsIntegerTranslation
+    {
+        get => IsTranslationOnly && Math.Floor(m31) == m31 && Math.Floor(m32) == m32;
+    }
+
+    /// <summary>The translation (<see cref="OffsetX"/>, <see cref="OffsetY"/>) as a vector.</summary>
+    public Vector2Double Offset
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        readonly get => new Vector2Double(m31, m32);
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        set
+        {
+            m31 = value.X;
+            m32 = value.Y;
+        }
+    }
+
     public readonly bool IsFinite
     {
         get => double.IsFinite(m11) && double.IsFinite(m12) && double.IsFinite(m21) && double.IsFinite(m22) && double.IsFinite(m31) && double.IsFinite(m32);

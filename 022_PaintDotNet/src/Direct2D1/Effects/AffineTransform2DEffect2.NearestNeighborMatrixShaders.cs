@@ -1,4 +1,5 @@
 using ComputeSharp;
+using ComputeSharp.D2D1;
 using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Direct2D1.Effects;
