@@ -28,7 +28,7 @@ internal sealed partial class AffineTransform2DEffect2 : CustomEffect<AffineTran
             /// multisample spread stays one output pixel wide in scaled-up space whatever the zoom.
             /// </summary>
             private readonly NearestNeighborUpLinearMultisample4xDownConstants multisample4xConstants = new(
-                offset: Msaa4xUnitOffset * scaledUpInvScale,
+                scaledUpUnitOffset: Msaa4xUnitOffset * scaledUpInvScale,
                 scaleUp);
 
             public Float4 Execute()
@@ -85,7 +85,7 @@ internal sealed partial class AffineTransform2DEffect2 : CustomEffect<AffineTran
             private readonly HardBorderNoRotationConstants borderConstants = new(inputRect);
             private readonly ScaleOnlyConstants transformConstants = new(scaledUpInvScale);
             private readonly NearestNeighborUpLinearMultisample4xDownConstants multisample4xConstants = new(
-                offset: Msaa4xUnitOffset * scaledUpInvScale,
+                scaledUpUnitOffset: Msaa4xUnitOffset * scaledUpInvScale,
                 scaleUp);
 
             /// <summary>
@@ -134,7 +134,7 @@ internal sealed partial class AffineTransform2DEffect2 : CustomEffect<AffineTran
             /// </summary>
             private readonly ScaleTranslationOnlyConstants transformConstants = new(scaledUpInvScale, scaledUpInvOffset);
             private readonly NearestNeighborUpLinearMultisample4xDownConstants multisample4xConstants = new(
-                offset: Msaa4xUnitOffset * scaledUpInvScale,
+                scaledUpUnitOffset: Msaa4xUnitOffset * scaledUpInvScale,
                 scaleUp);
         }
     }
