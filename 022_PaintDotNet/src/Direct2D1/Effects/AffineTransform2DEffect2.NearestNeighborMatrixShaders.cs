@@ -8,6 +8,10 @@ internal sealed partial class AffineTransform2DEffect2
 {
     internal sealed partial class FilterDrawTransform
     {
+        [D2DInputCount(1)]
+        [D2DInputComplex(0)]
+        [D2DRequiresScenePosition]
+        [D2DGeneratedPixelShaderDescriptor]
         internal readonly partial struct MatrixSoftBorderShader
         {
             private readonly SoftBorderConstants borderConstants;
