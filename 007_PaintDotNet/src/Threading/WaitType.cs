@@ -19,5 +19,10 @@ namespace PaintDotNet.Threading
         /// The wait will block without pumping any messages.
         /// </summary>
         Blocking, // 2
+
+        /// <summary>
+        /// An older name of <see cref="Blocking"/>: the source (calling) thread waits without pumping.
+        /// </summary>
+        SourceThread = Blocking,
     }
 }

@@ -13,9 +13,13 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
+using SystemBrushes = System.Drawing.SystemBrushes;
+using SystemColors = System.Drawing.SystemColors;
 
 namespace PaintDotNet.Controls
 {
+    using TextAlignment = PaintDotNet.DirectWrite.TextAlignment;
+
     // Mimicks behavior of MS DropDownList, but provides animation when transitioning from one state to another
     internal sealed class PdnDropDownList
         : PdnComboBox, IGdiBufferedAnimationHost

@@ -81,4 +81,50 @@ internal static partial class DrawingContextUtil
             g.CompositingMode = oldCompositingMode;
         }
     }
+
+    /// <summary>
+    /// Draws into the given rectangle of a GDI+ surface, as the overload above does with
+    /// antialiasing. With <paramref name="drawBackground"/> the drawing is blended over what
+    /// <paramref name="g"/> already shows there; without it, it replaces that rectangle outright
+    /// (transparent areas included), for callbacks that fill their whole area.
+    /// </summary>
+    public static void Draw(
+        IDirect2DFactory factory,
+        Graphics g,
+        Rectangle rect,
+        bool drawBackground,
+        Action<IDrawingContext> drawingCallback)
+    {
+        if (!drawBackground)
+        {
+            Draw(factory, g, (RectInt32)rect, true, drawingCallback);
+            return;
+        }
+
+        if (rect.Width <= 0 || rect.Height <= 0)
+        {
+            return;
+        }
+
+        using Bitmap bitmap = new(rect.Width, rect.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+        using (Graphics bitmapG = Graphics.FromImage(bitmap))
+        {
+            Draw(factory, bitmapG, new RectInt32(0, 0, rect.Width, rect.Height), true, dc =>
+            {
+                dc.Transform = Matrix3x2Float.Translation(-rect.X, -rect.Y);
+                drawingCallback(dc);
+            });
+        }
+
+        var oldCompositingMode = g.CompositingMode;
+        g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
+        try
+        {
+            g.DrawImageUnscaled(bitmap, rect.X, rect.Y);
+        }
+        finally
+        {
+            g.CompositingMode = oldCompositingMode;
+        }
+    }
 }

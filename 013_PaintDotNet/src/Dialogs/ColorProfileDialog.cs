@@ -5,6 +5,7 @@ using PaintDotNet.Rendering;
 using PaintDotNet.IndirectUI;
 using PaintDotNet.Resources;
 using PaintDotNet.Shell;
+using PaintDotNet.SystemLayer;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

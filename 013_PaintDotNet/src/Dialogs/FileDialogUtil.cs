@@ -4,6 +4,7 @@ using PaintDotNet.Dialogs;
 using PaintDotNet.FileTypes;
 using PaintDotNet.Functional;
 using PaintDotNet.Resources;
+using PaintDotNet.SystemLayer;
 using PaintDotNet.Settings.App;
 using PaintDotNet.Shell;
 using System;

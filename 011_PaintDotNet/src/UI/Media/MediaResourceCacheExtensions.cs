@@ -1,6 +1,7 @@
 using PaintDotNet.ObjectModel;
 using IDeviceBitmap = PaintDotNet.Direct2D1.IDeviceBitmap;
 using ISolidColorBrush = PaintDotNet.Direct2D1.ISolidColorBrush;
+using ITextLayout = PaintDotNet.DirectWrite.ITextLayout;
 
 namespace PaintDotNet.UI.Media
 {
@@ -26,6 +27,15 @@ namespace PaintDotNet.UI.Media
         public static ISolidColorBrush GetCachedOrCreateResource(this IResourceCache resourceCache, SolidColorBrush brush)
         {
             return resourceCache.GetCachedOrCreateResource<ISolidColorBrush>(brush);
+        }
+
+        /// <summary>
+        /// The DirectWrite text layout of a <see cref="TextLayout"/>, from the cache or made and
+        /// cached.
+        /// </summary>
+        public static ITextLayout GetCachedOrCreateResource(this IResourceCache resourceCache, TextLayout textLayout)
+        {
+            return resourceCache.GetCachedOrCreateResource<ITextLayout>(textLayout);
         }
     }
 }
