@@ -46,6 +46,17 @@ internal static partial class DrawingContextUtil
         bool antiAliasing,
         Action<IDrawingContext> drawingCallback)
     {
+        Draw(factory, g, rect, antiAliasing, System.Drawing.Drawing2D.CompositingMode.SourceCopy, drawingCallback);
+    }
+
+    private static void Draw(
+        IDirect2DFactory factory,
+        Graphics g,
+        RectInt32 rect,
+        bool antiAliasing,
+        System.Drawing.Drawing2D.CompositingMode compositingMode,
+        Action<IDrawingContext> drawingCallback)
+    {
         if (rect.Width <= 0 || rect.Height <= 0)
         {
             return;
@@ -71,7 +82,7 @@ internal static partial class DrawingContextUtil
         }
 
         var oldCompositingMode = g.CompositingMode;
-        g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+        g.CompositingMode = compositingMode;
         try
         {
             g.DrawImageUnscaled(bitmap, rect.X, rect.Y);
@@ -95,36 +106,12 @@ internal static partial class DrawingContextUtil
         bool drawBackground,
         Action<IDrawingContext> drawingCallback)
     {
-        if (!drawBackground)
-        {
-            Draw(factory, g, (RectInt32)rect, true, drawingCallback);
-            return;
-        }
-
-        if (rect.Width <= 0 || rect.Height <= 0)
-        {
-            return;
-        }
-
-        using Bitmap bitmap = new(rect.Width, rect.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-        using (Graphics bitmapG = Graphics.FromImage(bitmap))
-        {
-            Draw(factory, bitmapG, new RectInt32(0, 0, rect.Width, rect.Height), true, dc =>
-            {
-                dc.Transform = Matrix3x2Float.Translation(-rect.X, -rect.Y);
-                drawingCallback(dc);
-            });
-        }
-
-        var oldCompositingMode = g.CompositingMode;
-        g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
-        try
-        {
-            g.DrawImageUnscaled(bitmap, rect.X, rect.Y);
-        }
-        finally
-        {
-            g.CompositingMode = oldCompositingMode;
-        }
+        Draw(
+            factory,
+            g,
+            (RectInt32)rect,
+            true,
+            drawBackground ? System.Drawing.Drawing2D.CompositingMode.SourceOver : System.Drawing.Drawing2D.CompositingMode.SourceCopy,
+            drawingCallback);
     }
 }
