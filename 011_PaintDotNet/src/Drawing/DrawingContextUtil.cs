@@ -46,6 +46,17 @@ internal static partial class DrawingContextUtil
         bool antiAliasing,
         Action<IDrawingContext> drawingCallback)
     {
+        Draw(factory, g, rect, antiAliasing, System.Drawing.Drawing2D.CompositingMode.SourceCopy, drawingCallback);
+    }
+
+    private static void Draw(
+        IDirect2DFactory factory,
+        Graphics g,
+        RectInt32 rect,
+        bool antiAliasing,
+        System.Drawing.Drawing2D.CompositingMode compositingMode,
+        Action<IDrawingContext> drawingCallback)
+    {
         if (rect.Width <= 0 || rect.Height <= 0)
         {
             return;
@@ -71,7 +82,7 @@ internal static partial class DrawingContextUtil
         }
 
         var oldCompositingMode = g.CompositingMode;
-        g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+        g.CompositingMode = compositingMode;
         try
         {
             g.DrawImageUnscaled(bitmap, rect.X, rect.Y);
@@ -80,5 +91,27 @@ internal static partial class DrawingContextUtil
         {
             g.CompositingMode = oldCompositingMode;
         }
+    }
+
+    /// <summary>
+    /// Draws into the given rectangle of a GDI+ surface, as the overload above does with
+    /// antialiasing. With <paramref name="drawBackground"/> the drawing is blended over what
+    /// <paramref name="g"/> already shows there; without it, it replaces that rectangle outright
+    /// (transparent areas included), for callbacks that fill their whole area.
+    /// </summary>
+    public static void Draw(
+        IDirect2DFactory factory,
+        Graphics g,
+        Rectangle rect,
+        bool drawBackground,
+        Action<IDrawingContext> drawingCallback)
+    {
+        Draw(
+            factory,
+            g,
+            (RectInt32)rect,
+            true,
+            drawBackground ? System.Drawing.Drawing2D.CompositingMode.SourceOver : System.Drawing.Drawing2D.CompositingMode.SourceCopy,
+            drawingCallback);
     }
 }
