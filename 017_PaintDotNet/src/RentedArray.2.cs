@@ -14,7 +14,7 @@ namespace PaintDotNet;
 /// A mutable struct owning an array rented from ArrayPool&lt;T&gt;.Shared; copying it shares the
 /// array, so only one copy should be disposed or resized.
 /// </summary>
-internal struct RentedArray<T>
+internal partial struct RentedArray<T>
     : IEnumerable<T>,
       System.Collections.IEnumerable,
       ISpannable<T>,

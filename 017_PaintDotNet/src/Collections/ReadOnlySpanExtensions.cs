@@ -14,4 +14,13 @@ internal static class ReadOnlySpanExtensions
     {
         return RentedArray.Create(span, zeroFill);
     }
+
+    /// <summary>
+    /// The same copy; allowSmallBuffers is what RentedArray always does (see its constructor of
+    /// that form).
+    /// </summary>
+    public static RentedArray<T> ToRentedArray<T>(this ReadOnlySpan<T> span, bool allowSmallBuffers, bool zeroFill = true)
+    {
+        return RentedArray.Create(span, zeroFill);
+    }
 }

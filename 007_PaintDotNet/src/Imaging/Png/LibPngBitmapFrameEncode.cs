@@ -110,6 +110,7 @@ namespace PaintDotNet.Imaging.Png
         public void SetPixelFormat(in PixelFormat requestedPixelFormat, out PixelFormat actualPixelFormat)
         {
             actualPixelFormat = GetFormatInfo(requestedPixelFormat).EncodingFormat;
+            this.encodingFormat = actualPixelFormat;
         }
 
         /// <summary>

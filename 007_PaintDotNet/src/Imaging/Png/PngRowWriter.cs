@@ -39,7 +39,7 @@ internal abstract partial class PngRowWriter
 
     private static unsafe Task StartCopyPixels(IBitmapSource source, ILockedBitmap tile, uint bufferSize, RectInt32 srcRect)
     {
-        nint bufferPtr = tile.Buffer;
+        nint bufferPtr = (nint)tile.Buffer;
         int stride = tile.BufferStride;
         // CopyPixels takes the rectangle by ref as a nullable, so it is copied into a local that
         // the task captures.
