@@ -72,6 +72,17 @@ namespace PaintDotNet.PropertySystem
             return new StaticListChoiceProperty(name, choices, defaultChoiceIndex, readOnly);
         }
 
+        /// <summary>
+        /// The same, for callers that say whether the enum's values are shown by localized display
+        /// names: that is a matter of the control that shows them (its value display names); the
+        /// property holds the same choices either way.
+        /// </summary>
+        public static StaticListChoiceProperty CreateForEnum<TEnum>(object name, TEnum defaultChoice, bool valuesAreLocalized, bool readOnly = false)
+            where TEnum : struct, Enum
+        {
+            return CreateForEnum(name, defaultChoice, readOnly);
+        }
+
         public override Property Clone() => new StaticListChoiceProperty(this, this);
 
         protected override bool OnValidateNewValueT(object newValue)

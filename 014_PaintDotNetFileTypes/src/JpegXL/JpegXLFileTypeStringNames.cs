@@ -42,5 +42,16 @@ namespace PaintDotNet.FileTypes.JpegXL
         /// Quality
         /// </summary>
         Quality_DisplayName,
+
+        // The names the program's own strings table maps (PaintDotNet.FileTypes.JpegXLFileTypeStrings,
+        // the options of the built-in JPEG XL file type). They are numbered after the names only the
+        // older add-in asks for (7 to 12 in PaintDotNet.JpegXL.JpegXLFileTypeStringNames), so the
+        // older enum's values, cast to this one, do not land on them.
+        LossyLossless = 13,
+        Quality,
+        Effort,
+        BitDepth,
+        BitrateModifier,
+        DecodeSpeedModifier,
     }
 }
