@@ -1,6 +1,7 @@
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using System.Drawing;
+using Bitmap = System.Drawing.Bitmap;
 using TerraFX.Interop.Windows;
 
 using DrawingImaging = System.Drawing.Imaging;

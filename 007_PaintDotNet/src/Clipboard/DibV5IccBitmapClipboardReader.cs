@@ -25,6 +25,7 @@ internal sealed class DibV5IccBitmapClipboardReader(IClipboardTransaction transa
     protected override bool OnTryGetDataIndirect<TResult>(
         Func<IIccBitmapSource, TResult> callback,
         out TResult? result)
+        where TResult : class
     {
         TResult? callbackResult = null;
 

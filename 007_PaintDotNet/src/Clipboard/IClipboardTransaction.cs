@@ -47,6 +47,8 @@ public interface IClipboardTransaction
     /// </summary>
     void AddNativeData(uint formatID, nint dataLength, ClipboardDataCallback writeDataCallback);
 
+    void AddNativeData(uint formatID, nint hGlobal);
+
     [Obsolete("Use the overload that takes a ClipboardDataCallback instead")]
     bool TryGetNativeData(uint formatID, ClipboardNativeDataCallback readDataCallback);
 
