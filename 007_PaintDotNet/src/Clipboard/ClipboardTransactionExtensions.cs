@@ -8,6 +8,7 @@ using System.Linq;
 using PaintDotNet.Collections;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;
+using PaintDotNet.Interop;
 using PaintDotNet.IO;
 using TerraFX.Interop.Windows;
 
