@@ -134,5 +134,123 @@ namespace PaintDotNet.SystemLayer.Native.x86.Animation
         {
             m_pTransitionLibrary = pTransitionLibrary;
         }
+
+        public unsafe IAnimationTransition CreateAccelerateDecelerateTransition(AnimationSeconds duration, double finalValue, double accelerationRatio, double decelerationRatio)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateAccelerateDecelerateTransition((double)duration, finalValue, accelerationRatio, decelerationRatio, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateConstantTransition(AnimationSeconds duration)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateConstantTransition((double)duration, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateCubicTransition(AnimationSeconds duration, double finalValue, double finalVelocity)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateCubicTransition((double)duration, finalValue, finalVelocity, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateDiscreteTransition(AnimationSeconds delay, double finalValue, AnimationSeconds hold)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateDiscreteTransition((double)delay, finalValue, (double)hold, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateInstantaneousTransition(double finalValue)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateInstantaneousTransition(finalValue, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateLinearTransition(AnimationSeconds duration, double finalValue)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateLinearTransition((double)duration, finalValue, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateLinearTransitionFromSpeed(double speed, double finalValue)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateLinearTransitionFromSpeed(speed, finalValue, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateParabolicTransitionFromAcceleration(double finalValue, double finalVelocity, double acceleration)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateParabolicTransitionFromAcceleration(finalValue, finalVelocity, acceleration, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateReversalTransition(AnimationSeconds duration)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateReversalTransition((double)duration, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateSinusoidalTransitionFromRange(AnimationSeconds duration, double minimumValue, double maximumValue, AnimationSeconds period, AnimationSlope slope)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateSinusoidalTransitionFromRange((double)duration, minimumValue, maximumValue, (double)period, (UI_ANIMATION_SLOPE)slope, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateSinusoidalTransitionFromVelocity(AnimationSeconds duration, AnimationSeconds period)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateSinusoidalTransitionFromVelocity((double)duration, (double)period, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        public unsafe IAnimationTransition CreateSmoothStopTransition(AnimationSeconds maximumDuration, double finalValue)
+        {
+            VerifyNotDisposed();
+            IUIAnimationTransition* pTransition = null;
+            HRESULT hr = m_pTransitionLibrary->CreateSmoothStopTransition((double)maximumDuration, finalValue, &pTransition);
+            return WrapTransition(hr, pTransition);
+        }
+
+        /// <summary>
+        /// Throws on a failed call; otherwise the wrapper takes a reference of its own and the one
+        /// handed out by the library is released.
+        /// </summary>
+        private unsafe IAnimationTransition WrapTransition(HRESULT hr, IUIAnimationTransition* pTransition)
+        {
+            try
+            {
+                NativeUtilities.ThrowOnErrorOrNull(hr, null, pTransition);
+                return new UIATransition(pTransition);
+            }
+            finally
+            {
+                if (pTransition != null)
+                {
+                    pTransition->Release();
+                }
+
+                GC.KeepAlive(this);
+            }
+        }
     }
 }

@@ -68,6 +68,11 @@ public readonly struct InteropErrorInfo
     /// </summary>
     public static implicit operator bool(InteropErrorInfo errorInfo) => errorInfo.IsSuccess;
 
+    /// <summary>
+    /// A bare HRESULT (0 for S_OK, 1 for S_FALSE), with no error-info object.
+    /// </summary>
+    public static explicit operator InteropErrorInfo(int hResult) => new(hResult, 0);
+
     public override string ToString() =>
         this.IsError ? $"0x{this.hResult:X8} ({this.exception?.Message ?? "error"})" : $"0x{this.hResult:X8}";
 }
