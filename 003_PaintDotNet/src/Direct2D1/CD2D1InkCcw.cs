@@ -242,7 +242,7 @@ namespace PaintDotNet.Direct2D1
         {
             // The native slot is named StreamAsGeometry1 here but forwards to the public
             // StreamAsGeometry method.
-            return (int)@this->StreamAsGeometry1(arg0, arg1, arg2, arg3);
+            return (int)@this->StreamAsGeometry(arg0, arg1, arg2, arg3);
         }
 
         public HRESULT StreamAsGeometry(ID2D1InkStyle* inkStyle, D2D_MATRIX_3X2_F* worldTransform, float flatteningTolerance, ID2D1SimplifiedGeometrySink* geometrySink)

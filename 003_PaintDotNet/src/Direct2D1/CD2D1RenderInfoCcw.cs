@@ -297,7 +297,7 @@ internal unsafe partial struct CD2D1RenderInfoCcw
     {
         try
         {
-            self.GetObject().SetOutputBuffer(bufferPrecision, channelDepth);
+            self.GetObject().SetOutputBuffer((BufferPrecision)bufferPrecision, (ChannelDepth)channelDepth);
             return 0;
         }
         catch (Exception exception)
