@@ -75,7 +75,7 @@ namespace PaintDotNet.Direct2D1
                 // Any managed exception is turned into its HResult so that nothing unwinds across
                 // the native boundary; ExceptionTunnel keeps the exception itself for managed code
                 // further up.
-                self.GetObject().SetOutputBuffer(bufferPrecision, channelDepth);
+                self.GetObject().SetOutputBuffer((BufferPrecision)bufferPrecision, (ChannelDepth)channelDepth);
                 return HRESULT.S_OK;
             }
             catch (Exception ex)

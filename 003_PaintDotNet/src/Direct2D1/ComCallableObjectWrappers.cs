@@ -9,6 +9,7 @@ using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using PaintDotNet.Diagnostics;
 using static TerraFX.Interop.Windows.Windows;
+using ComObject = PaintDotNet.Interop.ComObject;
 
 namespace PaintDotNet.Direct2D1;
 
