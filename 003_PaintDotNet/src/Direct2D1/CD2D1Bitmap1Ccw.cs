@@ -124,7 +124,7 @@ internal unsafe partial struct CD2D1Bitmap1Ccw
     {
         try
         {
-            return GetObject().Options;
+            return (D2D1_BITMAP_OPTIONS)GetObject().Options;
         }
         catch (Exception ex)
         {
@@ -163,7 +163,7 @@ internal unsafe partial struct CD2D1Bitmap1Ccw
         {
             Validate.IsNotNull(mappedRect);
 
-            var mapped = GetObject().Map(options);
+            var mapped = GetObject().Map((MapOptions)options);
             *mappedRect = Unsafe.BitCast<MappedRect, D2D1_MAPPED_RECT>(mapped);
 
             return S.S_OK;
