@@ -38,4 +38,35 @@ public sealed class FileTypeOptions
             IsFrozen = true,
         };
     }
+
+    /// <summary>
+    /// Whether the extension (with its leading '.') is one of the load extensions; case is ignored.
+    /// </summary>
+    public bool CanLoadExtension(string ext)
+    {
+        return IsExtensionListed(ext, this.LoadExtensions);
+    }
+
+    public bool CanSaveExtension(string ext)
+    {
+        return IsExtensionListed(ext, this.SaveExtensions);
+    }
+
+    private static bool IsExtensionListed(string? ext, IReadOnlyList<string> extensions)
+    {
+        if (string.IsNullOrEmpty(ext))
+        {
+            return false;
+        }
+
+        foreach (string listedExt in extensions)
+        {
+            if (string.Equals(ext, listedExt, StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
 }

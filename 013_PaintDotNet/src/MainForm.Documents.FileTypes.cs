@@ -12,7 +12,7 @@ internal sealed partial class MainForm
 {
     partial void SetUpFileTypes()
     {
-        IFileTypesService fileTypes = FileTypesCollection.Instance;
+        FileTypes.IFileTypesService fileTypes = FileTypesCollection.Instance;
         this.AppWorkspace.LoadHandler = path =>
         {
             FileTypesCollection.Instance.EnsureInitialized();

@@ -1,6 +1,7 @@
 using PaintDotNet.FileTypes;
 
 namespace PaintDotNet.Controls;
+using IFileType = PaintDotNet.FileTypes.IFileType;
 
 internal sealed class LoadDocumentResult : Disposable
 {

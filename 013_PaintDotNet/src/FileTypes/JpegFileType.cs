@@ -117,7 +117,7 @@ namespace PaintDotNet.FileTypes
             return base.CreateSaver().CastOrTransferRef<IJpegFileTypeSaver>();
         }
 
-        FileType IFileTypeModernToClassicAdapterFactory.CreateModernToClassicAdapter()
+        PaintDotNet.FileType IFileTypeModernToClassicAdapterFactory.CreateModernToClassicAdapter()
         {
             return new JpegFileTypeModernToClassicAdapter(this);
         }

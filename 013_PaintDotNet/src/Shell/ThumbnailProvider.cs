@@ -13,6 +13,7 @@ using System.IO;
 using System.Threading;
 
 namespace PaintDotNet.Shell;
+using IFileType = PaintDotNet.FileTypes.IFileType;
 
 internal static partial class ThumbnailProvider
 {

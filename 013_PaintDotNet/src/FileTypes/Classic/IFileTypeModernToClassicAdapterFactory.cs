@@ -11,5 +11,5 @@ internal interface IFileTypeModernToClassicAdapterFactory
     /// <summary>
     /// Wraps this modern file type as a classic FileType.
     /// </summary>
-    FileType CreateModernToClassicAdapter();
+    PaintDotNet.FileType CreateModernToClassicAdapter();
 }

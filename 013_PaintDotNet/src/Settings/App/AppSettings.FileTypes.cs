@@ -5,6 +5,7 @@ using System;
 using System.IO;
 
 namespace PaintDotNet.Settings.App;
+using IFileType = PaintDotNet.FileTypes.IFileType;
 
 internal sealed partial class AppSettings
 {
