@@ -41,7 +41,7 @@ internal sealed class GifExifDecoder
                 try
                 {
                     if (metadataQueryReader.TryGetMetadataByName("/TextEntry", out object? textEntryObj)
-                        && textEntryObj.TryAsOrToString(out string? textEntry))
+                        && VariantHelpers.TryAsOrToString(textEntryObj, out string? textEntry))
                     {
                         // The comment is stored as UTF-8 whatever its encoding in the file.
                         commentProperty = ExifConverter.EncodeUtf8(textEntry);

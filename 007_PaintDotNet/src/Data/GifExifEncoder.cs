@@ -42,7 +42,7 @@ internal sealed class GifExifEncoder
         if (propertyItem.Path == ExifPropertyKeys.Photo.UserComment.Path
             && ExifConverter.TryDecodeToVariant(propertyItem.Value, out object? value))
         {
-            if (!value.TryAsOrToCharArray(out char[]? text))
+            if (!VariantHelpers.TryAsOrToCharArray(value, out char[]? text))
             {
                 return false;
             }

@@ -6,7 +6,7 @@ internal sealed partial class PngXmpMetadataDecoder
     /// The packet held by an iTXt chunk whose keyword marks it as XMP (the chunk that
     /// PngXmpMetadataEncoder writes); null for any other reader, or when the text is not a packet.
     /// </summary>
-    private static XmpPacket? TryGetXmpPacket(IMetadataReader reader)
+    internal static XmpPacket? TryGetXmpPacket(IMetadataReader reader)
     {
         if (reader.MetadataFormat != MetadataFormats.ChunkiTXt)
         {
