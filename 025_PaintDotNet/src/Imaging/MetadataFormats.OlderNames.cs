@@ -22,4 +22,13 @@ public static partial class MetadataFormats
     /// A TIFF image file directory: the IFD format.
     /// </summary>
     public static MetadataFormat Tiff_Ifd => Ifd;
+
+    /// <summary>
+    /// The formats of an Exif tree by their older group name: ExifIfd.Ifd is IFD0, the TIFF image
+    /// file directory (the IFD format).
+    /// </summary>
+    public static class ExifIfd
+    {
+        public static MetadataFormat Ifd => MetadataFormats.Ifd;
+    }
 }
