@@ -7,6 +7,7 @@ using System;
 using System.Collections.Immutable;
 using System.Drawing;
 using System.Threading;
+using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
 
 namespace PaintDotNet.Canvas;
 

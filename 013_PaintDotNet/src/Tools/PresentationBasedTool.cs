@@ -1,0 +1,81 @@
+using PaintDotNet.Controls;
+using PaintDotNet.Tools.Controls;
+
+namespace PaintDotNet.Tools;
+
+/// <summary>
+/// A transacted tool whose pointer input and on-canvas handles live in a UI element of its own (a
+/// ToolUICanvas) in the canvas's presentation source. The tool makes its UI in
+/// OnPresentationSourceInitialized, which runs once the tool is activated, and drops it when it is
+/// deactivated.
+/// </summary>
+internal abstract class PresentationBasedTool<TTool, TChanges>
+    : TransactedTool<TTool, TChanges>
+    where TTool : PresentationBasedTool<TTool, TChanges>
+    where TChanges : TransactedToolChanges<TChanges, TTool>
+{
+    private ToolUICanvas? ui;
+
+    protected PresentationBasedTool(
+        DocumentWorkspace docWorkspace,
+        string toolBarImageResName,
+        string name,
+        string helpText,
+        char hotKey,
+        bool skipIfActiveOnHotKey,
+        ToolBarConfigItems toolBarConfigItems,
+        bool hasUI)
+        : base(docWorkspace, toolBarImageResName, name, helpText, hotKey, skipIfActiveOnHotKey, toolBarConfigItems, hasUI)
+    {
+    }
+
+    /// <summary>
+    /// The tool's UI element; setting it makes this tool the element's tool (and the old element's
+    /// tool null).
+    /// </summary>
+    protected ToolUICanvas? UI
+    {
+        get => this.ui;
+
+        set
+        {
+            ToolUICanvas? oldUI = this.ui;
+
+            if (ReferenceEquals(oldUI, value))
+            {
+                return;
+            }
+
+            if (oldUI is not null && ReferenceEquals(oldUI.Tool, this))
+            {
+                oldUI.Tool = null;
+            }
+
+            this.ui = value;
+
+            if (value is not null)
+            {
+                value.Tool = this;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The tool's presentation source is ready: the tool makes its UI here.
+    /// </summary>
+    protected virtual void OnPresentationSourceInitialized()
+    {
+    }
+
+    protected override void OnActivated()
+    {
+        base.OnActivated();
+        OnPresentationSourceInitialized();
+    }
+
+    protected override void OnDeactivated()
+    {
+        this.UI = null;
+        base.OnDeactivated();
+    }
+}

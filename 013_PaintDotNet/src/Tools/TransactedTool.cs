@@ -1,0 +1,355 @@
+using PaintDotNet.Controls;
+using PaintDotNet.HistoryMementos;
+using PaintDotNet.Resources;
+using PaintDotNet.Settings;
+using PaintDotNet.Settings.App;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PaintDotNet.Tools;
+
+/// <summary>
+/// A tool whose work is a transaction over changes (TChanges): idle until a drawing begins, drawing
+/// while its drawing agent (the pointer, say) feeds it new changes, dirty once the drawing ended
+/// with its changes kept but not yet in the history, and idle again once they are committed (one
+/// history step, made by OnCommitChanges) or cancelled. Each assignment of the changes raises
+/// OnChangesChanged, so a tool redraws what they touch. A tool taken off while drawing or dirty
+/// commits what it has.
+/// </summary>
+internal abstract class TransactedTool<TTool, TChanges>
+    : Tool
+    where TTool : TransactedTool<TTool, TChanges>
+    where TChanges : TransactedToolChanges<TChanges, TTool>
+{
+    private readonly string toolBarImageResName;
+    private TransactedToolState state;
+    private TChanges? changes;
+    private TChanges? changesBeforeDrawing;
+    private DrawingToken? drawingToken;
+    private bool isCommitting;
+
+    protected TransactedTool(
+        DocumentWorkspace docWorkspace,
+        string toolBarImageResName,
+        string name,
+        string helpText,
+        char hotKey,
+        bool skipIfActiveOnHotKey,
+        ToolBarConfigItems toolBarConfigItems,
+        bool hasUI)
+        : base(docWorkspace)
+    {
+        ArgumentNullException.ThrowIfNull(toolBarImageResName);
+        ArgumentNullException.ThrowIfNull(name);
+        this.toolBarImageResName = toolBarImageResName;
+        this.Name = name;
+        this.HelpText = helpText;
+        this.HotKey = hotKey;
+        this.SkipIfActiveOnHotKey = skipIfActiveOnHotKey;
+        this.ToolBarConfigItems = toolBarConfigItems;
+        this.HasUI = hasUI;
+    }
+
+    public string Name { get; }
+
+    public string HelpText { get; }
+
+    public char HotKey { get; }
+
+    public bool SkipIfActiveOnHotKey { get; }
+
+    public ToolBarConfigItems ToolBarConfigItems { get; }
+
+    public bool HasUI { get; }
+
+    public ImageResource Image => UIImageResource.Get(this.toolBarImageResName).ImageResource;
+
+    /// <summary>
+    /// The description of this tool (no large image), as a tool list holds it.
+    /// </summary>
+    public ToolInfo Info => new ToolInfo(
+        this.Name,
+        this.HelpText,
+        this.toolBarImageResName,
+        null,
+        this.HotKey,
+        this.SkipIfActiveOnHotKey,
+        GetType());
+
+    public AppSettings.ToolsSection ToolSettings => AppSettings.Instance.Tools;
+
+    public Selection Selection => this.DocumentWorkspace.Selection;
+
+    public Layer ActiveLayer => this.DocumentWorkspace.ActiveLayer;
+
+    public int ActiveLayerIndex => this.DocumentWorkspace.ActiveLayerIndex;
+
+    #region State
+    public TransactedToolState State => this.state;
+
+    protected bool IsCommitting => this.isCommitting;
+
+    /// <summary>
+    /// Throws unless the tool is in the given state.
+    /// </summary>
+    public void VerifyState(TransactedToolState expectedState)
+    {
+        if (this.state != expectedState)
+        {
+            throw new InvalidOperationException($"{GetType().Name} is {this.state}, expected {expectedState}");
+        }
+    }
+
+    private void SetState(TransactedToolState newState)
+    {
+        TransactedToolState oldState = this.state;
+
+        if (oldState != newState)
+        {
+            this.state = newState;
+            OnStateChanged(oldState, newState);
+        }
+    }
+
+    protected virtual void OnStateChanged(TransactedToolState oldValue, TransactedToolState newValue)
+    {
+    }
+    #endregion
+
+    #region Changes
+    /// <summary>
+    /// The changes of the transaction in progress (null when idle).
+    /// </summary>
+    public TChanges? Changes => this.changes;
+
+    private void SetChanges(TChanges? newChanges)
+    {
+        TChanges? oldChanges = this.changes;
+
+        if (ReferenceEquals(oldChanges, newChanges))
+        {
+            return;
+        }
+
+        this.changes = newChanges;
+        OnChangesChanged(oldChanges!, newChanges!);
+    }
+
+    protected virtual void OnChangesChanged(TChanges oldChanges, TChanges newChanges)
+    {
+    }
+    #endregion
+
+    #region Drawing settings
+    /// <summary>
+    /// The settings whose values the tool's changes carry (DrawingSettingsValues): changing one of
+    /// them later does not reach changes already made.
+    /// </summary>
+    protected virtual IEnumerable<Setting> OnGetDrawingSettings()
+    {
+        return [];
+    }
+
+    /// <summary>
+    /// The current values of the drawing settings, by setting path.
+    /// </summary>
+    public IReadOnlyDictionary<string, object> DrawingSettingsValues
+    {
+        get
+        {
+            Dictionary<string, object> values = new(StringComparer.Ordinal);
+
+            foreach (Setting setting in OnGetDrawingSettings())
+            {
+                values[setting.Path] = setting.Value!;
+            }
+
+            return values;
+        }
+    }
+    #endregion
+
+    #region Drawing
+    /// <summary>
+    /// Starts drawing with the given changes; the agent is handed the token through which it
+    /// updates, ends, commits or cancels them.
+    /// </summary>
+    protected void BeginDrawing(TransactedToolDrawingAgent<TChanges> agent, TChanges changes)
+    {
+        ArgumentNullException.ThrowIfNull(agent);
+        ArgumentNullException.ThrowIfNull(changes);
+        VerifyState(TransactedToolState.Idle);
+
+        this.changesBeforeDrawing = this.changes;
+        DrawingToken token = new DrawingToken(this);
+        this.drawingToken = token;
+        SetState(TransactedToolState.Drawing);
+        SetChanges(changes);
+        agent.Begin(token);
+    }
+
+    /// <summary>
+    /// Asks the agent that is drawing to cancel (its CancelRequested listeners may answer instead).
+    /// </summary>
+    protected void RequestCancelDrawing()
+    {
+        this.drawingToken?.Agent?.RequestCancel();
+    }
+
+    /// <summary>
+    /// Asks the agent that is drawing to end (its EndRequested listeners may answer instead).
+    /// </summary>
+    protected void RequestEndDrawing()
+    {
+        this.drawingToken?.Agent?.RequestEnd();
+    }
+
+    private void EndDrawing(DrawingToken token)
+    {
+        VerifyDrawingToken(token);
+        this.drawingToken = null;
+        this.changesBeforeDrawing = null;
+        SetState(TransactedToolState.Dirty);
+    }
+
+    private void CancelDrawing(DrawingToken token)
+    {
+        VerifyDrawingToken(token);
+        this.drawingToken = null;
+        TChanges? restoreChanges = this.changesBeforeDrawing;
+        this.changesBeforeDrawing = null;
+        SetChanges(restoreChanges);
+        SetState(restoreChanges is null ? TransactedToolState.Idle : TransactedToolState.Dirty);
+    }
+
+    private void VerifyDrawingToken(DrawingToken token)
+    {
+        VerifyState(TransactedToolState.Drawing);
+
+        if (!ReferenceEquals(this.drawingToken, token))
+        {
+            throw new InvalidOperationException("The token is not the tool's current drawing token");
+        }
+    }
+    #endregion
+
+    #region Commit
+    /// <summary>
+    /// Puts the kept changes into the history (the step OnCommitChanges makes, if any) and makes
+    /// the tool idle.
+    /// </summary>
+    protected void CommitChanges()
+    {
+        VerifyState(TransactedToolState.Dirty);
+
+        TChanges commitChanges = this.changes!;
+        this.isCommitting = true;
+
+        try
+        {
+            HistoryMemento? memento = OnCommitChanges(commitChanges);
+
+            if (memento is not null)
+            {
+                this.DocumentWorkspace.History.PushNewMemento(memento);
+                commitChanges.OnHistoryMementoFlushed();
+            }
+
+            SetChanges(null);
+            SetState(TransactedToolState.Idle);
+        }
+        finally
+        {
+            this.isCommitting = false;
+        }
+    }
+
+    /// <summary>
+    /// The history step that makes the changes part of the document; null for none.
+    /// </summary>
+    protected abstract HistoryMemento? OnCommitChanges(TChanges changes);
+
+    /// <summary>
+    /// The name of a history step that goes from the old changes to the new ones.
+    /// </summary>
+    protected virtual string? OnGetHistoryMementoNameForChanges(TChanges? oldChanges, TChanges? newChanges)
+    {
+        return this.Name;
+    }
+    #endregion
+
+    #region Activation
+    protected sealed override void OnActivate()
+    {
+        SetState(TransactedToolState.Idle);
+        OnActivated();
+    }
+
+    protected sealed override void OnDeactivate()
+    {
+        OnDeactivating();
+
+        // Whatever the user drew stays: a drawing in progress is ended and the changes committed.
+        this.drawingToken?.End();
+
+        if (this.state == TransactedToolState.Dirty)
+        {
+            CommitChanges();
+        }
+
+        SetState(TransactedToolState.Inactive);
+        OnDeactivated();
+    }
+
+    protected virtual void OnActivated()
+    {
+    }
+
+    protected virtual void OnDeactivating()
+    {
+    }
+
+    protected virtual void OnDeactivated()
+    {
+    }
+    #endregion
+
+    private sealed class DrawingToken
+        : TransactedToolDrawingToken<TChanges>
+    {
+        private readonly TransactedTool<TTool, TChanges> tool;
+
+        public DrawingToken(TransactedTool<TTool, TChanges> tool)
+        {
+            this.tool = tool;
+        }
+
+        protected override TChanges OnGetChanges()
+        {
+            return this.tool.changes!;
+        }
+
+        protected override void OnSetChanges(TChanges newChanges)
+        {
+            ArgumentNullException.ThrowIfNull(newChanges);
+            this.tool.VerifyDrawingToken(this);
+            this.tool.SetChanges(newChanges);
+        }
+
+        protected override void OnEnd()
+        {
+            this.tool.EndDrawing(this);
+        }
+
+        protected override void OnCancel()
+        {
+            this.tool.CancelDrawing(this);
+        }
+
+        protected override void OnCommit()
+        {
+            this.tool.CommitChanges();
+        }
+    }
+}

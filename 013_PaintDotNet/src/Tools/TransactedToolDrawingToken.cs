@@ -1,0 +1,23 @@
+namespace PaintDotNet.Tools;
+
+/// <summary>
+/// The token of a drawing: besides ending (keeping the changes for the tool to commit later) or
+/// cancelling it, its holder may commit it, which ends the drawing and puts the changes into the
+/// history at once.
+/// </summary>
+internal abstract class TransactedToolDrawingToken<TChanges>
+    : TransactedToolChangesToken<TChanges>
+{
+    /// <summary>
+    /// The agent the token was handed to, if any.
+    /// </summary>
+    public TransactedToolDrawingAgent<TChanges>? Agent { get; internal set; }
+
+    public void Commit()
+    {
+        End();
+        OnCommit();
+    }
+
+    protected abstract void OnCommit();
+}
