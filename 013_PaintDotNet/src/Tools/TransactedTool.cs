@@ -236,33 +236,59 @@ internal abstract class TransactedTool<TTool, TChanges>
 
     #region Commit
     /// <summary>
-    /// Puts the kept changes into the history (the step OnCommitChanges makes, if any) and makes
-    /// the tool idle.
+    /// Puts the kept changes into the history and makes the tool idle. The step pushed undoes the
+    /// commit (the step OnCommitChanges made) and gives the changes back to the tool, which is then
+    /// dirty again; redoing it commits them again. Nothing is pushed when OnCommitChanges makes no
+    /// step.
     /// </summary>
     protected void CommitChanges()
     {
         VerifyState(TransactedToolState.Dirty);
 
         TChanges commitChanges = this.changes!;
+        HistoryMemento? commitHmi = CommitChangesInner(commitChanges);
+
+        if (commitHmi is not null)
+        {
+            this.DocumentWorkspace.History.PushNewMemento(
+                new TransactedToolUndoCommitHistoryMemento<TTool, TChanges>(this.DocumentWorkspace, commitChanges, commitHmi));
+        }
+    }
+
+    /// <summary>
+    /// Commits the given changes (the tool's, while it is dirty): makes the step OnCommitChanges
+    /// makes, clears the changes and makes the tool idle. Returns the step, null for none.
+    /// </summary>
+    internal HistoryMemento? CommitChangesInner(TChanges changes)
+    {
+        ArgumentNullException.ThrowIfNull(changes);
+        VerifyState(TransactedToolState.Dirty);
+
         this.isCommitting = true;
 
         try
         {
-            HistoryMemento? memento = OnCommitChanges(commitChanges);
-
-            if (memento is not null)
-            {
-                this.DocumentWorkspace.History.PushNewMemento(memento);
-                commitChanges.OnHistoryMementoFlushed();
-            }
-
+            HistoryMemento? commitHmi = OnCommitChanges(changes);
+            changes.OnHistoryMementoFlushed();
             SetChanges(null);
             SetState(TransactedToolState.Idle);
+            return commitHmi;
         }
         finally
         {
             this.isCommitting = false;
         }
+    }
+
+    /// <summary>
+    /// Gives committed changes back to the idle tool (undoing their commit), which is then dirty.
+    /// </summary>
+    internal void RestoreCommittedChanges(TChanges changes)
+    {
+        ArgumentNullException.ThrowIfNull(changes);
+        VerifyState(TransactedToolState.Idle);
+        SetState(TransactedToolState.Dirty);
+        SetChanges(changes);
     }
 
     /// <summary>
