@@ -3,9 +3,10 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging;
 
-// Members as forwarded by IMaskedBitmapSourceProxy.2.cs.
+// Members as forwarded by IMaskedBitmapSourceProxy.2.cs. A typed source is a source: its formats
+// follow from its pixel types.
 public interface IMaskedBitmapSource<TContent, TMask>
-    : IObjectRef
+    : IMaskedBitmapSource
     where TContent : unmanaged, INaturalPixelInfo
     where TMask : unmanaged, INaturalPixelInfo
 {
@@ -14,14 +15,10 @@ public interface IMaskedBitmapSource<TContent, TMask>
     /// <summary>
     /// The content's pixels have the type TContent, so this is its format.
     /// </summary>
-    PixelFormat ContentPixelFormat => default(TContent).PixelFormat;
-
-    bool HasContentMask { get; }
+    PixelFormat IMaskedBitmapSource.ContentPixelFormat => default(TContent).PixelFormat;
 
     /// <summary>
     /// The mask's pixels have the type TMask, so this is its format.
     /// </summary>
-    PixelFormat MaskPixelFormat => default(TMask).PixelFormat;
-
-    SizeInt32 Size { get; }
+    PixelFormat IMaskedBitmapSource.MaskPixelFormat => default(TMask).PixelFormat;
 }

@@ -18,6 +18,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
+using PointerEventArgs = PaintDotNet.UI.Input.PointerEventArgs;
 
 namespace PaintDotNet.Tools.Pencil;
 
