@@ -106,7 +106,9 @@ namespace PaintDotNet.Collections
             ++this.version;
         }
 
-        public IEnumerator<T> GetEnumerator() => Enumerate(reverse: false).GetEnumerator();
+        public Enumerator GetEnumerator() => new Enumerator(this);
+
+        IEnumerator<T> IEnumerable<T>.GetEnumerator() => GetEnumerator();
 
         /// <summary>Enumerates from the back to the front.</summary>
         public IEnumerator<T> GetReverseEnumerator() => Enumerate(reverse: true).GetEnumerator();
