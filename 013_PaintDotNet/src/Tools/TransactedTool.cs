@@ -14,8 +14,9 @@ namespace PaintDotNet.Tools;
 /// while its drawing agent (the pointer, say) feeds it new changes, dirty once the drawing ended
 /// with its changes kept but not yet in the history, and idle again once they are committed (one
 /// history step, made by OnCommitChanges) or cancelled. Each assignment of the changes raises
-/// OnChangesChanged, so a tool redraws what they touch. A tool taken off while drawing or dirty
-/// commits what it has.
+/// OnChangesChanged, so a tool redraws what they touch. While dirty, the kept changes may be edited
+/// (an editing agent's transaction; each ended edit is a history step). A tool taken off while
+/// drawing, editing or dirty commits what it has.
 /// </summary>
 internal abstract class TransactedTool<TTool, TChanges>
     : Tool
@@ -27,6 +28,10 @@ internal abstract class TransactedTool<TTool, TChanges>
     private TChanges? changes;
     private TChanges? changesBeforeDrawing;
     private DrawingToken? drawingToken;
+    private TransactedToolDrawingAgent<TChanges>? drawingAgent;
+    private EditingToken? editingToken;
+    private TransactedToolEditingAgent<TChanges>? editingAgent;
+    private TChanges? changesBeforeEditing;
     private bool isCommitting;
 
     protected TransactedTool(
@@ -184,6 +189,7 @@ internal abstract class TransactedTool<TTool, TChanges>
         this.changesBeforeDrawing = this.changes;
         DrawingToken token = new DrawingToken(this);
         this.drawingToken = token;
+        this.drawingAgent = agent;
         SetState(TransactedToolState.Drawing);
         SetChanges(changes);
         agent.Begin(token);
@@ -194,7 +200,7 @@ internal abstract class TransactedTool<TTool, TChanges>
     /// </summary>
     protected void RequestCancelDrawing()
     {
-        this.drawingToken?.Agent?.RequestCancel();
+        this.drawingAgent?.RequestCancel();
     }
 
     /// <summary>
@@ -202,13 +208,14 @@ internal abstract class TransactedTool<TTool, TChanges>
     /// </summary>
     protected void RequestEndDrawing()
     {
-        this.drawingToken?.Agent?.RequestEnd();
+        this.drawingAgent?.RequestEnd();
     }
 
     private void EndDrawing(DrawingToken token)
     {
         VerifyDrawingToken(token);
         this.drawingToken = null;
+        this.drawingAgent = null;
         this.changesBeforeDrawing = null;
         SetState(TransactedToolState.Dirty);
     }
@@ -217,6 +224,7 @@ internal abstract class TransactedTool<TTool, TChanges>
     {
         VerifyDrawingToken(token);
         this.drawingToken = null;
+        this.drawingAgent = null;
         TChanges? restoreChanges = this.changesBeforeDrawing;
         this.changesBeforeDrawing = null;
         SetChanges(restoreChanges);
@@ -231,6 +239,103 @@ internal abstract class TransactedTool<TTool, TChanges>
         {
             throw new InvalidOperationException("The token is not the tool's current drawing token");
         }
+    }
+    #endregion
+
+    #region Editing
+    /// <summary>
+    /// The changes as they were when the editing in progress began (null when not editing).
+    /// </summary>
+    protected TChanges? ChangesBeforeEditing => this.changesBeforeEditing;
+
+    /// <summary>
+    /// Starts editing the kept changes; the agent is handed the token through which it updates,
+    /// ends or cancels the editing. Ending it leaves the tool dirty with the edited changes, and
+    /// puts a step into the history that goes back to the changes before (named by
+    /// OnGetHistoryMementoNameForChanges); cancelling puts the changes before back.
+    /// </summary>
+    protected void BeginEditing(TransactedToolEditingAgent<TChanges> agent)
+    {
+        ArgumentNullException.ThrowIfNull(agent);
+        VerifyState(TransactedToolState.Dirty);
+
+        EditingToken token = new EditingToken(this);
+        this.editingToken = token;
+        this.editingAgent = agent;
+        this.changesBeforeEditing = this.changes;
+        SetState(TransactedToolState.Editing);
+        agent.Begin(token);
+    }
+
+    /// <summary>
+    /// Asks the agent that is editing to cancel (its CancelRequested listeners may answer instead).
+    /// </summary>
+    protected void RequestCancelEditing()
+    {
+        this.editingAgent?.RequestCancel();
+    }
+
+    /// <summary>
+    /// Asks the agent that is editing to end (its EndRequested listeners may answer instead).
+    /// </summary>
+    protected void RequestEndEditing()
+    {
+        this.editingAgent?.RequestEnd();
+    }
+
+    private void EndEditing(EditingToken token)
+    {
+        VerifyEditingToken(token);
+        TChanges oldChanges = this.changesBeforeEditing!;
+        TChanges newChanges = this.changes!;
+        ClearEditing();
+        SetState(TransactedToolState.Dirty);
+
+        if (!oldChanges.Equals(newChanges))
+        {
+            string? name = OnGetHistoryMementoNameForChanges(oldChanges, newChanges);
+            this.DocumentWorkspace.History.PushNewMemento(
+                new TransactedToolChangesHistoryMemento<TTool, TChanges>(this.DocumentWorkspace, name ?? this.Name, this.Image, oldChanges));
+        }
+    }
+
+    private void CancelEditing(EditingToken token)
+    {
+        VerifyEditingToken(token);
+        TChanges restoreChanges = this.changesBeforeEditing!;
+        ClearEditing();
+        SetChanges(restoreChanges);
+        SetState(TransactedToolState.Dirty);
+    }
+
+    private void ClearEditing()
+    {
+        this.editingToken = null;
+        this.editingAgent = null;
+        this.changesBeforeEditing = null;
+    }
+
+    private void VerifyEditingToken(EditingToken token)
+    {
+        VerifyState(TransactedToolState.Editing);
+
+        if (!ReferenceEquals(this.editingToken, token))
+        {
+            throw new InvalidOperationException("The token is not the tool's current editing token");
+        }
+    }
+
+    /// <summary>
+    /// Puts other changes in place of the kept ones (undoing or redoing an edit); the tool must be
+    /// dirty. Returns the changes replaced.
+    /// </summary>
+    internal TChanges ExchangeDirtyChanges(TChanges changes)
+    {
+        ArgumentNullException.ThrowIfNull(changes);
+        VerifyState(TransactedToolState.Dirty);
+        TChanges oldChanges = this.changes!;
+        SetChanges(changes);
+        return oldChanges;
     }
     #endregion
 
@@ -316,8 +421,10 @@ internal abstract class TransactedTool<TTool, TChanges>
     {
         OnDeactivating();
 
-        // Whatever the user drew stays: a drawing in progress is ended and the changes committed.
+        // Whatever the user drew stays: a drawing or an editing in progress is ended and the
+        // changes committed.
         this.drawingToken?.End();
+        this.editingToken?.End();
 
         if (this.state == TransactedToolState.Dirty)
         {
@@ -340,6 +447,39 @@ internal abstract class TransactedTool<TTool, TChanges>
     {
     }
     #endregion
+
+    private sealed class EditingToken
+        : TransactedToolEditingToken<TChanges>
+    {
+        private readonly TransactedTool<TTool, TChanges> tool;
+
+        public EditingToken(TransactedTool<TTool, TChanges> tool)
+        {
+            this.tool = tool;
+        }
+
+        protected override TChanges OnGetChanges()
+        {
+            return this.tool.changes!;
+        }
+
+        protected override void OnSetChanges(TChanges newChanges)
+        {
+            ArgumentNullException.ThrowIfNull(newChanges);
+            this.tool.VerifyEditingToken(this);
+            this.tool.SetChanges(newChanges);
+        }
+
+        protected override void OnEnd()
+        {
+            this.tool.EndEditing(this);
+        }
+
+        protected override void OnCancel()
+        {
+            this.tool.CancelEditing(this);
+        }
+    }
 
     private sealed class DrawingToken
         : TransactedToolDrawingToken<TChanges>

@@ -1,80 +1,13 @@
-using System;
-using System.ComponentModel;
-
 namespace PaintDotNet.Tools;
 
 /// <summary>
-/// What drives a drawing of a transacted tool (the pointer, say): the tool hands it the drawing's
-/// token when the drawing begins, and it holds it until the token is answered. A request to end or
-/// cancel goes first to the EndRequested/CancelRequested listeners; when none handles it, the agent
-/// answers the token itself.
+/// The agent of a drawing (see TransactedToolAgent); its token may also commit the drawing.
 /// </summary>
 internal sealed class TransactedToolDrawingAgent<TChanges>
+    : TransactedToolAgent<TransactedToolDrawingToken<TChanges>>
 {
-    private TransactedToolDrawingToken<TChanges>? transactionToken;
-
     public TransactedToolDrawingAgent(string name)
+        : base(name)
     {
-        ArgumentNullException.ThrowIfNull(name);
-        this.Name = name;
-    }
-
-    public string Name { get; }
-
-    /// <summary>
-    /// Whether the agent holds a token that is not answered yet.
-    /// </summary>
-    public bool IsActive => this.transactionToken.IsActive();
-
-    public TransactedToolDrawingToken<TChanges> TransactionToken =>
-        this.transactionToken ?? throw new InvalidOperationException($"{this.Name} has no transaction");
-
-    public event EventHandler<HandledEventArgs>? CancelRequested;
-
-    public event EventHandler<HandledEventArgs>? EndRequested;
-
-    internal void Begin(TransactedToolDrawingToken<TChanges> token)
-    {
-        ArgumentNullException.ThrowIfNull(token);
-
-        if (this.IsActive)
-        {
-            throw new InvalidOperationException($"{this.Name} is already drawing");
-        }
-
-        token.Agent = this;
-        this.transactionToken = token;
-    }
-
-    public void RequestCancel()
-    {
-        if (!this.IsActive)
-        {
-            return;
-        }
-
-        HandledEventArgs e = new HandledEventArgs(false);
-        this.CancelRequested?.Invoke(this, e);
-
-        if (!e.Handled && this.IsActive)
-        {
-            this.transactionToken!.Cancel();
-        }
-    }
-
-    public void RequestEnd()
-    {
-        if (!this.IsActive)
-        {
-            return;
-        }
-
-        HandledEventArgs e = new HandledEventArgs(false);
-        this.EndRequested?.Invoke(this, e);
-
-        if (!e.Handled && this.IsActive)
-        {
-            this.transactionToken!.End();
-        }
     }
 }

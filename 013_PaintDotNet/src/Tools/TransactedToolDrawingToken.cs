@@ -8,11 +8,6 @@ namespace PaintDotNet.Tools;
 internal abstract class TransactedToolDrawingToken<TChanges>
     : TransactedToolChangesToken<TChanges>
 {
-    /// <summary>
-    /// The agent the token was handed to, if any.
-    /// </summary>
-    public TransactedToolDrawingAgent<TChanges>? Agent { get; internal set; }
-
     public void Commit()
     {
         End();
