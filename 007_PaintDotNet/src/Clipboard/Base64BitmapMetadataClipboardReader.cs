@@ -68,7 +68,7 @@ namespace PaintDotNet.Clipboard
         }
 
         protected sealed override bool OnTryGetDataIndirect<TResult>(Func<T, TResult> callback, out TResult? result)
-            where TResult : default
+            where TResult : class
         {
             byte[]? base64Data = TryGetBase64Data();
             if (base64Data is null)

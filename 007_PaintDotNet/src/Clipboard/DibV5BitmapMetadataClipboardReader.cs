@@ -29,8 +29,8 @@ internal sealed class DibV5BitmapMetadataClipboardReader(IClipboardTransaction t
                 PixelFormat pixelFormat = default;
                 if (DibV5Helpers.TryGetBitmapV5Info(
                     data,
-                    ref size,
-                    ref pixelFormat))
+                    out size,
+                    out pixelFormat))
                 {
                     result = new()
                     {

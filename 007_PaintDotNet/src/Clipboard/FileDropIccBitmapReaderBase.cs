@@ -22,8 +22,8 @@ namespace PaintDotNet.Clipboard
         {
             foreach (var imagingComponentInfo in ImagingFactory.Instance.EnumerateComponentInstances<IBitmapDecoderInfo>())
             {
-                using RefHandle<IBitmapDecoderInfo> imagingComponentInfoHandle = imagingComponentInfo.CreateRef();
-                string extensionsCsv = imagingComponentInfoHandle.Value.FileExtensions;
+                using RefHandle<IBitmapDecoderInfo> imagingComponentInfoHandle = imagingComponentInfo.CreateRefHandle();
+                string extensionsCsv = string.Join(',', imagingComponentInfoHandle.Value.FileExtensions);
                 string[] extensions = extensionsCsv.Split(',');
                 foreach (string extension in extensions)
                 {

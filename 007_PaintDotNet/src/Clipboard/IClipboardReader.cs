@@ -1,3 +1,5 @@
+using System;
+
 namespace PaintDotNet.Clipboard;
 
 /// <summary>
@@ -22,8 +24,15 @@ public interface IClipboardReader
 /// <summary>
 /// A clipboard reader whose data has the type <typeparamref name="T"/>.
 /// </summary>
-public interface IClipboardReader<T>
+public interface IClipboardReader<out T>
     : IClipboardReader
 {
     new T? MaybeGetData();
+
+    /// <summary>
+    /// Hands the data to <paramref name="callback"/> while it is valid (it may be disposed right
+    /// after) and gives back what the callback returns; false when there is no data.
+    /// </summary>
+    bool TryGetDataIndirect<TResult>(Func<T, TResult> callback, out TResult result)
+        where TResult : class;
 }

@@ -4,7 +4,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Drawing;
 
-internal sealed class DetectDishonestRgb32AlphaBitmapSource
+internal sealed partial class DetectDishonestRgb32AlphaBitmapSource
     : BitmapSourceImpl
 {
     private IBitmapSource source;

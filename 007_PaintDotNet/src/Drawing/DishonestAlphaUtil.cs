@@ -1,6 +1,6 @@
 using PaintDotNet.Imaging;
 using PaintDotNet.Numerics;
-using PaintDotNet.Numerics.Operators;
+using static PaintDotNet.Numerics.Operators;
 using PaintDotNet.Rendering;
 using System.Linq;
 
@@ -20,7 +20,7 @@ internal static class DishonestAlphaUtil
             // For mixed or meaningless alpha, alpha is forced to 255 in place, treating the image
             // as opaque.
             case Rgb32AlphaMixture.Other:
-                SetChannel.Invoke<uint>(dst.Cast<uint>(), dst.Cast<uint>(), ChannelIndex.A, 255);
+                SetChannel.Invoke(dst.Cast<uint>(), dst.Cast<uint>(), ChannelIndex.A, 255);
                 break;
 
             default:

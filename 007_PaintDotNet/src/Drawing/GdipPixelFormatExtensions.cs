@@ -57,6 +57,26 @@ namespace PaintDotNet.Drawing
             throw new UnsupportedPixelFormatException($"{pixelFormat} has no imaging pixel format with the same layout");
         }
 
+        /// <summary>
+        /// The non-throwing form of <see cref="GetImagingPixelFormat"/>: false for a GDI+ format
+        /// without an imaging format of the same layout.
+        /// </summary>
+        public static bool TryGetImagingPixelFormat(this GdipPixelFormat pixelFormat, out PixelFormat result)
+        {
+            switch (pixelFormat)
+            {
+                case GdipPixelFormat.Format32bppArgb:
+                case GdipPixelFormat.Format32bppPArgb:
+                case GdipPixelFormat.Format32bppRgb:
+                case GdipPixelFormat.Format24bppRgb:
+                    result = pixelFormat.GetImagingPixelFormat();
+                    return true;
+            }
+
+            result = default;
+            return false;
+        }
+
         public static bool HasAlpha(this GdipPixelFormat pixelFormat)
         {
             return System.Drawing.Image.IsAlphaPixelFormat(pixelFormat);

@@ -3,7 +3,7 @@ namespace PaintDotNet.Drawing
     /// <summary>
     /// How the alpha bytes of a 32-bit RGB bitmap turned out; Other covers anything mixed.
     /// </summary>
-    internal enum Rgb32BitmapAlphaState
+    internal enum Rgb32AlphaMixture
     {
         All255,
         AllPremultiplied,

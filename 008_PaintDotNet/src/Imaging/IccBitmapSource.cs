@@ -204,7 +204,7 @@ internal sealed class IccBitmapSource
     }
 }
 
-internal static class IccBitmapSourceExtensions
+internal static partial class IccBitmapSourceExtensions
 {
     public static IIccBitmapSource CreateColorTransformer(
         this IIccBitmapSource source,

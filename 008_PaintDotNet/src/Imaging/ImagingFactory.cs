@@ -1,6 +1,6 @@
 namespace PaintDotNet.Imaging;
 
-public static class ImagingFactory
+public static partial class ImagingFactory
 {
     /// <summary>
     /// Created once when the class is initialised and shared by every caller through Instance.
