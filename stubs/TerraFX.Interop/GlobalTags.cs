@@ -36,3 +36,17 @@ public struct __MIDL___MIDL_itf_UIAnimation_0000_0002_0003
 {
     public int _;
 }
+
+/// <summary>
+/// The <c>_RTL_CRITICAL_SECTION</c> struct (winnt.h): what a CRITICAL_SECTION is, the lock of the
+/// native layers' effect objects.
+/// </summary>
+public unsafe struct _RTL_CRITICAL_SECTION
+{
+    public void* DebugInfo;
+    public int LockCount;
+    public int RecursionCount;
+    public void* OwningThread;
+    public void* LockSemaphore;
+    public nuint SpinCount;
+}

@@ -76,7 +76,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         /// </summary>
         public void VerifyFactories()
         {
-            var nativeTypes = global::Module1.GetComObjectRefTypes();
+            var nativeTypes = NativeModule.GetNativeLibraryTypes();
             var comObjectRefTypes = new HashSet<Type>();
 
             foreach (var nativeType in nativeTypes)

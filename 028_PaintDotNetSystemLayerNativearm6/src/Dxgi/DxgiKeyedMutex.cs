@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.Dxgi;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Dxgi
 {

@@ -30,6 +30,14 @@ public enum UI_ANIMATION_MANAGER_STATUS
     UI_ANIMATION_MANAGER_BUSY = 1,
 }
 
+/// <summary>The <c>UI_ANIMATION_MODE</c> enumeration (uianimation.h).</summary>
+public enum UI_ANIMATION_MODE
+{
+    UI_ANIMATION_MODE_DISABLED = 0,
+    UI_ANIMATION_MODE_SYSTEM_DEFAULT = 1,
+    UI_ANIMATION_MODE_ENABLED = 2,
+}
+
 /// <summary>The <c>UI_ANIMATION_STORYBOARD_STATUS</c> enumeration (uianimation.h).</summary>
 public enum UI_ANIMATION_STORYBOARD_STATUS
 {

@@ -543,11 +543,81 @@ public unsafe partial struct IUIAnimationManager : IUIAnimationManager.Interface
         return ((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, uint>)(lpVtbl[2]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
     }
 
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateAnimationVariable(double initialValue, IUIAnimationVariable** variable)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, double, IUIAnimationVariable**, int>)(lpVtbl[3]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), initialValue, variable);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT ScheduleTransition(IUIAnimationVariable* variable, IUIAnimationTransition* transition, double timeNow)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, IUIAnimationVariable*, IUIAnimationTransition*, double, int>)(lpVtbl[4]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), variable, transition, timeNow);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT CreateStoryboard(IUIAnimationStoryboard** storyboard)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, IUIAnimationStoryboard**, int>)(lpVtbl[5]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), storyboard);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FinishAllStoryboards(double completionDeadline)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, double, int>)(lpVtbl[6]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), completionDeadline);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AbandonAllStoryboards()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, int>)(lpVtbl[7]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
     [VtblIndex(8)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult)
     {
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, double, UI_ANIMATION_UPDATE_RESULT*, int>)(lpVtbl[8]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), timeNow, updateResult);
+    }
+
+    [VtblIndex(11)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetStatus(UI_ANIMATION_MANAGER_STATUS* status)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, UI_ANIMATION_MANAGER_STATUS*, int>)(lpVtbl[11]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), status);
+    }
+
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetAnimationMode(UI_ANIMATION_MODE mode)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, UI_ANIMATION_MODE, int>)(lpVtbl[12]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), mode);
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Pause()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, int>)(lpVtbl[13]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Resume()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, int>)(lpVtbl[14]))((IUIAnimationManager*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(15)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetManagerEventHandler(IUIAnimationManagerEventHandler* handler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationManager*, IUIAnimationManagerEventHandler*, int>)(lpVtbl[15]))((IUIAnimationManager*)Unsafe.AsPointer(ref this), handler);
     }
 
     [VtblIndex(21)]
@@ -559,8 +629,38 @@ public unsafe partial struct IUIAnimationManager : IUIAnimationManager.Interface
 
     public interface Interface : IUnknown.Interface
     {
+        [VtblIndex(3)]
+        HRESULT CreateAnimationVariable(double initialValue, IUIAnimationVariable** variable);
+
+        [VtblIndex(4)]
+        HRESULT ScheduleTransition(IUIAnimationVariable* variable, IUIAnimationTransition* transition, double timeNow);
+
+        [VtblIndex(5)]
+        HRESULT CreateStoryboard(IUIAnimationStoryboard** storyboard);
+
+        [VtblIndex(6)]
+        HRESULT FinishAllStoryboards(double completionDeadline);
+
+        [VtblIndex(7)]
+        HRESULT AbandonAllStoryboards();
+
         [VtblIndex(8)]
         HRESULT Update(double timeNow, UI_ANIMATION_UPDATE_RESULT* updateResult);
+
+        [VtblIndex(11)]
+        HRESULT GetStatus(UI_ANIMATION_MANAGER_STATUS* status);
+
+        [VtblIndex(12)]
+        HRESULT SetAnimationMode(UI_ANIMATION_MODE mode);
+
+        [VtblIndex(13)]
+        HRESULT Pause();
+
+        [VtblIndex(14)]
+        HRESULT Resume();
+
+        [VtblIndex(15)]
+        HRESULT SetManagerEventHandler(IUIAnimationManagerEventHandler* handler);
 
         [VtblIndex(21)]
         HRESULT Shutdown();
@@ -578,15 +678,20 @@ public unsafe partial struct IUIAnimationManager : IUIAnimationManager.Interface
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        public void* CreateAnimationVariable;
+        [NativeTypeName("CreateAnimationVariable")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, IUIAnimationVariable**, int> CreateAnimationVariable;
 
-        public void* ScheduleTransition;
+        [NativeTypeName("ScheduleTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationVariable*, IUIAnimationTransition*, double, int> ScheduleTransition;
 
-        public void* CreateStoryboard;
+        [NativeTypeName("CreateStoryboard")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboard**, int> CreateStoryboard;
 
-        public void* FinishAllStoryboards;
+        [NativeTypeName("FinishAllStoryboards")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, int> FinishAllStoryboards;
 
-        public void* AbandonAllStoryboards;
+        [NativeTypeName("AbandonAllStoryboards")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> AbandonAllStoryboards;
 
         [NativeTypeName("Update")]
         public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_UPDATE_RESULT*, int> Update;
@@ -595,15 +700,20 @@ public unsafe partial struct IUIAnimationManager : IUIAnimationManager.Interface
 
         public void* GetStoryboardFromTag;
 
-        public void* GetStatus;
+        [NativeTypeName("GetStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_MANAGER_STATUS*, int> GetStatus;
 
-        public void* SetAnimationMode;
+        [NativeTypeName("SetAnimationMode")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_MODE, int> SetAnimationMode;
 
-        public void* Pause;
+        [NativeTypeName("Pause")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Pause;
 
-        public void* Resume;
+        [NativeTypeName("Resume")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Resume;
 
-        public void* SetManagerEventHandler;
+        [NativeTypeName("SetManagerEventHandler")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationManagerEventHandler*, int> SetManagerEventHandler;
 
         public void* SetCancelPriorityComparison;
 
@@ -650,6 +760,55 @@ public unsafe partial struct IUIAnimationStoryboard : IUIAnimationStoryboard.Int
         return ((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, uint>)(lpVtbl[2]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
     }
 
+    [VtblIndex(3)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AddTransition(IUIAnimationVariable* variable, IUIAnimationTransition* transition)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, IUIAnimationVariable*, IUIAnimationTransition*, int>)(lpVtbl[3]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), variable, transition);
+    }
+
+    [VtblIndex(4)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AddKeyframeAtOffset(__MIDL___MIDL_itf_UIAnimation_0000_0002_0003* existingKeyframe, double offset, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003** keyframe)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, double, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003**, int>)(lpVtbl[4]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), existingKeyframe, offset, keyframe);
+    }
+
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AddKeyframeAfterTransition(IUIAnimationTransition* transition, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003** keyframe)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, IUIAnimationTransition*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003**, int>)(lpVtbl[5]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), transition, keyframe);
+    }
+
+    [VtblIndex(6)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AddTransitionAtKeyframe(IUIAnimationVariable* variable, IUIAnimationTransition* transition, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003* startKeyframe)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, IUIAnimationVariable*, IUIAnimationTransition*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, int>)(lpVtbl[6]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), variable, transition, startKeyframe);
+    }
+
+    [VtblIndex(7)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AddTransitionBetweenKeyframes(IUIAnimationVariable* variable, IUIAnimationTransition* transition, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003* startKeyframe, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003* endKeyframe)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, IUIAnimationVariable*, IUIAnimationTransition*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, int>)(lpVtbl[7]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), variable, transition, startKeyframe, endKeyframe);
+    }
+
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT RepeatBetweenKeyframes(__MIDL___MIDL_itf_UIAnimation_0000_0002_0003* startKeyframe, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003* endKeyframe, int repetitionCount)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, int, int>)(lpVtbl[8]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), startKeyframe, endKeyframe, repetitionCount);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT HoldVariable(IUIAnimationVariable* variable)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, IUIAnimationVariable*, int>)(lpVtbl[9]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), variable);
+    }
+
     [VtblIndex(11)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult)
@@ -657,10 +816,91 @@ public unsafe partial struct IUIAnimationStoryboard : IUIAnimationStoryboard.Int
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, double, UI_ANIMATION_SCHEDULING_RESULT*, int>)(lpVtbl[11]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), timeNow, schedulingResult);
     }
 
+    [VtblIndex(12)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Conclude()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, int>)(lpVtbl[12]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(13)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Finish(double completionDeadline)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, double, int>)(lpVtbl[13]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), completionDeadline);
+    }
+
+    [VtblIndex(14)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT Abandon()
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, int>)(lpVtbl[14]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this));
+    }
+
+    [VtblIndex(17)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetStatus(UI_ANIMATION_STORYBOARD_STATUS* status)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, UI_ANIMATION_STORYBOARD_STATUS*, int>)(lpVtbl[17]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), status);
+    }
+
+    [VtblIndex(18)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetElapsedTime(double* elapsedTime)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, double*, int>)(lpVtbl[18]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), elapsedTime);
+    }
+
+    [VtblIndex(19)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT SetStoryboardEventHandler(IUIAnimationStoryboardEventHandler* handler)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IUIAnimationStoryboard*, IUIAnimationStoryboardEventHandler*, int>)(lpVtbl[19]))((IUIAnimationStoryboard*)Unsafe.AsPointer(ref this), handler);
+    }
+
     public interface Interface : IUnknown.Interface
     {
+        [VtblIndex(3)]
+        HRESULT AddTransition(IUIAnimationVariable* variable, IUIAnimationTransition* transition);
+
+        [VtblIndex(4)]
+        HRESULT AddKeyframeAtOffset(__MIDL___MIDL_itf_UIAnimation_0000_0002_0003* existingKeyframe, double offset, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003** keyframe);
+
+        [VtblIndex(5)]
+        HRESULT AddKeyframeAfterTransition(IUIAnimationTransition* transition, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003** keyframe);
+
+        [VtblIndex(6)]
+        HRESULT AddTransitionAtKeyframe(IUIAnimationVariable* variable, IUIAnimationTransition* transition, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003* startKeyframe);
+
+        [VtblIndex(7)]
+        HRESULT AddTransitionBetweenKeyframes(IUIAnimationVariable* variable, IUIAnimationTransition* transition, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003* startKeyframe, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003* endKeyframe);
+
+        [VtblIndex(8)]
+        HRESULT RepeatBetweenKeyframes(__MIDL___MIDL_itf_UIAnimation_0000_0002_0003* startKeyframe, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003* endKeyframe, int repetitionCount);
+
+        [VtblIndex(9)]
+        HRESULT HoldVariable(IUIAnimationVariable* variable);
+
         [VtblIndex(11)]
         HRESULT Schedule(double timeNow, UI_ANIMATION_SCHEDULING_RESULT* schedulingResult);
+
+        [VtblIndex(12)]
+        HRESULT Conclude();
+
+        [VtblIndex(13)]
+        HRESULT Finish(double completionDeadline);
+
+        [VtblIndex(14)]
+        HRESULT Abandon();
+
+        [VtblIndex(17)]
+        HRESULT GetStatus(UI_ANIMATION_STORYBOARD_STATUS* status);
+
+        [VtblIndex(18)]
+        HRESULT GetElapsedTime(double* elapsedTime);
+
+        [VtblIndex(19)]
+        HRESULT SetStoryboardEventHandler(IUIAnimationStoryboardEventHandler* handler);
     }
 
     public partial struct Vtbl<TSelf>
@@ -675,40 +915,53 @@ public unsafe partial struct IUIAnimationStoryboard : IUIAnimationStoryboard.Int
         [NativeTypeName("Release")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint> Release;
 
-        public void* AddTransition;
+        [NativeTypeName("AddTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationVariable*, IUIAnimationTransition*, int> AddTransition;
 
-        public void* AddKeyframeAtOffset;
+        [NativeTypeName("AddKeyframeAtOffset")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, double, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003**, int> AddKeyframeAtOffset;
 
-        public void* AddKeyframeAfterTransition;
+        [NativeTypeName("AddKeyframeAfterTransition")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationTransition*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003**, int> AddKeyframeAfterTransition;
 
-        public void* AddTransitionAtKeyframe;
+        [NativeTypeName("AddTransitionAtKeyframe")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationVariable*, IUIAnimationTransition*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, int> AddTransitionAtKeyframe;
 
-        public void* AddTransitionBetweenKeyframes;
+        [NativeTypeName("AddTransitionBetweenKeyframes")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationVariable*, IUIAnimationTransition*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, int> AddTransitionBetweenKeyframes;
 
-        public void* RepeatBetweenKeyframes;
+        [NativeTypeName("RepeatBetweenKeyframes")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, __MIDL___MIDL_itf_UIAnimation_0000_0002_0003*, int, int> RepeatBetweenKeyframes;
 
-        public void* HoldVariable;
+        [NativeTypeName("HoldVariable")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationVariable*, int> HoldVariable;
 
         public void* SetLongestAcceptableDelay;
 
         [NativeTypeName("Schedule")]
         public delegate* unmanaged[MemberFunction]<TSelf*, double, UI_ANIMATION_SCHEDULING_RESULT*, int> Schedule;
 
-        public void* Conclude;
+        [NativeTypeName("Conclude")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Conclude;
 
-        public void* Finish;
+        [NativeTypeName("Finish")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double, int> Finish;
 
-        public void* Abandon;
+        [NativeTypeName("Abandon")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, int> Abandon;
 
         public void* SetTag;
 
         public void* GetTag;
 
-        public void* GetStatus;
+        [NativeTypeName("GetStatus")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, UI_ANIMATION_STORYBOARD_STATUS*, int> GetStatus;
 
-        public void* GetElapsedTime;
+        [NativeTypeName("GetElapsedTime")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, double*, int> GetElapsedTime;
 
-        public void* SetStoryboardEventHandler;
+        [NativeTypeName("SetStoryboardEventHandler")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, IUIAnimationStoryboardEventHandler*, int> SetStoryboardEventHandler;
     }
 }
 

@@ -1,0 +1,10 @@
+// IObjectRefProxy.ProxyOptions of the proxies declared in WicBitmapFrameDecodeProxy.cs: the options each was created with.
+using PaintDotNet.ComponentModel;
+
+namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
+{
+    partial class WicBitmapFrameDecodeProxy
+    {
+        public ObjectRefProxyOptions ProxyOptions => this.m_proxyOptions;
+    }
+}
