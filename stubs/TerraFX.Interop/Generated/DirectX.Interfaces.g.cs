@@ -23192,9 +23192,29 @@ public unsafe partial struct IDXGIKeyedMutex : IDXGIKeyedMutex.Interface, INativ
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIKeyedMutex*, Guid*, void**, int>)(lpVtbl[7]))((IDXGIKeyedMutex*)Unsafe.AsPointer(ref this), riid, ppDevice);
     }
 
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AcquireSync(ulong Key, uint dwMilliseconds)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIKeyedMutex*, ulong, uint, int>)(lpVtbl[8]))((IDXGIKeyedMutex*)Unsafe.AsPointer(ref this), Key, dwMilliseconds);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT ReleaseSync(ulong Key)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIKeyedMutex*, ulong, int>)(lpVtbl[9]))((IDXGIKeyedMutex*)Unsafe.AsPointer(ref this), Key);
+    }
+
     public interface Interface : IDXGIDeviceSubObject.Interface
     {
 
+
+        [VtblIndex(8)]
+        HRESULT AcquireSync(ulong Key, uint dwMilliseconds);
+
+        [VtblIndex(9)]
+        HRESULT ReleaseSync(ulong Key);
     }
 
     public partial struct Vtbl<TSelf>
@@ -23221,9 +23241,11 @@ public unsafe partial struct IDXGIKeyedMutex : IDXGIKeyedMutex.Interface, INativ
         [NativeTypeName("GetDevice")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetDevice;
 
-        public void* AcquireSync;
+        [NativeTypeName("AcquireSync")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ulong, uint, int> AcquireSync;
 
-        public void* ReleaseSync;
+        [NativeTypeName("ReleaseSync")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ulong, int> ReleaseSync;
     }
 }
 
