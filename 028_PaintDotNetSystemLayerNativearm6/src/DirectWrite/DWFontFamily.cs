@@ -34,6 +34,85 @@ namespace PaintDotNet.SystemLayer.Native.arm64.DirectWrite
         {
         }
 
+        /// <summary>
+        /// Made on first use and kept; this family frees it on Dispose.
+        /// </summary>
+        public ILocalizedStrings FamilyNames
+        {
+            get
+            {
+                VerifyNotDisposed();
+                if (m_familyNames is null)
+                {
+                    IDWriteLocalizedStrings* pNames = null;
+                    try
+                    {
+                        NativeUtilities.ThrowOnErrorOrNull(m_pFontFamily->GetFamilyNames(&pNames), null, pNames);
+                        m_familyNames = new DWLocalizedStrings(pNames);
+                    }
+                    finally
+                    {
+                        if (pNames != null)
+                        {
+                            pNames->Release();
+                        }
+                    }
+                }
+
+                GC.KeepAlive(this);
+                return m_familyNames;
+            }
+        }
+
+        /// <summary>
+        /// FontWeight, FontStretch and FontStyle have the values of the native enumerations.
+        /// </summary>
+        public IFont GetFirstMatchingFont(FontWeight weight, FontStretch stretch, FontStyle style)
+        {
+            VerifyNotDisposed();
+            IDWriteFont* pFont = null;
+            try
+            {
+                NativeUtilities.ThrowOnErrorOrNull(
+                    m_pFontFamily->GetFirstMatchingFont((DWRITE_FONT_WEIGHT)weight, (DWRITE_FONT_STRETCH)stretch, (DWRITE_FONT_STYLE)style, &pFont),
+                    null,
+                    pFont);
+                return new DWFont(pFont);
+            }
+            finally
+            {
+                if (pFont != null)
+                {
+                    pFont->Release();
+                }
+
+                GC.KeepAlive(this);
+            }
+        }
+
+        public IFontList GetMatchingFonts(FontWeight weight, FontStretch stretch, FontStyle style)
+        {
+            VerifyNotDisposed();
+            IDWriteFontList* pFontList = null;
+            try
+            {
+                NativeUtilities.ThrowOnErrorOrNull(
+                    m_pFontFamily->GetMatchingFonts((DWRITE_FONT_WEIGHT)weight, (DWRITE_FONT_STRETCH)stretch, (DWRITE_FONT_STYLE)style, &pFontList),
+                    null,
+                    pFontList);
+                return new DWFontList(pFontList);
+            }
+            finally
+            {
+                if (pFontList != null)
+                {
+                    pFontList->Release();
+                }
+
+                GC.KeepAlive(this);
+            }
+        }
+
         private void DisposeNoCheck()
         {
             // Frees the cached wrapper before the base releases the native object it came from.

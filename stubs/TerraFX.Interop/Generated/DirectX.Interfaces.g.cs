@@ -19678,6 +19678,13 @@ public unsafe partial struct IDWriteFontCollection : IDWriteFontCollection.Inter
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection*, uint, IDWriteFontFamily**, int>)(lpVtbl[4]))((IDWriteFontCollection*)Unsafe.AsPointer(ref this), index, fontFamily);
     }
 
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection*, char*, uint*, BOOL*, int>)(lpVtbl[5]))((IDWriteFontCollection*)Unsafe.AsPointer(ref this), familyName, index, exists);
+    }
+
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font)
@@ -19692,6 +19699,9 @@ public unsafe partial struct IDWriteFontCollection : IDWriteFontCollection.Inter
 
         [VtblIndex(4)]
         HRESULT GetFontFamily(uint index, IDWriteFontFamily** fontFamily);
+
+        [VtblIndex(5)]
+        HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists);
 
         [VtblIndex(6)]
         HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font);
@@ -19715,7 +19725,8 @@ public unsafe partial struct IDWriteFontCollection : IDWriteFontCollection.Inter
         [NativeTypeName("GetFontFamily")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDWriteFontFamily**, int> GetFontFamily;
 
-        public void* FindFamilyName;
+        [NativeTypeName("FindFamilyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint*, BOOL*, int> FindFamilyName;
 
         [NativeTypeName("GetFontFromFontFace")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IDWriteFontFace*, IDWriteFont**, int> GetFontFromFontFace;
@@ -46881,6 +46892,13 @@ public unsafe partial struct IDWriteFontCollection3 : IDWriteFontCollection3.Int
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection3*, uint, IDWriteFontFamily**, int>)(lpVtbl[4]))((IDWriteFontCollection3*)Unsafe.AsPointer(ref this), index, fontFamily);
     }
 
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection3*, char*, uint*, BOOL*, int>)(lpVtbl[5]))((IDWriteFontCollection3*)Unsafe.AsPointer(ref this), familyName, index, exists);
+    }
+
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font)
@@ -46932,7 +46950,8 @@ public unsafe partial struct IDWriteFontCollection3 : IDWriteFontCollection3.Int
         [NativeTypeName("GetFontFamily")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDWriteFontFamily**, int> GetFontFamily;
 
-        public void* FindFamilyName;
+        [NativeTypeName("FindFamilyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint*, BOOL*, int> FindFamilyName;
 
         [NativeTypeName("GetFontFromFontFace")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IDWriteFontFace*, IDWriteFont**, int> GetFontFromFontFace;
@@ -52462,6 +52481,13 @@ public unsafe partial struct IDWriteFontCollection1 : IDWriteFontCollection1.Int
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection1*, uint, IDWriteFontFamily**, int>)(lpVtbl[4]))((IDWriteFontCollection1*)Unsafe.AsPointer(ref this), index, fontFamily);
     }
 
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection1*, char*, uint*, BOOL*, int>)(lpVtbl[5]))((IDWriteFontCollection1*)Unsafe.AsPointer(ref this), familyName, index, exists);
+    }
+
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font)
@@ -52500,7 +52526,8 @@ public unsafe partial struct IDWriteFontCollection1 : IDWriteFontCollection1.Int
         [NativeTypeName("GetFontFamily")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDWriteFontFamily**, int> GetFontFamily;
 
-        public void* FindFamilyName;
+        [NativeTypeName("FindFamilyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint*, BOOL*, int> FindFamilyName;
 
         [NativeTypeName("GetFontFromFontFace")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IDWriteFontFace*, IDWriteFont**, int> GetFontFromFontFace;
@@ -56977,6 +57004,13 @@ public unsafe partial struct IDWriteFontCollection2 : IDWriteFontCollection2.Int
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection2*, uint, IDWriteFontFamily**, int>)(lpVtbl[4]))((IDWriteFontCollection2*)Unsafe.AsPointer(ref this), index, fontFamily);
     }
 
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection2*, char*, uint*, BOOL*, int>)(lpVtbl[5]))((IDWriteFontCollection2*)Unsafe.AsPointer(ref this), familyName, index, exists);
+    }
+
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font)
@@ -57032,7 +57066,8 @@ public unsafe partial struct IDWriteFontCollection2 : IDWriteFontCollection2.Int
         [NativeTypeName("GetFontFamily")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDWriteFontFamily**, int> GetFontFamily;
 
-        public void* FindFamilyName;
+        [NativeTypeName("FindFamilyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint*, BOOL*, int> FindFamilyName;
 
         [NativeTypeName("GetFontFromFontFace")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IDWriteFontFace*, IDWriteFont**, int> GetFontFromFontFace;
