@@ -19678,6 +19678,13 @@ public unsafe partial struct IDWriteFontCollection : IDWriteFontCollection.Inter
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection*, uint, IDWriteFontFamily**, int>)(lpVtbl[4]))((IDWriteFontCollection*)Unsafe.AsPointer(ref this), index, fontFamily);
     }
 
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection*, char*, uint*, BOOL*, int>)(lpVtbl[5]))((IDWriteFontCollection*)Unsafe.AsPointer(ref this), familyName, index, exists);
+    }
+
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font)
@@ -19692,6 +19699,9 @@ public unsafe partial struct IDWriteFontCollection : IDWriteFontCollection.Inter
 
         [VtblIndex(4)]
         HRESULT GetFontFamily(uint index, IDWriteFontFamily** fontFamily);
+
+        [VtblIndex(5)]
+        HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists);
 
         [VtblIndex(6)]
         HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font);
@@ -19715,7 +19725,8 @@ public unsafe partial struct IDWriteFontCollection : IDWriteFontCollection.Inter
         [NativeTypeName("GetFontFamily")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDWriteFontFamily**, int> GetFontFamily;
 
-        public void* FindFamilyName;
+        [NativeTypeName("FindFamilyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint*, BOOL*, int> FindFamilyName;
 
         [NativeTypeName("GetFontFromFontFace")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IDWriteFontFace*, IDWriteFont**, int> GetFontFromFontFace;
@@ -23192,9 +23203,29 @@ public unsafe partial struct IDXGIKeyedMutex : IDXGIKeyedMutex.Interface, INativ
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIKeyedMutex*, Guid*, void**, int>)(lpVtbl[7]))((IDXGIKeyedMutex*)Unsafe.AsPointer(ref this), riid, ppDevice);
     }
 
+    [VtblIndex(8)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT AcquireSync(ulong Key, uint dwMilliseconds)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIKeyedMutex*, ulong, uint, int>)(lpVtbl[8]))((IDXGIKeyedMutex*)Unsafe.AsPointer(ref this), Key, dwMilliseconds);
+    }
+
+    [VtblIndex(9)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT ReleaseSync(ulong Key)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDXGIKeyedMutex*, ulong, int>)(lpVtbl[9]))((IDXGIKeyedMutex*)Unsafe.AsPointer(ref this), Key);
+    }
+
     public interface Interface : IDXGIDeviceSubObject.Interface
     {
 
+
+        [VtblIndex(8)]
+        HRESULT AcquireSync(ulong Key, uint dwMilliseconds);
+
+        [VtblIndex(9)]
+        HRESULT ReleaseSync(ulong Key);
     }
 
     public partial struct Vtbl<TSelf>
@@ -23221,9 +23252,11 @@ public unsafe partial struct IDXGIKeyedMutex : IDXGIKeyedMutex.Interface, INativ
         [NativeTypeName("GetDevice")]
         public delegate* unmanaged[MemberFunction]<TSelf*, Guid*, void**, int> GetDevice;
 
-        public void* AcquireSync;
+        [NativeTypeName("AcquireSync")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ulong, uint, int> AcquireSync;
 
-        public void* ReleaseSync;
+        [NativeTypeName("ReleaseSync")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, ulong, int> ReleaseSync;
     }
 }
 
@@ -46859,6 +46892,13 @@ public unsafe partial struct IDWriteFontCollection3 : IDWriteFontCollection3.Int
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection3*, uint, IDWriteFontFamily**, int>)(lpVtbl[4]))((IDWriteFontCollection3*)Unsafe.AsPointer(ref this), index, fontFamily);
     }
 
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection3*, char*, uint*, BOOL*, int>)(lpVtbl[5]))((IDWriteFontCollection3*)Unsafe.AsPointer(ref this), familyName, index, exists);
+    }
+
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font)
@@ -46910,7 +46950,8 @@ public unsafe partial struct IDWriteFontCollection3 : IDWriteFontCollection3.Int
         [NativeTypeName("GetFontFamily")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDWriteFontFamily**, int> GetFontFamily;
 
-        public void* FindFamilyName;
+        [NativeTypeName("FindFamilyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint*, BOOL*, int> FindFamilyName;
 
         [NativeTypeName("GetFontFromFontFace")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IDWriteFontFace*, IDWriteFont**, int> GetFontFromFontFace;
@@ -52440,6 +52481,13 @@ public unsafe partial struct IDWriteFontCollection1 : IDWriteFontCollection1.Int
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection1*, uint, IDWriteFontFamily**, int>)(lpVtbl[4]))((IDWriteFontCollection1*)Unsafe.AsPointer(ref this), index, fontFamily);
     }
 
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection1*, char*, uint*, BOOL*, int>)(lpVtbl[5]))((IDWriteFontCollection1*)Unsafe.AsPointer(ref this), familyName, index, exists);
+    }
+
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font)
@@ -52478,7 +52526,8 @@ public unsafe partial struct IDWriteFontCollection1 : IDWriteFontCollection1.Int
         [NativeTypeName("GetFontFamily")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDWriteFontFamily**, int> GetFontFamily;
 
-        public void* FindFamilyName;
+        [NativeTypeName("FindFamilyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint*, BOOL*, int> FindFamilyName;
 
         [NativeTypeName("GetFontFromFontFace")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IDWriteFontFace*, IDWriteFont**, int> GetFontFromFontFace;
@@ -56955,6 +57004,13 @@ public unsafe partial struct IDWriteFontCollection2 : IDWriteFontCollection2.Int
         return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection2*, uint, IDWriteFontFamily**, int>)(lpVtbl[4]))((IDWriteFontCollection2*)Unsafe.AsPointer(ref this), index, fontFamily);
     }
 
+    [VtblIndex(5)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT FindFamilyName(char* familyName, uint* index, BOOL* exists)
+    {
+        return (HRESULT)((delegate* unmanaged[MemberFunction]<IDWriteFontCollection2*, char*, uint*, BOOL*, int>)(lpVtbl[5]))((IDWriteFontCollection2*)Unsafe.AsPointer(ref this), familyName, index, exists);
+    }
+
     [VtblIndex(6)]
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT GetFontFromFontFace(IDWriteFontFace* fontFace, IDWriteFont** font)
@@ -57010,7 +57066,8 @@ public unsafe partial struct IDWriteFontCollection2 : IDWriteFontCollection2.Int
         [NativeTypeName("GetFontFamily")]
         public delegate* unmanaged[MemberFunction]<TSelf*, uint, IDWriteFontFamily**, int> GetFontFamily;
 
-        public void* FindFamilyName;
+        [NativeTypeName("FindFamilyName")]
+        public delegate* unmanaged[MemberFunction]<TSelf*, char*, uint*, BOOL*, int> FindFamilyName;
 
         [NativeTypeName("GetFontFromFontFace")]
         public delegate* unmanaged[MemberFunction]<TSelf*, IDWriteFontFace*, IDWriteFont**, int> GetFontFromFontFace;
