@@ -1,5 +1,10 @@
 using PaintDotNet.Imaging;
+using PaintDotNet.Resources;
+using System;
+using System.Diagnostics;
 using System.Drawing;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Effects.Gpu
 {
@@ -34,6 +39,63 @@ namespace PaintDotNet.Effects.Gpu
             GpuImageJalsaNexptions options)
             : base(name, submenuName, options)
         {
+        }
+
+        /// <summary>
+        /// For the built-in effects whose classes give no info of their own (the program makes them
+        /// from their types, see AssemblyServices.GetEffectTypes): the name and image come from the
+        /// class's name as DesaturateGpuEffect gives them by hand, XyzGpuEffect taking the string
+        /// "XyzEffect.Name" and the image "Icons.XyzEffect"; the category comes from its
+        /// EffectCategoryAttribute. The classes name no submenu, so none is set.
+        /// </summary>
+        protected InternalPropertyBasedGpuImageEffect()
+            : this(GetConstructedType())
+        {
+        }
+
+        private InternalPropertyBasedGpuImageEffect(Type effectType)
+            : base(
+                PdnResources.GetString(GetResourceStem(effectType) + ".Name"),
+                UIImageResource.Get("Icons." + GetResourceStem(effectType)).ImageResource.Reference,
+                null!,
+                GpuImageJalsaNexptionsFactory.Create())
+        {
+        }
+
+        /// <summary>
+        /// XyzGpuEffect -> XyzEffect.
+        /// </summary>
+        private static string GetResourceStem(Type effectType)
+        {
+            string name = effectType.Name;
+            return name.EndsWith("GpuEffect", StringComparison.Ordinal)
+                ? name.Substring(0, name.Length - "GpuEffect".Length) + "Effect"
+                : name;
+        }
+
+        /// <summary>
+        /// A constructor's initializer cannot read GetType(), so the type being made is the
+        /// outermost constructor on the stack of a class derived from this one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Type GetConstructedType()
+        {
+            Type? result = null;
+            foreach (StackFrame frame in new StackTrace(1, false).GetFrames())
+            {
+                if (frame.GetMethod() is ConstructorInfo ctor
+                    && ctor.DeclaringType is Type declaringType
+                    && typeof(InternalPropertyBasedGpuImageEffect).IsAssignableFrom(declaringType))
+                {
+                    result = declaringType;
+                }
+                else if (result is not null)
+                {
+                    break;
+                }
+            }
+
+            return result ?? typeof(InternalPropertyBasedGpuImageEffect);
         }
 
         /// <summary>
