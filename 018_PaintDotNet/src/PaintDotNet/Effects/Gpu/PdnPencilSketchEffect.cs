@@ -1,6 +1,7 @@
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Direct2D1.Effects;
 using System;
+using PaintDotNet.Resources;
 
 namespace PaintDotNet.Effects.Gpu;
 
