@@ -1,0 +1,7 @@
+namespace PaintDotNet.Imaging
+{
+    internal sealed partial class OneRowAtATimeBitmapSource<TPixel>
+    {
+        private IBitmapSource<TPixel> source;
+    }
+}
