@@ -6,7 +6,7 @@ using PaintDotNet.Threading;
 
 namespace PaintDotNet.Imaging;
 
-internal sealed class CheckersBitmapSource<TColorBgr32> : BitmapSourceBase<TColorBgr32>
+internal sealed partial class CheckersBitmapSource<TColorBgr32> : BitmapSourceBase<TColorBgr32>
     where TColorBgr32 : unmanaged, INaturalPixelInfo
 {
     private readonly Point2Int32 offset;
