@@ -6,5 +6,7 @@ namespace PaintDotNet.Direct2D1;
 public enum GradientStopGamma
 {
     Srgb,
-    Linear
+    Linear,
+    // The older name that part 008's IDeviceContext2Proxy uses: interpolation in gamma 2.2 (sRGB).
+    Gamma22 = Srgb
 }
