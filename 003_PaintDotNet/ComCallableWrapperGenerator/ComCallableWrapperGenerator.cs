@@ -218,6 +218,13 @@ public sealed class ComCallableWrapperGenerator : IIncrementalGenerator
             sb.AppendLine("    private void FinalReleaseUser() { }");
         }
 
+        bool callsOnFinalRelease = self.DeclaringSyntaxReferences.Any(r => r.GetSyntax().ToString().Contains("OnFinalRelease()"));
+        if (callsOnFinalRelease && !Has("OnFinalRelease"))
+        {
+            // The same hook under the name some wrappers' own FinalRelease calls.
+            sb.AppendLine("    private void OnFinalRelease() { }");
+        }
+
         if (!HasInstance("FinalRelease", 0))
         {
             sb.AppendLine("    private void FinalRelease()");

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using PaintDotNet.Interop;
+using PaintDotNet.Runtime;
 using TerraFX.Interop;
 using TerraFX.Interop.Windows;
 using IUnknown = TerraFX.Interop.Windows.IUnknown;

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using PaintDotNet.Interop;
+using PaintDotNet.Runtime;
 using TerraFX.Interop;
 using TerraFX.Interop.Windows;
 using IUnknown = TerraFX.Interop.Windows.IUnknown;
@@ -28,7 +29,7 @@ internal unsafe partial struct CUIAnimationManagerEventHandlerCcw
     {
         try
         {
-            GetObject().OnManagerStatusChanged(newStatus, previousStatus);
+            GetObject().OnManagerStatusChanged((AnimationManagerStatus)newStatus, (AnimationManagerStatus)previousStatus);
             return S.S_OK;
         }
         catch (Exception e)

@@ -86,7 +86,7 @@ internal partial struct CD2D1BitmapBrush1Ccw
     {
         try
         {
-            this.GetObject().InterpolationMode = interpolationMode;
+            this.GetObject().InterpolationMode = (InterpolationMode)interpolationMode;
         }
         catch (Exception ex)
         {
@@ -178,7 +178,7 @@ internal partial struct CD2D1BitmapBrush1Ccw
     {
         try
         {
-            this.GetObject().InterpolationMode = interpolationMode;
+            this.GetObject().InterpolationMode = (InterpolationMode)interpolationMode;
         }
         catch (Exception ex)
         {
@@ -190,7 +190,7 @@ internal partial struct CD2D1BitmapBrush1Ccw
     {
         try
         {
-            return this.GetObject().InterpolationMode;
+            return (D2D1_INTERPOLATION_MODE)this.GetObject().InterpolationMode;
         }
         catch (Exception ex)
         {

@@ -344,7 +344,7 @@ internal unsafe partial struct CD2D1BitmapRenderTargetCcw : ID2D1BitmapRenderTar
             bitmap,
             destinationRectangle,
             opacity,
-            interpolationMode,
+            (D2D1_INTERPOLATION_MODE)interpolationMode,
             sourceRectangle,
             null);
     }

@@ -21,7 +21,7 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 IDeviceColorContext obj = GetObject();
-                return obj.ColorSpace;
+                return (D2D1_COLOR_SPACE)obj.ColorSpace;
             }
             catch (Exception ex)
             {
@@ -64,7 +64,7 @@ namespace PaintDotNet.Direct2D1
                 // with a 4-byte buffer passes this check.
                 if (profileSize < (uint)profileBytes.Length)
                 {
-                    return HRESULT_FROM_WIN32(ERROR.ERROR_INSUFFICIENT_BUFFER);
+                    return HRESULT_FROM_WIN32(TerraFX.Interop.Windows.ERROR.ERROR_INSUFFICIENT_BUFFER);
                 }
 
                 // Reached with an empty profile only when the caller also passed zero, so a
@@ -92,7 +92,7 @@ namespace PaintDotNet.Direct2D1
         {
             // Only ICC contexts carry profile bytes; every other type reports an empty profile, so
             // GetProfileSize returns 0 for it.
-            if (colorContext.Type != D2D1_COLOR_CONTEXT_TYPE.D2D1_COLOR_CONTEXT_TYPE_ICC)
+            if ((D2D1_COLOR_CONTEXT_TYPE)colorContext.Type != D2D1_COLOR_CONTEXT_TYPE.D2D1_COLOR_CONTEXT_TYPE_ICC)
             {
                 return [];
             }
@@ -106,7 +106,7 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 IDeviceColorContext obj = GetObject();
-                return obj.Type;
+                return (D2D1_COLOR_CONTEXT_TYPE)obj.Type;
             }
             catch (Exception ex)
             {
@@ -121,7 +121,7 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 IDeviceColorContext obj = GetObject();
-                return obj.DxgiColorSpace;
+                return (DXGI_COLOR_SPACE_TYPE)obj.DxgiColorSpace;
             }
             catch (Exception ex)
             {

@@ -43,7 +43,7 @@ internal unsafe partial struct CD2D1Device6Ccw
 
             // The managed wrapper is disposed when this method exits, whether or not the interface
             // pointer was handed out.
-            using var dc = GetObject().CreateDeviceContext(options);
+            using var dc = GetObject().CreateDeviceContext((DeviceContextOptions)options);
             ComObject.GetIUnknown(dc, deviceContext).ThrowOnError();
 
             return S.S_OK;
@@ -117,7 +117,7 @@ internal unsafe partial struct CD2D1Device6Ccw
     {
         try
         {
-            return GetObject().RenderingPriority;
+            return (D2D1_RENDERING_PRIORITY)GetObject().RenderingPriority;
         }
         catch (Exception ex)
         {
@@ -131,7 +131,7 @@ internal unsafe partial struct CD2D1Device6Ccw
     {
         try
         {
-            GetObject().RenderingPriority = renderingPriority;
+            GetObject().RenderingPriority = (RenderingPriority)renderingPriority;
         }
         catch (Exception ex)
         {

@@ -219,7 +219,7 @@ internal partial struct CD2D1EffectContextCcw
         byte* shaderBuffer,
         uint shaderBufferCount)
     {
-        return E_NOTIMPL;
+        return E.E_NOTIMPL;
     }
 
     private static unsafe ResourceTextureProperties ConvertResourceTextureProperties(
@@ -308,7 +308,7 @@ internal partial struct CD2D1EffectContextCcw
             *buffer = null;
         }
 
-        return E_NOTIMPL;
+        return E.E_NOTIMPL;
     }
 
     public unsafe HRESULT FindVertexBuffer(
@@ -320,7 +320,7 @@ internal partial struct CD2D1EffectContextCcw
             *buffer = null;
         }
 
-        return E_NOTIMPL;
+        return E.E_NOTIMPL;
     }
 
     public unsafe HRESULT CreateColorContext(D2D1_COLOR_SPACE space,
@@ -339,7 +339,7 @@ internal partial struct CD2D1EffectContextCcw
             // D2D1_COLOR_SPACE_CUSTOM reads the profile bytes, so profile and profileSize are
             // ignored for every other space.
             using var colorContextT = space != D2D1_COLOR_SPACE.D2D1_COLOR_SPACE_CUSTOM
-                ? objectT.CreateColorContext(space)
+                ? objectT.CreateColorContext((DeviceColorSpace)space)
                 : objectT.CreateColorContext(ReadProfile(profile, profileSize));
 
             ComObject.GetIUnknown(colorContextT, colorContext).ThrowOnError();
@@ -376,7 +376,7 @@ internal partial struct CD2D1EffectContextCcw
             *colorContext = null;
         }
 
-        return E_NOTIMPL;
+        return E.E_NOTIMPL;
     }
 
     public unsafe HRESULT CreateColorContextFromWicColorContext(
@@ -425,7 +425,7 @@ internal partial struct CD2D1EffectContextCcw
             // The span covers the caller's buffer directly, and the results are written straight
             // into native memory. A size of zero with a null pointer gives an empty span.
             Span<byte> data = new(pData, checked((int)featureSupportDataSize));
-            this.GetObject().CheckFeatureSupport(feature, data);
+            this.GetObject().CheckFeatureSupport((DeviceFeature)feature, data);
 
             return HRESULT.S_OK;
         }
@@ -440,7 +440,7 @@ internal partial struct CD2D1EffectContextCcw
     {
         try
         {
-            return this.GetObject().IsBufferPrecisionSupported(bufferPrecision);
+            return this.GetObject().IsBufferPrecisionSupported((BufferPrecision)bufferPrecision);
         }
         catch (Exception ex)
         {
@@ -478,7 +478,7 @@ internal partial struct CD2D1EffectContextCcw
             }
 
             using (var lookupTableT = this.GetObject().CreateLookupTable3D(
-                precision,
+                (BufferPrecision)precision,
                 checked((int)extents[0]),
                 checked((int)extents[1]),
                 checked((int)extents[2]),
@@ -508,7 +508,7 @@ internal partial struct CD2D1EffectContextCcw
 
             *colorContext = null;
 
-            using (var colorContextT = this.GetObject().CreateColorContext(colorSpace))
+            using (var colorContextT = this.GetObject().CreateColorContext((Dxgi.DxgiColorSpace)colorSpace))
             {
                 ComObject.GetIUnknown(colorContextT, colorContext).ThrowOnError();
             }

@@ -104,7 +104,7 @@ internal partial struct CD2D1FactoryCcw:
 
             // The array is cleared on creation, so if NotNull throws partway through, the slots
             // not yet filled hold null rather than stale rented data.
-            using var t_geometries = new RentedArray<IGeometry>(t_geometriesCount, initClear: true);
+            using var t_geometries = new RentedArray<IGeometry>(t_geometriesCount, zeroFill: true);
 
             for (int i = 0; i < t_geometriesCount; ++i)
             {
@@ -115,7 +115,7 @@ internal partial struct CD2D1FactoryCcw:
             }
 
             using var t_geometryGroup = GetObject()
-                .CreateGeometryGroup(fillMode, t_geometries);
+                .CreateGeometryGroup((FillMode)fillMode, t_geometries);
 
             // cleanup temporary references
             t_geometries.Span.FreeContents();
@@ -222,12 +222,12 @@ internal partial struct CD2D1FactoryCcw:
             // The base properties have no transform type, so Normal is supplied. The extended
             // overload instead reinterprets its input as StrokeStyleProperties.
             var t_strokeStyleProperties = new StrokeStyleProperties(
-                (*strokeStyleProperties).startCap,
-                (*strokeStyleProperties).endCap,
-                (*strokeStyleProperties).dashCap,
-                (*strokeStyleProperties).lineJoin,
+                (Direct2D.CapStyle)(*strokeStyleProperties).startCap,
+                (Direct2D.CapStyle)(*strokeStyleProperties).endCap,
+                (Direct2D.CapStyle)(*strokeStyleProperties).dashCap,
+                (LineJoin)(*strokeStyleProperties).lineJoin,
                 (*strokeStyleProperties).miterLimit,
-                (*strokeStyleProperties).dashStyle,
+                (Direct2D.DashStyle)(*strokeStyleProperties).dashStyle,
                 (*strokeStyleProperties).dashOffset,
                 StrokeTransformType.Normal
             );
@@ -271,8 +271,8 @@ internal partial struct CD2D1FactoryCcw:
                 var t_default = DrawingStateDescription.Default;
 
                 t_drawingStateDescription = new(
-                    (*drawingStateDescription).antialiasMode,
-                    (*drawingStateDescription).textAntialiasMode,
+                    (Direct2D.AntialiasMode)(*drawingStateDescription).antialiasMode,
+                    (TextAntialiasMode)(*drawingStateDescription).textAntialiasMode,
                     (*drawingStateDescription).tag1,
                     (*drawingStateDescription).tag2,
                     Unsafe.BitCast<D2D_MATRIX_3X2_F, Matrix3x2Float>((*drawingStateDescription).transform),
@@ -620,7 +620,7 @@ internal partial struct CD2D1FactoryCcw:
             // the caller to retry with effectsRegistered entries. For example, 10 registered
             // effects and a count of 4 copy 4 GUIDs and return this error.
             return t_effectsReturned < t_effects.Count
-                ? HRESULT_FROM_WIN32(ERROR_INSUFFICIENT_BUFFER)
+                ? HRESULT_FROM_WIN32(TerraFX.Interop.Windows.ERROR.ERROR_INSUFFICIENT_BUFFER)
                 : S_OK;
         }
         catch (Exception ex)

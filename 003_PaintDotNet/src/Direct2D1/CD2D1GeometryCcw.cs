@@ -1,5 +1,6 @@
 using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
+using PaintDotNet.Runtime;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -284,7 +285,7 @@ namespace PaintDotNet.Direct2D1
                 var geometry = self.GetObject();
                 // Errors raised by the sink while it receives figures surface here as exceptions
                 // and become the returned HRESULT.
-                geometry.Simplify(rc_geometrySink, simplificationOption, worldTransform is not null ? ToMatrixOrNull(worldTransform) : null, flatteningTolerance);
+                geometry.Simplify(rc_geometrySink, (GeometrySimplificationOption)simplificationOption, worldTransform is not null ? ToMatrixOrNull(worldTransform) : null, flatteningTolerance);
                 return default;
             }
             catch (Exception ex)
@@ -370,7 +371,7 @@ namespace PaintDotNet.Direct2D1
                 var geometry = self.GetObject();
                 // The sink comes first in the managed call, while native callers pass the input
                 // geometry first. The arguments are reordered here deliberately.
-                geometry.CombineWithGeometry(rc_geometrySink, rc_inputGeometry, combineMode, inputGeometryTransform is not null ? ToMatrixOrNull(inputGeometryTransform) : null, flatteningTolerance);
+                geometry.CombineWithGeometry(rc_geometrySink, rc_inputGeometry, (GeometryCombineMode)combineMode, inputGeometryTransform is not null ? ToMatrixOrNull(inputGeometryTransform) : null, flatteningTolerance);
                 return default;
             }
             catch (Exception ex)

@@ -505,7 +505,7 @@ internal unsafe partial struct CD2D1GeometryGroupCcw
         // error is parked in ExceptionTunnel and a default of alternate fill mode is returned.
         try
         {
-            return GetObject().FillMode;
+            return (D2D1_FILL_MODE)GetObject().FillMode;
         }
         catch (Exception ex)
         {

@@ -69,7 +69,7 @@ internal unsafe partial struct CD2D1GradientMeshCcw
 				dest[i] = sourcePatches[checked((int)(startIndex + i))];
 			}
 
-			return S_OK;
+			return S.S_OK;
 		}
 		catch (Exception ex)
 		{
@@ -141,7 +141,7 @@ internal unsafe partial struct CD2D1GradientMeshCcw
 			return (HRESULT)ex.HResult;
 		}
 
-		return S_OK;
+		return S.S_OK;
 	}
 
 	private void FinalRelease()

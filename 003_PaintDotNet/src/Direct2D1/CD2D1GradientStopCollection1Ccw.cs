@@ -66,7 +66,7 @@ internal unsafe partial struct CD2D1GradientStopCollection1Ccw
 	{
 		try
 		{
-			return GetObject().ColorInterpolationGamma;
+			return (D2D1_GAMMA)GetObject().ColorInterpolationGamma;
 		}
 		catch (Exception ex)
 		{

@@ -40,7 +40,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                return GetObject().CheckWindowState();
+                return (D2D1_WINDOW_STATE)GetObject().CheckWindowState();
             }
             catch (Exception ex)
             {
@@ -194,7 +194,7 @@ namespace PaintDotNet.Direct2D1
 
         public unsafe void DrawBitmap(ID2D1Bitmap* bitmap, D2D_RECT_F* destinationRectangle, float opacity, D2D1_BITMAP_INTERPOLATION_MODE interpolationMode, D2D_RECT_F* sourceRectangle)
         {
-            CD2D1RenderTargetCcw.DrawBitmapImpl<CD2D1HwndRenderTargetCcw>(ref this, bitmap, destinationRectangle, opacity, interpolationMode, sourceRectangle, null);
+            CD2D1RenderTargetCcw.DrawBitmapImpl<CD2D1HwndRenderTargetCcw>(ref this, bitmap, destinationRectangle, opacity, (D2D1_INTERPOLATION_MODE)interpolationMode, sourceRectangle, null);
         }
 
         public unsafe void DrawText(char* @string, uint stringLength, IDWriteTextFormat* textFormat, D2D_RECT_F* layoutRect, ID2D1Brush* defaultFillBrush, D2D1_DRAW_TEXT_OPTIONS options, DWRITE_MEASURING_MODE measuringMode)

@@ -60,7 +60,7 @@ internal partial struct CD2D1InkStyleCcw : ID2D1InkStyle.Interface
     {
         try
         {
-            GetObject().NibShape = nibShape;
+            GetObject().NibShape = (InkNibShape)nibShape;
         }
         catch (Exception ex)
         {
@@ -72,7 +72,7 @@ internal partial struct CD2D1InkStyleCcw : ID2D1InkStyle.Interface
     {
         try
         {
-            return GetObject().NibShape;
+            return (D2D1_INK_NIB_SHAPE)GetObject().NibShape;
         }
         catch (Exception ex)
         {

@@ -367,7 +367,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
 
             using var outGradientStopCollection = deviceContext.CreateGradientStopCollection(
                 stops,
-                convertedColorInterpolationGamma,
+                (GradientStopGamma)convertedColorInterpolationGamma,
                 convertedExtendMode);
 
             outGradientStopCollection.GetIUnknown(gradientStopCollection).ThrowOnError();
@@ -494,7 +494,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
                 desiredSize1,
                 srcDesiredPixelSize,
                 desiredFormat1,
-                options);
+                (CompatibleDeviceContextOptions)options);
 
             outBitmapRenderTarget.GetIUnknown(bitmapRenderTarget).ThrowOnError();
             return HRESULT.S_OK;
@@ -922,7 +922,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
             using var deviceDefaultFillBrush = ComObjectRef.CreateRef<IDeviceBrush>(defaultFillBrush).NotNull();
             var deviceContext = self.GetObject();
 #pragma warning disable IDE0008 // The correct type is used
-            deviceContext.DrawTextLayout(*(Point2Float*)&origin, comTextLayout, deviceDefaultFillBrush, options);
+            deviceContext.DrawTextLayout(*(Point2Float*)&origin, comTextLayout, deviceDefaultFillBrush, (DrawTextOptions)options);
 #pragma warning restore IDE0008
         }
         catch (Exception ex)
@@ -966,7 +966,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
             // until DrawGlyphRun returns.
             var outGlyphRun = ConvertGlyphRun(glyphRun, glyphRunFontFace);
             var outGlyphRunDescription = ConvertGlyphRunDescription(glyphRunDescription);
-            deviceContext.DrawGlyphRun(outBaselineOrigin, in outGlyphRun, in outGlyphRunDescription, deviceForegroundBrush, measuringMode);
+            deviceContext.DrawGlyphRun(outBaselineOrigin, in outGlyphRun, in outGlyphRunDescription, deviceForegroundBrush, (TextMeasuringMode)measuringMode);
         }
         catch (Exception ex)
         {
@@ -1028,7 +1028,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            self.GetObject().AntialiasMode = antialiasMode;
+            self.GetObject().AntialiasMode = (AntialiasMode)antialiasMode;
         }
         catch (Exception ex)
         {
@@ -1046,7 +1046,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            return self.GetObject().AntialiasMode;
+            return (D2D1_ANTIALIAS_MODE)self.GetObject().AntialiasMode;
         }
         catch (Exception ex)
         {
@@ -1069,7 +1069,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            self.GetObject().TextAntialiasMode = textAntialiasMode;
+            self.GetObject().TextAntialiasMode = (TextAntialiasMode)textAntialiasMode;
         }
         catch (Exception ex)
         {
@@ -1087,7 +1087,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            return self.GetObject().TextAntialiasMode;
+            return (D2D1_TEXT_ANTIALIAS_MODE)self.GetObject().TextAntialiasMode;
         }
         catch (Exception ex)
         {
@@ -1237,7 +1237,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
         var layerParameters = new LayerParameters(
             (RectFloat)CastOperators.__cast(in contentBounds),
             srcGeometricMask,
-            maskAntialiasMode,
+            (AntialiasMode)maskAntialiasMode,
             Unsafe.BitCast<D2D_MATRIX_3X2_F, Matrix3x2Float>(maskTransform),
             opacity,
             deviceOpacityBrush,

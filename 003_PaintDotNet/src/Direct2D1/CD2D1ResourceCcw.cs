@@ -23,7 +23,7 @@ internal unsafe partial struct CD2D1ResourceCcw
         => GetFactoryImpl<CD2D1ResourceCcw>(ref this, factory);
 
     internal static void GetFactoryImpl<TSelf>(ref TSelf self, ID2D1Factory** factory)
-        where TSelf : unmanaged, IComGetObject<IDirect2DResource>
+        where TSelf : unmanaged, IComGetObject<IFactoryProperty>
     {
         try
         {

@@ -148,7 +148,7 @@ namespace PaintDotNet.Direct2D1
             {
                 // Reinterprets the bits with no conversion. This depends on D2D_POINT_2F and
                 // Point2Float having the same size and field order, two floats.
-                self.GetObject().BeginFigure(Unsafe.BitCast<D2D_POINT_2F, Point2Float>(startPoint), figureBegin);
+                self.GetObject().BeginFigure(Unsafe.BitCast<D2D_POINT_2F, Point2Float>(startPoint), (FigureBegin)figureBegin);
             }
             catch (Exception ex)
             {
@@ -199,7 +199,7 @@ namespace PaintDotNet.Direct2D1
 
             try
             {
-                self.GetObject().EndFigure(figureEnd);
+                self.GetObject().EndFigure((FigureEnd)figureEnd);
             }
             catch (Exception ex)
             {
@@ -221,7 +221,7 @@ namespace PaintDotNet.Direct2D1
 
             try
             {
-                self.GetObject().SetFillMode(fillMode);
+                self.GetObject().SetFillMode((FillMode)fillMode);
             }
             catch (Exception ex)
             {
@@ -245,7 +245,7 @@ namespace PaintDotNet.Direct2D1
             {
                 // Native SetSegmentFlags maps onto the managed SetSegmentOptions, and the flags
                 // enum is passed through unchanged.
-                self.GetObject().SetSegmentOptions(vertexFlags);
+                self.GetObject().SetSegmentOptions((PathSegmentOptions)vertexFlags);
             }
             catch (Exception ex)
             {

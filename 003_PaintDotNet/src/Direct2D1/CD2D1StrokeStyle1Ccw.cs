@@ -27,7 +27,7 @@ internal unsafe partial struct CD2D1StrokeStyle1Ccw
     {
         try
         {
-            return GetObject().StartCap;
+            return (D2D1_CAP_STYLE)GetObject().StartCap;
         }
         catch (Exception ex)
         {
@@ -43,7 +43,7 @@ internal unsafe partial struct CD2D1StrokeStyle1Ccw
     {
         try
         {
-            return GetObject().EndCap;
+            return (D2D1_CAP_STYLE)GetObject().EndCap;
         }
         catch (Exception ex)
         {
@@ -56,7 +56,7 @@ internal unsafe partial struct CD2D1StrokeStyle1Ccw
     {
         try
         {
-            return GetObject().DashCap;
+            return (D2D1_CAP_STYLE)GetObject().DashCap;
         }
         catch (Exception ex)
         {
@@ -82,7 +82,7 @@ internal unsafe partial struct CD2D1StrokeStyle1Ccw
     {
         try
         {
-            return GetObject().LineJoin;
+            return (D2D1_LINE_JOIN)GetObject().LineJoin;
         }
         catch (Exception ex)
         {
@@ -108,7 +108,7 @@ internal unsafe partial struct CD2D1StrokeStyle1Ccw
     {
         try
         {
-            return GetObject().DashStyle;
+            return (D2D1_DASH_STYLE)GetObject().DashStyle;
         }
         catch (Exception ex)
         {
@@ -174,7 +174,7 @@ internal unsafe partial struct CD2D1StrokeStyle1Ccw
     {
         try
         {
-            return GetObject().StrokeTransformType;
+            return (D2D1_STROKE_TRANSFORM_TYPE)GetObject().StrokeTransformType;
         }
         catch (Exception ex)
         {

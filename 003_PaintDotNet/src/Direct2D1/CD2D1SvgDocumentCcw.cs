@@ -153,7 +153,7 @@ internal unsafe partial struct CD2D1SvgDocumentCcw : ID2D1SvgDocument.Interface,
             ColorRgba128Float colorValue = color is not null ? Unsafe.BitCast<DXGI_RGBA, ColorRgba128Float>(*color) : default;
             string? idValue = id is not null ? new(id) : null;
 
-            using ISvgPaint? paintObj = GetObject().CreatePaint(paintType, colorValue, idValue);
+            using ISvgPaint? paintObj = GetObject().CreatePaint((SvgPaintType)paintType, colorValue, idValue);
             paintObj.GetIUnknown<ID2D1SvgPaint>(paint).ThrowOnError();
             return HRESULT.S_OK;
         }

@@ -207,7 +207,7 @@ internal unsafe partial struct CD2D1SvgPaintCcw
         try
         {
             var const_this = GetObject();
-            const_this.PaintType = paintType;
+            const_this.PaintType = (SvgPaintType)paintType;
 
             return S.S_OK;
         }
@@ -225,7 +225,7 @@ internal unsafe partial struct CD2D1SvgPaintCcw
             var const1_ = GetObject();
             var returnValueNative = const1_.PaintType;
             var returnValueManaged = returnValueNative;
-            return returnValueManaged;
+            return (D2D1_SVG_PAINT_TYPE)returnValueManaged;
         }
         catch (Exception ex)
         {

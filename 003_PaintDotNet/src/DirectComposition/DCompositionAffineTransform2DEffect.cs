@@ -44,7 +44,7 @@ namespace PaintDotNet.DirectComposition
             using ComPtr<IDCompositionAffineTransform2DEffect> spObject = default;
             return
                 pUnknown->QueryInterface(
-                    iid: IDCompositionAffineTransform2DEffect.__uuidof(),
+                    riid: IDCompositionAffineTransform2DEffect.__uuidof(),
                     ppvObject: (void**)spObject.GetAddressOf()).SUCCEEDED
                 ? Create(spObject.Get())
                 : null;
@@ -64,7 +64,7 @@ namespace PaintDotNet.DirectComposition
             using ComPtr<IDCompositionAffineTransform2DEffect> spObject = default;
             return
                 pUnknown->QueryInterface(
-                    iid: IDCompositionAffineTransform2DEffect.__uuidof(),
+                    riid: IDCompositionAffineTransform2DEffect.__uuidof(),
                     ppvObject: (void**)spObject.GetAddressOf()).SUCCEEDED
                 ? CreateProxy(innerRef, spObject.Get(), proxyOptions)
                 : null;

@@ -41,7 +41,7 @@ namespace PaintDotNet.DirectComposition
             using ComPtr<IDCompositionAnimation> spObject = default;
             return
                 pUnknown->QueryInterface(
-                    iid: IDCompositionAnimation.__uuidof(),
+                    riid: IDCompositionAnimation.__uuidof(),
                     ppvObject: (void**)spObject.GetAddressOf()).SUCCEEDED
                 ? Create(spObject.Get())
                 : null;
@@ -61,7 +61,7 @@ namespace PaintDotNet.DirectComposition
             using ComPtr<IDCompositionAnimation> spObject = default;
             return
                 pUnknown->QueryInterface(
-                    iid: IDCompositionAnimation.__uuidof(),
+                    riid: IDCompositionAnimation.__uuidof(),
                     ppvObject: (void**)spObject.GetAddressOf()).SUCCEEDED
                 ? CreateProxy(innerRef, spObject.Get(), proxyOptions)
                 : null;

@@ -109,7 +109,7 @@ namespace PaintDotNet.DirectWrite
             {
                 // The native method has no HRESULT, so a failure returns the default direction
                 // after the exception is recorded.
-                return GetObject().ParagraphReadingDirection;
+                return (DWRITE_READING_DIRECTION)GetObject().ParagraphReadingDirection;
             }
             catch (Exception ex)
             {

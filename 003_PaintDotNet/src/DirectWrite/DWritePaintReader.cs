@@ -69,7 +69,7 @@ internal class DWritePaintReader
                 paintBounds.top,
                 paintBounds.right,
                 paintBounds.bottom),
-            paintAttributes);
+            (PaintAttributes)paintAttributes);
     }
 
     /// <inheritdoc/>

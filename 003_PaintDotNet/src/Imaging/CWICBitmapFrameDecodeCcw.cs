@@ -165,8 +165,8 @@ internal partial struct CWICBitmapFrameDecodeCcw
     [ModuleInitializer]
     internal static unsafe void Register()
     {
-        Guid iid = *__uuidof<IWICBitmapFrameDecode>();
-        Guid iidBitmapSource = *__uuidof<IWICBitmapSource>();
+        Guid iid = __uuidof<IWICBitmapFrameDecode>();
+        Guid iidBitmapSource = __uuidof<IWICBitmapSource>();
         ComObject.RegisterCcwFactory<CWICBitmapFrameDecodeCcw, IBitmapFrameDecode>(iid, new ReadOnlySpan<Guid>(in iidBitmapSource));
     }
 }

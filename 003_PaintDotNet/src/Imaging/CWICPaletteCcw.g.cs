@@ -18,7 +18,7 @@ namespace PaintDotNet.Imaging
         {
             try
             {
-                GetObject().InitializePredefined(ePaletteType, fAddTransparentColor);
+                GetObject().InitializePredefined((BitmapPaletteType)ePaletteType, fAddTransparentColor);
                 return S.S_OK;
             }
             catch (Exception ex)

@@ -18,7 +18,7 @@ namespace PaintDotNet.Imaging;
 /// exception.
 /// </summary>
 [ComObjectRefImpl<IWICDevelopRaw>]
-internal class WICDevelopRaw
+internal partial class WICDevelopRaw
     : WICBitmapFrameDecode
     , IDevelopRaw
 {
@@ -111,13 +111,13 @@ internal class WICDevelopRaw
             windowsObject.pWICDevelopRaw->GetNamedWhitePoint(&whitePoint).ThrowOnError();
             // The native enum converts implicitly to the managed NamedWhitePoint type, so the two
             // must stay value-compatible.
-            return whitePoint;
+            return (NamedWhitePoint)whitePoint;
         }
 
         set
         {
             using var windowsObject = AcquireSelfHandle();
-            windowsObject.pWICDevelopRaw->SetNamedWhitePoint(value).ThrowOnError();
+            windowsObject.pWICDevelopRaw->SetNamedWhitePoint((WICNamedWhitePoint)value).ThrowOnError();
         }
     }
 
@@ -144,12 +144,12 @@ internal class WICDevelopRaw
             using var windowsObject = AcquireSelfHandle();
             WICRawRenderMode renderMode;
             windowsObject.pWICDevelopRaw->GetRenderMode(&renderMode).ThrowOnError();
-            return renderMode;
+            return (RawRenderMode)renderMode;
         }
         set
         {
             using var windowsObject = AcquireSelfHandle();
-            windowsObject.pWICDevelopRaw->SetRenderMode(value).ThrowOnError();
+            windowsObject.pWICDevelopRaw->SetRenderMode((WICRawRenderMode)value).ThrowOnError();
         }
     }
 
@@ -282,7 +282,7 @@ internal class WICDevelopRaw
     public unsafe void LoadParameterSet(RawParameterSet parameterSet)
     {
         using var windowsObject = AcquireSelfHandle();
-        windowsObject.pWICDevelopRaw->LoadParameterSet(parameterSet).ThrowOnError();
+        windowsObject.pWICDevelopRaw->LoadParameterSet((WICRawParameterSet)parameterSet).ThrowOnError();
     }
 
     public unsafe void SetDestinationColorContext(IColorContext colorContext)
