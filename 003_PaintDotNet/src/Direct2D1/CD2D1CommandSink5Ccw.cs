@@ -147,7 +147,7 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
 
             // The D2D point is reinterpreted as Point2Float without copying field by field, which
             // relies on both types sharing the same two-float layout.
-            GetObject().DrawGlyphRun(*(Point2Float*)&baselineOrigin, in glyphRun, in glyphRunDescription, brushRef, measuringMode);
+            GetObject().DrawGlyphRun(*(Point2Float*)&baselineOrigin, in glyphRun, in glyphRunDescription, brushRef, (TextMeasuringMode)measuringMode);
             return S.S_OK;
         }
         catch (Exception ex)
@@ -224,7 +224,7 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
             using IDeviceBitmap bitmapRef = ComObjectRef.CreateRef<IDeviceBitmap>(bitmap).NotNull();
             // The native start index and sprite count are unsigned; checked casts turn values
             // above int.MaxValue into an OverflowException instead of negative arguments.
-            GetObject().DrawSpriteBatch(spriteBatchRef, checked((int)startIndex), checked((int)spriteCount), bitmapRef, interpolationMode, spriteOptions);
+            GetObject().DrawSpriteBatch(spriteBatchRef, checked((int)startIndex), checked((int)spriteCount), bitmapRef, (InterpolationMode)interpolationMode, (SpriteOptions)spriteOptions);
             return S.S_OK;
         }
         catch (Exception ex)
@@ -323,7 +323,7 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
     {
         try
         {
-            GetObject().SetAntialiasMode(antialiasMode);
+            GetObject().SetAntialiasMode((Direct2D.AntialiasMode)antialiasMode);
             return S.S_OK;
         }
         catch (Exception ex)
@@ -337,7 +337,7 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
     {
         try
         {
-            GetObject().SetPrimitiveBlend(primitiveBlend);
+            GetObject().SetPrimitiveBlend((PrimitiveBlend)primitiveBlend);
             return S.S_OK;
         }
         catch (Exception ex)
@@ -355,7 +355,7 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
     {
         try
         {
-            GetObject().SetPrimitiveBlend(primitiveBlend);
+            GetObject().SetPrimitiveBlend((PrimitiveBlend)primitiveBlend);
             return S.S_OK;
         }
         catch (Exception ex)
@@ -369,7 +369,7 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
     {
         try
         {
-            GetObject().SetPrimitiveBlend(primitiveBlend);
+            GetObject().SetPrimitiveBlend((PrimitiveBlend)primitiveBlend);
             return S.S_OK;
         }
         catch (Exception ex)
@@ -397,7 +397,7 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
     {
         try
         {
-            GetObject().SetTextAntialiasMode(textAntialiasMode);
+            GetObject().SetTextAntialiasMode((TextAntialiasMode)textAntialiasMode);
             return S.S_OK;
         }
         catch (Exception ex)
@@ -426,7 +426,7 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
     {
         try
         {
-            GetObject().SetUnitMode(unitMode);
+            GetObject().SetUnitMode((Direct2D.UnitMode)unitMode);
             return S.S_OK;
         }
         catch (Exception ex)

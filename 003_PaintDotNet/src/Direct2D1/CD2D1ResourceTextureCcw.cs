@@ -61,12 +61,12 @@ internal unsafe partial struct CD2D1ResourceTextureCcw
                 // Missing axes default to zero, so for dimensions 2 the extents {4,8} to {16,32}
                 // give front and back of 0.
                 resourceTextureExtents = new ResourceTextureExtents(
-                    left: checked((int)minimumExtents[0]),
-                    top: dimensionsInt >= 2 ? checked((int)minimumExtents[1]) : 0,
-                    front: dimensionsInt >= 3 ? checked((int)minimumExtents[2]) : 0,
-                    right: checked((int)maximumExtents[0]),
-                    bottom: dimensionsInt >= 2 ? checked((int)maximumExtents[1]) : 0,
-                    back: dimensionsInt >= 3 ? checked((int)maximumExtents[2]) : 0);
+                    minExtentX: checked((int)minimumExtents[0]),
+                    minExtentY: dimensionsInt >= 2 ? checked((int)minimumExtents[1]) : 0,
+                    minExtentZ: dimensionsInt >= 3 ? checked((int)minimumExtents[2]) : 0,
+                    maxExtentX: checked((int)maximumExtents[0]),
+                    maxExtentY: dimensionsInt >= 2 ? checked((int)maximumExtents[1]) : 0,
+                    maxExtentZ: dimensionsInt >= 3 ? checked((int)maximumExtents[2]) : 0);
             }
 
             ResourceTextureStrides resourceTextureStrides;

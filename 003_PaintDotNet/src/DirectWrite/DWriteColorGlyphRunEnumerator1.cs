@@ -15,7 +15,7 @@ namespace PaintDotNet.DirectWrite;
 /// NotSupportedException.
 /// </summary>
 [ComObjectRefImpl<IDWriteColorGlyphRunEnumerator1>]
-internal class DWriteColorGlyphRunEnumerator1
+internal partial class DWriteColorGlyphRunEnumerator1
     : ComObjectRef,
       IColorGlyphRunEnumerator
 {

@@ -465,7 +465,7 @@ internal unsafe partial struct CWICBitmapFrameEncodeCcw
                 // CreateChecked throws OverflowException when cCount is above int.MaxValue, and
                 // that becomes the returned HRESULT. The array is cleared so unused slots stay
                 // null.
-                using var arr_cds = new RentedArray<IColorContext>(int.CreateChecked(cCount), clear: true);
+                using var arr_cds = new RentedArray<IColorContext>(int.CreateChecked(cCount), zeroFill: true);
                 RentedArray<IColorContext> arr = arr_cds;
                 int len = 0;
 
@@ -605,9 +605,9 @@ internal unsafe partial struct CWICBitmapFrameEncodeCcw
                 // is left to the managed encoder.
                 GetObject().WritePixels(
                     lineCount: int.CreateChecked(lineCount),
-                    pixels: pbPixels,
-                    stride: int.CreateChecked(cbStride),
-                    bytesToWrite: cbBufferSize);
+                    pBuffer: pbPixels,
+                    bufferStride: int.CreateChecked(cbStride),
+                    bufferSize: cbBufferSize);
 
                 return HRESULT.S_OK;
             }
