@@ -40,7 +40,7 @@ namespace PaintDotNet.Animation
             {
                 // The storyboard pointer is wrapped in a RefCreator so the managed handler can
                 // take its own reference; it is not owned by this call.
-                this.GetObject().OnStatusChanged(new global::PaintDotNet.Interop.RefCreator<global::PaintDotNet.Animation.IAnimationStoryboard>((global::TerraFX.Interop.Windows.IUnknown*)(global::TerraFX.Interop.Windows.PIUIAnimationStoryboard)pStoryboard), newStatus, previousStatus);
+                this.GetObject().OnStatusChanged(new global::PaintDotNet.Interop.RefCreator<global::PaintDotNet.Animation.IAnimationStoryboard>((global::TerraFX.Interop.Windows.IUnknown*)(global::TerraFX.Interop.Windows.PIUIAnimationStoryboard)pStoryboard), (AnimationStoryboardStatus)newStatus, (AnimationStoryboardStatus)previousStatus);
                 return global::TerraFX.Interop.Windows.S.S_OK;
             }
             catch (global::System.Exception __ex)

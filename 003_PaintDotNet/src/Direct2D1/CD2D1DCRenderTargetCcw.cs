@@ -220,7 +220,7 @@ internal unsafe partial struct CD2D1DCRenderTargetCcw
     /// The trailing null fills an extra parameter of the shared routine that the ID2D1RenderTarget
     /// signature does not have.
     /// </summary>
-    public void DrawBitmap(ID2D1Bitmap* bitmap, D2D_RECT_F* destinationRectangle, float opacity, D2D1_BITMAP_INTERPOLATION_MODE interpolationMode, D2D_RECT_F* sourceRectangle) => CD2D1RenderTargetCcw.DrawBitmapImpl<CD2D1DCRenderTargetCcw>(ref this, bitmap, destinationRectangle, opacity, interpolationMode, sourceRectangle, null);
+    public void DrawBitmap(ID2D1Bitmap* bitmap, D2D_RECT_F* destinationRectangle, float opacity, D2D1_BITMAP_INTERPOLATION_MODE interpolationMode, D2D_RECT_F* sourceRectangle) => CD2D1RenderTargetCcw.DrawBitmapImpl<CD2D1DCRenderTargetCcw>(ref this, bitmap, destinationRectangle, opacity, (D2D1_INTERPOLATION_MODE)interpolationMode, sourceRectangle, null);
 
     public void DrawText(char* @string, uint stringLength, IDWriteTextFormat* textFormat, D2D_RECT_F* layoutRect, ID2D1Brush* defaultFillBrush, D2D1_DRAW_TEXT_OPTIONS options, DWRITE_MEASURING_MODE measuringMode) => CD2D1RenderTargetCcw.DrawTextImpl<CD2D1DCRenderTargetCcw>(ref this, @string, stringLength, textFormat, layoutRect, defaultFillBrush, options, measuringMode);
 

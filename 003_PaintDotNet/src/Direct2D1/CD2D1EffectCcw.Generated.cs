@@ -11,6 +11,7 @@ using TerraFX.Interop;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.Windows;
+using ComObject = PaintDotNet.Interop.ComObject;
 
 namespace PaintDotNet.Direct2D1;
 

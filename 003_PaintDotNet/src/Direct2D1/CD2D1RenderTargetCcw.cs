@@ -15,6 +15,7 @@ using PointerToolkit;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using RectFloat = PaintDotNet.Rendering.RectFloat;
+using ComObject = PaintDotNet.Interop.ComObject;
 
 namespace PaintDotNet.Direct2D1;
 
@@ -877,7 +878,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
                 deviceBitmap1,
                 in outDestinationRectangle,
                 outOpacity,
-                outInterpolationMode,
+                (InterpolationMode)outInterpolationMode,
                 in outSourceRectangle,
                 in outPerspectiveTransform);
         }
@@ -922,7 +923,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
             using var deviceDefaultFillBrush = ComObjectRef.CreateRef<IDeviceBrush>(defaultFillBrush).NotNull();
             var deviceContext = self.GetObject();
 #pragma warning disable IDE0008 // The correct type is used
-            deviceContext.DrawTextLayout(*(Point2Float*)&origin, comTextLayout, deviceDefaultFillBrush, (DrawTextOptions)options);
+            deviceContext.DrawTextLayout(*(Point2Float*)&origin, comTextLayout, deviceDefaultFillBrush, (Direct2D.DrawTextOptions)options);
 #pragma warning restore IDE0008
         }
         catch (Exception ex)
@@ -1028,7 +1029,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            self.GetObject().AntialiasMode = (AntialiasMode)antialiasMode;
+            self.GetObject().AntialiasMode = (Direct2D.AntialiasMode)antialiasMode;
         }
         catch (Exception ex)
         {
@@ -1237,7 +1238,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
         var layerParameters = new LayerParameters(
             (RectFloat)CastOperators.__cast(in contentBounds),
             srcGeometricMask,
-            (AntialiasMode)maskAntialiasMode,
+            (Direct2D.AntialiasMode)maskAntialiasMode,
             Unsafe.BitCast<D2D_MATRIX_3X2_F, Matrix3x2Float>(maskTransform),
             opacity,
             deviceOpacityBrush,

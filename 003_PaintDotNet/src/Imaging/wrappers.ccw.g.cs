@@ -9,6 +9,7 @@ using PaintDotNet.Diagnostics;
 using PaintDotNet.Interop;
 using PaintDotNet.Runtime;
 using ComStream = PaintDotNet.ComponentModel.ComStream;
+using IPropertyBag2 = TerraFX.Interop.Windows.IPropertyBag2;
 
 namespace PaintDotNet.Imaging
 {
