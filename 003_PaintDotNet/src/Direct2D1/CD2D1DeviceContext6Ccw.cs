@@ -336,7 +336,7 @@ namespace PaintDotNet.Direct2D1
                 bitmap,
                 destinationRectangle,
                 opacity,
-                interpolationMode,
+                (D2D1_INTERPOLATION_MODE)interpolationMode,
                 sourceRectangle,
                 null);
         }
@@ -734,7 +734,7 @@ namespace PaintDotNet.Direct2D1
                 {
                     // Every color space other than custom ignores profile and profileSize
                     // completely.
-                    result = ((IDeviceColorContextFactory)GetObject()).CreateColorContext(space);
+                    result = ((IDeviceColorContextFactory)GetObject()).CreateColorContext((DeviceColorSpace)space);
                 }
 
                 // The local managed reference is disposed whether or not the hand-off succeeds.
@@ -864,11 +864,11 @@ namespace PaintDotNet.Direct2D1
                 // GradientStop must match the native gradient stop layout.
                 using var colorContext = GetObject().CreateGradientStopCollection(
                     new ReadOnlySpan<GradientStop>(straightAlphaGradientStops, checked((int)straightAlphaGradientStopsCount)),
-                    preInterpolationSpace,
-                    postInterpolationSpace,
-                    bufferPrecision,
+                    (DeviceColorSpace)preInterpolationSpace,
+                    (DeviceColorSpace)postInterpolationSpace,
+                    (BufferPrecision)bufferPrecision,
                     (ExtendMode)extendMode,
-                    colorInterpolationMode);
+                    (ColorInterpolationMode)colorInterpolationMode);
 
                 ComObject
                     .GetIUnknown(colorContext, gradientStopCollection1)
@@ -906,7 +906,7 @@ namespace PaintDotNet.Direct2D1
                     (RectFloat)CastOperators.__cast(imageBrushProperties->sourceRectangle),
                     (ExtendMode)imageBrushProperties->extendModeX,
                     (ExtendMode)imageBrushProperties->extendModeY,
-                    imageBrushProperties->interpolationMode);
+                    (InterpolationMode)imageBrushProperties->interpolationMode);
 
                 using var imageBrushResult = GetObject().CreateImageBrush(
                     deviceImage,
@@ -987,7 +987,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                return GetObject().IsDxgiFormatSupported(format);
+                return GetObject().IsDxgiFormatSupported((DxgiFormat)format);
             }
             catch (Exception e)
             {
@@ -1003,7 +1003,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                return GetObject().IsBufferPrecisionSupported(bufferPrecision);
+                return GetObject().IsBufferPrecisionSupported((BufferPrecision)bufferPrecision);
             }
             catch (Exception e)
             {
@@ -1072,7 +1072,7 @@ namespace PaintDotNet.Direct2D1
                 *bounds = (D2D_RECT_F)CastOperators.__cast(GetObject().GetGlyphRunWorldBounds(
                     Unsafe.BitCast<D2D_POINT_2F, Point2Float>(baselineOrigin),
                     CD2D1RenderTargetCcw.ConvertGlyphRun(glyphRun, fontFace),
-                    measuringMode));
+                    (TextMeasuringMode)measuringMode));
 
                 return HRESULT.S_OK;
             }
@@ -1157,7 +1157,7 @@ namespace PaintDotNet.Direct2D1
                 Validate.IsNotNull(renderingControls, nameof(renderingControls));
 
                 var deviceContext = GetObject();
-                deviceContext.EffectBufferPrecision = renderingControls->bufferPrecision;
+                deviceContext.EffectBufferPrecision = (BufferPrecision)renderingControls->bufferPrecision;
                 // The tile size is bit-cast from unsigned to signed, so a component above
                 // int.MaxValue becomes negative instead of throwing.
                 deviceContext.EffectTileSize = Unsafe.BitCast<D2D_SIZE_U, SizeInt32>(renderingControls->tileSize);
@@ -1176,7 +1176,7 @@ namespace PaintDotNet.Direct2D1
                 Validate.IsNotNull(renderingControls, nameof(renderingControls));
 
                 var deviceContext = GetObject();
-                renderingControls->bufferPrecision = deviceContext.EffectBufferPrecision;
+                renderingControls->bufferPrecision = (D2D1_BUFFER_PRECISION)deviceContext.EffectBufferPrecision;
                 // The reverse bit-cast turns a negative managed tile size into a large unsigned
                 // value for native code.
                 renderingControls->tileSize = Unsafe.BitCast<SizeInt32, D2D_SIZE_U>(deviceContext.EffectTileSize);
@@ -1192,7 +1192,7 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 var deviceContext = GetObject();
-                deviceContext.PrimitiveBlend = primitiveBlend;
+                deviceContext.PrimitiveBlend = (PrimitiveBlend)primitiveBlend;
             }
             catch (Exception e)
             {
@@ -1205,7 +1205,7 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 var deviceContext = GetObject();
-                return deviceContext.PrimitiveBlend;
+                return (D2D1_PRIMITIVE_BLEND)deviceContext.PrimitiveBlend;
             }
             catch (Exception e)
             {
@@ -1221,7 +1221,7 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 var deviceContext = GetObject();
-                deviceContext.UnitMode = unitMode;
+                deviceContext.UnitMode = (Direct2D.UnitMode)unitMode;
             }
             catch (Exception e)
             {
@@ -1234,7 +1234,7 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 var deviceContext = GetObject();
-                return deviceContext.UnitMode;
+                return (D2D1_UNIT_MODE)deviceContext.UnitMode;
             }
             catch (Exception e)
             {
@@ -1276,8 +1276,8 @@ namespace PaintDotNet.Direct2D1
                     deviceImage,
                     CD2D1RenderTargetCcw.ConvertPoint(targetOffset),
                     CD2D1RenderTargetCcw.ConvertRect(imageRectangle),
-                    interpolationMode,
-                    compositeMode);
+                    (InterpolationMode)interpolationMode,
+                    (CompositeMode)compositeMode);
             }
             catch (Exception e)
             {
@@ -1339,7 +1339,7 @@ namespace PaintDotNet.Direct2D1
                     layerParameters->maskTransform,
                     layerParameters->opacity,
                     layerParameters->opacityBrush,
-                    layerParameters->layerOptions,
+                    (LayerOptions)layerParameters->layerOptions,
                     layer);
             }
             catch (Exception e)
@@ -1640,7 +1640,7 @@ namespace PaintDotNet.Direct2D1
                 // The caller must pass arrays at least that long. Each extent goes through a
                 // checked cast to int, so a value above int.MaxValue throws instead of wrapping.
                 using var lookupTablePassedBack = ((ILookupTable3DFactory)GetObject()).CreateLookupTable3D(
-                    precision,
+                    (BufferPrecision)precision,
                     checked((int)extents[0]),
                     checked((int)extents[1]),
                     checked((int)extents[2]),
@@ -1794,8 +1794,8 @@ namespace PaintDotNet.Direct2D1
                         (int)startIndex,
                         (int)spriteCount,
                         bitmapChecked,
-                        interpolationMode,
-                        spriteOptions);
+                        (InterpolationMode)interpolationMode,
+                        (SpriteOptions)spriteOptions);
                 }
             }
             catch (Exception e)
@@ -1848,7 +1848,7 @@ namespace PaintDotNet.Direct2D1
                     defaultFillBrushChecked,
                     svgGlyphStyleChecked,
                     checked((int)colorPaletteIndex),
-                    options);
+                    (Direct2D.DrawTextOptions)options);
             }
             catch (Exception e)
             {
@@ -1872,11 +1872,11 @@ namespace PaintDotNet.Direct2D1
                 using var fontFace = ComObjectRef.CreateRef<IFontFace>((void*)glyphRun->fontFace).NotNull();
 
                 GetObject().DrawColorBitmapGlyphRun(
-                    glyphImageFormat,
+                    (GlyphImageFormats)glyphImageFormat,
                     Unsafe.BitCast<D2D_POINT_2F, Point2Float>(baselineOrigin),
                     CD2D1RenderTargetCcw.ConvertGlyphRun(glyphRun, fontFace),
-                    measuringMode,
-                    bitmapSnapOption);
+                    (TextMeasuringMode)measuringMode,
+                    (ColorBitmapGlyphSnapOption)bitmapSnapOption);
             }
             catch (Exception e)
             {
@@ -1908,7 +1908,7 @@ namespace PaintDotNet.Direct2D1
                     defaultFillBrushChecked,
                     svgGlyphStyleChecked,
                     checked((int)colorPaletteIndex),
-                    measuringMode);
+                    (TextMeasuringMode)measuringMode);
             }
             catch (Exception e)
             {
@@ -1970,7 +1970,7 @@ namespace PaintDotNet.Direct2D1
                 Validate.IsNotNull((void*)colorContext, nameof(colorContext));
                 *colorContext = null;
 
-                using var colorContextPassedBack = ((IDeviceColorContextFactory)GetObject()).CreateColorContext(colorSpace);
+                using var colorContextPassedBack = ((IDeviceColorContextFactory)GetObject()).CreateColorContext((DxgiColorSpace)colorSpace);
 
                 ComObject
                     .GetIUnknown(colorContextPassedBack, colorContext)
@@ -2028,10 +2028,10 @@ namespace PaintDotNet.Direct2D1
 
                 GetObject().BlendImage(
                     deviceImage,
-                    blendMode,
+                    (BlendMode)blendMode,
                     CD2D1RenderTargetCcw.ConvertPoint(targetOffset),
                     CD2D1RenderTargetCcw.ConvertRect(imageRectangle),
-                    interpolationMode);
+                    (InterpolationMode)interpolationMode);
             }
             catch (Exception e)
             {

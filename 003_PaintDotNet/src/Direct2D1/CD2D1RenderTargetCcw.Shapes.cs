@@ -18,7 +18,7 @@ unsafe partial struct CD2D1RenderTargetCcw
     /// <summary>
     /// A null rectangle (an optional argument the caller left out) becomes null.
     /// </summary>
-    private static RectFloat? ConvertRect(D2D_RECT_F* rect)
+    internal static RectFloat? ConvertRect(D2D_RECT_F* rect)
     {
         return rect != null ? (RectFloat)CastOperators.__cast(in *rect) : null;
     }

@@ -10,7 +10,7 @@ namespace PaintDotNet.Direct2D1;
 /// Helpers shared by the SVG wrappers that native Direct2D calls into: copying strings out, reading
 /// strings in and handing back elements.
 /// </summary>
-internal static unsafe class CD2D1SvgCcwUtil
+internal static unsafe partial class CD2D1SvgCcwUtil
 {
     public static HRESULT CopyString(string value, char* buffer, uint bufferCount)
     {

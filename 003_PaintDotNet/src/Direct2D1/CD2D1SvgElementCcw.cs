@@ -493,7 +493,7 @@ internal unsafe partial struct CD2D1SvgElementCcw
             // is left to SetAttributeValue.
             this.GetObject().SetAttributeValue(
                 nameS,
-                type,
+                (SvgAttributePodType)type,
                 new ReadOnlySpan<byte>(value, checked((int)valueSizeInBytes)));
             return HRESULT.S_OK;
         }
@@ -517,7 +517,7 @@ internal unsafe partial struct CD2D1SvgElementCcw
         {
             string nameS = CD2D1SvgCcwUtil.ReadString(name);
             string valueS = CD2D1SvgCcwUtil.ReadString(value);
-            this.GetObject().SetAttributeValue(nameS, type, valueS);
+            this.GetObject().SetAttributeValue(nameS, (SvgAttributeStringType)type, valueS);
             return HRESULT.S_OK;
         }
         catch (Exception ex)
@@ -575,7 +575,7 @@ internal unsafe partial struct CD2D1SvgElementCcw
             // copy kept here.
             this.GetObject().GetAttributeValue(
                 nameS,
-                type,
+                (SvgAttributePodType)type,
                 new Span<byte>(value, checked((int)valueSizeInBytes)));
             return HRESULT.S_OK;
         }
@@ -604,7 +604,7 @@ internal unsafe partial struct CD2D1SvgElementCcw
             string nameS = CD2D1SvgCcwUtil.ReadString(name);
             // Buffer sizing and truncation rules are those of CopyString, the same as for the tag
             // and text getters.
-            return CD2D1SvgCcwUtil.CopyString(this.GetObject().GetAttributeValue(nameS, type), value, valueCount);
+            return CD2D1SvgCcwUtil.CopyString(this.GetObject().GetAttributeValue(nameS, (SvgAttributeStringType)type), value, valueCount);
         }
         catch (Exception ex)
         {
@@ -628,7 +628,7 @@ internal unsafe partial struct CD2D1SvgElementCcw
             Validate.IsNotNull(valueLength);
             *valueLength = 0;
             string nameS = CD2D1SvgCcwUtil.ReadString(name);
-            string attrText = this.GetObject().GetAttributeValue(nameS, type);
+            string attrText = this.GetObject().GetAttributeValue(nameS, (SvgAttributeStringType)type);
             *valueLength = checked((uint)attrText.Length);
             return HRESULT.S_OK;
         }
