@@ -10,6 +10,8 @@ using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.E;
 using static TerraFX.Interop.Windows.S;
 using static TerraFX.Interop.Windows.Windows;
+using IPersist = TerraFX.Interop.Windows.IPersist;
+using IPersistStream = TerraFX.Interop.Windows.IPersistStream;
 
 namespace PaintDotNet.Imaging;
 
@@ -67,7 +69,7 @@ internal unsafe partial struct CWICPersistStreamCcw
         // instead of an exception.
         if (pIStream == null)
         {
-            return E_POINTER;
+            return E.E_POINTER;
         }
 
         try
@@ -81,7 +83,7 @@ internal unsafe partial struct CWICPersistStreamCcw
                 (MetadataPersistOptions)dwPersistOptions,
                 fClearDirty);
 
-            return S_OK;
+            return S.S_OK;
         }
         catch (Exception e)
         {
@@ -118,7 +120,7 @@ internal unsafe partial struct CWICPersistStreamCcw
         // The result is the byte distance from the start of the struct to the internal IUnknown
         // vtable field; dividing by 1 keeps it in bytes, so it can be subtracted directly from a
         // raw pointer.
-        return ((nint)p - (nint)&s) / 1;
+        return ((nint)p - (nint)(&s)) / 1;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -172,7 +174,7 @@ internal unsafe partial struct CWICPersistStreamCcw
             return (HRESULT)e.HResult;
         }
 
-        return S_OK;
+        return S.S_OK;
     }
 
     private unsafe void FinalRelease()
