@@ -15,6 +15,7 @@ using PointerToolkit;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 using RectFloat = PaintDotNet.Rendering.RectFloat;
+using ComObject = PaintDotNet.Interop.ComObject;
 
 namespace PaintDotNet.Direct2D1;
 
@@ -367,7 +368,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
 
             using var outGradientStopCollection = deviceContext.CreateGradientStopCollection(
                 stops,
-                convertedColorInterpolationGamma,
+                (GradientStopGamma)convertedColorInterpolationGamma,
                 convertedExtendMode);
 
             outGradientStopCollection.GetIUnknown(gradientStopCollection).ThrowOnError();
@@ -494,7 +495,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
                 desiredSize1,
                 srcDesiredPixelSize,
                 desiredFormat1,
-                options);
+                (CompatibleDeviceContextOptions)options);
 
             outBitmapRenderTarget.GetIUnknown(bitmapRenderTarget).ThrowOnError();
             return HRESULT.S_OK;
@@ -877,7 +878,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
                 deviceBitmap1,
                 in outDestinationRectangle,
                 outOpacity,
-                outInterpolationMode,
+                (InterpolationMode)outInterpolationMode,
                 in outSourceRectangle,
                 in outPerspectiveTransform);
         }
@@ -922,7 +923,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
             using var deviceDefaultFillBrush = ComObjectRef.CreateRef<IDeviceBrush>(defaultFillBrush).NotNull();
             var deviceContext = self.GetObject();
 #pragma warning disable IDE0008 // The correct type is used
-            deviceContext.DrawTextLayout(*(Point2Float*)&origin, comTextLayout, deviceDefaultFillBrush, options);
+            deviceContext.DrawTextLayout(*(Point2Float*)&origin, comTextLayout, deviceDefaultFillBrush, (Direct2D.DrawTextOptions)options);
 #pragma warning restore IDE0008
         }
         catch (Exception ex)
@@ -966,7 +967,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
             // until DrawGlyphRun returns.
             var outGlyphRun = ConvertGlyphRun(glyphRun, glyphRunFontFace);
             var outGlyphRunDescription = ConvertGlyphRunDescription(glyphRunDescription);
-            deviceContext.DrawGlyphRun(outBaselineOrigin, in outGlyphRun, in outGlyphRunDescription, deviceForegroundBrush, measuringMode);
+            deviceContext.DrawGlyphRun(outBaselineOrigin, in outGlyphRun, in outGlyphRunDescription, deviceForegroundBrush, (TextMeasuringMode)measuringMode);
         }
         catch (Exception ex)
         {
@@ -1028,7 +1029,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            self.GetObject().AntialiasMode = antialiasMode;
+            self.GetObject().AntialiasMode = (Direct2D.AntialiasMode)antialiasMode;
         }
         catch (Exception ex)
         {
@@ -1046,7 +1047,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            return self.GetObject().AntialiasMode;
+            return (D2D1_ANTIALIAS_MODE)self.GetObject().AntialiasMode;
         }
         catch (Exception ex)
         {
@@ -1069,7 +1070,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            self.GetObject().TextAntialiasMode = textAntialiasMode;
+            self.GetObject().TextAntialiasMode = (TextAntialiasMode)textAntialiasMode;
         }
         catch (Exception ex)
         {
@@ -1087,7 +1088,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
     {
         try
         {
-            return self.GetObject().TextAntialiasMode;
+            return (D2D1_TEXT_ANTIALIAS_MODE)self.GetObject().TextAntialiasMode;
         }
         catch (Exception ex)
         {
@@ -1237,7 +1238,7 @@ internal unsafe partial struct CD2D1RenderTargetCcw
         var layerParameters = new LayerParameters(
             (RectFloat)CastOperators.__cast(in contentBounds),
             srcGeometricMask,
-            maskAntialiasMode,
+            (Direct2D.AntialiasMode)maskAntialiasMode,
             Unsafe.BitCast<D2D_MATRIX_3X2_F, Matrix3x2Float>(maskTransform),
             opacity,
             deviceOpacityBrush,
