@@ -32,7 +32,7 @@ namespace PaintDotNet.Settings.UI
         }
     }
 
-    internal sealed class ColorManagementSettingsPage
+    internal sealed partial class ColorManagementSettingsPage
         : IndirectUISettingsDialogPage,
           IOnDisplayInformationChanged,
           IOnIsAppActivatedChanged
