@@ -9,7 +9,7 @@ namespace PaintDotNet.Display
     /// display is in HDR mode. DXGI does not tell wide colour gamut apart from standard range, so
     /// every other colour space reads as standard dynamic range.
     /// </summary>
-    internal class DisplayInformationWin10
+    internal sealed class DisplayInformationWin10
         : DisplayInformationImpl
     {
         public DisplayInformationWin10(GdiMonitor monitor)

@@ -1,19 +1,47 @@
 using PaintDotNet.Gdi;
+using WGD = Windows.Graphics.Display;
 
 namespace PaintDotNet.Display
 {
     /// <summary>
-    /// Stand-in: on Windows 11 22H2 and later the display's advanced colour kind would come from
-    /// the WinRT display information of the monitor (Windows.Graphics.Display), which is not
-    /// wired up here; this reads it through DXGI as the Windows 10 path does, so HDR is told from
-    /// standard range but wide colour gamut is not.
+    /// Display information from the WinRT display information of the monitor (Windows 11 22H2
+    /// and later), which tells high dynamic range, wide colour gamut and standard range apart and
+    /// reports when the kind changes.
     /// </summary>
     internal sealed class DisplayInformationWin11v22H2
-        : DisplayInformationWin10
+        : DisplayInformationImpl
     {
+        private readonly WGD.DisplayInformation displayInformation;
+
         public DisplayInformationWin11v22H2(GdiMonitor monitor)
             : base(monitor)
         {
+            this.displayInformation = WGD.DisplayInformationInterop.GetForMonitor((nint)monitor);
+            this.displayInformation.AdvancedColorInfoChanged += OnAdvancedColorInfoChanged;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                this.displayInformation.AdvancedColorInfoChanged -= OnAdvancedColorInfoChanged;
+            }
+
+            base.Dispose(disposing);
+        }
+
+        private void OnAdvancedColorInfoChanged(WGD.DisplayInformation sender, object args)
+        {
+            UpdateAdvancedColorInfo();
+        }
+
+        /// <summary>
+        /// The WinRT kinds have the same values as AdvancedColorKind (the DISPLAYCONFIG modes).
+        /// </summary>
+        protected override AdvancedColorInfo GetAdvancedColorInfo()
+        {
+            WGD.AdvancedColorInfo info = this.displayInformation.GetAdvancedColorInfo();
+            return new AdvancedColorInfo((AdvancedColorKind)(int)info.CurrentAdvancedColorKind, AdvancedColorInfoSource.WinRTDisplayInformation);
         }
     }
 }
