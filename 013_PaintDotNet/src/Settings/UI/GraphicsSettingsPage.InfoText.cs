@@ -69,37 +69,24 @@ namespace PaintDotNet.Settings.UI
                 return null;
             }
 
-            for (int adapterIndex = 0; ; ++adapterIndex)
+            foreach (IDxgiAdapter1 adapter in factory.EnumerateAdapters())
             {
-                using IDxgiAdapter1? adapter = factory.GetAdapter(adapterIndex);
-
-                if (adapter is null)
+                using (adapter)
                 {
-                    return null;
-                }
-
-                for (int outputIndex = 0; ; ++outputIndex)
-                {
-                    IDxgiOutput output;
-
-                    try
+                    foreach (IDxgiOutput output in ((IDxgiAdapter)adapter).EnumerateOutputs())
                     {
-                        output = ((IDxgiAdapter)adapter).GetOutput(outputIndex);
-                    }
-                    catch (DxgiNotFoundException)
-                    {
-                        break;
-                    }
-
-                    using (output)
-                    {
-                        if (output.Description.Monitor == (nint)monitor)
+                        using (output)
                         {
-                            return ((IDxgiAdapter)adapter).Description.Description;
+                            if (output.Description.Monitor == (nint)monitor)
+                            {
+                                return ((IDxgiAdapter)adapter).Description.Description;
+                            }
                         }
                     }
                 }
             }
+
+            return null;
         }
     }
 }
