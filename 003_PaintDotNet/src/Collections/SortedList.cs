@@ -1,9 +1,9 @@
 namespace PaintDotNet.Collections;
 
 /// <summary>
-/// A list kept in ascending order of its items' own comparison. Like the keyed SortedList of the
-/// base library, it holds each ordering key once: adding an item that compares equal to one
-/// already in the list throws.
+/// A list kept in ascending order of its items' own comparison. Items that compare equal stay in
+/// the order they were added (ComObject registers the same base IID for one managed type from
+/// several wrappers).
 /// </summary>
 internal sealed class SortedList<T>
     : IReadOnlyList<T>
@@ -16,18 +16,17 @@ internal sealed class SortedList<T>
     public T this[int index] => this.items[index];
 
     /// <summary>
-    /// Inserts item at its place in the order.
+    /// Inserts item at its place in the order, after the items that compare equal to it.
     /// </summary>
-    /// <exception cref="ArgumentException">An item that compares equal is already in the list.</exception>
     public void Add(T item)
     {
-        int index = this.items.BinarySearch(item, Comparer<T>.Default);
-        if (index >= 0)
+        int index = this.items.Count;
+        while (index > 0 && item.CompareTo(this.items[index - 1]) < 0)
         {
-            throw new ArgumentException("An item with the same ordering key has already been added.", nameof(item));
+            index--;
         }
 
-        this.items.Insert(~index, item);
+        this.items.Insert(index, item);
     }
 
     public List<T>.Enumerator GetEnumerator() => this.items.GetEnumerator();

@@ -99,8 +99,8 @@ internal static partial class ComObject
             ccwFactories.Add(iid, factories);
         }
 
-        // Registrations that compare equal (the same primacy and type name) are both handed to the
-        // SortedList, which then sees a duplicate ordering key.
+        // Registrations that compare equal (the same primacy and type name) are both kept, in the
+        // order they were registered.
         factories.Add(new CcwRegistration(
             ccwFactory,
             isPrimaryIID,
