@@ -4,6 +4,7 @@ using PaintDotNet.Imaging;
 using PaintDotNet.Internal;
 using PaintDotNet.PropertySystem;
 using Windows.Foundation.Collections;
+using ExecutionStatus = PaintDotNet.HistoryFunctions.HistoryFunctionResult;
 
 namespace PaintDotNet.Actions
 {
