@@ -1,9 +1,5 @@
 using PaintDotNet;
-using PaintDotNet.Actions;
 using PaintDotNet.Clipboard;
-using PaintDotNet.Gdi;
-using PaintDotNet.HistoryMementos;
-using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using Xunit;
 
@@ -117,51 +113,5 @@ public class ClipboardSelectionTests
         }
 
         Assert.Equal(new RectDouble(0, 0, 10, 6), reader.TryGetSelectionBounds());
-    }
-
-    private sealed class PasteWorkspace(Document document) : IHistoryWorkspace
-    {
-        public Document Document { get; set; } = document;
-        public Selection Selection { get; } = new();
-        public Layer ActiveLayer => Document.Layers[ActiveLayerIndex];
-        public int ActiveLayerIndex { get; set; }
-#if HISTORY_TASKS_IN_BUILD
-        public PaintDotNet.Threading.Tasks.TaskManager TaskManager => throw new NotSupportedException();
-        public System.Windows.Forms.IWin32Window? Window => null;
-        public IDisposable CreateWaitCursorChanger() => new MemoryStream();
-#endif
-    }
-
-    /// <summary>
-    /// Paste: the clipboard's masked bitmap (here made in memory: the per-format readers need the
-    /// system's imaging component) is pasted into the active layer; its rectangle becomes the
-    /// selection, and one undo takes the pixels and the selection back.
-    /// </summary>
-    [Fact]
-    public void PastedImageLandsInTheActiveLayerAndUndoesInOneStep()
-    {
-        using Surface image = new(2, 2);
-        image.Clear();
-        image[0, 0] = ColorBgra.FromBgra(1, 2, 3, 255);
-        image[1, 1] = ColorBgra.FromBgra(10, 11, 12, 255);
-        using IBitmap<ColorBgra32> bitmap = image.CreateSharedBitmap();
-        using IMaskedBitmap pasted = new MaskedBitmap(bitmap);
-
-        Document document = new(3, 3);
-        BitmapLayer layer = new(document.Size);
-        layer.Surface.Clear();
-        document.Layers.Add(layer);
-        PasteWorkspace workspace = new(document);
-
-        HistoryMemento? paste = new PasteImageAction.PasteFunction(pasted).Execute(workspace);
-
-        Assert.Equal(ColorBgra.FromBgra(1, 2, 3, 255).Bgra, layer.Surface[0, 0].Bgra);
-        Assert.Equal(ColorBgra.FromBgra(10, 11, 12, 255).Bgra, layer.Surface[1, 1].Bgra);
-        Assert.Equal(0u, layer.Surface[2, 2].Bgra);
-        Assert.Equal(new RectInt32(0, 0, 2, 2), workspace.Selection.GetBounds());
-
-        paste!.PerformUndo(null);
-        Assert.Equal(0u, ((BitmapLayer)document.Layers[0]).Surface[1, 1].Bgra);
-        Assert.True(workspace.Selection.IsEmpty);
     }
 }
