@@ -28,11 +28,6 @@ internal sealed class PasteImageAction
     private readonly DocumentWorkspace docWorkspace;
     private readonly IMaskedBitmap? maskedBitmap;
 
-    public PasteImageAction(DocumentWorkspace docWorkspace)
-        : this(docWorkspace, null)
-    {
-    }
-
     /// <summary>
     /// With a null <paramref name="maskedBitmap"/> the image is read from the clipboard. A given
     /// bitmap stays the caller's to dispose.
