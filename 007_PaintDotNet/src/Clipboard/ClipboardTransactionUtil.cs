@@ -5,6 +5,7 @@ using Bitmap = System.Drawing.Bitmap;
 using TerraFX.Interop.Windows;
 
 using DrawingImaging = System.Drawing.Imaging;
+using static PaintDotNet.Gdi.DibV5Helpers;
 
 namespace PaintDotNet.Clipboard
 {
