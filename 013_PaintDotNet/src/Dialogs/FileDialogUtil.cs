@@ -19,6 +19,9 @@ using System.Windows.Forms;
 
 namespace PaintDotNet.Dialogs
 {
+    using IFileTypeInfo = PaintDotNet.FileTypes.IFileTypeInfo;
+    using VirtualFolderName = PaintDotNet.Shell.VirtualFolderName;
+
     internal static class FileDialogUtil
     {
         public static DialogResult ChooseFiles(
