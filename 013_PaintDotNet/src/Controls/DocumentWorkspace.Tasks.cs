@@ -1,3 +1,4 @@
+using PaintDotNet.HistoryMementos;
 using PaintDotNet.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -7,6 +8,7 @@ namespace PaintDotNet.Controls;
 /// What history functions that run in the background ask of the workspace.
 /// </summary>
 internal partial class DocumentWorkspace
+    : IHistoryWorkspaceTasks
 {
     public TaskManager TaskManager => field ??= new TaskManager();
 
