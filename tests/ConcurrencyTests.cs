@@ -102,4 +102,26 @@ public class ConcurrencyTests
         Assert.Equal(42, task.TaskResult.Value);
         Assert.Empty(manager.Tasks);
     }
+
+    // The colour-profile history functions start their background work as task => Work(task): the
+    // thread task takes the work's result type, its progress is what the work reports, and the
+    // finished result reaches the receiver of a chain that is then marked observed.
+    [Fact]
+    public void ThreadTaskOfAPlainTaskFunctionCarriesItsResultAndProgress()
+    {
+        var manager = new TaskManager();
+        using var received = new ManualResetEventSlim();
+        ThreadTask<(string Name, int Layers)> task = manager.StartNewThreadTask(t =>
+        {
+            t.IncrementProgressBy(0.5);
+            t.IncrementProgressBy(0.5);
+            return ("converted", 2);
+        });
+
+        task.ResultAsync().Receive(r => received.Set()).Observe();
+
+        Assert.True(received.Wait(5000));
+        Assert.Equal(("converted", 2), task.TaskResult.Value);
+        Assert.Equal(1.0, task.Progress);
+    }
 }
