@@ -1,3 +1,4 @@
+using PaintDotNet.FileTypes;
 using PaintDotNet.HistoryFramework;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
@@ -156,6 +157,19 @@ internal partial class DocumentWorkspace
         {
             using SaveFileDialog dialog = new();
             dialog.FileName = this.FilePath is null ? string.Empty : Path.GetFileName(this.FilePath);
+
+            // One entry for each file type that can save, with its save extensions; the type of
+            // the document's file is chosen at first, and the first extension of the chosen type
+            // is added to a name typed without one.
+            var saveTypes = FileTypesCollection.Instance.Infos.Where(fti => fti.SupportsSaving).ToArray();
+            dialog.Filter = new FileDialogFilterBuilder()
+                .AddEntries(saveTypes.Select(fti => new FileDialogFilterEntry(fti.Name, fti.SaveExtensions, null)))
+                .Build()
+                .Text;
+            dialog.AddExtension = true;
+            string? extension = this.FilePath is null ? null : Path.GetExtension(this.FilePath);
+            int typeIndex = Array.FindIndex(saveTypes, fti => extension is not null && fti.CanSaveExtension(extension));
+            dialog.FilterIndex = typeIndex < 0 ? 1 : typeIndex + 1;
 
             if (dialog.ShowDialog(FindForm()) != DialogResult.OK)
             {
