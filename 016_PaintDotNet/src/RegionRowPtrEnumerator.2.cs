@@ -8,7 +8,7 @@ namespace PaintDotNet
     /// Walks two regions in lockstep. Both share the given width and height, but each advances by
     /// its own stride, so the element types and strides may differ.
     /// </summary>
-    public ref struct RegionRowPtrEnumerator<T1, T2>
+    public ref partial struct RegionRowPtrEnumerator<T1, T2>
         where T1 : unmanaged
         where T2 : unmanaged
     {

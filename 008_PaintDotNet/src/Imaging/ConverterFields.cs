@@ -39,4 +39,9 @@ namespace PaintDotNet.Imaging
         private CopyPixelsBufferingSource<TPixelGray> source;
         private readonly TChannel opaqueAlpha;
     }
+
+    internal sealed partial class RemoveLastChannelFormatConverter<TPixelIn, TPixelOut, TChannel>
+    {
+        private CopyPixelsBufferingSource<TPixelIn> source;
+    }
 }

@@ -7,7 +7,7 @@ namespace PaintDotNet.Imaging;
 /// the same coordinates.
 /// </summary>
 internal sealed class ReplaceAlphaChannelBgra32(IBitmapSource<ColorBgra32> source, IBitmapSource<ColorAlpha8> sourceAlpha)
-    : BitmapSourceBase<ColorBgra32>
+    : BitmapSourceBase<ColorBgra32>(source.Size)
 {
     protected override void Dispose(bool disposing)
     {

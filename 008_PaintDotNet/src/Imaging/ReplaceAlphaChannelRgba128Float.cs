@@ -7,7 +7,7 @@ namespace PaintDotNet.Imaging;
 /// the color.
 /// </summary>
 internal sealed class ReplaceAlphaChannelRgba128Float(IBitmapSource<ColorRgba128Float> source, IBitmapSource<ColorGray32Float> sourceAlpha)
-    : BitmapSourceBase<ColorRgba128Float>
+    : BitmapSourceBase<ColorRgba128Float>(source.Size)
 {
     protected override void Dispose(bool disposing)
     {

@@ -5,8 +5,8 @@ namespace PaintDotNet.Imaging;
 /// <summary>
 /// Yields the source's pixels with every alpha set to one fixed value.
 /// </summary>
-internal sealed class SetAlphaChannelRgba128Float(IBitmapSource<ColorRgba128Float> source, float alpha)
-    : BitmapSourceBase<ColorRgba128Float>
+internal sealed partial class SetAlphaChannelRgba128Float(IBitmapSource<ColorRgba128Float> source, float alpha)
+    : BitmapSourceBase<ColorRgba128Float>(source.Size)
 {
     protected override void Dispose(bool disposing)
     {

@@ -8,7 +8,7 @@ namespace PaintDotNet.Imaging;
 /// </summary>
 internal sealed class Xyzw128FloatToXyzw64PrecisionConverter<TPixelXyzw128Float, TPixelXyzw64>(
     IBitmapSource<TPixelXyzw128Float> source)
-    : BitmapSourceBase<TPixelXyzw64>
+    : BitmapSourceBase<TPixelXyzw64>(source.Size)
     where TPixelXyzw128Float : unmanaged, INaturalPixelInfo
     where TPixelXyzw64 : unmanaged, INaturalPixelInfo
 {

@@ -15,7 +15,7 @@ internal sealed class Xyzw128ToZyxw128Swizzler<TPixel>(IBitmapSource<TPixel> sou
 /// Swaps the first and third channels of 16-byte pixels, converting in place inside dst.
 /// </summary>
 internal class Xyzw128ToZyxw128Swizzler<TPixel, TPixelResult>(IBitmapSource<TPixel> source)
-    : BitmapSourceBase<TPixelResult>
+    : BitmapSourceBase<TPixelResult>(source.Size)
     where TPixel : unmanaged, INaturalPixelInfo
     where TPixelResult : unmanaged, INaturalPixelInfo
 {
