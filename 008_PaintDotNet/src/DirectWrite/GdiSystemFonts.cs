@@ -237,7 +237,7 @@ internal sealed partial class GdiSystemFonts
     {
         // All five system fonts come from one NONCLIENTMETRICS snapshot, read again on each call.
         NONCLIENTMETRICSW metrics = default;
-        WindowsUtil.GetNonClientMetrics(ref metrics);
+        WindowsUtil.GetNonClientMetrics(out metrics);
 
         var logFont = systemFont switch
         {
