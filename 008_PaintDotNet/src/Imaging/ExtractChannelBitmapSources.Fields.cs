@@ -46,11 +46,6 @@ namespace PaintDotNet.Imaging
         public ExtractChannelBgra32BitmapSource(IBitmapSource<ColorBgra32> source, int channel)
             : base(source.Size)
         {
-            if ((uint)channel >= 4)
-            {
-                throw new ArgumentOutOfRangeException(nameof(channel));
-            }
-
             this.source = source.CreateRefT();
             this.channel = channel;
         }
