@@ -44,4 +44,12 @@ namespace PaintDotNet.Imaging
     {
         private CopyPixelsBufferingSource<TPixelIn> source;
     }
+
+    internal sealed partial class Rgba128FloatToGray32FloatLuminanceConverter
+    {
+        private CopyPixelsBufferingSource<ColorRgba128Float> source;
+
+        // Set once by the static constructor: the weight of each channel in the luminance.
+        private static readonly System.Numerics.Vector4 LuminanceWeights;
+    }
 }
