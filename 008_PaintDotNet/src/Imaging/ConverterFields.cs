@@ -39,4 +39,17 @@ namespace PaintDotNet.Imaging
         private CopyPixelsBufferingSource<TPixelGray> source;
         private readonly TChannel opaqueAlpha;
     }
+
+    internal sealed partial class RemoveLastChannelFormatConverter<TPixelIn, TPixelOut, TChannel>
+    {
+        private CopyPixelsBufferingSource<TPixelIn> source;
+    }
+
+    internal sealed partial class Rgba128FloatToGray32FloatLuminanceConverter
+    {
+        private CopyPixelsBufferingSource<ColorRgba128Float> source;
+
+        // Set once by the static constructor: the weight of each channel in the luminance.
+        private static readonly System.Numerics.Vector4 LuminanceWeights;
+    }
 }
