@@ -20,11 +20,6 @@ public class DocumentModelTests
         public Selection Selection { get; } = new();
         public Layer ActiveLayer => Document.Layers[ActiveLayerIndex];
         public int ActiveLayerIndex { get; set; }
-#if HISTORY_TASKS_IN_BUILD
-        public PaintDotNet.Threading.Tasks.TaskManager TaskManager => throw new NotSupportedException();
-        public System.Windows.Forms.IWin32Window? Window => null;
-        public IDisposable CreateWaitCursorChanger() => new MemoryStream();
-#endif
     }
 
     // A layer without pixels, for the history rules that only move layers around.
