@@ -17,6 +17,40 @@ public static unsafe class BufferUtil
     public static void Copy(void* dst, void* src, ulong byteCount) =>
         Buffer.MemoryCopy(src, dst, byteCount, byteCount);
 
+    /// <summary>
+    /// Copies <paramref name="length"/> elements of <paramref name="elementSize"/> bytes, starting
+    /// at element <paramref name="srcIndex"/> of a source of <paramref name="srcLength"/> elements,
+    /// to <paramref name="dst"/>; the range must lie within the source.
+    /// </summary>
+    public static void CopyElements(void* dst, void* src, int srcLength, int srcIndex, int length, int elementSize)
+    {
+        CheckElementRange(srcLength, srcIndex, length, elementSize);
+        Copy(dst, (byte*)src + ((long)srcIndex * elementSize), (long)length * elementSize);
+    }
+
+    /// <summary>
+    /// Copies <paramref name="length"/> elements of <paramref name="elementSize"/> bytes from
+    /// <paramref name="src"/> to element <paramref name="dstIndex"/> of a destination of
+    /// <paramref name="dstLength"/> elements; the range must lie within the destination.
+    /// </summary>
+    public static void CopyElements(void* dst, int dstLength, int dstIndex, void* src, int length, int elementSize)
+    {
+        CheckElementRange(dstLength, dstIndex, length, elementSize);
+        Copy((byte*)dst + ((long)dstIndex * elementSize), src, (long)length * elementSize);
+    }
+
+    private static void CheckElementRange(int bufferLength, int index, int length, int elementSize)
+    {
+        ArgumentOutOfRangeException.ThrowIfNegative(bufferLength);
+        ArgumentOutOfRangeException.ThrowIfNegative(index);
+        ArgumentOutOfRangeException.ThrowIfNegative(length);
+        ArgumentOutOfRangeException.ThrowIfNegativeOrZero(elementSize);
+        if ((long)index + length > bufferLength)
+        {
+            throw new ArgumentOutOfRangeException(nameof(length));
+        }
+    }
+
     public static void Clear(void* dst, long byteCount) => Clear(dst, checked((ulong)byteCount));
 
     public static void Clear(void* dst, nuint byteCount) => Clear(dst, (ulong)byteCount);

@@ -115,7 +115,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// The tag pair is stored on the wrapped target. EndDraw and Flush hand back a pair of the
         /// same type.
         /// </summary>
-        public (Tag tag1, Tag tag2) Tags
+        public (Tag, Tag) Tags
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
@@ -479,7 +479,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// The tag pair is returned as the wrapped target produced it.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public (Tag tag1, Tag tag2) EndDraw()
+        public (Tag, Tag) EndDraw()
         {
             return this.InnerRef.EndDraw();
         }
@@ -565,7 +565,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// Flush returns a tag pair in the same form as EndDraw.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public (Tag tag1, Tag tag2) Flush()
+        public (Tag, Tag) Flush()
         {
             return this.InnerRef.Flush();
         }

@@ -74,7 +74,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// Both the getter and setter pass the pair straight through, so a value set here is the
         /// one the wrapped target later reports.
         /// </summary>
-        public (Tag tag1, Tag tag2) Tags
+        public (Tag, Tag) Tags
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => InnerRef.Tags;
@@ -216,7 +216,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// The returned tag pair comes from the wrapped target, the same as from Flush.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public (Tag Tag1, Tag Tag2) EndDraw()
+        public (Tag, Tag) EndDraw()
             => InnerRef.EndDraw();
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -248,7 +248,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             => InnerRef.FillRoundedRectangle(roundedRect, brush);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public (Tag Tag1, Tag Tag2) Flush()
+        public (Tag, Tag) Flush()
             => InnerRef.Flush();
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
