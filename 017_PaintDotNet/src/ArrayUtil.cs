@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet
 {
-    public static class ArrayUtil
+    public static partial class ArrayUtil
     {
         /// <summary>
         /// Copies length elements from native memory into a new managed array; the pointer must

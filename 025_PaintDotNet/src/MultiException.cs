@@ -45,7 +45,7 @@ namespace PaintDotNet
         }
 
         public MultiException(string message)
-            : this(message, ArrayUtil.Empty<System.Exception>())
+            : this(message, System.Array.Empty<System.Exception>())
         {
         }
 

@@ -201,7 +201,7 @@ namespace PaintDotNet
             // An empty set returns without allocating a new array.
             if (this.Count == 0)
             {
-                return ArrayUtil.Empty<object>();
+                return Array.Empty<object>();
             }
 
             object[] temp = new object[this.Count];

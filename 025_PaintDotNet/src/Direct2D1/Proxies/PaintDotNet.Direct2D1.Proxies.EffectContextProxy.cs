@@ -45,7 +45,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public ITransformNode CreateTransformNodeFromEffect(IEffect? effect) => InnerRef.CreateTransformNodeFromEffect(effect);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public FeatureLevel GetMaximumSupportedFeatureLevel(IReadOnlyList<FeatureLevel> featureLevels) => InnerRef.GetMaximumSupportedFeatureLevel(featureLevels);
+        public D3DFeatureLevel GetMaximumSupportedFeatureLevel(IReadOnlyList<D3DFeatureLevel> featureLevels) => InnerRef.GetMaximumSupportedFeatureLevel(featureLevels);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsBufferPrecisionSupported(BufferPrecision bufferPrecision) => InnerRef.IsBufferPrecisionSupported(bufferPrecision);

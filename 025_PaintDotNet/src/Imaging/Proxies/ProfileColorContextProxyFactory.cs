@@ -17,7 +17,7 @@ internal sealed class ProfileColorContextProxyFactory
     }
 }
 
-public class ProfileColorContextProxy
+public partial class ProfileColorContextProxy
     : ObjectRefProxy<IProfileColorContext>,
       IProfileColorContext
 {

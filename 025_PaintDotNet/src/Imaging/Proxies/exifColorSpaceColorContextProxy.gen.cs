@@ -27,7 +27,7 @@ internal sealed class ExifColorSpaceColorContextProxyFactory
 /// Wraps an EXIF colour-space context; the object also stands in as a general colour context, so
 /// Type is forwarded too.
 /// </summary>
-public class ExifColorSpaceColorContextProxy
+public partial class ExifColorSpaceColorContextProxy
     : ObjectRefProxy<IExifColorSpaceColorContext>
     , IExifColorSpaceColorContext
 {
