@@ -8,6 +8,7 @@ using PaintDotNet;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Direct2D;
 using PaintDotNet.DirectWrite;
+using PaintDotNet.Imaging;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using PaintDotNet.Windows;
@@ -247,7 +248,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void PushLayer(ILayer layer, LayerParameters? layerParameters)
+        public void PushLayer(ILayer layer, LayerParameters layerParameters)
         {
             this.innerRefT.PushLayer(layer, layerParameters);
         }
