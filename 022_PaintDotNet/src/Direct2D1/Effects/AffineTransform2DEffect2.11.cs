@@ -9,6 +9,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Direct2D1.Effects
 {
+    using AutoConstructorAttribute = RepeatedAutoConstructorAttribute; // .10.cs holds the [AutoConstructor] of MatrixHardBorderShader
     internal sealed partial class AffineTransform2DEffect2
         : CustomEffect<AffineTransform2DEffect2.Props>
     {

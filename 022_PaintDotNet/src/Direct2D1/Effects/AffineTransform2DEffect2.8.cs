@@ -10,7 +10,7 @@ using static PaintDotNet.Direct2D1.Effects.AffineTransform2DEffect2.BaseDrawTran
 
 namespace PaintDotNet.Direct2D1.Effects
 {
-    internal sealed unsafe partial class AffineTransform2DEffect2 : CustomEffect<Props>
+    internal sealed unsafe partial class AffineTransform2DEffect2 : CustomEffect<AffineTransform2DEffect2.Props>
     {
         internal sealed partial class LinearMultisample16xDrawTransform
             : BaseDrawTransform

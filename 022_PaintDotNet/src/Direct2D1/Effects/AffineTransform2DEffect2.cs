@@ -460,7 +460,7 @@ namespace PaintDotNet.Direct2D1.Effects
 
             public override int InputCount => 1;
 
-            public Matrix3x2Double TransformMatrix => this.transformMatrix;
+            public Matrix3x2Double TransformMatrix { get => this.transformMatrix; set => SetTransformMatrix(value); }
 
             protected Matrix3x2Double InverseTransformMatrix => this.invTransformMatrix;
 
