@@ -13,7 +13,7 @@ partial class AffineTransform2DEffect3
         : CustomEffectProperties
     {
         private static readonly EffectPropertyValueSpec interpolationModeSpec = new EffectPropertyValueSpec(AffineTransform2DInterpolationMode2.Linear);
-        private static readonly EffectPropertyValueSpec borderModeSpec = new EffectPropertyValueSpec(BorderMode.Soft);
+        private static readonly EffectPropertyValueSpec borderModeSpec = new EffectPropertyValueSpec(PaintDotNet.Direct2D1.BorderMode.Soft);
 
         /// <summary>
         /// Sharpness is limited to 0 through 1 by its spec.
