@@ -116,7 +116,7 @@ namespace PaintDotNet.Direct2D1
                 throw new FormatException();
             }
 
-            var buffer = new RentedArray<byte>((int)bufferOffset, clear: true);
+            var buffer = new RentedArray<byte>((int)bufferOffset, zeroFill: true);
             input.ReadExactly(buffer.Span);
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using Bitmap = System.Drawing.Bitmap;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Imaging;

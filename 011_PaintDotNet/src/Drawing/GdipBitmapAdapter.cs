@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Drawing.Imaging;
+using Bitmap = System.Drawing.Bitmap;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
