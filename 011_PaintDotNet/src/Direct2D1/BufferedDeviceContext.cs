@@ -9,7 +9,7 @@ using PaintDotNet.Runtime;
 using PaintDotNet.Threading;
 using System;
 using System.Collections.Generic;
-using static TerraFX.Interop.Direct2D.D2D1_DEVICE_CONTEXT_OPTIONS;
+using static TerraFX.Interop.DirectX.D2D1_DEVICE_CONTEXT_OPTIONS;
 using Point2Float = System.Numerics.Vector2;
 
 namespace PaintDotNet.Direct2D1

@@ -11,6 +11,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
+using ID3D11Device = PaintDotNet.Direct3D11.ID3D11Device;
 
 namespace PaintDotNet.Direct2D1;
 

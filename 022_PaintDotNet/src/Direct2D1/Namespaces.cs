@@ -9,3 +9,8 @@ namespace PaintDotNet.Direct2D1.TransformImpls
 namespace PaintDotNet.Direct2D1.Extensions
 {
 }
+
+// BufferedDirect2DColorTransformedBitmap (part 022) names this by an alias and takes nothing from it.
+namespace PaintDotNet.Direct2D1.ColorManagement2
+{
+}
