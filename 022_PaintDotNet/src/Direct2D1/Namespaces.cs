@@ -14,3 +14,13 @@ namespace PaintDotNet.Direct2D1.Extensions
 namespace PaintDotNet.Direct2D1.ColorManagement2
 {
 }
+
+// PixelSwizzleTransform.29.cs imports this and takes nothing from it.
+namespace PaintDotNet.ComputeSharpInterop
+{
+}
+
+// PixelSwizzleTransform.62.cs imports this shader-library namespace and takes nothing from it.
+namespace ComputeSharp.D2D1.Effects
+{
+}

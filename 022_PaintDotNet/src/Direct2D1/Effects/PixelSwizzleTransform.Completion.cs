@@ -653,47 +653,7 @@ internal static partial class PixelSwizzleTransform
             => D2D.GetInput(0).XZZY;
     }
 
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
-    internal readonly partial struct SwizzleYZZYShader : IPixelShader<SwizzleYZZYShader>
-    {
-        static IPixelShaderTransformImpl IPixelShader<SwizzleYZZYShader>.CreateTransform(in SwizzleYZZYShader shader)
-            => PixelShaderTransforms.CreateDefault<SwizzleYZZYShader>(in shader);
 
-        public Float4 Execute()
-            => D2D.GetInput(0).YZZY;
-    }
-
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
-    internal readonly partial struct SwizzleZZZYShader : IPixelShader<SwizzleZZZYShader>
-    {
-        static IPixelShaderTransformImpl IPixelShader<SwizzleZZZYShader>.CreateTransform(in SwizzleZZZYShader shader)
-            => PixelShaderTransforms.CreateDefault<SwizzleZZZYShader>(in shader);
-
-        public Float4 Execute()
-            => D2D.GetInput(0).ZZZY;
-    }
-
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
-    internal readonly partial struct SwizzleWZZYShader : IPixelShader<SwizzleWZZYShader>
-    {
-        static IPixelShaderTransformImpl IPixelShader<SwizzleWZZYShader>.CreateTransform(in SwizzleWZZYShader shader)
-            => PixelShaderTransforms.CreateDefault<SwizzleWZZYShader>(in shader);
-
-        public Float4 Execute()
-            => D2D.GetInput(0).WZZY;
-    }
 
     [D2DInputCount(1)]
     [D2DInputSimple(0)]
@@ -1503,47 +1463,7 @@ internal static partial class PixelSwizzleTransform
             => D2D.GetInput(0).ZWZW;
     }
 
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
-    internal readonly partial struct SwizzleWWZWShader : IPixelShader<SwizzleWWZWShader>
-    {
-        static IPixelShaderTransformImpl IPixelShader<SwizzleWWZWShader>.CreateTransform(in SwizzleWWZWShader shader)
-            => PixelShaderTransforms.CreateDefault<SwizzleWWZWShader>(in shader);
 
-        public Float4 Execute()
-            => D2D.GetInput(0).WWZW;
-    }
-
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
-    internal readonly partial struct SwizzleXXWWShader : IPixelShader<SwizzleXXWWShader>
-    {
-        static IPixelShaderTransformImpl IPixelShader<SwizzleXXWWShader>.CreateTransform(in SwizzleXXWWShader shader)
-            => PixelShaderTransforms.CreateDefault<SwizzleXXWWShader>(in shader);
-
-        public Float4 Execute()
-            => D2D.GetInput(0).XXWW;
-    }
-
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
-    internal readonly partial struct SwizzleYXWWShader : IPixelShader<SwizzleYXWWShader>
-    {
-        static IPixelShaderTransformImpl IPixelShader<SwizzleYXWWShader>.CreateTransform(in SwizzleYXWWShader shader)
-            => PixelShaderTransforms.CreateDefault<SwizzleYXWWShader>(in shader);
-
-        public Float4 Execute()
-            => D2D.GetInput(0).YXWW;
-    }
 
     [D2DInputCount(1)]
     [D2DInputSimple(0)]
