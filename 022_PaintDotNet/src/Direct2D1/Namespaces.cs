@@ -24,3 +24,8 @@ namespace PaintDotNet.ComputeSharpInterop
 namespace ComputeSharp.D2D1.Effects
 {
 }
+
+// HlslTransform.Generated.cs imports this shader-library namespace and takes nothing from it.
+namespace ComputeSharp.D2D1.Extensions
+{
+}
