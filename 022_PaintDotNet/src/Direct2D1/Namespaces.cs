@@ -9,3 +9,23 @@ namespace PaintDotNet.Direct2D1.TransformImpls
 namespace PaintDotNet.Direct2D1.Extensions
 {
 }
+
+// BufferedDirect2DColorTransformedBitmap (part 022) names this by an alias and takes nothing from it.
+namespace PaintDotNet.Direct2D1.ColorManagement2
+{
+}
+
+// PixelSwizzleTransform.29.cs imports this and takes nothing from it.
+namespace PaintDotNet.ComputeSharpInterop
+{
+}
+
+// PixelSwizzleTransform.62.cs imports this shader-library namespace and takes nothing from it.
+namespace ComputeSharp.D2D1.Effects
+{
+}
+
+// HlslTransform.Generated.cs imports this shader-library namespace and takes nothing from it.
+namespace ComputeSharp.D2D1.Extensions
+{
+}
