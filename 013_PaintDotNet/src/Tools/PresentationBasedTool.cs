@@ -73,8 +73,16 @@ internal abstract class PresentationBasedTool<TTool, TChanges>
         OnPresentationSourceInitialized();
     }
 
+    /// <summary>
+    /// The tool's UI is about to be dropped (the tool is being deactivated).
+    /// </summary>
+    protected virtual void OnUnloadingUI()
+    {
+    }
+
     protected override void OnDeactivated()
     {
+        OnUnloadingUI();
         this.UI = null;
         base.OnDeactivated();
     }

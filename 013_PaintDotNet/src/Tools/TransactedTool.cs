@@ -90,6 +90,25 @@ internal abstract class TransactedTool<TTool, TChanges>
 
     public int ActiveLayerIndex => this.DocumentWorkspace.ActiveLayerIndex;
 
+    #region Status
+    /// <summary>
+    /// What the status bar shows for the tool: an image and a text.
+    /// </summary>
+    public void GetStatus(out ScaledResource<System.Drawing.Image>? image, out string? text)
+    {
+        OnGetStatus(out image, out text);
+    }
+
+    /// <summary>
+    /// By default the tool's own image and its help text.
+    /// </summary>
+    protected virtual void OnGetStatus(out ScaledResource<System.Drawing.Image>? image, out string? text)
+    {
+        image = UIImageResource.Get(this.toolBarImageResName).ScaledImage;
+        text = this.HelpText;
+    }
+    #endregion
+
     #region State
     public TransactedToolState State => this.state;
 
@@ -214,6 +233,7 @@ internal abstract class TransactedTool<TTool, TChanges>
     private void EndDrawing(DrawingToken token)
     {
         VerifyDrawingToken(token);
+        OnEndingDrawing();
         this.drawingToken = null;
         this.drawingAgent = null;
         this.changesBeforeDrawing = null;
@@ -223,12 +243,27 @@ internal abstract class TransactedTool<TTool, TChanges>
     private void CancelDrawing(DrawingToken token)
     {
         VerifyDrawingToken(token);
+        OnCancelingDrawing();
         this.drawingToken = null;
         this.drawingAgent = null;
         TChanges? restoreChanges = this.changesBeforeDrawing;
         this.changesBeforeDrawing = null;
         SetChanges(restoreChanges);
         SetState(restoreChanges is null ? TransactedToolState.Idle : TransactedToolState.Dirty);
+    }
+
+    /// <summary>
+    /// The drawing in progress is about to end (the tool is still drawing, with its changes).
+    /// </summary>
+    protected virtual void OnEndingDrawing()
+    {
+    }
+
+    /// <summary>
+    /// The drawing in progress is about to be cancelled (the tool is still drawing).
+    /// </summary>
+    protected virtual void OnCancelingDrawing()
+    {
     }
 
     private void VerifyDrawingToken(DrawingToken token)
@@ -286,6 +321,7 @@ internal abstract class TransactedTool<TTool, TChanges>
     private void EndEditing(EditingToken token)
     {
         VerifyEditingToken(token);
+        OnEndingEditing();
         TChanges oldChanges = this.changesBeforeEditing!;
         TChanges newChanges = this.changes!;
         ClearEditing();
@@ -302,10 +338,25 @@ internal abstract class TransactedTool<TTool, TChanges>
     private void CancelEditing(EditingToken token)
     {
         VerifyEditingToken(token);
+        OnCancelingEditing();
         TChanges restoreChanges = this.changesBeforeEditing!;
         ClearEditing();
         SetChanges(restoreChanges);
         SetState(TransactedToolState.Dirty);
+    }
+
+    /// <summary>
+    /// The editing in progress is about to end (the tool is still editing, with the edited changes).
+    /// </summary>
+    protected virtual void OnEndingEditing()
+    {
+    }
+
+    /// <summary>
+    /// The editing in progress is about to be cancelled (the tool is still editing).
+    /// </summary>
+    protected virtual void OnCancelingEditing()
+    {
     }
 
     private void ClearEditing()
@@ -414,7 +465,20 @@ internal abstract class TransactedTool<TTool, TChanges>
     protected sealed override void OnActivate()
     {
         SetState(TransactedToolState.Idle);
+        this.Selection.Changed += OnSelectionChangedHandler;
         OnActivated();
+    }
+
+    private void OnSelectionChangedHandler(object? sender, EventArgs e)
+    {
+        OnSelectionChanged();
+    }
+
+    /// <summary>
+    /// The document's selection changed while the tool is active.
+    /// </summary>
+    protected virtual void OnSelectionChanged()
+    {
     }
 
     protected sealed override void OnDeactivate()
@@ -431,6 +495,7 @@ internal abstract class TransactedTool<TTool, TChanges>
             CommitChanges();
         }
 
+        this.Selection.Changed -= OnSelectionChangedHandler;
         SetState(TransactedToolState.Inactive);
         OnDeactivated();
     }

@@ -1,3 +1,4 @@
+using PaintDotNet.Collections;
 using PaintDotNet.Rendering;
 using PaintDotNet.UI.Media;
 using System.Numerics;
@@ -5,7 +6,7 @@ using System.Windows;
 
 namespace PaintDotNet.Tools.Controls
 {
-    internal sealed class EditScaleTransform
+    internal sealed partial class EditScaleTransform
         : Transform
     {
         /// <summary>

@@ -1,3 +1,4 @@
+using PaintDotNet.Collections;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.UI;
 using PaintDotNet.UI.Media;
