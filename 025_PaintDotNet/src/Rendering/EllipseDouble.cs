@@ -7,7 +7,7 @@ namespace PaintDotNet.Rendering
     /// An axis-aligned ellipse given by its center and two radii in double precision. No rotation
     /// is stored, and radii are not validated, so zero or negative values are kept as given.
     /// </summary>
-    public struct EllipseDouble
+    public partial struct EllipseDouble
         : IEquatable<EllipseDouble>
     {
         private Point2Double center;
