@@ -12,7 +12,7 @@ namespace PaintDotNet.Brushes
             this.input = input;
             // Indices into the input snapshot for points that survive deduplication, split into
             // dry and wet items.
-            this.indices = [];
+            this.indices = new WetList<int>();
         }
 
         public IWetListSnapshot<BrushInputPoint> GetSnapshot()
