@@ -1,62 +1,78 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace PaintDotNet.Collections;
-
-internal static class WetListSnapshotExtensions
+namespace PaintDotNet.Collections
 {
-    /// <summary>
-    /// A snapshot of the items of the source at the given indices, in their order: an item is dry
-    /// when its index is one of the indices' dry items. The snapshot carries the given version.
-    /// </summary>
-    public static IWetListSnapshot<T> Gather<T>(this IWetListSnapshot<T> source, long version, IWetListSnapshot<int> indices)
+    internal static partial class WetListSnapshotExtensions
     {
-        Validate.IsNotNull(source, nameof(source));
-        Validate.IsNotNull(indices, nameof(indices));
-        return new GatheredSnapshot<T>(source, version, indices);
-    }
-
-    private sealed class GatheredSnapshot<T>
-        : IWetListSnapshot<T>
-    {
-        private readonly IWetListSnapshot<T> source;
-        private readonly long version;
-        private readonly IWetListSnapshot<int> indices;
-
-        public GatheredSnapshot(IWetListSnapshot<T> source, long version, IWetListSnapshot<int> indices)
+        public static bool IsDryItem<T>(this IWetListSnapshot<T> snapshot, int index)
         {
-            this.source = source;
-            this.version = version;
-            this.indices = indices;
+            // Items before WetStartIndex are dry and the rest are wet. The index is not checked
+            // against Count.
+            return index < snapshot.WetStartIndex;
         }
 
-        public long Version => this.version;
-
-        public int Count => this.indices.Count;
-
-        public int WetStartIndex => this.indices.WetStartIndex;
-
-        public T this[int index] => this.source[this.indices[index]];
-
-        /// <summary>
-        /// Gathered snapshots are from the same source when the snapshots they gather from are.
-        /// </summary>
-        public bool IsFromSameSource(IListSnapshot<T> otherSnapshot)
+        public static bool IsWetItem<T>(this IWetListSnapshot<T> snapshot, int index)
         {
-            return otherSnapshot is GatheredSnapshot<T> other && this.source.IsFromSameSource(other.source);
+            return index >= snapshot.WetStartIndex;
         }
 
-        public IEnumerator<T> GetEnumerator()
+        public static IWetListSnapshot<TResult> Select<T, TResult>(
+            this IWetListSnapshot<T> source,
+            Func<T, TResult> selector)
         {
-            for (int i = 0; i < this.indices.Count; ++i)
+            // Lazy projection. Nothing is copied, and selector runs on every element read.
+            return new SelectWetListSnapshot<T, TResult>(source, selector);
+        }
+
+        private sealed class SelectWetListSnapshot<T, TResult>
+            : IWetListSnapshot<TResult>
+        {
+            private readonly IWetListSnapshot<T> input;
+            private readonly Func<T, TResult> selector;
+
+            public SelectWetListSnapshot(IWetListSnapshot<T> input, Func<T, TResult> selector)
             {
-                yield return this.source[this.indices[i]];
+                this.input = input;
+                this.selector = selector;
             }
-        }
 
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
+            public long Version => input.Version;
+
+            public int Count => input.Count;
+
+            public int WetStartIndex => input.WetStartIndex;
+
+            /// <summary>
+            /// Not cached, so reading the same index twice calls selector twice.
+            /// </summary>
+            public TResult this[int index] => selector(input[index]);
+
+            public bool IsFromSameSource(IListSnapshot<TResult> otherSnapshot)
+            {
+                // Only another projection with the same T and TResult can match. Selectors are not
+                // compared, so different selectors over one source still match.
+                if (otherSnapshot is not SelectWetListSnapshot<T, TResult> other)
+                {
+                    return false;
+                }
+                else
+                {
+                    return input.IsFromSameSource(other.input);
+                }
+            }
+
+            public IEnumerator<TResult> GetEnumerator()
+            {
+                // Count is read through on every step and comes straight from input.
+                for (int i = 0; i < Count; ++i)
+                {
+                    yield return this[i];
+                }
+            }
+
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         }
     }
 }
