@@ -52,5 +52,6 @@ namespace PaintDotNet.IndirectUI
         Decimal_SliderSmallChange,
         Decimal_SliderLargeChange,
         Decimal_UpDownIncrement,
+        Title = DisplayName,
     }
 }

@@ -104,6 +104,11 @@ namespace PaintDotNet.IndirectUI
         /// <summary>
         /// An entropy (random seed) control will be created.
         /// </summary>
-        EntropyControl
+        EntropyControl,
+
+        /// <summary>
+        /// Older name of Label.
+        /// </summary>
+        StaticText = Label
     }
 }

@@ -11,4 +11,8 @@ internal interface IInputFactory
     IRawPointerMessageProcessor CreateRawPointerMessageProcessor(IRawPointerEventSink sink);
 
     IReadOnlyList<RawPointerDeviceInfo> GetRawPointerDevices();
+
+    void GetRawPointerDevices(IList<RawPointerDeviceInfo> result);
+
+    IRawPointerDeviceChangeEventSource CreateRawPointerDeviceChangeEventSource();
 }

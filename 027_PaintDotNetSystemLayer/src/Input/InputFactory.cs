@@ -5,7 +5,7 @@ namespace PaintDotNet.SystemLayer.Input
     /// <summary>
     /// Each call returns a new processor bound to the given sink.
     /// </summary>
-    internal sealed class InputFactory : IInputFactory
+    internal sealed partial class InputFactory : IInputFactory
     {
         public IRawPointerMessageProcessor CreateRawPointerMessageProcessor(IRawPointerEventSink sink)
         {

@@ -5600,6 +5600,10 @@ public static unsafe partial class Windows
     [DllImport("user32", ExactSpelling = true)]
     public static extern BOOL GetPointerDeviceCursors(HANDLE device, uint* cursorCount, POINTER_DEVICE_CURSOR_INFO* deviceCursors);
 
+    /// <summary>GetPointerDevices, from user32 (winuser.h).</summary>
+    [DllImport("user32", ExactSpelling = true)]
+    public static extern BOOL GetPointerDevices(uint* deviceCount, POINTER_DEVICE_INFO* pointerDevices);
+
     /// <summary>GetProcAddress, from kernel32 (libloaderapi.h).</summary>
     [DllImport("kernel32", ExactSpelling = true)]
     public static extern void* GetProcAddress(HMODULE hModule, sbyte* lpProcName);

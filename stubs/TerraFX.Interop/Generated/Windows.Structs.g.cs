@@ -1567,6 +1567,18 @@ public unsafe partial struct POINTER_DEVICE_CURSOR_INFO
     public POINTER_DEVICE_CURSOR_TYPE cursor;
 }
 
+/// <summary>The <c>POINTER_DEVICE_INFO</c> struct (winuser.h).</summary>
+public unsafe partial struct POINTER_DEVICE_INFO
+{
+    public uint displayOrientation;
+    public HANDLE device;
+    public POINTER_DEVICE_TYPE pointerDeviceType;
+    public HMONITOR monitor;
+    public uint startingCursorId;
+    public ushort maxActiveContacts;
+    public fixed char productString[520];
+}
+
 /// <summary>The <c>POINTER_INFO</c> struct (winuser.h).</summary>
 public unsafe partial struct POINTER_INFO
 {
