@@ -13,6 +13,7 @@ namespace PaintDotNet.Controls
         : InternalDirect2DControlHW
         , IMouseHWheelSink
         , IPointerControl
+        , IPointerEventSink
     {
         private readonly PointerInputProcessor pointerInputProcessor;
 

@@ -132,11 +132,34 @@ public abstract class GdiControl
         base.OnHandleDestroyed(e);
     }
 
+    /// <summary>
+    /// The library's own handle work runs first; a subclass reacts in OnHandleCreated().
+    /// </summary>
     private protected virtual void OnHandleCreatedInternal()
+    {
+        OnHandleCreated();
+    }
+
+    /// <summary>
+    /// A subclass lets go of what it tied to the handle in OnHandleDestroyed(), before the
+    /// library's own handle work.
+    /// </summary>
+    private protected virtual void OnHandleDestroyedInternal()
+    {
+        OnHandleDestroyed();
+    }
+
+    /// <summary>
+    /// Runs once the window handle exists.
+    /// </summary>
+    protected virtual void OnHandleCreated()
     {
     }
 
-    private protected virtual void OnHandleDestroyedInternal()
+    /// <summary>
+    /// Runs while the window handle still exists, just before it is destroyed.
+    /// </summary>
+    protected virtual void OnHandleDestroyed()
     {
     }
 
