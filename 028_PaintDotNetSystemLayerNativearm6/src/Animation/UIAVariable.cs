@@ -11,7 +11,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Animation
     /// A managed animation variable. It gets change events from its UIAVariableEventManager, which
     /// holds it only by a weak reference.
     /// </summary>
-    internal partial class UIAVariable
+    internal class UIAVariable
         : UIAObject
         , IAnimationVariable
     {

@@ -76,7 +76,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         /// </summary>
         public void VerifyFactories()
         {
-            var nativeTypes = NativeModule.GetNativeLibraryTypes();
+            var nativeTypes = global::Module1.GetComObjectRefTypes();
             var comObjectRefTypes = new HashSet<Type>();
 
             foreach (var nativeType in nativeTypes)

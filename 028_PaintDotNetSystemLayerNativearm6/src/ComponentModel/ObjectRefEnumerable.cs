@@ -23,7 +23,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         /// The base class takes over the given interface pointer.
         /// </summary>
         internal unsafe ObjectRefEnumerable(global::TerraFX.Interop.Windows.IEnumUnknown* pEnumUnknown)
-            : base((global::TerraFX.Interop.Windows.IUnknown*)pEnumUnknown)
+            : base((global::IUnknown*)pEnumUnknown)
         {
         }
 

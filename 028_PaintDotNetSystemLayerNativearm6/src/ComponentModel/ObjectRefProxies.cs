@@ -10,7 +10,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// hand the handle to ComObjectRefProxyHelper. Once that call returns, the field is null and
     /// any later dispose does nothing.
     /// </summary>
-    internal sealed partial class UiaTransitionFactoryProxy : UIATransitionFactory, IObjectRefProxy
+    internal sealed class UiaTransitionFactoryProxy : UIATransitionFactory, IObjectRefProxy
     {
         /// <summary>
         /// Non-null while the wrapper holds the handle and null once the release helper has taken
@@ -95,7 +95,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// UiaTransitionFactoryProxy: the handle goes to the helper, the field is nulled after it
     /// returns, and base.Dispose always runs.
     /// </summary>
-    internal sealed partial class UiaTransitionLibraryProxy : UIATransitionLibrary, IObjectRefProxy
+    internal sealed class UiaTransitionLibraryProxy : UIATransitionLibrary, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -152,7 +152,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a UIAVariable. After a successful dispose or finalize, InnerRef returns
     /// null and further disposal does nothing.
     /// </summary>
-    internal sealed partial class UiaVariableProxy : UIAVariable, IObjectRefProxy
+    internal sealed class UiaVariableProxy : UIAVariable, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -209,7 +209,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a ComObjectRef while keeping the original reachable through InnerRef until
     /// it is released.
     /// </summary>
-    internal sealed partial class ComObjectRefProxy : ComObjectRef, IObjectRefProxy
+    internal sealed class ComObjectRefProxy : ComObjectRef, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -268,7 +268,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as an ObjectRefEnumerable. Release goes through the shared helper, with the
     /// disposing flag telling explicit disposal from finalization.
     /// </summary>
-    internal sealed partial class ObjectRefEnumerableProxy : ObjectRefEnumerable, IObjectRefProxy
+    internal sealed class ObjectRefEnumerableProxy : ObjectRefEnumerable, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -325,7 +325,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a PropertyBag2. InnerRef becomes null once the helper has released the
     /// handle.
     /// </summary>
-    internal sealed partial class PropertyBag2Proxy : PropertyBag2, IObjectRefProxy
+    internal sealed class PropertyBag2Proxy : PropertyBag2, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -382,7 +382,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a StringEnumerable. Dispose ordering matches the other proxies: the handle
     /// is released first, then the base class in finally.
     /// </summary>
-    internal sealed partial class StringEnumerableProxy : StringEnumerable, IObjectRefProxy
+    internal sealed class StringEnumerableProxy : StringEnumerable, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -439,7 +439,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DBitmapBrush. The wrapper releases the handle through
     /// ComObjectRefProxyHelper rather than directly.
     /// </summary>
-    internal sealed partial class D2DBitmapBrushProxy : D2DBitmapBrush, IObjectRefProxy
+    internal sealed class D2DBitmapBrushProxy : D2DBitmapBrush, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -496,7 +496,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DBitmapBrush1. Release follows the same pattern as the other proxies
     /// in this file.
     /// </summary>
-    internal sealed partial class D2DBitmapBrush1Proxy : D2DBitmapBrush1, IObjectRefProxy
+    internal sealed class D2DBitmapBrush1Proxy : D2DBitmapBrush1, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -553,7 +553,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DBitmapRenderTarget. After disposal InnerRef is null, so code holding
     /// this wrapper must not expect the handle back.
     /// </summary>
-    internal sealed partial class D2DBitmapRenderTargetProxy : D2DBitmapRenderTarget, IObjectRefProxy
+    internal sealed class D2DBitmapRenderTargetProxy : D2DBitmapRenderTarget, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -609,7 +609,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Wraps a handle as a D2DBlendTransform, released once through the shared helper.
     /// </summary>
-    internal sealed partial class D2DBlendTransformProxy : D2DBlendTransform, IObjectRefProxy
+    internal sealed class D2DBlendTransformProxy : D2DBlendTransform, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -666,7 +666,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DBorderTransform. The base Dispose still runs if releasing the handle
     /// throws.
     /// </summary>
-    internal sealed partial class D2DBorderTransformProxy : D2DBorderTransform, IObjectRefProxy
+    internal sealed class D2DBorderTransformProxy : D2DBorderTransform, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -723,7 +723,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DBoundsAdjustmentTransform. Repeated disposal after a successful
     /// release is a no-op.
     /// </summary>
-    internal sealed partial class D2DBoundsAdjustmentTransformProxy : D2DBoundsAdjustmentTransform, IObjectRefProxy
+    internal sealed class D2DBoundsAdjustmentTransformProxy : D2DBoundsAdjustmentTransform, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -780,7 +780,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DBrush. The disposing flag reaches both the helper and the base class
     /// unchanged.
     /// </summary>
-    internal sealed partial class D2DBrushProxy : D2DBrush, IObjectRefProxy
+    internal sealed class D2DBrushProxy : D2DBrush, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -837,7 +837,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DColorContext, following the same release and null-out rules as the
     /// other proxies.
     /// </summary>
-    internal sealed partial class D2DColorContextProxy : D2DColorContext, IObjectRefProxy
+    internal sealed class D2DColorContextProxy : D2DColorContext, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -894,7 +894,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DCommandList. The handle goes to the helper before the base class is
     /// disposed.
     /// </summary>
-    internal sealed partial class D2DCommandListProxy : D2DCommandList, IObjectRefProxy
+    internal sealed class D2DCommandListProxy : D2DCommandList, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -951,7 +951,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Uses the fully qualified base type name; the release logic is identical to the other
     /// proxies.
     /// </summary>
-    internal sealed partial class D2DConcreteTransformProxy : PaintDotNet.SystemLayer.Native.arm64.Direct2D1.D2DConcreteTransform, IObjectRefProxy
+    internal sealed class D2DConcreteTransformProxy : PaintDotNet.SystemLayer.Native.arm64.Direct2D1.D2DConcreteTransform, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -1007,7 +1007,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Wraps a handle as a D2DDCRenderTarget. InnerRef is null after a successful release.
     /// </summary>
-    internal sealed partial class D2DDCRenderTargetProxy : D2DDCRenderTarget, IObjectRefProxy
+    internal sealed class D2DDCRenderTargetProxy : D2DDCRenderTarget, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -1064,7 +1064,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DDevice. Explicit disposal and finalization both route through
     /// OnDispose.
     /// </summary>
-    internal sealed partial class D2DDeviceProxy : D2DDevice, IObjectRefProxy
+    internal sealed class D2DDeviceProxy : D2DDevice, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -1120,7 +1120,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Wraps a handle as a D2DDevice1, with the same single-release pattern as the other proxies.
     /// </summary>
-    internal sealed partial class D2DDevice1Proxy : D2DDevice1, IObjectRefProxy
+    internal sealed class D2DDevice1Proxy : D2DDevice1, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -1176,7 +1176,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Wraps a handle as a D2DDevice2. Base cleanup runs in finally on both paths.
     /// </summary>
-    internal sealed partial class D2DDevice2Proxy : D2DDevice2, IObjectRefProxy
+    internal sealed class D2DDevice2Proxy : D2DDevice2, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -1232,7 +1232,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Wraps a handle as a D2DDeviceBitmap. The field is nulled only after the helper returns.
     /// </summary>
-    internal sealed partial class D2DDeviceBitmapProxy : D2DDeviceBitmap, IObjectRefProxy
+    internal sealed class D2DDeviceBitmapProxy : D2DDeviceBitmap, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -1289,7 +1289,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Wraps a handle as a D2DDeviceBitmap1. Release and ordering rules are the same as in
     /// UiaTransitionFactoryProxy.
     /// </summary>
-    internal sealed partial class D2DDeviceBitmap1Proxy : D2DDeviceBitmap1, IObjectRefProxy
+    internal sealed class D2DDeviceBitmap1Proxy : D2DDeviceBitmap1, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;

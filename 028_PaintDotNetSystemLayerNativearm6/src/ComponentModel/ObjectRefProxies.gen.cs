@@ -5,7 +5,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// the proxy first hands that reference to ComObjectRefProxyHelper and then disposes the base
     /// wrapper.
     /// </summary>
-    internal sealed partial class TessellationSinkProxy
+    internal sealed class TessellationSinkProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct2D1.D2DTessellationSink, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         /// <summary>
@@ -78,7 +78,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy for a D2DTransform. It follows the same release rule: the inner reference goes to the
     /// helper once, then the base is disposed.
     /// </summary>
-    internal sealed partial class TransformProxy
+    internal sealed class TransformProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct2D1.D2DTransform, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -128,7 +128,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy for a D2DTransformedGeometry. It releases its inner reference through the shared
     /// helper before disposing the base.
     /// </summary>
-    internal sealed partial class TransformedGeometryProxy
+    internal sealed class TransformedGeometryProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct2D1.D2DTransformedGeometry, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -177,7 +177,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a D2DTransformedImageSource, following the same two-step disposal.
     /// </summary>
-    internal sealed partial class TransformedImageSourceProxy
+    internal sealed class TransformedImageSourceProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct2D1.D2DTransformedImageSource, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -225,7 +225,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a D2DTransformGraph. Its inner reference is released before the base wrapper.
     /// </summary>
-    internal sealed partial class TransformGraphProxy
+    internal sealed class TransformGraphProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct2D1.D2DTransformGraph, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -273,7 +273,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a D2DTransformNode, following the same disposal order as the other proxies here.
     /// </summary>
-    internal sealed partial class TransformNodeProxy
+    internal sealed class TransformNodeProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct2D1.D2DTransformNode, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -321,7 +321,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a D3D11Device. Its inner reference is handed to the helper before base disposal.
     /// </summary>
-    internal sealed partial class D3D11DeviceProxy
+    internal sealed class D3D11DeviceProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct3D11.D3D11Device, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -370,7 +370,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a D3D11DeviceChild, following the same release-then-base order.
     /// </summary>
-    internal sealed partial class D3D11DeviceChildProxy
+    internal sealed class D3D11DeviceChildProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct3D11.D3D11DeviceChild, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -418,7 +418,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a D3D11DeviceContext. Its inner reference is released before the base wrapper.
     /// </summary>
-    internal sealed partial class D3D11DeviceContextProxy
+    internal sealed class D3D11DeviceContextProxy
         : PaintDotNet.SystemLayer.Native.arm64.Direct3D11.D3D11DeviceContext, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -467,7 +467,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy for a DWFactory. Disposal hands the inner reference to the helper, then disposes the
     /// base.
     /// </summary>
-    internal sealed partial class DWFactoryProxy
+    internal sealed class DWFactoryProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWFactory, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -515,7 +515,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWFont, following the same disposal rule as the other proxies.
     /// </summary>
-    internal sealed partial class DWFontProxy
+    internal sealed class DWFontProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWFont, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -563,7 +563,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWFontCollection. Its inner reference is released once, before base disposal.
     /// </summary>
-    internal sealed partial class DWFontCollectionProxy
+    internal sealed class DWFontCollectionProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWFontCollection, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -611,7 +611,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWFontFamily, following the same two-step disposal.
     /// </summary>
-    internal sealed partial class DWFontFamilyProxy
+    internal sealed class DWFontFamilyProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWFontFamily, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -659,7 +659,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWFontList. Its inner reference is released before the base wrapper.
     /// </summary>
-    internal sealed partial class DWFontListProxy
+    internal sealed class DWFontListProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWFontList, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -707,7 +707,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWGdiInterop, following the same release-then-base order.
     /// </summary>
-    internal sealed partial class DWGdiInteropProxy
+    internal sealed class DWGdiInteropProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWGdiInterop, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -756,7 +756,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy for a DWInlineObject. Its inner reference goes to the helper first, then the base is
     /// disposed.
     /// </summary>
-    internal sealed partial class DWInlineObjectProxy
+    internal sealed class DWInlineObjectProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWInlineObject, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -804,7 +804,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWLocalizedStrings, following the same disposal rule.
     /// </summary>
-    internal sealed partial class DWLocalizedStringsProxy
+    internal sealed class DWLocalizedStringsProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWLocalizedStrings, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -852,7 +852,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWTextFormat. Its inner reference is released once, before the base.
     /// </summary>
-    internal sealed partial class DWTextFormatProxy
+    internal sealed class DWTextFormatProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWTextFormat, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -900,7 +900,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWTextLayout, following the same two-step disposal.
     /// </summary>
-    internal sealed partial class DWTextLayoutProxy
+    internal sealed class DWTextLayoutProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWTextLayout, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -948,7 +948,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWTextRenderingParams. Its inner reference is released before base disposal.
     /// </summary>
-    internal sealed partial class DWTextRenderingParamsProxy
+    internal sealed class DWTextRenderingParamsProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWTextRenderingParams, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -996,7 +996,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Proxy for a DWTypography, following the same release-then-base order.
     /// </summary>
-    internal sealed partial class DWTypographyProxy
+    internal sealed class DWTypographyProxy
         : PaintDotNet.SystemLayer.Native.arm64.DirectWrite.DWTypography, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -1045,7 +1045,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy for a DxgiAdapter. Its inner reference is handed to the helper before the base is
     /// disposed.
     /// </summary>
-    internal sealed partial class DxgiAdapterProxy
+    internal sealed class DxgiAdapterProxy
         : PaintDotNet.SystemLayer.Native.arm64.Dxgi.DxgiAdapter, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;
@@ -1094,7 +1094,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy for a DxgiAdapter1, a separate class from the DxgiAdapter proxy with the same disposal
     /// rule.
     /// </summary>
-    internal sealed partial class DxgiAdapter1Proxy
+    internal sealed class DxgiAdapter1Proxy
         : PaintDotNet.SystemLayer.Native.arm64.Dxgi.DxgiAdapter1, PaintDotNet.ComponentModel.IObjectRefProxy
     {
         private PaintDotNet.ComponentModel.IObjectRef? m_innerRef;

@@ -793,7 +793,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy over an animation interpolator. It holds the inner object reference until disposal and
     /// releases it once through ComObjectRefProxyHelper.
     /// </summary>
-    internal sealed unsafe partial class AnimationInterpolatorProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIAInterpolator, IObjectRefProxy
+    internal sealed unsafe class AnimationInterpolatorProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIAInterpolator, IObjectRefProxy
     {
         private IObjectRef? m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -860,7 +860,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy over the animation manager. It has the same dispose rules as
     /// AnimationInterpolatorProxy.
     /// </summary>
-    internal sealed unsafe partial class AnimationManagerProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIAManager, IObjectRefProxy
+    internal sealed unsafe class AnimationManagerProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIAManager, IObjectRefProxy
     {
         private IObjectRef? m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -919,7 +919,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy over an animation storyboard. It has the same once-only release of its inner reference
     /// on dispose.
     /// </summary>
-    internal sealed unsafe partial class AnimationStoryboardProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIAStoryboard, IObjectRefProxy
+    internal sealed unsafe class AnimationStoryboardProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIAStoryboard, IObjectRefProxy
     {
         private IObjectRef? m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -979,7 +979,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy over an animation timer. It has the same dispose pattern as the other animation
     /// proxies.
     /// </summary>
-    internal sealed unsafe partial class AnimationTimerProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIATimer, IObjectRefProxy
+    internal sealed unsafe class AnimationTimerProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIATimer, IObjectRefProxy
     {
         private IObjectRef? m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -1039,7 +1039,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Proxy over an animation transition. It has the same once-only release pattern as the other
     /// animation proxies.
     /// </summary>
-    internal sealed unsafe partial class AnimationTransitionProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIATransition, IObjectRefProxy
+    internal sealed unsafe class AnimationTransitionProxy : PaintDotNet.SystemLayer.Native.arm64.Animation.UIATransition, IObjectRefProxy
     {
         private IObjectRef? m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;

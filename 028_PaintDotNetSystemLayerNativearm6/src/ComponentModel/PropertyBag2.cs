@@ -20,7 +20,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         /// The base class takes over the given interface pointer.
         /// </summary>
         internal unsafe PropertyBag2(global::TerraFX.Interop.Windows.IPropertyBag2* pPropertyBag2)
-            : base((global::TerraFX.Interop.Windows.IUnknown*)pPropertyBag2)
+            : base((global::IUnknown*)pPropertyBag2)
         {
         }
     }

@@ -22,7 +22,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         /// The base class takes over the given enumerator pointer.
         /// </summary>
         internal unsafe StringEnumerable(global::TerraFX.Interop.Windows.IEnumString* pEnumString)
-            : base((global::TerraFX.Interop.Windows.IUnknown*)pEnumString)
+            : base((global::IUnknown*)pEnumString)
         {
         }
 

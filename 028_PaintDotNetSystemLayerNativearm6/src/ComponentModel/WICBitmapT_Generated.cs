@@ -8,7 +8,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Every proxy below follows the same pattern and differs only in the pixel type. On dispose,
     /// the inner reference is released once and then cleared.
     /// </summary>
-    internal sealed partial class WicAlpha8BitmapProxy : WICBitmapT<ColorAlpha8>, IObjectRefProxy
+    internal sealed class WicAlpha8BitmapProxy : WICBitmapT<ColorAlpha8>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -46,7 +46,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicIndexed8BitmapProxy : WICBitmapT<ColorIndexed8>, IObjectRefProxy
+    internal sealed class WicIndexed8BitmapProxy : WICBitmapT<ColorIndexed8>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -77,7 +77,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicBgr24BitmapProxy : WICBitmapT<ColorBgr24>, IObjectRefProxy
+    internal sealed class WicBgr24BitmapProxy : WICBitmapT<ColorBgr24>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -108,7 +108,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicBgr32BitmapProxy : WICBitmapT<ColorBgr32>, IObjectRefProxy
+    internal sealed class WicBgr32BitmapProxy : WICBitmapT<ColorBgr32>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -139,7 +139,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicBgr48BitmapProxy : WICBitmapT<ColorBgr48>, IObjectRefProxy
+    internal sealed class WicBgr48BitmapProxy : WICBitmapT<ColorBgr48>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -170,7 +170,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicBgra32BitmapProxy : WICBitmapT<ColorBgra32>, IObjectRefProxy
+    internal sealed class WicBgra32BitmapProxy : WICBitmapT<ColorBgra32>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -201,7 +201,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicBgra64BitmapProxy : WICBitmapT<ColorBgra64>, IObjectRefProxy
+    internal sealed class WicBgra64BitmapProxy : WICBitmapT<ColorBgra64>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -232,7 +232,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicPbgra32BitmapProxy : WICBitmapT<ColorPbgra32>, IObjectRefProxy
+    internal sealed class WicPbgra32BitmapProxy : WICBitmapT<ColorPbgra32>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -263,7 +263,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicPbgra64BitmapProxy : WICBitmapT<ColorPbgra64>, IObjectRefProxy
+    internal sealed class WicPbgra64BitmapProxy : WICBitmapT<ColorPbgra64>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -294,7 +294,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicPrgba32BitmapProxy : WICBitmapT<ColorPrgba32>, IObjectRefProxy
+    internal sealed class WicPrgba32BitmapProxy : WICBitmapT<ColorPrgba32>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -325,7 +325,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicPrgba64BitmapProxy : WICBitmapT<ColorPrgba64>, IObjectRefProxy
+    internal sealed class WicPrgba64BitmapProxy : WICBitmapT<ColorPrgba64>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;
@@ -356,7 +356,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
         }
     }
 
-    internal sealed partial class WicPrgba128FloatBitmapProxy : WICBitmapT<ColorPrgba128Float>, IObjectRefProxy
+    internal sealed class WicPrgba128FloatBitmapProxy : WICBitmapT<ColorPrgba128Float>, IObjectRefProxy
     {
         private IObjectRef m_innerRef;
         private ObjectRefProxyOptions m_proxyOptions;

@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC bitmap frame decoder. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicBitmapFrameDecodeProxy : WICBitmapFrameDecode, IObjectRefProxy
+    internal sealed class WicBitmapFrameDecodeProxy : WICBitmapFrameDecode, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC bitmap frame encoder. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicBitmapFrameEncodeProxy : WICBitmapFrameEncode, IObjectRefProxy
+    internal sealed class WicBitmapFrameEncodeProxy : WICBitmapFrameEncode, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Holds the reference to a WIC bitmap lock. InnerRef is null once the proxy is disposed.
     /// </summary>
-    internal sealed partial class WicBitmapLockProxy : WICBitmapLock, IObjectRefProxy
+    internal sealed class WicBitmapLockProxy : WICBitmapLock, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Holds the reference to a WIC bitmap source. InnerRef is null once the proxy is disposed.
     /// </summary>
-    internal sealed partial class WicBitmapSourceProxy : WICBitmapSource, IObjectRefProxy
+    internal sealed class WicBitmapSourceProxy : WICBitmapSource, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

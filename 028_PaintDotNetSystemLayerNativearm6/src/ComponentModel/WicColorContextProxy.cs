@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Holds the reference to a WIC color context. InnerRef is null once the proxy is disposed.
     /// </summary>
-    internal sealed partial class WicColorContextProxy : WICColorContext, IObjectRefProxy
+    internal sealed class WicColorContextProxy : WICColorContext, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Holds the reference to a WIC component factory. InnerRef is null once the proxy is disposed.
     /// </summary>
-    internal sealed partial class WicComponentFactoryProxy : WICComponentFactory, IObjectRefProxy
+    internal sealed class WicComponentFactoryProxy : WICComponentFactory, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC component info object. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicComponentInfoProxy : WICComponentInfo, IObjectRefProxy
+    internal sealed class WicComponentInfoProxy : WICComponentInfo, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

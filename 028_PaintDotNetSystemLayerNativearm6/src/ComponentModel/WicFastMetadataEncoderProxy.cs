@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC fast metadata encoder. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicFastMetadataEncoderProxy : WICFastMetadataEncoder, IObjectRefProxy
+    internal sealed class WicFastMetadataEncoderProxy : WICFastMetadataEncoder, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

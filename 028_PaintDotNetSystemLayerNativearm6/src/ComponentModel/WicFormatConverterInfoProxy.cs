@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC format converter info object. InnerRef is null once the proxy
     /// is disposed.
     /// </summary>
-    internal sealed partial class WicFormatConverterInfoProxy : WICFormatConverterInfo, IObjectRefProxy
+    internal sealed class WicFormatConverterInfoProxy : WICFormatConverterInfo, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Holds the reference to a WIC imaging factory. InnerRef is null once the proxy is disposed.
     /// </summary>
-    internal sealed partial class WicImagingFactoryProxy : WICImagingFactory, IObjectRefProxy
+    internal sealed class WicImagingFactoryProxy : WICImagingFactory, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

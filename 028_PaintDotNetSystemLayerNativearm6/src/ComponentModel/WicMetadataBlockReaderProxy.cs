@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC metadata block reader. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicMetadataBlockReaderProxy : WICMetadataBlockReader, IObjectRefProxy
+    internal sealed class WicMetadataBlockReaderProxy : WICMetadataBlockReader, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

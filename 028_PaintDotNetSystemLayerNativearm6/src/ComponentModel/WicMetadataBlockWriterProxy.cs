@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC metadata block writer. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicMetadataBlockWriterProxy : WICMetadataBlockWriter, IObjectRefProxy
+    internal sealed class WicMetadataBlockWriterProxy : WICMetadataBlockWriter, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC metadata handler info object. InnerRef is null once the proxy
     /// is disposed.
     /// </summary>
-    internal sealed partial class WicMetadataHandlerInfoProxy : WICMetadataHandlerInfo, IObjectRefProxy
+    internal sealed class WicMetadataHandlerInfoProxy : WICMetadataHandlerInfo, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

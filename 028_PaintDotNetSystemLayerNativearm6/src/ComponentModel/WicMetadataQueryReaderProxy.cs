@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC metadata query reader. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicMetadataQueryReaderProxy : WICMetadataQueryReader, IObjectRefProxy
+    internal sealed class WicMetadataQueryReaderProxy : WICMetadataQueryReader, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

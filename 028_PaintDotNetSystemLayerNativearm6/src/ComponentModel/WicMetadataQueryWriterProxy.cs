@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC metadata query writer. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicMetadataQueryWriterProxy : WICMetadataQueryWriter, IObjectRefProxy
+    internal sealed class WicMetadataQueryWriterProxy : WICMetadataQueryWriter, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

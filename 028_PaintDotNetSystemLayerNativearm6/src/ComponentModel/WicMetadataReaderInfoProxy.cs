@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC metadata reader info object. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicMetadataReaderInfoProxy : WICMetadataReaderInfo, IObjectRefProxy
+    internal sealed class WicMetadataReaderInfoProxy : WICMetadataReaderInfo, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Holds the reference to a WIC metadata reader. InnerRef is null once the proxy is disposed.
     /// </summary>
-    internal sealed partial class WicMetadataReaderProxy : WICMetadataReader, IObjectRefProxy
+    internal sealed class WicMetadataReaderProxy : WICMetadataReader, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

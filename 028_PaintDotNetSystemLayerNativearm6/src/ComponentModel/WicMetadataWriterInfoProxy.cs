@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC metadata writer info object. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicMetadataWriterInfoProxy : WICMetadataWriterInfo, IObjectRefProxy
+    internal sealed class WicMetadataWriterInfoProxy : WICMetadataWriterInfo, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Holds the reference to a WIC metadata writer. InnerRef is null once the proxy is disposed.
     /// </summary>
-    internal sealed partial class WicMetadataWriterProxy : WICMetadataWriter, IObjectRefProxy
+    internal sealed class WicMetadataWriterProxy : WICMetadataWriter, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

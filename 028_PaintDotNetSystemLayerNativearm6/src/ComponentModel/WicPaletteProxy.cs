@@ -6,7 +6,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// <summary>
     /// Holds the reference to a WIC palette. InnerRef is null once the proxy is disposed.
     /// </summary>
-    internal sealed partial class WicPaletteProxy : WICPalette, IObjectRefProxy
+    internal sealed class WicPaletteProxy : WICPalette, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WICPixelFormatInfo2 object. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicPixelFormatInfo2Proxy : WICPixelFormatInfo2, IObjectRefProxy
+    internal sealed class WicPixelFormatInfo2Proxy : WICPixelFormatInfo2, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

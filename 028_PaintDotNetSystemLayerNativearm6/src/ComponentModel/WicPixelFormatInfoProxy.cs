@@ -7,7 +7,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
     /// Holds the reference to a WIC pixel format info object. InnerRef is null once the proxy is
     /// disposed.
     /// </summary>
-    internal sealed partial class WicPixelFormatInfoProxy : WICPixelFormatInfo, IObjectRefProxy
+    internal sealed class WicPixelFormatInfoProxy : WICPixelFormatInfo, IObjectRefProxy
     {
         IObjectRef m_innerRef;
         ObjectRefProxyOptions m_proxyOptions;

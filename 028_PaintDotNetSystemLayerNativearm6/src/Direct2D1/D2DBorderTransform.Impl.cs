@@ -17,45 +17,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         /// </summary>
         private unsafe ID2D1BorderTransform* m_pBorderTransform => (ID2D1BorderTransform*)this.GetNativeObjectNoAddRef();
 
-        /// <summary>
-        /// ExtendMode has the values of D2D1_EXTEND_MODE.
-        /// </summary>
-        public unsafe ExtendMode ExtendModeX
-        {
-            get
-            {
-                VerifyNotDisposed();
-                ExtendMode extendMode = (ExtendMode)m_pBorderTransform->GetExtendModeX();
-                GC.KeepAlive(this);
-                return extendMode;
-            }
-
-            set
-            {
-                VerifyNotDisposed();
-                m_pBorderTransform->SetExtendModeX((D2D1_EXTEND_MODE)value);
-                GC.KeepAlive(this);
-            }
-        }
-
-        public unsafe ExtendMode ExtendModeY
-        {
-            get
-            {
-                VerifyNotDisposed();
-                ExtendMode extendMode = (ExtendMode)m_pBorderTransform->GetExtendModeY();
-                GC.KeepAlive(this);
-                return extendMode;
-            }
-
-            set
-            {
-                VerifyNotDisposed();
-                m_pBorderTransform->SetExtendModeY((D2D1_EXTEND_MODE)value);
-                GC.KeepAlive(this);
-            }
-        }
-
         internal unsafe D2DBorderTransform(ID2D1BorderTransform* pBorderTransform)
             : base((ID2D1ConcreteTransform*)pBorderTransform)
         {

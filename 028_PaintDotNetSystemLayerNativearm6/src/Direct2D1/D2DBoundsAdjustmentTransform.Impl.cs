@@ -1,9 +1,6 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.Direct2D1;
 using TerraFX.Interop.DirectX;
-using PaintDotNet.Interop;
-using PaintDotNet.Rendering;
-using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {
@@ -19,29 +16,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         /// Borrowed pointer with no AddRef; valid only while this wrapper lives.
         /// </summary>
         private unsafe ID2D1BoundsAdjustmentTransform* m_pBoundsAdjustmentTransform => (ID2D1BoundsAdjustmentTransform*)this.GetNativeObjectNoAddRef();
-
-        /// <summary>
-        /// RECT gives the edges; RectInt32 is location and size.
-        /// </summary>
-        public unsafe RectInt32 OutputRect
-        {
-            get
-            {
-                VerifyNotDisposed();
-                RECT outputBounds;
-                m_pBoundsAdjustmentTransform->GetOutputBounds(&outputBounds);
-                GC.KeepAlive(this);
-                return (RectInt32)CastOperators.__cast(in outputBounds);
-            }
-
-            set
-            {
-                VerifyNotDisposed();
-                RECT outputBounds = (RECT)CastOperators.__cast(in value);
-                m_pBoundsAdjustmentTransform->SetOutputBounds(&outputBounds);
-                GC.KeepAlive(this);
-            }
-        }
 
         internal unsafe D2DBoundsAdjustmentTransform(ID2D1BoundsAdjustmentTransform* pBoundsAdjustmentTransform)
             : base((ID2D1TransformNode*)pBoundsAdjustmentTransform)

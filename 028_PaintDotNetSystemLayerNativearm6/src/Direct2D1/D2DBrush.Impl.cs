@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using PaintDotNet.Direct2D1;
 using TerraFX.Interop.DirectX;
-using PaintDotNet.Rendering;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {
@@ -20,46 +19,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         internal unsafe D2DBrush(ID2D1Brush* pBrush)
             : base((ID2D1Resource*)pBrush)
         {
-        }
-
-        public unsafe float Opacity
-        {
-            get
-            {
-                VerifyNotDisposed();
-                float opacity = m_pBrush->GetOpacity();
-                GC.KeepAlive(this);
-                return opacity;
-            }
-
-            set
-            {
-                VerifyNotDisposed();
-                m_pBrush->SetOpacity(value);
-                GC.KeepAlive(this);
-            }
-        }
-
-        /// <summary>
-        /// Matrix3x2Float has the six-float layout of D2D_MATRIX_3X2_F.
-        /// </summary>
-        public unsafe Matrix3x2Float Transform
-        {
-            get
-            {
-                VerifyNotDisposed();
-                D2D_MATRIX_3X2_F transform;
-                m_pBrush->GetTransform(&transform);
-                GC.KeepAlive(this);
-                return Unsafe.BitCast<D2D_MATRIX_3X2_F, Matrix3x2Float>(transform);
-            }
-
-            set
-            {
-                VerifyNotDisposed();
-                m_pBrush->SetTransform((D2D_MATRIX_3X2_F*)&value);
-                GC.KeepAlive(this);
-            }
         }
 
     }

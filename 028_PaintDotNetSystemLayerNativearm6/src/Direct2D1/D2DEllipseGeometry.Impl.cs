@@ -16,19 +16,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         /// </summary>
         private unsafe ID2D1EllipseGeometry* m_pEllipseGeometry => (ID2D1EllipseGeometry*)this.GetNativeObjectNoAddRef();
 
-        public unsafe Ellipse Ellipse
-        {
-            get
-            {
-                VerifyNotDisposed();
-                D2D1_ELLIPSE ellipse;
-                m_pEllipseGeometry->GetEllipse(&ellipse);
-                GC.KeepAlive(this);
-                // Ellipse is the centre point, then the x and y radii, as D2D1_ELLIPSE.
-                return Unsafe.BitCast<D2D1_ELLIPSE, Ellipse>(ellipse);
-            }
-        }
-
         internal unsafe D2DEllipseGeometry(ID2D1EllipseGeometry* pEllipseGeometry)
             : base((ID2D1Geometry*)pEllipseGeometry)
         {

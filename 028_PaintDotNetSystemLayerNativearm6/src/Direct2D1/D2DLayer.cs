@@ -4,7 +4,6 @@ using PaintDotNet.Direct2D1;
 using D2D1 = PaintDotNet.Direct2D1;
 using D3D11 = PaintDotNet.Direct3D11;
 using TerraFX.Interop.DirectX;
-using PaintDotNet.Rendering;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {
@@ -31,18 +30,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => (ID2D1Layer*)GetNativeObjectNoAddRef();
-        }
-
-        public unsafe SizeFloat Size
-        {
-            get
-            {
-                VerifyNotDisposed();
-                D2D_SIZE_F size = m_pLayer->GetSize();
-                GC.KeepAlive(this);
-                // SizeFloat is width then height, as D2D_SIZE_F.
-                return Unsafe.BitCast<D2D_SIZE_F, SizeFloat>(size);
-            }
         }
     }
 }

@@ -4,9 +4,6 @@ using PaintDotNet.Direct2D1;
 using D2D1 = PaintDotNet.Direct2D1;
 using D3D11 = PaintDotNet.Direct3D11;
 using TerraFX.Interop.DirectX;
-using PaintDotNet.Interop;
-using PaintDotNet.Rendering;
-using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {
@@ -33,25 +30,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => (ID2D1OffsetTransform*)GetNativeObjectNoAddRef();
-        }
-
-        public unsafe Point2Int32 Offset
-        {
-            get
-            {
-                VerifyNotDisposed();
-                POINT offset = m_pOffsetTransform->GetOffset();
-                GC.KeepAlive(this);
-                // POINT and Point2Int32 are both two 32-bit integers, x then y.
-                return Unsafe.BitCast<POINT, Point2Int32>(offset);
-            }
-
-            set
-            {
-                VerifyNotDisposed();
-                m_pOffsetTransform->SetOffset((POINT)CastOperators.__cast(value));
-                GC.KeepAlive(this);
-            }
         }
     }
 }

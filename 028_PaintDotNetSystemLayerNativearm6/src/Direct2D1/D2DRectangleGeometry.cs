@@ -4,8 +4,6 @@ using PaintDotNet.Direct2D1;
 using D2D1 = PaintDotNet.Direct2D1;
 using D3D11 = PaintDotNet.Direct3D11;
 using TerraFX.Interop.DirectX;
-using PaintDotNet.Rendering;
-using PaintDotNet.Interop;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {
@@ -32,19 +30,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => (ID2D1RectangleGeometry*)GetNativeObjectNoAddRef();
-        }
-
-        public unsafe RectFloat Rect
-        {
-            get
-            {
-                VerifyNotDisposed();
-                D2D_RECT_F rect;
-                m_pRectangleGeometry->GetRect(&rect);
-                GC.KeepAlive(this);
-                // D2D_RECT_F gives the edges; RectFloat is location and size.
-                return (RectFloat)CastOperators.__cast(in rect);
-            }
         }
     }
 }

@@ -35,49 +35,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 
         public virtual IDirect2DFactory Factory0 => this.Factory;
 
-        IDirect2DFactory IFactoryProperty.Factory => this.Factory0;
-
-        /// <summary>
-        /// The factory that made this resource, wrapped once and kept; the resource frees the
-        /// wrapper on Dispose.
-        /// </summary>
-        public unsafe IDirect2DFactory1 Factory
-        {
-            get
-            {
-                VerifyNotDisposed();
-                if (m_factory is null)
-                {
-                    ID2D1Factory* pFactory = null;
-                    ID2D1Factory1* pFactory1 = null;
-                    try
-                    {
-                        m_pResource->GetFactory(&pFactory);
-                        NativeUtilities.ThrowOnErrorOrNull(
-                            pFactory->QueryInterface(global::TerraFX.Interop.Windows.Windows.__uuidof<ID2D1Factory1>(), (void**)&pFactory1),
-                            null,
-                            pFactory1);
-                        m_factory = new D2DFactory1(pFactory1);
-                    }
-                    finally
-                    {
-                        if (pFactory1 != null)
-                        {
-                            pFactory1->Release();
-                        }
-
-                        if (pFactory != null)
-                        {
-                            pFactory->Release();
-                        }
-                    }
-                }
-
-                GC.KeepAlive(this);
-                return m_factory;
-            }
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing)

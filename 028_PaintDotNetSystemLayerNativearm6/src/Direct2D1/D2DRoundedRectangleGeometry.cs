@@ -4,7 +4,6 @@ using PaintDotNet.Direct2D1;
 using D2D1 = PaintDotNet.Direct2D1;
 using D3D11 = PaintDotNet.Direct3D11;
 using TerraFX.Interop.DirectX;
-using PaintDotNet.Interop;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
 {
@@ -31,18 +30,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => (ID2D1RoundedRectangleGeometry*)GetNativeObjectNoAddRef();
-        }
-
-        public unsafe RoundedRect RoundedRect
-        {
-            get
-            {
-                VerifyNotDisposed();
-                D2D1_ROUNDED_RECT roundedRect;
-                m_pRoundedRectangleGeometry->GetRoundedRect(&roundedRect);
-                GC.KeepAlive(this);
-                return CastOperators.__cast(in roundedRect);
-            }
         }
     }
 }

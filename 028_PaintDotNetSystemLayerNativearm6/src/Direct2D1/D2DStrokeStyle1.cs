@@ -31,19 +31,5 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => (ID2D1StrokeStyle1*)GetNativeObjectNoAddRef();
         }
-
-        /// <summary>
-        /// StrokeTransformType has the values of D2D1_STROKE_TRANSFORM_TYPE.
-        /// </summary>
-        public unsafe StrokeTransformType TransformType
-        {
-            get
-            {
-                VerifyNotDisposed();
-                StrokeTransformType transformType = (StrokeTransformType)m_pStrokeStyle1->GetStrokeTransformType();
-                GC.KeepAlive(this);
-                return transformType;
-            }
-        }
     }
 }

@@ -17,17 +17,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Direct2D1
         /// </summary>
         private unsafe ID2D1TransformNode* m_pTransformNode => (ID2D1TransformNode*)this.GetNativeObjectNoAddRef();
 
-        public unsafe int InputCount
-        {
-            get
-            {
-                VerifyNotDisposed();
-                int inputCount = (int)m_pTransformNode->GetInputCount();
-                GC.KeepAlive(this);
-                return inputCount;
-            }
-        }
-
         internal unsafe D2DTransformNode(ID2D1TransformNode* pTransformNode)
             : base((IUnknown*)pTransformNode)
         {

@@ -5,7 +5,6 @@ using System.Windows;
 using PaintDotNet.DirectWrite;
 using ComponentModel = PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 using DW = PaintDotNet.DirectWrite;
-using IFont = PaintDotNet.DirectWrite.IFont;
 using TerraFX.Interop.DirectX;
 using TerraFX.Interop.Windows;
 

@@ -1,10 +1,6 @@
-using System;
 using System.Runtime.CompilerServices;
-using PaintDotNet.ComponentModel;
 using PaintDotNet.Dxgi;
-using PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 using TerraFX.Interop.DirectX;
-using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Dxgi
 {
@@ -30,33 +26,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Dxgi
             : base(
                 (IDXGIObject*)pDxgiDeviceSubObject)
         {
-        }
-
-        /// <summary>
-        /// The device is asked for as IUnknown; callers query the result for the device interface
-        /// they need.
-        /// </summary>
-        public IObjectRef GetDevice()
-        {
-            VerifyNotDisposed();
-            IUnknown* pDevice = null;
-            try
-            {
-                NativeUtilities.ThrowOnErrorOrNull(
-                    m_pDxgiDeviceSubObject->GetDevice(global::TerraFX.Interop.Windows.Windows.__uuidof<IUnknown>(), (void**)&pDevice),
-                    null,
-                    pDevice);
-                return new ComObjectRef(pDevice);
-            }
-            finally
-            {
-                if (pDevice != null)
-                {
-                    pDevice->Release();
-                }
-
-                GC.KeepAlive(this);
-            }
         }
     }
 }

@@ -1,10 +1,7 @@
-using System;
 using System.Runtime.CompilerServices;
-using PaintDotNet.ComponentModel;
 using PaintDotNet.Dxgi;
 using PaintDotNet.SystemLayer.Native.arm64.ComponentModel;
 using TerraFX.Interop.DirectX;
-using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.SystemLayer.Native.arm64.Dxgi
 {
@@ -30,33 +27,6 @@ namespace PaintDotNet.SystemLayer.Native.arm64.Dxgi
             : base(
                 (IUnknown*)pDxgiObject)
         {
-        }
-
-        /// <summary>
-        /// The parent is asked for as IUnknown, so any parent can be wrapped; the wrapper takes a
-        /// reference of its own and the one handed out here is released.
-        /// </summary>
-        public IObjectRef GetParent()
-        {
-            VerifyNotDisposed();
-            IUnknown* pParent = null;
-            try
-            {
-                NativeUtilities.ThrowOnErrorOrNull(
-                    m_pDxgiObject->GetParent(global::TerraFX.Interop.Windows.Windows.__uuidof<IUnknown>(), (void**)&pParent),
-                    null,
-                    pParent);
-                return new ComObjectRef(pParent);
-            }
-            finally
-            {
-                if (pParent != null)
-                {
-                    pParent->Release();
-                }
-
-                GC.KeepAlive(this);
-            }
         }
     }
 }

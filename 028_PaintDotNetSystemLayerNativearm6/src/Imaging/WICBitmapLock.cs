@@ -36,7 +36,7 @@ internal unsafe class WICBitmapLock
     /// </summary>
     public void* Buffer => m_cachedBuffer;
     public int BufferStride => m_cachedBufferStride;
-    public nuint BufferSize => m_cachedBufferSize;
+    public uint BufferSize => m_cachedBufferSize;
     public PixelFormat PixelFormat => m_cachedPixelFormat;
     public SizeInt32 Size => m_cachedSize;
 }

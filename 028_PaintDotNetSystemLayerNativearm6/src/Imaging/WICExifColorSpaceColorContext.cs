@@ -31,20 +31,4 @@ internal unsafe class WICExifColorSpaceColorContext
             }
         }
     }
-
-    /// <summary>
-    /// ExifColorSpace has the values the EXIF ColorSpace tag gives (1 sRGB, 2 Adobe RGB, 0xFFFF
-    /// uncalibrated), which the native context reports as is.
-    /// </summary>
-    public ExifColorSpace ExifColorSpace
-    {
-        get
-        {
-            VerifyNotDisposed();
-            uint value;
-            NativeUtilities.ThrowOnError(m_pColorContext->GetExifColorSpace(&value));
-            GC.KeepAlive(this);
-            return (ExifColorSpace)value;
-        }
-    }
 }
