@@ -75,7 +75,9 @@ namespace PaintDotNet.Effects.Gpu
 
         /// <summary>
         /// A constructor's initializer cannot read GetType(), so the type being made is the
-        /// outermost constructor on the stack of a class derived from this one.
+        /// outermost constructor on the stack of a class derived from this one. The program makes
+        /// these effects only through reflection (Activator), so the derived constructor keeps its own
+        /// frame even where the JIT inlines the constructors it calls.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Type GetConstructedType()
