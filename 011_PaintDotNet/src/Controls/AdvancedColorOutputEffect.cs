@@ -32,7 +32,7 @@ internal sealed class AdvancedColorOutputEffect : CustomEffect<AdvancedColorOutp
             return false;
         }
 
-        PixelFormatNumericRepresentation numericRepresentation = targetFormat.TryGetNumericRepresentation();
+        PixelFormatNumericRepresentation? numericRepresentation = targetFormat.TryGetNumericRepresentation();
         return numericRepresentation == PixelFormatNumericRepresentation.UnsignedInteger
             || numericRepresentation == PixelFormatNumericRepresentation.SignedInteger;
     }

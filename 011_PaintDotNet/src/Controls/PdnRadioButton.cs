@@ -14,6 +14,7 @@ using SystemColors = System.Drawing.SystemColors;
 
 namespace PaintDotNet.Controls
 {
+    using TextAlignment = PaintDotNet.DirectWrite.TextAlignment;
     /// <summary>
     /// Owner-drawn radio button that measures and paints itself with the same routine, so the size
     /// it reports always matches what it draws.

@@ -1,3 +1,7 @@
+using PaintDotNet.Dxgi;
+using PaintDotNet.Runtime;
+using PaintDotNet.Threading;
+using System.Diagnostics;
 using PaintDotNet.Direct3D;
 using PaintDotNet.Interop;
 namespace PaintDotNet.Direct3D11;

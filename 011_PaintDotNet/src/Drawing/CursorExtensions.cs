@@ -1,3 +1,6 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Windows.Forms;
 namespace PaintDotNet.Drawing;
 
 internal static class CursorExtensions

@@ -2,7 +2,6 @@
 // render target bound to the device context's handle (HDC), which needs Windows. Here the
 // context returned draws into a one-pixel null target, so measuring and layout code runs but
 // nothing reaches the device context.
-using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 using PaintDotNet.Direct2D1;
 using System.Drawing;
 
@@ -12,12 +11,13 @@ internal static partial class DrawingContextUtil
 {
     /// <summary>
     /// Begins drawing into <paramref name="bounds"/> of a GDI device context. Stand-in: see the
-    /// top of this file.
+    /// top of this file. <paramref name="enableCleartype"/> chooses ClearType text over grayscale
+    /// text (a GDI device context has no alpha channel for ClearType to lose).
     /// </summary>
-    public static IDrawingContext BeginDraw(System.Drawing.IDeviceContext deviceContext, Rectangle bounds, bool antiAliasing)
+    public static IDrawingContext BeginDraw(System.Drawing.IDeviceContext deviceContext, Rectangle bounds, bool enableCleartype)
     {
         IDrawingContext dc = DrawingContext.BeginDrawNull();
-        dc.AntialiasMode = antiAliasing ? AntialiasMode.PerPrimitive : AntialiasMode.Aliased;
+        dc.TextAntialiasMode = enableCleartype ? TextAntialiasMode.ClearType : TextAntialiasMode.Grayscale;
         return dc;
     }
 }

@@ -10,7 +10,7 @@ using PixelFormat = PaintDotNet.Imaging.PixelFormat;
 
 namespace PaintDotNet.Drawing
 {
-    internal class GdipBitmapAdapter
+    internal partial class GdipBitmapAdapter
         : RefTrackedObject,
           IBitmap
     {
@@ -24,7 +24,7 @@ namespace PaintDotNet.Drawing
 
             // Cached now, so PixelFormat still answers after Dispose has dropped the bitmap.
             System.Drawing.Imaging.PixelFormat gdipPixelFormat = this.gdipBitmap.PixelFormat;
-            this.pixelFormat = gdipPixelFormat.ToImagingPixelFormat();
+            this.pixelFormat = gdipPixelFormat.GetImagingPixelFormat();
         }
 
         protected override void Dispose(bool disposing)

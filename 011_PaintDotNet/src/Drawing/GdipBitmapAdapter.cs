@@ -7,7 +7,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Drawing
 {
-    internal sealed class GdipBitmapAdapter<TPixel>
+    internal sealed partial class GdipBitmapAdapter<TPixel>
         : GdipBitmapAdapter,
           IBitmap<TPixel>
         where TPixel: unmanaged, INaturalPixelInfo

@@ -9,7 +9,7 @@ using PixelFormat = PaintDotNet.Imaging.PixelFormat;
 
 namespace PaintDotNet.Drawing
 {
-    internal class GdipBitmapLockAdapter
+    internal partial class GdipBitmapLockAdapter
         : RefTrackedObject,
           IBitmapLock
     {
@@ -30,7 +30,7 @@ namespace PaintDotNet.Drawing
 
             this.gdipBitmap = gdipBitmap;
             this.gdipBitmapData = gdipBitmapData;
-            this.pixelFormat = gdipBitmapData.PixelFormat.ToImagingPixelFormat();
+            this.pixelFormat = gdipBitmapData.PixelFormat.GetImagingPixelFormat();
 
             if (!this.pixelFormat.TryGetBitsPerPixel(out int bitsPerPixel))
             {

@@ -8,7 +8,7 @@ namespace PaintDotNet.Drawing
     /// <summary>
     /// Adds only the pixel type on top of the untyped lock; all locking work happens in the base.
     /// </summary>
-    internal class GdipBitmapLockAdapter<TPixel>
+    internal partial class GdipBitmapLockAdapter<TPixel>
         : GdipBitmapLockAdapter,
           IBitmapLock<TPixel>
         where TPixel: unmanaged, INaturalPixelInfo

@@ -1,3 +1,5 @@
+using PaintDotNet.Imaging;
+using System.Drawing;
 namespace PaintDotNet.Drawing;
 
 internal static class GdipIconExtensions
