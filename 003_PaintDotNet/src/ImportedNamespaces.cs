@@ -40,3 +40,44 @@ namespace PaintDotNet
     {
     }
 }
+
+// Imported by 003's CD2D1BrushCcw.cs, which uses no member of it yet.
+namespace PaintDotNet.Direct2D1.Effects.Builtin
+{
+}
+
+// Imported by 003's CD2D1TransformGraphCcw.g.cs, which uses no member of them yet.
+namespace PaintDotNet.Collections.Pooled
+{
+}
+
+namespace PaintDotNet.Primitives.Immutable
+{
+}
+
+namespace PaintDotNet.ComponentModel
+{
+    /// <summary>Imported with <c>using static</c> by 003's CD2D1TransformGraphCcw.g.cs, which calls none of its members.</summary>
+    internal static class __PointerToolkit
+    {
+    }
+}
+
+namespace PaintDotNet
+{
+    /// <summary>Imported with <c>using static</c> by 003's CD2D1SpriteBatchCCW.cs, which calls none of its members.</summary>
+    internal static class NativeConversions
+    {
+    }
+}
+
+namespace System.Text.Unicode
+{
+    /// <summary>
+    /// Imported with <c>using static</c> by 003's CWICBitmapDecoderCcw.cs, which calls none of its
+    /// members; the runtime keeps its own UTF-16 helpers internal, so the import needs this name.
+    /// </summary>
+    internal static class Utf16
+    {
+    }
+}

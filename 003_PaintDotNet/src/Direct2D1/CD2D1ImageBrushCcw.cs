@@ -64,7 +64,7 @@ internal partial struct CD2D1ImageBrushCcw
     {
         try
         {
-            GetObject().InterpolationMode = interpolationMode;
+            GetObject().InterpolationMode = (InterpolationMode)interpolationMode;
         }
         catch (Exception ex)
         {
@@ -128,7 +128,7 @@ internal partial struct CD2D1ImageBrushCcw
     {
         try
         {
-            return GetObject().InterpolationMode;
+            return (D2D1_INTERPOLATION_MODE)GetObject().InterpolationMode;
         }
         catch (Exception ex)
         {

@@ -2,7 +2,7 @@ using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Interop;
 using PaintDotNet.Runtime;
-using PaintDotNet.Systrace;
+using Systrace = PaintDotNet.Diagnostics.Systrace;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -204,7 +204,7 @@ namespace PaintDotNet.Direct2D1
                 // The local wrapper is disposed when the method exits. GetIUnknown writes a
                 // separate COM reference into pathGeometry, and that reference belongs to the
                 // caller.
-                using var pathGeometryWrapper = GetObject().CreatePathGeometry(fillMode);
+                using var pathGeometryWrapper = GetObject().CreatePathGeometry((FillMode)fillMode);
                 pathGeometryWrapper.GetIUnknown<ID2D1PathGeometry1>(pathGeometry).ThrowOnError();
                 return S.S_OK;
             }

@@ -11,6 +11,7 @@ using PaintDotNet.Direct2D1.Proxies;
 using PaintDotNet.Imaging;
 using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
+using PaintDotNet.Direct2D;
 using TerraFX.Interop.Windows;
 using static TerraFX.Interop.Windows.Windows;
 using D2D1_WINDOW_STATE = TerraFX.Interop.DirectX.D2D1_WINDOW_STATE;
@@ -102,7 +103,7 @@ internal unsafe class D2D1HwndRenderTarget
     public WindowState CheckWindowState()
     {
         using var _ = this.AcquireSelfHandle();
-        return _.pD2D1HwndRenderTarget->CheckWindowState();
+        return (WindowState)_.pD2D1HwndRenderTarget->CheckWindowState();
     }
 
     /// <summary>

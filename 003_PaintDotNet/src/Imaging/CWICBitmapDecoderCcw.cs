@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 using TerraFX.Interop.Windows;
 using static System.Text.Unicode.Utf16;
 using static TerraFX.Interop.Windows.D2D_DRAW_TEXT_OPTIONS;
-using static TerraFX.Interop.Windows.DXGI_FORMAT;
+using static TerraFX.Interop.DirectX.DXGI_FORMAT;
 using static TerraFX.Interop.Windows.HRESULT;
 using static TerraFX.Interop.Windows.WICComponentType;
 using static TerraFX.Interop.Windows.Windows;
