@@ -133,10 +133,10 @@ internal unsafe partial struct CD2D1SpriteBatchCcw
             int spriteCount_I32 = checked((int)spriteCount);
             // Rentals are cleared so any slot the managed batch does not fill is returned to the
             // caller as zeros.
-            using var rentedDstRects = new RentedArray<RectFloat>(destinationRectangles == null ? 0 : spriteCount_I32, clear: true);
-            using var rentedSrcRects = new RentedArray<RectInt32>(sourceRectangles == null ? 0 : spriteCount_I32, clear: true);
-            using var rentedColors = new RentedArray<ColorRgba128Float>(colors == null ? 0 : spriteCount_I32, clear: true);
-            using var rentedTransforms = new RentedArray<Matrix3x2Float>(transforms == null ? 0 : spriteCount_I32, clear: true);
+            using var rentedDstRects = new RentedArray<RectFloat>(destinationRectangles == null ? 0 : spriteCount_I32, zeroFill: true);
+            using var rentedSrcRects = new RentedArray<RectInt32>(sourceRectangles == null ? 0 : spriteCount_I32, zeroFill: true);
+            using var rentedColors = new RentedArray<ColorRgba128Float>(colors == null ? 0 : spriteCount_I32, zeroFill: true);
+            using var rentedTransforms = new RentedArray<Matrix3x2Float>(transforms == null ? 0 : spriteCount_I32, zeroFill: true);
 
             GetObject().GetSprites(
                 checked((int)startIndex),
@@ -154,7 +154,7 @@ internal unsafe partial struct CD2D1SpriteBatchCcw
 
             for (int i = 0; i < rentedSrcRects.Length; ++i)
             {
-                sourceRectangles[i] = (D2D_RECT_U)rentedSrcRects[i];
+                sourceRectangles[i] = (D2D_RECT_U)CastOperators.__cast(in rentedSrcRects[i]);
             }
 
             for (int i = 0; i < rentedColors.Length; ++i)
@@ -232,7 +232,7 @@ internal unsafe partial struct CD2D1SpriteBatchCcw
         // one element is read; a null pointer gathers nothing and the managed side gets an empty
         // array.
         int gatherCount = GetGatherCount(pValues, stride, spriteCount);
-        RentedArray<TManaged> rentedArray = new(gatherCount, clear: true);
+        RentedArray<TManaged> rentedArray = new(gatherCount, zeroFill: true);
 
         for (int i = 0; i < gatherCount; ++i)
         {

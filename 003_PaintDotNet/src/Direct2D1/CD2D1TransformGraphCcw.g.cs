@@ -1,6 +1,7 @@
 using PaintDotNet;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Interop;
+using ComObject = PaintDotNet.Interop.ComObject;
 using PaintDotNet.Collections.Pooled;
 using PaintDotNet.Primitives;
 using PaintDotNet.Primitives.Immutable;

@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1;
 /// <summary>
 /// Helpers for picking how finely curves are split into line segments when geometry is flattened.
 /// </summary>
-public static class FlatteningTolerance
+public static partial class FlatteningTolerance
 {
     /// <summary>
     /// Computes a flattening tolerance based on a target matrix.

@@ -37,7 +37,7 @@ internal partial struct CWICBitmapDecoderCcw
             // past this call.
             using var ccs = new ComStream(pIStream);
             *pdwCapability = (uint)GetObject().QueryCapability(ccs);
-            return S_OK;
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {
@@ -58,8 +58,8 @@ internal partial struct CWICBitmapDecoderCcw
             // from the stream during this call.
             using var ccs = new ComStream(pIStream);
 
-            GetObject().Initialize(ccs, cacheOptions);
-            return S_OK;
+            GetObject().Initialize(ccs, (BitmapDecodeOptions)cacheOptions);
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {
@@ -75,7 +75,7 @@ internal partial struct CWICBitmapDecoderCcw
             Validate.IsNotNull(pguidContainerFormat);
 
             *pguidContainerFormat = GetObject().ContainerFormat;
-            return S_OK;
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {
@@ -114,11 +114,11 @@ internal partial struct CWICBitmapDecoderCcw
             // rather than as an exception.
             if (palette is null)
             {
-                return WINCODEC_ERR_PALETTEUNAVAILABLE;
+                return HRESULT.WINCODEC_ERR_PALETTEUNAVAILABLE;
             }
 
             CWICCcwHelpers.CopyPalette(palette, pIPalette);
-            return S_OK;
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {
@@ -138,7 +138,7 @@ internal partial struct CWICBitmapDecoderCcw
             // unsupported-operation code.
             if (GetObject().Metadata is not { } metadata)
             {
-                return WINCODEC_ERR_UNSUPPORTEDOPERATION;
+                return HRESULT.WINCODEC_ERR_UNSUPPORTEDOPERATION;
             }
 
             return ComObject.GetIUnknown(metadata, ppIMetadataQueryReader);
@@ -159,7 +159,7 @@ internal partial struct CWICBitmapDecoderCcw
 
             if (GetObject().Preview is not { } preview)
             {
-                return WINCODEC_ERR_UNSUPPORTEDOPERATION;
+                return HRESULT.WINCODEC_ERR_UNSUPPORTEDOPERATION;
             }
 
             return ComObject.GetIUnknown(preview, ppIBitmapSource);
@@ -180,7 +180,7 @@ internal partial struct CWICBitmapDecoderCcw
             var colorContexts = GetObject().ColorContexts;
             if (colorContexts.Count == 0)
             {
-                return WINCODEC_ERR_UNSUPPORTEDOPERATION;
+                return HRESULT.WINCODEC_ERR_UNSUPPORTEDOPERATION;
             }
 
             return CWICCcwHelpers.CopyColorContexts(colorContexts, cCount, ppIColorContexts, pcActualCount);
@@ -220,7 +220,7 @@ internal partial struct CWICBitmapDecoderCcw
         {
             Validate.IsNotNull(pCount);
             *pCount = (uint)GetObject().Frames.Count;
-            return S_OK;
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {

@@ -63,7 +63,7 @@ internal unsafe partial struct CWICMetadataBlockWriterCcw
     {
         if (pIMDBlockReader is null)
         {
-            return E_INVALIDARG;
+            return HRESULT.E_INVALIDARG;
         }
 
         try
@@ -74,7 +74,7 @@ internal unsafe partial struct CWICMetadataBlockWriterCcw
                 .NotNull();
 
             this.GetObject().InitializeFromBlockReader(imdBlockReader);
-            return S_OK;
+            return HRESULT.S_OK;
 
         }
         catch (Exception ex)
@@ -90,7 +90,7 @@ internal unsafe partial struct CWICMetadataBlockWriterCcw
     {
         if (ppIMetadataWriter == null)
         {
-            return E_POINTER;
+            return HRESULT.E_POINTER;
         }
 
         *ppIMetadataWriter = null;
@@ -122,7 +122,7 @@ internal unsafe partial struct CWICMetadataBlockWriterCcw
         // tunnel.
         if (pIMetadataWriter is null)
         {
-            return E_INVALIDARG;
+            return HRESULT.E_INVALIDARG;
         }
 
         try
@@ -133,7 +133,7 @@ internal unsafe partial struct CWICMetadataBlockWriterCcw
                 .NotNull();
 
             this.GetObject().AddWriter(mdWriter);
-            return S_OK;
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {
@@ -146,7 +146,7 @@ internal unsafe partial struct CWICMetadataBlockWriterCcw
     {
         if (pIMetadataWriter is null)
         {
-            return E_INVALIDARG;
+            return HRESULT.E_INVALIDARG;
         }
 
         try
@@ -160,7 +160,7 @@ internal unsafe partial struct CWICMetadataBlockWriterCcw
                 .NotNull();
 
             this.GetObject().SetWriterByIndex((int) nIndex, mdWriter);
-            return S_OK;
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {
@@ -181,7 +181,7 @@ internal unsafe partial struct CWICMetadataBlockWriterCcw
             }
 
             this.GetObject().RemoveWriterByIndex((int) nIndex);
-            return S_OK;
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {

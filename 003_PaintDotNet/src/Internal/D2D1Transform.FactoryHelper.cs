@@ -23,7 +23,7 @@ namespace Internal
         /// </summary>
         public sealed override unsafe IObjectRef? TryCreateWrapper(void* pUnknown, Type interfaceType)
         {
-            return PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreate((IUnknown*)pUnknown);
+            return (IObjectRef?)PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreate((IUnknown*)pUnknown);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace Internal
         /// </summary>
         public sealed override unsafe IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, void* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
         {
-            return PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
+            return (IObjectRefProxy?)PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Internal
         /// </summary>
         public sealed override unsafe IObjectRef? TryCreateWrapper(void* pUnknown, Type interfaceType)
         {
-            return PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1BoundsAdjustmentTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1BlendTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1BorderTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1ConcreteTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1OffsetTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1TransformNode.TryCreate((IUnknown*)pUnknown);
+            return (IObjectRef?)PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1BoundsAdjustmentTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1BlendTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1BorderTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1ConcreteTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1OffsetTransform.TryCreate((IUnknown*)pUnknown) ?? PaintDotNet.Direct2D1.D2D1TransformNode.TryCreate((IUnknown*)pUnknown);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Internal
         /// </summary>
         public sealed override unsafe IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, void* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
         {
-            return PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1BoundsAdjustmentTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1BlendTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1BorderTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1ConcreteTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1OffsetTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1TransformNode.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
+            return (IObjectRefProxy?)PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1BoundsAdjustmentTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1BlendTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1BorderTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1ConcreteTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1OffsetTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1TransformNode.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
         }
     }
 }
