@@ -10,7 +10,7 @@ namespace PaintDotNet.Interop;
 /// parameters.
 /// </summary>
 [AttributeUsage(AttributeTargets.Struct, AllowMultiple = false, Inherited = false)]
-internal sealed class ComObjectImplInitializeArgsAttribute : Attribute
+internal sealed partial class ComObjectImplInitializeArgsAttribute : Attribute
 {
     private bool[] argNullabilities = [];
 
