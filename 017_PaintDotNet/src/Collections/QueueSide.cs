@@ -5,7 +5,7 @@ namespace PaintDotNet.Collections;
 /// <see cref="Add"/> and <see cref="Take"/> name the same ends by their role: an item put on the
 /// Take side is taken before everything already queued.
 /// </summary>
-internal enum QueueSide
+public enum QueueSide
 {
     Back = 0,
     Front = 1,

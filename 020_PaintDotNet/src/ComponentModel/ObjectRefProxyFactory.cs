@@ -58,6 +58,13 @@ namespace PaintDotNet.ComponentModel
                 string typeName = nameWithoutBacktickN + "ProxyFactory" + backtickNPart;
                 string assemblyName = targetType.Assembly.FullName;
                 string assemblyQualifiedTypeName = typeFullNamespace + "." + typeName + ", " + assemblyName;
+                // The older generation of the wrappers names its factories without the interface's
+                // leading "I" (DeviceBitmapProxyFactory for IDeviceBitmap); it is used where no other stands.
+                if (nameWithoutBacktickN.StartsWith('I') && Type.GetType(assemblyQualifiedTypeName, false) is null)
+                {
+                    string olderName = typeFullNamespace + "." + typeName.Substring(1) + ", " + assemblyName;
+                    assemblyQualifiedTypeName = Type.GetType(olderName, false) is null ? assemblyQualifiedTypeName : olderName;
+                }
                 return assemblyQualifiedTypeName;
             }
         }

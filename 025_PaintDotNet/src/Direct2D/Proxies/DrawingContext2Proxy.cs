@@ -57,7 +57,7 @@ namespace PaintDotNet.Direct2D.Proxies
             set => innerRefT.AntialiasMode = value;
         }
 
-        public PaintDotNet.Rendering.VectorFloat Dpi
+        public VectorFloat Dpi
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.Dpi;
@@ -232,7 +232,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void PushLayer(ILayer layer, PaintDotNet.Direct2D.LayerParameters layerParameters)
+        public void PushLayer(ILayer layer, LayerParameters layerParameters)
         {
             innerRefT.PushLayer(layer, layerParameters);
         }
@@ -255,38 +255,38 @@ namespace PaintDotNet.Direct2D.Proxies
             get => innerRefT.MaximumBitmapSize;
         }
 
-        public PaintDotNet.Direct2D.Direct2DPixelFormat PixelFormat
+        public Direct2DPixelFormat PixelFormat
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.PixelFormat;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IBitmapBrush CreateBitmapBrush(PaintDotNet.Direct2D.IDeviceBitmap bitmap, PaintDotNet.Direct2D.BitmapBrushProperties? bitmapBrushProperties, PaintDotNet.Direct2D.BrushProperties? brushProperties)
+        public PaintDotNet.Direct2D.IBitmapBrush CreateBitmapBrush(PaintDotNet.Direct2D.IDeviceBitmap bitmap, BitmapBrushProperties? bitmapBrushProperties, BrushProperties? brushProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateBitmapBrush(bitmap, bitmapBrushProperties, brushProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmapRenderTarget CreateCompatibleRenderTarget(PaintDotNet.Rendering.SizeFloat? desiredSize, PaintDotNet.Rendering.SizeInt32? desiredPixelSize, PaintDotNet.Direct2D.Direct2DPixelFormat? desiredPixelFormat, PaintDotNet.Direct2D.CompatibleRenderTargetOptions options)
+        public PaintDotNet.Direct2D.IDeviceBitmapRenderTarget CreateCompatibleRenderTarget(PaintDotNet.Rendering.SizeFloat? desiredSize, PaintDotNet.Rendering.SizeInt32? desiredPixelSize, Direct2DPixelFormat? desiredPixelFormat, PaintDotNet.Direct2D.CompatibleRenderTargetOptions options)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateCompatibleRenderTarget(desiredSize, desiredPixelSize, desiredPixelFormat, options);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmap CreateDeviceBitmap(PaintDotNet.Rendering.SizeInt32 size, nint srcData, int stride, PaintDotNet.Direct2D.BitmapProperties bitmapProperties)
+        public PaintDotNet.Direct2D.IDeviceBitmap CreateDeviceBitmap(PaintDotNet.Rendering.SizeInt32 size, nint srcData, int stride, BitmapProperties bitmapProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateDeviceBitmap(size, srcData, stride, bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmap CreateDeviceBitmapFromBitmap(PaintDotNet.Imaging.IBitmapSource bitmapSource, PaintDotNet.Direct2D.BitmapProperties? bitmapProperties)
+        public PaintDotNet.Direct2D.IDeviceBitmap CreateDeviceBitmapFromBitmap(PaintDotNet.Imaging.IBitmapSource bitmapSource, BitmapProperties? bitmapProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateDeviceBitmapFromBitmap(bitmapSource, bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IGradientStopCollection CreateGradientStopCollection(IReadOnlyList<PaintDotNet.Direct2D.GradientStopFloat> gradientStops, int startIndex, int length, PaintDotNet.Direct2D.Gamma? colorInterpolationGamma, PaintDotNet.Direct2D.ExtendMode? extendMode)
+        public PaintDotNet.Direct2D.IGradientStopCollection CreateGradientStopCollection(IReadOnlyList<GradientStopFloat> gradientStops, int startIndex, int length, PaintDotNet.Direct2D.Gamma? colorInterpolationGamma, PaintDotNet.Direct2D.ExtendMode? extendMode)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateGradientStopCollection(gradientStops, startIndex, length, colorInterpolationGamma, extendMode);
         }
@@ -298,7 +298,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.ILinearGradientBrush CreateLinearGradientBrush(PaintDotNet.Direct2D.LinearGradientBrushProperties linearGradientBrushProperties, PaintDotNet.Direct2D.BrushProperties? brushProperties, PaintDotNet.Direct2D.IGradientStopCollection gradientStopCollection)
+        public PaintDotNet.Direct2D.ILinearGradientBrush CreateLinearGradientBrush(LinearGradientBrushProperties linearGradientBrushProperties, BrushProperties? brushProperties, PaintDotNet.Direct2D.IGradientStopCollection gradientStopCollection)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateLinearGradientBrush(linearGradientBrushProperties, brushProperties, gradientStopCollection);
         }
@@ -310,31 +310,31 @@ namespace PaintDotNet.Direct2D.Proxies
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IRadialGradientBrush CreateRadialGradientBrush(PaintDotNet.Direct2D.RadialGradientBrushProperties radialGradientBrushProperties, PaintDotNet.Direct2D.BrushProperties? brushProperties, PaintDotNet.Direct2D.IGradientStopCollection gradientStopCollection)
+        public PaintDotNet.Direct2D.IRadialGradientBrush CreateRadialGradientBrush(RadialGradientBrushProperties radialGradientBrushProperties, BrushProperties? brushProperties, PaintDotNet.Direct2D.IGradientStopCollection gradientStopCollection)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateRadialGradientBrush(radialGradientBrushProperties, brushProperties, gradientStopCollection);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmap CreateSharedBitmap(PaintDotNet.Direct2D.IDeviceBitmap bitmap, PaintDotNet.Direct2D.BitmapProperties? bitmapProperties)
+        public PaintDotNet.Direct2D.IDeviceBitmap CreateSharedBitmap(PaintDotNet.Direct2D.IDeviceBitmap bitmap, BitmapProperties? bitmapProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateSharedBitmap(bitmap, bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmap CreateSharedBitmap(PaintDotNet.Imaging.IBitmapLock bitmapLock, PaintDotNet.Direct2D.BitmapProperties? bitmapProperties)
+        public PaintDotNet.Direct2D.IDeviceBitmap CreateSharedBitmap(PaintDotNet.Imaging.IBitmapLock bitmapLock, BitmapProperties? bitmapProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateSharedBitmap(bitmapLock, bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.ISolidColorBrush CreateSolidColorBrush(PaintDotNet.Imaging.ColorRgba128Float color, PaintDotNet.Direct2D.BrushProperties? brushProperties)
+        public PaintDotNet.Direct2D.ISolidColorBrush CreateSolidColorBrush(PaintDotNet.Imaging.ColorRgba128Float color, BrushProperties? brushProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateSolidColorBrush(color, brushProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public bool IsSupported(PaintDotNet.Direct2D.RenderTargetProperties renderTargetProperties)
+        public bool IsSupported(RenderTargetProperties renderTargetProperties)
         {
             return innerRefT.IsSupported(renderTargetProperties);
         }

@@ -24,7 +24,7 @@ namespace PaintDotNet.Direct2D.Proxies
             set => innerRefT.AntialiasMode = value;
         }
         
-        public PaintDotNet.Rendering.VectorFloat Dpi
+        public VectorFloat Dpi
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.Dpi;
@@ -195,7 +195,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void PushLayer(PaintDotNet.Direct2D.ILayer layer, global::PaintDotNet.Direct2D.LayerParameters layerParameters)
+        public void PushLayer(PaintDotNet.Direct2D.ILayer layer, LayerParameters layerParameters)
         {
             innerRefT.PushLayer(layer, layerParameters);
         }
@@ -218,38 +218,38 @@ namespace PaintDotNet.Direct2D.Proxies
             get => innerRefT.MaximumBitmapSize;
         }
         
-        public PaintDotNet.Direct2D.Direct2DPixelFormat PixelFormat
+        public Direct2DPixelFormat PixelFormat
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => innerRefT.PixelFormat;
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IBitmapBrush CreateBitmapBrush(PaintDotNet.Direct2D.IDeviceBitmap bitmap, PaintDotNet.Direct2D.BitmapBrushProperties? bitmapBrushProperties, PaintDotNet.Direct2D.BrushProperties? brushProperties)
+        public PaintDotNet.Direct2D.IBitmapBrush CreateBitmapBrush(PaintDotNet.Direct2D.IDeviceBitmap bitmap, BitmapBrushProperties? bitmapBrushProperties, BrushProperties? brushProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateBitmapBrush(bitmap, bitmapBrushProperties, brushProperties);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmapRenderTarget CreateCompatibleRenderTarget(PaintDotNet.Rendering.SizeFloat? desiredSize, PaintDotNet.Rendering.SizeInt32? desiredPixelSize, PaintDotNet.Direct2D.Direct2DPixelFormat? desiredPixelFormat, global::PaintDotNet.Direct2D.CompatibleRenderTargetOptions options)
+        public PaintDotNet.Direct2D.IDeviceBitmapRenderTarget CreateCompatibleRenderTarget(PaintDotNet.Rendering.SizeFloat? desiredSize, PaintDotNet.Rendering.SizeInt32? desiredPixelSize, Direct2DPixelFormat? desiredPixelFormat, global::PaintDotNet.Direct2D.CompatibleRenderTargetOptions options)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateCompatibleRenderTarget(desiredSize, desiredPixelSize, desiredPixelFormat, options);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmap CreateDeviceBitmap(PaintDotNet.Rendering.SizeInt32 size, global::System.IntPtr srcData, System.Int32 stride, PaintDotNet.Direct2D.BitmapProperties bitmapProperties)
+        public PaintDotNet.Direct2D.IDeviceBitmap CreateDeviceBitmap(PaintDotNet.Rendering.SizeInt32 size, global::System.IntPtr srcData, System.Int32 stride, BitmapProperties bitmapProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateDeviceBitmap(size, srcData, stride, bitmapProperties);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmap CreateDeviceBitmapFromBitmap(PaintDotNet.Imaging.IBitmapSource bitmapSource, PaintDotNet.Direct2D.BitmapProperties? bitmapProperties)
+        public PaintDotNet.Direct2D.IDeviceBitmap CreateDeviceBitmapFromBitmap(PaintDotNet.Imaging.IBitmapSource bitmapSource, BitmapProperties? bitmapProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateDeviceBitmapFromBitmap(bitmapSource, bitmapProperties);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IGradientStopCollection CreateGradientStopCollection(System.Collections.Generic.IReadOnlyList<PaintDotNet.Direct2D.GradientStopFloat> gradientStops, System.Int32 startIndex, System.Int32 length, PaintDotNet.Direct2D.Gamma? colorInterpolationGamma, PaintDotNet.Direct2D.ExtendMode? extendMode)
+        public PaintDotNet.Direct2D.IGradientStopCollection CreateGradientStopCollection(System.Collections.Generic.IReadOnlyList<GradientStopFloat> gradientStops, System.Int32 startIndex, System.Int32 length, PaintDotNet.Direct2D.Gamma? colorInterpolationGamma, PaintDotNet.Direct2D.ExtendMode? extendMode)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateGradientStopCollection(gradientStops, startIndex, length, colorInterpolationGamma, extendMode);
         }
@@ -261,7 +261,7 @@ namespace PaintDotNet.Direct2D.Proxies
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.ILinearGradientBrush CreateLinearGradientBrush(PaintDotNet.Direct2D.LinearGradientBrushProperties linearGradientBrushProperties, PaintDotNet.Direct2D.BrushProperties? brushProperties, PaintDotNet.Direct2D.IGradientStopCollection gradientStopCollection)
+        public PaintDotNet.Direct2D.ILinearGradientBrush CreateLinearGradientBrush(LinearGradientBrushProperties linearGradientBrushProperties, BrushProperties? brushProperties, PaintDotNet.Direct2D.IGradientStopCollection gradientStopCollection)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateLinearGradientBrush(linearGradientBrushProperties, brushProperties, gradientStopCollection);
         }
@@ -273,31 +273,31 @@ namespace PaintDotNet.Direct2D.Proxies
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IRadialGradientBrush CreateRadialGradientBrush(PaintDotNet.Direct2D.RadialGradientBrushProperties radialGradientBrushProperties, PaintDotNet.Direct2D.BrushProperties? brushProperties, PaintDotNet.Direct2D.IGradientStopCollection gradientStopCollection)
+        public PaintDotNet.Direct2D.IRadialGradientBrush CreateRadialGradientBrush(RadialGradientBrushProperties radialGradientBrushProperties, BrushProperties? brushProperties, PaintDotNet.Direct2D.IGradientStopCollection gradientStopCollection)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateRadialGradientBrush(radialGradientBrushProperties, brushProperties, gradientStopCollection);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmap CreateSharedBitmap(PaintDotNet.Direct2D.IDeviceBitmap bitmap, PaintDotNet.Direct2D.BitmapProperties? bitmapProperties)
+        public PaintDotNet.Direct2D.IDeviceBitmap CreateSharedBitmap(PaintDotNet.Direct2D.IDeviceBitmap bitmap, BitmapProperties? bitmapProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateSharedBitmap(bitmap, bitmapProperties);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.IDeviceBitmap CreateSharedBitmap(PaintDotNet.Imaging.IBitmapLock bitmapLock, PaintDotNet.Direct2D.BitmapProperties? bitmapProperties)
+        public PaintDotNet.Direct2D.IDeviceBitmap CreateSharedBitmap(PaintDotNet.Imaging.IBitmapLock bitmapLock, BitmapProperties? bitmapProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateSharedBitmap(bitmapLock, bitmapProperties);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public PaintDotNet.Direct2D.ISolidColorBrush CreateSolidColorBrush(PaintDotNet.Imaging.ColorRgba128Float color, PaintDotNet.Direct2D.BrushProperties? brushProperties)
+        public PaintDotNet.Direct2D.ISolidColorBrush CreateSolidColorBrush(PaintDotNet.Imaging.ColorRgba128Float color, BrushProperties? brushProperties)
         {
             return ((IDeviceResourceFactory)innerRefT).CreateSolidColorBrush(color, brushProperties);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public System.Boolean IsSupported(PaintDotNet.Direct2D.RenderTargetProperties renderTargetProperties)
+        public System.Boolean IsSupported(RenderTargetProperties renderTargetProperties)
         {
             return innerRefT.IsSupported(renderTargetProperties);
         }

@@ -12,7 +12,7 @@ using System.Runtime.CompilerServices;
 namespace PaintDotNet.Direct2D.Proxies
 {
     [GeneratedCode("ObjectRefCodeGen", "4.19.0.0")]
-    public class RenderTargetProxy
+    public partial class RenderTargetProxy
         : ObjectRefProxy<IRenderTarget>,
             IRenderTarget,
             IDrawingContext,
@@ -200,7 +200,7 @@ namespace PaintDotNet.Direct2D.Proxies
             get => this.innerRefT.MaximumBitmapSize;
         }
 
-        public PaintDotNet.Direct2D.Direct2DPixelFormat PixelFormat
+        public Direct2DPixelFormat PixelFormat
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get => this.innerRefT.PixelFormat;
@@ -211,7 +211,7 @@ namespace PaintDotNet.Direct2D.Proxies
             => ((IDeviceResourceFactory)this.innerRefT).CreateBitmapBrush(bitmap, bitmapBrushProperties, brushProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public IDeviceBitmapRenderTarget CreateCompatibleRenderTarget(SizeFloat? desiredSize, SizeInt32? desiredPixelSize, PaintDotNet.Direct2D.Direct2DPixelFormat? desiredPixelFormat, CompatibleRenderTargetOptions options)
+        public IDeviceBitmapRenderTarget CreateCompatibleRenderTarget(SizeFloat? desiredSize, SizeInt32? desiredPixelSize, Direct2DPixelFormat? desiredPixelFormat, CompatibleRenderTargetOptions options)
             => ((IDeviceResourceFactory)this.innerRefT).CreateCompatibleRenderTarget(desiredSize, desiredPixelSize, desiredPixelFormat, options);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -219,7 +219,7 @@ namespace PaintDotNet.Direct2D.Proxies
             => ((IDeviceResourceFactory)this.innerRefT).CreateDeviceBitmap(size, srcData, stride, bitmapProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public IDeviceBitmap CreateDeviceBitmapFromBitmap(IBitmapSource? bitmapSource, PaintDotNet.Direct2D.BitmapProperties? bitmapProperties)
+        public IDeviceBitmap CreateDeviceBitmapFromBitmap(IBitmapSource? bitmapSource, BitmapProperties? bitmapProperties)
             => ((IDeviceResourceFactory)this.innerRefT).CreateDeviceBitmapFromBitmap(bitmapSource, bitmapProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

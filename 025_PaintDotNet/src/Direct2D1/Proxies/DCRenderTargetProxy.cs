@@ -45,7 +45,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         }
 
         /// <inheritdoc/>
-        public PaintDotNet.Direct2D1.AntialiasMode AntialiasMode
+        public PaintDotNet.Direct2D.AntialiasMode AntialiasMode
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
             get
@@ -121,7 +121,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         }
 
         /// <inheritdoc/>
-        public (PaintDotNet.Direct2D1.Tag first, PaintDotNet.Direct2D1.Tag second) Tags
+        public (PaintDotNet.Direct2D.Tag, PaintDotNet.Direct2D.Tag) Tags
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
             get
@@ -352,7 +352,7 @@ namespace PaintDotNet.Direct2D1.Proxies
 
         /// <inheritdoc cref="IRenderTarget.EndDraw"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        public (PaintDotNet.Direct2D1.Tag first, PaintDotNet.Direct2D1.Tag second) EndDraw()
+        public (PaintDotNet.Direct2D.Tag, PaintDotNet.Direct2D.Tag) EndDraw()
         {
             // Returns the wrapped target's tag pair as is; the wrapper does not read or reset Tags
             // itself.
@@ -412,7 +412,7 @@ namespace PaintDotNet.Direct2D1.Proxies
 
         /// <inheritdoc cref="IRenderTarget.Flush"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        public (PaintDotNet.Direct2D1.Tag first, PaintDotNet.Direct2D1.Tag second) Flush()
+        public (PaintDotNet.Direct2D.Tag, PaintDotNet.Direct2D.Tag) Flush()
         {
             // Like EndDraw, returns the wrapped target's tags without touching Tags on this
             // wrapper.
