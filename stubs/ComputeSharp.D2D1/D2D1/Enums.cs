@@ -44,6 +44,8 @@ public enum D2D1CompileOptions
     PackMatrixRowMajor = 1 << 3,
     OptimizationLevel3 = 1 << 15,
     WarningsAreErrors = 1 << 18,
+    /// <summary>The library's own option (no compiler flag): lets shaders use its linear colour types.</summary>
+    EnableLinearTypes = 1 << 29,
     /// <summary>Drops the reflection data from the compiled shader.</summary>
     StripReflectionData = 1 << 30,
     /// <summary>Compiles the shader as an export function too, so Direct2D can link it with others.</summary>

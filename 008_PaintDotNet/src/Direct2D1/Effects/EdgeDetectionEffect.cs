@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
-using C = PaintDotNet.Direct2D1.Effects.DeviceEffectIDs;
-using P = PaintDotNet.Direct2D1.Effects.EdgeDetectionProperty;
+using C = PaintDotNet.Direct2D1.DeviceEffectIDs;
+using P = PaintDotNet.Direct2D1.EffectProperties.EdgeDetectionProperty;
 using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Effects;
@@ -9,7 +9,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Thin wrapper over the built-in Direct2D edge detection effect; property indices in Props must
 /// match that effect's own property order.
 /// </summary>
-public sealed class EdgeDetectionEffect : DeviceEffect<EdgeDetectionEffect.Props>
+public sealed partial class EdgeDetectionEffect : DeviceEffect<EdgeDetectionEffect.Props>
 {
     public EdgeDetectionEffect(IDeviceEffectFactory factory)
         : this(factory, BuiltInEffectCatalog.Default)

@@ -1,5 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using P = PaintDotNet.Direct2D1.Effects.EdgeDetectionProperty;
+using P = PaintDotNet.Direct2D1.EffectProperties.EdgeDetectionProperty;
 using PaintDotNet.Direct2D;
 
 namespace PaintDotNet.Direct2D1.Effects;

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
-internal sealed class ReplaceTransparentEffect(IDeviceEffectFactory factory)
+internal sealed partial class ReplaceTransparentEffect(IDeviceEffectFactory factory)
     : CustomEffect<ReplaceTransparentEffect.Props>(factory)
 {
     private const int InputIndex = 0;
@@ -25,7 +25,7 @@ internal sealed class ReplaceTransparentEffect(IDeviceEffectFactory factory)
         public EffectPropertyAccessor<ColorRgba128Float> Value => CreateColorRgba128FloatAsVector4FloatPropertyAccessor(ValuePropertyIndex);
     }
 
-    internal sealed class Impl : CustomEffectImpl<Props>
+    internal sealed partial class Impl : CustomEffectImpl<Props>
     {
         private PixelShaderTransform<ReplaceTransparentShader>? shader;
 
