@@ -76,7 +76,7 @@ internal sealed class BoundsAdjustmentEffect
     public BoundsAdjustmentEffect(Direct2D1.IDeviceEffectFactory factory, Direct2D1.IDeviceImage input, RectInt32 outputRect)
         : base(factory)
     {
-        Properties.Input.Set(input, input: true);
+        Properties.Input.Set(input, true);
         Properties.OutputRect.SetValue(outputRect);
     }
 }

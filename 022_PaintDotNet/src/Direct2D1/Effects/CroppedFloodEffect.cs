@@ -48,7 +48,7 @@ namespace PaintDotNet.Direct2D1.Effects
                 new RectFloat(float.NegativeInfinity, float.NegativeInfinity, float.PositiveInfinity, float.PositiveInfinity));
 
             private static readonly EffectPropertyValueSpec borderModeSpec = new(
-                BorderMode.Soft);
+                Direct2D1.BorderMode.Soft);
 
             private static readonly EffectPropertyValueSpec alphaModeSpec = new(
                 CroppedFloodAlphaMode.Premultiplied);
