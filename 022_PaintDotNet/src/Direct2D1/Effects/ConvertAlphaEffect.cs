@@ -47,6 +47,7 @@ public sealed partial class ConvertAlphaEffect
     {
         private PixelShaderTransform<PremultiplyShader>? premultiplyTransform;
         private PixelShaderTransform<UnpremultiplyShader>? unpremultiplyTransform;
+        private PixelShaderTransform<OpaqueShader>? opaqueTransform;
 
         /// <summary>
         /// The mode the graph was last built for; null until the first render.
@@ -61,6 +62,7 @@ public sealed partial class ConvertAlphaEffect
         {
             DisposableUtil.Free(ref this.premultiplyTransform, disposing);
             DisposableUtil.Free(ref this.unpremultiplyTransform, disposing);
+            DisposableUtil.Free(ref this.opaqueTransform, disposing);
             base.Dispose(disposing);
         }
 
@@ -90,6 +92,11 @@ public sealed partial class ConvertAlphaEffect
                     case ConvertAlphaMode.UnPremultiply:
                         this.unpremultiplyTransform ??= new PixelShaderTransform<UnpremultiplyShader>(EffectContext);
                         TransformGraph.SetSingleTransformNode(this.unpremultiplyTransform);
+                        break;
+
+                    case ConvertAlphaMode.Opaque:
+                        this.opaqueTransform ??= new PixelShaderTransform<OpaqueShader>(EffectContext);
+                        TransformGraph.SetSingleTransformNode(this.opaqueTransform);
                         break;
 
                     case ConvertAlphaMode.Passthrough:
@@ -151,6 +158,29 @@ public sealed partial class ConvertAlphaEffect
             [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]
             internal static unsafe int CreateEffectFromImpl(void** effectImpl)
                 => D2D1PixelShaderEffect.CreateEffectUnsafe<UnpremultiplyShader>(effectImpl);
+        }
+
+        [D2DInputCount(1)]
+        [D2DInputSimple(0)]
+        [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
+        [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
+        [D2DGeneratedPixelShaderDescriptor]
+        internal readonly partial struct OpaqueShader : IPixelShader<OpaqueShader>
+        {
+            static IPixelShaderTransformImpl IPixelShader<OpaqueShader>.CreateTransform(in OpaqueShader shader)
+                => PixelShaderTransforms.CreateDefault(in shader);
+
+            public Float4 Execute()
+            {
+                // Premultiplied (0.4, 0.2, 0.1, 0.5) becomes (0.4, 0.2, 0.1, 1): the pixel as
+                // seen over black.
+                Float4 input = D2D.GetInput(0);
+                return new Float4(input.RGB, 1);
+            }
+
+            [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]
+            internal static unsafe int CreateEffectFromImpl(void** effectImpl)
+                => D2D1PixelShaderEffect.CreateEffectUnsafe<OpaqueShader>(effectImpl);
         }
     }
 }

@@ -22,6 +22,9 @@ namespace PaintDotNet.Direct2D1.Effects
         // premultiplied stays premultiplied.
         Straight = Passthrough,
         Premultiplied = Passthrough,
-        Passthrough = 3
+        Passthrough = 3,
+        // Forces the output opaque: the premultiplied colour is kept and alpha set to 1 (the
+        // image as composited over black).
+        Opaque = 4
     }
 }
