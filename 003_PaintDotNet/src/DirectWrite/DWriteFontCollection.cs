@@ -14,7 +14,7 @@ namespace PaintDotNet.DirectWrite;
 /// Wraps a native IDWriteFontCollection. Nothing is cached, so each call reaches the native object.
 /// </summary>
 [ComObjectRefImpl<IDWriteFontCollection>]
-internal unsafe class DWriteFontCollection
+internal unsafe partial class DWriteFontCollection
     : ComObjectRef, IFontCollection
 {
     public DWriteFontCollection(IDWriteFontCollection* pObject)

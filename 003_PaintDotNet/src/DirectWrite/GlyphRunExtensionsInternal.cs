@@ -6,7 +6,7 @@ using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.DirectWrite
 {
-    internal static class GlyphRunExtensionsInternal
+    internal static partial class GlyphRunExtensionsInternal
     {
         /// <summary>
         /// Returns the glyph run as indented JSON. The JSON writer is disposed before reading the
