@@ -29,8 +29,8 @@ namespace PaintDotNet.DirectWrite
             // native call returns, so Dispose cannot release the pointer mid-call.
             using var self = this.AcquireSelfHandle();
 
-            var paintFeatureLevel = self.pDWriteFontFace7->GetPaintFeatureLevel(glyphImageFormat);
-            return paintFeatureLevel;
+            var paintFeatureLevel = self.pDWriteFontFace7->GetPaintFeatureLevel((DWRITE_GLYPH_IMAGE_FORMATS)glyphImageFormat);
+            return (PaintFeatureLevel)paintFeatureLevel;
         }
 
         public IPaintReader CreatePaintReader(
@@ -44,8 +44,8 @@ namespace PaintDotNet.DirectWrite
             // A failed HRESULT throws here, before any wrapper is created. The ComPtr then
             // releases whatever was written to the out pointer when the method exits.
             self.pDWriteFontFace7->CreatePaintReader(
-                glyphImageFormat,
-                paintFeatureLevel,
+                (DWRITE_GLYPH_IMAGE_FORMATS)glyphImageFormat,
+                (DWRITE_PAINT_FEATURE_LEVEL)paintFeatureLevel,
                 spPaintReader.GetAddressOf())
                 .ThrowOnError();
 
