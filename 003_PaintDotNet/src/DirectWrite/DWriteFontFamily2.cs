@@ -57,9 +57,9 @@ namespace PaintDotNet.DirectWrite
             // Picks the single best match for the weight, stretch and style. A failed HRESULT
             // throws instead of returning null.
             self.pDWriteFontFamily2->GetFirstMatchingFont(
-                weight,
-                stretch,
-                style,
+                (DWRITE_FONT_WEIGHT)weight,
+                (DWRITE_FONT_STRETCH)stretch,
+                (DWRITE_FONT_STYLE)style,
                 spMatchingFont.GetAddressOf())
                 .ThrowOnError();
 
@@ -76,9 +76,9 @@ namespace PaintDotNet.DirectWrite
             // Returns every font in the family that matches, as a new list wrapper owned by the
             // caller.
             self.pDWriteFontFamily2->GetMatchingFonts(
-                weight,
-                stretch,
-                style,
+                (DWRITE_FONT_WEIGHT)weight,
+                (DWRITE_FONT_STRETCH)stretch,
+                (DWRITE_FONT_STYLE)style,
                 spMatchingFonts.GetAddressOf())
                 .ThrowOnError();
 
