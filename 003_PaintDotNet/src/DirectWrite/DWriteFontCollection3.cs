@@ -1,57 +1,27 @@
 using System;
-using System.Runtime.CompilerServices;
-using global::System.Runtime.InteropServices;
-using global::TerraFX.Interop.DirectX;
-using global::TerraFX.Interop.Windows;
-using global::PaintDotNet.ComponentModel;
-using global::PaintDotNet.Interop;
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Interop;
+using TerraFX.Interop.DirectX;
+using TerraFX.Interop.Windows;
 
-using static global::TerraFX.Interop.Windows.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.DirectWrite;
 
 /// <summary>
-/// Wraps a native IDWriteFontCollection3. Nothing is cached, so each call reaches the native object.
+/// Wraps a native IDWriteFontCollection3, the version the IFontCollection factory names. Its
+/// members are those of DWriteFontCollection.
 /// </summary>
 [ComObjectRefImpl<IDWriteFontCollection3>]
-internal unsafe partial class DWriteFontCollection3
-    : ComObjectRef, IFontCollection
+internal unsafe class DWriteFontCollection3
+    : DWriteFontCollection
 {
+    /// <summary>
+    /// IDWriteFontCollection3 begins with the methods of IDWriteFontCollection, so the pointer serves the base class as it is.
+    /// </summary>
     public DWriteFontCollection3(IDWriteFontCollection3* pObject)
-        : base((IUnknown*) pObject)
+        : base((IDWriteFontCollection*)pObject)
     {
-    }
-
-    /// <summary>
-    /// The native count is unsigned and is cast to int without a check.
-    /// </summary>
-    public int FontFamilyCount
-    {
-        get
-        {
-            using var self = AcquireSelfHandle();
-            return (int) self.pDWriteFontCollection3->GetFontFamilyCount();
-        }
-    }
-
-    /// <summary>
-    /// index must be in [0, FontFamilyCount). A negative value is cast to a very large uint, so the
-    /// native call rejects it and ThrowOnError throws. The returned family is new on each call and
-    /// owned by the caller.
-    /// </summary>
-    public IFontFamily GetFontFamily(int index)
-    {
-        using var self = AcquireSelfHandle();
-
-        using ComPtr<IDWriteFontFamily> spFontFamily = default;
-        self.pDWriteFontCollection3->GetFontFamily((uint) index, spFontFamily.GetAddressOf()).ThrowOnError();
-        return ComObjectRef.CreateRef<IFontFamily>(spFontFamily).NotNull();
-    }
-
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    protected SelfHandle AcquireSelfHandle()
-    {
-        return new SelfHandle(this);
     }
 
     internal static DWriteFontCollection3 Create(IDWriteFontCollection3* pObject)
@@ -60,13 +30,12 @@ internal unsafe partial class DWriteFontCollection3
     }
 
     /// <summary>
-    /// Returns null when the interface is not supported. The queried reference is released on exit
-    /// after the wrapper has taken its own.
+    /// Returns null when the interface is not supported.
     /// </summary>
-    internal static DWriteFontCollection3? TryCreate(IUnknown* pUnknown)
+    internal static new DWriteFontCollection3? TryCreate(IUnknown* pUnknown)
     {
         using ComPtr<IDWriteFontCollection3> spObject = default;
-        return pUnknown->QueryInterface(__uuidof<IDWriteFontCollection3>(), (void**) spObject.GetAddressOf()).SUCCEEDED
+        return pUnknown->QueryInterface(__uuidof<IDWriteFontCollection3>(), (void**)spObject.GetAddressOf()).SUCCEEDED
             ? Create(spObject.Get())
             : null;
     }
@@ -76,39 +45,11 @@ internal unsafe partial class DWriteFontCollection3
         return new Proxies.DWriteFontCollection3Proxy(innerRef, pObject, proxyOptions);
     }
 
-    internal static IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
+    internal static new IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, IUnknown* pUnknown, ObjectRefProxyOptions proxyOptions)
     {
         using ComPtr<IDWriteFontCollection3> spObject = default;
-        return pUnknown->QueryInterface(__uuidof<IDWriteFontCollection3>(), (void**) spObject.GetAddressOf()).SUCCEEDED
+        return pUnknown->QueryInterface(__uuidof<IDWriteFontCollection3>(), (void**)spObject.GetAddressOf()).SUCCEEDED
             ? CreateProxy(innerRef, spObject.Get(), proxyOptions)
             : null;
-    }
-
-    /// <summary>
-    /// The pointer is borrowed without AddRef. It is valid only while this handle keeps the wrapper
-    /// alive and undisposed.
-    /// </summary>
-    protected readonly ref struct SelfHandle
-    {
-        private readonly DWriteFontCollection3 self;
-
-        public IDWriteFontCollection3* pDWriteFontCollection3
-        {
-            [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => (IDWriteFontCollection3*) this.self.DangerousGetNativeObjectNoAddRef();
-        }
-
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public SelfHandle(DWriteFontCollection3 self)
-        {
-            self.VerifyNotDisposed();
-            this.self = self;
-        }
-
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void Dispose()
-        {
-            GC.KeepAlive(this.self);
-        }
     }
 }

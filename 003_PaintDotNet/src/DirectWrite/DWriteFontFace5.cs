@@ -14,7 +14,7 @@ namespace PaintDotNet.DirectWrite;
 
 /// <summary>
 /// Wraps a native IDWriteFontFace5. Nothing is cached, so each call reaches the native object.
-/// The oldest face version the IFontFace factory accepts.
+/// The oldest face version the IFontFace factory accepts, and the base of DWriteFontFace6.
 /// </summary>
 [ComObjectRefImpl<IDWriteFontFace5>]
 internal unsafe class DWriteFontFace5
