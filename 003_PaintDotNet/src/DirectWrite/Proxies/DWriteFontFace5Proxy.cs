@@ -5,20 +5,20 @@ using TerraFX.Interop.DirectX;
 namespace PaintDotNet.DirectWrite.Proxies
 {
     /// <summary>
-    /// A DWriteFontFallbackBuilder over a native pointer, with its lifetime tied to innerRef through the shared proxy
+    /// A DWriteFontFace5 over a native pointer, with its lifetime tied to innerRef through the shared proxy
     /// helper, as the other wrapper proxies have it.
     /// </summary>
-    internal sealed unsafe class DWriteFontFallbackBuilderProxy
-        : DWriteFontFallbackBuilder,
+    internal sealed unsafe class DWriteFontFace5Proxy
+        : DWriteFontFace5,
           IObjectRefProxy
     {
         private IObjectRef? innerRef;
         private IObjectRef? cleanupRef;
         private readonly ObjectRefProxyOptions proxyOptions;
 
-        public DWriteFontFallbackBuilderProxy(
+        public DWriteFontFace5Proxy(
             IObjectRef? innerRef,
-            IDWriteFontFallbackBuilder* pObject,
+            IDWriteFontFace5* pObject,
             ObjectRefProxyOptions proxyOptions)
             : base(pObject)
         {
