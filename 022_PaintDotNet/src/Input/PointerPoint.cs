@@ -4,7 +4,8 @@ namespace PaintDotNet.Input
 {
     /// <summary>
     /// One sample of a pointer: where it is on the screen, where it is in the coordinates of the
-    /// element it is reported to (Position, which transforms rewrite), and its pressure. Pressure
+    /// element it is reported to (Position, which transforms rewrite), the buttons held down when it
+    /// was taken (after the press or release it reports), and its pressure. Pressure
     /// holds a reported value only when <see cref="Flags"/> has
     /// <see cref="PointerPointFlags.Pressure"/>; otherwise it is <see cref="PointerPressure.Default"/>.
     /// </summary>
@@ -29,6 +30,8 @@ namespace PaintDotNet.Input
         public Point2Double ScreenPosition { get; set; }
 
         public Point2Double Position { get; set; }
+
+        public PointerButtons Buttons { get; set; }
 
         public float Pressure { get; set; }
 
