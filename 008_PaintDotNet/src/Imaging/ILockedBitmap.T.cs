@@ -6,9 +6,10 @@ using System;
 
 namespace PaintDotNet.Imaging;
 
-// Members as forwarded by GeneratedProxies.cs.
+// Members as forwarded by GeneratedProxies.cs; the typed window and clipper as
+// LockedBitmapToLockedBitmapTProxy forwards them (and BitmapBase implements them).
 internal interface ILockedBitmap<TPixel>
-    : ILockedBitmap, IBitmap<TPixel>, IBitmap, IBitmapSource, IBitmapLock<TPixel>, IBitmapLock, IBitmapCreateWindow, IBitmapSourceCreateClipper
+    : ILockedBitmap, IBitmap<TPixel>, IBitmap, IBitmapSource, IBitmapLock<TPixel>, IBitmapLock, IBitmapCreateWindow<TPixel>, IBitmapCreateWindow, IBitmapSourceCreateClipper<TPixel>, IBitmapSourceCreateClipper
     where TPixel : unmanaged, INaturalPixelInfo
 {
 }

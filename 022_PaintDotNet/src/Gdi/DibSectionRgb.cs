@@ -14,7 +14,7 @@ namespace PaintDotNet.Gdi
     /// A top-down GDI DIB section whose pixel memory is exposed directly, so GDI, Direct2D and
     /// direct pointer access all share one buffer.
     /// </summary>
-    internal sealed class DibSectionRgb<TPixel>
+    internal sealed partial class DibSectionRgb<TPixel>
         : BitmapSourceBase<TPixel>, ILockedBitmap<TPixel>, IBitmap<TPixel>, IBitmapLock<TPixel>, IBitmapDeviceContextSource, IBitmapDeviceContextSourceRaw
         where TPixel : unmanaged, INaturalPixelInfo
     {
