@@ -1,3 +1,4 @@
+using PaintDotNet.Imaging;
 using PaintDotNet.Numerics;
 using System.Runtime.CompilerServices;
 
@@ -13,5 +14,15 @@ public static partial class PixelKernels
     public static void ConvertXyzw32ToZyxw32Extent(ExtentPtr<uint> dst, ExtentPtr<uint> src)
     {
         Operators.Xyzw32ToZyxw32.Invoke(dst, src);
+    }
+
+    /// <summary>
+    /// Converts one row of R,G,B,A pixels to B,G,R,A (the same byte swap as
+    /// ConvertRgba32ToBgra32 does for a region).
+    /// </summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static void ConvertRgba32ToBgra32Extent(ExtentPtr<ColorBgra32> dst, ExtentPtr<ColorRgba32> src)
+    {
+        Operators.Xyzw32ToZyxw32.Invoke(dst.Cast<uint>(), src.Cast<uint>());
     }
 }

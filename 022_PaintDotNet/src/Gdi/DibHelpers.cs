@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using Bitmap = System.Drawing.Bitmap;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
 using System.Drawing.Imaging;
 using TerraFX.Interop.Windows;
 using PaintDotNet.Imaging;
