@@ -118,7 +118,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         /// exists only to satisfy the interface.
         /// </summary>
         [Obsolete("", true)]
-        void IInternalImpl.InternalImplementationOnly() { VerifyNotDisposed(); InnerRef.InternalImplementationOnly(); }
+        void IInternalImpl.InternalImplementationOnly() { VerifyNotDisposed(); ((IInternalImpl)InnerRef).InternalImplementationOnly(); }
     }
 
     internal sealed class IBufferedImageProxyFactory
@@ -160,7 +160,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         }
 
         [Obsolete("", true)]
-        void IInternalImpl.InternalImplementationOnly() { VerifyNotDisposed(); InnerRef.InternalImplementationOnly(); }
+        void IInternalImpl.InternalImplementationOnly() { VerifyNotDisposed(); ((IInternalImpl)InnerRef).InternalImplementationOnly(); }
     }
 
     internal sealed class ICustomImageProxyFactory
