@@ -35,11 +35,6 @@ namespace PaintDotNet.Direct2D1.Effects
                 return EffectCategories.Analysis;
             }
 
-            protected internal override string GetAuthor()
-            {
-                return "Paint.NET";
-            }
-
             protected internal override string GetDescription()
             {
                 return "Passes the input through and records its bounds and opaque sub-rectangle.";

@@ -56,11 +56,6 @@ namespace PaintDotNet.Direct2D1.Effects
                 return EffectCategories.Composite;
             }
 
-            protected internal override string GetAuthor()
-            {
-                return "Paint.NET";
-            }
-
             protected internal override string GetDescription()
             {
                 return "Blends two images with additional blend modes. Supports straight alpha format.";

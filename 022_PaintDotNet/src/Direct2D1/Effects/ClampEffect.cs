@@ -29,7 +29,6 @@ public sealed partial class ClampEffect
     {
         protected internal override string GetDisplayName() => "Clamp";
         protected internal override string GetCategory() => EffectCategories.Color;
-        protected internal override string GetAuthor() => "Paint.NET";
         protected internal override string GetDescription() => "Clamps the channels of an image to the range 0 to 1.";
 
         private static readonly EffectPropertyValueSpec alphaModeSpec = new(ClampAlphaMode.Premultiplied);

@@ -26,7 +26,6 @@ public sealed class GaussianBlurEffect2
 
         protected internal override string GetDisplayName() => "Gaussian Blur 2";
         protected internal override string GetCategory() => EffectCategories.Filter;
-        protected internal override string GetAuthor() => "Paint.NET";
         protected internal override string GetDescription() => "Blurs an image with a Gaussian kernel. Supports straight alpha format.";
 
         private static readonly EffectPropertyValueSpec standardDeviationSpec = new(3.0f, 0.0f, StandardDeviationMax);

@@ -33,7 +33,6 @@ namespace PaintDotNet.Direct2D1.Effects
 
             protected internal override string GetDisplayName() => "Grayscale 2";
             protected internal override string GetCategory() => EffectCategories.Color;
-            protected internal override string GetAuthor() => "Paint.NET";
             protected internal override string GetDescription() => "Converts an image to grayscale. Supports straight alpha format.";
 
             private static readonly EffectPropertyValueSpec alphaModeSpec = new(

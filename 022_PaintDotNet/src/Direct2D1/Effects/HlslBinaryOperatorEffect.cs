@@ -38,7 +38,6 @@ public sealed class HlslBinaryOperatorEffect
         protected override CustomEffectImpl CreateImpl() => new Impl();
         protected internal override string GetDisplayName() => "HLSL Binary Operator";
         protected internal override string GetCategory() => EffectCategories.Hlsl;
-        protected internal override string GetAuthor() => "Paint.NET";
         protected internal override string GetDescription() => "Applies an HLSL binary operator such as Add, Subtract, Multiply or Divide.";
 
         public EffectInputAccessor Input1 => CreateInputAccessor(0);

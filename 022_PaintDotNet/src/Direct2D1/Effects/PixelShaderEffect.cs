@@ -29,7 +29,6 @@ internal sealed class PixelShaderEffect<TShader>
     {
         protected internal override string GetDisplayName() => typeof(TShader).Name;
         protected internal override string GetCategory() => EffectCategories.Hlsl;
-        protected internal override string GetAuthor() => "Paint.NET";
         protected internal override string GetDescription() => $"Runs the pixel shader {typeof(TShader).FullName}.";
 
         /// <summary>

@@ -27,7 +27,6 @@ public sealed partial class PremultiplyEffect2
     {
         protected internal override string GetDisplayName() => "Premultiply 2";
         protected internal override string GetCategory() => EffectCategories.Transparency;
-        protected internal override string GetAuthor() => "Paint.NET";
         protected internal override string GetDescription() => "Multiplies the colour channels of a straight-alpha image by its alpha, giving premultiplied alpha.";
 
         private static readonly EffectPropertyValueSpec enabledSpec = new(true);

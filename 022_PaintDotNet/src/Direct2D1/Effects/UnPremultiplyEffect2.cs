@@ -27,7 +27,6 @@ public sealed partial class UnPremultiplyEffect2
     {
         protected internal override string GetDisplayName() => "Unpremultiply 2";
         protected internal override string GetCategory() => EffectCategories.Transparency;
-        protected internal override string GetAuthor() => "Paint.NET";
         protected internal override string GetDescription() => "Divides the colour channels of a premultiplied image by its alpha, giving straight alpha.";
 
         private static readonly EffectPropertyValueSpec enabledSpec = new(true);

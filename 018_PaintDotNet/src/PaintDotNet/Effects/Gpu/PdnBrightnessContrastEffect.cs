@@ -35,7 +35,6 @@ public sealed partial class PdnBrightnessContrastEffect
 
         protected internal override string GetDisplayName() => "Brightness / Contrast";
         protected internal override string GetCategory() => EffectCategories.Color;
-        protected internal override string GetAuthor() => "Paint.NET";
         protected internal override string GetDescription() => "Adjusts the brightness and contrast of an image.";
 
         public EffectInputAccessor Input => CreateInputAccessor(0);
