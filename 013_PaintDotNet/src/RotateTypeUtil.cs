@@ -1,5 +1,7 @@
 #pragma warning disable format
 
+using PaintDotNet.Imaging;
+
 namespace PaintDotNet
 {
     /// <summary>

@@ -10,4 +10,5 @@ internal enum HistoryFunctionResult
     Cancelled,
     OutOfMemory,
     NonFatalError,
+    Handled = SuccessNoOp,
 }

@@ -7,7 +7,7 @@ namespace PaintDotNet.Imaging
     /// Source that carries a cancellation token alongside the wrapped source, whose size and
     /// resolution it copies. Holds its own reference to source, released in Dispose.
     /// </summary>
-    internal sealed class CancellableBitmapSource<TPixel, TCancellationToken>
+    internal sealed partial class CancellableBitmapSource<TPixel, TCancellationToken>
         : BitmapSourceBase<TPixel>
         , IBitmapSourceMetadataOnlyTransform<TPixel>
         where TPixel : unmanaged, INaturalPixelInfo

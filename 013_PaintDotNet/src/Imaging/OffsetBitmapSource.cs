@@ -3,7 +3,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Imaging
 {
-    internal sealed class OffsetBitmapSource<TPixel>
+    internal sealed partial class OffsetBitmapSource<TPixel>
         : BitmapSourceBase<TPixel>
         , IBitmapSourceTransform<TPixel>
         where TPixel : unmanaged, INaturalPixelInfo

@@ -3,6 +3,7 @@ using PaintDotNet.Imaging;
 using PaintDotNet.Interop;
 using PointerToolkit;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace PaintDotNet.Rendering;
 
