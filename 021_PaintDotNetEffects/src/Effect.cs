@@ -51,7 +51,11 @@ namespace PaintDotNet.Effects
         /// When this flag is set, a renderer must not rely on the output buffer's initial contents
         /// and has to write every pixel it owns.
         /// </summary>
-        UninitializedOutputBuffer = 1UL << 4
+        UninitializedOutputBuffer = 1UL << 4,
+        IsSequential = SingleThreaded,
+        RendererHasSideEffects = FirstTileIsRenderedWithBarrier,
+        IsClipMaskAware = DisableSelectionClipping,
+        ManuallyApplyMask = DisableSelectionClipping
     }
 
     public enum BitmapEffectRenderingSchedule

@@ -9,7 +9,7 @@ namespace PaintDotNet.Effects
     /// Driver for renderers that implement IBitmapEffectRenderer and write straight into the
     /// destination bitmap.
     /// </summary>
-    internal sealed class BitmapEffectDriver
+    internal sealed partial class BitmapEffectDriver
         : EffectDriver<IBitmapEffectRenderer>
     {
         public BitmapEffectDriver(

@@ -376,8 +376,8 @@ namespace PaintDotNet.Effects
             {
                 // Example: scans covering rows 0 to 99 clipped to a rect of rows 10 to 19 keep
                 // only rows 10 to 19.
-                return allRenderScans
-                    .ClipToRect(renderScansClipRect.Value)
+                return RectInt32Util
+                    .ClipToRect(allRenderScans, renderScansClipRect.Value)
                     .ToPooledNativeList();
             }
             else
