@@ -1,3 +1,5 @@
+using TerraFX.Interop.Windows;
+
 namespace PaintDotNet.Gdi;
 
 using Windows = TerraFX.Interop.Windows.Windows;

@@ -6,7 +6,7 @@ namespace PaintDotNet.Interop;
 
 // Members as forwarded by IComObjectRefProxyFactory.cs.
 internal interface IPersist
-    : IComObjectRef, IObjectRef
+    : IObjectRef
 {
     Guid ClassID { get; }
 }
