@@ -11,6 +11,7 @@ namespace PaintDotNet.Interop
         Abandoned = 128,
         IOCompletion = 192,
         Object0 = 0,
+        Success = Object0,
         Timeout = 258,
         Failed = -1,
     }

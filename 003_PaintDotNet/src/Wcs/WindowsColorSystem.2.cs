@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using PaintDotNet.Interop;
 using PaintDotNet.Runtime;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Wcs;
 
@@ -29,7 +30,7 @@ internal static class WindowsColorSystem
             vcgtCaps = default;
 
             var hr = Windows2.ColorProfileGetDeviceCapabilities(
-                scope,
+                (WCS_PROFILE_MANAGEMENT_SCOPE)scope,
                 Unsafe.BitCast<long, LUID>(targetAdapterID),
                 (uint)sourceID,
                 out Unsafe.As<WcsVideoCardGammaTableCapabilities, WCS_DEVICE_VCGT_CAPABILITIES>(ref vcgtCaps));
@@ -72,7 +73,7 @@ internal static class WindowsColorSystem
             mhc2Caps = default;
 
             var hr = Windows2.ColorProfileGetDeviceCapabilities(
-                scope,
+                (WCS_PROFILE_MANAGEMENT_SCOPE)scope,
                 Unsafe.BitCast<long, LUID>(targetAdapterID),
                 (uint)sourceID,
                 out Unsafe.As<WcsMicrosoftHardwareColorV2Capabilities, WCS_DEVICE_MHC2_CAPABILITIES>(ref mhc2Caps));
