@@ -2,7 +2,7 @@ using System.Runtime.Versioning;
 
 namespace PaintDotNet.SystemLayer.Native.x86.Dxgi
 {
-    public static class Dxgi
+    public static partial class Dxgi
     {
         /// <summary>
         /// Module handle for the loaded DXGI library.

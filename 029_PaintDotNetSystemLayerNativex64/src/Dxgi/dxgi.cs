@@ -8,7 +8,7 @@ namespace PaintDotNet.SystemLayer.Native.x64.Dxgi
     /// <summary>
     /// Defines the Dxgi class.
     /// </summary>
-    public static class Dxgi
+    public static partial class Dxgi
     {
         /// <summary>
         /// Handle of the loaded DXGI library.
