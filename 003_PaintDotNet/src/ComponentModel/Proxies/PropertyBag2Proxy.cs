@@ -6,6 +6,8 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.ComponentModel.Proxies
 {
+    using IPropertyBag2 = TerraFX.Interop.Windows.IPropertyBag2;
+
     /// <summary>
     /// Native property bag that also counts as a proxy of innerRef, with the shared helper handling
     /// setup and teardown.
