@@ -1,6 +1,7 @@
-// Stand-in for the TerraFX.Interop.Windows package, written by hand: CreateDIBSection (wingdi.h)
-// with its real parameters. gen/parse.py reads its declaration wrongly (it emits five parameters,
-// the fourth and fifth mistaken), so the full form is declared here.
+// Stand-in for the TerraFX.Interop.Windows package, written by hand: the gdi32 declaration that
+// the generator (gen/gen.py) writes wrongly: its CreateDIBSection has five parameters of the
+// wrong kinds (the SAL-annotated parameter list of wingdi.h is not read right). This is the
+// declaration as wingdi.h gives it, which the program's callers use.
 #pragma warning disable CS1591
 
 using System.Runtime.InteropServices;
