@@ -1,5 +1,6 @@
 using PaintDotNet.Imaging;
 using System.Drawing;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace PaintDotNet.Drawing
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Bitmap = System.Drawing.Bitmap;
 using System.Drawing.Imaging;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;

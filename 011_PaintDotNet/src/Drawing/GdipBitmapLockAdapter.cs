@@ -1,4 +1,5 @@
 using System.Drawing;
+using Bitmap = System.Drawing.Bitmap;
 using System.Drawing.Imaging;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
