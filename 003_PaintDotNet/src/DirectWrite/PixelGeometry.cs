@@ -8,4 +8,5 @@ public enum PixelGeometry
     Flat = (int)TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_FLAT,
     Rgb = (int)TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_RGB,
     Bgr = (int)TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_BGR,
+    RGB = Rgb,
 }
