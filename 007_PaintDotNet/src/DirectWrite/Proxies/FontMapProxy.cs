@@ -26,7 +26,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         {
             // The cast assumes the stored delegate is the EventHandler wrapper built in the add
             // accessor, which is what AddEventHandler receives.
-            innerRefT.CollectionChanged -= (EventHandler)handler;
+            ((IFontMapInternal)innerRefT).CollectionChanged -= (EventHandler)handler;
         }
 
         public event EventHandler CollectionChanged
@@ -40,7 +40,7 @@ namespace PaintDotNet.DirectWrite.Proxies
                 // subscribing, so a later remove of the same delegate can find the wrapper and
                 // detach it from the inner map.
                 AddEventHandler(value, eventHandler, removeCollectionChangedHandler);
-                InnerRef.CollectionChanged += eventHandler;
+                ((IFontMapInternal)InnerRef).CollectionChanged += eventHandler;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

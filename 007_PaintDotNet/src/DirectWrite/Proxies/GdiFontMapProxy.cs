@@ -45,7 +45,7 @@ namespace PaintDotNet.DirectWrite.Proxies
                 // Registering the wrapper before subscribing lets remove locate it by the caller's
                 // original delegate.
                 AddEventHandler(value, eventHandler, removeCollectionChangedHandler);
-                ((PaintDotNet.DirectWrite.IFontMap)InnerRef).CollectionChanged += eventHandler;
+                ((PaintDotNet.DirectWrite.IFontMapInternal)InnerRef).CollectionChanged += eventHandler;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -67,7 +67,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         /// </summary>
         private static void removeCollectionChangedHandlerImpl(IGdiFontMap innerRefT, Delegate handler)
         {
-            ((PaintDotNet.DirectWrite.IFontMap)innerRefT).CollectionChanged -= (EventHandler)handler;
+            ((PaintDotNet.DirectWrite.IFontMapInternal)innerRefT).CollectionChanged -= (EventHandler)handler;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -67,7 +67,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         {
             // Refresh runs on the inner object; this proxy caches nothing, so it has no state of
             // its own to reset.
-            InnerRef.Refresh();
+            ((ISystemFontsInternal)InnerRef).Refresh();
         }
     }
 }
