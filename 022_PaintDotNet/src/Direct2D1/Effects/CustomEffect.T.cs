@@ -85,7 +85,7 @@ public abstract class CustomEffect<TProperties>
 
         return new EffectRegistrationInfo(
             properties.EffectID,
-            EffectRegistrationType.Effect,
+            properties.GetRegistrationType(),
             static () => new TProperties().CreateImplInternal(),
             properties.CreateInputsInfo(),
             properties.CreatePropertiesInfo(),

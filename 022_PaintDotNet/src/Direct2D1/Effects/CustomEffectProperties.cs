@@ -33,6 +33,11 @@ public abstract class CustomEffectProperties
     protected internal virtual string GetDescription() => string.Empty;
 
     /// <summary>
+    /// How the effect is registered; a plain effect unless the derived type says otherwise.
+    /// </summary>
+    protected internal virtual EffectRegistrationType GetRegistrationType() => EffectRegistrationType.Effect;
+
+    /// <summary>
     /// The input count bounds; null takes the number of declared inputs.
     /// </summary>
     protected virtual int? GetMinInputs() => null;
