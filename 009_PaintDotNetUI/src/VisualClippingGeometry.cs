@@ -166,7 +166,7 @@ namespace PaintDotNet.UI
         /// </summary>
         private protected override IGeometry CreateUntransformedDirect2DGeometry(IServiceProvider services)
         {
-            var resourceCache = services.GetRequiredService<ObjectModel.IResourceCache>();
+            var resourceCache = services.GetRequiredService<PaintDotNet.ObjectModel.IResourceCache>();
 
             var geometry1 = this.Geometry1;
             var geometry2 = this.Geometry2;
