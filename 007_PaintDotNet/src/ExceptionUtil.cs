@@ -84,6 +84,15 @@ namespace PaintDotNet
                 typeof(TEnum));
         }
 
+        /// <summary>
+        /// For a value that stands for an enumeration but is held as a plain int (a Win32 id, for
+        /// example).
+        /// </summary>
+        public static InvalidEnumArgumentException InvalidEnumArgumentException(int value, string? paramName = null)
+        {
+            return new InvalidEnumArgumentException(paramName, value, typeof(int));
+        }
+
         [DoesNotReturn]
         public static void ThrowInvalidEnumArgumentException<TEnum>(TEnum value, string? paramName = null)
             where TEnum : struct, Enum
