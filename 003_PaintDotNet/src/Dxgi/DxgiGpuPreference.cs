@@ -11,4 +11,5 @@ public enum DxgiGpuPreference
     Unspecified = (int)DXGI_GPU_PREFERENCE_UNSPECIFIED,
     MinimumPower = (int)DXGI_GPU_PREFERENCE_MINIMUM_POWER,
     HighPerformance = (int)DXGI_GPU_PREFERENCE_HIGH_PERFORMANCE,
+    UnspecifiedGpu = Unspecified,
 };
