@@ -17,6 +17,13 @@ namespace PaintDotNet.IO
             output.Write(bytes);
         }
 
+        public static void WriteUInt32(this Stream output, uint value)
+        {
+            Span<byte> bytes = stackalloc byte[sizeof(uint)];
+            BinaryPrimitives.WriteUInt32LittleEndian(bytes, value);
+            output.Write(bytes);
+        }
+
         /// <summary>
         /// Null when the stream ends before four bytes could be read.
         /// </summary>

@@ -6,6 +6,7 @@ namespace PaintDotNet.Input
     internal enum PointerButtonState
     {
         Pressed,
-        Released
+        Released,
+        None = Released
     }
 }
