@@ -1,5 +1,6 @@
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Threading;
+using SafeReaderWriterLock = PaintDotNet.Threading.SafeReaderWriterLockSlim;
 using System.Collections.Generic;
 
 namespace PaintDotNet.Rendering
