@@ -15,6 +15,79 @@ namespace PaintDotNet.SystemLayer.Native.x86.Animation
         {
             m_pInterpolator = pInterpolator;
         }
+
+        public unsafe void SetInitialValueAndVelocity(double initialValue, double initialVelocity)
+        {
+            VerifyNotDisposed();
+            NativeUtilities.ThrowOnError(m_pInterpolator->SetInitialValueAndVelocity(initialValue, initialVelocity));
+            GC.KeepAlive(this);
+        }
+
+        public unsafe AnimationSeconds Duration
+        {
+            get
+            {
+                VerifyNotDisposed();
+                double duration;
+                NativeUtilities.ThrowOnError(m_pInterpolator->GetDuration(&duration));
+                GC.KeepAlive(this);
+                return new AnimationSeconds(duration);
+            }
+
+            set
+            {
+                VerifyNotDisposed();
+                NativeUtilities.ThrowOnError(m_pInterpolator->SetDuration((double)value));
+                GC.KeepAlive(this);
+            }
+        }
+
+        public unsafe double FinalValue
+        {
+            get
+            {
+                VerifyNotDisposed();
+                double value;
+                NativeUtilities.ThrowOnError(m_pInterpolator->GetFinalValue(&value));
+                GC.KeepAlive(this);
+                return value;
+            }
+        }
+
+        public unsafe double InterpolateValue(AnimationSeconds offset)
+        {
+            VerifyNotDisposed();
+            double value;
+            NativeUtilities.ThrowOnError(m_pInterpolator->InterpolateValue((double)offset, &value));
+            GC.KeepAlive(this);
+            return value;
+        }
+
+        public unsafe double InterpolateVelocity(AnimationSeconds offset)
+        {
+            VerifyNotDisposed();
+            double velocity;
+            NativeUtilities.ThrowOnError(m_pInterpolator->InterpolateVelocity((double)offset, &velocity));
+            GC.KeepAlive(this);
+            return velocity;
+        }
+
+        public AnimationDependencies InitialValueDependencies => GetDependencies(0);
+
+        public AnimationDependencies InitialVelocityDependencies => GetDependencies(1);
+
+        public AnimationDependencies DurationDependencies => GetDependencies(2);
+
+        // The native call answers all three at once: 0 picks the initial value's, 1 the initial
+        // velocity's, 2 the duration's.
+        private unsafe AnimationDependencies GetDependencies(int which)
+        {
+            VerifyNotDisposed();
+            UI_ANIMATION_DEPENDENCIES* deps = stackalloc UI_ANIMATION_DEPENDENCIES[3];
+            NativeUtilities.ThrowOnError(m_pInterpolator->GetDependencies(&deps[0], &deps[1], &deps[2]));
+            GC.KeepAlive(this);
+            return (AnimationDependencies)deps[which];
+        }
     }
 
     internal partial class UIATransition

@@ -6,7 +6,7 @@ namespace PaintDotNet.Animation;
 /// Bits combine, so FinalValue | Duration gives 0xA.
 /// </summary>
 [Flags]
-internal enum AnimationDependencies
+public enum AnimationDependencies
 {
     None = 0,
     IntermediateValues = 0x1,

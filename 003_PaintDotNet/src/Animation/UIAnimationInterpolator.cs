@@ -11,8 +11,8 @@ namespace PaintDotNet.Animation;
 
 /// <summary>
 /// Wraps a native interpolator of the animation manager (one the manager made, or one of the
-/// program's own interpolators seen through its COM wrapper). The program calls nothing on it: it
-/// is handed to the transition factory, which builds a transition from it.
+/// program's own interpolators seen through its COM wrapper). It is mostly handed to the transition
+/// factory, which builds a transition from it; its members forward to the native interpolator.
 /// </summary>
 [ComObjectRefImpl<IUIAnimationInterpolator>]
 internal class UIAnimationInterpolator
@@ -22,6 +22,107 @@ internal class UIAnimationInterpolator
     public unsafe UIAnimationInterpolator(IUIAnimationInterpolator* pObject)
         : base((IUnknown*)pObject)
     {
+    }
+
+    public unsafe void SetInitialValueAndVelocity(double initialValue, double initialVelocity)
+    {
+        using var self = AcquireSelfHandle();
+        self.pUIAnimationInterpolator->SetInitialValueAndVelocity(initialValue, initialVelocity).ThrowOnError();
+    }
+
+    public unsafe AnimationSeconds Duration
+    {
+        get
+        {
+            using var self = AcquireSelfHandle();
+            double duration;
+            self.pUIAnimationInterpolator->GetDuration(&duration).ThrowOnError();
+            return (AnimationSeconds)duration;
+        }
+
+        set
+        {
+            using var self = AcquireSelfHandle();
+            self.pUIAnimationInterpolator->SetDuration((double)value).ThrowOnError();
+        }
+    }
+
+    public unsafe double FinalValue
+    {
+        get
+        {
+            using var self = AcquireSelfHandle();
+            double value;
+            self.pUIAnimationInterpolator->GetFinalValue(&value).ThrowOnError();
+            return value;
+        }
+    }
+
+    public unsafe double InterpolateValue(AnimationSeconds offset)
+    {
+        using var self = AcquireSelfHandle();
+        double value;
+        self.pUIAnimationInterpolator->InterpolateValue((double)offset, &value).ThrowOnError();
+        return value;
+    }
+
+    public unsafe double InterpolateVelocity(AnimationSeconds offset)
+    {
+        using var self = AcquireSelfHandle();
+        double velocity;
+        self.pUIAnimationInterpolator->InterpolateVelocity((double)offset, &velocity).ThrowOnError();
+        return velocity;
+    }
+
+    public AnimationDependencies InitialValueDependencies => GetDependencies().InitialValue;
+
+    public AnimationDependencies InitialVelocityDependencies => GetDependencies().InitialVelocity;
+
+    public AnimationDependencies DurationDependencies => GetDependencies().Duration;
+
+    /// <summary>
+    /// The native call answers all three at once; each property picks its own.
+    /// </summary>
+    private unsafe (AnimationDependencies InitialValue, AnimationDependencies InitialVelocity, AnimationDependencies Duration) GetDependencies()
+    {
+        using var self = AcquireSelfHandle();
+        UI_ANIMATION_DEPENDENCIES initialValue;
+        UI_ANIMATION_DEPENDENCIES initialVelocity;
+        UI_ANIMATION_DEPENDENCIES duration;
+        self.pUIAnimationInterpolator->GetDependencies(&initialValue, &initialVelocity, &duration).ThrowOnError();
+        return ((AnimationDependencies)initialValue, (AnimationDependencies)initialVelocity, (AnimationDependencies)duration);
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    protected SelfHandle AcquireSelfHandle() => new(this);
+
+    /// <summary>
+    /// Scoped access to the native pointer. It throws if the wrapper is disposed, and keeps the
+    /// wrapper alive for the whole native call.
+    /// </summary>
+    protected readonly ref struct SelfHandle
+        : IDisposable
+    {
+        private readonly UIAnimationInterpolator self;
+
+        /// <summary>
+        /// Borrowed pointer with no added reference.
+        /// </summary>
+        public unsafe IUIAnimationInterpolator* pUIAnimationInterpolator
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get => (IUIAnimationInterpolator*)self.DangerousGetNativeObjectNoAddRef();
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public SelfHandle(UIAnimationInterpolator self)
+        {
+            self.VerifyNotDisposed();
+            this.self = self;
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public void Dispose() => GC.KeepAlive(self);
     }
 
     internal static unsafe UIAnimationInterpolator Create(IUIAnimationInterpolator* pObject) => new(pObject);

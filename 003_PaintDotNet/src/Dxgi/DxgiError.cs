@@ -15,6 +15,8 @@ internal enum DxgiError
     // SUCCESS CASES
     [ExceptionMapping(null)] Ok = 0,
 
+    [ExceptionMapping(typeof(ModeChangedException))] ModeChanged = 0x087A0007, // DXGI_STATUS_MODE_CHANGED
+
     /// <summary>
     /// Each value is the raw HRESULT as a signed int, and the ExceptionMapping attribute names the
     /// exception type raised for that code.

@@ -7,7 +7,7 @@ namespace PaintDotNet.Dxgi;
 /// Base class for typed DXGI errors. The DxgiError value is stored as HResult and read back through
 /// Error.
 /// </summary>
-internal abstract class DxgiException
+internal abstract partial class DxgiException
     : InteropException
 {
     /// <summary>

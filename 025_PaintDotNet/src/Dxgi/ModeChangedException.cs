@@ -8,7 +8,7 @@ namespace PaintDotNet.Dxgi
     /// deserialization can set a different one.
     /// </summary>
     [Serializable]
-    public class ModeChangedException
+    internal class ModeChangedException
         : DxgiException
     {
         public ModeChangedException()

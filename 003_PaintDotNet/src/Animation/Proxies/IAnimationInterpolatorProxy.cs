@@ -31,4 +31,90 @@ internal sealed class IAnimationInterpolatorProxy
         // it is wrapped.
         objectRef.VerifyNotDisposed();
     }
+
+    /// <inheritdoc/>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void SetInitialValueAndVelocity(double initialValue, double initialVelocity)
+    {
+        VerifyNotDisposed();
+        InnerRef.SetInitialValueAndVelocity(initialValue, initialVelocity);
+    }
+
+    /// <inheritdoc/>
+    public AnimationSeconds Duration
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return InnerRef.Duration;
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        set
+        {
+            VerifyNotDisposed();
+            InnerRef.Duration = value;
+        }
+    }
+
+    /// <inheritdoc/>
+    public double FinalValue
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return InnerRef.FinalValue;
+        }
+    }
+
+    /// <inheritdoc/>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public double InterpolateValue(AnimationSeconds offset)
+    {
+        VerifyNotDisposed();
+        return InnerRef.InterpolateValue(offset);
+    }
+
+    /// <inheritdoc/>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public double InterpolateVelocity(AnimationSeconds offset)
+    {
+        VerifyNotDisposed();
+        return InnerRef.InterpolateVelocity(offset);
+    }
+
+    /// <inheritdoc/>
+    public AnimationDependencies InitialValueDependencies
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return InnerRef.InitialValueDependencies;
+        }
+    }
+
+    /// <inheritdoc/>
+    public AnimationDependencies InitialVelocityDependencies
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return InnerRef.InitialVelocityDependencies;
+        }
+    }
+
+    /// <inheritdoc/>
+    public AnimationDependencies DurationDependencies
+    {
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        get
+        {
+            VerifyNotDisposed();
+            return InnerRef.DurationDependencies;
+        }
+    }
 }
