@@ -4,6 +4,7 @@ using PaintDotNet.Rendering;
 using PaintDotNet.Runtime;
 using System.Runtime.InteropServices;
 using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Gdi;
 
