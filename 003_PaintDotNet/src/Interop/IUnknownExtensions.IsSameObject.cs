@@ -14,5 +14,16 @@ namespace PaintDotNet.Interop
         {
             isSameObject = Unsafe.AsPointer(ref pObject1) == pObject2;
         }
+
+        /// <summary>
+        /// Hands out the pointer with a reference of its own, which the receiver releases.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static void CopyTo<T>(this ref T pObject, T** ppObject)
+            where T : unmanaged, TerraFX.Interop.Windows.IUnknown.Interface
+        {
+            pObject.AddRef();
+            *ppObject = (T*)Unsafe.AsPointer(ref pObject);
+        }
     }
 }
