@@ -56,7 +56,7 @@ namespace PaintDotNet.SetupActions
                 fixed (char* pWorkingDir = workingDirectory)
                 fixed (char* pDescription = description)
                 {
-                    HRESULT hr = S_OK;
+                    HRESULT hr = S.S_OK;
 
                     // Stays null when no shortcut exists yet or its hotkey cannot be read, so a
                     // new shortcut gets no hotkey.
@@ -136,7 +136,7 @@ namespace PaintDotNet.SetupActions
 
                         // A failure to restore the hotkey is deliberately ignored so the shortcut
                         // is still saved.
-                        hr = S_OK;
+                        hr = S.S_OK;
                     }
 
                     // Query IShellLink for the IPersistFile interface and save the shortcut
