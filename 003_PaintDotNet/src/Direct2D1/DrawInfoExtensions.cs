@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1;
 /// <summary>
 /// Provides <see cref="IDrawInfo"/> extension methods.
 /// </summary>
-public static class DrawInfoExtensions
+internal static partial class DrawInfoExtensions
 {
     /// <summary>
     /// Sets the constant buffer used by a pixel shader.

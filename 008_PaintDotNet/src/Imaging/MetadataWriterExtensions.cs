@@ -11,7 +11,7 @@ namespace PaintDotNet.Imaging
         /// </summary>
         public static IEnumerable<IMetadataWriter> EnumerateWriters(this IMetadataWriter writer)
         {
-            foreach (var item in writer.GetItems())
+            foreach (var item in writer.EnumerateValues())
             {
                 if (item.Value is IObjectRef boxedVariant)
                 {

@@ -5,7 +5,6 @@ using PaintDotNet.Runtime;
 
 namespace PaintDotNet.Runtime
 {
-    using GCHandle = System.Runtime.InteropServices.GCHandle;
     using GCHandleType = System.Runtime.InteropServices.GCHandleType;
 
     internal static class SafeGCHandle
@@ -20,13 +19,13 @@ namespace PaintDotNet.Runtime
             where T : class
         {
             var safeHandle = new SafeGCHandle<T>();
-            GCHandle<T> gcHandle = default;
+            GCHandleT<T> gcHandle = default;
 
             // If anything throws after allocation, the raw handle is freed here so it does not
             // leak.
             try
             {
-                gcHandle = GCHandle<T>.Alloc(value, type);
+                gcHandle = GCHandleT<T>.Alloc(value, type);
                 safeHandle.TakeHandle(ref gcHandle);
                 return safeHandle;
             }
@@ -46,22 +45,25 @@ namespace PaintDotNet.Runtime
 
     [SecurityCritical]
     internal sealed class SafeGCHandle<T>
-        : SafeHandleZeroIsInvalid<GCHandle<T>>
+        : SafeHandleZeroIsInvalid<GCHandleT<T>>
         where T : class
     {
+        // The handle as the typed GCHandle it was stored from (SafeHandle keeps it as a nint).
+        private new GCHandleT<T> handle => Unsafe.BitCast<nint, GCHandleT<T>>(base.handle);
+
         public bool IsAllocated => handle.IsAllocated;
         public T Target => handle.Target;
 
         public IntPtr AddrOfPinnedObject()
         {
-            return base.handle.AddrOfPinnedObject();
+            return this.handle.AddrOfPinnedObject();
         }
 
         /// <summary>
         /// With ownsHandle false, ReleaseHandle is not called, and the caller stays responsible for
         /// freeing the GCHandle.
         /// </summary>
-        public SafeGCHandle(GCHandle<T> gcHandle, bool ownsHandle)
+        public SafeGCHandle(GCHandleT<T> gcHandle, bool ownsHandle)
             : base(ownsHandle)
         {
             this.SetHandle(gcHandle);
