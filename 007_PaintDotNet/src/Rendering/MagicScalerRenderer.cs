@@ -1,3 +1,4 @@
+using System.Threading;
 using PhotoSauce.MagicScaler;
 
 namespace PaintDotNet.Rendering;

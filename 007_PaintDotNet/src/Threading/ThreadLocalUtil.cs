@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using PaintDotNet.Collections;
 
 namespace PaintDotNet.Threading
 {

@@ -1,3 +1,5 @@
+using PaintDotNet.Numerics;
+using System.Runtime.Intrinsics;
 namespace PaintDotNet.Imaging;
 
 internal readonly struct Rgba128FloatLoader
