@@ -93,6 +93,11 @@ public abstract class RefTrackedObject
     {
     }
 
+    /// <summary>
+    /// The references held now; zero once the object is disposed.
+    /// </summary>
+    public int RefCount => Math.Max(0, Volatile.Read(ref this.refCount));
+
     public bool TryAddRef()
     {
         return TryAddRef(out _);

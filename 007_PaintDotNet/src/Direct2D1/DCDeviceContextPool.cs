@@ -1,3 +1,4 @@
+using PaintDotNet.Direct2D;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Rendering;
 using PaintDotNet.Runtime;

@@ -56,6 +56,12 @@ namespace PaintDotNet.ComponentModel
         /// other member means it): where the object itself implements the interface, the new
         /// reference is the object itself with one more reference, not a proxy of it.
         /// </summary>
-        IncludeSelfRef = 0x00000080
+        IncludeSelfRef = 0x00000080,
+        // The names part 007's DCDeviceContextPool gives its pooled proxies: the proxy's reference
+        // is the only one tracked on the object (it takes over the reference it was made from, so
+        // a count of one means the pool's proxy alone holds it), and (a flag of its own, which the
+        // generated proxies read nowhere) the proxy stands for its object in comparisons.
+        TrackProxyRefOnly = DoNotCreateRef,
+        EqualsProxy = 0x00000100
     }
 }
