@@ -1,16 +1,19 @@
-// STAND-IN for the Windows rendering engine of a Direct2D control (the window's swap chain, the
-// hardware/software device contexts, the present thread and the GDI paint/print relays into
-// Direct2D). That engine needs Direct2D, DXGI and Direct3D, which exist only on Windows. This
-// stand-in keeps the control's settings, follows the handle and paint relays, and lets the
-// controls be created, laid out and disposed; it creates no device context (DeviceContext is
-// null) and so draws nothing.
+// The rendering engine behind a Direct2D control. The window draws through a Direct2D window (HWND)
+// render target made by the control's factory, which presents its frame through its own blt-model
+// swap chain at the end of each draw; a control that keeps off the window's device context (the
+// software-only controls, or a window under WS_EX_COMPOSITED when asked) draws through a DC render
+// target bound to the paint's device context instead, and printing always does. The device context
+// is made on the first paint, resized with the window, and dropped (then made again) when the
+// device is lost, a setting changes or the handle goes.
 using PaintDotNet.ComponentModel;
+using WindowState = PaintDotNet.Direct2D.WindowState;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Gdi;
 using PaintDotNet.Rendering;
 using System;
 using System.Windows.Forms;
+using PresentOptions = PaintDotNet.Direct2D1.PresentOptions;
 
 namespace PaintDotNet.Controls;
 
@@ -19,6 +22,7 @@ internal sealed class Direct2DControlImpl
 {
     private readonly IDirect2DControl control;
     private IDirect2DFactory? d2dFactory;
+    private IDeviceContext? deviceContext;
     private HwndSwapChainType hwndSwapChainType = HwndSwapChainType.LegacyBlt;
     private PresentOptions hwndPresentOptions;
     private DeviceContextType hwndDeviceContextType = DeviceContextType.Default;
@@ -33,7 +37,8 @@ internal sealed class Direct2DControlImpl
     private bool autoDrawBackground = true;
 
     /// <summary>
-    /// Flip-model swap chains need DXGI, which the stand-in does not have.
+    /// The window's render target presents through Direct2D's own blt-model swap chain, so the
+    /// controls ask for none of the flip models.
     /// </summary>
     public static bool AllowFlipSwapChains => false;
 
@@ -57,7 +62,7 @@ internal sealed class Direct2DControlImpl
 
     public bool IsRendering { get; private set; }
 
-    public bool IsPresenting => false;
+    public bool IsPresenting { get; private set; }
 
     public bool UseBackColor
     {
@@ -147,42 +152,68 @@ internal sealed class Direct2DControlImpl
     public IDirect2DFactory Direct2DFactory => this.d2dFactory ?? throw new ObjectDisposedException(nameof(Direct2DControlImpl));
 
     /// <summary>
-    /// The stand-in creates no device context.
+    /// The control's device context once it has painted (null before, and after it was dropped).
     /// </summary>
-    public IDeviceContext DeviceContext => null!;
+    public IDeviceContext DeviceContext => this.deviceContext!;
 
+    /// <summary>
+    /// No DXGI swap chain of the program's own stands behind the window's render target.
+    /// </summary>
     public DxgiColorSpace? DxgiColorSpace => null;
 
     public DxgiSwapChainDescription1? HwndSwapChainDescription1 => null;
 
     public void ReleaseCompositionSwapChain()
     {
+        ReleaseDeviceContext();
     }
 
     public void InvalidateDeviceContext()
     {
+        ReleaseDeviceContext();
         if (this.control.IsHandleCreated && !this.control.IsDisposed)
         {
             this.control.Invalidate();
         }
     }
 
-    public void RelaySizeChanged() => InvalidateDeviceContext();
+    public void RelaySizeChanged()
+    {
+        if (this.deviceContext is IHwndDeviceContext hwndDeviceContext)
+        {
+            System.Drawing.Size size = this.control.ClientSize;
+            hwndDeviceContext.Resize(new SizeInt32(Math.Max(1, size.Width), Math.Max(1, size.Height)));
+        }
+
+        if (this.control.IsHandleCreated && !this.control.IsDisposed)
+        {
+            this.control.Invalidate();
+        }
+    }
 
     public void RelayAfterHandleCreated() => InvalidateDeviceContext();
 
-    public void RelayHandleDestroyed()
-    {
-    }
+    public void RelayHandleDestroyed() => ReleaseDeviceContext();
 
+    /// <summary>
+    /// Draws the first frame before the window is shown, so it does not appear blank.
+    /// </summary>
     public void PreRenderHwndBeforeVisible(bool withFlushes)
     {
+        if (!this.control.IsHandleCreated || this.control.IsDisposed || UsesDCDeviceContext())
+        {
+            return;
+        }
+
+        System.Drawing.Rectangle r = this.control.ClientRectangle;
+        Render(EnsureDeviceContext(), new RectInt32(r.X, r.Y, r.Width, r.Height), withFlushes);
     }
 
     public void RelayBeforeGdiPaint(RectInt32 updateRect, ref bool cancel)
     {
-        // Without a device context there is nothing to render into.
-        if (!this.hwndDeviceContextEnabled || this.DeviceContext is null)
+        // An empty window has nothing to draw into.
+        System.Drawing.Size size = this.control.ClientSize;
+        if (size.Width <= 0 || size.Height <= 0 || updateRect.Width <= 0 || updateRect.Height <= 0)
         {
             cancel = true;
         }
@@ -191,19 +222,147 @@ internal sealed class Direct2DControlImpl
     public void RelayGdiPaint(IGdiPaintContext ctx)
     {
         ArgumentNullException.ThrowIfNull(ctx);
-        Render(ctx.UpdateRect);
+
+        IDeviceContext deviceContext = EnsureDeviceContext();
+        if (deviceContext is IDCDeviceContext dcDeviceContext)
+        {
+            System.Drawing.Rectangle r = this.control.ClientRectangle;
+            dcDeviceContext.BindDC(ctx.Hdc, new RectInt32(r.X, r.Y, r.Width, r.Height));
+        }
+        else if (deviceContext is IHwndDeviceContext hwndDeviceContext
+            && (hwndDeviceContext.CheckWindowState() & WindowState.Occluded) != 0)
+        {
+            // Nothing of the window is visible, so nothing is drawn or presented.
+            return;
+        }
+
+        Render(deviceContext, ctx.UpdateRect, false);
     }
 
+    /// <summary>
+    /// Printing (WM_PRINT) draws into the device context it is handed, through a DC render target
+    /// of the pool.
+    /// </summary>
     public void RelayGdiPrint(IGdiPaintContext ctx)
     {
         ArgumentNullException.ThrowIfNull(ctx);
-        Render(ctx.UpdateRect);
+
+        IDCDeviceContext dcDeviceContext = DCDeviceContextPool.GetOrCreate(this.Direct2DFactory, supportAlpha: false);
+        try
+        {
+            System.Drawing.Rectangle r = this.control.ClientRectangle;
+            dcDeviceContext.BindDC(ctx.Hdc, new RectInt32(r.X, r.Y, r.Width, r.Height));
+            Render(dcDeviceContext, ctx.UpdateRect, false);
+        }
+        finally
+        {
+            DCDeviceContextPool.Return(dcDeviceContext);
+        }
     }
 
-    private void Render(RectInt32 updateRect)
+    private bool UsesDCDeviceContext()
     {
-        IDeviceContext deviceContext = this.DeviceContext;
-        if (deviceContext is null || this.IsRendering)
+        return !this.hwndDeviceContextEnabled
+            || (this.useDCDeviceContextWhenWsExCompositedFound && this.control.IsCompositedExStyleActive());
+    }
+
+    private IDeviceContext EnsureDeviceContext()
+    {
+        if (this.deviceContext is not null)
+        {
+            return this.deviceContext;
+        }
+
+        IDeviceContext deviceContext;
+        if (UsesDCDeviceContext())
+        {
+            var properties = new DeviceContextProperties(
+                DeviceContextType.Software,
+                DevicePixelFormats.Bgr32,
+                new Vector2Float(96f, 96f),
+                DeviceContextUsage.GdiCompatible,
+                DeviceFeatureLevel.Default);
+            deviceContext = this.Direct2DFactory.CreateDCDeviceContext(in properties);
+        }
+        else
+        {
+            DeviceContextType dcType = this.hwndAllowHardwareRendering && this.hwndAllowHardwareRenderingGlobal
+                ? this.hwndDeviceContextType
+                : DeviceContextType.Software;
+            deviceContext = CreateHwndDeviceContext(dcType);
+        }
+
+        try
+        {
+            this.control.OnInitializingDeviceContext(deviceContext);
+        }
+        catch
+        {
+            deviceContext.Dispose();
+            throw;
+        }
+
+        this.deviceContext = deviceContext;
+        this.control.OnDeviceContextCreated();
+        return deviceContext;
+    }
+
+    /// <summary>
+    /// A hardware context that fails to be made, or that the control finds unsuitable, gives way to
+    /// a software one.
+    /// </summary>
+    private IHwndDeviceContext CreateHwndDeviceContext(DeviceContextType dcType)
+    {
+        nint hwnd = ((Control)this.control).Handle;
+        System.Drawing.Size size = this.control.ClientSize;
+        var hwndProperties = new HwndDeviceContextProperties(
+            hwnd,
+            new SizeInt32(Math.Max(1, size.Width), Math.Max(1, size.Height)),
+            this.hwndPresentOptions);
+        var properties = new DeviceContextProperties(
+            dcType,
+            DevicePixelFormats.Pbgra32,
+            new Vector2Float(96f, 96f),
+            DeviceContextUsage.None,
+            DeviceFeatureLevel.Default);
+
+        IHwndDeviceContext deviceContext;
+        try
+        {
+            deviceContext = this.Direct2DFactory.CreateHwndDeviceContext(in properties, in hwndProperties);
+        }
+        catch (Exception ex) when (dcType != DeviceContextType.Software)
+        {
+            this.control.OnCreateHwndDeviceContextUnhandledException(ex, dcType);
+            return CreateHwndDeviceContext(DeviceContextType.Software);
+        }
+
+        if (dcType != DeviceContextType.Software && !this.control.OnIsHardwareDeviceContextSuitable(deviceContext))
+        {
+            deviceContext.Dispose();
+            return CreateHwndDeviceContext(DeviceContextType.Software);
+        }
+
+        return deviceContext;
+    }
+
+    private void ReleaseDeviceContext()
+    {
+        IDeviceContext? deviceContext = this.deviceContext;
+        if (deviceContext is null)
+        {
+            return;
+        }
+
+        this.control.OnInvalidateDeviceResources();
+        this.deviceContext = null;
+        deviceContext.Dispose();
+        this.control.OnDeviceContextDestroyed();
+    }
+
+    private void Render(IDeviceContext deviceContext, RectInt32 updateRect, bool withFlush)
+    {
+        if (this.IsRendering)
         {
             return;
         }
@@ -212,16 +371,74 @@ internal sealed class Direct2DControlImpl
         try
         {
             this.control.OnBeforeBeginDraw();
-            if (this.autoDrawBackground)
+            deviceContext.BeginDraw();
+            try
             {
-                DrawBackground(deviceContext, updateRect, DeviceColorSpace.Srgb);
+                if (this.autoDrawBackground)
+                {
+                    DrawBackground(deviceContext, updateRect, DeviceColorSpace.Srgb);
+                }
+
+                this.control.OnRender(deviceContext, updateRect);
+
+                if (withFlush)
+                {
+                    deviceContext.Flush();
+                }
             }
-            this.control.OnRender(deviceContext, updateRect);
+            finally
+            {
+                EndDraw(deviceContext);
+            }
+
             this.control.OnAfterEndDraw();
         }
         finally
         {
             this.IsRendering = false;
+        }
+
+        if (deviceContext is IHwndDeviceContext && deviceContext == this.deviceContext)
+        {
+            this.control.OnAfterHwndPresent();
+        }
+    }
+
+    /// <summary>
+    /// The window's render target presents as the drawing ends. A lost device drops the device
+    /// context, to be made again on the next paint.
+    /// </summary>
+    private void EndDraw(IDeviceContext deviceContext)
+    {
+        bool isHwnd = deviceContext is IHwndDeviceContext;
+        this.IsPresenting = isHwnd;
+        try
+        {
+            deviceContext.EndDraw();
+        }
+        catch (RecreateTargetException)
+        {
+            if (deviceContext == this.deviceContext)
+            {
+                InvalidateDeviceContext();
+            }
+        }
+        catch (OutOfMemoryException ex)
+        {
+            this.control.OnEndDrawHandlingOutOfVideoMemoryException(ex);
+            if (deviceContext == this.deviceContext)
+            {
+                InvalidateDeviceContext();
+            }
+        }
+        catch (Exception ex)
+        {
+            this.control.OnEndDrawUnhandledException(ex);
+            throw;
+        }
+        finally
+        {
+            this.IsPresenting = false;
         }
     }
 
@@ -248,6 +465,7 @@ internal sealed class Direct2DControlImpl
 
     public void Dispose()
     {
+        ReleaseDeviceContext();
         DisposableUtil.Free(ref this.d2dFactory);
     }
 }
