@@ -1,41 +1,38 @@
 using System;
 using System.Threading;
+using TerraFX.Interop.DirectX;
 
 namespace PaintDotNet.Composition;
 
 /// <summary>
-/// Stand-in for a Windows-only engine: the boosting of the desktop compositor's clock. While at
-/// least one scope is alive (a scroll bar holds one while the pointer is over it) the compositor
-/// is meant to present at the display's full refresh rate, so that what the pointer drives moves
-/// smoothly; on Windows this is the compositor's boost call (DCompositionBoostCompositorClock,
-/// Windows 11 and later), which the interop declarations here do not carry. This stand-in only
-/// counts the live scopes (<see cref="IsBoosted"/>); it asks nothing of the compositor.
+/// Boosts the desktop compositor's clock while the scope is alive (a scroll bar holds one while the
+/// pointer is over it), so that the compositor presents at the display's full refresh rate and what
+/// the pointer drives moves smoothly. The compositor counts the boosts it is asked for: each scope
+/// asks for one (DCompositionBoostCompositorClock) and gives it back when disposed. Before Windows
+/// 11 the compositor has no such clock, and a scope asks nothing.
 /// </summary>
 internal sealed class BoostCompositorClockScope
     : IDisposable
 {
-    private static int liveScopeCount;
-
-    private int isDisposed;
-
-    /// <summary>
-    /// Whether any scope is alive, that is whether the clock is meant to be boosted.
-    /// </summary>
-    public static bool IsBoosted => Volatile.Read(ref liveScopeCount) > 0;
+    private int isBoosting;
 
     public BoostCompositorClockScope()
     {
-        Interlocked.Increment(ref liveScopeCount);
+        if (CompositorClock.IsAvailable
+            && DirectX.DCompositionBoostCompositorClock(true).SUCCEEDED)
+        {
+            this.isBoosting = 1;
+        }
     }
 
     /// <summary>
-    /// Ends this scope; disposing it again does nothing.
+    /// Ends this scope's boost; disposing it again does nothing.
     /// </summary>
     public void Dispose()
     {
-        if (Interlocked.Exchange(ref this.isDisposed, 1) == 0)
+        if (Interlocked.Exchange(ref this.isBoosting, 0) != 0)
         {
-            Interlocked.Decrement(ref liveScopeCount);
+            DirectX.DCompositionBoostCompositorClock(false);
         }
     }
 }
