@@ -9,7 +9,7 @@ internal sealed partial class MainForm
     {
         items.AddRange(
         [
-            Item("Menu.File.New.Text", "&New", NewDocument, Keys.Control | Keys.N),
+            Item("Menu.File.New.Text", "&New...", ShowNewImageDialog, Keys.Control | Keys.N),
             Item("Menu.File.Open.Text", "&Open...", ShowOpenFileDialog, Keys.Control | Keys.O),
             Item("Menu.File.Close.Text", "&Close", () => CloseActiveDocument(), Keys.Control | Keys.W),
             new ToolStripSeparator(),

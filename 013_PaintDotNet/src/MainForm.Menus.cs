@@ -50,9 +50,12 @@ internal sealed partial class MainForm
         editMenu.DropDownItems.Add(new ToolStripSeparator());
         AddCutCopyItems(editMenu.DropDownItems);
         AddCopySelectionItem(editMenu.DropDownItems);
+        AddPasteItem(editMenu.DropDownItems);
         AddPasteInToNewLayerItem(editMenu.DropDownItems);
         editMenu.DropDownItems.Add(new ToolStripSeparator());
+        AddEraseSelectionItem(editMenu.DropDownItems);
         AddSelectAllItem(editMenu.DropDownItems);
+        AddDeselectItem(editMenu.DropDownItems);
 
         ToolStripMenuItem viewMenu = Menu("Menu.View.Text", "&View");
         AddViewMenuItems(viewMenu.DropDownItems);
@@ -61,9 +64,12 @@ internal sealed partial class MainForm
         AddCropToSelectionItem(imageMenu.DropDownItems);
         AddFlattenItem(imageMenu.DropDownItems);
         imageMenu.DropDownItems.Add(new ToolStripSeparator());
+        AddImageSizeItems(imageMenu.DropDownItems);
+        imageMenu.DropDownItems.Add(new ToolStripSeparator());
         AddColorProfileItem(imageMenu.DropDownItems);
 
         ToolStripMenuItem layersMenu = Menu("Menu.Layers.Text", "&Layers");
+        AddLayerItems(layersMenu.DropDownItems);
         AddMergeLayerDownItem(layersMenu.DropDownItems);
         AddRotate180Item(layersMenu.DropDownItems);
 
@@ -108,6 +114,11 @@ internal sealed partial class MainForm
     partial void AddCutCopyItems(ToolStripItemCollection items);
     partial void AddCopySelectionItem(ToolStripItemCollection items);
     partial void AddPasteInToNewLayerItem(ToolStripItemCollection items);
+    partial void AddPasteItem(ToolStripItemCollection items);
+    partial void AddEraseSelectionItem(ToolStripItemCollection items);
+    partial void AddDeselectItem(ToolStripItemCollection items);
+    partial void AddImageSizeItems(ToolStripItemCollection items);
+    partial void AddLayerItems(ToolStripItemCollection items);
     partial void AddSelectAllItem(ToolStripItemCollection items);
     partial void AddViewMenuItems(ToolStripItemCollection items);
     partial void AddCropToSelectionItem(ToolStripItemCollection items);
