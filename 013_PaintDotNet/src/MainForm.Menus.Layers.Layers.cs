@@ -20,6 +20,8 @@ internal sealed partial class MainForm
             Item("Menu.Layers.MoveLayerUp.Text", "Move Layer &Up", () => WithActiveDocument(dw => dw.ApplyFunction(new MoveLayerFunction(dw.ActiveLayerIndex, true))), Keys.Alt | Keys.PageUp),
             Item("Menu.Layers.MoveLayerDown.Text", "Move Layer Do&wn", () => WithActiveDocument(dw => dw.ApplyFunction(new MoveLayerFunction(dw.ActiveLayerIndex, false))), Keys.Alt | Keys.PageDown),
             new ToolStripSeparator(),
+            CreateLayersWindowItem(),
+            new ToolStripSeparator(),
         ]);
     }
 }

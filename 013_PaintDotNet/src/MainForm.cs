@@ -31,6 +31,7 @@ internal sealed partial class MainForm
         this.MainMenuStrip = this.menuStrip;
         AddMenus(this.menuStrip.Items);
         this.Controls.Add(this.AppWorkspace);
+        AddLayersWindow();
         this.Controls.Add(this.menuStrip);
         ResumeLayout(false);
         PerformLayout();
@@ -53,4 +54,9 @@ internal sealed partial class MainForm
     /// (MainForm.Documents.FileTypes.cs).
     /// </summary>
     partial void SetUpFileTypes();
+
+    /// <summary>
+    /// The layers window at the right (MainForm.LayersWindow.cs).
+    /// </summary>
+    partial void AddLayersWindow();
 }
