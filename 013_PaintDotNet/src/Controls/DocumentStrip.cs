@@ -4,29 +4,53 @@ using System.Windows.Forms;
 namespace PaintDotNet.Controls;
 
 /// <summary>
-/// The strip of the open documents above the canvas, one button each named after its file; a click
-/// makes that document the active one. Names are brought up to date at most once per
-/// ThumbnailUpdateLatency milliseconds (0: at once).
+/// The strip of the open documents above the canvas, an ImageStrip of one item each: the
+/// document's thumbnail with its file name, marked while it has unsaved changes; a click makes
+/// that document the active one, whose item is the selected one. DocumentStripItemCache follows
+/// the strip through DocumentWorkspaceAdded, DocumentWorkspaceRemoved and ImageItemMoved.
+/// Thumbnails and names are brought up to date at most once per ThumbnailUpdateLatency
+/// milliseconds (0: at once).
 /// </summary>
 internal sealed class DocumentStrip
-    : ToolStrip
+    : ImageStrip
 {
     private readonly AppWorkspace appWorkspace;
-    private readonly Dictionary<DocumentWorkspace, ToolStripButton> buttons = [];
     private readonly System.Windows.Forms.Timer updateTimer = new();
 
     public DocumentStrip(AppWorkspace appWorkspace)
     {
         this.appWorkspace = appWorkspace;
-        this.GripStyle = ToolStripGripStyle.Hidden;
+        this.ItemCache = new DocumentStripItemCache(this);
+        this.Height = UIScaleFactor.Current.ConvertDipsToPixelsInt(96);
         this.updateTimer.Tick += (_, _) =>
         {
             this.updateTimer.Stop();
             UpdateItems();
         };
 
+        this.ItemClicked += (_, e) =>
+        {
+            foreach (DocumentWorkspace docWorkspace in this.ItemCache)
+            {
+                if (ReferenceEquals(this.ItemCache.GetImageStripItem(docWorkspace), e.Value))
+                {
+                    this.appWorkspace.ActiveDocumentWorkspace = docWorkspace;
+                    break;
+                }
+            }
+        };
+
         appWorkspace.ActiveDocumentWorkspaceChanged += (_, _) => UpdateItems();
     }
+
+    /// <summary>
+    /// The open documents in the strip's order, with each one's item.
+    /// </summary>
+    public DocumentStripItemCache ItemCache { get; }
+
+    public event EventHandler<ValueEventArgs<(DocumentWorkspace docWorkspace, ImageItem item, int index)>>? DocumentWorkspaceAdded;
+
+    public event EventHandler<ValueEventArgs<(DocumentWorkspace docWorkspace, ImageItem item, int index)>>? DocumentWorkspaceRemoved;
 
     /// <summary>
     /// How long, in milliseconds, a change waits before the strip shows it.
@@ -43,20 +67,29 @@ internal sealed class DocumentStrip
 
     public void AddDocumentWorkspace(DocumentWorkspace docWorkspace)
     {
-        ToolStripButton button = new() { CheckOnClick = false };
-        button.Click += (_, _) => this.appWorkspace.ActiveDocumentWorkspace = docWorkspace;
-        this.buttons.Add(docWorkspace, button);
-        this.Items.Add(button);
+        ImageItem item = new();
+        int index = this.ImageItemCount;
+        AddImageItem(item);
+        this.DocumentWorkspaceAdded?.Invoke(this, new ValueEventArgs<(DocumentWorkspace, ImageItem, int)>((docWorkspace, item, index)));
+        docWorkspace.History.Changed += OnDocumentWorkspaceHistoryChanged;
         UpdateItems();
     }
 
     public void RemoveDocumentWorkspace(DocumentWorkspace docWorkspace)
     {
-        if (this.buttons.Remove(docWorkspace, out ToolStripButton? button))
+        if (this.ItemCache.TryGetImageStripItem(docWorkspace, out ImageItem? item))
         {
-            this.Items.Remove(button);
-            button.Dispose();
+            int index = ImageItemToItemIndex(item);
+            docWorkspace.History.Changed -= OnDocumentWorkspaceHistoryChanged;
+            RemoveImageItem(item);
+            this.DocumentWorkspaceRemoved?.Invoke(this, new ValueEventArgs<(DocumentWorkspace, ImageItem, int)>((docWorkspace, item, index)));
+            item.Image?.Dispose();
         }
+    }
+
+    private void OnDocumentWorkspaceHistoryChanged(object? sender, EventArgs e)
+    {
+        QueueUpdateItems();
     }
 
     /// <summary>
@@ -77,14 +110,24 @@ internal sealed class DocumentStrip
 
     private void UpdateItems()
     {
-        foreach ((DocumentWorkspace docWorkspace, ToolStripButton button) in this.buttons)
+        int thumbnailSide = this.ItemWidth;
+
+        foreach (DocumentWorkspace docWorkspace in this.ItemCache)
         {
-            string name = docWorkspace.FilePath is null
+            ImageItem item = this.ItemCache.GetImageStripItem(docWorkspace);
+            item.Text = docWorkspace.FilePath is null
                 ? PdnResources.GetString("Untitled.FriendlyName") ?? "Untitled"
                 : Path.GetFileName(docWorkspace.FilePath);
+            item.IsSelected = ReferenceEquals(docWorkspace, this.appWorkspace.ActiveDocumentWorkspace);
+            item.IsDirty = docWorkspace.Document?.Dirty ?? false;
 
-            button.Text = name;
-            button.Checked = ReferenceEquals(docWorkspace, this.appWorkspace.ActiveDocumentWorkspace);
+            if (docWorkspace.Document is Document document && !document.IsDisposed)
+            {
+                using Surface composite = document.CreateCompositeSurface();
+                System.Drawing.Image? oldImage = item.Image;
+                item.Image = ImageStripPainter.CreateThumbnail(composite, thumbnailSide);
+                oldImage?.Dispose();
+            }
         }
     }
 
