@@ -32,6 +32,7 @@ internal sealed partial class MainForm
         AddMenus(this.menuStrip.Items);
         this.Controls.Add(this.AppWorkspace);
         AddLayersWindow();
+        AddStatusBar();
         this.Controls.Add(this.menuStrip);
         ResumeLayout(false);
         PerformLayout();
@@ -59,4 +60,9 @@ internal sealed partial class MainForm
     /// The layers window at the right (MainForm.LayersWindow.cs).
     /// </summary>
     partial void AddLayersWindow();
+
+    /// <summary>
+    /// The status bar at the bottom (MainForm.StatusBar.cs).
+    /// </summary>
+    partial void AddStatusBar();
 }
