@@ -33,6 +33,7 @@ internal sealed partial class MainForm
         this.Controls.Add(this.AppWorkspace);
         AddLayersWindow();
         AddStatusBar();
+        AddToolStrip();
         this.Controls.Add(this.menuStrip);
         ResumeLayout(false);
         PerformLayout();
@@ -65,4 +66,9 @@ internal sealed partial class MainForm
     /// The status bar at the bottom (MainForm.StatusBar.cs).
     /// </summary>
     partial void AddStatusBar();
+
+    /// <summary>
+    /// The tool strip under the menus (MainForm.ToolStrip.cs).
+    /// </summary>
+    partial void AddToolStrip();
 }

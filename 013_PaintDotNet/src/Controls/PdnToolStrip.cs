@@ -2,7 +2,6 @@ using PaintDotNet.AppModel;
 using PaintDotNet.Collections;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Input;
-using PaintDotNet.NativeUtility;
 using PaintDotNet.Primitives;
 using PaintDotNet.Rendering;
 using PaintDotNet.VisualStyling;
