@@ -31,6 +31,9 @@ internal sealed partial class MainForm
         this.MainMenuStrip = this.menuStrip;
         AddMenus(this.menuStrip.Items);
         this.Controls.Add(this.AppWorkspace);
+        AddLayersWindow();
+        AddStatusBar();
+        AddToolStrip();
         this.Controls.Add(this.menuStrip);
         ResumeLayout(false);
         PerformLayout();
@@ -53,4 +56,19 @@ internal sealed partial class MainForm
     /// (MainForm.Documents.FileTypes.cs).
     /// </summary>
     partial void SetUpFileTypes();
+
+    /// <summary>
+    /// The layers window at the right (MainForm.LayersWindow.cs).
+    /// </summary>
+    partial void AddLayersWindow();
+
+    /// <summary>
+    /// The status bar at the bottom (MainForm.StatusBar.cs).
+    /// </summary>
+    partial void AddStatusBar();
+
+    /// <summary>
+    /// The tool strip under the menus (MainForm.ToolStrip.cs).
+    /// </summary>
+    partial void AddToolStrip();
 }
