@@ -33,7 +33,10 @@ internal partial class DocumentWorkspace
         ArgumentNullException.ThrowIfNull(appWorkspace);
         this.AppWorkspace = appWorkspace;
         this.Controls.Add(this.annotationCanvas);
+        OnAnnotationCanvasCreated();
     }
+
+    partial void OnAnnotationCanvasCreated();
 
     /// <summary>
     /// The annotation add-on's canvas over the document: it runs the annotation and measuring

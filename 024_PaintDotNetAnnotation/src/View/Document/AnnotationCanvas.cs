@@ -143,6 +143,9 @@ namespace PaintDotNet.Annotation.View.Document
             set => ToolNumberChanged?.Invoke(this, value);
         }
 
+        /// <summary>The tool class that runs a tool type, or null when no part holds one.</summary>
+        public static Type GetToolClass(DrawToolType tool) => ToolHandlers.FindToolType(tool);
+
         public void SetMouseStatus(bool status) => mouseStatus = status;
 
         public bool GetMouseStatus() => mouseStatus;
@@ -549,7 +552,7 @@ namespace PaintDotNet.Annotation.View.Document
                 yield return "Tool" + name;
             }
 
-            private static Type FindToolType(DrawToolType tool)
+            internal static Type FindToolType(DrawToolType tool)
             {
                 if (toolTypes == null)
                 {

@@ -1,0 +1,88 @@
+using PaintDotNet;
+using PaintDotNet.Annotation.Measure;
+using PaintDotNet.HistoryFramework;
+using PaintDotNet.HistoryFunctions;
+using PaintDotNet.HistoryMementos;
+using Xunit;
+using DrawingPoint = System.Drawing.Point;
+using DrawingPointF = System.Drawing.PointF;
+using DrawingRectangleF = System.Drawing.RectangleF;
+
+namespace Editor.Tests;
+
+// The add-on as the main window joins it: the canvas (a Windows Forms control) does not load
+// here, so what the workspace hands it and does with its requests is called directly.
+public class MicroscopyAddOnTests
+{
+    private sealed class Workspace(Document document) : IHistoryWorkspace
+    {
+        public Document Document { get; set; } = document;
+        public Selection Selection { get; } = new();
+        public Layer ActiveLayer => Document.Layers[ActiveLayerIndex];
+        public int ActiveLayerIndex { get; set; }
+    }
+
+    private static readonly uint White = ColorBgra.FromBgra(255, 255, 255, 255).Bgra;
+    private static readonly uint Black = ColorBgra.FromBgra(0, 0, 0, 255).Bgra;
+
+    private static (Document, Surface) BlackDocument(int width, int height)
+    {
+        Document document = new(width, height);
+        BitmapLayer layer = new(width, height);
+        layer.Surface.Fill(ColorBgra.FromBgra(0, 0, 0, 255));
+        document.Layers.Add(layer);
+        return (document, layer.Surface);
+    }
+
+    [Fact]
+    public void ALineMeasuredOnAnImageOf2540DpiIsTenMicronsAPixel()
+    {
+        (Document document, _) = BlackDocument(100, 100);
+        document.Resolution = new Resolution(2540, 2540, MeasurementUnit.Inch);
+
+        Dictionary<MeasurementUnit, double> measureInfo = AnnotationCanvasInputs.GetMeasureInfo(document);
+        var line = new MeasureLine(null!, new DrawingPoint(10, 10), new DrawingPoint(40, 50)) { unitLength = measureInfo[MeasurementUnit.Micron] };
+
+        Assert.Equal(50.0, line.PixelLength, 6);
+        Assert.Equal(500.0, line.PhysicalLength, 6);
+        Assert.Equal(1.0, measureInfo[MeasurementUnit.Pixel]);
+    }
+
+    [Fact]
+    public void ABinaryAddRectangleRequestPaintsTheLayerAndUndoPutsItBack()
+    {
+        (Document document, Surface surface) = BlackDocument(10, 10);
+        Workspace workspace = new(document);
+        HistoryStack history = new();
+
+        var add = new AnnotationActionFunction("BinaryActionAddRectangle", null, new DrawingRectangleF(2, 2, 4, 3), 1, 1);
+        history.PushNewMemento(add.Execute(workspace)!);
+
+        Assert.Equal(White, surface[2, 2].Bgra);
+        Assert.Equal(White, surface[5, 4].Bgra);
+        Assert.Equal(Black, surface[6, 4].Bgra);
+        Assert.Equal(Black, surface[5, 5].Bgra);
+
+        history.StepBackward(workspace);
+        Assert.Equal(Black, ((BitmapLayer)document.Layers[0]).Surface[2, 2].Bgra);
+    }
+
+    [Fact]
+    public void ChoosingAtAPointKeepsOnlyTheObjectThereAndDeletingAtAPointClearsIt()
+    {
+        (Document document, Surface surface) = BlackDocument(20, 10);
+        Workspace workspace = new(document);
+        new AnnotationActionFunction("BinaryActionAddRectangle", null, new DrawingRectangleF(1, 1, 3, 3), 1, 1).Execute(workspace);
+        new AnnotationActionFunction("BinaryActionAddRectangle", null, new DrawingRectangleF(10, 1, 3, 3), 1, 1).Execute(workspace);
+
+        new AnnotationActionFunction("BinaryActionChoise", [new DrawingPointF(2, 2)], default, 1, 1).Execute(workspace);
+        Assert.Equal(White, surface[2, 2].Bgra);
+        Assert.Equal(Black, surface[11, 2].Bgra);
+
+        new AnnotationActionFunction("BinaryActionDelete", [new DrawingPointF(3, 3)], default, 1, 1).Execute(workspace);
+        Assert.Equal(Black, surface[1, 1].Bgra);
+
+        // A request that does not touch pixels records nothing.
+        Assert.Null(new AnnotationActionFunction("RefreshLabelListDialog", null, default, 1, 1).Execute(workspace));
+    }
+}
