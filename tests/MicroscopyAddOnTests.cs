@@ -3,6 +3,7 @@ using PaintDotNet.Annotation.Measure;
 using PaintDotNet.HistoryFramework;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
+using PaintDotNet.Rendering;
 using Xunit;
 using DrawingPoint = System.Drawing.Point;
 using DrawingPointF = System.Drawing.PointF;
@@ -84,5 +85,28 @@ public class MicroscopyAddOnTests
 
         // A request that does not touch pixels records nothing.
         Assert.Null(new AnnotationActionFunction("RefreshLabelListDialog", null, default, 1, 1).Execute(workspace));
+    }
+
+    [Fact]
+    public void TheInclusionRatingOfTheMenuRatesAThinStringerOfTheDocumentOne()
+    {
+        // One dark grey bar (the colour of type A), 4 x 150 px along the rolling direction the
+        // standard's settings hold (portrait), at 1 micron a pixel (25400 dpi): type A, fine
+        // series, rating 1.
+        Document document = new(300, 300);
+        BitmapLayer layer = new(300, 300);
+        layer.Surface.Fill(ColorBgra.FromBgra(255, 255, 255, 255));
+        layer.Surface.Fill(new RectInt32(140, 60, 4, 150), ColorBgra.FromBgra(169, 169, 169, 255));
+        document.Layers.Add(layer);
+        document.Resolution = new Resolution(25400, 25400, MeasurementUnit.Inch);
+
+        var (_, create) = DedicatedAnalysisRunner.InclusionMethods[0];
+        var resultSet = DedicatedAnalysisRunner.RunInclusions(document, "bar.png", create(AnnotationCanvasInputs.GetMeasureInfo(document)[MeasurementUnit.Micron]));
+
+        List<string> head = resultSet.getResultSetHead();
+        Dictionary<string, object> row = Assert.Single(resultSet.getResultSet());
+        Assert.Equal("bar.png", row[head[0]]);
+        Assert.Equal("1", row[head[2]]);
+        Assert.Equal("0", row[head[3]]);
     }
 }

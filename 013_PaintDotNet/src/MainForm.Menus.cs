@@ -69,6 +69,8 @@ internal sealed partial class MainForm
 
         ToolStripMenuItem microscopyMenu = Menu("Menu.Microscopy.Text", "&Microscopy");
         AddMicroscopyToolItems(microscopyMenu.DropDownItems);
+        microscopyMenu.DropDownItems.Add(new ToolStripSeparator());
+        AddMicroscopyAnalysisItems(microscopyMenu.DropDownItems);
 
         ToolStripMenuItem settingsMenu = Menu("Menu.Settings.Text", "&Settings",
             Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog()));
@@ -120,6 +122,7 @@ internal sealed partial class MainForm
     partial void AddRotate180Item(ToolStripItemCollection items);
     partial void AddHelpMenuItems(ToolStripItemCollection items);
     partial void AddMicroscopyToolItems(ToolStripItemCollection items);
+    partial void AddMicroscopyAnalysisItems(ToolStripItemCollection items);
 
     private void WithActiveDocument(Action<DocumentWorkspace> action)
     {

@@ -1,0 +1,115 @@
+using OpenCvSharp;
+using PaintDotNet.Base.DedicatedAnalysis;
+using PaintDotNet.Base.DedicatedAnalysis.Porosity.Model;
+using Inclusions = PaintDotNet.Base.DedicatedAnalysis.Inclusions;
+using Porosity = PaintDotNet.Base.DedicatedAnalysis.Porosity;
+
+namespace PaintDotNet;
+
+/// <summary>
+/// Runs the add-on's inclusion ratings and porosity analyses (part 025, Base/DedicatedAnalysis)
+/// on a document's composite image, at the document's calibration (microns per pixel), and gives
+/// their result table as a result set. The image is made binary as the standards' settings ask
+/// (a threshold of their own when autoThreshold is off, else Otsu's): the dark objects black on
+/// white, which is what generateReport reads.
+/// </summary>
+internal static class DedicatedAnalysisRunner
+{
+    /// <summary>
+    /// The inclusion rating methods, by standard and method, each made for a pixel length in microns.
+    /// </summary>
+    public static readonly (string Text, Func<double, Inclusions.MethodOfAssessment> Create)[] InclusionMethods =
+    [
+        ("GB/T 10561-2005, method A", px => new Inclusions.Standard.GBT10561_2005.TypesOfAssessment.MethodA(px)),
+        ("GB/T 10561-2005, method B", px => new Inclusions.Standard.GBT10561_2005.TypesOfAssessment.MethodB(px)),
+        ("ISO 4967:1998, method A", px => new Inclusions.Standard.ISO4967_1998.TypesOfAssessment.MethodA(px)),
+        ("ISO 4967:1998, method B", px => new Inclusions.Standard.ISO4967_1998.TypesOfAssessment.MethodB(px)),
+        ("JIS G 0555:2003, method A", px => new Inclusions.Standard.JISG0555_2003.TypesOfAssessment.MethodA(px)),
+        ("JIS G 0555:2003, method B", px => new Inclusions.Standard.JISG0555_2003.TypesOfAssessment.MethodB(px)),
+        ("ASTM E45, method A", px => new Inclusions.Standard.ASTME45.MethodA(px)),
+        ("ASTM E45, method B", px => new Inclusions.Standard.ASTME45.MethodB(px)),
+        ("ASTM E45, method C", px => new Inclusions.Standard.ASTME45.MethodC(px)),
+        ("ASTM E45, method D", px => new Inclusions.Standard.ASTME45.MethodD(px)),
+        ("ASTM E45, method E", px => new Inclusions.Standard.ASTME45.MethodE(px)),
+        ("EN 10247:2007, method K", px => new Inclusions.Standard.EN10247_2007.TypesOfAssessment.MethodK(px)),
+        ("EN 10247:2007, method M", px => new Inclusions.Standard.EN10247_2007.TypesOfAssessment.MethodM(px)),
+        ("EN 10247:2007, method P", px => new Inclusions.Standard.EN10247_2007.TypesOfAssessment.MethodP(px)),
+    ];
+
+    public static readonly (string Text, Func<double, Porosity.MethodOfAssessment> Create)[] PorosityMethods =
+    [
+        ("GB/T 37787", px => new Porosity.Standard.TypesOfAssessment.MethodOfGBT37787(px)),
+        ("PV 6093", px => new Porosity.Standard.TypesOfAssessment.MethodOfPV6093(px)),
+        ("VDG P 202", px => new Porosity.Standard.TypesOfAssessment.MethodOfVDGP202(px)),
+        ("VW 50093", px => new Porosity.Standard.TypesOfAssessment.MethodOfVM50093(px)),
+    ];
+
+    public static DedicatedAnalysisResultSet RunInclusions(Document document, string imageName, Inclusions.MethodOfAssessment method)
+    {
+        Inclusions.InclusionsGlobalSettings settings = method.inclusionsStandard.globalSettings;
+        using Mat original = GetImage(document);
+        Mat binary = GetBinary(original, settings.autoThreshold, settings.binaryThreshold);
+        Inclusions.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, new List<System.Drawing.RectangleF>(), 0, 0, 0, 0, settings.rollingDirection);
+        return new AnalysisResultSet(result.getResultHead(), result.resultBody.Select(r => (r.Key.name, r.Value)), imageName);
+    }
+
+    public static DedicatedAnalysisResultSet RunPorosity(Document document, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig)
+    {
+        Porosity.PorositysGlobalSettings settings = method.porositysStandard.globalSettings;
+        using Mat original = GetImage(document);
+        Mat binary = GetBinary(original, settings.autoThreshold, settings.binaryThreshold);
+        Porosity.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, original, new List<System.Drawing.RectangleF>(), new List<object>(), new List<PaintDotNet.Base.Functionodel.PhaseModel>(), porosityConfig, true);
+        return new AnalysisResultSet(result.getResultHead(), result.resultBody.Select(r => (r.Key.name, r.Value)), imageName);
+    }
+
+    /// <summary>
+    /// The document's composite as a BGR image.
+    /// </summary>
+    private static unsafe Mat GetImage(Document document)
+    {
+        using Surface composite = document.CreateCompositeSurface();
+        using Mat bgra = Mat.FromPixelData(composite.Height, composite.Width, MatType.CV_8UC4, (IntPtr)composite.Scan0.VoidStar, composite.Stride);
+        return bgra.CvtColor(ColorConversionCodes.BGRA2BGR);
+    }
+
+    private static Mat GetBinary(Mat original, bool autoThreshold, int threshold)
+    {
+        using Mat gray = original.CvtColor(ColorConversionCodes.BGR2GRAY);
+        using Mat binary = new();
+        Cv2.Threshold(gray, binary, threshold, 255, autoThreshold ? ThresholdTypes.Binary | ThresholdTypes.Otsu : ThresholdTypes.Binary);
+        return binary.CvtColor(ColorConversionCodes.GRAY2BGR);
+    }
+
+    /// <summary>
+    /// A result table as a result set: one row a field of view, keyed by the table's head; a row
+    /// the standard gives without the shared columns (image, field) gets them in front.
+    /// </summary>
+    internal sealed class AnalysisResultSet
+        : DedicatedAnalysisResultSet
+    {
+        private readonly List<string> head;
+        private readonly List<Dictionary<string, object>> rows = new();
+
+        public AnalysisResultSet(List<string> head, IEnumerable<(string Field, List<string> Values)> body, string imageName)
+        {
+            this.head = head;
+
+            foreach (var (field, values) in body)
+            {
+                List<string> cells = values.Count == head.Count ? values : [imageName, field, .. values];
+                Dictionary<string, object> row = new();
+
+                for (int i = 0; i < head.Count && i < cells.Count; ++i)
+                {
+                    row[head[i]] = cells[i];
+                }
+
+                this.rows.Add(row);
+            }
+        }
+
+        public override List<string> getResultSetHead() => this.head;
+
+        public override List<Dictionary<string, object>> getResultSet() => this.rows;
+    }
+}
