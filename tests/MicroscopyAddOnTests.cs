@@ -109,4 +109,17 @@ public class MicroscopyAddOnTests
         Assert.Equal("1", row[head[2]]);
         Assert.Equal("0", row[head[3]]);
     }
+
+    [Fact]
+    public void ANewImageIsNamedByTheRuleAndItsNumberMovesOnOnceSaved()
+    {
+        AnnotationCanvasInputs.SettingsDirectory = Directory.CreateTempSubdirectory().FullName;
+        var config = new PaintDotNet.Base.SettingModel.ConfigModel { NameFormat = "%P%I%E", NamePrefix = "S-", ContinueNum = 7, NumberNum = 3 };
+
+        Assert.Equal("S-00750", AnnotationCanvasInputs.GetNewImageName(config, 50));
+
+        AnnotationCanvasInputs.AdvanceImageNumber(config);
+        var saved = PaintDotNet.Base.CommTool.XmlSerializeHelper.Load<PaintDotNet.Base.SettingModel.ConfigModel>(AnnotationCanvasInputs.GetSettingsPath("Config", null));
+        Assert.Equal("S-00850", AnnotationCanvasInputs.GetNewImageName(saved, 50));
+    }
 }

@@ -1,3 +1,4 @@
+using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.DedicatedAnalysis;
 using PaintDotNet.Base.DedicatedAnalysis.Porosity.Model;
 using PaintDotNet.Controls;
@@ -10,7 +11,8 @@ internal sealed partial class MainForm
 {
     /// <summary>
     /// The inclusion ratings and porosity analyses, one item a method, run on the active
-    /// document's image at its calibration; the result table is shown in a message box.
+    /// document's image at its calibration; the result table is shown in a message box, which
+    /// offers to save it as an Excel workbook (OfficeFileHandleHelper, through Office).
     /// </summary>
     partial void AddMicroscopyAnalysisItems(ToolStripItemCollection items)
     {
@@ -19,7 +21,7 @@ internal sealed partial class MainForm
         foreach (var (text, create) in DedicatedAnalysisRunner.InclusionMethods)
         {
             inclusions.DropDownItems.Add(new ToolStripMenuItem(text, null, (_, _) => WithActiveDocument(dw =>
-                ShowAnalysisResult(text, DedicatedAnalysisRunner.RunInclusions(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)))))));
+                ShowAnalysisResult(text, GetAnalysisImageName(dw), DedicatedAnalysisRunner.RunInclusions(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)))))));
         }
 
         ToolStripMenuItem porosity = new("&Porosity");
@@ -27,11 +29,32 @@ internal sealed partial class MainForm
         foreach (var (text, create) in DedicatedAnalysisRunner.PorosityMethods)
         {
             porosity.DropDownItems.Add(new ToolStripMenuItem(text, null, (_, _) => WithActiveDocument(dw =>
-                ShowAnalysisResult(text, DedicatedAnalysisRunner.RunPorosity(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)), new PorosityConfig())))));
+                ShowAnalysisResult(text, GetAnalysisImageName(dw), DedicatedAnalysisRunner.RunPorosity(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)), new PorosityConfig())))));
         }
 
         items.Add(inclusions);
         items.Add(porosity);
+        items.Add(new ToolStripSeparator());
+        items.Add(new ToolStripMenuItem("Pack acquired &images...", null, (_, _) => PackAcquisitionImages()));
+    }
+
+    /// <summary>
+    /// Packs the images of a folder (an acquisition, such as a Z scan) into one package
+    /// (ZipHandleHelper.CompressedZipPackage, which reports its own failures).
+    /// </summary>
+    private void PackAcquisitionImages()
+    {
+        using FolderBrowserDialog dialog = new();
+
+        if (dialog.ShowDialog(this) == DialogResult.OK)
+        {
+            string? package = ZipHandleHelper.CompressedZipPackage(dialog.SelectedPath);
+
+            if (!string.IsNullOrEmpty(package))
+            {
+                MessageBox.Show(this, package, "Pack acquired images");
+            }
+        }
     }
 
     private static double GetMicronsPerPixel(DocumentWorkspace dw)
@@ -44,7 +67,7 @@ internal sealed partial class MainForm
         return dw.FilePath is null ? string.Empty : Path.GetFileName(dw.FilePath);
     }
 
-    private void ShowAnalysisResult(string title, DedicatedAnalysisResultSet resultSet)
+    private void ShowAnalysisResult(string title, string imageName, DedicatedAnalysisResultSet resultSet)
     {
         StringBuilder text = new();
         List<string> head = resultSet.getResultSetHead();
@@ -55,6 +78,20 @@ internal sealed partial class MainForm
             text.AppendLine(string.Join("\t", head.Select(h => row.TryGetValue(h, out object? value) ? value : string.Empty)));
         }
 
-        MessageBox.Show(this, text.ToString(), title);
+        text.AppendLine();
+        text.Append("Save the result as an Excel workbook?");
+
+        if (MessageBox.Show(this, text.ToString(), title, MessageBoxButtons.YesNo) != DialogResult.Yes)
+        {
+            return;
+        }
+
+        using SaveFileDialog dialog = new() { Filter = "Excel workbook (*.xlsx)|*.xlsx", FileName = title.Replace('/', ' ').Replace(':', ' ') + ".xlsx" };
+
+        if (dialog.ShowDialog(this) == DialogResult.OK
+            && !OfficeFileHandleHelper.SaveTempDataToExcel(dialog.FileName, [DedicatedAnalysisRunner.ToExportModel(title, imageName, resultSet)]))
+        {
+            MessageBox.Show(this, "The workbook could not be written (Excel is needed).", title);
+        }
     }
 }

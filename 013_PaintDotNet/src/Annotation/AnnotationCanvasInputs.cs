@@ -142,4 +142,22 @@ internal static class AnnotationCanvasInputs
             }
         }
     }
+
+    /// <summary>
+    /// The name a new image is saved under, by the naming rule of the add-on's configuration
+    /// (NamingRuleHelper; %E is the magnification).
+    /// </summary>
+    public static string GetNewImageName(ConfigModel config, decimal gainMultiple)
+    {
+        return NamingRuleHelper.GetNameFromXml(config, null, gainMultiple.ToString(System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    /// <summary>
+    /// Moves the rule's running number (%I) on once a new image was saved, and keeps it.
+    /// </summary>
+    public static void AdvanceImageNumber(ConfigModel config)
+    {
+        config.ContinueNum++;
+        Save(config, "Config", null);
+    }
 }

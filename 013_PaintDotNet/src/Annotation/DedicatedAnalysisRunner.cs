@@ -56,20 +56,33 @@ internal static class DedicatedAnalysisRunner
     public static DedicatedAnalysisResultSet RunPorosity(Document document, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig)
     {
         Porosity.PorositysGlobalSettings settings = method.porositysStandard.globalSettings;
-        using Mat original = GetImage(document);
-        Mat binary = GetBinary(original, settings.autoThreshold, settings.binaryThreshold);
+        using Mat original = GetImage(document, true);
+        using Mat bgr = original.CvtColor(ColorConversionCodes.BGRA2BGR);
+        Mat binary = GetBinary(bgr, settings.autoThreshold, settings.binaryThreshold);
         Porosity.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, original, new List<System.Drawing.RectangleF>(), new List<object>(), new List<PaintDotNet.Base.Functionodel.PhaseModel>(), porosityConfig, true);
         return new AnalysisResultSet(result.getResultHead(), result.resultBody.Select(r => (r.Key.name, r.Value)), imageName);
     }
 
     /// <summary>
-    /// The document's composite as a BGR image.
+    /// A result set as the sheet OfficeFileHandleHelper.SaveTempDataToExcel writes: its head, then
+    /// its rows, under the analysis's name and the image's.
     /// </summary>
-    private static unsafe Mat GetImage(Document document)
+    public static PaintDotNet.Base.Functionodel.ExportProjectModel ToExportModel(string tagName, string imageName, DedicatedAnalysisResultSet resultSet)
+    {
+        List<string> head = resultSet.getResultSetHead();
+        List<List<string>> data = [head, .. resultSet.getResultSet().Select(row => head.Select(h => row.TryGetValue(h, out object? value) ? value?.ToString() ?? string.Empty : string.Empty).ToList())];
+        return new PaintDotNet.Base.Functionodel.ExportProjectModel { tagName = tagName, picName = imageName, dataList = data };
+    }
+
+    /// <summary>
+    /// The document's composite as a BGR image, or BGRA (the porosity analyses take the image's
+    /// area from its alpha).
+    /// </summary>
+    private static unsafe Mat GetImage(Document document, bool alpha = false)
     {
         using Surface composite = document.CreateCompositeSurface();
         using Mat bgra = Mat.FromPixelData(composite.Height, composite.Width, MatType.CV_8UC4, (IntPtr)composite.Scan0.VoidStar, composite.Stride);
-        return bgra.CvtColor(ColorConversionCodes.BGRA2BGR);
+        return alpha ? bgra.Clone() : bgra.CvtColor(ColorConversionCodes.BGRA2BGR);
     }
 
     private static Mat GetBinary(Mat original, bool autoThreshold, int threshold)

@@ -103,4 +103,20 @@ internal partial class DocumentWorkspace
         AnnotationActionFunction function = new(e.Action, points, e.Rectangle, this.annotationCanvas.SegmentationWidth, this.annotationCanvas.ConnectionWidth);
         e.Handled = ApplyFunction(function) == HistoryFunctionResult.Success;
     }
+
+    /// <summary>
+    /// The name the save dialog proposes for a new image: the add-on's naming rule.
+    /// </summary>
+    private string GetNewImageName()
+    {
+        return AnnotationCanvasInputs.GetNewImageName(AnnotationConfig, this.annotationCanvas.GainMultiple);
+    }
+
+    private void OnSaved(bool wasNew)
+    {
+        if (wasNew)
+        {
+            AnnotationCanvasInputs.AdvanceImageNumber(AnnotationConfig);
+        }
+    }
 }

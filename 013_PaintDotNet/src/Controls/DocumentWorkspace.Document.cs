@@ -156,7 +156,7 @@ internal partial class DocumentWorkspace
         if (path is null)
         {
             using SaveFileDialog dialog = new();
-            dialog.FileName = this.FilePath is null ? string.Empty : Path.GetFileName(this.FilePath);
+            dialog.FileName = this.FilePath is null ? GetNewImageName() : Path.GetFileName(this.FilePath);
 
             // One entry for each file type that can save, with its save extensions; the type of
             // the document's file is chosen at first, and the first extension of the chosen type
@@ -186,6 +186,7 @@ internal partial class DocumentWorkspace
             return false;
         }
 
+        OnSaved(this.FilePath is null);
         this.FilePath = path;
         this.document.Dirty = false;
         return true;
