@@ -5,3 +5,12 @@
 namespace PaintDotNet.Rendering.Shaders.Effects
 {
 }
+
+// Imported by SketchBlur, SoftenPortrait and Spherize, which use nothing from them.
+namespace PaintDotNet.ComponentModel.SnapPoints
+{
+}
+
+namespace PaintDotNet.Effects.Settings
+{
+}

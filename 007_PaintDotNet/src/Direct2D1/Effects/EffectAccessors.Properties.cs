@@ -15,7 +15,7 @@ namespace PaintDotNet.Direct2D1.Effects
         }
     }
 
-    public readonly partial struct EffectInputAccessor
+    public sealed partial class EffectInputAccessor
     {
         /// <summary>
         /// The form that the Direct2DEffect wrappers call: the effect is the storage itself, and no

@@ -1,6 +1,6 @@
 namespace PaintDotNet.Direct2D1.Effects;
 
-partial struct EffectInputAccessor
+partial class EffectInputAccessor
 {
     /// <summary>
     /// Sets the input through the effects the flags ask for. With repeatRectMode the input's edge

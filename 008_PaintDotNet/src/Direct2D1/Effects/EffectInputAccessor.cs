@@ -6,7 +6,7 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// Lightweight handle pairing an input index with the effect that owns it; copies share that same
 /// effect.
 /// </summary>
-public readonly unsafe partial struct EffectInputAccessor
+public sealed unsafe partial class EffectInputAccessor
 {
     public int Index { get; }
 
@@ -49,5 +49,5 @@ public readonly unsafe partial struct EffectInputAccessor
     /// <summary>
     /// Returns null instead of throwing when the accessor is default and has no storage.
     /// </summary>
-    internal IDeviceImage? Value => this.Storage is not null ? this.Get() : null;
+    internal IDeviceImage? Value { get => this.Storage is not null ? this.Get() : null; set => this.Set(value); }
 }

@@ -7,10 +7,11 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// <summary>
 /// A typed handle to one property of an effect: its index in the storage it was made for, and
 /// the converter between T and the stored bytes. It holds no value itself, so copies act on the
-/// same property.
+/// same property. A class, so that callers can set Value on the accessor a property returns, also
+/// inside an object initializer (Radius = { Value = 5 }).
 /// </summary>
 [DebuggerDisplay("Index = {Index}, Type = {PropertyType}")]
-public readonly struct EffectPropertyAccessor<T>
+public sealed class EffectPropertyAccessor<T>
     : IEffectPropertyAccessor<T>
 {
     private readonly int index;
@@ -56,6 +57,15 @@ public readonly struct EffectPropertyAccessor<T>
     public string? GetName()
     {
         return this.storage.TryGetPropertyName(this.index, out string? name) ? name : null;
+    }
+
+    /// <summary>
+    /// The stored value, read and written through GetValue and SetValue.
+    /// </summary>
+    public T Value
+    {
+        get => GetValue();
+        set => SetValue(in value);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
