@@ -14,3 +14,8 @@ namespace PaintDotNet.ComponentModel.SnapPoints
 namespace PaintDotNet.Effects.Settings
 {
 }
+
+// Imported by ZoomBlur, which uses nothing from it.
+namespace PaintDotNetEffects
+{
+}
