@@ -67,18 +67,22 @@ internal sealed partial class MainForm
         AddMergeLayerDownItem(layersMenu.DropDownItems);
         AddRotate180Item(layersMenu.DropDownItems);
 
+        ToolStripMenuItem adjustmentsMenu = Menu("Menu.Adjustments.Text", "&Adjustments");
+        ToolStripMenuItem effectsMenu = Menu("Menu.Effects.Text", "Effe&cts");
+        AddEffectMenuItems(adjustmentsMenu.DropDownItems, effectsMenu.DropDownItems);
+
         ToolStripMenuItem settingsMenu = Menu("Menu.Settings.Text", "&Settings",
             Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog()));
 
         ToolStripMenuItem helpMenu = Menu("Menu.Help.Text", "&Help");
         AddHelpMenuItems(helpMenu.DropDownItems);
 
-        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, settingsMenu, helpMenu })
+        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, settingsMenu, helpMenu })
         {
             RemoveExtraSeparators(menu.DropDownItems);
         }
 
-        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, settingsMenu, helpMenu]);
+        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, settingsMenu, helpMenu]);
     }
 
     /// <summary>
@@ -115,6 +119,7 @@ internal sealed partial class MainForm
     partial void AddColorProfileItem(ToolStripItemCollection items);
     partial void AddMergeLayerDownItem(ToolStripItemCollection items);
     partial void AddRotate180Item(ToolStripItemCollection items);
+    partial void AddEffectMenuItems(ToolStripItemCollection adjustmentsItems, ToolStripItemCollection effectsItems);
     partial void AddHelpMenuItems(ToolStripItemCollection items);
 
     private void WithActiveDocument(Action<DocumentWorkspace> action)

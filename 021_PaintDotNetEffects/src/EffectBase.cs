@@ -287,7 +287,7 @@ namespace PaintDotNet.Effects
                 this.Category,
                 this.submenuName,
                 this.image,
-                this.name,
+                this.name ?? this.GetType().Name,
                 this.options,
                 pluginSupportInfo,
                 EffectGeneration.Modern,

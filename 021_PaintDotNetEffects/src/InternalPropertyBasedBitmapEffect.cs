@@ -15,6 +15,15 @@ namespace PaintDotNet.Effects
         }
 
         /// <summary>
+        /// For the built-in effects whose classes give no info of their own (QuantizeDitherEffect):
+        /// no image, and the name falls back to the class's name (EffectBase).
+        /// </summary>
+        protected InternalPropertyBasedBitmapEffect()
+            : this(null!, null!, null!, BitmapJalsaNexptionsFactory.Create())
+        {
+        }
+
+        /// <summary>
         /// Marks every subclass as a built-in effect.
         /// </summary>
         private protected override bool IsBuiltInEffect => true;

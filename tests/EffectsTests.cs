@@ -1,0 +1,138 @@
+using PaintDotNet;
+using PaintDotNet.AppModel;
+using PaintDotNet.ComponentModel;
+using PaintDotNet.Effects;
+using PaintDotNet.Effects.Gpu;
+using PaintDotNet.HistoryFramework;
+using PaintDotNet.HistoryFunctions;
+using PaintDotNet.HistoryMementos;
+using PaintDotNet.Imaging;
+using PaintDotNet.PropertySystem;
+using PaintDotNet.Rendering;
+using Xunit;
+
+namespace Editor.Tests;
+
+public class EffectsTests
+{
+    private sealed class Workspace(Document document) : IHistoryWorkspace
+    {
+        public Document Document { get; set; } = document;
+        public Selection Selection { get; } = new();
+        public Layer ActiveLayer => Document.Layers[ActiveLayerIndex];
+        public int ActiveLayerIndex { get; set; }
+    }
+
+    // An effect of the program's CPU kind that paints its whole output one colour.
+    private sealed class FillEffect : BitmapEffect
+    {
+        public FillEffect()
+            : base("Fill", (string?)null, BitmapJalsaNexptionsFactory.Create())
+        {
+        }
+
+        protected override void OnRender(IBitmapJalsaNexutput output)
+        {
+            using IBitmapLock<ColorBgra32> bitmapLock = output.LockBgra32();
+            bitmapLock.AsRegionPtr().Fill(ColorBgra32.FromBgra(0, 0, 255, 255));
+        }
+    }
+
+    // What the effect reads of its document here: its size; the colour profiles behind the rest
+    // need Windows's imaging component.
+    private sealed class SizeOnlyDocument(SizeInt32 size) : RefTrackedObject, IEffectDocumentInfo
+    {
+        public SizeInt32 Size => size;
+        public Resolution Resolution => throw new NotSupportedException();
+        public IEffectDocumentMetadata Metadata => throw new NotSupportedException();
+        public IReadOnlyList<IEffectLayerInfo> Layers => throw new NotSupportedException();
+        public PixelFormat PixelFormat => PixelFormats.Bgra32;
+        IColorProfile IEffectDocumentInfo.ColorProfile => throw new NotSupportedException();
+        public IColorContext ColorContext => throw new NotSupportedException();
+        IColorContext IEffectDocumentInfo.ColorContextLinear => throw new NotSupportedException();
+        IColorProfile IEffectDocumentInfo.ColorProfileLinear => throw new NotSupportedException();
+        public IEffectInputBitmap GetCompositeBitmap(in PixelFormat pixelFormat) => throw new NotSupportedException();
+        IBitmapSource IEffectDocumentInfo.GetCompositeBitmapInternalNoAddRef() => throw new NotSupportedException();
+        void IInternalImpl.InternalImplementationOnly() { }
+    }
+
+    // One whose name has no text: the info takes its type's name.
+    private sealed class NamelessEffect : BitmapEffect
+    {
+        public NamelessEffect()
+            : base(null!, (string?)null, BitmapJalsaNexptionsFactory.Create())
+        {
+        }
+
+        protected override void OnRender(IBitmapJalsaNexutput output)
+        {
+        }
+    }
+
+    [Fact]
+    public void TheEffectsServiceListsEachEffectTypeOnceWithANameAndCategory()
+    {
+        // The built-in effects' constructors need GDI+ and Windows Forms (their images and their
+        // property dialogs), so on Linux the service is shown effects of the same base classes.
+        EffectsService service = new([typeof(FillEffect), typeof(NamelessEffect), typeof(FillEffect), .. BuiltInEffects.GetEffectTypes()]);
+
+        Assert.Equal(["Fill", nameof(NamelessEffect)], service.EffectInfos.Select(info => info.Name));
+        Assert.All(service.EffectInfos, info => Assert.Equal(EffectCategory.Effect, info.Category));
+    }
+
+    [Fact]
+    public void AnEffectsPropertiesTravelInItsTokenAndItsCopies()
+    {
+        PropertyBasedEffectConfigToken token = new(new PropertyCollection([new Int32Property("ColorCount", 256, 2, 256)]));
+
+        token.SetPropertyValue("ColorCount", 16);
+        PropertyBasedEffectConfigToken copy = (PropertyBasedEffectConfigToken)token.Clone();
+        token.SetPropertyValue("ColorCount", 8);
+
+        Assert.Equal(16, copy.GetProperty<Int32Property>("ColorCount")!.Value);
+    }
+
+    [Fact]
+    public void AnAppliedEffectChangesOnlyTheSelectionAndUndoAndRedoItsPixels()
+    {
+        Document document = new(3, 1);
+        BitmapLayer layer = new(3, 1);
+        layer.Surface.Fill(ColorBgra.FromBgra(9, 9, 9, 255));
+        document.Layers.Add(layer);
+        Workspace workspace = new(document);
+        workspace.Selection.SetContinuation(new RectDouble(1, 0, 2, 1), SelectionCombineMode.Replace);
+        workspace.Selection.CommitContinuation();
+        HistoryStack history = new();
+
+        using SizeOnlyDocument documentInfo = new(document.Size);
+        using EffectSelectionInfo selectionInfo = DocumentEffectEnvironment.CreateSelectionInfo(workspace.Selection, document.Size);
+        using EffectEnvironment environment = new(null!, null!, 2.0f, documentInfo, 0, selectionInfo);
+        using IEffect fill = new FillEffect();
+        using IEffect effect = fill.EffectInfo.CreateInstance(new ServiceProviderForEffects(), environment);
+        ApplyEffectFunction function = new(effect, null);
+        Surface surface = ((BitmapLayer)document.Layers[0]).Surface;
+
+        if (!OperatingSystem.IsWindows())
+        {
+            // The effect's render info asks Windows's imaging component about its pixel format, so
+            // here the run stops before it changes anything: no pixel and no history item.
+            Assert.ThrowsAny<Exception>(() => function.Execute(workspace));
+            Assert.False(function.IsInCriticalRegion);
+            Assert.All(new[] { surface[0, 0], surface[1, 0], surface[2, 0] }, c => Assert.Equal(ColorBgra.FromBgra(9, 9, 9, 255).Bgra, c.Bgra));
+            return;
+        }
+
+        HistoryMemento? memento = function.Execute(workspace);
+        history.PushNewMemento(memento!);
+
+        Assert.Equal(ColorBgra.FromBgra(9, 9, 9, 255).Bgra, surface[0, 0].Bgra);
+        Assert.Equal(ColorBgra.FromBgra(0, 0, 255, 255).Bgra, surface[2, 0].Bgra);
+        Assert.Equal("Fill", memento!.Name);
+
+        history.StepBackward(workspace);
+        Assert.Equal(ColorBgra.FromBgra(9, 9, 9, 255).Bgra, surface[2, 0].Bgra);
+
+        history.StepForward(workspace);
+        Assert.Equal(ColorBgra.FromBgra(0, 0, 255, 255).Bgra, surface[1, 0].Bgra);
+    }
+}
