@@ -73,6 +73,10 @@ internal sealed partial class MainForm
         AddMergeLayerDownItem(layersMenu.DropDownItems);
         AddRotate180Item(layersMenu.DropDownItems);
 
+        ToolStripMenuItem adjustmentsMenu = Menu("Menu.Adjustments.Text", "&Adjustments");
+        ToolStripMenuItem effectsMenu = Menu("Menu.Effects.Text", "Effe&cts");
+        AddEffectMenuItems(adjustmentsMenu.DropDownItems, effectsMenu.DropDownItems);
+
         ToolStripMenuItem microscopyMenu = Menu("Menu.Microscopy.Text", "&Microscopy");
         AddMicroscopyToolItems(microscopyMenu.DropDownItems);
         microscopyMenu.DropDownItems.Add(new ToolStripSeparator());
@@ -84,12 +88,12 @@ internal sealed partial class MainForm
         ToolStripMenuItem helpMenu = Menu("Menu.Help.Text", "&Help");
         AddHelpMenuItems(helpMenu.DropDownItems);
 
-        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, microscopyMenu, settingsMenu, helpMenu })
+        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, microscopyMenu, settingsMenu, helpMenu })
         {
             RemoveExtraSeparators(menu.DropDownItems);
         }
 
-        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, microscopyMenu, settingsMenu, helpMenu]);
+        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, microscopyMenu, settingsMenu, helpMenu]);
     }
 
     /// <summary>
@@ -131,6 +135,7 @@ internal sealed partial class MainForm
     partial void AddColorProfileItem(ToolStripItemCollection items);
     partial void AddMergeLayerDownItem(ToolStripItemCollection items);
     partial void AddRotate180Item(ToolStripItemCollection items);
+    partial void AddEffectMenuItems(ToolStripItemCollection adjustmentsItems, ToolStripItemCollection effectsItems);
     partial void AddHelpMenuItems(ToolStripItemCollection items);
     partial void AddMicroscopyToolItems(ToolStripItemCollection items);
     partial void AddMicroscopyAnalysisItems(ToolStripItemCollection items);
