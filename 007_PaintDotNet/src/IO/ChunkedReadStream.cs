@@ -330,13 +330,13 @@ internal sealed class ChunkedReadStream
                 throw new EndOfStreamException();
             }
 
-            encodedChunkBuffer.SetRequestedLength(rawDataLength, preserve: false);
+            encodedChunkBuffer.SetRequestedLength(rawDataLength, maintainContents: false);
             stream.ReadExactly(encodedChunkBuffer.Array, 0, rawDataLength);
         }
 
         // The codec fills exactly this many bytes; for example, a header of 4096 then 1500 decodes
         // 1500 bytes into 4096.
-        decodedChunkBuffer.SetRequestedLength(rawLength, preserve: false);
+        decodedChunkBuffer.SetRequestedLength(rawLength, maintainContents: false);
 
         return true;
     }

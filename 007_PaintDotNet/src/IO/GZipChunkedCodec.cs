@@ -19,7 +19,7 @@ internal sealed class GZipChunkedCodec
         // Room for output that grows a little. For example, 1000 bytes gives max(1100, 1256) =
         // 1256, and 100000 bytes gives 110000. An overflow throws OverflowException.
         int targetCapacity = int.Max(checked((int)(source.Length * 11L / 10L)), source.Length + 256);
-        target.SetRequestedLength(targetCapacity, preserve: false);
+        target.SetRequestedLength(targetCapacity, maintainContents: false);
 
         // A MemoryStream over a supplied array cannot grow, so output beyond its capacity throws
         // NotSupportedException.
@@ -32,7 +32,7 @@ internal sealed class GZipChunkedCodec
                 gzipStream.Write(source);
             }
 
-            target.SetRequestedLength(checked((int)targetStream.Position), preserve: true);
+            target.SetRequestedLength(checked((int)targetStream.Position), maintainContents: true);
         }
     }
 

@@ -25,7 +25,7 @@ public static class ExifOrientationUtil
         return value > 0 && value < (ExifOrientation)exifOrientationToBitmapTransformOptions.Length;
     }
 
-    public static BitmapTransformOptions ConvertToBitmapTransformOptions(ExifOrientation value)
+    public static BitmapTransformOptions ConvertToBitmapTransformOptions(this ExifOrientation value)
     {
         if (!TryConvertToBitmapTransformOptions(value, out BitmapTransformOptions txOptions))
         {

@@ -1,12 +1,14 @@
+using PaintDotNet.Imaging;
 using PaintDotNet.Settings.App;
 
 namespace PaintDotNet.AppModel;
 
 /// <summary>
 /// The services the program gives its plugins (effects, file types): what it says about itself
-/// (IAppInfoService), and a settings service that reads only the settings plugins may see
-/// (GetAppSettingPaths; a subclass adds those of its kind of plugin). A service it does not give
-/// is null.
+/// (IAppInfoService), the list of plugin load failures (IPluginErrorService), the imaging factory
+/// (IImagingFactory, made on first request), and a settings service that reads only the settings
+/// plugins may see (GetAppSettingPaths; a subclass adds those of its kind of plugin). A subclass
+/// adds its own services (OnGetService). A service it does not give is null.
 /// </summary>
 internal abstract partial class ServiceProviderForPlugins
     : IServiceProvider
@@ -35,9 +37,23 @@ internal abstract partial class ServiceProviderForPlugins
     /// </summary>
     partial void AddGraphicsSettingPaths(List<string> paths);
 
+    /// <summary>
+    /// The services of the subclass's kind of plugin; null for a type it does not serve.
+    /// </summary>
+    protected virtual object? OnGetService(Type serviceType)
+    {
+        return null;
+    }
+
     public object? GetService(Type serviceType)
     {
         ArgumentNullException.ThrowIfNull(serviceType);
+
+        object? service = OnGetService(serviceType);
+        if (service is not null)
+        {
+            return service;
+        }
 
         if (serviceType == typeof(ISettingsService))
         {
@@ -47,6 +63,18 @@ internal abstract partial class ServiceProviderForPlugins
         if (serviceType == typeof(IAppInfoService))
         {
             return AppInfoService.Instance;
+        }
+
+        if (serviceType == typeof(IPluginErrorService))
+        {
+            return PluginErrorService.Instance;
+        }
+
+        if (serviceType == typeof(IImagingFactory))
+        {
+            // The shared factory is made on this first request (it needs the imaging component of
+            // Windows), so a plugin that never asks for it does not need it.
+            return ImagingFactory.Instance;
         }
 
         return null;

@@ -4,7 +4,8 @@ using PaintDotNet.Diagnostics;
 namespace PaintDotNet.FileTypes;
 
 /// <summary>
-/// The file types that come with the program: the WIC-based ones (JPEG, JPEG XR, TIFF, HEIC) and
+/// The file types that come with the program: its own layered format, the WIC-based ones (JPEG,
+/// JPEG XR, TIFF, HEIC) and
 /// the bundled plugins that it hosts (WebP, AVIF, JPEG XL, DDS). FileTypesCollection loads this
 /// factory as its one built-in plugin type; the built-in file types are listed first, in this
 /// order, ahead of the plugins'.
@@ -14,6 +15,7 @@ internal sealed class BuiltInFileTypeFactory
 {
     private static readonly ImmutableArray<Type> builtInFileTypeTypes =
     [
+        typeof(PdnFileType),
         typeof(JpegFileType),
         typeof(JpegXRFileType),
         typeof(TiffFileType),
@@ -39,6 +41,7 @@ internal sealed class BuiltInFileTypeFactory
 
         IFileType?[] fileTypes =
         [
+            FileTypeHelpers.TryCreateWithErrorReporting(services, () => new PdnFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new JpegFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new JpegXRFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new TiffFileType(host)),

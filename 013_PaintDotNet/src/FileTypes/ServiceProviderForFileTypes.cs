@@ -4,7 +4,8 @@ using PaintDotNet.Rendering;
 namespace PaintDotNet.FileTypes;
 
 /// <summary>
-/// Adds no services of its own; everything comes from the plug-in base.
+/// The plug-in base's services, and the factory of the documents that file types load into
+/// (IFileTypeDocumentFactory), which FileTypeLoader asks for.
 /// </summary>
 internal sealed class ServiceProviderForFileTypes
     : ServiceProviderForPlugins,
@@ -12,6 +13,16 @@ internal sealed class ServiceProviderForFileTypes
 {
     public ServiceProviderForFileTypes()
     {
+    }
+
+    protected override object? OnGetService(Type serviceType)
+    {
+        if (serviceType == typeof(IFileTypeDocumentFactory))
+        {
+            return FileTypeDocumentFactory.Instance;
+        }
+
+        return base.OnGetService(serviceType);
     }
 
     void IInternalImpl.InternalImplementationOnly()

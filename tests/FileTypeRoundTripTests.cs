@@ -1,0 +1,85 @@
+using PaintDotNet;
+using PaintDotNet.FileTypes;
+using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
+using Xunit;
+using IFileType = PaintDotNet.FileTypes.IFileType;
+
+namespace Editor.Tests;
+
+// Documents saved and loaded back through the file types' savers and loaders, as
+// DocumentFileTypeIO calls them (the document converted for the codecs, the saver's options for
+// it, then Save; Load on a file type's fresh loader).
+public class FileTypeRoundTripTests
+{
+    private static MemoryStream Save(IFileType fileType, Document document)
+    {
+        using IFileTypeSaver saver = fileType.CreateSaver();
+        using IFileTypeDocument<ColorBgra32> fileTypeDocument = document.ConvertToFileTypeDocument(FileTypeDocumentFactory.Instance, isFullTransfer: true);
+        IFileTypeSaveOptions options = saver.CreateSaveOptionsForDocument(fileTypeDocument, saver.CreateDefaultSaveOptions(), null);
+        MemoryStream output = new();
+        saver.Save(output, fileTypeDocument, options);
+        output.Position = 0;
+        return output;
+    }
+
+    private static IFileTypeDocument Load(IFileType fileType, Stream input)
+    {
+        using IFileTypeLoader loader = fileType.CreateLoader();
+        return loader.Load(input);
+    }
+
+    private static ColorBgra32 PixelAt(IReadOnlyFileTypeLayer layer, int x, int y)
+    {
+        IBitmap<ColorBgra32> bitmap = ((IReadOnlyFileTypeBitmapLayer<ColorBgra32>)layer).GetBitmapInternal();
+        using IBitmapLock<ColorBgra32> bitmapLock = bitmap.Lock(new RectInt32(x, y, 1, 1), BitmapLockOptions.Read);
+        return bitmapLock.AsRegionPtr()[0, 0];
+    }
+
+    private static Document TwoLayerDocument()
+    {
+        Document document = new(3, 2);
+        BitmapLayer background = new(3, 2) { Name = "Background" };
+        background.Surface.Fill(ColorBgra.FromBgra(10, 20, 30, 255));
+        document.Layers.Add(background);
+
+        BitmapLayer top = new(3, 2) { Name = "Ink", Opacity = 128, BlendMode = LayerBlendMode.Multiply, Visible = false };
+        top.Surface[2, 1] = ColorBgra.FromBgra(1, 2, 3, 200);
+        document.Layers.Add(top);
+        return document;
+    }
+
+    [Fact]
+    public void LayeredFormatKeepsLayersTheirPropertiesAndPixels()
+    {
+        using PdnFileType fileType = new(new FileTypeHost());
+        using MemoryStream saved = Save(fileType, TwoLayerDocument());
+
+        using IFileTypeDocument loaded = Load(fileType, saved);
+
+        Assert.Equal(new SizeInt32(3, 2), loaded.Size);
+        Assert.Equal(2, loaded.Layers.Count);
+        Assert.Equal("Background", loaded.Layers[0].Name);
+        Assert.Equal("Ink", loaded.Layers[1].Name);
+        Assert.True(loaded.Layers[0].Visible);
+        Assert.False(loaded.Layers[1].Visible);
+        Assert.Equal(128 / 255f, loaded.Layers[1].Opacity, 5);
+        Assert.Equal(LayerBlendMode.Multiply, loaded.Layers[1].BlendMode);
+        Assert.Equal(ColorBgra32.FromBgra(10, 20, 30, 255), PixelAt(loaded.Layers[0], 1, 1));
+        Assert.Equal(ColorBgra32.FromBgra(1, 2, 3, 200), PixelAt(loaded.Layers[1], 2, 1));
+        Assert.Equal(default, PixelAt(loaded.Layers[1], 0, 0));
+    }
+
+    [Fact]
+    public void LayeredFormatRefusesForeignAndTruncatedFiles()
+    {
+        using PdnFileType fileType = new(new FileTypeHost());
+
+        using MemoryStream foreign = new("\x89PNG\r\n\x1A\n and more"u8.ToArray());
+        Assert.Throws<InvalidDataException>(() => Load(fileType, foreign));
+
+        using MemoryStream saved = Save(fileType, TwoLayerDocument());
+        using MemoryStream truncated = new(saved.ToArray()[..(int)(saved.Length - 10)]);
+        Assert.Throws<EndOfStreamException>(() => Load(fileType, truncated));
+    }
+}
