@@ -82,4 +82,47 @@ public class FileTypeRoundTripTests
         using MemoryStream truncated = new(saved.ToArray()[..(int)(saved.Length - 10)]);
         Assert.Throws<EndOfStreamException>(() => Load(fileType, truncated));
     }
+
+    [Fact]
+    public void TgaKeepsThePixelsAndTheirAlpha()
+    {
+        using TgaFileType fileType = new(new FileTypeHost());
+        Document document = new(5, 3);
+        BitmapLayer layer = new(5, 3);
+        layer.Surface.Fill(ColorBgra.FromBgra(40, 50, 60, 255));
+        layer.Surface[4, 0] = ColorBgra.FromBgra(1, 2, 3, 100);
+        layer.Surface[0, 2] = ColorBgra.FromBgra(9, 8, 7, 0);
+        document.Layers.Add(layer);
+
+        // Saved as 32 bits, run-length encoded, top row first.
+        using MemoryStream saved = Save(fileType, document);
+        Assert.Equal(10, saved.ToArray()[2]);
+        using IFileTypeDocument loaded = Load(fileType, saved);
+
+        Assert.Equal(new SizeInt32(5, 3), loaded.Size);
+        Assert.Equal(ColorBgra32.FromBgra(40, 50, 60, 255), PixelAt(loaded.Layers[0], 2, 1));
+        Assert.Equal(ColorBgra32.FromBgra(1, 2, 3, 100), PixelAt(loaded.Layers[0], 4, 0));
+        Assert.Equal(ColorBgra32.FromBgra(9, 8, 7, 0), PixelAt(loaded.Layers[0], 0, 2));
+    }
+
+    [Fact]
+    public void TgaReadsBottomUpColorMappedImagesAndRefusesRunsPastTheEnd()
+    {
+        using TgaFileType fileType = new(new FileTypeHost());
+        // 2 x 2, two 24-bit colour-map entries, bottom row first: the first row read is the lower one.
+        byte[] file =
+        [
+            0, 1, 1, 0, 0, 2, 0, 24, 0, 0, 0, 0, 2, 0, 2, 0, 8, 0,
+            10, 20, 30, 200, 210, 220,
+            1, 1, 0, 0
+        ];
+        using IFileTypeDocument loaded = Load(fileType, new MemoryStream(file));
+        Assert.Equal(ColorBgra32.FromBgra(200, 210, 220, 255), PixelAt(loaded.Layers[0], 0, 1));
+        Assert.Equal(ColorBgra32.FromBgra(10, 20, 30, 255), PixelAt(loaded.Layers[0], 1, 0));
+
+        // An RLE true-colour image of 2 pixels whose one run claims 3.
+        byte[] overrun = [0, 0, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 2, 0, 1, 0, 24, 0, 0x82, 1, 2, 3];
+        Assert.Throws<InvalidDataException>(() => Load(fileType, new MemoryStream(overrun)));
+        Assert.Throws<EndOfStreamException>(() => Load(fileType, new MemoryStream(file[..20])));
+    }
 }

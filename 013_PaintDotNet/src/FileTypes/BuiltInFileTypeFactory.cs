@@ -5,8 +5,7 @@ namespace PaintDotNet.FileTypes;
 
 /// <summary>
 /// The file types that come with the program: its own layered format, the WIC-based ones (JPEG,
-/// JPEG XR, TIFF, HEIC) and
-/// the bundled plugins that it hosts (WebP, AVIF, JPEG XL, DDS). FileTypesCollection loads this
+/// JPEG XR, TIFF, HEIC), TGA (a codec of its own) and the bundled plugins that it hosts (WebP, AVIF, JPEG XL, DDS). FileTypesCollection loads this
 /// factory as its one built-in plugin type; the built-in file types are listed first, in this
 /// order, ahead of the plugins'.
 /// </summary>
@@ -19,6 +18,7 @@ internal sealed class BuiltInFileTypeFactory
         typeof(JpegFileType),
         typeof(JpegXRFileType),
         typeof(TiffFileType),
+        typeof(TgaFileType),
         typeof(HeicFileType),
         typeof(WebPFileType),
         typeof(AvifFileType),
@@ -45,6 +45,7 @@ internal sealed class BuiltInFileTypeFactory
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new JpegFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new JpegXRFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new TiffFileType(host)),
+            FileTypeHelpers.TryCreateWithErrorReporting(services, () => new TgaFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new HeicFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new WebPFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new AvifFileType(host)),
