@@ -71,6 +71,8 @@ internal sealed partial class MainForm
             Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog()));
 
         ToolStripMenuItem helpMenu = Menu("Menu.Help.Text", "&Help");
+        AddHelpTopicsItem(helpMenu.DropDownItems);
+        AddCheckForUpdatesItem(helpMenu.DropDownItems);
         AddHelpMenuItems(helpMenu.DropDownItems);
 
         foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, settingsMenu, helpMenu })
@@ -116,6 +118,8 @@ internal sealed partial class MainForm
     partial void AddMergeLayerDownItem(ToolStripItemCollection items);
     partial void AddRotate180Item(ToolStripItemCollection items);
     partial void AddHelpMenuItems(ToolStripItemCollection items);
+    partial void AddHelpTopicsItem(ToolStripItemCollection items);
+    partial void AddCheckForUpdatesItem(ToolStripItemCollection items);
 
     private void WithActiveDocument(Action<DocumentWorkspace> action)
     {

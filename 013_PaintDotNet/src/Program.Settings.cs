@@ -17,6 +17,11 @@ internal sealed partial class Program
             AppSettings.Initialize(FileStorageHandler.CreateForProgram());
         }
 
+        if (!Updates.UpdatesService.IsInitialized)
+        {
+            Updates.UpdatesService.Initialize(AppSettings.Instance.Updates);
+        }
+
         PdnResources.Culture = AppSettings.Instance.UI.Language.Value;
     }
 }

@@ -17,10 +17,24 @@ internal sealed class ShellService
 
     /// <summary>
     /// Opens the address with the program the shell associates with it; a failure is shown in a
-    /// message box over <paramref name="owner"/>.
+    /// message box over <paramref name="owner"/> when <paramref name="showErrors"/>, else it is
+    /// only written to the trace.
     /// </summary>
-    public void LaunchUrl(IWin32Window? owner, string url)
+    public void LaunchUrl(IWin32Window? owner, string url, bool showErrors = true)
     {
-        ShellUtil.LaunchUrl(owner, url);
+        if (showErrors)
+        {
+            ShellUtil.LaunchUrl(owner, url);
+            return;
+        }
+
+        try
+        {
+            using System.Diagnostics.Process? process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(url) { UseShellExecute = true });
+        }
+        catch (Exception ex) when (ex is System.ComponentModel.Win32Exception or InvalidOperationException or PlatformNotSupportedException)
+        {
+            System.Diagnostics.Trace.WriteLine(ex);
+        }
     }
 }

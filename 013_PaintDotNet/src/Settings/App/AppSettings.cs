@@ -46,6 +46,7 @@ internal sealed partial class AppSettings
     public readonly CanvasSection Canvas;
     public readonly GraphicsSection Graphics;
     public readonly FileTypesSection FileTypes;
+    public readonly UpdatesSection Updates;
 
     public AppSettings(SettingsStorageHandler storageHandler)
         : base(storageHandler)
@@ -58,6 +59,7 @@ internal sealed partial class AppSettings
         this.Canvas = RegisterSectionDuringCtor(new CanvasSection("Canvas"));
         this.Graphics = RegisterSectionDuringCtor(new GraphicsSection("Graphics"));
         this.FileTypes = RegisterSectionDuringCtor(new FileTypesSection("FileTypes", storageHandler));
+        this.Updates = RegisterSectionDuringCtor(new UpdatesSection("Updates"));
         EndInit();
     }
 
