@@ -35,6 +35,11 @@ internal abstract partial class ServiceProviderForPlugins
     /// </summary>
     partial void AddGraphicsSettingPaths(List<string> paths);
 
+    /// <summary>
+    /// The palettes services (ServiceProviderForPlugins.Palettes.cs).
+    /// </summary>
+    partial void GetPalettesService(Type serviceType, ref object? service);
+
     public object? GetService(Type serviceType)
     {
         ArgumentNullException.ThrowIfNull(serviceType);
@@ -49,6 +54,8 @@ internal abstract partial class ServiceProviderForPlugins
             return AppInfoService.Instance;
         }
 
-        return null;
+        object? service = null;
+        GetPalettesService(serviceType, ref service);
+        return service;
     }
 }
