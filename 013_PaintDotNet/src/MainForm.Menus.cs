@@ -86,6 +86,8 @@ internal sealed partial class MainForm
             Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog()));
 
         ToolStripMenuItem helpMenu = Menu("Menu.Help.Text", "&Help");
+        AddHelpTopicsItem(helpMenu.DropDownItems);
+        AddCheckForUpdatesItem(helpMenu.DropDownItems);
         AddHelpMenuItems(helpMenu.DropDownItems);
 
         foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, microscopyMenu, settingsMenu, helpMenu })
@@ -139,6 +141,8 @@ internal sealed partial class MainForm
     partial void AddHelpMenuItems(ToolStripItemCollection items);
     partial void AddMicroscopyToolItems(ToolStripItemCollection items);
     partial void AddMicroscopyAnalysisItems(ToolStripItemCollection items);
+    partial void AddHelpTopicsItem(ToolStripItemCollection items);
+    partial void AddCheckForUpdatesItem(ToolStripItemCollection items);
 
     private void WithActiveDocument(Action<DocumentWorkspace> action)
     {

@@ -45,6 +45,11 @@ internal abstract partial class ServiceProviderForPlugins
         return null;
     }
 
+    /// <summary>
+    /// The palettes services (ServiceProviderForPlugins.Palettes.cs).
+    /// </summary>
+    partial void GetPalettesService(Type serviceType, ref object? service);
+
     public object? GetService(Type serviceType)
     {
         ArgumentNullException.ThrowIfNull(serviceType);
@@ -77,6 +82,7 @@ internal abstract partial class ServiceProviderForPlugins
             return ImagingFactory.Instance;
         }
 
-        return null;
+        GetPalettesService(serviceType, ref service);
+        return service;
     }
 }
