@@ -67,18 +67,21 @@ internal sealed partial class MainForm
         AddMergeLayerDownItem(layersMenu.DropDownItems);
         AddRotate180Item(layersMenu.DropDownItems);
 
+        ToolStripMenuItem toolsMenu = Menu("Menu.Tools.Text", "&Tools");
+        AddToolsMenuItems(toolsMenu);
+
         ToolStripMenuItem settingsMenu = Menu("Menu.Settings.Text", "&Settings",
             Item("Menu.Settings.Settings.Text", "&Settings...", () => ShowSettingsDialog()));
 
         ToolStripMenuItem helpMenu = Menu("Menu.Help.Text", "&Help");
         AddHelpMenuItems(helpMenu.DropDownItems);
 
-        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, settingsMenu, helpMenu })
+        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, toolsMenu, settingsMenu, helpMenu })
         {
             RemoveExtraSeparators(menu.DropDownItems);
         }
 
-        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, settingsMenu, helpMenu]);
+        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, toolsMenu, settingsMenu, helpMenu]);
     }
 
     /// <summary>
@@ -116,6 +119,7 @@ internal sealed partial class MainForm
     partial void AddMergeLayerDownItem(ToolStripItemCollection items);
     partial void AddRotate180Item(ToolStripItemCollection items);
     partial void AddHelpMenuItems(ToolStripItemCollection items);
+    partial void AddToolsMenuItems(ToolStripMenuItem toolsMenu);
 
     private void WithActiveDocument(Action<DocumentWorkspace> action)
     {

@@ -33,7 +33,13 @@ internal partial class DocumentWorkspace
         ArgumentNullException.ThrowIfNull(appWorkspace);
         this.AppWorkspace = appWorkspace;
         this.Controls.Add(this.annotationCanvas);
+        InitializeCanvasControl();
     }
+
+    /// <summary>
+    /// Adds the control that shows the document's canvas (DocumentWorkspace.CanvasControl.cs).
+    /// </summary>
+    partial void InitializeCanvasControl();
 
     /// <summary>
     /// The annotation add-on's canvas over the document: it runs the annotation and measuring

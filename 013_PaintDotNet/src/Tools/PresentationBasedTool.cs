@@ -31,7 +31,7 @@ internal abstract class PresentationBasedTool<TTool, TChanges>
 
     /// <summary>
     /// The tool's UI element; setting it makes this tool the element's tool (and the old element's
-    /// tool null).
+    /// tool null) and puts it in the canvas's visual tree in place of the old one.
     /// </summary>
     protected ToolUICanvas? UI
     {
@@ -46,9 +46,14 @@ internal abstract class PresentationBasedTool<TTool, TChanges>
                 return;
             }
 
-            if (oldUI is not null && ReferenceEquals(oldUI.Tool, this))
+            if (oldUI is not null)
             {
-                oldUI.Tool = null;
+                if (ReferenceEquals(oldUI.Tool, this))
+                {
+                    oldUI.Tool = null;
+                }
+
+                this.DocumentWorkspace.RemoveToolUI(oldUI);
             }
 
             this.ui = value;
@@ -56,6 +61,7 @@ internal abstract class PresentationBasedTool<TTool, TChanges>
             if (value is not null)
             {
                 value.Tool = this;
+                this.DocumentWorkspace.AddToolUI(value);
             }
         }
     }
