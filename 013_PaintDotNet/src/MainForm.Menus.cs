@@ -77,6 +77,9 @@ internal sealed partial class MainForm
         ToolStripMenuItem effectsMenu = Menu("Menu.Effects.Text", "Effe&cts");
         AddEffectMenuItems(adjustmentsMenu.DropDownItems, effectsMenu.DropDownItems);
 
+        ToolStripMenuItem toolsMenu = Menu("Menu.Tools.Text", "&Tools");
+        AddToolsMenuItems(toolsMenu);
+
         ToolStripMenuItem microscopyMenu = Menu("Menu.Microscopy.Text", "&Microscopy");
         AddMicroscopyToolItems(microscopyMenu.DropDownItems);
         microscopyMenu.DropDownItems.Add(new ToolStripSeparator());
@@ -90,12 +93,12 @@ internal sealed partial class MainForm
         AddCheckForUpdatesItem(helpMenu.DropDownItems);
         AddHelpMenuItems(helpMenu.DropDownItems);
 
-        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, microscopyMenu, settingsMenu, helpMenu })
+        foreach (ToolStripMenuItem menu in new[] { fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, toolsMenu, microscopyMenu, settingsMenu, helpMenu })
         {
             RemoveExtraSeparators(menu.DropDownItems);
         }
 
-        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, microscopyMenu, settingsMenu, helpMenu]);
+        items.AddRange([fileMenu, editMenu, viewMenu, imageMenu, layersMenu, adjustmentsMenu, effectsMenu, toolsMenu, microscopyMenu, settingsMenu, helpMenu]);
     }
 
     /// <summary>
@@ -143,6 +146,7 @@ internal sealed partial class MainForm
     partial void AddMicroscopyAnalysisItems(ToolStripItemCollection items);
     partial void AddHelpTopicsItem(ToolStripItemCollection items);
     partial void AddCheckForUpdatesItem(ToolStripItemCollection items);
+    partial void AddToolsMenuItems(ToolStripMenuItem toolsMenu);
 
     private void WithActiveDocument(Action<DocumentWorkspace> action)
     {

@@ -34,9 +34,15 @@ internal partial class DocumentWorkspace
         this.AppWorkspace = appWorkspace;
         this.Controls.Add(this.annotationCanvas);
         OnAnnotationCanvasCreated();
+        InitializeCanvasControl();
     }
 
     partial void OnAnnotationCanvasCreated();
+
+    /// <summary>
+    /// Adds the control that shows the document's canvas (DocumentWorkspace.CanvasControl.cs).
+    /// </summary>
+    partial void InitializeCanvasControl();
 
     /// <summary>
     /// The annotation add-on's canvas over the document: it runs the annotation and measuring
