@@ -15,10 +15,12 @@ namespace PaintDotNet.Animation
     /// views derive from <see cref="AnimatedValue{T}"/>.
     /// </summary>
     /// <remarks>
-    /// No animation manager runs here (the Windows animation manager behind the animation service
-    /// is not part of this build), so an animation ends as it begins: the value lands on its final
-    /// value at once, with <see cref="AnimatedValueChangedReason.Animation"/> as the reason, and no
-    /// animation variable or storyboard is made.
+    /// An animation runs on the animation service (the Windows animation manager): each one gets an
+    /// animation variable that starts at the current value and a storyboard that the caller fills
+    /// and that is scheduled at once. While it plays, a timer on the value's thread (through its
+    /// dispatcher) updates the manager about sixty times a second and moves the value to the
+    /// variable's, with <see cref="AnimatedValueChangedReason.Animation"/> as the reason, until the
+    /// storyboard is done or the animation is stopped.
     /// </remarks>
     [DebuggerDisplay("{GetDebuggerDisplayName(),nq}")]
     internal abstract class AnimatedValue
@@ -45,6 +47,16 @@ namespace PaintDotNet.Animation
         private double rawPreviousValue;
         private object? tag;
         private string? name;
+        private IAnimationVariable? animationVariable;
+        private IAnimationStoryboard? animationStoryboard;
+        private double? animationRawFinalValue;
+        private Timer? tickTimer;
+        private int isTickPending;
+
+        /// <summary>
+        /// The period of the animation ticks, about one frame of a 60 Hz display.
+        /// </summary>
+        private const int TickMilliseconds = 16;
 
         internal AnimatedValue(VariableChangedEvent variableChangedEvent, double initialRawValue, object? tag)
         {
@@ -59,6 +71,7 @@ namespace PaintDotNet.Animation
         {
             if (disposing)
             {
+                StopAnimation();
                 this.RawValueChanged = null;
                 this.PropertyChanged = null;
                 this.dispatcher.Dispose();
@@ -81,10 +94,7 @@ namespace PaintDotNet.Animation
             set => this.tag = value;
         }
 
-        /// <summary>
-        /// Always false: without an animation manager no animation stays running.
-        /// </summary>
-        public bool IsAnimating => false;
+        public bool IsAnimating => this.animationStoryboard is not null;
 
         public double RawValue
         {
@@ -98,9 +108,12 @@ namespace PaintDotNet.Animation
         }
 
         /// <summary>
-        /// The value itself, as no animation is running.
+        /// Where the running animation ends (the final value it was given, else its variable's), or
+        /// the value itself when none runs.
         /// </summary>
-        public double RawFinalValue => this.rawValue;
+        public double RawFinalValue => this.animationStoryboard is null
+            ? this.rawValue
+            : this.animationRawFinalValue ?? this.animationVariable!.FinalValue;
 
         public double RawPreviousValue => this.rawPreviousValue;
 
@@ -152,35 +165,163 @@ namespace PaintDotNet.Animation
         }
 
         /// <summary>
-        /// Without an animation manager, the value goes to <paramref name="rawFinalValue"/> at once
-        /// (when given); <paramref name="storyboardInitAsync"/> is not called, since there is no
-        /// storyboard or variable to give it.
+        /// Starts an animation from the current value: <paramref name="storyboardInitAsync"/> adds
+        /// the transitions of a new variable (at the current value) to a new storyboard, which is
+        /// then scheduled. <paramref name="rawFinalValue"/>, when given, is where it ends. Without
+        /// a storyboard to fill, the value goes to <paramref name="rawFinalValue"/> at once.
         /// </summary>
         public void AnimateRawValue(Action<IAnimationStoryboard, IAnimationVariable>? storyboardInitAsync, double? rawFinalValue = null)
         {
             VerifyNotDisposed();
             StopAnimation();
 
-            if (rawFinalValue is double finalValue)
+            if (storyboardInitAsync is null)
             {
-                SetRawValue(finalValue, AnimatedValueChangedReason.Animation);
+                if (rawFinalValue is double finalValue)
+                {
+                    SetRawValue(finalValue, AnimatedValueChangedReason.Animation);
+                }
+
+                return;
+            }
+
+            IAnimationService service = GetAnimationService();
+            IAnimationVariable variable = service.CreateAnimationVariable(this.rawValue);
+            IAnimationStoryboard? storyboard = null;
+            try
+            {
+                OnAnimationVariableCreated(variable);
+                storyboard = service.CreateStoryboard();
+                storyboardInitAsync(storyboard, variable);
+                storyboard.TrySchedule(service.Time, out _).ThrowIfError();
+            }
+            catch
+            {
+                storyboard?.Dispose();
+                variable.Dispose();
+                throw;
+            }
+
+            this.animationVariable = variable;
+            this.animationStoryboard = storyboard;
+            this.animationRawFinalValue = rawFinalValue;
+            this.tickTimer = new Timer(OnTickTimer, null, TickMilliseconds, TickMilliseconds);
+        }
+
+        /// <summary>
+        /// Animates the raw value to <paramref name="rawFinalValue"/> over
+        /// <paramref name="duration"/>: speeding up all the way (Accelerate), speeding up then
+        /// slowing down (Smooth), or slowing to a stop (SmoothStop).
+        /// </summary>
+        public void AnimateRawValueTo(double rawFinalValue, AnimationSeconds duration, AnimationTransitionType transitionType = AnimationTransitionType.SmoothStop)
+        {
+            AnimateRawValue(
+                (storyboard, variable) =>
+                {
+                    IAnimationService service = GetAnimationService();
+                    using IAnimationTransition transition = transitionType switch
+                    {
+                        AnimationTransitionType.Accelerate => service.CreateAccelerateDecelerateTransition(duration, rawFinalValue, 1.0, 0.0),
+                        AnimationTransitionType.Smooth => service.CreateAccelerateDecelerateTransition(duration, rawFinalValue, 0.5, 0.5),
+                        AnimationTransitionType.SmoothStop => service.CreateSmoothStopTransition(duration, rawFinalValue),
+                        _ => throw new InvalidEnumArgumentException(nameof(transitionType), (int)transitionType, typeof(AnimationTransitionType))
+                    };
+
+                    storyboard.AddTransition(variable, transition);
+                },
+                rawFinalValue);
+        }
+
+        /// <summary>
+        /// Stops the running animation where it is: its storyboard is abandoned and the value keeps
+        /// what it last took.
+        /// </summary>
+        public void StopAnimation()
+        {
+            IAnimationStoryboard? storyboard = this.animationStoryboard;
+            if (storyboard is null)
+            {
+                return;
+            }
+
+            EndAnimation();
+            AnimationService.EnqueueOldStoryboardToAbandon(storyboard);
+        }
+
+        private void EndAnimation()
+        {
+            DisposableUtil.Free(ref this.tickTimer);
+            DisposableUtil.Free(ref this.animationVariable);
+            this.animationStoryboard = null;
+            this.animationRawFinalValue = null;
+        }
+
+        /// <summary>
+        /// The animation service of the process, made on first use.
+        /// </summary>
+        private static IAnimationService GetAnimationService()
+        {
+            try
+            {
+                return AnimationService.Instance;
+            }
+            catch (NotInitializedException)
+            {
+                try
+                {
+                    return AnimationService.Initialize();
+                }
+                catch (AlreadyInitializedException)
+                {
+                    return AnimationService.Instance;
+                }
             }
         }
 
         /// <summary>
-        /// Animates the raw value to <paramref name="rawFinalValue"/>; the duration and curve only
-        /// shape the path, and without an animation manager the value reaches its end at once.
+        /// Runs on the timer's thread: the tick itself is done on the value's thread, one at a time.
         /// </summary>
-        public void AnimateRawValueTo(double rawFinalValue, AnimationSeconds duration, AnimationTransitionType transitionType = AnimationTransitionType.SmoothStop)
+        private void OnTickTimer(object? state)
         {
-            AnimateRawValue(null, rawFinalValue);
+            if (Interlocked.Exchange(ref this.isTickPending, 1) != 0)
+            {
+                return;
+            }
+
+            this.dispatcher.BeginTry(() =>
+            {
+                try
+                {
+                    OnTick();
+                }
+                finally
+                {
+                    Volatile.Write(ref this.isTickPending, 0);
+                }
+            });
         }
 
-        /// <summary>
-        /// Nothing runs to stop: animations end as they begin.
-        /// </summary>
-        public void StopAnimation()
+        private void OnTick()
         {
+            IAnimationVariable? variable = this.animationVariable;
+            IAnimationStoryboard? storyboard = this.animationStoryboard;
+            if (this.IsDisposed || variable is null || storyboard is null)
+            {
+                return;
+            }
+
+            AnimationService.UpdateTime();
+            SetRawValue(variable.Value, AnimatedValueChangedReason.Animation);
+
+            // A storyboard that no longer plays or waits to play is done (finished, or cut short).
+            AnimationStoryboardStatus status = storyboard.Status;
+            if (status != AnimationStoryboardStatus.Scheduled
+                && status != AnimationStoryboardStatus.Playing
+                && object.ReferenceEquals(storyboard, this.animationStoryboard))
+            {
+                EndAnimation();
+                storyboard.Dispose();
+            }
         }
 
         protected virtual string GetDebuggerDisplayName()
