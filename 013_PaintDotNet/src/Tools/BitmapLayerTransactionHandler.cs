@@ -1,3 +1,4 @@
+using PaintDotNet.Functional;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
@@ -24,11 +25,44 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
     private BitmapLayer? layer;
     private int layerIndex;
     private Surface? beforeSurface;
+    private readonly bool useHostContentClip;
 
     public BitmapLayerTransactionHandler(IBitmapLayerTransactionHandlerHost<TTool, TChanges> host)
+        : this(host, false)
+    {
+    }
+
+    /// <summary>
+    /// With <paramref name="useHostContentClip"/>, the content is clipped to what the host's
+    /// GetContentClip gives for the changes (a mask the changes keep, say) instead of the selection
+    /// as it is when drawing.
+    /// </summary>
+    public BitmapLayerTransactionHandler(IBitmapLayerTransactionHandlerHost<TTool, TChanges> host, bool useHostContentClip)
     {
         ArgumentNullException.ThrowIfNull(host);
         this.host = host;
+        this.useHostContentClip = useHostContentClip;
+    }
+
+    /// <summary>
+    /// The clip of the selection: its bounds (the layer's without a selection) and, when there is
+    /// a selection, a mask of the pixels inside it, made when first read.
+    /// </summary>
+    public void GetDefaultContentClip(TChanges changes, out RectInt32 clipRect, out Result<IBitmapSource<ColorAlpha8>> lazyClipMaskSource)
+    {
+        Selection selection = this.host.Selection;
+        RectInt32 layerBounds = this.host.ActiveLayer.Bounds;
+
+        if (selection.IsEmpty)
+        {
+            clipRect = layerBounds;
+            lazyClipMaskSource = Result.New<IBitmapSource<ColorAlpha8>>(null!);
+            return;
+        }
+
+        RectInt32 bounds = RectInt32.Intersect(selection.GetBounds(), layerBounds);
+        clipRect = bounds;
+        lazyClipMaskSource = LazyResult.New<IBitmapSource<ColorAlpha8>>(() => new ScansMaskSource(layerBounds.Size, selection.GetPixelScans(bounds)));
     }
 
     /// <summary>
@@ -156,10 +190,23 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
             new Point(renderBounds.X, renderBounds.Y),
             (Rectangle)renderBounds);
 
-        Selection selection = this.host.Selection;
-        IReadOnlyList<RectInt32> clipRects = selection.IsEmpty
-            ? [renderBounds]
-            : selection.GetPixelScans(renderBounds);
+        IReadOnlyList<RectInt32> clipRects;
+
+        if (this.useHostContentClip)
+        {
+            this.host.GetContentClip(changes, out RectInt32 contentClipRect, out Result<IBitmapSource<ColorAlpha8>> lazyClipMaskSource);
+            RectInt32 clippedBounds = RectInt32.Intersect(contentClipRect, renderBounds);
+            clipRects = lazyClipMaskSource.Value is ScansMaskSource scansMask
+                ? scansMask.GetScans(clippedBounds)
+                : [clippedBounds];
+        }
+        else
+        {
+            Selection selection = this.host.Selection;
+            clipRects = selection.IsEmpty
+                ? [renderBounds]
+                : selection.GetPixelScans(renderBounds);
+        }
 
         ContentBlendMode blendMode = this.host.GetContentBlendMode(changes);
         CompositionOp? op = PaintDotNet.Imaging.ContentBlendModeExtensions.IsCompositionOp(blendMode)
@@ -257,5 +304,39 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
     private static byte Lerp(byte from, byte to, byte amount)
     {
         return (byte)((from * (255 - amount) + to * amount + 127) / 255);
+    }
+
+    /// <summary>
+    /// A clip mask made of pixel scans: 255 inside them, 0 elsewhere.
+    /// </summary>
+    private sealed class ScansMaskSource(SizeInt32 size, IReadOnlyList<RectInt32> scans)
+        : BitmapSourceBase<ColorAlpha8>(size)
+    {
+        public IReadOnlyList<RectInt32> GetScans(RectInt32 clip)
+        {
+            List<RectInt32> result = [];
+
+            foreach (RectInt32 scan in scans)
+            {
+                RectInt32 clipped = RectInt32.Intersect(scan, clip);
+
+                if (clipped.Width > 0 && clipped.Height > 0)
+                {
+                    result.Add(clipped);
+                }
+            }
+
+            return result;
+        }
+
+        protected override void OnCopyPixels(RegionPtr<ColorAlpha8> dst, Point2Int32 srcOffset)
+        {
+            dst.Clear();
+
+            foreach (RectInt32 scan in GetScans(new RectInt32(srcOffset, new SizeInt32(dst.Width, dst.Height))))
+            {
+                dst.Slice(new RectInt32(scan.X - srcOffset.X, scan.Y - srcOffset.Y, scan.Width, scan.Height)).Fill(ColorAlpha8.Opaque);
+            }
+        }
     }
 }

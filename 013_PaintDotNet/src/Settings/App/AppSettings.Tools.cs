@@ -67,6 +67,12 @@ internal sealed partial class AppSettings
         public readonly EnumSetting<FloodMode> FloodMode;
         public readonly FloatSetting Tolerance;
         public readonly BooleanSetting SampleAllLayers;
+        public readonly EnumSetting<ToleranceAlphaMode> ToleranceAlphaMode;
+
+        /// <summary>
+        /// Whether the selection clips the tools' content with hard or antialiased edges.
+        /// </summary>
+        public readonly EnumSetting<SelectionRenderingQuality> SelectionRenderingQuality;
 
         public readonly EnumSetting<MoveToolInterpolationMode> MoveToolInterpolationMode;
         public readonly EnumSetting<ToolGammaMode> GammaMode;
@@ -86,6 +92,8 @@ internal sealed partial class AppSettings
             this.FloodMode = AddSetting(new EnumSetting<FloodMode>(GetSettingPath(nameof(FloodMode)), SettingScope.CurrentUser, PaintDotNet.FloodMode.Local));
             this.Tolerance = AddSetting(new FloatSetting(GetSettingPath(nameof(Tolerance)), SettingScope.CurrentUser, 0.5f, 0.0f, 1.0f));
             this.SampleAllLayers = AddSetting(new BooleanSetting(GetSettingPath(nameof(SampleAllLayers)), SettingScope.CurrentUser, false));
+            this.ToleranceAlphaMode = AddSetting(new EnumSetting<ToleranceAlphaMode>(GetSettingPath(nameof(ToleranceAlphaMode)), SettingScope.CurrentUser, PaintDotNet.ToleranceAlphaMode.Default));
+            this.SelectionRenderingQuality = AddSetting(new EnumSetting<SelectionRenderingQuality>(GetSettingPath(nameof(SelectionRenderingQuality)), SettingScope.CurrentUser, PaintDotNet.Rendering.SelectionRenderingQuality.Antialiased));
             this.MoveToolInterpolationMode = AddSetting(new EnumSetting<MoveToolInterpolationMode>(GetSettingPath(nameof(MoveToolInterpolationMode)), SettingScope.CurrentUser, PaintDotNet.Tools.Move.MoveToolInterpolationMode.HighQualityCubic));
             this.GammaMode = AddSetting(new EnumSetting<ToolGammaMode>(GetSettingPath(nameof(GammaMode)), SettingScope.CurrentUser, ToolGammaMode.Linear));
             this.Brush = AddSection(new BrushSection(GetSettingPath(nameof(Brush))));

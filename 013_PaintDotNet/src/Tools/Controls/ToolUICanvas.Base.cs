@@ -1,13 +1,17 @@
+using PaintDotNet.ObjectModel;
 using PaintDotNet.UI;
 using PaintDotNet.UI.Input;
+using DependencyProperty = System.Windows.DependencyProperty;
 
 namespace PaintDotNet.Tools.Controls;
 
 /// <summary>
 /// The UI element of a presentation-based tool: a canvas on which the tool places its handles,
 /// knowing the tool it belongs to (ToolUICanvas&lt;TTool, TChanges&gt; types it). A press on it
-/// that is not handled captures the pointer and starts a drag: DragBegin, then DragMove for each
-/// move, then DragEnd when the last button is released (or the capture is lost).
+/// (or on one of its handles) that is not handled captures the pointer and starts a gesture:
+/// GestureBegin and DragBegin, then DragMove for each move, then, when the last button is
+/// released, Clicked if the pointer did not move, DragEnd and GestureEnd. Each is raised with the
+/// element that was pressed as its source. Over it the pointer shows CanvasCursor.
 /// </summary>
 internal abstract class ToolUICanvas
     : PaintDotNet.UI.Controls.Canvas
@@ -21,7 +25,33 @@ internal abstract class ToolUICanvas
     public static readonly RoutedEvent DragEndEvent =
         RoutedEvent.Register("DragEnd", RoutingStrategy.Bubble, typeof(PointerEventHandler), typeof(ToolUICanvas));
 
+    public static readonly RoutedEvent GestureBeginEvent =
+        RoutedEvent.Register("GestureBegin", RoutingStrategy.Bubble, typeof(PointerEventHandler), typeof(ToolUICanvas));
+
+    public static readonly RoutedEvent ClickedEvent =
+        RoutedEvent.Register("Clicked", RoutingStrategy.Bubble, typeof(PointerEventHandler), typeof(ToolUICanvas));
+
+    public static readonly RoutedEvent GestureEndEvent =
+        RoutedEvent.Register("GestureEnd", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(ToolUICanvas));
+
+    /// <summary>
+    /// The cursor shown while the pointer is over the canvas (null: the arrow).
+    /// </summary>
+    public static readonly DependencyProperty CanvasCursorProperty = BasicProperty.Register(
+        nameof(CanvasCursor),
+        typeof(Cursor),
+        typeof(ToolUICanvas),
+        new BasicPropertyMetadata(null, (s, e) => ((ToolUICanvas)s).UpdateCursor()));
+
+    public Cursor? CanvasCursor
+    {
+        get => (Cursor?)GetValue(CanvasCursorProperty);
+        set => SetValue(CanvasCursorProperty, value);
+    }
+
     private bool isDragging;
+    private bool hasMoved;
+    private UIElement? gestureSource;
 
     protected ToolUICanvas()
     {
@@ -41,8 +71,11 @@ internal abstract class ToolUICanvas
         if (!this.isDragging && !e.Handled && CapturePointer())
         {
             this.isDragging = true;
+            this.hasMoved = false;
+            this.gestureSource = e.Source as UIElement ?? this;
             e.Handled = true;
-            RaiseEvent(new PointerEventArgs(e.InputDevice, DragBeginEvent, this));
+            RaiseEvent(new PointerEventArgs(e.InputDevice, GestureBeginEvent, this.gestureSource));
+            RaiseEvent(new PointerEventArgs(e.InputDevice, DragBeginEvent, this.gestureSource));
         }
     }
 
@@ -52,7 +85,8 @@ internal abstract class ToolUICanvas
 
         if (this.isDragging)
         {
-            RaiseEvent(new PointerEventArgs(e.InputDevice, DragMoveEvent, this));
+            this.hasMoved = true;
+            RaiseEvent(new PointerEventArgs(e.InputDevice, DragMoveEvent, this.gestureSource ?? this));
         }
     }
 
@@ -62,10 +96,29 @@ internal abstract class ToolUICanvas
 
         if (this.isDragging && !e.AnyPressed)
         {
+            UIElement source = this.gestureSource ?? this;
             this.isDragging = false;
+            this.gestureSource = null;
             e.Handled = true;
             ReleasePointerCapture();
-            RaiseEvent(new PointerEventArgs(e.InputDevice, DragEndEvent, this));
+
+            if (!this.hasMoved)
+            {
+                RaiseEvent(new PointerEventArgs(e.InputDevice, ClickedEvent, source));
+            }
+
+            RaiseEvent(new PointerEventArgs(e.InputDevice, DragEndEvent, source));
+            RaiseEvent(new RoutedEventArgs(GestureEndEvent, source));
+        }
+    }
+
+    protected override void OnQueryCursor(QueryCursorEventArgs e)
+    {
+        base.OnQueryCursor(e);
+
+        if (e.Cursor is null && this.CanvasCursor is Cursor cursor)
+        {
+            e.Cursor = cursor;
         }
     }
 }

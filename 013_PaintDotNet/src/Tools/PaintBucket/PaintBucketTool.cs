@@ -21,6 +21,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Input;
+using PointerEventArgs = PaintDotNet.UI.Input.PointerEventArgs;
+using ModifierKeys = PaintDotNet.UI.Input.ModifierKeys;
 
 
 namespace PaintDotNet.Tools.PaintBucket

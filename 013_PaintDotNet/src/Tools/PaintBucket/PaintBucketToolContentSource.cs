@@ -1,3 +1,4 @@
+using PaintDotNet.Functional;
 using PaintDotNet.Imaging;
 
 namespace PaintDotNet.Tools.PaintBucket;
