@@ -1,7 +1,10 @@
 using PaintDotNet;
+using PaintDotNet.HistoryFramework;
+using PaintDotNet.HistoryMementos;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using PaintDotNet.Settings.App;
+using PaintDotNet.Tools;
 using PaintDotNet.Tools.Pencil;
 using Xunit;
 
@@ -47,5 +50,66 @@ public class PencilStrokeTests
         }
 
         Assert.All(content, c => Assert.Equal(primary, c));
+    }
+}
+
+public class PencilStrokeHistoryTests
+{
+    // The pencil's side of the bitmap layer transaction handler, as PencilTool relays it.
+    private sealed class Host(Document document) : IBitmapLayerTransactionHandlerHost<PencilTool, PencilToolChanges>, IHistoryWorkspace
+    {
+        public Document Document { get; set; } = document;
+        public Selection Selection { get; } = new();
+        public AppSettings.ToolsSection ToolSettings => PaintDotNet.Settings.App.ToolSettings.Null;
+        public BitmapLayer ActiveLayer => (BitmapLayer)Document.Layers[0];
+        Layer IHistoryWorkspace.ActiveLayer => ActiveLayer;
+        public int ActiveLayerIndex { get; set; }
+        public IHistoryWorkspace HistoryWorkspace => this;
+        public ContentBlendMode GetContentBlendMode(PencilToolChanges changes) => changes.BlendMode;
+        public IEnumerable<IMaskedBitmapSource> CreateContentSources(BitmapLayer layer, PencilToolChanges changes) => [new PencilToolContentSource(layer.Size, changes)];
+        public void GetContentClip(PencilToolChanges changes, out RectInt32 clipRect, out PaintDotNet.Functional.Result<IBitmapSource<ColorAlpha8>> lazyClipMaskSource) => throw new NotSupportedException();
+        public RectInt32 GetDifferentialMaxBounds(PencilToolChanges? oldChanges, PencilToolChanges newChanges) => ActiveLayer.Bounds;
+    }
+
+    [Fact]
+    public void StrokeDrawnOnTheLayerIsOneHistoryItemWhoseUndoPutsThePixelsBack()
+    {
+        AppSettings.ToolsSection tools = ToolSettings.Null;
+        ColorBgra32 primary = ColorBgra32.FromBgra(10, 20, 30, 255);
+        var values = new Dictionary<string, object>
+        {
+            [tools.PrimaryColor.Path] = primary,
+            [tools.SecondaryColor.Path] = ColorBgra32.FromBgra(0, 0, 0, 255),
+            [tools.BlendMode.Path] = ContentBlendMode.Normal,
+        };
+
+        Document document = new(4, 2);
+        BitmapLayer layer = new(4, 2);
+        layer.Surface.Fill(ColorBgra.FromBgra(255, 255, 255, 255));
+        document.Layers.Add(layer);
+        Host host = new(document);
+        var handler = new BitmapLayerTransactionHandler<PencilTool, PencilToolChanges>(host);
+
+        var first = new PencilToolChanges(values, WhichUserColor.Primary, [new Point2Double(0.5, 0.5)]);
+        var second = new PencilToolChanges(values, WhichUserColor.Primary, [new Point2Double(0.5, 0.5), new Point2Double(3.5, 0.5)]);
+        handler.RelayChangesChanged(null, first);
+        handler.RelayChangesChanged(first, second);
+        Assert.Equal(primary.Bgra, layer.Surface[3, 0].Bgra);
+
+        HistoryMemento? memento = handler.RelayCommitChanges(second, "Pencil", null!);
+        Assert.NotNull(memento);
+        Assert.Equal(primary.Bgra, layer.Surface[3, 0].Bgra);
+
+        HistoryStack history = new();
+        history.PushNewMemento(memento!);
+        history.StepBackward(host);
+
+        for (int x = 0; x < 4; ++x)
+        {
+            Assert.Equal(ColorBgra.FromBgra(255, 255, 255, 255).Bgra, ((BitmapLayer)document.Layers[0]).Surface[x, 0].Bgra);
+        }
+
+        // Nothing is kept aside after the commit, so a second commit makes no item.
+        Assert.Null(handler.RelayCommitChanges(second, "Pencil", null!));
     }
 }
