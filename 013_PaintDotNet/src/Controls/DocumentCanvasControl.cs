@@ -129,15 +129,18 @@ internal sealed class DocumentCanvasControl
     private void UpdateView()
     {
         this.rootTransform.Matrix = this.CanvasToClientMatrix;
+        UpdateCanvasView();
+        Invalidate();
+    }
 
+    private void UpdateCanvasView()
+    {
         if (this.canvasView is not null)
         {
             this.canvasView.ViewportSize = new SizeDouble(this.ClientSize.Width, this.ClientSize.Height);
             this.canvasView.ScaleRatio = this.scaleRatio;
             this.canvasView.ViewportCanvasOffset = this.ViewportCanvasOffset;
         }
-
-        Invalidate();
     }
 
     protected override void OnSizeChanged()
@@ -174,7 +177,7 @@ internal sealed class DocumentCanvasControl
             using IDeviceColorContext colorContext = dc.CreateColorContext(DeviceColorSpace.Srgb);
             this.canvasView = new CanvasView(new CanvasColorContext(colorContext));
             this.documentCanvas.RegisterView(this.canvasView);
-            UpdateView();
+            UpdateCanvasView();
         }
 
         dc.Clear((ColorRgba128Float)PaintDotNet.Imaging.SystemColors.AppWorkspace);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 using PaintDotNet.Brushes;
 using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
 using PaintDotNet.Settings;
 using PaintDotNet.Settings.App;
 using PaintDotNet.Tools.BrushBase;
