@@ -43,6 +43,16 @@ internal sealed partial class MainForm
 
             if (group.DropDownItems.Count > 0)
             {
+                // The active document's tool is checked.
+                group.DropDownOpening += (_, _) =>
+                {
+                    DrawToolType? active = this.AppWorkspace.ActiveDocumentWorkspace?.AnnotationCanvas.ActiveTool;
+
+                    foreach (ToolStripMenuItem item in group.DropDownItems)
+                    {
+                        item.Checked = Equals(item.Tag, active);
+                    }
+                };
                 items.Add(group);
             }
         }
@@ -53,7 +63,7 @@ internal sealed partial class MainForm
         // MeasureThreePointAngle is shown as "Measure three point angle".
         string text = Regex.Replace(tool.ToString(), "(?<=[a-z])(?=[A-Z])", " ");
         text = text[0] + text[1..].ToLowerInvariant();
-        ToolStripMenuItem item = new(text);
+        ToolStripMenuItem item = new(text) { Tag = tool };
         item.Click += (_, _) => WithActiveDocument(dw =>
         {
             dw.AnnotationCanvas.ActiveTool = tool;

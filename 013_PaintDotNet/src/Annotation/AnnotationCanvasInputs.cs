@@ -71,7 +71,7 @@ internal static class AnnotationCanvasInputs
 
     /// <summary>
     /// Reads a settings model from its file; where there is none yet, a model with the host's
-    /// defaults is saved there first (so a tool never meets a missing style).
+    /// defaults is saved there (so a tool never meets a missing style).
     /// </summary>
     public static T LoadOrCreate<T>(string kind, string? name)
         where T : class, new()
@@ -85,7 +85,17 @@ internal static class AnnotationCanvasInputs
 
         T model = new();
         FillDefaults(model);
-        Save(model, kind, name);
+
+        try
+        {
+            Save(model, kind, name);
+        }
+        catch (Exception ex) when (ex.InnerException is IOException or UnauthorizedAccessException || ex is IOException or UnauthorizedAccessException)
+        {
+            // A folder the program may not write to (an installation folder) keeps no file; the
+            // defaults are used all the same.
+        }
+
         return model;
     }
 
