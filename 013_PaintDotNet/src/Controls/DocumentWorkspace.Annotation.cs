@@ -15,6 +15,7 @@ internal partial class DocumentWorkspace
     private static ConfigModel? annotationConfig;
     private Surface? annotationImageSurface;
     private Bitmap? annotationImage;
+    private readonly List<Layer> annotationLayers = new();
 
     /// <summary>
     /// The add-on's configuration (the unit measurements are shown in and the names of the style
@@ -60,11 +61,41 @@ internal partial class DocumentWorkspace
         UpdateAnnotationCanvasImage();
     }
 
+    private void OnAnnotationLayerInvalidated(object? sender, EventArgs e)
+    {
+        UpdateAnnotationCanvasImage();
+    }
+
     /// <summary>
-    /// Gives the canvas the document's composite image and the calibration at its resolution.
+    /// Follows the pixels of the document's layers (a layer's pixel changes reach only the layer's
+    /// own Invalidated event).
+    /// </summary>
+    private void HookAnnotationLayers()
+    {
+        foreach (Layer layer in this.annotationLayers)
+        {
+            layer.Invalidated -= OnAnnotationLayerInvalidated;
+        }
+
+        this.annotationLayers.Clear();
+
+        if (this.document is not null)
+        {
+            foreach (Layer layer in this.document.Layers)
+            {
+                layer.Invalidated += OnAnnotationLayerInvalidated;
+                this.annotationLayers.Add(layer);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Gives the canvas the document's composite image and the calibration at its resolution, and
+    /// follows the layers it is made of.
     /// </summary>
     private void UpdateAnnotationCanvasImage()
     {
+        HookAnnotationLayers();
         Surface? oldSurface = this.annotationImageSurface;
         Bitmap? oldImage = this.annotationImage;
 
