@@ -1,3 +1,5 @@
+using PaintDotNet.Annotation;
+using PaintDotNet.Annotation.DedicatedAnalysis;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.DedicatedAnalysis;
 using PaintDotNet.Base.DedicatedAnalysis.Porosity.Model;
@@ -11,7 +13,8 @@ internal sealed partial class MainForm
 {
     /// <summary>
     /// The inclusion ratings and porosity analyses, one item a method, run on the active
-    /// document's image at its calibration; the result table is shown in a message box, which
+    /// document's image at its calibration; the inclusions or pores found are drawn over the
+    /// document (where the inclusion tools take them up) and the result table is shown in a message box, which
     /// offers to save it as an Excel workbook (OfficeFileHandleHelper, through Office).
     /// </summary>
     partial void AddMicroscopyAnalysisItems(ToolStripItemCollection items)
@@ -21,7 +24,12 @@ internal sealed partial class MainForm
         foreach (var (text, create) in DedicatedAnalysisRunner.InclusionMethods)
         {
             inclusions.DropDownItems.Add(new ToolStripMenuItem(text, null, (_, _) => WithActiveDocument(dw =>
-                ShowAnalysisResult(text, GetAnalysisImageName(dw), DedicatedAnalysisRunner.RunInclusions(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)))))));
+            {
+                var method = create(GetMicronsPerPixel(dw));
+                DedicatedAnalysisResultSet resultSet = DedicatedAnalysisRunner.RunInclusions(dw.Document!, GetAnalysisImageName(dw), method, out var found);
+                ToolInclusionSelect.CleanAndDrawInclusionAll(dw.AnnotationCanvas, found, false, false, method.is_full);
+                ShowAnalysisResult(text, GetAnalysisImageName(dw), resultSet);
+            })));
         }
 
         ToolStripMenuItem porosity = new("&Porosity");
@@ -29,7 +37,11 @@ internal sealed partial class MainForm
         foreach (var (text, create) in DedicatedAnalysisRunner.PorosityMethods)
         {
             porosity.DropDownItems.Add(new ToolStripMenuItem(text, null, (_, _) => WithActiveDocument(dw =>
-                ShowAnalysisResult(text, GetAnalysisImageName(dw), DedicatedAnalysisRunner.RunPorosity(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)), new PorosityConfig())))));
+            {
+                DedicatedAnalysisResultSet resultSet = DedicatedAnalysisRunner.RunPorosity(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)), new PorosityConfig(), out var pores);
+                ShowPores(dw, pores);
+                ShowAnalysisResult(text, GetAnalysisImageName(dw), resultSet);
+            })));
         }
 
         items.Add(inclusions);
@@ -55,6 +67,29 @@ internal sealed partial class MainForm
                 MessageBox.Show(this, package, "Pack acquired images");
             }
         }
+    }
+
+    /// <summary>
+    /// The pores found, drawn over the document in place of those of an earlier analysis.
+    /// </summary>
+    private static void ShowPores(DocumentWorkspace dw, List<Porositys> pores)
+    {
+        GraphicsList list = dw.AnnotationCanvas.GraphicsList;
+
+        for (int i = list.Count - 1; i >= 0; i--)
+        {
+            if (list[i] is PorosityDrawObject)
+            {
+                list.RemoveAt(i);
+            }
+        }
+
+        foreach (Porositys pore in pores)
+        {
+            list.Add(new PorosityDrawObject(dw.AnnotationCanvas, pore));
+        }
+
+        dw.AnnotationCanvas.Refresh();
     }
 
     private static double GetMicronsPerPixel(DocumentWorkspace dw)

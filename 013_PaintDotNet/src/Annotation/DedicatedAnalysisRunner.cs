@@ -44,22 +44,40 @@ internal static class DedicatedAnalysisRunner
         ("VW 50093", px => new Porosity.Standard.TypesOfAssessment.MethodOfVM50093(px)),
     ];
 
+    /// <summary>
+    /// Runs an inclusion rating, which becomes the active method (the one the inclusion tools
+    /// work with); the inclusions found are given out for the canvas to show.
+    /// </summary>
     public static DedicatedAnalysisResultSet RunInclusions(Document document, string imageName, Inclusions.MethodOfAssessment method)
     {
+        return RunInclusions(document, imageName, method, out _);
+    }
+
+    public static DedicatedAnalysisResultSet RunInclusions(Document document, string imageName, Inclusions.MethodOfAssessment method, out List<Inclusions.Model.Inclusion> inclusions)
+    {
+        Inclusions.MethodOfAssessment.activeMethod = method;
         Inclusions.InclusionsGlobalSettings settings = method.inclusionsStandard.globalSettings;
         using Mat original = GetImage(document);
         Mat binary = GetBinary(original, settings.autoThreshold, settings.binaryThreshold);
         Inclusions.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, new List<System.Drawing.RectangleF>(), 0, 0, 0, 0, settings.rollingDirection);
+        inclusions = result.inclusions;
         return new AnalysisResultSet(result.getResultHead(), result.resultBody.Select(r => (r.Key.name, r.Value)), imageName);
     }
 
     public static DedicatedAnalysisResultSet RunPorosity(Document document, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig)
     {
+        return RunPorosity(document, imageName, method, porosityConfig, out _);
+    }
+
+    public static DedicatedAnalysisResultSet RunPorosity(Document document, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig, out List<Porositys> pores)
+    {
+        Porosity.MethodOfAssessment.activeMethod = method;
         Porosity.PorositysGlobalSettings settings = method.porositysStandard.globalSettings;
         using Mat original = GetImage(document, true);
         using Mat bgr = original.CvtColor(ColorConversionCodes.BGRA2BGR);
         Mat binary = GetBinary(bgr, settings.autoThreshold, settings.binaryThreshold);
         Porosity.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, original, new List<System.Drawing.RectangleF>(), new List<object>(), new List<PaintDotNet.Base.Functionodel.PhaseModel>(), porosityConfig, true);
+        pores = result.porositys;
         return new AnalysisResultSet(result.getResultHead(), result.resultBody.Select(r => (r.Key.name, r.Value)), imageName);
     }
 
