@@ -111,8 +111,14 @@ internal static class AnnotationCanvasInputs
     /// made, with an opaque black colour, a width of 1, a font size of 12 and the font Arial
     /// where the model leaves a colour, width, size or font unset.
     /// </summary>
-    internal static void FillDefaults(object model)
+    internal static void FillDefaults(object model, int depth = 0)
     {
+        // A style type that holds its own type is filled only so deep.
+        if (depth > 8)
+        {
+            return;
+        }
+
         foreach (PropertyInfo property in model.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
         {
             if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length != 0)
@@ -139,7 +145,7 @@ internal static class AnnotationCanvasInputs
                     property.SetValue(model, value);
                 }
 
-                FillDefaults(value);
+                FillDefaults(value, depth + 1);
             }
             else if (type == typeof(int) && (int)value! == 0 && name.EndsWith("color"))
             {
