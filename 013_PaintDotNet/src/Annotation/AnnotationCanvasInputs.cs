@@ -71,7 +71,7 @@ internal static class AnnotationCanvasInputs
 
     /// <summary>
     /// Reads a settings model from its file; where there is none yet, a model with the host's
-    /// defaults is saved there first (so a tool never meets a missing style).
+    /// defaults is saved there (so a tool never meets a missing style).
     /// </summary>
     public static T LoadOrCreate<T>(string kind, string? name)
         where T : class, new()
@@ -85,7 +85,17 @@ internal static class AnnotationCanvasInputs
 
         T model = new();
         FillDefaults(model);
-        Save(model, kind, name);
+
+        try
+        {
+            Save(model, kind, name);
+        }
+        catch (Exception ex) when (ex.InnerException is IOException or UnauthorizedAccessException || ex is IOException or UnauthorizedAccessException)
+        {
+            // A folder the program may not write to (an installation folder) keeps no file; the
+            // defaults are used all the same.
+        }
+
         return model;
     }
 
@@ -101,8 +111,14 @@ internal static class AnnotationCanvasInputs
     /// made, with an opaque black colour, a width of 1, a font size of 12 and the font Arial
     /// where the model leaves a colour, width, size or font unset.
     /// </summary>
-    internal static void FillDefaults(object model)
+    internal static void FillDefaults(object model, int depth = 0)
     {
+        // A style type that holds its own type is filled only so deep.
+        if (depth > 8)
+        {
+            return;
+        }
+
         foreach (PropertyInfo property in model.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
         {
             if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length != 0)
@@ -129,7 +145,7 @@ internal static class AnnotationCanvasInputs
                     property.SetValue(model, value);
                 }
 
-                FillDefaults(value);
+                FillDefaults(value, depth + 1);
             }
             else if (type == typeof(int) && (int)value! == 0 && name.EndsWith("color"))
             {
