@@ -35,6 +35,9 @@ internal abstract class PropertyBasedFileTypeSaver<TCustomSaveOptions>
     /// <summary>
     /// Sealed so that custom-options savers always use the control type below.
     /// </summary>
+    private protected sealed override PropertyBasedFileTypeSaveOptions CreatePropertyBasedFileTypeSaveOptions(PropertyCollection properties)
+        => TCustomSaveOptions.Create(properties);
+
     private protected sealed override PropertyBasedFileTypeSaveOptionsControl CreatePropertyBasedFileTypeSaveOptionsControl(PropertyCollection props, ControlInfo configUI)
     {
         return new CustomOptionsSaveOptionsControl(props, configUI);

@@ -5,7 +5,7 @@ namespace PaintDotNet.FileTypes;
 
 /// <summary>
 /// The file types that come with the program: its own layered format, the WIC-based ones (JPEG,
-/// JPEG XR, TIFF, HEIC), TGA (a codec of its own) and the bundled plugins that it hosts (WebP, AVIF, JPEG XL, DDS). FileTypesCollection loads this
+/// PNG, JPEG XR, TIFF, HEIC), TGA (a codec of its own) and the bundled plugins that it hosts (WebP, AVIF, JPEG XL, DDS). FileTypesCollection loads this
 /// factory as its one built-in plugin type; the built-in file types are listed first, in this
 /// order, ahead of the plugins'.
 /// </summary>
@@ -16,6 +16,7 @@ internal sealed class BuiltInFileTypeFactory
     [
         typeof(PdnFileType),
         typeof(JpegFileType),
+        typeof(PngFileType),
         typeof(JpegXRFileType),
         typeof(TiffFileType),
         typeof(TgaFileType),
@@ -43,6 +44,7 @@ internal sealed class BuiltInFileTypeFactory
         [
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new PdnFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new JpegFileType(host)),
+            FileTypeHelpers.TryCreateWithErrorReporting(services, () => new PngFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new JpegXRFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new TiffFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new TgaFileType(host)),
