@@ -4,9 +4,10 @@ using PaintDotNet.Diagnostics;
 namespace PaintDotNet.FileTypes;
 
 /// <summary>
-/// The file types that come with the program: its own layered format, the WIC-based ones (JPEG,
-/// PNG, JPEG XR, TIFF, HEIC), TGA (a codec of its own) and the bundled plugins that it hosts (WebP, AVIF, JPEG XL, DDS). FileTypesCollection loads this
-/// factory as its one built-in plugin type; the built-in file types are listed first, in this
+/// The file types that come with the program: its own layered format, the WIC-based ones (BMP,
+/// GIF, JPEG, PNG, JPEG XR, TIFF, HEIC), TGA (a codec of its own) and the bundled plugins that it
+/// hosts (WebP, AVIF, JPEG XL, DDS). FileTypesCollection loads this factory as its one built-in
+/// plugin type; the built-in file types are listed first, in this
 /// order, ahead of the plugins'.
 /// </summary>
 internal sealed class BuiltInFileTypeFactory
@@ -15,6 +16,8 @@ internal sealed class BuiltInFileTypeFactory
     private static readonly ImmutableArray<Type> builtInFileTypeTypes =
     [
         typeof(PdnFileType),
+        typeof(BmpFileType),
+        typeof(GifFileType),
         typeof(JpegFileType),
         typeof(PngFileType),
         typeof(JpegXRFileType),
@@ -43,6 +46,8 @@ internal sealed class BuiltInFileTypeFactory
         IFileType?[] fileTypes =
         [
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new PdnFileType(host)),
+            FileTypeHelpers.TryCreateWithErrorReporting(services, () => new BmpFileType(host)),
+            FileTypeHelpers.TryCreateWithErrorReporting(services, () => new GifFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new JpegFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new PngFileType(host)),
             FileTypeHelpers.TryCreateWithErrorReporting(services, () => new JpegXRFileType(host)),
