@@ -125,4 +125,23 @@ public class FileTypeRoundTripTests
         Assert.Throws<InvalidDataException>(() => Load(fileType, new MemoryStream(overrun)));
         Assert.Throws<EndOfStreamException>(() => Load(fileType, new MemoryStream(file[..20])));
     }
+
+    [Fact]
+    public void BuiltInFileTypesThatCannotStartAreReportedAndLeftOut()
+    {
+        IFileType[] fileTypes = new BuiltInFileTypeFactory().CreateFileTypes(new FileTypeHost());
+
+        // The two codecs of the program's own start everywhere; those that need the imaging
+        // component of Windows (or a plugin assembly that is not here) are each either made or
+        // reported to the plugin error service, never both, and the rest are still made.
+        Assert.Contains(fileTypes, fileType => fileType is PdnFileType);
+        Assert.Contains(fileTypes, fileType => fileType is TgaFileType);
+        PaintDotNet.AppModel.PluginErrorInfo[] errors = PaintDotNet.AppModel.PluginErrorService.Instance.GetPluginLoadErrors();
+        foreach (Type type in new[] { typeof(PngFileType), typeof(BmpFileType), typeof(GifFileType), typeof(JpegFileType), typeof(WebPFileType) })
+        {
+            bool made = fileTypes.Any(fileType => fileType.GetType() == type);
+            bool reported = errors.Any(error => error.Type == type);
+            Assert.True(made != reported, type.Name);
+        }
+    }
 }
