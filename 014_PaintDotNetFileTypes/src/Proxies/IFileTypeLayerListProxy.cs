@@ -187,7 +187,7 @@ namespace PaintDotNet.FileTypes.Proxies
     /// <summary>
     /// The same forwarding rules as the non-generic list proxy apply, typed to layers of TPixel.
     /// </summary>
-    internal sealed class IFileTypeLayerListProxy<TPixel>
+    internal sealed partial class IFileTypeLayerListProxy<TPixel>
         : ObjectRefProxy<IFileTypeLayerList<TPixel>>
         , IFileTypeLayerList<TPixel>
         where TPixel : unmanaged, INaturalPixelInfo
@@ -206,14 +206,14 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return InnerRef[index];
+                return ((IList<IFileTypeLayer<TPixel>>)InnerRef)[index];
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                InnerRef[index] = value;
+                ((IList<IFileTypeLayer<TPixel>>)InnerRef)[index] = value;
             }
         }
 
@@ -235,7 +235,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public void RemoveAt(int index)
         {
             VerifyNotDisposed();
-            InnerRef.RemoveAt(index);
+            ((IList<IFileTypeLayer<TPixel>>)InnerRef).RemoveAt(index);
         }
 
         public int Count
@@ -244,7 +244,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return InnerRef.Count;
+                return ((IList<IFileTypeLayer<TPixel>>)InnerRef).Count;
             }
         }
 
@@ -254,7 +254,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return InnerRef.IsReadOnly;
+                return ((IList<IFileTypeLayer<TPixel>>)InnerRef).IsReadOnly;
             }
         }
 
@@ -269,7 +269,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public void Clear()
         {
             VerifyNotDisposed();
-            InnerRef.Clear();
+            ((IList<IFileTypeLayer<TPixel>>)InnerRef).Clear();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -300,7 +300,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public IEnumerator<IFileTypeLayer<TPixel>> GetEnumerator()
         {
             VerifyNotDisposed();
-            return InnerRef.GetEnumerator();
+            return ((IList<IFileTypeLayer<TPixel>>)InnerRef).GetEnumerator();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

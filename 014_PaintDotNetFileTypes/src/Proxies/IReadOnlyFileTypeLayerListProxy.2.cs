@@ -12,7 +12,7 @@ namespace PaintDotNet.FileTypes.Proxies
     /// Read-only wrapper over a plugin-facing layer list. Every member checks that this wrapper is
     /// still alive before forwarding to the wrapped list.
     /// </summary>
-    internal sealed class IReadOnlyFileTypeLayerListProxy<TPixel>
+    internal sealed partial class IReadOnlyFileTypeLayerListProxy<TPixel>
         : ObjectRefProxy<IReadOnlyFileTypeLayerList<TPixel>>,
         IReadOnlyFileTypeLayerList<TPixel>
         where TPixel : unmanaged, INaturalPixelInfo
@@ -37,7 +37,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // Layers come straight from the wrapped list and are not wrapped again here; an
                 // out-of-range index fails in the wrapped list.
-                return InnerRef[index];
+                return ((IReadOnlyList<IReadOnlyFileTypeLayer<TPixel>>)InnerRef)[index];
             }
         }
 
@@ -48,7 +48,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return InnerRef.Count;
+                return ((IReadOnlyList<IReadOnlyFileTypeLayer<TPixel>>)InnerRef).Count;
             }
         }
 
@@ -59,7 +59,7 @@ namespace PaintDotNet.FileTypes.Proxies
             VerifyNotDisposed();
             // The check runs once, when the enumerator is created, not on each step of the
             // enumeration.
-            return InnerRef.GetEnumerator();
+            return ((IReadOnlyList<IReadOnlyFileTypeLayer<TPixel>>)InnerRef).GetEnumerator();
         }
 
         // IReadOnlyFileTypeLayerList<TPixel>
@@ -75,7 +75,7 @@ namespace PaintDotNet.FileTypes.Proxies
         void IInternalImpl.InternalImplementationOnly()
         {
             VerifyNotDisposed();
-            InnerRef.InternalImplementationOnly();
+            ((IInternalImpl)InnerRef).InternalImplementationOnly();
         }
     }
 }
