@@ -5,9 +5,8 @@ using Xunit;
 
 namespace Editor.Tests;
 
-// No codec written in C# is in the build yet (the file types of parts 013 and 014 wait on the
-// colour-profile and collection types), so there is no save-then-load round trip to run here; these
-// are rules that documents rest on: the layer list's ownership of its layers and the order of the
+// The save-then-load round trips of the codecs are in FileTypeRoundTripTests.cs; these are rules
+// that documents rest on: the layer list's ownership of its layers and the order of the
 // keys of the EXIF metadata section, and the text form in which the property bags keep a file type's
 // enum options.
 public class FileTypeTests
