@@ -3,6 +3,7 @@ using System.Drawing.Drawing2D;
 using PaintDotNet.Interop;
 using static TerraFX.Interop.Windows.Windows;
 using TerraFX.Interop.Windows;
+using System.Windows.Forms;
 
 namespace PaintDotNet;
 

@@ -8,8 +8,8 @@ namespace PaintDotNet.Clipboard;
 /// Forwards its lock and color members to the held bitmap and lock, which must both be set before
 /// any member is used, since each access dereferences them unchecked.
 /// </summary>
-internal sealed class ClipboardImage<TPixel>
-    : BitmapSourceBase<TPixel>, IClipboardImage<TPixel>
+internal sealed partial class ClipboardImage<TPixel>
+    : BitmapSourceBase<TPixel>, IClipboardImage<TPixel>, IBitmapLock<TPixel>
     where TPixel : unmanaged, INaturalPixelInfo
 {
     private IIccBitmap<TPixel>? iccBitmap;

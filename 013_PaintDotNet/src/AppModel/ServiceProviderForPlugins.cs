@@ -36,9 +36,9 @@ internal abstract partial class ServiceProviderForPlugins
     partial void AddGraphicsSettingPaths(List<string> paths);
 
     /// <summary>
-    /// The palettes services (ServiceProviderForPlugins.Palettes.cs).
+    /// The palettes and the error dialog (ServiceProviderForPlugins.UserInterface.cs).
     /// </summary>
-    partial void GetPalettesService(Type serviceType, ref object? service);
+    partial void GetUserInterfaceService(Type serviceType, ref object? service);
 
     public object? GetService(Type serviceType)
     {
@@ -55,7 +55,7 @@ internal abstract partial class ServiceProviderForPlugins
         }
 
         object? service = null;
-        GetPalettesService(serviceType, ref service);
+        GetUserInterfaceService(serviceType, ref service);
         return service;
     }
 }

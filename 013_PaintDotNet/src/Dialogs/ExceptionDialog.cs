@@ -7,7 +7,7 @@ namespace PaintDotNet.Dialogs
     /// Tells the user that an operation failed: an error box over the owner window, captioned
     /// with the product name, giving the message and, below it, the details.
     /// </summary>
-    internal static class ExceptionDialog
+    internal static partial class ExceptionDialog
     {
         /// <summary>
         /// The exception's own message is the text, and its type and message the details.

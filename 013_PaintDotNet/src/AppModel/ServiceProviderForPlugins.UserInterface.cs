@@ -3,10 +3,11 @@ namespace PaintDotNet.AppModel;
 internal abstract partial class ServiceProviderForPlugins
 {
     /// <summary>
-    /// The user's palettes: the older plugins' IPalettesService, and the factory of the
-    /// IUserPalettesService that an effect's own provider makes in the document's colour context.
+    /// The user's palettes (the older plugins' IPalettesService, and the factory of the
+    /// IUserPalettesService that an effect's own provider makes in the document's colour context)
+    /// and the error dialog.
     /// </summary>
-    partial void GetPalettesService(Type serviceType, ref object? service)
+    partial void GetUserInterfaceService(Type serviceType, ref object? service)
     {
         if (serviceType == typeof(IPalettesService))
         {
@@ -16,8 +17,13 @@ internal abstract partial class ServiceProviderForPlugins
         {
             service = this.userPalettesServiceFactory ??= new UserPalettesServiceFactory();
         }
+        else if (serviceType == typeof(IExceptionDialogService))
+        {
+            service = this.exceptionDialogService ??= new ExceptionDialogService();
+        }
     }
 
     private PalettesServiceForPlugins? palettesServiceForPlugins;
     private UserPalettesServiceFactory? userPalettesServiceFactory;
+    private ExceptionDialogService? exceptionDialogService;
 }
