@@ -1,5 +1,7 @@
 #nullable enable
 
+using AnimationVariableProxy = PaintDotNet.Animation.Proxies.IAnimationVariableProxy;
+
 namespace PaintDotNet.Animation;
 
 internal sealed class AnimationVariable

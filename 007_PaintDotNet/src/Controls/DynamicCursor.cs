@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
+using PaintDotNet.Collections;
 using PaintDotNet.Runtime;
 
 namespace PaintDotNet.Controls

@@ -22,7 +22,7 @@ internal static partial class SafeGraphicsExtensions
         // The current clip is saved before the new rectangle is applied, and disposing the
         // returned scope puts the saved clip back. The return type is IDisposable, so a failed set
         // is not reported to the caller; disposing the scope then skips the restore.
-        return TrySaveRestoreDisposePropertyValue(
+        return TrySaveRestoreDisposePropertyValue<ClipAccessor, Graphics, Region, SetClip5Action>(
             new ClipAccessor(),
             graphics,
             new SetClip5Action(graphics, rect));
@@ -49,7 +49,7 @@ internal static partial class SafeGraphicsExtensions
     {
         // The rectangle is combined with the current clip according to combineMode. The whole clip
         // that existed before the combine is what comes back on Dispose.
-        return TrySaveRestoreDisposePropertyValue(
+        return TrySaveRestoreDisposePropertyValue<ClipAccessor, Graphics, Region, SetClip6Action>(
             new ClipAccessor(),
             graphics,
             new SetClip6Action(graphics, rect, combineMode));
@@ -72,7 +72,7 @@ internal static partial class SafeGraphicsExtensions
     {
         // This has the same save, set and restore order as the rectangle form, but the new clip
         // comes from the path.
-        return TrySaveRestoreDisposePropertyValue(
+        return TrySaveRestoreDisposePropertyValue<ClipAccessor, Graphics, Region, SetClip7Action>(
             new ClipAccessor(),
             graphics,
             new SetClip7Action(graphics, path));
@@ -97,7 +97,7 @@ internal static partial class SafeGraphicsExtensions
     {
         // The path is merged into the current clip by combineMode. Dispose restores the clip that
         // existed before the merge, not the path.
-        return TrySaveRestoreDisposePropertyValue(
+        return TrySaveRestoreDisposePropertyValue<ClipAccessor, Graphics, Region, SetClip8Action>(
             new ClipAccessor(),
             graphics,
             new SetClip8Action(graphics, path, combineMode));
@@ -122,7 +122,7 @@ internal static partial class SafeGraphicsExtensions
     {
         // The region is combined with the current clip, and Dispose sets the saved clip back as a
         // whole.
-        return TrySaveRestoreDisposePropertyValue(
+        return TrySaveRestoreDisposePropertyValue<ClipAccessor, Graphics, Region, SetClip9Action>(
             new ClipAccessor(),
             graphics,
             new SetClip9Action(graphics, region, combineMode));

@@ -56,6 +56,9 @@ namespace PaintDotNet.ComponentModel
         /// other member means it): where the object itself implements the interface, the new
         /// reference is the object itself with one more reference, not a proxy of it.
         /// </summary>
-        IncludeSelfRef = 0x00000080
+        IncludeSelfRef = 0x00000080,
+        // The name part 007's AnimationVariable uses: the proxy takes a reference of its own (a
+        // clone), its caller having checked that the object may be proxied.
+        CloneWithPrecheckedValidation = Default
     }
 }

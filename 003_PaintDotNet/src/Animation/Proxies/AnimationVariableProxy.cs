@@ -18,7 +18,7 @@ internal sealed class IAnimationVariableProxyFactory : ObjectRefProxyFactory
 /// Every member checks that this proxy is not disposed before it forwards to the wrapped variable,
 /// so a disposed proxy never reaches the inner object.
 /// </summary>
-internal sealed class IAnimationVariableProxy : ObjectRefProxy<IAnimationVariable>, IAnimationVariable
+internal class IAnimationVariableProxy : ObjectRefProxy<IAnimationVariable>, IAnimationVariable
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationVariableProxy(IAnimationVariable objectRef, ObjectRefProxyOptions proxyOptions)
