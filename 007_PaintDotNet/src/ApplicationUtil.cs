@@ -1,4 +1,6 @@
 using System.Windows.Forms;
+using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet
 {
@@ -11,6 +13,20 @@ namespace PaintDotNet
         public static Control? FindFocus()
         {
             return Form.ActiveForm?.FindFocus();
+        }
+
+        /// <summary>
+        /// True when the foreground window (the one the user works in) is one of this process's.
+        /// </summary>
+        public static unsafe bool IsOurAppActiveNative
+        {
+            get
+            {
+                HWND activeHwnd = GetForegroundWindow();
+                uint activePid = 0;
+                GetWindowThreadProcessId(activeHwnd, &activePid);
+                return activePid == GetCurrentProcessId();
+            }
         }
     }
 }

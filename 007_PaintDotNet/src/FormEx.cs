@@ -1,3 +1,20 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+using PaintDotNet.Composition;
+using PaintDotNet.Diagnostics;
+using PaintDotNet.HighDpi;
+using PaintDotNet.Rendering;
+using TerraFX.Interop.Windows;
+using IFormSite = PaintDotNet.SystemLayer.IFormSite;
+using IMessageFilter = System.Windows.Forms.IMessageFilter;
+using RealParentWndProcDelegate = PaintDotNet.SystemLayer.RealParentWndProcDelegate;
+using TitleBarInfo = PaintDotNet.SystemLayer.TitleBarInfo;
 using PaintDotNet.Interop;
 using static TerraFX.Interop.Windows.Windows;
 

@@ -9,5 +9,8 @@ namespace PaintDotNet.HighDpi
         LogicalToPhysical,
 
         PhysicalToLogical,
+
+        // The older name of the same conversion, as part 007's FormEx uses it.
+        LogicalPixelsToDevicePixels = LogicalToPhysical,
     }
 }
