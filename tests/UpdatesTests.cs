@@ -85,4 +85,15 @@ public class UpdatesTests
         UpdatesErrorState error = Assert.IsType<UpdatesErrorState>(stateMachine.CurrentState);
         Assert.IsType<FormatException>(error.Exception);
     }
+
+    [Fact]
+    public void CancelAtStartupEndsWithoutACheckAndTakesNoMoreInput()
+    {
+        UpdatesStateMachine stateMachine = new();
+        stateMachine.Start();
+        stateMachine.ProcessInput(UpdatesAction.Cancel);
+
+        Assert.IsType<DoneState>(stateMachine.CurrentState);
+        Assert.Throws<InvalidOperationException>(() => stateMachine.ProcessInput(UpdatesAction.Continue));
+    }
 }
