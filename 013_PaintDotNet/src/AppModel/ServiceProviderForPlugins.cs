@@ -46,9 +46,9 @@ internal abstract partial class ServiceProviderForPlugins
     }
 
     /// <summary>
-    /// The palettes services (ServiceProviderForPlugins.Palettes.cs).
+    /// The palettes and the error dialog (ServiceProviderForPlugins.UserInterface.cs).
     /// </summary>
-    partial void GetPalettesService(Type serviceType, ref object? service);
+    partial void GetUserInterfaceService(Type serviceType, ref object? service);
 
     public object? GetService(Type serviceType)
     {
@@ -82,7 +82,7 @@ internal abstract partial class ServiceProviderForPlugins
             return ImagingFactory.Instance;
         }
 
-        GetPalettesService(serviceType, ref service);
+        GetUserInterfaceService(serviceType, ref service);
         return service;
     }
 }

@@ -62,6 +62,9 @@ namespace PaintDotNet.ComponentModel
         // a count of one means the pool's proxy alone holds it), and (a flag of its own, which the
         // generated proxies read nowhere) the proxy stands for its object in comparisons.
         TrackProxyRefOnly = DoNotCreateRef,
-        EqualsProxy = 0x00000100
+        EqualsProxy = 0x00000100,
+        // The name part 007's AnimationVariable uses: the proxy takes a reference of its own (a
+        // clone), its caller having checked that the object may be proxied.
+        CloneWithPrecheckedValidation = Default
     }
 }

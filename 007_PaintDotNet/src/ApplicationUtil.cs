@@ -1,0 +1,32 @@
+using System.Windows.Forms;
+using TerraFX.Interop.Windows;
+using static TerraFX.Interop.Windows.Windows;
+
+namespace PaintDotNet
+{
+    internal static class ApplicationUtil
+    {
+        /// <summary>
+        /// The control of the program's active form that has the keyboard focus; null when none of
+        /// the program's forms is active.
+        /// </summary>
+        public static Control? FindFocus()
+        {
+            return Form.ActiveForm?.FindFocus();
+        }
+
+        /// <summary>
+        /// True when the foreground window (the one the user works in) is one of this process's.
+        /// </summary>
+        public static unsafe bool IsOurAppActiveNative
+        {
+            get
+            {
+                HWND activeHwnd = GetForegroundWindow();
+                uint activePid = 0;
+                GetWindowThreadProcessId(activeHwnd, &activePid);
+                return activePid == GetCurrentProcessId();
+            }
+        }
+    }
+}
