@@ -1,5 +1,6 @@
 using PaintDotNet.AppModel;
 using PaintDotNet.Effects;
+using PaintDotNet.Effects.Gpu;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.Settings.App;
 using System.Windows.Forms;
@@ -80,7 +81,11 @@ internal sealed partial class MainForm
                 tools.PrimaryColor.Value,
                 tools.SecondaryColor.Value,
                 tools.Brush.Size.Value);
-            using IEffect effect = info.CreateInstance(new ServiceProviderForEffects(), environment);
+            // A GPU effect's environment draws on a Direct2D device context.
+            using IEffectEnvironment2? gpuEnvironment = typeof(GpuEffect).IsAssignableFrom(info.Type)
+                ? GpuEffectDriver.CreateEnvironment(environment)
+                : null;
+            using IEffect effect = info.CreateInstance(new ServiceProviderForEffects(), gpuEnvironment ?? environment);
             EffectConfigToken? token = null;
 
             if (info.Options.IsConfigurable)

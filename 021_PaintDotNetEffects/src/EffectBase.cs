@@ -334,7 +334,7 @@ namespace PaintDotNet.Effects
         /// A null token is accepted only when the effect is not configurable. The effect keeps a
         /// clone, so later edits by the caller do not reach it.
         /// </summary>
-        private protected void SetToken(EffectConfigToken? newToken)
+        internal void SetToken(EffectConfigToken? newToken)
         {
             if (this.options.IsConfigurable)
             {

@@ -12,6 +12,12 @@ namespace PaintDotNet.Effects
         /// <inheritdoc cref="IEffectEnvironment2.Clone"/>
         internal static IEffectEnvironment2 Clone(this IEffectEnvironment2 environment)
         {
+            // An environment that clones itself (the GPU effects') keeps its kind.
+            if (environment is ICloneable cloneable)
+            {
+                return (IEffectEnvironment2)cloneable.Clone();
+            }
+
             // The selection is copied, while the document is shared, because the constructor adds
             // its own reference to it.
             using var clonedSelectionInfo = EffectSelectionInfo.CreateFrom(environment.Selection);

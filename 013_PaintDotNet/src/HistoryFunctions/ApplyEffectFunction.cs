@@ -43,6 +43,11 @@ internal sealed class ApplyEffectFunction
         using (ILockedBitmap<ColorBgra32> dstBitmap = ((IObjectRef)rendered).CreateRef<ILockedBitmap<ColorBgra32>>())
         using (ILockedBitmap<ColorBgra32> srcBitmap = ((IObjectRef)layer.Surface).CreateRef<ILockedBitmap<ColorBgra32>>())
         {
+            if (this.effect is GpuEffect gpuEffect)
+            {
+                GpuEffectDriver.Render(gpuEffect, this.token, dstBitmap, scans);
+            }
+            else
             {
                 using IEffectDriver driver = EffectDriver.Create(
                     this.effect,
