@@ -4,6 +4,7 @@ using PaintDotNet.DirectWrite;
 using PaintDotNet.Functional;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
+using System.Threading;
 
 namespace PaintDotNet.Effects.Gpu;
 
@@ -25,7 +26,21 @@ internal sealed class GpuEffectEnvironment
     private GpuEffectEnvironment(Shared shared)
     {
         this.shared = shared;
+        Interlocked.Increment(ref shared.UserCount);
         GC.SuppressFinalize(this);
+    }
+
+    /// <summary>
+    /// The last of an environment and its clones to go frees what they share.
+    /// </summary>
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && Interlocked.Decrement(ref this.shared.UserCount) == 0)
+        {
+            this.shared.Dispose();
+        }
+
+        base.Dispose(disposing);
     }
 
     /// <summary>
@@ -93,11 +108,23 @@ internal sealed class GpuEffectEnvironment
         return new GpuEffectInputImage(image);
     }
 
+    private static void FreeCreated<T>(Lazy<T> lazy)
+        where T : IDisposable
+    {
+        if (lazy.IsValueCreated)
+        {
+            lazy.Value.Dispose();
+        }
+    }
+
     /// <summary>
     /// What an environment and its clones share.
     /// </summary>
     private sealed class Shared
+        : IDisposable
     {
+        public int UserCount;
+
         public Shared(IEffectEnvironment2 environment, IDeviceContext deviceContext, IDirect2DFactory direct2DFactory, ILockedBitmap<ColorPbgra32> target)
         {
             this.Target = target.CreateRef<ILockedBitmap<ColorPbgra32>>();
@@ -119,6 +146,16 @@ internal sealed class GpuEffectEnvironment
         public DocumentInfo Document { get; }
 
         public SelectionInfo Selection { get; }
+
+        public void Dispose()
+        {
+            this.Document.Dispose();
+            this.Selection.Dispose();
+            this.DeviceContext.Dispose();
+            this.Target.Dispose();
+            this.Direct2DFactory.Dispose();
+            this.Environment.Dispose();
+        }
     }
 
     private sealed class DocumentInfo
@@ -137,6 +174,22 @@ internal sealed class GpuEffectEnvironment
             this.compositeImage = new(() => CreateInputImage(deviceContext, document.GetCompositeBitmapInternalNoAddRef(), document.ColorContext));
             this.deviceColorContext = new(() => deviceContext.CreateColorContext(document.ColorContext));
             GC.SuppressFinalize(this);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (LayerInfo layer in this.layers)
+                {
+                    layer.Dispose();
+                }
+
+                FreeCreated(this.compositeImage);
+                FreeCreated(this.deviceColorContext);
+            }
+
+            base.Dispose(disposing);
         }
 
         public SizeInt32 Size => this.document.Size;
@@ -190,6 +243,16 @@ internal sealed class GpuEffectEnvironment
             GC.SuppressFinalize(this);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                FreeCreated(this.image);
+            }
+
+            base.Dispose(disposing);
+        }
+
         public string Name => this.layer.Name;
 
         public bool Visible => this.layer.Visible;
@@ -229,6 +292,17 @@ internal sealed class GpuEffectEnvironment
             this.geometry = new(() => selection.GeometryList.ToDirect2DGeometry(direct2DFactory, FillMode.Alternate, FigureBegin.Filled, FigureEnd.Closed));
             this.maskImage = new(() => CreateInputImage(deviceContext, selection.MaskBitmapLazyInternal.Value, colorContext));
             GC.SuppressFinalize(this);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                FreeCreated(this.geometry);
+                FreeCreated(this.maskImage);
+            }
+
+            base.Dispose(disposing);
         }
 
         public RectInt32 RenderBounds => this.selection.RenderBounds;
