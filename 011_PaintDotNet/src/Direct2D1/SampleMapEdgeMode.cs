@@ -5,6 +5,7 @@ namespace PaintDotNet.Direct2D1
         Clamp,
         Wrap,
         Mirror,
+        Reflect = Mirror,
         Transparent,
     }
 }

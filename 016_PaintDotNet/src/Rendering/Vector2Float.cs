@@ -72,6 +72,8 @@ public struct Vector2Float
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static explicit operator Vector2Float(Point2Float pt) => new Vector2Float(pt.x, pt.y);
 
+    public static explicit operator Vector2Float(Point2Double pt) => new Vector2Float((float)pt.X, (float)pt.Y);
+
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static explicit operator Vector2Float(SizeFloat size) => new Vector2Float(size.width, size.height);
 
