@@ -55,4 +55,14 @@ partial class EffectInputAccessor
     {
         Set(input, repeatRectMode, isSourceAlphaPremultiplied, true);
     }
+
+    /// <summary>
+    /// The form whose callers name the flag autoDispose: the effect keeps its own reference to
+    /// the input whatever the flag says, so the flag is the invalidate flag of Set(input, invalidate), as
+    /// for the AddNode forms of TransformGraphExtensions.
+    /// </summary>
+    public void Set(IDeviceImage? input, in bool autoDispose)
+    {
+        Set(input, invalidate: autoDispose);
+    }
 }
