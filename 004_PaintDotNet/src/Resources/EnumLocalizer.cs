@@ -1,6 +1,6 @@
 namespace PaintDotNet.Resources
 {
-    internal sealed class EnumLocalizer
+    internal sealed partial class EnumLocalizer
     {
         private readonly Type enumType;
         private readonly Dictionary<Enum, LocalizedEnumValue> localizedEnumValueMap;

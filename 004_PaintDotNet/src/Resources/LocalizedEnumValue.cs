@@ -5,7 +5,7 @@ namespace PaintDotNet.Resources
     /// <summary>
     /// An immutable pairing of an enum value with its display text.
     /// </summary>
-    internal sealed class LocalizedEnumValue
+    internal sealed partial class LocalizedEnumValue
     {
         private readonly Type enumType;
         private readonly Enum enumValue;

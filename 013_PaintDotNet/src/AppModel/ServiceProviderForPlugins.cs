@@ -49,6 +49,11 @@ internal abstract partial class ServiceProviderForPlugins
             return AppInfoService.Instance;
         }
 
+        if (serviceType == typeof(PaintDotNet.Resources.IEnumLocalizerFactory))
+        {
+            return PaintDotNet.Resources.EnumLocalizerFactory.Instance;
+        }
+
         return null;
     }
 }
