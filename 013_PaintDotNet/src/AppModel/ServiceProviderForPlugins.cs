@@ -70,6 +70,10 @@ internal abstract partial class ServiceProviderForPlugins
             return AppInfoService.Instance;
         }
 
+        if (serviceType == typeof(PaintDotNet.Resources.IEnumLocalizerFactory))
+        {
+            return PaintDotNet.Resources.EnumLocalizerFactory.Instance;
+        }
         if (serviceType == typeof(IPluginErrorService))
         {
             return PluginErrorService.Instance;
