@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
+using PaintDotNet.SystemLayer;
 namespace PaintDotNet.Drawing;
 
 internal static class CursorExtensions
@@ -26,6 +27,6 @@ internal static class CursorExtensions
         using Bitmap bitmap = cursor.ToGdipBitmap(pixelFormat);
         // The hot spot is carried over so the flattened cursor points at the same pixel as the
         // source cursor.
-        return CustomCursor.Create(bitmap, (Point2Int32)cursor.HotSpot).WinFormsCursor;
+        return CustomCursor.Create(bitmap, cursor.HotSpot.X, cursor.HotSpot.Y).WinFormsCursor;
     }
 }
