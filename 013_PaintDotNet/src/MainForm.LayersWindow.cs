@@ -23,7 +23,7 @@ internal sealed partial class MainForm
         Panel scrollPanel = new() { Dock = DockStyle.Fill, AutoScroll = true };
         scrollPanel.Controls.Add(this.layersStrip);
 
-        ToolStrip buttons = new() { Dock = DockStyle.Bottom, GripStyle = ToolStripGripStyle.Hidden };
+        ToolStrip buttons = new() { Dock = DockStyle.Bottom, GripStyle = ToolStripGripStyle.Hidden, Renderer = new PdnToolStripRenderer() };
         buttons.Items.AddRange(
         [
             LayersButton("LayersForm.AddNewLayerButton.ToolTipText", "Add", "Add New Layer", () => ApplyFunction(new AddNewBlankLayerFunction())),

@@ -24,7 +24,7 @@ internal sealed partial class MainForm
         this.imageSizeLabel = new PdnToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleRight };
         this.zoomLabel = new PdnToolStripStatusLabel { AutoSize = false, Width = UIScaleFactor.Current.ConvertDipsToPixelsInt(70) };
 
-        this.statusBar = new StatusStripEx { Dock = DockStyle.Bottom };
+        this.statusBar = new StatusStripEx { Dock = DockStyle.Bottom, Renderer = new PdnToolStripRenderer() };
         this.statusBar.Items.AddRange([this.progressBar, this.imageSizeLabel, this.zoomLabel]);
         this.Controls.Add(this.statusBar);
 

@@ -16,7 +16,7 @@ internal sealed partial class MainForm
 
     partial void AddToolStrip()
     {
-        this.toolStrip = new PdnToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden };
+        this.toolStrip = new PdnToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden, Renderer = new PdnToolStripRenderer() };
         this.toolStrip.Items.AddRange(
         [
             ToolStripCommand("Menu.File.New.Text", "New", ShowNewImageDialog),
@@ -33,6 +33,9 @@ internal sealed partial class MainForm
             ToolStripCommand("Menu.Image.CanvasSize.Text", "Canvas Size", ShowCanvasSizeDialog),
             new ToolStripSeparator(),
         ]);
+
+        // The menus are drawn by the same renderer as the strips.
+        this.menuStrip.Renderer = new PdnToolStripRenderer();
 
         AddToolButtons(this.toolStrip.Items);
         RemoveExtraSeparators(this.toolStrip.Items);
