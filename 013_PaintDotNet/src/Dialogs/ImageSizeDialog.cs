@@ -100,7 +100,6 @@ internal class ImageSizeDialog
             AutoSize = true,
             AutoSizeMode = AutoSizeMode.GrowAndShrink,
             Padding = new Padding(8),
-            Dock = DockStyle.Fill,
         };
 
         AddRow(table, this.byPercentRadio, this.percentUpDown);
@@ -112,8 +111,19 @@ internal class ImageSizeDialog
         AddRow(table, Label(PdnResources.GetString("CanvasSizeDialog.AnchorGroupBox.Text") ?? "Anchor:", isCanvas), anchorGrid);
         AddRow(table, Label(PdnResources.GetString("CanvasSizeDialog.FillLabel.Text") ?? "&Fill:", isCanvas), this.fillComboBox);
 
-        FlowLayoutPanel buttons = new() { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Dock = DockStyle.Bottom };
+        FlowLayoutPanel buttons = new() { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Anchor = AnchorStyles.Right, Padding = new Padding(8, 0, 8, 8) };
         buttons.Controls.AddRange([this.cancelButton, this.okButton]);
+
+        // The rows, then the buttons under them at the right; the dialog takes their size.
+        FlowLayoutPanel content = new()
+        {
+            FlowDirection = FlowDirection.TopDown,
+            WrapContents = false,
+            AutoSize = true,
+            AutoSizeMode = AutoSizeMode.GrowAndShrink,
+        };
+
+        content.Controls.AddRange([table, buttons]);
 
         SuspendLayout();
         this.AcceptButton = this.okButton;
@@ -125,8 +135,7 @@ internal class ImageSizeDialog
         this.StartPosition = FormStartPosition.CenterParent;
         this.AutoSize = true;
         this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-        this.Controls.Add(table);
-        this.Controls.Add(buttons);
+        this.Controls.Add(content);
         ResumeLayout(false);
         PerformLayout();
 
