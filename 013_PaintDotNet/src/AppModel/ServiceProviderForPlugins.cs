@@ -74,6 +74,7 @@ internal abstract partial class ServiceProviderForPlugins
         {
             return PaintDotNet.Resources.EnumLocalizerFactory.Instance;
         }
+
         if (serviceType == typeof(IPluginErrorService))
         {
             return PluginErrorService.Instance;
