@@ -1,0 +1,109 @@
+using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.CSharp;
+using PaintDotNet.AppModel;
+using PaintDotNet.Effects;
+using PaintDotNet.Runtime.Loader;
+using PaintDotNet.Runtime.Loader.Transforms;
+using System.Reflection;
+using Xunit;
+
+namespace Editor.Tests;
+
+// The effects' plugin collection reads the Effects folder beside the program (the tests' folder
+// here), so these tests share it one at a time.
+[Collection("Effects folder")]
+public class PluginsTests
+{
+    private const string PluginSource = """
+        using PaintDotNet;
+        using PaintDotNet.Effects;
+        using PaintDotNet.Imaging;
+
+        namespace TestPlugin;
+
+        public sealed class PluginFillEffect : BitmapEffect
+        {
+            public PluginFillEffect()
+                : base("Plugin Fill", (string?)null, BitmapJalsaNexptionsFactory.Create())
+            {
+            }
+
+            protected override void OnRender(IBitmapJalsaNexutput output)
+            {
+            }
+        }
+        """;
+
+    private static string EffectsDir => Path.Combine(AppContext.BaseDirectory, "Effects");
+
+    // Compiles the source against the program and the framework into the Effects folder.
+    private static string CompilePlugin(string assemblyName, string source)
+    {
+        IEnumerable<MetadataReference> references = ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")!)
+            .Split(Path.PathSeparator)
+            .Select(path => MetadataReference.CreateFromFile(path));
+        CSharpCompilation compilation = CSharpCompilation.Create(
+            assemblyName,
+            [CSharpSyntaxTree.ParseText(source)],
+            references,
+            new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary, nullableContextOptions: NullableContextOptions.Enable));
+        Directory.CreateDirectory(EffectsDir);
+        string path = Path.Combine(EffectsDir, assemblyName + ".dll");
+        var result = compilation.Emit(path);
+        Assert.True(result.Success, string.Join("\n", result.Diagnostics));
+        return path;
+    }
+
+    // From the program's start: on Windows the plugin is listed with its name; elsewhere the
+    // collection stops at its first Windows call (whether the system may run plugins at all), and
+    // the plugin is reported and skipped, not thrown.
+    [Fact]
+    public void AnEffectPluginInTheEffectsFolderIsAmongTheEffects()
+    {
+        string path = CompilePlugin("TestFillPlugin", PluginSource);
+        try
+        {
+            var collection = new EffectsCollection();
+            if (OperatingSystem.IsWindows())
+            {
+                IEffectInfo2 info = Assert.Single(collection.EffectInfos);
+                Assert.Equal("Plugin Fill", info.Name);
+            }
+            else
+            {
+                Assert.Empty(collection.EffectInfos);
+                Assert.Contains(PluginErrorService.Instance.GetPluginLoadErrors(), error => error.FilePath == path);
+            }
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
+
+    // The transform of the shims for plugins that read a bitmap lock's buffer size as 64 bits:
+    // the call becomes a call of the program's detour, which takes the lock as its argument.
+    [Fact]
+    public void TheBufferSizeTransformDetoursTheCall()
+    {
+        string[] il =
+        [
+            ".assembly extern /*23000001*/ System.Runtime",
+            "{",
+            "}",
+            ".assembly extern /*23000002*/ Editor",
+            "{",
+            "}",
+            ".assembly /*20000001*/ TestPlugin",
+            "{",
+            "}",
+            "    IL_0008:  callvirt   instance uint32 [Editor/*23000002*/]PaintDotNet.Imaging.IBitmapLock/*02000005*/::get_BufferSize() /* 6F0000AB */",
+        ];
+
+        string[] result = new BitmapLockBufferSizeUInt64ToUInt32Transform().Transform(il).ToArray();
+
+        string call = Assert.Single(result, line => line.Contains("IL_0008"));
+        Assert.Contains("call   uint32 [Editor/*23000002*/]PaintDotNet.Imaging.BitmapLockDetours/*", call);
+        Assert.Contains("::GetBufferSizeUInt32(class [Editor]PaintDotNet.Imaging.IBitmapLock)", call);
+    }
+}
