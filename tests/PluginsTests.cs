@@ -37,7 +37,7 @@ public class PluginsTests
     private static string EffectsDir => Path.Combine(AppContext.BaseDirectory, "Effects");
 
     // Compiles the source against the program and the framework into the Effects folder.
-    private static string CompilePlugin(string assemblyName, string source)
+    private static string CompilePlugin(string assemblyName, string source, string? dir = null)
     {
         IEnumerable<MetadataReference> references = ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")!)
             .Split(Path.PathSeparator)
@@ -47,8 +47,9 @@ public class PluginsTests
             [CSharpSyntaxTree.ParseText(source)],
             references,
             new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary, nullableContextOptions: NullableContextOptions.Enable));
-        Directory.CreateDirectory(EffectsDir);
-        string path = Path.Combine(EffectsDir, assemblyName + ".dll");
+        dir ??= EffectsDir;
+        Directory.CreateDirectory(dir);
+        string path = Path.Combine(dir, assemblyName + ".dll");
         var result = compilation.Emit(path);
         Assert.True(result.Success, string.Join("\n", result.Diagnostics));
         return path;
@@ -78,6 +79,33 @@ public class PluginsTests
         finally
         {
             File.Delete(path);
+        }
+    }
+
+    // A shim flags the assembly by its name, version and attributes; a later version than the
+    // shim's last is loaded as any other. (The loader map asks every shim in turn; on Linux it
+    // stops at the option-based library's loader, whose lock is Windows's.)
+    [Theory]
+    [InlineData("1.2.2.0", true)]
+    [InlineData("1.3.0.0", false)]
+    public void AShimFlagsTheAssemblyItNames(string version, bool flagged)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "PluginsTests." + Guid.NewGuid().ToString("N"));
+        string path = CompilePlugin("Stickman", $$"""
+            using System.Reflection;
+            [assembly: AssemblyVersion("{{version}}")]
+            [assembly: AssemblyTitle("StickMan")]
+            [assembly: AssemblyCompany("Alex Sample (aka Nemo Exemplum)")]
+            [assembly: AssemblyDescription("Renders stick figures with movable body parts.")]
+            """, dir);
+        try
+        {
+            using var shim = new PaintDotNet.Effects.Compatibility.StickManShim();
+            Assert.Equal(flagged, shim.CheckIfNeedsShimming(new PaintDotNet.Runtime.Loader.AssemblyMetadata(path)));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
         }
     }
 

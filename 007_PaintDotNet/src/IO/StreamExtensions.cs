@@ -38,5 +38,14 @@ namespace PaintDotNet.IO
 
             return BinaryPrimitives.ReadInt32LittleEndian(bytes);
         }
+
+        /// <summary>
+        /// Stream.Read that keeps reading until the count is read or the stream ends (older plugins
+        /// read as if one call filled the buffer); returns the bytes read.
+        /// </summary>
+        public static int ProperRead(this Stream stream, byte[] buffer, int offset, int count)
+        {
+            return stream.ReadAtLeast(buffer.AsSpan(offset, count), count, throwOnEndOfStream: false);
+        }
     }
 }

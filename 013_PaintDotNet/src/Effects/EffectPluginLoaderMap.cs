@@ -19,6 +19,7 @@ internal sealed class EffectPluginLoaderMap
                 new AlphaMaskShim(),
                 new BrushFactoryShim(),
                 new ClusterClearEffectShim(),
+                new CodeLabPluginRtfProperReadShim(),
                 new ContentAwareFillShim(),
                 new CustomBrushesMiniShim(),
                 new DHShapeMaker_1_7_0_2_Shim(),

@@ -370,13 +370,13 @@ internal sealed class CodeLabPluginRtfProperReadShim
         var patchedRawAssembly = new ILTransformedRawAssembly(
             pluginAssemblyPath,
             new DetourInstanceMethodToStaticMethodTransform(
-                originalDeclaringAssemblyName: "mscorlib",
-                originalDeclaringTypeName: "System.IO.Stream",
-                originalMethodName: "Read",
-                originalMethodParameterTypesCsv: "int32",
-                newDeclaringAssemblyName: typeof(StreamExtensions).Assembly.GetName().Name,
-                newDeclaringTypeName: typeof(StreamExtensions).FullName,
-                newMethodName: nameof(StreamExtensions.ProperRead)
+                "mscorlib",
+                "System.IO.Stream",
+                "Read",
+                "int32",
+                typeof(StreamExtensions).Assembly.GetName().Name,
+                typeof(StreamExtensions).FullName,
+                nameof(StreamExtensions.ProperRead)
             )
         );
         // The patched image must be loaded through loadContext so that it resolves its
