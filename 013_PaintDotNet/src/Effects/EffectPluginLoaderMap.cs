@@ -33,6 +33,7 @@ internal sealed class EffectPluginLoaderMap
                 new PlanetoidShim(),
                 new PSFilterPdnShim(),
                 new PyrochildGradientMappingShim(),
+                new SBCommonShim(),
                 new SelectionInnerContourShim(),
                 new SpacedTextShim(),
                 new StickManShim(),
