@@ -384,7 +384,7 @@ namespace PaintDotNet.SystemLayer
 
                     if (atom != 0)
                     {
-                        HANDLE byVal = (HANDLE)0x10019;
+                        HANDLE byVal = (HANDLE)(nint)0x10019;
 
                         SetPropW(hwnd, lpString, byVal);
                     }
@@ -562,7 +562,7 @@ namespace PaintDotNet.SystemLayer
 
                 _ = GetLayeredWindowAttributes(
                     hwnd,
-                    &refColorKey,
+                    (uint*)&refColorKey,
                     &oldAlpha,
                     &lwaMasks);
             }

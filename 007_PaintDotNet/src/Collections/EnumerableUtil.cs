@@ -16,7 +16,7 @@ internal static class EnumerableUtil
     /// <summary>
     /// Runs <paramref name="action"/> on each item in turn, on the calling thread.
     /// </summary>
-    public static void ForEach<T>(IEnumerable<T> items, Action<T> action)
+    public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
     {
         ArgumentNullException.ThrowIfNull(items);
         ArgumentNullException.ThrowIfNull(action);

@@ -14,7 +14,7 @@ namespace PaintDotNet.UI
         /// the task dialog can't be shown (it fails, e.g. without the version 6 common controls),
         /// the Windows Forms message box is shown instead.
         /// </summary>
-        private static unsafe DialogResult MessageBoxViaTaskDialog(
+        internal static unsafe DialogResult MessageBoxViaTaskDialog(
             IWin32Window? parent,
             string? text,
             string? caption,
