@@ -3,7 +3,7 @@ using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 
-internal sealed class HwndRenderTargetProxyFactory
+internal sealed class HwndDeviceContextProxyFactory
     : ObjectRefProxyFactory
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
