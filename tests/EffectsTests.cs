@@ -135,4 +135,21 @@ public class EffectsTests
         history.StepForward(workspace);
         Assert.Equal(ColorBgra.FromBgra(0, 0, 255, 255).Bgra, surface[1, 0].Bgra);
     }
+
+    [Fact]
+    public void TheQuantizersListKeepsKeyOrderAndAnswersMissingKeysWithTheirInsertionPoint()
+    {
+        PaintDotNet.Collections.SortedKeyValueList<int, string> list = new();
+        list.Add(30, "c");
+        list.Add(10, "a");
+        list.Add(30, "d");
+        list.Add(20, "b");
+
+        Assert.Equal(["a", "b", "c", "d"], list.Values());
+        Assert.Equal(~2, list.BinarySearchByKey(25));
+        Assert.Equal(~4, list.BinarySearchByKey(40));
+
+        list.RemoveAt(0);
+        Assert.Equal(20, list[0].Key);
+    }
 }
