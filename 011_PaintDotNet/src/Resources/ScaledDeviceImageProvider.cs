@@ -7,7 +7,7 @@ namespace PaintDotNet.Resources
     /// Describes an image resource rescaled from one UI scale factor to another with the given
     /// interpolation and color space.
     /// </summary>
-    internal sealed class ScaledDeviceImageProvider
+    internal sealed partial class ScaledDeviceImageProvider
         : IResourceProvider<Direct2D1.IDeviceImage>
     {
         private readonly IResourceProvider<Direct2D1.IDeviceImage> source;

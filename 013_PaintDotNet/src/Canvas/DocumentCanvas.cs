@@ -24,6 +24,7 @@ internal sealed class DocumentCanvas
     private readonly List<CanvasView> canvasViews = [];
     private readonly LayerCollection canvasLayers;
     private readonly DocumentCanvasLayer documentCanvasLayer;
+    private readonly SelectionCanvasLayer selectionCanvasLayer;
     private readonly EventHandler<ValueEventArgs<(CanvasView canvasView, RectDouble canvasRect)>> layerInvalidatedHandler;
 
     public DocumentCanvas()
@@ -32,6 +33,8 @@ internal sealed class DocumentCanvas
         this.canvasLayers = new LayerCollection(this);
         this.documentCanvasLayer = new DocumentCanvasLayer();
         this.canvasLayers.Add(this.documentCanvasLayer);
+        this.selectionCanvasLayer = new SelectionCanvasLayer();
+        this.canvasLayers.Add(this.selectionCanvasLayer);
     }
 
     public bool IsDisposed { get; private set; }
@@ -50,6 +53,7 @@ internal sealed class DocumentCanvas
         this.canvasLayers.Clear();
         this.canvasViews.Clear();
         this.documentCanvasLayer.Dispose();
+        this.selectionCanvasLayer.Dispose();
     }
 
     /// <summary>
@@ -58,6 +62,11 @@ internal sealed class DocumentCanvas
     public Collection<CanvasLayer> CanvasLayers => this.canvasLayers;
 
     public DocumentCanvasLayer DocumentCanvasLayer => this.documentCanvasLayer;
+
+    /// <summary>
+    /// The outline of the workspace's selection, drawn over the document.
+    /// </summary>
+    public SelectionCanvasLayer SelectionCanvasLayer => this.selectionCanvasLayer;
 
     /// <summary>
     /// The document shown (that of <see cref="DocumentCanvasLayer"/>); its size is the canvas size

@@ -19,6 +19,7 @@ internal partial class DocumentWorkspace
             {
                 this.documentCanvas = new DocumentCanvas();
                 this.documentCanvas.Document = this.document;
+                this.documentCanvas.SelectionCanvasLayer.Selection = this.Selection;
             }
 
             return this.documentCanvas;

@@ -34,8 +34,8 @@ internal static class AnimatedResources
                 AnimationStoryboard.InitializeLinearRepeating(
                     s,
                     v,
-                    start: 0,
-                    end: frameCount - 1,
+                    startValue: 0,
+                    endValue: frameCount - 1,
                     (AnimationSeconds)duration,
                     -1);
             });

@@ -1,4 +1,5 @@
 using PaintDotNet.Resources;
+using PaintDotNet.Tools.PaintBucket;
 using PaintDotNet.Tools.Pencil;
 using System.Windows.Forms;
 
@@ -14,6 +15,7 @@ internal static class ToolInfos
 
     public static IReadOnlyList<ToolInfo> All => all ??=
     [
+        Create("PaintBucketTool", "Icons.PaintBucketIcon", 'f', false, typeof(PaintBucketTool)),
         Create("PencilTool", "Icons.PencilToolIcon", 'p', true, typeof(PencilTool)),
     ];
 
