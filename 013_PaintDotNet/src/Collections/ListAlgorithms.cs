@@ -64,4 +64,35 @@ internal static class ListAlgorithms
             list[i] = items[i];
         }
     }
+    /// <summary>
+    /// Finds value in the list, which must be sorted ascending. Gives its index when found, else
+    /// the bitwise complement of the index where it would be inserted (as Array.BinarySearch).
+    /// </summary>
+    public static int BinarySearch<T>(IReadOnlyList<T> list, T value)
+        where T : IComparable<T>
+    {
+        int lo = 0;
+        int hi = list.Count - 1;
+
+        while (lo <= hi)
+        {
+            int mid = lo + ((hi - lo) >> 1);
+            int order = list[mid].CompareTo(value);
+
+            if (order == 0)
+            {
+                return mid;
+            }
+            else if (order < 0)
+            {
+                lo = mid + 1;
+            }
+            else
+            {
+                hi = mid - 1;
+            }
+        }
+
+        return ~lo;
+    }
 }
