@@ -9,6 +9,7 @@ namespace PaintDotNet.Rendering;
 /// to bottom and left to right. Regions combine by union, intersection, exclusion and xor.
 /// </summary>
 public sealed class BooleanRegion
+    : IEquatable<BooleanRegion>
 {
     private static readonly BooleanRegion empty = new(Array.Empty<RectInt32>());
 
@@ -134,4 +135,24 @@ public sealed class BooleanRegion
     {
         return this.geometry ??= GeometryList.FromNonOverlappingSortedScans(this.scans).EnsureFrozen();
     }
+
+    /// <summary>
+    /// Two regions are equal when they hold the same pixels, however their scans were built
+    /// (their symmetric difference is empty).
+    /// </summary>
+    public bool Equals(BooleanRegion? other)
+    {
+        if (ReferenceEquals(this, other))
+        {
+            return true;
+        }
+
+        return other is not null
+            && this.bounds == other.bounds
+            && ScansUtil.Combine(this.scans, GeometryCombineMode.Xor, other.scans).Length == 0;
+    }
+
+    public override bool Equals(object? obj) => obj is BooleanRegion other && Equals(other);
+
+    public override int GetHashCode() => this.bounds.GetHashCode();
 }

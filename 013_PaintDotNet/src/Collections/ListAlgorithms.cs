@@ -95,4 +95,11 @@ internal static class ListAlgorithms
 
         return ~lo;
     }
+
+    /// <summary>Sorts the pooled list in place by the comparer, as the list form above.</summary>
+    public static void SortParallel<T, TComparer>(this PooledArrayList<T> list, TComparer comparer)
+        where TComparer : IComparer<T>
+    {
+        SortParallel<T, PooledArrayList<T>, TComparer>(list, comparer);
+    }
 }
