@@ -7,7 +7,6 @@ using PaintDotNet.Dxgi;
 using PaintDotNet.Interop;
 using PaintDotNet.Rendering;
 using PaintDotNet.Runtime;
-using PaintDotNet.Runtime.InteropServices;
 using PaintDotNet.Threading;
 using System;
 using System.Collections.Generic;
