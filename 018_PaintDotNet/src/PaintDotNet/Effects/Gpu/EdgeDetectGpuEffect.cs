@@ -99,7 +99,7 @@ namespace PaintDotNet.Effects.Gpu
                 Properties =
                 {
                     Input = { Value = Environment.SourceImage },
-                    AlphaMode = { Value = PaintDotNet.Direct2D1.AlphaMode.Premultiplied },
+                    AlphaMode = { Value = PaintDotNet.Direct2D.AlphaMode.Premultiplied },
                 }
             };
 
