@@ -185,7 +185,7 @@ namespace PaintDotNet.Effects.Gpu
             cloudsEffect!.Properties.Scale.SetValue((float)scale);
             cloudsEffect!.Properties.Power.SetValue((float)power);
             cloudsEffect!.Properties.Seed.SetValue(seed);
-            mixEffect!.Properties.Mode.SetValue(mixMode);
+            mixEffect!.Properties.Mode.SetValue(MixModeUtil.ToDirect2D(mixMode));
 
             base.OnUpdateOutput(deviceContext);
         }

@@ -56,7 +56,7 @@ namespace PaintDotNet.Effects.Gpu
             object[] mixModes = MixModeUtil.GetUserMixModes().Cast<object>().ToArray();
             // Over is the default; if it ever left the user list, IndexOf would return -1 as the
             // default index.
-            int mixModeDefaultIndex = mixModes.IndexOf(MixMode.Over);
+            int mixModeDefaultIndex = mixModes.IndexOf(MixMode.Normal);
             properties.Add(new StaticListChoiceProperty(PropertyNames.MixMode, mixModes, mixModeDefaultIndex));
 
             return new PropertyCollection(properties);
@@ -153,7 +153,7 @@ namespace PaintDotNet.Effects.Gpu
             // not be the stitched one and seams would show.
             this.tileEffect!.Properties.Rect.SetValue(new RectFloat(0, 0, tileSize, tileSize));
 
-            this.mixEffect!.Properties.Mode.SetValue(mixMode);
+            this.mixEffect!.Properties.Mode.SetValue(MixModeUtil.ToDirect2D(mixMode));
 
             base.OnUpdateOutput(deviceContext);
         }
