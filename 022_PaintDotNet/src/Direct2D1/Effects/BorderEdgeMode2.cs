@@ -9,6 +9,7 @@ namespace PaintDotNet.Direct2D1.Effects
         Clamp = 0,
         Wrap = 1,
         Mirror = 2,
-        Transparent = 3
+        Transparent = 3,
+        Soft = Transparent
     }
 }

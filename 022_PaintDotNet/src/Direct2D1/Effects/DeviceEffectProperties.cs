@@ -101,6 +101,18 @@ public abstract class DeviceEffectProperties
         return CreatePropertyAccessor(index, FloatPropertyConverter.Instance, valueSpec);
     }
 
+    // The same accessors for callers that pass their static spec with 'in'.
+    protected internal EffectPropertyAccessor<TEnum> CreateEnumPropertyAccessor<TEnum>(int index, in EffectPropertyValueSpec valueSpec)
+        where TEnum : unmanaged, Enum
+    {
+        return CreatePropertyAccessor(index, EnumPropertyConverter<TEnum>.Instance, valueSpec);
+    }
+
+    protected internal EffectPropertyAccessor<float> CreateFloatPropertyAccessor(int index, in EffectPropertyValueSpec valueSpec)
+    {
+        return CreatePropertyAccessor(index, FloatPropertyConverter.Instance, valueSpec);
+    }
+
     protected internal EffectPropertyAccessor<bool> CreateBooleanPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
     {
         return CreatePropertyAccessor(index, BooleanPropertyConverter.Instance, valueSpec);
