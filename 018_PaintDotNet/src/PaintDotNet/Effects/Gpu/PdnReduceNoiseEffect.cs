@@ -217,7 +217,7 @@ public sealed partial class PdnReduceNoiseEffect(IDeviceEffectFactory factory)
                     using (PixelShaderResourceTexture1D shaderTexture = new(
                         copyOffsetsRlePtrHandle.Extent,
                         filter: TextureFilter.MinMagMipPoint,
-                        extendModeX: ExtendMode.Clamp))
+                        extendMode: ExtendMode.Clamp))
                     {
                         this.shader.Effect.Properties.ResourceTexture(1).SetValue(shaderTexture);
                         // factor is PowerParam scaled by strength. At the default 0.4 this is -0.2

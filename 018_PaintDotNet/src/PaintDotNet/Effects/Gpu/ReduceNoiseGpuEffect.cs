@@ -69,7 +69,7 @@ namespace PaintDotNet.Effects.Gpu
         protected override IDeviceImage OnCreateOutput(IDeviceContext deviceContext)
         {
             this.reduceNoiseEffect = new PdnReduceNoiseEffect(deviceContext);
-            this.reduceNoiseEffect.Properties.Input.Set(Environment.SourceImage, isInvalidationEnabled: true);
+            this.reduceNoiseEffect.Properties.Input.Set(Environment.SourceImage, invalidate: true);
             // Must agree with the straight-alpha render info above; a mismatch would treat colour
             // channels as premultiplied.
             this.reduceNoiseEffect.Properties.AlphaMode.SetValue(PdnReduceNoiseAlphaMode.Straight);
