@@ -24,4 +24,20 @@ public class EffectKernelsTests
         // Shadow only: the image is left out.
         Assert.Equal(new Float4(0f, 0f, 0.5f, 0.5f), PdnDropShadowEffect.Shader.Compose(1f, new Float4(1f, 0f, 0f, 1f), color, 1f));
     }
+
+    [Fact]
+    public void ReduceNoiseMovesOnlyTheOutliersOfTheDiscToItsMean()
+    {
+        Float4 input = new(1f, 1f, 1f, 0.5f);
+        // Nine samples: the pixel itself at 1 and eight at 0.1, a mean of 0.2.
+        Float4 sum = new(1.8f, 1.8f, 1.8f, 4.5f);
+
+        // The brightest pixel of its disc takes the mean; alpha keeps its value.
+        Float4 outlier = PdnReduceNoiseEffect.Impl.Shader.Reduce(input, sum, 9f, 9f, -0.08f);
+        Assert.Equal(0.2f, outlier.X, 5);
+        Assert.Equal(0.5f, outlier.W);
+
+        // Zero strength keeps the pixel.
+        Assert.Equal(input, PdnReduceNoiseEffect.Impl.Shader.Reduce(input, sum, 9f, 9f, 0f));
+    }
 }

@@ -46,10 +46,19 @@ public sealed partial class PdnReduceNoiseEffect
                     }
                 }
 
-                float rank = atOrBelow / this.area;
+                return Reduce(input, sum, atOrBelow, this.area, this.factor);
+            }
+
+            /// <summary>
+            /// The pixel rule of <see cref="Execute"/>, from the disc's colour sum and the count of
+            /// its samples at or below the pixel's intensity.
+            /// </summary>
+            internal static Float4 Reduce(Float4 input, Float4 sum, float atOrBelow, float area, float factor)
+            {
+                float rank = atOrBelow / area;
                 float centrality = 1 - Hlsl.Abs((2 * rank) - 1);
-                float weight = 1 - Hlsl.Pow(centrality, -this.factor);
-                Float3 mean = sum.RGB / this.area;
+                float weight = 1 - Hlsl.Pow(centrality, -factor);
+                Float3 mean = sum.RGB / area;
 
                 return new Float4(Hlsl.Lerp(input.RGB, mean, weight), input.A);
             }
