@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using ComputeSharp;
 using ComputeSharp.D2D1;
-using ComputeSharp.D2D1.__Internal;
 using ComputeSharp.D2D1.Interop;
 using PaintDotNet.Collections;
 using PaintDotNet.ComponentModel;
