@@ -169,18 +169,19 @@ internal sealed partial class AppSettings
         }
 
         /// <summary>
-        /// The gradient's repetition and whether it paints the alpha channel only. (Its shape
-        /// setting, Type, waits for the gradient type enum, which stands nowhere yet.)
+        /// The gradient's shape, its repetition and whether it paints the alpha channel only.
         /// </summary>
         internal sealed class GradientSection
             : SettingsSection
         {
+            public readonly EnumSetting<GradientType> Type;
             public readonly EnumSetting<GradientRepeatType> RepeatType;
             public readonly BooleanSetting IsAlphaOnly;
 
             public GradientSection(string path)
                 : base(path)
             {
+                this.Type = AddSetting(new EnumSetting<GradientType>(GetSettingPath(nameof(Type)), SettingScope.CurrentUser, GradientType.Linear));
                 this.RepeatType = AddSetting(new EnumSetting<GradientRepeatType>(GetSettingPath(nameof(RepeatType)), SettingScope.CurrentUser, GradientRepeatType.NoRepeat));
                 this.IsAlphaOnly = AddSetting(new BooleanSetting(GetSettingPath(nameof(IsAlphaOnly)), SettingScope.CurrentUser, false));
             }

@@ -22,6 +22,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using PointerEventArgs = PaintDotNet.UI.Input.PointerEventArgs;
 
 namespace PaintDotNet.Tools.Gradient
 {
@@ -352,7 +353,7 @@ namespace PaintDotNet.Tools.Gradient
 
                 // This hint becomes ReverseColors for a new gradient. For an existing one, it
                 // toggles the current reversal.
-                bool surfaceColorHint = e.RightButton == PointerButtonState.Stationary;
+                bool surfaceColorHint = e.RightButton == PointerButtonState.Pressed;
                 var sourceHandleType = GradientToolUI.GetHandleType(target);
 
                 switch (sourceHandleType)
