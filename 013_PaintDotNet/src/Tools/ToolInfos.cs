@@ -1,4 +1,5 @@
 using PaintDotNet.Resources;
+using PaintDotNet.Tools.Gradient;
 using PaintDotNet.Tools.PaintBucket;
 using PaintDotNet.Tools.Pencil;
 using System.Windows.Forms;
@@ -15,6 +16,7 @@ internal static class ToolInfos
 
     public static IReadOnlyList<ToolInfo> All => all ??=
     [
+        Create("GradientTool", "Icons.GradientToolIcon", 'g', false, typeof(GradientTool)),
         Create("PaintBucketTool", "Icons.PaintBucketIcon", 'f', false, typeof(PaintBucketTool)),
         Create("PencilTool", "Icons.PencilToolIcon", 'p', true, typeof(PencilTool)),
     ];
