@@ -1,4 +1,5 @@
 using ComputeSharp;
+using PaintDotNet.Direct2D1.Effects;
 using PaintDotNet.Effects.Gpu;
 using Xunit;
 
@@ -23,5 +24,18 @@ public class EffectKernelsTests
 
         // Shadow only: the image is left out.
         Assert.Equal(new Float4(0f, 0f, 0.5f, 0.5f), PdnDropShadowEffect.Shader.Compose(1f, new Float4(1f, 0f, 0f, 1f), color, 1f));
+    }
+
+    [Fact]
+    public void WeightedAverageBlendsEachInputIntoTheRunningMean()
+    {
+        // Three partials resolved as the effect chains them: weight 1/2, then 1/3.
+        Float4 a = new(0.9f, 0f, 0.3f, 1f), b = new(0.3f, 0.6f, 0.3f, 1f), c = new(0f, 0.3f, 0.3f, 0.4f);
+        Float4 mean = WeightedAverageEffect.Impl.RunningMeanShader.Blend(a, b, 1f / 2);
+        mean = WeightedAverageEffect.Impl.RunningMeanShader.Blend(mean, c, 1f / 3);
+        Assert.Equal(0.4f, mean.X, 5);
+        Assert.Equal(0.3f, mean.Y, 5);
+        Assert.Equal(0.3f, mean.Z, 5);
+        Assert.Equal(0.8f, mean.W, 5);
     }
 }

@@ -144,6 +144,11 @@ public abstract class DeviceEffectProperties
         return CreatePropertyAccessor(index, Point2FloatAsVector2FloatPropertyConverter.Instance, valueSpec);
     }
 
+    protected internal EffectPropertyAccessor<SizeFloat> CreateSizeFloatAsVector2FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
+    {
+        return CreatePropertyAccessor(index, SizeFloatAsVector2FloatPropertyConverter.Instance, valueSpec);
+    }
+
     protected internal EffectPropertyAccessor<RectFloat> CreateRectFloatAsVector4FloatPropertyAccessor(int index, EffectPropertyValueSpec? valueSpec = null)
     {
         return CreatePropertyAccessor(index, RectFloatAsVector4FloatPropertyConverter.Instance, valueSpec);

@@ -97,8 +97,8 @@ namespace PaintDotNet.Effects.Gpu
 
             private static readonly EffectPropertyValueSpec sizeSpec = new(
                 defaultValue: new SizeFloat(1024, 1024),
-                minimumValue: new SizeFloat(1f, 1f),
-                maximumValue: new SizeFloat(float.MaxValue, float.MaxValue));
+                minValue: new SizeFloat(1f, 1f),
+                maxValue: new SizeFloat(float.MaxValue, float.MaxValue));
 
             private static readonly EffectPropertyValueSpec offsetSpec = new(
                 defaultValue: new Vector2Float(0, 0),
@@ -107,13 +107,13 @@ namespace PaintDotNet.Effects.Gpu
 
             private static readonly EffectPropertyValueSpec factorSpec = new(
                 defaultValue: 1f,
-                minimumValue: 1f,
-                maximumValue: 10f);
+                minValue: 1f,
+                maxValue: 10f);
 
             private static readonly EffectPropertyValueSpec zoomSpec = new(
                 defaultValue: 10f,
-                minimumValue: 0.0001f,
-                maximumValue: float.MaxValue);
+                minValue: 0.0001f,
+                maxValue: float.MaxValue);
 
             private static readonly EffectPropertyValueSpec angleSpec = new(
                 defaultValue: 0f,
@@ -122,8 +122,8 @@ namespace PaintDotNet.Effects.Gpu
 
             private static readonly EffectPropertyValueSpec qualitySpec = new(
                 defaultValue: 2,
-                minimumValue: 1,
-                maximumValue: 8);
+                minValue: 1,
+                maxValue: 8);
 
             private static readonly EffectPropertyValueSpec alphaModeSpec = new(
                 defaultValue: PdnMandelbrotFractalAlphaMode.Premultiplied,
