@@ -1,6 +1,8 @@
 using ComputeSharp;
 using PaintDotNet.Direct2D1.Effects;
 using PaintDotNet.Effects.Gpu;
+using PaintDotNet.Imaging;
+using PaintDotNet.Rendering;
 using Xunit;
 
 namespace Editor.Tests;
@@ -37,5 +39,17 @@ public class EffectKernelsTests
         Assert.Equal(0.3f, mean.Y, 5);
         Assert.Equal(0.3f, mean.Z, 5);
         Assert.Equal(0.8f, mean.W, 5);
+    }
+
+    [Fact]
+    public void LinearRgbLuminanceWeightsComeFromThePrimariesAndWhitePoint()
+    {
+        // Rec. 709 primaries with the D65 white (X and Z for Y = 1) give the known weights.
+        Vector3Double w = LinearRgbColorimetry.FromPrimaries(
+            new Point2Float(0.64f, 0.33f), new Point2Float(0.30f, 0.60f), new Point2Float(0.15f, 0.06f),
+            new Vector3Double(0.95047, 1.0, 1.08883));
+        Assert.Equal(0.2126, w.x, 3);
+        Assert.Equal(0.7152, w.y, 3);
+        Assert.Equal(0.0722, w.z, 3);
     }
 }
