@@ -52,4 +52,32 @@ public class EffectKernelsTests
         Assert.Equal(0.7152, w.y, 3);
         Assert.Equal(0.0722, w.z, 3);
     }
+
+    [Fact]
+    public void MedianApproximationEstimatesTheMedianOfAStreamOfSamples()
+    {
+        // The numbers 1 to 21 in a scrambled order; each channel runs its own markers.
+        float[] values = new float[21];
+        for (int i = 0; i < values.Length; ++i)
+        {
+            values[i] = (i * 8 % 21) + 1;
+        }
+
+        Float4 q0 = values[0], q1 = values[1], q2 = values[2], q3 = values[3], q4 = values[4];
+        MedianApproximationEffect.Impl.QuantileShader.Sort5(ref q0, ref q1, ref q2, ref q3, ref q4);
+        Assert.True(q0.X <= q1.X && q1.X <= q2.X && q2.X <= q3.X && q3.X <= q4.X);
+
+        Float4 n1 = 1, n2 = 2, n3 = 3, n4 = 4;
+        for (int i = 5; i < values.Length; ++i)
+        {
+            Float4 x = new(values[i], 22 - values[i], values[i], values[i]);
+            MedianApproximationEffect.Impl.QuantileShader.Insert(x, 0.5f, i, ref q0, ref q1, ref q2, ref q3, ref q4, ref n1, ref n2, ref n3, ref n4);
+        }
+
+        // The extremes are exact, the median is estimated to within a rank.
+        Assert.Equal(1f, q0.X);
+        Assert.Equal(21f, q4.X);
+        Assert.InRange(q2.X, 10f, 12f);
+        Assert.Equal(10f, n2.X);
+    }
 }
