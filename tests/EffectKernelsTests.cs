@@ -80,4 +80,16 @@ public class EffectKernelsTests
         Assert.InRange(q2.X, 10f, 12f);
         Assert.Equal(10f, n2.X);
     }
+
+    [Fact]
+    public void BokehDiskGetsARingPerPixelOfRadiusUpToItsQuality()
+    {
+        // A radius of 30 at quality 3 is held to 24 rings: 1 + 3*24*25 samples of equal area.
+        Assert.Equal(24, BokehBlurEffect.Impl.GetRingCount(30f, 3));
+        Assert.Equal(1801f, BokehBlurEffect.Impl.DiskShader.GetSampleCount(24));
+
+        // A small radius gets one ring per pixel; below half a pixel only the pixel itself.
+        Assert.Equal(5, BokehBlurEffect.Impl.GetRingCount(4.2f, 3));
+        Assert.Equal(0, BokehBlurEffect.Impl.GetRingCount(0.4f, 5));
+    }
 }
