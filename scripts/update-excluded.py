@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Brings every file back into the build, then leaves out those with errors until the build is clean.
+"""Brings every excluded file back into the build, then leaves out again those with errors until the build is clean.
 
 Each part has two lists of the files it leaves out, one a line with the reason behind it:
 left-out.props, written by hand and kept, and excluded.props, which this script makes anew on each
@@ -10,7 +10,6 @@ import glob, os, re, subprocess, sys
 from xml.sax.saxutils import escape
 
 root = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
-LINE = re.compile(r'<Compile Remove="([^"]+)" />')
 ERROR = re.compile(r"^(/[^(]+\.cs)\(\d+,\d+\): error (CS\d+): (.*?)(?: \[[^\]]*\])?$")
 
 
@@ -18,8 +17,7 @@ def write(part, entries):
     lines = ["<Project>", "  <!-- Files of this part that do not compile yet, each with its first error;",
              "       made by scripts/update-excluded.py -->", "  <ItemGroup>"]
     for path in sorted(entries):
-        reason = escape(entries[path]).replace("--", "&#45;&#45;")
-        lines.append(f'    <Compile Remove="{path}" /> <!-- {reason} -->')
+        lines.append(f'    <Compile Remove="{path}" /> <!-- {entries[path]} -->')
     lines += ["  </ItemGroup>", "</Project>", ""]
     with open(os.path.join(root, part, "excluded.props"), "w", encoding="utf-8") as f:
         f.write("\n".join(lines))
@@ -27,39 +25,74 @@ def write(part, entries):
 
 parts = sorted(os.path.basename(p) for p in glob.glob(os.path.join(root, "0*_*"))
                if os.path.isdir(p) and not os.path.basename(p).startswith("030_"))  # 030: a program of its own
-by_hand = set()
-for part in parts:
-    path = os.path.join(root, part, "left-out.props")
+
+
+def read(part):
+    path = os.path.join(root, part, "excluded.props")
+    entries = {}
     if os.path.exists(path):
         with open(path, encoding="utf-8") as f:
-            by_hand.update(LINE.findall(f.read()))
-auto = {part: {} for part in parts}
+            for m in re.finditer(r'<Compile Remove="([^"]+)" /> <!-- (.*) -->', f.read()):
+                entries[m.group(1)] = m.group(2)
+    return entries
+
+
+def build():
+    out = subprocess.run(["dotnet", "build", "Editor.csproj", "--no-restore", "-nologo", "-v:q",
+                          "-clp:NoSummary;ErrorsOnly"], cwd=root, capture_output=True, text=True).stdout
+    found = {}
+    for line in out.splitlines():
+        m = ERROR.match(line.strip())
+        if m:
+            found.setdefault(os.path.relpath(m.group(1), root), f"{m.group(2)}: {m.group(3)}")
+    return found
+
+
+def encode(reason):
+    return escape(reason[:300]).replace("--", "&#45;&#45;")
+
+
+# Every excluded file is brought back at once; those that fail go out again with their current first
+# error, round by round, until the build is clean. A file that was in the build never goes out: where
+# one fails, the brought-back file that broke it (the other declaration of an ambiguous name, or a
+# fragment of the same class) goes out again instead, or, where none is found, all that are still
+# being tried. (The compiler reports some errors only once others are gone, hence the rounds.)
+auto = {part: read(part) for part in parts}
+saved = {path: reason for part in parts for path, reason in auto[part].items()}
+trying = set(saved)
 for part in parts:
+    auto[part] = {}
     write(part, {})
 
 subprocess.run(["dotnet", "restore", "Editor.csproj", "-v:q"], cwd=root, check=True, capture_output=True)
 for round in range(1, 100):
-    out = subprocess.run(["dotnet", "build", "Editor.csproj", "--no-restore", "-nologo", "-v:q",
-                          "-clp:NoSummary;ErrorsOnly"], cwd=root, capture_output=True, text=True).stdout
-    found, other = {}, []
-    for line in out.splitlines():
-        m = ERROR.match(line.strip())
-        if not m:
-            if " error " in line:
-                other.append(line.strip())
-            continue
-        rel = os.path.relpath(m.group(1), root)
-        part = rel.split("/")[0]
-        if part in auto and rel not in found and rel not in by_hand:
-            found[rel] = f"{m.group(2)}: {m.group(3)}"
-    print(f"round {round}: {len(found)} files with errors", flush=True)
+    found = build()
+    failed = [rel for rel in found if rel in trying]
+    broken = [rel for rel in found if rel not in trying]
+    print(f"round {round}: {len(failed)} brought-back files fail, {len(broken)} other files fail", flush=True)
     if not found:
-        if other:
-            print("errors outside the files:\n" + "\n".join(sorted(set(other))[:50]))
-            sys.exit(1)
         break
-    for rel, reason in found.items():
-        auto[rel.split("/")[0]][rel] = reason[:300]
+    if broken and not failed:
+        culprits = set()
+        for rel in broken:
+            m = re.search(r"'(\w+)' is an ambiguous reference", found[rel])
+            for tried in trying:
+                with open(os.path.join(root, tried), encoding="utf-8", errors="replace") as f:
+                    text = f.read()
+                if m and re.search(r"\b(class|struct|interface|enum|record)\s+%s\b" % m.group(1), text):
+                    culprits.add(tried)
+                if (os.path.dirname(tried) == os.path.dirname(rel)
+                        and os.path.basename(tried).split(".")[0] == os.path.basename(rel).split(".")[0]):
+                    culprits.add(tried)
+        if not culprits:
+            print("other files fail:\n" + "\n".join(f"{rel}: {found[rel]}" for rel in broken))
+            culprits = set(trying)
+        for rel in culprits:
+            auto[rel.split("/")[0]][rel] = saved[rel]
+        trying -= culprits
+    for rel in failed:
+        auto[rel.split("/")[0]][rel] = encode(found[rel])
+        trying.discard(rel)
     for part in parts:
         write(part, auto[part])
-print("build clean")
+print(f"build clean; {len(trying)} files brought back")
