@@ -17,6 +17,7 @@ namespace Editor.Tests;
 // What the program's start does before its first window, and the jobs of the main window's menus
 // that run without one (Windows Forms does not run here, so they run on a workspace of the test's
 // own rather than on a DocumentWorkspace).
+[Collection("Program settings")]
 public class ProgramStartTests
 {
     private sealed class Workspace(Document document) : IHistoryWorkspace

@@ -5,6 +5,8 @@ using Xunit;
 
 namespace Editor.Tests;
 
+// Shares the program's settings and update service with ProgramStartTests, so the two do not run side by side.
+[Collection("Program settings")]
 public class UpdatesTests
 {
     private static UpdatesStateMachine CheckForUpdates(string manifestText)
