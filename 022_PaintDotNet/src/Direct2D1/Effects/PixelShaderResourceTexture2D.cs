@@ -8,7 +8,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// <summary>
     /// A read-only texture that can be bound as a shader resource to a pixel shader.
     /// </summary>
-    internal sealed unsafe class PixelShaderResourceTexture2D
+    internal sealed unsafe partial class PixelShaderResourceTexture2D
         : PixelShaderResourceTexture
         , IPixelShaderResourceTexture2D
     {

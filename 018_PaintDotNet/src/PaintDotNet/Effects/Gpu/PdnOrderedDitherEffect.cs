@@ -87,11 +87,11 @@ public sealed partial class PdnOrderedDitherEffect
 
             this.convertInputAlpha = new EffectTransform<ConvertAlphaEffect>(
                 new ConvertAlphaEffect(this.EffectContext),
-                isInputTransform: true);
+                enableDefaultBufferPrecisionFixup: true);
             this.dither = new PixelShaderTransform<OrderedDitherShader>(this.EffectContext);
             this.convertOutputAlpha = new EffectTransform<ConvertAlphaEffect>(
                 new ConvertAlphaEffect(this.EffectContext),
-                isInputTransform: true);
+                enableDefaultBufferPrecisionFixup: true);
 
             this.TransformGraph.AddNode(this.convertInputAlpha);
             this.TransformGraph.AddNode(this.dither);
