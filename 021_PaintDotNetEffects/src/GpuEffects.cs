@@ -242,6 +242,7 @@ namespace PaintDotNet.Effects
         {
             Premultiplied = 1,
             Straight = 2,
+            Opaque = 3,
         }
     }
 }

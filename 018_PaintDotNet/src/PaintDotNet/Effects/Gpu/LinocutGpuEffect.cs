@@ -27,7 +27,7 @@ namespace PaintDotNet.Effects.Gpu
         /// converted per render.
         /// </summary>
         private static readonly ManagedColor defaultPaperColor
-            = ManagedColor.Create(new ColorRgb24(245, 242, 233));
+            = ManagedColor.Create((SrgbColorA)new ColorRgb24(245, 242, 233));
         /// <summary>
         /// These names are the keys shared by the property collection, the config UI and the token
         /// reads in OnUpdateOutput. Renaming one means changing all three.
@@ -294,7 +294,7 @@ namespace PaintDotNet.Effects.Gpu
             IDeviceContext deviceContext)
         {
             linocutEffect = new PdnLinocutEffect(deviceContext);
-            linocutEffect.Properties.Input.Set(Environment.SourceImage, connectImmediately: true);
+            linocutEffect.Properties.Input.Set(Environment.SourceImage, invalidate: true);
             // The alpha mode is set once at creation. Recreation on every change means it is
             // always set before any render.
             linocutEffect.Properties.AlphaMode.SetValue(PdnLinocutAlphaMode.Straight);

@@ -524,25 +524,25 @@ public sealed partial class PdnLinocutEffect : CustomEffect<PdnLinocutEffect.Pro
 
             convertInputAlpha = new EffectTransform<ConvertAlphaEffect>(
                 new ConvertAlphaEffect(EffectContext),
-                inheritBounds: true);
+                enableDefaultBufferPrecisionFixup: true);
 
             border = new EffectTransform<BorderEffect2>(
                 new BorderEffect2(EffectContext),
-                inheritBounds: true);
+                enableDefaultBufferPrecisionFixup: true);
 
             linocut = new PixelShaderTransform<LinocutShader>(EffectContext);
 
             toLinear = new EffectTransform<ColorManagementEffect>(
                 new ColorManagementEffect(EffectContext),
-                inheritBounds: true);
+                enableDefaultBufferPrecisionFixup: true);
 
             toInputSpace = new EffectTransform<ColorManagementEffect>(
                 new ColorManagementEffect(EffectContext),
-                inheritBounds: true);
+                enableDefaultBufferPrecisionFixup: true);
 
             convertOutputAlpha = new EffectTransform<ConvertAlphaEffect>(
                 new ConvertAlphaEffect(EffectContext),
-                inheritBounds: true);
+                enableDefaultBufferPrecisionFixup: true);
 
             // Clamping repeats the edge pixels, so the Sobel kernel sees no transparent border at
             // the image edge.
@@ -605,7 +605,7 @@ public sealed partial class PdnLinocutEffect : CustomEffect<PdnLinocutEffect.Pro
                     inputColorContext = inputColorContext.ReplaceRef(colorContext?.CreateRef());
                     inputColorContextLinear = inputColorContextLinear.ReplaceRef(colorContextLinear);
 
-                    colorimetry = null;
+                    this.colorimetry = null;
                     inkColorSource = null;
                     paperColorSource = null;
                 }
