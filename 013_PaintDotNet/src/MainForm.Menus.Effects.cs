@@ -21,6 +21,7 @@ internal sealed partial class MainForm
         List<Type> effectTypes = [.. BuiltInEffects.GetEffectTypes()];
         AddPluginEffectTypes(effectTypes);
         this.effectsService = new EffectsService(effectTypes);
+        ServiceProviderForPlugins.EffectsService = this.effectsService;
 
         foreach (IEffectInfo2 info in this.effectsService.EffectInfos.OrderBy(info => info.Name, StringComparer.CurrentCulture))
         {

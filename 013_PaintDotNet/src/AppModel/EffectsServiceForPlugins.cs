@@ -93,6 +93,14 @@ namespace PaintDotNet.AppModel
             [Obsolete]
             public string SubMenuName => this.info.SubmenuName;
 
+            /// <summary>
+            /// A copy of the wrapped info's image, made on first use and kept: the legacy caller owns
+            /// the Image it is given, so it never sees the wrapped info's own. Null for an effect
+            /// without an image.
+            /// </summary>
+            [Obsolete]
+            public Image Image => this.image ??= (Image)this.info.GetImageAsImageNoCopy()?.Clone()!;
+
             [Obsolete]
             public string Name => this.info.Name;
 

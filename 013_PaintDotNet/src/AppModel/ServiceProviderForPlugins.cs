@@ -50,6 +50,11 @@ internal abstract partial class ServiceProviderForPlugins
     /// </summary>
     partial void GetUserInterfaceService(Type serviceType, ref object? service);
 
+    /// <summary>
+    /// The effects service (ServiceProviderForPlugins.Effects.cs).
+    /// </summary>
+    partial void GetEffectsService(Type serviceType, ref object? service);
+
     public object? GetService(Type serviceType)
     {
         ArgumentNullException.ThrowIfNull(serviceType);
@@ -88,6 +93,11 @@ internal abstract partial class ServiceProviderForPlugins
         }
 
         GetUserInterfaceService(serviceType, ref service);
+        if (service is null)
+        {
+            GetEffectsService(serviceType, ref service);
+        }
+
         return service;
     }
 }
