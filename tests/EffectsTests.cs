@@ -81,6 +81,26 @@ public class EffectsTests
     }
 
     [Fact]
+    public void AnEffectsProviderServesTheProgramsEffectsAndTheLegacyListHoldsOnlyClassicEffects()
+    {
+        ServiceProviderForPlugins.EffectsService = new EffectsService([typeof(FillEffect)]);
+        try
+        {
+            ServiceProviderForEffects services = new();
+            IEffectsService2 effects2 = (IEffectsService2)services.GetService(typeof(IEffectsService2))!;
+            Assert.Equal(["Fill"], effects2.EffectInfos.Select(info => info.Name));
+
+            // Fill is not of the classic Effect class, so the older service does not list it.
+            EffectsServiceForPlugins effects = Assert.IsType<EffectsServiceForPlugins>(services.GetService(typeof(IEffectsService)));
+            Assert.Empty(effects.EffectInfos);
+        }
+        finally
+        {
+            ServiceProviderForPlugins.EffectsService = null;
+        }
+    }
+
+    [Fact]
     public void AnEffectsPropertiesTravelInItsTokenAndItsCopies()
     {
         PropertyBasedEffectConfigToken token = new(new PropertyCollection([new Int32Property("ColorCount", 256, 2, 256)]));
