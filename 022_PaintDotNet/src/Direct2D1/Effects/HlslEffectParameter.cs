@@ -7,6 +7,10 @@ namespace PaintDotNet.Direct2D1.Effects
         /// Selects whether an operand comes from an image input or a constant value.
         /// </summary>
         Input = 0,
-        Value = 1
+        Value = 1,
+
+        // Older names of the same two values, still used by some callers.
+        Source = Input,
+        Custom = Value
     }
 }

@@ -41,14 +41,14 @@ namespace PaintDotNet.Effects.Gpu
             }
 
             private static readonly EffectPropertyValueSpec angleSpec = new(
-                valueDefault: 0f);
+                defaultValue: 0f);
 
             public EffectInputAccessor Input => CreateInputAccessor(0);
 
             public EffectPropertyAccessor<float> Angle => CreateFloatPropertyAccessor(0, angleSpec);
 
             private static readonly EffectPropertyValueSpec alphaModeSpec = new(
-                valueDefault: PdnEmbossAlphaMode.Premultiplied);
+                defaultValue: PdnEmbossAlphaMode.Premultiplied);
 
             public EffectPropertyAccessor<PdnEmbossAlphaMode> AlphaMode => CreateEnumPropertyAccessor<PdnEmbossAlphaMode>(1, alphaModeSpec);
         }
