@@ -1,6 +1,5 @@
 using ComputeSharp;
 using ComputeSharp.D2D1;
-using PaintDotNet.Direct2D1.Effects.Internal;
 using PaintDotNet.Effects;
 using PaintDotNet.Rendering;
 using System.Buffers;
@@ -10,24 +9,6 @@ namespace PaintDotNet.Direct2D1.Effects
 {
     internal sealed partial class HlslBinaryOperatorTransform : HlslTransform
     {
-        [D2DInputCount(2)]
-        [D2DInputSimple(0)]
-        [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-        [D2DInputSimple(1)]
-        [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
-        [D2DCompileOptions(D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.EnableLinking)]
-        [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-        [D2DGeneratedPixelShaderDescriptor]
-        internal readonly partial struct MultiplyAsIntInputInputShader : IPixelShader<MultiplyAsIntInputInputShader>
-        {
-            /// <summary>
-            /// Each channel's float bits are read as a signed int, multiplied, and the 32-bit
-            /// product's bits are read back as a float, so bit patterns 3 and 5 give 15.
-            /// Overflowing products wrap.
-            /// </summary>
-            public float4 Execute() => Hlsl.AsFloat(Hlsl.AsInt(D2D.GetInput(0)) * Hlsl.AsInt(D2D.GetInput(1)));
-        }
-
         [D2DInputCount(1)]
         [D2DInputSimple(0)]
         [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]

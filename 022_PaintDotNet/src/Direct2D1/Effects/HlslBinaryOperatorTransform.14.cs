@@ -18,23 +18,9 @@ namespace PaintDotNet.Direct2D1.Effects
         /// Point sampling keeps each input texel's bits intact, because filtering would blend the
         /// raw bit patterns that the shader reinterprets as integers.
         /// </summary>
-        [D2DInputCount(1)]
-        [D2DInputSimple(0)]
-        [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-        [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
-        [D2DGeneratedPixelShaderDescriptor]
-        [AutoConstructor]
 #pragma warning disable CS1591 // Missing XML comment for publicly visible type or member
         internal readonly partial struct MultiplyAsIntValueInputShader : IValue1Shader<MultiplyAsIntValueInputShader>
         {
-            public Float4 Execute()
-            {
-                // Each channel's float bits are read as an int, multiplied as integers and written
-                // back as float bits. For example, bit patterns 3 and 5 give bit pattern 15, and a
-                // product that overflows wraps in 32 bits.
-                return AsFloat(AsInt(value1) * AsInt(D2D.GetInput(0)));
-            }
-
             /// <summary>
             /// Native Direct2D calls this factory with the stdcall convention, so it cannot be
             /// called from managed code; the returned int is its HRESULT.

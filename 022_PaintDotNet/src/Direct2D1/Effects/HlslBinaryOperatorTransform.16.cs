@@ -7,25 +7,6 @@ namespace PaintDotNet.Direct2D1.Effects;
 internal sealed partial class HlslBinaryOperatorTransform
     : HlslTransform
 {
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
-    [D2DGeneratedPixelShaderDescriptor]
-    [AutoConstructor]
-    internal readonly partial struct DivideAsIntValueInputShader : IValue1Shader<DivideAsIntValueInputShader>, IPixelShader<DivideAsIntValueInputShader>
-    {
-        private readonly Float4 value1;
-
-        public Float4 Execute()
-        {
-            // Each channel's bits are reused as an int, not converted, and the integer quotient
-            // goes back out as raw bits. Example: if the value holds int 7 and the input int 2,
-            // the output holds int 3's bits, not 3.0f.
-            return Hlsl.AsFloat(Hlsl.AsInt(value1) / Hlsl.AsInt(D2D.GetInput(0)));
-        }
-    }
-
     [D2DInputCount(0)]
     [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
     [D2DGeneratedPixelShaderDescriptor]

@@ -13,23 +13,6 @@ internal sealed partial class HlslBinaryOperatorTransform
     [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
     [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
     [AutoConstructor]
-    internal readonly partial struct AddInputValueShader
-        : IValue2Shader<
-            AddInputValueShader>
-    {
-        public Float4 Execute()
-        {
-            // Adds per channel, alpha included, with no clamping: input (0.2, 0.2, 0.2, 1) plus
-            // (0.5, 0, 0, 0) gives (0.7, 0.2, 0.2, 1).
-            return D2D.GetInput(0) + value2;
-        }
-    }
-
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
-    [AutoConstructor]
     internal readonly partial struct AddValueInputShader
         : IValue1Shader<
             AddValueInputShader>

@@ -10,24 +10,8 @@ namespace PaintDotNet.Direct2D1.Effects;
 internal sealed partial class HlslBinaryOperatorTransform
     : HlslTransform
 {
-    [D2DInputCount(2)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DInputSimple(1)]
-    [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
-    [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct BitwiseOrInputInputShader : IPixelShader<BitwiseOrInputInputShader>
     {
-        public Float4 Execute()
-        {
-            // AsUInt and AsFloat reinterpret the raw 32 bits of each channel without converting
-            // the value, so the result need not be a sensible colour. For example, 1.0
-            // (0x3F800000) | 2.0 (0x40000000) gives 0x7F800000, which is +infinity.
-            return Hlsl.AsFloat(Hlsl.AsUInt(GetInput(0)) | Hlsl.AsUInt(GetInput(1)));
-        }
-
         /// <summary>
         /// Native code calls this through a stdcall function pointer, and managed code cannot call
         /// it directly. The int returned is the HRESULT from creating the effect.

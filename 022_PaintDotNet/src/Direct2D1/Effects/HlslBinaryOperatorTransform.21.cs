@@ -7,23 +7,6 @@ namespace PaintDotNet.Direct2D1.Effects;
 internal sealed partial class HlslBinaryOperatorTransform
 {
     /// <summary>
-    /// The type 1 pixel shader for <see cref="HlslTransform.IValue1Shader{T}"/>.
-    /// Computes (bits of per-channel floating point value1) | (input 0).
-    /// </summary>
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
-    [D2DGeneratedPixelShaderDescriptor]
-    [AutoConstructor]
-    [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Shader scaffolding code naming conventions are not respected.")]
-    internal readonly partial struct BitwiseOrValueInputShader
-        : HlslTransform.IValue1Shader<BitwiseOrValueInputShader>
-    {
-        private readonly Float4 value1;
-    }
-
-    /// <summary>
     /// The type 1 pixel shader for <see cref="HlslTransform.IValue1Value2Shader{T}"/>.
     /// Computes (bits of per-channel floating point value1) | (bits of per-channel floating point value2).
     /// </summary>

@@ -11,12 +11,6 @@ namespace PaintDotNet.Direct2D1.Effects
         /// <summary>
         /// The pixel shader for <see cref="HlslBinaryOperatorTransform.BitwiseXorValue"/> using 1 input.
         /// </summary>
-        [D2DInputCount(1)]
-        [D2DInputSimple(0)]
-        [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-        [D2DGeneratedPixelShaderDescriptor]
-        [D2DCompileOptions(ComputeSharp.D2D1.D2D1CompileOptions.EnableLinking | ComputeSharp.D2D1.D2D1CompileOptions.OptimizationLevel3 | ComputeSharp.D2D1.D2D1CompileOptions.PackMatrixRowMajor)]
-        [AutoConstructor]
         internal readonly partial struct BitwiseXorValueInputShader : IValue1Shader<BitwiseXorValueInputShader>
         {
             /// <summary>

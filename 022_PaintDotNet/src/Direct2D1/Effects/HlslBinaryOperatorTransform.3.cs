@@ -14,12 +14,6 @@ internal sealed partial class HlslBinaryOperatorTransform
     internal readonly partial struct AddValueValueShader
         : IValue1Value2Shader<AddValueValueShader>
     {
-        public float4 Execute()
-        {
-            // There is no input image, so every output pixel gets the same colour.
-            return this.value1 + this.value2;
-        }
-
         /// <summary>
         /// A native caller invokes this through a stdcall function pointer. The int it returns is
         /// passed back unchanged.

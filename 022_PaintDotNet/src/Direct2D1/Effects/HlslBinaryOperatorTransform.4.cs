@@ -9,21 +9,8 @@ namespace PaintDotNet.Direct2D1.Effects;
 internal sealed partial class HlslBinaryOperatorTransform
     : HlslTransform
 {
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
-    [D2DGeneratedPixelShaderDescriptor]
-    [AutoConstructor]
     internal readonly partial struct SubtractInputValueShader : IValue2Shader<SubtractInputValueShader>
     {
-        public float4 Execute()
-        {
-            // Per-channel subtraction on all four components, alpha included, with nothing clamped
-            // here. For example, (0.5, 0.2, 0.8, 1) - (0.1, 0.1, 0.1, 0) = (0.4, 0.1, 0.7, 1).
-            return D2D.GetInput(0) - value2;
-        }
-
         /// <summary>
         /// Direct2D calls this as the effect factory through a native stdcall pointer, so it cannot
         /// be called directly from managed code. It returns an HRESULT.

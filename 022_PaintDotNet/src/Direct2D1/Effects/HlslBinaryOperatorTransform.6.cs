@@ -21,25 +21,8 @@ internal sealed partial class HlslBinaryOperatorTransform
     /// <summary>
     /// Multiplies the input image by a constant value.
     /// </summary>
-    [AutoConstructor]
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
-    [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct MultiplyInputValueShader : HlslTransform.IValue2Shader<MultiplyInputValueShader>
     {
-        private readonly Float4 value2;
-
-        public Float4 Execute()
-        {
-            // Each channel, alpha included, is scaled by the matching channel of value2. For
-            // example, (1, 0.5, 0.2, 1) * (0.5, 0.5, 0.5, 1) gives (0.5, 0.25, 0.1, 1). Only the
-            // pixel at the same position is read.
-            var result = D2D.GetInput(0) * value2;
-            return result;
-        }
-
         /// <summary>
         /// UnmanagedCallersOnly with stdcall lets Direct2D call this as a native effect factory.
         /// The int result is passed straight back to it as the status code.

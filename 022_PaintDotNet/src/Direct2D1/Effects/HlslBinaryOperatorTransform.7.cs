@@ -1,7 +1,8 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using ComputeSharp.D2D1.Interop;
-using AutoConstructorAttribute = global::AutoConstructor.AutoConstructorAttribute;
+using ComputeSharp;
+using ComputeSharp.D2D1;
 
 namespace PaintDotNet.Direct2D1.Effects;
 

@@ -9,26 +9,9 @@ namespace PaintDotNet.Direct2D1.Effects;
 internal sealed partial class HlslBinaryOperatorTransform
     : HlslTransform
 {
-    [D2DInputCount(2)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DInputSimple(1)]
-    [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
-    [D2DCompileOptions(
-        D2D1CompileOptions.PackMatrixRowMajor
-        | D2D1CompileOptions.OptimizationLevel3
-        | D2D1CompileOptions.EnableLinking)]
-    [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct ModulusInputInputShader
         : IPixelShader<ModulusInputInputShader>
     {
-        public Float4 Execute()
-        {
-            // Each of the four channels, alpha included, gets the remainder of input 0 by input 1
-            // at the same pixel; for example 0.75 % 0.5 gives 0.25.
-            return D2D.GetInput(0) % D2D.GetInput(1);
-        }
-
         /// <summary>
         /// Direct2D calls this as the effect factory through an unmanaged stdcall entry, and the
         /// int returned is its HRESULT.
