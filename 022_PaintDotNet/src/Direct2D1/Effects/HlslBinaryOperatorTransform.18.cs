@@ -10,29 +10,9 @@ namespace PaintDotNet.Direct2D1.Effects;
 internal sealed partial class HlslBinaryOperatorTransform
     : HlslTransform
 {
-    [D2DGeneratedPixelShaderDescriptor]
-    [D2DCompileOptions(D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.EnableLinking)]
-    [D2DInputCount(2)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DInputSimple(1)]
-    [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
     internal readonly partial struct BitwiseAndInputInputShader
         : IPixelShader<BitwiseAndInputInputShader>
     {
-        /// <summary>
-        /// Both inputs use point filtering, so each pixel's bits arrive unblended from the same
-        /// position.
-        /// </summary>
-        public Float4 Execute()
-        {
-            // AsUInt reinterprets each channel's float bits without numeric conversion, so the AND
-            // works on raw bit patterns. For example, 1.0f (0x3F800000) AND 0.5f (0x3F000000)
-            // gives 0x3F000000, which reads back as 0.5f.
-            return Hlsl.AsFloat(Hlsl.AsUInt(D2D.GetInput(0)) & Hlsl.AsUInt(D2D.GetInput(1)));
-        }
-
         /// <summary>
         /// Direct2D calls this as a native stdcall factory. The int it returns is the HRESULT.
         /// </summary>

@@ -13,29 +13,9 @@ namespace PaintDotNet.Direct2D1.Effects;
 
 internal sealed partial class HlslBinaryOperatorTransform
 {
-    [D2DInputCount(2)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DInputSimple(1)]
-    [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
-    [D2DCompileOptions(D2D1CompileOptions.PackMatrixRowMajor | D2D1CompileOptions.OptimizationLevel3 | D2D1CompileOptions.EnableLinking)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct AddAsIntInputInputShader
         : IPixelShader<AddAsIntInputInputShader>
     {
-        /// <summary>
-        /// Inputs use point filtering because blending neighbouring texels would mix bit patterns
-        /// before they are read as integers.
-        /// </summary>
-        public Float4 Execute()
-        {
-            // AsInt reinterprets bits and does not convert values, so each channel's bits are
-            // added as 32-bit integers, which wrap on overflow. Example: 1.0f (0x3F800000) plus
-            // 1.0f gives 0x7F000000, which reads back as 2^127, not 2.0.
-            return Hlsl.AsFloat(Hlsl.AsInt(D2D.GetInput(0)) + Hlsl.AsInt(D2D.GetInput(1)));
-        }
-
         /// <summary>
         /// Only native code calls this effect factory, through the stdcall convention, so managed
         /// code must not call it directly.
