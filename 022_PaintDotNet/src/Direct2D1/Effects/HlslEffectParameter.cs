@@ -11,6 +11,8 @@ namespace PaintDotNet.Direct2D1.Effects
 
         // Older names of the same two values, still used by some callers.
         Source = Input,
-        Custom = Value
+        Custom = Value,
+        Parameter0 = Input,
+        Parameter1 = Value
     }
 }
