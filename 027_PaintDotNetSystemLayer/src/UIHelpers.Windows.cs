@@ -152,63 +152,65 @@ namespace PaintDotNet.SystemLayer
             return Win32MessageBox.MessageBoxViaTaskDialog(parent, text, caption, buttons, icon);
         }
 
-        private sealed partial class GlassSubclass<TControl>
-            where TControl : Control
+        /// <summary>
+        /// Paints the control through a buffered paint so that the area over glass gets an
+        /// opaque alpha: the control draws itself into the buffer by WM_PRINTCLIENT (GDI
+        /// drawing through WM_PAINT would leave the alpha at zero), the buffer's alpha is set
+        /// to 255 over the update rectangle, and the buffer is copied to the window.
+        /// </summary>
+        internal static unsafe void PaintBufferedOverGlass(nint hWnd)
         {
-            /// <summary>
-            /// Paints the control through a buffered paint so that the area over glass gets an
-            /// opaque alpha: the control draws itself into the buffer by WM_PRINTCLIENT (GDI
-            /// drawing through WM_PAINT would leave the alpha at zero), the buffer's alpha is set
-            /// to 255 over the update rectangle, and the buffer is copied to the window.
-            /// </summary>
-            private unsafe void OnWmPaint(ref Message m)
-            {
-                HWND hwnd = (HWND)m.HWnd;
-                PAINTSTRUCT ps = default;
-                HDC hdc = BeginPaint(hwnd, &ps);
+            HWND hwnd = (HWND)hWnd;
+            PAINTSTRUCT ps = default;
+            HDC hdc = BeginPaint(hwnd, &ps);
 
-                if (hdc == HDC.NULL)
+            if (hdc == HDC.NULL)
+            {
+                return;
+            }
+
+            try
+            {
+                if (ps.rcPaint.right <= ps.rcPaint.left || ps.rcPaint.bottom <= ps.rcPaint.top)
                 {
+                    return;
+                }
+
+                BP_PAINTPARAMS paintParams = default;
+                paintParams.cbSize = (uint)sizeof(BP_PAINTPARAMS);
+                paintParams.dwFlags = BPPF_ERASE;
+
+                HDC hdcBuffer;
+                nint hBufferedPaint = BeginBufferedPaint(hdc, &ps.rcPaint, BP_BUFFERFORMAT.BPBF_TOPDOWNDIB, &paintParams, &hdcBuffer);
+                LPARAM printFlags = (LPARAM)(nint)(PRF_CLIENT | PRF_ERASEBKGND);
+
+                if (hBufferedPaint == 0)
+                {
+                    // No buffer: the control draws straight into the window's DC.
+                    SendMessageW(hwnd, WM_PRINTCLIENT, (WPARAM)(nuint)(nint)hdc, printFlags);
                     return;
                 }
 
                 try
                 {
-                    if (ps.rcPaint.right <= ps.rcPaint.left || ps.rcPaint.bottom <= ps.rcPaint.top)
-                    {
-                        return;
-                    }
-
-                    BP_PAINTPARAMS paintParams = default;
-                    paintParams.cbSize = (uint)sizeof(BP_PAINTPARAMS);
-                    paintParams.dwFlags = BPPF_ERASE;
-
-                    HDC hdcBuffer;
-                    nint hBufferedPaint = BeginBufferedPaint(hdc, &ps.rcPaint, BP_BUFFERFORMAT.BPBF_TOPDOWNDIB, &paintParams, &hdcBuffer);
-                    LPARAM printFlags = (LPARAM)(nint)(PRF_CLIENT | PRF_ERASEBKGND);
-
-                    if (hBufferedPaint == 0)
-                    {
-                        // No buffer: the control draws straight into the window's DC.
-                        SendMessageW(hwnd, WM_PRINTCLIENT, (WPARAM)(nuint)(nint)hdc, printFlags);
-                        return;
-                    }
-
-                    try
-                    {
-                        SendMessageW(hwnd, WM_PRINTCLIENT, (WPARAM)(nuint)(nint)hdcBuffer, printFlags);
-                        BufferedPaintSetAlpha(hBufferedPaint, &ps.rcPaint, 255);
-                    }
-                    finally
-                    {
-                        EndBufferedPaint(hBufferedPaint, true);
-                    }
+                    SendMessageW(hwnd, WM_PRINTCLIENT, (WPARAM)(nuint)(nint)hdcBuffer, printFlags);
+                    BufferedPaintSetAlpha(hBufferedPaint, &ps.rcPaint, 255);
                 }
                 finally
                 {
-                    EndPaint(hwnd, &ps);
+                    EndBufferedPaint(hBufferedPaint, true);
                 }
             }
+            finally
+            {
+                EndPaint(hwnd, &ps);
+            }
+        }
+
+        private sealed partial class GlassSubclass<TControl>
+            where TControl : Control
+        {
+            private void OnWmPaint(ref Message m) => PaintBufferedOverGlass(m.HWnd);
         }
     }
 }
