@@ -5,6 +5,7 @@ using PaintDotNet.Effects;
 using PaintDotNet.Runtime.Loader;
 using PaintDotNet.Runtime.Loader.Transforms;
 using System.Reflection;
+using System.Runtime.Loader;
 using Xunit;
 
 namespace Editor.Tests;
@@ -80,6 +81,46 @@ public class PluginsTests
         {
             File.Delete(path);
         }
+    }
+
+    // Below the check whether the system may run plugins (where the collection stops on Linux):
+    // the Effects folder's assembly is found, and each effect type of the loaded plugin gives the
+    // collection one info, with the effect's name.
+    [Fact]
+    public void ThePluginsEffectTypesGiveTheCollectionTheirInfos()
+    {
+        string path = CompilePlugin("TestFillPlugin2", PluginSource);
+        AssemblyLoadContext context = new("TestFillPlugin2", isCollectible: true);
+        try
+        {
+            Assert.Contains(path, PluginUtil.EnumeratePluginFilePaths(EffectsDir, "*.dll"));
+            Assembly assembly = context.LoadFromAssemblyPath(path);
+            MethodInfo enumerate = typeof(EffectsCollection).GetMethod("EnumeratePluginInfosFromPluginType", BindingFlags.Instance | BindingFlags.NonPublic)!;
+            var collection = new EffectsCollection();
+
+            IEffectInfo2 info = Assert.Single(PluginUtil.GetTypesFromAssembly(assembly).SelectMany(type => (IEnumerable<IEffectInfo2>)enumerate.Invoke(collection, [type])!));
+            Assert.Equal("Plugin Fill", info.Name);
+        }
+        finally
+        {
+            context.Unload();
+            File.Delete(path);
+        }
+    }
+
+    // The loader's lock is a Windows critical section: one whose initialising failed (here, with
+    // no Windows) is not deleted when it is finalized, where a throw would end the process.
+    [Fact]
+    public void ACriticalSectionThatFailedToInitializeIsFinalizedQuietly()
+    {
+        if (OperatingSystem.IsWindows())
+        {
+            return;
+        }
+
+        Assert.ThrowsAny<Exception>(() => new PaintDotNet.Threading.Win32CriticalSection());
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
     }
 
     // A shim flags the assembly by its name, version and attributes; a later version than the

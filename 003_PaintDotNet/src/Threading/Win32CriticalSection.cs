@@ -29,9 +29,10 @@ internal sealed unsafe class Win32CriticalSection
 
     public Win32CriticalSection(int spinCount)
     {
-        pCriticalSection = NativeAlloc.New<CRITICAL_SECTION>(clear: true);
+        NativeAlloc<CRITICAL_SECTION> pNew = NativeAlloc.New<CRITICAL_SECTION>(clear: true);
         // A negative spin count throws OverflowException before any native call.
-        Windows.InitializeCriticalSectionEx(pCriticalSection, checked((uint)spinCount), initializeFlags);
+        Windows.InitializeCriticalSectionEx(pNew, checked((uint)spinCount), initializeFlags);
+        pCriticalSection = pNew;
         GC.KeepAlive(this);
     }
 
