@@ -110,6 +110,30 @@ public class MicroscopyAddOnTests
         Assert.Equal("0", row[head[3]]);
     }
 
+    // The Word report of the menu's last analysis starts with its table written into a workbook
+    // made from the formula workbook beside the report's template: Office's work, so here (no
+    // Office, COM) that first call fails and nothing is written.
+    [Fact]
+    public void AnAnalysisReportStartsWithTheFormulaWorkbookBesideItsTemplate()
+    {
+        if (OperatingSystem.IsWindows())
+        {
+            return;
+        }
+
+        string dir = Directory.CreateTempSubdirectory().FullName;
+        string templates = Directory.CreateDirectory(Path.Combine(dir, "templates")).FullName;
+        string reports = Directory.CreateDirectory(Path.Combine(dir, "reports")).FullName;
+        File.WriteAllBytes(Path.Combine(templates, "report.docx"), []);
+        // The report writer names the formula workbook with Windows's separator.
+        File.WriteAllBytes(templates + "\\公式.xlsx", []);
+        var resultSet = new DedicatedAnalysisRunner.AnalysisResultSet(["Image", "Field", "A"], [("1", ["1"])], "bar.png");
+        var settings = new PaintDotNet.Base.Functionodel.AnalyzeSettingModel { modulePath = Path.Combine(templates, "report.docx"), savePath = reports };
+
+        Assert.Throws<PlatformNotSupportedException>(() => DedicatedAnalysisRunner.CreateReport(settings, "GB/T 10561", "bar.png", resultSet, [], 1, 1));
+        Assert.Empty(Directory.GetFiles(reports));
+    }
+
     [Fact]
     public void ANewImageIsNamedByTheRuleAndItsNumberMovesOnOnceSaved()
     {

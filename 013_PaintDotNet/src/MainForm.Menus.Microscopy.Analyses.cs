@@ -3,7 +3,9 @@ using PaintDotNet.Annotation.DedicatedAnalysis;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.DedicatedAnalysis;
 using PaintDotNet.Base.DedicatedAnalysis.Porosity.Model;
+using PaintDotNet.Base.Functionodel;
 using PaintDotNet.Controls;
+using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 
@@ -15,7 +17,8 @@ internal sealed partial class MainForm
     /// The inclusion ratings and porosity analyses, one item a method, run on the active
     /// document's image at its calibration; the inclusions or pores found are drawn over the
     /// document (where the inclusion tools take them up) and the result table is shown in a message box, which
-    /// offers to save it as an Excel workbook (OfficeFileHandleHelper, through Office).
+    /// offers to save it as an Excel workbook (OfficeFileHandleHelper, through Office); the last
+    /// analysis's Word report is written from its own item.
     /// </summary>
     partial void AddMicroscopyAnalysisItems(ToolStripItemCollection items)
     {
@@ -28,6 +31,7 @@ internal sealed partial class MainForm
                 var method = create(GetMicronsPerPixel(dw));
                 DedicatedAnalysisResultSet resultSet = DedicatedAnalysisRunner.RunInclusions(dw.Document!, GetAnalysisImageName(dw), method, out var found);
                 ToolInclusionSelect.CleanAndDrawInclusionAll(dw.AnnotationCanvas, found, false, false, method.is_full);
+                lastAnalysis = ("Inclusions", text, dw, resultSet);
                 ShowAnalysisResult(text, GetAnalysisImageName(dw), resultSet);
             })));
         }
@@ -40,14 +44,55 @@ internal sealed partial class MainForm
             {
                 DedicatedAnalysisResultSet resultSet = DedicatedAnalysisRunner.RunPorosity(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)), new PorosityConfig(), out var pores);
                 ShowPores(dw, pores);
+                lastAnalysis = ("Porosity", text, dw, resultSet);
                 ShowAnalysisResult(text, GetAnalysisImageName(dw), resultSet);
             })));
         }
 
         items.Add(inclusions);
         items.Add(porosity);
+        items.Add(new ToolStripMenuItem("Analysis &report (Word)...", null, (_, _) => CreateAnalysisReport()));
         items.Add(new ToolStripSeparator());
         items.Add(new ToolStripMenuItem("Pack acquired &images...", null, (_, _) => PackAcquisitionImages()));
+    }
+
+    /// <summary>
+    /// The last analysis run from the menu: its settings' kind, its title, its document and its result.
+    /// </summary>
+    private (string Kind, string Title, DocumentWorkspace Workspace, DedicatedAnalysisResultSet ResultSet)? lastAnalysis;
+
+    /// <summary>
+    /// The Word report of the last analysis, with the document's image, by the report's settings
+    /// of its kind (AnalyzeSettingModel: the Word template, beside it the formula workbook, the
+    /// save folder and the inspection's details); the settings' file is named where they are unset.
+    /// </summary>
+    private void CreateAnalysisReport()
+    {
+        if (lastAnalysis is not (var kind, var title, var dw, var resultSet) || dw.IsDisposed || dw.Document is null)
+        {
+            MessageBox.Show(this, "Run an inclusion rating or a porosity analysis first.", "Analysis report");
+            return;
+        }
+
+        AnalyzeSettingModel settings = AnnotationCanvasInputs.LoadOrCreate<AnalyzeSettingModel>("AnalyzeSetting", kind);
+
+        if (!File.Exists(settings.modulePath) || !Directory.Exists(settings.savePath))
+        {
+            MessageBox.Show(this, "Set the report's Word template (modulePath) and save folder (savePath) in " + AnnotationCanvasInputs.GetSettingsPath("AnalyzeSetting", kind), title);
+            return;
+        }
+
+        try
+        {
+            using Surface composite = dw.Document.CreateCompositeSurface();
+            using Bitmap image = composite.CreateAliasedBitmap();
+            DedicatedAnalysisRunner.CreateReport(settings, title, GetAnalysisImageName(dw), resultSet, [image], GetMicronsPerPixel(dw), dw.AnnotationCanvas.GainMultiple);
+            MessageBox.Show(this, "The report was written to " + settings.savePath, title);
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(this, "The report could not be written (Word and Excel are needed): " + ex.Message, title);
+        }
     }
 
     /// <summary>

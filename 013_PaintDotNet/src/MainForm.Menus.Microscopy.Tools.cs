@@ -54,7 +54,64 @@ internal sealed partial class MainForm
                     }
                 };
                 items.Add(group);
+
+                if (ns == "PaintDotNet.Annotation.Measure")
+                {
+                    annotationToolbars[1] = group;
+                }
+                else if (ns == "PaintDotNet.Annotation.Label")
+                {
+                    annotationToolbars[2] = group;
+                }
             }
+        }
+
+        this.AppWorkspace.ActiveDocumentWorkspaceChanged += (_, _) =>
+        {
+            if (toolNumberCanvas is not null)
+            {
+                toolNumberCanvas.ToolNumberChanged -= OnAnnotationToolNumberChanged;
+            }
+
+            toolNumberCanvas = this.AppWorkspace.ActiveDocumentWorkspace?.AnnotationCanvas;
+
+            if (toolNumberCanvas is not null)
+            {
+                toolNumberCanvas.ToolNumberChanged += OnAnnotationToolNumberChanged;
+            }
+        };
+    }
+
+    /// <summary>
+    /// The tool groups that stand for the add-on's toolbars by tool number (1 measuring, 2 labels;
+    /// 0 is the pointer, which has none).
+    /// </summary>
+    private readonly ToolStripMenuItem?[] annotationToolbars = new ToolStripMenuItem?[3];
+
+    private AnnotationCanvas? toolNumberCanvas;
+
+    /// <summary>
+    /// A tool asks for another toolbar (the pointer, on a right click, for the kind of the objects
+    /// it selected): the measuring or label tools are shown at the pointer, so the next tool can be
+    /// chosen from them; with nothing selected (0) the pointer tool is the active one.
+    /// </summary>
+    private void OnAnnotationToolNumberChanged(object? sender, int toolNumber)
+    {
+        if (sender is not AnnotationCanvas canvas)
+        {
+            return;
+        }
+
+        if (toolNumber == 0)
+        {
+            if (canvas.ActiveTool != DrawToolType.Pointer)
+            {
+                canvas.ActiveTool = DrawToolType.Pointer;
+            }
+        }
+        else if (toolNumber < annotationToolbars.Length && annotationToolbars[toolNumber] is ToolStripMenuItem group)
+        {
+            group.DropDown.Show(Cursor.Position);
         }
     }
 

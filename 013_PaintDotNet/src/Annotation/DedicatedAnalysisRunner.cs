@@ -1,5 +1,7 @@
 using OpenCvSharp;
+using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.DedicatedAnalysis;
+using PaintDotNet.Base.Functionodel;
 using PaintDotNet.Base.DedicatedAnalysis.Porosity.Model;
 using Inclusions = PaintDotNet.Base.DedicatedAnalysis.Inclusions;
 using Porosity = PaintDotNet.Base.DedicatedAnalysis.Porosity;
@@ -90,6 +92,25 @@ internal static class DedicatedAnalysisRunner
         List<string> head = resultSet.getResultSetHead();
         List<List<string>> data = [head, .. resultSet.getResultSet().Select(row => head.Select(h => row.TryGetValue(h, out object? value) ? value?.ToString() ?? string.Empty : string.Empty).ToList())];
         return new PaintDotNet.Base.Functionodel.ExportProjectModel { tagName = tagName, picName = imageName, dataList = data };
+    }
+
+    /// <summary>
+    /// The Word report of an analysis (OfficeFileHandleHelper.CreateAnalysisReportInclusion, through
+    /// Office): the result table written into a workbook made from the formula workbook beside the
+    /// report's template, then a copy of the template, in the save folder, with its bookmarks filled
+    /// from the report's settings (AnalyzeSettingModel) and the images. The settings are kept per
+    /// analysis as Config\Default\AnalyzeSetting\&lt;kind&gt;.xml; their analyzeClassify names the
+    /// files, the analysis's title where the settings leave it empty.
+    /// </summary>
+    public static void CreateReport(AnalyzeSettingModel settings, string title, string imageName, DedicatedAnalysisResultSet resultSet, List<System.Drawing.Bitmap> images, double micronsPerPixel, decimal gainMultiple)
+    {
+        if (string.IsNullOrEmpty(settings.analyzeClassify))
+        {
+            settings.analyzeClassify = title;
+        }
+
+        List<List<List<string>>> sheets = [ToExportModel(title, imageName, resultSet).dataList];
+        OfficeFileHandleHelper.CreateAnalysisReportInclusion(settings, sheets, images, null, micronsPerPixel, 1, gainMultiple);
     }
 
     /// <summary>
