@@ -765,6 +765,14 @@ namespace PaintDotNet.Direct2D1.Effects
         BlendLuminosity = 1023,
         BlendSubtract = 1024,
         BlendDivision = 1025,
+
+        /// <summary>
+        /// Named by PdnSoftenPortraitEffect and defined nowhere. Taken as the screen blend of
+        /// premultiplied colour, which the program's Glow effect uses for its glow
+        /// (GlowEffect.d2d1.cs), as that effect describes itself as "a subtle glow type filter".
+        /// </summary>
+        Mathematical_Premultiplied = BlendScreen,
+
         Blend2Additive = 2000,
         Blend2Reflect = 2001,
         Blend2Glow = 2002,

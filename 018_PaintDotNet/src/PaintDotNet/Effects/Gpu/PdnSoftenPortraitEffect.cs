@@ -7,6 +7,8 @@ using System.Text;
 
 namespace PaintDotNet.Effects.Gpu
 {
+    using MixMode = PaintDotNet.Direct2D1.Effects.MixMode;
+
     /// <summary>
     /// This effect builds a fixed transform graph once. Afterward only the properties of its nodes
     /// are updated before each render.
