@@ -8,5 +8,11 @@ namespace PaintDotNet.Rendering
         Point,
         Linear,
         Spline,
+
+        /// <summary>
+        /// Cubic pieces whose slopes keep the curve monotonic between the points: it never
+        /// overshoots them (Curves takes its lookup tables from it).
+        /// </summary>
+        MonotonicCubic,
     }
 }

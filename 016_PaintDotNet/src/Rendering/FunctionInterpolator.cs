@@ -10,7 +10,7 @@ namespace PaintDotNet.Rendering;
 /// <summary>
 /// Provides methods for creating <see cref="IFunctionInterpolator"/> instances.
 /// </summary>
-public static class FunctionInterpolator
+public static partial class FunctionInterpolator
 {
     /// <summary>
     /// Creates an <see cref="IFunctionInterpolator"/> which will interpolate a function specified by the <paramref name="points"/> supplied.
@@ -29,6 +29,7 @@ public static class FunctionInterpolator
             FunctionInterpolationMode.Point => new PointInterpolator(distinctPoints),
             FunctionInterpolationMode.Linear => new LinearInterpolator(distinctPoints),
             FunctionInterpolationMode.Spline => new SplineInterpolator(distinctPoints),
+            FunctionInterpolationMode.MonotonicCubic => new MonotonicCubicInterpolator(distinctPoints),
             _ => throw ExceptionUtil.InvalidEnumArgumentException(interpolationMode, nameof(interpolationMode))
         };
 

@@ -11,7 +11,7 @@ namespace PaintDotNet.Effects.Gpu
     /// <remarks>
     /// This class represents a fully functional <see cref="IEffect{TToken}"/>.
     /// </remarks>
-    public abstract class GpuImageEffect<TToken> : GpuImageEffect, IEffect<TToken>
+    public abstract partial class GpuImageEffect<TToken> : GpuImageEffect, IEffect<TToken>
         where TToken : EffectConfigToken
     {
         /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, IBitmapSource, string, GpuImageJalsaNexptions)" />

@@ -49,7 +49,7 @@ namespace PaintDotNet.Effects.Gpu
         /// EffectCategoryAttribute. The classes name no submenu, so none is set.
         /// </summary>
         protected InternalPropertyBasedGpuImageEffect()
-            : this(GetConstructedType())
+            : this(GetConstructedType(typeof(InternalPropertyBasedGpuImageEffect)))
         {
         }
 
@@ -65,7 +65,7 @@ namespace PaintDotNet.Effects.Gpu
         /// <summary>
         /// XyzGpuEffect -> XyzEffect.
         /// </summary>
-        private static string GetResourceStem(Type effectType)
+        internal static string GetResourceStem(Type effectType)
         {
             string name = effectType.Name;
             return name.EndsWith("GpuEffect", StringComparison.Ordinal)
@@ -75,19 +75,21 @@ namespace PaintDotNet.Effects.Gpu
 
         /// <summary>
         /// A constructor's initializer cannot read GetType(), so the type being made is the
-        /// outermost constructor on the stack of a class derived from this one. The program makes
-        /// these effects only through reflection (Activator), so the derived constructor keeps its own
-        /// frame even where the JIT inlines the constructors it calls.
+        /// outermost constructor on the stack of a class derived from <paramref name="baseType"/>
+        /// (this class, or GpuImageEffect&lt;TToken&gt; for the built-in effects with a token of
+        /// their own). The program makes these effects only through reflection (Activator), so the
+        /// derived constructor keeps its own frame even where the JIT inlines the constructors it
+        /// calls.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static Type GetConstructedType()
+        internal static Type GetConstructedType(Type baseType)
         {
             Type? result = null;
             foreach (StackFrame frame in new StackTrace(1, false).GetFrames())
             {
                 if (frame.GetMethod() is ConstructorInfo ctor
                     && ctor.DeclaringType is Type declaringType
-                    && typeof(InternalPropertyBasedGpuImageEffect).IsAssignableFrom(declaringType))
+                    && baseType.IsAssignableFrom(declaringType))
                 {
                     result = declaringType;
                 }
@@ -97,7 +99,7 @@ namespace PaintDotNet.Effects.Gpu
                 }
             }
 
-            return result ?? typeof(InternalPropertyBasedGpuImageEffect);
+            return result ?? baseType;
         }
 
         /// <summary>
