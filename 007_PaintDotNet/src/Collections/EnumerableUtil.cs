@@ -8,7 +8,7 @@ internal static class EnumerableUtil
     /// <summary>
     /// A sequence holding just <paramref name="item"/>.
     /// </summary>
-    public static IEnumerable<T> One<T>(T item)
+    public static IEnumerable<T> One<T>(this T item)
     {
         return [item];
     }

@@ -101,7 +101,7 @@ internal sealed class MultisampleMapRenderer
         private bool updateCalled;
 
         public Impl(Type ownerType, IDeviceContext deviceContext)
-            : base(ownerType, deviceContext, inputCount: 1, transformEffectCount: 1, subgraphEffectCount: 1)
+            : base(ownerType, deviceContext, inputCount: 1, minInputCount: 1, maxInputCount: 1)
         {
             sampleMapRenderer = new SampleMapRenderer(deviceContext);
             scenePositionEffects = PooledArrayList<ScenePositionEffect>.Get();
@@ -286,7 +286,7 @@ internal sealed class MultisampleMapRenderer
 
             // The caller receives its own reference to the inner renderer; UpdateOutput stores it
             // as output and frees it on the next update.
-            return sampleMapRenderer!.CreateRef();
+            return ((IDynamicEffect)sampleMapRenderer!).CreateRef();
         }
     }
 }

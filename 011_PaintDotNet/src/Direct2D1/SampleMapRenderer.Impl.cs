@@ -141,7 +141,7 @@ public sealed partial class SampleMapRenderer
                 borderedSampleMap.Properties.EdgeMode.SetValue(newValue);
             }
 
-            inputPadded?.Properties.EdgeMode.SetValue(newValue);
+            inputPadded?.Properties.EdgeMode.SetValue((BorderEdgeMode2)newValue);
 
             if (invalidateOutput)
             {
@@ -242,7 +242,7 @@ public sealed partial class SampleMapRenderer
 
             this.inputPadded = new BorderEffect2(DeviceContext);
             this.inputPadded.Properties.Input.Set(this.GetInputNoAddRef(0), true);
-            this.inputPadded.Properties.EdgeMode.SetValue(edgeMode);
+            this.inputPadded.Properties.EdgeMode.SetValue((BorderEdgeMode2)edgeMode);
 
             // Grow/shrink the cached tile list to match required
             for (int i = inputRects.Count; i < this.inputTiles.Count; ++i)

@@ -76,6 +76,21 @@ internal sealed unsafe partial class PooledNativeList<T>
         return retVal;
     }
 
+    /// <summary>
+    /// A list of the items that <paramref name="items"/> has still to give.
+    /// </summary>
+    public static PooledNativeList<T> Get(IEnumerator<T> items)
+    {
+        var retVal = Get();
+
+        while (items.MoveNext())
+        {
+            retVal.Add(items.Current);
+        }
+
+        return retVal;
+    }
+
     public static PooledNativeList<T> Get(IReadOnlyList<T> items)
     {
         return Get(items, 0, items.Count);

@@ -12,6 +12,9 @@ namespace PaintDotNet.Direct2D1
         /// <summary>
         /// When set, a property change does not by itself invalidate the image output.
         /// </summary>
-        DoNotAutoInvalidateOutput = 1
+        DoNotAutoInvalidateOutput = 1,
+        None = Default,
+        ImplRelevant = Default,
+        DoNotInvalidateOutput = DoNotAutoInvalidateOutput,
     }
 }

@@ -790,6 +790,7 @@ namespace PaintDotNet.Direct2D1.Effects
         XY01 = 0,
         Raw = 1,
         XY00 = 2,
+        Normalized = XY01,
     }
 
     public enum SquareBlurAlphaMode

@@ -4,12 +4,13 @@ using PaintDotNet;
 using PaintDotNet.AppModel;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Effects;
+using PaintDotNet.Imaging;
 using PaintDotNet.IndirectUI;
 using PaintDotNet.PropertySystem;
 using PaintDotNet.Rendering;
 using PaintDotNet.Resources;
-using PdnDistortionEdgeMode = PaintDotNet.Effects.DistortionEdgeMode;
-using PdnBulgeEffect = PaintDotNet.Effects.BulgeEffect;
+using PdnDistortionEdgeMode = PaintDotNet.Effects.Gpu.PdnDistortionEdgeMode;
+using PdnBulgeEffect = PaintDotNet.Effects.Gpu.PdnBulgeEffect;
 
 namespace PaintDotNet.Effects.Gpu
 {

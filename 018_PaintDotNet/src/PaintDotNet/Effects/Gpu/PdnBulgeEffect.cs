@@ -4,6 +4,8 @@ using PaintDotNet.Resources;
 
 namespace PaintDotNet.Effects.Gpu;
 
+using Rendering = PaintDotNet.Rendering;
+
 /// <summary>
 /// Distorts the image by swelling (Bulge) or shrinking (Squeeze) an area resembling a lens.
 /// </summary>

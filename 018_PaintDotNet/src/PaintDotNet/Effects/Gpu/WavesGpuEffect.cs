@@ -1,7 +1,7 @@
 using ComputeSharp.D2D1.Interop;
 using PaintDotNet.AppModel;
 using PaintDotNet.Direct2D1;
-using PaintDotNet.Direct2D1.DynamicImage;
+using PaintDotNet.Direct2D1.Effects;
 using PaintDotNet.Imaging;
 using PaintDotNet.IndirectUI;
 using PaintDotNet.Resources;
