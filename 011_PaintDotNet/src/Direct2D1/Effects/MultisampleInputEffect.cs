@@ -201,6 +201,7 @@ internal sealed partial class MultisampleInputEffect
     [D2DInputDescription(0, D2D1Filter.MinMagMipLinear)]
     [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
     [D2DOutputBuffer(D2D1BufferPrecision.Float32, D2D1ChannelDepth.Four)]
+    [D2DRequiresScenePosition]
     [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct FirstSampleShader
         : IPixelShader<FirstSampleShader>
@@ -227,6 +228,7 @@ internal sealed partial class MultisampleInputEffect
     [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
     [D2DInputDescription(2, D2D1Filter.MinMagMipPoint)]
     [D2DOutputBuffer(D2D1BufferPrecision.Float32, D2D1ChannelDepth.Four)]
+    [D2DRequiresScenePosition]
     [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct AddSampleShader
         : IPixelShader<AddSampleShader>
