@@ -53,13 +53,13 @@ namespace PaintDotNet.Direct2D1
             Type ownerType,
             string name,
             DynamicImagePropertyOptions options,
-            in T value,
-            T? minValue = null,
-            T? maxValue = null,
+            in T defaultValue,
+            T? minimumValue = null,
+            T? maximumValue = null,
             DynamicImageValuePropertyChangedCallback<T>? onChanged = null)
             where T : unmanaged
         {
-            return propertyRegistrar.RegisterValueProperty(ownerType, name, options, in value, in minValue, in maxValue, onChanged!);
+            return propertyRegistrar.RegisterValueProperty(ownerType, name, options, in defaultValue, in minimumValue, in maximumValue, onChanged!);
         }
 
         internal static DynamicImageValueProperty<T> RegisterValueProperty<T>(

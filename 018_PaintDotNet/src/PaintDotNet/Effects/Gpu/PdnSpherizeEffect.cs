@@ -46,24 +46,24 @@ namespace PaintDotNet.Effects.Gpu
                     typeof(PdnSpherizeEffect),
                     nameof(Amount),
                     DynamicImagePropertyOptions.None,
-                    value: 50f,
-                    minValue: -100f,
-                    maxValue: 100f);
+                    defaultValue: 50f,
+                    minimumValue: -100f,
+                    maximumValue: 100f);
 
                 CenterProperty = DynamicImage.RegisterValueProperty(
                     typeof(PdnSpherizeEffect),
                     nameof(Center),
                     DynamicImagePropertyOptions.None,
-                    value: new Point2Float(0.0f, 0.0f));
+                    defaultValue: new Point2Float(0.0f, 0.0f));
 
                 // Radius must be at least 1 so the shader's reciprocal of the radius stays finite.
                 RadiusProperty = DynamicImage.RegisterValueProperty(
                     typeof(PdnSpherizeEffect),
                     nameof(Radius),
                     DynamicImagePropertyOptions.None,
-                    value: 100f,
-                    minValue: 1f,
-                    maxValue: float.MaxValue);
+                    defaultValue: 100f,
+                    minimumValue: 1f,
+                    maximumValue: float.MaxValue);
 
                 // Clamp is the default edge mode for this effect, so samples that land past the
                 // image border repeat the edge pixel.
