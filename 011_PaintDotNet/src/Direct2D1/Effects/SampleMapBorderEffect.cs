@@ -84,6 +84,11 @@ internal sealed partial class SampleMapBorderEffect
     internal readonly partial struct Shader
         : IPixelShader<Shader>
     {
+        // SampleMapEdgeMode's values, as the shader compiler takes constants.
+        private const int edgeModeClamp = 0;
+        private const int edgeModeWrap = 1;
+        private const int edgeModeTransparent = 3;
+
         private readonly float4 bounds;
         private readonly int edgeMode;
 
@@ -117,15 +122,15 @@ internal sealed partial class SampleMapBorderEffect
         {
             float size = max - min;
 
-            if (size <= 0 || edgeMode == (int)SampleMapEdgeMode.Transparent)
+            if (size <= 0 || edgeMode == edgeModeTransparent)
             {
                 return value;
             }
-            else if (edgeMode == (int)SampleMapEdgeMode.Clamp)
+            else if (edgeMode == edgeModeClamp)
             {
                 return Hlsl.Clamp(value, min, max);
             }
-            else if (edgeMode == (int)SampleMapEdgeMode.Wrap)
+            else if (edgeMode == edgeModeWrap)
             {
                 float offset = value - min;
                 return min + (offset - (size * Hlsl.Floor(offset / size)));

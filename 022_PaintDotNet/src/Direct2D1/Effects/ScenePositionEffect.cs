@@ -76,6 +76,10 @@ public sealed partial class ScenePositionEffect
     internal readonly partial struct Shader
         : IPixelShader<Shader>
     {
+        // ScenePositionFormat's values, as the shader compiler takes constants.
+        private const int formatXY01 = 0;
+        private const int formatXY00 = 2;
+
         private readonly int format;
 
         public Shader(int format)
@@ -99,11 +103,11 @@ public sealed partial class ScenePositionEffect
         /// </summary>
         internal static float4 Format(float4 scenePosition, int format)
         {
-            if (format == (int)ScenePositionFormat.XY01)
+            if (format == formatXY01)
             {
                 return new float4(scenePosition.XY, 0, 1);
             }
-            else if (format == (int)ScenePositionFormat.XY00)
+            else if (format == formatXY00)
             {
                 return new float4(scenePosition.XY, 0, 0);
             }
