@@ -4,6 +4,7 @@ namespace PaintDotNet.Controls
     {
         Normal,
         StretchBitmap,
+        AutoSize,
         /// <summary>
         /// Value 4 sits apart from the others so the shared members keep matching numbers.
         /// </summary>

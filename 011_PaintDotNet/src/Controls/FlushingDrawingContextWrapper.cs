@@ -16,7 +16,7 @@ namespace PaintDotNet.Controls
     /// and cache lookups go straight through with no flush. Any new drawing member must also call
     /// FlushIfEnabled after forwarding, or it will fall outside the per-step flushing.
     /// </summary>
-    internal sealed class FlushingDrawingContextWrapper
+    internal sealed partial class FlushingDrawingContextWrapper
         : ObjectRefProxy<IDrawingContext>,
         IDrawingContext,
         IResourceCache
@@ -323,7 +323,7 @@ namespace PaintDotNet.Controls
         {
             // The flush happens after the push, so a failure caused by bad layer parameters is
             // reported at this call.
-            this.innerRefT.PushLayer(layerParameters, layer);
+            this.innerRefT.PushLayer(layer, layerParameters);
             this.FlushIfEnabled();
         }
 
@@ -399,7 +399,7 @@ namespace PaintDotNet.Controls
             // The start index and length select a slice of the gradient stops and are forwarded
             // without range checks here.
             return this.innerRefT.CreateGradientStopCollection(
-                gradientStops,
+                (IReadOnlyList<GradientStopFloat>)gradientStops,
                 startIndex,
                 length,
                 colorInterpolationGamma,

@@ -30,6 +30,7 @@ internal sealed class LayersStrip
         };
 
         this.ItemClicked += OnItemClicked;
+        this.ItemCheckClicked += OnItemCheckClicked;
     }
 
     /// <summary>
@@ -210,6 +211,20 @@ internal sealed class LayersStrip
             this.docWorkspace.ActiveLayerIndex = layerIndex;
             UpdateItems();
             this.ActiveLayerChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>
+    /// A click on an item's check box shows or hides its layer. The first commit holds no history
+    /// record of a layer's properties (its layer records are new, deleted and moved layers), so
+    /// this is not a history step.
+    /// </summary>
+    private void OnItemCheckClicked(object? sender, ValueEventArgs<Item> e)
+    {
+        if (e.Value.Tag is Layer layer && !layer.IsDisposed)
+        {
+            layer.Visible = !layer.Visible;
+            UpdateItems();
         }
     }
 

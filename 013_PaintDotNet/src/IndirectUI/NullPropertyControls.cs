@@ -36,7 +36,7 @@ namespace PaintDotNet.IndirectUI
         /// Two-component vector values are held as a Pair of doubles.
         /// </summary>
         [PropertyControlInfo(typeof(DoubleVectorProperty), PropertyControlType.ItemController)]
-        public sealed class NullDoubleVectorPropertyControl : NullPropertyControl<Pair<double, double>, DoubleVectorProperty>
+        public sealed class NullDoubleVectorPropertyControl : NullPropertyControl<PaintDotNet.Rendering.Vector2Double, DoubleVectorProperty>
         {
             public NullDoubleVectorPropertyControl(PropertyControlInfo propInfo) : base(propInfo)
             {
@@ -47,7 +47,7 @@ namespace PaintDotNet.IndirectUI
         /// Three-component vector values use a Tuple of doubles rather than a Pair.
         /// </summary>
         [PropertyControlInfo(typeof(DoubleVector3Property), PropertyControlType.ItemController)]
-        public sealed class NullDoubleVector3PropertyControl : NullPropertyControl<Tuple<double, double, double>, DoubleVector3Property>
+        public sealed class NullDoubleVector3PropertyControl : NullPropertyControl<PaintDotNet.Rendering.Vector3Double, DoubleVector3Property>
         {
             public NullDoubleVector3PropertyControl(PropertyControlInfo propInfo) : base(propInfo)
             {
