@@ -10,7 +10,12 @@ using PaintDotNet.VisualStyling;
 using System.Collections.ObjectModel;
 using System.Text;
 using PaintDotNet.UI.Media;
-using UIFont = PaintDotNet.UI.Media.Font;
+// using UIFont = PaintDotNet.UI.Media.Font; (no such type; the alias is not used)
+using PaintDotNet.Direct2D1;
+using System.Drawing;
+using System.Windows.Forms;
+using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
+using SystemColors = System.Drawing.SystemColors;
 using PaintDotNet.Controls;
 
 #nullable enable
@@ -1334,13 +1339,13 @@ namespace PaintDotNet.Controls
                 dc,
                 text,
                 Font,
-                textLayoutAlgorithm: null,
+                layoutAlgorithm: null,
                 hotkeyRenderMode: HotkeyRenderMode.None,
-                width: Math.Max(0, maxWidth),
-                height: LineHeight);
+                maxWidth: Math.Max(0, maxWidth),
+                maxHeight: LineHeight);
 
             textLayout.ParagraphAlignment = ParagraphAlignment.Near;
-            textLayout.TextAlignment = TextAlignment.Leading;
+            textLayout.TextAlignment = PaintDotNet.DirectWrite.TextAlignment.Leading;
             textLayout.WordWrapping = WordWrapping.NoWrap;
             textLayout.TrimmingGranularity = TrimmingGranularity.Character;
             textLayout.TrimmingStyle = TextTrimmingStyle.Ellipsis;
@@ -1356,7 +1361,7 @@ namespace PaintDotNet.Controls
                 dc =>
                 {
                     TextLayout textLayout = CreateTextLayout(dc, text, maxWidth);
-                    return dc.CreateResource(textLayout);
+                    return (ITextLayout)dc.CreateResource(textLayout);
                 });
         }
 
