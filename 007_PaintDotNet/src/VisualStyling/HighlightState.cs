@@ -15,7 +15,11 @@ namespace PaintDotNet.VisualStyling
         MouseOverFocused = 5,
         None = Default,
         Normal = Default,
-        Enabled = Default,
+        /// <summary>
+        /// A selected item of an enabled control, as against Disabled (Direct2DListView's selected
+        /// rows).
+        /// </summary>
+        Enabled = Checked,
         Selected = Checked,
         MouseOver = Hover,
     }
