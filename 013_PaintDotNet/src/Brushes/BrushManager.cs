@@ -19,5 +19,23 @@ namespace PaintDotNet.Brushes
                 }
             }
         }
+
+        /// <summary>
+        /// The brush the info names, made by the factory that lists its ID.
+        /// </summary>
+        public static PdnBrush CreateBrush(BrushInfo brushInfo)
+        {
+            System.ArgumentNullException.ThrowIfNull(brushInfo);
+
+            foreach (BrushFactory factory in factories)
+            {
+                if (System.Linq.Enumerable.Contains(factory.GetBrushIDs(), brushInfo.ID))
+                {
+                    return factory.CreateBrush(brushInfo.ID);
+                }
+            }
+
+            throw new KeyNotFoundException($"no brush has the ID '{brushInfo.ID}'");
+        }
     }
 }

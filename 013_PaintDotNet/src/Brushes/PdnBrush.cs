@@ -10,10 +10,12 @@ namespace PaintDotNet.Brushes
     /// </summary>
     internal abstract class PdnBrush
     {
-        protected PdnBrush(string displayName, BrushCategory category)
+        /// <summary>
+        /// The display name comes from the string resources; a name they lack (null) shows as empty.
+        /// </summary>
+        protected PdnBrush(string? displayName, BrushCategory category)
         {
-            ArgumentNullException.ThrowIfNull(displayName);
-            this.DisplayName = displayName;
+            this.DisplayName = displayName ?? string.Empty;
             this.Category = category;
         }
 

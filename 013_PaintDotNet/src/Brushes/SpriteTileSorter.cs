@@ -37,7 +37,7 @@ internal sealed class SpriteTileSorter<T>
 
         this.input = input;
 
-        tileOffsetToSpriteIndicesMap = [];
+        tileOffsetToSpriteIndicesMap = new();
     }
 
     /// <summary>
@@ -138,6 +138,8 @@ internal sealed class SpriteTileSorter<T>
         IWetMultiDictionarySnapshot<Point2Int32, int> tileOffsetToSpriteIndicesMapSnapshot)
         : ISpriteTileSorterSnapshot<T>
     {
+        private readonly SpriteTileSorter<T> source = source;
+
         public long Version => version;
 
         public int TileEdgeLog2 => source.tileMathHelper.TileEdgeLog2;

@@ -65,6 +65,31 @@ internal static class ListAlgorithms
         }
     }
     /// <summary>
+    /// Sorts the list in place by the comparer (not stably), on the calling thread. The list and
+    /// comparer are type arguments so that struct wrappers are not boxed.
+    /// </summary>
+    public static void Sort<T, TList, TComparer>(TList list, TComparer comparer)
+        where TList : IList<T>
+        where TComparer : IComparer<T>
+    {
+        int count = list.Count;
+
+        if (count < 2)
+        {
+            return;
+        }
+
+        T[] items = new T[count];
+        list.CopyTo(items, 0);
+        Array.Sort(items, comparer);
+
+        for (int i = 0; i < count; ++i)
+        {
+            list[i] = items[i];
+        }
+    }
+
+    /// <summary>
     /// Finds value in the list, which must be sorted ascending. Gives its index when found, else
     /// the bitwise complement of the index where it would be inserted (as Array.BinarySearch).
     /// </summary>

@@ -1,5 +1,8 @@
 using PaintDotNet.Resources;
+using PaintDotNet.Tools.CloneStamp;
+using PaintDotNet.Tools.Eraser;
 using PaintDotNet.Tools.Gradient;
+using PaintDotNet.Tools.PaintBrush;
 using PaintDotNet.Tools.PaintBucket;
 using PaintDotNet.Tools.Pencil;
 using System.Windows.Forms;
@@ -16,6 +19,9 @@ internal static class ToolInfos
 
     public static IReadOnlyList<ToolInfo> All => all ??=
     [
+        Create("PaintBrushTool", "Icons.PaintBrushToolIcon", 'b', false, typeof(PaintBrushTool)),
+        Create("EraserTool", "Icons.EraserToolIcon", 'e', false, typeof(EraserTool)),
+        Create("CloneStampTool", "Icons.CloneStampToolIcon", 'l', false, typeof(CloneStampTool)),
         Create("GradientTool", "Icons.GradientToolIcon", 'g', false, typeof(GradientTool)),
         Create("PaintBucketTool", "Icons.PaintBucketIcon", 'f', false, typeof(PaintBucketTool)),
         Create("PencilTool", "Icons.PencilToolIcon", 'p', true, typeof(PencilTool)),

@@ -320,6 +320,19 @@ internal sealed unsafe partial class PooledNativeList<T>
         AddRange((ReadOnlySpan<T>)items);
     }
 
+    /// <summary>
+    /// Adds what the enumerator yields from its current position on; the enumerator is a type
+    /// argument so that struct enumerators are not boxed.
+    /// </summary>
+    public void AddRange<TEnumerator>(TEnumerator enumerator)
+        where TEnumerator : IEnumerator<T>
+    {
+        while (enumerator.MoveNext())
+        {
+            Add(enumerator.Current);
+        }
+    }
+
     public void AddRange(IEnumerable<T> items)
     {
         switch (items)

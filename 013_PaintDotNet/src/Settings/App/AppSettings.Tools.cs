@@ -104,7 +104,7 @@ internal sealed partial class AppSettings
 
         /// <summary>
         /// The brush: width in pixels, hardness and stamp spacing (fractions of the width, 0 to
-        /// 1), and the fill (solid or hatched).
+        /// 1), the fill (solid or hatched) and which brush (Type) the brush tools stamp.
         /// </summary>
         internal sealed class BrushSection
             : SettingsSection
@@ -117,6 +117,7 @@ internal sealed partial class AppSettings
             public readonly FloatSetting Spacing;
             public readonly EnumSetting<BrushFillType> FillType;
             public readonly EnumSetting<HatchStyle> FillHatchStyle;
+            public readonly BrushInfoSetting Type;
 
             public BrushSection(string path)
                 : base(path)
@@ -126,6 +127,7 @@ internal sealed partial class AppSettings
                 this.Spacing = AddSetting(new FloatSetting(GetSettingPath(nameof(Spacing)), SettingScope.CurrentUser, 0.15f, 0.01f, 1.0f));
                 this.FillType = AddSetting(new EnumSetting<BrushFillType>(GetSettingPath(nameof(FillType)), SettingScope.CurrentUser, BrushFillType.Solid));
                 this.FillHatchStyle = AddSetting(new EnumSetting<HatchStyle>(GetSettingPath(nameof(FillHatchStyle)), SettingScope.CurrentUser, HatchStyle.Horizontal));
+                this.Type = AddSetting(new BrushInfoSetting(GetSettingPath(nameof(Type)), SettingScope.CurrentUser, PaintDotNet.Brushes.BuiltInBrush.GetBrushInfo(typeof(PaintDotNet.Brushes.Basic.SampledCircleBrush))));
             }
         }
 

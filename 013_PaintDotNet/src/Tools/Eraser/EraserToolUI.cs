@@ -1,6 +1,4 @@
 using PaintDotNet.Brushes;
-using PaintDotNet.Dispatching;
-using PaintDotNet.Geometry;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using PaintDotNet.Settings.App;
