@@ -79,15 +79,6 @@ internal abstract class BrushToolChangesBase<TDerived, TTool>
         this.strokePathSnapshot = this.strokePath.GetSnapshot();
     }
 
-    public string BrushInfoSettingPath => this.brushInfoSettingPath;
-
-    /// <summary>
-    /// The stroke's input points as these changes have them.
-    /// </summary>
-    public IReadOnlyList<BrushInputPoint> InputPoints => this.strokePathSnapshot.InputPoints.Take(this.inputPointCount).Select(p => p.Point).ToArray();
-
-    public SampledBrushRenderer BrushRenderer => this.strokePath.BrushRenderer;
-
     public ISampledBrushStrokePathSnapshot SampledBrushStrokePathSnapshot => this.strokePathSnapshot;
 
     public BrushStrokeRenderCache RenderCache => this.renderCache;
