@@ -8,7 +8,6 @@ public sealed partial class PdnMosaicEffect
 {
     internal readonly partial struct MosaicTriangleShader : IPixelShader<MosaicTriangleShader>
     {
-        public readonly ShaderConstants constants;
 
         /// <summary>
         /// Returns a light multiplier in [0, 2] scaled by bevelDepth: 1 leaves the tile colour

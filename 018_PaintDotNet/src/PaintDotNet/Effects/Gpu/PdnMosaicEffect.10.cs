@@ -11,6 +11,7 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Effects.Gpu
 {
+    using AutoConstructorAttribute = PaintDotNet.Direct2D1.Effects.RepeatedAutoConstructorAttribute; // .9.cs holds the [AutoConstructor] of MosaicHexagonShader
     public sealed partial class PdnMosaicEffect
         : CustomEffect<PdnMosaicEffect.Props>
     {
@@ -134,7 +135,7 @@ namespace PaintDotNet.Effects.Gpu
             {
                 RentedArray<Vector4Float> result = new RentedArray<Vector4Float>(
                     PeriodCells * PeriodCells,
-                    clear: true);
+                    true);
 
                 var rng = new Pcg32Random(seed);
 

@@ -2,7 +2,7 @@ using ComputeSharp;
 using ComputeSharp.D2D1;
 using PaintDotNet.Direct2D1.Effects;
 using static ComputeSharp.Hlsl;
-using static HlslRandom;
+using static PaintDotNet.Effects.Gpu.HlslRandom;
 
 namespace PaintDotNet.Effects.Gpu
 {

@@ -8,7 +8,6 @@ using PaintDotNet.MemoryManagement;
 using PaintDotNet.Rendering;
 using PaintDotNet.UI;
 using System;
-using static PaintDotNet.UI.WellKnownLocalizationKeys;
 
 namespace PaintDotNet.Effects.Gpu
 {

@@ -299,7 +299,7 @@ public sealed partial class PdnMosaicEffect : CustomEffect<PdnMosaicEffect.Props
 
         private static bool EmptyRegionsAreFillable(ReadOnlySpan<int> grid)
         {
-            using RentedArray<bool> seen = new(PeriodCells * PeriodCells, clearMemory: true);
+            using RentedArray<bool> seen = new(PeriodCells * PeriodCells, true);
             Span<bool> visited = seen;
 
             using PooledNativeList<int> unvisitedEmptyCells = PooledNativeList<int>.Get();

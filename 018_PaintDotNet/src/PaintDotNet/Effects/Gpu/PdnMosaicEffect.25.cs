@@ -18,18 +18,18 @@ namespace PaintDotNet.Effects.Gpu
                 InlineArray12<Vector4Int32> blocks = default;
 
                 // Block (X, Y, Width, Height) = (cell X, cell Y, cells wide, cells tall).
-                blocks[0]  = new Vector4Int32(X: 1, Y: 0, Z: 2, W: 2);
-                blocks[1]  = new Vector4Int32(X: 3, Y: 0, Z: 2, W: 3);
-                blocks[2]  = new Vector4Int32(X: 0, Y: 1, Z: 1, W: 1);
-                blocks[3]  = new Vector4Int32(X: 5, Y: 1, Z: 1, W: 2);
-                blocks[4]  = new Vector4Int32(X: 0, Y: 2, Z: 3, W: 2);
-                blocks[5]  = new Vector4Int32(X: 3, Y: 3, Z: 1, W: 1);
-                blocks[6]  = new Vector4Int32(X: 4, Y: 3, Z: 2, W: 2);
-                blocks[7]  = new Vector4Int32(X: 0, Y: 4, Z: 2, W: 1);
-                blocks[8]  = new Vector4Int32(X: 2, Y: 4, Z: 2, W: 2);
-                blocks[9]  = new Vector4Int32(X: 1, Y: 5, Z: 1, W: 1);
-                blocks[10] = new Vector4Int32(X: 4, Y: 5, Z: 1, W: 1);
-                blocks[11] = new Vector4Int32(X: 5, Y: 5, Z: 2, W: 2);
+                blocks[0]  = new Vector4Int32(x: 1, y: 0, z: 2, w: 2);
+                blocks[1]  = new Vector4Int32(x: 3, y: 0, z: 2, w: 3);
+                blocks[2]  = new Vector4Int32(x: 0, y: 1, z: 1, w: 1);
+                blocks[3]  = new Vector4Int32(x: 5, y: 1, z: 1, w: 2);
+                blocks[4]  = new Vector4Int32(x: 0, y: 2, z: 3, w: 2);
+                blocks[5]  = new Vector4Int32(x: 3, y: 3, z: 1, w: 1);
+                blocks[6]  = new Vector4Int32(x: 4, y: 3, z: 2, w: 2);
+                blocks[7]  = new Vector4Int32(x: 0, y: 4, z: 2, w: 1);
+                blocks[8]  = new Vector4Int32(x: 2, y: 4, z: 2, w: 2);
+                blocks[9]  = new Vector4Int32(x: 1, y: 5, z: 1, w: 1);
+                blocks[10] = new Vector4Int32(x: 4, y: 5, z: 1, w: 1);
+                blocks[11] = new Vector4Int32(x: 5, y: 5, z: 2, w: 2);
 
                 ReadOnlySpan<Vector4Int32> blocksSpan = blocks;
 
@@ -58,10 +58,10 @@ namespace PaintDotNet.Effects.Gpu
                             // XY is the offset back to the block corner and ZW to the center;
                             // block 4, i=2, j=1 gives (-2, -1, -1, 0).
                             vertices[index] = new Vector4Float(
-                                X: -i,
-                                Y: -j,
-                                Z: localCenterX - i,
-                                W: localCenterY - j);
+                                x: -i,
+                                y: -j,
+                                z: localCenterX - i,
+                                w: localCenterY - j);
                         }
                     }
                 }

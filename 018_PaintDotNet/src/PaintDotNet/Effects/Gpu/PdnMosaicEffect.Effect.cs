@@ -84,7 +84,7 @@ public sealed partial class PdnMosaicEffect
             }
 
             using PooledNativeList<int> blurPassSigmas = PooledNativeList<int>.Get();
-            if (tileColorMode == PdnMosaicTileColorMode.CellAverage)
+            if (tileColorMode == PdnMosaicTileColorMode.Average)
             {
                 const double InvSqrt2 = 0.7071067811865476;
                 const double Sqrt3Over2 = 0.8660254037844386;
@@ -263,67 +263,67 @@ public sealed partial class PdnMosaicEffect
                     // Shader effects are created once per shape on first use and kept, so
                     // switching shapes back and forth reuses them. Only the constants are updated
                     // each time.
-                    input = this.mosaicRhombus ??= new EffectTransform<PixelShaderEffect<MosaicRhombusShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicRhombus ??= new EffectTransform<PixelShaderEffect<MosaicRhombusShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicRhombus.Effect.Properties.Constants.SetValue(new MosaicRhombusShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Triangle:
-                    input = this.mosaicTriangle ??= new EffectTransform<PixelShaderEffect<MosaicTriangleShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicTriangle ??= new EffectTransform<PixelShaderEffect<MosaicTriangleShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicTriangle.Effect.Properties.Constants.SetValue(new MosaicTriangleShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Brick:
-                    input = this.mosaicBrick ??= new EffectTransform<PixelShaderEffect<MosaicBrickShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicBrick ??= new EffectTransform<PixelShaderEffect<MosaicBrickShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicBrick.Effect.Properties.Constants.SetValue(new MosaicBrickShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.OctagonSquare:
-                    input = this.mosaicOctagonSquare ??= new EffectTransform<PixelShaderEffect<MosaicOctagonSquareShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicOctagonSquare ??= new EffectTransform<PixelShaderEffect<MosaicOctagonSquareShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicOctagonSquare.Effect.Properties.Constants.SetValue(new MosaicOctagonSquareShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Basketweave:
-                    input = this.mosaicBasketweave ??= new EffectTransform<PixelShaderEffect<MosaicBasketweaveShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicBasketweave ??= new EffectTransform<PixelShaderEffect<MosaicBasketweaveShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicBasketweave.Effect.Properties.Constants.SetValue(new MosaicBasketweaveShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Pythagorean:
-                    input = this.mosaicPythagorean ??= new EffectTransform<PixelShaderEffect<MosaicPythagoreanShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicPythagorean ??= new EffectTransform<PixelShaderEffect<MosaicPythagoreanShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicPythagorean.Effect.Properties.Constants.SetValue(new MosaicPythagoreanShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Rhombille:
-                    input = this.mosaicRhombille ??= new EffectTransform<PixelShaderEffect<MosaicRhombilleShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicRhombille ??= new EffectTransform<PixelShaderEffect<MosaicRhombilleShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicRhombille.Effect.Properties.Constants.SetValue(new MosaicRhombilleShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Cairo:
-                    input = this.mosaicCairo ??= new EffectTransform<PixelShaderEffect<MosaicCairoShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicCairo ??= new EffectTransform<PixelShaderEffect<MosaicCairoShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicCairo.Effect.Properties.Constants.SetValue(new MosaicCairoShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.SnubSquare:
-                    input = this.mosaicSnubSquare ??= new EffectTransform<PixelShaderEffect<MosaicSnubSquareShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicSnubSquare ??= new EffectTransform<PixelShaderEffect<MosaicSnubSquareShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicSnubSquare.Effect.Properties.Constants.SetValue(new MosaicSnubSquareShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Polar:
-                    input = this.mosaicPolar ??= new EffectTransform<PixelShaderEffect<MosaicPolarShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicPolar ??= new EffectTransform<PixelShaderEffect<MosaicPolarShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicPolar.Effect.Properties.Constants.SetValue(new MosaicPolarShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.FishScale:
-                    input = this.mosaicFishScale ??= new EffectTransform<PixelShaderEffect<MosaicFishScaleShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicFishScale ??= new EffectTransform<PixelShaderEffect<MosaicFishScaleShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicFishScale.Effect.Properties.Constants.SetValue(new MosaicFishScaleShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Cobblestone:
-                    input = this.mosaicCobblestone ??= new EffectTransform<PixelShaderEffect<MosaicCobblestoneShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicCobblestone ??= new EffectTransform<PixelShaderEffect<MosaicCobblestoneShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicCobblestone.Effect.Properties.Constants.SetValue(new MosaicCobblestoneShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Penrose:
-                    input = this.mosaicPenrose ??= new EffectTransform<PixelShaderEffect<MosaicPenroseShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicPenrose ??= new EffectTransform<PixelShaderEffect<MosaicPenroseShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     // The Penrose offsets come from the seed, so the same seed always gives the
                     // same layout. Dividing by 2^32 maps each draw to [0, 1).
                     Pcg32Random penroseRng = new(seed);
@@ -343,7 +343,7 @@ public sealed partial class PdnMosaicEffect
                     // All packed-cell shapes share one shader effect and one uploaded cell buffer.
                     // The packedCellsShape and packedCellsSeed pair records what the buffer
                     // currently holds.
-                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     // Packing is redone only when the shape or seed changed since the last upload,
                     // which avoids repacking on every render.
                     if (this.packedCellsShape != PdnMosaicTileShape.Tetromino || this.packedCellsSeed != seed)
@@ -358,7 +358,7 @@ public sealed partial class PdnMosaicEffect
                     break;
 
                 case PdnMosaicTileShape.Pentomino:
-                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     if (this.packedCellsShape != PdnMosaicTileShape.Pentomino || this.packedCellsSeed != seed)
                     {
                         using RentedArray<Vector4Float> pentomino = PentominoPacker.Pack(seed);
@@ -371,7 +371,7 @@ public sealed partial class PdnMosaicEffect
                     break;
 
                 case PdnMosaicTileShape.Ashlar:
-                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     if (this.packedCellsShape != PdnMosaicTileShape.Ashlar || this.packedCellsSeed != seed)
                     {
                         using RentedArray<Vector4Float> ashlar = AshlarPacker.Pack(seed);
@@ -384,7 +384,7 @@ public sealed partial class PdnMosaicEffect
                     break;
 
                 case PdnMosaicTileShape.Mondrian:
-                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     if (this.packedCellsShape != PdnMosaicTileShape.Mondrian || this.packedCellsSeed != seed)
                     {
                         using RentedArray<Vector4Float> mondrian = MondrianPacker.Pack(seed);
@@ -397,7 +397,7 @@ public sealed partial class PdnMosaicEffect
                     break;
 
                 case PdnMosaicTileShape.Versailles:
-                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicPackedCells ??= new EffectTransform<PixelShaderEffect<MosaicPackedCellsShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     // This layout takes no seed, so only a shape change triggers a repack. The
                     // seed is still recorded so a later seeded shape compares correctly.
                     if (this.packedCellsShape != PdnMosaicTileShape.Versailles)
@@ -412,18 +412,18 @@ public sealed partial class PdnMosaicEffect
                     break;
 
                 case PdnMosaicTileShape.Hexagon:
-                    input = this.mosaicHexagon ??= new EffectTransform<PixelShaderEffect<MosaicHexagonShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicHexagon ??= new EffectTransform<PixelShaderEffect<MosaicHexagonShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicHexagon.Effect.Properties.Constants.SetValue(new MosaicHexagonShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Herringbone:
-                    input = this.mosaicHerringbone ??= new EffectTransform<PixelShaderEffect<MosaicHerringboneShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicHerringbone ??= new EffectTransform<PixelShaderEffect<MosaicHerringboneShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicHerringbone.Effect.Properties.Constants.SetValue(new MosaicHerringboneShader(shaderConstants));
                     break;
 
                 case PdnMosaicTileShape.Square:
                 default:
-                    input = this.mosaicSquare ??= new EffectTransform<PixelShaderEffect<MosaicSquareShader>>(new(this.EffectContext), prepare: true);
+                    input = this.mosaicSquare ??= new EffectTransform<PixelShaderEffect<MosaicSquareShader>>(new(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                     this.mosaicSquare.Effect.Properties.Constants.SetValue(new MosaicSquareShader(shaderConstants));
                     break;
             }
@@ -521,7 +521,7 @@ public sealed partial class PdnMosaicEffect
                         // its own.
                         while (this.blurScaleUps.Count <= counter)
                         {
-                            blurScaleUp = new(new AffineTransform2DEffect2(this.EffectContext), prepare: true);
+                            blurScaleUp = new(new AffineTransform2DEffect2(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                             // Hard border mode keeps the scaled-up image from sampling transparent
                             // space past its edges.
                             blurScaleUp.Effect.Properties.InterpolationMode.SetValue(AffineTransform2DInterpolationMode2.Linear);
@@ -541,7 +541,7 @@ public sealed partial class PdnMosaicEffect
                     // restores straight colour because the shader expects it.
                     while (this.blurUnPremultiplies.Count <= counter)
                     {
-                        EffectTransform<ConvertAlphaEffect> newUnPremultiply = new(new ConvertAlphaEffect(this.EffectContext), prepare: true);
+                        EffectTransform<ConvertAlphaEffect> newUnPremultiply = new(new ConvertAlphaEffect(this.EffectContext), enableDefaultBufferPrecisionFixup: true);
                         newUnPremultiply.Effect.Properties.Mode.SetValue(ConvertAlphaMode.UnPremultiply);
                         this.blurUnPremultiplies.Add(newUnPremultiply);
                     }
