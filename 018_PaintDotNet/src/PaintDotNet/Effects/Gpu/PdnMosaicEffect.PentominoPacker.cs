@@ -76,10 +76,25 @@ public sealed partial class PdnMosaicEffect
         }
 
         /// <summary>
-        /// Placements one search may try before it gives up, so that a search stuck deep in
-        /// backtracking ends and Pack draws a fresh order (or falls back to its lattice).
+        /// Placements one search may test against EmptyRegionsAreFillable (eight times the pieces
+        /// of a tiling) before it gives up, so that Pack's next attempt draws a fresh order (and
+        /// after its last attempt falls back to its lattice).
         /// </summary>
-        private const int MaxSearchSteps = 16 * PeriodCells * PeriodCells;
+        private const int MaxRegionChecks = 8 * PeriodCells * PeriodCells / PentominoForm.CellCount;
+
+        /// <summary>
+        /// Placements tested without the search getting deeper than it has been, after which the
+        /// search counts as stuck: a dead end is mostly caused by pieces of the rows above, which
+        /// backing up one piece at a time reaches only after trying every combination of the
+        /// pieces in between.
+        /// </summary>
+        private const int StallRegionChecks = 2 * PeriodCells;
+
+        /// <summary>
+        /// Pieces a stuck search takes back at once (about two rows of them) before it goes on
+        /// with a fresh order at that level.
+        /// </summary>
+        private const int RollbackPieces = 2 * PeriodCells / PentominoForm.CellCount;
 
         /// <summary>
         /// One depth-first search for a tiling of the period: each level covers the first empty
@@ -106,13 +121,39 @@ public sealed partial class PdnMosaicEffect
             int depth = 0;
             PrepareSearchLevel(ref rng, grid, 0, depth, frontiers, positions, orders);
 
-            for (int steps = 0; steps < MaxSearchSteps; steps++)
+            int regionChecks = 0;
+            int deepest = 0;
+            int checksSinceDeeper = 0;
+
+            while (true)
             {
                 int frontier = frontiers[depth];
                 if (frontier < 0)
                 {
                     // No empty cell is left: the period is tiled.
                     return true;
+                }
+
+                if (regionChecks >= MaxRegionChecks)
+                {
+                    return false;
+                }
+
+                if (checksSinceDeeper >= StallRegionChecks)
+                {
+                    int rollbackDepth = Math.Max(0, depth - RollbackPieces);
+                    while (depth > rollbackDepth)
+                    {
+                        --depth;
+                        RemovePiece(grid, frontiers[depth], orders[(depth * orientations.Length) + positions[depth] - 1], target);
+                    }
+
+                    // Every cell before this level's frontier is still covered, so the frontier
+                    // is found again from it.
+                    PrepareSearchLevel(ref rng, grid, frontiers[depth], depth, frontiers, positions, orders);
+                    deepest = depth;
+                    checksSinceDeeper = 0;
+                    continue;
                 }
 
                 Span<int> order = orders.Slice(depth * orientations.Length, orientations.Length);
@@ -139,22 +180,27 @@ public sealed partial class PdnMosaicEffect
                         grid[target[i]] = (depth * 512) + (orientationIndex * 8) + i;
                     }
 
+                    ++regionChecks;
+                    ++checksSinceDeeper;
                     if (EmptyRegionsAreFillable(grid))
                     {
                         placed = true;
                     }
                     else
                     {
-                        for (int i = 0; i < target.Length; i++)
-                        {
-                            grid[target[i]] = -1;
-                        }
+                        RemovePiece(grid, frontier, orientationIndex, target);
                     }
                 }
 
                 if (placed)
                 {
                     ++depth;
+                    if (depth > deepest)
+                    {
+                        deepest = depth;
+                        checksSinceDeeper = 0;
+                    }
+
                     PrepareSearchLevel(ref rng, grid, frontier + 1, depth, frontiers, positions, orders);
                     continue;
                 }
@@ -167,15 +213,17 @@ public sealed partial class PdnMosaicEffect
                     return false;
                 }
 
-                int previousOrientation = orders[(depth * orientations.Length) + positions[depth] - 1];
-                ProjectPieceCells(frontiers[depth], previousOrientation, target);
-                for (int i = 0; i < target.Length; i++)
-                {
-                    grid[target[i]] = -1;
-                }
+                RemovePiece(grid, frontiers[depth], orders[(depth * orientations.Length) + positions[depth] - 1], target);
             }
+        }
 
-            return false;
+        private static void RemovePiece(Span<int> grid, int frontier, int orientationIndex, Span<int> target)
+        {
+            ProjectPieceCells(frontier, orientationIndex, target);
+            for (int i = 0; i < target.Length; i++)
+            {
+                grid[target[i]] = -1;
+            }
         }
     }
 }
