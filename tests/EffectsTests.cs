@@ -74,10 +74,15 @@ public class EffectsTests
     {
         // The built-in effects' constructors need GDI+ and Windows Forms (their images and their
         // property dialogs), so on Linux the service is shown effects of the same base classes.
-        EffectsService service = new([typeof(FillEffect), typeof(NamelessEffect), typeof(FillEffect), .. BuiltInEffects.GetEffectTypes()]);
+        EffectsService service = new([typeof(FillEffect), typeof(NamelessEffect), typeof(FillEffect)]);
 
         Assert.Equal(["Fill", nameof(NamelessEffect)], service.EffectInfos.Select(info => info.Name));
         Assert.All(service.EffectInfos, info => Assert.Equal(EffectCategory.Effect, info.Category));
+
+        // The menus' catalog holds part 018's effects, each one the program can make.
+        IReadOnlyList<Type> builtIn = BuiltInEffects.GetEffectTypes();
+        Assert.Contains(typeof(PaintDotNet.Effects.Gpu.CurvesGpuEffect), builtIn);
+        Assert.All(builtIn, type => Assert.NotNull(type.GetConstructor(Type.EmptyTypes)));
     }
 
     [Fact]
