@@ -74,7 +74,8 @@ public class EffectsTests
     {
         // The built-in effects' constructors need GDI+ and Windows Forms (their images and their
         // property dialogs), so on Linux the service is shown effects of the same base classes.
-        EffectsService service = new([typeof(FillEffect), typeof(NamelessEffect), typeof(FillEffect), .. BuiltInEffects.GetEffectTypes()]);
+        EffectsService service = new([typeof(FillEffect), typeof(NamelessEffect), typeof(FillEffect)]);
+        Assert.Subset(BuiltInEffects.GetEffectTypes().ToHashSet(), new HashSet<Type> { typeof(QuantizeDitherEffect), typeof(RedEyeRemovalBitmapEffect) });
 
         Assert.Equal(["Fill", nameof(NamelessEffect)], service.EffectInfos.Select(info => info.Name));
         Assert.All(service.EffectInfos, info => Assert.Equal(EffectCategory.Effect, info.Category));

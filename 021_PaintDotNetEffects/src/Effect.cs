@@ -52,6 +52,7 @@ namespace PaintDotNet.Effects
         /// and has to write every pixel it owns.
         /// </summary>
         UninitializedOutputBuffer = 1UL << 4,
+        InvokeOnSetRenderInfo = 1UL << 5,
         IsSequential = SingleThreaded,
         RendererHasSideEffects = FirstTileIsRenderedWithBarrier,
         IsClipMaskAware = DisableSelectionClipping,
