@@ -16,7 +16,7 @@ internal static class KernelSampleHelpers
     /// <param name="pixelOffset">The texel offset used for the source kernel as well as the to new point scaling kernel.</param>
     /// <returns>The converted point scaling kernel.</returns>
     /// <remarks>This is an extremely dynamic and horrific memory allocation soup.</remarks>
-    public static IReadOnlyList<KernelSample> ConvertToPointSampleKernel(IReadOnlyList<KernelSample> linearSampleInfos, Vector2Double pixelOffset)
+    public static IReadOnlyList<KernelSample> ConvertToPointSampleKernel(this IReadOnlyList<KernelSample> linearSampleInfos, Vector2Double pixelOffset)
     {
         List<KernelSample> baseKernel = new();
         foreach (var value in linearSampleInfos)

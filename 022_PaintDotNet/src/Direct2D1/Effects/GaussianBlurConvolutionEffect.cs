@@ -25,7 +25,7 @@ internal sealed class GaussianBlurConvolutionEffect
             = new(3.0f, 1.0f, 6.0f);
 
         private static readonly EffectPropertyValueSpec borderModeSpec
-            = new(BorderMode.Soft);
+            = new(Direct2D1.BorderMode.Soft);
 
         protected override CustomEffectImpl CreateImpl() => new Impl();
 
