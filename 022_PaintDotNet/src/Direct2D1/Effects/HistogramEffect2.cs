@@ -218,8 +218,9 @@ void {shaderEntryPoint}(
 
     GroupMemoryBarrierWithGroupSync();
 
-    int tileIndex = outputRectLTRB.y + (int)groupId.y;
-    int2 tileOrigin = inputRectLTRB.xy + int2(tileIndex % tilesX, tileIndex / tilesX) * {TileSize};
+    uint tileIndex = (uint)outputRectLTRB.y + groupId.y;
+    uint2 tile = uint2(tileIndex % (uint)tilesX, tileIndex / (uint)tilesX);
+    int2 tileOrigin = inputRectLTRB.xy + (int2)(tile * {TileSize});
     int2 tileEnd = min(tileOrigin + {TileSize}, inputRectLTRB.zw);
     for (int y = tileOrigin.y + (int)groupThreadId.y; y < tileEnd.y; y += {gatherTileSize})
     {{
@@ -244,7 +245,7 @@ void {shaderEntryPoint}(
     uint outputWidth = (uint)(outputRectLTRB.z - outputRectLTRB.x);
     for (uint column = groupIndex; column < outputWidth; column += {gatherTileSize * gatherTileSize})
     {{
-        uint src = 4 * (outputRectLTRB.x + column);
+        uint src = 4 * ((uint)outputRectLTRB.x + column);
         uint dst = 4 * (column + (groupId.y * outputWidth));
         Result[dst + 0] = (float)counts[src + 0];
         Result[dst + 1] = (float)counts[src + 1];
