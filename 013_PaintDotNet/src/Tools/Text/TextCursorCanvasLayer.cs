@@ -3,6 +3,7 @@ using System;
 using PaintDotNet;
 using PaintDotNet.Animation;
 using PaintDotNet.Canvas;
+using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Imaging;
 using PaintDotNet.ObjectModel;

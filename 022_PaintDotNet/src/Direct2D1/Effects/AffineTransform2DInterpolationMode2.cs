@@ -18,6 +18,11 @@ namespace PaintDotNet.Direct2D1.Effects
         NearestNeighborUpLinearMultisample4xDown = 7,
         LinearMultisample4x = 8,
         Multisample16x = 9,
-        LinearMultisample16x = 10
+        LinearMultisample16x = 10,
+
+        // The older names the move tool's modes map onto: nearest neighbor when enlarging and linear
+        // when reducing, and the linear filter over four samples (Direct2D's multisample linear).
+        NearestNeighborLinear = NearestNeighborUpLinearDown,
+        MultisampleLinear = Multisample4x
     }
 }
