@@ -20,4 +20,25 @@ internal static class ExceptionExtensions
     {
         return exception.Flatten().InnerExceptions.Any(ex => ex is TException);
     }
+
+    /// <summary>
+    /// Whether the exception is a TException, or an aggregate whose exceptions (at any depth of
+    /// nesting) are all TExceptions (a cancellation that reached every worker, say).
+    /// </summary>
+    public static bool IsOrIsOnly<TException>(this Exception exception)
+        where TException : Exception
+    {
+        if (exception is TException)
+        {
+            return true;
+        }
+
+        if (exception is AggregateException aggregate)
+        {
+            var inner = aggregate.Flatten().InnerExceptions;
+            return inner.Count > 0 && inner.All(ex => ex is TException);
+        }
+
+        return false;
+    }
 }

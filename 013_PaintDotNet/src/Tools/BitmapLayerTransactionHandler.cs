@@ -15,7 +15,10 @@ namespace PaintDotNet.Tools;
 /// bounds the host says may differ and blends the host's content sources (content and mask, in
 /// the host's blend mode) over them there, clipped to the selection, so the layer shows the changes
 /// while they are made. Committing makes the history step that restores the kept pixels; a cancel
-/// (the changes going to none) puts them back at once. The tools relay their own members to it.
+/// (the changes going to none) puts them back at once. A host with a custom layer overlay (the move
+/// tool) leaves the layer alone while it draws: the overlay of the latest changes is shown in its
+/// place, and committing lays the overlay's pixels onto the layer. The tools relay their own
+/// members to it.
 /// </summary>
 internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
     where TTool : TransactedTool<TTool, TChanges>
@@ -26,6 +29,7 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
     private int layerIndex;
     private Surface? beforeSurface;
     private readonly bool useHostContentClip;
+    private IBitmapLayerToolLayerOverlay<TTool, TChanges>? overlay;
 
     public BitmapLayerTransactionHandler(IBitmapLayerTransactionHandlerHost<TTool, TChanges> host)
         : this(host, false)
@@ -66,11 +70,12 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
     }
 
     /// <summary>
-    /// The handler's own drawing settings: none, the selection it clips to is read when drawing.
+    /// The handler's own drawing settings: the quality the selection that clips the content is
+    /// rendered with (antialiased or aliased edges), which the tools' changes read.
     /// </summary>
     public IEnumerable<Setting> RelayGetDrawingSettings()
     {
-        return [];
+        return [this.host.ToolSettings.SelectionRenderingQuality];
     }
 
     public void RelayActivated()
@@ -100,6 +105,12 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
 
     public void RelayChangesChanged(TChanges? oldChanges, TChanges? newChanges)
     {
+        if (this.host.HasCustomLayerOverlay)
+        {
+            SetOverlay(newChanges);
+            return;
+        }
+
         if (newChanges is null)
         {
             // Cancelled (a commit has released the kept pixels already).
@@ -136,6 +147,11 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
     {
         ArgumentNullException.ThrowIfNull(changes);
 
+        if (this.overlay is not null)
+        {
+            return CommitOverlay(historyMementoName, historyMementoImage);
+        }
+
         if (this.beforeSurface is null || this.layer is null)
         {
             return null;
@@ -159,8 +175,98 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
         return memento;
     }
 
+    /// <summary>
+    /// Shows the overlay of the changes in place of the layer (the layer again for none); the
+    /// previous overlay is cancelled and let go.
+    /// </summary>
+    private void SetOverlay(TChanges? changes)
+    {
+        IBitmapLayerToolLayerOverlay<TTool, TChanges>? oldOverlay = this.overlay;
+
+        if (changes is null)
+        {
+            if (this.layer is not null)
+            {
+                this.host.SetLayerOverlay(this.layer, null);
+            }
+
+            this.overlay = null;
+            this.layer = null;
+        }
+        else
+        {
+            if (this.layer is null)
+            {
+                this.layer = this.host.ActiveLayer;
+                this.layerIndex = this.host.ActiveLayerIndex;
+            }
+
+            this.overlay = this.host.CreateCustomLayerOverlay(this.layer, changes);
+            this.host.SetLayerOverlay(this.layer, this.overlay);
+        }
+
+        if (oldOverlay is not null)
+        {
+            oldOverlay.Cancel();
+            oldOverlay.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The history step of the layer as it is (the overlay left it alone), then the overlay's
+    /// pixels over its affected bounds laid onto the layer, which is shown again.
+    /// </summary>
+    private unsafe HistoryMemento CommitOverlay(string historyMementoName, ImageResource historyMementoImage)
+    {
+        IBitmapLayerToolLayerOverlay<TTool, TChanges> overlay = this.overlay!;
+        BitmapLayer layer = this.layer!;
+        HistoryMemento memento = new BitmapHistoryMemento(historyMementoName, historyMementoImage, this.host.HistoryWorkspace, this.layerIndex);
+
+        RectInt32 bounds = RectInt32.Intersect(overlay.AffectedBounds, layer.Bounds);
+
+        if (bounds.Width > 0 && bounds.Height > 0)
+        {
+            ColorRgba128Float[] pixels = new ColorRgba128Float[bounds.Width * bounds.Height];
+
+            fixed (ColorRgba128Float* pPixels = pixels)
+            {
+                var region = new RegionPtr<ColorRgba128Float>(pPixels, bounds.Width, bounds.Height, bounds.Width * sizeof(ColorRgba128Float));
+                ((IBitmapSource<ColorRgba128Float>)overlay).CopyPixels(region, bounds.Location);
+            }
+
+            Surface layerSurface = layer.Surface;
+
+            for (int y = 0; y < bounds.Height; ++y)
+            {
+                for (int x = 0; x < bounds.Width; ++x)
+                {
+                    ColorRgba128Float c = pixels[(y * bounds.Width) + x];
+                    layerSurface[bounds.X + x, bounds.Y + y] = ColorBgra.FromBgra(ToByte(c.B), ToByte(c.G), ToByte(c.R), ToByte(c.A));
+                }
+            }
+        }
+
+        layer.Invalidate();
+        this.host.SetLayerOverlay(layer, null);
+        overlay.Dispose();
+        this.overlay = null;
+        this.layer = null;
+        return memento;
+    }
+
+    private static byte ToByte(float value)
+    {
+        return (byte)Math.Clamp(MathF.Round(value * 255f), 0f, 255f);
+    }
+
     private void RestoreAndRelease()
     {
+        if (this.overlay is not null)
+        {
+            SetOverlay(null);
+            return;
+        }
+
         if (this.beforeSurface is null || this.layer is null)
         {
             return;

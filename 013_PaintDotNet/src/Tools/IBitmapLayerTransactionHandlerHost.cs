@@ -52,6 +52,14 @@ internal interface IBitmapLayerTransactionHandlerHost<TTool, TChanges>
         throw new NotSupportedException("This tool has no custom layer overlay");
     }
 
+    /// <summary>
+    /// Shows the custom layer overlay in place of the layer (none: the layer itself again). A tool
+    /// whose changes are drawn onto the layer has nothing to show.
+    /// </summary>
+    void SetLayerOverlay(BitmapLayer layer, PaintDotNet.Canvas.IDocumentLayerOverlay? overlay)
+    {
+    }
+
     ContentBlendMode GetContentBlendMode(TChanges changes);
 
     /// <summary>

@@ -33,6 +33,7 @@ internal abstract class TransactedTool<TTool, TChanges>
     private TransactedToolEditingAgent<TChanges>? editingAgent;
     private TChanges? changesBeforeEditing;
     private bool isCommitting;
+    private HistoryMemento? beforeDrawingHistoryMemento;
 
     protected TransactedTool(
         DocumentWorkspace docWorkspace,
@@ -201,9 +202,20 @@ internal abstract class TransactedTool<TTool, TChanges>
     /// </summary>
     protected void BeginDrawing(TransactedToolDrawingAgent<TChanges> agent, TChanges changes)
     {
+        BeginDrawing(agent, changes, null);
+    }
+
+    /// <summary>
+    /// As BeginDrawing(agent, changes), with the history step of what the caller changed just
+    /// before (the selection a paste replaces, say): it joins the step the commit makes, ahead of
+    /// it, and is undone at once if the drawing is cancelled.
+    /// </summary>
+    protected void BeginDrawing(TransactedToolDrawingAgent<TChanges> agent, TChanges changes, HistoryMemento? beforeDrawingHistoryMemento)
+    {
         ArgumentNullException.ThrowIfNull(agent);
         ArgumentNullException.ThrowIfNull(changes);
         VerifyState(TransactedToolState.Idle);
+        this.beforeDrawingHistoryMemento = beforeDrawingHistoryMemento;
 
         this.changesBeforeDrawing = this.changes;
         DrawingToken token = new DrawingToken(this);
@@ -250,6 +262,12 @@ internal abstract class TransactedTool<TTool, TChanges>
         this.changesBeforeDrawing = null;
         SetChanges(restoreChanges);
         SetState(restoreChanges is null ? TransactedToolState.Idle : TransactedToolState.Dirty);
+
+        if (restoreChanges is null && this.beforeDrawingHistoryMemento is HistoryMemento beforeHmi)
+        {
+            this.beforeDrawingHistoryMemento = null;
+            beforeHmi.PerformUndo(null!);
+        }
     }
 
     /// <summary>
@@ -425,6 +443,13 @@ internal abstract class TransactedTool<TTool, TChanges>
         try
         {
             HistoryMemento? commitHmi = OnCommitChanges(changes);
+
+            if (this.beforeDrawingHistoryMemento is HistoryMemento beforeHmi)
+            {
+                this.beforeDrawingHistoryMemento = null;
+                commitHmi = new CompoundHistoryMemento(commitHmi?.Name ?? beforeHmi.Name, commitHmi?.Image ?? beforeHmi.Image, [beforeHmi, commitHmi]);
+            }
+
             changes.OnHistoryMementoFlushed();
             SetChanges(null);
             SetState(TransactedToolState.Idle);

@@ -10,6 +10,7 @@ internal abstract class TransactedToolToken
     : Disposable
 {
     private bool hasResponded;
+    private bool isResponding;
 
     protected TransactedToolToken()
     {
@@ -20,16 +21,40 @@ internal abstract class TransactedToolToken
     /// </summary>
     public bool HasResponded => this.hasResponded;
 
+    /// <summary>
+    /// Whether the answer is being given: the tool is ending or cancelling the transaction (its
+    /// handlers, which may set the changes one last time, must not answer again).
+    /// </summary>
+    public bool IsResponding => this.isResponding;
+
     public void End()
     {
         Respond();
-        OnEnd();
+
+        try
+        {
+            this.isResponding = true;
+            OnEnd();
+        }
+        finally
+        {
+            this.isResponding = false;
+        }
     }
 
     public void Cancel()
     {
         Respond();
-        OnCancel();
+
+        try
+        {
+            this.isResponding = true;
+            OnCancel();
+        }
+        finally
+        {
+            this.isResponding = false;
+        }
     }
 
     protected abstract void OnEnd();

@@ -14,9 +14,9 @@ internal sealed class MovePixelsTool(DocumentWorkspace docWorkspace) : MoveTool(
     PdnResources.GetString("MoveTool.Name"),
     PdnResources.GetString("MoveTool.HelpText"),
     'm',
-    useAnchorBehavior: false,
+    false,
     ToolBarConfigItems.GammaMode | ToolBarConfigItems.Resampling,
-    allowInPlaceSourceChanges: true)
+    true)
 {
     protected override IEnumerable<Setting> OnGetDrawingSettings()
     {

@@ -1,12 +1,10 @@
 using PaintDotNet.Controls;
 using PaintDotNet.Diagnostics;
-using PaintDotNet.DocumentRendering;
 using PaintDotNet.Functional;
 using PaintDotNet.Gpu;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Imaging;
-using PaintDotNet.Imaging.GdiPlusInterop;
 using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using PaintDotNet.Resources;
@@ -749,7 +747,7 @@ namespace PaintDotNet.Tools.Move
                  interpolationMode: MoveToolLayerOverlay.GetEffectiveInterpolationMode(
                      changes.InterpolationMode,
                      changes.FinalTransform),
-                 isHardwareRendering: AppSettings.Instance.Graphics.RenderingGpuChoice.Value.Type != GpuChoiceType.Software
+                 allowHardwareDevice: AppSettings.Instance.Graphics.RenderingGpuChoice.Value.Type != GpuChoiceType.Software
             );
         }
 

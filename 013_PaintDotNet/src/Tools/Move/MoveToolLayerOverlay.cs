@@ -4,7 +4,6 @@ using PaintDotNet.Functional;
 using PaintDotNet.Imaging;
 using PaintDotNet.Numerics;
 using PaintDotNet.Rendering;
-using PaintDotNet.Rendering.Geometry;
 using PaintDotNet.Runtime;
 using PaintDotNet.Threading;
 using System;

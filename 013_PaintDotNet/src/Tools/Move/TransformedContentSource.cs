@@ -1,6 +1,8 @@
 namespace PaintDotNet.Tools.Move;
 
 using PaintDotNet.Diagnostics;
+using PaintDotNet.Direct2D1.Effects;
+using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using PaintDotNet.Threading;
