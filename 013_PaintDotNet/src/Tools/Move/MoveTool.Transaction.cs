@@ -3,6 +3,7 @@ using PaintDotNet.Controls;
 using PaintDotNet.Functional;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Imaging;
+using PaintDotNet.ObjectModel;
 using PaintDotNet.Rendering;
 using PaintDotNet.Tools.Common;
 using PaintDotNet.Tools.Controls;
@@ -53,7 +54,12 @@ partial class MoveTool
 
         if (this.State == TransactedToolState.Idle && !this.uiDrawingAgent!.IsActive)
         {
+            // A new move starts from the selection as it is: the UI's transforms are those of the
+            // move before (or of none) until they are set here.
             Matrix3x2Double baseTransform = this.Selection.GetInterimTransform();
+            this.UI!.BaseBounds = this.Selection.GetBoundsF();
+            this.UI.BaseTransform = new MatrixTransform(baseTransform).EnsureFrozen();
+            this.UI.DeltaTransform = Transform.Identity;
             MoveToolChanges changes = new(
                 this.DrawingSettingsValues,
                 MoveToolPixelSource.Layer,
@@ -72,8 +78,11 @@ partial class MoveTool
         }
         else if (this.State == TransactedToolState.Dirty && !this.uiEditingAgent!.IsActive)
         {
-            BeginEditing(this.uiEditingAgent);
+            // The edit goes on from the kept move's delta (which the UI may not hold: a paste, or
+            // a move given back by an undo).
             MoveToolChanges oldChanges = this.Changes.NotNull();
+            this.UI!.DeltaTransform = new MatrixTransform(oldChanges.DeltaTransform).EnsureFrozen();
+            BeginEditing(this.uiEditingAgent);
             this.uiEditingAgent.TransactionToken!.Changes = new MoveToolChanges(
                 oldChanges.DrawingSettingsValues,
                 oldChanges.PixelSource,
