@@ -11,4 +11,16 @@ internal static partial class CanvasObjectRefExtensionsInternal
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IDocumentLayerOverlay CreateRef(this IDocumentLayerOverlay objectRef) => (IDocumentLayerOverlay)objectRef.CreateRef(typeof(IDocumentLayerOverlay));
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static ICanvasColorContext CreateRef(this ICanvasColorContext objectRef) => (ICanvasColorContext)objectRef.CreateRef(typeof(ICanvasColorContext));
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static IDeviceBitmapPool CreateRef(this IDeviceBitmapPool objectRef) => (IDeviceBitmapPool)objectRef.CreateRef(typeof(IDeviceBitmapPool));
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static ISelectionMaskBitmaps CreateRef(this ISelectionMaskBitmaps objectRef) => (ISelectionMaskBitmaps)objectRef.CreateRef(typeof(ISelectionMaskBitmaps));
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static ISelectionMaskImages CreateRef(this ISelectionMaskImages objectRef) => (ISelectionMaskImages)objectRef.CreateRef(typeof(ISelectionMaskImages));
 }

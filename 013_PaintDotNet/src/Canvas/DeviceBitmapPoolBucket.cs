@@ -5,6 +5,7 @@ using System.Threading;
 using PaintDotNet.Collections;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Diagnostics;
+using PaintDotNet.Direct2D1;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using PaintDotNet.Runtime;
@@ -78,7 +79,7 @@ namespace PaintDotNet.Canvas
             {
                 IEnumerable<IDisposable> values = snapshot
                     .Values
-                    .SelectMany(v => v.TakeAll());
+                    .SelectMany(v => v.DetachItems());
 
                 // Disposal is handed off asynchronously so Clear does not block on releasing
                 // device resources.
@@ -155,7 +156,7 @@ namespace PaintDotNet.Canvas
                     }
 
                     using var _ = Systrace.BeginEvent("CopyFromBitmap");
-                    deviceBitmap.CopyFromBitmap(null, source);
+                    deviceBitmap.CopyFromBitmap(null, source, null);
                 }
 
                 // Tags the new bitmap with the current generation so Return can tell whether it
@@ -165,7 +166,7 @@ namespace PaintDotNet.Canvas
             else
             {
                 using var _ = Systrace.BeginEvent("CopyFromBitmap");
-                deviceBitmap.CopyFromBitmap(null, source);
+                deviceBitmap.CopyFromBitmap(null, source, null);
             }
 
             return deviceBitmap;
@@ -213,7 +214,7 @@ namespace PaintDotNet.Canvas
 
             // Only presence of the tag is checked, not the generation, so bitmaps from an earlier
             // generation still count.
-            return deviceBitmap.TryGetValue(this.deviceContextGenerationKey, out _);
+            return deviceBitmap.TryGetValue(this.deviceContextGenerationKey, out int _);
         }
 
         void ITrimmable.Trim(TrimMode trimMode)

@@ -26,14 +26,14 @@ internal sealed class HandleDrawingCanvasLayer
         this.handleDrawing = handleDrawing;
         // Registration is undone in Dispose; without that the handle drawing keeps notifying this
         // layer.
-        ChangeNotificationManager.AddChangedSink(handleDrawing, this);
+        ChangeNotificationManager.AddChangedSink(handleDrawing, this, null);
     }
 
     protected override void Dispose(bool disposing)
     {
         if (disposing)
         {
-            ChangeNotificationManager.RemoveChangedSink(handleDrawing, this);
+            ChangeNotificationManager.RemoveChangedSink(handleDrawing, this, null);
         }
 
         base.Dispose(disposing);
@@ -148,8 +148,8 @@ internal sealed class HandleDrawingCanvasLayer
                 pushedLayer = true;
             }
 
-            using (dc.UseTranslateTransform(this.canvasOffset))
-            using (dc.UseScaleTransform(hairWidth, hairWidth))
+            using (dc.UseTranslateTransform((Point2Float)this.canvasOffset))
+            using (dc.UseScaleTransform((float)hairWidth, (float)hairWidth))
             {
                 this.handleDrawing.Render(dc);
             }

@@ -99,10 +99,10 @@ internal sealed class MipLayerCompositeEffect
                 for (int i = 1; i < count; ++i)
                 {
                     accumulateColorShaders[i] = new PixelShaderTransform<AccumulateColorShader>(EffectContext);
-                    _ = TransformGraph.AddNode(accumulateColorShaders[i]);
+                    TransformGraph.AddNode(accumulateColorShaders[i]);
 
                     accumulateCoverageShaders[i] = new PixelShaderTransform<AccumulateCoverageShader>(EffectContext);
-                    _ = TransformGraph.AddNode(accumulateCoverageShaders[i]);
+                    TransformGraph.AddNode(accumulateCoverageShaders[i]);
 
                     // The first stage takes the level 0 color and coverage as its destination.
                     // Later stages take the previous stage's outputs instead.
@@ -139,9 +139,9 @@ internal sealed class MipLayerCompositeEffect
             // With no complete pair, the output is an empty image.
             if (count == 0)
             {
-                using (var transform = new EffectTransform<EmptyEffect>(new EmptyEffect(EffectContext), manageLifetime: true))
+                using (var transform = new EffectTransform<EmptyEffect>(new EmptyEffect(EffectContext), takeOwnershipOfEffect: true))
                 {
-                    _ = TransformGraph.AddNode(transform);
+                    TransformGraph.AddNode(transform);
                     TransformGraph.SetOutputNode(transform);
                 }
             }

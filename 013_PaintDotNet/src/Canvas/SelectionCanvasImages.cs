@@ -15,7 +15,7 @@ namespace PaintDotNet.Canvas
     /// Lazily creates and caches the interior image and one dashed outline image per animation
     /// frame from the selection masks.
     /// </summary>
-    internal sealed class SelectionCanvasImages
+    internal sealed partial class SelectionCanvasImages
         : Disposable
     {
         private ICanvasColorContext canvasColorContext;
