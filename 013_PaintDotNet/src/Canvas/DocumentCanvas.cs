@@ -8,7 +8,7 @@ using System.Collections.ObjectModel;
 namespace PaintDotNet.Canvas;
 
 /// <summary>
-/// The canvas of one document workspace: its layers (the document's own
+/// The canvas of one document workspace: its layers (the checkerboard, the document's own
 /// <see cref="DocumentCanvasLayer"/> first, then those that tools and the workspace add, such as a
 /// busy spinner) and the views that show it. A layer added to <see cref="CanvasLayers"/> is owned
 /// by the canvas until it is removed: it is registered with every view, and its invalidations are
@@ -23,6 +23,7 @@ internal sealed class DocumentCanvas
 {
     private readonly List<CanvasView> canvasViews = [];
     private readonly LayerCollection canvasLayers;
+    private readonly CheckerboardCanvasLayer checkerboardCanvasLayer;
     private readonly DocumentCanvasLayer documentCanvasLayer;
     private readonly SelectionCanvasLayer selectionCanvasLayer;
     private readonly EventHandler<ValueEventArgs<(CanvasView canvasView, RectDouble canvasRect)>> layerInvalidatedHandler;
@@ -31,6 +32,9 @@ internal sealed class DocumentCanvas
     {
         this.layerInvalidatedHandler = OnLayerInvalidated;
         this.canvasLayers = new LayerCollection(this);
+        // The checkerboard goes under the document, showing through its transparent pixels.
+        this.checkerboardCanvasLayer = new CheckerboardCanvasLayer();
+        this.canvasLayers.Add(this.checkerboardCanvasLayer);
         this.documentCanvasLayer = new DocumentCanvasLayer();
         this.canvasLayers.Add(this.documentCanvasLayer);
         this.selectionCanvasLayer = new SelectionCanvasLayer();
@@ -52,6 +56,7 @@ internal sealed class DocumentCanvas
         // The other layers belong to whoever added them; they are only let go.
         this.canvasLayers.Clear();
         this.canvasViews.Clear();
+        this.checkerboardCanvasLayer.Dispose();
         this.documentCanvasLayer.Dispose();
         this.selectionCanvasLayer.Dispose();
     }
