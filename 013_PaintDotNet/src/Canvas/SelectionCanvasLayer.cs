@@ -7,8 +7,9 @@ using System;
 namespace PaintDotNet.Canvas;
 
 /// <summary>
-/// Draws the outline of the workspace's selection over the document: each polygon's edges as a
-/// black hair line on a white line twice as wide, so the outline shows on any pixels.
+/// Draws the outline of the workspace's selection over the document: each polygon's edges (the
+/// geometry of a <see cref="SelectionGeometryCache"/>, made once per selection) as a black hair
+/// line on a white line twice as wide, so the outline shows on any pixels.
 /// <see cref="RenderingChanged"/> is raised each time the drawn outline changes (a new selection
 /// or another selection object); the busy spinner waits on it when it stands in for a selection
 /// still being worked out.
@@ -17,6 +18,7 @@ internal sealed class SelectionCanvasLayer
     : CanvasLayer
 {
     private Selection? selection;
+    private SelectionGeometryCache? geometryCache;
 
     public event EventHandler? RenderingChanged;
 
@@ -54,6 +56,8 @@ internal sealed class SelectionCanvasLayer
             this.selection = null;
         }
 
+        DisposableUtil.Free(ref this.geometryCache, disposing);
+
         base.Dispose(disposing);
     }
 
@@ -64,6 +68,8 @@ internal sealed class SelectionCanvasLayer
 
     private void OnRenderingChanged()
     {
+        // The outline's geometry is made again, from a snapshot of the selection, when next drawn.
+        DisposableUtil.Free(ref this.geometryCache);
         Invalidate();
         this.RenderingChanged?.Invoke(this, EventArgs.Empty);
     }
@@ -75,22 +81,19 @@ internal sealed class SelectionCanvasLayer
             return;
         }
 
+        this.geometryCache ??= new SelectionGeometryCache(dc.Factory, new SelectionSnapshot(this.selection));
+        if (this.geometryCache.Geometry.Value is not IGeometry geometry)
+        {
+            return;
+        }
+
         double hairWidth = canvasView.CanvasHairWidth;
         var white = dc.GetCachedOrCreateResource(SolidColorBrushCache.Get(SrgbColors.White));
         var black = dc.GetCachedOrCreateResource(SolidColorBrushCache.Get(SrgbColors.Black));
-        Point2Double[][] polygons = this.selection.GetPolygons();
 
         foreach (var (brush, width) in new[] { (white, hairWidth * 2), (black, hairWidth) })
         {
-            foreach (Point2Double[] polygon in polygons)
-            {
-                for (int i = 0; i < polygon.Length; ++i)
-                {
-                    Point2Double pt0 = polygon[i];
-                    Point2Double pt1 = polygon[(i + 1) % polygon.Length];
-                    dc.DrawLine((Point2Float)pt0, (Point2Float)pt1, brush, (float)width);
-                }
-            }
+            dc.DrawGeometry(geometry, brush, (float)width);
         }
     }
 }
