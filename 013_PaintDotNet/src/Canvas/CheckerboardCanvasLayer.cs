@@ -67,7 +67,7 @@ internal sealed class CheckerboardCanvasLayer
 
         RectInt32 rectInt32 = canvasView.GetCanvasViewportPixelBounds();
 
-        using (dc.UseTransform(Matrix3x2Float.Identity, MatrixMultiplyOrder.Append))
+        using (dc.UseTransform(Matrix3x2Float.Identity, MatrixMultiplyOrder.Replace))
         {
             dc.DrawImage(this.checkerboardEffect, ((Point2Float)rectInt32.Location), (RectFloat)rectInt32, InterpolationMode.Linear, CompositeMode.BoundedSourceCopy);
         }
