@@ -40,7 +40,7 @@ namespace PaintDotNet.Animation
         {
             if (disposing)
             {
-                this.interpolator.Free();
+                DisposableUtil.Free(ref this.interpolator);
             }
 
             base.Dispose(disposing);
