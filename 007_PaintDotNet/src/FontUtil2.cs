@@ -1,3 +1,4 @@
+using System.Drawing;
 namespace PaintDotNet;
 
 internal static class FontUtil2

@@ -24,7 +24,7 @@ internal static class HomogenousBufferCache
         where T : unmanaged
     {
         private Impl()
-            : base($"{nameof(HomogenousBufferCache)}<{typeof(T).Name}>", SoftReferenceAllocator.Instance)
+            : base($"{nameof(HomogenousBufferCache)}<{typeof(T).Name}>", SoftReferenceAllocator.Instance, null)
         {
         }
 

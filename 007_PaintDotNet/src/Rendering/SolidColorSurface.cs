@@ -20,7 +20,7 @@ namespace PaintDotNet.Rendering
             public static readonly Impl<TPixel> Instance = new();
 
             private Impl()
-                : base($"{nameof(SolidColorSurfaceCache)}<{typeof(TPixel).Name}>", SoftReferenceAllocator.Instance)
+                : base($"{nameof(SolidColorSurfaceCache)}<{typeof(TPixel).Name}>", SoftReferenceAllocator.Instance, null)
             {
             }
 
