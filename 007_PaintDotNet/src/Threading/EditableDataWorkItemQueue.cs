@@ -146,7 +146,7 @@ namespace PaintDotNet.Threading
             {
                 // The sort is done in place through a list view of the deque while the lock keeps
                 // workers from dequeuing mid-sort.
-                Collections.ListUtil.SortParallel(new DequeAsListWrapper(this.queue), comparer);
+                Collections.ListAlgorithms.SortParallel<T, DequeAsListWrapper, TComparer>(new DequeAsListWrapper(this.queue), comparer);
             }
         }
 
