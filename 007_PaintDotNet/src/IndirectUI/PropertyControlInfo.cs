@@ -264,6 +264,11 @@ namespace PaintDotNet.IndirectUI
                 return PropertyControlType.RollBallAndSliders;
             }
 
+            if (propertyType == typeof(ManagedColorProperty))
+            {
+                return PropertyControlType.ColorWheel;
+            }
+
             PropertyControlInfoAttributeEntry first = For(propertyType).FirstOrDefault();
             return first.ControlClass is not null ? first.Attribute.ControlType : PropertyControlType.Null;
         }
