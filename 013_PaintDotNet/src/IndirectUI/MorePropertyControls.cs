@@ -14,7 +14,8 @@ namespace PaintDotNet.IndirectUI
     /// other control class serves: a pan box with X and Y sliders for a two-component vector (an
     /// offset or a centre), a roll ball with sliders for a three-component one (the turn, tilt
     /// direction and tilt of a plane), a colour wheel for a colour packed in a whole number
-    /// (0xRRGGBB), and a button that draws a new random seed.
+    /// (0xRRGGBB), a button that draws a new random seed, and a push button that changes a
+    /// number for the page that holds it.
     /// </summary>
     internal static class MorePropertyControls
     {
@@ -684,6 +685,46 @@ namespace PaintDotNet.IndirectUI
                 UpdateButtonText();
                 base.OnDescriptionChanged();
             }
+
+            protected override void OnUpdateFromProperty()
+            {
+            }
+
+            protected override bool OnFirstSelect() => this.button.Focus();
+
+            protected override int OnLayoutBody(int top, int width, int padding)
+            {
+                Size size = this.button.GetPreferredSize(Size.Empty);
+                this.button.SetBounds(0, top, Math.Min(width, Math.Max(size.Width, LogicalToDeviceUnits(75))), size.Height);
+                return this.button.Bottom;
+            }
+        }
+        /// <summary>
+        /// A push button showing ButtonText: each press changes the value (one more, back to the
+        /// minimum past the maximum), so that the page that holds the property acts on its
+        /// change (copying a text, opening a system page).
+        /// </summary>
+        [PropertyControlInfo(typeof(Int32Property), PropertyControlType.Button)]
+        public sealed class Int32ButtonPropertyControl
+            : StandardPropertyControls.LabeledPropertyControl<int, Int32Property>
+        {
+            private readonly Button button;
+
+            public Int32ButtonPropertyControl(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                this.button = new Button { Name = "button", AutoSize = true, UseMnemonic = false, Text = this.ButtonText };
+                this.button.Click += (s, e) =>
+                {
+                    int value = this.Property.Value;
+                    SetPropertyValueFromUI(value >= this.Property.MaxValue ? this.Property.MinValue : value + 1);
+                };
+
+                this.Controls.Add(this.button);
+            }
+
+            [PropertyControlProperty(DefaultValue = "")]
+            public string ButtonText => GetControlPropertyValue(ControlInfoPropertyNames.ButtonText, string.Empty);
 
             protected override void OnUpdateFromProperty()
             {
