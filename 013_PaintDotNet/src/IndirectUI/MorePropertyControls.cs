@@ -45,14 +45,14 @@ namespace PaintDotNet.IndirectUI
                     Name = name + "UpDown",
                     TextAlign = HorizontalAlignment.Right,
                     DecimalPlaces = decimalPlaces,
-                    Minimum = (decimal)min,
-                    Maximum = (decimal)max,
+                    Minimum = (decimal)Math.Clamp(min, -1e28, 1e28),
+                    Maximum = (decimal)Math.Clamp(max, -1e28, 1e28),
                     Increment = (decimal)upDownIncrement,
                     Visible = showUpDown,
                 };
 
-                this.slider.Minimum = ToSlider((decimal)min);
-                this.slider.Maximum = ToSlider((decimal)max);
+                this.slider.Minimum = ToSlider(this.upDown.Minimum);
+                this.slider.Maximum = ToSlider(this.upDown.Maximum);
                 this.slider.SmallChange = Math.Max(1, ToSlider((decimal)smallChange));
                 this.slider.LargeChange = Math.Max(1, ToSlider((decimal)largeChange));
 
@@ -133,7 +133,7 @@ namespace PaintDotNet.IndirectUI
                 : base(propInfo)
             {
                 int decimalPlaces = this.DecimalPlaces;
-                bool showUpDown = this.ShowUpDown;
+                bool showUpDown = this.ShowUpDown && this.ShowUpDownControl;
 
                 this.panBox = new PanBox { Name = "panBox", Underlay = CreateUnderlay(propInfo) };
                 this.panBox.PositionChanged += (s, e) => SetPropertyValueFromUI(Clamp(this.panBox.Position));
@@ -144,7 +144,7 @@ namespace PaintDotNet.IndirectUI
                 this.xSlider.ValueChanged += (s, x) => SetPropertyValueFromUI(new Vector2Double(x, this.Property.Value.Y));
                 this.ySlider.ValueChanged += (s, y) => SetPropertyValueFromUI(new Vector2Double(this.Property.Value.X, y));
 
-                this.resetButton = new Button { Name = "resetButton", Text = "\u21BA", AutoSize = false };
+                this.resetButton = new Button { Name = "resetButton", Text = "\u21BA", AutoSize = false, Visible = this.ShowResetButton };
                 this.resetButton.Click += (s, e) => SetPropertyValueFromUI(this.Property.DefaultValue);
                 this.Controls.Add(this.resetButton);
 
@@ -154,8 +154,18 @@ namespace PaintDotNet.IndirectUI
             [PropertyControlProperty(DefaultValue = 2)]
             public int DecimalPlaces => Math.Clamp(GetControlPropertyValue(ControlInfoPropertyNames.DecimalPlaces, 2), 0, 8);
 
+            /// <summary>
+            /// The up-down boxes show when both this and ShowUpDownControl are true (effects set
+            /// either name).
+            /// </summary>
             [PropertyControlProperty(DefaultValue = true)]
             public bool ShowUpDown => GetControlPropertyValue(ControlInfoPropertyNames.ShowUpDown, true);
+
+            [PropertyControlProperty(DefaultValue = true)]
+            public bool ShowUpDownControl => GetControlPropertyValue(ControlInfoPropertyNames.ShowUpDownControl, true);
+
+            [PropertyControlProperty(DefaultValue = true)]
+            public bool ShowResetButton => GetControlPropertyValue(ControlInfoPropertyNames.ShowResetButton, true);
 
             [PropertyControlProperty(DefaultValue = 0.05)]
             public double SliderSmallChangeX => GetControlPropertyValue(ControlInfoPropertyNames.SliderSmallChangeX, 0.05);
@@ -197,7 +207,7 @@ namespace PaintDotNet.IndirectUI
             {
                 int boxHeight = LogicalToDeviceUnits(140);
                 int buttonSize = LogicalToDeviceUnits(23);
-                this.panBox.SetBounds(0, top, Math.Max(0, width - buttonSize - padding), boxHeight);
+                this.panBox.SetBounds(0, top, Math.Max(0, this.resetButton.Visible ? width - buttonSize - padding : width), boxHeight);
                 this.resetButton.SetBounds(width - buttonSize, top, buttonSize, buttonSize);
 
                 int y = this.panBox.Bottom + padding;
