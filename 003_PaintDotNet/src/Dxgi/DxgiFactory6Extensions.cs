@@ -22,7 +22,7 @@ internal static partial class DxgiFactory6Extensions
             // When the adapter already is an IDxgiAdapter1 it is cast; otherwise a new reference
             // is made. Detaching hands ownership to the caller, who has to dispose each item it
             // gets.
-            using var sp = adapter.TryCastOrCreateRef<IDxgiAdapter1>();
+            var sp = adapter.TryCastOrCreateRef<IDxgiAdapter1>();
             yield return sp.DetachOrCreateRef();
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using PaintDotNet.Direct2D;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
 
@@ -18,7 +19,7 @@ namespace PaintDotNet.Direct2D1
             // Any alpha mode not matched in a nested switch breaks out to the throw below.
             switch (dxgiFormat)
             {
-                case DxgiFormat.DXGI_FORMAT_R32G32B32A32_FLOAT:
+                case DxgiFormat.R32G32B32A32_Float:
                     switch (alphaMode)
                     {
                         case AlphaMode.Premultiplied: return PixelFormats.Prgba128Float;
@@ -27,7 +28,7 @@ namespace PaintDotNet.Direct2D1
                     }
                     break;
 
-                case DxgiFormat.DXGI_FORMAT_R16G16B16A16_FLOAT:
+                case DxgiFormat.R16G16B16A16_Float:
                     switch (alphaMode)
                     {
                         case AlphaMode.Premultiplied: return PixelFormats.Prgba64Half;
@@ -36,7 +37,7 @@ namespace PaintDotNet.Direct2D1
                     }
                     break;
 
-                case DxgiFormat.DXGI_FORMAT_R16G16B16A16_UNORM:
+                case DxgiFormat.R16G16B16A16_UNorm:
                     switch (alphaMode)
                     {
                         case AlphaMode.Premultiplied: return PixelFormats.Prgba64;
@@ -45,10 +46,10 @@ namespace PaintDotNet.Direct2D1
                     }
                     break;
 
-                case DxgiFormat.DXGI_FORMAT_B8G8R8A8_UNORM:
+                case DxgiFormat.B8G8R8A8_UNorm:
                 // The sRGB variants share the same pixel layout, so they map to the same imaging
                 // formats as their linear counterparts.
-                case DxgiFormat.DXGI_FORMAT_B8G8R8A8_UNORM_SRGB:
+                case DxgiFormat.B8G8R8A8_UNorm_Srgb:
                     switch (alphaMode)
                     {
                         case AlphaMode.Premultiplied: return PixelFormats.Pbgra32;
@@ -57,8 +58,8 @@ namespace PaintDotNet.Direct2D1
                     }
                     break;
 
-                case DxgiFormat.DXGI_FORMAT_R8G8B8A8_UNORM:
-                case DxgiFormat.DXGI_FORMAT_R8G8B8A8_UNORM_SRGB:
+                case DxgiFormat.R8G8B8A8_UNorm:
+                case DxgiFormat.R8G8B8A8_UNorm_Srgb:
                     switch (alphaMode)
                     {
                         case AlphaMode.Premultiplied: return PixelFormats.Prgba32;
@@ -67,7 +68,7 @@ namespace PaintDotNet.Direct2D1
                     }
                     break;
 
-                case DxgiFormat.DXGI_FORMAT_A8_UNORM:
+                case DxgiFormat.A8_UNorm:
                     // Alpha-only data maps the same way for every alpha mode.
                     return PixelFormats.Alpha8;
             }

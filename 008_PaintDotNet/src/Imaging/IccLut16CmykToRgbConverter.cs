@@ -97,7 +97,7 @@ internal sealed class IccLut16CmykToRgbConverter
         var inputTablesCount = inputChannels * inputTableEntries;
         // Input tables are stored one channel after another, each with inputTableEntries
         // big-endian values.
-        var inputTables = new RentedArray<ushort>(inputTablesCount, zeroInit: true);
+        var inputTables = new RentedArray<ushort>(inputTablesCount, zeroFill: true);
 
         for (int i = 0; i < inputTablesCount; i++)
         {
@@ -105,7 +105,7 @@ internal sealed class IccLut16CmykToRgbConverter
             offset += 2;
         }
 
-        var clut = new RentedArray<ushort>((int)clutSize, zeroInit: true);
+        var clut = new RentedArray<ushort>((int)clutSize, zeroFill: true);
 
         for (int i = 0; i < clutSize; i++)
         {
@@ -114,7 +114,7 @@ internal sealed class IccLut16CmykToRgbConverter
         }
 
         var outputTablesCount = outputChannels * outputTableEntries;
-        var outputTables = new RentedArray<ushort>(outputTablesCount, zeroInit: true);
+        var outputTables = new RentedArray<ushort>(outputTablesCount, zeroFill: true);
 
         for (int i = 0; i < outputTablesCount; i++)
         {

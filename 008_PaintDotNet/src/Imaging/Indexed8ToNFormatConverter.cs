@@ -15,7 +15,7 @@ internal sealed unsafe class Indexed8ToNFormatConverter
 
     protected override void Dispose(bool disposing)
     {
-        this.source = DisposableUtil.Free(ref this.source, disposing);
+        DisposableUtil.Free(ref this.source, disposing);
         base.Dispose(disposing);
     }
 

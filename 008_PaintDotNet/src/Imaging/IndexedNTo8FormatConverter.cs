@@ -14,7 +14,7 @@ internal sealed unsafe class IndexedNTo8FormatConverter
 
     protected override void Dispose(bool disposing)
     {
-        this.source = DisposableUtil.Free(ref this.source, disposing);
+        DisposableUtil.Free(ref this.source, disposing);
         base.Dispose(disposing);
     }
 

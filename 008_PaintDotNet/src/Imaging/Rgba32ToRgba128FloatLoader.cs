@@ -1,6 +1,7 @@
 using PaintDotNet.Numerics;
 using System.Runtime.Intrinsics;
 namespace PaintDotNet.Imaging;
+using VectorUtil = PaintDotNet.Numerics.VectorUtil;
 
 internal readonly struct Rgba32ToRgba128FloatLoader
 {
