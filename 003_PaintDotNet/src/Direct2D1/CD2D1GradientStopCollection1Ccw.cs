@@ -108,7 +108,7 @@ internal unsafe partial struct CD2D1GradientStopCollection1Ccw
 	{
 		try
 		{
-			return GetObject().PreInterpolationSpace;
+			return (D2D1_COLOR_SPACE)GetObject().PreInterpolationSpace;
 		}
 		catch (Exception ex)
 		{
@@ -121,7 +121,7 @@ internal unsafe partial struct CD2D1GradientStopCollection1Ccw
 	{
 		try
 		{
-			return GetObject().PostInterpolationSpace;
+			return (D2D1_COLOR_SPACE)GetObject().PostInterpolationSpace;
 		}
 		catch (Exception ex)
 		{
@@ -134,7 +134,7 @@ internal unsafe partial struct CD2D1GradientStopCollection1Ccw
 	{
 		try
 		{
-			return GetObject().BufferPrecision;
+			return (D2D1_BUFFER_PRECISION)GetObject().BufferPrecision;
 		}
 		catch (Exception ex)
 		{
@@ -147,7 +147,7 @@ internal unsafe partial struct CD2D1GradientStopCollection1Ccw
 	{
 		try
 		{
-			return GetObject().ColorInterpolationMode;
+			return (D2D1_COLOR_INTERPOLATION_MODE)GetObject().ColorInterpolationMode;
 		}
 		catch (Exception ex)
 		{
@@ -241,7 +241,7 @@ internal unsafe partial struct CD2D1GradientStopCollection1Ccw
 			return (HRESULT)ex.HResult;
 		}
 
-		return S_OK;
+		return S.S_OK;
 	}
 
 	private void FinalRelease()

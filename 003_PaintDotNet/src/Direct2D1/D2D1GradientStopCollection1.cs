@@ -41,7 +41,7 @@ namespace PaintDotNet.Direct2D1
             get
             {
                 using var _ = this.AcquireSelfHandle();
-                return _.pD2D1GradientStopCollection1->GetColorInterpolationGamma();
+                return (GradientStopGamma)_.pD2D1GradientStopCollection1->GetColorInterpolationGamma();
             }
         }
 
@@ -61,7 +61,7 @@ namespace PaintDotNet.Direct2D1
             get
             {
                 using var _ = this.AcquireSelfHandle();
-                return _.pD2D1GradientStopCollection1->GetPreInterpolationSpace();
+                return (DeviceColorSpace)_.pD2D1GradientStopCollection1->GetPreInterpolationSpace();
             }
         }
 
@@ -71,7 +71,7 @@ namespace PaintDotNet.Direct2D1
             get
             {
                 using var _ = this.AcquireSelfHandle();
-                return _.pD2D1GradientStopCollection1->GetPostInterpolationSpace();
+                return (DeviceColorSpace)_.pD2D1GradientStopCollection1->GetPostInterpolationSpace();
             }
         }
 
@@ -81,7 +81,7 @@ namespace PaintDotNet.Direct2D1
             get
             {
                 using var _ = this.AcquireSelfHandle();
-                return _.pD2D1GradientStopCollection1->GetBufferPrecision();
+                return (BufferPrecision)_.pD2D1GradientStopCollection1->GetBufferPrecision();
             }
         }
 
@@ -91,7 +91,7 @@ namespace PaintDotNet.Direct2D1
             get
             {
                 using var _ = this.AcquireSelfHandle();
-                return _.pD2D1GradientStopCollection1->GetColorInterpolationMode();
+                return (ColorInterpolationMode)_.pD2D1GradientStopCollection1->GetColorInterpolationMode();
             }
         }
 

@@ -26,6 +26,10 @@ namespace PaintDotNet.Direct2D1.Interop
 {
 }
 
+namespace PaintDotNet.Direct2D1.Legacy
+{
+}
+
 namespace PaintDotNet.Components
 {
 }
