@@ -14,32 +14,9 @@ internal sealed partial class HlslTernaryFunctionTransform
 {
     // float4 value1;
     // float4 faceforward(float4 value1, float4 input0, float4 input1)
-    [AutoConstructor]
-    [D2DGeneratedPixelShaderDescriptor]
-    [D2DInputCount(2)]
-    [D2DInputSimple(0)] // imageInput
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DInputSimple(1)] // input1
-    [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
     internal readonly partial struct FaceForwardValueInputInputShader
         : IValue1Shader<FaceForwardValueInputInputShader>
     {
-        /// <summary>
-        /// Lets generic code that only knows the constant value1 construct this shader.
-        /// </summary>
-        static FaceForwardValueInputInputShader IValue1Shader<FaceForwardValueInputInputShader>.Create(Float4 value1) => new(value1);
-
-        public Float4 Execute()
-        {
-            var imageInput = D2D.GetInput(0);
-            var input1 = D2D.GetInput(1);
-            // Returns value1 when dot(imageInput, input1) is negative and -value1 when it is
-            // positive, so both images only choose the sign. Example: value1 (1,0,0,0) with a
-            // negative dot gives (1,0,0,0).
-            var result = Hlsl.FaceForward(value1, imageInput, input1);
-            return result;
-        }
-
         /// <summary>
         /// Direct2D calls this through a native function pointer, so it must use stdcall and take
         /// only unmanaged arguments.

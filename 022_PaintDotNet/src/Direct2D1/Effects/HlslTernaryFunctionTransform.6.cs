@@ -24,12 +24,6 @@ namespace PaintDotNet.Direct2D1.Effects
             [UnmanagedCallersOnly(CallConvs = [typeof(CallConvStdcall)])]
             internal static unsafe int CreateInputShaderEffect(void** effectImpl) =>
                 D2D1PixelShaderEffect.CreateEffectUnsafe<FaceForwardValueValueInputShader>(effectImpl);
-
-            /// <summary>
-            /// The input pixel is the third argument, so each pixel only decides the sign. The
-            /// result is value1 where dot(value2, pixel) &lt; 0, and -value1 otherwise.
-            /// </summary>
-            public Float4 Execute() => FaceForward(value1, value2, D2D.GetInput(0));
         }
 
         [D2DInputCount(0)]

@@ -11,24 +11,9 @@ namespace PaintDotNet.Direct2D1.Effects;
 internal sealed partial class HlslTernaryFunctionTransform
 {
     // mad(value1, value2, in1)
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DGeneratedPixelShaderDescriptor]
-    [AutoConstructor]
     internal readonly partial struct MadValueValueInputShader
         : IValue1Value2Shader<MadValueValueInputShader>
     {
-        private readonly Float4 value1;
-        private readonly Float4 value2;
-
-        public Float4 Execute()
-        {
-            // Each channel is value1 * value2 + input, with the input point-sampled at this pixel.
-            // For example, 2 * 0.5 + 0.3 gives 1.3.
-            return Mad(value1, value2, D2D.GetInput(0));
-        }
-
         /// <summary>
         /// Direct2D calls this through a native stdcall function pointer when it creates the
         /// registered effect, so failures come back as an int status code instead of an exception.
