@@ -80,19 +80,9 @@ internal sealed partial class HlslBinaryFunctionTransform
         }
     }
 
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DGeneratedPixelShaderDescriptor]
-    [AutoConstructor]
     internal readonly partial struct DistanceInputValueShader
         : IValue2Shader<DistanceInputValueShader>
     {
-        public Float4 Execute()
-        {
-            return Hlsl.Distance(D2D.GetInput(0), value2);
-        }
-
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]
         internal static unsafe int CreateDistanceInputValueEffect(void** effectImpl)
         {

@@ -49,13 +49,6 @@ internal sealed partial class HlslBinaryFunctionTransform
     internal readonly partial struct CrossValueInputShader
         : IValue1Shader<CrossValueInputShader>
     {
-        public Float4 Execute()
-        {
-            // value1 stays the left operand, so each pixel gets value1 × pixel.xyz, not its
-            // negation.
-            return new Float4(Hlsl.Cross(value1.XYZ, D2D.GetInput(0).XYZ), 0);
-        }
-
         [UnmanagedCallersOnly(CallConvs = [typeof(CallConvStdcall)])]
         internal static unsafe int CreateCrossValueInputEffect(void** effectImpl)
         {

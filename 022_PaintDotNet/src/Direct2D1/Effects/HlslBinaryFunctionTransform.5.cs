@@ -1,29 +1,16 @@
 using System.Runtime.CompilerServices;
 using ComputeSharp;
 using ComputeSharp.D2D1;
-using PaintDotNet.Direct2D1.Transforms;
 
 namespace PaintDotNet.Direct2D1.Effects;
 
 internal sealed partial class HlslBinaryFunctionTransform
     : HlslTransform
 {
-    [D2DInputCount(2)]
-    [D2DInputSimple(0)]
-    [D2DInputSimple(1)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
     [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct MaxInputInputShader
         : IPixelShader<MaxInputInputShader>
     {
-        public Float4 Execute()
-        {
-            // Hlsl.Max works per component, alpha included, so (0.2, 0.9, 0.1, 1) and (0.5, 0.3,
-            // 0.4, 0.5) give (0.5, 0.9, 0.4, 1).
-            return Hlsl.Max(D2D.GetInput(0), D2D.GetInput(1));
-        }
     }
 
     [D2DInputCount(1)]

@@ -12,28 +12,6 @@ internal sealed partial class HlslBinaryFunctionTransform
     : HlslTransform
 {
     /// <summary>
-    /// The <see cref="IPixelShader{TPixelShader}"/> for a binary function (max) with one input.
-    /// This is roughly the equivalent of an HLSL function <c>T F(T, T2)</c>, with the first argument stored in a constant.
-    /// </summary>
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DGeneratedPixelShaderDescriptor]
-    [AutoConstructor]
-    internal readonly partial struct MaxValueInputShader
-        : IValue1Shader<MaxValueInputShader>
-    {
-        /// <summary>
-        /// First argument of the max, applied per channel (RGBA), so every output channel, alpha
-        /// included, is at least the matching component of this constant.
-        /// </summary>
-        private readonly Float4 value1;
-
-        /// <inheritdoc/>
-        public Float4 Execute() => Max(value1, D2D.GetInput(0));
-    }
-
-    /// <summary>
     /// The <see cref="IPixelShader{TPixelShader}"/> for a binary function (max) with no inputs.
     /// This is roughly the equivalent of an HLSL function <c>T F(T, T2)</c>, with both arguments stored in constants.
     /// </summary>
@@ -69,13 +47,6 @@ internal sealed partial class HlslBinaryFunctionTransform
     /// The <see cref="IPixelShader{TPixelShader}"/> for a binary function (min) with two inputs.
     /// This is roughly the equivalent of an HLSL function <c>T F(T, T2)</c>, stored in 2 inputs.
     /// </summary>
-    [D2DInputCount(2)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DInputSimple(1)]
-    [D2DInputDescription(1, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
-    [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct MinInputInputShader
         : IPixelShader<MinInputInputShader>
     {
@@ -87,8 +58,5 @@ internal sealed partial class HlslBinaryFunctionTransform
         {
             return PixelShaderTransforms.CreateDefault(in shader);
         }
-
-        /// <inheritdoc/>
-        public Float4 Execute() => Min(D2D.GetInput(0), D2D.GetInput(1));
     }
 }

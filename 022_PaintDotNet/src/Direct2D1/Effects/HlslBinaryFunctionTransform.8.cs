@@ -6,19 +6,6 @@ using ComputeSharp.D2D1;
 internal sealed partial class HlslBinaryFunctionTransform
     : HlslTransform
 {
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DGeneratedPixelShaderDescriptor]
-    [AutoConstructor]
-    internal readonly partial struct MinValueInputShader
-        : HlslTransform.IValue1Shader<MinValueInputShader>
-    {
-        private readonly Float4 value1;
-
-        public Float4 Execute() => Hlsl.Min(this.value1, D2D.GetInput(0));
-    }
-
     [D2DInputCount(0)]
     [D2DGeneratedPixelShaderDescriptor]
     [AutoConstructor]

@@ -9,28 +9,6 @@ namespace PaintDotNet.Direct2D1.Effects;
 /// </summary>
 internal sealed partial class HlslBinaryFunctionTransform
 {
-    internal readonly partial struct DistanceInputValueShader
-    {
-        private readonly Float4 value2;
-
-        static DistanceInputValueShader IValue2Shader<DistanceInputValueShader>.Create(Float4 value2) => new(value2);
-
-        static IPixelShaderTransformImpl IPixelShader<DistanceInputValueShader>.CreateTransform(in DistanceInputValueShader shader)
-            => PixelShaderTransforms.CreateDefault(in shader);
-    }
-
-    internal readonly partial struct MinInputInputShader
-    {
-        static IPixelShaderTransformImpl IPixelShader<MinInputInputShader>.CreateTransform(in MinInputInputShader shader)
-            => PixelShaderTransforms.CreateDefault(in shader);
-    }
-
-    internal readonly partial struct PowValueInputShader
-    {
-        static IPixelShaderTransformImpl IPixelShader<PowValueInputShader>.CreateTransform(in PowValueInputShader shader)
-            => PixelShaderTransforms.CreateDefault(in shader);
-    }
-
     internal readonly partial struct StepInputValueShader
     {
         private readonly Float4 value2;
