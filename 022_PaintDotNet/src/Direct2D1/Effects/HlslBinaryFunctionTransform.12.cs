@@ -41,24 +41,9 @@ internal sealed partial class HlslBinaryFunctionTransform
         }
     }
 
-    [D2DInputCount(1)]
-    [D2DInputSimple(0)]
-    [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DGeneratedPixelShaderDescriptor]
-    [AutoConstructor]
     internal readonly partial struct StepInputValueShader
         : IValue2Shader<StepInputValueShader>
     {
-        public Float4 Execute()
-        {
-            Float4 texel = D2D.GetInput(0);
-            Float4 value = this.value2;
-            // Per channel, 1 where value >= texel, so texels at or below the threshold pass.
-            // Example: texel 0.3, value 0.5 gives 1; texel 0.7 gives 0; equal values give 1.
-            Float4 result = Hlsl.Step(texel, value);
-            return result;
-        }
-
         /// <summary>
         /// Native stdcall entry point, so it must not throw into managed callers. The int result is
         /// passed straight back to Direct2D.
