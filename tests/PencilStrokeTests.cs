@@ -111,5 +111,12 @@ public class PencilStrokeHistoryTests
 
         // Nothing is kept aside after the commit, so a second commit makes no item.
         Assert.Null(handler.RelayCommitChanges(second, "Pencil", null!));
+
+        // The stroke given back after its commit is undone is drawn again; taken away, it leaves
+        // the layer as it was.
+        handler.RelayChangesChanged(null, second);
+        Assert.Equal(primary.Bgra, ((BitmapLayer)document.Layers[0]).Surface[3, 0].Bgra);
+        handler.RelayChangesChanged(second, null);
+        Assert.Equal(ColorBgra.FromBgra(255, 255, 255, 255).Bgra, ((BitmapLayer)document.Layers[0]).Surface[3, 0].Bgra);
     }
 }

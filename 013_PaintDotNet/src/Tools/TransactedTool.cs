@@ -207,8 +207,8 @@ internal abstract class TransactedTool<TTool, TChanges>
 
     /// <summary>
     /// As BeginDrawing(agent, changes), with the history step of what the caller changed just
-    /// before (the selection a paste replaces, say): it joins the step the commit makes, ahead of
-    /// it, and is undone at once if the drawing is cancelled.
+    /// before (the selection a paste replaces, say): it joins the step the ended drawing makes,
+    /// ahead of it, and is undone at once if the drawing is cancelled.
     /// </summary>
     protected void BeginDrawing(TransactedToolDrawingAgent<TChanges> agent, TChanges changes, HistoryMemento? beforeDrawingHistoryMemento)
     {
@@ -246,10 +246,24 @@ internal abstract class TransactedTool<TTool, TChanges>
     {
         VerifyDrawingToken(token);
         OnEndingDrawing();
+        TChanges? oldChanges = this.changesBeforeDrawing;
         this.drawingToken = null;
         this.drawingAgent = null;
         this.changesBeforeDrawing = null;
         SetState(TransactedToolState.Dirty);
+
+        // The ended drawing is a history step of its own, ahead of the commit's: undoing it takes
+        // the changes away (the tool idle again), with the step made just before it.
+        string? name = OnGetHistoryMementoNameForChanges(oldChanges, this.changes);
+        HistoryMemento drawingHmi = new TransactedToolChangesHistoryMemento<TTool, TChanges>(this.DocumentWorkspace, name ?? this.Name, this.Image, oldChanges);
+
+        if (this.beforeDrawingHistoryMemento is HistoryMemento beforeHmi)
+        {
+            this.beforeDrawingHistoryMemento = null;
+            drawingHmi = new CompoundHistoryMemento(drawingHmi.Name, drawingHmi.Image, [beforeHmi, drawingHmi]);
+        }
+
+        this.DocumentWorkspace.History.PushNewMemento(drawingHmi);
     }
 
     private void CancelDrawing(DrawingToken token)
@@ -395,15 +409,16 @@ internal abstract class TransactedTool<TTool, TChanges>
     }
 
     /// <summary>
-    /// Puts other changes in place of the kept ones (undoing or redoing an edit); the tool must be
-    /// dirty. Returns the changes replaced.
+    /// Puts other changes in place of the kept ones (undoing or redoing an edit or a drawing); the
+    /// tool must be dirty, or idle when it has none. None (null) leave it idle. Returns the changes
+    /// replaced.
     /// </summary>
-    internal TChanges ExchangeDirtyChanges(TChanges changes)
+    internal TChanges? ExchangeDirtyChanges(TChanges? changes)
     {
-        ArgumentNullException.ThrowIfNull(changes);
-        VerifyState(TransactedToolState.Dirty);
-        TChanges oldChanges = this.changes!;
+        VerifyState(this.changes is null ? TransactedToolState.Idle : TransactedToolState.Dirty);
+        TChanges? oldChanges = this.changes;
         SetChanges(changes);
+        SetState(changes is null ? TransactedToolState.Idle : TransactedToolState.Dirty);
         return oldChanges;
     }
     #endregion
