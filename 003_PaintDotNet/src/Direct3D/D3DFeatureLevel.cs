@@ -18,4 +18,5 @@ public enum D3DFeatureLevel
     Level_12_1 = 0xc100,
     Level_12_2 = 0xc200,
     D3DFeatureLevel110 = Level_11_0,
+    FL_11_0 = Level_11_0,
 }

@@ -21,4 +21,5 @@ public enum D3D11CreateDeviceFlag
     VideoSupport = 0x800,
     D3D11CreateDeviceBgraSupport = BgraSupport,
     D3D11CreateDeviceDisableGpuTimeout = DisableGpuTimeout,
+    D3D11_CREATE_DEVICE_BGRA_SUPPORT = BgraSupport,
 }

@@ -1,7 +1,6 @@
 using PaintDotNet.Direct2D1.Interop;
 using PaintDotNet.Dxgi;
 using PaintDotNet.Imaging;
-using PaintDotNet.Imaging.Direct2D1;
 using PaintDotNet.Interop;
 using PaintDotNet.Memory;
 using PaintDotNet.Rendering;

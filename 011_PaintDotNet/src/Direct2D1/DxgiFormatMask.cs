@@ -24,5 +24,9 @@ namespace PaintDotNet.Direct2D1
         Rgba16Unorm = R16G16B16A16_UNorm,
         Rgba16Float = R16G16B16A16_Float,
         Rgba32Float = R32G32B32A32_Float,
+        B8G8R8A8UNorm = B8G8R8A8_UNorm,
+        R8G8B8A8UNorm = R8G8B8A8_UNorm,
+        R16G16B16A16UNorm = R16G16B16A16_UNorm,
+        R32G32B32A32Float = R32G32B32A32_Float,
     }
 }

@@ -20,6 +20,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using PaintDotNet.Direct2D;
+using IDeviceContext = PaintDotNet.Direct2D1.IDeviceContext;
 
 namespace PaintDotNet.Tools.Move;
 
@@ -259,7 +260,7 @@ internal sealed partial class TransformedContentContext
     /// Renders through a device for one specific GPU choice. That choice is what the per-thread
     /// cache compares against the setting.
     /// </summary>
-    private sealed class HardwareContext
+    private sealed partial class HardwareContext
     {
         private readonly Direct2DFactoryPoolFinalizableTicket factory;
         private readonly IBitmapSource content;

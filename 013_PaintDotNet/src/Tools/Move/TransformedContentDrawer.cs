@@ -85,8 +85,8 @@ namespace PaintDotNet.Tools.Move
             // and transforms keep precision; any other format uses 16-bit normalized buffers.
             return dxgiFormat switch
             {
-                DxgiFormat.R32G32B32A32Float => BufferPrecision.Float32,
-                DxgiFormat.R16G16B16A16Float => BufferPrecision.Float32,
+                DxgiFormat.R32G32B32A32_Float => BufferPrecision.Float32,
+                DxgiFormat.R16G16B16A16_Float => BufferPrecision.Float32,
                 _ => BufferPrecision.UInt16Normalized,
             };
         }
