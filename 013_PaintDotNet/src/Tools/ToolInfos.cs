@@ -2,6 +2,7 @@ using PaintDotNet.Resources;
 using PaintDotNet.Tools.CloneStamp;
 using PaintDotNet.Tools.Eraser;
 using PaintDotNet.Tools.Gradient;
+using PaintDotNet.Tools.Move;
 using PaintDotNet.Tools.PaintBrush;
 using PaintDotNet.Tools.PaintBucket;
 using PaintDotNet.Tools.Pencil;
@@ -19,6 +20,8 @@ internal static class ToolInfos
 
     public static IReadOnlyList<ToolInfo> All => all ??=
     [
+        Create("MoveTool", "Icons.MoveToolIcon", 'm', false, typeof(MovePixelsTool)),
+        Create("MoveSelectionTool", "Icons.MoveSelectionToolIcon", 'm', false, typeof(MoveSelectionTool)),
         Create("PaintBrushTool", "Icons.PaintBrushToolIcon", 'b', false, typeof(PaintBrushTool)),
         Create("EraserTool", "Icons.EraserToolIcon", 'e', false, typeof(EraserTool)),
         Create("CloneStampTool", "Icons.CloneStampToolIcon", 'l', false, typeof(CloneStampTool)),

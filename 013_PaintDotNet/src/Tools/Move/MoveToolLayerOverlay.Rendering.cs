@@ -338,14 +338,14 @@ partial class MoveToolLayerOverlay
         private readonly IBitmapSource<ColorBgra32> source;
         private readonly RectInt32 srcCoverageBounds;
         private readonly Matrix3x2Double inverse;
-        private readonly Result<IBitmapSource<ColorAlpha8>> lazySourceMask;
+        private readonly Result<IBitmapSource<ColorAlpha8>>? lazySourceMask;
 
         public NearestNeighborContentSource(
             SizeInt32 size,
             IBitmapSource<ColorBgra32> source,
             RectInt32 srcCoverageBounds,
             Matrix3x2Double matrix,
-            Result<IBitmapSource<ColorAlpha8>> lazySourceMask)
+            Result<IBitmapSource<ColorAlpha8>>? lazySourceMask)
             : base(size, enableRealizations: true)
         {
             if (!matrix.HasInverse)
@@ -374,7 +374,7 @@ partial class MoveToolLayerOverlay
             int srcWidth = coverage.Width;
             int srcHeight = coverage.Height;
             ColorBgra32[] srcPixels = new ColorBgra32[srcWidth * srcHeight];
-            ColorAlpha8[]? srcMask = this.lazySourceMask.Value is not null ? new ColorAlpha8[srcWidth * srcHeight] : null;
+            ColorAlpha8[]? srcMask = this.lazySourceMask?.Value is not null ? new ColorAlpha8[srcWidth * srcHeight] : null;
 
             fixed (ColorBgra32* pSrc = srcPixels)
             {
@@ -385,7 +385,7 @@ partial class MoveToolLayerOverlay
             {
                 fixed (ColorAlpha8* pSrcMask = srcMask)
                 {
-                    this.lazySourceMask.Value!.CopyPixels(new RegionPtr<ColorAlpha8>(pSrcMask, srcWidth, srcHeight, srcWidth), coverage.Location);
+                    this.lazySourceMask!.Value!.CopyPixels(new RegionPtr<ColorAlpha8>(pSrcMask, srcWidth, srcHeight, srcWidth), coverage.Location);
                 }
             }
 
