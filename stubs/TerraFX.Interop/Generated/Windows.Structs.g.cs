@@ -1122,10 +1122,12 @@ public unsafe partial struct BITMAPINFO
     public BITMAPINFOHEADER bmiHeader;
     public _bmiColors_e__FixedBuffer bmiColors;
 
-    [InlineArray(1)]
     public partial struct _bmiColors_e__FixedBuffer
     {
         public RGBQUAD e0;
+
+        [UnscopedRef]
+        public ref RGBQUAD this[int index] => ref Unsafe.Add(ref e0, index);
     }
 }
 
@@ -1500,10 +1502,12 @@ public unsafe partial struct TOKEN_PRIVILEGES
     public uint PrivilegeCount;
     public _Privileges_e__FixedBuffer Privileges;
 
-    [InlineArray(1)]
     public partial struct _Privileges_e__FixedBuffer
     {
         public LUID_AND_ATTRIBUTES e0;
+
+        [UnscopedRef]
+        public ref LUID_AND_ATTRIBUTES this[int index] => ref Unsafe.Add(ref e0, index);
     }
 }
 
@@ -1693,10 +1697,12 @@ public unsafe partial struct LOGPALETTE
     public ushort palNumEntries;
     public _palPalEntry_e__FixedBuffer palPalEntry;
 
-    [InlineArray(1)]
     public partial struct _palPalEntry_e__FixedBuffer
     {
         public PALETTEENTRY e0;
+
+        [UnscopedRef]
+        public ref PALETTEENTRY this[int index] => ref Unsafe.Add(ref e0, index);
     }
 }
 
@@ -1798,10 +1804,12 @@ public unsafe partial struct SAFEARRAY
     public void* pvData;
     public _rgsabound_e__FixedBuffer rgsabound;
 
-    [InlineArray(1)]
     public partial struct _rgsabound_e__FixedBuffer
     {
         public SAFEARRAYBOUND e0;
+
+        [UnscopedRef]
+        public ref SAFEARRAYBOUND this[int index] => ref Unsafe.Add(ref e0, index);
     }
 }
 

@@ -468,7 +468,11 @@ class StructEmitter:
                         fields.append(('fixed ' + t, '%s[%d]' % (nm, n)))
                     else:
                         bt = '_%s_e__FixedBuffer' % nm
-                        nested.append('%s    [InlineArray(%d)]\n%s    public partial struct %s\n%s    {\n%s        public %s e0;\n%s    }' % (pad, n, pad, bt, pad, pad, t, pad))
+                        if n == 1:
+                            # a variable-length array (ANYSIZE_ARRAY and the like): the element and a ref indexer past it, as the package has it
+                            nested.append('%s    public partial struct %s\n%s    {\n%s        public %s e0;\n\n%s        [UnscopedRef]\n%s        public ref %s this[int index] => ref Unsafe.Add(ref e0, index);\n%s    }' % (pad, bt, pad, pad, t, pad, pad, t, pad))
+                        else:
+                            nested.append('%s    [InlineArray(%d)]\n%s    public partial struct %s\n%s    {\n%s        public %s e0;\n%s    }' % (pad, n, pad, bt, pad, pad, t, pad))
                         fields.append((bt, nm))
                 else:
                     fields.append((t, nm))
