@@ -41,4 +41,62 @@ internal sealed partial class MainForm
             }
         };
     }
+
+    /// <summary>
+    /// The tool strip's buttons, one for each tool as in the Tools menu; the button of the active
+    /// document's tool is checked.
+    /// </summary>
+    partial void AddToolButtons(ToolStripItemCollection items)
+    {
+        List<ToolStripButton> buttons = new();
+
+        foreach (ToolInfo toolInfo in ToolInfos.All)
+        {
+            ToolStripButton button = new(toolInfo.DisplayName, toolInfo.Image.Reference)
+            {
+                Tag = toolInfo,
+                DisplayStyle = ToolStripItemDisplayStyle.Image,
+                ToolTipText = toolInfo.DisplayName,
+            };
+
+            button.Click += (_, _) => WithActiveDocument(dw => dw.SetTool(toolInfo.ToolType));
+            buttons.Add(button);
+        }
+
+        items.AddRange(buttons.ToArray());
+
+        DocumentWorkspace? toolOwner = null;
+
+        void UpdateChecked()
+        {
+            Type? activeToolType = toolOwner?.Tool?.GetType();
+
+            foreach (ToolStripButton button in buttons)
+            {
+                button.Checked = ((ToolInfo)button.Tag!).ToolType == activeToolType;
+                button.Enabled = toolOwner?.Document is not null;
+            }
+        }
+
+        this.AppWorkspace.ActiveDocumentWorkspaceChanged += (_, _) =>
+        {
+            if (toolOwner is not null)
+            {
+                toolOwner.ToolChanged -= OnToolOwnerToolChanged;
+            }
+
+            toolOwner = this.AppWorkspace.ActiveDocumentWorkspace;
+
+            if (toolOwner is not null)
+            {
+                toolOwner.ToolChanged += OnToolOwnerToolChanged;
+            }
+
+            UpdateChecked();
+        };
+
+        void OnToolOwnerToolChanged(object? sender, EventArgs e) => UpdateChecked();
+
+        UpdateChecked();
+    }
 }
