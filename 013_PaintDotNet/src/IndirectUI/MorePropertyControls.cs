@@ -32,29 +32,13 @@ namespace PaintDotNet.IndirectUI
 
             public ComponentSlider(Control owner, string name, double min, double max, int decimalPlaces, double smallChange, double largeChange, double upDownIncrement, bool showUpDown)
             {
-                this.scale = 1;
-                for (int i = 0; i < decimalPlaces; ++i)
-                {
-                    this.scale *= 10;
-                }
-
+                this.scale = StandardPropertyControls.SliderScale(decimalPlaces);
                 this.label = new Label { Name = name + "Label", Text = name, AutoSize = true, UseMnemonic = false };
                 this.slider = new TrackBar { Name = name + "Slider", AutoSize = false, TickStyle = TickStyle.None };
-                this.upDown = new NumericUpDown
-                {
-                    Name = name + "UpDown",
-                    TextAlign = HorizontalAlignment.Right,
-                    DecimalPlaces = decimalPlaces,
-                    Minimum = (decimal)Math.Clamp(min, -1e28, 1e28),
-                    Maximum = (decimal)Math.Clamp(max, -1e28, 1e28),
-                    Increment = (decimal)upDownIncrement,
-                    Visible = showUpDown,
-                };
+                this.upDown = StandardPropertyControls.CreateUpDown(name + "UpDown", min, max, decimalPlaces, upDownIncrement);
+                this.upDown.Visible = showUpDown;
 
-                this.slider.Minimum = ToSlider(this.upDown.Minimum);
-                this.slider.Maximum = ToSlider(this.upDown.Maximum);
-                this.slider.SmallChange = Math.Max(1, ToSlider((decimal)smallChange));
-                this.slider.LargeChange = Math.Max(1, ToSlider((decimal)largeChange));
+                StandardPropertyControls.SetSliderRange(this.slider, this.upDown.Minimum, this.upDown.Maximum, smallChange, largeChange, this.scale);
 
                 this.slider.ValueChanged += (s, e) => this.ValueChanged?.Invoke(this, (double)(this.slider.Value / this.scale));
                 this.upDown.ValueChanged += (s, e) => this.ValueChanged?.Invoke(this, (double)this.upDown.Value);
@@ -66,16 +50,9 @@ namespace PaintDotNet.IndirectUI
 
             public event EventHandler<double>? ValueChanged;
 
-            private int ToSlider(decimal value)
-            {
-                return (int)Math.Clamp(Math.Round((double)(value * this.scale)), int.MinValue, int.MaxValue);
-            }
-
             public void SetValue(double value)
             {
-                decimal d = (decimal)Math.Clamp(value, -1e28, 1e28);
-                this.slider.Value = Math.Clamp(ToSlider(d), this.slider.Minimum, this.slider.Maximum);
-                this.upDown.Value = Math.Clamp(d, this.upDown.Minimum, this.upDown.Maximum);
+                StandardPropertyControls.ShowSliderValue(this.slider, this.upDown, (decimal)Math.Clamp(value, -1e28, 1e28), this.scale);
             }
 
             public bool Focus() => this.slider.Focus();
@@ -144,9 +121,7 @@ namespace PaintDotNet.IndirectUI
                 this.xSlider.ValueChanged += (s, x) => SetPropertyValueFromUI(new Vector2Double(x, this.Property.Value.Y));
                 this.ySlider.ValueChanged += (s, y) => SetPropertyValueFromUI(new Vector2Double(this.Property.Value.X, y));
 
-                this.resetButton = new Button { Name = "resetButton", Text = "\u21BA", AutoSize = false, Visible = this.ShowResetButton };
-                this.resetButton.Click += (s, e) => SetPropertyValueFromUI(this.Property.DefaultValue);
-                this.Controls.Add(this.resetButton);
+                this.resetButton = AddResetButton(this.ShowResetButton);
 
                 OnPropertyValueChanged();
             }
@@ -230,15 +205,9 @@ namespace PaintDotNet.IndirectUI
             /// (-1 to +1 across the image; a value beyond that is drawn at the edge).
             /// </summary>
             private sealed class PanBox
-                : Control
+                : StandardPropertyControls.TrackingControl
             {
                 private Vector2Double position;
-                private bool tracking;
-
-                public PanBox()
-                {
-                    SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
-                }
 
                 public event EventHandler? PositionChanged;
 
@@ -312,32 +281,7 @@ namespace PaintDotNet.IndirectUI
                     g.DrawRectangle(SystemPens.ControlDarkDark, 0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1);
                 }
 
-                protected override void OnMouseDown(MouseEventArgs e)
-                {
-                    base.OnMouseDown(e);
-                    if (e.Button == MouseButtons.Left)
-                    {
-                        this.tracking = true;
-                        TrackTo(e.Location);
-                    }
-                }
-
-                protected override void OnMouseMove(MouseEventArgs e)
-                {
-                    base.OnMouseMove(e);
-                    if (this.tracking)
-                    {
-                        TrackTo(e.Location);
-                    }
-                }
-
-                protected override void OnMouseUp(MouseEventArgs e)
-                {
-                    base.OnMouseUp(e);
-                    this.tracking = false;
-                }
-
-                private void TrackTo(Point pt)
+                protected override void TrackTo(Point pt)
                 {
                     RectangleF bounds = GetImageBounds();
                     if (bounds.Width <= 0 || bounds.Height <= 0)
@@ -388,9 +332,7 @@ namespace PaintDotNet.IndirectUI
                 this.ySlider.ValueChanged += (s, y) => SetPropertyValueFromUI(new Vector3Double(this.Property.Value.X, y, this.Property.Value.Z));
                 this.zSlider.ValueChanged += (s, z) => SetPropertyValueFromUI(new Vector3Double(this.Property.Value.X, this.Property.Value.Y, z));
 
-                this.resetButton = new Button { Name = "resetButton", Text = "\u21BA", AutoSize = false };
-                this.resetButton.Click += (s, e) => SetPropertyValueFromUI(this.Property.DefaultValue);
-                this.Controls.Add(this.resetButton);
+                this.resetButton = AddResetButton(true);
 
                 OnPropertyValueChanged();
             }
@@ -402,22 +344,11 @@ namespace PaintDotNet.IndirectUI
             {
                 Vector3Double min = this.Property.MinValue;
                 Vector3Double max = this.Property.MaxValue;
-                double direction = this.ball.Direction;
-
-                while (direction < min.Y && direction + 360.0 <= max.Y)
-                {
-                    direction += 360.0;
-                }
-
-                while (direction > max.Y && direction - 360.0 >= min.Y)
-                {
-                    direction -= 360.0;
-                }
-
+                double direction = StandardPropertyControls.FitAngleToRange(this.ball.Direction, min.Y, max.Y);
                 double tilt = min.Z + (this.ball.Distance * (max.Z - min.Z));
                 SetPropertyValueFromUI(new Vector3Double(
                     this.Property.Value.X,
-                    Math.Clamp(direction, min.Y, max.Y),
+                    direction,
                     Math.Clamp(tilt, min.Z, max.Z)));
             }
 
@@ -454,16 +385,10 @@ namespace PaintDotNet.IndirectUI
             /// right) and Distance (0 the centre, 1 the rim).
             /// </summary>
             private sealed class RollBall
-                : Control
+                : StandardPropertyControls.TrackingControl
             {
                 private double direction;
                 private double distance;
-                private bool tracking;
-
-                public RollBall()
-                {
-                    SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
-                }
 
                 public event EventHandler? TiltChanged;
 
@@ -507,32 +432,7 @@ namespace PaintDotNet.IndirectUI
                     g.DrawEllipse(pen, point.X - r, point.Y - r, 2 * r, 2 * r);
                 }
 
-                protected override void OnMouseDown(MouseEventArgs e)
-                {
-                    base.OnMouseDown(e);
-                    if (e.Button == MouseButtons.Left)
-                    {
-                        this.tracking = true;
-                        TrackTo(e.Location);
-                    }
-                }
-
-                protected override void OnMouseMove(MouseEventArgs e)
-                {
-                    base.OnMouseMove(e);
-                    if (this.tracking)
-                    {
-                        TrackTo(e.Location);
-                    }
-                }
-
-                protected override void OnMouseUp(MouseEventArgs e)
-                {
-                    base.OnMouseUp(e);
-                    this.tracking = false;
-                }
-
-                private void TrackTo(Point pt)
+                protected override void TrackTo(Point pt)
                 {
                     double radius = (Math.Min(this.ClientSize.Width, this.ClientSize.Height) - 2) / 2.0;
                     if (radius <= 0)
@@ -653,21 +553,15 @@ namespace PaintDotNet.IndirectUI
         /// </summary>
         [PropertyControlInfo(typeof(Int32Property), PropertyControlType.EntropyControl)]
         public sealed class Int32EntropyPropertyControl
-            : StandardPropertyControls.LabeledPropertyControl<int, Int32Property>
+            : StandardPropertyControls.Int32ButtonControlBase
         {
-            private readonly Button button;
-
             public Int32EntropyPropertyControl(PropertyControlInfo propInfo)
                 : base(propInfo)
             {
-                this.button = new Button { Name = "button", AutoSize = true, UseMnemonic = false };
-                this.button.Click += (s, e) => SetPropertyValueFromUI(NextSeed(this.Property.Value, this.Property.MinValue, this.Property.MaxValue, Random.Shared));
-                this.Controls.Add(this.button);
                 UpdateButtonText();
             }
 
-            [PropertyControlProperty(DefaultValue = "")]
-            public string ButtonText => GetControlPropertyValue(ControlInfoPropertyNames.ButtonText, string.Empty);
+            protected override void OnButtonClick() => SetPropertyValueFromUI(NextSeed(this.Property.Value, this.Property.MinValue, this.Property.MaxValue, Random.Shared));
 
             protected override bool ShowDescriptionBelow => this.ButtonText.Length > 0;
 
@@ -687,26 +581,13 @@ namespace PaintDotNet.IndirectUI
 
             private void UpdateButtonText()
             {
-                this.button.Text = this.ButtonText.Length > 0 ? this.ButtonText : this.Description;
+                SetButtonText(this.ButtonText.Length > 0 ? this.ButtonText : this.Description);
             }
 
             protected override void OnDescriptionChanged()
             {
                 UpdateButtonText();
                 base.OnDescriptionChanged();
-            }
-
-            protected override void OnUpdateFromProperty()
-            {
-            }
-
-            protected override bool OnFirstSelect() => this.button.Focus();
-
-            protected override int OnLayoutBody(int top, int width, int padding)
-            {
-                Size size = this.button.GetPreferredSize(Size.Empty);
-                this.button.SetBounds(0, top, Math.Min(width, Math.Max(size.Width, LogicalToDeviceUnits(75))), size.Height);
-                return this.button.Bottom;
             }
         }
         /// <summary>
@@ -716,38 +597,15 @@ namespace PaintDotNet.IndirectUI
         /// </summary>
         [PropertyControlInfo(typeof(Int32Property), PropertyControlType.Button)]
         public sealed class Int32ButtonPropertyControl
-            : StandardPropertyControls.LabeledPropertyControl<int, Int32Property>
+            : StandardPropertyControls.Int32ButtonControlBase
         {
-            private readonly Button button;
-
             public Int32ButtonPropertyControl(PropertyControlInfo propInfo)
                 : base(propInfo)
             {
-                this.button = new Button { Name = "button", AutoSize = true, UseMnemonic = false, Text = this.ButtonText };
-                this.button.Click += (s, e) =>
-                {
-                    int value = this.Property.Value;
-                    SetPropertyValueFromUI(value >= this.Property.MaxValue ? this.Property.MinValue : value + 1);
-                };
-
-                this.Controls.Add(this.button);
+                SetButtonText(this.ButtonText);
             }
 
-            [PropertyControlProperty(DefaultValue = "")]
-            public string ButtonText => GetControlPropertyValue(ControlInfoPropertyNames.ButtonText, string.Empty);
-
-            protected override void OnUpdateFromProperty()
-            {
-            }
-
-            protected override bool OnFirstSelect() => this.button.Focus();
-
-            protected override int OnLayoutBody(int top, int width, int padding)
-            {
-                Size size = this.button.GetPreferredSize(Size.Empty);
-                this.button.SetBounds(0, top, Math.Min(width, Math.Max(size.Width, LogicalToDeviceUnits(75))), size.Height);
-                return this.button.Bottom;
-            }
+            protected override void OnButtonClick() => IncrementValue();
         }
     }
 }

@@ -18,6 +18,122 @@ namespace PaintDotNet.IndirectUI
     internal static class StandardPropertyControls
     {
         /// <summary>
+        /// The factor that turns a value into track bar steps of 10^-decimalPlaces.
+        /// </summary>
+        internal static decimal SliderScale(int decimalPlaces)
+        {
+            decimal scale = 1;
+            for (int i = 0; i < decimalPlaces; ++i)
+            {
+                scale *= 10;
+            }
+
+            return scale;
+        }
+
+        internal static int ScaleToInt32(decimal value, decimal scale)
+        {
+            return (int)Math.Clamp(Math.Round((double)value * (double)scale), int.MinValue, int.MaxValue);
+        }
+
+        /// <summary>
+        /// Sets a track bar's range to [min, max] and its steps, each in steps of 1 / scale.
+        /// </summary>
+        internal static void SetSliderRange(TrackBar slider, decimal min, decimal max, double smallChange, double largeChange, decimal scale)
+        {
+            slider.Minimum = ScaleToInt32(min, scale);
+            slider.Maximum = ScaleToInt32(max, scale);
+            slider.SmallChange = Math.Max(1, ScaleToInt32((decimal)smallChange, scale));
+            slider.LargeChange = Math.Max(1, ScaleToInt32((decimal)largeChange, scale));
+        }
+
+        /// <summary>
+        /// Shows a value on a track bar and its up-down box, each held within its range.
+        /// </summary>
+        internal static void ShowSliderValue(TrackBar slider, NumericUpDown upDown, decimal value, decimal scale)
+        {
+            slider.Value = Math.Clamp(ScaleToInt32(value, scale), slider.Minimum, slider.Maximum);
+            upDown.Value = Math.Clamp(value, upDown.Minimum, upDown.Maximum);
+        }
+
+        /// <summary>
+        /// An up-down box over [min, max] (held within what a decimal holds).
+        /// </summary>
+        internal static NumericUpDown CreateUpDown(string name, double min, double max, int decimalPlaces, double increment)
+        {
+            return new NumericUpDown
+            {
+                Name = name,
+                TextAlign = HorizontalAlignment.Right,
+                DecimalPlaces = decimalPlaces,
+                Minimum = (decimal)Math.Clamp(min, -1e28, 1e28),
+                Maximum = (decimal)Math.Clamp(max, -1e28, 1e28),
+                Increment = (decimal)increment,
+            };
+        }
+
+        /// <summary>
+        /// An angle in degrees brought into [min, max] by whole turns where it can be, else held
+        /// at the nearer end.
+        /// </summary>
+        internal static double FitAngleToRange(double degrees, double min, double max)
+        {
+            while (degrees < min && degrees + 360.0 <= max)
+            {
+                degrees += 360.0;
+            }
+
+            while (degrees > max && degrees - 360.0 >= min)
+            {
+                degrees -= 360.0;
+            }
+
+            return Math.Clamp(degrees, min, max);
+        }
+
+        /// <summary>
+        /// A control that the left mouse button drags in: pressing and each move while it is
+        /// held go to TrackTo.
+        /// </summary>
+        internal abstract class TrackingControl
+            : Control
+        {
+            private bool tracking;
+
+            protected TrackingControl()
+            {
+                SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+            }
+
+            protected abstract void TrackTo(Point pt);
+
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                base.OnMouseDown(e);
+                if (e.Button == MouseButtons.Left)
+                {
+                    this.tracking = true;
+                    TrackTo(e.Location);
+                }
+            }
+
+            protected override void OnMouseMove(MouseEventArgs e)
+            {
+                base.OnMouseMove(e);
+                if (this.tracking)
+                {
+                    TrackTo(e.Location);
+                }
+            }
+
+            protected override void OnMouseUp(MouseEventArgs e)
+            {
+                base.OnMouseUp(e);
+                this.tracking = false;
+            }
+        }
+
+        /// <summary>
         /// Lays out heading, body and description top-down and keeps the control's height fitted
         /// to them; the body is the subclass's.
         /// </summary>
@@ -88,6 +204,17 @@ namespace PaintDotNet.IndirectUI
                 {
                     OnPropertyValueChanged();
                 }
+            }
+
+            /// <summary>
+            /// Adds the button that puts the property's default value back.
+            /// </summary>
+            protected Button AddResetButton(bool visible)
+            {
+                var resetButton = new Button { Name = "resetButton", Text = "\u21BA", AutoSize = false, Visible = visible };
+                resetButton.Click += (s, e) => SetPropertyValueFromUI(this.Property.DefaultValue);
+                this.Controls.Add(resetButton);
+                return resetButton;
             }
 
             protected sealed override void OnPropertyValueChanged()
@@ -198,10 +325,9 @@ namespace PaintDotNet.IndirectUI
             {
                 this.slider = new TrackBar { Name = "slider", AutoSize = false, TickStyle = TickStyle.None };
                 this.upDown = new NumericUpDown { Name = "upDown", TextAlign = HorizontalAlignment.Right };
-                this.resetButton = new Button { Name = "resetButton", Text = "\u21BA", AutoSize = false };
 
                 int decimalPlaces = GetDecimalPlaces();
-                decimal scale = Scale(decimalPlaces);
+                decimal scale = SliderScale(decimalPlaces);
                 decimal min = ToDecimal(this.Property.MinValue);
                 decimal max = ToDecimal(this.Property.MaxValue);
 
@@ -210,10 +336,7 @@ namespace PaintDotNet.IndirectUI
                 this.upDown.Maximum = max;
                 this.upDown.Increment = (decimal)GetUpDownIncrement();
 
-                this.slider.Minimum = ScaleToInt32(min, scale);
-                this.slider.Maximum = ScaleToInt32(max, scale);
-                this.slider.SmallChange = Math.Max(1, ScaleToInt32((decimal)GetSliderSmallChange(), scale));
-                this.slider.LargeChange = Math.Max(1, ScaleToInt32((decimal)GetSliderLargeChange(), scale));
+                SetSliderRange(this.slider, min, max, GetSliderSmallChange(), GetSliderLargeChange(), scale);
                 if (this.SliderShowTickMarks)
                 {
                     this.slider.TickStyle = TickStyle.BottomRight;
@@ -221,15 +344,13 @@ namespace PaintDotNet.IndirectUI
                 }
 
                 this.upDown.Visible = this.ShowUpDownControl;
-                this.resetButton.Visible = this.ShowResetButton;
 
                 this.slider.ValueChanged += (s, e) => SetPropertyValueFromUI(FromDecimal(this.slider.Value / scale));
                 this.upDown.ValueChanged += (s, e) => SetPropertyValueFromUI(FromDecimal(this.upDown.Value));
-                this.resetButton.Click += (s, e) => SetPropertyValueFromUI(this.Property.DefaultValue);
 
                 this.Controls.Add(this.slider);
                 this.Controls.Add(this.upDown);
-                this.Controls.Add(this.resetButton);
+                this.resetButton = AddResetButton(this.ShowResetButton);
                 OnPropertyValueChanged();
             }
 
@@ -254,28 +375,10 @@ namespace PaintDotNet.IndirectUI
 
             protected abstract TValue FromDecimal(decimal value);
 
-            private static decimal Scale(int decimalPlaces)
-            {
-                decimal scale = 1;
-                for (int i = 0; i < decimalPlaces; ++i)
-                {
-                    scale *= 10;
-                }
-
-                return scale;
-            }
-
-            private static int ScaleToInt32(decimal value, decimal scale)
-            {
-                return (int)Math.Clamp(Math.Round((double)value * (double)scale), int.MinValue, int.MaxValue);
-            }
-
             protected override void OnUpdateFromProperty()
             {
                 decimal value = ToDecimal(this.Property.Value);
-                decimal scale = Scale(this.upDown.DecimalPlaces);
-                this.slider.Value = Math.Clamp(ScaleToInt32(value, scale), this.slider.Minimum, this.slider.Maximum);
-                this.upDown.Value = Math.Clamp(value, this.upDown.Minimum, this.upDown.Maximum);
+                ShowSliderValue(this.slider, this.upDown, value, SliderScale(this.upDown.DecimalPlaces));
                 this.resetButton.Enabled = !this.Property.ReadOnly && this.Property.Value.CompareTo(this.Property.DefaultValue) != 0;
             }
 
@@ -605,26 +708,53 @@ namespace PaintDotNet.IndirectUI
         /// </summary>
         [PropertyControlInfo(typeof(Int32Property), PropertyControlType.IncrementButton)]
         public sealed class Int32IncrementButtonPropertyControl
-            : LabeledPropertyControl<int, Int32Property>
+            : Int32ButtonControlBase
         {
-            private readonly Button button;
-
             public Int32IncrementButtonPropertyControl(PropertyControlInfo propInfo)
                 : base(propInfo)
             {
                 string text = this.ButtonText;
-                this.button = new Button { Name = "button", AutoSize = true, UseMnemonic = false, Text = text.Length > 0 ? text : "Reseed" };
-                this.button.Click += (s, e) =>
-                {
-                    int value = this.Property.Value;
-                    SetPropertyValueFromUI(value >= this.Property.MaxValue ? this.Property.MinValue : value + 1);
-                };
+                SetButtonText(text.Length > 0 ? text : "Reseed");
+            }
 
+            protected override void OnButtonClick() => IncrementValue();
+        }
+
+        /// <summary>
+        /// A whole number shown as a button under the heading (ButtonText names it), which the
+        /// subclass's OnButtonClick answers.
+        /// </summary>
+        public abstract class Int32ButtonControlBase
+            : LabeledPropertyControl<int, Int32Property>
+        {
+            private readonly Button button;
+
+            protected Int32ButtonControlBase(PropertyControlInfo propInfo)
+                : base(propInfo)
+            {
+                this.button = new Button { Name = "button", AutoSize = true, UseMnemonic = false };
+                this.button.Click += (s, e) => OnButtonClick();
                 this.Controls.Add(this.button);
             }
 
             [PropertyControlProperty(DefaultValue = "")]
             public string ButtonText => GetControlPropertyValue(ControlInfoPropertyNames.ButtonText, string.Empty);
+
+            protected void SetButtonText(string text)
+            {
+                this.button.Text = text;
+            }
+
+            protected abstract void OnButtonClick();
+
+            /// <summary>
+            /// One more, back to the minimum past the maximum.
+            /// </summary>
+            protected void IncrementValue()
+            {
+                int value = this.Property.Value;
+                SetPropertyValueFromUI(value >= this.Property.MaxValue ? this.Property.MinValue : value + 1);
+            }
 
             protected override void OnUpdateFromProperty()
             {
@@ -656,17 +786,9 @@ namespace PaintDotNet.IndirectUI
                 : base(propInfo)
             {
                 this.dial = new AngleDial { Name = "dial" };
-                this.upDown = new NumericUpDown
-                {
-                    Name = "upDown",
-                    TextAlign = HorizontalAlignment.Right,
-                    DecimalPlaces = this.DecimalPlaces,
-                    Minimum = (decimal)Math.Clamp(this.Property.MinValue, -1e28, 1e28),
-                    Maximum = (decimal)Math.Clamp(this.Property.MaxValue, -1e28, 1e28),
-                    Increment = (decimal)this.UpDownIncrement,
-                };
+                this.upDown = CreateUpDown("upDown", this.Property.MinValue, this.Property.MaxValue, this.DecimalPlaces, this.UpDownIncrement);
 
-                this.dial.AngleChanged += (s, e) => SetPropertyValueFromUI(FitToRange(this.dial.Angle));
+                this.dial.AngleChanged += (s, e) => SetPropertyValueFromUI(FitAngleToRange(this.dial.Angle, this.Property.MinValue, this.Property.MaxValue));
                 this.upDown.ValueChanged += (s, e) => SetPropertyValueFromUI((double)this.upDown.Value);
                 this.Controls.Add(this.dial);
                 this.Controls.Add(this.upDown);
@@ -678,24 +800,6 @@ namespace PaintDotNet.IndirectUI
 
             [PropertyControlProperty(DefaultValue = 1.0)]
             public double UpDownIncrement => GetControlPropertyValue(ControlInfoPropertyNames.UpDownIncrement, 1.0);
-
-            private double FitToRange(double degrees)
-            {
-                double min = this.Property.MinValue;
-                double max = this.Property.MaxValue;
-
-                while (degrees < min && degrees + 360.0 <= max)
-                {
-                    degrees += 360.0;
-                }
-
-                while (degrees > max && degrees - 360.0 >= min)
-                {
-                    degrees -= 360.0;
-                }
-
-                return Math.Clamp(degrees, min, max);
-            }
 
             protected override void OnUpdateFromProperty()
             {
@@ -718,15 +822,9 @@ namespace PaintDotNet.IndirectUI
             /// The dial: a circle with a hand at Angle (degrees, counterclockwise from the right).
             /// </summary>
             private sealed class AngleDial
-                : Control
+                : TrackingControl
             {
                 private double angle;
-                private bool tracking;
-
-                public AngleDial()
-                {
-                    SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
-                }
 
                 public event EventHandler? AngleChanged;
 
@@ -768,32 +866,7 @@ namespace PaintDotNet.IndirectUI
                     g.DrawLine(pen, center, tip);
                 }
 
-                protected override void OnMouseDown(MouseEventArgs e)
-                {
-                    base.OnMouseDown(e);
-                    if (e.Button == MouseButtons.Left)
-                    {
-                        this.tracking = true;
-                        TrackTo(e.Location);
-                    }
-                }
-
-                protected override void OnMouseMove(MouseEventArgs e)
-                {
-                    base.OnMouseMove(e);
-                    if (this.tracking)
-                    {
-                        TrackTo(e.Location);
-                    }
-                }
-
-                protected override void OnMouseUp(MouseEventArgs e)
-                {
-                    base.OnMouseUp(e);
-                    this.tracking = false;
-                }
-
-                private void TrackTo(Point pt)
+                protected override void TrackTo(Point pt)
                 {
                     double dx = pt.X - (this.ClientSize.Width / 2.0);
                     double dy = (this.ClientSize.Height / 2.0) - pt.Y;
