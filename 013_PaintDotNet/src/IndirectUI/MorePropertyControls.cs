@@ -385,7 +385,7 @@ namespace PaintDotNet.IndirectUI
             /// right) and Distance (0 the centre, 1 the rim).
             /// </summary>
             private sealed class RollBall
-                : StandardPropertyControls.TrackingControl
+                : StandardPropertyControls.DialControl
             {
                 private double direction;
                 private double distance;
@@ -403,28 +403,14 @@ namespace PaintDotNet.IndirectUI
                     Invalidate();
                 }
 
-                protected override void OnPaint(PaintEventArgs e)
+                protected override void PaintDial(Graphics g, Pen pen, PointF center, int diameter)
                 {
-                    base.OnPaint(e);
-                    Graphics g = e.Graphics;
-                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-
-                    int diameter = Math.Min(this.ClientSize.Width, this.ClientSize.Height) - 2;
-                    if (diameter <= 0)
-                    {
-                        return;
-                    }
-
-                    var circle = new Rectangle(1, 1, diameter, diameter);
-                    PointF center = new PointF(circle.Left + (diameter / 2.0f), circle.Top + (diameter / 2.0f));
                     double radians = this.direction * Math.PI / 180.0;
                     float radius = (float)(this.distance * diameter / 2.0);
                     PointF point = new PointF(
                         center.X + (float)(Math.Cos(radians) * radius),
                         center.Y - (float)(Math.Sin(radians) * radius));
 
-                    using var pen = new Pen(this.Enabled ? this.ForeColor : SystemColors.GrayText);
-                    g.DrawEllipse(pen, circle);
                     g.DrawLine(pen, center.X - 2, center.Y, center.X + 2, center.Y);
                     g.DrawLine(pen, center.X, center.Y - 2, center.X, center.Y + 2);
                     g.DrawLine(pen, center, point);

@@ -134,6 +134,36 @@ namespace PaintDotNet.IndirectUI
         }
 
         /// <summary>
+        /// A tracking control that draws the largest circle that fits in it and on it what
+        /// PaintDial adds, with the same pen.
+        /// </summary>
+        internal abstract class DialControl
+            : TrackingControl
+        {
+            protected abstract void PaintDial(Graphics g, Pen pen, PointF center, int diameter);
+
+            protected override void OnPaint(PaintEventArgs e)
+            {
+                base.OnPaint(e);
+                Graphics g = e.Graphics;
+                g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+
+                int diameter = Math.Min(this.ClientSize.Width, this.ClientSize.Height) - 2;
+                if (diameter <= 0)
+                {
+                    return;
+                }
+
+                var circle = new Rectangle(1, 1, diameter, diameter);
+                PointF center = new PointF(circle.Left + (diameter / 2.0f), circle.Top + (diameter / 2.0f));
+
+                using var pen = new Pen(this.Enabled ? this.ForeColor : SystemColors.GrayText);
+                g.DrawEllipse(pen, circle);
+                PaintDial(g, pen, center, diameter);
+            }
+        }
+
+        /// <summary>
         /// Lays out heading, body and description top-down and keeps the control's height fitted
         /// to them; the body is the subclass's.
         /// </summary>
@@ -822,7 +852,7 @@ namespace PaintDotNet.IndirectUI
             /// The dial: a circle with a hand at Angle (degrees, counterclockwise from the right).
             /// </summary>
             private sealed class AngleDial
-                : TrackingControl
+                : DialControl
             {
                 private double angle;
 
@@ -842,27 +872,13 @@ namespace PaintDotNet.IndirectUI
                     }
                 }
 
-                protected override void OnPaint(PaintEventArgs e)
+                protected override void PaintDial(Graphics g, Pen pen, PointF center, int diameter)
                 {
-                    base.OnPaint(e);
-                    Graphics g = e.Graphics;
-                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-
-                    int diameter = Math.Min(this.ClientSize.Width, this.ClientSize.Height) - 2;
-                    if (diameter <= 0)
-                    {
-                        return;
-                    }
-
-                    var circle = new Rectangle(1, 1, diameter, diameter);
-                    PointF center = new PointF(circle.Left + (diameter / 2.0f), circle.Top + (diameter / 2.0f));
                     double radians = this.angle * Math.PI / 180.0;
                     PointF tip = new PointF(
                         center.X + (float)(Math.Cos(radians) * diameter / 2.0),
                         center.Y - (float)(Math.Sin(radians) * diameter / 2.0));
 
-                    using var pen = new Pen(this.Enabled ? this.ForeColor : SystemColors.GrayText);
-                    g.DrawEllipse(pen, circle);
                     g.DrawLine(pen, center, tip);
                 }
 
