@@ -397,9 +397,9 @@ void {shaderEntryPoint}(
 
     /// <summary>
     /// The counts of each bin for each channel (x red, y green, z blue, w alpha); bin i stands for
-    /// the intensity i / (Bins - 1).
+    /// the intensity i / (Bins - 1). Auto Level (part 018) counts its histogram on the CPU into one.
     /// </summary>
-    private sealed class HistogramData
+    internal sealed class HistogramData
         : RefTrackedObject,
           IHistogramData
     {
