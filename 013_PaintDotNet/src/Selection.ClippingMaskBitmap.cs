@@ -110,24 +110,7 @@ partial class Selection
 
         private void GetCrossings(double sampleY, List<(double X, int Winding)> crossings)
         {
-            crossings.Clear();
-
-            foreach (Point2Double[] polygon in polygons)
-            {
-                for (int i = 0; i < polygon.Length; ++i)
-                {
-                    Point2Double a = polygon[i];
-                    Point2Double b = polygon[(i + 1) % polygon.Length];
-
-                    if ((a.Y <= sampleY && sampleY < b.Y) || (b.Y <= sampleY && sampleY < a.Y))
-                    {
-                        double x = a.X + ((sampleY - a.Y) * (b.X - a.X) / (b.Y - a.Y));
-                        crossings.Add((x, a.Y < b.Y ? 1 : -1));
-                    }
-                }
-            }
-
-            crossings.Sort((p, q) => p.X.CompareTo(q.X));
+            GeometryList.GetCrossings(polygons, sampleY, crossings);
         }
     }
 }

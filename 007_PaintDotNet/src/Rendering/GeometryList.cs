@@ -217,6 +217,32 @@ public sealed class GeometryList
     }
 
     /// <summary>
+    /// Where the polygons' edges cross the horizontal line at <paramref name="sampleY"/>, left to
+    /// right, each with its winding (+1 going down, -1 going up).
+    /// </summary>
+    internal static void GetCrossings(IEnumerable<Point2Double[]> polygons, double sampleY, List<(double X, int Winding)> crossings)
+    {
+        crossings.Clear();
+
+        foreach (Point2Double[] polygon in polygons)
+        {
+            for (int i = 0; i < polygon.Length; ++i)
+            {
+                Point2Double a = polygon[i];
+                Point2Double b = polygon[(i + 1) % polygon.Length];
+
+                if ((a.Y <= sampleY && sampleY < b.Y) || (b.Y <= sampleY && sampleY < a.Y))
+                {
+                    double x = a.X + ((sampleY - a.Y) * (b.X - a.X) / (b.Y - a.Y));
+                    crossings.Add((x, a.Y < b.Y ? 1 : -1));
+                }
+            }
+        }
+
+        crossings.Sort((p, q) => p.X.CompareTo(q.X));
+    }
+
+    /// <summary>
     /// The pixels inside <paramref name="clip"/> whose centre lies in the area, as runs one pixel
     /// high, top to bottom and left to right, with the runs of equal rows merged into taller
     /// rectangles.
@@ -229,24 +255,7 @@ public sealed class GeometryList
         for (int y = clip.Top; y < clip.Bottom; ++y)
         {
             double sampleY = y + 0.5;
-            crossings.Clear();
-
-            foreach (Point2Double[] polygon in this.polygons)
-            {
-                for (int i = 0; i < polygon.Length; ++i)
-                {
-                    Point2Double a = polygon[i];
-                    Point2Double b = polygon[(i + 1) % polygon.Length];
-
-                    if ((a.Y <= sampleY && sampleY < b.Y) || (b.Y <= sampleY && sampleY < a.Y))
-                    {
-                        double x = a.X + ((sampleY - a.Y) * (b.X - a.X) / (b.Y - a.Y));
-                        crossings.Add((x, a.Y < b.Y ? 1 : -1));
-                    }
-                }
-            }
-
-            crossings.Sort((p, q) => p.X.CompareTo(q.X));
+            GetCrossings(this.polygons, sampleY, crossings);
             int winding = 0;
             double spanStart = 0;
 
