@@ -144,4 +144,17 @@ public class FileTypeRoundTripTests
             Assert.True(made != reported, type.Name);
         }
     }
+
+    [Fact]
+    public void PluginsSeeTheFileTypesThroughTheOlderServiceAsClassicFileTypes()
+    {
+        PaintDotNet.AppModel.ServiceProviderForPlugins services = new PaintDotNet.Effects.ServiceProviderForEffects();
+        PaintDotNet.IFileTypesService fileTypes = Assert.IsAssignableFrom<PaintDotNet.IFileTypesService>(services.GetService(typeof(PaintDotNet.IFileTypesService)));
+
+        PaintDotNet.IFileTypeInfo? tga = fileTypes.FindFileTypeForLoadingExtension(".tga");
+        Assert.NotNull(tga);
+        Assert.Equal(typeof(TgaFileType), tga.Type);
+        Assert.IsType<PaintDotNet.FileTypes.Classic.FileTypeModernToClassicAdapter>(tga.GetInstance());
+        Assert.Null(fileTypes.FindFileTypeForSavingExtension(".unknown"));
+    }
 }

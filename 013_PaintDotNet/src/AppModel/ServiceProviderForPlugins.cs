@@ -55,6 +55,11 @@ internal abstract partial class ServiceProviderForPlugins
     /// </summary>
     partial void GetEffectsService(Type serviceType, ref object? service);
 
+    /// <summary>
+    /// The file types service (ServiceProviderForPlugins.FileTypes.cs).
+    /// </summary>
+    partial void GetFileTypesService(Type serviceType, ref object? service);
+
     public object? GetService(Type serviceType)
     {
         ArgumentNullException.ThrowIfNull(serviceType);
@@ -96,6 +101,11 @@ internal abstract partial class ServiceProviderForPlugins
         if (service is null)
         {
             GetEffectsService(serviceType, ref service);
+        }
+
+        if (service is null)
+        {
+            GetFileTypesService(serviceType, ref service);
         }
 
         return service;
