@@ -58,6 +58,19 @@ internal sealed partial class MainForm
     }
 
     /// <summary>
+    /// Rotate / Zoom is hidden from the effect menus by its category (DoNotDisplay) and acts on
+    /// the active layer as a whole, so the Layers menu runs it.
+    /// </summary>
+    partial void AddLayerRotateZoomItem(ToolStripItemCollection items)
+    {
+        IEffectInfo2? info = this.effectsService?.EffectInfos.FirstOrDefault(info => info.Type == typeof(RotateZoomGpuEffect));
+        if (info is not null)
+        {
+            items.Add(new ToolStripMenuItem(info.Name + "...", info.GetImageAsImageNoCopy(), (_, _) => RunEffect(info)));
+        }
+    }
+
+    /// <summary>
     /// The effect types of the loaded plugins join the built-in ones here (the plugins' job).
     /// </summary>
     partial void AddPluginEffectTypes(List<Type> effectTypes);

@@ -76,6 +76,7 @@ internal sealed partial class MainForm
         ToolStripMenuItem adjustmentsMenu = Menu("Menu.Adjustments.Text", "&Adjustments");
         ToolStripMenuItem effectsMenu = Menu("Menu.Effects.Text", "Effe&cts");
         AddEffectMenuItems(adjustmentsMenu.DropDownItems, effectsMenu.DropDownItems);
+        AddLayerRotateZoomItem(layersMenu.DropDownItems);
 
         ToolStripMenuItem toolsMenu = Menu("Menu.Tools.Text", "&Tools");
         AddToolsMenuItems(toolsMenu);
@@ -133,6 +134,8 @@ internal sealed partial class MainForm
     partial void AddDeselectItem(ToolStripItemCollection items);
     partial void AddImageSizeItems(ToolStripItemCollection items);
     partial void AddLayerItems(ToolStripItemCollection items);
+
+    partial void AddLayerRotateZoomItem(ToolStripItemCollection items);
     partial void AddSelectAllItem(ToolStripItemCollection items);
     partial void AddViewMenuItems(ToolStripItemCollection items);
     partial void AddCropToSelectionItem(ToolStripItemCollection items);
