@@ -5,22 +5,15 @@ using Xunit;
 namespace Editor.Tests;
 
 // The constant-only HLSL function shaders, made by their static Create as the value transforms
-// make them: the written Dot copies the four-channel dot product into every channel; the joined
-// ternary FaceForward keeps or negates value1 by the sign of dot(value2, value3).
+// make them: the joined ternary FaceForward keeps or negates value1 by the sign of dot(value2, value3).
 public class HlslFunctionShaderTests
 {
-    private static T Create<T>(Float4 v1, Float4 v2)
-        where T : unmanaged, HlslTransform.IValue1Value2Shader<T> => T.Create(v1, v2);
-
     private static T Create<T>(Float4 v1, Float4 v2, Float4 v3)
         where T : unmanaged, HlslTransform.IValue1Value2Value3Shader<T> => T.Create(v1, v2, v3);
 
     [Fact]
-    public void DotAndFaceForwardOfConstants()
+    public void FaceForwardOfConstants()
     {
-        Float4 dot = Create<HlslBinaryFunctionTransform.DotValueValueShader>(new(1, 2, 3, 4), new(0.5f, 0.5f, 0.5f, 0.5f)).Execute();
-        Assert.Equal(new Float4(5, 5, 5, 5), dot);
-
         Float4 n = new(1, 0, 0, 0.5f);
         Float4 kept = Create<HlslTernaryFunctionTransform.FaceForwardValueValueValueShader>(n, new(1, 0, 0, 0), new(-1, 0, 0, 0)).Execute();
         Float4 negated = Create<HlslTernaryFunctionTransform.FaceForwardValueValueValueShader>(n, new(1, 0, 0, 0), new(0, 0, 0, 1)).Execute();

@@ -261,17 +261,6 @@ namespace PaintDotNet.Diagnostics
         }
 
         /// <summary>
-        /// Checks that the two values are equal (as the two sizes of a pair of inputs that are read
-        /// at the same rectangles).
-        /// </summary>
-        public Validation AreEqual<T>(T a, T b, [CallerArgumentExpression(nameof(a))] string? aName = null, [CallerArgumentExpression(nameof(b))] string? bName = null)
-        {
-            return EqualityComparer<T>.Default.Equals(a, b)
-                ? this
-                : AddException(new ArgumentException($"{aName} ({a}) must be equal to {bName} ({b})"));
-        }
-
-        /// <summary>
         /// Checks that minValue &lt;= value &lt;= maxValue.
         /// </summary>
         public Validation IsValueInRange<T>(T value, T minValue, T maxValue, [CallerArgumentExpression(nameof(value))] string? paramName = null)

@@ -59,14 +59,15 @@ internal sealed class ResizeBoxFilterOneFourthAlpha8
                 break;
 
             case MaskFromScansAlphaMixture.Mixed:
+            case MaskFromScansAlphaMixture.Excluded:
                 RenderMasked(dst);
                 break;
 
-            case MaskFromScansAlphaMixture.AllTransparent:
+            case MaskFromScansAlphaMixture.Transparent:
                 RenderEmpty(dst);
                 break;
 
-            case MaskFromScansAlphaMixture.AllOpaque:
+            case MaskFromScansAlphaMixture.Opaque:
                 RenderOpaque(dst);
                 break;
 
@@ -85,7 +86,7 @@ internal sealed class ResizeBoxFilterOneFourthAlpha8
 
         void RenderMasked(RegionPtr<ColorAlpha8> dst)
         {
-            using RegionPtrPoolTicket<ColorAlpha8> alloc = RegionPtrPool.Shared.Use<ColorAlpha8>(srcRoi.Size, AllocationOptions.ZeroFill);
+            using RegionPtrPoolTicket<ColorAlpha8> alloc = RegionPtrPool.Shared.Use(srcRoi.Size, AllocationOptions.ZeroFill);
             RegionPtr<ColorAlpha8> srcNoMask = alloc.Region;
             maskRenderer!.Render(maskInfo.Value.AlphaMixture, maskInfo.Value.ExcludedPixelCount, srcNoMask, srcRoi.Location);
             RenderImpl(dst, srcNoMask);
