@@ -11,7 +11,7 @@ internal static class PostProcessImageFactory
     public static readonly Func<IDeviceContext, IDeviceImage, IDeviceImage> UnPremultiply = ((deviceContext, image) =>
     {
         Premultiply effect = new(deviceContext);
-        effect.Properties.Input.Set(image, invalidate: true);
+        effect.Properties.Input.Set(image, isInvalidationSynchronized: true);
         // Straight mode makes this effect output un-premultiplied color instead of premultiplying
         // it.
         effect.Properties.AlphaMode.SetValue(PremultiplyAlphaMode.Straight);
@@ -21,7 +21,7 @@ internal static class PostProcessImageFactory
     public static readonly Func<IDeviceContext, IDeviceImage, IDeviceImage> LinearToSrgbStraight = ((deviceContext, image) =>
     {
         LinearToSrgbEffect effect = new(deviceContext);
-        effect.Properties.Input.Set(image, invalidate: true);
+        effect.Properties.Input.Set(image, isInvalidationSynchronized: true);
         effect.Properties.AlphaMode.SetValue(LinearToSrgbAlphaMode.Straight);
         return effect;
     });
@@ -29,7 +29,7 @@ internal static class PostProcessImageFactory
     public static readonly Func<IDeviceContext, IDeviceImage, IDeviceImage> SrgbToLinearStraight = ((deviceContext, image) =>
     {
         SrgbToLinearEffect effect = new(deviceContext);
-        effect.Properties.Input.Set(image, invalidate: true);
+        effect.Properties.Input.Set(image, isInvalidationSynchronized: true);
         effect.Properties.AlphaMode.SetValue(SrgbToLinearAlphaMode.Straight);
         return effect;
     });
