@@ -458,13 +458,6 @@ internal abstract class TransactedTool<TTool, TChanges>
         try
         {
             HistoryMemento? commitHmi = OnCommitChanges(changes);
-
-            if (this.beforeDrawingHistoryMemento is HistoryMemento beforeHmi)
-            {
-                this.beforeDrawingHistoryMemento = null;
-                commitHmi = new CompoundHistoryMemento(commitHmi?.Name ?? beforeHmi.Name, commitHmi?.Image ?? beforeHmi.Image, [beforeHmi, commitHmi]);
-            }
-
             changes.OnHistoryMementoFlushed();
             SetChanges(null);
             SetState(TransactedToolState.Idle);
