@@ -4,10 +4,7 @@ using PaintDotNet.HistoryMementos;
 using PaintDotNet.Rendering;
 using Xunit;
 #if DOCUMENT_PIXELS_IN_BUILD
-using PaintDotNet.Actions;
-using PaintDotNet.Clipboard;
 using PaintDotNet.HistoryFunctions;
-using PaintDotNet.Imaging;
 #endif
 
 namespace Editor.Tests;
@@ -367,38 +364,6 @@ public class DocumentModelTests
 
         deselect!.PerformUndo(null);
         Assert.Equal(new RectInt32(1, 1, 2, 2), workspace.Selection.GetBounds());
-    }
-
-    /// <summary>
-    /// Paste: the clipboard's masked bitmap (made in memory here: the readers of the clipboard's
-    /// formats need the system's imaging component) is pasted into the active layer; its
-    /// rectangle becomes the selection, and one undo takes the pixels and the selection back.
-    /// </summary>
-    [Fact]
-    public void PastedImageLandsInTheActiveLayerAndUndoesInOneStep()
-    {
-        using Surface image = new(2, 2);
-        image.Clear();
-        image[0, 0] = ColorBgra.FromBgra(1, 2, 3, 255);
-        image[1, 1] = ColorBgra.FromBgra(10, 11, 12, 255);
-        using IBitmap<ColorBgra32> bitmap = image.CreateSharedBitmap();
-        using IMaskedBitmap pasted = new MaskedBitmap(bitmap);
-
-        Document document = new(3, 3);
-        document.Layers.Add(Filled(3, 3, ColorBgra.TransparentBlack));
-        Workspace workspace = new(document);
-        Surface surface = ((BitmapLayer)document.Layers[0]).Surface;
-
-        HistoryMemento? paste = new PasteImageAction.PasteFunction(pasted).Execute(workspace);
-
-        Assert.Equal(ColorBgra.FromBgra(1, 2, 3, 255).Bgra, surface[0, 0].Bgra);
-        Assert.Equal(ColorBgra.FromBgra(10, 11, 12, 255).Bgra, surface[1, 1].Bgra);
-        Assert.Equal(0u, surface[2, 2].Bgra);
-        Assert.Equal(new RectInt32(0, 0, 2, 2), workspace.Selection.GetBounds());
-
-        paste!.PerformUndo(null);
-        Assert.Equal(0u, ((BitmapLayer)document.Layers[0]).Surface[1, 1].Bgra);
-        Assert.True(workspace.Selection.IsEmpty);
     }
 #endif
 }

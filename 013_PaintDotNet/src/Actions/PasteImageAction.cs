@@ -3,26 +3,20 @@ using PaintDotNet.Clipboard;
 using PaintDotNet.Controls;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.Dialogs;
-using PaintDotNet.HistoryFunctions;
-using PaintDotNet.HistoryMementos;
-using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using PaintDotNet.Resources;
+using PaintDotNet.Tools.Move;
 using System.Windows.Forms;
 
 namespace PaintDotNet.Actions;
 
 /// <summary>
-/// Pastes an image into the active layer: the given masked bitmap, or else the image the
-/// clipboard holds (read through the clipboard's image readers, the program's own masked bitmap
-/// first). The pasted pixels cover the mask's integer bounds, the mask becomes the selection, and
-/// one history step undoes both. This is a synchronous action.
+/// Pastes an image: the given masked bitmap, or else the image the clipboard holds (read through
+/// the clipboard's image readers, the program's own masked bitmap first). The pixels are handed to
+/// the move tool's paste (MoveTool.BeginPaste), where they float in Move Selected Pixels over the
+/// mask's integer bounds with the mask as the selection, until the tool commits them; the tool's
+/// history step takes the paste away. This is a synchronous action.
 /// </summary>
-/// <remarks>
-/// The move tool's paste (MoveTool.BeginPaste, which leaves the pixels floating so they can be
-/// moved before they are committed) is not in the build yet; until it is, the pixels are put into
-/// the layer at once, where the move tool would put them when its paste is committed unmoved.
-/// </remarks>
 internal sealed class PasteImageAction
 {
     private readonly DocumentWorkspace docWorkspace;
@@ -81,7 +75,18 @@ internal sealed class PasteImageAction
                 return false;
             }
 
-            return this.docWorkspace.ApplyFunction(new PasteFunction(pasted)) == HistoryFunctionResult.Success;
+            // The move tool keeps the bitmap and the colour profile in its changes for as long as
+            // they are undone and redone, so these references are handed over to it.
+            MoveTool.BeginPaste(
+                this.docWorkspace,
+                StaticName,
+                StaticImage,
+                pasted.GetBitmap(),
+                pasted.GetColorProfile(),
+                pasted.MaskGeometry,
+                Point2Int32.Zero);
+
+            return true;
         }
         catch (Exception ex) when (!ExceptionUtil.IsCriticalNonOomException(ex))
         {
@@ -91,78 +96,6 @@ internal sealed class PasteImageAction
         finally
         {
             DisposableUtil.Free(ref fromClipboard);
-        }
-    }
-
-    /// <summary>
-    /// Puts a masked bitmap into the active bitmap layer: the bitmap's top-left pixel goes to the
-    /// top-left corner of the mask's integer bounds, only the pixels whose centres lie inside the
-    /// mask (and inside the layer) are replaced, and the mask becomes the selection. Returns the
-    /// step that undoes the pixels and the selection together; null when the active layer holds
-    /// no pixels.
-    /// </summary>
-    internal sealed class PasteFunction
-        : HistoryFunction
-    {
-        private readonly IMaskedBitmap maskedBitmap;
-
-        public PasteFunction(IMaskedBitmap maskedBitmap)
-            : base(ActionFlags.None)
-        {
-            this.maskedBitmap = Validate.IsNotNull(maskedBitmap);
-        }
-
-        protected override HistoryMemento? OnExecute(IHistoryWorkspace historyWorkspace)
-        {
-            if (historyWorkspace.ActiveLayer is not BitmapLayer layer)
-            {
-                return null;
-            }
-
-            using IBitmap<ColorBgra32> bitmap = this.maskedBitmap.GetBitmap();
-            RectInt32 bitmapBounds = new RectInt32(Point2Int32.Zero, bitmap.Size);
-            GeometryList mask = this.maskedBitmap.MaskGeometry ?? new GeometryList(bitmapBounds);
-            Point2Int32 origin = mask.Bounds.Int32Bound.Location;
-
-            int layerIndex = historyWorkspace.ActiveLayerIndex;
-            CompoundHistoryMemento result = new(StaticName, StaticImage);
-            result.AddMemento(new BitmapHistoryMemento(StaticName, StaticImage, historyWorkspace, layerIndex));
-            result.AddMemento(new SelectionHistoryMemento(StaticName, StaticImage, historyWorkspace));
-
-            EnterCriticalRegion();
-
-            using (historyWorkspace.Selection.UseChangeScope())
-            {
-                historyWorkspace.Selection.Reset();
-                historyWorkspace.Selection.SetContinuation(mask, SelectionCombineMode.Replace);
-                historyWorkspace.Selection.CommitContinuation();
-            }
-
-            using (IBitmapLock<ColorBgra32> bitmapLock = bitmap.Lock(bitmapBounds, BitmapLockOptions.Read))
-            {
-                RegionPtr<ColorBgra32> src = bitmapLock.AsRegionPtr();
-                RegionPtr<ColorBgra32> dst = layer.Surface.AsRegionPtr().Cast<ColorBgra32>();
-
-                foreach (RectInt32 scan in historyWorkspace.Selection.GetPixelScans(layer.Bounds))
-                {
-                    // The scan in the bitmap's own coordinates; pixels the bitmap does not cover
-                    // stay as they are.
-                    RectInt32 srcRect = RectInt32.Intersect(
-                        new RectInt32(scan.X - origin.X, scan.Y - origin.Y, scan.Width, scan.Height),
-                        bitmapBounds);
-
-                    if (srcRect.IsEmpty)
-                    {
-                        continue;
-                    }
-
-                    RectInt32 dstRect = new RectInt32(srcRect.X + origin.X, srcRect.Y + origin.Y, srcRect.Width, srcRect.Height);
-                    src.Slice(srcRect).CopyTo(dst.Slice(dstRect));
-                }
-            }
-
-            layer.Invalidate();
-            return result;
         }
     }
 }
