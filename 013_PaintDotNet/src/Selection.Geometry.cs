@@ -27,7 +27,7 @@ partial class Selection
         SetContinuation(ToArrays(geometry.GetPolygonList()), combineMode);
     }
 
-    partial void CombineGeometry(Point2Double[][] a, SelectionCombineMode mode, Point2Double[][] b, ref Point2Double[][]? result)
+    private static Point2Double[][] CombineGeometry(Point2Double[][] a, SelectionCombineMode mode, Point2Double[][] b)
     {
         GeometryCombineMode geometryMode = mode switch
         {
@@ -39,7 +39,7 @@ partial class Selection
         };
 
         GeometryList combined = GeometryList.Combine(new GeometryList(a, false), geometryMode, new GeometryList(b, false));
-        result = ToArrays(combined.GetPolygonList());
+        return ToArrays(combined.GetPolygonList());
     }
 
     private static Point2Double[][] ToArrays(IReadOnlyList<IReadOnlyList<Point2Double>> polygons)

@@ -145,12 +145,8 @@ internal sealed partial class Selection
             return a;
         }
 
-        Point2Double[][]? result = null;
-        CombineGeometry(a, mode, b, ref result);
-        return result ?? throw new NotSupportedException($"combining selections by {mode} needs the geometry library");
+        return CombineGeometry(a, mode, b);
     }
-
-    partial void CombineGeometry(Point2Double[][] a, SelectionCombineMode mode, Point2Double[][] b, ref Point2Double[][]? result);
 
     public Matrix3x2Double GetInterimTransform() => this.interimTransform;
 

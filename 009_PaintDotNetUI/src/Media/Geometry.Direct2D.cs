@@ -41,7 +41,7 @@ partial class Geometry
         }
     }
 
-    partial void ReleaseCachedDirect2DGeometry()
+    private void ReleaseCachedDirect2DGeometry()
     {
         lock (this.cachedDirect2DGeometrySync)
         {
@@ -55,37 +55,37 @@ partial class Geometry
         return tolerance is double value ? (float)Math.Max(value, MinFlatteningTolerance) : null;
     }
 
-    partial void ComputeBoundsWithDirect2D(ref RectDouble? bounds)
+    private RectDouble ComputeBoundsWithDirect2D()
     {
         using IGeometry geometry = GetCachedDirect2DGeometry();
-        bounds = geometry.GetBounds();
+        return geometry.GetBounds();
     }
 
-    partial void FillContainsWithDirect2D(Point2Double hitPoint, double? tolerance, ref bool? result)
+    private bool FillContainsWithDirect2D(Point2Double hitPoint, double? tolerance)
     {
         using IGeometry geometry = GetCachedDirect2DGeometry();
-        result = geometry.FillContainsPoint((Point2Float)hitPoint, null, ToFloatTolerance(tolerance));
+        return geometry.FillContainsPoint((Point2Float)hitPoint, null, ToFloatTolerance(tolerance));
     }
 
-    partial void FillContainsWithDirect2D(Geometry other, double? tolerance, ref bool? result)
+    private bool FillContainsWithDirect2D(Geometry other, double? tolerance)
     {
         using IGeometry geometry = GetCachedDirect2DGeometry();
         using IGeometry otherGeometry = other.GetCachedDirect2DGeometry();
         GeometryRelation relation = geometry.CompareWithGeometry(otherGeometry, null, ToFloatTolerance(tolerance));
         // Direct2D has no relation of its own for equal shapes: they compare as Contains.
-        result = relation == GeometryRelation.Contains;
+        return relation == GeometryRelation.Contains;
     }
 
-    partial void GetAreaWithDirect2D(double? tolerance, ref double? result)
+    private double GetAreaWithDirect2D(double? tolerance)
     {
         using IGeometry geometry = GetCachedDirect2DGeometry();
-        result = geometry.ComputeArea(null, ToFloatTolerance(tolerance));
+        return geometry.ComputeArea(null, ToFloatTolerance(tolerance));
     }
 
-    partial void GetLengthWithDirect2D(double? tolerance, ref double? result)
+    private double GetLengthWithDirect2D(double? tolerance)
     {
         using IGeometry geometry = GetCachedDirect2DGeometry();
-        result = geometry.ComputeLength(null, ToFloatTolerance(tolerance));
+        return geometry.ComputeLength(null, ToFloatTolerance(tolerance));
     }
 
     /// <summary>

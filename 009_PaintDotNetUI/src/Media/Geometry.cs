@@ -109,9 +109,7 @@ public abstract partial class Geometry
                 return RectDouble.Infinite;
             }
 
-            RectDouble? bounds = null;
-            ComputeBoundsWithDirect2D(ref bounds);
-            return bounds ?? throw Direct2DUnavailable();
+            return ComputeBoundsWithDirect2D();
         }
     }
 
@@ -179,9 +177,7 @@ public abstract partial class Geometry
             return true;
         }
 
-        bool? result = null;
-        FillContainsWithDirect2D(hitPoint, tolerance, ref result);
-        return result ?? throw Direct2DUnavailable();
+        return FillContainsWithDirect2D(hitPoint, tolerance);
     }
 
     private protected virtual bool FillContains(Geometry geometry, double? tolerance)
@@ -196,9 +192,7 @@ public abstract partial class Geometry
             return true;
         }
 
-        bool? result = null;
-        FillContainsWithDirect2D(geometry, tolerance, ref result);
-        return result ?? throw Direct2DUnavailable();
+        return FillContainsWithDirect2D(geometry, tolerance);
     }
 
     private protected virtual double GetArea(double? tolerance)
@@ -213,9 +207,7 @@ public abstract partial class Geometry
             return double.PositiveInfinity;
         }
 
-        double? result = null;
-        GetAreaWithDirect2D(tolerance, ref result);
-        return result ?? throw Direct2DUnavailable();
+        return GetAreaWithDirect2D(tolerance);
     }
 
     private protected virtual double GetLength(double? tolerance)
@@ -230,23 +222,7 @@ public abstract partial class Geometry
             return double.PositiveInfinity;
         }
 
-        double? result = null;
-        GetLengthWithDirect2D(tolerance, ref result);
-        return result ?? throw Direct2DUnavailable();
-    }
-
-    // The general measurements run on the Direct2D geometry built with the per-thread factory;
-    // they are implemented in Geometry.Direct2D.cs.
-    partial void ReleaseCachedDirect2DGeometry();
-    partial void ComputeBoundsWithDirect2D(ref RectDouble? bounds);
-    partial void FillContainsWithDirect2D(Point2Double hitPoint, double? tolerance, ref bool? result);
-    partial void FillContainsWithDirect2D(Geometry other, double? tolerance, ref bool? result);
-    partial void GetAreaWithDirect2D(double? tolerance, ref double? result);
-    partial void GetLengthWithDirect2D(double? tolerance, ref double? result);
-
-    private static NotSupportedException Direct2DUnavailable()
-    {
-        return new NotSupportedException("This measurement of the geometry needs a Direct2D factory.");
+        return GetLengthWithDirect2D(tolerance);
     }
 
     /// <summary>
