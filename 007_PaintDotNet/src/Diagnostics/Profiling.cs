@@ -4,9 +4,8 @@ using System.Diagnostics;
 namespace PaintDotNet.Diagnostics;
 
 /// <summary>
-/// Named profiling zones (<c>using (Profiling.UseEnter("name")) { ... }</c>).
-/// Stand-in: no profiler is attached here; a zone only measures its own duration, which is written
-/// to the trace listeners when the zone ends.
+/// Named profiling zones (<c>using (Profiling.UseEnter("name")) { ... }</c>): a zone times itself
+/// and, when it ends, writes its name and duration to the trace listeners.
 /// </summary>
 internal static class Profiling
 {
