@@ -79,7 +79,7 @@ public class EffectsTests
         Assert.Equal(["Fill", nameof(NamelessEffect)], service.EffectInfos.Select(info => info.Name));
         Assert.All(service.EffectInfos, info => Assert.Equal(EffectCategory.Effect, info.Category));
 
-        // The menus' catalog holds part 018's and part 019's effects, each one the program can make.
+        // The menus' catalog holds the GPU and CPU catalogs' effects, each one the program can make.
         IReadOnlyList<Type> builtIn = BuiltInEffects.GetEffectTypes();
         Assert.Subset(builtIn.ToHashSet(), new HashSet<Type> { typeof(PaintDotNet.Effects.Gpu.CurvesGpuEffect), typeof(QuantizeDitherEffect), typeof(RedEyeRemovalBitmapEffect) });
         Assert.All(builtIn, type => Assert.NotNull(type.GetConstructor(Type.EmptyTypes)));

@@ -6,9 +6,8 @@ using Xunit;
 
 namespace Editor.Tests;
 
-// The program's MagicScaler callers (part 008) are not in the build yet, so this checks the
-// stand-in's rules they rest on: a scale transform averages with its kernel, and a conversion
-// processor takes companded sRGB to linear light.
+// The rules that the program's resampling through MagicScaler rests on: a scale transform averages
+// with its kernel, and a conversion processor takes companded sRGB to linear light.
 public class ResamplingTests
 {
     private static readonly Guid Pbgra128FloatCompanded = new(0xc175220d, 0x375b, 0x48c9, 0x8d, 0xd9, 0x1d, 0x28, 0x24, 0xfe, 0x88, 0xa7);

@@ -3,7 +3,7 @@ using PaintDotNet.Imaging;
 namespace PaintDotNet;
 
 /// <summary>
-/// The float-opacity blend operator that part 007's copy of this class adds (that copy is left
+/// The float-opacity blend operator that the older copy of this class adds (that copy is left
 /// out as a repeat; this is its one member the fuller copy lacks).
 /// </summary>
 partial class LayerBlendModeUtil

@@ -1,10 +1,3 @@
-// The COM callable wrapper generator (see the project file). A wrapper is a struct that native code
-// holds by pointer: its first field is the vtable of the native interface, its second the vtable of
-// its internal (non-delegating) IUnknown, then the outer IUnknown, the GC handle of the managed object,
-// the dispose flag and the reference count. Public IUnknown calls go to the outer IUnknown, which is
-// the wrapper's own internal IUnknown when it is not aggregated; the internal IUnknown keeps the count
-// and frees the wrapper at zero. Every member that a wrapper's own files already declare is left to
-// them, so the generated part only fills in what is missing.
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
@@ -14,6 +7,16 @@ using Microsoft.CodeAnalysis.CSharp.Syntax;
 
 namespace PaintDotNet.Interop.Generators;
 
+/// <summary>
+/// Writes the members of each COM callable wrapper that its own files leave out. A wrapper is a
+/// struct that native code holds by pointer: its first field is the vtable of the native interface,
+/// its second the vtable of its internal (non-delegating) IUnknown, then the outer IUnknown, the GC
+/// handle of the managed object, the dispose flag and the reference count. Public IUnknown calls go
+/// to the outer IUnknown, which is the wrapper's own internal IUnknown when it is not aggregated;
+/// the internal IUnknown keeps the count and frees the wrapper at zero. Every member that a
+/// wrapper's own files already declare is left to them, so the generated source only fills in what
+/// is missing.
+/// </summary>
 [Generator(LanguageNames.CSharp)]
 public sealed class ComCallableWrapperGenerator : IIncrementalGenerator
 {

@@ -4,7 +4,7 @@ namespace PaintDotNet;
 
 /// <summary>
 /// Marks a type as one whose equality is by value (its fields) rather than by reference. The
-/// proxies of part 003 carry it; no source generator here reads it, so it only records the intent
+/// Direct2D proxies carry it; no source generator here reads it, so it only records the intent
 /// and the marked types keep the equality they declare themselves (for the proxies, that of the
 /// object reference).
 /// </summary>

@@ -1,11 +1,9 @@
-// A namespace that four imaging proxies of part 003 import but from which they use no member
-// (PaintDotNet.Reflection). Declared here so the import resolves.
-
 namespace PaintDotNet.Reflection
 {
+    // Imported by four imaging proxies, which use no member of it; declared so the import resolves.
 }
 
-// Imported by files of parts 003 and 013 that use no member of them yet.
+// Imported by Direct2D wrappers and PdnToolStrip, which use no member of them yet.
 
 namespace PaintDotNet.Primitives
 {
@@ -17,36 +15,36 @@ namespace PaintDotNet.Direct2D1.Primitives
 
 namespace PaintDotNet.Numerics
 {
-    /// <summary>Imported with <c>using static</c> by the SVG wrappers of part 003, which call none of its members yet.</summary>
+    /// <summary>Imported with <c>using static</c> by the SVG wrappers, which call none of its members yet.</summary>
     internal static class UnsafeNumericCasts
     {
     }
 }
 
-// Imported by 003's D2D1CommandList.cs.
+// Imported by D2D1CommandList.cs.
 namespace PaintDotNet.Direct2D1.Specialized
 {
 }
 
-// Imported by 003's D2D1LinearGradientBrush.cs and D2D1OffsetTransform.cs.
+// Imported by D2D1LinearGradientBrush.cs and D2D1OffsetTransform.cs.
 namespace PaintDotNet.Direct2D1.Styles
 {
 }
 
 namespace PaintDotNet
 {
-    /// <summary>Imported with <c>using static</c> by 003's WICBitmapSource.cs, which calls none of its members.</summary>
+    /// <summary>Imported with <c>using static</c> by WICBitmapSource.cs, which calls none of its members.</summary>
     internal static class NativeConstructs
     {
     }
 }
 
-// Imported by 003's CD2D1BrushCcw.cs, which uses no member of it yet.
+// Imported by CD2D1BrushCcw.cs, which uses no member of it yet.
 namespace PaintDotNet.Direct2D1.Effects.Builtin
 {
 }
 
-// Imported by 003's CD2D1TransformGraphCcw.g.cs, which uses no member of them yet.
+// Imported by CD2D1TransformGraphCcw.g.cs, which uses no member of them yet.
 namespace PaintDotNet.Collections.Pooled
 {
 }
@@ -57,7 +55,7 @@ namespace PaintDotNet.Primitives.Immutable
 
 namespace PaintDotNet.ComponentModel
 {
-    /// <summary>Imported with <c>using static</c> by 003's CD2D1TransformGraphCcw.g.cs, which calls none of its members.</summary>
+    /// <summary>Imported with <c>using static</c> by CD2D1TransformGraphCcw.g.cs, which calls none of its members.</summary>
     internal static class __PointerToolkit
     {
     }
@@ -65,7 +63,7 @@ namespace PaintDotNet.ComponentModel
 
 namespace PaintDotNet
 {
-    /// <summary>Imported with <c>using static</c> by 003's CD2D1SpriteBatchCCW.cs, which calls none of its members.</summary>
+    /// <summary>Imported with <c>using static</c> by CD2D1SpriteBatchCCW.cs, which calls none of its members.</summary>
     internal static class NativeConversions
     {
     }
@@ -74,7 +72,7 @@ namespace PaintDotNet
 namespace System.Text.Unicode
 {
     /// <summary>
-    /// Imported with <c>using static</c> by 003's CWICBitmapDecoderCcw.cs, which calls none of its
+    /// Imported with <c>using static</c> by CWICBitmapDecoderCcw.cs, which calls none of its
     /// members; the runtime keeps its own UTF-16 helpers internal, so the import needs this name.
     /// </summary>
     internal static class Utf16

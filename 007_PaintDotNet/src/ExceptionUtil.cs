@@ -9,7 +9,7 @@ namespace PaintDotNet
 {
     /// <summary>
     /// Throw helpers (kept out of the callers' hot paths) and exception tests. Joins the five
-    /// members of the former PaintDotNet.ComponentModel.Internal.ExceptionUtil (part 020).
+    /// members of the former PaintDotNet.ComponentModel.Internal.ExceptionUtil.
     /// </summary>
     internal static class ExceptionUtil
     {

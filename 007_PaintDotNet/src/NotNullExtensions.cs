@@ -6,7 +6,7 @@ namespace PaintDotNet
 {
     /// <summary>
     /// <c>value.NotNull()</c> passes a value on and throws where it is null, naming the expression
-    /// (or the name given) in the exception. Part 003 also calls it in the static form,
+    /// (or the name given) in the exception. The Windows wrappers also call it in the static form,
     /// <c>ObjectExtensions.NotNull(value, name)</c>.
     /// </summary>
     internal static class ObjectExtensions

@@ -1,8 +1,6 @@
-// Namespaces that UIElement.cs imports but from which it uses no member. Declared here so the
-// imports resolve.
-
 namespace PaintDotNet.ComponentModel.Dispatch
 {
+    // This namespace and the three below are imported by UIElement, which uses no member of them.
 }
 
 namespace PaintDotNet.Rendering.Composition

@@ -5,7 +5,7 @@ using PaintDotNet.Rendering;
 namespace PaintDotNet;
 
 /// <summary>
-/// The document as part 014's file-type document, which the codecs read.
+/// The document as the codecs' file-type document (PaintDotNet.FileTypes).
 /// </summary>
 partial class Document
 {

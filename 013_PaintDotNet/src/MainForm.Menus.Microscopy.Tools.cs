@@ -8,7 +8,7 @@ namespace PaintDotNet;
 internal sealed partial class MainForm
 {
     /// <summary>
-    /// The add-on's tool groups, by the namespace of the tool classes (part 024's folders).
+    /// The add-on's tool groups, by the namespace of the tool classes.
     /// </summary>
     private static readonly (string Namespace, string Text)[] annotationToolGroups =
     [

@@ -1,10 +1,7 @@
-// Namespaces that files of part 014 import but from which they use no member yet (the object
-// reference proxies import PaintDotNet.ApplicationModel, PaintDotNet.ComponentModel.Extensions and
-// PaintDotNet.Dispatch). Declared here so those imports resolve; the types that belong in them will
-// join them where callers come to need them.
-
 namespace PaintDotNet.ApplicationModel
 {
+    // This namespace and the two below are imported by the object reference proxies, which use no
+    // member of them yet.
 }
 
 namespace PaintDotNet.Dispatch

@@ -1,9 +1,7 @@
-// Namespaces that GPU effect files of parts 013 and 018 import but from which they use no member.
-// Declared here so the imports resolve; no type of the program bears these names, so they hide
-// nothing.
-
 namespace PaintDotNet.Rendering.Shaders.Effects
 {
+    // Imported by GPU effects that use no member of it; no type of the program bears this name or
+    // those below, so they hide nothing.
 }
 
 // Imported by SketchBlur, SoftenPortrait and Spherize, which use nothing from them.

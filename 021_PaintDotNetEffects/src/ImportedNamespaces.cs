@@ -1,13 +1,11 @@
-// Namespaces that files of parts 018 and 021 import but from which they use no member yet
-// (IEffectDocumentInfo and ISupportBitmapEffectRenderer import PaintDotNet.Effects.Rendering; the
-// mosaic shader imports PaintDotNet.Rendering.Scheduling). Declared here so those imports resolve.
-
 namespace PaintDotNet.Effects.Rendering
 {
+    // Imported by IEffectDocumentInfo and ISupportBitmapEffectRenderer, which use no member of it yet.
 }
 
 namespace PaintDotNet.Rendering.Scheduling
 {
+    // Imported by the mosaic shader, which uses no member of it yet.
 }
 
 // Imported by the GPU effect bases (Gpu/GpuEffect.cs, Gpu/GpuEffect2.cs, Gpu/GpuImageEffect.cs,

@@ -1,8 +1,7 @@
-// Namespaces that callers import (part 003's Direct2D1, Dxgi and Imaging wrappers, part 016's
-// rectangle and scalar code) while naming nothing in them that is not found elsewhere; they are
-// declared so that those imports resolve. Helpers go here once a caller names one.
 namespace PointerToolkit.Arithmetic
 {
+    // This namespace and the one below are imported by the Direct2D1, Dxgi and Imaging wrappers and
+    // the rectangle and scalar code, which name nothing in them that is not found elsewhere.
 }
 
 namespace PointerToolkit.TerraFX.Interop.Windows

@@ -1,7 +1,7 @@
-// Namespaces the annotation files import. Their types stand in the namespaces the files
-// themselves are in; these declarations let the imports resolve.
 namespace PaintDotNet.Annotation.Geometry
 {
+    // This namespace and those below are imported by the annotation files; their types stand in the
+    // namespaces the files themselves are in.
 }
 
 namespace PaintDotNet.Annotation.Action

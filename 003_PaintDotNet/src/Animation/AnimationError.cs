@@ -5,8 +5,8 @@ namespace PaintDotNet.Animation
     /// <summary>
     /// The errors of the animation manager (the UI_E_* codes of winerror.h), as HRESULT values;
     /// each typed <see cref="AnimationException"/> carries one of them as its HResult (the
-    /// Animation*Exception classes of part 003 where they stand, the older ones of part 025's
-    /// AnimationException.cs for the rest).
+    /// Animation*Exception classes of PaintDotNet.Animation where they stand, the older ones of
+    /// the older wrappers' AnimationException.cs for the rest).
     /// </summary>
     internal enum AnimationError
         : int

@@ -13,7 +13,7 @@ public enum BufferPrecision
     Float16 = 4,
     Float32 = 5,
 
-    // Older names (the resource textures of part 022 use them)
+    // Older names (the resource textures use them)
     Bits8UInt = UInt8Normalized,
     Bits16UIntNormalized = UInt16Normalized,
     Bits16Float = Float16,

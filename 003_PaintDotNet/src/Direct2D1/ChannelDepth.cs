@@ -10,7 +10,7 @@ public enum ChannelDepth
     One = 1,
     Four = 4,
 
-    // Older names (the resource textures of part 022 use them)
+    // Older names (the resource textures use them)
     X = One,
     RGBA = Four
 }

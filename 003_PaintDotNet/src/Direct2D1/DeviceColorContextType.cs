@@ -14,6 +14,6 @@ public enum DeviceColorContextType
     /// <summary>A DXGI color space.</summary>
     Dxgi = 2,
 
-    // The longer name part 008's imaging factory extensions use for Simple.
+    // The longer name the imaging factory extensions use for Simple.
     SimpleColorProfile = Simple
 }

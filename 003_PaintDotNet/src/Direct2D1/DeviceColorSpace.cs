@@ -28,7 +28,7 @@ public enum DeviceColorSpace
     Scrgb = ScRgb,
     ScRgbLinear = ScRgb,
     Unknown = Custom,
-    // Part 011's PdnListBox: its highlight colours are used as given, with no conversion, which is
+    // PdnListBox: its highlight colours are used as given, with no conversion, which is
     // what the sRGB space does (the linear one converts, and any other throws there).
     Ignore = Srgb
 }

@@ -1,7 +1,7 @@
-// The Direct2D1ObjectRefExtensions file imports these two namespaces; the SVG and transform-graph
-// types it extends stand in PaintDotNet.Direct2D1 itself, so the namespaces hold nothing.
 namespace PaintDotNet.Direct2D1.Svg
 {
+    // This namespace and the one below are imported by Direct2D1ObjectRefExtensions; the SVG and
+    // transform-graph types it extends stand in PaintDotNet.Direct2D1 itself, so they hold nothing.
 }
 
 namespace PaintDotNet.Direct2D1.TransformGraph

@@ -7,6 +7,6 @@ public enum GradientStopGamma
 {
     Srgb,
     Linear,
-    // The older name that part 008's IDeviceContext2Proxy uses: interpolation in gamma 2.2 (sRGB).
+    // The older name that IDeviceContext2Proxy uses: interpolation in gamma 2.2 (sRGB).
     Gamma22 = Srgb
 }

@@ -50,7 +50,7 @@ public enum DxgiColorSpace
     /// </summary>
     Custom = unchecked((int)DXGI_COLOR_SPACE_CUSTOM),
 
-    // Older names, as the device colour context helpers of part 008 use them.
+    // Older names, as the device colour context helpers use them.
     srgb = RgbFullGamma22NoneP709,
     scrgb = RgbFullGamma10NoneP709
 }

@@ -4,7 +4,7 @@ using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Dxgi;
 
-// The adapter lookup by index that GetAdapterCount (here) and EnumerateAdapters (part 007) call on
+// The adapter lookup by index that GetAdapterCount (here) and EnumerateAdapters call on
 // any factory: IDxgiFactory itself has no such member, IDxgiFactory1 has GetAdapter.
 internal static partial class DxgiFactoryExtensions
 {

@@ -4,7 +4,7 @@ using System;
 
 namespace PaintDotNet.Imaging;
 
-// Members as implemented by WICBitmapDecoderInfo and forwarded by the wrappers of part 008.
+// Members as implemented by WICBitmapDecoderInfo and forwarded by the imaging factory's wrappers.
 public interface IBitmapDecoderInfo
     : IBitmapCodecInfo, IImagingComponentInfo, IInternalImpl
 {

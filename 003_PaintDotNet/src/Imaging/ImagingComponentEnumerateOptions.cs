@@ -6,7 +6,7 @@ namespace PaintDotNet.Imaging;
 public enum ImagingComponentEnumerateOptions
 {
     Default = 0,
-    // The name that part 008's ImagingFactoryWrapper and part 007's PixelFormatInfo use.
+    // The name that ImagingFactoryWrapper and PixelFormatInfo use.
     None = Default,
     Disabled = unchecked((int)0x80000000),
     Unsigned = 0x40000000,

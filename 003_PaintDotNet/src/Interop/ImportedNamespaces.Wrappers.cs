@@ -1,10 +1,8 @@
-// Namespaces that files of the Direct3D 11, DirectWrite, DXGI and imaging wrappers import
-// (ID3D11Texture2D.cs, DirectWrite/Interfaces.cs, WICImageEncoder.cs, DxgiAdapter.cs, and
-// DeviceContextHandler.cs, ImagingFactoryWrapper.cs, GdiPaint.cs of parts 011, 008, 022) but from
-// which they use no member yet; declared here so those imports resolve.
-
 namespace PaintDotNet.Direct3D11.Interop
 {
+    // This namespace and those below are imported by ID3D11Texture2D.cs, DirectWrite/Interfaces.cs,
+    // WICImageEncoder.cs, DxgiAdapter.cs, DeviceContextHandler.cs, ImagingFactoryWrapper.cs and
+    // GdiPaint.cs, which use no member of them yet.
 }
 
 namespace PaintDotNet.DirectWrite.Interop

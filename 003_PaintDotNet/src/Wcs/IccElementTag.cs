@@ -95,7 +95,7 @@ namespace PaintDotNet.Wcs
         /// viewingConditionsType
         /// </summary>
         viewingConditionsTag = 1986618743U,
-        // Older names of the same tags, as part 008's ColorProfile uses them.
+        // Older names of the same tags, as ColorProfile uses them.
         A2B0Type = AToB0Tag,
         A2B1Type = AToB1Tag,
         A2B2Type = AToB2Tag,

@@ -24,7 +24,7 @@ namespace PaintDotNet.Wcs
         Generic6Channel = 910380114,
         Generic7Channel = 927157330,
         Generic8Channel = 943934546,
-        // Older names, as part 008's ColorProfile uses them.
+        // Older names, as ColorProfile uses them.
         RGB = Rgb,
         CMYK = Cmyk,
     }

@@ -1,9 +1,7 @@
-// Namespaces that files import but from which they use no member yet (a "using" of each stands in
-// files of parts 003, 007, 008, 009, 011, 013, 016, 021, 022 and 025). Declared here so those imports resolve; the
-// types that belong in them will join them where callers come to need them.
-
 namespace PaintDotNet.Memory
 {
+    // This namespace and those below are imported by files across the program that use no member of
+    // them yet.
 }
 
 namespace PaintDotNet.Concurrency
@@ -42,7 +40,7 @@ namespace PaintDotNet.UI.Media.ExtensionMethods
 {
 }
 
-// Imported by 003's IDCDeviceContext.cs; the interop stand-in keeps the DirectWrite interfaces in
+// Imported by IDCDeviceContext.cs; the interop stand-in keeps the DirectWrite interfaces in
 // TerraFX.Interop.DirectX.
 namespace TerraFX.Interop.DirectWrite
 {

@@ -4,7 +4,7 @@ namespace PaintDotNet.ComponentModel;
 
 /// <summary>
 /// Values attached to an object reference under keys (see <see cref="AttachedData"/>): they live
-/// as long as the object does. Part 007's DCDeviceContextPool keeps a device context's initial
+/// as long as the object does. DCDeviceContextPool keeps a device context's initial
 /// drawing state on it this way.
 /// </summary>
 internal static class ObjectRefAttachedDataExtensions

@@ -15,7 +15,7 @@ namespace PaintDotNet.Rendering
         RegularGrid = Tiles,
 
         /// <summary>
-        /// Square tiles: the name part 016's RectInt32Extensions.GetTiles uses.
+        /// Square tiles: the name RectInt32Extensions.GetTiles uses.
         /// </summary>
         Tile16x16 = Tiles,
 

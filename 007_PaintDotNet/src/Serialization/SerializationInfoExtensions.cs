@@ -6,7 +6,7 @@ namespace PaintDotNet.Serialization;
 
 /// <summary>
 /// The typed reads of a <see cref="SerializationInfo"/> under the namespace that the serializable
-/// types of the imaging and collection parts import; part 020's class does the work.
+/// imaging and collection types import; PaintDotNet.ComponentModel.Internal's class does the work.
 /// </summary>
 internal static class SerializationInfoExtensions
 {

@@ -1,5 +1,4 @@
-// The namespace that GammaConversionBitmapTransform names in a using directive; none of its types
-// stands in the parts yet.
 namespace PaintDotNet.Buffers
 {
+    // Named in a using directive of GammaConversionBitmapTransform, which uses none of its types.
 }

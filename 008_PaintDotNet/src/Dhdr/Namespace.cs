@@ -1,5 +1,4 @@
-// The namespace that the imaging factory names in a using directive; none of its types stands in
-// the parts yet.
 namespace PaintDotNet.Dhdr
 {
+    // Named in a using directive of the imaging factory, which uses none of its types.
 }

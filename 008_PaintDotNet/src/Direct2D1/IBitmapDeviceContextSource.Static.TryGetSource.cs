@@ -3,7 +3,7 @@ namespace PaintDotNet.Direct2D1
     internal static partial class BitmapDeviceContextSource
     {
         /// <summary>
-        /// The older name (part 007's DrawingHelpers uses it) for <see cref="TryGetSourceRaw"/>: the
+        /// The older name (DrawingHelpers uses it) for <see cref="TryGetSourceRaw"/>: the
         /// source attached to the device context, if any.
         /// </summary>
         public static IBitmapDeviceContextSourceRaw? TryGetSource(IDeviceContext deviceContext)

@@ -1,7 +1,3 @@
-// The native layer's shared WIC bitmap: an IWICBitmap over memory that the caller owns (no copy is
-// made), which Windows' imaging component and Direct2D lock and draw into. It is a COM object of the
-// program's own, a callable wrapper in the manner of part 003's (the wrapper generator fills in its
-// vtables and reference counting); its lock is a second wrapper that unlocks on its final release.
 using System;
 using System.Runtime.CompilerServices;
 using PaintDotNet.Interop;
@@ -11,6 +7,13 @@ using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.RenderingInterop.Direct2DInterop;
 
+/// <summary>
+/// The native layer's shared WIC bitmap: an IWICBitmap over memory that the caller owns (no copy is
+/// made), which Windows' imaging component and Direct2D lock and draw into. It is a COM object of
+/// the program's own, a COM callable wrapper like those of PaintDotNet.Interop (the wrapper
+/// generator fills in its vtables and reference counting); its lock is a second wrapper that
+/// unlocks on its final release.
+/// </summary>
 internal static unsafe partial class CWICSharedBitmap
 {
     /// <summary>

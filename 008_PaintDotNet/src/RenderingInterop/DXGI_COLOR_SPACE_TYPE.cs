@@ -2,7 +2,7 @@ namespace PaintDotNet.RenderingInterop;
 
 /// <summary>
 /// The DXGI colour spaces (range, gamma, siting and primaries), with DXGI's values, as the device
-/// context wrappers of part 008 name them.
+/// context wrappers name them.
 /// </summary>
 internal enum DXGI_COLOR_SPACE_TYPE : uint
 {

@@ -1,10 +1,3 @@
-// The rendering engine behind a Direct2D control. The window draws through a Direct2D window (HWND)
-// render target made by the control's factory, which presents its frame through its own blt-model
-// swap chain at the end of each draw; a control that keeps off the window's device context (the
-// software-only controls, or a window under WS_EX_COMPOSITED when asked) draws through a DC render
-// target bound to the paint's device context instead, and printing always does. The device context
-// is made on the first paint, resized with the window, and dropped (then made again) when the
-// device is lost, a setting changes or the handle goes.
 using PaintDotNet.ComponentModel;
 using WindowState = PaintDotNet.Direct2D.WindowState;
 using PaintDotNet.Direct2D1;
@@ -17,6 +10,15 @@ using PresentOptions = PaintDotNet.Direct2D1.PresentOptions;
 
 namespace PaintDotNet.Controls;
 
+/// <summary>
+/// The rendering engine behind a Direct2D control. The window draws through a Direct2D window
+/// (HWND) render target made by the control's factory, which presents its frame through its own
+/// blt-model swap chain at the end of each draw; a control that keeps off the window's device
+/// context (the software-only controls, or a window under WS_EX_COMPOSITED when asked) draws
+/// through a DC render target bound to the paint's device context instead, and printing always
+/// does. The device context is made on the first paint, resized with the window, and dropped (then
+/// made again) when the device is lost, a setting changes or the handle goes.
+/// </summary>
 internal sealed class Direct2DControlImpl
     : IDirect2DControlImpl
 {

@@ -1,7 +1,3 @@
-// Drawing into a GDI device context: a Direct2D DC render target (part 007's pooled
-// IDCDeviceContext of this thread's factory) bound to the device context's handle (HDC) over the
-// bounds, wrapped as a drawing context. Ending it (disposing it) ends the drawing, gives the HDC
-// back and returns the render target to the pool.
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Rendering;
 using System.Drawing;
@@ -11,7 +7,10 @@ namespace PaintDotNet.Drawing;
 internal static partial class DrawingContextUtil
 {
     /// <summary>
-    /// Begins drawing into <paramref name="bounds"/> of a GDI device context.
+    /// Begins drawing into <paramref name="bounds"/> of a GDI device context: a Direct2D DC render
+    /// target (the pooled IDCDeviceContext of this thread's factory) bound to the device context's
+    /// handle (HDC) over the bounds, wrapped as a drawing context. Ending it (disposing it) ends the
+    /// drawing, gives the HDC back and returns the render target to the pool.
     /// <paramref name="enableCleartype"/> chooses ClearType text over grayscale text (a GDI device
     /// context has no alpha channel for ClearType to lose).
     /// </summary>

@@ -9,7 +9,7 @@ using Porosity = PaintDotNet.Base.DedicatedAnalysis.Porosity;
 namespace PaintDotNet;
 
 /// <summary>
-/// Runs the add-on's inclusion ratings and porosity analyses (part 025, Base/DedicatedAnalysis)
+/// Runs the add-on's inclusion ratings and porosity analyses (PaintDotNet.Base.DedicatedAnalysis)
 /// on a document's composite image, at the document's calibration (microns per pixel), and gives
 /// their result table as a result set. The image is made binary as the standards' settings ask
 /// (a threshold of their own when autoThreshold is off, else Otsu's): the dark objects black on

@@ -1,9 +1,9 @@
 namespace PaintDotNet.Effects;
 
 /// <summary>
-/// The effect types the program itself defines: the GPU effects' catalog (part 018,
-/// Gpu.AssemblyServices.GetEffectTypes, BuiltInEffects.Gpu.cs) and the CPU effects' catalog
-/// (part 019, AssemblyServices.GetEffectTypes, BuiltInEffects.Bitmap.cs); each joins as soon as
+/// The effect types the program itself defines: the GPU effects' catalog
+/// (Gpu.AssemblyServices.GetEffectTypes, BuiltInEffects.Gpu.cs) and the CPU effects' catalog
+/// (AssemblyServices.GetEffectTypes, BuiltInEffects.Bitmap.cs); each joins as soon as
 /// its catalog and every effect it names are in the build.
 /// </summary>
 internal static partial class BuiltInEffects

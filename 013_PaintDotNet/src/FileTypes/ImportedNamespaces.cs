@@ -1,8 +1,8 @@
-// The built-in file types (JpegFileType, JpegXRFileType, JpegXLFileType) import these namespaces,
-// but none of their types stands in the code that came; each is declared here empty so that the
-// imports resolve. Give a namespace its types here (or where its callers put them) once they come.
-
-namespace PaintDotNet.Effects.Data { }
+namespace PaintDotNet.Effects.Data
+{
+    // This namespace and those below are imported by JpegFileType, JpegXRFileType and JpegXLFileType,
+    // which use none of their types.
+}
 
 namespace PaintDotNet.Framework { }
 

@@ -1,11 +1,9 @@
-// LinearColor.cs imports PaintDotNet.Utility and SrgbColor.cs imports PaintDotNet.HDColorProcessing,
-// but neither uses a member of them yet. Declared here so that the imports resolve; the types that
-// belong in them will join them where callers come to need them.
-
 namespace PaintDotNet.Utility
 {
+    // Imported by LinearColor, which uses no member of it yet.
 }
 
 namespace PaintDotNet.HDColorProcessing
 {
+    // Imported by SrgbColor, which uses no member of it yet.
 }

@@ -1,5 +1,3 @@
-// The vector operations of IVector4Ops on 128-bit vectors, holding one pixel of four lanes each:
-// the same operations as Vector4Ops256, one width down.
 using System;
 using System.Numerics;
 using System.Numerics.Tensors;
@@ -9,6 +7,10 @@ using System.Runtime.Intrinsics.X86;
 
 namespace PaintDotNet.Numerics
 {
+    /// <summary>
+    /// The vector operations of IVector4Ops on 128-bit vectors, holding one pixel of four lanes
+    /// each: the same operations as Vector4Ops256, one width down.
+    /// </summary>
     internal readonly struct Vector4Ops128
         : IVector4Ops<Vector4Ops128, Vector128<float>, Vector128<int>>
     {

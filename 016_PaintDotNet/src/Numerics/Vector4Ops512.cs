@@ -1,5 +1,3 @@
-// The vector operations of IVector4Ops on 512-bit vectors, holding 4 pixels of four lanes each:
-// the same operations as Vector4Ops256, one width up.
 using System;
 using System.Numerics;
 using System.Numerics.Tensors;
@@ -9,6 +7,10 @@ using System.Runtime.Intrinsics.X86;
 
 namespace PaintDotNet.Numerics
 {
+    /// <summary>
+    /// The vector operations of IVector4Ops on 512-bit vectors, holding 4 pixels of four lanes
+    /// each: the same operations as Vector4Ops256, one width up.
+    /// </summary>
     internal readonly struct Vector4Ops512
         : IVector4Ops<Vector4Ops512, Vector512<float>, Vector512<int>>
     {

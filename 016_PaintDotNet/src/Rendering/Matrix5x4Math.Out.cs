@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Rendering;
 
-// The identity, the out-parameter forms of Create that part 025's Matrix5x4Float calls (results
+// The identity, the out-parameter forms of Create that Matrix5x4Float calls (results
 // through out parameters, as the older matrix math gave them), and the constructor with which
 // Matrix5x4Double builds its instance. A default instance (as Matrix5x4Float's) has no converters.
 internal readonly partial struct Matrix5x4Math<T, TMatrix>

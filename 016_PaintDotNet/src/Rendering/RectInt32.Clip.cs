@@ -1,7 +1,5 @@
 namespace PaintDotNet.Rendering;
 
-// Apart from RectInt32.cs because ClippedRectInt32 waits on other parts; this file comes into the
-// build with it.
 partial struct RectInt32
 {
     /// <summary>

@@ -3,7 +3,7 @@ namespace PaintDotNet.Rendering;
 partial struct RectInt32
 {
     /// <summary>
-    /// The name that part 007's bitmap code uses for <see cref="HasArea"/>: both sides above 0.
+    /// The name that the bitmap code uses for <see cref="HasArea"/>: both sides above 0.
     /// </summary>
     public readonly bool HasPositiveArea => this.HasArea;
 }

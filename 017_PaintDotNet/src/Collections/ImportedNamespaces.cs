@@ -1,11 +1,9 @@
-// Namespaces that files of this part import but from which they use no member yet (EnumerableExtensions
-// imports the first, SoftCache the second). Declared here so the imports resolve; the types that
-// belong in them will join them where callers need them.
-
 namespace PaintDotNet.Collections.Iterators
 {
+    // Imported by EnumerableExtensions, which uses no member of it yet.
 }
 
 namespace PaintDotNet.ExtensionMethods
 {
+    // Imported by SoftCache, which uses no member of it yet.
 }

@@ -3,7 +3,7 @@
 namespace PaintDotNet.Collections;
 
 /// <summary>
-/// The pooled-list contracts of part 017's collections. Apart from the list itself, so that the list
+/// The pooled-list contracts of PaintDotNet.Collections. Apart from the list itself, so that the list
 /// builds before those contracts do; every member they ask for is in the main file but the span
 /// handles below. Native memory does not move, so lending its span needs no pinning and returning
 /// it does nothing.

@@ -3,7 +3,7 @@
 namespace PaintDotNet.Collections;
 
 /// <summary>
-/// The capability contracts of part 017's collections, which the struct view answers by forwarding
+/// The capability contracts of PaintDotNet.Collections, which the struct view answers by forwarding
 /// to its list (the members are in the main file). Apart, so that the view builds before those
 /// contracts do.
 /// </summary>

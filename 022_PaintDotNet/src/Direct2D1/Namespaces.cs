@@ -1,16 +1,14 @@
-// Namespaces that files of the effects import but take nothing from yet (GammaTransferEffect2
-// imports TransformImpls; AlphaMaskEffect2 and others import Extensions). Declaring them lets those
-// using directives resolve; types that belong in them go here when a caller needs one.
-
 namespace PaintDotNet.Direct2D1.TransformImpls
 {
+    // Imported by GammaTransferEffect2, which takes nothing from it yet.
 }
 
 namespace PaintDotNet.Direct2D1.Extensions
 {
+    // Imported by AlphaMaskEffect2 and other effects, which take nothing from it yet.
 }
 
-// BufferedDirect2DColorTransformedBitmap (part 022) names this by an alias and takes nothing from it.
+// BufferedDirect2DColorTransformedBitmap names this by an alias and takes nothing from it.
 namespace PaintDotNet.Direct2D1.ColorManagement2
 {
 }

@@ -10,7 +10,7 @@ namespace PaintDotNet.HighDpi
 
         PhysicalToLogical,
 
-        // The older name of the same conversion, as part 007's FormEx uses it.
+        // The older name of the same conversion, as FormEx uses it.
         LogicalPixelsToDevicePixels = LogicalToPhysical,
     }
 }

@@ -6,7 +6,7 @@ namespace PaintDotNet.Input
     /// The receiver of the pointer input of a window: the pointer input processor hands it the
     /// pointer events it makes from raw pointer messages and from mouse events, and reads through
     /// it the mapping from screen to the receiver's own coordinates. This is the form the
-    /// receiving control (Direct2DPointerControl) implements; part 007's multiplexer and adapters
+    /// receiving control (Direct2DPointerControl) implements; the pointer event multiplexer and adapters
     /// still call the older names (OnPointerEnter/Down/Move/Click/Up/Wheel/Leave).
     /// </summary>
     internal interface IPointerEventSink

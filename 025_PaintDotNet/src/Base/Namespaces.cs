@@ -1,7 +1,7 @@
-// Namespaces that part 025's Base files import and whose types stand elsewhere (or that the
-// files import without using a type from them); these declarations let the imports resolve.
 namespace PaintDotNet.Base.Res
 {
+    // This namespace and those below are imported by the PaintDotNet.Base files; their types stand
+    // elsewhere, or the files use none.
 }
 
 namespace PaintDotNet.Base.Auxiliarys

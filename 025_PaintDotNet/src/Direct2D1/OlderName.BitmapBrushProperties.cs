@@ -1,5 +1,1 @@
-// The older name, in the code written against part 025's generation of the wrappers, of the
-// same thing as the fuller type of the newer generation; it is pointed at that type rather than
-// written a second time.
-// D2D1_BITMAP_BRUSH_PROPERTIES: extend modes and interpolation mode, as the older PaintDotNet.Direct2D wrappers name it.
-global using BitmapBrushProperties = PaintDotNet.Direct2D1.BitmapBrushProperties;
+global using BitmapBrushProperties = PaintDotNet.Direct2D1.BitmapBrushProperties; // D2D1_BITMAP_BRUSH_PROPERTIES: extend modes and interpolation mode, as the older PaintDotNet.Direct2D wrappers name it

@@ -1,5 +1,1 @@
-// The older name, in the code written against part 025's generation of the wrappers, of the
-// same thing as the fuller type of the newer generation; it is pointed at that type rather than
-// written a second time.
-// D2D1_BITMAP_PROPERTIES: the older PaintDotNet.Direct2D wrappers name it without a using of the newer namespace.
-global using BitmapProperties = PaintDotNet.Direct2D1.BitmapProperties;
+global using BitmapProperties = PaintDotNet.Direct2D1.BitmapProperties; // D2D1_BITMAP_PROPERTIES: the older PaintDotNet.Direct2D wrappers name it without a using of the newer namespace

@@ -1,5 +1,1 @@
-// The older name, in the code written against part 025's generation of the wrappers, of the
-// same thing as the fuller type of the newer generation; it is pointed at that type rather than
-// written a second time.
-// D2D1_DRAWING_STATE_DESCRIPTION: antialias modes, tags and transform, as the older PaintDotNet.Direct2D wrappers name it.
-global using DrawingStateDescription = PaintDotNet.Direct2D1.DrawingStateDescription;
+global using DrawingStateDescription = PaintDotNet.Direct2D1.DrawingStateDescription; // D2D1_DRAWING_STATE_DESCRIPTION: antialias modes, tags and transform, as the older PaintDotNet.Direct2D wrappers name it

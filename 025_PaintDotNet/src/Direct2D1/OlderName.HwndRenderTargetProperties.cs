@@ -1,5 +1,1 @@
-// The older name, in the code written against part 025's generation of the wrappers, of the
-// same thing as the fuller type of the newer generation; it is pointed at that type rather than
-// written a second time.
-// D2D1_HWND_RENDER_TARGET_PROPERTIES: window, pixel size and present options, as the older PaintDotNet.Direct2D wrappers name it.
-global using HwndRenderTargetProperties = PaintDotNet.Direct2D1.HwndRenderTargetProperties;
+global using HwndRenderTargetProperties = PaintDotNet.Direct2D1.HwndRenderTargetProperties; // D2D1_HWND_RENDER_TARGET_PROPERTIES: window, pixel size and present options, as the older PaintDotNet.Direct2D wrappers name it

@@ -1,5 +1,1 @@
-// The older name, in the code written against part 025's generation of the wrappers, of the
-// same thing as the fuller type of the newer generation; it is pointed at that type rather than
-// written a second time.
-// A device context bound to a window, as the older HwndRenderTargetProxyFactory names it.
-global using IHwndRenderTarget = PaintDotNet.Direct2D1.IHwndDeviceContext;
+global using IHwndRenderTarget = PaintDotNet.Direct2D1.IHwndDeviceContext; // A device context bound to a window, as the older HwndRenderTargetProxyFactory names it

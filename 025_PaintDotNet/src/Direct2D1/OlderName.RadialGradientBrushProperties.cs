@@ -1,5 +1,1 @@
-// The older name, in the code written against part 025's generation of the wrappers, of the
-// same thing as the fuller type of the newer generation; it is pointed at that type rather than
-// written a second time.
-// D2D1_RADIAL_GRADIENT_BRUSH_PROPERTIES: centre, origin offset and radii, as the older PaintDotNet.Direct2D wrappers name it.
-global using RadialGradientBrushProperties = PaintDotNet.Direct2D1.RadialGradientBrushProperties;
+global using RadialGradientBrushProperties = PaintDotNet.Direct2D1.RadialGradientBrushProperties; // D2D1_RADIAL_GRADIENT_BRUSH_PROPERTIES: centre, origin offset and radii, as the older PaintDotNet.Direct2D wrappers name it

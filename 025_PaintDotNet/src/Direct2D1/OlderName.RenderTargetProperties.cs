@@ -1,5 +1,1 @@
-// The older name, in the code written against part 025's generation of the wrappers, of the
-// same thing as the fuller type of the newer generation; it is pointed at that type rather than
-// written a second time.
-// D2D1_RENDER_TARGET_PROPERTIES: type, pixel format, DPI, usage and feature level, as the older PaintDotNet.Direct2D wrappers name it.
-global using RenderTargetProperties = PaintDotNet.Direct2D1.RenderTargetProperties;
+global using RenderTargetProperties = PaintDotNet.Direct2D1.RenderTargetProperties; // D2D1_RENDER_TARGET_PROPERTIES: type, pixel format, DPI, usage and feature level, as the older PaintDotNet.Direct2D wrappers name it

@@ -26,7 +26,7 @@ namespace PaintDotNet.Direct2D1
         Matrix4x4Float = 16,
         Matrix5x4Float = 17,
         ColorContext = 18,
-        // Older names of the same members, as the property extensions and marshalers of part 007 use them.
+        // Older names of the same members, as the property extensions and marshalers use them.
         Bytes = Unknown,
         Bool = Boolean,
         Vector2 = Vector2Float,

@@ -1,6 +1,1 @@
-// The older name, in the code written against part 025's generation of the wrappers, of the
-// same thing as the fuller type of the newer generation; it is pointed at that type rather than
-// written a second time.
-// WICComponentType: decoder, encoder, converter, metadata reader and writer, pixel format; the
-// newer generation calls it ImagingComponentType.
-global using ComponentType = PaintDotNet.Imaging.ImagingComponentType;
+global using ComponentType = PaintDotNet.Imaging.ImagingComponentType; // WICComponentType: decoder, encoder, converter, metadata reader and writer, pixel format; the newer generation calls it ImagingComponentType

@@ -18,7 +18,7 @@ namespace PaintDotNet.Runtime
         /// <summary>A full collection that also compacts the large object heap.</summary>
         IncludeFullGCAndLohCompaction = 3,
 
-        // Older names (callers in parts 007, 011 and 013 use them for the strongest cleanup)
+        // Older names (callers use them for the strongest cleanup)
         CollectGarbageAggressively = IncludeFullGCAndLohCompaction,
         Aggressive = IncludeFullGCAndLohCompaction,
         OutOfMemory = IncludeFullGCAndLohCompaction

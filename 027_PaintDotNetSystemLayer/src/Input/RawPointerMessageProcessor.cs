@@ -1,8 +1,3 @@
-// Decodes the window's WM_POINTER* messages (Windows 8 and later) into raw pointer events for its
-// sink: the pointer's data is read from Windows (GetPointerInfo, and the coalesced history of an
-// update, down or up with GetPointerInfoHistory or, for a pen, GetPointerPenInfoHistory). A
-// message the sink handles is answered here and goes no further; one it leaves unhandled goes on
-// to the window procedure.
 using PaintDotNet.Interop;
 using System;
 using System.Runtime.CompilerServices;
@@ -12,6 +7,13 @@ namespace PaintDotNet.Input
 {
     using Windows = TerraFX.Interop.Windows.Windows;
 
+    /// <summary>
+    /// Decodes the window's WM_POINTER* messages (Windows 8 and later) into raw pointer events for
+    /// its sink: the pointer's data is read from Windows (GetPointerInfo, and the coalesced history
+    /// of an update, down or up with GetPointerInfoHistory or, for a pen,
+    /// GetPointerPenInfoHistory). A message the sink handles is answered here and goes no further;
+    /// one it leaves unhandled goes on to the window procedure.
+    /// </summary>
     internal sealed unsafe class RawPointerMessageProcessor
         : IRawPointerMessageProcessor
     {

@@ -1,8 +1,7 @@
-// Namespaces that the generated imaging proxies (IObjectRef.Proxies.gen.cs) import but from which
-// they use no member; declared here so those imports resolve.
-
 namespace PaintDotNet.Direct3D11.Effects
 {
+    // This namespace and those below are imported by the generated imaging proxies
+    // (IObjectRef.Proxies.gen.cs), which use no member of them.
 }
 
 namespace PaintDotNet.Effects.Jpeg

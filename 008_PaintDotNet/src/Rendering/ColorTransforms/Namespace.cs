@@ -1,5 +1,4 @@
-// The namespace that CicpHelpers names in a using directive; none of its types stands in the
-// parts yet.
 namespace PaintDotNet.Rendering.ColorTransforms
 {
+    // Named in a using directive of CicpHelpers, which uses none of its types.
 }

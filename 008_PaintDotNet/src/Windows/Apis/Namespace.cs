@@ -1,5 +1,5 @@
-// The namespace of the program's Windows API wrappers, which the imaging factory names in a using
-// directive; none of its types stands in the parts yet.
 namespace PaintDotNet.Windows.Apis
 {
+    // The Windows API wrappers' namespace, named in a using directive of the imaging factory, which
+    // uses none of its types.
 }

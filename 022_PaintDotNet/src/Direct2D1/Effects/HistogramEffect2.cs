@@ -397,7 +397,7 @@ void {shaderEntryPoint}(
 
     /// <summary>
     /// The counts of each bin for each channel (x red, y green, z blue, w alpha); bin i stands for
-    /// the intensity i / (Bins - 1). Auto Level (part 018) counts its histogram on the CPU into one.
+    /// the intensity i / (Bins - 1). Auto Level counts its histogram on the CPU into one.
     /// </summary>
     internal sealed class HistogramData
         : RefTrackedObject,

@@ -4,8 +4,8 @@ using ComputeSharp.D2D1;
 namespace PaintDotNet.Direct2D1.Effects;
 
 /// <summary>
-/// The parts of SmoothStepValueValueValueShader that no other part holds, written as its sibling
-/// ClampValueValueValueShader has them: no inputs, three constants, an output-only mapping.
+/// The members of SmoothStepValueValueValueShader that its other declarations leave out, written
+/// as its sibling ClampValueValueValueShader has them: no inputs, three constants, an output-only mapping.
 /// </summary>
 internal sealed partial class HlslTernaryFunctionTransform
 {

@@ -4,9 +4,9 @@ using ComputeSharp.D2D1;
 namespace PaintDotNet.Direct2D1.Effects;
 
 /// <summary>
-/// The parts of these shaders that no other part holds, written as the sibling shaders have them:
-/// one input read at the output pixel's own position, the intrinsic the name gives applied to each
-/// channel, and the default rectangle mapping.
+/// The members of these shaders that their other declarations leave out, written as the sibling
+/// shaders have them: one input read at the output pixel's own position, the intrinsic the name
+/// gives applied to each channel, and the default rectangle mapping.
 /// </summary>
 internal static partial class HlslUnaryFunctionTransform
 {

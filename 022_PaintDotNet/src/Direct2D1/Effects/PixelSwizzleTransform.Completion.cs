@@ -4,9 +4,9 @@ using ComputeSharp.D2D1;
 namespace PaintDotNet.Direct2D1.Effects;
 
 /// <summary>
-/// The parts of the channel-order shaders that no other part of PixelSwizzleTransform holds.
-/// Create names a shader for each of the 256 orders; some shaders have no part at all, some only
-/// their effect factory. Each is written as its siblings are: one input, read with point filtering
+/// The members of the channel-order shaders that the other declarations of PixelSwizzleTransform
+/// leave out. Create names a shader for each of the 256 orders; some shaders have no other
+/// declaration at all, some only their effect factory. Each is written as its siblings are: one input, read with point filtering
 /// at the output pixel's own position, its channels returned in the order the name gives, mapped
 /// by the default transform.
 /// </summary>

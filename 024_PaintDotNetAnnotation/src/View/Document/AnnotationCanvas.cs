@@ -143,7 +143,7 @@ namespace PaintDotNet.Annotation.View.Document
             set => ToolNumberChanged?.Invoke(this, value);
         }
 
-        /// <summary>The tool class that runs a tool type, or null when no part holds one.</summary>
+        /// <summary>The tool class that runs a tool type, or null when no tool class runs it.</summary>
         public static Type GetToolClass(DrawToolType tool) => ToolHandlers.FindToolType(tool);
 
         public void SetMouseStatus(bool status) => mouseStatus = status;
