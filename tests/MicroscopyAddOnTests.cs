@@ -1,4 +1,6 @@
 using PaintDotNet;
+using PaintDotNet.Annotation;
+using PaintDotNet.Annotation.DedicatedAnalysis;
 using PaintDotNet.Annotation.Measure;
 using PaintDotNet.HistoryFramework;
 using PaintDotNet.HistoryFunctions;
@@ -101,13 +103,44 @@ public class MicroscopyAddOnTests
         document.Resolution = new Resolution(25400, 25400, MeasurementUnit.Inch);
 
         var (_, create) = DedicatedAnalysisRunner.InclusionMethods[0];
-        var resultSet = DedicatedAnalysisRunner.RunInclusions(document, "bar.png", create(AnnotationCanvasInputs.GetMeasureInfo(document)[MeasurementUnit.Micron]));
+        var resultSet = DedicatedAnalysisRunner.RunInclusions(document, new GraphicsList(), "bar.png", create(AnnotationCanvasInputs.GetMeasureInfo(document)[MeasurementUnit.Micron]));
 
         List<string> head = resultSet.getResultSetHead();
         Dictionary<string, object> row = Assert.Single(resultSet.getResultSet());
         Assert.Equal("bar.png", row[head[0]]);
         Assert.Equal("1", row[head[2]]);
         Assert.Equal("0", row[head[3]]);
+    }
+
+    [Fact]
+    public void TheInclusionRatingRatesOnlyTheRecognitionAreaDrawnOnTheCanvasOrElseTheWholeImage()
+    {
+        // Two dark grey stringers (type A, fine series), 4 x 150 px at 1 micron a pixel and far
+        // apart: one alone rates 1, the two together 1.5.
+        Document document = new(300, 300);
+        BitmapLayer layer = new(300, 300);
+        layer.Surface.Fill(ColorBgra.FromBgra(255, 255, 255, 255));
+        layer.Surface.Fill(new RectInt32(140, 60, 4, 150), ColorBgra.FromBgra(169, 169, 169, 255));
+        layer.Surface.Fill(new RectInt32(260, 60, 4, 150), ColorBgra.FromBgra(169, 169, 169, 255));
+        document.Layers.Add(layer);
+        document.Resolution = new Resolution(25400, 25400, MeasurementUnit.Inch);
+        var (_, create) = DedicatedAnalysisRunner.InclusionMethods[0];
+
+        // The area as the recognition-area tool leaves it in the canvas's list: dragged from
+        // (200, 250) up and left to (100, 20), in document pixels, then normalized.
+        GraphicsList graphicsList = new();
+        DrawRecognitionAreaDrawObject area = new(200, 250, 1, 1);
+        graphicsList.Add(area);
+        area.MoveHandleTo(new DrawingPoint(100, 20), 5);
+        area.Normalize();
+
+        var inArea = DedicatedAnalysisRunner.RunInclusions(document, graphicsList, "bars.png", create(1));
+        Dictionary<string, object> row = Assert.Single(inArea.getResultSet());
+        Assert.Equal("1", row[inArea.getResultSetHead()[2]]);
+
+        var whole = DedicatedAnalysisRunner.RunInclusions(document, new GraphicsList(), "bars.png", create(1));
+        row = Assert.Single(whole.getResultSet());
+        Assert.Equal("1.5", row[whole.getResultSetHead()[2]]);
     }
 
     // The Word report of the menu's last analysis starts with its table written into a workbook

@@ -15,9 +15,10 @@ internal sealed partial class MainForm
 {
     /// <summary>
     /// The inclusion ratings and porosity analyses, one item a method, run on the active
-    /// document's image at its calibration; the inclusions or pores found are drawn over the
-    /// document (where the inclusion tools take them up) and the result table is shown in a message box, which
-    /// offers to save it as an Excel workbook (OfficeFileHandleHelper, through Office); the last
+    /// document's image (in the recognition areas drawn over it, or the whole image) at its
+    /// calibration; the inclusions or pores found are drawn over the document (where the
+    /// inclusion tools take them up) and the result table is shown in a message box, which offers
+    /// to save it as an Excel workbook (OfficeFileHandleHelper, through Office); the last
     /// analysis's Word report is written from its own item.
     /// </summary>
     partial void AddMicroscopyAnalysisItems(ToolStripItemCollection items)
@@ -29,7 +30,7 @@ internal sealed partial class MainForm
             inclusions.DropDownItems.Add(new ToolStripMenuItem(text, null, (_, _) => WithActiveDocument(dw =>
             {
                 var method = create(GetMicronsPerPixel(dw));
-                DedicatedAnalysisResultSet resultSet = DedicatedAnalysisRunner.RunInclusions(dw.Document!, GetAnalysisImageName(dw), method, out var found);
+                DedicatedAnalysisResultSet resultSet = DedicatedAnalysisRunner.RunInclusions(dw.Document!, dw.AnnotationCanvas.GraphicsList, GetAnalysisImageName(dw), method, out var found);
                 ToolInclusionSelect.CleanAndDrawInclusionAll(dw.AnnotationCanvas, found, false, false, method.is_full);
                 lastAnalysis = ("Inclusions", text, dw, resultSet);
                 ShowAnalysisResult(text, GetAnalysisImageName(dw), resultSet);
@@ -42,7 +43,7 @@ internal sealed partial class MainForm
         {
             porosity.DropDownItems.Add(new ToolStripMenuItem(text, null, (_, _) => WithActiveDocument(dw =>
             {
-                DedicatedAnalysisResultSet resultSet = DedicatedAnalysisRunner.RunPorosity(dw.Document!, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)), new PorosityConfig(), out var pores);
+                DedicatedAnalysisResultSet resultSet = DedicatedAnalysisRunner.RunPorosity(dw.Document!, dw.AnnotationCanvas.GraphicsList, GetAnalysisImageName(dw), create(GetMicronsPerPixel(dw)), new PorosityConfig(), out var pores);
                 ShowPores(dw, pores);
                 lastAnalysis = ("Porosity", text, dw, resultSet);
                 ShowAnalysisResult(text, GetAnalysisImageName(dw), resultSet);

@@ -1,4 +1,6 @@
 using OpenCvSharp;
+using PaintDotNet.Annotation;
+using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.DedicatedAnalysis;
 using PaintDotNet.Base.Functionodel;
@@ -13,7 +15,8 @@ namespace PaintDotNet;
 /// on a document's composite image, at the document's calibration (microns per pixel), and gives
 /// their result table as a result set. The image is made binary as the standards' settings ask
 /// (a threshold of their own when autoThreshold is off, else Otsu's): the dark objects black on
-/// white, which is what generateReport reads.
+/// white, which is what generateReport reads. The fields are the recognition areas drawn on the
+/// document's annotation canvas, or the whole image where none is.
 /// </summary>
 internal static class DedicatedAnalysisRunner
 {
@@ -50,35 +53,36 @@ internal static class DedicatedAnalysisRunner
     /// Runs an inclusion rating, which becomes the active method (the one the inclusion tools
     /// work with); the inclusions found are given out for the canvas to show.
     /// </summary>
-    public static DedicatedAnalysisResultSet RunInclusions(Document document, string imageName, Inclusions.MethodOfAssessment method)
+    public static DedicatedAnalysisResultSet RunInclusions(Document document, GraphicsList graphicsList, string imageName, Inclusions.MethodOfAssessment method)
     {
-        return RunInclusions(document, imageName, method, out _);
+        return RunInclusions(document, graphicsList, imageName, method, out _);
     }
 
-    public static DedicatedAnalysisResultSet RunInclusions(Document document, string imageName, Inclusions.MethodOfAssessment method, out List<Inclusions.Model.Inclusion> inclusions)
+    public static DedicatedAnalysisResultSet RunInclusions(Document document, GraphicsList graphicsList, string imageName, Inclusions.MethodOfAssessment method, out List<Inclusions.Model.Inclusion> inclusions)
     {
         Inclusions.MethodOfAssessment.activeMethod = method;
         Inclusions.InclusionsGlobalSettings settings = method.inclusionsStandard.globalSettings;
         using Mat original = GetImage(document);
         Mat binary = GetBinary(original, settings.autoThreshold, settings.binaryThreshold);
-        Inclusions.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, new List<System.Drawing.RectangleF>(), 0, 0, 0, 0, settings.rollingDirection);
+        Inclusions.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, GetRecognitionAreas(graphicsList), 0, 0, 0, 0, settings.rollingDirection);
         inclusions = result.inclusions;
         return new AnalysisResultSet(result.getResultHead(), result.resultBody.Select(r => (r.Key.name, r.Value)), imageName);
     }
 
-    public static DedicatedAnalysisResultSet RunPorosity(Document document, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig)
+    public static DedicatedAnalysisResultSet RunPorosity(Document document, GraphicsList graphicsList, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig)
     {
-        return RunPorosity(document, imageName, method, porosityConfig, out _);
+        return RunPorosity(document, graphicsList, imageName, method, porosityConfig, out _);
     }
 
-    public static DedicatedAnalysisResultSet RunPorosity(Document document, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig, out List<Porositys> pores)
+    public static DedicatedAnalysisResultSet RunPorosity(Document document, GraphicsList graphicsList, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig, out List<Porositys> pores)
     {
         Porosity.MethodOfAssessment.activeMethod = method;
         Porosity.PorositysGlobalSettings settings = method.porositysStandard.globalSettings;
         using Mat original = GetImage(document, true);
         using Mat bgr = original.CvtColor(ColorConversionCodes.BGRA2BGR);
         Mat binary = GetBinary(bgr, settings.autoThreshold, settings.binaryThreshold);
-        Porosity.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, original, new List<System.Drawing.RectangleF>(), new List<object>(), new List<PaintDotNet.Base.Functionodel.PhaseModel>(), porosityConfig, true);
+        List<System.Drawing.RectangleF> areas = GetRecognitionAreas(graphicsList);
+        Porosity.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, original, areas, areas.Select(_ => (object)"ViewRectangle").ToList(), new List<PaintDotNet.Base.Functionodel.PhaseModel>(), porosityConfig, true);
         pores = result.porositys;
         return new AnalysisResultSet(result.getResultHead(), result.resultBody.Select(r => (r.Key.name, r.Value)), imageName);
     }
@@ -111,6 +115,15 @@ internal static class DedicatedAnalysisRunner
 
         List<List<List<string>>> sheets = [ToExportModel(title, imageName, resultSet).dataList];
         OfficeFileHandleHelper.CreateAnalysisReportInclusion(settings, sheets, images, null, micronsPerPixel, 1, gainMultiple);
+    }
+
+    /// <summary>
+    /// The recognition areas drawn on the canvas (DrawRecognitionAreaDrawObject), the first drawn
+    /// first; the canvas holds them in document pixels, the coordinates of the image analysed.
+    /// </summary>
+    private static List<System.Drawing.RectangleF> GetRecognitionAreas(GraphicsList graphicsList)
+    {
+        return graphicsList.GetDrawToolTypeList(DrawToolType.InclusionDrawRecognitionArea).Select(o => o.Rectangle).Reverse().ToList();
     }
 
     /// <summary>

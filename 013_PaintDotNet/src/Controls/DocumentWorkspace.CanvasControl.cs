@@ -1,4 +1,3 @@
-using PaintDotNet.Annotation.Enum;
 using PaintDotNet.Rendering;
 using PaintDotNet.Tools;
 using PaintDotNet.UI;
@@ -9,13 +8,14 @@ namespace PaintDotNet.Controls;
 /// <summary>
 /// The control that shows the workspace's canvas and takes its input for the active tool (the
 /// tool's UI sits in its visual tree; its keys reach the tool), and how it shares the area with the
-/// annotation add-on's canvas: while an annotation tool is active (or no tool of the document is),
-/// the annotation canvas is in front and takes the input; otherwise the document's canvas is.
+/// annotation add-on's canvas: the canvas whose tool was chosen last is in front and takes the
+/// input (the annotation canvas also while no tool of the document is).
 /// </summary>
 internal partial class DocumentWorkspace
 {
     private DocumentCanvasControl? canvasControl;
     private bool isInitialToolSet;
+    private bool isAnnotationToolChosen;
 
     /// <summary>
     /// The window that shows the document's canvas.
@@ -37,7 +37,11 @@ internal partial class DocumentWorkspace
         this.Resize += (_, _) => UpdateCanvasControlView();
         this.DocumentChanged += OnDocumentChangedForCanvasControl;
         this.ToolChanged += (_, _) => UpdateInputOwner();
-        this.AnnotationCanvas.ActiveToolChanged += (_, _) => UpdateInputOwner();
+        this.AnnotationCanvas.ActiveToolChanged += (_, _) =>
+        {
+            this.isAnnotationToolChosen = true;
+            UpdateInputOwner();
+        };
 
         UpdateCanvasControlView();
         UpdateInputOwner();
@@ -79,7 +83,7 @@ internal partial class DocumentWorkspace
             return;
         }
 
-        bool annotationTakesInput = this.AnnotationCanvas.ActiveTool != DrawToolType.Pointer || this.Tool is null;
+        bool annotationTakesInput = this.isAnnotationToolChosen || this.Tool is null;
         this.AnnotationCanvas.Visible = annotationTakesInput;
         this.canvasControl.Visible = !annotationTakesInput;
 

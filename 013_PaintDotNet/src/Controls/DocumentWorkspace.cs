@@ -88,7 +88,8 @@ internal partial class DocumentWorkspace
 
     /// <summary>
     /// Makes an instance of the given tool type (whose constructor takes this workspace) the
-    /// active tool, after the current one is taken off; null leaves no tool.
+    /// active tool, after the current one is taken off; null leaves no tool. The document's canvas
+    /// takes the input back from the annotation canvas, also when the tool is already active.
     /// </summary>
     public void SetTool(Type? toolType)
     {
@@ -103,8 +104,11 @@ internal partial class DocumentWorkspace
             throw new ArgumentException($"{toolType.Name} is not a tool", nameof(toolType));
         }
 
+        this.isAnnotationToolChosen = false;
+
         if (this.tool?.GetType() == toolType)
         {
+            UpdateInputOwner();
             return;
         }
 
