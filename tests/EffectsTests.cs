@@ -86,6 +86,15 @@ public class EffectsTests
     }
 
     [Fact]
+    public void BuiltInEffectsWithPropertiesOpenTheirDialogAndThoseWithoutRunAtOnce()
+    {
+        // Making a built-in effect needs GDI+ here (its icon), so the flag its constructor sets is
+        // asked of the type: Gaussian Blur has properties, Invert Colors an empty collection.
+        Assert.True(InternalPropertyBasedGpuImageEffect.IsConfigurable(typeof(GaussianBlurGpuEffect)));
+        Assert.False(InternalPropertyBasedGpuImageEffect.IsConfigurable(typeof(InvertColorsGpuEffect)));
+    }
+
+    [Fact]
     public void AnEffectsProviderServesTheProgramsEffectsAndTheLegacyListHoldsOnlyClassicEffects()
     {
         ServiceProviderForPlugins.EffectsService = new EffectsService([typeof(FillEffect)]);

@@ -16,10 +16,11 @@ namespace PaintDotNet.Effects
 
         /// <summary>
         /// For the built-in effects whose classes give no info of their own (QuantizeDitherEffect):
-        /// no image, and the name falls back to the class's name (EffectBase).
+        /// no image, and the name falls back to the class's name (EffectBase). They have settings,
+        /// so they are configurable: the menus open the dialog of their properties.
         /// </summary>
         protected InternalPropertyBasedBitmapEffect()
-            : this(null!, null!, null!, BitmapJalsaNexptionsFactory.Create())
+            : this(null!, null!, null!, BitmapJalsaNexptionsFactory.Create() with { IsConfigurable = true })
         {
         }
 

@@ -58,8 +58,20 @@ namespace PaintDotNet.Effects.Gpu
                 PdnResources.GetString(GetResourceStem(effectType) + ".Name"),
                 UIImageResource.Get("Icons." + GetResourceStem(effectType)).ImageResource.Reference,
                 null!,
-                GpuImageJalsaNexptionsFactory.Create())
+                GpuImageJalsaNexptionsFactory.Create() with { IsConfigurable = IsConfigurable(effectType) })
         {
+        }
+
+        /// <summary>
+        /// An effect made from its type opens the dialog of its properties from the menus, unless
+        /// its property collection is empty (Auto Level, Invert Alpha, Invert Colors): those run at
+        /// once.
+        /// </summary>
+        internal static bool IsConfigurable(Type effectType)
+        {
+            return effectType != typeof(AutoLevelGpuEffect)
+                && effectType != typeof(InvertAlphaGpuEffect)
+                && effectType != typeof(InvertColorsGpuEffect);
         }
 
         /// <summary>
