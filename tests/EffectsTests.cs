@@ -9,6 +9,8 @@ using PaintDotNet.HistoryMementos;
 using PaintDotNet.Imaging;
 using PaintDotNet.PropertySystem;
 using PaintDotNet.Rendering;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 namespace Editor.Tests;
@@ -88,10 +90,28 @@ public class EffectsTests
     [Fact]
     public void BuiltInEffectsWithPropertiesOpenTheirDialogAndThoseWithoutRunAtOnce()
     {
-        // Making a built-in effect needs GDI+ here (its icon), so the flag its constructor sets is
-        // asked of the type: Gaussian Blur has properties, Invert Colors an empty collection.
-        Assert.True(InternalPropertyBasedGpuImageEffect.IsConfigurable(typeof(GaussianBlurGpuEffect)));
-        Assert.False(InternalPropertyBasedGpuImageEffect.IsConfigurable(typeof(InvertColorsGpuEffect)));
+        // Making a built-in effect needs GDI+ here (its icon), so each GPU effect that is made from
+        // its type is asked for its properties without a constructor: a collection that reads the
+        // effect's environment or settings throws here, and has settings to choose.
+        MethodInfo create = typeof(PropertyBasedGpuImageEffect).GetMethod("OnCreatePropertyCollection", BindingFlags.Instance | BindingFlags.NonPublic)!;
+        IEnumerable<Type> madeFromType = BuiltInEffects.GetEffectTypes()
+            .Where(type => typeof(InternalPropertyBasedGpuImageEffect).IsAssignableFrom(type) && type != typeof(DesaturateGpuEffect));
+
+        Assert.All(madeFromType, type =>
+        {
+            bool hasProperties;
+            try
+            {
+                hasProperties = ((PropertyCollection)create.Invoke(RuntimeHelpers.GetUninitializedObject(type), null)!).Count > 0;
+            }
+            catch (TargetInvocationException)
+            {
+                hasProperties = true;
+            }
+
+            Assert.Equal(hasProperties, InternalPropertyBasedGpuImageEffect.IsConfigurable(type));
+        });
+        Assert.Contains(typeof(InvertColorsGpuEffect), madeFromType);
     }
 
     [Fact]
