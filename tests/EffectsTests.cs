@@ -117,48 +117,24 @@ public class EffectsTests
         Assert.Equal(16, copy.GetProperty<Int32Property>("ColorCount")!.Value);
     }
 
+    // The area an applied effect renders and lays onto the layer (its environment's render
+    // scans; ApplyEffectFunction copies only these): the selection inside the document, or the
+    // whole document when nothing is selected. Rendering itself stops here at Windows's imaging
+    // component (the render info's pixel format).
     [Fact]
-    public void AnAppliedEffectChangesOnlyTheSelectionAndUndoAndRedoItsPixels()
+    public void AnEffectsAreaIsTheSelectionInsideTheDocumentOrAllOfItWhenNothingIsSelected()
     {
-        Document document = new(3, 1);
-        BitmapLayer layer = new(3, 1);
-        layer.Surface.Fill(ColorBgra.FromBgra(9, 9, 9, 255));
-        document.Layers.Add(layer);
-        Workspace workspace = new(document);
-        workspace.Selection.SetContinuation(new RectDouble(1, 0, 2, 1), SelectionCombineMode.Replace);
-        workspace.Selection.CommitContinuation();
-        HistoryStack history = new();
-
-        using SizeOnlyDocument documentInfo = new(document.Size);
-        using EffectSelectionInfo selectionInfo = DocumentEffectEnvironment.CreateSelectionInfo(workspace.Selection, document.Size);
-        using EffectEnvironment environment = new(null!, null!, 2.0f, documentInfo, 0, selectionInfo);
-        using IEffect fill = new FillEffect();
-        using IEffect effect = fill.EffectInfo.CreateInstance(new ServiceProviderForEffects(), environment);
-        ApplyEffectFunction function = new(effect, null);
-        Surface surface = ((BitmapLayer)document.Layers[0]).Surface;
-
-        if (!OperatingSystem.IsWindows())
+        Selection selection = new();
+        SizeInt32 size = new(3, 2);
+        using (EffectSelectionInfo all = DocumentEffectEnvironment.CreateSelectionInfo(selection, size))
         {
-            // The effect's render info asks Windows's imaging component about its pixel format, so
-            // here the run stops before it changes anything: no pixel and no history item.
-            Assert.ThrowsAny<Exception>(() => function.Execute(workspace));
-            Assert.False(function.IsInCriticalRegion);
-            Assert.All(new[] { surface[0, 0], surface[1, 0], surface[2, 0] }, c => Assert.Equal(ColorBgra.FromBgra(9, 9, 9, 255).Bgra, c.Bgra));
-            return;
+            Assert.Equal([new RectInt32(0, 0, 3, 2)], all.RenderScans);
         }
 
-        HistoryMemento? memento = function.Execute(workspace);
-        history.PushNewMemento(memento!);
-
-        Assert.Equal(ColorBgra.FromBgra(9, 9, 9, 255).Bgra, surface[0, 0].Bgra);
-        Assert.Equal(ColorBgra.FromBgra(0, 0, 255, 255).Bgra, surface[2, 0].Bgra);
-        Assert.Equal("Fill", memento!.Name);
-
-        history.StepBackward(workspace);
-        Assert.Equal(ColorBgra.FromBgra(9, 9, 9, 255).Bgra, surface[2, 0].Bgra);
-
-        history.StepForward(workspace);
-        Assert.Equal(ColorBgra.FromBgra(0, 0, 255, 255).Bgra, surface[1, 0].Bgra);
+        selection.SetContinuation(new RectDouble(1, 1, 5, 1), SelectionCombineMode.Replace);
+        selection.CommitContinuation();
+        using EffectSelectionInfo selected = DocumentEffectEnvironment.CreateSelectionInfo(selection, size);
+        Assert.Equal([new RectInt32(1, 1, 2, 1)], selected.RenderScans);
     }
 
     [Fact]

@@ -111,27 +111,29 @@ public class MicroscopyAddOnTests
     }
 
     // The Word report of the menu's last analysis starts with its table written into a workbook
-    // made from the formula workbook beside the report's template: Office's work, so here (no
-    // Office, COM) that first call fails and nothing is written.
+    // made from the formula workbook beside the report's template, and is named by the analysis's
+    // title where the report's settings name none. Without that workbook no report is begun; with
+    // it the report goes on to Office (COM), which runs only on Windows.
     [Fact]
     public void AnAnalysisReportStartsWithTheFormulaWorkbookBesideItsTemplate()
     {
-        if (OperatingSystem.IsWindows())
-        {
-            return;
-        }
-
         string dir = Directory.CreateTempSubdirectory().FullName;
         string templates = Directory.CreateDirectory(Path.Combine(dir, "templates")).FullName;
         string reports = Directory.CreateDirectory(Path.Combine(dir, "reports")).FullName;
         File.WriteAllBytes(Path.Combine(templates, "report.docx"), []);
-        // The report writer names the formula workbook with Windows's separator.
-        File.WriteAllBytes(templates + "\\公式.xlsx", []);
         var resultSet = new DedicatedAnalysisRunner.AnalysisResultSet(["Image", "Field", "A"], [("1", ["1"])], "bar.png");
         var settings = new PaintDotNet.Base.Functionodel.AnalyzeSettingModel { modulePath = Path.Combine(templates, "report.docx"), savePath = reports };
 
-        Assert.Throws<PlatformNotSupportedException>(() => DedicatedAnalysisRunner.CreateReport(settings, "GB/T 10561", "bar.png", resultSet, [], 1, 1));
+        DedicatedAnalysisRunner.CreateReport(settings, "GB/T 10561", "bar.png", resultSet, [], 1, 1);
+        Assert.Equal("GB/T 10561", settings.analyzeClassify);
         Assert.Empty(Directory.GetFiles(reports));
+
+        if (!OperatingSystem.IsWindows())
+        {
+            // The report writer names the formula workbook with Windows's separator.
+            File.WriteAllBytes(templates + "\\公式.xlsx", []);
+            Assert.Throws<PlatformNotSupportedException>(() => DedicatedAnalysisRunner.CreateReport(settings, "GB/T 10561", "bar.png", resultSet, [], 1, 1));
+        }
     }
 
     [Fact]

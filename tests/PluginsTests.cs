@@ -56,13 +56,15 @@ public class PluginsTests
         return path;
     }
 
-    // From the program's start: on Windows the plugin is listed with its name; elsewhere the
-    // collection stops at its first Windows call (whether the system may run plugins at all), and
-    // the plugin is reported and skipped, not thrown.
+    // From the program's start: the collection takes up the plugin in the Effects folder beside
+    // the program, and not a file there named with the program's own prefix. On Windows the plugin
+    // is listed with its name; elsewhere the collection stops at its first Windows call for it
+    // (whether the system may run plugins at all), and it is reported by its path and skipped.
     [Fact]
     public void AnEffectPluginInTheEffectsFolderIsAmongTheEffects()
     {
         string path = CompilePlugin("TestFillPlugin", PluginSource);
+        string own = CompilePlugin("PaintDotNet.TestFillPlugin", PluginSource);
         try
         {
             var collection = new EffectsCollection();
@@ -75,11 +77,13 @@ public class PluginsTests
             {
                 Assert.Empty(collection.EffectInfos);
                 Assert.Contains(PluginErrorService.Instance.GetPluginLoadErrors(), error => error.FilePath == path);
+                Assert.DoesNotContain(PluginErrorService.Instance.GetPluginLoadErrors(), error => error.FilePath == own);
             }
         }
         finally
         {
             File.Delete(path);
+            File.Delete(own);
         }
     }
 
