@@ -17,14 +17,6 @@ namespace Editor.Tests;
 
 public class EffectsTests
 {
-    private sealed class Workspace(Document document) : IHistoryWorkspace
-    {
-        public Document Document { get; set; } = document;
-        public Selection Selection { get; } = new();
-        public Layer ActiveLayer => Document.Layers[ActiveLayerIndex];
-        public int ActiveLayerIndex { get; set; }
-    }
-
     // An effect of the program's CPU kind that paints its whole output one colour.
     private sealed class FillEffect : BitmapEffect
     {
@@ -38,24 +30,6 @@ public class EffectsTests
             using IBitmapLock<ColorBgra32> bitmapLock = output.LockBgra32();
             bitmapLock.AsRegionPtr().Fill(ColorBgra32.FromBgra(0, 0, 255, 255));
         }
-    }
-
-    // What the effect reads of its document here: its size; the colour profiles behind the rest
-    // need Windows's imaging component.
-    private sealed class SizeOnlyDocument(SizeInt32 size) : RefTrackedObject, IEffectDocumentInfo
-    {
-        public SizeInt32 Size => size;
-        public Resolution Resolution => throw new NotSupportedException();
-        public IEffectDocumentMetadata Metadata => throw new NotSupportedException();
-        public IReadOnlyList<IEffectLayerInfo> Layers => throw new NotSupportedException();
-        public PixelFormat PixelFormat => PixelFormats.Bgra32;
-        IColorProfile IEffectDocumentInfo.ColorProfile => throw new NotSupportedException();
-        public IColorContext ColorContext => throw new NotSupportedException();
-        IColorContext IEffectDocumentInfo.ColorContextLinear => throw new NotSupportedException();
-        IColorProfile IEffectDocumentInfo.ColorProfileLinear => throw new NotSupportedException();
-        public IEffectInputBitmap GetCompositeBitmap(in PixelFormat pixelFormat) => throw new NotSupportedException();
-        IBitmapSource IEffectDocumentInfo.GetCompositeBitmapInternalNoAddRef() => throw new NotSupportedException();
-        void IInternalImpl.InternalImplementationOnly() { }
     }
 
     // One whose name has no text: the info takes its type's name.
