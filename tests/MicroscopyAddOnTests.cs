@@ -90,33 +90,11 @@ public class MicroscopyAddOnTests
     }
 
     [Fact]
-    public void TheInclusionRatingOfTheMenuRatesAThinStringerOfTheDocumentOne()
+    public void TheInclusionRatingOfTheMenuRatesOnlyTheRecognitionAreaDrawnOnTheCanvasOrElseTheWholeImage()
     {
-        // One dark grey bar (the colour of type A), 4 x 150 px along the rolling direction the
-        // standard's settings hold (portrait), at 1 micron a pixel (25400 dpi): type A, fine
-        // series, rating 1.
-        Document document = new(300, 300);
-        BitmapLayer layer = new(300, 300);
-        layer.Surface.Fill(ColorBgra.FromBgra(255, 255, 255, 255));
-        layer.Surface.Fill(new RectInt32(140, 60, 4, 150), ColorBgra.FromBgra(169, 169, 169, 255));
-        document.Layers.Add(layer);
-        document.Resolution = new Resolution(25400, 25400, MeasurementUnit.Inch);
-
-        var (_, create) = DedicatedAnalysisRunner.InclusionMethods[0];
-        var resultSet = DedicatedAnalysisRunner.RunInclusions(document, new GraphicsList(), "bar.png", create(AnnotationCanvasInputs.GetMeasureInfo(document)[MeasurementUnit.Micron]));
-
-        List<string> head = resultSet.getResultSetHead();
-        Dictionary<string, object> row = Assert.Single(resultSet.getResultSet());
-        Assert.Equal("bar.png", row[head[0]]);
-        Assert.Equal("1", row[head[2]]);
-        Assert.Equal("0", row[head[3]]);
-    }
-
-    [Fact]
-    public void TheInclusionRatingRatesOnlyTheRecognitionAreaDrawnOnTheCanvasOrElseTheWholeImage()
-    {
-        // Two dark grey stringers (type A, fine series), 4 x 150 px at 1 micron a pixel and far
-        // apart: one alone rates 1, the two together 1.5.
+        // Two dark grey stringers (the colour of type A), 4 x 150 px along the rolling direction the
+        // standard's settings hold (portrait), at 1 micron a pixel (25400 dpi) and far apart: type
+        // A, fine series; one alone rates 1, the two together 1.5.
         Document document = new(300, 300);
         BitmapLayer layer = new(300, 300);
         layer.Surface.Fill(ColorBgra.FromBgra(255, 255, 255, 255));
@@ -134,11 +112,15 @@ public class MicroscopyAddOnTests
         area.MoveHandleTo(new DrawingPoint(100, 20), 5);
         area.Normalize();
 
-        var inArea = DedicatedAnalysisRunner.RunInclusions(document, graphicsList, "bars.png", create(1));
+        double micronsPerPixel = AnnotationCanvasInputs.GetMeasureInfo(document)[MeasurementUnit.Micron];
+        var inArea = DedicatedAnalysisRunner.RunInclusions(document, graphicsList, "bars.png", create(micronsPerPixel));
+        List<string> head = inArea.getResultSetHead();
         Dictionary<string, object> row = Assert.Single(inArea.getResultSet());
-        Assert.Equal("1", row[inArea.getResultSetHead()[2]]);
+        Assert.Equal("bars.png", row[head[0]]);
+        Assert.Equal("1", row[head[2]]);
+        Assert.Equal("0", row[head[3]]);
 
-        var whole = DedicatedAnalysisRunner.RunInclusions(document, new GraphicsList(), "bars.png", create(1));
+        var whole = DedicatedAnalysisRunner.RunInclusions(document, new GraphicsList(), "bars.png", create(micronsPerPixel));
         row = Assert.Single(whole.getResultSet());
         Assert.Equal("1.5", row[whole.getResultSetHead()[2]]);
     }
