@@ -32,24 +32,9 @@ public class BrushToolsTests
     }
 
     [Fact]
-    public void PaintBrushStrokeIsStampedAtTheBrushSpacingAlongItsPoints()
+    public void PaintBrushStrokeIsStampedAtTheBrushSpacingAndItsExtensionRedrawsOnlyItsNewStamps()
     {
         // Size 8 at a spacing of 0.25: a stamp every 2 pixels from the first point to the last.
-        var changes = new PaintBrushToolChanges(
-            ToolSettings.Null.Brush.Type.Path,
-            Settings(8, 0.25f)!,
-            WhichUserColor.Primary,
-            [new BrushInputPoint(new Point2Double(0, 0), 1.0), new BrushInputPoint(new Point2Double(10, 0), 1.0)],
-            1.0);
-
-        var samples = changes.SampledBrushStrokePathSnapshot.StrokeSamples;
-        Assert.Equal([0.0, 2, 4, 6, 8, 10], samples.Select(s => s.Center.X));
-        Assert.All(samples, s => Assert.Equal(1.0, s.Scale));
-    }
-
-    [Fact]
-    public void ExtendedStrokeRedrawsOnlyItsNewStamps()
-    {
         var first = new PaintBrushToolChanges(
             ToolSettings.Null.Brush.Type.Path,
             Settings(8, 0.25f),
@@ -57,11 +42,12 @@ public class BrushToolsTests
             [new BrushInputPoint(new Point2Double(0, 0), 1.0), new BrushInputPoint(new Point2Double(10, 0), 1.0)],
             1.0);
         var second = new PaintBrushToolChanges(first, [new BrushInputPoint(new Point2Double(20, 0), 1.0)], 1.0);
+        Assert.Equal([0.0, 2, 4, 6, 8, 10], first.SampledBrushStrokePathSnapshot.StrokeSamples.Select(s => s.Center.X));
+        Assert.All(first.SampledBrushStrokePathSnapshot.StrokeSamples, s => Assert.Equal(1.0, s.Scale));
 
         // The new stamps are at 12 to 20, each 8 wide, plus a pixel of rim; the old ones are kept.
         Assert.Equal(11, second.SampledBrushStrokePathSnapshot.StrokeSamples.Count);
         Assert.Equal(new RectInt32(7, -5, 18, 10), second.GetDifferentialRenderBounds(first));
-        Assert.Equal(6, first.SampledBrushStrokePathSnapshot.StrokeSamples.Count);
     }
 
     [Fact]

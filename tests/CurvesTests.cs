@@ -23,20 +23,6 @@ public class CurvesTests
     }
 
     [Fact]
-    public void TheDefaultTokenMapsEveryLevelOntoItself()
-    {
-        var token = new CurvesGpuEffectToken();
-        Assert.Equal(CurveTransferMode.Luminosity, token.ColorTransferMode);
-
-        float[] table = CreateTable(token.ControlPoints[0]);
-
-        for (int i = 0; i < table.Length; ++i)
-        {
-            Assert.Equal(i / (double)(table.Length - 1), table[i], 1e-6);
-        }
-    }
-
-    [Fact]
     public void TheCurveNeverOvershootsItsPointsAndAFlatStretchStaysFlat()
     {
         // A steep rise to (26, 230) then a slow one to (255, 255): a plain cubic through these

@@ -4,7 +4,6 @@ using PaintDotNet.HistoryFramework;
 using PaintDotNet.HistoryMementos;
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
-using PaintDotNet.Settings.App;
 using PaintDotNet.Tools;
 using PaintDotNet.Tools.Pencil;
 using Xunit;
@@ -42,31 +41,20 @@ public class MoveOverlayCommitTests
         }
     }
 
-    private sealed class Host(Document document) : IBitmapLayerTransactionHandlerHost<PencilTool, PencilToolChanges>, IHistoryWorkspace
+    private sealed class Host(Document document) : LayerToolHost<PencilTool, PencilToolChanges>(document), IBitmapLayerTransactionHandlerHost<PencilTool, PencilToolChanges>
     {
-        public Document Document { get; set; } = document;
-        public Selection Selection { get; } = new();
-        public AppSettings.ToolsSection ToolSettings => PaintDotNet.Settings.App.ToolSettings.Null;
-        public BitmapLayer ActiveLayer => (BitmapLayer)Document.Layers[0];
-        Layer IHistoryWorkspace.ActiveLayer => ActiveLayer;
-        public int ActiveLayerIndex { get; set; }
-        public IHistoryWorkspace HistoryWorkspace => this;
         public IDocumentLayerOverlay? Shown { get; private set; }
         public bool HasCustomLayerOverlay => true;
         public IBitmapLayerToolLayerOverlay<PencilTool, PencilToolChanges> CreateCustomLayerOverlay(BitmapLayer layer, PencilToolChanges changes) => new MovedPixelOverlay(layer, changes);
         public void SetLayerOverlay(BitmapLayer layer, IDocumentLayerOverlay? overlay) => Shown = overlay;
-        public ContentBlendMode GetContentBlendMode(PencilToolChanges changes) => throw new NotSupportedException();
-        public IEnumerable<IMaskedBitmapSource> CreateContentSources(BitmapLayer layer, PencilToolChanges changes) => throw new NotSupportedException();
-        public void GetContentClip(PencilToolChanges changes, out RectInt32 clipRect, out PaintDotNet.Functional.Result<IBitmapSource<ColorAlpha8>> lazyClipMaskSource) => throw new NotSupportedException();
-        public RectInt32 GetDifferentialMaxBounds(PencilToolChanges? oldChanges, PencilToolChanges newChanges) => ActiveLayer.Bounds;
+        public override ContentBlendMode GetContentBlendMode(PencilToolChanges changes) => throw new NotSupportedException();
+        public override IEnumerable<IMaskedBitmapSource> CreateContentSources(BitmapLayer layer, PencilToolChanges changes) => throw new NotSupportedException();
     }
 
     [Fact]
     public void MovedPixelsAreShownByTheOverlayAndLaidOntoTheLayerAtCommitAsOneHistoryItem()
     {
-        AppSettings.ToolsSection tools = ToolSettings.Null;
-        var values = new Dictionary<string, object> { [tools.BlendMode.Path] = ContentBlendMode.Normal };
-        var changes = new PencilToolChanges(values, WhichUserColor.Primary, [new Point2Double(0.5, 0.5)]);
+        var changes = new PencilToolChanges(PencilStrokeTests.Values(), WhichUserColor.Primary, [new Point2Double(0.5, 0.5)]);
 
         Document document = new(4, 1);
         BitmapLayer layer = new(4, 1);

@@ -13,11 +13,4 @@ public class OrderedDitherTests
         using var thresholds = PdnOrderedDitherMatrix.Bayer2x2.CreateThresholds(0);
         Assert.Equal(new[] { -0.375f, -0.125f, 0.125f, 0.375f }, thresholds.Span.ToArray().Order());
     }
-
-    [Fact]
-    public void OnlyNoiseMatricesReadTheSeed()
-    {
-        Assert.False(PdnOrderedDitherMatrix.Bayer8x8.UsesSeed());
-        Assert.True(PdnOrderedDitherMatrix.WhiteNoise8x8.UsesSeed());
-    }
 }

@@ -12,7 +12,7 @@ namespace Editor.Tests;
 
 public class PaintBucketFillTests
 {
-    private static readonly ColorBgra32 Primary = ColorBgra32.FromBgra(10, 20, 30, 255);
+    internal static readonly ColorBgra32 Primary = ColorBgra32.FromBgra(10, 20, 30, 255);
 
     internal static Dictionary<string, object> Values(FloodMode floodMode, float tolerance)
     {
@@ -68,32 +68,21 @@ public class PaintBucketFillTests
 
 public class PaintBucketFillHistoryTests
 {
-    // The paint bucket's side of the bitmap layer transaction handler, as PaintBucketTool relays it.
-    private sealed class Host(Document document) : IBitmapLayerTransactionHandlerHost<PaintBucketTool, PaintBucketToolChanges>, IHistoryWorkspace
+    private sealed class Host(Document document) : LayerToolHost<PaintBucketTool, PaintBucketToolChanges>(document)
     {
-        public Document Document { get; set; } = document;
-        public Selection Selection { get; } = new();
-        public AppSettings.ToolsSection ToolSettings => PaintDotNet.Settings.App.ToolSettings.Null;
-        public BitmapLayer ActiveLayer => (BitmapLayer)Document.Layers[0];
-        Layer IHistoryWorkspace.ActiveLayer => ActiveLayer;
-        public int ActiveLayerIndex { get; set; }
-        public IHistoryWorkspace HistoryWorkspace => this;
-        public ContentBlendMode GetContentBlendMode(PaintBucketToolChanges changes) => changes.BlendMode;
+        public override ContentBlendMode GetContentBlendMode(PaintBucketToolChanges changes) => changes.BlendMode;
 
-        public IEnumerable<IMaskedBitmapSource> CreateContentSources(BitmapLayer layer, PaintBucketToolChanges changes)
+        public override IEnumerable<IMaskedBitmapSource> CreateContentSources(BitmapLayer layer, PaintBucketToolChanges changes)
         {
             using IBitmapSource<ColorBgra32> sample = layer.CreateSource();
             yield return new PaintBucketToolContentSource(sample, changes);
         }
-
-        public void GetContentClip(PaintBucketToolChanges changes, out RectInt32 clipRect, out PaintDotNet.Functional.Result<IBitmapSource<ColorAlpha8>> lazyClipMaskSource) => throw new NotSupportedException();
-        public RectInt32 GetDifferentialMaxBounds(PaintBucketToolChanges? oldChanges, PaintBucketToolChanges newChanges) => ActiveLayer.Bounds;
     }
 
     [Fact]
     public void GlobalFillOnTheLayerIsOneHistoryItemWhoseUndoPutsThePixelsBack()
     {
-        ColorBgra32 primary = ColorBgra32.FromBgra(10, 20, 30, 255);
+        ColorBgra32 primary = PaintBucketFillTests.Primary;
         Dictionary<string, object> values = PaintBucketFillTests.Values(FloodMode.Global, 0.2f);
 
         Document document = new(4, 1);

@@ -12,17 +12,23 @@ namespace Editor.Tests;
 
 public class PencilStrokeTests
 {
-    [Fact]
-    public unsafe void StrokeCoversOnePixelPerStepOfItsLineInItsColour()
+    internal static readonly ColorBgra32 Primary = ColorBgra32.FromBgra(10, 20, 30, 255);
+
+    internal static Dictionary<string, object> Values()
     {
         AppSettings.ToolsSection tools = ToolSettings.Null;
-        ColorBgra32 primary = ColorBgra32.FromBgra(10, 20, 30, 255);
-        var values = new Dictionary<string, object>
+        return new Dictionary<string, object>
         {
-            [tools.PrimaryColor.Path] = primary,
+            [tools.PrimaryColor.Path] = Primary,
             [tools.SecondaryColor.Path] = ColorBgra32.FromBgra(0, 0, 0, 255),
             [tools.BlendMode.Path] = ContentBlendMode.Normal,
         };
+    }
+
+    [Fact]
+    public unsafe void StrokeCoversOnePixelPerStepOfItsLineInItsColour()
+    {
+        var values = Values();
         var changes = new PencilToolChanges(values, WhichUserColor.Primary, [new Point2Double(0.5, 0.5), new Point2Double(4.5, 2.5)]);
 
         const int width = 6, height = 4;
@@ -49,39 +55,23 @@ public class PencilStrokeTests
             }
         }
 
-        Assert.All(content, c => Assert.Equal(primary, c));
+        Assert.All(content, c => Assert.Equal(Primary, c));
     }
 }
 
 public class PencilStrokeHistoryTests
 {
-    // The pencil's side of the bitmap layer transaction handler, as PencilTool relays it.
-    private sealed class Host(Document document) : IBitmapLayerTransactionHandlerHost<PencilTool, PencilToolChanges>, IHistoryWorkspace
+    private sealed class Host(Document document) : LayerToolHost<PencilTool, PencilToolChanges>(document)
     {
-        public Document Document { get; set; } = document;
-        public Selection Selection { get; } = new();
-        public AppSettings.ToolsSection ToolSettings => PaintDotNet.Settings.App.ToolSettings.Null;
-        public BitmapLayer ActiveLayer => (BitmapLayer)Document.Layers[0];
-        Layer IHistoryWorkspace.ActiveLayer => ActiveLayer;
-        public int ActiveLayerIndex { get; set; }
-        public IHistoryWorkspace HistoryWorkspace => this;
-        public ContentBlendMode GetContentBlendMode(PencilToolChanges changes) => changes.BlendMode;
-        public IEnumerable<IMaskedBitmapSource> CreateContentSources(BitmapLayer layer, PencilToolChanges changes) => [new PencilToolContentSource(layer.Size, changes)];
-        public void GetContentClip(PencilToolChanges changes, out RectInt32 clipRect, out PaintDotNet.Functional.Result<IBitmapSource<ColorAlpha8>> lazyClipMaskSource) => throw new NotSupportedException();
-        public RectInt32 GetDifferentialMaxBounds(PencilToolChanges? oldChanges, PencilToolChanges newChanges) => ActiveLayer.Bounds;
+        public override ContentBlendMode GetContentBlendMode(PencilToolChanges changes) => changes.BlendMode;
+        public override IEnumerable<IMaskedBitmapSource> CreateContentSources(BitmapLayer layer, PencilToolChanges changes) => [new PencilToolContentSource(layer.Size, changes)];
     }
 
     [Fact]
     public void StrokeDrawnOnTheLayerIsOneHistoryItemWhoseUndoPutsThePixelsBack()
     {
-        AppSettings.ToolsSection tools = ToolSettings.Null;
-        ColorBgra32 primary = ColorBgra32.FromBgra(10, 20, 30, 255);
-        var values = new Dictionary<string, object>
-        {
-            [tools.PrimaryColor.Path] = primary,
-            [tools.SecondaryColor.Path] = ColorBgra32.FromBgra(0, 0, 0, 255),
-            [tools.BlendMode.Path] = ContentBlendMode.Normal,
-        };
+        ColorBgra32 primary = PencilStrokeTests.Primary;
+        var values = PencilStrokeTests.Values();
 
         Document document = new(4, 2);
         BitmapLayer layer = new(4, 2);

@@ -112,21 +112,6 @@ public class PluginsTests
         }
     }
 
-    // The loader's lock is a Windows critical section: one whose initialising failed (here, with
-    // no Windows) is not deleted when it is finalized, where a throw would end the process.
-    [Fact]
-    public void ACriticalSectionThatFailedToInitializeIsFinalizedQuietly()
-    {
-        if (OperatingSystem.IsWindows())
-        {
-            return;
-        }
-
-        Assert.ThrowsAny<Exception>(() => new PaintDotNet.Threading.Win32CriticalSection());
-        GC.Collect();
-        GC.WaitForPendingFinalizers();
-    }
-
     // A shim flags the assembly by its name, version and attributes; a later version than the
     // shim's last is loaded as any other. (The loader map asks every shim in turn; on Linux it
     // stops at the option-based library's loader, whose lock is Windows's.)

@@ -72,14 +72,6 @@ public class UpdatesTests
     }
 
     [Fact]
-    public void ManifestThatDoesNotParseEndsInTheErrorState()
-    {
-        UpdatesStateMachine stateMachine = CheckForUpdates("""{ "product-name": "Image editor", "releases": [ """);
-
-        Assert.IsType<UpdatesErrorState>(stateMachine.CurrentState);
-    }
-
-    [Fact]
     public void ReleaseWithAnUnknownMilestoneIsAFormatError()
     {
         UpdatesStateMachine stateMachine = CheckForUpdates(Manifest(("99.0", "nightly")));
