@@ -14,16 +14,10 @@ namespace PaintDotNet.Controls
     /// <see cref="Color1"/>, which is marked by a small ring.
     /// </summary>
     internal sealed class ColorWheelControl
-        : Control
+        : IndirectUI.TrackingControl
     {
         private Int32HsvColor color1 = new(0, 0, 100);
         private Bitmap? wheelBitmap;
-        private bool tracking;
-
-        public ColorWheelControl()
-        {
-            SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
-        }
 
         public event EventHandler? Color1Changed;
 
@@ -157,7 +151,7 @@ namespace PaintDotNet.Controls
             base.OnPaint(e);
         }
 
-        private void SetColorFromPoint(Point point)
+        protected override void TrackTo(Point point)
         {
             (PointF center, float radius) = GetWheelGeometry();
 
@@ -177,33 +171,6 @@ namespace PaintDotNet.Controls
 
             double distance = Math.Min(1.0, Math.Sqrt((dx * dx) + (dy * dy)) / radius);
             this.Color1 = new Int32HsvColor((int)Math.Round(hue) % 360, (int)Math.Round(distance * 100.0), this.color1.Value);
-        }
-
-        protected override void OnMouseDown(MouseEventArgs e)
-        {
-            base.OnMouseDown(e);
-
-            if (e.Button == MouseButtons.Left)
-            {
-                this.tracking = true;
-                SetColorFromPoint(e.Location);
-            }
-        }
-
-        protected override void OnMouseMove(MouseEventArgs e)
-        {
-            base.OnMouseMove(e);
-
-            if (this.tracking)
-            {
-                SetColorFromPoint(e.Location);
-            }
-        }
-
-        protected override void OnMouseUp(MouseEventArgs e)
-        {
-            base.OnMouseUp(e);
-            this.tracking = false;
         }
     }
 }

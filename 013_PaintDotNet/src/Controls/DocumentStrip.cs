@@ -28,17 +28,8 @@ internal sealed class DocumentStrip
             UpdateItems();
         };
 
-        this.ItemClicked += (_, e) =>
-        {
-            foreach (DocumentWorkspace docWorkspace in this.ItemCache)
-            {
-                if (ReferenceEquals(this.ItemCache.GetImageStripItem(docWorkspace), e.Value))
-                {
-                    this.appWorkspace.ActiveDocumentWorkspace = docWorkspace;
-                    break;
-                }
-            }
-        };
+        // The cache holds the documents in the strip's order.
+        this.ItemClicked += (_, e) => this.appWorkspace.ActiveDocumentWorkspace = this.ItemCache[ImageItemToItemIndex(e.Value)];
 
         appWorkspace.ActiveDocumentWorkspaceChanged += (_, _) => UpdateItems();
     }

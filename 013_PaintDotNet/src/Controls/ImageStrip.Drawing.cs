@@ -36,18 +36,7 @@ internal partial class ImageStrip
         return new Rectangle(x, 0, this.ItemWidth, this.ClientSize.Height);
     }
 
-    private ImageItem? HitTest(Point point)
-    {
-        for (int i = this.items.Count - 1; i >= 0; --i)
-        {
-            if (GetItemBounds(this.items[i]).Contains(point))
-            {
-                return this.items[i];
-            }
-        }
-
-        return null;
-    }
+    private ImageItem? HitTest(Point point) => ImageStripPainter.HitTest(this.items, GetItemBounds, point);
 
     protected override void OnPaint(PaintEventArgs e)
     {

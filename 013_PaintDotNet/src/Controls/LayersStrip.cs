@@ -6,9 +6,8 @@ namespace PaintDotNet.Controls;
 /// The layers of the active document as a vertical strip, the top layer first: each item shows
 /// its layer's thumbnail and name, its check box the layer's visibility, and the active layer is
 /// the selected item. A click on an item makes its layer the active one. The strip follows the
-/// layer list, the layers' changes (thumbnails are redrawn at most once per ThumbnailUpdateLatency
-/// milliseconds) and the history, through which the layer functions and their undo change the
-/// active layer.
+/// layer list, the layers' changes (thumbnails are redrawn at most once a quarter of a second)
+/// and the history, through which the layer functions and their undo change the active layer.
 /// </summary>
 internal sealed class LayersStrip
     : VerticalImageStrip
@@ -32,21 +31,6 @@ internal sealed class LayersStrip
         this.ItemClicked += OnItemClicked;
         this.ItemCheckClicked += OnItemCheckClicked;
     }
-
-    /// <summary>
-    /// How long, in milliseconds, a change to a layer's pixels waits before its thumbnail is
-    /// redrawn.
-    /// </summary>
-    public int ThumbnailUpdateLatency
-    {
-        get => this.updateTimer.Interval;
-        set => this.updateTimer.Interval = value;
-    }
-
-    /// <summary>
-    /// Raised when a click in the strip has made another layer the active one.
-    /// </summary>
-    public event EventHandler? ActiveLayerChanged;
 
     /// <summary>
     /// The workspace whose document's layers are shown; null shows none.
@@ -210,14 +194,13 @@ internal sealed class LayersStrip
         {
             this.docWorkspace.ActiveLayerIndex = layerIndex;
             UpdateItems();
-            this.ActiveLayerChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
     /// <summary>
-    /// A click on an item's check box shows or hides its layer. The first commit holds no history
-    /// record of a layer's properties (its layer records are new, deleted and moved layers), so
-    /// this is not a history step.
+    /// A click on an item's check box shows or hides its layer. No history memento records a
+    /// layer's properties (the layer mementos record new, deleted and moved layers), so this is
+    /// not a history step.
     /// </summary>
     private void OnItemCheckClicked(object? sender, ValueEventArgs<Item> e)
     {

@@ -21,11 +21,6 @@ internal partial class VerticalImageStrip
         }
     }
 
-    /// <summary>
-    /// Whether each row has a check box.
-    /// </summary>
-    public bool ShowCheckBoxes { get; set; } = true;
-
     public event EventHandler<ValueEventArgs<Item>>? ItemClicked;
 
     public event EventHandler<ValueEventArgs<Item>>? ItemCheckClicked;
@@ -59,24 +54,12 @@ internal partial class VerticalImageStrip
     private Rectangle GetThumbnailBounds(Rectangle itemBounds)
     {
         int margin = UIScaleFactor.Current.ConvertDipsToPixelsInt(4);
-        int left = this.ShowCheckBoxes ? GetCheckBoxBounds(itemBounds).Right + margin * 2 : itemBounds.X + margin;
+        int left = GetCheckBoxBounds(itemBounds).Right + margin * 2;
         int side = itemBounds.Height - margin * 2;
         return new Rectangle(left, itemBounds.Y + margin, side, side);
     }
 
-    private Item? HitTest(Point point)
-    {
-        // Items at higher slots are drawn later, so they are found first.
-        for (int i = this.items.Count - 1; i >= 0; --i)
-        {
-            if (GetItemBounds(this.items[i]).Contains(point))
-            {
-                return this.items[i];
-            }
-        }
-
-        return null;
-    }
+    private Item? HitTest(Point point) => ImageStripPainter.HitTest(this.items, GetItemBounds, point);
 
     protected override void OnPaint(PaintEventArgs e)
     {
@@ -94,11 +77,8 @@ internal partial class VerticalImageStrip
 
             ImageStripPainter.DrawItemBackground(g, bounds, item.IsSelected, item.IsPointerOver);
 
-            if (this.ShowCheckBoxes)
-            {
-                Rectangle checkBounds = GetCheckBoxBounds(bounds);
-                ControlPaint.DrawCheckBox(g, checkBounds, (item.IsChecked ? ButtonState.Checked : ButtonState.Normal) | ButtonState.Flat);
-            }
+            Rectangle checkBounds = GetCheckBoxBounds(bounds);
+            ControlPaint.DrawCheckBox(g, checkBounds, (item.IsChecked ? ButtonState.Checked : ButtonState.Normal) | ButtonState.Flat);
 
             Rectangle thumbBounds = GetThumbnailBounds(bounds);
             ImageStripPainter.DrawThumbnail(g, item.Image, thumbBounds);
@@ -137,7 +117,7 @@ internal partial class VerticalImageStrip
     {
         if (e.Button == MouseButtons.Left && HitTest(e.Location) is Item item)
         {
-            if (this.ShowCheckBoxes && GetCheckBoxBounds(GetItemBounds(item)).Contains(e.Location))
+            if (GetCheckBoxBounds(GetItemBounds(item)).Contains(e.Location))
             {
                 this.ItemCheckClicked?.Invoke(this, new ValueEventArgs<Item>(item));
             }
