@@ -27,10 +27,10 @@ internal sealed partial class MainForm
         buttons.Items.AddRange(
         [
             LayersButton("LayersForm.AddNewLayerButton.ToolTipText", "Add", "Add New Layer", () => ApplyFunction(new AddNewBlankLayerFunction())),
-            LayersButton("LayersForm.DeleteLayerButton.ToolTipText", "Delete", "Delete Layer", () => WithActiveDocument(dw => dw.ApplyFunction(new DeleteLayerFunction(dw.ActiveLayerIndex)))),
-            LayersButton("LayersForm.DuplicateLayerButton.ToolTipText", "Duplicate", "Duplicate Layer", () => WithActiveDocument(dw => dw.ApplyFunction(new DuplicateLayerFunction(dw.ActiveLayerIndex)))),
-            LayersButton("LayersForm.MoveLayerUpButton.ToolTipText", "Up", "Move Layer Up", () => WithActiveDocument(dw => dw.ApplyFunction(new MoveLayerFunction(dw.ActiveLayerIndex, true)))),
-            LayersButton("LayersForm.MoveLayerDownButton.ToolTipText", "Down", "Move Layer Down", () => WithActiveDocument(dw => dw.ApplyFunction(new MoveLayerFunction(dw.ActiveLayerIndex, false)))),
+            LayersButton("LayersForm.DeleteLayerButton.ToolTipText", "Delete", "Delete Layer", DeleteLayer),
+            LayersButton("LayersForm.DuplicateLayerButton.ToolTipText", "Duplicate", "Duplicate Layer", DuplicateLayer),
+            LayersButton("LayersForm.MoveLayerUpButton.ToolTipText", "Up", "Move Layer Up", () => MoveLayer(true)),
+            LayersButton("LayersForm.MoveLayerDownButton.ToolTipText", "Down", "Move Layer Down", () => MoveLayer(false)),
         ]);
 
         Label title = new()

@@ -50,7 +50,7 @@ internal sealed partial class MainForm
     private static ToolStripButton ToolStripCommand(string resourceName, string fallback, Action onClick)
     {
         // The menu's text without its access key and ellipsis.
-        string text = GetText(resourceName, fallback).Replace("&", string.Empty).Replace("...", string.Empty);
+        string text = GetText(resourceName, fallback).RemoveMnemonic().Replace("...", string.Empty);
         ToolStripButton button = new(text) { DisplayStyle = ToolStripItemDisplayStyle.Text };
         button.Click += (_, _) => onClick();
         return button;
