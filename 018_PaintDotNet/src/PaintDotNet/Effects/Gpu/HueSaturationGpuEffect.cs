@@ -1,7 +1,8 @@
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using PaintDotNet.Direct2D1;
+using PaintDotNet.Direct2D1.Effects;
 using PaintDotNet.PropertySystem;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Effects.Gpu
 {
@@ -14,17 +15,13 @@ namespace PaintDotNet.Effects.Gpu
     internal sealed class HueSaturationGpuEffect
         : InternalPropertyBasedGpuImageEffect
     {
-        // D2D1_HUEROTATION_PROP_ANGLE, D2D1_SATURATION_PROP_SATURATION,
-        // D2D1_COLORMATRIX_PROP_COLOR_MATRIX and _ALPHA_MODE (d2d1effects.h)
+        // D2D1_HUEROTATION_PROP_ANGLE, D2D1_SATURATION_PROP_SATURATION (d2d1effects.h)
         private const int HueRotationAngle = 0;
         private const int SaturationSaturation = 0;
-        private const int ColorMatrixMatrix = 0;
-        private const int ColorMatrixAlphaMode = 1;
-        private const uint ColorMatrixAlphaModePremultiplied = 1;
 
         private IDeviceEffect? hueRotationEffect;
         private IDeviceEffect? saturationEffect;
-        private IDeviceEffect? lightnessEffect;
+        private ColorMatrixEffect? lightnessEffect;
 
         private enum PropertyNames
         {
@@ -69,9 +66,9 @@ namespace PaintDotNet.Effects.Gpu
             this.saturationEffect = deviceContext.CreateEffect(DeviceEffectIDs.Saturation);
             this.saturationEffect.SetInput(0, this.hueRotationEffect);
 
-            this.lightnessEffect = deviceContext.CreateEffect(DeviceEffectIDs.ColorMatrix);
-            this.lightnessEffect.SetInput(0, this.saturationEffect);
-            this.lightnessEffect.SetValue(ColorMatrixAlphaMode, DeviceEffectPropertyType.Enum, ColorMatrixAlphaModePremultiplied);
+            this.lightnessEffect = new ColorMatrixEffect(deviceContext);
+            this.lightnessEffect.Properties.Input.Set(this.saturationEffect);
+            this.lightnessEffect.Properties.AlphaMode.SetValue(ColorMatrixAlphaMode.Premultiplied);
             return this.lightnessEffect;
         }
 
@@ -94,15 +91,12 @@ namespace PaintDotNet.Effects.Gpu
             // c' = c * scale + offset: toward white, c + (1 - c) * L; toward black, c * (1 + L).
             float scale = 1.0f - System.Math.Abs(lightness);
             float offset = lightness > 0 ? lightness : 0.0f;
-            float[] matrix =
-            [
+            this.lightnessEffect!.Properties.ColorMatrix.SetValue(new Matrix5x4Float(
                 scale, 0, 0, 0,
                 0, scale, 0, 0,
                 0, 0, scale, 0,
                 0, 0, 0, 1,
-                offset, offset, offset, 0,
-            ];
-            this.lightnessEffect!.SetValue(ColorMatrixMatrix, DeviceEffectPropertyType.Matrix5X4, MemoryMarshal.AsBytes<float>(matrix));
+                offset, offset, offset, 0));
             base.OnUpdateOutput(deviceContext);
         }
     }

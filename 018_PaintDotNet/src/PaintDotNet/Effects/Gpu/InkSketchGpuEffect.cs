@@ -1,7 +1,8 @@
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using PaintDotNet.Direct2D1;
+using PaintDotNet.Direct2D1.Effects;
 using PaintDotNet.PropertySystem;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Effects.Gpu
 {
@@ -15,21 +16,11 @@ namespace PaintDotNet.Effects.Gpu
     internal sealed class InkSketchGpuEffect
         : InternalPropertyBasedGpuImageEffect
     {
-        // d2d1effects.h: D2D1_EDGEDETECTION_PROP_STRENGTH, _BLUR_RADIUS;
-        // D2D1_COLORMATRIX_PROP_COLOR_MATRIX, _ALPHA_MODE; D2D1_BLEND_PROP_MODE, D2D1_BLEND_MODE_MULTIPLY
-        private const int EdgeStrength = 0;
-        private const int EdgeBlurRadius = 1;
-        private const int ColorMatrixMatrix = 0;
-        private const int ColorMatrixAlphaMode = 1;
-        private const uint ColorMatrixAlphaModePremultiplied = 1;
-        private const int BlendMode = 0;
-        private const uint BlendModeMultiply = 0;
-
-        private IDeviceEffect? grayscaleEffect;
-        private IDeviceEffect? edgeEffect;
-        private IDeviceEffect? invertEffect;
-        private IDeviceEffect? coloringEffect;
-        private IDeviceEffect? blendEffect;
+        private GrayscaleEffect? grayscaleEffect;
+        private EdgeDetectionEffect? edgeEffect;
+        private InvertEffect? invertEffect;
+        private ColorMatrixEffect? coloringEffect;
+        private BlendEffect? blendEffect;
 
         private enum PropertyNames
         {
@@ -68,24 +59,20 @@ namespace PaintDotNet.Effects.Gpu
 
         protected override IDeviceImage OnCreateOutput(IDeviceContext deviceContext)
         {
-            this.grayscaleEffect = deviceContext.CreateEffect(DeviceEffectIDs.Grayscale);
-            this.grayscaleEffect.SetInput(0, Environment.SourceImage);
+            this.grayscaleEffect = new GrayscaleEffect(deviceContext, Environment.SourceImage);
+            this.edgeEffect = new EdgeDetectionEffect(deviceContext, this.grayscaleEffect, blurRadius: 0.5f);
 
-            this.edgeEffect = deviceContext.CreateEffect(DeviceEffectIDs.EdgeDetection);
-            this.edgeEffect.SetInput(0, this.grayscaleEffect);
-            this.edgeEffect.SetValue(EdgeBlurRadius, DeviceEffectPropertyType.Float, 0.5f);
+            this.invertEffect = new InvertEffect(deviceContext);
+            this.invertEffect.Properties.Input.Set(this.edgeEffect);
 
-            this.invertEffect = deviceContext.CreateEffect(DeviceEffectIDs.Invert);
-            this.invertEffect.SetInput(0, this.edgeEffect);
+            this.coloringEffect = new ColorMatrixEffect(deviceContext);
+            this.coloringEffect.Properties.Input.Set(Environment.SourceImage);
+            this.coloringEffect.Properties.AlphaMode.SetValue(ColorMatrixAlphaMode.Premultiplied);
 
-            this.coloringEffect = deviceContext.CreateEffect(DeviceEffectIDs.ColorMatrix);
-            this.coloringEffect.SetInput(0, Environment.SourceImage);
-            this.coloringEffect.SetValue(ColorMatrixAlphaMode, DeviceEffectPropertyType.Enum, ColorMatrixAlphaModePremultiplied);
-
-            this.blendEffect = deviceContext.CreateEffect(DeviceEffectIDs.Blend);
-            this.blendEffect.SetInput(0, this.coloringEffect);
-            this.blendEffect.SetInput(1, this.invertEffect);
-            this.blendEffect.SetValue(BlendMode, DeviceEffectPropertyType.Enum, BlendModeMultiply);
+            this.blendEffect = new BlendEffect(deviceContext);
+            this.blendEffect.Properties.Destination.Set(this.coloringEffect);
+            this.blendEffect.Properties.Source.Set(this.invertEffect);
+            this.blendEffect.Properties.Mode.SetValue(BlendMode.Multiply);
             return this.blendEffect;
         }
 
@@ -101,19 +88,16 @@ namespace PaintDotNet.Effects.Gpu
             float ink = Token.GetProperty<Int32Property>(PropertyNames.InkOutline).Value / 100.0f;
             float coloring = Token.GetProperty<Int32Property>(PropertyNames.Coloring).Value / 100.0f;
 
-            this.edgeEffect!.SetValue(EdgeStrength, DeviceEffectPropertyType.Float, ink);
+            this.edgeEffect!.Properties.Strength.SetValue(ink);
 
             // c' = c * coloring + (1 - coloring): the colour fades toward white.
             float offset = 1.0f - coloring;
-            float[] matrix =
-            [
+            this.coloringEffect!.Properties.ColorMatrix.SetValue(new Matrix5x4Float(
                 coloring, 0, 0, 0,
                 0, coloring, 0, 0,
                 0, 0, coloring, 0,
                 0, 0, 0, 1,
-                offset, offset, offset, 0,
-            ];
-            this.coloringEffect!.SetValue(ColorMatrixMatrix, DeviceEffectPropertyType.Matrix5X4, MemoryMarshal.AsBytes<float>(matrix));
+                offset, offset, offset, 0));
             base.OnUpdateOutput(deviceContext);
         }
     }

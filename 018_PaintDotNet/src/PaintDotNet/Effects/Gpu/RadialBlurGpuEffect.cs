@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PaintDotNet.Direct2D1;
+using PaintDotNet.Direct2D1.Effects;
 using PaintDotNet.PropertySystem;
 using PaintDotNet.Rendering;
 
@@ -15,12 +16,8 @@ namespace PaintDotNet.Effects.Gpu
     internal sealed class RadialBlurGpuEffect
         : InternalPropertyBasedGpuImageEffect
     {
-        // d2d1effects.h: D2D1_2DAFFINETRANSFORM_PROP_BORDER_MODE, _TRANSFORM_MATRIX;
-        // D2D1_ARITHMETICCOMPOSITE_PROP_COEFFICIENTS; D2D1_BORDER_MODE_HARD
-        private const int AffineBorderMode = 1;
-        private const int AffineTransformMatrix = 2;
+        // d2d1effects.h: D2D1_ARITHMETICCOMPOSITE_PROP_COEFFICIENTS
         private const int ArithmeticCoefficients = 0;
-        private const uint BorderModeHard = 1;
 
         private readonly List<IDeviceEffect> effects = new();
 
@@ -79,10 +76,7 @@ namespace PaintDotNet.Effects.Gpu
             for (int i = 0; i < count; ++i)
             {
                 float copyAngle = (count == 1) ? 0 : (-angle / 2) + (angle * i / (count - 1));
-                IDeviceEffect turned = deviceContext.CreateEffect(DeviceEffectIDs.AffineTransform2D);
-                turned.SetInput(0, Environment.SourceImage);
-                turned.SetValue(AffineBorderMode, DeviceEffectPropertyType.Enum, BorderModeHard);
-                turned.SetValue(AffineTransformMatrix, DeviceEffectPropertyType.Matrix3X2, Matrix3x2Float.RotationAt(copyAngle, centerX, centerY));
+                IDeviceEffect turned = new AffineTransform2DEffect(deviceContext, Environment.SourceImage, Matrix3x2Float.RotationAt(copyAngle, centerX, centerY), borderMode: BorderMode.Hard);
                 this.effects.Add(turned);
 
                 if (i == 0)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using PaintDotNet.Direct2D1;
+using PaintDotNet.Direct2D1.Effects;
 using PaintDotNet.PropertySystem;
 
 namespace PaintDotNet.Effects.Gpu
@@ -15,17 +15,7 @@ namespace PaintDotNet.Effects.Gpu
     internal sealed class ReliefGpuEffect
         : InternalPropertyBasedGpuImageEffect
     {
-        // D2D1_CONVOLVEMATRIX_PROP_KERNEL_SIZE_X, _Y, _KERNEL_MATRIX, _PRESERVE_ALPHA,
-        // _BORDER_MODE, _CLAMP_OUTPUT (d2d1effects.h); D2D1_BORDER_MODE_HARD
-        private const int KernelSizeX = 2;
-        private const int KernelSizeY = 3;
-        private const int KernelMatrix = 4;
-        private const int PreserveAlpha = 8;
-        private const int BorderMode = 9;
-        private const int ClampOutput = 10;
-        private const uint BorderModeHard = 1;
-
-        private IDeviceEffect? convolveEffect;
+        private ConvolveMatrixEffect? convolveEffect;
 
         private enum PropertyNames
         {
@@ -58,13 +48,11 @@ namespace PaintDotNet.Effects.Gpu
 
         protected override IDeviceImage OnCreateOutput(IDeviceContext deviceContext)
         {
-            this.convolveEffect = deviceContext.CreateEffect(DeviceEffectIDs.ConvolveMatrix);
-            this.convolveEffect.SetInput(0, Environment.SourceImage);
-            this.convolveEffect.SetValue(KernelSizeX, DeviceEffectPropertyType.UInt32, 3u);
-            this.convolveEffect.SetValue(KernelSizeY, DeviceEffectPropertyType.UInt32, 3u);
-            this.convolveEffect.SetValue(PreserveAlpha, DeviceEffectPropertyType.Boolean, 1);
-            this.convolveEffect.SetValue(BorderMode, DeviceEffectPropertyType.Enum, BorderModeHard);
-            this.convolveEffect.SetValue(ClampOutput, DeviceEffectPropertyType.Boolean, 1);
+            this.convolveEffect = new ConvolveMatrixEffect(deviceContext);
+            this.convolveEffect.Properties.Input.Set(Environment.SourceImage);
+            this.convolveEffect.Properties.PreserveAlpha.SetValue(true);
+            this.convolveEffect.Properties.BorderMode.SetValue(BorderMode.Hard);
+            this.convolveEffect.Properties.ClampOutput.SetValue(true);
             return this.convolveEffect;
         }
 
@@ -83,16 +71,16 @@ namespace PaintDotNet.Effects.Gpu
 
             // The centre weighs 1; each neighbour weighs its offset along the light's direction, so
             // the neighbours sum to 0 and flat areas keep their colour.
-            float[] kernel = new float[9];
+            float[,] kernel = new float[3, 3];
             for (int y = -1; y <= 1; ++y)
             {
                 for (int x = -1; x <= 1; ++x)
                 {
-                    kernel[((y + 1) * 3) + (x + 1)] = (x == 0 && y == 0) ? 1.0f : (x * dx) + (y * dy);
+                    kernel[y + 1, x + 1] = (x == 0 && y == 0) ? 1.0f : (x * dx) + (y * dy);
                 }
             }
 
-            this.convolveEffect!.SetValue(KernelMatrix, MemoryMarshal.AsBytes<float>(kernel));
+            this.convolveEffect!.Properties.SetKernelMatrixAndSize(kernel);
             base.OnUpdateOutput(deviceContext);
         }
     }
