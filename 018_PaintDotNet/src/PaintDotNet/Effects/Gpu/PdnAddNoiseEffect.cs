@@ -111,42 +111,22 @@ public sealed partial class PdnAddNoiseEffect
         }
 
         /// <summary>
-        /// A 32-bit integer hash (xorshift-multiply), whose bits look random for neighbouring inputs.
-        /// </summary>
-        private static uint Hash(uint x)
-        {
-            x ^= x >> 16;
-            x *= 0x7FEB352Du;
-            x ^= x >> 15;
-            x *= 0x846CA68Bu;
-            x ^= x >> 16;
-            return x;
-        }
-
-        private static float ToUnit(uint x)
-        {
-            return (x >> 8) * (1.0f / 16777216.0f);
-        }
-
-        /// <summary>
-        /// A bell-shaped draw in -1..1 from three hashes after the state, which advances past them.
+        /// A bell-shaped draw in -1..1 from the next three uniform draws of the state.
         /// </summary>
         private static float NextBell(ref uint state)
         {
-            uint a = Hash(state);
-            uint b = Hash(a);
-            uint c = Hash(b);
-            state = c;
-            return ((ToUnit(a) + ToUnit(b) + ToUnit(c)) - 1.5f) / 1.5f;
+            float a = HlslRandom.PcgNextFloat(ref state);
+            float b = HlslRandom.PcgNextFloat(ref state);
+            float c = HlslRandom.PcgNextFloat(ref state);
+            return ((a + b + c) - 1.5f) / 1.5f;
         }
 
         public Float4 Execute()
         {
             Float4 input = D2D.GetInput(0);
-            Float4 position = D2D.GetScenePosition();
 
-            uint state = Hash(((uint)(int)position.X * 73856093u) ^ ((uint)(int)position.Y * 19349663u) ^ this.seed);
-            if (ToUnit(state) >= this.coverage)
+            uint state = HlslRandom.PcgInitializedSeed(this.seed, D2D.GetScenePosition().XY);
+            if (HlslRandom.PcgNextFloat(ref state) >= this.coverage)
             {
                 return input;
             }
