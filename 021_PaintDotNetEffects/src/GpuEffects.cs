@@ -236,7 +236,7 @@ namespace PaintDotNet.Effects
         }
 
         /// <summary>
-        /// There is no zero member, so a default-initialized value matches neither mode.
+        /// There is no zero member, so a default-initialized value matches none of the modes.
         /// </summary>
         public enum GpuEffectAlphaMode
         {
