@@ -7,7 +7,7 @@ namespace Editor.Tests;
 public class PalettesTests
 {
     [Fact]
-    public void PaletteSavedAsTheCurrentOneIsReadBack()
+    public void CurrentPaletteFileReplacesTheDefault()
     {
         string dir = Path.Combine(Path.GetTempPath(), "PalettesTests-" + Guid.NewGuid().ToString("N"));
 
@@ -16,11 +16,10 @@ public class PalettesTests
             PalettesService palettes = new(dir);
             Assert.Same(palettes.DefaultPalette, palettes.GetCurrentPalette());
 
-            ColorBgra32[] colors = [ColorBgra32.FromBgra(0x10, 0x20, 0x30, 0x40), ColorBgra32.FromBgra(0, 0, 255, 255)];
-            palettes.SavePalette(PalettesService.CurrentPaletteName, colors);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "Current.txt"), "; palette\n40302010\nFFFF0000\n");
 
-            Assert.Equal(colors, palettes.GetCurrentPalette());
-            Assert.Contains("40302010", File.ReadAllText(Path.Combine(dir, "Current.txt")));
+            Assert.Equal(new[] { ColorBgra32.FromBgra(0x10, 0x20, 0x30, 0x40), ColorBgra32.FromBgra(0, 0, 255, 255) }, palettes.GetCurrentPalette());
         }
         finally
         {

@@ -26,7 +26,7 @@ internal sealed class EffectsService
 
     public IReadOnlyList<IEffectInfo2> EffectInfos => this.effectInfos;
 
-    private static IEffectInfo2 CreateEffectInfo(Type effectType)
+    internal static IEffectInfo2 CreateEffectInfo(Type effectType)
     {
         using IEffect effect = (IEffect)Activator.CreateInstance(effectType)!;
         return effect.EffectInfo.CreateRef<IEffectInfo2>();

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 
 namespace PaintDotNet.AppModel;
 
@@ -99,13 +98,6 @@ internal sealed class PalettesService
 
     public string GetPalettePath(string name)
     {
-        ArgumentException.ThrowIfNullOrWhiteSpace(name);
-
-        if (name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || name is "." or "..")
-        {
-            throw new ArgumentException($"'{name}' cannot be a palette's file name", nameof(name));
-        }
-
         return Path.Combine(this.PalettesDirectory, name + PaletteFileExtension);
     }
 
@@ -138,25 +130,5 @@ internal sealed class PalettesService
         }
 
         return colors.AsReadOnly();
-    }
-
-    /// <summary>
-    /// Writes the named palette into the palettes folder (made if missing), replacing any file of
-    /// that name.
-    /// </summary>
-    public void SavePalette(string name, IReadOnlyList<ColorBgra32> colors)
-    {
-        ArgumentNullException.ThrowIfNull(colors);
-        string path = GetPalettePath(name);
-        StringBuilder text = new();
-        text.AppendLine("; Palette: one colour a line, as hex AARRGGBB");
-
-        foreach (ColorBgra32 color in colors)
-        {
-            text.AppendLine(color.Bgra.ToString("X8", CultureInfo.InvariantCulture));
-        }
-
-        Directory.CreateDirectory(this.PalettesDirectory);
-        File.WriteAllText(path, text.ToString());
     }
 }

@@ -2,21 +2,13 @@ namespace PaintDotNet.Effects;
 
 /// <summary>
 /// The effect types the program itself defines: the GPU effects' catalog
-/// (Gpu.AssemblyServices.GetEffectTypes, BuiltInEffects.Gpu.cs) and the CPU effects' catalog
-/// (AssemblyServices.GetEffectTypes, BuiltInEffects.Bitmap.cs); each joins as soon as
-/// its catalog and every effect it names are in the build.
+/// (Gpu.AssemblyServices.GetEffectTypes) and the CPU effects' catalog
+/// (AssemblyServices.GetEffectTypes).
 /// </summary>
-internal static partial class BuiltInEffects
+internal static class BuiltInEffects
 {
     public static IReadOnlyList<Type> GetEffectTypes()
     {
-        List<Type> types = new();
-        AddGpuEffectTypes(types);
-        AddBitmapEffectTypes(types);
-        return types;
+        return [.. PaintDotNet.Effects.Gpu.AssemblyServices.GetEffectTypes(), .. PaintDotNet.Effects.AssemblyServices.GetEffectTypes()];
     }
-
-    static partial void AddGpuEffectTypes(List<Type> types);
-
-    static partial void AddBitmapEffectTypes(List<Type> types);
 }

@@ -1,5 +1,4 @@
 using PaintDotNet.AppModel;
-using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.Effects;
 
@@ -44,8 +43,7 @@ internal sealed class EffectsCollection
 
         try
         {
-            using IEffect effect = (IEffect)Activator.CreateInstance(pluginType)!;
-            info = effect.EffectInfo.CreateRef<IEffectInfo2>();
+            info = EffectsService.CreateEffectInfo(pluginType);
         }
         catch (Exception ex)
         {

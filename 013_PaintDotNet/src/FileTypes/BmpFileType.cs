@@ -32,7 +32,7 @@ internal sealed class BmpFileType
 
     protected override LoaderBase OnCreatePropertyBasedLoader2()
     {
-        return new Loader(this);
+        return new WicLoader(this, ContainerFormats.Bmp);
     }
 
     protected override SaverBase OnCreateSaverT3()
@@ -42,20 +42,6 @@ internal sealed class BmpFileType
 
     void IInternalImpl.InternalImplementationOnly()
     {
-    }
-
-    private sealed class Loader
-        : LoaderBase
-    {
-        public Loader(BmpFileType fileType)
-            : base(fileType)
-        {
-        }
-
-        protected override IFileTypeDocument OnLoad(IPropertyBasedFileTypeLoadContext context)
-        {
-            return WicHelpers.Load(context.Factory, context.Input, ContainerFormats.Bmp, VendorIDs.Microsoft, context.MetadataForSaveOptions);
-        }
     }
 
     private sealed class Saver

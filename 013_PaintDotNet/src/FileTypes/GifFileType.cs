@@ -12,7 +12,8 @@ namespace PaintDotNet.FileTypes;
 /// <summary>
 /// GIF through the Windows Imaging Component codec, as TIFF is: always 8-bit indexed, with a
 /// transparent entry for the pixels whose alpha is below the threshold (when the image has any);
-/// the palette comes from the quantization algorithm and the dither level.
+/// the palette comes from the quantization algorithm and the dither level. An animated GIF loads
+/// as its first frame.
 /// </summary>
 internal sealed class GifFileType
     : InternalPropertyBasedFileType<GifFileType>,
@@ -32,7 +33,7 @@ internal sealed class GifFileType
 
     protected override LoaderBase OnCreatePropertyBasedLoader2()
     {
-        return new Loader(this);
+        return new WicLoader(this, ContainerFormats.Gif);
     }
 
     protected override SaverBase OnCreateSaverT3()
@@ -42,23 +43,6 @@ internal sealed class GifFileType
 
     void IInternalImpl.InternalImplementationOnly()
     {
-    }
-
-    private sealed class Loader
-        : LoaderBase
-    {
-        public Loader(GifFileType fileType)
-            : base(fileType)
-        {
-        }
-
-        /// <summary>
-        /// The first frame of an animated GIF.
-        /// </summary>
-        protected override IFileTypeDocument OnLoad(IPropertyBasedFileTypeLoadContext context)
-        {
-            return WicHelpers.Load(context.Factory, context.Input, ContainerFormats.Gif, VendorIDs.Microsoft, context.MetadataForSaveOptions);
-        }
     }
 
     private sealed class Saver

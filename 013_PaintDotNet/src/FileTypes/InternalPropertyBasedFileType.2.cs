@@ -9,7 +9,7 @@ namespace PaintDotNet.FileTypes;
 
 /// <summary>
 /// Base of the built-in property-based file types that save through the bit depth pipeline
-/// (TIFF, JPEG XR): the saver flattens the document, works out the bit depth (and, for the
+/// (BMP, GIF, PNG, TIFF, JPEG XR): the saver flattens the document, works out the bit depth (and, for the
 /// indexed depths, the palette) from the options and the image, and hands the result to
 /// OnFinalSave.
 /// </summary>
@@ -45,6 +45,27 @@ internal abstract class InternalPropertyBasedFileType<TSelf, TSaveOptions>
         protected LoaderBase(TSelf fileType)
             : base(fileType)
         {
+        }
+    }
+
+    /// <summary>
+    /// Loads the first frame through the Windows Imaging Component codec of the container format,
+    /// the Microsoft codec preferred.
+    /// </summary>
+    protected class WicLoader
+        : LoaderBase
+    {
+        private readonly ContainerFormat containerFormat;
+
+        public WicLoader(TSelf fileType, ContainerFormat containerFormat)
+            : base(fileType)
+        {
+            this.containerFormat = containerFormat;
+        }
+
+        protected override IFileTypeDocument OnLoad(IPropertyBasedFileTypeLoadContext context)
+        {
+            return WicHelpers.Load(context.Factory, context.Input, this.containerFormat, VendorIDs.Microsoft, context.MetadataForSaveOptions);
         }
     }
 

@@ -88,17 +88,12 @@ internal sealed class PngFileType
     }
 
     private sealed class Loader
-        : LoaderBase,
+        : WicLoader,
           IPngFileTypeLoader
     {
         public Loader(PngFileType fileType)
-            : base(fileType)
+            : base(fileType, ContainerFormats.Png)
         {
-        }
-
-        protected override IFileTypeDocument OnLoad(IPropertyBasedFileTypeLoadContext context)
-        {
-            return WicHelpers.Load(context.Factory, context.Input, ContainerFormats.Png, VendorIDs.Microsoft, context.MetadataForSaveOptions);
         }
 
         void IInternalImpl.InternalImplementationOnly()

@@ -34,21 +34,7 @@ internal sealed class CropToSelectionFunction
 
         Document newDocument = Crop(oldDocument, cropRect, selection.GetPixelScans(cropRect));
 
-        CompoundHistoryMemento result = new(StaticName, StaticImage);
-        result.AddMemento(new SelectionHistoryMemento(StaticName, StaticImage, historyWorkspace));
-        result.AddMemento(new ReplaceDocumentHistoryMemento(StaticName, StaticImage, historyWorkspace, oldDocument));
-
-        EnterCriticalRegion();
-        historyWorkspace.Document = newDocument;
-
-        using (selection.UseChangeScope())
-        {
-            selection.CommitContinuation();
-            selection.SetInterimTransform(selection.GetInterimTransform() * Matrix3x2Double.Translation(-cropRect.X, -cropRect.Y));
-            selection.CommitInterimTransform();
-        }
-
-        return result;
+        return ReplaceDocument(historyWorkspace, newDocument, Matrix3x2Double.Translation(-cropRect.X, -cropRect.Y), StaticName, StaticImage);
     }
 
     /// <summary>

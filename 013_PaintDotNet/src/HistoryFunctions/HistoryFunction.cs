@@ -1,5 +1,6 @@
 using System;
 using PaintDotNet.HistoryMementos;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.HistoryFunctions;
 
@@ -34,4 +35,29 @@ internal abstract class HistoryFunction
     }
 
     protected abstract HistoryMemento? OnExecute(IHistoryWorkspace historyWorkspace);
+
+    /// <summary>
+    /// Puts the new document in the workspace's place and moves the selection by the transform
+    /// (as the pixels moved); the one history item it gives puts back the old document and
+    /// selection.
+    /// </summary>
+    protected HistoryMemento ReplaceDocument(IHistoryWorkspace historyWorkspace, Document newDocument, Matrix3x2Double selectionTransform, string name, ImageResource image)
+    {
+        CompoundHistoryMemento result = new(name, image);
+        result.AddMemento(new SelectionHistoryMemento(name, image, historyWorkspace));
+        result.AddMemento(new ReplaceDocumentHistoryMemento(name, image, historyWorkspace, historyWorkspace.Document));
+
+        EnterCriticalRegion();
+        historyWorkspace.Document = newDocument;
+        Selection selection = historyWorkspace.Selection;
+
+        using (selection.UseChangeScope())
+        {
+            selection.CommitContinuation();
+            selection.SetInterimTransform(selection.GetInterimTransform() * selectionTransform);
+            selection.CommitInterimTransform();
+        }
+
+        return result;
+    }
 }

@@ -76,21 +76,6 @@ internal sealed class ResizeCanvasFunction
             newDocument.Layers.Add(newLayer);
         }
 
-        CompoundHistoryMemento result = new(StaticName, StaticImage);
-        result.AddMemento(new SelectionHistoryMemento(StaticName, StaticImage, historyWorkspace));
-        result.AddMemento(new ReplaceDocumentHistoryMemento(StaticName, StaticImage, historyWorkspace, oldDocument));
-
-        EnterCriticalRegion();
-        historyWorkspace.Document = newDocument;
-        Selection selection = historyWorkspace.Selection;
-
-        using (selection.UseChangeScope())
-        {
-            selection.CommitContinuation();
-            selection.SetInterimTransform(selection.GetInterimTransform() * Matrix3x2Double.Translation(offset.X, offset.Y));
-            selection.CommitInterimTransform();
-        }
-
-        return result;
+        return ReplaceDocument(historyWorkspace, newDocument, Matrix3x2Double.Translation(offset.X, offset.Y), StaticName, StaticImage);
     }
 }

@@ -48,23 +48,7 @@ internal sealed class ResizeImageFunction
             newDocument.Layers.Add(newLayer);
         }
 
-        CompoundHistoryMemento result = new(StaticName, StaticImage);
-        result.AddMemento(new SelectionHistoryMemento(StaticName, StaticImage, historyWorkspace));
-        result.AddMemento(new ReplaceDocumentHistoryMemento(StaticName, StaticImage, historyWorkspace, oldDocument));
-
-        EnterCriticalRegion();
-        historyWorkspace.Document = newDocument;
-        Selection selection = historyWorkspace.Selection;
-
-        using (selection.UseChangeScope())
-        {
-            selection.CommitContinuation();
-            selection.SetInterimTransform(selection.GetInterimTransform() * Matrix3x2Double.Scaling(
-                (double)this.newSize.Width / oldDocument.Width,
-                (double)this.newSize.Height / oldDocument.Height));
-            selection.CommitInterimTransform();
-        }
-
-        return result;
+        Matrix3x2Double scaling = Matrix3x2Double.Scaling((double)this.newSize.Width / oldDocument.Width, (double)this.newSize.Height / oldDocument.Height);
+        return ReplaceDocument(historyWorkspace, newDocument, scaling, StaticName, StaticImage);
     }
 }
