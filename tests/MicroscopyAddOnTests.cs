@@ -113,14 +113,14 @@ public class MicroscopyAddOnTests
         area.Normalize();
 
         double micronsPerPixel = AnnotationCanvasInputs.GetMeasureInfo(document)[MeasurementUnit.Micron];
-        var inArea = DedicatedAnalysisRunner.RunInclusions(document, graphicsList, "bars.png", create(micronsPerPixel));
+        var inArea = DedicatedAnalysisRunner.RunInclusions(document, graphicsList, "bars.png", create(micronsPerPixel), out _);
         List<string> head = inArea.getResultSetHead();
         Dictionary<string, object> row = Assert.Single(inArea.getResultSet());
         Assert.Equal("bars.png", row[head[0]]);
         Assert.Equal("1", row[head[2]]);
         Assert.Equal("0", row[head[3]]);
 
-        var whole = DedicatedAnalysisRunner.RunInclusions(document, new GraphicsList(), "bars.png", create(micronsPerPixel));
+        var whole = DedicatedAnalysisRunner.RunInclusions(document, new GraphicsList(), "bars.png", create(micronsPerPixel), out _);
         row = Assert.Single(whole.getResultSet());
         Assert.Equal("1.5", row[whole.getResultSetHead()[2]]);
     }

@@ -53,11 +53,6 @@ internal static class DedicatedAnalysisRunner
     /// Runs an inclusion rating, which becomes the active method (the one the inclusion tools
     /// work with); the inclusions found are given out for the canvas to show.
     /// </summary>
-    public static DedicatedAnalysisResultSet RunInclusions(Document document, GraphicsList graphicsList, string imageName, Inclusions.MethodOfAssessment method)
-    {
-        return RunInclusions(document, graphicsList, imageName, method, out _);
-    }
-
     public static DedicatedAnalysisResultSet RunInclusions(Document document, GraphicsList graphicsList, string imageName, Inclusions.MethodOfAssessment method, out List<Inclusions.Model.Inclusion> inclusions)
     {
         Inclusions.MethodOfAssessment.activeMethod = method;
@@ -67,11 +62,6 @@ internal static class DedicatedAnalysisRunner
         Inclusions.MethodOfAssessment.AnalysisResult result = method.generateReport(original, binary, GetRecognitionAreas(graphicsList), 0, 0, 0, 0, settings.rollingDirection);
         inclusions = result.inclusions;
         return new AnalysisResultSet(result.getResultHead(), result.resultBody.Select(r => (r.Key.name, r.Value)), imageName);
-    }
-
-    public static DedicatedAnalysisResultSet RunPorosity(Document document, GraphicsList graphicsList, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig)
-    {
-        return RunPorosity(document, graphicsList, imageName, method, porosityConfig, out _);
     }
 
     public static DedicatedAnalysisResultSet RunPorosity(Document document, GraphicsList graphicsList, string imageName, Porosity.MethodOfAssessment method, PorosityConfig porosityConfig, out List<Porositys> pores)

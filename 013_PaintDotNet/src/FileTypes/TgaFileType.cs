@@ -281,7 +281,6 @@ internal sealed class TgaFileType
         /// </summary>
         protected override unsafe void OnSave(IFileTypeSaveContext context)
         {
-
             using INativeFileTypeDocument<ColorBgra32> document = context.Document.ConvertToNative<ColorBgra32>(reuseAllocations: true);
             SizeInt32 size = document.Size;
             if (size.Width > ushort.MaxValue || size.Height > ushort.MaxValue)
