@@ -73,7 +73,7 @@ partial class Selection
                 for (int sy = 0; sy < n; ++sy)
                 {
                     double sampleY = srcOffset.Y + y + ((sy + 0.5) / n);
-                    GetCrossings(sampleY, crossings);
+                    GeometryList.GetCrossings(polygons, sampleY, crossings);
                     int winding = 0;
 
                     for (int i = 0; i < crossings.Count - 1; ++i)
@@ -106,11 +106,6 @@ partial class Selection
                     pRow[x] = new ColorAlpha8((byte)((counts[x] * 255 + (maxCount / 2)) / maxCount));
                 }
             }
-        }
-
-        private void GetCrossings(double sampleY, List<(double X, int Winding)> crossings)
-        {
-            GeometryList.GetCrossings(polygons, sampleY, crossings);
         }
     }
 }

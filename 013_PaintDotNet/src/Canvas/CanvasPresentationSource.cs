@@ -17,10 +17,11 @@ namespace PaintDotNet.Canvas;
 /// <see cref="PrimaryKeyboardDevice"/>, and draws the tree through <see cref="Render"/>.
 /// </summary>
 internal sealed class CanvasPresentationSource
-    : PresentationSource
+    : PresentationSource,
+      IDirect2DCompositionTargetHost
 {
     private readonly ICanvasPresentationSourceHost host;
-    private readonly CanvasCompositionTarget compositionTarget;
+    private readonly Direct2DCompositionTarget compositionTarget;
     private readonly CanvasPointerDevice pointerDevice;
     private readonly WinFormsKeyboardDevice keyboardDevice;
 
@@ -28,7 +29,7 @@ internal sealed class CanvasPresentationSource
     {
         ArgumentNullException.ThrowIfNull(host);
         this.host = host;
-        this.compositionTarget = new CanvasCompositionTarget(host);
+        this.compositionTarget = new Direct2DCompositionTarget(this);
         this.pointerDevice = new CanvasPointerDevice(this);
         this.keyboardDevice = new WinFormsKeyboardDevice(this);
     }
@@ -71,35 +72,13 @@ internal sealed class CanvasPresentationSource
         this.compositionTarget.Render(dc, clipRect);
     }
 
-    /// <summary>
-    /// The composition target in the host's window: device pixels are client pixels, and each
-    /// change of a visual asks the host to repaint.
-    /// </summary>
-    private sealed class CanvasCompositionTarget
-        : CompositionTarget
-    {
-        private readonly ICanvasPresentationSourceHost host;
+    // The composition target in the host's window: device pixels are client pixels, and each
+    // change of a visual asks the host to repaint.
+    Matrix3x2Double IDirect2DCompositionTargetHost.MatrixFromDevice => Matrix3x2Double.Identity;
 
-        public CanvasCompositionTarget(ICanvasPresentationSourceHost host)
-        {
-            this.host = host;
-        }
+    Matrix3x2Double IDirect2DCompositionTargetHost.MatrixToDevice => Matrix3x2Double.Identity;
 
-        public override Matrix3x2Double MatrixToDevice => Matrix3x2Double.Identity;
-
-        public override Matrix3x2Double MatrixFromDevice => Matrix3x2Double.Identity;
-
-        public void Render(IDrawingContext dc, RectFloat clipRect)
-        {
-            RenderVisualTree(dc, clipRect);
-        }
-
-        protected override void OnVisualInvalidated(Visual visual, VisualInvalidationFlags flags)
-        {
-            this.host.Update();
-            base.OnVisualInvalidated(visual, flags);
-        }
-    }
+    void IDirect2DCompositionTargetHost.NotifyInvalidated(RectDouble targetBounds) => this.host.Update();
 }
 
 /// <summary>

@@ -59,7 +59,7 @@ internal sealed class LegacyFillBrush
         using SD.Bitmap bitmap = new(hatchEdge, hatchEdge, SD.Imaging.PixelFormat.Format32bppArgb);
 
         using (SD.Graphics g = SD.Graphics.FromImage(bitmap))
-        using (HatchBrush hatchBrush = new(this.HatchStyle, ToColor(this.ForegroundColor), ToColor(this.BackgroundColor)))
+        using (HatchBrush hatchBrush = new(this.HatchStyle, this.ForegroundColor, this.BackgroundColor))
         {
             g.CompositingMode = CompositingMode.SourceCopy;
             g.FillRectangle(hatchBrush, 0, 0, hatchEdge, hatchEdge);
@@ -69,14 +69,12 @@ internal sealed class LegacyFillBrush
         {
             for (int x = 0; x < hatchEdge; ++x)
             {
-                tile[(y * hatchEdge) + x] = ColorBgra32.FromUInt32((uint)bitmap.GetPixel(x, y).ToArgb());
+                tile[(y * hatchEdge) + x] = bitmap.GetPixel(x, y);
             }
         }
 
         return tile;
     }
-
-    private static SD.Color ToColor(ColorBgra32 color) => SD.Color.FromArgb(color.A, color.R, color.G, color.B);
 
     /// <summary>
     /// A square tile repeated over the canvas from its origin.

@@ -50,12 +50,6 @@ internal abstract class BrushToolBase<TTool, TChanges, TUI>
     }
 
     /// <summary>
-    /// The tool's UI, made when the presentation source is ready; its element is the tool's UI
-    /// element.
-    /// </summary>
-    protected TUI? ToolUI { get; private set; }
-
-    /// <summary>
     /// The brush setting the tool's strokes take their brush from.
     /// </summary>
     protected BrushInfoSetting BrushInfoSetting => this.ToolSettings.Brush.Type;
@@ -149,8 +143,7 @@ internal abstract class BrushToolBase<TTool, TChanges, TUI>
 
     protected override void OnPresentationSourceInitialized()
     {
-        this.ToolUI = new TUI();
-        ToolUICanvas ui = this.ToolUI.Element;
+        ToolUICanvas ui = new TUI().Element;
         ui.Tool = this;
 
         ui.AddHandler(ToolUICanvas.DragBeginEvent, new PointerEventHandler(OnUIDragBegin));

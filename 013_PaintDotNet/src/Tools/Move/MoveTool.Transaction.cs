@@ -199,9 +199,7 @@ partial class MoveTool
     /// </summary>
     private RectInt32 GetContentClip(MoveToolChanges changes)
     {
-        RectInt32 sourceBounds = changes.BaseTransform.Transform(changes.BaseBounds).Int32Bound;
-        RectInt32 clip = RectInt32.Union(sourceBounds, changes.GetMaxRenderBounds());
-        return RectInt32.Intersect(clip, this.ActiveLayer.Bounds);
+        return MoveToolLayerOverlay.GetAffectedBounds(this.ActiveLayer.Bounds, changes);
     }
 
     ContentBlendMode IBitmapLayerTransactionHandlerHost<MoveTool, MoveToolChanges>.GetContentBlendMode(MoveToolChanges changes)
@@ -210,13 +208,12 @@ partial class MoveTool
     }
 
     /// <summary>
-    /// The moved content alone (the layer overlay lays it over the emptied layer): the pixels
-    /// taken from under the selection, under the changes' transform, and their coverage.
+    /// Never asked: the transaction handler shows the moved pixels through the tool's layer
+    /// overlay (HasCustomLayerOverlay) and lays the overlay's pixels onto the layer.
     /// </summary>
     IEnumerable<IMaskedBitmapSource> IBitmapLayerTransactionHandlerHost<MoveTool, MoveToolChanges>.CreateContentSources(BitmapLayer layer, MoveToolChanges changes)
     {
-        VerifyPixelsAreIncluded();
-        yield return MoveToolLayerOverlay.CreateNearestNeighborContentSource(layer, changes);
+        throw new NotSupportedException("the move tool's pixels are shown through its layer overlay");
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ partial class MoveToolLayerOverlay
         Result<IBitmapSource<ColorAlpha8>> viewSelectionMask,
         Result<IBitmapSource<ColorAlpha8>> opSelectionMask,
         int contentCacheTileEdgeLog2)
-        : base(layer, GetAffectedBounds(layer, changes), displayProfile.CreateRef())
+        : base(layer, GetAffectedBounds(layer.Bounds, changes), displayProfile.CreateRef())
     {
         this.activeLayer = layer;
         this.changes = changes;
@@ -100,30 +100,13 @@ partial class MoveToolLayerOverlay
     }
 
     /// <summary>
-    /// The moved content alone, sampled at the nearest pixel, with the coverage of the selection
-    /// it was taken from (none for a paste: the whole bitmap).
-    /// </summary>
-    public static IMaskedBitmapSource<ColorBgra32, ColorAlpha8> CreateNearestNeighborContentSource(BitmapLayer layer, MoveToolChanges changes)
-    {
-        bool isBitmapSource = changes.PixelSource == MoveToolPixelSource.Bitmap;
-        IBitmapSource<ColorBgra32> source = isBitmapSource ? changes.Bitmap.NotNull("changes.Bitmap") : layer.CreateSource();
-        Matrix3x2Double contentMatrix = isBitmapSource || !changes.BaseTransform.HasInverse
-            ? changes.FinalTransform
-            : changes.BaseTransform.Inverse * changes.FinalTransform;
-        RectInt32 srcCoverageBounds = isBitmapSource
-            ? new RectInt32(Point2Int32.Zero, source.Size)
-            : changes.BaseTransform.Transform(changes.BaseBounds).Int32Bound;
-        return new NearestNeighborContentSource(layer.Size, source, srcCoverageBounds, contentMatrix, default);
-    }
-
-    /// <summary>
     /// The pixels the overlay may change: where the content was taken from and where it lands,
     /// within the layer.
     /// </summary>
-    private static RectInt32 GetAffectedBounds(BitmapLayer layer, MoveToolChanges changes)
+    internal static RectInt32 GetAffectedBounds(RectInt32 layerBounds, MoveToolChanges changes)
     {
         RectInt32 sourceBounds = changes.BaseTransform.Transform(changes.BaseBounds).Int32Bound;
-        return RectInt32.Intersect(RectInt32.Union(sourceBounds, changes.GetMaxRenderBounds()), layer.Bounds);
+        return RectInt32.Intersect(RectInt32.Union(sourceBounds, changes.GetMaxRenderBounds()), layerBounds);
     }
 
     private unsafe void OnCopyPixelsImpl<TBlendFunc>(

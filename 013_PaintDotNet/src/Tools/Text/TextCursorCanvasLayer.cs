@@ -3,7 +3,6 @@ using System;
 using PaintDotNet;
 using PaintDotNet.Animation;
 using PaintDotNet.Canvas;
-using AntialiasMode = PaintDotNet.Direct2D.AntialiasMode;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Imaging;
 using PaintDotNet.ObjectModel;
