@@ -240,8 +240,7 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
             {
                 for (int x = 0; x < bounds.Width; ++x)
                 {
-                    ColorRgba128Float c = pixels[(y * bounds.Width) + x];
-                    layerSurface[bounds.X + x, bounds.Y + y] = ColorBgra.FromBgra(ToByte(c.B), ToByte(c.G), ToByte(c.R), ToByte(c.A));
+                    layerSurface[bounds.X + x, bounds.Y + y] = ColorBgra32.Round(pixels[(y * bounds.Width) + x]);
                 }
             }
         }
@@ -252,11 +251,6 @@ internal sealed class BitmapLayerTransactionHandler<TTool, TChanges>
         this.overlay = null;
         this.layer = null;
         return memento;
-    }
-
-    private static byte ToByte(float value)
-    {
-        return (byte)Math.Clamp(MathF.Round(value * 255f), 0f, 255f);
     }
 
     private void RestoreAndRelease()
