@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using TerraFX.Interop.Windows;
-using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet
 {
@@ -18,15 +16,6 @@ namespace PaintDotNet
         /// <summary>
         /// True when the foreground window (the one the user works in) is one of this process's.
         /// </summary>
-        public static unsafe bool IsOurAppActiveNative
-        {
-            get
-            {
-                HWND activeHwnd = GetForegroundWindow();
-                uint activePid = 0;
-                GetWindowThreadProcessId(activeHwnd, &activePid);
-                return activePid == GetCurrentProcessId();
-            }
-        }
+        public static bool IsOurAppActiveNative => SystemLayer.UIHelpers.IsOurAppActiveNative;
     }
 }

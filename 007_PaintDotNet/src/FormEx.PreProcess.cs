@@ -1,15 +1,12 @@
 using System.Drawing;
 using System.Windows.Forms;
+using PaintDotNet.Input;
 using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet;
 
 internal sealed partial class FormEx
 {
-    // winuser.h's hit-test answers
-    private const int HTCLIENT = 1;
-    private const int HTCAPTION = 2;
-
     /// <summary>
     /// Runs before the form processes a message (through the non-client caption inset message
     /// filter): a hit test of the form's window over the frame extended into the top of its client
@@ -31,7 +28,7 @@ internal sealed partial class FormEx
         // The window's own answer first: only what it calls its client area is changed.
         this.realParentWndProc(ref m);
 
-        if (m.Result == HTCLIENT)
+        if (m.Result == (nint)HitTestResult.Client)
         {
             long lParam = m.LParam;
             Point screenPoint = new((short)(lParam & 0xFFFF), (short)((lParam >> 16) & 0xFFFF));
@@ -39,7 +36,7 @@ internal sealed partial class FormEx
 
             if (clientPoint.Y < this.frameExtentInClientArea.Top)
             {
-                m.Result = HTCAPTION;
+                m.Result = (nint)HitTestResult.Caption;
             }
         }
 

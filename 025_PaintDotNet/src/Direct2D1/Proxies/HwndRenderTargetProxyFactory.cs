@@ -3,7 +3,7 @@ using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.Direct2D1.Proxies;
 
-internal sealed class HwndDeviceContextProxyFactory
+internal sealed class HwndRenderTargetProxyFactory
     : ObjectRefProxyFactory
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
