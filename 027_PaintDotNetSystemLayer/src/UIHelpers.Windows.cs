@@ -86,40 +86,15 @@ namespace PaintDotNet.SystemLayer
         }
 
         /// <summary>
-        /// Converts the points in place between the window's logical coordinates (as the calling
-        /// thread's DPI awareness sees them) and its physical pixels: the window's rectangle is read
-        /// in both spaces, and each point is mapped linearly from the one to the other.
+        /// Converts the points in place through DpiHelpers, whose HwndCoordinateConversion has the
+        /// same values as this one.
         /// </summary>
         internal static void ConvertBetweenHwndCoordinateSpaces(
             nint hwnd,
             HwndCoordinateConversion conversion,
             Span<Point2Double> points)
         {
-            RectDouble logicalBounds = GetWindowRect2(hwnd, null);
-            RectDouble physicalBounds = GetWindowRect2(hwnd, DpiAwarenessContext.PerMonitorAwareV2);
-
-            RectDouble fromBounds;
-            RectDouble toBounds;
-            switch (conversion)
-            {
-                case HwndCoordinateConversion.LogicalToPhysical:
-                    fromBounds = logicalBounds;
-                    toBounds = physicalBounds;
-                    break;
-
-                case HwndCoordinateConversion.PhysicalToLogical:
-                    fromBounds = physicalBounds;
-                    toBounds = logicalBounds;
-                    break;
-
-                default:
-                    throw ExceptionUtil.InvalidEnumArgumentException(conversion, nameof(conversion));
-            }
-
-            for (int i = 0; i < points.Length; ++i)
-            {
-                points[i] = TransformPointBetweenScaledBounds(fromBounds, points[i], toBounds);
-            }
+            DpiHelpers.ConvertBetweenHwndCoordinateSpaces(hwnd, (HighDpi.HwndCoordinateConversion)conversion, points);
         }
 
         /// <summary>
