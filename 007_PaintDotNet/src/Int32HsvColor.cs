@@ -25,27 +25,8 @@ namespace PaintDotNet
 
         public readonly Int32RgbColor ToRgb()
         {
-            double s = Math.Clamp(this.Saturation, 0, 100) / 100.0;
-            double v = Math.Clamp(this.Value, 0, 100) / 100.0;
-            double h = (((this.Hue % 360) + 360) % 360) / 60.0;
-            int sector = (int)Math.Floor(h);
-            double f = h - sector;
-
-            double p = v * (1 - s);
-            double q = v * (1 - (s * f));
-            double t = v * (1 - (s * (1 - f)));
-
-            (double r, double g, double b) = sector switch
-            {
-                0 => (v, t, p),
-                1 => (q, v, p),
-                2 => (p, v, t),
-                3 => (p, q, v),
-                4 => (t, p, v),
-                _ => (v, p, q)
-            };
-
-            return new Int32RgbColor(ToByte(r), ToByte(g), ToByte(b));
+            ColorRgb96Float rgb = new ColorHsv96Float(this.Hue, Math.Clamp(this.Saturation, 0, 100), Math.Clamp(this.Value, 0, 100)).ToRgb();
+            return new Int32RgbColor(ToByte(rgb.R), ToByte(rgb.G), ToByte(rgb.B));
         }
 
         private static int ToByte(double value) => (int)Math.Round(value * 255.0);

@@ -1,3 +1,4 @@
+using PaintDotNet.Imaging;
 using System;
 
 namespace PaintDotNet
@@ -26,34 +27,8 @@ namespace PaintDotNet
         /// </summary>
         public readonly Int32HsvColor ToHsv()
         {
-            int max = Math.Max(this.Red, Math.Max(this.Green, this.Blue));
-            int min = Math.Min(this.Red, Math.Min(this.Green, this.Blue));
-            int delta = max - min;
-
-            int value = (int)Math.Round(max * 100.0 / 255.0);
-            int saturation = (max == 0) ? 0 : (int)Math.Round(delta * 100.0 / max);
-            double hue;
-
-            if (delta == 0)
-            {
-                hue = 0;
-            }
-            else if (max == this.Red)
-            {
-                hue = 60.0 * (this.Green - this.Blue) / delta;
-            }
-            else if (max == this.Green)
-            {
-                hue = 60.0 * (2.0 + ((double)(this.Blue - this.Red) / delta));
-            }
-            else
-            {
-                hue = 60.0 * (4.0 + ((double)(this.Red - this.Green) / delta));
-            }
-
-            int intHue = (int)Math.Round(hue);
-            intHue = ((intHue % 360) + 360) % 360;
-            return new Int32HsvColor(intHue, saturation, value);
+            ColorHsv96Float hsv = new ColorRgb96Float(this.Red / 255f, this.Green / 255f, this.Blue / 255f).ToHsv();
+            return new Int32HsvColor((int)Math.Round(hsv.Hue) % 360, (int)Math.Round(hsv.Saturation), (int)Math.Round(hsv.Value));
         }
 
         public readonly bool Equals(Int32RgbColor other) => this.Red == other.Red && this.Green == other.Green && this.Blue == other.Blue;

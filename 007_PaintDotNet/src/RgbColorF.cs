@@ -1,5 +1,4 @@
 using PaintDotNet.Diagnostics;
-using System;
 
 namespace PaintDotNet
 {
@@ -7,7 +6,6 @@ namespace PaintDotNet
     /// A colour as red, green and blue, each from 0 to 1 (what HsvColorF.ToRgbColorF gives).
     /// </summary>
     public readonly struct RgbColorF
-        : IEquatable<RgbColorF>
     {
         public double Red { get; }
 
@@ -30,17 +28,5 @@ namespace PaintDotNet
             this.Green = green;
             this.Blue = blue;
         }
-
-        public bool Equals(RgbColorF other) => this.Red == other.Red && this.Green == other.Green && this.Blue == other.Blue;
-
-        public override bool Equals(object? obj) => obj is RgbColorF other && Equals(other);
-
-        public override int GetHashCode() => HashCode.Combine(this.Red, this.Green, this.Blue);
-
-        public static bool operator ==(RgbColorF lhs, RgbColorF rhs) => lhs.Equals(rhs);
-
-        public static bool operator !=(RgbColorF lhs, RgbColorF rhs) => !lhs.Equals(rhs);
-
-        public override string ToString() => $"(R={this.Red}, G={this.Green}, B={this.Blue})";
     }
 }

@@ -21,10 +21,7 @@ public unsafe partial struct PAINTSTRUCT
 
 public enum BP_BUFFERFORMAT
 {
-    BPBF_COMPATIBLEBITMAP = 0,
-    BPBF_DIB = 1,
     BPBF_TOPDOWNDIB = 2,
-    BPBF_TOPDOWNMONODIB = 3,
 }
 
 public unsafe partial struct BP_PAINTPARAMS
