@@ -207,8 +207,7 @@ internal sealed class Direct2DControlImpl
             return;
         }
 
-        System.Drawing.Rectangle r = this.control.ClientRectangle;
-        Render(EnsureDeviceContext(), new RectInt32(r.X, r.Y, r.Width, r.Height), withFlushes);
+        Render(EnsureDeviceContext(), this.control.ClientRectangle, withFlushes);
     }
 
     public void RelayBeforeGdiPaint(RectInt32 updateRect, ref bool cancel)
@@ -228,8 +227,7 @@ internal sealed class Direct2DControlImpl
         IDeviceContext deviceContext = EnsureDeviceContext();
         if (deviceContext is IDCDeviceContext dcDeviceContext)
         {
-            System.Drawing.Rectangle r = this.control.ClientRectangle;
-            dcDeviceContext.BindDC(ctx.Hdc, new RectInt32(r.X, r.Y, r.Width, r.Height));
+            dcDeviceContext.BindDC(ctx.Hdc, this.control.ClientRectangle);
         }
         else if (deviceContext is IHwndDeviceContext hwndDeviceContext
             && (hwndDeviceContext.CheckWindowState() & WindowState.Occluded) != 0)
@@ -252,8 +250,7 @@ internal sealed class Direct2DControlImpl
         IDCDeviceContext dcDeviceContext = DCDeviceContextPool.GetOrCreate(this.Direct2DFactory, supportAlpha: false);
         try
         {
-            System.Drawing.Rectangle r = this.control.ClientRectangle;
-            dcDeviceContext.BindDC(ctx.Hdc, new RectInt32(r.X, r.Y, r.Width, r.Height));
+            dcDeviceContext.BindDC(ctx.Hdc, this.control.ClientRectangle);
             Render(dcDeviceContext, ctx.UpdateRect, false);
         }
         finally

@@ -33,7 +33,7 @@ namespace PaintDotNet.Controls
             int firstVisibleRow = Math.Clamp(scrollOffsetY / rowHeight, 0, items.Count - 1);
             int lastVisibleRow = Math.Clamp((scrollOffsetY + rowsBounds.Height - 1) / rowHeight, 0, items.Count - 1);
 
-            using (dc.UseAxisAlignedClip(new RectFloat(rowsBounds.X, rowsBounds.Y, rowsBounds.Width, rowsBounds.Height), AntialiasMode.Aliased))
+            using (dc.UseAxisAlignedClip((RectFloat)rowsBounds, AntialiasMode.Aliased))
             {
                 RenderSelectionHighlights(dc, selectionHighlightRenderer, firstVisibleRow, lastVisibleRow);
 
@@ -46,7 +46,7 @@ namespace PaintDotNet.Controls
                 {
                     Rectangle hotBounds = GetRowBounds(hotRow);
                     selectionHighlightRenderer.HighlightState = HighlightState.Hover;
-                    selectionHighlightRenderer.RenderBackground(dc, new RectFloat(hotBounds.X, hotBounds.Y, hotBounds.Width, hotBounds.Height));
+                    selectionHighlightRenderer.RenderBackground(dc, (RectFloat)hotBounds);
                 }
 
                 textBrush.Color = (ColorRgba128Float)(Enabled ? ForeColor : System.Drawing.SystemColors.GrayText);
@@ -100,10 +100,10 @@ namespace PaintDotNet.Controls
                 return;
             }
 
-            using (dc.UseAxisAlignedClip(new RectFloat(headerBounds.X, headerBounds.Y, headerBounds.Width, headerBounds.Height), AntialiasMode.Aliased))
+            using (dc.UseAxisAlignedClip((RectFloat)headerBounds, AntialiasMode.Aliased))
             {
                 headerBackBrush.Color = (ColorRgba128Float)HeaderBackColor;
-                dc.FillRectangle(new RectDouble(headerBounds.X, headerBounds.Y, headerBounds.Width, headerBounds.Height), headerBackBrush);
+                dc.FillRectangle((RectDouble)headerBounds, headerBackBrush);
 
                 headerTextBrush.Color = (ColorRgba128Float)(Enabled ? HeaderTextColor : System.Drawing.SystemColors.GrayText);
                 IDeviceBrush headerTextBrushRaw = dc.GetCachedOrCreateResource<IDeviceBrush>(headerTextBrush);

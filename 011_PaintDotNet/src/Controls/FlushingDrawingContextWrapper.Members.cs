@@ -11,7 +11,8 @@ namespace PaintDotNet.Controls
     /// The members whose form the drawing context and the resource cache have now: the layer is
     /// pushed before its parameters, gradient stops come as a read-only list, and the cache is
     /// asked through resource providers; and the flush that FlushIfEnabled calls. Each goes
-    /// through to the inner target as the others do; the push is followed by a flush.
+    /// through to the inner target as the others do; the push goes through the older form, which
+    /// flushes after it.
     /// </summary>
     internal sealed partial class FlushingDrawingContextWrapper
     {
@@ -26,8 +27,7 @@ namespace PaintDotNet.Controls
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void PushLayer(ILayer layer, LayerParameters layerParameters)
         {
-            this.innerRefT.PushLayer(layer, layerParameters);
-            this.FlushIfEnabled();
+            PushLayer(layerParameters, layer);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

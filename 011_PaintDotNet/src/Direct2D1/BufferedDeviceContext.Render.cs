@@ -155,7 +155,7 @@ namespace PaintDotNet.Direct2D1
 
         /// <summary>
         /// Copies the top-left dstWidth x dstHeight pixels of the mapped buffer bitmap into the
-        /// destination memory, row by row; both sides must have the same pixel format.
+        /// destination memory; both sides must have the same pixel format.
         /// </summary>
         private static unsafe void CopyFromBuffer(
             IDeviceBitmap bufferBitmap,
@@ -175,14 +175,8 @@ namespace PaintDotNet.Direct2D1
 
             using (bufferBitmap.UseMap(MapOptions.Read, out MappedRect mappedRect))
             {
-                byte* pSrcRow = (byte*)mappedRect.Buffer;
-                byte* pDstRow = (byte*)pDstBuffer;
-                for (int y = 0; y < dstHeight; ++y)
-                {
-                    Buffer.MemoryCopy(pSrcRow, pDstRow, rowBytes, rowBytes);
-                    pSrcRow += mappedRect.Stride;
-                    pDstRow += dstStride;
-                }
+                new RegionPtr<byte>((byte*)mappedRect.Buffer, rowBytes, dstHeight, mappedRect.Stride)
+                    .CopyTo(new RegionPtr<byte>((byte*)pDstBuffer, rowBytes, dstHeight, dstStride));
             }
         }
     }

@@ -1,5 +1,4 @@
 using PaintDotNet.Direct2D1;
-using PaintDotNet.Rendering;
 using System.Drawing;
 
 namespace PaintDotNet.Drawing;
@@ -22,7 +21,7 @@ internal static partial class DrawingContextUtil
         try
         {
             hdc = deviceContext.GetHdc();
-            dcDeviceContext.BindDC(hdc, new RectInt32(bounds.X, bounds.Y, bounds.Width, bounds.Height));
+            dcDeviceContext.BindDC(hdc, bounds);
 
             var dc = (DrawingContext)DrawingContext.BeginDraw(dcDeviceContext);
 

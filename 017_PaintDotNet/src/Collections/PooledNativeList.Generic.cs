@@ -82,12 +82,7 @@ internal sealed unsafe partial class PooledNativeList<T>
     public static PooledNativeList<T> Get(IEnumerator<T> items)
     {
         var retVal = Get();
-
-        while (items.MoveNext())
-        {
-            retVal.Add(items.Current);
-        }
-
+        retVal.AddRange(items);
         return retVal;
     }
 

@@ -67,5 +67,24 @@ namespace PaintDotNet.Direct2D1
             int toNodeInputIndex) =>
             graph.ConnectToEffectInput(toEffectInputIndex, node.Transform, toNodeInputIndex);
         // csharpier-ignore-end
+
+        /// <summary>
+        /// Adds the node at the end of a chain: it takes the output of previous, or the effect's
+        /// input 0 while the chain is empty, and becomes previous.
+        /// </summary>
+        public static void AppendNode(this ITransformGraph graph, ref ITransformNode? previous, ITransformNode node)
+        {
+            graph.AddNode(node);
+            if (previous is null)
+            {
+                graph.ConnectToEffectInput(0, node, 0);
+            }
+            else
+            {
+                graph.ConnectNode(previous, node, 0);
+            }
+
+            previous = node;
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using PaintDotNet.Direct2D1;
 using PaintDotNet.Rendering;
 
@@ -43,7 +42,9 @@ public sealed class LinearRgbColorimetry
 
             case DeviceColorContextType.Profile:
                 return new LinearRgbColorimetry(
-                    TryFromIccColorants(colorContext.GetProfileBytes().Span) ?? rec709LuminanceWeights);
+                    IccProfileReader.TryReadXyzColorants(colorContext.GetProfileBytes().Span) is { } colorants
+                        ? new Vector3Double(colorants.r.Y, colorants.g.Y, colorants.b.Y)
+                        : rec709LuminanceWeights);
 
             default:
                 return new LinearRgbColorimetry(rec709LuminanceWeights);
@@ -56,71 +57,8 @@ public sealed class LinearRgbColorimetry
     /// </summary>
     internal static Vector3Double FromPrimaries(Point2Float red, Point2Float green, Point2Float blue, Vector3Double white)
     {
-        Span<double> m = stackalloc double[9];
-        ReadOnlySpan<Point2Float> primaries = [red, green, blue];
-        for (int i = 0; i < 3; ++i)
-        {
-            double x = primaries[i].X;
-            double y = primaries[i].Y;
-            m[i] = x / y;
-            m[3 + i] = 1.0;
-            m[6 + i] = (1.0 - x - y) / y;
-        }
+        static Vector3Double XyToXyz(Point2Float xy) => new(xy.X / (double)xy.Y, 1.0, (1.0 - xy.X - xy.Y) / xy.Y);
 
-        // Cramer's rule for M*S = white.
-        double det = Det3(m[0], m[1], m[2], m[3], m[4], m[5], m[6], m[7], m[8]);
-        double sr = Det3(white.x, m[1], m[2], white.y, m[4], m[5], white.z, m[7], m[8]) / det;
-        double sg = Det3(m[0], white.x, m[2], m[3], white.y, m[5], m[6], white.z, m[8]) / det;
-        double sb = Det3(m[0], m[1], white.x, m[3], m[4], white.y, m[6], m[7], white.z) / det;
-        return new Vector3Double(sr, sg, sb);
-    }
-
-    private static double Det3(double a, double b, double c, double d, double e, double f, double g, double h, double i)
-    {
-        return a * (e * i - f * h) - b * (d * i - f * g) + c * (d * h - e * g);
-    }
-
-    /// <summary>
-    /// The Y (s15Fixed16) of the rXYZ, gXYZ and bXYZ tags of an ICC profile, or null when the
-    /// profile lacks one of them.
-    /// </summary>
-    internal static Vector3Double? TryFromIccColorants(ReadOnlySpan<byte> profile)
-    {
-        const int headerSize = 128;
-        if (profile.Length < headerSize + 4)
-        {
-            return null;
-        }
-
-        double? rY = null, gY = null, bY = null;
-        uint tagCount = BinaryPrimitives.ReadUInt32BigEndian(profile.Slice(headerSize));
-        for (uint t = 0; t < tagCount; ++t)
-        {
-            int entry = headerSize + 4 + (int)t * 12;
-            if (entry + 12 > profile.Length)
-            {
-                return null;
-            }
-
-            uint signature = BinaryPrimitives.ReadUInt32BigEndian(profile.Slice(entry));
-            int offset = (int)BinaryPrimitives.ReadUInt32BigEndian(profile.Slice(entry + 4));
-            int size = (int)BinaryPrimitives.ReadUInt32BigEndian(profile.Slice(entry + 8));
-
-            // An XYZType holds 'XYZ ', 4 reserved bytes, then X, Y and Z.
-            if (size < 20 || offset < 0 || offset + 20 > profile.Length)
-            {
-                continue;
-            }
-
-            double y = BinaryPrimitives.ReadInt32BigEndian(profile.Slice(offset + 12)) / 65536.0;
-            switch (signature)
-            {
-                case 0x7258595A: rY = y; break; // 'rXYZ'
-                case 0x6758595A: gY = y; break; // 'gXYZ'
-                case 0x6258595A: bY = y; break; // 'bXYZ'
-            }
-        }
-
-        return rY is double r && gY is double g && bY is double b ? new Vector3Double(r, g, b) : null;
+        return Matrix3x3Double.FromColumns(XyToXyz(red), XyToXyz(green), XyToXyz(blue)).Inverse.Transform(white);
     }
 }

@@ -80,20 +80,7 @@ public sealed partial class BokehBlurEffect
             TransformGraph.Clear();
 
             ITransformNode? previous = null;
-            void Append(ITransformNode node)
-            {
-                TransformGraph.AddNode(node);
-                if (previous is null)
-                {
-                    TransformGraph.ConnectToEffectInput(0, node, 0);
-                }
-                else
-                {
-                    TransformGraph.ConnectNode(previous, node, 0);
-                }
-
-                previous = node;
-            }
+            void Append(ITransformNode node) => TransformGraph.AppendNode(ref previous, node);
 
             // Outside the input a complex input reads transparent, so only the other modes need
             // the border effect.
