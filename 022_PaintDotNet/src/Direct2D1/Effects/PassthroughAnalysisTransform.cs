@@ -12,7 +12,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// passes through a texture unmodified.
     /// </summary>
     /// <typeparam name="TElement">The format of the input texture.</typeparam>
-    internal abstract partial class PassthroughAnalysisTransform<TElement>
+    internal abstract class PassthroughAnalysisTransform<TElement>
         : ComputeTransform
         , IAnalysisTransform
         where TElement : unmanaged
