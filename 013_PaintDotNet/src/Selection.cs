@@ -219,26 +219,7 @@ internal sealed partial class Selection
 
         for (int y = clip.Top; y < clip.Bottom; ++y)
         {
-            double sampleY = y + 0.5;
-            crossings.Clear();
-
-            foreach (Point2Double[] polygon in polygons)
-            {
-                for (int i = 0; i < polygon.Length; ++i)
-                {
-                    Point2Double a = polygon[i];
-                    Point2Double b = polygon[(i + 1) % polygon.Length];
-
-                    // An edge counts for the rows whose centre lies in [min y, max y).
-                    if ((a.Y <= sampleY && sampleY < b.Y) || (b.Y <= sampleY && sampleY < a.Y))
-                    {
-                        double x = a.X + (sampleY - a.Y) * (b.X - a.X) / (b.Y - a.Y);
-                        crossings.Add((x, a.Y < b.Y ? 1 : -1));
-                    }
-                }
-            }
-
-            crossings.Sort((p, q) => p.X.CompareTo(q.X));
+            GeometryList.GetCrossings(polygons, y + 0.5, crossings);
             int winding = 0;
 
             for (int i = 0; i < crossings.Count; ++i)
