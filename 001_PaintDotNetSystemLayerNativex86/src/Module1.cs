@@ -919,10 +919,10 @@ internal partial class Module1
     /// </summary>
     internal unsafe static System.Exception GetAccumulatedException(PaintDotNet.SystemLayer.Native.x86.ComponentModel.CFxErrorInfoObjectRefBase* objectRef)
     {
-        EnterCriticalSection((_RTL_CRITICAL_SECTION*)((nint)objectRef + 8));
+        EnterCriticalSection((_RTL_CRITICAL_SECTION*)((nint)objectRef + 12));
         try
         {
-            object exceptions = ObjectHandleSlotGetTarget((ObjectHandleSlot*)((nint)objectRef + 44));
+            object exceptions = ObjectHandleSlotGetTarget((ObjectHandleSlot*)((nint)objectRef + 48));
             if (exceptions == null)
             {
                 return null;
@@ -942,7 +942,7 @@ internal partial class Module1
         }
         finally
         {
-            LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((nint)objectRef + 8));
+            LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((nint)objectRef + 12));
         }
     }
     /// <summary>
@@ -950,9 +950,9 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void ClearExceptions(PaintDotNet.SystemLayer.Native.x86.ComponentModel.CFxErrorInfoObjectRefBase* objectRef)
     {
-        _RTL_CRITICAL_SECTION* criticalSection = (_RTL_CRITICAL_SECTION*)((nint)objectRef + 8);
+        _RTL_CRITICAL_SECTION* criticalSection = (_RTL_CRITICAL_SECTION*)((nint)objectRef + 12);
         EnterCriticalSection(criticalSection);
-        ObjectHandleSlotSetTarget((ObjectHandleSlot*)((nint)objectRef + 44), null);
+        ObjectHandleSlotSetTarget((ObjectHandleSlot*)((nint)objectRef + 48), null);
         LeaveCriticalSection(criticalSection);
     }
     /// <summary>
