@@ -123,8 +123,8 @@ internal static class DocumentUtil
                 RegionPtr<ColorBgra> flipRotatedSurfaceRegionPtr = new(
                     buffer,
                     bufferRegionPtr.Ptr,
-                    bufferRegionPtr.Size,
-                    bufferRegionPtr.Width * sizeof(ColorBgra));
+                    flipRotatedBitmap.Size,
+                    flipRotatedBitmap.Size.Width * sizeof(ColorBgra));
 
                 // Guards against the reused memory being too small for the new layout before
                 // pixels are written into it.
@@ -140,6 +140,7 @@ internal static class DocumentUtil
 
             newBitmapLayer.Metadata.ReplaceWithDataFrom(oldBitmapLayer.Metadata);
             flipRotatedBitmap.CopyPixels(newBitmapLayer.Surface.AsRegionPtr().Cast<ColorBgra32>());
+            newDocument.Layers.Add(newBitmapLayer);
             document.Layers.Remove(oldBitmapLayer);
             // The surface is detached before disposal so its memory survives to back the next
             // layer.
