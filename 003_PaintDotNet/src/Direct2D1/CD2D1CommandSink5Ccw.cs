@@ -111,10 +111,11 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
             int glyphCount = checked((int)pGlyphRun->glyphCount);
             // These spans read the native arrays in place for the duration of the call, so the
             // handler must copy anything it keeps after DrawGlyphRun returns. All three use
-            // glyphCount, so each native array must hold at least that many elements.
+            // glyphCount, so each native array must hold at least that many elements; absent
+            // optional offsets become an empty span.
             ReadOnlySpan<ushort> glyphIndices = new ReadOnlySpan<ushort>(pGlyphRun->glyphIndices, glyphCount);
             ReadOnlySpan<float> glyphAdvances = new ReadOnlySpan<float>(pGlyphRun->glyphAdvances, glyphCount);
-            ReadOnlySpan<GlyphOffset> glyphOffsets = new ReadOnlySpan<GlyphOffset>(pGlyphRun->glyphOffsets, glyphCount);
+            ReadOnlySpan<GlyphOffset> glyphOffsets = (pGlyphRun->glyphOffsets != null) ? new ReadOnlySpan<GlyphOffset>(pGlyphRun->glyphOffsets, glyphCount) : default;
             GlyphRun glyphRun = new GlyphRun(
                 fontFace,
                 pGlyphRun->fontEmSize,
