@@ -1372,10 +1372,10 @@ internal partial class D2D1DeviceContext6
         {
             using (Systrace.BeginEvent("ID2D1RenderTarget::CreateSharedBitmap(ID2D1Bitmap)"))
             {
-                // Here the IID is that of ID2D1Bitmap1, so the new bitmap shares the storage of an
+                // Here the IID is that of ID2D1Bitmap, so the new bitmap shares the storage of an
                 // existing device bitmap.
                 hr = self.pD2D1DeviceContext6->CreateSharedBitmap(
-                    (Guid*)Windows.__uuidof<ID2D1Bitmap1>(),
+                    (Guid*)Windows.__uuidof<ID2D1Bitmap>(),
                     d2dBitmap1.Get(),
                     (D2D1_BITMAP_PROPERTIES*)pBitmapProperties,
                     d2dBitmap.GetAddressOf());
