@@ -42,7 +42,7 @@ internal class D2D1ImageSource
         using SelfHandle self = AcquireSelfHandle();
         BOOL success;
         (*self.pD2D1ImageSource).TryReclaimResources(&success).ThrowOnError();
-        return success;
+        return !(bool)success;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
