@@ -78,9 +78,8 @@ namespace PaintDotNet.Direct2D1
 
                 fixed (char* pValue = value)
                 {
-                    // The size counts the terminator, which a pinned string always holds after its
-                    // last char.
-                    spThis.pD2D1SvgElement->SetTextValue(pValue, (uint)value.Length + 1).ThrowOnError();
+                    // The count is the number of chars in the string, without the terminator.
+                    spThis.pD2D1SvgElement->SetTextValue(pValue, (uint)value.Length).ThrowOnError();
                 }
             }
         }
