@@ -323,11 +323,20 @@ namespace PaintDotNet.Direct3D11
             self.pD3D11DeviceContext->Map(pResource, (uint)subresource, (D3D11_MAP)mapType, (uint)mapFlags, &mappedDesc).ThrowOnError();
 
             int rowPitch = (int)mappedDesc.RowPitch;
-            long dataSize = GetMappedDataSize(resource, subresource, rowPitch);
-            // The extent is bounded by GetMappedDataSize rather than by anything Map returns, so
-            // readers and writers of the span cannot run past the buffer or the mapped mip level;
-            // the checked cast throws instead of wrapping if the size does not fit in nint.
-            ExtentPtr<byte> extent = new ExtentPtr<byte>((byte*)mappedDesc.pData, checked((nint)dataSize));
+            ExtentPtr<byte> extent;
+            try
+            {
+                long dataSize = GetMappedDataSize(resource, subresource, rowPitch);
+                // The extent is bounded by GetMappedDataSize rather than by anything Map returns, so
+                // readers and writers of the span cannot run past the buffer or the mapped mip level;
+                // the checked cast throws instead of wrapping if the size does not fit in nint.
+                extent = new ExtentPtr<byte>((byte*)mappedDesc.pData, checked((nint)dataSize));
+            }
+            catch
+            {
+                self.pD3D11DeviceContext->Unmap(pResource, (uint)subresource);
+                throw;
+            }
             return new(extent, rowPitch, (int)mappedDesc.DepthPitch);
         }
 
@@ -357,12 +366,25 @@ namespace PaintDotNet.Direct3D11
                 // Each mip halves the height but never drops below one row. For example, Height
                 // 100 at mip 2 gives 25 rows, and with a RowPitch of 512 that is 12800 bytes. The
                 // product is taken in long so large textures cannot overflow int.
-                return (long)Math.Max(1, desc.Height >> mipLevel) * rowPitch;
+                int rows = Math.Max(1, desc.Height >> mipLevel);
+                if (IsBlockCompressed(desc.Format))
+                {
+                    // The row pitch of a block-compressed format covers one row of 4x4 blocks.
+                    rows = (rows + 3) / 4;
+                }
+                return (long)rows * rowPitch;
             }
 
             // Other resource kinds, such as 1-D and 3-D textures, have no size rule here, so Map
-            // throws for them after the native Map call has already succeeded.
+            // unmaps the subresource and throws for them.
             throw new NotSupportedException("only buffers and 2-D textures can be mapped with a bounded extent");
+        }
+
+        private static bool IsBlockCompressed(DxgiFormat format)
+        {
+            DXGI_FORMAT f = (DXGI_FORMAT)format;
+            return (f >= DXGI_FORMAT.DXGI_FORMAT_BC1_TYPELESS && f <= DXGI_FORMAT.DXGI_FORMAT_BC5_SNORM)
+                || (f >= DXGI_FORMAT.DXGI_FORMAT_BC6H_TYPELESS && f <= DXGI_FORMAT.DXGI_FORMAT_BC7_UNORM_SRGB);
         }
 
         public void Unmap(ID3D11Resource resource, int subresource)
