@@ -66,7 +66,7 @@ internal unsafe partial class DCompositionRectangleClip : DCompositionClip, ICom
     /// Same acquire, call and release pattern as the edge setters, applied to one corner radius.
     /// </summary>
     public void SetBottomLeftRadiusX(
-        ICompositionRectangleClip animation)
+        ICompositionAnimation animation)
     {
         using var self = AcquireSelfHandle();
         var pDCompositionAnimation = default(ComPtr<TerraFX.Interop.DirectX.IDCompositionAnimation>);
@@ -90,7 +90,7 @@ internal unsafe partial class DCompositionRectangleClip : DCompositionClip, ICom
     }
 
     public void SetBottomLeftRadiusY(
-        ICompositionRectangleClip animation)
+        ICompositionAnimation animation)
     {
         using var self = AcquireSelfHandle();
         var pDCompositionAnimation = default(ComPtr<TerraFX.Interop.DirectX.IDCompositionAnimation>);
@@ -114,7 +114,7 @@ internal unsafe partial class DCompositionRectangleClip : DCompositionClip, ICom
     }
 
     public void SetBottomRightRadiusX(
-        ICompositionRectangleClip animation)
+        ICompositionAnimation animation)
     {
         using var self = AcquireSelfHandle();
         var pDCompositionAnimation = default(ComPtr<TerraFX.Interop.DirectX.IDCompositionAnimation>);
@@ -138,7 +138,7 @@ internal unsafe partial class DCompositionRectangleClip : DCompositionClip, ICom
     }
 
     public void SetBottomRightRadiusY(
-        ICompositionRectangleClip animation)
+        ICompositionAnimation animation)
     {
         using var self = AcquireSelfHandle();
         var pDCompositionAnimation = default(ComPtr<TerraFX.Interop.DirectX.IDCompositionAnimation>);
@@ -241,7 +241,7 @@ internal unsafe partial class DCompositionRectangleClip : DCompositionClip, ICom
     }
 
     public void SetTopLeftRadiusX(
-        ICompositionRectangleClip animation)
+        ICompositionAnimation animation)
     {
         using var self = AcquireSelfHandle();
         var pDCompositionAnimation = default(ComPtr<TerraFX.Interop.DirectX.IDCompositionAnimation>);
@@ -265,7 +265,7 @@ internal unsafe partial class DCompositionRectangleClip : DCompositionClip, ICom
     }
 
     public void SetTopLeftRadiusY(
-        ICompositionRectangleClip animation)
+        ICompositionAnimation animation)
     {
         using var self = AcquireSelfHandle();
         var pDCompositionAnimation = default(ComPtr<TerraFX.Interop.DirectX.IDCompositionAnimation>);
@@ -289,7 +289,7 @@ internal unsafe partial class DCompositionRectangleClip : DCompositionClip, ICom
     }
 
     public void SetTopRightRadiusX(
-        ICompositionRectangleClip animation)
+        ICompositionAnimation animation)
     {
         using var self = AcquireSelfHandle();
         var pDCompositionAnimation = default(ComPtr<TerraFX.Interop.DirectX.IDCompositionAnimation>);
@@ -313,7 +313,7 @@ internal unsafe partial class DCompositionRectangleClip : DCompositionClip, ICom
     }
 
     public void SetTopRightRadiusY(
-        ICompositionRectangleClip animation)
+        ICompositionAnimation animation)
     {
         using var self = AcquireSelfHandle();
         var pDCompositionAnimation = default(ComPtr<TerraFX.Interop.DirectX.IDCompositionAnimation>);

@@ -31,38 +31,37 @@ namespace PaintDotNet.DirectComposition
         void SetBottom(float bottom);
 
         /// <summary>
-        /// The animated radius overloads take a rectangle clip, not an animation, unlike the edge
-        /// setters.
+        /// The animated radius overloads take an animation, like the edge setters.
         /// </summary>
-        void SetTopLeftRadiusX(ICompositionRectangleClip animation);
+        void SetTopLeftRadiusX(ICompositionAnimation animation);
 
         void SetTopLeftRadiusX(float radius);
 
-        void SetTopLeftRadiusY(ICompositionRectangleClip animation);
+        void SetTopLeftRadiusY(ICompositionAnimation animation);
 
         void SetTopLeftRadiusY(float radius);
 
-        void SetTopRightRadiusX(ICompositionRectangleClip animation);
+        void SetTopRightRadiusX(ICompositionAnimation animation);
 
         void SetTopRightRadiusX(float radius);
 
-        void SetTopRightRadiusY(ICompositionRectangleClip animation);
+        void SetTopRightRadiusY(ICompositionAnimation animation);
 
         void SetTopRightRadiusY(float radius);
 
-        void SetBottomLeftRadiusX(ICompositionRectangleClip animation);
+        void SetBottomLeftRadiusX(ICompositionAnimation animation);
 
         void SetBottomLeftRadiusX(float radius);
 
-        void SetBottomLeftRadiusY(ICompositionRectangleClip animation);
+        void SetBottomLeftRadiusY(ICompositionAnimation animation);
 
         void SetBottomLeftRadiusY(float radius);
 
-        void SetBottomRightRadiusX(ICompositionRectangleClip animation);
+        void SetBottomRightRadiusX(ICompositionAnimation animation);
 
         void SetBottomRightRadiusX(float radius);
 
-        void SetBottomRightRadiusY(ICompositionRectangleClip animation);
+        void SetBottomRightRadiusY(ICompositionAnimation animation);
 
         void SetBottomRightRadiusY(float radius);
     }

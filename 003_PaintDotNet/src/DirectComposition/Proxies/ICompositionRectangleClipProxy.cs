@@ -36,7 +36,7 @@ internal sealed class ICompositionRectangleClipProxy
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
-    public void SetBottomLeftRadiusX(ICompositionRectangleClip animation)
+    public void SetBottomLeftRadiusX(ICompositionAnimation animation)
     {
         this.VerifyNotDisposed();
 
@@ -52,7 +52,7 @@ internal sealed class ICompositionRectangleClipProxy
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
-    public void SetBottomLeftRadiusY(ICompositionRectangleClip animation)
+    public void SetBottomLeftRadiusY(ICompositionAnimation animation)
     {
         this.VerifyNotDisposed();
 
@@ -68,7 +68,7 @@ internal sealed class ICompositionRectangleClipProxy
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
-    public void SetBottomRightRadiusX(ICompositionRectangleClip animation)
+    public void SetBottomRightRadiusX(ICompositionAnimation animation)
     {
         this.VerifyNotDisposed();
 
@@ -84,7 +84,7 @@ internal sealed class ICompositionRectangleClipProxy
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
-    public void SetBottomRightRadiusY(ICompositionRectangleClip animation)
+    public void SetBottomRightRadiusY(ICompositionAnimation animation)
     {
         this.VerifyNotDisposed();
 
@@ -148,7 +148,7 @@ internal sealed class ICompositionRectangleClipProxy
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
-    public void SetTopLeftRadiusX(ICompositionRectangleClip animation)
+    public void SetTopLeftRadiusX(ICompositionAnimation animation)
     {
         this.VerifyNotDisposed();
 
@@ -164,7 +164,7 @@ internal sealed class ICompositionRectangleClipProxy
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
-    public void SetTopLeftRadiusY(ICompositionRectangleClip animation)
+    public void SetTopLeftRadiusY(ICompositionAnimation animation)
     {
         this.VerifyNotDisposed();
 
@@ -180,7 +180,7 @@ internal sealed class ICompositionRectangleClipProxy
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
-    public void SetTopRightRadiusX(ICompositionRectangleClip animation)
+    public void SetTopRightRadiusX(ICompositionAnimation animation)
     {
         this.VerifyNotDisposed();
 
@@ -196,7 +196,7 @@ internal sealed class ICompositionRectangleClipProxy
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
-    public void SetTopRightRadiusY(ICompositionRectangleClip animation)
+    public void SetTopRightRadiusY(ICompositionAnimation animation)
     {
         this.VerifyNotDisposed();
 
