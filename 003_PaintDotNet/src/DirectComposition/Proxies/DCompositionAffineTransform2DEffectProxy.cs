@@ -25,7 +25,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             this.proxyOptions = proxyOptions;
             // The options are stored first because Dispose passes them back to the helper. The
             // helper fills innerRef and cleanupRef.
-            ComObjectRefProxyHelper.Initialize(this, innerRef, ref this.innerRef, proxyOptions, ref cleanupRef);
+            ComObjectRefProxyHelper.Initialize(this, innerRef, out this.innerRef, proxyOptions, out cleanupRef);
         }
 
         public IObjectRef InnerRef => innerRef;
