@@ -25,7 +25,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             this.proxyOptions = proxyOptions;
             // proxyOptions is kept for Dispose. The helper fills innerRef and cleanupRef from the
             // given reference.
-            ComObjectRefProxyHelper.Initialize(this, innerRef, ref this.innerRef, proxyOptions, ref cleanupRef);
+            ComObjectRefProxyHelper.Initialize(this, innerRef, out this.innerRef, proxyOptions, out this.cleanupRef);
         }
 
         public IObjectRef InnerRef => innerRef;
