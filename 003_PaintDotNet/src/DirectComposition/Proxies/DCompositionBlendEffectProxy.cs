@@ -25,7 +25,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             this.proxyOptions = proxyOptions;
             // The helper fills innerRef and cleanupRef. The options are stored first because
             // Dispose needs the same ones.
-            ComObjectRefProxyHelper.Initialize(this, innerRef, ref this.innerRef, proxyOptions, ref cleanupRef);
+            ComObjectRefProxyHelper.Initialize(this, innerRef, out this.innerRef, proxyOptions, out cleanupRef);
         }
 
         public IObjectRef InnerRef => innerRef;
