@@ -25,7 +25,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             this.proxyOptions = proxyOptions;
             // The helper sets innerRef and cleanupRef. proxyOptions is stored first because
             // Dispose uses it.
-            ComObjectRefProxyHelper.Initialize(this, innerRef, ref this.innerRef, proxyOptions, ref cleanupRef);
+            ComObjectRefProxyHelper.Initialize(this, innerRef, out this.innerRef, proxyOptions, out cleanupRef);
         }
 
         public IObjectRef InnerRef => innerRef;
