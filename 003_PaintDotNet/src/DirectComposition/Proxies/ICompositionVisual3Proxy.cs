@@ -237,15 +237,14 @@ namespace PaintDotNet.DirectComposition.Proxies
         }
 
         /// <summary>
-        /// The 2D transform is cast to ICompositionTransform3D and sent to the 3D SetTransform
-        /// overload. A transform that does not implement ICompositionTransform3D throws
-        /// InvalidCastException here, before the call reaches the visual.
+        /// The 2D transform is passed to the ICompositionVisual SetTransform overload by
+        /// casting InnerRef.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetTransform(ICompositionTransform transform)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            InnerRef.SetTransform((ICompositionTransform3D)transform);
+            ((ICompositionVisual)InnerRef).SetTransform(transform);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

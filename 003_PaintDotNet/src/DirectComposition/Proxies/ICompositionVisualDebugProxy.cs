@@ -183,7 +183,7 @@ namespace PaintDotNet.DirectComposition.Proxies
         }
 
         /// <summary>
-        /// Unlike the visual3 proxy, this passes the transform on as ICompositionTransform without
+        /// Like the visual3 proxy, this passes the transform on as ICompositionTransform without
         /// casting it to a 3D transform.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
