@@ -11,7 +11,7 @@ public enum DxgiColorSpace
     RgbFullGamma22NoneP709 = (int)DXGI_COLOR_SPACE_RGB_FULL_G22_NONE_P709,
     // The older name that D2D1ColorContext1 uses for the same (sRGB) colour space.
     RgbFullGamma2p2None709 = RgbFullGamma22NoneP709,
-    // The older name that DxgiColorSpaceExtension uses for the same colour space.
+    // An older name for the same colour space.
     RgbFullG22NoneP709 = RgbFullGamma22NoneP709,
     RgbFullGamma10NoneP709 = (int)DXGI_COLOR_SPACE_RGB_FULL_G10_NONE_P709,
     RgbStudioGamma22NoneP709 = (int)DXGI_COLOR_SPACE_RGB_STUDIO_G22_NONE_P709,

@@ -18,7 +18,7 @@ namespace PaintDotNet.Dxgi
                     deviceColorSpace = DeviceColorSpace.ScRgb;
                     return true;
                 // Gamma 2.2 with BT.709 primaries is treated as sRGB.
-                case DxgiColorSpace.RgbFullG22NoneP709:
+                case DxgiColorSpace.RgbFullGamma22NoneP709:
                     deviceColorSpace = DeviceColorSpace.Srgb;
                     return true;
                 default:
