@@ -89,7 +89,7 @@ internal static partial class WIC
         HRESULT hr = ComObject.GetIUnknown(writer, &spMetadataWriter);
         if (hr.FAILED) { return hr; }
 
-        using ComPtr<IStream> spStream = default;
+        using ComPtr<TerraFX.Interop.Windows.IStream> spStream = default;
         hr = ComObject.GetIUnknown(stream, &spStream);
         if (hr.FAILED) { return hr; }
 
