@@ -79,11 +79,10 @@ internal unsafe partial class WICComponentFactory
 
             using var rentedNativeArray = new RentedArray<PROPBAG2>(rentedPropertyArray.Length);
 
-            // Only pstrName is filled in; the other PROPBAG2 fields keep whatever the rented array
-            // holds.
+            // Only pstrName is filled in; the other PROPBAG2 fields are set to zero.
             for (int i = 0; i < rentedPropertyArray.Length; ++i)
             {
-                rentedNativeArray[i].pstrName = (char*)pNamesToFree[i];
+                rentedNativeArray[i] = new PROPBAG2 { pstrName = (char*)pNamesToFree[i] };
             }
 
             using ComPtr<IPropertyBag2> spPropertyBag = default;
