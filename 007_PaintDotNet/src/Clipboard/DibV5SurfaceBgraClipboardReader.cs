@@ -25,9 +25,9 @@ internal sealed class DibV5SurfaceBgraClipboardReader
             bool isBgr555SourcePixelFormat = default;
             if (PdnGraphics.TryGetBitmapV5Info((byte*)pData, dataLength, ref size, ref isBgr555SourcePixelFormat))
             {
-                // Only data that TryGetBitmapV5Info flags through isBgr555SourcePixelFormat is
-                // decoded; anything else leaves result null, so the method returns null.
-                if (isBgr555SourcePixelFormat)
+                // Data that TryGetBitmapV5Info flags through isBgr555SourcePixelFormat is not
+                // decoded here; it leaves result null, so the method returns null.
+                if (!isBgr555SourcePixelFormat)
                 {
                     var surface = new Surface(size.Width, size.Height);
                     bool success = false;
