@@ -26,7 +26,7 @@ namespace PaintDotNet.Clipboard
 
         protected override IIccBitmapSource? OnMaybeGetDataT()
         {
-            if (!this.TryGetDataIndirect<IIccBitmapSource>(iccBitmapSource => iccBitmapSource, out IIccBitmapSource iccSource))
+            if (!this.TryGetDataIndirect<IIccBitmapSource>(iccBitmapSource => iccBitmapSource?.CreateRef()!, out IIccBitmapSource iccSource))
             {
                 return null;
             }
