@@ -193,7 +193,7 @@ internal sealed class BmpRawMetadataEncoder
             this.stream.WriteValue(newFileHeader);
 
             // With a zero count this returns at once.
-            InsertZerosAt(this.stream, newFileHeader.bfOffBits, sizeDelta);
+            InsertZerosAt(this.stream, newFileHeader.bfOffBits - sizeDelta, sizeDelta);
 
             ref var newInfoHeaderV5 = ref infoHeaderV5;
             newInfoHeaderV5.bV5CSType = ProfileEmbedded;
@@ -215,7 +215,8 @@ internal sealed class BmpRawMetadataEncoder
 
     /// <summary>
     /// Shifts everything from startPosition to the end forward by count bytes and fills the gap
-    /// with zeros; the caller's position is kept.
+    /// with zeros; a negative count removes the -count bytes before startPosition instead. The
+    /// caller's position is kept.
     /// </summary>
     private static void InsertZerosAt(Stream stream, long startPosition, long count)
     {
@@ -231,6 +232,30 @@ internal sealed class BmpRawMetadataEncoder
             stream.Position = startPosition;
             var buffer = System.Buffers.ArrayPool<byte>.Shared.Rent(checked((int)Math.Min(stream.Length - startPosition, 64 << 10)));
             var bufferSpan = buffer.AsSpan();
+
+            if (count < 0)
+            {
+                // Shrinking copies forwards so that no block is overwritten before it has been
+                // moved, then truncates the stream.
+                var readPos = startPosition;
+
+                while (readPos < stream.Length)
+                {
+                    var blockLength = checked((int)Math.Min(stream.Length - readPos, buffer.Length));
+
+                    stream.Position = readPos;
+                    stream.ReadExactly(bufferSpan[..blockLength]);
+
+                    stream.Position = readPos + count;
+                    stream.Write(bufferSpan[..blockLength]);
+
+                    readPos += blockLength;
+                }
+
+                stream.SetLength(stream.Length + count);
+                System.Buffers.ArrayPool<byte>.Shared.Return(buffer);
+                return;
+            }
 
             {
                 // Copying runs from the end backwards so that no block is overwritten before it

@@ -233,7 +233,7 @@ internal sealed class BmpRawMetadataEncoder : IMetadataEncoder
     /// <summary>
     /// Moves everything from startPosition onward down by count and fills the gap with zeros. It
     /// copies from the end backwards in blocks of up to 64 KiB, so no byte is overwritten before it
-    /// is read.
+    /// is read. A negative count removes the -count bytes before startPosition instead.
     /// </summary>
     private static void InsertZerosAt(Stream stream, long startPosition, long count)
     {
@@ -251,6 +251,33 @@ internal sealed class BmpRawMetadataEncoder : IMetadataEncoder
 
             byte[] arrayFromPool = ArrayPool<byte>.Shared.Rent(checked((int)Math.Min(stream.Length - startPosition, 65536)));
             Span<byte> readFragment = arrayFromPool.AsSpan();
+
+            if (count < 0)
+            {
+                // Shrinking copies forwards so that no fragment is overwritten before it has been
+                // moved, then truncates the stream.
+                long nextReadStart = startPosition;
+
+                while (nextReadStart < stream.Length)
+                {
+                    int fragmentLength = checked(
+                        (int)Math.Min(
+                            stream.Length - nextReadStart,
+                            arrayFromPool.Length));
+
+                    stream.Position = nextReadStart;
+                    stream.ReadExactly(readFragment[..fragmentLength]);
+
+                    stream.Position = nextReadStart + count;
+                    stream.Write(readFragment[..fragmentLength]);
+
+                    nextReadStart += fragmentLength;
+                }
+
+                stream.SetLength(stream.Length + count);
+                ArrayPool<byte>.Shared.Return(arrayFromPool);
+                return;
+            }
 
             long currentEnd = stream.Length;
 
