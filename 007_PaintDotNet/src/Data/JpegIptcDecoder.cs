@@ -67,7 +67,7 @@ namespace PaintDotNet.Data
                 using
                 (
                     IMetadataReader? resourceBlockReader =
-                        app13Reader.FindReaders(mr => mr.IsMetadataVendor(VendorIDs.MicrosoftBuiltIn, MetadataFormats.IrbItem))
+                        app13Reader.FindReaders(mr => mr.IsMetadataVendor(VendorIDs.MicrosoftBuiltIn, MetadataFormats.Irb))
                                    .FirstOrDefault()
                 )
                 {
