@@ -15,10 +15,11 @@ namespace PaintDotNet.Imaging
 
         public override void CommitXmpPacket(XmpPacket xmpPacket)
         {
-            // The frame is queried for its metadata block writer to reach the XMP writer directly.
+            // The frame is queried for its metadata block writer to reach the IFD writer, whose tag
+            // 700 holds the XMP packet.
             using var blockWriter = ((IObjectRef)this.Frame0).CreateRef<IMetadataBlockWriter>();
-            // First throws if the frame exposes no writer of that XMP format.
-            using var xmpWriter = blockWriter.FindWriters(w => w.MetadataFormat == MetadataFormatIdentifiers.XmpApp1Jpeg).First();
+            // First throws if the frame exposes no IFD writer.
+            using var xmpWriter = blockWriter.FindWriters(w => w.MetadataFormat == MetadataFormats.Ifd).First();
 
             using var xmpPacketWriter = xmpPacket.ToMetadataWriter();
             // The packet is stored under the numeric key 700 with a null schema argument.

@@ -8,7 +8,7 @@ internal static class MetadataFormatIdentifiers
 {
     /// <summary>
     /// The XMP block: the format of the block that carries the XMP packet (in JPEG, the APP1 XMP
-    /// block; JPEG XR keeps the same XMP block, whose tag 700 holds the packet).
+    /// block).
     /// </summary>
     public static MetadataFormat XmpApp1Jpeg => MetadataFormats.XMP;
 }
