@@ -39,8 +39,9 @@ namespace PaintDotNet.Data
         protected override void Dispose(bool disposing)
         {
             DisposableUtil.Free(ref this.source, disposing);
-            // Only the Exif and XMP decoders are released here; iptcDecoder is not passed to Free.
+            // The Exif, IPTC and XMP decoders are released here.
             DisposableUtil.Free(ref this.exifDecoder, disposing);
+            DisposableUtil.Free(ref this.iptcDecoder, disposing);
             DisposableUtil.Free(ref this.xmpDecoder, disposing);
             base.Dispose(disposing);
         }
