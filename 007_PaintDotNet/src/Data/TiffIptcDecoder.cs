@@ -46,9 +46,8 @@ namespace PaintDotNet.Data
 
                     if (!ifd0MaybeHasIptc)
                     {
-                        // Same predicate and FirstOrDefault as the IFD0 lookup, so this finds the
-                        // same first matching child reader.
-                        using var irbReader = exifReader.FindReaders(IsNotCodecOriginated).FirstOrDefault();
+                        // Look for the child reader whose format is IRB, skipping codec-originated ones.
+                        using var irbReader = exifReader.FindReaders(r => IsNotCodecOriginated(r) && r.Format == MetadataFormats.Irb).FirstOrDefault();
                         if (irbReader is not null)
                         {
                             using var irbIptcReader = IptcDecoder.TryGetIptcReaderFromIrb(irbReader);
