@@ -16,9 +16,8 @@ namespace PaintDotNet.Data
         {
             // The factory reference is owned and released in Dispose.
             this.wicFactory = ImagingFactory.Instance.CreateRef<IImagingComponentFactory>();
-            // Stores the caller's decoder without CreateRef, yet Dispose frees it, so this
-            // instance takes ownership of that reference.
-            this.decoder = Validate.IsNotNull(source, nameof(source));
+            // Takes its own reference to the caller's decoder, which is released in Dispose.
+            this.decoder = Validate.IsNotNull(source, nameof(source)).CreateRef<IBitmapDecoder>();
         }
 
         protected override void Dispose(bool disposing)
