@@ -1,5 +1,6 @@
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
+using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Direct2D
 {
@@ -39,9 +40,9 @@ namespace PaintDotNet.Direct2D
             RectInt32 srcRect2 = srcRect ?? src.Bounds();
             RectInt32 dstRect = new RectInt32(dstOffset2, srcRect2.Size);
             RectInt32 dstRectClipped = RectInt32.Intersect(dstRect, new RectInt32(Point2Int32.Zero, deviceBitmap.PixelSize));
-            // Copies straight from the surface's base pointer and stride, so a non-null source
-            // rectangle changes only the destination size, not where reading starts.
-            deviceBitmap.CopyFromMemory(dstRectClipped, src.Scan0, src.Stride);
+            // Copies from the surface's memory starting at the source rectangle's origin, using the
+            // surface's stride.
+            deviceBitmap.CopyFromMemory(dstRectClipped, src.Scan0 + ((srcRect2.Y * src.Stride) + (srcRect2.X * Unsafe.SizeOf<TPixel>())), src.Stride);
         }
     }
 }
