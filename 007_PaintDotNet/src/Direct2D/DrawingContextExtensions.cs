@@ -929,7 +929,7 @@ namespace PaintDotNet.Direct2D
 
                 var oldTextRenderingParams = dc.TextRenderingParams;
 
-                if (renderingMode == oldTextRenderingParams.RenderingMode)
+                if (renderingMode == oldTextRenderingParams?.RenderingMode)
                 {
                     this.oldTextRenderingParams = null;
                 }
