@@ -19,7 +19,8 @@ namespace PaintDotNet.Direct2D1.Effects
     {
         /// <summary>
         /// Each accessor locks this dictionary only for the lookup or write. Work on the fetched
-        /// value happens after the lock is released.
+        /// value happens after the lock is released, except that GetValueRef creates its reference
+        /// while the lock is held.
         /// </summary>
         private Dictionary<int, object> storage = new();
 
@@ -61,9 +62,9 @@ namespace PaintDotNet.Direct2D1.Effects
                 {
                     return null;
                 }
-            }
 
-            return ((IObjectRef)valueAsObject!).CreateRef(interfaceType);
+                return ((IObjectRef?)valueAsObject)?.CreateRef(interfaceType);
+            }
         }
 
         IObjectRef? IProperties.GetValueRefByName(string name, PropertyType type, Type interfaceType)
