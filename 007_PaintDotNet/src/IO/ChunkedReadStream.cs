@@ -69,7 +69,7 @@ internal sealed class ChunkedReadStream
                 var outstandingNextChunkTask = nextChunkTaskQueue.Dequeue();
                 using (Systrace.BeginEvent("nextChunkTask.Wait"))
                 {
-                    outstandingNextChunkTask.Wait(); // go ahead and let it complete
+                    Task.WaitAny(outstandingNextChunkTask); // go ahead and let it complete
                 }
             }
 
@@ -173,8 +173,9 @@ internal sealed class ChunkedReadStream
             newChunkBuffer = nextChunkTask.Result;
         }
 
-        // Null comes from the end marker, from running out of input, or from a faulted read. Once
-        // a read yields false, every later chained read does too, so later calls keep returning 0.
+        // Null comes from the end marker or from running out of input; a faulted read throws above.
+        // Once a read yields false or faults, every later chained read yields false, so later calls
+        // keep returning 0.
         if (newChunkBuffer is null)
         {
             // EOS; we've consumed the stream
@@ -247,7 +248,7 @@ internal sealed class ChunkedReadStream
 
                 using (Systrace.BeginEvent("readTask.Result"))
                 {
-                    if (readTask.IsFaulted || !readTask.Result)
+                    if (!readTask.GetAwaiter().GetResult())
                     {
                         return null;
                     }
