@@ -12,15 +12,15 @@ namespace PaintDotNet
         public static IIccBitmapSource CreateColorTransformer(this IIccBitmapSource source, IColorContext sourceContext, IColorContext dstContext, in PixelFormat dstPixelFormat)
         {
             using var ctBitmap = ImagingFactory.Instance.CreateColorTransformedBitmap(source, sourceContext, dstContext, dstPixelFormat);
-            // The result is tagged with the source's colour context, not the destination one.
-            return IccBitmapSource.Create(ctBitmap, source.ColorContext);
+            // The result is tagged with the destination colour context.
+            return IccBitmapSource.Create(ctBitmap, dstContext);
         }
 
         public static IIccBitmapSource CreateColorTransformer(this IIccBitmapSource source, IColorProfile sourceProfile, IColorProfile dstProfile, in PixelFormat dstPixelFormat)
         {
             using var ctBitmap = ImagingFactory.Instance.CreateColorTransformedBitmap(source, sourceProfile, dstProfile, dstPixelFormat);
-            // The result is tagged with the source's colour profile, not the destination one.
-            return IccBitmapSource.Create(ctBitmap, source.ColorProfile);
+            // The result is tagged with the destination colour profile.
+            return IccBitmapSource.Create(ctBitmap, dstProfile);
         }
 
         public static IIccBitmap ToBitmap(this IIccBitmapSource iccSource)
