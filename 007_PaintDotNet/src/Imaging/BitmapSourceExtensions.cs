@@ -46,8 +46,8 @@ internal static partial class BitmapSourceExtensions
                 // The tile offset is relative to dst, so it is added to srcOffset to find the
                 // matching source pixels.
                 source.CopyPixels(
-                    srcOffset + tileRect.Offset,
-                    dst.Slice(tileRect));
+                    dst.Slice(tileRect),
+                    srcOffset + tileRect.Offset);
             },
             priority: priority);
     }
