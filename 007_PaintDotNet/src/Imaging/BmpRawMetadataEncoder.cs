@@ -207,13 +207,13 @@ internal sealed class BmpRawMetadataEncoder : IMetadataEncoder
 
             // Opens diff bytes at the old pixel start, pushing the pixels down so the profile fits
             // in front of them.
-            InsertZerosAt(stream, newFileHeader.bfOffBits, diff);
+            InsertZerosAt(stream, fileHeader.bfOffBits, diff);
 
             {
                 BITMAPV5HEADER newV5Header = v5Header;
                 newV5Header.bV5CSType = PROFILE_EMBEDDED;
                 newV5Header.bV5ProfileData = checked(
-                    (uint)(newFileHeader.bfOffBits - profile.Length));
+                    (uint)(newFileHeader.bfOffBits - profile.Length - fileHeaderOffset));
                 newV5Header.bV5ProfileSize = checked(
                     (uint)profile.Length);
 
