@@ -167,8 +167,7 @@ public sealed class ExifValue
     }
 
     /// <summary>
-    /// Orders by bytes only and ignores Type, so two values of different types can compare as 0
-    /// while Equals returns false.
+    /// Orders by bytes first, then by Type, so values compare as 0 only when Equals returns true.
     /// </summary>
     public int CompareTo(ExifValue? other)
     {
@@ -200,7 +199,7 @@ public sealed class ExifValue
             return thisLength < otherLength ? -1 : 1;
         }
 
-        return 0;
+        return this.Type.CompareTo(other.Type);
     }
 
     int IComparable.CompareTo(object? obj) => ComparableUtil.CompareTo(this, obj);
