@@ -21,20 +21,21 @@ internal sealed class GifExifDecoder
     }
 
     /// <summary>
-    /// Yields one UserComment item for each metadata reader that has a readable TextEntry, so
-    /// several GIF comments give several items.
+    /// Yields one UserComment item for each metadata reader of frame 0, where the comments are
+    /// written, that has a readable TextEntry, so several GIF comments give several items.
     /// </summary>
     public IEnumerable<ExifPropertyItem> GetExifPropertyItems()
     {
         // A GIF with no frames gives no items.
         if (source.Frames.Count >= 1)
         {
-            if (source.Metadata is null)
+            var frame0Metadata = source.Frames[0].Metadata;
+            if (frame0Metadata is null)
             {
                 yield break;
             }
 
-            foreach (var metadataQueryReader in source.Metadata.FindReaders(r => true))
+            foreach (var metadataQueryReader in frame0Metadata.FindReaders(r => true))
             {
                 // Metadata comments appear like any other metadata item in GIF, e.g. the query path for the first metadata comment item is "/Comment/TextEntry"
                 ExifValue? commentProperty = null;

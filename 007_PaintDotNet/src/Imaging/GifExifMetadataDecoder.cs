@@ -30,15 +30,15 @@ internal sealed class GifExifMetadataDecoder
         if (source!.Frames.Count >= 1)
         {
             // GIF "Comment" tag is the Exif "UserComment" tag
-            IMetadataQueryReader? frame0QueryReader = source.Metadata;
+            IMetadataQueryReader? frame0QueryReader = source.Frames[0].Metadata;
             if (frame0QueryReader is null)
             {
                 yield break;
             }
 
-            // Each application extension block can supply one comment, so several blocks can yield
+            // Each comment extension block can supply one comment, so several blocks can yield
             // several UserComment items.
-            foreach (var applicationBlock in frame0QueryReader.FindReaders(static iqr => iqr.Location == "/appext"))
+            foreach (var applicationBlock in frame0QueryReader.FindReaders(static iqr => iqr.Location == "/commentext"))
             {
                 ExifValue? value = null;
 
