@@ -14,6 +14,10 @@ internal sealed class HeifXmpMetadataEncoder
 
     public override void CommitXmpPacket(XmpPacket xmpPacket)
     {
+        if (xmpPacket is null)
+        {
+            return;
+        }
         // The packet writer is added to frame 0's block writer, and both references are released
         // after the call.
         using (var queryWriter = this.Frame0.CreateRef<IMetadataBlockWriter>())
