@@ -141,7 +141,7 @@ namespace PaintDotNet.Imaging
             if (writerRef is not null)
             {
                 // We'll reuse this writer, which may contain the other 8BIM metadata blocks already written for an existing image
-                writerRef.SetValue(null, 0, irbMetadataWriter);
+                writerRef.SetValue(null, (ulong)0x3842494D0404, iptcUnknownKeyValueMetadataWriter);
             }
             else
             {
