@@ -14,9 +14,23 @@ internal sealed class JpegIptcMetadataDecoder(IBitmapDecoder source)
 
         if (blockReader is not null)
         {
-            using IMetadataReader? exifReader = blockReader.EnumerateReaders().FirstOrDefault();
+            IMetadataReader? app13Reader = null;
+            IMetadataReader? foundIptcReader = null;
+            foreach (IMetadataReader reader in blockReader.EnumerateReaders())
+            {
+                foundIptcReader = TryGetIptcReaderFromApp13(reader);
+                if (foundIptcReader is not null)
+                {
+                    app13Reader = reader;
+                    break;
+                }
 
-            using IMetadataReader? iptcReader = TryGetIptcReaderFromApp13(exifReader);
+                reader.Dispose();
+            }
+
+            using IMetadataReader? exifReader = app13Reader;
+
+            using IMetadataReader? iptcReader = foundIptcReader;
             if (iptcReader is null)
             {
                 // Returns an empty sequence when the APP13/IRB path is missing. It does not throw
