@@ -1,6 +1,7 @@
 using PaintDotNet;
 using PaintDotNet.HistoryFunctions;
 using PaintDotNet.HistoryMementos;
+using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
 using Xunit;
 
@@ -84,5 +85,34 @@ public class ImageSizeTests
         // A smaller canvas anchored in the middle cuts from both sides (the odd pixel from the right).
         new ResizeCanvasFunction(new SizeInt32(1, 1), AnchorEdge.Middle, fill).Execute(workspace);
         Assert.Equal(10, ((BitmapLayer)workspace.Document.Layers[0]).Surface[0, 0].B);
+    }
+
+    // One row of opaque pixels whose red values are given, as a source for the scaler below.
+    private sealed class RedRowSource(float[] reds)
+        : BitmapSourceBase<ColorPrgba128Float>(new SizeInt32(reds.Length, 1))
+    {
+        protected override void OnCopyPixels(RegionPtr<ColorPrgba128Float> dst, Point2Int32 srcOffset)
+        {
+            for (int x = 0; x < dst.Width; ++x)
+            {
+                dst[x, 0] = new ColorPrgba128Float { R = reds[srcOffset.X + x], A = 1 };
+            }
+        }
+    }
+
+    [Fact]
+    public unsafe void LinearUpscaleRepeatsTheEdgePixelInsteadOfOvershootingIt()
+    {
+        // Doubling a black-to-red row: the first pixel samples a quarter pixel left of the source,
+        // where the edge pixel's black goes on.
+        using RedRowSource source = new([0f, 1f]);
+        using LinearLowQualityScalerPrgba128Float scaler = new(source, new SizeInt32(4, 1));
+        var row = new ColorPrgba128Float[4];
+        fixed (ColorPrgba128Float* pRow = row)
+        {
+            scaler.CopyPixels(new RegionPtr<ColorPrgba128Float>(pRow, 4, 1, 4 * sizeof(ColorPrgba128Float)));
+        }
+
+        Assert.Equal(new[] { 0f, 0.25f, 0.75f, 1f }, row.Select(p => p.R).ToArray());
     }
 }

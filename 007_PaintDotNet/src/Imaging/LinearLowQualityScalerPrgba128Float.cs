@@ -117,10 +117,10 @@ internal sealed class LinearLowQualityScalerPrgba128Float
                 lastFetchedSrcRow1 = srcRow0FloorClampCeilingY;
             }
 
-            // Clamping can put srcRowCopyY above the floor value at the top edge (srcRowCopyY =
-            // -0.25 gives wy = -0.25); the division by the sum of the weights below keeps the
-            // result normalized.
-            float wy = (float)(srcRowCopyY - srcRow0FloorClampY);
+            // Clamping can put srcRowCopyY below the floor value at the top edge (srcRowCopyY =
+            // -0.25 with floor 0), so the weight is clamped to 0 to 1 and the edge row is
+            // repeated rather than extrapolated.
+            float wy = (float)Math.Clamp(srcRowCopyY - srcRow0FloorClampY, 0, 1);
             float omy = 1f - wy;
 
             Vector4* dstColorRowPtr = dstRow_32bppPRgba.GetAddressOfElement(0);
@@ -132,7 +132,7 @@ internal sealed class LinearLowQualityScalerPrgba128Float
 
                 int x0 = (int)Math.Floor(Math.Clamp(srcX, 0, sourceWidth - 1));
                 int x1 = Math.Min(x0 + 1, sourceWidth - 1);
-                float wx = (float)(srcX - x0);
+                float wx = (float)Math.Clamp(srcX - x0, 0, 1);
                 float omx = 1f - wx;
 
                 float Wx0y0 = omy * omx;
@@ -146,7 +146,7 @@ internal sealed class LinearLowQualityScalerPrgba128Float
                 Vector4 px1y1 = srcSwapPadRows1_vectors[(nint)(x1 - busySrcFloorFullX)];
 
                 // The four weights sum to 1 in exact arithmetic; dividing by their sum anyway
-                // guards against rounding and against edge weights that fall outside 0 to 1.
+                // guards against rounding.
                 var cp = (px0y0 * Wx0y0 + px1y0 * Wx1y0 + px0y1 * Wx0y1 + px1y1 * Wx1y1) / (Wx0y0 + Wx1y0 + Wx0y1 + Wx1y1);
                 *dstColorRowPtr = cp;
                 ++dstColorRowPtr;
