@@ -194,7 +194,7 @@ namespace PaintDotNet.Imaging
         /// </summary>
         private static IEnumerable<KeyValuePair<string, IMetadataQueryReader>> GetReadersRecursively(this IMetadataQueryReader metadata, Func<IMetadataQueryReader, bool> yieldPredicate, Func<IMetadataQueryReader, bool> recursePredicate)
         {
-            foreach (var item in metadata.GetValues())
+            foreach (var item in metadata.GetEntries())
             {
                 if (item.Value is IMetadataQueryReader metadataReader)
                 {
