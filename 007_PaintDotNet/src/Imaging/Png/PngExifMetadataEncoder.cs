@@ -36,7 +36,7 @@ internal sealed class PngExifMetadataEncoder
 
     public void CommitExifPropertyItems(IReadOnlyList<ExifPropertyItem>? propertyItems)
     {
-        if (frame0.Metadata is null)
+        if (frame0.Metadata is null || propertyItems is null)
         {
             return;
         }
