@@ -116,7 +116,7 @@ namespace PaintDotNet.Imaging
             }
 
             // ...and iTXt metadata from the PNG decoder...
-            foreach (var baseReader in frame.Metadata.FindReaders(reader => reader.ContainerFormat == ContainerFormats.Png))
+            foreach (var baseReader in frame.Metadata.FindReaders(reader => reader.MetadataFormat == MetadataFormats.Chunk_iTXt))
             {
                 // The iTXt keyword comes back with a leading "/". Entries without one are ignored.
                 if (baseReader.TryGetMetadataByName("Keyword", out var keywordObj) &&
