@@ -71,94 +71,94 @@ namespace PaintDotNet.Imaging
             switch (systemColor)
             {
                 case SystemColorKey.ActiveBorder:
-                    return (ColorBgra32)SystemColors.ActiveBorder;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ActiveBorder;
 
                 case SystemColorKey.ActiveCaption:
-                    return (ColorBgra32)SystemColors.ActiveCaption;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ActiveCaption;
 
                 case SystemColorKey.ActiveCaptionText:
-                    return (ColorBgra32)SystemColors.ActiveCaptionText;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ActiveCaptionText;
 
                 case SystemColorKey.AppWorkspace:
-                    return (ColorBgra32)SystemColors.AppWorkspace;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.AppWorkspace;
 
                 case SystemColorKey.Control:
-                    return (ColorBgra32)SystemColors.Control;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.Control;
 
                 case SystemColorKey.ControlDark:
-                    return (ColorBgra32)SystemColors.ControlDark;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ControlDark;
 
                 case SystemColorKey.ControlDarkDark:
-                    return (ColorBgra32)SystemColors.ControlDarkDark;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ControlDarkDark;
 
                 case SystemColorKey.ControlLight:
-                    return (ColorBgra32)SystemColors.ControlLight;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ControlLight;
 
                 case SystemColorKey.ControlLightLight:
-                    return (ColorBgra32)SystemColors.ControlLightLight;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ControlLightLight;
 
                 case SystemColorKey.ControlText:
-                    return (ColorBgra32)SystemColors.ControlText;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ControlText;
 
                 case SystemColorKey.Desktop:
-                    return (ColorBgra32)SystemColors.Desktop;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.Desktop;
 
                 case SystemColorKey.GradientActiveCaption:
-                    return (ColorBgra32)SystemColors.GradientActiveCaption;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.GradientActiveCaption;
 
                 case SystemColorKey.GradientInactiveCaption:
-                    return (ColorBgra32)SystemColors.GradientInactiveCaption;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.GradientInactiveCaption;
 
                 case SystemColorKey.GrayText:
-                    return (ColorBgra32)SystemColors.GrayText;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.GrayText;
 
                 case SystemColorKey.Highlight:
-                    return (ColorBgra32)SystemColors.Highlight;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.Highlight;
 
                 case SystemColorKey.HighlightText:
-                    return (ColorBgra32)SystemColors.HighlightText;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.HighlightText;
 
                 case SystemColorKey.HotTrack:
-                    return (ColorBgra32)SystemColors.HotTrack;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.HotTrack;
 
                 case SystemColorKey.InactiveBorder:
-                    return (ColorBgra32)SystemColors.InactiveBorder;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.InactiveBorder;
 
                 case SystemColorKey.InactiveCaption:
-                    return (ColorBgra32)SystemColors.InactiveCaption;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.InactiveCaption;
 
                 case SystemColorKey.InactiveCaptionText:
-                    return (ColorBgra32)SystemColors.InactiveCaptionText;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.InactiveCaptionText;
 
                 case SystemColorKey.Info:
-                    return (ColorBgra32)SystemColors.Info;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.Info;
 
                 case SystemColorKey.InfoText:
-                    return (ColorBgra32)SystemColors.InfoText;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.InfoText;
 
                 case SystemColorKey.Menu:
-                    return (ColorBgra32)SystemColors.Menu;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.Menu;
 
                 case SystemColorKey.MenuBar:
-                    return (ColorBgra32)SystemColors.MenuBar;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.MenuBar;
 
                 case SystemColorKey.MenuHighlight:
-                    return (ColorBgra32)SystemColors.MenuHighlight;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.MenuHighlight;
 
                 case SystemColorKey.MenuText:
-                    return (ColorBgra32)SystemColors.MenuText;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.MenuText;
 
                 case SystemColorKey.ScrollBar:
-                    return (ColorBgra32)SystemColors.ScrollBar;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.ScrollBar;
 
                 case SystemColorKey.Window:
-                    return (ColorBgra32)SystemColors.Window;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.Window;
 
                 case SystemColorKey.WindowFrame:
-                    return (ColorBgra32)SystemColors.WindowFrame;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.WindowFrame;
 
                 case SystemColorKey.WindowText:
-                    return (ColorBgra32)SystemColors.WindowText;
+                    return (ColorBgra32)global::System.Drawing.SystemColors.WindowText;
 
                 default:
                     // Reached for undefined enum values, including a default SystemColor whose key
