@@ -112,7 +112,7 @@ namespace PaintDotNet.Imaging
 
             // References are cleared on both the dispose and finalize paths, so later use after
             // dispose fails on null.
-            this.source = null;
+            DisposableUtil.Free(ref this.source, disposing);
             this.tilesOrLocks = null;
             this.tileRefOwned = null;
             this.tileCompressor = null;
@@ -207,7 +207,7 @@ namespace PaintDotNet.Imaging
                 // Holds its own reference to the source, released in Dispose.
                 this.source = source.CreateRefT<TPixel>();
                 this.tileEdgeLog2 = tileEdgeLog2;
-                this.tileMathHelper = new TileMathHelper(source.Size, this.tileEdgeLog2);
+                this.tileMathHelper = new TileMathHelper(size, this.tileEdgeLog2);
             }
 
             protected override void Dispose(bool disposing)
