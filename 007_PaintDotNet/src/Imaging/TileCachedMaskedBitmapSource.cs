@@ -123,7 +123,7 @@ internal static partial class TileCachedMaskedBitmapSource
                 .Check();
 
             // Takes a reference of its own so the source outlives the caller's handle. Dispose
-            // sets it to null.
+            // releases it and sets it to null.
             this.source = source.CreateRefT<TContent, TMask>();
             // Cancellation comes from the innermost wrapped source. If that does not implement
             // ICancellationToken, IsCancellationRequested is always false.
@@ -176,7 +176,13 @@ internal static partial class TileCachedMaskedBitmapSource
                     }).WhereNotNull());
             }
 
+            if (disposing)
+            {
+                (this.source as IDisposable)?.Dispose();
+            }
+
             this.source = null;
+            this.sourceAsCancelToken = null;
             this.tilesOrLocks = null;
             this.tileRefOwned = null;
             this.tileCompressorContent = null;
