@@ -8,5 +8,5 @@ internal static class WICConstants
 {
     public static string GUIDVendorMicrosoft { get; } = VendorIDs.Microsoft.Guid.ToString("B");
 
-    public static string GUIDMetadataFormatXMPAlt { get; } = MetadataFormats.XMPAlt.Guid.ToString("B");
+    public static string GUIDMetadataFormatXMP { get; } = MetadataFormats.XMP.Guid.ToString("B");
 }

@@ -91,7 +91,7 @@ internal sealed class XmpMetadataDecoder
 
             if (0 != PropertySystem.Utility.PSStringComparer.GuidStyle.Compare(
                 fixedSchema,
-                WICConstants.GUIDMetadataFormatXMPAlt))
+                WICConstants.GUIDMetadataFormatXMP))
             {
                 continue;
             }
