@@ -174,8 +174,8 @@ namespace PaintDotNet.Input
             // every intermediate point.
             List<RawPointerInfo> intermediateRawPointerInfos = new();
 
-            // The move uses the newest sample's point and buttons. The list is not cleared after
-            // sending, so a later flush in the same call sends these points again.
+            // The move uses the newest sample's point and buttons. The list is cleared after
+            // sending, so a later flush in the same call sends only newer points.
             void flushPointerMove()
             {
                 if (intermediateRawPointerInfos.Count > 0)
@@ -184,6 +184,7 @@ namespace PaintDotNet.Input
                     var buttons = PointerButtonsUtil.FromPointerFlags(lastRpi.PointerFlags);
                     var rpis = intermediateRawPointerInfos.Select(rpi => rpi.ScreenPoint).AsReadOnlyList();
                     e.Handled |= SendPointerMove(e.PointerType, buttons, lastRpi.ScreenPoint, rpis);
+                    intermediateRawPointerInfos.Clear();
                 }
             }
 
@@ -248,9 +249,9 @@ namespace PaintDotNet.Input
                         }
                 }
 
-                // Records the last sample's buttons, so at the end of the loop this is the state
-                // after the newest sample.
-                this.activePointerButtons = buttons;
+                // Records the buttons held after each sample, from its pointer flags, so at the end
+                // of the loop this is the state after the newest sample.
+                this.activePointerButtons = PointerButtonsUtil.FromPointerFlags(rpi.PointerFlags);
             }
 
             flushPointerMove();
