@@ -171,9 +171,9 @@ public sealed partial class PluginSupportInfo
             IObjectRef delegateOref = oref.GetInnermostRef();
             if (!object.ReferenceEquals(delegateOref, oref))
             {
-                // Calls the uncached overload so the wrapped object's own interfaces are examined,
-                // not just a cached entry for its identity.
-                return GetPluginSupportInfoUncached(delegateOref);
+                // Calls the cached overload so an alternate or cached entry on the wrapped object is
+                // honored before its own interfaces are examined.
+                return GetPluginSupportInfo((object)delegateOref);
             }
         }
 
