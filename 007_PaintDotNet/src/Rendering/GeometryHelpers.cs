@@ -153,7 +153,7 @@ namespace PaintDotNet.Rendering
                 {
                     for (int polygonIndex = 0; polygonIndex < polygonCount; polygonIndex++)
                     {
-                        var pointPool = polygonList[polygonIndex];
+                        using var pointPool = polygonList[polygonIndex];
                         var pointCount = pointPool.Count;
 
                         using var pinHandle = pointPool.Pin();
