@@ -60,6 +60,13 @@ public class ValueTypesTests
     }
 
     [Fact]
+    public void BoundsOfRectanglesLeftOfAndAboveTheOrigin()
+    {
+        RectInt32[] rects = [new(-20, -20, 5, 5), new(-10, -12, 4, 4)];
+        Assert.Equal(new RectInt32(-20, -20, 14, 12), RectInt32Extensions.Bounds(rects));
+    }
+
+    [Fact]
     public void MatrixInverseAndTransform()
     {
         // A product applies its left operand first: translate, then scale.

@@ -44,11 +44,15 @@ namespace PaintDotNet.Rendering
 
         public static RectInt32 Bounds(this ReadOnlySpan<RectInt32> rects)
         {
-            // Starts from Empty and unions every rectangle, so the result depends on how Union
-            // treats an empty operand.
-            var bounds = RectInt32.Empty;
+            if (rects.Length == 0)
+            {
+                return RectInt32.Empty;
+            }
 
-            foreach (var rect in rects)
+            // Seeding with the first rectangle keeps the default value out of the union.
+            var bounds = rects[0];
+
+            foreach (var rect in rects.Slice(1))
             {
                 bounds = RectInt32.Union(bounds, rect);
             }

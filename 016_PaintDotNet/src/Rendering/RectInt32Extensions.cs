@@ -91,11 +91,15 @@ internal static class RectInt32Extensions
 
     public static RectInt32 Bounds(this ReadOnlySpan<RectInt32> rects)
     {
-        // Starting from Empty makes an empty span return Empty; the result relies on Union
-        // ignoring an empty operand.
-        RectInt32 bounds = RectInt32.Empty;
+        if (rects.Length == 0)
+        {
+            return RectInt32.Empty;
+        }
 
-        foreach (var rect in rects)
+        // Seeding with the first rect keeps Empty's edges out of the union.
+        RectInt32 bounds = rects[0];
+
+        foreach (var rect in rects.Slice(1))
         {
             bounds = RectInt32.Union(bounds, rect);
         }
