@@ -27,10 +27,11 @@ namespace PaintDotNet.Rendering
         }
 
         /// <summary>
-        /// Intentionally empty: this object does not own the source renderer.
+        /// Releases the color profile reference. The source renderer is not disposed because this object does not own it.
         /// </summary>
         void IDisposable.Dispose()
         {
+            this.colorProfile?.Dispose();
         }
 
         public Guid Format => default(TPixel).PixelFormat;
@@ -50,9 +51,9 @@ namespace PaintDotNet.Rendering
 
         string IImageContainer.MimeType => null!;
         /// <summary>
-        /// Reports zero frames, yet GetFrame(0) still returns this object.
+        /// Reports a single frame, which GetFrame(0) returns as this object.
         /// </summary>
-        int IImageContainer.FrameCount => 0;
+        int IImageContainer.FrameCount => 1;
         IImageFrame IImageContainer.GetFrame(int index) => index == 0 ? this : throw new IndexOutOfRangeException();
 
         IPixelSource IImageFrame.PixelSource => this;
