@@ -143,6 +143,11 @@ namespace PaintDotNet.Rendering
                 float renderToSourceY_roundedDown1 = MathF.Floor(MathF.BitDecrement(renderToSourceY_ryNext));
                 float renderToSourceY_weight1 = renderToSourceY_ryNext - renderToSourceY_roundedDown1;
                 int srcY1 = (int)renderToSourceY_roundedDown1;
+                if (srcY1 == srcY0)
+                {
+                    renderToSourceY_weight0 = renderToSourceY_ryNext - renderToSourceY_ry;
+                    renderToSourceY_weight1 = 0;
+                }
 
                 byte* pDstRow = (byte*)((nint)pDstScan0 + (long)dy * (long)dstStride);
 
@@ -159,6 +164,11 @@ namespace PaintDotNet.Rendering
                     float renderToSourceX_roundedDown1 = MathF.Floor(MathF.BitDecrement(renderToSourceX_rxNext));
                     float renderToSourceX_weight1 = renderToSourceX_rxNext - renderToSourceX_roundedDown1;
                     int srcX1 = (int)renderToSourceX_roundedDown1;
+                    if (srcX1 == srcX0)
+                    {
+                        renderToSourceX_weight0 = renderToSourceX_rxNext - renderToSourceX_rx;
+                        renderToSourceX_weight1 = 0;
+                    }
 
                     float aSum = (0);
 
