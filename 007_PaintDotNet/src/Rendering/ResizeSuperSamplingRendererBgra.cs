@@ -125,7 +125,7 @@ namespace PaintDotNet.Rendering
                 // Coverage of the last row runs from its floor to ryNext, with an exact whole edge
                 // counting as full coverage of the row before it.
                 float renderToSourceY_roundedDown1 = MathF.Floor(MathF.BitDecrement(renderToSourceY_ryNext));
-                float renderToSourceY_weight1 = renderToSourceY_ryNext - renderToSourceY_roundedDown1;
+                float renderToSourceY_weight1 = renderToSourceY_roundedDown1 == renderToSourceY_roundedDown0 ? 0.0f : renderToSourceY_ryNext - renderToSourceY_roundedDown1;
                 int srcY1 = (int)renderToSourceY_roundedDown1;
 
                 ColorBgra32* pDstRow = (ColorBgra32*)((nint)pDstScan0 + (long)dy * (long)dstStride);
@@ -141,7 +141,7 @@ namespace PaintDotNet.Rendering
 
                     float renderToSourceX_rxNext = renderToSourceX[renderToSourceXIndex + 1];
                     float renderToSourceX_roundedDown1 = MathF.Floor(MathF.BitDecrement(renderToSourceX_rxNext));
-                    float renderToSourceX_weight1 = renderToSourceX_rxNext - renderToSourceX_roundedDown1;
+                    float renderToSourceX_weight1 = renderToSourceX_roundedDown1 == renderToSourceX_roundedDown0 ? 0.0f : renderToSourceX_rxNext - renderToSourceX_roundedDown1;
                     int srcX1 = (int)renderToSourceX_roundedDown1;
 
                     float bSum = 0;
