@@ -137,7 +137,7 @@ namespace PaintDotNet.Rendering
             return (ColorBgra)new RegionPtr<ColorBgra32>(
                 (ColorBgra32*)surface.Scan0,
                 new SizeInt32(surface.Width, surface.Height),
-                surface.Stride).GetBilinearSample(x, y);
+                surface.Stride).GetBilinearSampleClamped(x, y);
         }
 
         /// <summary>
