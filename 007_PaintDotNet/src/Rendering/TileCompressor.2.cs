@@ -70,11 +70,12 @@ namespace PaintDotNet.Rendering
             var tileSize = tile.Size;
 
             // Are all the pixels the same?
+            TPixel homogenousPixelColor;
             using (var srcTileBitmapLock = tile.LockFast(BitmapLockOptions.Read))
             {
                 // The read lock is released before the tile is disposed below, so disposal never
                 // happens while the bitmap is locked.
-                if (!PixelKernels.ArePixelsHomogenous<TPixel>(srcTileBitmapLock.Ref.Buffer, tileSize, srcTileBitmapLock.Ref.BufferStride, out var homogenousPixelColor))
+                if (!PixelKernels.ArePixelsHomogenous<TPixel>(srcTileBitmapLock.Ref.Buffer, tileSize, srcTileBitmapLock.Ref.BufferStride, out homogenousPixelColor))
                 {
                     // no, so bail out
                     return false;
@@ -110,9 +111,10 @@ namespace PaintDotNet.Rendering
             var tileSize = tile.Ref.Size;
 
             // Are all the pixels the same?
+            TPixel homogenousPixelColor;
             using (var srcTileBitmapLock = tile.Ref.LockFast(BitmapLockOptions.Read))
             {
-                if (!PixelKernels.ArePixelsHomogenous<TPixel>(srcTileBitmapLock.Ref.Buffer, tileSize, srcTileBitmapLock.Ref.BufferStride, out var homogenousPixelColor))
+                if (!PixelKernels.ArePixelsHomogenous<TPixel>(srcTileBitmapLock.Ref.Buffer, tileSize, srcTileBitmapLock.Ref.BufferStride, out homogenousPixelColor))
                 {
                     // no, so bail out
                     return false;
