@@ -85,7 +85,7 @@ namespace PaintDotNet
             {
                 if (scan0.Parent is not null)
                 {
-                    byte* pBaseScan0 = (byte*)Scan0.Pointer;
+                    byte* pBaseScan0 = (byte*)scan0.Parent.Pointer;
                     byte* pScan0 = (byte*)data.Ptr;
                     int scan1Offset = data.Stride;
 
@@ -93,7 +93,7 @@ namespace PaintDotNet
                     // bytes; dividing by stride gives the row and the remainder gives the byte
                     // column. With stride 400 and offset 1208, the row is 3 and the column is 8
                     // bytes, which is pixel 2 (8 >> 2).
-                    long offset = pBaseScan0 - pScan0;
+                    long offset = pScan0 - pBaseScan0;
                     // A zero stride would make the division throw, so the row is taken as 0 in
                     // that case.
                     long scan1 = scan1Offset == 0 ? 0 : offset / scan1Offset;
