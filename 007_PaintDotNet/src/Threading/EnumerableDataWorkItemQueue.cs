@@ -205,20 +205,22 @@ namespace PaintDotNet.Threading
                             throw;
                         }
                     }
-
-                    Interlocked.Increment(ref this.workItemsCompleted);
-
-                    // The item that brings the count to zero sets finished, but only once the
-                    // sequence is used up; otherwise more items may still come.
-                    if (Interlocked.Decrement(ref this.queueCount) == 0)
+                    finally
                     {
-                        using (sync.UseLock())
+                        Interlocked.Increment(ref this.workItemsCompleted);
+
+                        // The item that brings the count to zero sets finished, but only once the
+                        // sequence is used up; otherwise more items may still come.
+                        if (Interlocked.Decrement(ref this.queueCount) == 0)
                         {
-                            // if enumerator is empty, then this work item queue forever more will be empty
-                            // and we can signal completion.
-                            if (this.workItemsEnum is null)
+                            using (sync.UseLock())
                             {
-                                setFinished = true;
+                                // if enumerator is empty, then this work item queue forever more will be empty
+                                // and we can signal completion.
+                                if (this.workItemsEnum is null)
+                                {
+                                    setFinished = true;
+                                }
                             }
                         }
                     }
