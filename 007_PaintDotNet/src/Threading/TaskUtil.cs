@@ -21,26 +21,41 @@ namespace PaintDotNet.Threading
             {
                 // The sequence is created lazily on the first pool thread, so itemsFactory runs
                 // off the caller's thread.
-                if (items is null)
+                try
                 {
-                    items = itemsFactory();
-                    itemsEnum = items.GetEnumerator();
-                }
+                    if (items is null)
+                    {
+                        items = itemsFactory();
+                        itemsEnum = items.GetEnumerator();
+                    }
 
-                if (itemsEnum!.MoveNext())
-                {
-                    T item = itemsEnum.Current;
-                    itemAction(item);
-                    // The next item is scheduled only after the previous action returns. Items
-                    // never overlap, though each one may run on a different pool thread.
-                    _ = Task.Run(workerAction);
+                    if (itemsEnum!.MoveNext())
+                    {
+                        T item = itemsEnum.Current;
+                        itemAction(item);
+                        // The next item is scheduled only after the previous action returns. Items
+                        // never overlap, though each one may run on a different pool thread.
+                        _ = Task.Run(workerAction);
+                    }
+                    else
+                    {
+                        itemsEnum?.Dispose();
+                        itemsEnum = null;
+                        // Completes only after the enumerator is exhausted and disposed.
+                        finalTask.SetResult();
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    itemsEnum?.Dispose();
-                    itemsEnum = null;
-                    // Completes only after the enumerator is exhausted and disposed.
-                    finalTask.SetResult();
+                    try
+                    {
+                        itemsEnum?.Dispose();
+                    }
+                    finally
+                    {
+                        itemsEnum = null;
+                        finalTask.TrySetException(ex);
+                    }
                 }
             };
 
