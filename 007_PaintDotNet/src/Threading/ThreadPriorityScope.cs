@@ -26,9 +26,9 @@ namespace PaintDotNet.Threading
         {
             this.oldPriority = Thread.CurrentThread.Priority;
             Thread.CurrentThread.Priority = priority;
-            // The eco mode scope is started whenever the flag is set, whatever the priority; when
-            // the flag is false the default value is kept so Dispose has something to dispose.
-            this.ecoModeScope = useEcoModeWhenLowest ? new ThreadEcoModeScope(true) : default;
+            // The eco mode scope is started only when the flag is set and the priority is the lowest;
+            // otherwise the default value is kept so Dispose has something to dispose.
+            this.ecoModeScope = (useEcoModeWhenLowest && priority == ThreadPriority.Lowest) ? new ThreadEcoModeScope(true) : default;
         }
 
         public void Dispose()
