@@ -161,6 +161,10 @@ namespace PaintDotNet
                         // Wait a little, then retry the operation
                         Thread.Sleep(500);
                     }
+                    else
+                    {
+                        throw;
+                    }
                 }
             }
         }
