@@ -41,7 +41,7 @@ internal sealed partial class BitmapSourceAsPixelSource
         }
 
         // Both the source and the profile are held by their own reference, so the caller keeps
-        // ownership of what it passed in; only the source reference is released on dispose.
+        // ownership of what it passed in; both references are released on dispose.
         this.source = source.CreateRef();
         this.sourceRect = sourceRect;
         this.pixelFormat = pixelFormat;
@@ -63,6 +63,7 @@ internal sealed partial class BitmapSourceAsPixelSource
     protected override void Dispose(bool disposing)
     {
         this.source.Free(disposing);
+        this.colorProfile?.Free(disposing);
         base.Dispose(disposing);
     }
 
