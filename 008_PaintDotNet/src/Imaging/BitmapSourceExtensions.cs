@@ -441,10 +441,9 @@ internal static partial class BitmapSourceExtensions
 
         var sourceBounds = source.Bounds();
         var rect = sourceRect.GetValueOrDefault(sourceBounds);
-        // This only rejects a rect with no overlap at all. A rect that partly overlaps the source
-        // bounds gets past this check, and what happens to its outside part is left to the
-        // source's CopyPixels.
-        if (!sourceBounds.IntersectsWith(rect))
+        // The rect must lie wholly within the source bounds. A rect that only partly overlaps
+        // them is rejected here rather than passed on to the source's CopyPixels.
+        if (rect.Left < sourceBounds.Left || rect.Top < sourceBounds.Top || rect.Right > sourceBounds.Right || rect.Bottom > sourceBounds.Bottom)
         {
             throw new ArgumentOutOfRangeException($"{nameof(sourceRect)} ({rect}) is outside the source's bounds ({sourceBounds})");
         }
