@@ -84,7 +84,7 @@ namespace PaintDotNet.Imaging
 
             // The destination area must overlap the source. The clamping below only trims the far
             // edges; it does not handle an offset that is past the source.
-            if (!posBounds.IntersectsWith(srcBounds))
+            if (srcOffset.X < 0 || srcOffset.Y < 0 || !posBounds.IntersectsWith(srcBounds))
             {
                 return ThrowSourceAreaOoRE(posBounds, srcBounds);
             }
@@ -370,8 +370,8 @@ namespace PaintDotNet.Imaging
         internal static nuint GetMinBufferSizeChecked<T>(int width, int height)
             where T : unmanaged
         {
-            // Only height and the stride are checked; the nuint product itself is not checked.
-            var result = checked((nuint)height) * (nuint)GetMinStrideChecked<T>(width);
+            // Height, the stride and the nuint product are all checked.
+            var result = checked((nuint)height * (nuint)GetMinStrideChecked<T>(width));
             return result;
         }
 
