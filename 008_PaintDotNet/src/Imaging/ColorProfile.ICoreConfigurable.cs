@@ -479,9 +479,9 @@ internal sealed partial class ColorProfile
                             return gRaw == 65536;
 
                         case 3: // Y = (aX + b)^g for X >= d ; Y = cX for X < d
-                            // Accepted only when a = 1, b = 0 and g = 1 (each 65536) and c = 2048
-                            // (1/32); d is not checked, so both segments are linear.
-                            return aRaw == 65536 && bRaw == 0 && cRaw == 2048 && gRaw == 65536;
+                            // Accepted only when a = 1, b = 0, g = 1 and c = 1 (each 65536); d is not
+                            // checked, so both segments are the identity.
+                            return aRaw == 65536 && bRaw == 0 && cRaw == 65536 && gRaw == 65536;
 
                         default:
                             return false;
