@@ -511,7 +511,7 @@ internal sealed partial class ColorProfile
 
         ReadOnlySpan<byte> profileNameBytes = element.Slice(offset, length);
         // The text is UTF-16BE, which is why the length must be even.
-        string value = System.Text.Encoding.BigEndianUnicode.GetString(profileNameBytes).TrimToNull().Trim();
+        string value = System.Text.Encoding.BigEndianUnicode.GetString(profileNameBytes).Trim();
         text = value;
         return true;
     }
