@@ -65,11 +65,16 @@ internal partial struct CopyPixelsBufferingSource<TPixelSource>
     }
 
     /// <summary>
-    /// Only the source ref is freed; the buffering source is just cleared, since it is the same
-    /// object or owned through the source.
+    /// The source ref is freed; the buffering source is freed too when it is a separate object
+    /// such as a lock, and otherwise just cleared.
     /// </summary>
     public void Dispose()
     {
+        if (!ReferenceEquals(this.bufferingSource, this.source))
+        {
+            DisposableUtil.Free(ref this.bufferingSource);
+        }
+
         DisposableUtil.Free(ref this.source);
         this.bufferingSource = null;
     }
