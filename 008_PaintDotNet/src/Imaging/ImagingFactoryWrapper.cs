@@ -312,15 +312,13 @@ internal sealed unsafe partial class ImagingFactoryWrapper
 
     /// <summary>
     /// This is a lazy iterator, so nothing runs until the caller starts enumerating. Each item is
-    /// yielded unwrapped; the wrapper built for it is thrown away, along with any reference it took
-    /// over.
+    /// yielded wrapped, and the wrapper takes over the reference to the item.
     /// </summary>
     private IEnumerable<IImagingComponentInfo> CreateComponentEnumerator(IEnumerable<IImagingComponentInfo> enumerable)
     {
         foreach (var imagingComponentInfo in enumerable)
         {
-            _ = WrapComponentInfo(RefHandle.Create(imagingComponentInfo, true));
-            yield return imagingComponentInfo;
+            yield return WrapComponentInfo(RefHandle.Create(imagingComponentInfo, true));
         }
     }
 
