@@ -99,9 +99,9 @@ namespace PaintDotNet.Imaging
                     row1_i = srcY_1;
                 }
 
-                // At the bottom edge srcY_0 equals srcY_1 and the fraction may fall outside 0..1;
+                // At the bottom edge srcY_0 equals srcY_1;
                 // the division below by the weight sum keeps the result normalised.
-                var srcYFraction = (float)(srcY_d - srcY_0);
+                var srcYFraction = (float)(Math.Clamp(srcY_d, 0, this.sourceHeight - 1) - srcY_0);
                 
                 var row0_weight = 1.0f - srcYFraction;
                 var row1_weight = srcYFraction;
@@ -116,7 +116,7 @@ namespace PaintDotNet.Imaging
                     var srcX_0 = (int)Math.Floor(Math.Clamp(srcX_d, 0, this.sourceWidth - 1));
                     var srcX_1 = Math.Min(srcX_0 + 1, this.sourceWidth - 1);
 
-                    var srcXFraction = (float)(srcX_d - srcX_0);
+                    var srcXFraction = (float)(Math.Clamp(srcX_d, 0, this.sourceWidth - 1) - srcX_0);
 
                     var row0_xWeight_0 = 1.0f - srcXFraction;
                     var row0_xWeight_1 = srcXFraction;
