@@ -115,10 +115,9 @@ namespace PaintDotNet.Imaging
                     row2SourceY = sourcePositionRow2;
                 }
 
-                // Clamping before the floor can leave a negative fraction at the top edge, for
-                // example -0.25. Weights are then outside [0, 1], and the final division
-                // renormalizes them.
-                float fractionY = (float)(sourcePositionY - sourcePositionRow);
+                // The fraction is taken from the clamped position, so it stays within [0, 1)
+                // at the edges and the weights stay within [0, 1].
+                float fractionY = (float)(Math.Clamp(sourcePositionY, 0.0, sourceHeight - 1.0) - sourcePositionRow);
                 float oneMinusFractionY = 1.0f - fractionY;
 
                 Vector4* buffer = dstRow.GetAddressOfElement(0);
@@ -131,7 +130,7 @@ namespace PaintDotNet.Imaging
                     int sourcePositionCol = (int)Math.Floor(Math.Clamp(sourcePositionX, 0.0, sourceWidth - 1.0));
                     int sourcePositionCol2 = Math.Min(sourcePositionCol + 1, sourceWidth - 1);
 
-                    float fractionX = (float)(sourcePositionX - sourcePositionCol);
+                    float fractionX = (float)(Math.Clamp(sourcePositionX, 0.0, sourceWidth - 1.0) - sourcePositionCol);
                     float oneMinusFractionX = 1.0f - fractionX;
 
                     float resampleWeight00 = oneMinusFractionY * oneMinusFractionX;
