@@ -46,8 +46,8 @@ namespace PaintDotNet.Imaging
             new ManagedColorListWithColorContext(colors, colorContext);
 
         /// <summary>
-        /// Exposes another list under a different colour context. A null destination passed to
-        /// GetColors resolves to this context, so colours are converted relative to it.
+        /// Exposes another list under a different colour context: the base list's values are
+        /// reinterpreted in this context, and converted from it for any other destination.
         /// </summary>
         private sealed class ManagedColorListWithColorContext
             : IManagedColorList
@@ -76,7 +76,18 @@ namespace PaintDotNet.Imaging
 
             public IReadOnlyList<ColorRgba128Float> GetColors(IColorContext dstColorContext)
             {
-                return this.colorListBase.GetColors(dstColorContext ?? this.colorContext);
+                // The base list's native values are taken as being in this wrapper's context, and
+                // are only converted when a different destination is asked for.
+                IReadOnlyList<ColorRgba128Float> baseColors = this.colorListBase.GetColors(this.colorListBase.ColorContext);
+                if (dstColorContext is null || dstColorContext.Equals(this.colorContext))
+                {
+                    return baseColors;
+                }
+
+                var factory = Direct2DFactory.Rent();
+                var dstColors = factory.ConvertColors(baseColors, this.colorContext, dstColorContext);
+                Direct2DFactory.Return(factory);
+                return dstColors;
             }
 
             public IEnumerator<ManagedColor> GetEnumerator()

@@ -167,9 +167,17 @@ namespace PaintDotNet.Imaging
 
             public IReadOnlyList<ColorRgba128Float> GetColors(IColorContext dstColorContext)
             {
-                // A null destination becomes this wrapper's context, so the base list converts
-                // into it.
-                return this.colorListBase.GetColors(dstColorContext ?? this.colorContext);
+                // The base list's native values are taken as being in this wrapper's context, and
+                // are only converted when a different destination is asked for.
+                IReadOnlyList<ColorRgba128Float> baseColors = this.colorListBase.GetColors(this.colorListBase.ColorContext);
+                if (dstColorContext is null || dstColorContext.Equals(this.colorContext))
+                {
+                    return baseColors;
+                }
+
+                using IColorProfile srcColorProfile = ColorProfile.Create(this.colorContext);
+                using IColorProfile dstColorProfile = ColorProfile.Create(dstColorContext);
+                return ImagingFactory.Instance.ConvertColors(baseColors, srcColorProfile, dstColorProfile);
             }
 
             public IEnumerator<ManagedColor> GetEnumerator()
