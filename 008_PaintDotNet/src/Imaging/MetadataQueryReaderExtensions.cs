@@ -156,39 +156,49 @@ public static class MetadataQueryReaderExtensions
         // the original.
         queue.Enqueue(metadata.CreateRef());
 
-        while (queue.Any())
+        try
         {
-            using var reader = queue.Dequeue();
-
-            foreach (var pair in reader.GetEntries())
+            while (queue.Any())
             {
-                if (pair.Value is IObjectRef asObjectRef)
+                using var reader = queue.Dequeue();
+
+                foreach (var pair in reader.GetEntries())
                 {
-                    // Only values that can be viewed as a query reader are followed; other
-                    // references are just released.
-                    if (asObjectRef.TryCreateRef<IMetadataQueryReader>() is IMetadataQueryReader valueAsReader)
+                    if (pair.Value is IObjectRef asObjectRef)
                     {
-                        if (recursePredicate(valueAsReader))
+                        // Only values that can be viewed as a query reader are followed; other
+                        // references are just released.
+                        if (asObjectRef.TryCreateRef<IMetadataQueryReader>() is IMetadataQueryReader valueAsReader)
                         {
-                            // Queues a separate reference, so the queued reader still lives when
-                            // valueAsReader is given away or disposed.
-                            queue.Enqueue(valueAsReader.CreateRef());
+                            if (recursePredicate(valueAsReader))
+                            {
+                                // Queues a separate reference, so the queued reader still lives when
+                                // valueAsReader is given away or disposed.
+                                queue.Enqueue(valueAsReader.CreateRef());
+                            }
+
+                            if (yieldPredicate(valueAsReader))
+                            {
+                                yield return KeyValuePair.Create(valueAsReader.Location, valueAsReader);
+                            }
+                            else
+                            {
+                                valueAsReader.Dispose();
+                            }
                         }
 
-                        if (yieldPredicate(valueAsReader))
-                        {
-                            yield return KeyValuePair.Create(valueAsReader.Location, valueAsReader);
-                        }
-                        else
-                        {
-                            valueAsReader.Dispose();
-                        }
+                        // The entry value is always released; any reader made from it holds its own
+                        // reference.
+                        asObjectRef.Dispose();
                     }
-
-                    // The entry value is always released; any reader made from it holds its own
-                    // reference.
-                    asObjectRef.Dispose();
                 }
+            }
+        }
+        finally
+        {
+            while (queue.Any())
+            {
+                queue.Dequeue().Dispose();
             }
         }
     }
