@@ -83,7 +83,8 @@ namespace PaintDotNet.Imaging
 
         /// <summary>
         /// Lazily yields only the values that cast to IMetadataWriter. The caller owns each yielded
-        /// writer and must dispose it. Every other value is disposed here.
+        /// writer and must dispose it. Every value is disposed here, since each yielded writer is a
+        /// new ref.
         /// </summary>
         public static IEnumerable<IMetadataWriter> EnumerateWriters(this IMetadataWriter writer)
         {
@@ -91,13 +92,10 @@ namespace PaintDotNet.Imaging
             {
                 if (value.Value is IObjectRef objectRef)
                 {
-                    var subWriter = objectRef.TryCastOrTransferRef<IMetadataWriter>();
+                    var subWriter = objectRef.TryCreateRef<IMetadataWriter>();
                     if (subWriter != null)
                     {
                         yield return subWriter;
-                        // Skips the Dispose below, because the value's ref now backs the yielded
-                        // writer.
-                        continue;
                     }
                 }
 

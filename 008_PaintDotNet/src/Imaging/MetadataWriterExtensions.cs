@@ -17,11 +17,11 @@ namespace PaintDotNet.Imaging
                 {
                     if (boxedVariant is IMetadataWriter w)
                     {
-                        // The item's value is itself a writer, so it is handed out as is.
-                        yield return w;
-                        // Skips the disposal below, since disposing the item would release the
-                        // writer just yielded.
-                        continue;
+                        // The item's value is itself a writer, so a new ref to it is handed out.
+                        if (w.TryCreateRef<IMetadataWriter>() is IMetadataWriter wRef)
+                        {
+                            yield return wRef;
+                        }
                     }
                     else
                     {
@@ -32,8 +32,7 @@ namespace PaintDotNet.Imaging
                     }
                 }
 
-                // Reached only when no writer was taken straight from the item, including when a
-                // new ref was created from it.
+                // Reached for every item; any yielded writer is a new ref created from it.
                 item.Dispose();
             }
         }
