@@ -35,9 +35,8 @@ internal class PerThreadBitmapSource<TPixel>
         this.outputFactory = outputFactory;
         this.disposeCallback = disposeCallback;
         this.outputs = new PdnThreadLocal<IBitmapSource<TPixel>>(threadLocalOutputsName, outputFactory, true);
-        // The exemplar comes straight from the factory, not from the thread-local. It is never put
-        // into outputs, so Dispose never disposes it.
-        IBitmapSource<TPixel> outputExemplar = this.outputFactory();
+        // The exemplar comes from the thread-local, so it is kept in outputs and Dispose disposes it.
+        IBitmapSource<TPixel> outputExemplar = this.outputs.Value;
         this.size = outputExemplar.Size;
         this.resolution = outputExemplar.Resolution;
     }
