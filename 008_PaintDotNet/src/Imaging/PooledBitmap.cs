@@ -28,7 +28,7 @@ internal sealed class PooledBitmap<TPixel>
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public unsafe PooledBitmap(SizeInt32 size, BitmapBufferPool pool, BitmapAllocationOptions options)
-        : this(size.width, size.height, pool, options)
+        : this(size.Width, size.Height, pool, options)
     {
     }
 
