@@ -2271,6 +2271,7 @@ namespace PaintDotNet.Imaging
 
             protected override void Dispose(bool disposing)
             {
+                DisposableUtil.Free(ref output, disposing);
                 DisposableUtil.Free(ref source, disposing);
                 base.Dispose(disposing);
             }
