@@ -142,6 +142,8 @@ namespace PaintDotNet.Interop
                 return;
             }
 
+            this.notifyEvent!.Reset();
+
             var watchSubTree = this.notifyFilter.HasFlag(RegistryNotifyFilter.WatchSubTree);
             // WatchSubTree is passed as its own boolean argument, so it is masked out of the
             // filter DWORD handed to the native call.
