@@ -292,7 +292,7 @@ namespace PaintDotNet.UI.Input
                 // Get focus scopes earlier... we assume there should be one
                 UIElement oldFocusScope = 
                     newElement == null
-                    ? null
+                    ? FocusManager.GetFocusScope(oldFocus)
                     : FocusManager.GetFocusScope(newElement);
 
                 // Validate whether this move is okay
