@@ -381,6 +381,7 @@ namespace PaintDotNet.UI.Input
             // calling GetPoint see the new position.
             this.intermediatePoints = newIntermediatePointsPool;
             this.point = newPoint;
+            oldIntermediatePoints?.Dispose();
 
             UIElement? oldTarget = this.Target;
             UIElement? newTarget;
