@@ -84,9 +84,9 @@ internal sealed class DeviceBitmap
             else
             {
                 SizeInt32 pixelSize = this.cachedPixelSize;
-                // Sizes are in 96-DPI units: a 200x100 pixel bitmap at 192 DPI gives 400x200.
-                double dpiScaleX = bitmapSourceRef.Resolution.X / 96.0;
-                double dpiScaleY = bitmapSourceRef.Resolution.Y / 96.0;
+                // Sizes are in 96-DPI units: a 200x100 pixel bitmap at 192 DPI gives 100x50.
+                double dpiScaleX = 96.0 / bitmapSourceRef.Resolution.X;
+                double dpiScaleY = 96.0 / bitmapSourceRef.Resolution.Y;
                 double width = pixelSize.Width * dpiScaleX;
                 double height = pixelSize.Height * dpiScaleY;
                 return new(width, height);
