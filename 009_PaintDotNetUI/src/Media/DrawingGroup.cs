@@ -172,9 +172,9 @@ internal sealed class DrawingGroup
         first ??= Geometry.Empty;
         second ??= Geometry.Empty;
 
-        // Infinite wins only when both are infinite; infinite plus finite falls through to a real
-        // CombinedGeometry.
-        if (first.IsInfinite && second.IsInfinite)
+        // Infinite wins when either input is infinite, since the union of anything with infinity
+        // is infinite.
+        if (first.IsInfinite || second.IsInfinite)
         {
             CleanIfIsTempForUnion(first);
             CleanIfIsTempForUnion(second);
@@ -209,8 +209,8 @@ internal sealed class DrawingGroup
     }
 
     /// <summary>
-    /// The clip is the union of child clips, then intersected with the group clip and transformed
-    /// by the group transform.
+    /// The clip is the union of child clips, transformed by the group transform, then intersected
+    /// with the group clip.
     /// </summary>
     protected override Geometry CreateClip()
     {
@@ -262,12 +262,9 @@ internal sealed class DrawingGroup
         }
         else
         {
-            // Intersecting before the transform keeps the group clip in the children's coordinate
-            // space, matching OnRender, which pushes the layer before the transform.
-            return new CombinedGeometry(GeometryCombineMode.Intersect, result, groupClip)
-            {
-                Transform = this.Transform
-            };
+            // Only the children's union is transformed; the group clip stays untransformed,
+            // matching OnRender, which pushes the layer before the transform.
+            return new CombinedGeometry(GeometryCombineMode.Intersect, result.GetTransformedGeometry(transform.Value), groupClip);
         }
     }
 
