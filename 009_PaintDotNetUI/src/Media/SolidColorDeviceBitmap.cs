@@ -129,7 +129,7 @@ namespace PaintDotNet.UI.Media
         public SizeDouble Size => (SizeDouble)GetValue(SizeProperty).NotNull();
 
         /// <summary>
-        /// Size = pixels * resolution / 96; for example 10x20 pixels at 192 DPI gives 20x40, and at
+        /// Size = pixels * 96 / resolution; for example 10x20 pixels at 192 DPI gives 5x10, and at
         /// the default 96 DPI it equals the pixel size.
         /// </summary>
         private object CoerceSizeProperty(object baseValue)
@@ -137,8 +137,8 @@ namespace PaintDotNet.UI.Media
             SizeInt32 pixelSize = PixelSize;
             Vector2Double resolution = Resolution;
             SizeDouble newSize = new SizeDouble(
-                pixelSize.Width * resolution.X / 96.0,
-                pixelSize.Height * resolution.Y / 96.0
+                pixelSize.Width * 96.0 / resolution.X,
+                pixelSize.Height * 96.0 / resolution.Y
             );
 
             return newSize;
