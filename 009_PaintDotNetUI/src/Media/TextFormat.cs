@@ -169,13 +169,13 @@ internal class TextFormat
     }
 
     /// <summary>
-    /// A derived type that does not override this falls back to the base implementation, which is
-    /// assumed to create the derived type.
+    /// A derived type that does not override this is created through its parameterless
+    /// constructor.
     /// </summary>
     protected override Freezable CreateInstanceCore() =>
         GetType() == typeof(TextFormat)
             ? new TextFormat()
-            : base.CreateInstance();
+            : (Freezable)System.Activator.CreateInstance(GetType(), nonPublic: true)!;
 
     public new TextFormat Clone() => (TextFormat)base.Clone();
 
