@@ -65,7 +65,7 @@ internal sealed class TextFormattingExtent
 
         // Reads the raw value so an unset style is not rejected by the NotNull check in the Style
         // getter.
-        if (this.Style is not { } style)
+        if (this.GetValue(StyleProperty) is not TextFormattingStyle style)
         {
             return false;
         }
