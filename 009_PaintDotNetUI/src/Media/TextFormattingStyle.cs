@@ -100,9 +100,9 @@ internal sealed class TextFormattingStyle
         var cache = services.GetRequiredService<IResourceCache>();
 
         var property = this.Property;
-        // If IsValid passed, a null value is possible only for a reference ValueType, and NotNull
-        // rejects it here.
-        var value = this.Value.NotNull();
+        // If IsValid passed, a null value is possible only for a reference ValueType, and it is
+        // passed through to the layout as is.
+        var value = this.Value!;
 
         switch (property)
         {
