@@ -168,7 +168,7 @@ namespace PaintDotNet.UI.Media
         }
 
         /// <summary>
-        /// The default of 96.0 is the value written in the metadata. It is only read by the
+        /// The default of 1.0 is the value written in the metadata. It is only read by the
         /// GDI-compatible algorithms.
         /// </summary>
         public static readonly DependencyProperty GdiPixelsPerDipProperty =
@@ -176,7 +176,7 @@ namespace PaintDotNet.UI.Media
                 nameof(GdiPixelsPerDip),
                 typeof(double),
                 typeof(TextLayout),
-                new PropertyMetadata(96.0.Box()));
+                new PropertyMetadata(1.0.Box()));
 
         public double GdiPixelsPerDip
         {
