@@ -767,7 +767,7 @@ namespace PaintDotNet.UI
                 new FrameworkPropertyMetadata(
                     Geometry.Infinite,
                     FrameworkPropertyMetadataOptions.AffectsArrange,
-                    null,
+                    (s, e) => ((UIElement)s).CoerceValue(IsVisibleProperty),
                     null,
                     Geometry.CoerceGeometryPropertyInfiniteCallback));
 
