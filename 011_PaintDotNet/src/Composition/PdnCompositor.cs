@@ -110,14 +110,17 @@ internal static class PdnCompositor
             {
                 --suspendCommitCount;
 
-                if (performPendingCommit && haveDeferredCommit)
+                if (suspendCommitCount == 0 && performPendingCommit && haveDeferredCommit)
                 {
                     doCommit = true;
                 }
 
-                // The pending flag clears at each resume, even when the count stays above zero, so
-                // only the first resume of nested suspensions can flush.
-                haveDeferredCommit = false;
+                // The pending flag is kept while the count stays above zero, so only the outermost
+                // resume of nested suspensions can flush.
+                if (suspendCommitCount == 0)
+                {
+                    haveDeferredCommit = false;
+                }
             }
 
             if (doCommit)
