@@ -79,6 +79,7 @@ internal abstract class Direct2DCheckBoxBase
             if (IsMnemonic(charCode, this.Text))
             {
                 this.PerformClick();
+                return true;
             }
         }
 

@@ -71,6 +71,7 @@ namespace PaintDotNet.Controls
             {
                 // A matching mnemonic acts as a click, so it toggles the check and raises Click.
                 PerformClick();
+                return true;
             }
 
             return base.ProcessMnemonic(charCode);
