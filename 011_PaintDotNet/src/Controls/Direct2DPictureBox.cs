@@ -195,6 +195,7 @@ namespace PaintDotNet.Controls
             // Only the device-side copies are dropped; the source and its reference stay set.
             DisposableUtil.Free(ref this.bitmapImage);
             DisposableUtil.Free(ref this.scaleEffect);
+            Invalidate();
         }
 
         protected override void OnInvalidateDeviceResources()
