@@ -125,11 +125,8 @@ namespace PaintDotNet.Controls
             }
             else if (this.IsDefault)
             {
-                // A default button that is already Default moves to DefaultFocused on the next
-                // update, and from DefaultFocused back to Default.
-                this.State = oldState == PdnPushButtonState.Default
-                    ? PdnPushButtonState.DefaultFocused
-                    : PdnPushButtonState.Default;
+                // A default button that is not hovered or pressed stays in the Default state.
+                this.State = PdnPushButtonState.Default;
             }
             else
             {
