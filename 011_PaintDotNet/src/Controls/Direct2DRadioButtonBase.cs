@@ -151,7 +151,7 @@ namespace PaintDotNet.Controls
             if (parent is not null)
             {
                 var radioButtons = from rb in parent.Controls.OfType<Direct2DRadioButtonBase>()
-                                   where IsMnemonic(charCode, this.Text)
+                                   where IsMnemonic(charCode, rb.Text)
                                    orderby rb.TabIndex
                                    select rb;
 
