@@ -109,7 +109,7 @@ namespace PaintDotNet.Controls
             SizeInt32 layoutSize = new(clientSize.Width - padding.Horizontal, clientSize.Height - padding.Vertical);
             // A translucent back color needs premultiplied alpha so the cleared pixels blend with
             // the parent; an opaque one can copy straight through.
-            PixelFormat pixelFormat = (BackColor.A < 255) ? PixelFormat.Format32bppPArgb : PixelFormat.Format32bppArgb;
+            PixelFormat pixelFormat = (BackColor.A < 255) ? PixelFormat.Format32bppPArgb : PixelFormat.Format32bppRgb;
 
             // The buffer only grows. A smaller client size reuses it and locks just the top-left
             // region, so shrinking never reallocates.
