@@ -309,8 +309,8 @@ namespace PaintDotNet.Controls
                 e.State.HasFlag(DrawItemState.Grayed))
             {
                 // Disabled or grayed items take precedence over selection and hover, and are
-                // mapped to the MouseOverFocused highlight state.
-                highlightState = HighlightState.MouseOverFocused;
+                // mapped to the Normal highlight state.
+                highlightState = HighlightState.Normal;
             }
             else if (e.State.HasFlag(DrawItemState.Selected))
             {
