@@ -97,9 +97,10 @@ namespace PaintDotNet.Controls
         {
             if (this.CanSelect && IsMnemonic(charCode, this.Text))
             {
-                // A matching mnemonic clicks the button, but the base result is still returned so
-                // mnemonic handling proceeds as usual.
+                // A matching mnemonic clicks the button and reports the key handled; otherwise the
+                // base result is returned.
                 this.PerformClick();
+                return true;
             }
 
             return base.ProcessMnemonic(charCode);

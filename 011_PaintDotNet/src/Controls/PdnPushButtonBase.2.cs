@@ -102,10 +102,11 @@ namespace PaintDotNet.Controls
 
         protected override bool ProcessMnemonic(char charCode)
         {
-            // Clicks on a matching mnemonic and still defers to the base result.
+            // Clicks on a matching mnemonic and reports it handled; otherwise defers to the base.
             if (CanSelect && Control.IsMnemonic(charCode, Text))
             {
                 PerformClick();
+                return true;
             }
 
             return base.ProcessMnemonic(charCode);

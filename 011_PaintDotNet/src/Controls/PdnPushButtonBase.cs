@@ -62,11 +62,12 @@ namespace PaintDotNet.Controls
         protected override bool ProcessMnemonic(
             char charCode)
         {
-            // Clicks when the button can be selected and the character matches its & mnemonic. The
-            // base handler still runs, and its result is returned.
+            // Clicks when the button can be selected and the character matches its & mnemonic, and
+            // reports the key handled. Otherwise the base handler runs, and its result is returned.
             if (this.CanSelect && Control.IsMnemonic(charCode, this.Text))
             {
                 PerformClick();
+                return true;
             }
 
             return base.ProcessMnemonic(charCode);
