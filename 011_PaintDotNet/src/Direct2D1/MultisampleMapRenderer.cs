@@ -231,6 +231,9 @@ internal sealed class MultisampleMapRenderer
 
                 subPxScenePositionEffects[i]?.Dispose();
                 subPxScenePositionEffects[i] = null!;
+
+                sampleMaps[i]?.Dispose();
+                sampleMaps[i] = null!;
             }
 
             // Now update the staging objects

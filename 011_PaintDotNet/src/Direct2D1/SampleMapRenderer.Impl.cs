@@ -178,6 +178,12 @@ public sealed partial class SampleMapRenderer
             var inputRectInt32 = this.GetInputRectInt32(inputRectFloat);
 
             int sampleMapCount = inputCount - 1;
+            for (int i = sampleMapCount; i < this.borderedSampleMaps.Count; ++i)
+            {
+                this.borderedSampleMaps[i]?.Dispose();
+                this.borderedSampleMaps[i] = null;
+            }
+
             // Growing the list leaves null slots, which the following loop fills with new border
             // effects.
             this.borderedSampleMaps.Count = sampleMapCount;
