@@ -60,6 +60,8 @@ public sealed partial class SampleMapRenderer
                 ((IReadOnlyList<MultisampleInputEffect?>)multisampleInputEffects).FreeItems();
             }
 
+            DisposableUtil.Free(ref inputPadded, disposing);
+
             DisposableUtil.Free(ref inputTiles, disposing);
             DisposableUtil.Free(ref borderedSampleMaps, disposing);
             DisposableUtil.Free(ref multisampleInputEffects, disposing);
@@ -246,6 +248,7 @@ public sealed partial class SampleMapRenderer
                 out _,
                 out _);
 
+            this.inputPadded?.Dispose();
             this.inputPadded = new BorderEffect2(DeviceContext);
             this.inputPadded.Properties.Input.Set(this.GetInputNoAddRef(0), true);
             this.inputPadded.Properties.EdgeMode.SetValue((BorderEdgeMode2)edgeMode);
