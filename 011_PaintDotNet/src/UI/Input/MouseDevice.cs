@@ -219,7 +219,8 @@ namespace PaintDotNet.UI.Input
         }
 
         /// <summary>
-        /// Idempotent. Only sets the flag; the first ProcessMouseMove establishes the target.
+        /// Idempotent. Sets the flag and clears the stored position; the first ProcessMouseMove
+        /// establishes the target.
         /// </summary>
         protected void ProcessMouseEnter()
         {
@@ -230,6 +231,8 @@ namespace PaintDotNet.UI.Input
                 return;
             }
 
+            this.position = null;
+            this.intermediatePoints = null;
             this.isMouseEntered = true;
         }
 
