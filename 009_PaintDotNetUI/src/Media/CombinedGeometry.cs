@@ -272,14 +272,25 @@ namespace PaintDotNet.UI.Media
         /// <summary>
         /// Gets a value that indicates whether this combined geometry has any geometry data.
         /// </summary>
-        /// <returns><see langword="true" /> if the <see cref="Geometry1"/> and the <see cref="Geometry2" /> properties both contain empty geometries; otherwise, <see langword="false" />.</returns>
+        /// <returns><see langword="true" /> if the <see cref="Geometry1"/> and the <see cref="Geometry2" /> properties both contain empty geometries, if Intersect has an empty input, or if Exclude has an empty <see cref="Geometry1"/>; otherwise, <see langword="false" />.</returns>
         public override bool IsEmpty
         {
             get
             {
-                // Only both sides empty counts as empty; for example, intersecting two disjoint
+                // Only the inputs' emptiness is checked; for example, intersecting two disjoint
                 // non-empty shapes covers no area but still reports false here.
                 if (Geometry1.IsEmpty && Geometry2.IsEmpty)
+                {
+                    return true;
+                }
+
+                var combineMode = GeometryCombineMode;
+                if (combineMode == GeometryCombineMode.Intersect && (Geometry1.IsEmpty || Geometry2.IsEmpty))
+                {
+                    return true;
+                }
+
+                if (combineMode == GeometryCombineMode.Exclude && Geometry1.IsEmpty)
                 {
                     return true;
                 }

@@ -174,14 +174,25 @@ namespace PaintDotNet.UI.Media
         }
 
         /// <summary>
-        /// Empty only when both inputs are empty; one non-empty input makes this non-empty in every
-        /// mode.
+        /// Empty when both inputs are empty, when Intersect has an empty input, or when Exclude has
+        /// an empty first input.
         /// </summary>
         public override bool IsEmpty
         {
             get
             {
                 if (this.Geometry1.IsEmpty && this.Geometry2.IsEmpty)
+                {
+                    return true;
+                }
+
+                Rendering.GeometryCombineMode combineMode = this.GeometryCombineMode;
+                if (combineMode == Rendering.GeometryCombineMode.Intersect && (this.Geometry1.IsEmpty || this.Geometry2.IsEmpty))
+                {
+                    return true;
+                }
+
+                if (combineMode == Rendering.GeometryCombineMode.Exclude && this.Geometry1.IsEmpty)
                 {
                     return true;
                 }
