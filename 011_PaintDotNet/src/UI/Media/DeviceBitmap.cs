@@ -108,11 +108,11 @@ namespace PaintDotNet.UI.Media
                     SizeInt32 pixelSize = this.bitmapSourceRef.Size;
                     Vector2Double resolution = this.bitmapSourceRef.Resolution;
 
-                    // Pixel size is scaled by DPI over 96, e.g. 200 px at 192 DPI gives 400 units.
+                    // Pixel size is scaled by 96 over DPI, e.g. 200 px at 192 DPI gives 100 units.
                     const double baseDpi = 96.0;
                     SizeDouble size = new SizeDouble(
-                        pixelSize.Width * (resolution.X / baseDpi),
-                        pixelSize.Height * (resolution.Y / baseDpi));
+                        pixelSize.Width * (baseDpi / resolution.X),
+                        pixelSize.Height * (baseDpi / resolution.Y));
                     return size;
                 }
             }
