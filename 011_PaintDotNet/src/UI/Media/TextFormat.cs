@@ -38,8 +38,8 @@ namespace PaintDotNet.UI.Media
         }
 
         /// <summary>
-        /// Only an exact TextFormat is built directly here. Derived types go to the base class's
-        /// CreateInstance instead.
+        /// Only an exact TextFormat is built directly here. Derived types are created through
+        /// their own parameterless constructor instead.
         /// </summary>
         protected override Freezable CreateInstanceCore()
         {
@@ -48,7 +48,7 @@ namespace PaintDotNet.UI.Media
                 return new TextFormat();
             }
 
-            return base.CreateInstance();
+            return (Freezable)Activator.CreateInstance(this.GetType());
         }
 
         /// <summary>
