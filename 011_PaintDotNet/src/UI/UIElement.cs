@@ -772,7 +772,7 @@ internal abstract class UIElement
             new FrameworkPropertyMetadata(
                 Media.Geometry.Infinite,
                 FrameworkPropertyMetadataOptions.AffectsArrange,
-                null,
+                (s, e) => ((UIElement)s).ClipPropertyChanged(e),
                 null,
                 Media.Geometry.CoerceGeometryPropertyInfiniteCallback));
 
@@ -780,6 +780,11 @@ internal abstract class UIElement
     {
         get => (Media.Geometry)GetValue(ClipProperty);
         set => SetValue(ClipProperty, value);
+    }
+
+    private void ClipPropertyChanged(DependencyPropertyChangedEventArgs e)
+    {
+        CoerceValue(IsVisibleProperty);
     }
 
     #endregion
