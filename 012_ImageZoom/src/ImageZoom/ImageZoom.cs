@@ -827,6 +827,7 @@ namespace ImageZoom
 				// That bitmap keeps using the stream, so the stream is not closed.
 				System.IO.MemoryStream stream = new System.IO.MemoryStream(System.IO.File.ReadAllBytes(imageFileName));
 				LoadImage(new Bitmap(stream));
+				this.Cursor = Cursors.Default;
 				return;
 			}
 
@@ -862,6 +863,7 @@ namespace ImageZoom
 			LoadPage(1);
 			NavigateToPage(1);
 			loading = false;
+			this.Cursor = Cursors.Default;
 
 			if (maxPages>1)
 			{
@@ -920,12 +922,12 @@ namespace ImageZoom
 							System.IO.FileStream stream=new System.IO.FileStream(filename,System.IO.FileMode.Open);
 							Bitmap bmp = new Bitmap(stream);
 
-							stream.Close();
-							System.IO.File.Delete(filename);
-
 							setImage(bmp, page);
 							bmp.Dispose();
 							bmp = null;
+
+							stream.Close();
+							System.IO.File.Delete(filename);
 						}
 						else if (imageFormat=="TIF")
 						{
@@ -1496,7 +1498,7 @@ namespace ImageZoom
 					if (printFitPage)
 					{
 						//fit to page
-						if (width>height)
+						if (width * e.MarginBounds.Height > height * e.MarginBounds.Width)
 						{
 							height = height * ((float)e.MarginBounds.Width / width);
 							width  = e.MarginBounds.Width;
@@ -1510,7 +1512,7 @@ namespace ImageZoom
 					else
 					{
 						//less than page, keep aspect ratio
-						if (width>height)
+						if (width * e.MarginBounds.Height > height * e.MarginBounds.Width)
 						{
 							if (width>e.MarginBounds.Width)
 							{
