@@ -554,6 +554,7 @@ namespace PaintDotNet.AppModel
                 // to partial or corrupted install (due to malware cleaners or other)
                 // then report the error and continue.
                 PluginErrorService.Instance.ReportPluginLoadError(new(this.PluginType, context.Info.Path, null, ex));
+                loadedAssembly = null;
             }
 
             // Null when loading or verification failed, after the error has been reported.
@@ -619,7 +620,7 @@ namespace PaintDotNet.AppModel
                             }
                             else
                             {
-                                yieldTypeResult = true;
+                                yieldTypeResult = false;
                             }
                         }
                         else
