@@ -47,14 +47,12 @@ internal abstract class PluginLoader
     public IAssemblyLoadContext CreateAssemblyLoadContext(string pluginAssemblyPath)
     {
         var loadContextBuilder = CreateLoadContextBuilder(LoadContextType.Assembly, pluginAssemblyPath, false);
-        OnCustomizeIsolatedLoadContext(loadContextBuilder, pluginAssemblyPath);
         return (IAssemblyLoadContext)loadContextBuilder.Build();
     }
 
     public IMetadataLoadContext CreateMetadataLoadContext(string pluginAssemblyPath)
     {
         var loadContextBuilder = CreateLoadContextBuilder(LoadContextType.Metadata, pluginAssemblyPath, false);
-        OnCustomizeIsolatedLoadContext(loadContextBuilder, pluginAssemblyPath);
         return (IMetadataLoadContext)loadContextBuilder.Build();
     }
 
@@ -74,7 +72,6 @@ internal abstract class PluginLoader
             }
 
             LoadContextBuilder loadContextBuilder = CreateLoadContextBuilder(LoadContextType.Metadata, pluginDirFullName, isShared: true);
-            OnCustomizeSharedLoadContext(loadContextBuilder, pluginDirFullName);
             loadContext = (IMetadataLoadContext)loadContextBuilder.Build();
 
             pluginDirPathToSharedMetadataLoadContext.Add(pluginDirFullName, loadContext);
