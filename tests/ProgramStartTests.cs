@@ -70,6 +70,23 @@ public class ProgramStartTests
     }
 
     [Fact]
+    public void PluginsCannotWriteTheSettingsTheyRead()
+    {
+        if (!AppSettings.IsInitialized)
+        {
+            AppSettings.Initialize(NullStorageHandler.Instance);
+        }
+
+        ServiceProviderForEffects services = new();
+        ISettingsService settings = Assert.IsAssignableFrom<ISettingsService>(services.GetService(typeof(ISettingsService)));
+        ISetting<int> setting = Assert.IsAssignableFrom<ISetting<int>>(settings.GetSetting("Effects/DefaultQualityLevel"));
+        int value = setting.Value;
+
+        Assert.Throws<ReadOnlyException>(() => setting.Value = value == 1 ? 2 : 1);
+        Assert.Equal(value, AppSettings.Instance.Effects.DefaultQualityLevel.Value);
+    }
+
+    [Fact]
     public void UIScaleRescalesArtMadeFor96DpiToTheDisplay()
     {
         UIScaleFactor display = new(144);

@@ -12,23 +12,33 @@ namespace PaintDotNet.AppModel
         , ISetting<TValue>
     {
         private readonly Setting<TValue> setting;
+        private readonly bool forceReadOnly;
 
         public TValue DefaultValue => this.setting.DefaultValue;
 
         /// <summary>
         /// Reads and writes go straight to the wrapped setting. forceReadOnly is handed to the
-        /// base, and this class adds no check of its own.
+        /// base, and writes are refused when it is set.
         /// </summary>
         public TValue Value
         {
             get => this.setting.Value;
-            set => this.setting.Value = value;
+            set
+            {
+                if (this.forceReadOnly)
+                {
+                    throw new ReadOnlyException($"The setting '{this.setting.Path}' is read-only");
+                }
+
+                this.setting.Value = value;
+            }
         }
 
         internal SettingWrapper(Setting<TValue> setting, bool forceReadOnly)
             : base(setting, forceReadOnly)
         {
             this.setting = setting;
+            this.forceReadOnly = forceReadOnly;
         }
     }
 }
