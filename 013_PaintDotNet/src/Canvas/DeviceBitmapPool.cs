@@ -109,6 +109,7 @@ internal sealed class DeviceBitmapPool
         foreach (IDeviceBitmapPool bucket in buckets.Values)
         {
             bucket.Clear();
+            ((DeviceBitmapPoolBucket)bucket).Dispose();
         }
     }
 
