@@ -34,6 +34,7 @@ internal abstract partial class DocumentLayerOverlay
     public void Cancel()
     {
         this.cancellationTokenSource.Cancel();
+        this.OnCancelled();
     }
 
     protected void ThrowIfCancellationRequested()
