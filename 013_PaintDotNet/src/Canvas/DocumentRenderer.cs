@@ -94,7 +94,15 @@ internal sealed partial class DocumentRenderer
 
         this.document = null;
 
-        Volatile.Write(ref this.layerOverlays, null);
+        // The references this renderer took for its overlays are released with it.
+        ImmutableDictionary<Layer, IDocumentLayerOverlay>? layerOverlays = Interlocked.Exchange(ref this.layerOverlays, null);
+        if (disposing && layerOverlays is not null)
+        {
+            foreach (IDocumentLayerOverlay? overlay in layerOverlays.Values)
+            {
+                overlay?.Dispose();
+            }
+        }
 
         base.Dispose(disposing);
     }
@@ -108,10 +116,19 @@ internal sealed partial class DocumentRenderer
 
     public void SetLayerOverlay(Layer layer, IDocumentLayerOverlay? overlay)
     {
-        ImmutableDictionaryUtil.InterlockedSetItem(ref this.layerOverlays, layer, overlay.CreateRef());
+        IDocumentLayerOverlay? overlayRef = overlay.CreateRef();
+        ImmutableDictionary<Layer, IDocumentLayerOverlay> oldOverlays;
+        do
+        {
+            oldOverlays = Volatile.Read(in this.layerOverlays);
+        } while (Interlocked.CompareExchange(ref this.layerOverlays, oldOverlays.SetItem(layer, overlayRef!), oldOverlays) != oldOverlays);
         // A change to an overlay leaves the cached document composite in place and only rebuilds
         // the overlays on top of it.
         this.InvalidateCachedOverlaysSource();
+        if (oldOverlays.TryGetValue(layer, out IDocumentLayerOverlay? oldOverlay) && !ReferenceEquals(oldOverlay, overlayRef))
+        {
+            oldOverlay?.Dispose();
+        }
     }
 
     public void RemoveLayerOverlay(Layer layer)
@@ -120,6 +137,7 @@ internal sealed partial class DocumentRenderer
         if (ImmutableInterlocked.TryRemove(ref this.layerOverlays, layer, out overlay))
         {
             this.InvalidateCachedOverlaysSource();
+            overlay?.Dispose();
         }
     }
 
