@@ -89,23 +89,26 @@ internal sealed class RentableRef<T> : Disposable
             this.objectRef = Volatile.Read(in this.owner.objectRef);
             if (objectRef is not null)
             {
-                int count = Interlocked.Increment(ref this.owner.refCount);
+                int count = Volatile.Read(ref this.owner.refCount);
+                while (count >= 0)
+                {
+                    int prev = Interlocked.CompareExchange(ref this.owner.refCount, count + 1, count);
+                    if (prev == count)
+                    {
+                        count++;
+                        break;
+                    }
+
+                    count = prev;
+                }
+
                 // A negative count means Dispose already added DestroyMarker, so this ticket must
                 // back out rather than hand out a reference to an object being torn down.
                 if (count < 0)
                 {
-                    // Too late -- the disposal routine already ran. Since we
-                    // incremented refCount, we need to undo that, and release
-                    // the underlying object if we were the last one holding it.
-                    int count2 = Interlocked.Decrement(ref this.owner.refCount);
-                    // Reaching exactly DestroyMarker means every other ticket is gone and Dispose
-                    // saw an outstanding count, so this late ticket is the last holder and must
-                    // release the object.
-                    if (count2 == DestroyMarker)
-                    {
-                        objectRef.Dispose();
-                    }
-
+                    // Too late -- the disposal routine already ran. refCount was
+                    // not incremented, so there is nothing to undo, and releasing
+                    // the underlying object is left to its remaining holders.
                     objectRef = null;
                 }
             }

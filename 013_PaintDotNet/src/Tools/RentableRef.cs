@@ -71,17 +71,22 @@ namespace PaintDotNet.Tools
                 this.owner = Validate.IsNotNull(owner);
                 this.objectRef = Volatile.Read(in owner.objectRef);
 
-                // The marker is negative, so once disposal has added it any increment stays below
-                // zero and this ticket must back out its count.
-                if (objectRef is not null && Interlocked.Increment(ref owner.refCount) < 0)
+                // The marker is negative, so once disposal has added it the count is left alone
+                // and this ticket backs out; the tickets still counted release the object.
+                if (objectRef is not null)
                 {
-                    // Oops, the tool was destroyed. Fix stuff up.
-                    if (Interlocked.Decrement(ref owner.refCount) == DestroyMarker)
+                    int count;
+                    do
                     {
-                        objectRef.Dispose();
+                        count = Volatile.Read(ref owner.refCount);
                     }
+                    while (count >= 0 && Interlocked.CompareExchange(ref owner.refCount, count + 1, count) != count);
 
-                    objectRef = null;
+                    if (count < 0)
+                    {
+                        // Oops, the tool was destroyed.
+                        objectRef = null;
+                    }
                 }
             }
 
