@@ -109,6 +109,8 @@ internal sealed class DocumentStripItemCache
     private void OnDocumentWorkspaceAdded(object? sender, ValueEventArgs<(DocumentWorkspace docWorkspace, ImageStrip.ImageItem item, int index)> e)
     {
         AddInternal(e.Value.docWorkspace, e.Value.item);
+        this.docWorkspaces.RemoveAt(this.docWorkspaces.Count - 1);
+        this.docWorkspaces.Insert(e.Value.index, e.Value.docWorkspace);
     }
 
     private void OnDocumentWorkspaceRemoved(object? sender, ValueEventArgs<(DocumentWorkspace docWorkspace, ImageStrip.ImageItem item, int index)> e)
