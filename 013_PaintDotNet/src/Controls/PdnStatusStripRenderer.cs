@@ -23,7 +23,7 @@ internal sealed class PdnStatusStripRenderer
     /// Weakly keyed by the ToolStrip, not the item, so one entry is held per strip and a strip that
     /// is collected drops its entry.
     /// </summary>
-    private readonly ConditionalWeakTable<ToolStripItem, ItemTextCacheEntry> renderItemTextCache = new();
+    private readonly ConditionalWeakTable<ToolStrip, ItemTextCacheEntry> renderItemTextCache = new();
 
     void IOnThemeConfigChanged.OnThemeConfigChanged()
     {
@@ -83,7 +83,7 @@ internal sealed class PdnStatusStripRenderer
                     // Draws through the same method recursively on the bitmap's context, with a
                     // cleared transparent-white background so the label can be blitted later.
                     result.Draw(
-                        dc => this.OnRenderItemText(
+                        dc => base.OnRenderItemText(
                             dc,
                             newKey.ItemType,
                             newKey.ItemContentRectangle,
