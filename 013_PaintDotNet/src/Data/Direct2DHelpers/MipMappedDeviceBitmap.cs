@@ -30,7 +30,7 @@ namespace PaintDotNet.Data.Direct2DHelpers
             this.mipMaps = PooledArrayList<DeviceBitmap>.Get();
             this.mipMaps.Count = mipLevelCount;
             // Level 0 is the full-size source. The other slots start empty.
-            this.mipMaps[0] = source;
+            this.mipMaps[0] = this.source;
             this.sync = new();
         }
 
