@@ -93,6 +93,7 @@ namespace PaintDotNet.Direct2D1
             // Stores its own ref via CreateRef so the caller's ref may be disposed independently.
             // A null ref is stored as null and still overrides any earlier byte value.
             this.propertyValueRefs.Add(index, (propertyType, valueRef is null ? null : valueRef.CreateRef()));
+            ++this.resourceVersion;
         }
 
         ResourceID IResourceProvider.ResourceID => this.resourceID;
