@@ -271,12 +271,12 @@ internal sealed partial class GeometrySinkBuffer : RefTrackedObject, IGeometrySi
             GeometrySinkCommand type = *(GeometrySinkCommand*)pCur;
             int length = *(int*)(pCur + sizeof(int));
             byte* pValue = pCur + 2 * sizeof(int);
-            // A negative length would make pNext fall before pValue. Only overrun past pEnd is
-            // rejected here.
+            // A negative length would make pNext fall before pValue, so it is rejected below along
+            // with overrun past pEnd.
             byte* pNext = pValue + length;
 
             // The value must lie inside the buffer, so the walk stops before reading beyond pEnd.
-            if (pNext > pEnd)
+            if (length < 0 || length > pEnd - pValue)
             {
                 return Windows.HRESULT_FROM_WIN32(ERROR.ERROR_BUFFER_OVERFLOW);
             }
