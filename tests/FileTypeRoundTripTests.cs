@@ -157,4 +157,24 @@ public class FileTypeRoundTripTests
         Assert.IsType<PaintDotNet.FileTypes.Classic.FileTypeModernToClassicAdapter>(tga.GetInstance());
         Assert.Null(fileTypes.FindFileTypeForSavingExtension(".unknown"));
     }
+
+    [Fact]
+    public void PluginsSaveThroughTheOlderServiceWithTheDefaultToken()
+    {
+        PaintDotNet.AppModel.ServiceProviderForPlugins services = new PaintDotNet.Effects.ServiceProviderForEffects();
+        PaintDotNet.IFileTypesService fileTypes = Assert.IsAssignableFrom<PaintDotNet.IFileTypesService>(services.GetService(typeof(PaintDotNet.IFileTypesService)));
+        PaintDotNet.FileType tga = fileTypes.FindFileTypeForSavingExtension(".tga")!.GetInstance();
+        Document document = new(2, 1);
+        BitmapLayer layer = new(2, 1);
+        layer.Surface.Fill(ColorBgra.FromBgra(40, 50, 60, 255));
+        document.Layers.Add(layer);
+
+        using MemoryStream saved = new();
+        tga.Save(document, saved, tga.CreateDefaultSaveConfigToken(), null, null, false);
+        saved.Position = 0;
+
+        using TgaFileType fileType = new(new FileTypeHost());
+        using IFileTypeDocument loaded = Load(fileType, saved);
+        Assert.Equal(ColorBgra32.FromBgra(40, 50, 60, 255), PixelAt(loaded.Layers[0], 1, 0));
+    }
 }

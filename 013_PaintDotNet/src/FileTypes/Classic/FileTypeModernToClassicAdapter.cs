@@ -23,7 +23,7 @@ namespace PaintDotNet.FileTypes.Classic
 
         protected override SaveConfigToken OnCreateDefaultSaveConfigToken()
         {
-            // Non-configurable types keep the base token, which OnSave's cast does not accept.
+            // Non-configurable types keep the base token; OnSave uses the saver's default options for it.
             if (!fileType.Info.IsSavingConfigurable)
             {
                 return base.OnCreateDefaultSaveConfigToken();
@@ -46,13 +46,14 @@ namespace PaintDotNet.FileTypes.Classic
 
         protected override void OnSave(Document document, Stream output, SaveConfigToken token, Surface? scratchSurface, ProgressEventHandler? progressCallback)
         {
-            // Only tokens made by OnCreateDefaultSaveConfigToken pass this cast. Any other token
-            // throws InvalidCastException.
-            var saveOptionsToSaveConfigTokenAdapter = (FileTypeSaveOptionsToSaveConfigTokenAdapter)token;
+            // Tokens made by OnCreateDefaultSaveConfigToken carry save options. Any other token
+            // falls back to the saver's default options.
+            var saveOptionsToSaveConfigTokenAdapter = token as FileTypeSaveOptionsToSaveConfigTokenAdapter;
 
             using var modernDocument = document.ConvertToFileTypeDocument(FileTypeDocumentFactory.Instance, isFullTransfer: true);
             using var saver = fileType.CreateSaver();
-            saver.Save(output, modernDocument, saveOptionsToSaveConfigTokenAdapter.SaveOptions, progressCallback);
+            var saveOptions = saveOptionsToSaveConfigTokenAdapter?.SaveOptions ?? saver.CreateDefaultSaveOptions();
+            saver.Save(output, modernDocument, saveOptions, progressCallback);
         }
 
         public override SaveConfigWidget CreateSaveConfigWidget()
