@@ -144,6 +144,11 @@ namespace PaintDotNet.HistoryFunctions
 
             (HistoryMemento? historyMemento, Document? newDocument) = backgroundTask.TaskResult.Value;
 
+            if (historyMemento is null)
+            {
+                return null;
+            }
+
             CompoundHistoryMemento compoundMemento = new(
                 Name,
                 Image,
