@@ -11,7 +11,7 @@ namespace PaintDotNet.IndirectUI
         : PropertyControl<string, StringProperty>
     {
         [PropertyControlProperty(DefaultValue = true)]
-        public bool ShowHeaderLine => (bool)ControlInfo.ControlProperties[ControlInfoPropertyNames.ShowHeader].Value;
+        public bool ShowHeaderLine => (bool)ControlInfo.ControlProperties[ControlInfoPropertyNames.ShowHeaderLine].Value;
 
         private HeadingLabel header;
         private PdnPushButton browseButton;

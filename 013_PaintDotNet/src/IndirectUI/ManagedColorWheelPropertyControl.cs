@@ -196,7 +196,7 @@ namespace PaintDotNet.IndirectUI
         }
 
         [PropertyControlProperty(DefaultValue = true)]
-        public bool ShowHeaderLine => (bool)ControlInfo.ControlProperties[ControlInfoPropertyNames.HeaderLine].Value;
+        public bool ShowHeaderLine => (bool)ControlInfo.ControlProperties[ControlInfoPropertyNames.ShowHeaderLine].Value;
 
         /// <summary>
         /// Alpha is editable only when the property asks for it. In every other mode the alpha
