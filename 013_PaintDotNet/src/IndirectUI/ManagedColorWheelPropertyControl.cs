@@ -692,6 +692,7 @@ namespace PaintDotNet.IndirectUI
         protected override void OnPropertyValueChanged()
         {
             ++inOnPropertyValueChanged;
+            ++changingStack;
 
             // The counter is decremented in finally. If the conversion throws, later user edits
             // must still reach the property.
@@ -713,6 +714,7 @@ namespace PaintDotNet.IndirectUI
             }
             finally
             {
+                --changingStack;
                 --inOnPropertyValueChanged;
             }
         }
