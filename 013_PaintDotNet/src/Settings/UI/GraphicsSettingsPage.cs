@@ -125,9 +125,9 @@ namespace PaintDotNet.Settings.UI
             else if (property.Name == Section.AppSettings.Graphics.RenderingGpuChoice.Path)
             {
                 // A GPU change overwrites the effects GPU default quality with the level
-                // GetDefaultQualityLevelGpu gives for the stored GPU choice setting.
+                // GetDefaultQualityLevelGpu gives for the newly chosen GPU.
                 int newDefaultQuality = AppSettings.EffectsSection.GetDefaultQualityLevelGpu(
-                    Section.AppSettings.Graphics.RenderingGpuChoice.Value);
+                    (GpuChoice)newValue);
 
                 Section.AppSettings.Effects.DefaultQualityLevelGpu.Value = newDefaultQuality;
             }
