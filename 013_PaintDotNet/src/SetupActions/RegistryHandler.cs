@@ -104,8 +104,8 @@ namespace PaintDotNet.SetupActions
             // presence matters, not its content.
             RegistryUtil.SetValue(RegistryHive.ClassesRoot, this.protocolName, "URL Protocol", string.Empty);
             RegistryUtil.SetValue(RegistryHive.ClassesRoot, this.protocolName + "\\DefaultIcon", null, this.appExeFilePath + ",0");
-            // Unlike the file verbs, %1 is left unquoted here.
-            RegistryUtil.SetValue(RegistryHive.ClassesRoot, this.protocolName + "\\shell\\open\\command", null, '\"' + this.appExeFilePath + "\" %1");
+            // Like the file verbs, %1 is quoted here.
+            RegistryUtil.SetValue(RegistryHive.ClassesRoot, this.protocolName + "\\shell\\open\\command", null, '\"' + this.appExeFilePath + "\" \"%1\"");
 
             RegistryUtil.SetValue(RegistryHive.ClassesRoot, "CLSID\\" + this.thumbnailProviderClsid, null, this.thumbnailProviderDisplayName);
             RegistryUtil.SetValue(RegistryHive.ClassesRoot, "CLSID\\" + this.thumbnailProviderClsid + "\\InprocServer32", null, this.thumbnailProviderDllPath);
