@@ -46,8 +46,8 @@ namespace PaintDotNet.SetupActions
                 return defaultValue;
             }
 
-            // Compared by reference, so only the sentinel itself counts as not found.
-            bool getSucceeded = value != notFoundValue;
+            // Compared by reference to the sentinel; a null result means the key itself is missing.
+            bool getSucceeded = value is not null && value != notFoundValue;
 
             if (getSucceeded)
             {
