@@ -64,9 +64,12 @@ internal sealed class MoveToolContentRendererContext
                 }
                 else
                 {
-                    // Every entry walked past without a live match is removed, so dead weak
+                    // Entries whose context has been collected are removed, so dead weak
                     // references do not pile up.
-                    toRemove = index;
+                    if (softWeakRef.TryGetTarget() is null)
+                    {
+                        toRemove = index;
+                    }
                     index = cache.GetNextIndex(index.Value);
 
                     if (toRemove.HasValue)
