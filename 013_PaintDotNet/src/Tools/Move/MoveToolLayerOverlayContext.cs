@@ -75,7 +75,11 @@ internal sealed class MoveToolLayerOverlayContext
                 return existingContext;
             }
 
-            iToRemove = i;
+            if (softRef.TryGetTarget() is null)
+            {
+                iToRemove = i;
+            }
+
             i = cache.GetNextIndex(i.Value);
 
             if (iToRemove is not null)
