@@ -57,12 +57,12 @@ internal sealed partial class TransformedContentSource
             // The mask is produced first, and its result decides whether content is produced at
             // all.
             bool success = true;
-            if (success)
+            if (dstMask.HasValue)
             {
                 ThrowIfCancellationRequested();
                 using (Systrace.BeginEvent("CopyMaskPixels"))
                 {
-                    // A mask is required, because .Value throws when none is passed.
+                    // Only reached when a mask is passed, so .Value is safe here.
                     success = CopyMaskPixels(perThreadContext, dstMask.Value, renderOffset, this.cancelToken);
                 }
             }
