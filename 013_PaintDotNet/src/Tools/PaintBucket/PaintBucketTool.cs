@@ -123,6 +123,7 @@ namespace PaintDotNet.Tools.PaintBucket
             // Topmost so the spinner draws above the canvas layers and the tool's own handles.
             busySpinnerLayer = new BusySpinnerCanvasLayer();
             busySpinnerLayer.IsTopMost = true;
+            busySpinnerCount = 0;
             DocumentCanvas.CanvasLayers.Add(busySpinnerLayer);
 
             pointerInputDrawingAgent = new TransactedToolDrawingAgent<PaintBucketToolChanges>($"{nameof(PaintBucketTool)}.{nameof(pointerInputDrawingAgent)}");
@@ -206,10 +207,10 @@ namespace PaintDotNet.Tools.PaintBucket
                 return;
             }
 
-            --busySpinnerCount;
+            busySpinnerCount = Math.Max(0, busySpinnerCount - 1);
 
-            // This only compares against zero, so an extra hide would push the count negative and
-            // the next show would not bring it back above zero.
+            // The count is kept from going negative, so a hide for a render from an earlier
+            // activation does not stop the next show from bringing it back above zero.
             if (busySpinnerCount == 0)
             {
                 busySpinnerLayer.HideSpinner();
