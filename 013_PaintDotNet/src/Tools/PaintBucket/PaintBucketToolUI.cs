@@ -29,13 +29,13 @@ internal sealed class PaintBucketToolUI
     protected override void OnPreviewKeyDown(KeyEventArgs e)
     {
         CoerceValue(CanvasCursorProperty);
-        OnKeyDown(e);
+        base.OnPreviewKeyDown(e);
     }
 
     protected override void OnPreviewKeyUp(KeyEventArgs e)
     {
         CoerceValue(CanvasCursorProperty);
-        OnKeyUp(e);
+        base.OnPreviewKeyUp(e);
     }
 
     /// <summary>
