@@ -31,4 +31,23 @@ public class XmpPacketTests
         Assert.Equal(XmpPacketWrapperType.Writable, reread.PacketType);
         Assert.Equal(packet.ToString(XmpPacketWrapperType.None), reread.ToString(XmpPacketWrapperType.None));
     }
+
+    [Fact]
+    public void DisposingACommittedTransactionKeepsLaterChanges()
+    {
+        var xmp = new PaintDotNet.FileTypes.FileTypeXmpMetadata();
+        var transaction = xmp.CreateTransaction();
+        transaction.XmpPacket = XmpPacket.Load(XDocument.Parse(Packet));
+        transaction.Commit();
+
+        // The section is cleared after the commit; disposing the committed transaction, as a
+        // using block does, does not write its packet back over that.
+        using (var later = xmp.CreateTransaction())
+        {
+            later.Clear();
+        }
+
+        transaction.Dispose();
+        Assert.Null(xmp.XmpPacket);
+    }
 }

@@ -16,6 +16,7 @@ internal sealed class FileTypeCustomMetadata : FileTypeCustomMetadataBase, IFile
         private readonly FileTypeCustomMetadata owner;
         private IObjectRef? ownerRef;
         private bool canceled;
+        private bool committed;
 
         public Transaction(FileTypeCustomMetadata owner)
             : base(owner.GetSnapshot())
@@ -27,8 +28,9 @@ internal sealed class FileTypeCustomMetadata : FileTypeCustomMetadataBase, IFile
 
         protected override void Dispose(bool disposing)
         {
-            // Disposing without Cancel commits, so a using block applies the edits by default.
-            if (disposing && !this.canceled)
+            // Disposing without Cancel or Commit commits, so a using block applies the edits by
+            // default.
+            if (disposing && !this.canceled && !this.committed)
             {
                 this.Commit();
             }
@@ -68,6 +70,7 @@ internal sealed class FileTypeCustomMetadata : FileTypeCustomMetadataBase, IFile
             // Replaces the owner's whole contents with this snapshot, discarding changes made to
             // the owner since the transaction began.
             this.owner.Commit(this.GetSnapshot());
+            this.committed = true;
         }
 
         public new bool Remove(string key) => base.Remove(key);

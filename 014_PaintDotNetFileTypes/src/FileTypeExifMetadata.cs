@@ -51,6 +51,7 @@ internal sealed class FileTypeExifMetadata
         private IObjectRef? ownerRef;
 
         private bool canceled;
+        private bool committed;
 
         public Transaction(FileTypeExifMetadata owner)
             : base(owner.GetSnapshot())
@@ -63,9 +64,9 @@ internal sealed class FileTypeExifMetadata
 
         protected override void Dispose(bool disposing)
         {
-            // Disposing commits unless Cancel was called; commit happens only on an explicit
-            // dispose, never from a finalizer.
-            if (disposing && !this.canceled)
+            // Disposing commits unless Cancel or Commit was called; commit happens only on an
+            // explicit dispose, never from a finalizer.
+            if (disposing && !this.canceled && !this.committed)
             {
                 this.Commit();
             }
@@ -87,7 +88,7 @@ internal sealed class FileTypeExifMetadata
 
         /// <summary>
         /// Throws after Cancel. Calling it more than once writes the current snapshot again each
-        /// time, and disposing afterwards commits once more.
+        /// time; disposing afterwards does not commit again.
         /// </summary>
         public void Commit()
         {
@@ -97,6 +98,7 @@ internal sealed class FileTypeExifMetadata
             }
 
             this.owner.Commit(this.GetSnapshot());
+            this.committed = true;
         }
 
         public new bool Remove(ExifPropertyPath path)

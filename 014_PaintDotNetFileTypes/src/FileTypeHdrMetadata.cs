@@ -51,6 +51,8 @@ internal sealed class FileTypeHdrMetadata
 
         private bool canceled;
 
+        private bool committed;
+
         public Transaction(FileTypeHdrMetadata owner)
             : base(owner)
         {
@@ -61,8 +63,8 @@ internal sealed class FileTypeHdrMetadata
 
         protected override void Dispose(bool disposing)
         {
-            // Disposing commits unless cancelled; the finalizer path never commits.
-            if (disposing && !this.canceled)
+            // Disposing commits unless cancelled or committed; the finalizer path never commits.
+            if (disposing && !this.canceled && !this.committed)
             {
                 this.Commit();
             }
@@ -114,6 +116,7 @@ internal sealed class FileTypeHdrMetadata
             }
 
             this.owner.Commit(this);
+            this.committed = true;
         }
 
         public void ReplaceFrom(IReadOnlyFileTypeHdrMetadata source)

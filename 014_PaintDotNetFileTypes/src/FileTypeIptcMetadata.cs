@@ -50,6 +50,7 @@ internal sealed class FileTypeIptcMetadata
         private readonly FileTypeIptcMetadata owner;
         private IObjectRef? ownerRef;
         private bool canceled;
+        private bool committed;
 
         public Transaction(FileTypeIptcMetadata owner)
             : base(owner.GetSnapshot())
@@ -60,12 +61,12 @@ internal sealed class FileTypeIptcMetadata
         }
 
         /// <summary>
-        /// Disposing without calling Cancel commits the changes; Commit can run more than once,
-        /// each time writing the current snapshot.
+        /// Disposing without calling Cancel or Commit commits the changes; Commit can run more
+        /// than once, each time writing the current snapshot.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && !this.canceled)
+            if (disposing && !this.canceled && !this.committed)
             {
                 this.Commit();
             }
@@ -96,6 +97,7 @@ internal sealed class FileTypeIptcMetadata
             }
 
             this.owner.Commit(this.GetSnapshot());
+            this.committed = true;
         }
 
         public new bool Remove(IptcPropertyKey path)

@@ -53,6 +53,7 @@ internal sealed class FileTypeXmpMetadata
         private readonly FileTypeXmpMetadata owner;
         private IObjectRef? ownerRef;
         private bool canceled;
+        private bool committed;
 
         /// <summary>
         /// Starts from the owner's current packet. Edits stay local until Commit or Dispose.
@@ -67,9 +68,9 @@ internal sealed class FileTypeXmpMetadata
 
         protected override void Dispose(bool disposing)
         {
-            // Disposing without Cancel commits implicitly, so a using block saves its edits by
-            // default.
-            if (disposing && !this.canceled)
+            // Disposing without Cancel or an explicit Commit commits implicitly, so a using block
+            // saves its edits by default.
+            if (disposing && !this.canceled && !this.committed)
             {
                 this.Commit();
             }
@@ -103,6 +104,7 @@ internal sealed class FileTypeXmpMetadata
             }
 
             this.owner.Commit(this.XmpPacket);
+            this.committed = true;
         }
 
         public void ReplaceFrom(IReadOnlyFileTypeXmpMetadata source)
