@@ -6,19 +6,18 @@ namespace PaintDotNet.FileTypes;
 public static class ReadOnlyFileTypeExifMetadataExtensions
 {
     /// <summary>
-    /// Returns whatever TryGetItems set; when the path is missing, the result depends on what the
-    /// implementation puts in the out value.
+    /// Returns whatever TryGetItems set; when the out value is null, an empty sequence is returned.
     /// </summary>
     public static IEnumerable<ExifPropertyItem> GetItems(this IReadOnlyFileTypeExifMetadata metadata, ExifPropertyPath path)
     {
         metadata.TryGetItems(path, out IEnumerable<ExifPropertyItem>? items);
-        return items;
+        return items ?? Array.Empty<ExifPropertyItem>();
     }
 
     public static IEnumerable<ExifValue> GetValues(this IReadOnlyFileTypeExifMetadata metadata, ExifPropertyPath path)
     {
         metadata.TryGetValues(path, out IEnumerable<ExifValue>? values);
-        return values;
+        return values ?? Array.Empty<ExifValue>();
     }
 
     /// <summary>
