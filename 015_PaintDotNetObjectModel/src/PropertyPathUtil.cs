@@ -56,10 +56,12 @@ namespace PaintDotNet.ObjectModel
                 .IsNotNull(b, nameof(b))
                 .Check();
 
-            // Each property's declared type must accept the next property's owner type. For
-            // example, a property typed Brush can be followed by one owned by Brush or a subclass.
-            // Otherwise this throws InvalidOperationException.
-            if (!a.PropertyType.IsAssignableFrom(b.OwnerType))
+            // Each property's declared type and the next property's owner type must be the same or
+            // one derived from the other. For example, a property typed Brush can be followed by one
+            // owned by Brush, a base class or a subclass. Otherwise this throws
+            // InvalidOperationException.
+            if (!b.OwnerType.IsAssignableFrom(a.PropertyType)
+                && !a.PropertyType.IsAssignableFrom(b.OwnerType))
             {
                 throw new InvalidOperationException();
             }

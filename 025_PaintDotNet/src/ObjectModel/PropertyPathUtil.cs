@@ -59,10 +59,11 @@ namespace PaintDotNet.ObjectModel
                     .IsNotNull(b, nameof(b))
                     .Check();
 
-            // The next property's owner type must be the previous property's value type or derived
-            // from it. Otherwise an exception is thrown. For example, a Brush-typed property
-            // cannot be followed by a property owned by Window.
-            if (!a.PropertyType.IsAssignableFrom(b.OwnerType))
+            // The next property's owner type must be the previous property's value type, derived
+            // from it or a base of it. Otherwise an exception is thrown. For example, a Brush-typed
+            // property cannot be followed by a property owned by Window.
+            if (!a.PropertyType.IsAssignableFrom(b.OwnerType)
+                && !b.OwnerType.IsAssignableFrom(a.PropertyType))
             {
                 ExceptionUtil.ThrowInvalidOperationException();
             }
