@@ -155,6 +155,18 @@ public class ValueTypesTests
     }
 
     [Fact]
+    public void FloatsToNormalizedUInt16FillEachOutputOnce()
+    {
+        // 64 floats take several vector passes; each pass writes the next block of outputs, and
+        // nothing lands past the last one.
+        float[] input = Enumerable.Repeat(1f, 64).ToArray();
+        var buffer = new ushort[128];
+        PaintDotNet.Numerics.Operators.FloatToNormalizedUInt16.Invoke(buffer.AsSpan(0, 64), input);
+        Assert.All(buffer.Take(64), v => Assert.Equal(ushort.MaxValue, v));
+        Assert.All(buffer.Skip(64), v => Assert.Equal((ushort)0, v));
+    }
+
+    [Fact]
     public void PixelFormatDispatchHandsEachFormatItsPixelType()
     {
         // Every supported format maps to the pixel struct whose own PixelFormat is that format,

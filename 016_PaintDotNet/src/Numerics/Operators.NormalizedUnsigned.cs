@@ -40,7 +40,7 @@ internal static unsafe partial class Operators
                         // output in the same order as the input.
                         var xUInt16 = Vector512.Narrow(xUInt321, xUInt322);
                         Vector512.Store(xUInt16, pOutput);
-                        pOutput += 2 * Vector512<ushort>.Count;
+                        pOutput += Vector512<ushort>.Count;
                         pInput += 2 * Vector512<float>.Count;
                         length -= 2 * Vector512<float>.Count;
                     }
@@ -60,7 +60,7 @@ internal static unsafe partial class Operators
                         var xUInt322 = Vector256.AsUInt32(xInt322);
                         var xUInt16 = Vector256.Narrow(xUInt321, xUInt322);
                         Vector256.Store(xUInt16, pOutput);
-                        pOutput += 2 * Vector256<ushort>.Count;
+                        pOutput += Vector256<ushort>.Count;
                         pInput += 2 * Vector256<float>.Count;
                         length -= 2 * Vector256<float>.Count;
                     }
@@ -78,7 +78,7 @@ internal static unsafe partial class Operators
                     var xUInty2 = Vector128.AsUInt32(xInty2);
                     var xUInt16y = Vector128.Narrow(xUInty1, xUInty2);
                     Vector128.Store(xUInt16y, pOutput);
-                    pOutput += 2 * Vector128<ushort>.Count;
+                    pOutput += Vector128<ushort>.Count;
                     pInput += 2 * Vector128<float>.Count;
                     length -= 2 * Vector128<float>.Count;
                 }
