@@ -33,14 +33,14 @@ namespace PaintDotNet
         }
 
         /// <summary>
-        /// The offset is added, not subtracted: with an offset of (10, 5), this[2, 3] returns a
-        /// reference to region[12, 8]. Writes through the returned ref change the underlying
+        /// The offset is subtracted: with an offset of (10, 5), this[12, 8] returns a
+        /// reference to region[2, 3]. Writes through the returned ref change the underlying
         /// region.
         /// </summary>
         public ref T this[int x, int y]
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => ref this.region[x + offset.X, y + offset.Y];
+            get => ref this.region[x - offset.X, y - offset.Y];
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace PaintDotNet
         public ref T this[Point2Int32 pt]
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => ref this.region[pt.X + offset.X, pt.Y + offset.Y];
+            get => ref this.region[pt.X - offset.X, pt.Y - offset.Y];
         }
 
         /// <summary>
