@@ -27,13 +27,13 @@ public struct Matrix5x4Double
     {
         /// <summary>
         /// The from delegate copies all 20 elements unchanged. The fromVector2Tuple delegate puts
-        /// the two 2-component vectors in the top-left 2x2 block and fills rows 3 to 5 with 1.0 at
-        /// m33, m44 and m54, leaving everything else zero.
+        /// the two 2-component vectors in the top-left 2x2 block and puts 1.0 at m33 and m44,
+        /// leaving everything else zero, including the translation row.
         /// </summary>
         public static readonly Matrix5x4Math<double, Matrix5x4Double> Instance = new Matrix5x4Math<double, Matrix5x4Double>(
             new GenericDoubleMath(),
             from: static m => new Matrix5x4Double(m.M11, m.M12, m.M13, m.M14, m.M21, m.M22, m.M23, m.M24, m.M31, m.M32, m.M33, m.M34, m.M41, m.M42, m.M43, m.M44, m.M51, m.M52, m.M53, m.M54),
-            fromVector2Tuple: static v => new Matrix5x4Double(v.X.X, v.X.Y, 0.0, 0.0, v.Y.X, v.Y.Y, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 1.0));
+            fromVector2Tuple: static v => new Matrix5x4Double(v.X.X, v.X.Y, 0.0, 0.0, v.Y.X, v.Y.Y, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0));
     }
 
     /// <summary>
