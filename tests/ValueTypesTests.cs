@@ -60,6 +60,14 @@ public class ValueTypesTests
     }
 
     [Fact]
+    public void InfiniteRectangleIntersectsAFiniteOne()
+    {
+        // Infinite's x + width is -inf + +inf, which is NaN; its edges must still read as +inf.
+        Assert.Equal(new RectDouble(1, 2, 3, 4), RectDouble.Intersect(RectDouble.Infinite, new RectDouble(1, 2, 3, 4)));
+        Assert.True(RectFloat.Infinite.IntersectsWith(new RectFloat(1, 2, 3, 4)));
+    }
+
+    [Fact]
     public void BoundsOfRectanglesLeftOfAndAboveTheOrigin()
     {
         RectInt32[] rects = [new(-20, -20, 5, 5), new(-10, -12, 4, 4)];

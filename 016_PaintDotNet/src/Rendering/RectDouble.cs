@@ -291,9 +291,9 @@ public struct RectDouble
         }
 
         double left = Math.Max(a.X, b.X);
-        double right = Math.Min(a.X + a.width, b.X + b.width);
+        double right = Math.Min(a.Right, b.Right);
         double top = Math.Max(a.Y, b.Y);
-        double bottom = Math.Min(a.Y + a.height, b.Y + b.height);
+        double bottom = Math.Min(a.Bottom, b.Bottom);
 
         // (0,0,4,4) with (2,1,4,4) gives left 2, right 4, top 1, bottom 4, so the result is
         // (2,1,2,3).
@@ -813,10 +813,10 @@ public struct RectDouble
         }
 
         // Strict comparisons, so (0,0,1,1) and (1,0,1,1) share an edge but do not intersect.
-        return (rect.x < (x + width))
-            && (x < (rect.x + rect.width))
-            && (rect.y < (y + height))
-            && (y < (rect.y + rect.height));
+        return (rect.x < Right)
+            && (x < rect.Right)
+            && (rect.y < Bottom)
+            && (y < rect.Bottom);
     }
 
     /// <summary>

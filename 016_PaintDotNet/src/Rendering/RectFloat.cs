@@ -275,9 +275,9 @@ public partial struct RectFloat
         }
 
         float left = MathF.Max(a.X, b.X);
-        float right = MathF.Min(a.X + a.width, b.X + b.width);
+        float right = MathF.Min(a.Right, b.Right);
         float top = MathF.Max(a.Y, b.Y);
-        float bottom = MathF.Min(a.Y + a.height, b.Y + b.height);
+        float bottom = MathF.Min(a.Bottom, b.Bottom);
 
         // (0,0,4,4) with (2,1,4,4) gives left 2, right 4, top 1, bottom 4, so the result is
         // (2,1,2,3).
@@ -797,10 +797,10 @@ public partial struct RectFloat
         }
 
         // Strict comparisons, so (0,0,1,1) and (1,0,1,1) share an edge but do not intersect.
-        return (rect.x < (x + width))
-            && (x < (rect.x + rect.width))
-            && (rect.y < (y + height))
-            && (y < (rect.y + rect.height));
+        return (rect.x < Right)
+            && (x < rect.Right)
+            && (rect.y < Bottom)
+            && (y < rect.Bottom);
     }
 
     /// <summary>
