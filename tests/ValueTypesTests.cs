@@ -68,6 +68,13 @@ public class ValueTypesTests
     }
 
     [Fact]
+    public void PixelBoundsOfARectangleCoverThePixelsWhoseCentresItHolds()
+    {
+        // 0.3..1.3 holds the centre of pixel 0 (0.5) but not that of pixel 1 (1.5).
+        Assert.Equal(new RectInt32(0, 0, 1, 1), new RectDouble(0.3, 0, 1, 1).GetPixelBounds());
+    }
+
+    [Fact]
     public void BoundsOfRectanglesLeftOfAndAboveTheOrigin()
     {
         RectInt32[] rects = [new(-20, -20, 5, 5), new(-10, -12, 4, 4)];

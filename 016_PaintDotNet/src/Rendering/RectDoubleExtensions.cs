@@ -13,10 +13,10 @@ internal static class RectDoubleExtensions
             _ => x <= (int)x ? (int)x : (int)x + 1
         };
 
-        var left = CeilingSatF32((float)rect.Left);
-        var top = CeilingSatF32((float)rect.Top);
-        var right = CeilingSatF32((float)rect.Right);
-        var bottom = CeilingSatF32((float)rect.Bottom);
+        var left = CeilingSatF32((float)rect.Left - 0.5f);
+        var top = CeilingSatF32((float)rect.Top - 0.5f);
+        var right = CeilingSatF32((float)rect.Right - 0.5f);
+        var bottom = CeilingSatF32((float)rect.Bottom - 0.5f);
         var bounds = RectDouble.Intersect(RectDouble.FromEdges(left, top, right, bottom), RectInt32.LogicallyInfinite);
         var result = RectInt64.Intersect((RectInt64)bounds, RectInt32.LogicallyInfinite);
         return (RectInt32)result;
