@@ -75,6 +75,14 @@ public class ValueTypesTests
     }
 
     [Fact]
+    public void UnionWithEmptyIsTheOtherRectangle()
+    {
+        // Empty's right and bottom edges compute to -1; they must not stretch the result.
+        Assert.Equal(new RectInt64(-10, -8, 4, 5), RectInt64.Union(RectInt64.Empty, new RectInt64(-10, -8, 4, 5)));
+        Assert.Equal(new RectInt32(-10, -8, 4, 5), RectInt32.Union(RectInt32.Empty, new RectInt32(-10, -8, 4, 5)));
+    }
+
+    [Fact]
     public void BoundsOfRectanglesLeftOfAndAboveTheOrigin()
     {
         RectInt32[] rects = [new(-20, -20, 5, 5), new(-10, -12, 4, 4)];

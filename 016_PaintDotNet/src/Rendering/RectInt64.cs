@@ -964,8 +964,19 @@ public struct RectInt64
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Union(RectInt64 rect)
     {
-        // Both inputs contribute through their edges, and the result spans the outermost ones: (0,
-        // 0, 2, 2) with (5, 5, 1, 1) gives (0, 0, 6, 6).
+        // An empty input contributes nothing. Otherwise both inputs contribute through their edges,
+        // and the result spans the outermost ones: (0, 0, 2, 2) with (5, 5, 1, 1) gives (0, 0, 6, 6).
+        if (rect.IsEmpty)
+        {
+            return;
+        }
+
+        if (IsEmpty)
+        {
+            this = rect;
+            return;
+        }
+
         long left = Math.Min(Left, rect.Left);
         long top = Math.Min(Top, rect.Top);
         long right = Math.Max(Right, rect.Right);
