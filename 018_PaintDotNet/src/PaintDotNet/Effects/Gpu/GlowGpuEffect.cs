@@ -27,10 +27,10 @@ internal sealed class GlowGpuEffect
     protected override void OnInitializeRenderInfo(IGpuImageEffectRenderInfo renderInfo)
     {
         // The glow uses the working color space, not linear, unlike the blur; input and output
-        // alpha are premultiplied.
+        // alpha are straight.
         renderInfo.ColorContext = GpuEffectColorContext.WorkingSpace;
-        renderInfo.InputAlphaMode = GpuEffectAlphaMode.Premultiplied;
-        renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Premultiplied;
+        renderInfo.InputAlphaMode = GpuEffectAlphaMode.Straight;
+        renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Straight;
         base.OnInitializeRenderInfo(renderInfo);
     }
 
@@ -112,8 +112,8 @@ internal sealed class GlowGpuEffect
     {
         glowEffect = new PdnGlowEffect(deviceContext);
         glowEffect.Properties.Input.Set(Environment.SourceImage, repeatRectMode: true);
-        // Straight alpha is set on the glow effect itself even though the render info declares
-        // premultiplied input and output.
+        // Straight alpha is set on the glow effect itself, matching the straight input and output
+        // declared in the render info.
         glowEffect.Properties.AlphaMode.SetValue(PdnGlowAlphaMode.Straight);
 
         return glowEffect;

@@ -93,9 +93,11 @@ namespace PaintDotNet.Effects.Gpu
         protected override void OnInitializeRenderInfo(IGpuImageEffectRenderInfo renderInfo)
         {
             // Only this effect works in linear working space; the other two use the plain working
-            // space.
+            // space. Input alpha is straight, matching the Straight AlphaMode set on the effect;
+            // its shader weights colour by alpha and passes the sums out unconverted, so the output
+            // is premultiplied.
             renderInfo.ColorContext = GpuEffectColorContext.WorkingSpaceLinear;
-            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Premultiplied;
+            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Straight;
             renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Premultiplied;
             base.OnInitializeRenderInfo(renderInfo);
         }

@@ -26,10 +26,11 @@ namespace PaintDotNet.Effects.Gpu
     {
         protected override void OnInitializeRenderInfo(IGpuImageEffectRenderInfo renderInfo)
         {
-            // Works in the plain working space rather than linear, unlike the oil-painting effect.
+            // Works in the plain working space rather than linear, unlike the oil-painting effect;
+            // input and output alpha are straight, matching the dither effect's Straight AlphaMode.
             renderInfo.ColorContext = GpuEffectColorContext.WorkingSpace;
-            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Premultiplied;
-            renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Premultiplied;
+            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Straight;
+            renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Straight;
             base.OnInitializeRenderInfo(renderInfo);
         }
 

@@ -37,6 +37,9 @@ namespace PaintDotNet.Effects.Gpu
             // Rendering in the working color space makes the blend below happen in the same space
             // as the source image.
             renderInfo.ColorContext = GpuEffectColorContext.WorkingSpace;
+            // The mix effect is set to straight alpha, so input and output are declared straight.
+            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Straight;
+            renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Straight;
             base.OnInitializeRenderInfo(renderInfo);
         }
 
