@@ -26,10 +26,10 @@ namespace PaintDotNet.Effects.Gpu
     {
         protected override void OnInitializeRenderInfo(IGpuImageEffectRenderInfo renderInfo)
         {
-            // Input and output are both premultiplied, while the device effect is told its alpha
-            // is straight in OnCreateOutput; change these together.
-            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Premultiplied;
-            renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Premultiplied;
+            // Input and output are both straight to match the straight alpha mode the device
+            // effect is given in OnCreateOutput; change these together.
+            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Straight;
+            renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Straight;
             base.OnInitializeRenderInfo(renderInfo);
         }
 
