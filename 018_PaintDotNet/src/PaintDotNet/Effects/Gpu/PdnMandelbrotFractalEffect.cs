@@ -213,7 +213,10 @@ namespace PaintDotNet.Effects.Gpu
                 }
 
                 TransformGraph.AddNode(resolvePartials!);
-                TransformGraph.AddNode(convertOutputAlpha!);
+                if (alphaMode != PdnMandelbrotFractalAlphaMode.Premultiplied)
+                {
+                    TransformGraph.AddNode(convertOutputAlpha!);
+                }
 
                 // Growing Count leaves empty slots, and the loop below fills them with new
                 // transforms.
@@ -248,11 +251,17 @@ namespace PaintDotNet.Effects.Gpu
 
                 // This has to be set before the graph is evaluated, because it controls how the
                 // averaged result is converted.
-                convertOutputAlpha!.Effect.Properties.Mode.SetValue(
-                    alphaMode == PdnMandelbrotFractalAlphaMode.Premultiplied ? ConvertAlphaMode.StraightToPremultiplied : ConvertAlphaMode.PremultipliedToStraight);
-                TransformGraph.ConnectNode(resolvePartials, convertOutputAlpha, 0);
+                if (alphaMode == PdnMandelbrotFractalAlphaMode.Premultiplied)
+                {
+                    TransformGraph.SetOutputNode(resolvePartials);
+                }
+                else
+                {
+                    convertOutputAlpha!.Effect.Properties.Mode.SetValue(ConvertAlphaMode.PremultipliedToStraight);
+                    TransformGraph.ConnectNode(resolvePartials, convertOutputAlpha, 0);
 
-                TransformGraph.SetOutputNode(convertOutputAlpha);
+                    TransformGraph.SetOutputNode(convertOutputAlpha);
+                }
 
                 base.OnPrepareForRender(changeType);
             }
