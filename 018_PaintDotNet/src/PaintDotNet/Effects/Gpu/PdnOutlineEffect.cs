@@ -165,7 +165,7 @@ public sealed partial class PdnOutlineEffect
         {
             // Inputs are clamped again at render time, so values that bypass the specs still reach
             // the blurs within these ranges.
-            float radius = Math.Clamp(this.Properties.Radius.GetValue(), 0f, 50f);
+            float radius = Math.Clamp(this.Properties.Radius.GetValue(), 0f, (float)MaxRadius);
             float intensity = Math.Clamp(this.Properties.Intensity.GetValue(), 0f, 1f);
             int precisionBits = Math.Clamp(this.Properties.PrecisionBits.GetValue(), 1, 32);
             PdnOutlineEdgeMode edgeMode = this.Properties.EdgeMode.GetValue();
@@ -180,7 +180,7 @@ public sealed partial class PdnOutlineEffect
             // The input conversion depends on the alpha mode and runs before both median passes,
             // which both read its single output.
             convertInputAlpha!.Effect.Properties.Mode.SetValue(
-                alphaMode == PdnOutlineAlphaMode.Straight ? ConvertAlphaMode.PremultipliedToStraight : ConvertAlphaMode.StraightToPremultiplied);
+                alphaMode == PdnOutlineAlphaMode.Straight ? ConvertAlphaMode.StraightToStraight : ConvertAlphaMode.PremultipliedToStraight);
 
             medianLo!.Effect.Properties.Radius.SetValue(radius);
             medianLo.Effect.Properties.Percentile.SetValue(lo);
@@ -195,7 +195,7 @@ public sealed partial class PdnOutlineEffect
             medianHi.Effect.Properties.EdgeMode.SetValue((MedianBlurEdgeMode)edgeMode);
 
             convertOutputAlpha!.Effect.Properties.Mode.SetValue(
-                alphaMode == PdnOutlineAlphaMode.Straight ? ConvertAlphaMode.PremultipliedToStraight : ConvertAlphaMode.PremultipliedToPremultiplied);
+                alphaMode == PdnOutlineAlphaMode.Straight ? ConvertAlphaMode.StraightToStraight : ConvertAlphaMode.StraightToPremultiplied);
 
             base.OnPrepareForRender(changeType);
         }
