@@ -242,7 +242,7 @@ public sealed partial class PdnReduceNoiseEffect(IDeviceEffectFactory factory)
                 this.convertOutputAlpha.Effect.Properties.Mode.SetValue(
                     alphaMode == PdnReduceNoiseAlphaMode.Straight
                     ? ConvertAlphaMode.Straight
-                    : ConvertAlphaMode.PremultipliedToStraight);
+                    : ConvertAlphaMode.Premultiplied);
 
                 this.TransformGraph.SetOutputNode(this.outputCropTransform);
             }
