@@ -86,7 +86,9 @@ internal sealed class BokehBlurGpuEffect
 
     protected override void OnInitializeRenderInfo(IGpuImageEffectRenderInfo renderInfo)
     {
-        renderInfo.ColorContext = GpuEffectColorContext.WorkingSpaceLinear;
+        // The non-linear working space is requested because the graph does its own gamma
+        // conversion around the blur.
+        renderInfo.ColorContext = GpuEffectColorContext.WorkingSpace;
         renderInfo.InputAlphaMode = GpuEffectAlphaMode.Premultiplied;
         renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Premultiplied;
         base.OnInitializeRenderInfo(renderInfo);

@@ -121,9 +121,10 @@ internal sealed class GaussianBlurGpuEffect
 
     protected override void OnInitializeRenderInfo(IGpuImageEffectRenderInfo renderInfo)
     {
-        // The blur works in linear working space with premultiplied alpha, which matches the
-        // Premultiplied modes chosen for each of the three steps below.
-        renderInfo.ColorContext = GpuEffectColorContext.WorkingSpaceLinear;
+        // The non-linear working space is requested because the graph does its own gamma
+        // conversion around the blur; premultiplied alpha matches the Premultiplied modes chosen
+        // for each of the three steps below.
+        renderInfo.ColorContext = GpuEffectColorContext.WorkingSpace;
         renderInfo.InputAlphaMode = GpuEffectAlphaMode.Premultiplied;
         renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Premultiplied;
         base.OnInitializeRenderInfo(renderInfo);

@@ -61,9 +61,9 @@ namespace PaintDotNet.Effects.Gpu
 
         protected override void OnInitializeRenderInfo(IGpuImageEffectRenderInfo renderInfo)
         {
-            // Linear working space is requested because the graph does its own gamma conversion
+            // The non-linear working space is requested because the graph does its own gamma conversion
             // around the blur.
-            renderInfo.ColorContext = GpuEffectColorContext.WorkingSpaceLinear;
+            renderInfo.ColorContext = GpuEffectColorContext.WorkingSpace;
             renderInfo.InputAlphaMode = GpuEffectAlphaMode.Premultiplied;
             renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Premultiplied;
 
