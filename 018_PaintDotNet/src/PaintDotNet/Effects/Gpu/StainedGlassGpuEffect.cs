@@ -95,8 +95,8 @@ namespace PaintDotNet.Effects.Gpu
             // Non-linear working space is used here, unlike the blur, so cell colours are averaged
             // in the document's encoded values.
             renderInfo.ColorContext = GpuEffectColorContext.WorkingSpace;
-            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Premultiplied;
-            renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Premultiplied;
+            renderInfo.InputAlphaMode = GpuEffectAlphaMode.Straight;
+            renderInfo.OutputAlphaMode = GpuEffectAlphaMode.Straight;
 
             base.OnInitializeRenderInfo(renderInfo);
         }
@@ -129,8 +129,8 @@ namespace PaintDotNet.Effects.Gpu
             stainedGlassInputColorContext.SetValue(Environment.Document.ColorContext);
 
             var stainedGlassAlphaMode = stainedGlassEffect.Properties.AlphaMode;
-            // The effect is told to use straight alpha even though render info declares
-            // premultiplied input and output; change both together if either one changes.
+            // The effect is told to use straight alpha to match the straight input and output
+            // declared in render info; change both together if either one changes.
             stainedGlassAlphaMode.SetValue(PdnStainedGlassAlphaMode.Straight);
 
             return stainedGlassEffect;
