@@ -43,7 +43,7 @@ internal sealed class GaussianBlurGpuEffect
 
                 new Int32Property(
                     PropertyNames.Quality,
-                    defaultValue: DefaultQualityLevelGpu.DefaultValue == 1 ? 3 : 4,
+                    defaultValue: DefaultQualityLevelGpu.Value == 1 ? 3 : 4,
                     minValue: 1,
                     maxValue: 4),
             ];

@@ -35,7 +35,7 @@ internal sealed class ZoomBlurGpuEffect
         // Quality takes its default from an app setting rather than the CPU effect's default,
         // while still keeping the CPU effect's min and max.
         IScalarAppSetting<int> defaultQualityLevelGpu = this.DefaultQualityLevelGpu;
-        props.Add(new DoubleProperty(PropertyNames.Quality, defaultQualityLevelGpu.DefaultValue, PdnZoomBlurEffect.Props.QualityProperty.MinValue.Value, PdnZoomBlurEffect.Props.QualityProperty.MaxValue.Value));
+        props.Add(new DoubleProperty(PropertyNames.Quality, defaultQualityLevelGpu.Value, PdnZoomBlurEffect.Props.QualityProperty.MinValue.Value, PdnZoomBlurEffect.Props.QualityProperty.MaxValue.Value));
 
         return new PropertyCollection(props);
     }
