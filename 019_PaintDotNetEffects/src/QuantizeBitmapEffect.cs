@@ -97,6 +97,7 @@ namespace PaintDotNet.Effects
             // can tell whether they changed.
             var oldColorCount = this.colorCount;
             var oldAlgorithm = this.algorithm;
+            var oldAlphaThreshold = this.alphaThreshold;
 
             this.colorCount = newToken.GetProperty<Int32Property>(PropertyNames.ColorCount).Value;
             this.ditheringLevel = newToken.GetProperty<Int32Property>(PropertyNames.DitheringLevel).Value;
@@ -116,7 +117,7 @@ namespace PaintDotNet.Effects
                 this.lazyPaletteTable = null;
             }
 
-            if (this.lazyEnableTransparency is null || !this.lazyEnableTransparency.IsValue)
+            if (this.lazyEnableTransparency is null || !this.lazyEnableTransparency.IsValue || (oldAlphaThreshold == 0) != (this.alphaThreshold == 0))
             {
                 // A threshold of 0 turns transparency off, as does an image that is entirely
                 // opaque. Either way the palette needs no transparent entry.
@@ -141,9 +142,9 @@ namespace PaintDotNet.Effects
                 }
             }
 
-            // Only colour count and algorithm force a new palette. Dithering level and alpha
-            // threshold are applied when the quantizer is built, so changing them reuses the
-            // cached table.
+            // Besides a threshold moving to or from 0 (above), only colour count and algorithm
+            // force a new palette. Dithering level and alpha threshold are applied when the
+            // quantizer is built, so other changes to them reuse the cached table.
             bool lazyPaletteTableIsRecreate =
                 this.lazyPaletteTable is null ||
                 !this.lazyPaletteTable.IsValue ||

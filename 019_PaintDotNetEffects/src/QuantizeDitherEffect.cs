@@ -97,6 +97,7 @@ internal sealed class QuantizeDitherEffect : InternalPropertyBasedBitmapEffect
         // cache settings
         int oldColorCount = this.colorCount;
         ColorQuantizationAlgorithm oldAlgorithm = this.algorithm;
+        int oldAlphaThreshold = this.alphaThreshold;
 
         this.colorCount = newToken.GetProperty<Int32Property>(PropertyNames.ColorCount).Value;
         this.ditheringLevel = newToken.GetProperty<Int32Property>(PropertyNames.DitheringLevel).Value;
@@ -116,10 +117,10 @@ internal sealed class QuantizeDitherEffect : InternalPropertyBasedBitmapEffect
         }
 
         // See if we can enable transparency and we haven't already
-        if (this.lazyEnableTransparency is null || !this.lazyEnableTransparency.IsValue)
+        if (this.lazyEnableTransparency is null || !this.lazyEnableTransparency.IsValue || (oldAlphaThreshold == 0) != (this.alphaThreshold == 0))
         {
             // Transparency is left off when the threshold is 0 or the analysis finds no alpha
-            // mixture. Changing the threshold alone does not rebuild this once it holds a value.
+            // mixture. A threshold moving to or from 0 rebuilds this and the palette.
             this.lazyEnableTransparency = LazyResult.New(
                 () => this.alphaThreshold != 0 && this.lazyAnalysis.Value.AlphaMixture != default);
 
