@@ -264,47 +264,50 @@ namespace PaintDotNet.Effects
         {
             IBitmapSource<ColorBgra32> result = null;
 
-            if (this.nextYToQuantizerMap.Any())
+            lock (this.nextYToQuantizerMap)
             {
-                // An exact key match means a tile begins right where a returned quantizer stopped.
-                // Otherwise the nearest key below bounds.Top is reused. When no key lies below it,
-                // tryIndex stays -1 and a fresh quantizer is built.
-                int index = this.nextYToQuantizerMap.BinarySearchByKey(bounds.Top);
-                int tryIndex = -1;
+                if (this.nextYToQuantizerMap.Any())
+                {
+                    // An exact key match means a tile begins right where a returned quantizer stopped.
+                    // Otherwise the nearest key below bounds.Top is reused. When no key lies below it,
+                    // tryIndex stays -1 and a fresh quantizer is built.
+                    int index = this.nextYToQuantizerMap.BinarySearchByKey(bounds.Top);
+                    int tryIndex = -1;
 
-                if (index >= 0)
-                {
-                    tryIndex = index;
-                }
-                else
-                {
-                    int nearestIndex = ~index;
-                    if (nearestIndex == this.nextYToQuantizerMap.Count)
+                    if (index >= 0)
                     {
-                        // Every key is smaller than bounds.Top here, so the last entry is the
-                        // closest one above the tile.
-                        tryIndex = this.nextYToQuantizerMap.Count - 1;
+                        tryIndex = index;
                     }
                     else
                     {
-                        // Search backwards to find the nearest index < bounds.Top
-                        for (int i = nearestIndex; i >= 0; --i)
+                        int nearestIndex = ~index;
+                        if (nearestIndex == this.nextYToQuantizerMap.Count)
                         {
-                            if (this.nextYToQuantizerMap[i].Key < bounds.Top)
+                            // Every key is smaller than bounds.Top here, so the last entry is the
+                            // closest one above the tile.
+                            tryIndex = this.nextYToQuantizerMap.Count - 1;
+                        }
+                        else
+                        {
+                            // Search backwards to find the nearest index < bounds.Top
+                            for (int i = nearestIndex; i >= 0; --i)
                             {
-                                tryIndex = i;
-                                break;
+                                if (this.nextYToQuantizerMap[i].Key < bounds.Top)
+                                {
+                                    tryIndex = i;
+                                    break;
+                                }
                             }
                         }
                     }
-                }
 
-                if (tryIndex >= 0)
-                {
-                    result = this.nextYToQuantizerMap[tryIndex].Value;
-                    // The entry is removed so that no two tiles hold the same quantizer at once.
-                    // It comes back only through ReturnQuantizer.
-                    this.nextYToQuantizerMap.RemoveAt(tryIndex);
+                    if (tryIndex >= 0)
+                    {
+                        result = this.nextYToQuantizerMap[tryIndex].Value;
+                        // The entry is removed so that no two tiles hold the same quantizer at once.
+                        // It comes back only through ReturnQuantizer.
+                        this.nextYToQuantizerMap.RemoveAt(tryIndex);
+                    }
                 }
             }
 
@@ -340,7 +343,10 @@ namespace PaintDotNet.Effects
 
         private void ReturnQuantizer(IBitmapSource<ColorBgra32> quantizer, int nextY)
         {
-            this.nextYToQuantizerMap.Add(nextY, quantizer);
+            lock (this.nextYToQuantizerMap)
+            {
+                this.nextYToQuantizerMap.Add(nextY, quantizer);
+            }
         }
     }
 }

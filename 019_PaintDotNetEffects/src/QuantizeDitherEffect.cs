@@ -246,47 +246,50 @@ internal sealed class QuantizeDitherEffect : InternalPropertyBasedBitmapEffect
     {
         IBitmapSource<ColorBgra32>? quantizer = null;
 
-        if (this.nextYToQuantizerMap!.Any())
+        lock (this.nextYToQuantizerMap!)
         {
-            int index = this.nextYToQuantizerMap.BinarySearchByKey(bounds.Top);
-
-            int quantizerIndex = -1;
-
-            if (index >= 0)
+            if (this.nextYToQuantizerMap.Any())
             {
-                quantizerIndex = index;
-            }
-            else
-            {
-                int insertionIndex = ~index;
+                int index = this.nextYToQuantizerMap.BinarySearchByKey(bounds.Top);
 
-                // Top is past every key, so the last entry has the largest next row that is still
-                // below this strip.
-                if (insertionIndex == this.nextYToQuantizerMap.Count)
+                int quantizerIndex = -1;
+
+                if (index >= 0)
                 {
-                    quantizerIndex = this.nextYToQuantizerMap.Count - 1;
+                    quantizerIndex = index;
                 }
                 else
                 {
-                    // Walk back from the insertion point to the nearest strip that ended above
-                    // this one; its quantizer resumes from an earlier row, so CopyPixels must
-                    // reach this strip's rows from there. If none qualifies, quantizerIndex stays
-                    // -1 and a fresh quantizer is built.
-                    for (int i = insertionIndex; i >= 0; --i)
+                    int insertionIndex = ~index;
+
+                    // Top is past every key, so the last entry has the largest next row that is still
+                    // below this strip.
+                    if (insertionIndex == this.nextYToQuantizerMap.Count)
                     {
-                        if (this.nextYToQuantizerMap[i].Key < bounds.Top)
+                        quantizerIndex = this.nextYToQuantizerMap.Count - 1;
+                    }
+                    else
+                    {
+                        // Walk back from the insertion point to the nearest strip that ended above
+                        // this one; its quantizer resumes from an earlier row, so CopyPixels must
+                        // reach this strip's rows from there. If none qualifies, quantizerIndex stays
+                        // -1 and a fresh quantizer is built.
+                        for (int i = insertionIndex; i >= 0; --i)
                         {
-                            quantizerIndex = i;
-                            break;
+                            if (this.nextYToQuantizerMap[i].Key < bounds.Top)
+                            {
+                                quantizerIndex = i;
+                                break;
+                            }
                         }
                     }
                 }
-            }
 
-            if (quantizerIndex >= 0)
-            {
-                quantizer = this.nextYToQuantizerMap[quantizerIndex].Value;
-                this.nextYToQuantizerMap.RemoveAt(quantizerIndex);
+                if (quantizerIndex >= 0)
+                {
+                    quantizer = this.nextYToQuantizerMap[quantizerIndex].Value;
+                    this.nextYToQuantizerMap.RemoveAt(quantizerIndex);
+                }
             }
         }
 
@@ -326,6 +329,9 @@ internal sealed class QuantizeDitherEffect : InternalPropertyBasedBitmapEffect
 
     private void ReturnQuantizer(IBitmapSource<ColorBgra32> quantizer, int nextY)
     {
-        this.nextYToQuantizerMap!.Add(nextY, quantizer);
+        lock (this.nextYToQuantizerMap!)
+        {
+            this.nextYToQuantizerMap.Add(nextY, quantizer);
+        }
     }
 }
