@@ -367,6 +367,13 @@ public abstract class BitmapEffect : EffectBase, IBitmapEffect, ISupportBitmapEf
             GC.SuppressFinalize(this);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            DisposableUtil.Free(ref this.bitmapDocumentInfo, disposing);
+
+            base.Dispose(disposing);
+        }
+
         public IImagingFactory ImagingFactory => owner.Services.GetRequiredService<IImagingFactory>();
 
         public IBitmapEffectSelectionInfo Selection => this;
