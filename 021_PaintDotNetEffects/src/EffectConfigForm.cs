@@ -268,7 +268,7 @@ namespace PaintDotNet.Effects
         #region IEffectConfigForm Members
         void IEffectConfigForm.BeginInvoke(Action action)
         {
-            Invoke(action);
+            BeginInvoke(action);
         }
 
         double IEffectConfigForm.Opacity => this.Opacity;
