@@ -98,7 +98,7 @@ namespace PaintDotNet.Effects
         }
 
         /// <summary>
-        /// The color profile fields are not freed here, although the constructor takes references
+        /// The color profile fields are freed here, matching the references the constructor takes
         /// to them.
         /// </summary>
         protected override void Dispose(bool disposing)
@@ -106,6 +106,8 @@ namespace PaintDotNet.Effects
             DisposableUtil.Free(ref metadata, disposing);
             DisposableUtil.Free(ref colorContext, disposing);
             DisposableUtil.Free(ref colorContextLinear, disposing);
+            DisposableUtil.Free(ref colorProfile, disposing);
+            DisposableUtil.Free(ref colorProfileLinear, disposing);
             DisposableUtil.Free(ref compositeBitmap, disposing);
             DisposableUtil.Free(ref getEffectInputBitmapCache, disposing);
 
