@@ -26,9 +26,8 @@ internal record GpuEffectRenderInfo
     {
         Flags = original.Flags;
         ColorContext = original.ColorContext;
-        // Input image caching always starts enabled, whatever the original says. Every other value
-        // is taken from the original.
-        EnableInputImageCaching = true;
+        // Every value is taken from the original.
+        EnableInputImageCaching = original.EnableInputImageCaching;
         InputAlphaMode = original.InputAlphaMode;
         OutputAlphaMode = original.OutputAlphaMode;
         EffectBufferPrecision = original.EffectBufferPrecision;
