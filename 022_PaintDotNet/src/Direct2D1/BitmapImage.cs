@@ -249,7 +249,7 @@ namespace PaintDotNet.Direct2D1
                 deviceContext,
                 image,
                 preProcessing,
-                precision);
+                upgradedPrecision);
 
             // The order is fixed: pre-processing, then colour conversion, then post-processing.
             // Converting before unpremultiplying, or after premultiplying, would feed alpha-scaled
