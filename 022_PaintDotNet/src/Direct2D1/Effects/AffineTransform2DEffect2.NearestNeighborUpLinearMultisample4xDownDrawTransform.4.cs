@@ -14,7 +14,7 @@ internal sealed partial class AffineTransform2DEffect2
     internal sealed partial class NearestNeighborUpLinearMultisample4xDownDrawTransform
     {
         [D2DInputCount(1)]
-        [D2DInputComplex]
+        [D2DInputComplex(0)]
         [D2DGeneratedPixelShaderDescriptor]
         [D2DRequiresScenePosition]
         internal readonly partial struct MixedScaleTranslationOnlyHardBorderShader(
@@ -70,7 +70,7 @@ internal sealed partial class AffineTransform2DEffect2
         }
 
         [D2DInputCount(1)]
-        [D2DInputComplex]
+        [D2DInputComplex(0)]
         [D2DGeneratedPixelShaderDescriptor]
         [D2DRequiresScenePosition]
         internal readonly partial struct MatrixSoftBorderShader(
