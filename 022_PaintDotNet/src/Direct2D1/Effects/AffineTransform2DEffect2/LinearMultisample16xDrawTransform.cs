@@ -21,7 +21,7 @@ internal unsafe partial struct LinearMultisample16xDrawTransform
         public BaseDrawTransform.Multisample16xConstants multisample16xConstants; // 48 + 128 = 176 bytes
 
         /// <inheritdoc/>
-        public void Execute()
+        public float4 Execute()
         {
             float4 rgba = EvaluateInput16xPhaseRGBA(transformConstants, multisample16xConstants);
 
@@ -29,6 +29,7 @@ internal unsafe partial struct LinearMultisample16xDrawTransform
             // color.
             rgba = EvaluateInputHardBorder(borderConstants.baseConstants, rgba);
             Sampler0.WriteHardBorder(borderConstants.baseConstants, rgba);
+            return rgba;
         }
     }
 }
