@@ -189,7 +189,7 @@ public sealed class BokehBlurMapEffect
 
         protected override bool GetMapIsNormalized() => Properties.MapIsNormalized.GetValue();
 
-        protected override AlphaMode GetAlphaMode() => Properties.AlphaMode.GetValue();
+        protected override AlphaMode GetAlphaMode() => (AlphaMode)Properties.AlphaMode.GetValue();
 
         protected override bool GetEnableInternalEffectCaching() => Properties.EnableInternalEffectCaching.GetValue();
 
