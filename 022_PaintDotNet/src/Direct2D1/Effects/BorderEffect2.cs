@@ -16,10 +16,10 @@ public sealed class BorderEffect2
         : CustomEffectProperties
     {
         /// <summary>
-        /// Clamp is the default. Transparent must be chosen explicitly.
+        /// Transparent is the default.
         /// </summary>
         private static readonly EffectPropertyValueSpec edgeModeSpec =
-            new(BorderEdgeMode2.Clamp, null, null);
+            new(BorderEdgeMode2.Transparent, null, null);
 
         protected override CustomEffectImpl CreateImpl() => new Impl();
 
@@ -46,7 +46,7 @@ public sealed class BorderEffect2
 
         protected override void OnInitialize()
         {
-            Properties.EdgeMode.SetValue(BorderEdgeMode2.Clamp);
+            Properties.EdgeMode.SetValue(BorderEdgeMode2.Transparent);
             base.OnInitialize();
         }
 
