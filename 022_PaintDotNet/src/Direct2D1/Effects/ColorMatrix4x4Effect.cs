@@ -83,8 +83,8 @@ namespace PaintDotNet.Direct2D1.Effects
                 this.clamp.Effect.Properties.AlphaMode.SetValue(ClampAlphaMode.Straight);
                 this.convertOutputAlpha = new(new ConvertAlphaEffect(this.EffectContext), true);
 
-                // Every node is added once here. OnPrepareForRender only rewires them, choosing
-                // which ones the current matrix and flags use.
+                // Every node is added here as well. OnPrepareForRender clears the graph and adds
+                // back only the ones the current matrix and flags use.
                 this.TransformGraph.AddNode(this.convertInputAlpha);
                 this.TransformGraph.AddNode(this.shader4x4);
                 this.TransformGraph.AddNode(this.shader3x3);
@@ -109,12 +109,17 @@ namespace PaintDotNet.Direct2D1.Effects
                 this.clamp!.Effect.Properties.Enabled.SetValue(clampOutput);
                 this.convertOutputAlpha!.Effect.Properties.Mode.SetValue(alphaMode == ColorMatrixAlphaMode.Straight ? ConvertAlphaMode.Passthrough : ConvertAlphaMode.Premultiply);
 
+                this.TransformGraph.Clear();
+
                 if (colorMatrix.IsIdentity)
                 {
                     // An identity matrix still needs the alpha round trip when clamping, because
                     // the clamp works on straight values.
                     if (clampOutput)
                     {
+                        this.TransformGraph.AddNode(this.convertInputAlpha);
+                        this.TransformGraph.AddNode(this.clamp);
+                        this.TransformGraph.AddNode(this.convertOutputAlpha);
                         this.TransformGraph.ConnectToEffectInput(0, this.convertInputAlpha, 0);
                         this.TransformGraph.ConnectNode(this.convertInputAlpha, this.clamp, 0);
                         this.TransformGraph.ConnectNode(this.clamp, this.convertOutputAlpha, 0);
@@ -138,6 +143,10 @@ namespace PaintDotNet.Direct2D1.Effects
                     // 1.0 instead would leave red above alpha.
                     if (clampOutput)
                     {
+                        this.TransformGraph.AddNode(this.convertInputAlpha);
+                        this.TransformGraph.AddNode(this.shader3x3);
+                        this.TransformGraph.AddNode(this.clamp);
+                        this.TransformGraph.AddNode(this.convertOutputAlpha);
                         this.TransformGraph.ConnectToEffectInput(0, this.convertInputAlpha, 0);
                         this.TransformGraph.ConnectNode(this.convertInputAlpha, this.shader3x3, 0);
                         this.TransformGraph.ConnectNode(this.shader3x3, this.clamp, 0);
@@ -150,6 +159,7 @@ namespace PaintDotNet.Direct2D1.Effects
                         // product is linear and alpha is kept. For a premultiplied pixel,
                         // (a·rgb)·M equals a·(rgb·M), which is the same result as unpremultiply,
                         // multiply, then premultiply.
+                        this.TransformGraph.AddNode(this.shader3x3);
                         this.TransformGraph.ConnectToEffectInput(0, this.shader3x3, 0);
                         this.TransformGraph.SetOutputNode(this.shader3x3);
                     }
@@ -161,6 +171,10 @@ namespace PaintDotNet.Direct2D1.Effects
                     // vector, so output alpha can change. The shader therefore always runs on
                     // straight alpha, between the two conversions.
                     this.shader4x4!.SetConstants(new Shader4x4(Unsafe.BitCast<Matrix4x4Float, Float4x4>(colorMatrix)));
+                    this.TransformGraph.AddNode(this.convertInputAlpha);
+                    this.TransformGraph.AddNode(this.shader4x4);
+                    this.TransformGraph.AddNode(this.clamp);
+                    this.TransformGraph.AddNode(this.convertOutputAlpha);
                     this.TransformGraph.ConnectToEffectInput(0, this.convertInputAlpha, 0);
                     this.TransformGraph.ConnectNode(this.convertInputAlpha, this.shader4x4, 0);
                     this.TransformGraph.ConnectNode(this.shader4x4, this.clamp, 0);
