@@ -30,7 +30,7 @@ public sealed class GaussianBlurMapEffect
         private static readonly EffectPropertyValueSpec standardDeviationLevelsSpec = new(10, 1, 30);
         private static readonly EffectPropertyValueSpec mapIsNormalizedSpec = new(true, null!, null!);
         private static readonly EffectPropertyValueSpec optimizationSpec = new(GaussianBlurMapOptimization.Quality, null!, null!);
-        private static readonly EffectPropertyValueSpec borderModeSpec = new(BorderMode.Soft, null!, null!);
+        private static readonly EffectPropertyValueSpec borderModeSpec = new(Direct2D1.BorderMode.Soft, null!, null!);
         private static readonly EffectPropertyValueSpec alphaModeSpec = new(GaussianBlurMapAlphaMode.Premultiplied, null!, null!);
 
         private static readonly EffectPropertyValueSpec enableInternalEffectCachingSpec = new(false, null!, null!);
