@@ -96,7 +96,7 @@ internal sealed partial class HlslBinaryFunctionTransform : HlslTransform
     [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
     [D2DGeneratedPixelShaderDescriptor]
     [AutoConstructor]
-    unsafe internal readonly struct Atan2ValueInputShader : HlslTransform.IValue1Shader<HlslBinaryFunctionTransform.Atan2ValueInputShader>, IPixelShader<Atan2ValueInputShader>, IPixelShader, ID2D1PixelShader, ID2D1PixelShaderDescriptor<Atan2ValueInputShader>
+    unsafe internal readonly partial struct Atan2ValueInputShader : HlslTransform.IValue1Shader<HlslBinaryFunctionTransform.Atan2ValueInputShader>, IPixelShader<Atan2ValueInputShader>, IPixelShader, ID2D1PixelShader, ID2D1PixelShaderDescriptor<Atan2ValueInputShader>
     {
         private readonly Float4 value1;
 
