@@ -282,9 +282,9 @@ public sealed class PackFloat32Effect : CustomEffect<PackFloat32Effect.Props>
                 outputRect = RectInt32.Union(outputRect, inputRects[i]);
             }
 
-            // The whole output is reported opaque. Every channel, alpha included, holds packed
+            // No part of the output is reported opaque. Every channel, alpha included, holds packed
             // values rather than coverage.
-            outputOpaqueSubRect = outputRect;
+            outputOpaqueSubRect = RectInt32.Empty;
         }
 
         public void MapInvalidRect(
