@@ -8,7 +8,7 @@ internal static partial class PixelSwizzleTransform
     [D2DInputCount(1)]
     [D2DInputSimple(0)]
     [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TransformMask)]
+    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
     [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct SwizzleZYWWShader : IPixelShader<SwizzleZYWWShader>
     {
@@ -26,7 +26,7 @@ internal static partial class PixelSwizzleTransform
     [D2DInputCount(1)]
     [D2DInputSimple(0)]
     [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TransformMask)]
+    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
     [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct SwizzleWYWWShader : IPixelShader<SwizzleWYWWShader>
     {
@@ -44,7 +44,7 @@ internal static partial class PixelSwizzleTransform
     [D2DInputCount(1)]
     [D2DInputSimple(0)]
     [D2DInputDescription(0, D2D1Filter.MinMagMipPoint)]
-    [D2DPixelOptions(D2D1PixelOptions.TransformMask)]
+    [D2DPixelOptions(D2D1PixelOptions.TrivialSampling)]
     [D2DGeneratedPixelShaderDescriptor]
     internal readonly partial struct SwizzleXZWWShader : IPixelShader<SwizzleXZWWShader>
     {
