@@ -339,10 +339,10 @@ public sealed partial class SquareBlurEffect
             {
                 // The edges are computed in 64 bits so that adding the radius cannot overflow
                 // 32-bit coordinates.
-                long l = rect.Left - radiusX;
-                long t = rect.Top - radiusY;
-                long r = rect.Right + radiusX;
-                long b = rect.Bottom + radiusY;
+                long l = (long)rect.Left - radiusX;
+                long t = (long)rect.Top - radiusY;
+                long r = (long)rect.Right + radiusX;
+                long b = (long)rect.Bottom + radiusY;
 
                 RectInt64 result = RectInt64.FromEdges(l, t, r, b);
                 // Clamping to the logically infinite rect keeps the narrowing cast back to 32 bits
