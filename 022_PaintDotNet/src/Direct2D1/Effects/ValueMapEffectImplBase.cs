@@ -59,6 +59,11 @@ internal abstract class ValueMapEffectImplBase<TProperties, TEffect>
             {
                 item?.Dispose();
             }
+
+            foreach (var item in this.internalEffectCaches)
+            {
+                item?.Dispose();
+            }
         }
 
         DisposableUtil.Free(ref this.convertInputAlpha, disposing);
@@ -148,8 +153,8 @@ internal abstract class ValueMapEffectImplBase<TProperties, TEffect>
             // The shader computes input * Value2 + Value3 per the Mad setup, so Value2 is set to
             // the range and Value3 to minValue here as written; for min 2, max 6 a map value of
             // 0.5 is meant to become 4.
-            this.denormalizeMapShader!.Effect.Properties.Value2.SetValue(new Vector4Float(minValue));
-            this.denormalizeMapShader!.Effect.Properties.Value3.SetValue(new Vector4Float(maxValue - minValue));
+            this.denormalizeMapShader!.Effect.Properties.Value2.SetValue(new Vector4Float(maxValue - minValue));
+            this.denormalizeMapShader!.Effect.Properties.Value3.SetValue(new Vector4Float(minValue));
         }
 
         // Slots past the new level count are disposed before the lists are shrunk, so effects from
