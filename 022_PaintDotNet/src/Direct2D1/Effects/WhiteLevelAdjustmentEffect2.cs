@@ -89,8 +89,8 @@ internal sealed class WhiteLevelAdjustmentEffect2
             this.Properties.OutputWhiteLevel.SetValue(80.0f);
             this.Properties.OutputColorSpace.SetValue(DeviceColorSpace.Srgb);
 
-            // All three nodes are created and added up front; each render only rewires which of
-            // them are connected, so no node is created or removed per frame.
+            // All three nodes are created up front; each wiring clears the graph and adds back only
+            // the nodes it connects, so no node is created per frame.
             this.preWlaColorSpaceConvert = new EffectTransform<ColorManagementEffect>(new(this.EffectContext));
             this.hdrWhiteLevelAdjust = new EffectTransform<WhiteLevelAdjustmentEffect>(new(this.EffectContext));
             this.postWlaColorSpaceConvert = new EffectTransform<ColorManagementEffect>(new(this.EffectContext));
@@ -132,6 +132,8 @@ internal sealed class WhiteLevelAdjustmentEffect2
                 this.hdrWhiteLevelAdjust!.Effect.Properties.InputWhiteLevel.SetValue(whiteLevelScale);
                 this.hdrWhiteLevelAdjust.Effect.Properties.OutputWhiteLevel.SetValue(displayWhiteLevelScale);
 
+                this.TransformGraph.Clear();
+                TransformGraphExtensions.AddNode(this.TransformGraph, this.hdrWhiteLevelAdjust);
                 TransformGraphExtensions.ConnectToEffectInput(this.TransformGraph, 0, this.hdrWhiteLevelAdjust, 0);
                 TransformGraphExtensions.SetOutputNode(this.TransformGraph, this.hdrWhiteLevelAdjust);
             }
@@ -148,6 +150,8 @@ internal sealed class WhiteLevelAdjustmentEffect2
                 if (whiteLevelScale == displayWhiteLevelScale)
                 {
                     // If no white level adjustment, just a HLSL<=>display color space mapping
+                    this.TransformGraph.Clear();
+                    TransformGraphExtensions.AddNode(this.TransformGraph, this.preWlaColorSpaceConvert!);
                     this.preWlaColorSpaceConvert!.Effect.Properties.SourceColorContext.SetValue(hlslColorSpace.Select(this.srgbColorContext, this.scRgbColorContext));
                     this.preWlaColorSpaceConvert.Effect.Properties.DestinationColorContext.SetValue(displayColorSpace.Select(this.srgbColorContext, this.scRgbColorContext));
                     TransformGraphExtensions.ConnectToEffectInput(this.TransformGraph, 0, this.preWlaColorSpaceConvert, 0);
@@ -156,6 +160,10 @@ internal sealed class WhiteLevelAdjustmentEffect2
                 else
                 {
                     // If a white level adjustment then need to go HLSL->scRGB->[WLA]->scRGB->displayCs
+                    this.TransformGraph.Clear();
+                    TransformGraphExtensions.AddNode(this.TransformGraph, this.preWlaColorSpaceConvert!);
+                    TransformGraphExtensions.AddNode(this.TransformGraph, this.hdrWhiteLevelAdjust!);
+                    TransformGraphExtensions.AddNode(this.TransformGraph, this.postWlaColorSpaceConvert!);
                     this.preWlaColorSpaceConvert!.Effect.Properties.SourceColorContext.SetValue(hlslColorSpace.Select(this.srgbColorContext, this.scRgbColorContext));
                     // The white level adjustment runs in scRGB, so the first conversion always
                     // targets scRGB even when the input is already scRGB.
