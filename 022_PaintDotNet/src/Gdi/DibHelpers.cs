@@ -115,7 +115,7 @@ internal static class DibHelpers
                 try
                 {
                     hdc = g.GetHdc();
-                    // A negative source height tells StretchDIBits to read top-down rows in order.
+                    // The header's height sign already tells StretchDIBits whether rows are top-down.
                     int lr = StretchDIBits(
                         (HDC)hdc,
                         0,
@@ -125,7 +125,7 @@ internal static class DibHelpers
                         0,
                         0,
                         copyWidth,
-                        copyHeight * (isTopDown ? -1 : 1),
+                        copyHeight,
                         pBitmapData,
                         pBitmapInfo,
                         DIB.DIB_RGB_COLORS,
