@@ -120,9 +120,9 @@ namespace PaintDotNet.Gdi
         {
             get
             {
-                // Rows are width times pixel size with no extra padding; checked throws on
-                // overflow for very wide images.
-                return checked(this.size.width * sizeof(TPixel));
+                // Rows are width times pixel size, padded to a multiple of four bytes as GDI
+                // requires; checked throws on overflow for very wide images.
+                return checked((this.size.width * sizeof(TPixel) + 3) & ~3);
             }
         }
 
