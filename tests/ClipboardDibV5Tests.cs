@@ -101,4 +101,22 @@ public class ClipboardDibV5Tests
             Assert.Equal(new byte[] { 4, 5, 6, 0, 1, 2, 3, 0 }, dib.AsSpan(headerSize).ToArray());
         }
     }
+
+    /// <summary>A 24 bpp BI_BITFIELDS header is read as a 24-bit format.</summary>
+    [Fact]
+    public unsafe void DibV5Reader24BitBitfields()
+    {
+        BITMAPV5HEADER header = default;
+        header.bV5Size = (uint)sizeof(BITMAPV5HEADER);
+        header.bV5Width = 4;
+        header.bV5Height = 1;
+        header.bV5BitCount = 24;
+        header.bV5Compression = 3; // BI_BITFIELDS
+        header.bV5RedMask = 0x00FF0000;
+        header.bV5GreenMask = 0x0000FF00;
+        header.bV5BlueMask = 0x000000FF;
+
+        Assert.True(DibV5Helpers.TryGetBitmapV5Info(new ExtentPtr<byte>((byte*)&header, sizeof(BITMAPV5HEADER)), out _, out PixelFormat format));
+        Assert.Equal(PixelFormats.Bgr24, format);
+    }
 }

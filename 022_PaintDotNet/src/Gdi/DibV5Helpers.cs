@@ -87,9 +87,8 @@ internal static partial class DibV5Helpers
                 return false;
             }
             bool isRgba = bitmapHeader.bV5BlueMask == 0x00FF0000 && bitmapHeader.bV5RedMask == 0x000000FF;
-            // A 24-bit BI_BITFIELDS header is mapped to a 32-bit pixel format here, not a 24-bit
-            // one.
-            pixelFormat = isRgba ? PixelFormats.Rgb32 : PixelFormats.Bgr32;
+            // A 24-bit BI_BITFIELDS header is mapped to a 24-bit pixel format.
+            pixelFormat = isRgba ? PixelFormats.Rgb24 : PixelFormats.Bgr24;
         }
         else if (bitCount == 24 && compression == BI_RGB)
         {
