@@ -318,6 +318,13 @@ internal sealed unsafe class GlobalMemoryStream : Stream
             // Shrinks the block to the exact length so the receiver sees no trailing slack, then
             // leaves it unlocked, since the handle must not carry an outstanding lock.
             TrimExcess();
+
+            if (!IsAllocated)
+            {
+                isDetached = true;
+                return null;
+            }
+
             Unlock();
 
             SafeGlobalMemoryHandle result = new(true);
@@ -362,9 +369,11 @@ internal sealed unsafe class GlobalMemoryStream : Stream
             {
                 if (length == 0)
                 {
-                    // After Free the handle is NULL, and the Lock call below would then throw "Not
-                    // allocated", so trimming an empty stream does not finish normally.
+                    // After Free the handle is NULL, so the stream owns no memory and there is
+                    // nothing left to lock.
                     Free();
+                    capacity = 0;
+                    return;
                 }
                 else if (capacity != length)
                 {
@@ -536,8 +545,13 @@ internal sealed unsafe class GlobalMemoryStream : Stream
                 EnsureCapacityWhileLocked(endPosition);
             }
 
-            // Writes at a position past the old length leave a gap that is already zero from
-            // allocation or from the clearing done in growth.
+            // Writes at a position past the old length leave a gap, which is zeroed here so that
+            // stale data left by an earlier shrink is never exposed.
+            if (this.position > this.length)
+            {
+                NativeMemory.Clear(this.pBuffer + this.length, (nuint)(this.position - this.length));
+            }
+
             buffer.CopyTo(new Span<byte>(this.pBuffer + this.position, buffer.Length));
             this.position = endPosition;
 
