@@ -5,12 +5,12 @@ namespace PaintDotNet.Input
     internal static class PointerButtonsUtil
     {
         /// <summary>
-        /// The mask 240 keeps bits 4 through 7 (16 + 32 + 64 + 128); every other flag is dropped.
+        /// The mask 496 keeps bits 4 through 8 (16 + 32 + 64 + 128 + 256); every other flag is dropped.
         /// </summary>
-        public static PointerButtons FromRawPointerFlags(RawPointerFlags flags) => (PointerButtons)((uint)flags & 240);
+        public static PointerButtons FromRawPointerFlags(RawPointerFlags flags) => (PointerButtons)((uint)flags & 496);
 
         /// <summary>
-        /// The mask 496 keeps bits 4 through 8 (16 + 32 + 64 + 128 + 256), one bit more than the
+        /// The mask 496 keeps bits 4 through 8 (16 + 32 + 64 + 128 + 256), the same as the
         /// raw pointer flags mask.
         /// </summary>
         public static PointerButtons FromRawPointerMessageFlags(RawPointerMessageFlags flags) => (PointerButtons)((uint)flags & 496);
