@@ -589,11 +589,13 @@ namespace PaintDotNet.Threading
                 {
                     waitableTimer!.Start();
                 }
+
+                base.OnIsEnabledChanged(newValue);
             }
 
             protected override void OnPulseRequested()
             {
-                if (IsEnabled)
+                if (!IsEnabled)
                 {
                     waitableTimer!.Start();
                 }
