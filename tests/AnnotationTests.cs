@@ -140,4 +140,13 @@ public class AnnotationTests
         Assert.True(back.measureLine.followLine);
         Assert.Null(back.measurePolygon);
     }
+
+    [Fact]
+    public void CopiedViewCircleKeepsItsDiameter()
+    {
+        // Dragging the right point of a circle at (50,50) to X=60 gives diameter 10.
+        var circle = new PaintDotNet.Annotation.FieldView.ViewCircle(50, 50);
+        circle.MoveHandleTo(new Point(60, 50), 4);
+        Assert.Equal(10.0, circle.Clone().Width, 3);
+    }
 }

@@ -42,7 +42,11 @@ namespace PaintDotNet.Annotation.FieldView
         {
             get
             {
-                return _radius * 2;
+                // Points[3] is the right point and Points[7] the left point, so their X gap is the
+                // diameter.
+                if (this.Points.Count < 8)
+                    return _radius * 2;
+                return this.Points[3].X - this.Points[7].X;
             }
             set
             {
