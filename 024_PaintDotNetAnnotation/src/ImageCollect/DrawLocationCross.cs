@@ -54,7 +54,7 @@ namespace PaintDotNet.Annotation.ImageCollect
     public override DrawObject Clone()
     {
         DrawLocationCross newdrawRect =
-            new DrawLocationCross(ISurfaceBox, 0, 0, 1, 0, 0);
+            new DrawLocationCross(ISurfaceBox, 0, 0, m_width, m_height, m_z);
             newdrawRect.objectType = DrawClass.Stitch;
             newdrawRect.drawToolType = DrawToolType.DrawLocationCross;
             newdrawRect.ISurfaceBox = ISurfaceBox;
