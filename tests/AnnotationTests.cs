@@ -1,6 +1,7 @@
 using System.Drawing;
 using PaintDotNet.Annotation;
 using PaintDotNet.Annotation.Command;
+using PaintDotNet.Annotation.ImageCollect;
 using PaintDotNet.Annotation.Label;
 using PaintDotNet.Annotation.Measure;
 using PaintDotNet.Base.CommTool;
@@ -72,6 +73,24 @@ public class AnnotationTests
         var line = new DrawLine(null!, 0, 0, 100, 0);
         Assert.Equal(0, line.HitTest(new Point(50, 3)));
         Assert.Equal(-1, line.HitTest(new Point(50, 20)));
+    }
+
+    [Fact]
+    public void AreaLockedStitchingEdgeDragKeepsTheArea()
+    {
+        // The top edge of a 100 x 100 box dragged 25 up makes it 125 high, so it narrows to 80.
+        var stitch = new DrawStitchingRectangle(null!, new List<PointF> { new(0, 0), new(100, 100) }, null!);
+        LockType saved = DrawStithchingBase.lockType;
+        DrawStithchingBase.lockType = LockType.AREA;
+        try
+        {
+            stitch.MoveHandleTo(new Point(50, -25), 2);
+            Assert.Equal(new RectangleF(10, -25, 80, 125), stitch.Rectangle);
+        }
+        finally
+        {
+            DrawStithchingBase.lockType = saved;
+        }
     }
 
     [Fact]

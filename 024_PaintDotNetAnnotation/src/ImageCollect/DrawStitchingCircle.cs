@@ -127,13 +127,13 @@ namespace PaintDotNet.Annotation.ImageCollect
             new RectangleF(x1, y1, length, length));
             pen.Color = System.Drawing.Color.FromArgb(labelCircleStyleModel.lineColor);
 
-            // The tile grid below follows the raw rectangle, including its sign, and not the
-            // normalized circle.
+            // The tile grid below is centred on the raw rectangle and counted from its absolute
+            // size, so a box dragged up or left still gets its tiles.
             float addWidth = rectangle.Width / 2;
             float addHeight = rectangle.Height / 2;
             //计算行列数
-            int numWidth = CalGridNum(rectangle.Width, ViewWidth);
-            int numHeight = CalGridNum(rectangle.Height, ViewHeight);
+            int numWidth = CalGridNum(Math.Abs(rectangle.Width), ViewWidth);
+            int numHeight = CalGridNum(Math.Abs(rectangle.Height), ViewHeight);
             // Only a change in grid size clears the deleted-tile marks and rebuilds zscan with one
             // entry per tile.
             if (numWidth != tiles[0] || numHeight != tiles[1])

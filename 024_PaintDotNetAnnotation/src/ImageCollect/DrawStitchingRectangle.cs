@@ -106,8 +106,8 @@ namespace PaintDotNet.Annotation.ImageCollect
             float centerY = rectangle.Height / 2;
 
             //计算格子数
-            int tileX = CalGridNum(rectangle.Width, DrawStithchingBase.ViewWidth);
-            int tileY = CalGridNum(rectangle.Height, DrawStithchingBase.ViewHeight);
+            int tileX = CalGridNum(Math.Abs(rectangle.Width), DrawStithchingBase.ViewWidth);
+            int tileY = CalGridNum(Math.Abs(rectangle.Height), DrawStithchingBase.ViewHeight);
 
             // Deleted tile ids are grid positions, so they are only meaningful for one grid shape;
             // a change in tile count clears them and rebuilds zscan with one default entry per
@@ -445,7 +445,7 @@ namespace PaintDotNet.Annotation.ImageCollect
                 {
                     case 2:
                         //关键是求得剧中偏移的一点
-                        widthChanged = top - Rectangle.Top;
+                        widthChanged = Rectangle.Top - top;
                         delta = (Rectangle.Width
                             - Rectangle.Width * Rectangle.Height / (Rectangle.Height + widthChanged)) / 2;
                         left += delta;
@@ -467,7 +467,7 @@ namespace PaintDotNet.Annotation.ImageCollect
                         right -= delta;
                         break;
                     case 8:
-                        widthChanged = left - Rectangle.Left;
+                        widthChanged = Rectangle.Left - left;
                         delta = (Rectangle.Height
                            - Rectangle.Width * Rectangle.Height / (Rectangle.Width + widthChanged)) / 2;
                         top += delta;
