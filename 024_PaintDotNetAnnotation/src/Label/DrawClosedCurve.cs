@@ -118,9 +118,6 @@ namespace PaintDotNet.Annotation.Label
             Pen pen = new Pen(color, width);
             pen.DashStyle = (DashStyle)labelClosedCurveStyleModel.lineStyle;
 
-            /* Draw the outline */
-            g.DrawClosedCurve(pen, pointArray.ToArray());
-
             float tension = 1.0f;
             // With Alternate filling, areas where the curve crosses itself an even number of times
             // stay unfilled.
@@ -129,6 +126,9 @@ namespace PaintDotNet.Annotation.Label
             SolidBrush brush = new SolidBrush(fillColor);
             /* Fill the area */
             g.FillClosedCurve(brush, pointArray.ToArray(), fillmode, tension);
+
+            /* Draw the outline */
+            g.DrawClosedCurve(pen, pointArray.ToArray(), tension, fillmode);
 
             brush.Dispose();
             pen.Dispose();
