@@ -62,14 +62,14 @@ namespace PaintDotNet.Annotation.ImageCollect
 
         public override DrawObject Clone()
         {
-            // The throwaway arguments build a shape whose rectangle is then overwritten; the
-            // constructor also takes the current circle style, which Clone() keeps while
-            // Clone(surfaceBox) replaces it with this object's style.
+            // The throwaway arguments build a shape whose rectangle and style are then
+            // overwritten from this object.
             DrawStitchingCircle drawRectangle = new DrawStitchingCircle(this.ISurfaceBox, 0, 0, 1, 0);
             drawRectangle.objectType = DrawClass.Stitch;
             drawRectangle.drawToolType = DrawToolType.DrawStitchingCircle;
             drawRectangle.ISurfaceBox = this.ISurfaceBox;
             drawRectangle.rectangle = this.rectangle;
+            drawRectangle.labelCircleStyleModel = this.labelCircleStyleModel;
             FillDrawObjectFields(drawRectangle);
             return drawRectangle;
         }

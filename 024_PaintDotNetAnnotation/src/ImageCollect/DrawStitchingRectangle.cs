@@ -69,6 +69,7 @@ namespace PaintDotNet.Annotation.ImageCollect
             drawRectangle.drawToolType = DrawToolType.DrawStitchingRectangle;
             drawRectangle.ISurfaceBox = ISurfaceBox;
             drawRectangle.rectangle = rectangle;
+            drawRectangle.labelRectStyleModel = labelRectStyleModel;
             FillDrawObjectFields(drawRectangle);
             return drawRectangle;
         }

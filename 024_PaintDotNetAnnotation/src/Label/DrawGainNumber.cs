@@ -58,6 +58,7 @@ namespace PaintDotNet.Annotation.Label
             drawGainNumber.stringMsg = this.stringMsg;
             // Clones keep the copied position instead of snapping back to a corner.
             drawGainNumber.isFirstClick = false;
+            drawGainNumber.labelGainNumberStyleModel = this.labelGainNumberStyleModel;
 
             FillDrawObjectFields(drawGainNumber);
             return drawGainNumber;

@@ -57,13 +57,13 @@ namespace PaintDotNet.Annotation.Label
 
         public override DrawObject Clone()
         {
-            // The style comes from the surface's AnalysisStyleModel through the constructor, and
-            // centerPoint is not copied. Only the rectangle is taken from this shape.
+            // The rectangle and the style are taken from this shape; centerPoint is not copied.
             DrawSquareA drawRectangle = new DrawSquareA(ISurfaceBox, 0, 0, 1, 0);
             drawRectangle.objectType = Enum.DrawClass.Other;
             drawRectangle.drawToolType = Enum.DrawToolType.DrawSquareA;
             drawRectangle.ISurfaceBox = ISurfaceBox;
             drawRectangle.rectangle = rectangle;
+            drawRectangle.labelCircleStyleModel = labelCircleStyleModel;
             FillDrawObjectFields(drawRectangle);
             return drawRectangle;
         }
