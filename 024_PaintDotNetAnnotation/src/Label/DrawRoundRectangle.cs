@@ -68,6 +68,7 @@ namespace PaintDotNet.Annotation.Label
             // RectangleF is a struct, so the clone gets its own copy and resizing one object
             // leaves the other alone.
             clone.rectangle = this.rectangle;
+            clone.labelRoundedRectStyleModel = labelRoundedRectStyleModel;
             FillDrawObjectFields(clone);
             return clone;
         }
@@ -109,13 +110,16 @@ namespace PaintDotNet.Annotation.Label
             else
                 radius = Convert.ToInt32(Math.Ceiling(rect.Width * (labelRoundedRectStyleModel.roundAngle / new decimal(100))));
 
+            // Arcs wider than the box would overlap, so the radius is kept within half the shorter side.
+            radius = Math.Min(radius, Math.Min(rect.Width, rect.Height) / 2);
+
             // A radius of 0 would give zero-size arcs, so the minimum is kept at 1.
             if (0 == radius)
                 radius = 1;
 
-            // The path is built inside a box shrunk by one radius on the right and bottom, so the
-            // drawn shape is smaller than the stored rectangle.
-            Rectangle roundRect = new Rectangle(rect.X, rect.Y, rect.Width - radius, rect.Height - radius);
+            // The path is built inside the normalized rectangle, so the drawn shape matches the
+            // stored rectangle.
+            Rectangle roundRect = new Rectangle(rect.X, rect.Y, rect.Width, rect.Height);
 
             GraphicsPath rectPath = new GraphicsPath();
 
