@@ -265,6 +265,8 @@ namespace PaintDotNet.Annotation.Label
                 // For type 2 the content is a file path, and an empty path draws nothing.
                 if (content != null && content != "")
                 {
+                    ImageAttributes imageAttributes = null;
+                    Image image = null;
                     // Any failure, such as a missing or unreadable file, is swallowed so that
                     // painting continues without the watermark.
                     try
@@ -283,11 +285,11 @@ namespace PaintDotNet.Annotation.Label
 
                         ColorMatrix colorMatrix = new ColorMatrix(matrixItems);
 
-                        ImageAttributes imageAttributes = new ImageAttributes();
+                        imageAttributes = new ImageAttributes();
                         imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
                         //被剪裁區域
-                        Image image = Image.FromFile(content);
+                        image = Image.FromFile(content);
 
                         //陰筆堆疊方式
                         if (spread == 1)
@@ -297,9 +299,10 @@ namespace PaintDotNet.Annotation.Label
                             Rectangle NRect = new Rectangle(0, 0, image.Width, image.Height);
                             TextureBrush textureBrush = new TextureBrush(image, NRect, imageAttributes);
                             textureBrush.WrapMode = WrapMode.Tile;
-                            // The tiled branch does not dispose the image, the brush or the
-                            // attributes.
+                            // The tiled branch disposes the brush here; the image and the
+                            // attributes are disposed in the finally block.
                             g.FillRectangle(textureBrush, new RectangleF(0, 0, documentSize.Width - 1, documentSize.Height - 1));
+                            textureBrush.Dispose();
 
                         }
                         //間格堆疊方式
@@ -362,8 +365,7 @@ namespace PaintDotNet.Annotation.Label
                              );
                             //釋放資源
                             imageAttributes.Dispose();
-                            // The image is loaded from disk again on every draw and is disposed
-                            // only on this path.
+                            // The image is loaded from disk again on every draw.
                             image.Dispose();
                         }
 
@@ -371,6 +373,11 @@ namespace PaintDotNet.Annotation.Label
                     catch (Exception)
                     {
 
+                    }
+                    finally
+                    {
+                        if (imageAttributes != null) imageAttributes.Dispose();
+                        if (image != null) image.Dispose();
                     }
                 }
             }
