@@ -63,7 +63,7 @@ namespace PaintDotNet.Annotation.Label
             drawObject.objectType=DrawClass.Label;
             drawObject.drawToolType=DrawToolType.DrawWorkType;
             drawObject.ISurfaceBox=ISurfaceBox;
-            drawObject.pointArray=pointArray;
+            drawObject.pointArray=new List<PointF>(pointArray);
             drawObject.rectangle=rectangle;
             drawObject.textboxMessage=textboxMessage;
             drawObject.labelWorkTypeStyleMode=labelWorkTypeStyleMode;
@@ -77,7 +77,7 @@ namespace PaintDotNet.Annotation.Label
             drawObject.objectType=DrawClass.Label;
             drawObject.drawToolType=DrawToolType.DrawWorkType;
             drawObject.ISurfaceBox=surfaceBox;
-            drawObject.pointArray=pointArray;
+            drawObject.pointArray=new List<PointF>(pointArray);
             drawObject.rectangle=rectangle;
             drawObject.textboxMessage=textboxMessage;
             drawObject.labelWorkTypeStyleMode=labelWorkTypeStyleMode;
@@ -222,7 +222,7 @@ namespace PaintDotNet.Annotation.Label
                 if(styleRangeShowFlag==1)    { textboxTexts+="距离: "+double.Parse(textboxMessage.ToString()).ToString()+unit+"\r\n"; }
 
                 int styleLengthShowFlag=labelWorkTypeStyleMode.measureLengthShowFlag;
-                if(styleLengthShowFlag==1) { textboxTexts+="长度:"+Math.Round(l1*2, 2).ToString()+unit; }
+                if(styleLengthShowFlag==1) { textboxTexts+="长度:"+Math.Round(l1*2*unitLength, 2).ToString()+unit; }
 
                 int connectFlag=labelWorkTypeStyleMode.connectShowFlag;
                 if(connectFlag==1)  {  g.DrawLine(connectPen, pointArray[4].X, pointArray[4].Y, pointArray[5].X, pointArray[5].Y); }
