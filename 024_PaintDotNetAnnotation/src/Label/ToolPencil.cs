@@ -52,13 +52,17 @@ namespace PaintDotNet.Annotation.Label
         {
             if (e.Button == MouseButtons.Left)
             {
-                // With continuous drawing on, nothing is reset here, and the next press replaces
+                // With continuous drawing on, the stroke is not reset here, and the next press replaces
                 // the stroke anyway.
                 if (!drawArea.ContinuousDrawingLabel())
                 {
                     newPolygon = null;
                     OnMouseUpTwo(drawArea, e);
                     drawArea.ActiveTool = Annotation.Enum.DrawToolType.Pointer;
+                }
+                else
+                {
+                    OnMouseUpTwo(drawArea, e);
                 }
             }
         }

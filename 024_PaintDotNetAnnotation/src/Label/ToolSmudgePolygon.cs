@@ -46,12 +46,9 @@ namespace PaintDotNet.Annotation.Label
                 // Cleared first, so the next left click starts a new polygon even if the tool
                 // stays active.
                 newPolygon = null;
-                if (!drawArea.ContinuousDrawingLabel())
-                {
-                    // Unlike the other multi-click tools, this one does not switch back to the
-                    // pointer here.
-                    OnMouseUpTwo(drawArea, e);
-                }
+                // Unlike the other multi-click tools, this one does not switch back to the
+                // pointer here.
+                OnMouseUpTwo(drawArea, e);
 
             }
         }
