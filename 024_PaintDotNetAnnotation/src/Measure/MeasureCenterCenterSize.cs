@@ -1863,6 +1863,7 @@ namespace PaintDotNet.Annotation.Measure
                     pointArray[i] = point1;
                 }
             }
+            Invalidate();
             
         }
 

@@ -1166,6 +1166,7 @@ namespace PaintDotNet.Annotation.Measure
                 // Draw. They catch up with the moved point on the next move or paint.
                 linePoint = new PointF((float)(x0 - radius / 2), (float)y0);
                 messagePoint = new PointF((float)(x0 - radius / 4), (float)y0);
+                Invalidate();
 
             }
             else if (handleNumber == 8)
@@ -1248,6 +1249,7 @@ namespace PaintDotNet.Annotation.Measure
                 }
                 linePoint = BasicCalculationHelper.GetAnglePoint(linePoint, new Point(Convert.ToInt32(x0), Convert.ToInt32(y0)), angle);
                 messagePoint = BasicCalculationHelper.GetAnglePoint(messagePoint, new Point(Convert.ToInt32(x0), Convert.ToInt32(y0)), angle);
+                Invalidate();
             }
         }
 

@@ -1304,7 +1304,7 @@ namespace PaintDotNet.Annotation.Measure
 
         /// <summary>
         /// Lazily caches the path and region. They stay stale until Invalidate drops them, which
-        /// Move does.
+        /// Move and MoveHandleTo do.
         /// </summary>
         protected virtual void CreateObjects()
         {
@@ -1481,6 +1481,7 @@ namespace PaintDotNet.Annotation.Measure
                 messagePoint = BasicCalculationHelper.GetAnglePoint(messagePoint,
                     new Point(Convert.ToInt32(pointArray[0].X), Convert.ToInt32(pointArray[0].Y)), angle);
             }
+            Invalidate();
         }
 
         /// <summary>

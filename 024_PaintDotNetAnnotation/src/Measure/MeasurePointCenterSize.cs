@@ -1448,6 +1448,7 @@ namespace PaintDotNet.Annotation.Measure
                     this.pointArrayF17RectangleF.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 pointL = point;
             }
+            Invalidate();
             #endregion
         }
 
