@@ -690,9 +690,8 @@ namespace PaintDotNet.Annotation.Measure
                             //PxCenterX
                             if (drawingPropertiesList.Contains(MeasureAttributes.PixelCenterX.ToString()))
                             {
-                                // The "centre" labels show the first diameter point, not x0/y0.
-                                // GetData reports x0/y0.
-                                size = g.MeasureString((Math.Round(pointArray[0].X, decimalPlaces)).ToString() ?? "",
+                                // The "centre" labels show x0/y0, the same values GetData reports.
+                                size = g.MeasureString((Math.Round(x0, decimalPlaces)).ToString() ?? "",
                                     drawFont);
                                 rectangleF8.Location = new Point((int)pointArray[0].X + heightSum1 - (int)size.Width / 2,
                                     (int)pointArray[0].Y + heightSum2); heightSum2 += lineHeight;
@@ -700,7 +699,7 @@ namespace PaintDotNet.Annotation.Measure
                             //PxCenterY
                             if (drawingPropertiesList.Contains(MeasureAttributes.PixelCenterY.ToString()))
                             {
-                                size = g.MeasureString((Math.Round(pointArray[0].Y, decimalPlaces)).ToString() ?? "",
+                                size = g.MeasureString((Math.Round(y0, decimalPlaces)).ToString() ?? "",
                                     drawFont);
                                 rectangleF9.Location = new Point((int)pointArray[0].X + heightSum1 - (int)size.Width / 2,
                                     (int)pointArray[0].Y + heightSum2); heightSum2 += lineHeight;
@@ -708,7 +707,7 @@ namespace PaintDotNet.Annotation.Measure
                             //LengthCenterX
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalCenterX.ToString()))
                             {
-                                size = g.MeasureString((Math.Round(pointArray[0].X * unitLength, decimalPlaces)).ToString() ?? "",
+                                size = g.MeasureString((Math.Round(x0 * unitLength, decimalPlaces)).ToString() ?? "",
                                     drawFont);
                                 rectangleF10.Location = new Point((int)pointArray[0].X + heightSum1 - (int)size.Width / 2,
                                     (int)pointArray[0].Y + heightSum2); heightSum2 += lineHeight;
@@ -716,7 +715,7 @@ namespace PaintDotNet.Annotation.Measure
                             //LengthCenterY
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalCenterY.ToString()))
                             {
-                                size = g.MeasureString((Math.Round(pointArray[0].Y * unitLength, decimalPlaces)).ToString() ?? "",
+                                size = g.MeasureString((Math.Round(y0 * unitLength, decimalPlaces)).ToString() ?? "",
                                     drawFont);
                                 rectangleF11.Location = new Point((int)pointArray[0].X + heightSum1 - (int)size.Width / 2,
                                     (int)pointArray[0].Y + heightSum2); heightSum2 += lineHeight;
@@ -885,11 +884,11 @@ namespace PaintDotNet.Annotation.Measure
                         //PxCenterX
                         if (drawingPropertiesList.Contains(MeasureAttributes.PixelCenterX.ToString()))
                         {
-                            size = g.MeasureString((Math.Round(pointArray[0].X, decimalPlaces)).ToString() ?? "",
+                            size = g.MeasureString((Math.Round(x0, decimalPlaces)).ToString() ?? "",
                                 drawFont);
                             rectangleF8.Width = size.Width;
                             rectangleF8.Height = size.Height;
-                            g.DrawString((Math.Round(pointArray[0].X, decimalPlaces)).ToString() ?? "", drawFont,
+                            g.DrawString((Math.Round(x0, decimalPlaces)).ToString() ?? "", drawFont,
                                 drawBrush,
                                 rectangleF8);
                         }
@@ -901,11 +900,11 @@ namespace PaintDotNet.Annotation.Measure
                         //PxCenterY
                         if (drawingPropertiesList.Contains(MeasureAttributes.PixelCenterY.ToString()))
                         {
-                            size = g.MeasureString((Math.Round(pointArray[0].Y, decimalPlaces)).ToString() ?? "",
+                            size = g.MeasureString((Math.Round(y0, decimalPlaces)).ToString() ?? "",
                                 drawFont);
                             rectangleF9.Width = size.Width;
                             rectangleF9.Height = size.Height;
-                            g.DrawString((Math.Round(pointArray[0].Y, decimalPlaces)).ToString() ?? "", drawFont, drawBrush,
+                            g.DrawString((Math.Round(y0, decimalPlaces)).ToString() ?? "", drawFont, drawBrush,
                                 rectangleF9);
                         }
                         else
@@ -916,10 +915,10 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalCenterX.ToString()))
                         {
                             size = g.MeasureString(
-                                (Math.Round(pointArray[0].X * unitLength, decimalPlaces)).ToString() ?? "", drawFont);
+                                (Math.Round(x0 * unitLength, decimalPlaces)).ToString() ?? "", drawFont);
                             rectangleF10.Width = size.Width;
                             rectangleF10.Height = size.Height;
-                            g.DrawString((Math.Round(pointArray[0].X * unitLength, decimalPlaces)).ToString() ?? "",
+                            g.DrawString((Math.Round(x0 * unitLength, decimalPlaces)).ToString() ?? "",
                                 drawFont, drawBrush,
                                 rectangleF10);
                         }
@@ -931,10 +930,10 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalCenterY.ToString()))
                         {
                             size = g.MeasureString(
-                                (Math.Round(pointArray[0].Y * unitLength, decimalPlaces)).ToString() ?? "", drawFont);
+                                (Math.Round(y0 * unitLength, decimalPlaces)).ToString() ?? "", drawFont);
                             rectangleF11.Width = size.Width;
                             rectangleF11.Height = size.Height;
-                            g.DrawString((Math.Round(pointArray[0].Y * unitLength, decimalPlaces)).ToString() ?? "",
+                            g.DrawString((Math.Round(y0 * unitLength, decimalPlaces)).ToString() ?? "",
                                 drawFont, drawBrush,
                                 rectangleF11);
                         }
@@ -1143,91 +1142,91 @@ namespace PaintDotNet.Annotation.Measure
                 {
                     pointL = point;
                     moveKb = 1;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF2.Contains(point))
                 {
                     pointL = point;
                     moveKb = 2;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF3.Contains(point))
                 {
                     pointL = point;
                     moveKb = 3;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF4.Contains(point))
                 {
                     pointL = point;
                     moveKb = 4;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF5.Contains(point))
                 {
                     pointL = point;
                     moveKb = 5;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF6.Contains(point))
                 {
                     pointL = point;
                     moveKb = 6;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF7.Contains(point))
                 {
                     pointL = point;
                     moveKb = 7;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF8.Contains(point))
                 {
                     pointL = point;
                     moveKb = 8;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF9.Contains(point))
                 {
                     pointL = point;
                     moveKb = 9;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF10.Contains(point))
                 {
                     pointL = point;
                     moveKb = 10;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF11.Contains(point))
                 {
                     pointL = point;
                     moveKb = 11;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF12.Contains(point))
                 {
                     pointL = point;
                     moveKb = 12;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF13.Contains(point))
                 {
                     pointL = point;
                     moveKb = 13;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF14.Contains(point))
                 {
                     pointL = point;
                     moveKb = 14;
-                    return 7;
+                    return 8;
                 }
                 else if (rectangleF15.Contains(point))
                 {
                     pointL = point;
                     moveKb = 15;
-                    return 7;
+                    return 8;
                 }
             }
             if (PointInObject(point))
@@ -1266,7 +1265,9 @@ namespace PaintDotNet.Annotation.Measure
             if (AreaPath != null)
                 return;
             AreaPath = new GraphicsPath();
-            AreaPath.AddRectangle(GetBoundingBox());
+            RectangleF ends = GetBoundingBox();
+            float r = (float)Math.Sqrt(ends.Width * ends.Width + ends.Height * ends.Height) / 2;
+            AreaPath.AddRectangle(new RectangleF(ends.X + ends.Width / 2 - r, ends.Y + ends.Height / 2 - r, r * 2, r * 2));
             AreaPath.CloseFigure();
             AreaRegion = new Region(AreaPath);
         }
@@ -1446,6 +1447,7 @@ namespace PaintDotNet.Annotation.Measure
                 }
                 messagePoint = BasicCalculationHelper.GetAnglePoint(messagePoint, new Point(Convert.ToInt32(x0), Convert.ToInt32(y0)), angle);
             }
+            Invalidate();
         }
 
         /// <summary>
