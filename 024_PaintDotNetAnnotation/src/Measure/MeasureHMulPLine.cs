@@ -247,17 +247,18 @@ namespace PaintDotNet.Annotation.Measure
                 data[MeasureAttributes.PhysicalLength] = physicalLength;
             }
 
+            double averageIntercept = pointArray.Count <= 2 ? 0 : Length / (pointArray.Count - 2);
             if (!data.ContainsKey(MeasureAttributes.PixelAverageIntercept))
             {
-                // The average here divides by Count - 1, while Draw divides by Count - 2. With one
-                // point the divisor is zero, and the double result is not finite.
-                data.Add(MeasureAttributes.PixelAverageIntercept, Math.Round(Length / (pointArray.Count - 1), decimalPlaces));
+                // The average divides by the number of measured points, Count - 2, as Draw does.
+                // It is 0 when only the baseline exists.
+                data.Add(MeasureAttributes.PixelAverageIntercept, Math.Round(averageIntercept, decimalPlaces));
             }
             else
             {
-                data[MeasureAttributes.PixelAverageIntercept] = Math.Round(Length / (pointArray.Count - 1), decimalPlaces);
+                data[MeasureAttributes.PixelAverageIntercept] = Math.Round(averageIntercept, decimalPlaces);
             }
-            physicalLength = Math.Round(Length / (pointArray.Count - 1) * unitLength, decimalPlaces).ToString();
+            physicalLength = Math.Round(averageIntercept * unitLength, decimalPlaces).ToString();
             if ((physicalLength.IndexOf(".") == -1))
             {
                 for (int x = 0; x < decimalPlaces; x++)
