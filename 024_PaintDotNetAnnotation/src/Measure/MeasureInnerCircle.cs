@@ -1375,6 +1375,7 @@ namespace PaintDotNet.Annotation.Measure
                 // Draw keeps this anchor instead of recentring it.
                 messagePoint = BasicCalculationHelper.GetAnglePoint(messagePoint, new Point(Convert.ToInt32(pointArray[1].X), Convert.ToInt32(pointArray[1].Y)), angle);
             }
+            Invalidate();
         }
 
         public override void Move(int deltaX, int deltaY)
