@@ -144,7 +144,7 @@ namespace PaintDotNet.Annotation.Measure
         public MeasureMulLine(ISurfaceBox surfaceBox, List<PointF> points, ParentStyleModel parentStyleModel, object content)
         {
             objectType = DrawClass.Measure;
-            drawToolType = DrawToolType.MeasureCurveLine;
+            drawToolType = DrawToolType.MeasureMulLine;
             ISurfaceBox = surfaceBox;
             measureStyleModel = (PaintDotNet.Base.SettingModel.MeasureStyleModel.MeasureMulLine)parentStyleModel;
             // 顶点
@@ -1305,12 +1305,12 @@ namespace PaintDotNet.Annotation.Measure
         public override void LoadFromStream(SerializationInfo info, int orderNumber)
         {
             // 1.赋值顶点，给顶点的个数赋值
-            Point point;
+            PointF point;
             int pointCount = info.GetInt32(string.Format(CultureInfo.InvariantCulture, "{0}{1}", entryLength, orderNumber));
             // 2. 循环赋值顶点
             for (int i = 0; i < pointCount; i++)
             {
-                point = (Point)info.GetValue(string.Format(CultureInfo.InvariantCulture, "{0}{1}-{2}", entryPoint, orderNumber, i), typeof(Point));
+                point = (PointF)info.GetValue(string.Format(CultureInfo.InvariantCulture, "{0}{1}-{2}", entryPoint, orderNumber, i), typeof(PointF));
                 pointArray.Add(point);
             }
             // 3.赋值ParentDrawObject对象数据
