@@ -41,6 +41,11 @@ namespace PaintDotNet.Annotation.Measure
         /// </summary>
         private PointF rotationPoint; //旋转点位置
         private PointF rotationPoint1; //旋转点位置
+        /// <summary>
+        /// The anchor each segment's labels were rotated around in the last Draw; entry s belongs
+        /// to label group s.
+        /// </summary>
+        private List<PointF> rotationPoints = new List<PointF>();
         private int moveKb = 0; //拖放位置
         /// <summary>
         /// 配置文件中的顶点是否需要更改
@@ -331,6 +336,7 @@ namespace PaintDotNet.Annotation.Measure
         {
             // Per-segment physical lengths are collected afresh on every paint, in segment order.
             lengthParagraphs = new List<string>();
+            rotationPoints.Clear();
             // The shown properties come from the shared settings for this tool. When no entry
             // exists, the list copied during cloning is used, and an object not being drawn
             // interactively is then treated as loaded from a file.
@@ -436,6 +442,7 @@ namespace PaintDotNet.Annotation.Measure
                     rotationPoint1 = new PointF((pointArray[i - 1].X + pointArray[i].X) / 2, (pointArray[i - 1].Y + pointArray[i].Y) / 2);
                 else if (measureStyleModel.linePositionP == 5)
                     rotationPoint1 = pointArray[i];
+                rotationPoints.Add(rotationPoint1);
 
 
 
@@ -1056,9 +1063,9 @@ namespace PaintDotNet.Annotation.Measure
                         RectangleF measureRectangleF1 = RectangleFList[i];
                         // Per-segment labels are reported by HitTest as moveKb = -i, so the
                         // matching rectangle index is found by negating it back.
-                        if (moveKb == -i)
+                        if (moveKb == -i && num < rotationPoints.Count)
                         {
-                            point = SetOffsetAfterRotation(point, pointArray[num + 1], angle1);
+                            point = SetOffsetAfterRotation(point, rotationPoints[num], angle1);
                             measureRectangleF1.Offset(point.X - pointL.X, point.Y - pointL.Y);
                             RectangleFList[i] = measureRectangleF1;
                             break;
@@ -1479,17 +1486,17 @@ namespace PaintDotNet.Annotation.Measure
                     RectangleF rectangle = RectangleFList[i];
                     // The guard skips rectangles whose segment has no end vertex, which happens
                     // when the list is longer than the vertices allow.
-                    if (num + 1 < pointArray.Count)
+                    if (num + 1 < pointArray.Count && num < rotationPoints.Count)
                     {
                         angle1 = BasicCalculationHelper.Angle(pointArray[num], pointArray[num + 1], new PointF(pointArray[num].X, pointArray[num + 1].Y));
                         if (angle1 > 90)
                         {
                             angle1 = BasicCalculationHelper.Angle(pointArray[num + 1], pointArray[num], new PointF(pointArray[num + 1].X, pointArray[num].Y));
                         }
-                        if (GetRectanglePosition(rectangle, point, pointArray[num + 1], angle1))
+                        if (GetRectanglePosition(rectangle, point, rotationPoints[num], angle1))
                         {
 
-                            pointL = SetOffsetAfterRotation(point, pointArray[num + 1], angle1);
+                            pointL = SetOffsetAfterRotation(point, rotationPoints[num], angle1);
                             moveKb = -i;
                             return pointArray.Count + 1;
                         }

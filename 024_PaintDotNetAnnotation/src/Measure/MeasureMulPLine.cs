@@ -65,6 +65,11 @@ namespace PaintDotNet.Annotation.Measure
         public bool configurationFile = false;
         PointF rotationPoint1;
         /// <summary>
+        /// The anchor each per-point label group was rotated around in the last Draw. Entry k-1
+        /// belongs to point k, so group num uses entry num+1.
+        /// </summary>
+        private List<PointF> rotationPointsP = new List<PointF>();
+        /// <summary>
         /// Six slots per measured point, in the order pixel length, physical length, pixel X, pixel
         /// Y, physical X, physical Y. Point k (k &gt;= 2) uses slots (k-2)*6 through (k-2)*6+5. For
         /// example, point 3 uses slots 6..11.
@@ -283,6 +288,7 @@ namespace PaintDotNet.Annotation.Measure
         public override void Draw(Graphics g)
         {
             lengthParagraphs = new List<string>();
+            rotationPointsP.Clear();
             // When no property list is registered for this tool, Draw falls back to the list
             // copied in by Clone. A shape that is not being drawn interactively is then treated as
             // loaded, so its saved label positions are kept.
@@ -506,6 +512,7 @@ namespace PaintDotNet.Annotation.Measure
                         rotationPoint1 = new PointF((dropFoot.X + pointArray[k].X) / 2, (dropFoot.Y + pointArray[k].Y) / 2);
                     else if (measureStyleModel.linePositionP == 5)
                         rotationPoint1 = pointArray[k];
+                    rotationPointsP.Add(rotationPoint1);
 
                     // From 90 degrees on, the angle is measured from the swapped endpoints so the
                     // label rotation stays below 90 degrees.
@@ -1021,17 +1028,17 @@ namespace PaintDotNet.Annotation.Measure
                 }
                 else
                 {
-                    // j / 6 gives the group, and point num+1 is used as the rotation centre,
-                    // matching what HitTest used when it set moveKb = -j.
+                    // j / 6 gives the group, and that group's anchor from Draw is used as the
+                    // rotation centre, matching what HitTest used when it set moveKb = -j.
                     for (int j = 0; j < RectangleFList.Count; j++)
                     {
                         num = j / 6;
-                        if (num + 1 < pointArray.Count)
+                        if (num + 1 < pointArray.Count && num + 1 < rotationPointsP.Count)
                         {
                             RectangleF rectangle = RectangleFList[j];
                             if (moveKb == -j)
                             {
-                                point = SetOffsetAfterRotation(point, pointArray[num + 1], angleP);
+                                point = SetOffsetAfterRotation(point, rotationPointsP[num + 1], angleP);
                                 rectangle.Offset(point.X - pointL.X, point.Y - pointL.Y);
                                 RectangleFList[j] = rectangle;
                                 break;
@@ -1249,12 +1256,12 @@ namespace PaintDotNet.Annotation.Measure
                 {
                     num = j / 6;
                     // Skips groups that have no matching point, so a stale slot is never hit.
-                    if (num + 1 < pointArray.Count)
+                    if (num + 1 < pointArray.Count && num + 1 < rotationPointsP.Count)
                     {
                         RectangleF rectangle = RectangleFList[j];
-                        if (GetRectanglePosition(rectangle, point, pointArray[num + 1], angleP))
+                        if (GetRectanglePosition(rectangle, point, rotationPointsP[num + 1], angleP))
                         {
-                            pointL = SetOffsetAfterRotation(point, pointArray[num + 1], angleP);
+                            pointL = SetOffsetAfterRotation(point, rotationPointsP[num + 1], angleP);
                             moveKb =-j;
                             return pointArray.Count + 1;
                         }

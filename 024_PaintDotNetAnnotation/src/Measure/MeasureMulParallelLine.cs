@@ -41,6 +41,11 @@ namespace PaintDotNet.Annotation.Measure
         private double angle;
         private PointF rotationPoint;
         private PointF rotationPoint1;
+        /// <summary>
+        /// The anchor each parallel line's labels were rotated around in the last Draw; entry s
+        /// belongs to label group s.
+        /// </summary>
+        private List<PointF> rotationPoints = new List<PointF>();
         private MeasureStyleModel.MeasureMulParallelLine measureStyleModel;
 
         /// <summary>
@@ -258,6 +263,7 @@ namespace PaintDotNet.Annotation.Measure
         public override void Draw(Graphics g)
         {
             lengthParagraphs = new System.Collections.Generic.List<string>();
+            rotationPoints.Clear();
             drawingProperties.TryGetValue(drawToolType, out drawingPropertiesList);
             if (drawingPropertiesList == null)
             {
@@ -502,6 +508,7 @@ namespace PaintDotNet.Annotation.Measure
                                 rotationPoint1 = new PointF((point.X + pointArray[j].X) / 2, (point.Y + pointArray[j].Y) / 2);
                             else if (measureStyleModel.linePositionP == 5)
                                 rotationPoint1 = pointArray[j];
+                            rotationPoints.Add(rotationPoint1);
                             // At 90 degrees or more the angle is measured again from the reversed
                             // pair, which keeps the text from being drawn upside down.
                             if (angle < 90)
@@ -1021,17 +1028,17 @@ namespace PaintDotNet.Annotation.Measure
                 else
                 {
                     // moveKb = -i identifies slot i. Slot i belongs to point index i / 6 + 2, and
-                    // that point is used as the rotation centre when converting the mouse
-                    // position.
+                    // that line's label anchor from Draw is used as the rotation centre when
+                    // converting the mouse position.
                     for (int i = 0; i < RectangleFList.Count; i++)
                     {
                         num = i / 6;
-                        if (num + 2 < pointArray.Count)
+                        if (num + 2 < pointArray.Count && num < rotationPoints.Count)
                         {
                             RectangleF rect = RectangleFList[i];
                             if (moveKb == -i)
                             {
-                                point = SetOffsetAfterRotation(point, pointArray[num + 2], angleRotation);
+                                point = SetOffsetAfterRotation(point, rotationPoints[num], angleRotation);
                                 rect.Offset(point.X - pointL.X, point.Y - pointL.Y);
                                 RectangleFList[i] = rect;
                                 break;
@@ -1251,12 +1258,12 @@ namespace PaintDotNet.Annotation.Measure
                 for (int i = 0; i < RectangleFList.Count; i++)
                 {
                     num = i / 6;
-                    if (num + 2 < pointArray.Count)
+                    if (num + 2 < pointArray.Count && num < rotationPoints.Count)
                     {
                         RectangleF rect = RectangleFList[i];
-                        if (GetRectanglePosition(rect, point, pointArray[num + 2], angleRotation))
+                        if (GetRectanglePosition(rect, point, rotationPoints[num], angleRotation))
                         {
-                            pointL = SetOffsetAfterRotation(point, pointArray[num + 2], angleRotation);
+                            pointL = SetOffsetAfterRotation(point, rotationPoints[num], angleRotation);
                             moveKb = -i;
                             return pointArray.Count + 1;
                         }

@@ -20,6 +20,11 @@ namespace PaintDotNet.Annotation.Measure
         public List<PointF> pointArray;
         private PointF rotationPoint = new PointF();
         private PointF rotationPoint1 = new PointF();
+        /// <summary>
+        /// The anchor each segment's labels were rotated around in the last Draw; entry s belongs
+        /// to label group s.
+        /// </summary>
+        private List<PointF> rotationPoints = new List<PointF>();
         private int moveKb = 0;
         private bool SavePointChange = false;
         private string[] drawingPropertiesList,drawingPropertiesListClone;
@@ -211,6 +216,7 @@ namespace PaintDotNet.Annotation.Measure
         public override void Draw(Graphics g) {
             //在每次绘制前，重置lengthParagraphs的数据
             lengthParagraphs = new List<string>();
+            rotationPoints.Clear();
 
             drawingProperties.TryGetValue(drawToolType, out drawingPropertiesList);
             // 当图层面板通过文件构造方法克隆对象的drawingProperties为null，利用配置文件的drawingProperties填充 
@@ -300,6 +306,7 @@ namespace PaintDotNet.Annotation.Measure
                 else if (measureStyleModel.linePositionP == 3) rotationPoint1 = pointArray[i-1];
                 else if (measureStyleModel.linePositionP == 4) rotationPoint1 = new PointF((pointArray[i-1].X + pointArray[i].X) / 2, (pointArray[i-1].Y + pointArray[i].Y) / 2);
                 else if (measureStyleModel.linePositionP == 5) rotationPoint1 = pointArray[i];
+                rotationPoints.Add(rotationPoint1);
                 if (angle < 90) {
                     m4.RotateAt((float)angle, rotationPoint1);
                     g.Transform = m4;
@@ -738,12 +745,12 @@ namespace PaintDotNet.Annotation.Measure
                             // moveKb stores the negated slot index set by HitTest. Slot 0 gives
                             // moveKb 0, which never reaches this branch, because 0 is not among
                             // 1..5 and the loop only tests this slot when moveKb == -i.
-                            if (moveKb == -i) {
-                                // Labels are drawn in a frame rotated about the segment's end
-                                // point, so the mouse position is mapped into that frame before
+                            if (moveKb == -i && num < rotationPoints.Count) {
+                                // Labels are drawn in a frame rotated about the segment's anchor
+                                // from Draw, so the mouse position is mapped into that frame before
                                 // the delta is taken. Otherwise the drag would go the wrong way on
                                 // sloped segments.
-                                point = SetOffsetAfterRotation(point, pointArray[num + 1], angle1);
+                                point = SetOffsetAfterRotation(point, rotationPoints[num], angle1);
                                 rectangleF.Offset(point.X - pointL.X, point.Y - pointL.Y);
                                 RectangleFList[i] = rectangleF;
                                 break;
@@ -954,13 +961,13 @@ namespace PaintDotNet.Annotation.Measure
                 for (int i = 0; i < RectangleFList.Count; i++) {
                     num = i / 6;
                     RectangleF rectangleF = RectangleFList[i];
-                    if (num+1 < pointArray.Count) {
+                    if (num+1 < pointArray.Count && num < rotationPoints.Count) {
                         angle1 = BasicCalculationHelper.Angle(pointArray[num], pointArray[num + 1], new PointF(pointArray[num].X, pointArray[num + 1].Y));
                         if (angle1 > 90) {
                             angle1 = BasicCalculationHelper.Angle(pointArray[num + 1], pointArray[num], new PointF(pointArray[num + 1].X, pointArray[num].Y));
                         }
-                        if (GetRectanglePosition(rectangleF, point, pointArray[num + 1], angle1)) {
-                            pointL = SetOffsetAfterRotation(point, pointArray[num + 1], angle1);
+                        if (GetRectanglePosition(rectangleF, point, rotationPoints[num], angle1)) {
+                            pointL = SetOffsetAfterRotation(point, rotationPoints[num], angle1);
                             moveKb = -i;
                             return pointArray.Count + 1;
                         }
