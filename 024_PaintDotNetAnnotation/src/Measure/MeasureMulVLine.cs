@@ -1477,7 +1477,7 @@ namespace PaintDotNet.Annotation.Measure
                         }
                         else
                         {
-                            level = (int)(autoNum * (half - autoNum) * sizeF.Height);
+                            level = (int)((half - autoNum) * sizeF.Height);
                         }
                     }
                     else
