@@ -322,6 +322,13 @@ namespace PaintDotNet.Annotation.Measure
             // Marks the copy as complete with its rotation fixed, so corner handles keep it
             // rectangular.
             freeCircle.first = true;
+            if (freeCircle.pointArray.Count == 4)
+            {
+                freeCircle.CalcSlope();
+                freeCircle.CalcOtherRectangle();
+                freeCircle.CalcCenter();
+                freeCircle.largerRect = freeCircle.GetBoundingBox();
+            }
             if (drawingPropertiesList != null)
                 freeCircle.drawingPropertiesListClone = drawingPropertiesList;
             FillDrawObjectFields(freeCircle);
@@ -400,8 +407,10 @@ namespace PaintDotNet.Annotation.Measure
 
                 // The leftmost corner becomes the pivot, and the canvas is rotated about it so the
                 // labels follow the edge that leaves it. If two corners tie for the smallest X, as
-                // with an unrotated rectangle, no branch matches. Then angle and PointF keep their
-                // earlier values and no rotation is applied.
+                // with an unrotated rectangle, no branch matches. Then the first leftmost corner is
+                // the pivot, angle is zero and no rotation is applied.
+                PointF = pointArray.OrderBy(p => p.X).First();
+                angle = 0;
                 if (pointArray[0].X < pointArray[1].X && pointArray[0].X < pointArray[2].X &&
                     pointArray[0].X < pointArray[3].X)
                 {

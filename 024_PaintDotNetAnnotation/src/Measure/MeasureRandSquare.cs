@@ -281,8 +281,11 @@ namespace PaintDotNet.Annotation.Measure
                     area = a * b;
                     // The leftmost corner becomes the pivot for the labels, and the text frame is
                     // rotated to follow the edge leaving that corner. Each test uses a strict "<",
-                    // so when two corners share the smallest X no branch runs. PointF and angle
-                    // then keep their previous values, and the transform is left unrotated.
+                    // so when two corners share the smallest X no branch runs. Then the first
+                    // leftmost corner is the pivot, angle is zero and the transform is left
+                    // unrotated.
+                    PointF = pointArray.OrderBy(p => p.X).First();
+                    angle = 0;
                     if (pointArray[0].X < pointArray[1].X && pointArray[0].X < pointArray[2].X && pointArray[0].X < pointArray[3].X)
                     {
                         PointF = pointArray[0];
