@@ -650,6 +650,7 @@ namespace PaintDotNet.Annotation.Measure
                         g.Transform = matrix1;
                     }
                 }
+                g.Transform = matrix1;
                 matrix2.Dispose();
                 // Objects loaded from saved points stop re-laying labels after their first draw.
                 // This keeps positions that were moved by hand.
