@@ -876,73 +876,72 @@ namespace PaintDotNet.Annotation.Measure
                         return i;
                 }
                 // A hit on a label records the grab point and which label was hit, and returns
-                // pointArray.Count. With two points that is handle 2, so this depends on how
-                // callers route that number to MoveHandleTo.
+                // HandleCount, the label handle, so MoveHandleTo drags the label.
                 if (rectangleF1.Contains(point))
                 {
                     pointL = point;
                     moveKb = 1;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF2.Contains(point))
                 {
                     pointL = point;
                     moveKb = 2;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF3.Contains(point))
                 {
                     pointL = point;
                     moveKb = 3;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF4.Contains(point))
                 {
                     pointL = point;
                     moveKb = 4;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF5.Contains(point))
                 {
                     pointL = point;
                     moveKb = 5;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF6.Contains(point))
                 {
                     pointL = point;
                     moveKb = 6;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF7.Contains(point))
                 {
                     pointL = point;
                     moveKb = 7;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF8.Contains(point))
                 {
                     pointL = point;
                     moveKb = 8;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF9.Contains(point))
                 {
                     pointL = point;
                     moveKb = 9;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF10.Contains(point))
                 {
                     pointL = point;
                     moveKb = 10;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 else if (rectangleF11.Contains(point))
                 {
                     pointL = point;
                     moveKb = 11;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
             }
             // See if the 矩形标注 itself is under the mouse

@@ -1013,68 +1013,68 @@ namespace PaintDotNet.Annotation.Measure
                 {
                     pointL = point;
                     moveKb = 1;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF2.Contains(point))
                 {
                     pointL = point;
                     moveKb = 2;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF3.Contains(point))
                 {
                     pointL = point;
                     moveKb = 3;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF4.Contains(point))
                 {
                     pointL = point;
                     moveKb = 4;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF5.Contains(point))
                 {
                     pointL = point;
                     moveKb = 5;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF6.Contains(point))
                 {
                     pointL = point;
                     moveKb = 6;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF7.Contains(point))
                 {
                     pointL = point;
                     moveKb = 7;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
 
                 if (rectangleF8.Contains(point))
                 {
                     pointL = point;
                     moveKb = 8;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF9.Contains(point))
                 {
                     pointL = point;
                     moveKb = 9;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF10.Contains(point))
                 {
                     pointL = point;
                     moveKb = 10;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
                 if (rectangleF11.Contains(point))
                 {
                     pointL = point;
                     moveKb = 11;
-                    return pointArray.Count;
+                    return HandleCount;
                 }
             }
 
