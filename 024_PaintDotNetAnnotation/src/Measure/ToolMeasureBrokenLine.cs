@@ -84,6 +84,9 @@ namespace PaintDotNet.Annotation.Measure
                     }
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newBrokenLine.pointArray.Count < clickCount)
+                            newBrokenLine.pointArray.Add(newBrokenLine.pointArray[newBrokenLine.pointArray.Count - 1]);
                         if (newBrokenLine.pointArray.Count == clickCount)
                             newBrokenLine.setNextPoint(mousePoint);
                         else

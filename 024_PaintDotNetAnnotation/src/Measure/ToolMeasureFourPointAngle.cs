@@ -28,6 +28,8 @@ namespace PaintDotNet.Annotation.Measure
                     newFourPointAngle.ISurfaceBox = drawArea;
                     AddNewObject(drawArea, newFourPointAngle);
                 }
+                else if (newFourPointAngle.pointArray.Count < clickCount)
+                    newFourPointAngle.setNextPoint(eventPoint);
                 drawArea.Refresh();
                 // The fourth click completes the angle, which stays on the surface.
                 if (clickCount == 4)

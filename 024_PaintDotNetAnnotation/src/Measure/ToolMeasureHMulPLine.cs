@@ -94,6 +94,9 @@ namespace PaintDotNet.Annotation.Measure
                     }
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newPLine.pointArray.Count < clickCount)
+                            newPLine.pointArray.Add(newPLine.pointArray[newPLine.pointArray.Count - 1]);
                         // The cursor point is appended once, then overwritten in place on later
                         // moves.
                         if (newPLine.pointArray.Count == clickCount)

@@ -97,6 +97,9 @@ namespace PaintDotNet.Annotation.Measure
 
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newPLine.pointArray.Count < clickCount)
+                            newPLine.pointArray.Add(newPLine.pointArray[newPLine.pointArray.Count - 1]);
                         if (newPLine.pointArray.Count == clickCount)
                             newPLine.setNextPoint(point2);
                         else

@@ -23,6 +23,8 @@ namespace PaintDotNet.Annotation.Measure
                     newLength.ISurfaceBox = drawArea;
                     ToolObject.AddNewObject(drawArea, newLength);
                 }
+                else if (newLength.pointArray.Count < clickCount)
+                    newLength.setNextPoint(p);
                 drawArea.Refresh();
                 // The third click finishes; clickCount is set back to zero so the next press
                 // starts a new shape.

@@ -83,6 +83,9 @@ namespace PaintDotNet.Annotation.Measure
                     }
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newMulHVLine.pointArray.Count < clickCount)
+                            newMulHVLine.pointArray.Add(newMulHVLine.pointArray[newMulHVLine.pointArray.Count - 1]);
                         if (newMulHVLine.pointArray.Count == clickCount)
                             newMulHVLine.setNextPoint(p);
                         else

@@ -80,6 +80,9 @@ namespace PaintDotNet.Annotation.Measure
                     // first segment updates only the point.
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newMulLine.pointArray.Count < clickCount)
+                            newMulLine.pointArray.Add(newMulLine.pointArray[newMulLine.pointArray.Count - 1]);
                         if (newMulLine.pointArray.Count == clickCount)
                             newMulLine.setNextPoint(p);
                         else

@@ -79,6 +79,9 @@ namespace PaintDotNet.Annotation.Measure
                     // after a click and overwritten afterwards.
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newMulSegment.pointArray.Count < clickCount)
+                            newMulSegment.pointArray.Add(newMulSegment.pointArray[newMulSegment.pointArray.Count - 1]);
                         if (newMulSegment.pointArray.Count == clickCount)
                             newMulSegment.setNextPoint(p);
                         else

@@ -28,6 +28,8 @@ namespace PaintDotNet.Annotation.Measure
                     newPLine.ISurfaceBox = drawArea;
                     AddNewObject(drawArea, newPLine);
                 }
+                else if (newPLine.pointArray.Count < clickCount)
+                    newPLine.setNextPoint(eventPoint);
                 drawArea.Refresh();
                 // The third click completes the polyline, which stays on the surface.
                 if (clickCount == 3)

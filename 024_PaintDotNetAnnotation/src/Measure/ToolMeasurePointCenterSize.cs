@@ -38,6 +38,8 @@ namespace PaintDotNet.Annotation.Measure
                         AddNewObject(drawArea, measurePointCenterSize);
                     }
                 }
+                if (clickCount > 1 && measurePointCenterSize != null && measurePointCenterSize.pointArray.Count < clickCount)
+                    measurePointCenterSize.setNextPoint(Tool.GetEventPointInArea(drawArea, e.Location));
                 // The fourth click keeps the point the mouse last previewed and closes the mark.
                 // The count and field are cleared before OnMouseUpTwo so a following click starts
                 // a fresh mark.

@@ -34,6 +34,8 @@ namespace PaintDotNet.Annotation.Measure
                         AddNewObject(drawArea, measurePointEdgeSize);
                     }
                 }
+                if (clickCount > 1 && measurePointEdgeSize != null && measurePointEdgeSize.pointArray.Count < clickCount)
+                    measurePointEdgeSize.setNextPoint(Tool.GetEventPointInArea(drawArea, e.Location));
                 // The fourth click fixes the last previewed point. The state is cleared before
                 // OnMouseUpTwo so the next click begins a new mark.
                 if (clickCount == 4)

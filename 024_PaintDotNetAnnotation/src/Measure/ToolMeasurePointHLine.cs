@@ -37,6 +37,8 @@ namespace PaintDotNet.Annotation.Measure
                     AddNewObject(drawArea, newPLine);
 
                 }
+                else if (newPLine.pointArray.Count < clickCount)
+                    newPLine.setNextPoint(mouseDownPoint);
                 drawArea.Refresh();
                 
                 //The third click completes the shape.

@@ -90,6 +90,9 @@ namespace PaintDotNet.Annotation.Measure
                     }
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newPolygon.pointArray.Count < clickCount)
+                            newPolygon.pointArray.Add(newPolygon.pointArray[newPolygon.pointArray.Count - 1]);
                         // The count equals clickCount only just after a click, so the first move
                         // appends the preview and later moves overwrite it.
                         if (newPolygon.pointArray.Count == clickCount)

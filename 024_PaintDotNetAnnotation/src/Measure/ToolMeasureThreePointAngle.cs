@@ -29,6 +29,8 @@ namespace PaintDotNet.Annotation.Measure
                     newThreePointAngle.ISurfaceBox = drawArea;
                     AddNewObject(drawArea, newThreePointAngle);
                 }
+                else if (newThreePointAngle.pointArray.Count < clickCount)
+                    newThreePointAngle.setNextPoint(tempPoint);
                 // Repaints after each click so the newly placed point shows at once.
                 drawArea.Refresh();
 

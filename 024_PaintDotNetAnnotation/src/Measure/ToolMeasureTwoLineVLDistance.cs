@@ -23,6 +23,8 @@ namespace PaintDotNet.Annotation.Measure
                     newPLine.ISurfaceBox = drawArea;
                     ToolObject.AddNewObject(drawArea, newPLine);
                 }
+                else if (newPLine.pointArray.Count < clickCount)
+                    newPLine.setNextPoint(p);
                 drawArea.Refresh();
 
                 // The fourth click completes the shape and resets the tool's state.

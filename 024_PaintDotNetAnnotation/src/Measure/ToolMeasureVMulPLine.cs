@@ -94,6 +94,9 @@ namespace PaintDotNet.Annotation.Measure
                     }
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newPLine.pointArray.Count < clickCount)
+                            newPLine.pointArray.Add(newPLine.pointArray[newPLine.pointArray.Count - 1]);
                         // Count equal to clickCount means the cursor point is not yet in the list;
                         // it is appended once, then moved in place.
                         if (newPLine.pointArray.Count == clickCount)
