@@ -30,6 +30,8 @@ namespace PaintDotNet.Annotation.Measure
                         AddNewObject(drawArea, newCircle);
                     }
                 }
+                if (clickCount > 1 && newCircle != null && newCircle.pointArray.Count < clickCount)
+                    newCircle.setNextPoint(Tool.GetEventPointInArea(drawArea, e.Location));
                 // The sixth left click finishes the shape; the handle is reset so the next press
                 // starts a new one.
                 if (clickCount == 6)
