@@ -32,6 +32,10 @@ namespace PaintDotNet.Annotation.Measure
                         AddNewObject(drawArea, newCircle);
                     }
                 }
+                if (clickCount == 2 && newCircle != null && newCircle.pointArray.Count == 1)
+                {
+                    newCircle.setNextPoint(Tool.GetEventPointInArea(drawArea, e.Location));
+                }
                 // The third click keeps the previewed third point. State is cleared before
                 // OnMouseUpTwo.
                 if (clickCount == 3)
