@@ -85,6 +85,9 @@ namespace PaintDotNet.Annotation.Measure
                     }
                     if (clickCount > 1)
                     {
+                        // A click with no move since the one before repeats the last point.
+                        while (newCurveLine.pointArray.Count < clickCount)
+                            newCurveLine.pointArray.Add(newCurveLine.pointArray[newCurveLine.pointArray.Count - 1]);
                         if (newCurveLine.pointArray.Count == clickCount)
                             newCurveLine.setNextPoint(eventPoint);
                         else
