@@ -48,10 +48,9 @@ namespace PaintDotNet.Annotation.Measure
                 if (measureDiameterCircle != null)
                     measureDiameterCircle.moved = true;
                 moved = true;
-                if (drawArea.GraphicsList[0] != null)
+                if (measureDiameterCircle != null && drawArea.GraphicsList[0] != null)
                 {
-                    // Assumes the constructor created at least two points, and that a circle
-                    // exists whenever the left button is down.
+                    // Assumes the constructor created at least two points.
                     measureDiameterCircle.pointArray[1] = (PointF)tempPoint;
                     drawArea.Refresh();
                     drawArea.GraphicsList.Dirty = true;
@@ -73,6 +72,7 @@ namespace PaintDotNet.Annotation.Measure
                             if (drawArea.GraphicsList[i].drawToolType == measureDiameterCircle.drawToolType)
                             {
                                 drawArea.GraphicsList.RemoveAt(i);
+                                measureDiameterCircle = null;
                                 break;
                             }
                         }
