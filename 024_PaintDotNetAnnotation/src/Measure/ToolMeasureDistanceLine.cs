@@ -48,7 +48,7 @@ namespace PaintDotNet.Annotation.Measure
                 Point p = Tool.GetEventPointInArea(drawArea, e.Location);
                 if (e.Button == MouseButtons.Left)
                 {
-                    if (drawArea.GraphicsList[0] != null)
+                    if (line != null && drawArea.GraphicsList[0] != null)
                     {
                         // Handle 2 is the line's end; the code assumes the new line sits at index
                         // 0 of the graphics list.

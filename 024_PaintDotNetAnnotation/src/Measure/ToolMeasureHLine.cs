@@ -58,7 +58,7 @@ namespace PaintDotNet.Annotation.Measure
                     if (line != null)
                         line.moved = true;
                     moved = true;
-                    if (drawArea.GraphicsList[0] != null)
+                    if (line != null && drawArea.GraphicsList[0] != null)
                     {
                         // The object at index 0 is treated as the line just added, and its handle
                         // 2 follows the cursor.

@@ -62,7 +62,7 @@ namespace PaintDotNet.Annotation.Measure
                 Point point = Tool.GetEventPointInArea(drawArea, e.Location);
                 if (e.Button == MouseButtons.Left)
                 {
-                    if (drawArea.GraphicsList[0] != null)
+                    if (line != null && drawArea.GraphicsList[0] != null)
                     {
                         // The object at index 0 is treated as the line just added, and its handle
                         // 2 follows the cursor.

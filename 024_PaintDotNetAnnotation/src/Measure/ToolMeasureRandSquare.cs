@@ -60,7 +60,7 @@ namespace PaintDotNet.Annotation.Measure
                     newRandSquare.moved = true;
                 moved = true;
                 Point point = Tool.GetEventPointInArea(drawArea, e.Location);
-                if (drawArea.GraphicsList[0] != null)
+                if (newRandSquare != null && drawArea.GraphicsList[0] != null)
                 {
                     // Assumes the object being drawn sits at index 0 of GraphicsList.
                     drawArea.GraphicsList[0].MoveHandleTo(point, 2);
