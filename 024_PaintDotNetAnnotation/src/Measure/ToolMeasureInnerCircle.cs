@@ -45,7 +45,7 @@ namespace PaintDotNet.Annotation.Measure
                 if (measureInnerCircle != null)
                     measureInnerCircle.moved = true;
                 moved = true;
-                if (drawArea.GraphicsList[0] != null)
+                if (measureInnerCircle != null && drawArea.GraphicsList[0] != null)
                 {
                     // Assumes point index 1 exists from the constructor.
                     measureInnerCircle.pointArray[1] = (PointF)tempPoint;
@@ -82,6 +82,7 @@ namespace PaintDotNet.Annotation.Measure
                 if (!drawArea.ContinuousDrawingMeasure()) 
                     drawArea.ActiveTool = Annotation.Enum.DrawToolType.Pointer;
                 OnMouseUpTwo(drawArea, e);
+                measureInnerCircle = null;
 
             }
         }

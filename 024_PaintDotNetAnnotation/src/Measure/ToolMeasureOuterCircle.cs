@@ -46,7 +46,7 @@ namespace PaintDotNet.Annotation.Measure
                 if (measureOuterCircle != null)
                     measureOuterCircle.moved = true;
                 moved = true;
-                if (drawArea.GraphicsList[0] != null)
+                if (measureOuterCircle != null && drawArea.GraphicsList[0] != null)
                 {
                     // Relies on the circle having a second point from construction.
                     measureOuterCircle.pointArray[1] = (PointF)tempPoint;
@@ -84,6 +84,7 @@ namespace PaintDotNet.Annotation.Measure
                 if (!drawArea.ContinuousDrawingMeasure()) 
                     drawArea.ActiveTool = Annotation.Enum.DrawToolType.Pointer;
                 OnMouseUpTwo(drawArea, e);
+                measureOuterCircle = null;
 
             }
         }
