@@ -103,6 +103,10 @@ namespace PaintDotNet.Annotation.Measure
                         }
                         if (clickCount == 2)
                         {
+                            // Two clicks in one spot with no move between them leave a single
+                            // point; the second click takes the same position.
+                            if (newPLine.pointArray.Count == 1)
+                                newPLine.setNextPoint(newPLine.pointArray[0]);
                             if (newPLine.pointArray.Count == 2)
                                 newPLine.setNextPoint(eventPoint);
                             else
