@@ -49,6 +49,8 @@ namespace PaintDotNet.Annotation.Measure
                         AddNewObject(drawArea, measurePointArcSize);
                     }
                 }
+                if (clickCount > 1 && measurePointArcSize != null && measurePointArcSize.pointArray.Count < clickCount)
+                    measurePointArcSize.setNextPoint(Tool.GetEventPointInArea(drawArea, e.Location));
                 //The fourth click completes the shape.
                 if (clickCount == 4)
                 {
