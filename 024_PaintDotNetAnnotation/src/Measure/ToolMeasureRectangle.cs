@@ -46,7 +46,7 @@ namespace PaintDotNet.Annotation.Measure
 
                         for (int i = 0; i < drawArea.GraphicsList.Count; i++)
                         {
-                            if (drawArea.GraphicsList[i].drawToolType == newRectangle.drawToolType)
+                            if (object.ReferenceEquals(drawArea.GraphicsList[i], newRectangle))
                             {
                                 drawArea.GraphicsList.RemoveAt(i);
                                 break;
@@ -106,7 +106,7 @@ namespace PaintDotNet.Annotation.Measure
                     {
                         for (int i = 0; i < drawArea.GraphicsList.Count; i++)
                         {
-                            if (drawArea.GraphicsList[i].drawToolType == newRectangle.drawToolType)
+                            if (object.ReferenceEquals(drawArea.GraphicsList[i], newRectangle))
                             {
                                 drawArea.GraphicsList.RemoveAt(i);
                                 break;

@@ -84,11 +84,11 @@ namespace PaintDotNet.Annotation.Measure
                     // If the mouse was not moved then the click is supposed a 'dot' then delete the line
                     if (newSquare != null)
                     {
-                        // A click with no movement removes the first square-type object in the
-                        // list, then the shared cleanup runs.
+                        // A click with no movement removes the square it added, then the shared
+                        // cleanup runs.
                         for (int i = 0; i < drawArea.GraphicsList.Count; i++)
                         {
-                            if (drawArea.GraphicsList[i].drawToolType == newSquare.drawToolType)
+                            if (object.ReferenceEquals(drawArea.GraphicsList[i], newSquare))
                             {
                                 drawArea.GraphicsList.RemoveAt(i);
                                 break;
