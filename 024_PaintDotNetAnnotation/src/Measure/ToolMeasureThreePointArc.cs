@@ -29,6 +29,10 @@ namespace PaintDotNet.Annotation.Measure
                     newThreePointArc.ISurfaceBox = drawArea;
                     AddNewObject(drawArea, newThreePointArc);
                 }
+                else if (clickCount == 2 && newThreePointArc.pointArray.Count == 1)
+                {
+                    newThreePointArc.setNextPoint(tempPoint);
+                }
                 // Repaints so each placed point is visible before the mouse moves.
                 drawArea.Refresh();
 
