@@ -100,6 +100,7 @@ namespace PaintDotNet.Annotation.Measure
                 {
                     line.pointChange = false;
                     line.mouseUpPointChange = false;
+                    line = null;
                 }
 
                 if (!drawArea.ContinuousDrawingMeasure())
