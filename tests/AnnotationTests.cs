@@ -1,9 +1,11 @@
 using System.Drawing;
+using System.Runtime.Serialization;
 using PaintDotNet.Annotation;
 using PaintDotNet.Annotation.Command;
 using PaintDotNet.Annotation.ImageCollect;
 using PaintDotNet.Annotation.Label;
 using PaintDotNet.Annotation.Measure;
+using PaintDotNet.Annotation.PhysicalPhaseAction;
 using PaintDotNet.Base.CommTool;
 using PaintDotNet.Base.SettingModel;
 using Xunit;
@@ -139,6 +141,17 @@ public class AnnotationTests
         Assert.Equal(moved.X - 5, list[0].Rectangle.X);
         change.Redo(list);
         Assert.Equal(moved, list[0].Rectangle);
+    }
+
+    [Fact]
+    public void MulLineAPointsAreReadBackAsSaved()
+    {
+        var line = new DrawMulLineA(null!, new List<PointF> { new(1.5f, 2), new(10, 2) }, null!, null!);
+        var info = new SerializationInfo(typeof(DrawMulLineA), new FormatterConverter());
+        line.SaveToStream(info, 0);
+        var back = new DrawMulLineA(null!, new List<PointF>(), null!, null!);
+        back.LoadFromStream(info, 0);
+        Assert.Equal(line.pointArray, back.pointArray);
     }
 
     [Fact]

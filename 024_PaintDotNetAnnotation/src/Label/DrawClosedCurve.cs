@@ -186,12 +186,21 @@ namespace PaintDotNet.Annotation.Label
         {
             // The hit area is built lazily and kept until Invalidate. It is the bounding
             // rectangle, not the curve itself, so a click inside the box but outside the curve
-            // still counts as a hit.
+            // still counts as a hit. When the box is flat in one direction, the points' polyline
+            // widened by the line width is used.
             if (AreaPath != null)
                 return;
 
             AreaPath = new GraphicsPath();
-            AreaPath.AddRectangle(GetBoundingBox());
+            RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                AreaPath.AddLines(pointArray.ToArray());
+                AreaPen = new Pen(Color.Black, (float)labelClosedCurveStyleModel.lineWidth);
+                AreaPath.Widen(AreaPen);
+            }
             AreaPath.CloseFigure();
 
             AreaRegion = new Region(AreaPath);

@@ -176,12 +176,21 @@ namespace PaintDotNet.Annotation.Label
         protected virtual void CreateObjects()
         {
             // The hit area is built lazily and kept until Invalidate. It is the bounding
-            // rectangle, so any point inside the box hits, even one far from the curve.
+            // rectangle, so any point inside the box hits, even one far from the curve. When the
+            // box is flat in one direction, the points' polyline widened by the line width is used.
             if (AreaPath != null)
                 return;
 
             AreaPath = new GraphicsPath();
-            AreaPath.AddRectangle(GetBoundingBox());
+            RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                AreaPath.AddLines(pointArray.ToArray());
+                AreaPen = new Pen(Color.Black, (float)labelCurveModelStyleModel.lineWidth);
+                AreaPath.Widen(AreaPen);
+            }
             AreaPath.CloseFigure();
 
             AreaRegion = new Region(AreaPath);

@@ -212,7 +212,8 @@ namespace PaintDotNet.Annotation.Label
 
         /// <summary>
         /// Returns early while the cache exists. The region is the whole bounding rectangle, so a
-        /// click anywhere in that box hits the line, not only near its segments.
+        /// click anywhere in that box hits the line, not only near its segments. When the box is
+        /// flat in one direction, the segments widened by the line width are used instead.
         /// </summary>
         protected virtual void CreateObjects()
         {
@@ -220,7 +221,15 @@ namespace PaintDotNet.Annotation.Label
                 return;
 
             AreaPath = new GraphicsPath();
-            AreaPath.AddRectangle(GetBoundingBox());
+            RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                AreaPath.AddLines(pointArray.ToArray());
+                AreaPen = new Pen(Color.Black, (float)labelPolylineStyleModel.lineWidth);
+                AreaPath.Widen(AreaPen);
+            }
             AreaPath.CloseFigure();
             AreaRegion = new Region(AreaPath);
         }

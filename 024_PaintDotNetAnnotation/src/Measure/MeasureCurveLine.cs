@@ -675,15 +675,24 @@ namespace PaintDotNet.Annotation.Measure
         }
 
         /// <summary>
-        /// Hit-testing uses the bounding rectangle of the points, not the curve stroke; the result
-        /// is cached until Invalidate.
+        /// Hit-testing uses the bounding rectangle of the points, not the curve stroke, or, when
+        /// that rectangle is flat in one direction, the points' polyline widened by the line width;
+        /// the result is cached until Invalidate.
         /// </summary>
         protected virtual void CreateObjects()
         {
             if (AreaPath != null)
                 return;
             AreaPath = new GraphicsPath();
-            AreaPath.AddRectangle(GetBoundingBox());
+            RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                AreaPath.AddLines(pointArray.ToArray());
+                AreaPen = new Pen(Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPath.Widen(AreaPen);
+            }
             AreaPath.CloseFigure();
 
             AreaRegion = new Region(AreaPath);

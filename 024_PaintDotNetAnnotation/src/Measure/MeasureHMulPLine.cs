@@ -1142,7 +1142,15 @@ namespace PaintDotNet.Annotation.Measure
             //先创建绘画类的路径GraphicsPath
 
             AreaPath = new GraphicsPath();
-            AreaPath.AddRectangle(GetBoundingBox());
+            RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                AreaPath.AddLines(pointArray.ToArray());
+                AreaPen = new Pen(Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPath.Widen(AreaPen);
+            }
             AreaPath.CloseFigure();//关闭当前路径/
 
             //创建绘画类的区域

@@ -1332,8 +1332,17 @@ namespace PaintDotNet.Annotation.Measure
             if (AreaPath != null) return;
 
             AreaPath = new GraphicsPath();
-            // The hit area is the axis-aligned box around the vertices, not the line itself.
-            AreaPath.AddRectangle(GetBoundingBox());
+            // The hit area is the axis-aligned box around the vertices, not the line itself. When
+            // the box is flat in one direction, the line widened by the line width is used.
+            RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                AreaPath.AddLines(pointArray.ToArray());
+                AreaPen = new Pen(Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPath.Widen(AreaPen);
+            }
             AreaPath.CloseFigure();
 
             AreaRegion = new Region(AreaPath);

@@ -1134,14 +1134,23 @@ namespace PaintDotNet.Annotation.Measure
         }
         /// <summary>
         /// The hit area is the points' bounding rectangle, built lazily and kept until Invalidate
-        /// drops it. Labels outside that rectangle do not make the body hit.
+        /// drops it. Labels outside that rectangle do not make the body hit. When the rectangle is
+        /// flat in one direction, the points' polyline widened by the line width is used instead.
         /// </summary>
         protected virtual void CreateObjects()
         {
             if (AreaPath != null)
                 return;
             AreaPath = new GraphicsPath();
-            AreaPath.AddRectangle(GetBoundingBox());
+            RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                AreaPath.AddLines(pointArray.ToArray());
+                AreaPen = new Pen(Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPath.Widen(AreaPen);
+            }
             AreaPath.CloseFigure();
             AreaRegion = new Region(AreaPath);
         }

@@ -1145,7 +1145,8 @@ namespace PaintDotNet.Annotation.Measure
         #endregion
 
         /// <summary>
-        /// Builds the hit-test region lazily from the points' bounding box. Invalidate drops it so
+        /// Builds the hit-test region lazily from the points' bounding box, or from their polyline
+        /// widened by the line width when the box is flat in one direction. Invalidate drops it so
         /// the region follows the latest geometry.
         /// </summary>
         protected virtual void CreateObjects()
@@ -1154,7 +1155,15 @@ namespace PaintDotNet.Annotation.Measure
                 return;
 
             AreaPath = new System.Drawing.Drawing2D.GraphicsPath();
-            AreaPath.AddRectangle(GetBoundingBox());
+            System.Drawing.RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                AreaPath.AddLines(pointArray.ToArray());
+                AreaPen = new System.Drawing.Pen(System.Drawing.Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPath.Widen(AreaPen);
+            }
             AreaPath.CloseFigure();
             AreaRegion = new System.Drawing.Region(AreaPath);
         }

@@ -855,11 +855,19 @@ namespace PaintDotNet.Annotation.Measure
         /// 根据selectRegion创建相应的Region和GraphicsPath
         /// </summary>
         protected virtual void CreateObjects() {
-            // The region is built lazily from the bounding box and cached until Invalidate clears
+            // The region is built lazily from the bounding box, or from the segments widened by the
+            // line width when the box is flat in one direction, and cached until Invalidate clears
             // it after a move.
             if (this.AreaPath != null) return;
             this.AreaPath = new GraphicsPath();
-            this.AreaPath.AddRectangle(GetBoundingBox());
+            RectangleF boundingBox = GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                this.AreaPath.AddRectangle(boundingBox);
+            else {
+                this.AreaPath.AddLines(this.pointArray.ToArray());
+                this.AreaPen = new Pen(Color.Black, (float)this.measureStyleModel.lineWidth);
+                this.AreaPath.Widen(this.AreaPen);
+            }
             this.AreaPath.CloseFigure();
             this.AreaRegion = new Region(this.AreaPath);
         }

@@ -69,13 +69,14 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
         }
 
         /// <summary>
-        /// Uses the (surfaceBox, 0, 0) constructor, which already puts (0,0) into pointArray. The
-        /// copied points are therefore appended after that extra first vertex.
+        /// Uses the (surfaceBox, 0, 0) constructor, which already puts (0,0) into pointArray. That
+        /// extra first vertex is cleared before the copied points are added.
         /// </summary>
         public override DrawObject Clone()
         {
             DrawMulLineA drawMulLineA = new DrawMulLineA(ISurfaceBox, 0, 0);
             drawMulLineA.ISurfaceBox = ISurfaceBox;
+            drawMulLineA.pointArray.Clear();
             foreach (PointF p in pointArray)
                 drawMulLineA.pointArray.Add(p);
             FillDrawObjectFields((DrawObject)drawMulLineA);
@@ -361,28 +362,37 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
             }));
             for (int index = 0; index < int32; ++index)
             {
-                // Points are read back as Point, so any fractional coordinates are lost.
-                Point point = (Point)info.GetValue(string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}{1}-{2}", new object[3]
+                // Points are read back as PointF, the type SaveToStream writes.
+                PointF point = (PointF)info.GetValue(string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}{1}-{2}", new object[3]
                 {
           (object) "Point",
           (object) orderNumber,
           (object) index
-                }), typeof(Point));
+                }), typeof(PointF));
                 this.pointArray.Add(point);
             }
             base.LoadFromStream(info, orderNumber);
         }
 
         /// <summary>
-        /// Builds the hit-test region lazily from the bounding box, not from the segments. Any
-        /// click inside the box counts as a hit. Invalidate resets it.
+        /// Builds the hit-test region lazily from the bounding box, or from the segments widened by
+        /// the line width when the box is flat in one direction. Any click inside the box counts
+        /// as a hit. Invalidate resets it.
         /// </summary>
         protected virtual void CreateObjects()
         {
             if (this.AreaPath != null)
                 return;
             this.AreaPath = new GraphicsPath();
-            this.AreaPath.AddRectangle(this.GetBoundingBox());
+            RectangleF boundingBox = this.GetBoundingBox();
+            if ((boundingBox.Width > 0) == (boundingBox.Height > 0))
+                this.AreaPath.AddRectangle(boundingBox);
+            else
+            {
+                this.AreaPath.AddLines(this.pointArray.ToArray());
+                this.AreaPen = new Pen(Color.Black, (float)this.labelCircleStyleModel.lineWidth);
+                this.AreaPath.Widen(this.AreaPen);
+            }
             this.AreaPath.CloseFigure();
             this.AreaRegion = new Region(this.AreaPath);
         }
