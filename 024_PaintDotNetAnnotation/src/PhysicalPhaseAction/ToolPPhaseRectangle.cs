@@ -15,7 +15,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
 
         /// <summary>
         /// Only a left press starts a rectangle, but mouse-up still reads the static field. The
-        /// field keeps the last rectangle, or is null before the first press.
+        /// field holds the rectangle being drawn, or is null when none is.
         /// </summary>
         public new static void OnMouseDown(ISurfaceBox drawArea, MouseEventArgs e)
         {
@@ -43,9 +43,14 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
 
         public new static void OnMouseUp(ISurfaceBox drawArea, MouseEventArgs e)
         {
+            if (e.Button != MouseButtons.Left || rectangle == null)
+            {
+                return;
+            }
             // Region extraction gets the raw rectangle before the temporary shape is removed.
             drawArea.PPhaseActionRectangle(rectangle.Rectangle);
             ToolObject.RemoveOldObject(drawArea, rectangle);
+            rectangle = null;
         }
 
         public new static void OnMouseClick(ISurfaceBox drawArea, MouseEventArgs e)
