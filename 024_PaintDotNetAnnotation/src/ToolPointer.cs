@@ -441,7 +441,7 @@ namespace PaintDotNet.Annotation
                 }
 
                 // 是否包含工字弦
-                if (drawArea.GraphicsList.IsExsitSpecificObject(DrawToolType.DrawWorkType))
+                if (!isModifyTextString && drawArea.GraphicsList.IsExsitSpecificObject(DrawToolType.DrawWorkType))
                 {
                     Point mousePoint = Tool.GetEventPointInArea(drawArea, e.Location);
 
@@ -450,7 +450,7 @@ namespace PaintDotNet.Annotation
 
                     Point calcOrigin = drawArea.GetCalcOriginPoint();
 
-                    // This distance check runs even if a text box was opened above.
+                    // This distance check is skipped if a text box was opened above.
                     for (int i = 0; i < list.Count; i++)
                     {
                         if (list[i].Rectangle.Contains(mousePoint))
