@@ -182,7 +182,7 @@ namespace PaintDotNet.Base.CommTool
             double num = (double)(end.Y - start.Y) / (double)(end.X - start.X);
             // Infinite slope (a vertical line) takes X from start and Y from three. A zero slope
             // (horizontal) takes Y from start and X from three.
-            if (double.IsInfinity(num) || Math.Abs(num) < 0.001)
+            if (double.IsInfinity(num) || num == 0.0)
             {
                 if (num > 0.0)
                 {
@@ -218,7 +218,7 @@ namespace PaintDotNet.Base.CommTool
         {
             System.Drawing.PointF result = new System.Drawing.PointF();
             double num = k;
-            if (double.IsInfinity(num) || Math.Abs(num) < 0.001)
+            if (double.IsInfinity(num) || num == 0.0)
             {
                 if (num > 0.0)
                 {
@@ -462,7 +462,7 @@ namespace PaintDotNet.Base.CommTool
             Point2f pcenter;
             float diameter = 0;
             Cv2.MinEnclosingCircle(points, out pcenter, out diameter);
-            return diameter;
+            return diameter * 2;
         }
         /// <summary>
         /// 两位小数上整
@@ -489,7 +489,12 @@ namespace PaintDotNet.Base.CommTool
         {
             // The value is formatted and parsed with the current culture on both sides, so the
             // decimal separator matches.
-            return Double.Parse(value.ToString("F2"));
+            double result = Math.Round(value, 2);
+            if (result > value)
+            {
+                result -= Math.Pow(0.1, 2);
+            }
+            return Double.Parse(result.ToString("F2"));
         }
         /// <summary>
         /// 最长椭圆尺寸-这是矩形
@@ -534,8 +539,8 @@ namespace PaintDotNet.Base.CommTool
                 for (int j = 0; j <= 8; j++)
                 {
                     double u = a + j * step;
-                    double px = Px(tmp[p].X, tmp[p + 1].X, tmp[p + 2].X, tmp[p + 1].X, u);
-                    double py = Px(tmp[p].Y, tmp[p + 1].Y, tmp[p + 2].Y, tmp[p + 1].Y, u);
+                    double px = Px(tmp[p].X, tmp[p + 1].X, tmp[p + 2].X, tmp[p + 3].X, u);
+                    double py = Px(tmp[p].Y, tmp[p + 1].Y, tmp[p + 2].Y, tmp[p + 3].Y, u);
                     double lineLen = Math.Sqrt(px * px + py * py);
                     g += B[j] * lineLen;
                 }
