@@ -291,7 +291,9 @@ namespace PaintDotNet.Base.CommTool
             {
                 byte[] arr = Convert.FromBase64String(strbase64);
                 MemoryStream ms = new MemoryStream(arr);
-                Bitmap bmp = new Bitmap(ms);
+                Bitmap src = new Bitmap(ms);
+                Bitmap bmp = new Bitmap(src);
+                src.Dispose();
                 ms.Close();
                 return bmp;
             }
@@ -431,12 +433,24 @@ namespace PaintDotNet.Base.CommTool
             //如果是空、字符串或值类型则直接返回
             if (obj == null || obj is string || obj.GetType().IsValueType) return obj;
 
+            //数组逐个元素拷贝
+            if (obj is Array)
+            {
+                Array arr = (Array)((Array)(object)obj).Clone();
+                if (arr.Rank == 1)
+                {
+                    int lower = arr.GetLowerBound(0);
+                    for (int i = lower; i < lower + arr.Length; i++)
+                        arr.SetValue(DeepCopyByReflect(arr.GetValue(i)), i);
+                }
+                return (T)(object)arr;
+            }
+
             // The type needs a public parameterless constructor, because Activator.CreateInstance
             // is used to build the copy.
             object retval = Activator.CreateInstance(obj.GetType());
-            // Static fields are included, so writing them sets values shared by every instance of
-            // the type.
-            FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+            // Only instance fields are copied; static fields shared by every instance are left alone.
+            FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (FieldInfo field in fields)
             {
                 // A field that cannot be copied or set is silently skipped and keeps the value the
