@@ -71,7 +71,7 @@ namespace PaintDotNet.Base.CommTool
             }
             else
             {
-                name = namePre + GetContinueNum();
+                name = namePre;
             }
 
             return name;
