@@ -955,8 +955,9 @@ namespace PaintDotNet.Base.CommTool
                         {
                             if (bitmapList != null && bitmapList.Count > 0)
                             {
-                                // This flips the caller's list in place. The alternating order
-                                // that SaveAllImage relies on is then read from the reversed list.
+                                // A reversed copy is used here, so the caller's list keeps the
+                                // alternating order that SaveAllImage relies on.
+                                bitmapList = new List<Bitmap>(bitmapList);
                                 bitmapList.Reverse();
                                 for (int i = 0; i < bitmapList.Count; i++)
                                 {
@@ -1248,6 +1249,7 @@ namespace PaintDotNet.Base.CommTool
             }
             catch (Exception e)
             {
+                throw;
             }
             finally
             {
