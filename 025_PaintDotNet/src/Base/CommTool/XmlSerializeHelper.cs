@@ -96,7 +96,7 @@ namespace PaintDotNet.Base.CommTool
             {
                 // FileMode.Open throws when the file does not exist. That error reaches the caller
                 // wrapped like every other failure.
-                using (FileStream fs = new FileStream(path, FileMode.Open))
+                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(T));
                     var str = serializer.Deserialize(fs);
