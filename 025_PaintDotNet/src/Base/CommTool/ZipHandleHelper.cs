@@ -112,7 +112,11 @@ namespace PaintDotNet.Base.CommTool
                         }
 
                         MemoryStream memoryStream = new MemoryStream(data);
-                        var image = Image.FromStream(memoryStream);
+                        Image image;
+                        using (var sourceImage = Image.FromStream(memoryStream))
+                        {
+                            image = new Bitmap(sourceImage);
+                        }
                         memoryStream.Dispose();
                         return image;
                     }
@@ -216,7 +220,7 @@ namespace PaintDotNet.Base.CommTool
             #region 文件检查
 
             // Only files directly in the folder are taken. Subfolders are ignored.
-            string[] fileNames = Directory.GetFiles(imageDirectory);
+            string[] fileNames = Directory.Exists(imageDirectory) ? Directory.GetFiles(imageDirectory) : new string[0];
 
             if (fileNames.Count() == 0)
             {
@@ -433,9 +437,9 @@ namespace PaintDotNet.Base.CommTool
                     string fileName = Path.GetFileName(theEntry.Name);
                     if (dir != "")
                     {
-                        if (!Directory.Exists(fileDir + "\\" + dir))
+                        path = fileDir + "\\" + dir;
+                        if (!Directory.Exists(path))
                         {
-                            path = fileDir + "\\" + dir;
                             Directory.CreateDirectory(path);
                         }
                     }
