@@ -27,4 +27,23 @@ public class RatingTests
         List<string> ratings = Assert.Single(result.resultBody.Values);
         Assert.Equal(new[] { "1", "0", "0", "0", "0", "0", "0", "0", "0" }, ratings);
     }
+
+    static MethodOfAssessment.AnalysisResult Rate(double micronsPerPixel, Mat original, int isK = 0, int viewNum = 0)
+    {
+        var binary = new Mat();
+        Cv2.CvtColor(original, binary, ColorConversionCodes.GRAY2BGR);
+        return new MethodA(micronsPerPixel).generateReport(original, binary, new List<System.Drawing.RectangleF>(),
+            isK, viewNum, 0, 0, InclusionsGlobalSettings.RollingDirection.HORIZONTAL);
+    }
+
+    [Fact]
+    public void BarsInARowCloserThanTheLimitFormOneInclusionAtTwoMicronsAPixel()
+    {
+        // Three 40 x 3 px bars level with each other, 10 px (20 microns) apart along the rolling
+        // direction: within the 40-micron limit, with no sideways offset.
+        using var original = new Mat(100, 300, MatType.CV_8UC1, Scalar.All(255));
+        for (int x = 20; x < 150; x += 50)
+            Cv2.Rectangle(original, new Rect(x, 40, 40, 3), Scalar.All(0), -1);
+        Assert.Single(Rate(2.0, original).inclusions);
+    }
 }

@@ -135,11 +135,10 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions
                         }
                         else
                         {
-                            // The defaults are the limits themselves, so an axis with no gap
-                            // compares limit*pxPerUnit against the limit. That test passes only
-                            // while pxPerUnit <= 1.
-                            int x = globalSettings.distancesBetweenParticlesE;
-                            int y = globalSettings.distancesBetweenParticlesT;
+                            // The defaults are 0, so an axis with no gap always passes its limit
+                            // test.
+                            int x = 0;
+                            int y = 0;
                             // In PORTRAIT the rolling direction is vertical: x holds the gap along
                             // Top/Bottom (E), and y the sideways offset along Left/Right (T).
                             if (globalSettings.rollingDirection == InclusionsGlobalSettings.RollingDirection.PORTRAIT)
@@ -281,8 +280,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions
                     {
                         continue;
                     }
-                    int _distancesBetweenParticlesE = globalSettings.distancesBetweenParticlesE;
-                    int _distancesBetweenParticlesT = globalSettings.distancesBetweenParticlesT;
+                    int _distancesBetweenParticlesE = 0;
+                    int _distancesBetweenParticlesT = 0;
 
                     if (globalSettings.rollingDirection == InclusionsGlobalSettings.RollingDirection.PORTRAIT)
                     {
@@ -363,7 +362,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions
                         }
                     }
 
-                    // Uses the same px-to-unit scaling and default-limit behaviour as the particle
+                    // Uses the same px-to-unit scaling and zero-gap defaults as the particle
                     // pass above.
                     if (_distancesBetweenParticlesE * globalSettings.pxPerUnit <= globalSettings.distancesBetweenParticlesE && _distancesBetweenParticlesT * globalSettings.pxPerUnit <= globalSettings.distancesBetweenParticlesT)
                     {
