@@ -46,4 +46,13 @@ public class RatingTests
             Cv2.Rectangle(original, new Rect(x, 40, 40, 3), Scalar.All(0), -1);
         Assert.Single(Rate(2.0, original).inclusions);
     }
+
+    [Fact]
+    public void KFieldsThatFitAcrossButNotDownRateTheWholeImage()
+    {
+        // Fields of 200 microns at 1 micron a pixel: one fits across the 300 px, none down the 100.
+        using var original = new Mat(100, 300, MatType.CV_8UC1, Scalar.All(255));
+        Cv2.Rectangle(original, new Rect(60, 40, 150, 4), Scalar.All(0), -1);
+        Assert.Single(Rate(1.0, original, 1, 200).inclusions);
+    }
 }

@@ -185,13 +185,13 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions
                     rectangles.Add(new RectangleF(0, 0, originalImage.Width, originalImage.Height));
                 }
                 RectangleF rect = rectangles[0];
-                if (rect.Width > originalImage.Width)
+                if (Math.Max(rect.X, 0) + rect.Width > originalImage.Width)
                 {
-                    rect.Width = originalImage.Width;
+                    rect.Width = originalImage.Width - Math.Max(rect.X, 0);
                 }
-                if (rect.Height > originalImage.Height)
+                if (Math.Max(rect.Y, 0) + rect.Height > originalImage.Height)
                 {
-                    rect.Height = originalImage.Height;
+                    rect.Height = originalImage.Height - Math.Max(rect.Y, 0);
                 }
                 double pxperum = inclusionsStandard.globalSettings.pxPerUnit;
                 // Number of whole square fields that fit. For example, a width of 1000 px with
@@ -199,8 +199,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions
                 int xi = (int)Math.Truncate(rect.Width * pxperum / viewNum);
                 int yi = (int)Math.Truncate(rect.Height * pxperum / viewNum);
 
-                // Only xi is checked; if yi is 0 while xi is not, no fields are generated.
-                if (xi == 0)
+                // If either count is 0, the whole image is scanned as a single field.
+                if (xi == 0 || yi == 0)
                 {
                     particle = inclusionsStandard.identifyParticles(resultMat, is_k);
                     addRects.Add(rect);
