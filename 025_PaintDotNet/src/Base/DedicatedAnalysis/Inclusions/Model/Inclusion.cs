@@ -363,8 +363,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Model
             shapeFactor = Math.Log((0.7853981633974483 * (physicalLength * physicalLength / area)) / Math.Log(physicalLength / 1.0) );
             lwRatio = Math.Round(physicalLength / physicalWidth, 2);
             rectProfile = new Rectangle(left, top, right - left, bottom - top);
-            // Width and height are taken from the outline bounds, not from the K method bounds.
-            rectKMethodProfile = new Rectangle(left2, top2, right - left, bottom - top);
+            // Width and height are taken from the K method bounds.
+            rectKMethodProfile = new Rectangle(left2, top2, right2 - left2, bottom2 - top2);
             //据此判断集中性
             standard.determineType(this);
         }
