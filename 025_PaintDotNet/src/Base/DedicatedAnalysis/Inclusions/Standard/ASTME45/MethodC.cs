@@ -183,12 +183,12 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45
         {
             // The order must match the values added in buildResultConclusion: a maximum, then an
             // average, for each type and band.
-            return new List<string>() { "B细-最长夹杂物长度", "B细-夹杂物平均长度" ,
-                                        "B粗-最长夹杂物长度", "B粗-夹杂物平均长度" ,
-                                        "C细-最长夹杂物长度", "C细-夹杂物平均长度" ,
-                                        "C粗-最长夹杂物长度", "C粗-夹杂物平均长度" ,
-                                        "D细-最长夹杂物长度", "D细-夹杂物平均长度" ,
-                                        "D粗-最长夹杂物长度", "D粗-夹杂物平均长度" ,};
+            return new List<string>() { "B细-最长夹杂物长度", "B细-夹杂物平均数量" ,
+                                        "B粗-最长夹杂物长度", "B粗-夹杂物平均数量" ,
+                                        "C细-最长夹杂物长度", "C细-夹杂物平均数量" ,
+                                        "C粗-最长夹杂物长度", "C粗-夹杂物平均数量" ,
+                                        "D细-最长夹杂物长度", "D细-夹杂物平均数量" ,
+                                        "D粗-最长夹杂物长度", "D粗-夹杂物平均数量" ,};
         }
 
     }
