@@ -2,6 +2,8 @@ using OpenCvSharp;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.GBT10561_2005.TypesOfAssessment;
 using Xunit;
+using ASTM = PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45;
+using Field = PaintDotNet.Base.DedicatedAnalysis.Inclusions.MethodOfAssessment.AnalysisResult.FieldOfView;
 
 namespace Editor.Tests;
 
@@ -54,5 +56,17 @@ public class RatingTests
         using var original = new Mat(100, 300, MatType.CV_8UC1, Scalar.All(255));
         Cv2.Rectangle(original, new Rect(60, 40, 150, 4), Scalar.All(0), -1);
         Assert.Single(Rate(1.0, original, 1, 200).inclusions);
+    }
+
+    [Fact]
+    public void MethodDAveragesOverAllFieldsOfAllImages()
+    {
+        // One field rated A fine 0.5 in an image of one field, none in an image of three: 1 in 4.
+        var one = new ASTM.MethodD.ASTME45MethodAResult();
+        one.resultBody.Add(new Field(), new() { "0.5", "0", "0", "0", "0", "0", "0", "0" });
+        var three = new ASTM.MethodD.ASTME45MethodAResult();
+        for (int i = 0; i < 3; i++)
+            three.resultBody.Add(new Field(), Enumerable.Repeat("0", 8).ToList());
+        Assert.Equal(0.25, double.Parse(new ASTM.MethodD(1.0).buildResultConclusion(new() { one, three })[0]));
     }
 }

@@ -91,7 +91,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45 {
             int viewCount = 0;
 
             foreach (AnalysisResult analysisResult in analysisResults) {
-                foreach (AnalysisResult.FieldOfView key in analysisResult.resultBody.Keys) {
+                foreach (AnalysisResult.FieldOfView key in analysisResult.resultBody.Keys.Take(1)) {
                     List<String> body = analysisResult.resultBody[key];
                     viewCount += analysisResult.resultBody.Keys.Count;
 
