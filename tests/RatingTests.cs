@@ -69,4 +69,13 @@ public class RatingTests
             three.resultBody.Add(new Field(), Enumerable.Repeat("0", 8).ToList());
         Assert.Equal(0.25, double.Parse(new ASTM.MethodD(1.0).buildResultConclusion(new() { one, three })[0]));
     }
+
+    // A 1000 x 1000 px image at 2 microns a pixel is 4 square millimetres.
+    [Fact]
+    public void MethodERatesPerSquareMillimetreOfTheImage()
+    {
+        var result = new ASTM.MethodE.ASTME45MethodAResult { mat = new Mat(1000, 1000, MatType.CV_8UC1) };
+        result.resultBody.Add(new Field(), new() { "1", "0", "0", "0" });
+        Assert.Equal(0.25, double.Parse(new ASTM.MethodE(2.0).buildResultConclusion(new() { result })[0]));
+    }
 }

@@ -61,8 +61,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45
             double sumDMinSample1_5 = 0;
             double sumDMinSample2_0 = 0;
             double sumDMinSample2_5 = 0;
-            // Used as a multiplier on the image area below, so the area unit depends on what this
-            // scale means.
+            // This is the pixel length in microns; its square scales the image area below to
+            // square millimetres.
             var pxPerUnit = inclusionsStandard.globalSettings.pxPerUnit;
             for (int i = 0; i < analysisResults.Count; i++)
             {
@@ -72,7 +72,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45
                 double dPicWidth = Convert.ToDouble(analysisResult.mat.Width) / Convert.ToDouble(1000);
                 double dPicHeight = Convert.ToDouble(analysisResult.mat.Height) / Convert.ToDouble(1000);
                 double dPicArea = dPicWidth * dPicHeight;
-                double pArea = dPicArea * pxPerUnit;
+                double pArea = dPicArea * pxPerUnit * pxPerUnit;
                 sumArea += pArea;
                 // Ratings are compared as strings, so only the exact text produced by ToString on
                 // 0.5, 1, 1.5, 2 or 2.5 is counted; ratings of 0 or 3 and above are never counted.
