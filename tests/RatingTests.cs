@@ -3,6 +3,7 @@ using PaintDotNet.Base.DedicatedAnalysis.Inclusions;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.GBT10561_2005.TypesOfAssessment;
 using Xunit;
 using ASTM = PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45;
+using EN = PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.TypesOfAssessment;
 using Field = PaintDotNet.Base.DedicatedAnalysis.Inclusions.MethodOfAssessment.AnalysisResult.FieldOfView;
 
 namespace Editor.Tests;
@@ -77,5 +78,15 @@ public class RatingTests
         var result = new ASTM.MethodE.ASTME45MethodAResult { mat = new Mat(1000, 1000, MatType.CV_8UC1) };
         result.resultBody.Add(new Field(), new() { "1", "0", "0", "0" });
         Assert.Equal(0.25, double.Parse(new ASTM.MethodE(2.0).buildResultConclusion(new() { result })[0]));
+    }
+
+    [Fact]
+    public void MethodKCountsPerSquareMillimetreOfTheImage()
+    {
+        var result = new EN.MethodK.EN10247MethodAResult { mat = new Mat(1000, 1000, MatType.CV_8UC1) };
+        List<string> row = Enumerable.Repeat("", 20).ToList();
+        row[1] = "1";
+        result.resultBody.Add(new Field(), row);
+        Assert.Equal(0.25, double.Parse(new EN.MethodK(2.0).buildResultConclusion(new() { result })[3]));
     }
 }

@@ -79,7 +79,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.Ty
                 double imageY = Convert.ToDouble(analysisResult.mat.Height) / Convert.ToDouble(1000);
                 double imagearea = imageX * imageY;
                 //计算出真实毫米尺寸
-                double imagePhysicalArea = imagearea * pxPerUnit;
+                double imagePhysicalArea = imagearea * pxPerUnit * pxPerUnit;
                 //计算视场面积
                 allViewPhysicalArea += imagePhysicalArea;
 
