@@ -1,6 +1,7 @@
 using OpenCvSharp;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions;
 using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.GBT10561_2005.TypesOfAssessment;
+using PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.TypesOfAssessment;
 using Xunit;
 using ASTM = PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45;
 using EN = PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.TypesOfAssessment;
@@ -88,5 +89,21 @@ public class RatingTests
         row[1] = "1";
         result.resultBody.Add(new Field(), row);
         Assert.Equal(0.25, double.Parse(new EN.MethodK(2.0).buildResultConclusion(new() { result })[3]));
+    }
+
+    [Fact]
+    public void GlobularDotOf5Point6MicronsRatesSeries2Position3InMethodM()
+    {
+        // One 8 x 8 px dot (7 px across its contour) at 0.8 micron a pixel: one globular particle,
+        // class β, diameter 5.6 (series 2) and area 24.6, within series 2's first band up to 25.
+        using var original = new Mat(100, 100, MatType.CV_8UC1, Scalar.All(255));
+        Cv2.Rectangle(original, new Rect(40, 40, 8, 8), Scalar.All(0), -1);
+        var binary = new Mat();
+        Cv2.CvtColor(original, binary, ColorConversionCodes.GRAY2BGR);
+
+        MethodOfAssessment.AnalysisResult result = new MethodM(0.8).generateReport(original, binary,
+            new List<System.Drawing.RectangleF>(), 0, 0, 0, 0, InclusionsGlobalSettings.RollingDirection.HORIZONTAL);
+
+        Assert.Equal("2,3", Assert.Single(result.resultBody.Values)[5]);
     }
 }

@@ -394,7 +394,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.Ty
                     }
                     else if (value <= 11)
                     {
-                        if (area <= 3) { return "2,3"; }
+                        if (area <= 25) { return "2,3"; }
                         else if (area <= 71) { return "2,4"; }
                         return "∞";
                     }
@@ -466,7 +466,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.Ty
                     }
                     else if (value <= 11)
                     {
-                        if (area <= 3) { return "2,3"; }
+                        if (area <= 25) { return "2,3"; }
                         else if (area <= 71) { return "2,4"; }
                         return "∞";
                     }
@@ -526,8 +526,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.Ty
                     }
                     else { return "∞"; }
 
-                // Type γ uses columns 7 to 10 instead of 1 to 5, and its row 2 first band stops at
-                // 25 rather than 3, so it cannot share the α/β branches.
+                // Type γ uses columns 7 to 10 instead of 1 to 5, so it cannot share the α/β
+                // branches.
                 case "γ":
                     if (value <= 5.5)
                     {

@@ -130,7 +130,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.Ty
                     }else if (value <= 11)
                     {
                         //宽度系列2
-                        if (area <= 3) return "2,3";
+                        if (area <= 25) return "2,3";
                         else if (area <= 71) return "2,4";
                     }
                     else if (value <= 22)
@@ -203,7 +203,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.Ty
                     else if (value <= 11)
                     {
                         //宽度系列2
-                        if (area <= 3) return "2,3";
+                        if (area <= 25) return "2,3";
                         else if (area <= 71) return "2,4";
                     }
                     else if (value <= 22)
@@ -265,8 +265,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.EN10247_2007.Ty
                     }
                     break;
                 // γ has the same width thresholds as α and β, but its own area bands and chart
-                // columns. For example, series 2 covers area up to 25 here, where α and β stop at
-                // 3.
+                // columns. For example, series 2 covers area up to 25 here, as it does for α and
+                // β.
                 case "γ":
                     if (value <= 5.5)
                     {
