@@ -108,7 +108,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Model
 		}
 
 		/// <summary>
-		/// Only the first particle's box is used. Later particles change neither the size nor the
+		/// The size uses the box around all particles. Later particles do not change the
 		/// caliper value.
 		/// </summary>
 		private void parametersCalculation()
@@ -126,6 +126,14 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Model
 			num3 = particle.rectProfile.Right;
 			num2 = particle.rectProfile.Top;
 			num4 = particle.rectProfile.Bottom;
+			for (int i = 1; i < particles.Count; i++)
+			{
+				Particle other = particles[i];
+				num = System.Math.Min(num, other.rectProfile.Left);
+				num3 = System.Math.Max(num3, other.rectProfile.Right);
+				num2 = System.Math.Min(num2, other.rectProfile.Top);
+				num4 = System.Math.Max(num4, other.rectProfile.Bottom);
+			}
 			// Length always runs along the rolling direction: vertical for PORTRAIT and horizontal
 			// otherwise.
 			if (standard.globalSettings.rollingDirection == PorositysGlobalSettings.RollingDirection.PORTRAIT)
