@@ -232,9 +232,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                     Mat[] splieMat1 = mat.Split();
                     for (int x = 0; x < rectangles.Count; x++)
                     {
-                        // Skips only rectangles where width and height are both zero; if just one
-                        // is zero, the sub-Mat can throw.
-                        if (rectangles[x].Width == 0 && rectangles[x].Height == 0)
+                        // Skips rectangles with a zero width or height, or lying outside the image.
+                        if (rectangles[x].Width == 0 || rectangles[x].Height == 0 || !rectangles[x].IntersectsWith(new System.Drawing.RectangleF(0, 0, mat.Width, mat.Height)))
                             continue;
 
                         OpenCvSharp.Mat newmat = new Mat();
@@ -245,9 +244,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                         int rect_y = (int)rectangles[x].Y;
                         int rect_width = (int)rectangles[x].Width;
                         int rect_height = (int)rectangles[x].Height;
-                        // Any rectangle covering the full image makes every field measure the full
-                        // image.
-                        if (rectangles.Contains(new System.Drawing.RectangleF(0, 0, mat.Width, mat.Height)))
+                        // A rectangle covering the full image measures the full image.
+                        if (rectangles[x] == new System.Drawing.RectangleF(0, 0, mat.Width, mat.Height))
                         {
                             rect_x = 0;
                             rect_y = 0;
@@ -268,9 +266,8 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
 
                         double picTotal = Cv2.CountNonZero(splieMat1[3]) * pxPerUnit * pxPerUnit;
 
-                        // Uses the unclipped rectangle, so content can read low for a field that
-                        // extends past the image.
-                        int allTotal = (int)(rectangles[x].Width * rectangles[x].Height * pxPerUnit * pxPerUnit);
+                        // Uses the rectangle clipped to the image as the field area.
+                        int allTotal = (int)(rect_width * rect_height * pxPerUnit * pxPerUnit);
 
                         if (phaseModels != null)
                         {
