@@ -1,6 +1,7 @@
 using OpenCvSharp;
 using PaintDotNet.Base.DedicatedAnalysis.Porosity;
 using PaintDotNet.Base.DedicatedAnalysis.Porosity.Model;
+using PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment;
 using Xunit;
 
 namespace Editor.Tests;
@@ -28,5 +29,16 @@ public class PorosityTests
         Particle rect = particles.Single(p => p.rectProfile.X < 50);
         Assert.Equal(29, rect.horizontalDistance);
         Assert.Equal(19, rect.verticalDistance);
+    }
+
+    [Fact]
+    public void AnOvalFieldOf100By100PxMeasuresTheEllipseInsideIt()
+    {
+        // No pores and no rating settings: the oval field's area is π · 50 · 50 at 1 micron a pixel.
+        using var image = new Mat(100, 100, MatType.CV_8UC3, Scalar.All(0));
+        var result = new MethodOfPV6093(1.0).generateReport(image, image, image,
+            new List<System.Drawing.RectangleF> { new(0, 0, 100, 100) }, new List<object> { "ViewOval" }, null, null, false);
+
+        Assert.Equal(Math.PI * 2500, Convert.ToDouble(Assert.Single(result.resultBody.Values)[1]), 6);
     }
 }

@@ -200,7 +200,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                             // Oval and circle areas follow the rectangle's Width × Height scaled
                             // by pxPerUnit squared; a 100 × 100 circle gives π × 2500 ×
                             // pxPerUnit².
-                            visualPixels = Math.PI * rectangles[i].Width * rectangles[i].Height * pxPerUnit * pxPerUnit;
+                            visualPixels = Math.PI * (rectangles[i].Width * rectangles[i].Height / 4) * pxPerUnit * pxPerUnit;
                             break;
                         case "ViewCircle":
                             visualPixels = Math.PI * (rectangles[i].Width * rectangles[i].Height / 4) * pxPerUnit * pxPerUnit;
@@ -262,12 +262,11 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                         distance = Convert.ToInt32(minDiameterStr * porosityConfig.distanceFactor);
                     }
 
-                    // porosityConfig is dereferenced here without a null guard, unlike the blocks
-                    // above.
-                    var a = porosityConfig.diameter ? $"/Ø{Convert.ToInt32(maxDiameterStr)}" : "";
-                    var b = porosityConfig.minDistanceA ? $"/A{distance}" : "";
-                    var c = porosityConfig.minDiameterU ? $"/U{Math.Round(minDiameterStr, 1)}" : "";
-                    var d = porosityConfig.surfaceRz ? $"/Rz{porosityConfig.roughSurface}" : "";
+                    // porosityConfig is checked for null here, as in the blocks above.
+                    var a = porosityConfig != null && porosityConfig.diameter ? $"/Ø{Convert.ToInt32(maxDiameterStr)}" : "";
+                    var b = porosityConfig != null && porosityConfig.minDistanceA ? $"/A{distance}" : "";
+                    var c = porosityConfig != null && porosityConfig.minDiameterU ? $"/U{Math.Round(minDiameterStr, 1)}" : "";
+                    var d = porosityConfig != null && porosityConfig.surfaceRz ? $"/Rz{porosityConfig.roughSurface}" : "";
                     var str = $"PV6093-%{porosityPercent}{a}{b}{c}{d}";
 
                     // Column order must match getDedicatedResultHead and the indexes read in
