@@ -193,7 +193,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                         case "ViewOval":
                             // Shape areas use Width × Height scaled by pxPerUnit squared; a 100 ×
                             // 100 circle gives π × 2500 × pxPerUnit².
-                            visualPixels = Math.PI * rectangles[i].Width * rectangles[i].Height * pxPerUnit * pxPerUnit;
+                            visualPixels = Math.PI * (rectangles[i].Width * rectangles[i].Height / 4) * pxPerUnit * pxPerUnit;
                             break;
                         case "ViewCircle":
                             visualPixels = Math.PI * (rectangles[i].Width * rectangles[i].Height / 4) * pxPerUnit * pxPerUnit;
@@ -253,12 +253,12 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                         distance = Convert.ToInt32(minDiameterStr * porosityConfig.distanceFactor);
                     }
 
-                    // porosityConfig is dereferenced here without a null guard, unlike the blocks
+                    // porosityConfig may be null here, so each part is guarded like the blocks
                     // above.
-                    var a = porosityConfig.diameter ? $"/Ø{Convert.ToInt32(maxDiameterStr)}" : "";
-                    var b = porosityConfig.minDistanceA ? $"/A{distance}" : "";
-                    var c = porosityConfig.minDiameterU ? $"/U{Math.Round(minDiameterStr, 1)}" : "";
-                    var d = porosityConfig.surfaceRz ? $"/Rz{porosityConfig.roughSurface}" : "";
+                    var a = porosityConfig?.diameter == true ? $"/Ø{Convert.ToInt32(maxDiameterStr)}" : "";
+                    var b = porosityConfig?.minDistanceA == true ? $"/A{distance}" : "";
+                    var c = porosityConfig?.minDiameterU == true ? $"/U{Math.Round(minDiameterStr, 1)}" : "";
+                    var d = porosityConfig?.surfaceRz == true ? $"/Rz{porosityConfig.roughSurface}" : "";
                     var str = $"PV6093-%{porosityPercent}{a}{b}{c}{d}";
 
                     // Column order must match getDedicatedResultHead and the indexes read in
