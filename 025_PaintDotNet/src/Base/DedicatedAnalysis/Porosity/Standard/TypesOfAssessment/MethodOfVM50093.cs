@@ -73,9 +73,9 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
 						switch (text)
 						{
 						case "ViewOval":
-							// Width and height are used as the semi-axes here, not halved as in
-							// the circle case.
-							num2 = Math.PI * (double)rectangles[i].Width * (double)rectangles[i].Height * pxPerUnit * pxPerUnit;
+							// Width and height are halved to give the semi-axes, as in the
+							// circle case.
+							num2 = Math.PI * ((double)rectangles[i].Width * (double)rectangles[i].Height * 0.25) * pxPerUnit * pxPerUnit;
 							break;
 						case "ViewCircle":
 							// Pi times width times height over 4. For a 10 by 10 box this gives
