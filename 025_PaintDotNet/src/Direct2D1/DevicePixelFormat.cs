@@ -148,7 +148,7 @@ namespace PaintDotNet.Direct2D1
 
                 case DxgiFormat.B8G8R8A8_UNorm:
                 case DxgiFormat.B8G8R8X8_UNorm:
-                    bpp = 24;
+                    bpp = 32;
                     break;
 
                 // Two 8-bit channels, one 16-bit channel, or packed 5 + 6 + 5 and 5 + 5 + 5 + 1,
