@@ -185,22 +185,24 @@ namespace PaintDotNet.Rendering
         }
 
         /// <summary>
-        /// The second index check rejects a range running past the end. When length is 0 it checks
-        /// startIndex - 1, which may fail for startIndex 0 before the zero-length early return is
-        /// reached.
+        /// The second index check rejects a range running past the end. When length is 0 the index
+        /// checks are skipped and Zero is returned.
         /// </summary>
         public static Int32Rect Bounds(this Int32Rect[] rects, int startIndex, int length)
         {
             Validate.Begin()
                 .IsNotNull(rects, "rects")
-                .IsIndexInBounds(rects, startIndex, "startIndex")
-                .IsIndexInBounds(rects, startIndex + length - 1, "startIndex + length")
                 .Check();
 
             if (length == 0)
             {
                 return Int32RectUtil.Zero;
             }
+
+            Validate.Begin()
+                .IsIndexInBounds(rects, startIndex, "startIndex")
+                .IsIndexInBounds(rects, startIndex + length - 1, "startIndex + length")
+                .Check();
 
             Int32Rect bounds = rects[startIndex];
 
@@ -221,14 +223,17 @@ namespace PaintDotNet.Rendering
         {
             Validate.Begin()
                 .IsNotNull(rects, "rects")
-                .IsIndexInBounds(rects, startIndex, "startIndex")
-                .IsIndexInBounds(rects, startIndex + length - 1, "startIndex + length")
                 .Check();
 
             if (length == 0)
             {
                 return Int32RectUtil.Zero;
             }
+
+            Validate.Begin()
+                .IsIndexInBounds(rects, startIndex, "startIndex")
+                .IsIndexInBounds(rects, startIndex + length - 1, "startIndex + length")
+                .Check();
 
             Int32Rect bounds = rects[startIndex];
 
