@@ -143,6 +143,8 @@ internal sealed unsafe class VirtualMemory
 
     public IBufferLock Lock(long startOffset, long length, BufferAccess requestedAccess)
     {
+        Validate.Begin().IsRangeValid(size, startOffset, length, "this").Check();
+
         // The lock checks requestedAccess against the current protection.
         return new VirtualMemoryLock(this, this.pBuffer, startOffset, length, requestedAccess);
     }

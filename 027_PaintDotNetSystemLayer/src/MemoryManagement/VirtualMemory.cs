@@ -179,6 +179,8 @@ namespace PaintDotNet.SystemLayer.MemoryManagement
 
         public unsafe PaintDotNet.MemoryManagement.IBufferLock Lock(long startOffset, long length, PaintDotNet.MemoryManagement.BufferAccess requestedAccess)
         {
+            Validate.Begin().IsRangeValid(this.size, startOffset, length, "this").Check();
+
             return new VirtualMemoryLock(this, this.pBuffer, startOffset, length, requestedAccess);
         }
 
