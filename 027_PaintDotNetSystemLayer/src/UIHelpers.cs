@@ -126,6 +126,7 @@ namespace PaintDotNet.SystemLayer
             {
                 fixed (Point2Int32* pPointBuffer = span)
                 {
+                    Marshal.SetLastSystemError(0);
                     result = MapWindowPoints(
                         (HWND)hwndFrom,
                         (HWND)hwndTo,
