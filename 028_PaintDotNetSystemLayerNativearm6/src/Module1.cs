@@ -1266,9 +1266,8 @@ internal partial class Module1 {
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool TryAddBitmapMemoryPressure(IBitmap bitmap) {
         Validate.IsNotNull(bitmap, "bitmap");
-        // A direct cast throws for a non-ComObjectRef, so the null check that follows only catches
-        // a null result.
-        var comObjectRef = (ComObjectRef)bitmap;
+        // A non-ComObjectRef gives null here, so the null check that follows returns false for it.
+        var comObjectRef = bitmap as ComObjectRef;
         if (comObjectRef == null) {
             return false;
         }
