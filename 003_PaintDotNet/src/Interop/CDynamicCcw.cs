@@ -1,215 +1,229 @@
 using System;
-using System.Buffers.Binary;
-using System.Collections.Concurrent;
-using System.Collections.Immutable;
-using System.Diagnostics.CodeAnalysis;
+using System.Buffers;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using System.Threading;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Runtime;
+using TerraFX.Interop;
 using TerraFX.Interop.Windows;
 
-using static TerraFX.Interop.Windows.Windows;
-
-namespace PaintDotNet.Interop;
-
-using CallConvMemberFunction = System.Runtime.CompilerServices.CallConvMemberFunction;
-
-[ComObjectImplInitializeArgs(typeof(DynamicCcwHolder), "holder", typeof(object), "@object")]
-internal unsafe partial struct CDynamicCcw : IComObjectImpl<(DynamicCcwHolder, object)>
+namespace PaintDotNet.Interop
 {
-    /// <summary>
-    /// Initialize only stores GC handles; vecCcw is reset after them, and a throwing Rent returns
-    /// its HResult before vecCcw is touched.
-    /// </summary>
-    [MemberNotNull(nameof(holderHandle))]
-    [MemberNotNull(nameof(objectHandle))]
-    [MemberNotNull(nameof(lifetimeRefHandle))]
-    private HRESULT Initialize(DynamicCcwHolder holder, object @object)
+    [ComObjectImplInitializeArgs(ArgTypes = new[] { typeof(DynamicCcwHolder), typeof(object) }, ArgNullabilities = new[] { false, false }, ArgNames = new[] { "holder", "@object" })]
+    internal unsafe partial struct CDynamicCcw
+        : IUnknown.Interface, INativeGuid, IComObjectImpl<(DynamicCcwHolder holder, object @object)>
     {
-        try
+        // Holds a per-IID inner CCW; disposing it drops that reference.
+        private partial struct CcwEntry
         {
-            holderHandle = GCHandlePool.Shared.Rent(holder);
-            objectHandle = GCHandlePool.Shared.Rent(@object);
+            private readonly Guid iid;
+            private ComPtr<IUnknown> spCcw;
 
-            // Only objects implementing IObjectRef get a lifetime reference; for others the handle
-            // stays unallocated, and Release checks IsAllocated before disposing it.
-            var lifetimeRef = (@object as IObjectRef)?.CreateRef();
-            if (lifetimeRef != null)
+            public CcwEntry(Guid iid, IUnknown* pCcw)
             {
-                lifetimeRefHandle = GCHandlePool.Shared.Rent(lifetimeRef);
+                this.iid = iid;
+                this.spCcw = pCcw;
+            }
+
+            public void Dispose() => this.spCcw.Dispose();
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public uint AddRef()
+        {
+            // The lock is taken only while the holder handle is allocated, so a call that arrives
+            // after the handles are returned does not touch a freed GCHandle.
+            this.TryLock(out bool isLocked);
+
+            uint count;
+
+            try
+            {
+                this.generatedFields.refCount++;
+                count = (uint)this.generatedFields.refCount;
+            }
+            finally
+            {
+                this.Unlock(isLocked);
+            }
+
+            return count;
+        }
+
+        // Cleanup runs after Unlock, because it returns the holder handle whose target owns the
+        // lock.
+        public uint Release()
+        {
+            bool doFinally = false;
+
+            this.TryLock(out bool isLocked);
+
+            try
+            {
+                this.generatedFields.refCount--;
+
+                if (this.generatedFields.refCount != 0)
+                {
+                    return (uint)this.generatedFields.refCount;
+                }
+                else
+                {
+                    // The holder is told of the final release while the lock is still held, before
+                    // any handles are returned.
+                    this.holderHandle.Target.OnCcwFinalRelease();
+
+                    doFinally = true;
+
+                    return 0;
+                }
+            }
+            finally
+            {
+                this.Unlock(isLocked);
+
+                if (doFinally)
+                {
+                    // Each entry drops its inner CCW before the vector storage itself is freed.
+                    for (nuint i = 0; i < this.vecCcw.Length; ++i)
+                    {
+                        this.vecCcw[i].Dispose();
+                    }
+
+                    this.vecCcw.Dispose();
+
+                    if (this.lifetimeRefHandle.IsAllocated)
+                    {
+                        (this.lifetimeRefHandle.Target as IDisposable)?.Dispose();
+                        GCHandlePool.Shared.Return(ref this.lifetimeRefHandle);
+                    }
+
+                    // The holder handle is returned last among the handles, since TryLock checks
+                    // it to decide whether locking is still possible.
+                    GCHandlePool.Shared.Return(ref this.objectHandle);
+                    GCHandlePool.Shared.Return(ref this.holderHandle);
+
+                    // The struct's memory is freed here, so no field may be read after this call.
+                    ComObject.FreeComObject(ref this);
+                }
+            }
+        }
+
+        // Passes out the object's GCHandle as a pointer; the caller turns it back with
+        // GCHandle.FromIntPtr, and it is valid only while this object lives.
+        public HRESULT GetObject(void** pGCHandle)
+        {
+            if (pGCHandle == null)
+            {
+                return unchecked((HRESULT)(E.E_POINTER));
+            }
+
+            *pGCHandle = this.objectHandle.ToIntPtr().ToPointer();
+            return S.S_OK;
+        }
+
+        private void Lock()
+        {
+            this.holderHandle.Target.Lock();
+        }
+
+        // lockTaken tells Unlock whether there is anything to undo.
+        private void TryLock(out bool lockTaken)
+        {
+            if (this.holderHandle.IsAllocated)
+            {
+                lockTaken = true;
+                this.Lock();
             }
             else
             {
-                lifetimeRefHandle = default;
+                lockTaken = false;
             }
         }
-        catch (Exception ex)
+
+        private void Unlock()
         {
-            return (HRESULT)ex.HResult;
+            this.holderHandle.Target.Unlock();
         }
 
-        vecCcw = default;
-
-        return S.S_OK;
-    }
-
-    private void Lock() => holderHandle.Target.Lock();
-    /// <summary>
-    /// Skips locking when holderHandle is not allocated, so refcount changes made before Initialize
-    /// or after the handles are returned still run without the holder.
-    /// </summary>
-    private void TryLock(out bool lockTaken)
-    {
-        // We might be in the middle of object creation/deletion.
-        if (holderHandle.IsAllocated)
+        private void Unlock(bool lockHeld)
         {
-            lockTaken = true;
-            Lock();
-        }
-        else
-        {
-            lockTaken = false;
-        }
-    }
-    private void Unlock() => holderHandle.Target.Unlock();
-    private void Unlock(bool lockHeld) { if (lockHeld) Unlock(); }
-
-    [MemberNotNull(nameof(holderHandle))]
-    [MemberNotNull(nameof(objectHandle))]
-    [MemberNotNull(nameof(lifetimeRefHandle))]
-    private unsafe void FinalRelease()
-    {
-        try
-        {
-        }
-        catch (Exception ex)
-        {
-            throw new FailFastException(ex);
-        }
-        ComObject.FreeComObject(ref this);
-    }
-
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    private unsafe CDynamicCcw* GetThis()
-    {
-        return (CDynamicCcw*)Unsafe.AsPointer(ref this);
-    }
-
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public uint AddRef()
-    {
-        // The count is changed under the holder's lock rather than with Interlocked, so it stays
-        // in step with whatever else the holder guards.
-        TryLock(out bool lockTaken);
-        try
-        {
-            generatedFields.refCount++;
-            return (uint)generatedFields.refCount;
-        }
-        finally
-        {
-            Unlock(lockTaken);
-        }
-    }
-
-    public uint Release()
-    {
-        // Teardown happens in finally after Unlock, so the holder lock is never held while child
-        // CCWs or the lifetime reference are disposed.
-        bool freeObject = false;
-        TryLock(out bool lockTaken);
-        try
-        {
-            generatedFields.refCount--;
-            if (generatedFields.refCount == 0)
+            if (lockHeld)
             {
-                // The holder is told while the lock is still held, before any handle is returned,
-                // so holderHandle.Target is still valid here.
-                holderHandle.Target.OnCcwFinalRelease();
-                freeObject = true;
-                return 0;
+                this.Unlock();
             }
-            return (uint)generatedFields.refCount;
         }
-        finally
+
+        static unsafe Guid* INativeGuid.NativeGuid => NativeGuidHelper.GetIIDPointer<CDynamicCcw>();
+        public static unsafe HRESULT CreateInstance(DynamicCcwHolder holder, object @object, Guid* riid, void** ppvObject)
+            => ComObject.CreateInstance<CDynamicCcw, (DynamicCcwHolder, object)>((holder, @object), riid, ppvObject);
+
+        #region IComObjectImpl<(DynamicCcwHolder holder, object @object)> implementation
+
+        // The count starts at zero; CreateInstance's QueryInterface is what brings it to one.
+        public unsafe HRESULT Construct()
         {
-            Unlock(lockTaken);
-            if (freeObject)
+            this.generatedFields.vtbl = vtblStatic;
+            this.generatedFields.refCount = 0;
+            return S.S_OK;
+        }
+
+        public HRESULT Initialize((DynamicCcwHolder holder, object @object) args)
+            => ((CDynamicCcw*)Unsafe.AsPointer(ref this))->Initialize(args.holder, args.@object);
+
+        private HRESULT Initialize(DynamicCcwHolder holder, object @object)
+        {
+            try
             {
-                // Each cached entry releases its CCW before the vector itself is disposed.
-                for (nuint i = 0; i < vecCcw.Length; ++i)
+                this.holderHandle = GCHandlePool.Shared.Rent(holder);
+                this.objectHandle = GCHandlePool.Shared.Rent(@object);
+
+                // An IObjectRef target gets its own extra reference so it stays alive as long as
+                // this wrapper; a null CreateRef result leaves the handle unallocated, which
+                // Release checks.
+                if (@object is IObjectRef objectRef)
                 {
-                    vecCcw[i].Dispose();
+                    IObjectRef localLifetimeRef = objectRef.CreateRef();
+                    this.lifetimeRefHandle = (localLifetimeRef != null) ? GCHandlePool.Shared.Rent(localLifetimeRef) : default;
                 }
-
-                vecCcw.Dispose();
-
-                // NOTE: This is not a simple one liner because we have to
-                //       dispose of it before returning it to the pool.
-                if (lifetimeRefHandle.IsAllocated)
+                else
                 {
-                    try
-                    {
-                        // The lifetime reference is disposed through its handle; finally returns
-                        // the handle even if Dispose throws.
-                        lifetimeRefHandle.Target.Dispose();
-                    }
-                    finally
-                    {
-                        GCHandlePool.Shared.Return(ref lifetimeRefHandle);
-                    }
+                    this.lifetimeRefHandle = default;
                 }
-
-                // holderHandle goes back last because Lock and Unlock read its target.
-                GCHandlePool.Shared.Return(ref objectHandle);
-                GCHandlePool.Shared.Return(ref holderHandle);
-
-                // After this the struct memory is gone; nothing may touch this afterwards.
-                ComObject.FreeComObject(ref this);
             }
-        }
-    }
+            catch (Exception ex)
+            {
+                // A failure is passed back as the exception's HRESULT; handles rented before the
+                // throw are not returned here.
+                return unchecked((HRESULT)ex.HResult);
+            }
 
-    public HRESULT GetObject(void** pGCHandle)
-    {
-        if (pGCHandle is null)
-        {
-            return E.E_POINTER;
-        }
-
-        *pGCHandle = objectHandle.ToIntPtr().ToPointer();
-        return S.S_OK;
-    }
-
-    [UnmanagedCallersOnly(CallConvs = [ typeof(CallConvMemberFunction) ])]
-    private static unsafe int QueryInterface(CDynamicCcw* pThis, Guid* arg1, void** arg2) => (int)pThis->QueryInterface(arg1, arg2);
-
-    [UnmanagedCallersOnly(CallConvs = [ typeof(CallConvMemberFunction) ])]
-    private static unsafe uint AddRef(CDynamicCcw* pThis) => pThis->AddRef();
-
-    [UnmanagedCallersOnly(CallConvs = [ typeof(CallConvMemberFunction) ])]
-    private static unsafe uint Release(CDynamicCcw* pThis) => pThis->Release();
-
-    [UnmanagedCallersOnly(CallConvs = [ typeof(CallConvMemberFunction) ])]
-    private static unsafe int GetObject(CDynamicCcw* pThis, void** arg1) => (int)pThis->GetObject(arg1);
-
-    static CDynamicCcw()
-    {
-        vtblStatic = CreateVtbl();
-    }
-
-    private partial struct CcwEntry
-    {
-        public unsafe CcwEntry(Guid iid, IUnknown* pCcw)
-        {
-            this.iid = iid;
-            this.spCcw = pCcw;
+            // Starts with no inner CCWs; the vector is filled later.
+            this.vecCcw = default;
+            return S.S_OK;
         }
 
-        public void Dispose()
-        {
-            spCcw.Dispose();
-        }
+        private void FinalRelease()
+            => ComObject.FreeComObject(ref this);
+
+        #endregion
+
+        #region Vtable
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        private CDynamicCcw* GetThis() => (CDynamicCcw*)Unsafe.AsPointer(ref this);
+
+        [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
+        private static int QueryInterface(CDynamicCcw* pThis, Guid* arg1, void** arg2) => (int)pThis->QueryInterface(arg1, arg2);
+        [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
+        private static uint AddRef(CDynamicCcw* pThis) => pThis->AddRef();
+        [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
+        private static uint Release(CDynamicCcw* pThis) => pThis->Release();
+        [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
+        private static int GetObject(CDynamicCcw* pThis, void** arg1) => (int)pThis->GetObject(arg1);
+
+        static CDynamicCcw() => vtblStatic = CreateVtbl();
+
+        #endregion
     }
 }

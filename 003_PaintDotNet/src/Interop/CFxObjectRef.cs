@@ -1,25 +1,58 @@
+using PaintDotNet.Runtime;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
-using PaintDotNet.Runtime;
+using TerraFX.Interop;
 using TerraFX.Interop.Windows;
-using static TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Interop;
 
-using CallConvMemberFunction = System.Runtime.CompilerServices.CallConvMemberFunction;
-
-[ComObjectImplInitializeArgs(typeof(object), "@object", typeof(bool), "disposeOnRelease")]
-internal unsafe partial struct CFxObjectRef : IComObjectImpl<(object @object, bool disposeOnRelease)>
+[ComObjectImplInitializeArgs(typeof(object), typeof(bool), ArgNames = new[] { "@object", "disposeOnRelease" }, ArgNullabilities = [false, false])]
+unsafe partial struct CFxObjectRef
+    : IUnknown.Interface,
+      INativeGuid,
+      IComObjectImpl<(object @object, bool disposeOnRelease)>
 {
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public HRESULT GetObject(void** pGCHandle)
+    {
+        if (pGCHandle is null)
+        {
+            return HRESULT.E_POINTER;
+        }
+
+        *pGCHandle = GCHandle.ToIntPtr(this.gcHandle).ToPointer();
+        return HRESULT.S_OK;
+    }
+
+    static unsafe Guid* INativeGuid.NativeGuid => NativeGuidHelper.GetIIDPointer<CFxObjectRef>();
+
+    public static unsafe HRESULT CreateInstance(object @object, bool disposeOnRelease, Guid* riid, void** ppvObject)
+    {
+        return ComObject.CreateInstance<CFxObjectRef, (object @object, bool disposeOnRelease)>((@object, disposeOnRelease), riid, ppvObject);
+    }
+
+    public unsafe HRESULT Construct()
+    {
+        this.generatedFields.vtbl = CFxObjectRef.vtblStatic;
+        this.generatedFields.refCount = 0;
+        return HRESULT.S_OK;
+    }
+
+    public HRESULT Initialize((object @object, bool disposeOnRelease) args)
+    {
+        return Initialize(args.@object, args.disposeOnRelease);
+    }
+
     private HRESULT Initialize(object @object, bool disposeOnRelease)
     {
         try
         {
-            this.gcHandle = GCHandlePool.Shared.Rent(@object);
+            // A Normal handle keeps the object reachable from native code until the final release.
+            this.gcHandle = GCHandle.Alloc(@object, GCHandleType.Normal);
             this.disposeOnRelease = disposeOnRelease;
-            return S.S_OK;
+            return HRESULT.S_OK;
         }
         catch (Exception ex)
         {
@@ -27,32 +60,30 @@ internal unsafe partial struct CFxObjectRef : IComObjectImpl<(object @object, bo
         }
     }
 
-    private unsafe void FinalRelease()
+    // FreeComObject sits in the finally block so that the native memory is freed even if Dispose
+    // throws.
+    private void FinalRelease()
     {
         try
         {
-            Dispose();
+            this.Dispose();
         }
-        catch (Exception ex)
+        finally
         {
-            throw new FailFastException(ex);
+            ComObject.FreeComObject(ref this);
         }
-        ComObject.FreeComObject(ref this);
     }
 
-    /// <summary>
-    /// The handle is always returned, even when the object is not IDisposable, disposal is off, or
-    /// its Dispose throws.
-    /// </summary>
     private void Dispose()
     {
+        // The handle is freed in finally, so it is released even when the object's Dispose throws
+        // or the object is not IDisposable.
         try
         {
             if (this.disposeOnRelease)
             {
-                // The object is read through the handle here, so this must run before the handle
-                // goes back to the pool below.
-                if (IFxObjectRefExtensions.GetObject(ref this) as IDisposable is not { } disposable)
+                // A disposeOnRelease request on a non-IDisposable object is ignored.
+                if (this.GetObject() is not IDisposable disposable)
                 {
                     return;
                 }
@@ -62,63 +93,51 @@ internal unsafe partial struct CFxObjectRef : IComObjectImpl<(object @object, bo
         }
         finally
         {
-            GCHandlePool.Shared.Return(ref this.gcHandle);
+            if (this.gcHandle.IsAllocated)
+            {
+                this.gcHandle.Free();
+            }
         }
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    private unsafe CFxObjectRef* GetThis()
-    {
-        return (CFxObjectRef*)Unsafe.AsPointer(ref this);
-    }
+    private unsafe CFxObjectRef* GetThis() => AsPointer();
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        // Lock-free count; any thread may AddRef or Release concurrently.
-        return (uint)Interlocked.Increment(ref generatedFields.refCount);
+        // Interlocked keeps the counts correct without a lock, so AddRef and Release can run on
+        // any thread.
+        return (uint)Interlocked.Increment(ref this.generatedFields.refCount);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        // Only the caller whose decrement reaches exactly zero runs FinalRelease, so teardown
-        // happens once.
-        var result = Interlocked.Decrement(ref generatedFields.refCount);
-        if (result == 0)
-        {
-            // A throw in Dispose becomes a FailFastException rather than leaving a half-freed
-            // object behind.
-            FinalRelease();
-        }
-        return (uint)result;
-    }
+        int newRefCount = Interlocked.Decrement(ref this.generatedFields.refCount);
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public HRESULT GetObject(void** pGCHandle)
-    {
-        if (pGCHandle is null)
+        switch (newRefCount)
         {
-            return E.E_POINTER;
+            case 0:
+                // Only the thread that takes the count to 0 runs FinalRelease; after that, 'this'
+                // must not be touched.
+                this.FinalRelease();
+                break;
         }
 
-        // Hands out the handle, not the object; it becomes invalid once the last Release returns
-        // it to the pool.
-        var intPtr = GCHandle.ToIntPtr(this.gcHandle);
-        *pGCHandle = intPtr.ToPointer();
-        return S.S_OK;
+        return (uint)newRefCount;
     }
 
-    [UnmanagedCallersOnly(CallConvs = [ typeof(CallConvMemberFunction) ])]
+    [UnmanagedCallersOnly]
     private static unsafe int QueryInterface(CFxObjectRef* pThis, Guid* arg1, void** arg2) => (int)pThis->QueryInterface(arg1, arg2);
 
-    [UnmanagedCallersOnly(CallConvs = [ typeof(CallConvMemberFunction) ])]
+    [UnmanagedCallersOnly]
     private static unsafe uint AddRef(CFxObjectRef* pThis) => pThis->AddRef();
 
-    [UnmanagedCallersOnly(CallConvs = [ typeof(CallConvMemberFunction) ])]
+    [UnmanagedCallersOnly]
     private static unsafe uint Release(CFxObjectRef* pThis) => pThis->Release();
 
-    [UnmanagedCallersOnly(CallConvs = [ typeof(CallConvMemberFunction) ])]
+    [UnmanagedCallersOnly]
     private static unsafe int GetObject(CFxObjectRef* pThis, void** arg1) => (int)pThis->GetObject(arg1);
 
     static unsafe CFxObjectRef()

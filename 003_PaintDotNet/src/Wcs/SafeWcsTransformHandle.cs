@@ -1,15 +1,18 @@
-using PaintDotNet.Interop;
 using TerraFX.Interop.Windows;
+using PaintDotNet.Interop;
 
 namespace PaintDotNet.Wcs;
 
 using Windows = TerraFX.Interop.Windows.Windows;
 
-internal sealed unsafe class SafeWcsTransformHandle
+/// <summary>
+/// Owns an HTRANSFORM; a zero handle is invalid and never released.
+/// </summary>
+internal sealed class SafeWcsTransformHandle
     : SafeHandleZeroIsInvalid<HTRANSFORM>
 {
     public SafeWcsTransformHandle()
-        : base(ownsHandle: true)
+        : base(true)
     {
     }
 
@@ -18,21 +21,19 @@ internal sealed unsafe class SafeWcsTransformHandle
     {
     }
 
-    /// <summary>
-    /// With ownsHandle true, disposal calls DeleteColorTransform on this handle.
-    /// </summary>
     public SafeWcsTransformHandle(HTRANSFORM hProfile, bool ownsHandle)
         : base(ownsHandle)
     {
-        SetHandle(hProfile);
+        this.SetHandle(hProfile);
     }
 
     /// <summary>
-    /// Returning false reports a failed release to SafeHandle.
+    /// Returning false from DeleteColorTransform reports the release as failed to the SafeHandle
+    /// machinery.
     /// </summary>
     protected override bool ReleaseHandle()
     {
-        var success = Windows.DeleteColorTransform(handle);
+        bool success = Windows.DeleteColorTransform(this.handle);
         return success;
     }
 }

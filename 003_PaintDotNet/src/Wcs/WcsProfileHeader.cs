@@ -1,112 +1,67 @@
-using PaintDotNet.Rendering;
-using System;
 using System.Runtime.CompilerServices;
 using TerraFX.Interop.Windows;
-using Windows = TerraFX.Interop.Windows.Windows;
+using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Wcs;
 
 /// <summary>
-/// Represents the ICC profile header.
+/// Wraps a native PROFILEHEADER with no change to its layout, so values can be bit-cast to and from
+/// it.
 /// </summary>
 internal readonly struct WcsProfileHeader
 {
-    /// <summary>
-    /// This must stay the only field. SetColorProfileHeader reinterprets the struct as
-    /// PROFILEHEADER with Unsafe.BitCast, which needs equal sizes. The properties cast raw fields
-    /// to enums without validation, so unknown values pass through unchanged. Illuminant gives the
-    /// raw CIEXYZ integers without converting them to floating point. Size throws OverflowException
-    /// when phSize exceeds int.MaxValue.
-    /// </summary>
-    private readonly TerraFX.Interop.Windows.PROFILEHEADER data;
+    private readonly PROFILEHEADER data;
 
-    /// <summary>
-    /// Initializes a new instance of the <see cref="WcsProfileHeader"/> struct.
-    /// </summary>
-    /// <param name="data">The underlying Win32 <c>PROFILEHEADER</c> data.</param>
-    internal WcsProfileHeader(in TerraFX.Interop.Windows.PROFILEHEADER data)
+    internal WcsProfileHeader(in PROFILEHEADER data)
     {
-        // Copies the native header, so later changes to the source do not show here.
         this.data = data;
     }
 
     /// <summary>
-    /// Gets the byte count of the profile.
+    /// checked throws if phSize is larger than int.MaxValue.
     /// </summary>
-    public int Size => checked((int)data.phSize);
+    public int Size => checked((int)this.data.phSize);
+
+    public uint CmmType => this.data.phCMMType;
+
+    public uint Version => this.data.phVersion;
 
     /// <summary>
-    /// Gets the preferred CMM type.
+    /// unchecked lets values outside the enum pass through unchanged rather than being rejected.
     /// </summary>
-    public uint CmmType => data.phCMMType;
+    public WcsClass Class => unchecked((WcsClass)(int)this.data.phClass);
+
+    public WcsColorSpace DataColorSpace => unchecked((WcsColorSpace)(int)this.data.phDataColorSpace);
+
+    public WcsColorSpace ConnectionSpace => unchecked((WcsColorSpace)(int)this.data.phConnectionSpace);
+
+    public (uint, uint, uint) DateTime => (
+        this.data.phDateTime[0],
+        this.data.phDateTime[1],
+        this.data.phDateTime[2]
+    );
+
+    public uint Platform => this.data.phPlatform;
+
+    public WcsProfileFlags ProfileFlags => unchecked((WcsProfileFlags)(int)this.data.phProfileFlags);
+
+    public uint Manufacturer => this.data.phManufacturer;
+
+    public uint Model => this.data.phModel;
+
+    public WcsProfileAttribute Attribute1 => unchecked((WcsProfileAttribute)(int)this.data.phAttributes[0]);
+
+    public WcsProfileAttribute Attribute2 => unchecked((WcsProfileAttribute)(int)this.data.phAttributes[1]);
+
+    public WcsRenderingIntent RenderingIntent => unchecked((WcsRenderingIntent)(int)this.data.phRenderingIntent);
 
     /// <summary>
-    /// Gets the profile version number.
+    /// Reinterprets the three CIEXYZ fields as three 32-bit integers; the raw fixed-point bits are
+    /// kept and not converted to floating point.
     /// </summary>
-    public uint Version => data.phVersion;
+    public Point3Int32 Illuminant =>
+        Unsafe.BitCast<CIEXYZ, Point3Int32>(
+            this.data.phIlluminant);
 
-    /// <summary>
-    /// Gets the profile class.
-    /// </summary>
-    public WcsClass Class => (WcsClass)data.phClass;
-
-    /// <summary>
-    /// Gets the color space of data.
-    /// </summary>
-    public WcsColorSpace DataColorSpace => (WcsColorSpace)data.phDataColorSpace;
-
-    /// <summary>
-    /// Gets the profile connection space (PCS).
-    /// </summary>
-    public WcsColorSpace ConnectionSpace => (WcsColorSpace)data.phConnectionSpace;
-
-    /// <summary>
-    /// Gets the date and time when this profile was first created.
-    /// </summary>
-    public (uint year, uint month, uint day) DateTime => (data.phDateTime[0], data.phDateTime[1], data.phDateTime[2]);
-
-    /// <summary>
-    /// Gets the primary operating system platform for which this profile was created.
-    /// </summary>
-    public uint Platform => data.phPlatform;
-
-    /// <summary>
-    /// Gets the profile flags.
-    /// </summary>
-    public WcsProfileFlags ProfileFlags => (WcsProfileFlags)data.phProfileFlags;
-
-    /// <summary>
-    /// Gets the profile manufacturer.
-    /// </summary>
-    public uint Manufacturer => data.phManufacturer;
-
-    /// <summary>
-    /// Gets the profile model.
-    /// </summary>
-    public uint Model => data.phModel;
-
-    /// <summary>
-    /// Gets the attributes defined for this profile.
-    /// </summary>
-    public WcsProfileAttribute Attribute1 => (WcsProfileAttribute)data.phAttributes[0];
-
-    /// <summary>
-    /// Gets the attributes defined for this profile.
-    /// </summary>
-    public WcsProfileAttribute Attribute2 => (WcsProfileAttribute)data.phAttributes[1];
-
-    /// <summary>
-    /// Gets the rendering intent of the profile.
-    /// </summary>
-    public WcsRenderingIntent RenderingIntent => (WcsRenderingIntent)data.phRenderingIntent;
-
-    /// <summary>
-    /// Gets the profile illuminant.
-    /// </summary>
-    public Point3Int32 Illuminant => Unsafe.BitCast<CIEXYZ, Point3Int32>(data.phIlluminant);
-
-    /// <summary>
-    /// Gets the name of the profile creator.
-    /// </summary>
-    public uint Creator => data.phCreator;
+    public uint Creator => this.data.phCreator;
 }

@@ -1,53 +1,56 @@
-using PaintDotNet.Imaging;
+using PaintDotNet.Diagnostics;
 using System;
-using System.Buffers;
 
-namespace PaintDotNet.Clipboard;
-
-/// <summary>
-/// Typed marshaler that funnels the untyped base entry points into the typed ones, so the CanRead
-/// and CanWrite checks cannot be bypassed.
-/// </summary>
-internal abstract class ClipboardMarshaler<T> : ClipboardMarshaler, IClipboardMarshaler<T>
-    where T : class
+namespace PaintDotNet.Clipboard
 {
-    protected abstract IClipboardReader<T> OnCreateReaderT(IClipboardTransaction transaction);
-
-    protected ClipboardMarshaler()
-        : base(typeof(T))
+    internal abstract class ClipboardMarshaler
+        : IClipboardMarshaler,
+          PaintDotNet.IInternalImpl
     {
-    }
+        public abstract bool CanRead { get; }
+        public abstract bool CanWrite { get; }
+        protected abstract IClipboardReader OnCreateReader(IClipboardTransaction transaction);
+        protected abstract IClipboardWriter OnCreateWriter(IClipboardTransaction transaction);
 
-    public IClipboardReader<T> CreateReader(IClipboardTransaction transaction)
-    {
-        // Asking for a reader from a write-only marshaler is a caller error, not an empty result.
-        if (!this.CanRead)
+        public Type DataType { get; private set; }
+
+        protected ClipboardMarshaler(Type dataType)
         {
-            throw new NotSupportedException();
+            DataType = Validate.IsNotNull(dataType, nameof(dataType));
+
+            // Only reference types are accepted; a struct or a primitive such as int throws here,
+            // after the null check.
+            if (DataType.IsValueType)
+            {
+                throw new ArgumentException("must not be a value type", nameof(dataType));
+            }
         }
 
-        return this.OnCreateReaderT(transaction);
-    }
-
-    /// <summary>
-    /// Sealed so that untyped callers also go through the CanRead check above.
-    /// </summary>
-    protected sealed override IClipboardReader OnCreateReader(IClipboardTransaction transaction) => this.CreateReader(transaction);
-
-    protected abstract IClipboardWriter<T> OnCreateWriterT(IClipboardTransaction transaction);
-
-    public IClipboardWriter<T> CreateWriter(IClipboardTransaction transaction)
-    {
-        if (!this.CanWrite)
+        public IClipboardReader CreateReader(IClipboardTransaction transaction)
         {
-            throw new NotSupportedException();
+            // OnCreateReader is never reached when CanRead is false, so derived classes need not
+            // repeat this check.
+            if (!CanRead)
+            {
+                throw new NotSupportedException();
+            }
+
+            return OnCreateReader(transaction);
         }
 
-        return this.OnCreateWriterT(transaction);
-    }
+        public IClipboardWriter CreateWriter(IClipboardTransaction transaction)
+        {
+            // Same guard as CreateReader, for writing.
+            if (!CanWrite)
+            {
+                throw new NotSupportedException();
+            }
 
-    /// <summary>
-    /// Sealed so that untyped callers also go through the CanWrite check above.
-    /// </summary>
-    protected override sealed IClipboardWriter OnCreateWriter(IClipboardTransaction transaction) => this.CreateWriter(transaction);
+            return OnCreateWriter(transaction);
+        }
+
+        void PaintDotNet.IInternalImpl.InternalImplementationOnly()
+        {
+        }
+    }
 }

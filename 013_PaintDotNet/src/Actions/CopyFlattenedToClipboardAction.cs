@@ -1,41 +1,45 @@
+using PaintDotNet.Clipboard;
 using PaintDotNet.Controls;
 using PaintDotNet.Imaging;
 
-namespace PaintDotNet.Actions;
-
-internal sealed class CopyFlattenedToClipboardAction(DocumentWorkspace docWorkspace)
-    : CopyToClipboardActionBase(docWorkspace)
+namespace PaintDotNet.Actions
 {
-    protected override bool QueryCanPerformAction()
-    {
-        // Copying the flattened image also needs a document to render and to supply a color
-        // profile.
-        return base.QueryCanPerformAction()
-            && DocumentWorkspace.Document is not null;
-    }
-
     /// <summary>
-    /// Renders the whole image flattened as float RGBA, converts it to BGRA32 through the
-    /// document's color profile, and tags the result with that same profile.
+    /// Copies the merged image of all layers rather than only the active layer, converted to BGRA32
+    /// in the document's color profile.
     /// </summary>
-    protected override IIccBitmapSource<ColorBgra32> GetSource()
+    internal sealed class CopyFlattenedToClipboardAction
+        : CopyToClipboardActionBase
     {
-        using IIccBitmapSource<ColorRgba128Float> snapshotRgba128Float =
-            this.DocumentWorkspace
-            .DocumentCanvas
-            .DocumentCanvasLayer
-            .DocumentRenderer
-            .NotNull()
-            .GetSnapshot();
+        public CopyFlattenedToClipboardAction(DocumentWorkspace docWorkspace)
+            : base(docWorkspace)
+        {
+        }
 
-        using IColorProfile documentProfile =
-            this.DocumentWorkspace.Document
-            .NotNull()
-            .GetColorProfile();
+        protected override bool QueryCanPerformAction()
+        {
+            return
+                base.QueryCanPerformAction() &&
+                DocumentWorkspace.Document != null;
+        }
 
-        using IBitmapSource<ColorBgra32> convertedSample =
-            snapshotRgba128Float.CreateColorTransformer<ColorBgra32>(documentProfile);
+        protected override IIccBitmapSource<ColorBgra32> GetSource()
+        {
+            // The snapshot, profile and transformer are disposed on return, so the returned source
+            // must hold what it needs from them.
+            using var docSnapshot = this.DocumentWorkspace
+                .DocumentCanvas
+                .DocumentCanvasLayer
+                .DocumentRenderer
+                .NotNull()
+                .GetSnapshot();
 
-        return IccBitmapSource.Create(convertedSample, documentProfile);
+            using var docProfile = this.DocumentWorkspace.Document
+                .NotNull()
+                .GetColorProfile();
+
+            using var bgra32 = docSnapshot.CreateColorTransformer<ColorBgra32>(docProfile);
+            return IccBitmapSource.Create(bgra32, docProfile);
+        }
     }
 }

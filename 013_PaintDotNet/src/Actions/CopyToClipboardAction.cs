@@ -1,34 +1,44 @@
+using PaintDotNet.Clipboard;
 using PaintDotNet.Controls;
 using PaintDotNet.Imaging;
 
-namespace PaintDotNet.Actions;
-
-internal sealed class CopyToClipboardAction(DocumentWorkspace docWorkspace)
-    : CopyToClipboardActionBase(docWorkspace)
+namespace PaintDotNet.Actions
 {
-    protected override bool QueryCanPerformAction()
-    {
-        return base.QueryCanPerformAction();
-    }
-
     /// <summary>
-    /// Copies only the active layer, not the flattened image. The layer source is already BGRA32,
-    /// so it is only tagged with the document profile.
+    /// Copies only the active layer's pixels, tagged with the document's color profile.
     /// </summary>
-    protected override IIccBitmapSource<ColorBgra32> GetSource()
+    internal sealed class CopyToClipboardAction
+        : CopyToClipboardActionBase
     {
-        int activeLayerIndex = this.DocumentWorkspace.ActiveLayerIndex;
+        public CopyToClipboardAction(DocumentWorkspace docWorkspace)
+            : base(docWorkspace)
+        {
+        }
 
-        using IBitmapSource<ColorBgra32> layerSourceBgra =
-            this.DocumentWorkspace
-            .DocumentCanvas
-            .DocumentCanvasLayer
-            .DocumentRenderer
-            .NotNull()
-            .CreateLayerSource(activeLayerIndex);
+        protected override bool QueryCanPerformAction()
+        {
+            // Adds no check beyond the base selection test.
+            return base.QueryCanPerformAction();
+        }
 
-        using IColorProfile documentProfile = this.DocumentWorkspace.Document.NotNull().GetColorProfile();
+        protected override IIccBitmapSource<ColorBgra32> GetSource()
+        {
+            // The layer index is read once so the source matches the layer active when the copy
+            // started.
+            int layerIndex = DocumentWorkspace.ActiveLayerIndex;
 
-        return IccBitmapSource.Create(layerSourceBgra, documentProfile);
+            using var layerPixels = DocumentWorkspace
+                .DocumentCanvas
+                .DocumentCanvasLayer
+                .DocumentRenderer
+                .NotNull()
+                .CreateLayerSource(layerIndex);
+
+            using var docProfile = DocumentWorkspace.Document
+                .NotNull()
+                .GetColorProfile();
+
+            return IccBitmapSource.Create(layerPixels, docProfile);
+        }
     }
 }

@@ -1,47 +1,52 @@
 using PaintDotNet.Clipboard;
 using PaintDotNet.Controls;
 using PaintDotNet.Diagnostics;
-using PaintDotNet.Dialogs;
-using PaintDotNet.Gdi;
 using PaintDotNet.Imaging;
-using PaintDotNet.Imaging.Png;
 using PaintDotNet.IO;
 using PaintDotNet.Rendering;
-using System.IO.Compression;
-using System.Windows.Forms;
 
-namespace PaintDotNet.Actions;
-
-internal abstract class CopyToClipboardActionBase(DocumentWorkspace docWorkspace)
+namespace PaintDotNet.Actions
 {
-    protected DocumentWorkspace DocumentWorkspace => docWorkspace;
-
-    protected abstract IIccBitmapSource<ColorBgra32> GetSource();
-
-    /// <summary>
-    /// Rejects a degenerate selection: no geometry, bounds with zero area, or bounds with no area
-    /// once taken to integer pixel coordinates.
-    /// </summary>
-    protected virtual bool QueryCanPerformAction()
+    internal abstract partial class CopyToClipboardActionBase
     {
-        var clippingBounds = docWorkspace.Selection.GetCachedClippingMaskSnappedByEpsilon();
+        private readonly DocumentWorkspace docWorkspace;
 
-        if (clippingBounds.IsEmpty)
+        protected abstract IIccBitmapSource<ColorBgra32> GetSource();
+
+        /// <summary>
+        /// The workspace is stored without a null check; every member dereferences it.
+        /// </summary>
+        public CopyToClipboardActionBase(DocumentWorkspace docWorkspace)
         {
-            return false;
+            this.docWorkspace = docWorkspace;
         }
 
-        RectDouble clippingBoundsRect = clippingBounds.Bounds;
-        if (!clippingBoundsRect.HasArea)
-        {
-            return false;
-        }
+        protected DocumentWorkspace DocumentWorkspace => docWorkspace;
 
-        if (!clippingBoundsRect.Int32Bound.HasArea)
+        /// <summary>
+        /// Copying is allowed only when the selection still covers at least one pixel after its
+        /// bounds are converted to integers.
+        /// </summary>
+        protected virtual bool QueryCanPerformAction()
         {
-            return false;
-        }
+            var geo = docWorkspace.Selection.GetCachedClippingMaskSnappedByEpsilon();
 
-        return true;
+            if (geo.IsEmpty)
+            {
+                return false;
+            }
+
+            var geoBounds = geo.Bounds;
+            // A selection can be non-empty yet have zero width or height, such as a line.
+            if (!geoBounds.HasArea)
+            {
+                return false;
+            }
+
+            // Bounds can have area in fractions yet round to an integer rectangle with none, which
+            // would copy nothing.
+            var geoInt32Bounds = geoBounds.Int32Bound;
+            return geoInt32Bounds.HasArea;
+        }
     }
 }

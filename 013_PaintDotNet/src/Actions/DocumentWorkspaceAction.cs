@@ -2,19 +2,29 @@ using PaintDotNet.Controls;
 using PaintDotNet.Diagnostics;
 using PaintDotNet.HistoryMementos;
 
-namespace PaintDotNet.Actions;
-
-internal abstract class DocumentWorkspaceAction(ActionFlags actionFlags)
+namespace PaintDotNet.Actions
 {
-    public ActionFlags ActionFlags { get; } = actionFlags;
-
-    public HistoryMemento? PerformAction(DocumentWorkspace docWorkspace)
+    /// <summary>
+    /// Base for actions that run against a workspace and may return a history step for the caller
+    /// to push.
+    /// </summary>
+    internal abstract class DocumentWorkspaceAction
     {
-        // The trace event covers the whole override and is named after the concrete type, e.g.
-        // "HistoryUndoAction::PerformAction".
-        using var systrace = Systrace.BeginEvent(this.GetType().Name + "::PerformAction");
-        return this.OnPerformAction(docWorkspace);
-    }
+        public DocumentWorkspaceAction(ActionFlags actionFlags)
+        {
+            ActionFlags = actionFlags;
+        }
 
-    protected abstract HistoryMemento? OnPerformAction(DocumentWorkspace docWorkspace);
+        public ActionFlags ActionFlags { get; }
+
+        public HistoryMemento? PerformAction(DocumentWorkspace docWorkspace)
+        {
+            // Each action is recorded in the trace under its concrete type name, and the event
+            // closes even if the action throws.
+            using var traceWriter = Systrace.BeginEvent(GetType().Name + "::PerformAction");
+            return OnPerformAction(docWorkspace);
+        }
+
+        protected abstract HistoryMemento? OnPerformAction(DocumentWorkspace docWorkspace);
+    }
 }

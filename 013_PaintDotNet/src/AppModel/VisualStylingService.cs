@@ -1,6 +1,5 @@
 using PaintDotNet.Imaging;
 using PaintDotNet.Rendering;
-using PaintDotNet.Settings;
 using PaintDotNet.Settings.App;
 using PaintDotNet.VisualStyling;
 using System;
@@ -8,39 +7,31 @@ using System.Threading;
 
 namespace PaintDotNet.AppModel;
 
+/// <summary>
+/// Singleton that serves both the canvas and checkerboard styling interfaces from this one object.
+/// </summary>
 internal sealed class VisualStylingService
-    : IVisualStylingService,
-    ICanvasVisualStyling,
-    ICheckerboardVisualStyling
+    : IVisualStylingService
 {
-    internal static readonly IVisualStylingService Instance = new VisualStylingService();
+    private EventHandler? changedHandler;
+    private readonly Lock sync = new();
 
     internal VisualStylingService()
     {
     }
 
-    private readonly Lock sync = new();
-    private EventHandler? changedHandler;
-
-    /// <summary>
-    /// Settings are subscribed only while at least one handler is attached, so an unused singleton
-    /// holds no settings subscriptions.
-    /// </summary>
     event EventHandler ICanvasVisualStyling.Changed
     {
         add
         {
-            // The lock keeps the first-add subscribe and last-remove unsubscribe paired when
-            // callers race.
-            using (this.sync.EnterScope())
+            using (sync.EnterScope())
             {
+                // The settings events are hooked only while at least one listener is attached, so
+                // the singleton holds no subscriptions when nobody listens.
                 if (this.changedHandler is null)
                 {
-                    AppSettings.Instance.Canvas.EnableCustomBorderColor.ValueChangedT +=
-                        this.OnAppSettingsCanvasEnableCustomBorderColorChanged;
-
-                    AppSettings.Instance.Canvas.CustomBorderColor.ValueChangedT +=
-                        this.OnAppSettingsCanvasCustomBorderColorChanged;
+                    AppSettings.Instance.Canvas.EnableCustomBorderColor.ValueChangedT += OnAppSettingsCanvasEnableCustomBorderColorChanged;
+                    AppSettings.Instance.Canvas.CustomBorderColor.ValueChangedT += OnAppSettingsCanvasCustomBorderColorChanged;
                 }
 
                 this.changedHandler += value;
@@ -49,18 +40,15 @@ internal sealed class VisualStylingService
 
         remove
         {
-            using (this.sync.EnterScope())
+            using (sync.EnterScope())
             {
+                // Unhooking happens only once the last listener is gone; removing an unknown
+                // handler leaves the list unchanged and keeps the hooks.
                 this.changedHandler -= value;
-
-                // The delegate becomes null only after its last handler is removed.
                 if (this.changedHandler is null)
                 {
-                    AppSettings.Instance.Canvas.EnableCustomBorderColor.ValueChangedT -=
-                        this.OnAppSettingsCanvasEnableCustomBorderColorChanged;
-
-                    AppSettings.Instance.Canvas.CustomBorderColor.ValueChangedT -=
-                        this.OnAppSettingsCanvasCustomBorderColorChanged;
+                    AppSettings.Instance.Canvas.EnableCustomBorderColor.ValueChangedT -= OnAppSettingsCanvasEnableCustomBorderColorChanged;
+                    AppSettings.Instance.Canvas.CustomBorderColor.ValueChangedT -= OnAppSettingsCanvasCustomBorderColorChanged;
                 }
             }
         }
@@ -71,66 +59,66 @@ internal sealed class VisualStylingService
         this.changedHandler.Raise(this);
     }
 
-    private void OnAppSettingsCanvasEnableCustomBorderColorChanged(
-        object? sender,
-        SettingValueChangedEventArgs<bool> e)
+    private void OnAppSettingsCanvasEnableCustomBorderColorChanged(object? sender, Settings.SettingValueChangedEventArgs<bool> e)
     {
-        this.OnChanged();
+        OnChanged();
     }
 
-    private void OnAppSettingsCanvasCustomBorderColorChanged(
-        object? sender,
-        SettingValueChangedEventArgs<SrgbColor> e)
+    private void OnAppSettingsCanvasCustomBorderColorChanged(object? sender, Settings.SettingValueChangedEventArgs<SrgbColor> e)
     {
-        this.OnChanged();
+        OnChanged();
     }
 
     ICanvasVisualStyling IVisualStylingService.Canvas => this;
 
     ICheckerboardVisualStyling IVisualStylingService.Checkerboard => this;
 
-    /// <summary>
-    /// An enabled custom border color overrides the theme's fill color.
-    /// </summary>
+    internal static readonly IVisualStylingService Instance = new VisualStylingService();
+
     SrgbColor ICanvasVisualStyling.BackgroundColor
     {
         get
         {
-            if (AppSettings.Instance.Canvas.EnableCustomBorderColor.Value)
+            AppSettings settings = AppSettings.Instance;
+            // A custom border colour from settings overrides the theme colour; otherwise every
+            // theme other than Aero uses the classic colour.
+            if (settings.Canvas.EnableCustomBorderColor.Value)
             {
-                return AppSettings.Instance.Canvas.CustomBorderColor.Value;
-            }
-
-            if (ThemeConfig.EffectiveTheme == PdnTheme.Aero)
-            {
-                // Bgr drops the alpha channel, leaving an opaque color.
-                return ((ColorBgra32)AeroColors.CanvasBackFillColor).Bgr;
+                return settings.Canvas.CustomBorderColor.Value;
             }
             else
             {
-                return ((ColorBgra32)ClassicColors.CanvasBackFillColor).Bgr;
+                return
+                    (SrgbColor)((ColorBgra32)(ThemeConfig.EffectiveTheme != PdnTheme.Aero
+                    ? ClassicColors.CanvasBackFillColor
+                    : AeroColors.CanvasBackFillColor)).Bgr;
             }
         }
     }
 
-    SrgbColor ICheckerboardVisualStyling.Color1 => CheckerboardUtil.GetColors().Color1;
+    /// <summary>
+    /// Each colour getter fetches both checkerboard colours and keeps one of them.
+    /// </summary>
+    SrgbColor ICheckerboardVisualStyling.Color1 => CheckerboardUtil.GetColors().Item1;
 
-    SrgbColor ICheckerboardVisualStyling.Color2 => CheckerboardUtil.GetColors().Color2;
+    SrgbColor ICheckerboardVisualStyling.Color2 => CheckerboardUtil.GetColors().Item2;
 
     /// <summary>
-    /// Tiles repeat in a square bitmap whose side comes from the tile size multiplier.
+    /// The bitmap is square, with its side length derived from the tile size multiplier.
     /// </summary>
     SizeInt32 ICheckerboardVisualStyling.GetRepeatingBitmapSize(CheckerboardTileSize tileSize)
     {
         int length = CheckerboardUtil.GetBitmapLength(CheckerboardUtil.GetCheckerboardSizeMultiplier(tileSize));
-        return new(length, length);
+        return new SizeInt32(length, length);
     }
 
-    void ICheckerboardVisualStyling.Render(
-        RegionPtr<ColorBgr32> region,
-        Point2Int32 offset,
-        CheckerboardTileSize tileSize)
+    void ICheckerboardVisualStyling.Render(RegionPtr<ColorBgr32> region, Point2Int32 offset, CheckerboardTileSize tileSize)
     {
-        CheckerboardUtil.Render(CheckerboardUtil.GetCheckerboardSizeMultiplier(tileSize), region, offset);
+        int multiplier = CheckerboardUtil.GetCheckerboardSizeMultiplier(tileSize);
+        CheckerboardUtil.Render(multiplier, region, offset);
+    }
+
+    void IInternalImpl.InternalImplementationOnly()
+    {
     }
 }

@@ -1,15 +1,11 @@
-using PaintDotNet.Direct2D1;
 using PaintDotNet.Rendering;
 
-namespace PaintDotNet.Canvas;
+#nullable enable
 
-/// <summary>
-/// in passes context by readonly reference, so large structs aren't copied.
-/// </summary>
-internal delegate void DrawCanvasBitmapCallback<TContext>(
-    IDrawingContext dc,
-    IDeviceBitmap bitmap,
-    Point2Int32 tileOffset,
-    Point2Int32 drawOffset,
-    RectFloat srcRect,
-    in TContext context);
+namespace PaintDotNet.Canvas
+{
+    /// <summary>
+    /// Receives a device bitmap, its tile offset and the source rectangle to draw.
+    /// </summary>
+    internal delegate void DrawCanvasBitmapCallback(PaintDotNet.Direct2D1.IDeviceBitmap bitmap, Point2Int32 tileOffset, RectFloat srcRect);
+}

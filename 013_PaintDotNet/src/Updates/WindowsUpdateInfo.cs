@@ -1,322 +1,306 @@
 using PaintDotNet.Interop;
 using System;
-using System.Buffers;
 using System.Runtime.InteropServices;
-using TerraFX.Interop.Windows;
+
+#nullable enable
+#pragma warning disable CA1416 // This call is unsupported on: 'maccatalyst', 'ios', 'tvos'
 
 namespace PaintDotNet.Updates
 {
-    using Windows = TerraFX.Interop.Windows.Windows;
-    /// <summary>
-    /// Reads registry markers that Windows and its update services leave while a restart is still
-    /// owed.
-    /// </summary>
     internal static class WindowsUpdateInfo
     {
-        // https://support.microsoft.com/en-us/kb/832348 is very helpful here
-        public static unsafe bool IsUpdateRebootPending
+        /// <summary>
+        /// Every check always runs, because the array initializer evaluates all six before any is
+        /// read. A failed or missing registry lookup counts as no reboot, so this is true only if
+        /// at least one check finds evidence.
+        /// </summary>
+        public static bool IsUpdateRebootPending
         {
-            // All six probes always run, since each opens and closes its own key; any single true
-            // result means a reboot is pending.
             get
             {
-                bool sessManRebootReq64 = IsSessionManagerRebootRequired(false);
-                bool windowsUpdateRebootReq64 = IsWindowsUpdateRebootRequired(false);
-                bool microsoftUpdateRebootReq64 = IsMicrosoftUpdateRebootRequired(false);
+                bool[] registryChecks =
+                [
+                    IsSessionManagerRebootRequired(false),
+                    IsWindowsUpdateRebootRequired(false),
+                    IsMicrosoftUpdateRebootRequired(false),
+                    IsSessionManagerRebootRequired(true),
+                    IsWindowsUpdateRebootRequired(true),
+                    IsMicrosoftUpdateRebootRequired(true),
+                ];
 
-                // These calls add KEY_WOW64_64KEY, which opens the 64-bit registry view whatever
-                // the process bitness.
-                bool sessManRebootReq32 = IsSessionManagerRebootRequired(true);
-                bool windowsUpdateRebootReq32 = IsWindowsUpdateRebootRequired(true);
-                bool microsoftUpdateRebootReq32 = IsMicrosoftUpdateRebootRequired(true);
+                // OR all the elements in registryChecks
+                bool isRebootRequired = false;
+                foreach (bool b in registryChecks)
+                {
+                    isRebootRequired |= b;
+                }
 
-                return
-                    sessManRebootReq64 ||
-                    windowsUpdateRebootReq64 ||
-                    microsoftUpdateRebootReq64 ||
-                    sessManRebootReq32 ||
-                    windowsUpdateRebootReq32 ||
-                    microsoftUpdateRebootReq32;
+                return isRebootRequired;
             }
         }
 
         /// <summary>
-        /// Returns true only when PendingFileRenameOperations is a REG_MULTI_SZ holding a string
-        /// that begins with '!'.
+        /// Returns true only when some string in the PendingFileRenameOperations multi-string
+        /// begins with '!'. A missing key, a missing value or a value that is not REG_MULTI_SZ
+        /// gives false.
         /// </summary>
         private static unsafe bool IsSessionManagerRebootRequired(bool checkWow64Key)
         {
-            HKEY hKey = default;
+            TerraFX.Interop.Windows.HKEY key = TerraFX.Interop.Windows.HKEY.NULL;
 
-            // The finally block closes hKey on every return path, including the early ones after a
-            // successful open.
             try
             {
-                uint samDesired = (uint)Windows.KEY_READ;
+                uint regSam = TerraFX.Interop.Windows.Windows.KEY_READ;
 
+                // KEY_WOW64_64KEY opens the 64-bit registry view. Without it, a 32-bit process
+                // reads the redirected view.
                 if (checkWow64Key)
                 {
-                    samDesired |= (uint)Windows.KEY_WOW64_64KEY;
+                    regSam |= TerraFX.Interop.Windows.Windows.KEY_WOW64_64KEY;
                 }
 
-                int hr;
+                int status;
 
-                fixed (char* pSubKey = "SYSTEM\\CurrentControlSet\\Control\\Session Manager")
+                fixed (char* sessionManagerKeyNamePtr = "SYSTEM\\CurrentControlSet\\Control\\Session Manager")
                 {
-                    hr = Windows.RegOpenKeyExW(
-                        HKEY.HKEY_LOCAL_MACHINE,
-                        pSubKey,
+                    status = TerraFX.Interop.Windows.Windows.RegOpenKeyExW(
+                        TerraFX.Interop.Windows.HKEY.HKEY_LOCAL_MACHINE,
+                        sessionManagerKeyNamePtr,
                         0,
-                        samDesired,
-                        &hKey);
+                        regSam,
+                        &key);
                 }
 
-                // If we failed to open the key, we can conclude that the operating
-                // system did not create it.  This, in turn, means that no reboot is
-                // pending via Session Manager.
-                if (hr != 0 ||
-                    hKey == HKEY.NULL)
+                if (status != TerraFX.Interop.Windows.Windows.ERROR_SUCCESS || key == TerraFX.Interop.Windows.HKEY.NULL)
                 {
                     return false;
                 }
 
-                // First query passes no data buffer and only learns the type and the byte size, so
-                // ERROR_MORE_DATA is accepted as success.
-                uint pendingFileRenameOperationsType = 0;
-                uint pendingFileRenameOperationsBufferSize = 4;
+                // The first query passes no data buffer, so it reports only the value type and the
+                // byte length it needs. The starting length of 4 is overwritten.
+                uint pendingFileRenameOperationsValueType = 0;
+                uint pendingFileRenameOperationsValueByteLength = sizeof(uint);
 
-                fixed (char* pValueName = "PendingFileRenameOperations")
+                fixed (char* pendingFileRenameOperationsPtr = "PendingFileRenameOperations")
                 {
-                    hr = Windows.RegQueryValueExW(
-                        hKey,
-                        pValueName,
+                    status = TerraFX.Interop.Windows.Windows.RegQueryValueExW(
+                        key,
+                        pendingFileRenameOperationsPtr,
                         null,
-                        &pendingFileRenameOperationsType,
+                        &pendingFileRenameOperationsValueType,
                         null,
-                        &pendingFileRenameOperationsBufferSize);
+                        &pendingFileRenameOperationsValueByteLength);
                 }
 
-                if (hr != 0 && hr != Windows.ERROR_MORE_DATA)
+                switch (status)
                 {
-                    return false;
-                }
+                    case TerraFX.Interop.Windows.Windows.ERROR_SUCCESS:
+                    case TerraFX.Interop.Windows.Windows.ERROR_MORE_DATA:
+                        if (pendingFileRenameOperationsValueType != TerraFX.Interop.Windows.Windows.REG_MULTI_SZ)
+                        {
+                            return false;
+                        }
 
-                // REG_MULTI_SZ
-                if (pendingFileRenameOperationsType != 7)
-                {
-                    return false;
-                }
-
-                // Sized in bytes from the first query; the second query reads into this buffer and
-                // updates the size to the bytes actually returned.
-                using var buf = NativeAlloc<char>.AllocFromMinByteSize((nuint)pendingFileRenameOperationsBufferSize, true);
-
-                fixed (char* pValueName = "PendingFileRenameOperations")
-                {
-                    hr = Windows.RegQueryValueExW(
-                        hKey,
-                        pValueName,
-                        null,
-                        &pendingFileRenameOperationsType, 
-                        (byte*)(void*)buf,
-                        &pendingFileRenameOperationsBufferSize);
-                }
-
-                // The value can change between the two queries; any failure here is treated as no
-                // pending reboot.
-                if (hr != 0)
-                {
-                    return false;
-                }
-
-                // This is a REG_MULTI_SZ type value -
-                // refer to https://technet.microsoft.com/en-us/library/cc976779.aspx
-                //
-                // If the value contains an entry that can be interpreted as "!", that indicates that
-                // OS should perform a reboot.
-
-                bool startOfString = true;
-
-                // i counts bytes while buf is indexed in chars, so buf[i / 2] reads a 2-byte
-                // UTF-16 unit. For example, 12 bytes are 6 chars.
-                for (uint i = 0; i < pendingFileRenameOperationsBufferSize;) // i is incremented inside loop
-                {
-                    // startOfString is true at offset 0 and after each NUL, so only a '!' in the
-                    // first position of an entry counts.
-                    switch (buf[i / 2])
-                    {
-                        case '\0':
-                            // At the end of a string, reset "startOfString"
-                            startOfString = true;
-                            i += 2;
-                            break;
-                        case '!':
-                            if (startOfString)
+                        // The buffer is sized from the reported byte length. If the value grew
+                        // between the two queries, the second query fails and the result is false.
+                        using (NativeAlloc<char> pendingFileRenameOperationsList = NativeAlloc<char>.AllocFromMinByteSize(pendingFileRenameOperationsValueByteLength, true))
+                        {
+                            fixed (char* pendingFileRenameOperationsPtr = "PendingFileRenameOperations")
                             {
-                                // Reboot required!
-                                return true;
+                                status = TerraFX.Interop.Windows.Windows.RegQueryValueExW(
+                                    key,
+                                    pendingFileRenameOperationsPtr,
+                                    null,
+                                    &pendingFileRenameOperationsValueType,
+                                    (byte*)(void*)pendingFileRenameOperationsList,
+                                    &pendingFileRenameOperationsValueByteLength);
                             }
 
-                            startOfString = false;
-                            i += 2;
-                            break;
-                        default:
-                            startOfString = false;
-                            i += 2;
-                            break;
-                    }
-                }
+                            if (status != TerraFX.Interop.Windows.Windows.ERROR_SUCCESS)
+                            {
+                                return false;
+                            }
 
-                return false;
-            }
-            finally
-            {
-                if (hKey != HKEY.NULL)
-                {
-                    _ = Windows.RegCloseKey(hKey);
-                    hKey = HKEY.NULL;
-                }
-            }
-        }
+                            // Despite its name, lastCharWasNull is false at the start of the data
+                            // and right after each terminator, so a '!' counts only as the first
+                            // character of a string. For example, "a\0!b\0" returns true, while
+                            // "a!b\0" does not.
+                            uint pendingFileRenameLength = 0;
+                            bool lastCharWasNull = false;
 
-        /// <summary>
-        /// Returns true when the RebootRequired key exists and holds at least one value; the key's
-        /// presence alone is not enough.
-        /// </summary>
-        private static unsafe bool IsWindowsUpdateRebootRequired(bool checkWow64Key)
-        {
-            HKEY hKey = default;
-            char* subKeyBuf = null;
+                            // The loop advances in bytes and indexes in chars. A 10-byte value
+                            // reads chars 0 to 4.
+                            while (pendingFileRenameLength < pendingFileRenameOperationsValueByteLength)
+                            {
+                                char c = pendingFileRenameOperationsList[pendingFileRenameLength / sizeof(char)];
 
-            try
-            {
-                uint samDesired = (uint)Windows.KEY_READ;
+                                switch (c)
+                                {
+                                    case '\0':
+                                        lastCharWasNull = false;
+                                        break;
 
-                if (checkWow64Key)
-                {
-                    samDesired |= (uint)Windows.KEY_WOW64_64KEY;
-                }
+                                    case '!':
+                                        if (!lastCharWasNull)
+                                        {
+                                            return true;
+                                        }
+                                        break;
 
-                int hr;
+                                    default:
+                                        lastCharWasNull = true;
+                                        break;
+                                }
 
-                fixed (char* pSubKey = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\WindowsUpdate\\Auto Update\\RebootRequired")
-                {
-                    hr = Windows.RegOpenKeyExW(
-                        HKEY.HKEY_LOCAL_MACHINE,
-                        pSubKey,
-                        0,
-                        samDesired,
-                        &hKey);
-                }
+                                pendingFileRenameLength += sizeof(char);
+                            }
 
-                // If we failed to access the key, we can conclude that a reboot is likely not required
-                if (hr != 0 ||
-                    hKey == default)
-                {
-                    return false;
-                }
+                            return false;
+                        }
 
-                // Only whether value 0 exists matters; the name written into subKeyBuf is never
-                // read.
-                uint subKeyBufCharCount = 64;
-                subKeyBuf = (char*)Marshal.AllocHGlobal((int)subKeyBufCharCount * sizeof(char));
-                uint outKeyBufByteSize = 0;
-
-                hr = Windows.RegEnumValueW(
-                    hKey,
-                    0,
-                    subKeyBuf,
-                    &subKeyBufCharCount,
-                    null,
-                    null,
-                    null,
-                    &outKeyBufByteSize);
-
-                switch (hr)
-                {
-                    // At least one subkey was found - reboot required
-                    case 0:
-                        return true;
-                    // "There are no more data values to return" - no reboot required
-                    case 259:
-                        return false;
-                    // unknown
                     default:
                         return false;
                 }
             }
             finally
             {
-                // Freed before the key is closed, on every path, including when the open fails and
-                // the buffer is still null.
-                if (subKeyBuf != null)
+                // The key is closed on every return path, including an exception thrown during
+                // allocation.
+                if (key != TerraFX.Interop.Windows.HKEY.NULL)
                 {
-                    Marshal.FreeHGlobal((IntPtr)subKeyBuf);
-                    subKeyBuf = null;
-                }
-
-                if (hKey != HKEY.NULL)
-                {
-                    _ = Windows.RegCloseKey(hKey);
-                    hKey = HKEY.NULL;
+                    _ = TerraFX.Interop.Windows.Windows.RegCloseKey(key);
+                    key = TerraFX.Interop.Windows.HKEY.NULL;
                 }
             }
         }
 
         /// <summary>
-        /// Returns true when the UpdateExeVolatile key has a Flags value that reads as nonzero.
+        /// Returns true when the RebootRequired key exists and holds at least one value. The
+        /// value's name and data are never examined.
         /// </summary>
-        private static unsafe bool IsMicrosoftUpdateRebootRequired(bool checkWow64Key)
+        private static unsafe bool IsWindowsUpdateRebootRequired(bool checkWow64Key)
         {
-            HKEY hKey = default;
+            TerraFX.Interop.Windows.HKEY key = TerraFX.Interop.Windows.HKEY.NULL;
+            char* subKeyNamesBuffer = null;
 
             try
             {
-                uint samDesired = (uint)Windows.KEY_READ;
+                uint regSam = TerraFX.Interop.Windows.Windows.KEY_READ;
 
                 if (checkWow64Key)
                 {
-                    samDesired |= (uint)Windows.KEY_WOW64_64KEY;
+                    regSam |= TerraFX.Interop.Windows.Windows.KEY_WOW64_64KEY;
                 }
 
-                int hr;
+                int status;
 
-                fixed (char* pSubKey = "SOFTWARE\\Microsoft\\Updates\\UpdateExeVolatile")
+                fixed (char* windowsUpdateRebootRequiredKeyNamePtr = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\WindowsUpdate\\Auto Update\\RebootRequired")
                 {
-                    hr = Windows.RegOpenKeyExW(
-                        HKEY.HKEY_LOCAL_MACHINE,
-                        pSubKey,
+                    status = TerraFX.Interop.Windows.Windows.RegOpenKeyExW(
+                        TerraFX.Interop.Windows.HKEY.HKEY_LOCAL_MACHINE,
+                        windowsUpdateRebootRequiredKeyNamePtr,
                         0,
-                        samDesired,
-                        &hKey);
+                        regSam,
+                        &key);
                 }
 
-                // If we failed to access the key, we can conclude that a reboot is likely not required
-                if (hr != 0 ||
-                    hKey == default)
+                if (status != TerraFX.Interop.Windows.Windows.ERROR_SUCCESS || key == TerraFX.Interop.Windows.HKEY.NULL)
                 {
                     return false;
                 }
 
-                // Flags is read as a 4-byte DWORD into a local; its registry type is not requested
-                // or checked.
-                uint outBufSize = 4;
-                uint flags = 0;
+                const int MaxSubKeyNameLengthChars = 64;
+                uint subKeyNamesBufferLengthChars = (uint)MaxSubKeyNameLengthChars;
+                // 64 chars at 2 bytes each is 128 bytes, which fits a name of up to 63 chars plus
+                // its terminator.
+                subKeyNamesBuffer = (char*)Marshal.AllocHGlobal((int)subKeyNamesBufferLengthChars * sizeof(char));
 
-                fixed (char* pValueName = "Flags")
+                uint subKeyCount = 0;
+
+                // Only index 0 is read. Any status other than success counts as no reboot,
+                // including ERROR_MORE_DATA for a longer name.
+                status = TerraFX.Interop.Windows.Windows.RegEnumValueW(key, 0, subKeyNamesBuffer, &subKeyNamesBufferLengthChars, null, null, null, &subKeyCount);
+
+                switch (status)
                 {
-                    hr = Windows.RegQueryValueExW(
-                        hKey,
-                        pValueName,
-                        null,
-                        null,
-                        (byte*)&flags,
-                        &outBufSize);
+                    case TerraFX.Interop.Windows.Windows.ERROR_NO_MORE_ITEMS:
+                        return false;
+
+                    case TerraFX.Interop.Windows.Windows.ERROR_SUCCESS:
+                        return true;
+
+                    default:
+                        return false;
+                }
+            }
+            finally
+            {
+                // The buffer is still null if opening the key failed, so it is freed only when it
+                // was allocated.
+                if (subKeyNamesBuffer != (char*)nint.Zero)
+                {
+                    Marshal.FreeHGlobal((nint)subKeyNamesBuffer);
+                    subKeyNamesBuffer = null;
                 }
 
-                // A failed query leaves flags at 0, so both a missing value and a zero value give
-                // false.
-                if (hr == 0 && flags != 0)
+                if (key != TerraFX.Interop.Windows.HKEY.NULL)
+                {
+                    _ = TerraFX.Interop.Windows.Windows.RegCloseKey(key);
+                    key = TerraFX.Interop.Windows.HKEY.NULL;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns true when the Flags value reads as nonzero. Its registry type is not checked.
+        /// </summary>
+        private static unsafe bool IsMicrosoftUpdateRebootRequired(bool checkWow64Key)
+        {
+            TerraFX.Interop.Windows.HKEY key = TerraFX.Interop.Windows.HKEY.NULL;
+
+            try
+            {
+                uint regSam = TerraFX.Interop.Windows.Windows.KEY_READ;
+
+                if (checkWow64Key)
+                {
+                    regSam |= TerraFX.Interop.Windows.Windows.KEY_WOW64_64KEY;
+                }
+
+                int status;
+
+                fixed (char* microsoftUpdateExeVolatileKey = "SOFTWARE\\Microsoft\\Updates\\UpdateExeVolatile")
+                {
+                    status = TerraFX.Interop.Windows.Windows.RegOpenKeyExW(
+                        TerraFX.Interop.Windows.HKEY.HKEY_LOCAL_MACHINE,
+                        microsoftUpdateExeVolatileKey,
+                        0,
+                        regSam,
+                        &key);
+                }
+
+                if (status != TerraFX.Interop.Windows.Windows.ERROR_SUCCESS || key == TerraFX.Interop.Windows.HKEY.NULL)
+                {
+                    return false;
+                }
+
+                uint dataType = 0;
+                // Only 4 bytes fit. A larger value makes the query fail, which gives false.
+                uint dataByteLength = 4;
+                uint data = 0;
+
+                fixed (char* microsoftUpdateExeVolatileKeyName = "Flags")
+                {
+                    status = TerraFX.Interop.Windows.Windows.RegQueryValueExW(
+                        key,
+                        microsoftUpdateExeVolatileKeyName,
+                        null,
+                        &dataType,
+                        (byte*)&data,
+                        &dataByteLength);
+                }
+
+                if (status == TerraFX.Interop.Windows.Windows.ERROR_SUCCESS && data != 0)
                 {
                     return true;
                 }
@@ -325,10 +309,10 @@ namespace PaintDotNet.Updates
             }
             finally
             {
-                if (hKey != HKEY.NULL)
+                if (key != TerraFX.Interop.Windows.HKEY.NULL)
                 {
-                    _ = Windows.RegCloseKey(hKey);
-                    hKey = HKEY.NULL;
+                    _ = TerraFX.Interop.Windows.Windows.RegCloseKey(key);
+                    key = TerraFX.Interop.Windows.HKEY.NULL;
                 }
             }
         }

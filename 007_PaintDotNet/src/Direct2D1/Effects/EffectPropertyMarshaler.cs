@@ -3,25 +3,16 @@ using System;
 namespace PaintDotNet.Direct2D1.Effects
 {
     /// <summary>
-    /// Typed base for marshalers. PropertyType states the interop type, and T is the managed type
-    /// exposed through SourceType.
+    /// Pairs a managed type with the native property type it is stored as.
     /// </summary>
-    internal abstract class EffectPropertyMarshaler<T>
-        : EffectPropertyMarshaler
+    internal abstract class EffectPropertyMarshaler
     {
-        public abstract T GetValue(IProperties storage, int index);
+        public abstract Type SourceType { get; }
+        public PropertyType PropertyType { get; }
 
-        public abstract void SetValue(IProperties storage, int index, T value);
-
-        /// <summary>
-        /// Private protected limits subclasses to this assembly, so the set of marshalers stays
-        /// closed.
-        /// </summary>
         private protected EffectPropertyMarshaler(PropertyType propertyType)
-            : base(propertyType)
         {
+            this.PropertyType = propertyType;
         }
-
-        public override Type SourceType => typeof(T);
     }
 }

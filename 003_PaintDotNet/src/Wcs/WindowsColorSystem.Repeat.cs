@@ -1,23 +1,25 @@
-using System;
-using System.Runtime.CompilerServices;
 using PaintDotNet.Interop;
+using PaintDotNet.Rendering;
 using PaintDotNet.Runtime;
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Runtime.Versioning;
 using TerraFX.Interop.Windows;
+using Windows = TerraFX.Interop.Windows.Windows;
 
 namespace PaintDotNet.Wcs;
 
 internal static class WindowsColorSystem
 {
-    /// <summary>
-    /// Returns false and default capabilities before Windows 11 24H2, where this query is not
-    /// attempted.
-    /// </summary>
     public static bool TryGetDeviceCapabilities(
         WcsProfileManagementScope scope,
         long targetAdapterID,
         int sourceID,
         out WcsVideoCardGammaTableCapabilities vcgtCaps)
     {
+        // The capability query exists only on Windows 11 24H2 or later. Earlier systems get false
+        // and default caps without any native call.
         if (!OSInfo.IsWin11v24H2OrLater)
         {
             vcgtCaps = default;
@@ -26,35 +28,38 @@ internal static class WindowsColorSystem
 
         try
         {
-            // Assigned first so the out value is defined if the call throws part way through.
+            // Assigned first so the out value is default whenever the call does not succeed.
             vcgtCaps = default;
+            // The 64-bit adapter ID is reinterpreted bit for bit as a LUID.
+            LUID targetAdapterLuid = Unsafe.BitCast<long, LUID>(targetAdapterID);
 
+            // Unsafe.As lets the native call fill the wrapper's storage in place.
             var hr = Windows2.ColorProfileGetDeviceCapabilities(
-                (WCS_PROFILE_MANAGEMENT_SCOPE)scope,
-                Unsafe.BitCast<long, LUID>(targetAdapterID),
-                (uint)sourceID,
+                scope,
+                targetAdapterLuid,
+                unchecked((uint)sourceID),
                 out Unsafe.As<WcsVideoCardGammaTableCapabilities, WCS_DEVICE_VCGT_CAPABILITIES>(ref vcgtCaps));
-
+            
+            // A failed HRESULT returns false rather than throwing.
             return hr.SUCCEEDED;
         }
         catch (Exception ex)
         {
-            // Critical exceptions are rethrown; anything else is logged and reported as
-            // unsupported.
+            // Critical exceptions propagate. Any other exception is logged, and the method returns
+            // false with default caps.
             if (ExceptionUtil.IsCriticalException(ex))
             {
                 throw;
             }
 
-            Console.WriteLine("Exception when calling mscms.dll!ColorProfileGetDeviceCapabilities: " + ex.ToString());
+            Console.WriteLine($"Exception when calling mscms.dll!ColorProfileGetDeviceCapabilities: {ex.ToString()}");
             vcgtCaps = default;
             return false;
         }
     }
 
     /// <summary>
-    /// Overload for MHC2 capabilities, chosen by the type of the out parameter; it behaves the same
-    /// as the VCGT overload.
+    /// Same flow as the VCGT overload, querying MHC2 capabilities instead.
     /// </summary>
     public static bool TryGetDeviceCapabilities(
         WcsProfileManagementScope scope,
@@ -71,11 +76,12 @@ internal static class WindowsColorSystem
         try
         {
             mhc2Caps = default;
+            LUID targetAdapterLuid = Unsafe.BitCast<long, LUID>(targetAdapterID);
 
             var hr = Windows2.ColorProfileGetDeviceCapabilities(
-                (WCS_PROFILE_MANAGEMENT_SCOPE)scope,
-                Unsafe.BitCast<long, LUID>(targetAdapterID),
-                (uint)sourceID,
+                scope,
+                targetAdapterLuid,
+                unchecked((uint)sourceID),
                 out Unsafe.As<WcsMicrosoftHardwareColorV2Capabilities, WCS_DEVICE_MHC2_CAPABILITIES>(ref mhc2Caps));
 
             return hr.SUCCEEDED;
@@ -87,7 +93,7 @@ internal static class WindowsColorSystem
                 throw;
             }
 
-            Console.WriteLine("Exception when calling mscms.dll!ColorProfileGetDeviceCapabilities: " + ex.ToString());
+            Console.WriteLine($"Exception when calling mscms.dll!ColorProfileGetDeviceCapabilities: {ex.ToString()}");
             mhc2Caps = default;
             return false;
         }

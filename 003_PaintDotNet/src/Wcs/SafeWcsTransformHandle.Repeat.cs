@@ -1,18 +1,15 @@
-using TerraFX.Interop.Windows;
 using PaintDotNet.Interop;
+using TerraFX.Interop.Windows;
 
 namespace PaintDotNet.Wcs;
 
 using Windows = TerraFX.Interop.Windows.Windows;
 
-/// <summary>
-/// Owns an HTRANSFORM; a zero handle is invalid and never released.
-/// </summary>
-internal sealed class SafeWcsTransformHandle
+internal sealed unsafe class SafeWcsTransformHandle
     : SafeHandleZeroIsInvalid<HTRANSFORM>
 {
     public SafeWcsTransformHandle()
-        : base(true)
+        : base(ownsHandle: true)
     {
     }
 
@@ -21,19 +18,21 @@ internal sealed class SafeWcsTransformHandle
     {
     }
 
+    /// <summary>
+    /// With ownsHandle true, disposal calls DeleteColorTransform on this handle.
+    /// </summary>
     public SafeWcsTransformHandle(HTRANSFORM hProfile, bool ownsHandle)
         : base(ownsHandle)
     {
-        this.SetHandle(hProfile);
+        SetHandle(hProfile);
     }
 
     /// <summary>
-    /// Returning false from DeleteColorTransform reports the release as failed to the SafeHandle
-    /// machinery.
+    /// Returning false reports a failed release to SafeHandle.
     /// </summary>
     protected override bool ReleaseHandle()
     {
-        bool success = Windows.DeleteColorTransform(this.handle);
+        var success = Windows.DeleteColorTransform(handle);
         return success;
     }
 }
