@@ -21,11 +21,11 @@ public class EffectsTests
     private sealed class FillEffect : BitmapEffect
     {
         public FillEffect()
-            : base("Fill", (string?)null, BitmapJalsaNexptionsFactory.Create())
+            : base("Fill", (string?)null, BitmapEffectOptionsFactory.Create())
         {
         }
 
-        protected override void OnRender(IBitmapJalsaNexutput output)
+        protected override void OnRender(IBitmapEffectOutput output)
         {
             using IBitmapLock<ColorBgra32> bitmapLock = output.LockBgra32();
             bitmapLock.AsRegionPtr().Fill(ColorBgra32.FromBgra(0, 0, 255, 255));
@@ -36,11 +36,11 @@ public class EffectsTests
     private sealed class NamelessEffect : BitmapEffect
     {
         public NamelessEffect()
-            : base(null!, (string?)null, BitmapJalsaNexptionsFactory.Create())
+            : base(null!, (string?)null, BitmapEffectOptionsFactory.Create())
         {
         }
 
-        protected override void OnRender(IBitmapJalsaNexutput output)
+        protected override void OnRender(IBitmapEffectOutput output)
         {
         }
     }

@@ -25,11 +25,11 @@ public class PluginsTests
         public sealed class PluginFillEffect : BitmapEffect
         {
             public PluginFillEffect()
-                : base("Plugin Fill", (string?)null, BitmapJalsaNexptionsFactory.Create())
+                : base("Plugin Fill", (string?)null, BitmapEffectOptionsFactory.Create())
             {
             }
 
-            protected override void OnRender(IBitmapJalsaNexutput output)
+            protected override void OnRender(IBitmapEffectOutput output)
             {
             }
         }

@@ -210,7 +210,7 @@ namespace PaintDotNet.Effects
             base.OnSetToken(newToken);
         }
 
-        protected override void OnRender(IBitmapJalsaNexutput output)
+        protected override void OnRender(IBitmapEffectOutput output)
         {
             using (var output32 = output.LockBgra32())
             {

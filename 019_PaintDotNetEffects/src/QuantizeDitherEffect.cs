@@ -201,7 +201,7 @@ internal sealed class QuantizeDitherEffect : InternalPropertyBasedBitmapEffect
         base.OnSetToken(newToken);
     }
 
-    protected override void OnRender(IBitmapJalsaNexutput output)
+    protected override void OnRender(IBitmapEffectOutput output)
     {
         using (IBitmapLock<ColorBgra32> lockInfo = output.LockBgra32())
         {

@@ -115,7 +115,7 @@ namespace PaintDotNet.Effects
             }
         }
 
-        protected override void OnRender(IBitmapJalsaNexutput output)
+        protected override void OnRender(IBitmapEffectOutput output)
         {
             var strength = Token.GetProperty<Int32Property>(PropertyNames.Strength).Value;
 

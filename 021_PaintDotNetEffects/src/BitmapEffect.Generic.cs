@@ -11,17 +11,17 @@ namespace PaintDotNet.Effects
         : BitmapEffect, IEffect<TToken>
         where TToken : EffectConfigToken
     {
-        protected BitmapEffect(string name, IBitmapSource image, string? submenuName, BitmapJalsaNexptions options)
+        protected BitmapEffect(string name, IBitmapSource image, string? submenuName, BitmapEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
 
-        protected BitmapEffect(string name, Image? image, string? submenuName, BitmapJalsaNexptions options)
+        protected BitmapEffect(string name, Image? image, string? submenuName, BitmapEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
 
-        protected BitmapEffect(string name, string? submenuName, BitmapJalsaNexptions options)
+        protected BitmapEffect(string name, string? submenuName, BitmapEffectOptions options)
             : base(name, submenuName, options)
         {
         }
@@ -35,7 +35,7 @@ namespace PaintDotNet.Effects
         {
             // Null is rejected only for configurable effects. A non-configurable effect can
             // receive a null token, and it passes through the cast as null.
-            if (((IJalsaNexptions)this.Options).IsConfigurable)
+            if (((IEffectOptions)this.Options).IsConfigurable)
             {
                 Validate.IsNotNull(newToken);
             }

@@ -27,9 +27,9 @@ public abstract class BitmapEffect : EffectBase, IBitmapEffect, ISupportBitmapEf
     /// </summary>
     private CriticalSection? renderSync;
 
-    protected abstract void OnRender(IBitmapJalsaNexutput output);
+    protected abstract void OnRender(IBitmapEffectOutput output);
 
-    protected BitmapEffect(string name, IBitmapSource image, string? submenuName, BitmapJalsaNexptions? options)
+    protected BitmapEffect(string name, IBitmapSource image, string? submenuName, BitmapEffectOptions? options)
         : base(name, image, submenuName, options)
     {
         this.environment = new(this);
@@ -37,14 +37,14 @@ public abstract class BitmapEffect : EffectBase, IBitmapEffect, ISupportBitmapEf
         this.environmentRef = this.environment.CreateRef<IBitmapEffectEnvironment>();
     }
 
-    protected BitmapEffect(string name, Image image, string? submenuName, BitmapJalsaNexptions? options)
+    protected BitmapEffect(string name, Image image, string? submenuName, BitmapEffectOptions? options)
         : base(name, image, submenuName, options)
     {
         this.environment = new(this);
         this.environmentRef = this.environment.CreateRef<IBitmapEffectEnvironment>();
     }
 
-    protected BitmapEffect(string name, string? submenuName, BitmapJalsaNexptions options)
+    protected BitmapEffect(string name, string? submenuName, BitmapEffectOptions options)
         : base(name, submenuName, options)
     {
         this.environment = new BitmapEffectEnvironment(this);
@@ -97,12 +97,12 @@ public abstract class BitmapEffect : EffectBase, IBitmapEffect, ISupportBitmapEf
 
     /// <summary>
     /// Hides the base property with the narrower interface. The cast relies on the base having been
-    /// given options that implement IBitmapJalsaNexptions.
+    /// given options that implement IBitmapEffectOptions.
     /// </summary>
-    private protected new IBitmapJalsaNexptions Options => (IBitmapJalsaNexptions)base.Options;
+    private protected new IBitmapEffectOptions Options => (IBitmapEffectOptions)base.Options;
 
     /// <inheritdoc cref="Options"/>
-    IBitmapJalsaNexptions IBitmapEffect.Options => this.Options;
+    IBitmapEffectOptions IBitmapEffect.Options => this.Options;
 
     protected new IBitmapEffectEnvironment Environment => this.environmentRef;
 
@@ -260,7 +260,7 @@ public abstract class BitmapEffect : EffectBase, IBitmapEffect, ISupportBitmapEf
         var outputIcc = this.GetRenderColorProfileNoAddRef(this.bitmapRenderInfo!.OutputPixelFormat);
 
         // The output wraps the caller's buffer and is disposed once OnRender returns or throws.
-        using (BitmapJalsaNexutput output = new(
+        using (BitmapEffectOutput output = new(
             pRendererBuffer: pBuffer,
             rendererBufferStride: bufferStride,
             rendererBufferSize: bufferSize,
@@ -290,7 +290,7 @@ public abstract class BitmapEffect : EffectBase, IBitmapEffect, ISupportBitmapEf
     /// Holds all of the necessary information for the effect to render. This includes source and destination
     /// pointers, the render rectangle, etc.
     /// </param>
-    private void Render(IBitmapJalsaNexutput output)
+    private void Render(IBitmapEffectOutput output)
     {
         // A null scope is allowed in using. The lock is therefore taken only for SingleThreaded
         // effects, and it is held for the whole OnRender call.

@@ -30,7 +30,7 @@ namespace PaintDotNet.Effects
         private IEffectInfo2? effectInfo;
         private readonly string? submenuName;
         private IEffectEnvironment? environment;
-        private readonly JalsaNexptions options;
+        private readonly EffectOptions options;
         private readonly IReadOnlyBitmapEffectRenderInfo bitmapRenderInfo;
         private bool isInitialized;
 
@@ -41,19 +41,19 @@ namespace PaintDotNet.Effects
             ConcurrentDictionaryUtil.Create<Type, EffectInfo>(ConcurrencyLevel.Infinite);
 
         [Obsolete("The classic effect system has been deprecated. Please move over to the modern replacements: BitmapEffect for CPU rendering, and GpuEffect for GPU rendering via Direct2D.", true)]
-        private protected ClassicEffectBase(string name, IBitmapSource image, string? submenuName, JalsaNexptions options)
+        private protected ClassicEffectBase(string name, IBitmapSource image, string? submenuName, EffectOptions options)
             : this(name, (object?)image, submenuName, options)
         {
         }
 
         [Obsolete("The classic effect system has been deprecated. Please move over to the modern replacements: BitmapEffect for CPU rendering, and GpuEffect for GPU rendering via Direct2D.", true)]
-        private protected ClassicEffectBase(string name, Image image, string? submenuName, JalsaNexptions options)
+        private protected ClassicEffectBase(string name, Image image, string? submenuName, EffectOptions options)
             : this(name, (object?)image, submenuName, options)
         {
         }
 
         [Obsolete("The classic effect system has been deprecated. Please move over to the modern replacements: BitmapEffect for CPU rendering, and GpuEffect for GPU rendering via Direct2D.", true)]
-        private protected ClassicEffectBase(string name, string? submenuName, JalsaNexptions options)
+        private protected ClassicEffectBase(string name, string? submenuName, EffectOptions options)
             : this(name, (object?)null, submenuName, options)
         {
         }
@@ -63,7 +63,7 @@ namespace PaintDotNet.Effects
         /// through one constructor.
         /// </summary>
         [Obsolete("The classic effect system has been deprecated. Please move over to the modern replacements: BitmapEffect for CPU rendering, and GpuEffect for GPU rendering via Direct2D.", true)]
-        private ClassicEffectBase(string name, object? image, string? submenuName, JalsaNexptions options)
+        private ClassicEffectBase(string name, object? image, string? submenuName, EffectOptions options)
         {
             Validate
                 .Begin()
@@ -235,9 +235,9 @@ namespace PaintDotNet.Effects
             }
         }
 
-        public JalsaNexptions Options => this.options;
+        public EffectOptions Options => this.options;
 
-        IJalsaNexptions IEffect.Options => this.options;
+        IEffectOptions IEffect.Options => this.options;
 
         internal IReadOnlyBitmapEffectRenderInfo RenderInfo => this.bitmapRenderInfo;
 

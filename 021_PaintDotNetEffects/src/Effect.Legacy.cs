@@ -14,19 +14,19 @@ namespace PaintDotNet.Effects
         : ClassicEffectBase
     {
         [Obsolete("The classic effect system has been deprecated. Please move over to the modern replacements: BitmapEffect for CPU rendering, and GpuEffect for GPU rendering via Direct2D.", true)]
-        private protected Effect(string name, IBitmapSource image, string? submenuName, JalsaNexptions options)
+        private protected Effect(string name, IBitmapSource image, string? submenuName, EffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
 
         [Obsolete("The classic effect system has been deprecated. Please move over to the modern replacements: BitmapEffect for CPU rendering, and GpuEffect for GPU rendering via Direct2D.", true)]
-        private protected Effect(string name, Image image, string? submenuName, JalsaNexptions options)
+        private protected Effect(string name, Image image, string? submenuName, EffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
 
         [Obsolete("The classic effect system has been deprecated. Please move over to the modern replacements: BitmapEffect for CPU rendering, and GpuEffect for GPU rendering via Direct2D.", true)]
-        private protected Effect(string name, string? submenuName, JalsaNexptions options)
+        private protected Effect(string name, string? submenuName, EffectOptions options)
             : base(name, submenuName, options)
         {
         }

@@ -21,7 +21,7 @@ namespace PaintDotNet.Effects
     /// Version stored in bitmap effect options; CurrentVersion must be moved when a new version is
     /// added.
     /// </summary>
-    internal enum BitmapJalsaNexptionsVersion
+    internal enum BitmapEffectOptionsVersion
         : int
     {
         T33PreviewV1 = 1,
@@ -132,7 +132,7 @@ namespace PaintDotNet.Effects
     public interface IBitmapEffect
         : IEffect
     {
-        public new IBitmapJalsaNexptions Options { get; }
+        public new IBitmapEffectOptions Options { get; }
         public new IBitmapEffectEnvironment Environment { get; }
     }
 
@@ -152,20 +152,20 @@ namespace PaintDotNet.Effects
         public new IBitmapEffectSelectionInfo Selection { get; }
     }
 
-    public interface IBitmapJalsaNexptions
-        : IJalsaNexptions,
+    public interface IBitmapEffectOptions
+        : IEffectOptions,
           IInternalImpl
     {
         /// <summary>
         /// Internal members of a public interface can only be implemented inside this assembly, so
         /// outside plugins can consume these options but not provide them.
         /// </summary>
-        internal BitmapJalsaNexptions Clone();
+        internal BitmapEffectOptions Clone();
 
-        internal BitmapJalsaNexptionsVersion Version { get; }
+        internal BitmapEffectOptionsVersion Version { get; }
     }
 
-    public interface IBitmapJalsaNexutput
+    public interface IBitmapEffectOutput
         : IInternalImpl
     {
         public RectInt32 Bounds { get; }
@@ -314,7 +314,7 @@ namespace PaintDotNet.Effects
         public string Name { get;}
         
         [Obsolete($"This interface is obsolete. Use the {nameof(IEffectsService2)} and the {nameof(IEffectInfo2)} interfaces instead.", true)]
-        public JalsaNexptions Options { get; }
+        public EffectOptions Options { get; }
         
         [Obsolete($"This interface is obsolete. Use the {nameof(IEffectsService2)} and the {nameof(IEffectInfo2)} interfaces instead.", true)]
         public IPluginSupportInfo SupportInfo { get; }
@@ -341,7 +341,7 @@ namespace PaintDotNet.Effects
 
         public string SubmenuName { get; }
 
-        public IJalsaNexptions Options { get; }
+        public IEffectOptions Options { get; }
 
         public IPluginSupportInfo SupportInfo { get; }
 
@@ -391,7 +391,7 @@ namespace PaintDotNet.Effects
         internal IBitmapSource GetBitmapInternalNoAddRef();
     }
 
-    public interface IJalsaNexptions
+    public interface IEffectOptions
         : IPluginOptions ,
           IInternalImpl
     {

@@ -31,7 +31,7 @@ namespace PaintDotNet.Effects
         private string name;
         private PaintDotNet.Imaging.IBitmapSource? image;
         private string submenuName;
-        private IJalsaNexptions options;
+        private IEffectOptions options;
         private IEffectInfo2? effectInfo;
         private CancellationTokenSource cancellationTokenSource;
         private IEffectEnvironment2? environment;
@@ -68,16 +68,16 @@ namespace PaintDotNet.Effects
 
         #region Construction
 
-        private protected EffectBase(string name, PaintDotNet.Imaging.IBitmapSource image, string submenuName, JalsaNexptionsBase options)
+        private protected EffectBase(string name, PaintDotNet.Imaging.IBitmapSource image, string submenuName, EffectOptionsBase options)
             : this(name, (object?)image, submenuName, options)
         {
         }
 
-        private protected EffectBase(string name, Image? image, string submenuName, JalsaNexptionsBase options)
+        private protected EffectBase(string name, Image? image, string submenuName, EffectOptionsBase options)
             : this(name, (object?)image, submenuName, options)
         {
         }
-        private protected EffectBase(string name, string submenuName, JalsaNexptionsBase options)
+        private protected EffectBase(string name, string submenuName, EffectOptionsBase options)
             : this(name, (object?)null, submenuName, options)
         {
         }
@@ -86,7 +86,7 @@ namespace PaintDotNet.Effects
         /// All constructors end here. The image may be an IBitmapSource, an Image or null, and it
         /// is resolved per effect type.
         /// </summary>
-        private EffectBase(string name, object? image, string submenuName, JalsaNexptionsBase options)
+        private EffectBase(string name, object? image, string submenuName, EffectOptionsBase options)
         {
             // LazyThreadSafetyMode.None: the first read of Value must not race with another
             // thread.
@@ -170,9 +170,9 @@ namespace PaintDotNet.Effects
         /// </summary>
         protected EffectConfigToken Token => this.token ?? throw new InvalidOperationException("The token is null. An effect must be configurable to have a token.");
 
-        private protected IJalsaNexptions Options => this.options;
+        private protected IEffectOptions Options => this.options;
 
-        IJalsaNexptions IEffect.Options => this.Options;
+        IEffectOptions IEffect.Options => this.Options;
 
         private protected IEffectEnvironment2 Environment => this.environment ?? throw new NotInitializedException("The environment has not been set");
 
@@ -400,7 +400,7 @@ namespace PaintDotNet.Effects
         {
             if (this.Options.IsConfigurable)
             {
-                throw new NotImplementedException("If JalsaNexptions.Flags has the EffectFlags.Configurable flag, then CreateConfigForm() must be implemented");
+                throw new NotImplementedException("If EffectOptions.Flags has the EffectFlags.Configurable flag, then CreateConfigForm() must be implemented");
             }
             else
             {

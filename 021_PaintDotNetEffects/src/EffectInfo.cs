@@ -26,7 +26,7 @@ namespace PaintDotNet.Effects
         private IBitmapSource? image;
         private Image? imageAsImage;
         private readonly string name;
-        private readonly IJalsaNexptions options;
+        private readonly IEffectOptions options;
         private readonly IPluginSupportInfo? pluginSupportInfo;
         private readonly EffectGeneration generation;
         private readonly bool isBuiltIn;
@@ -37,7 +37,7 @@ namespace PaintDotNet.Effects
             string? submenuName,
             IBitmapSource? image,
             string name,
-            IJalsaNexptions options,
+            IEffectOptions options,
             IPluginSupportInfo? pluginSupportInfo,
             EffectGeneration generation,
             bool isBuiltIn)
@@ -82,7 +82,7 @@ namespace PaintDotNet.Effects
 
         public string Name => this.name;
 
-        public IJalsaNexptions Options => this.options;
+        public IEffectOptions Options => this.options;
 
         public IPluginSupportInfo SupportInfo => this.pluginSupportInfo!;
 

@@ -34,7 +34,7 @@ namespace PaintDotNet.Effects
         public interface IGpuEffect
             : IEffect
         {
-            IGpuJalsaNexptions Options { get; }
+            IGpuEffectOptions Options { get; }
 
             IGpuEffectEnvironment Environment { get; }
         }
@@ -54,9 +54,9 @@ namespace PaintDotNet.Effects
         {
             /// <summary>
             /// Hides the base Options with a narrower type; Clone on it returns
-            /// GpuImageJalsaNexptions.
+            /// GpuImageEffectOptions.
             /// </summary>
-            new IGpuImageJalsaNexptions Options { get; }
+            new IGpuImageEffectOptions Options { get; }
         }
 
         public interface IReadOnlyGpuEffectRenderInfo
@@ -121,7 +121,7 @@ namespace PaintDotNet.Effects
         /// <summary>
         /// Values start at 1, so zero is not a defined version.
         /// </summary>
-        internal enum GpuJalsaNexptionsVersion
+        internal enum GpuEffectOptionsVersion
         {
             Version1 = 1,
             Version2 = 2,
@@ -133,10 +133,10 @@ namespace PaintDotNet.Effects
             CurrentVersion = Version2,
         }
 
-        public interface IGpuJalsaNexptions
-            : IJalsaNexptions
+        public interface IGpuEffectOptions
+            : IEffectOptions
         {
-            internal GpuJalsaNexptionsVersion Version { get; }
+            internal GpuEffectOptionsVersion Version { get; }
 
             /// <summary>
             /// This is the color context that effects are rendered into
@@ -144,22 +144,22 @@ namespace PaintDotNet.Effects
             internal GpuEffectColorContext DefaultColorContext { get; }
 
             /// <summary>
-            /// Returns the concrete GpuJalsaNexptions type; the derived options interfaces hide this
+            /// Returns the concrete GpuEffectOptions type; the derived options interfaces hide this
             /// with narrower return types.
             /// </summary>
-            internal GpuJalsaNexptions Clone();
+            internal GpuEffectOptions Clone();
         }
 
-        public interface IGpuImageJalsaNexptions
-            : IGpuJalsaNexptions
+        public interface IGpuImageEffectOptions
+            : IGpuEffectOptions
         {
-            internal new GpuImageJalsaNexptions Clone();
+            internal new GpuImageEffectOptions Clone();
         }
 
-        public interface IGpuDrawingJalsaNexptions
-            : IGpuImageJalsaNexptions
+        public interface IGpuDrawingEffectOptions
+            : IGpuImageEffectOptions
         {
-            internal new GpuDrawingJalsaNexptions Clone();
+            internal new GpuDrawingEffectOptions Clone();
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace PaintDotNet.Effects
         : IObjectRef
     {
         IEffectInfo2 EffectInfo { get; }
-        IJalsaNexptions Options { get; }
+        IEffectOptions Options { get; }
         IEffectEnvironment Environment { get; }
 
         System.IServiceProvider Services { get; }

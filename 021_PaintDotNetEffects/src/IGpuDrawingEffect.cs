@@ -22,9 +22,9 @@ namespace PaintDotNet.Effects
         {
             /// <summary>
             /// Narrows the options to the drawing kind, whose Clone returns
-            /// GpuDrawingJalsaNexptions.
+            /// GpuDrawingEffectOptions.
             /// </summary>
-            IGpuDrawingJalsaNexptions Options { get; }
+            IGpuDrawingEffectOptions Options { get; }
         }
     }
 }

@@ -9,7 +9,7 @@ namespace PaintDotNet.Effects
             string name,
             Image image,
             string submenuName,
-            BitmapJalsaNexptions options)
+            BitmapEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
@@ -20,7 +20,7 @@ namespace PaintDotNet.Effects
         /// so they are configurable: the menus open the dialog of their properties.
         /// </summary>
         protected InternalPropertyBasedBitmapEffect()
-            : this(null!, null!, null!, BitmapJalsaNexptionsFactory.Create() with { IsConfigurable = true })
+            : this(null!, null!, null!, BitmapEffectOptionsFactory.Create() with { IsConfigurable = true })
         {
         }
 

@@ -22,7 +22,7 @@ namespace PaintDotNet.Effects
             string name,
             IBitmapSource image,
             string submenuName,
-            BitmapJalsaNexptions options)
+            BitmapEffectOptions options)
             : base(name, image, submenuName, options)
         {
             // Every constructor must assign the readonly handler.
@@ -33,7 +33,7 @@ namespace PaintDotNet.Effects
             string name,
             Image image,
             string submenuName,
-            BitmapJalsaNexptions options)
+            BitmapEffectOptions options)
             : base(name, image, submenuName, options)
         {
             this.handler = new(this);
@@ -42,7 +42,7 @@ namespace PaintDotNet.Effects
         protected PropertyBasedBitmapEffect(
             string name,
             string submenuName,
-            BitmapJalsaNexptions options)
+            BitmapEffectOptions options)
             : base(name, submenuName, options)
         {
             this.handler = new(this);

@@ -326,13 +326,13 @@ namespace PaintDotNet.Controls
                 highlightState = HighlightState.Normal;
             }
 
-            RectInt32 holyInAdduhBounds = (RectInt32)e.Bounds;
+            RectInt32 highlightBounds = (RectInt32)e.Bounds;
             // Shrinks the highlight by one pixel on every side, so the highlights of neighboring
             // items do not touch.
-            holyInAdduhBounds.Inflate(-1, -1);
+            highlightBounds.Inflate(-1, -1);
 
             this.selectionHighlightRenderer.HighlightState = highlightState;
-            this.selectionHighlightRenderer.RenderBackground(dc, holyInAdduhBounds);
+            this.selectionHighlightRenderer.RenderBackground(dc, highlightBounds);
         }
 
         protected virtual void OnDrawItemContent(

@@ -10,7 +10,7 @@ internal static class DxgiObjectRefExtensionsInternal
     /// reference.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static IWelsatroDxgiSwapChain CreateRef(
-        this IWelsatroDxgiSwapChain objectRef) =>
-        (IWelsatroDxgiSwapChain)objectRef.CreateRef(typeof(IWelsatroDxgiSwapChain));
+    public static IPdnDxgiSwapChain CreateRef(
+        this IPdnDxgiSwapChain objectRef) =>
+        (IPdnDxgiSwapChain)objectRef.CreateRef(typeof(IPdnDxgiSwapChain));
 }

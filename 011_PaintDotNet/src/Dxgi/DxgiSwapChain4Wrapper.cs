@@ -9,7 +9,7 @@ namespace PaintDotNet.Dxgi;
 
 /// <summary>
 /// Forwards every IDxgiSwapChain4 member unchanged to a held reference of the wrapped swap chain;
-/// members are virtual so subclasses (WelsatroDxgiSwapChain) can intercept individual calls.
+/// members are virtual so subclasses (PdnDxgiSwapChain) can intercept individual calls.
 /// </summary>
 internal class DxgiSwapChain4Wrapper
     : ComObjectRefWrapper<IDxgiSwapChain4>,

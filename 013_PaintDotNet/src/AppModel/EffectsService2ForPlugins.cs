@@ -105,7 +105,7 @@ namespace PaintDotNet.AppModel
 
             public string Name => this.info.Name;
 
-            public IJalsaNexptions Options => this.info.Options;
+            public IEffectOptions Options => this.info.Options;
 
             public IPluginSupportInfo SupportInfo => this.info.SupportInfo;
 

@@ -52,7 +52,7 @@ namespace PaintDotNet.AppModel
         {
             private readonly IEffectInfo2 info;
 
-            private readonly JalsaNexptions options;
+            private readonly EffectOptions options;
             private Image? image = null;
 
             public EffectInfoProxy(IEffectInfo2 info)
@@ -60,7 +60,7 @@ namespace PaintDotNet.AppModel
                 this.info = info.CreateRef<IEffectInfo2>();
                 // Options carry only the Configurable flag, read once here. Later changes to the
                 // wrapped options are not seen.
-                this.options = new JalsaNexptions()
+                this.options = new EffectOptions()
                 {
                     Flags = info.Options.IsConfigurable ? EffectFlags.Configurable : default
                 };
@@ -105,7 +105,7 @@ namespace PaintDotNet.AppModel
             public string Name => this.info.Name;
 
             [Obsolete]
-            public JalsaNexptions Options => this.options;
+            public EffectOptions Options => this.options;
 
             [Obsolete]
             public IPluginSupportInfo SupportInfo => this.info.SupportInfo;

@@ -14,17 +14,17 @@ namespace PaintDotNet.Effects.Gpu
           IEffect<TToken>
         where TToken : EffectConfigToken
     {
-        protected GpuDrawingEffect(string name, IBitmapSource image, string submenuName, GpuDrawingJalsaNexptions options)
+        protected GpuDrawingEffect(string name, IBitmapSource image, string submenuName, GpuDrawingEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
 
-        protected GpuDrawingEffect(string name, Image image, string submenuName, GpuDrawingJalsaNexptions options)
+        protected GpuDrawingEffect(string name, Image image, string submenuName, GpuDrawingEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
 
-        protected GpuDrawingEffect(string name, string submenuName, GpuDrawingJalsaNexptions options)
+        protected GpuDrawingEffect(string name, string submenuName, GpuDrawingEffectOptions options)
             : base(name, submenuName, options)
         {
         }
@@ -38,7 +38,7 @@ namespace PaintDotNet.Effects.Gpu
         {
             // A null token is rejected only when the effect is configurable; otherwise null passes
             // through to both hooks.
-            if (((IJalsaNexptions)Options).IsConfigurable)
+            if (((IEffectOptions)Options).IsConfigurable)
             {
                 Validate.IsNotNull(newToken, nameof(newToken));
             }

@@ -24,29 +24,29 @@ namespace PaintDotNet.Effects.Gpu
         /// </summary>
         protected abstract void OnDraw(IDeviceContext dc);
 
-        /// <inheritdoc cref="GpuImageEffect(string, IBitmapSource, string, GpuImageJalsaNexptions?)"/>
-        protected GpuDrawingEffect(string name, IBitmapSource image, string submenuName, GpuDrawingJalsaNexptions? options)
+        /// <inheritdoc cref="GpuImageEffect(string, IBitmapSource, string, GpuImageEffectOptions?)"/>
+        protected GpuDrawingEffect(string name, IBitmapSource image, string submenuName, GpuDrawingEffectOptions? options)
             : base(name, image, submenuName, options)
         {
         }
 
-        /// <inheritdoc cref="GpuImageEffect(string, Image, string, GpuImageJalsaNexptions?)"/>
-        protected GpuDrawingEffect(string name, System.Drawing.Image image, string submenuName, GpuDrawingJalsaNexptions? options)
+        /// <inheritdoc cref="GpuImageEffect(string, Image, string, GpuImageEffectOptions?)"/>
+        protected GpuDrawingEffect(string name, System.Drawing.Image image, string submenuName, GpuDrawingEffectOptions? options)
             : base(name, image, submenuName, options)
         {
         }
 
-        /// <inheritdoc cref="GpuImageEffect(string, string, GpuImageJalsaNexptions?)"/>
-        protected GpuDrawingEffect(string name, string submenuName, GpuDrawingJalsaNexptions? options)
+        /// <inheritdoc cref="GpuImageEffect(string, string, GpuImageEffectOptions?)"/>
+        protected GpuDrawingEffect(string name, string submenuName, GpuDrawingEffectOptions? options)
             : base(name, submenuName, options)
         {
         }
 
         /// <summary>
-        /// This cast holds only because every constructor takes GpuDrawingJalsaNexptions.
+        /// This cast holds only because every constructor takes GpuDrawingEffectOptions.
         /// </summary>
-        private protected new IGpuDrawingJalsaNexptions Options => (IGpuDrawingJalsaNexptions)((IGpuImageEffect)this).Options;
-        IGpuDrawingJalsaNexptions IGpuDrawingEffect.Options => Options;
+        private protected new IGpuDrawingEffectOptions Options => (IGpuDrawingEffectOptions)((IGpuImageEffect)this).Options;
+        IGpuDrawingEffectOptions IGpuDrawingEffect.Options => Options;
 
         private protected new IReadOnlyGpuDrawingEffectRenderInfo GpuRenderInfo => (IReadOnlyGpuDrawingEffectRenderInfo)base.GpuRenderInfo;
 
@@ -107,24 +107,24 @@ namespace PaintDotNet.Effects.Gpu
     /// <summary>
     /// Options for Paint.NET's GPU Effects API for drawing.
     /// </summary>
-    public record GpuDrawingJalsaNexptions : GpuDrawingJalsaNexptionsFactory, IGpuDrawingJalsaNexptions
+    public record GpuDrawingEffectOptions : GpuDrawingEffectOptionsFactory, IGpuDrawingEffectOptions
     {
         /// <summary>
         /// Do not use, it will not work.
         /// </summary>
-        [Obsolete("Instead of the constructor, use the static Create() method and 'with' syntax. For example: GpuDrawingJalsaNexptions.Create() with { IsConfigurable = true }. ", error: true)]
+        [Obsolete("Instead of the constructor, use the static Create() method and 'with' syntax. For example: GpuDrawingEffectOptions.Create() with { IsConfigurable = true }. ", error: true)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public GpuDrawingJalsaNexptions()
-            : this(GpuJalsaNexptionsVersion.Version1)
+        public GpuDrawingEffectOptions()
+            : this(GpuEffectOptionsVersion.Version1)
         {
         }
 
-        internal GpuDrawingJalsaNexptions(GpuJalsaNexptionsVersion version)
+        internal GpuDrawingEffectOptions(GpuEffectOptionsVersion version)
             : base(version)
         {
         }
 
-        internal GpuDrawingJalsaNexptions(IGpuDrawingJalsaNexptions cloneFrom)
+        internal GpuDrawingEffectOptions(IGpuDrawingEffectOptions cloneFrom)
             : base(cloneFrom)
         {
         }
@@ -133,16 +133,16 @@ namespace PaintDotNet.Effects.Gpu
         /// The with expression copies through the protected copy constructor, giving a separate
         /// instance with equal members.
         /// </summary>
-        GpuDrawingJalsaNexptions IGpuDrawingJalsaNexptions.Clone() => this with { };
+        GpuDrawingEffectOptions IGpuDrawingEffectOptions.Clone() => this with { };
 
         /// <inheritdoc/>
         public override string ToString()
         {
             StringBuilder builder = new StringBuilder();
-            builder.Append("GpuDrawingJalsaNexptions");
+            builder.Append("GpuDrawingEffectOptions");
             builder.Append(" { ");
             // A space is added only when members were printed, so an empty record prints as
-            // "GpuDrawingJalsaNexptions { }".
+            // "GpuDrawingEffectOptions { }".
             if (PrintMembers(builder))
             {
                 builder.Append(' ');
@@ -167,15 +167,15 @@ namespace PaintDotNet.Effects.Gpu
         /// Records of a derived type report their own contract, so they never compare equal to a
         /// plain instance.
         /// </summary>
-        protected override Type EqualityContract => typeof(GpuDrawingJalsaNexptions);
+        protected override Type EqualityContract => typeof(GpuDrawingEffectOptions);
 
         /// <inheritdoc/>
-        public virtual bool Equals(GpuDrawingJalsaNexptions? other)
+        public virtual bool Equals(GpuDrawingEffectOptions? other)
         {
             return ReferenceEquals(this, other) || base.Equals(other);
         }
 
-        protected GpuDrawingJalsaNexptions(GpuDrawingJalsaNexptions original)
+        protected GpuDrawingEffectOptions(GpuDrawingEffectOptions original)
             : base(original)
         {
         }

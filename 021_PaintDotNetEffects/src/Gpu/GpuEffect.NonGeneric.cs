@@ -31,7 +31,7 @@ namespace PaintDotNet.Effects.Gpu
         /// <summary>
         /// Creates a GPU effect whose menu image is an <see cref="IBitmapSource"/>.
         /// </summary>
-        protected GpuEffect(string name, IBitmapSource image, string? submenuName, GpuJalsaNexptions options)
+        protected GpuEffect(string name, IBitmapSource image, string? submenuName, GpuEffectOptions options)
             : base(name, image, submenuName!, options)
         {
         }
@@ -39,7 +39,7 @@ namespace PaintDotNet.Effects.Gpu
         /// <summary>
         /// Creates a GPU effect whose menu image is a GDI+ image.
         /// </summary>
-        protected GpuEffect(string name, System.Drawing.Image image, string? submenuName, GpuJalsaNexptions options)
+        protected GpuEffect(string name, System.Drawing.Image image, string? submenuName, GpuEffectOptions options)
             : base(name, image, submenuName!, options)
         {
         }
@@ -47,34 +47,34 @@ namespace PaintDotNet.Effects.Gpu
         /// <summary>
         /// Creates a GPU effect without a menu image.
         /// </summary>
-        protected GpuEffect(string name, string? submenuName, GpuJalsaNexptions options)
+        protected GpuEffect(string name, string? submenuName, GpuEffectOptions options)
             : base(name, submenuName!, options)
         {
         }
 
         // The extra parameter only tells apart the constructors that GpuEffect2 chains to from the
         // ones above; its value is not used.
-        private protected GpuEffect(string name, IBitmapSource image, string? submenuName, GpuJalsaNexptions options, int unused)
+        private protected GpuEffect(string name, IBitmapSource image, string? submenuName, GpuEffectOptions options, int unused)
             : this(name, image, submenuName, options)
         {
         }
 
-        private protected GpuEffect(string name, System.Drawing.Image image, string? submenuName, GpuJalsaNexptions options, int unused)
+        private protected GpuEffect(string name, System.Drawing.Image image, string? submenuName, GpuEffectOptions options, int unused)
             : this(name, image, submenuName, options)
         {
         }
 
-        private protected GpuEffect(string name, string? submenuName, GpuJalsaNexptions options, int unused)
+        private protected GpuEffect(string name, string? submenuName, GpuEffectOptions options, int unused)
             : this(name, submenuName, options)
         {
         }
 
         /// <summary>
-        /// The options are always GpuJalsaNexptions (every constructor takes them).
+        /// The options are always GpuEffectOptions (every constructor takes them).
         /// </summary>
-        private protected new IGpuJalsaNexptions Options => (IGpuJalsaNexptions)base.Options;
+        private protected new IGpuEffectOptions Options => (IGpuEffectOptions)base.Options;
 
-        IGpuJalsaNexptions IGpuEffect.Options => this.Options;
+        IGpuEffectOptions IGpuEffect.Options => this.Options;
 
         /// <summary>
         /// The environment that the host initialized this effect with, which for a GPU effect carries

@@ -26,7 +26,7 @@ namespace PaintDotNet.Effects.Gpu
         /// <summary>
         /// Initializes a new instance of the effect with an image source as its icon.
         /// </summary>
-        protected GpuEffect(string name, IBitmapSource image, string submenuName, GpuJalsaNexptions options)
+        protected GpuEffect(string name, IBitmapSource image, string submenuName, GpuEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
@@ -34,7 +34,7 @@ namespace PaintDotNet.Effects.Gpu
         /// <summary>
         /// Initializes a new instance of the effect with an image as its icon.
         /// </summary>
-        protected GpuEffect(string name, Image image, string submenuName, GpuJalsaNexptions options)
+        protected GpuEffect(string name, Image image, string submenuName, GpuEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
@@ -42,7 +42,7 @@ namespace PaintDotNet.Effects.Gpu
         /// <summary>
         /// Initializes a new instance of the effect without an icon.
         /// </summary>
-        protected GpuEffect(string name, string submenuName, GpuJalsaNexptions options)
+        protected GpuEffect(string name, string submenuName, GpuEffectOptions options)
             : base(name, submenuName, options)
         {
         }
@@ -57,7 +57,7 @@ namespace PaintDotNet.Effects.Gpu
         {
             // A null token is rejected only when the options say the effect is configurable; a
             // non-configurable effect may receive null and passes it through.
-            if (((IJalsaNexptions)this.Options).IsConfigurable)
+            if (((IEffectOptions)this.Options).IsConfigurable)
             {
                 Validate.IsNotNull(newToken);
             }

@@ -23,20 +23,20 @@ namespace PaintDotNet.Effects.Gpu
     /// </summary>
     public abstract class GpuEffect2 : GpuEffect, IGpuEffect2
     {
-        /// <inheritdoc cref="GpuEffect.GpuEffect(string, PaintDotNet.Imaging.IBitmapSource, string?, GpuJalsaNexptions)" />
-        protected GpuEffect2(string name, IBitmapSource image, string? submenuName, GpuJalsaNexptions options)
+        /// <inheritdoc cref="GpuEffect.GpuEffect(string, PaintDotNet.Imaging.IBitmapSource, string?, GpuEffectOptions)" />
+        protected GpuEffect2(string name, IBitmapSource image, string? submenuName, GpuEffectOptions options)
             : base(name, image, submenuName, options, 0)
         {
         }
 
-        /// <inheritdoc cref="GpuEffect.GpuEffect(string, System.Drawing.Image, string?, GpuJalsaNexptions)" />
-        protected GpuEffect2(string name, Image image, string? submenuName, GpuJalsaNexptions options)
+        /// <inheritdoc cref="GpuEffect.GpuEffect(string, System.Drawing.Image, string?, GpuEffectOptions)" />
+        protected GpuEffect2(string name, Image image, string? submenuName, GpuEffectOptions options)
             : base(name, image, submenuName, options, 0)
         {
         }
 
-        /// <inheritdoc cref="GpuEffect.GpuEffect(string, string?, GpuJalsaNexptions)" />
-        protected GpuEffect2(string name, string? submenuName, GpuJalsaNexptions options)
+        /// <inheritdoc cref="GpuEffect.GpuEffect(string, string?, GpuEffectOptions)" />
+        protected GpuEffect2(string name, string? submenuName, GpuEffectOptions options)
             : base(name, submenuName, options, 0)
         {
         }

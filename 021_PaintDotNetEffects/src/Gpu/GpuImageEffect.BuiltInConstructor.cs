@@ -22,7 +22,7 @@ namespace PaintDotNet.Effects.Gpu
                 PdnResources.GetString(InternalPropertyBasedGpuImageEffect.GetResourceStem(effectType) + ".Name"),
                 UIImageResource.Get("Icons." + InternalPropertyBasedGpuImageEffect.GetResourceStem(effectType)).ImageResource.Reference,
                 null!,
-                GpuImageJalsaNexptionsFactory.Create() with { IsConfigurable = true })
+                GpuImageEffectOptionsFactory.Create() with { IsConfigurable = true })
         {
         }
     }

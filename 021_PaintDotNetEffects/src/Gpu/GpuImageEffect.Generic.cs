@@ -14,33 +14,33 @@ namespace PaintDotNet.Effects.Gpu
     public abstract partial class GpuImageEffect<TToken> : GpuImageEffect, IEffect<TToken>
         where TToken : EffectConfigToken
     {
-        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, IBitmapSource, string, GpuImageJalsaNexptions)" />
+        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, IBitmapSource, string, GpuImageEffectOptions)" />
         protected GpuImageEffect(
             string name,
             IBitmapSource image,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, image, submenuName, options)
         {
 
         }
 
-        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, System.Drawing.Image, string, GpuImageJalsaNexptions)" />
+        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, System.Drawing.Image, string, GpuImageEffectOptions)" />
         protected GpuImageEffect(
             string name,
             System.Drawing.Image image,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, image, submenuName, options)
         {
 
         }
 
-        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, string, GpuImageJalsaNexptions)" />
+        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, string, GpuImageEffectOptions)" />
         protected GpuImageEffect(
             string name,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, submenuName, options)
         {
         }
@@ -56,14 +56,14 @@ namespace PaintDotNet.Effects.Gpu
         /// <param name="newToken">The new token for this effect to use.</param>
         /// <remarks>
         /// The <paramref name="newToken" /> parameter will not be <see langword="null" /> if this effect is configured to use a
-        /// <see cref="EffectConfigToken" />, which is the case when <see cref="IJalsaNexptions.IsConfigurable" /> is
+        /// <see cref="EffectConfigToken" />, which is the case when <see cref="IEffectOptions.IsConfigurable" /> is
         /// <see langword="true" />.
         /// </remarks>
         protected sealed override void OnSetToken(EffectConfigToken newToken)
         {
             // A null token is allowed only for effects that are not configurable; for configurable
             // ones a missing token is a contract violation and is caught here before the cast.
-            if (((IJalsaNexptions)this.Options).IsConfigurable)
+            if (((IEffectOptions)this.Options).IsConfigurable)
             {
                 // Throws when newToken is null, so the typed override below never sees null on a
                 // configurable effect.

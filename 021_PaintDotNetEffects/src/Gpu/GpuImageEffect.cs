@@ -19,8 +19,8 @@ namespace PaintDotNet.Effects.Gpu
     /// </summary>
     /// <remarks>
     /// This abstract base class was meant to be used with the
-    /// <see cref="GpuImageJalsaNexptionsFactory"/> class. This is still true,
-    /// though you can now use the <see cref="GpuImageJalsaNexptions"/> record,
+    /// <see cref="GpuImageEffectOptionsFactory"/> class. This is still true,
+    /// though you can now use the <see cref="GpuImageEffectOptions"/> record,
     /// which derives from this, as well.
     /// </remarks>
     public abstract class GpuImageEffect
@@ -49,22 +49,22 @@ namespace PaintDotNet.Effects.Gpu
         /// </summary>
         ///
         /// <param name="name"><inheritdoc
-        /// cref="GpuEffectBase(string, IBitmapSource, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, IBitmapSource, string, GpuEffectOptions)"
         /// path="/param[@name='name']" /></param>
         /// <param name="image"><inheritdoc
-        /// cref="GpuEffectBase(string, IBitmapSource, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, IBitmapSource, string, GpuEffectOptions)"
         /// path="/param[@name='image']" /></param>
         /// <param name="submenuName"><inheritdoc
-        /// cref="GpuEffectBase(string, IBitmapSource, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, IBitmapSource, string, GpuEffectOptions)"
         /// path="/param[@name='submenuName']" /></param>
         /// <param name="options"><inheritdoc
-        /// cref="GpuEffectBase(string, IBitmapSource, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, IBitmapSource, string, GpuEffectOptions)"
         /// path="/param[@name='options']" /></param>
         protected GpuImageEffect(
             string name,
             IBitmapSource image,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
@@ -74,22 +74,22 @@ namespace PaintDotNet.Effects.Gpu
         /// </summary>
         ///
         /// <param name="name"><inheritdoc
-        /// cref="GpuEffectBase(string, Image, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, Image, string, GpuEffectOptions)"
         /// path="/param[@name='name']" /></param>
         /// <param name="image"><inheritdoc
-        /// cref="GpuEffectBase(string, Image, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, Image, string, GpuEffectOptions)"
         /// path="/param[@name='image']" /></param>
         /// <param name="submenuName"><inheritdoc
-        /// cref="GpuEffectBase(string, Image, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, Image, string, GpuEffectOptions)"
         /// path="/param[@name='submenuName']" /></param>
         /// <param name="options"><inheritdoc
-        /// cref="GpuEffectBase(string, Image, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, Image, string, GpuEffectOptions)"
         /// path="/param[@name='options']" /></param>
         protected GpuImageEffect(
             string name,
             Image image,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
@@ -99,26 +99,26 @@ namespace PaintDotNet.Effects.Gpu
         /// </summary>
         ///
         /// <param name="name"><inheritdoc
-        /// cref="GpuEffectBase(string, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, string, GpuEffectOptions)"
         /// path="/param[@name='name']" /></param>
         /// <param name="submenuName"><inheritdoc
-        /// cref="GpuEffectBase(string, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, string, GpuEffectOptions)"
         /// path="/param[@name='submenuName']" /></param>
         /// <param name="options"><inheritdoc
-        /// cref="GpuEffectBase(string, string, GpuJalsaNexptions)"
+        /// cref="GpuEffectBase(string, string, GpuEffectOptions)"
         /// path="/param[@name='options']" /></param>
         protected GpuImageEffect(
             string name,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, submenuName, options)
         {
         }
 
-        private protected IGpuImageJalsaNexptions Options =>
-            (IGpuImageJalsaNexptions)((IGpuEffect)this).Options;
+        private protected IGpuImageEffectOptions Options =>
+            (IGpuImageEffectOptions)((IGpuEffect)this).Options;
 
-        IGpuImageJalsaNexptions IGpuImageEffect.Options => Options;
+        IGpuImageEffectOptions IGpuImageEffect.Options => Options;
 
         /// <inheritdoc/>
         private protected sealed override bool UnPremultiplyOutputIsHandledByDerivedClass => true;
@@ -135,7 +135,7 @@ namespace PaintDotNet.Effects.Gpu
         {
             return new GpuImageEffectRenderInfo
             {
-                ColorContext = ((IGpuJalsaNexptions)this.Options).DefaultColorContext
+                ColorContext = ((IGpuEffectOptions)this.Options).DefaultColorContext
             };
         }
 

@@ -23,12 +23,12 @@ namespace PaintDotNet.Effects.Gpu
         /// </summary>
         private readonly PropertyBasedEffectHandler<PropertyBasedGpuDrawingEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuDrawingEffect>> handler;
 
-        /// <inheritdoc cref="GpuDrawingEffect.GpuDrawingEffect(string, IBitmapSource, string, GpuDrawingJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuDrawingEffect.GpuDrawingEffect(string, IBitmapSource, string, GpuDrawingEffectOptions)"/>
         protected PropertyBasedGpuDrawingEffect(
             string name,
             IBitmapSource image,
             string submenuName,
-            GpuDrawingJalsaNexptions options)
+            GpuDrawingEffectOptions options)
             : base(name, image, submenuName, options)
         {
             // Created after the base constructor has returned, so any base-class code that runs
@@ -36,12 +36,12 @@ namespace PaintDotNet.Effects.Gpu
             this.handler = new PropertyBasedEffectHandler<PropertyBasedGpuDrawingEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuDrawingEffect>>(this);
         }
 
-        /// <inheritdoc cref="GpuDrawingEffect.GpuDrawingEffect(string, System.Drawing.Image, string, GpuDrawingJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuDrawingEffect.GpuDrawingEffect(string, System.Drawing.Image, string, GpuDrawingEffectOptions)"/>
         protected PropertyBasedGpuDrawingEffect(
             string name,
             System.Drawing.Image image,
             string submenuName,
-            GpuDrawingJalsaNexptions options)
+            GpuDrawingEffectOptions options)
             : base(name, image, submenuName, options)
         {
             // Every constructor has to set the handler; a constructor that skipped it would leave
@@ -49,11 +49,11 @@ namespace PaintDotNet.Effects.Gpu
             this.handler = new PropertyBasedEffectHandler<PropertyBasedGpuDrawingEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuDrawingEffect>>(this);
         }
 
-        /// <inheritdoc cref="GpuDrawingEffect.GpuDrawingEffect(string, string, GpuDrawingJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuDrawingEffect.GpuDrawingEffect(string, string, GpuDrawingEffectOptions)"/>
         protected PropertyBasedGpuDrawingEffect(
             string name,
             string submenuName,
-            GpuDrawingJalsaNexptions options)
+            GpuDrawingEffectOptions options)
             : base(name, submenuName, options)
         {
             // Same handler setup as the other constructors, with no image passed to the base.

@@ -23,12 +23,12 @@ namespace PaintDotNet.Effects.Gpu
         /// </summary>
         private readonly PropertyBasedEffectHandler<PropertyBasedGpuEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuEffect>> handler;
 
-        /// <inheritdoc cref="GpuEffect.GpuEffect(string, IBitmapSource, string, GpuJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuEffect.GpuEffect(string, IBitmapSource, string, GpuEffectOptions)"/>
         protected PropertyBasedGpuEffect(
             string name,
             IBitmapSource image,
             string submenuName,
-            GpuJalsaNexptions options)
+            GpuEffectOptions options)
             : base(name, image, submenuName, options)
         {
             // Created after the base constructor has returned, so base-class code that runs during
@@ -36,12 +36,12 @@ namespace PaintDotNet.Effects.Gpu
             this.handler = new PropertyBasedEffectHandler<PropertyBasedGpuEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuEffect>>(this);
         }
 
-        /// <inheritdoc cref="GpuEffect.GpuEffect(string, System.Drawing.Image, string, GpuJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuEffect.GpuEffect(string, System.Drawing.Image, string, GpuEffectOptions)"/>
         protected PropertyBasedGpuEffect(
             string name,
             System.Drawing.Image image,
             string submenuName,
-            GpuJalsaNexptions options)
+            GpuEffectOptions options)
             : base(name, image, submenuName, options)
         {
             // Every constructor has to set the handler, or every relay method fails with a null
@@ -49,11 +49,11 @@ namespace PaintDotNet.Effects.Gpu
             this.handler = new PropertyBasedEffectHandler<PropertyBasedGpuEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuEffect>>(this);
         }
 
-        /// <inheritdoc cref="GpuEffect.GpuEffect(string, string, GpuJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuEffect.GpuEffect(string, string, GpuEffectOptions)"/>
         protected PropertyBasedGpuEffect(
             string name,
             string submenuName,
-            GpuJalsaNexptions options)
+            GpuEffectOptions options)
             : base(name, submenuName, options)
         {
             // Same handler setup as the other constructors, with no image passed to the base.

@@ -23,12 +23,12 @@ namespace PaintDotNet.Effects.Gpu
         /// </summary>
         private readonly PropertyBasedEffectHandler<PropertyBasedGpuImageEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuImageEffect>> handler;
 
-        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, IBitmapSource, string, GpuImageJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, IBitmapSource, string, GpuImageEffectOptions)"/>
         protected PropertyBasedGpuImageEffect(
             string name,
             IBitmapSource image,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, image, submenuName, options)
         {
             // Created after the base constructor has returned, so base-class code that runs during
@@ -36,12 +36,12 @@ namespace PaintDotNet.Effects.Gpu
             this.handler = new PropertyBasedEffectHandler<PropertyBasedGpuImageEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuImageEffect>>(this);
         }
 
-        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, System.Drawing.Image, string, GpuImageJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, System.Drawing.Image, string, GpuImageEffectOptions)"/>
         protected PropertyBasedGpuImageEffect(
             string name,
             System.Drawing.Image image,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, image, submenuName, options)
         {
             // Every constructor has to set the handler, or every relay method fails with a null
@@ -49,11 +49,11 @@ namespace PaintDotNet.Effects.Gpu
             this.handler = new PropertyBasedEffectHandler<PropertyBasedGpuImageEffect, PropertyBasedEffectConfigForm<PropertyBasedGpuImageEffect>>(this);
         }
 
-        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, string, GpuImageJalsaNexptions)"/>
+        /// <inheritdoc cref="GpuImageEffect.GpuImageEffect(string, string, GpuImageEffectOptions)"/>
         protected PropertyBasedGpuImageEffect(
             string name,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, submenuName, options)
         {
             // Same handler setup as the other constructors, with no image passed to the base.

@@ -56,7 +56,7 @@ namespace PaintDotNet.Effects.Proxies
             }
         }
 
-        public IBitmapJalsaNexptions Options
+        public IBitmapEffectOptions Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
@@ -91,7 +91,7 @@ namespace PaintDotNet.Effects.Proxies
             }
         }
 
-        IJalsaNexptions IEffect.Options
+        IEffectOptions IEffect.Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get

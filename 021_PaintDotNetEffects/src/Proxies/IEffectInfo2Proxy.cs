@@ -31,7 +31,7 @@ namespace PaintDotNet.Effects.Proxies
 
         public string Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return this.InnerRef.Name; } }
 
-        public IJalsaNexptions Options { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return this.InnerRef.Options; } }
+        public IEffectOptions Options { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return this.InnerRef.Options; } }
 
         public string SubmenuName { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return this.InnerRef.SubmenuName; } }
 

@@ -56,7 +56,7 @@ internal sealed class IEffectProxy<TToken>
         }
     }
 
-    public IJalsaNexptions Options
+    public IEffectOptions Options
     {
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         get

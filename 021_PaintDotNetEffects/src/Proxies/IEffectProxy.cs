@@ -41,7 +41,7 @@ internal sealed class IEffectProxy
         }
     }
 
-    public IJalsaNexptions Options
+    public IEffectOptions Options
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get

@@ -166,7 +166,7 @@ internal sealed class ISupportBitmapEffectRendererProxy
         }
     }
 
-    public IJalsaNexptions Options
+    public IEffectOptions Options
     {
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         get

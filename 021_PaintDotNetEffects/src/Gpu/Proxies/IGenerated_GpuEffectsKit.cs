@@ -255,7 +255,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             objectRef.VerifyNotDisposed();
         }
 
-        public IGpuImageJalsaNexptions Options
+        public IGpuImageEffectOptions Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
@@ -289,7 +289,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             }
         }
 
-        IGpuJalsaNexptions IGpuEffect.Options
+        IGpuEffectOptions IGpuEffect.Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
@@ -319,7 +319,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             }
         }
 
-        IJalsaNexptions IEffect.Options
+        IEffectOptions IEffect.Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get

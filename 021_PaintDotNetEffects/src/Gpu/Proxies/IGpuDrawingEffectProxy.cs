@@ -38,7 +38,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         /// Public members expose the most derived type; the explicit implementations below return
         /// the same inner members through the narrower interface types.
         /// </summary>
-        public IGpuDrawingJalsaNexptions Options
+        public IGpuDrawingEffectOptions Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
@@ -51,10 +51,10 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         }
 
         /// <summary>
-        /// Explicit so that IGpuImageEffect callers get IGpuImageJalsaNexptions while the public
+        /// Explicit so that IGpuImageEffect callers get IGpuImageEffectOptions while the public
         /// Options keeps the drawing-effect type.
         /// </summary>
-        IGpuImageJalsaNexptions IGpuImageEffect.Options
+        IGpuImageEffectOptions IGpuImageEffect.Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
@@ -90,7 +90,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             }
         }
 
-        IGpuJalsaNexptions IGpuEffect.Options
+        IGpuEffectOptions IGpuEffect.Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
@@ -120,7 +120,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             }
         }
 
-        IJalsaNexptions IEffect.Options
+        IEffectOptions IEffect.Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get

@@ -49,7 +49,7 @@ internal sealed class IGpuEffect2Proxy
         }
     }
 
-    public IGpuJalsaNexptions Options
+    public IGpuEffectOptions Options
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
@@ -87,7 +87,7 @@ internal sealed class IGpuEffect2Proxy
         }
     }
 
-    IJalsaNexptions IEffect.Options
+    IEffectOptions IEffect.Options
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get

@@ -45,7 +45,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             }
         }
 
-        public IGpuJalsaNexptions Options
+        public IGpuEffectOptions Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
@@ -80,7 +80,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             }
         }
 
-        IJalsaNexptions IEffect.Options
+        IEffectOptions IEffect.Options
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get

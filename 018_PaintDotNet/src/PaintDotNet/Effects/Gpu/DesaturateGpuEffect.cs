@@ -20,7 +20,7 @@ namespace PaintDotNet.Effects.Gpu
             : base(PdnResources.GetString("DesaturateEffect.Name"),
                    UIImageResource.Get("Icons.DesaturateEffect").ImageResource.Reference,
                    null,
-                   GpuImageJalsaNexptionsFactory.Create())
+                   GpuImageEffectOptionsFactory.Create())
         {
         }
 

@@ -19,7 +19,7 @@ namespace PaintDotNet.Effects.Gpu
             string name,
             IBitmapSource image,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
@@ -28,7 +28,7 @@ namespace PaintDotNet.Effects.Gpu
             string name,
             Image image,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, image, submenuName, options)
         {
         }
@@ -36,7 +36,7 @@ namespace PaintDotNet.Effects.Gpu
         protected InternalPropertyBasedGpuImageEffect(
             string name,
             string submenuName,
-            GpuImageJalsaNexptions options)
+            GpuImageEffectOptions options)
             : base(name, submenuName, options)
         {
         }
@@ -58,7 +58,7 @@ namespace PaintDotNet.Effects.Gpu
                 PdnResources.GetString(GetResourceStem(effectType) + ".Name"),
                 UIImageResource.Get("Icons." + GetResourceStem(effectType)).ImageResource.Reference,
                 null!,
-                GpuImageJalsaNexptionsFactory.Create() with { IsConfigurable = IsConfigurable(effectType) })
+                GpuImageEffectOptionsFactory.Create() with { IsConfigurable = IsConfigurable(effectType) })
         {
         }
 

@@ -3,14 +3,14 @@ using System.Runtime.CompilerServices;
 
 namespace PaintDotNet.Dxgi.Proxies;
 
-internal sealed class IWelsatroDxgiSwapChainProxyFactory
+internal sealed class IPdnDxgiSwapChainProxyFactory
     : ObjectRefProxyFactory
 {
     /// <summary>
-    /// Builds the proxy used when a reference is requested for the IWelsatroDxgiSwapChain
+    /// Builds the proxy used when a reference is requested for the IPdnDxgiSwapChain
     /// interface.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override ObjectRefProxy CreateProxy(IObjectRef objectRef, ObjectRefProxyOptions proxyOptions) =>
-        new IWelsatroDxgiSwapChainProxy((IWelsatroDxgiSwapChain)objectRef, proxyOptions);
+        new IPdnDxgiSwapChainProxy((IPdnDxgiSwapChain)objectRef, proxyOptions);
 }

@@ -5,53 +5,53 @@ namespace PaintDotNet.Effects;
 /// <summary>
 /// Options for effects plugins that inherit from <see cref="PaintDotNet.Effects.BitmapEffect"/>.
 /// </summary>
-public record BitmapJalsaNexptions
-    : BitmapJalsaNexptionsFactory,
-        IBitmapJalsaNexptions
+public record BitmapEffectOptions
+    : BitmapEffectOptionsFactory,
+        IBitmapEffectOptions
 {
     /// <summary>
     /// Takes part in equality and hashing, so options differing only by version compare unequal.
     /// </summary>
-    private readonly BitmapJalsaNexptionsVersion version;
+    private readonly BitmapEffectOptionsVersion version;
 
-    protected override Type EqualityContract => typeof(BitmapJalsaNexptions);
+    protected override Type EqualityContract => typeof(BitmapEffectOptions);
 
-    [Obsolete("Instead of the constructor, use the static Create() method and 'with' syntax. For example: BitmapJalsaNexptions.Create() with { IsConfigurable = true }", true)]
+    [Obsolete("Instead of the constructor, use the static Create() method and 'with' syntax. For example: BitmapEffectOptions.Create() with { IsConfigurable = true }", true)]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public BitmapJalsaNexptions()
+    public BitmapEffectOptions()
     {
     }
 
     /// <summary>
-    /// Construct a new instance of <see cref="BitmapJalsaNexptions"/>.
+    /// Construct a new instance of <see cref="BitmapEffectOptions"/>.
     /// </summary>
-    internal BitmapJalsaNexptions(BitmapJalsaNexptionsVersion version)
+    internal BitmapEffectOptions(BitmapEffectOptionsVersion version)
     {
         // Accepted versions run from T33PreviewV1 through CurrentVersion inclusive.
         this.version = ValidateVersion(version);
     }
 
-    internal BitmapJalsaNexptions(IBitmapJalsaNexptions cloneFrom)
+    internal BitmapEffectOptions(IBitmapEffectOptions cloneFrom)
         : base(cloneFrom)
     {
-        // A clone re-checks the source's version, because any IBitmapJalsaNexptions implementation
+        // A clone re-checks the source's version, because any IBitmapEffectOptions implementation
         // can supply it.
         this.version = ValidateVersion(cloneFrom.Version);
     }
 
-    private static BitmapJalsaNexptionsVersion ValidateVersion(BitmapJalsaNexptionsVersion version)
+    private static BitmapEffectOptionsVersion ValidateVersion(BitmapEffectOptionsVersion version)
     {
         // Older values are rejected as invalid enum arguments.
-        if (version < BitmapJalsaNexptionsVersion.T33PreviewV1)
+        if (version < BitmapEffectOptionsVersion.T33PreviewV1)
         {
             throw version.ToInvalidEnumArgumentException(nameof(version));
         }
 
         // A newer value means the plugin targets a later host, so the error says so and wraps the
         // enum error.
-        if (version > BitmapJalsaNexptionsVersion.CurrentVersion)
+        if (version > BitmapEffectOptionsVersion.CurrentVersion)
         {
-            static Exception ex(BitmapJalsaNexptionsVersion version)
+            static Exception ex(BitmapEffectOptionsVersion version)
             {
                 ArgumentException innerEx = version.ToInvalidEnumArgumentException(nameof(version));
                 return new ArgumentException("This plugin requires a newer version of Paint.NET.", innerEx);
@@ -66,12 +66,12 @@ public record BitmapJalsaNexptions
     /// <summary>
     /// Indicates the version of the API and inheritance semantics to use for the plugin.
     /// </summary>
-    internal BitmapJalsaNexptionsVersion Version => this.version;
+    internal BitmapEffectOptionsVersion Version => this.version;
 
     /// <inheritdoc cref="Version"/>
-    BitmapJalsaNexptionsVersion IBitmapJalsaNexptions.Version => Version;
+    BitmapEffectOptionsVersion IBitmapEffectOptions.Version => Version;
 
-    BitmapJalsaNexptions IBitmapJalsaNexptions.Clone()
+    BitmapEffectOptions IBitmapEffectOptions.Clone()
     {
         // with { } goes through the copy constructor, so version is carried over.
         return this with { };
@@ -81,17 +81,17 @@ public record BitmapJalsaNexptions
     {
         // True only when the runtime type is declared in this assembly; subclasses from other
         // assemblies fail.
-        return this.GetType().Assembly == typeof(BitmapJalsaNexptions).Assembly;
+        return this.GetType().Assembly == typeof(BitmapEffectOptions).Assembly;
     }
 
     /// <inheritdoc/>
     public override string ToString()
     {
         StringBuilder sb = new();
-        sb.Append("BitmapJalsaNexptions");
+        sb.Append("BitmapEffectOptions");
         sb.Append(" { ");
         // PrintMembers returns true when it wrote something. The extra space then gives
-        // "BitmapJalsaNexptions { A = 1 }".
+        // "BitmapEffectOptions { A = 1 }".
         if (PrintMembers(sb))
         {
             sb.Append(' ');
@@ -112,20 +112,20 @@ public record BitmapJalsaNexptions
     /// <inheritdoc/>
     public override int GetHashCode() =>
 
-        base.GetHashCode() * -1521134295 + EqualityComparer<BitmapJalsaNexptionsVersion>.Default.GetHashCode(version);
+        base.GetHashCode() * -1521134295 + EqualityComparer<BitmapEffectOptionsVersion>.Default.GetHashCode(version);
 
     /// <inheritdoc/>
-    public virtual bool Equals(BitmapJalsaNexptions? other) =>
+    public virtual bool Equals(BitmapEffectOptions? other) =>
 
         (object)this == other ||
         (base.Equals(other) &&
-        EqualityComparer<BitmapJalsaNexptionsVersion>.Default.Equals(version, other.version));
+        EqualityComparer<BitmapEffectOptionsVersion>.Default.Equals(version, other.version));
 
     /// <summary>
     /// Creates a copy of this object.
     /// </summary>
     /// <param name="original">The object to make a copy of.</param>
-    protected BitmapJalsaNexptions(BitmapJalsaNexptions original) : base(original)
+    protected BitmapEffectOptions(BitmapEffectOptions original) : base(original)
     {
         // Copies version without revalidating, since the original already passed ValidateVersion.
         this.version = original.version;

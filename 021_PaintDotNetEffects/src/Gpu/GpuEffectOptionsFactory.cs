@@ -4,50 +4,50 @@ using System.Text;
 namespace PaintDotNet.Effects.Gpu
 {
     /// <summary>
-    /// Contains the factory for creating GPU effect options (<see cref="GpuJalsaNexptions"/>).
+    /// Contains the factory for creating GPU effect options (<see cref="GpuEffectOptions"/>).
     /// </summary>
-    public abstract record GpuJalsaNexptionsFactory : JalsaNexptionsBase
+    public abstract record GpuEffectOptionsFactory : EffectOptionsBase
     {
         /// <summary>
         /// Provides the type for equality comparison.
         /// Derived classes return their own type for proper equality semantics.
         /// </summary>
-        protected override Type EqualityContract => typeof(GpuJalsaNexptionsFactory);
+        protected override Type EqualityContract => typeof(GpuEffectOptionsFactory);
 
         /// <summary>
-        /// Creates and returns <see cref="GpuJalsaNexptions" />.
+        /// Creates and returns <see cref="GpuEffectOptions" />.
         /// </summary>
-        public static GpuJalsaNexptions Create()
+        public static GpuEffectOptions Create()
         {
             // Every options object from this factory is built with Version2.
-            return new GpuJalsaNexptions(GpuJalsaNexptionsVersion.Version2);
+            return new GpuEffectOptions(GpuEffectOptionsVersion.Version2);
         }
 
         /// <summary>
         /// Private protected, so only types in this assembly can derive from this record.
         /// </summary>
-        private protected GpuJalsaNexptionsFactory()
+        private protected GpuEffectOptionsFactory()
         {
         }
 
-        private protected GpuJalsaNexptionsFactory(IJalsaNexptions cloneFrom)
+        private protected GpuEffectOptionsFactory(IEffectOptions cloneFrom)
             : base(cloneFrom)
         {
         }
 
         /// <summary>
-        /// Returns a <see cref="string"/> that represents the current <see cref="GpuJalsaNexptionsFactory"/>-derived type object.
+        /// Returns a <see cref="string"/> that represents the current <see cref="GpuEffectOptionsFactory"/>-derived type object.
         /// </summary>
         /// <returns>
-        /// A string that represents the current <see cref="GpuJalsaNexptionsFactory"/>-derived type object.
+        /// A string that represents the current <see cref="GpuEffectOptionsFactory"/>-derived type object.
         /// </returns>
         public override string ToString()
         {
             StringBuilder stringBuilder = new();
-            stringBuilder.Append("GpuJalsaNexptionsFactory");
+            stringBuilder.Append("GpuEffectOptionsFactory");
             stringBuilder.Append(" { ");
             // The space before the closing brace is added only when PrintMembers wrote something,
-            // so an empty member list prints as "GpuJalsaNexptionsFactory { }".
+            // so an empty member list prints as "GpuEffectOptionsFactory { }".
             if (this.PrintMembers(stringBuilder))
             {
                 stringBuilder.Append(' ');
@@ -78,7 +78,7 @@ namespace PaintDotNet.Effects.Gpu
         /// <returns>
         /// <c>true</c> if both records are equal, otherwise <c>false</c>.
         /// </returns>
-        public virtual bool Equals(GpuJalsaNexptionsFactory? other)
+        public virtual bool Equals(GpuEffectOptionsFactory? other)
         {
             // A reference-equality shortcut comes first; otherwise the base record decides.
             // Because EqualityContract is fixed to this type, derived records that don't override
@@ -87,10 +87,10 @@ namespace PaintDotNet.Effects.Gpu
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="GpuJalsaNexptionsFactory"/> class.
+        /// Initializes a new instance of the <see cref="GpuEffectOptionsFactory"/> class.
         /// This is a copy constructor required by the C# compiler for derived records.
         /// </summary>
-        protected GpuJalsaNexptionsFactory(GpuJalsaNexptionsFactory original) : base(original)
+        protected GpuEffectOptionsFactory(GpuEffectOptionsFactory original) : base(original)
         {
         }
     }

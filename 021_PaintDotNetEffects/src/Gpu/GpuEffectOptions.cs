@@ -9,39 +9,39 @@ namespace PaintDotNet.Effects.Gpu;
 /// <summary>
 /// Represents the default options for a GPU effect.
 /// </summary>
-public record GpuJalsaNexptions
-    : GpuJalsaNexptionsFactory,
-      IGpuJalsaNexptions
+public record GpuEffectOptions
+    : GpuEffectOptionsFactory,
+      IGpuEffectOptions
 {
     /// <summary>
     /// Built once and shared by every caller of Default. Setters call VerifyNotFrozen before
     /// writing, so this instance is frozen to keep it from being altered.
     /// </summary>
-    private static readonly GpuJalsaNexptions defaultOptions
-        = GpuJalsaNexptionsFactory
+    private static readonly GpuEffectOptions defaultOptions
+        = GpuEffectOptionsFactory
             .Create()
             .ToFrozen();
 
     /// <summary>
     /// Provides default options to use when the caller did not supply any.
     /// </summary>
-    internal static GpuJalsaNexptions Default => defaultOptions;
+    internal static GpuEffectOptions Default => defaultOptions;
 
     /// <summary>
-    /// Initializes a new instance of the <see cref="GpuJalsaNexptions"/> class.
+    /// Initializes a new instance of the <see cref="GpuEffectOptions"/> class.
     /// </summary>
-    [Obsolete($"Instead of the constructor, use the static Create() method and 'with' syntax. For example: {nameof(GpuJalsaNexptions)}.{nameof(Create)}() with {{ IsConfigurable = true }}. ", error: true)]
+    [Obsolete($"Instead of the constructor, use the static Create() method and 'with' syntax. For example: {nameof(GpuEffectOptions)}.{nameof(Create)}() with {{ IsConfigurable = true }}. ", error: true)]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public GpuJalsaNexptions()
-        : this(GpuJalsaNexptionsVersion.Version1)
+    public GpuEffectOptions()
+        : this(GpuEffectOptionsVersion.Version1)
     {
     }
 
     /// <summary>
-    /// Initializes a new instance of the <see cref="GpuJalsaNexptions"/> class.
+    /// Initializes a new instance of the <see cref="GpuEffectOptions"/> class.
     /// </summary>
     /// <param name="version">The options version to use.</param>
-    internal GpuJalsaNexptions(GpuJalsaNexptionsVersion version)
+    internal GpuEffectOptions(GpuEffectOptionsVersion version)
     {
         // Validation runs first, so an unsupported version throws before any field is set.
         this.version = ValidateVersion(version);
@@ -51,7 +51,7 @@ public record GpuJalsaNexptions
         // For version 1, it is the working space.
         // For version 2, it is the linear working space.
 
-        if (version < GpuJalsaNexptionsVersion.Version2)
+        if (version < GpuEffectOptionsVersion.Version2)
         {
             this.defaultColorContext = GpuEffectColorContext.WorkingSpace;
         }
@@ -62,31 +62,31 @@ public record GpuJalsaNexptions
     }
 
     /// <summary>
-    /// The version is validated again because the source may be any IGpuJalsaNexptions. The color
+    /// The version is validated again because the source may be any IGpuEffectOptions. The color
     /// context is copied as-is rather than derived from the version, so a changed value carries
     /// over.
     /// </summary>
-    private protected GpuJalsaNexptions(IGpuJalsaNexptions cloneFrom)
+    private protected GpuEffectOptions(IGpuEffectOptions cloneFrom)
         : base(cloneFrom)
     {
         this.version = ValidateVersion(cloneFrom.Version);
         this.defaultColorContext = cloneFrom.DefaultColorContext;
     }
 
-    private readonly GpuJalsaNexptionsVersion version;
+    private readonly GpuEffectOptionsVersion version;
 
     /// <summary>
     /// Only Version1 and Version2 are accepted. A lower value throws as an invalid enum argument. A
     /// higher value throws an ArgumentException saying the host is too old, with the enum error as
     /// its inner exception.
     /// </summary>
-    private static GpuJalsaNexptionsVersion ValidateVersion(GpuJalsaNexptionsVersion version)
+    private static GpuEffectOptionsVersion ValidateVersion(GpuEffectOptionsVersion version)
     {
-        if (version < GpuJalsaNexptionsVersion.Version1)
+        if (version < GpuEffectOptionsVersion.Version1)
         {
             throw ExceptionUtil.InvalidEnumArgumentException(version, nameof(version));
         }
-        else if (version > GpuJalsaNexptionsVersion.Version2)
+        else if (version > GpuEffectOptionsVersion.Version2)
         {
             throw new ArgumentException(
                 "This plugin requires a newer version of Paint.NET.",
@@ -98,8 +98,8 @@ public record GpuJalsaNexptions
         }
     }
 
-    internal GpuJalsaNexptionsVersion Version => this.version;
-    GpuJalsaNexptionsVersion IGpuJalsaNexptions.Version => Version;
+    internal GpuEffectOptionsVersion Version => this.version;
+    GpuEffectOptionsVersion IGpuEffectOptions.Version => Version;
 
     private GpuEffectColorContext defaultColorContext;
 
@@ -113,20 +113,20 @@ public record GpuJalsaNexptions
         }
     }
 
-    GpuEffectColorContext IGpuJalsaNexptions.DefaultColorContext => DefaultColorContext;
+    GpuEffectColorContext IGpuEffectOptions.DefaultColorContext => DefaultColorContext;
 
     /// <summary>
     /// Only types declared in this assembly pass; a subclass from any other assembly fails.
     /// </summary>
     private protected override bool CheckAssembly()
     {
-        return GetType().Assembly == typeof(GpuJalsaNexptions).Assembly;
+        return GetType().Assembly == typeof(GpuEffectOptions).Assembly;
     }
 
     /// <summary>
     /// The clone is a member-wise copy of this record, including the validated version.
     /// </summary>
-    GpuJalsaNexptions IGpuJalsaNexptions.Clone()
+    GpuEffectOptions IGpuEffectOptions.Clone()
     {
         return this with { };
     }

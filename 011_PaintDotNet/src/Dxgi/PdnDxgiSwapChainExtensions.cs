@@ -3,16 +3,16 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.Dxgi;
 
-internal static class WelsatroDxgiSwapChainExtensions
+internal static class PdnDxgiSwapChainExtensions
 {
     /// <summary>
     /// The region's bounds are rounded outward to whole pixels, so the rectangle covers the whole
     /// invalid area.
     /// </summary>
-    public static RectInt32 GetBufferInvalidRect(this IWelsatroDxgiSwapChain swapChain, int buffer) =>
+    public static RectInt32 GetBufferInvalidRect(this IPdnDxgiSwapChain swapChain, int buffer) =>
         ((RectDouble)swapChain.GetBufferInvalidRegion(buffer).Bounds).Int32Bound;
 
-    public static RectInt32 GetCurrentBackBufferInvalidRect(this IWelsatroDxgiSwapChain swapChain)
+    public static RectInt32 GetCurrentBackBufferInvalidRect(this IPdnDxgiSwapChain swapChain)
     {
         // The index is read first and used afterwards without a lock, so a present in between
         // makes it refer to a different buffer.
@@ -20,13 +20,13 @@ internal static class WelsatroDxgiSwapChainExtensions
         return swapChain.GetBufferInvalidRect(buffer);
     }
 
-    public static BooleanRegion GetCurrentBackBufferInvalidRegion(this IWelsatroDxgiSwapChain swapChain)
+    public static BooleanRegion GetCurrentBackBufferInvalidRegion(this IPdnDxgiSwapChain swapChain)
     {
         int buffer = swapChain.CurrentBackBufferIndex;
         return swapChain.GetBufferInvalidRegion(buffer);
     }
 
-    public static void InvalidateBuffers(this IWelsatroDxgiSwapChain swapChain)
+    public static void InvalidateBuffers(this IPdnDxgiSwapChain swapChain)
     {
         // Marks every buffer fully invalid. This goes through the same clipping as any other
         // invalidation.
@@ -34,25 +34,25 @@ internal static class WelsatroDxgiSwapChainExtensions
         swapChain.InvalidateBuffersRect(rect);
     }
 
-    public static void InvalidateBuffersRect(this IWelsatroDxgiSwapChain swapChain, RectInt32 rect)
+    public static void InvalidateBuffersRect(this IPdnDxgiSwapChain swapChain, RectInt32 rect)
     {
         var region = BooleanRegion.Create(rect);
         swapChain.InvalidateBuffersRegion(region);
     }
 
-    public static void ValidateCurrentBackBufferRect(this IWelsatroDxgiSwapChain swapChain, RectInt32 rect)
+    public static void ValidateCurrentBackBufferRect(this IPdnDxgiSwapChain swapChain, RectInt32 rect)
     {
         int buffer = swapChain.CurrentBackBufferIndex;
         swapChain.ValidateBufferRect(buffer, rect);
     }
 
-    public static void ValidateCurrentBackBufferRegion(this IWelsatroDxgiSwapChain swapChain, BooleanRegion region)
+    public static void ValidateCurrentBackBufferRegion(this IPdnDxgiSwapChain swapChain, BooleanRegion region)
     {
         int buffer = swapChain.CurrentBackBufferIndex;
         swapChain.ValidateBufferRegion(buffer, region);
     }
 
-    public static void ValidateBufferRect(this IWelsatroDxgiSwapChain swapChain, int buffer, RectInt32 rect)
+    public static void ValidateBufferRect(this IPdnDxgiSwapChain swapChain, int buffer, RectInt32 rect)
     {
         var region = BooleanRegion.Create(rect);
         swapChain.ValidateBufferRegion(buffer, region);
@@ -62,6 +62,6 @@ internal static class WelsatroDxgiSwapChainExtensions
     /// Waits with no timeout and non-alertable. Returns null at once if the swap chain has no
     /// waitable handle.
     /// </summary>
-    public static NativeWaitResult? WaitForFrameLatencyHandle(this IWelsatroDxgiSwapChain swapChain) =>
+    public static NativeWaitResult? WaitForFrameLatencyHandle(this IPdnDxgiSwapChain swapChain) =>
         swapChain.WaitForFrameLatencyHandle(-1, false);
 }

@@ -5,27 +5,27 @@ namespace PaintDotNet.Effects.Gpu
     /// </summary>
     /// <remarks>
     /// This type is used to provide a type system (enforced at compile-time) for describing what kind of <see
-    /// cref="IGpuJalsaNexptions"/> you pass to the <see cref="GpuImageEffect{TToken}"/> constructor.
+    /// cref="IGpuEffectOptions"/> you pass to the <see cref="GpuImageEffect{TToken}"/> constructor.
     /// </remarks>
-    public abstract record GpuImageJalsaNexptionsFactory : GpuJalsaNexptions
+    public abstract record GpuImageEffectOptionsFactory : GpuEffectOptions
     {
         /// <inheritdoc/>
-        protected override System.Type EqualityContract => typeof(GpuImageJalsaNexptionsFactory);
+        protected override System.Type EqualityContract => typeof(GpuImageEffectOptionsFactory);
 
         /// <summary>
-        /// Creates a new instance of <see cref="GpuImageJalsaNexptions"/>.
+        /// Creates a new instance of <see cref="GpuImageEffectOptions"/>.
         /// </summary>
         /// <returns>A new instance using version 2.</returns>
-        public static GpuImageJalsaNexptions Create() => new(GpuJalsaNexptionsVersion.Version2);
+        public static GpuImageEffectOptions Create() => new(GpuEffectOptionsVersion.Version2);
 
         /// <inheritdoc/>
-        private protected GpuImageJalsaNexptionsFactory(GpuJalsaNexptionsVersion version)
+        private protected GpuImageEffectOptionsFactory(GpuEffectOptionsVersion version)
             : base(version)
         {
         }
 
         /// <inheritdoc/>
-        private protected GpuImageJalsaNexptionsFactory(IGpuJalsaNexptions cloneFrom)
+        private protected GpuImageEffectOptionsFactory(IGpuEffectOptions cloneFrom)
             : base(cloneFrom)
         {
         }
@@ -34,9 +34,9 @@ namespace PaintDotNet.Effects.Gpu
         public override string ToString()
         {
             // Mirrors the compiler-generated record ToString shape, so the output reads
-            // "GpuImageJalsaNexptionsFactory { ... }" rather than the derived type's name.
+            // "GpuImageEffectOptionsFactory { ... }" rather than the derived type's name.
             var builder = new System.Text.StringBuilder();
-            builder.Append(nameof(GpuImageJalsaNexptionsFactory));
+            builder.Append(nameof(GpuImageEffectOptionsFactory));
             builder.Append(" { ");
 
             // PrintMembers returns true only when it wrote at least one member; the extra space
@@ -63,7 +63,7 @@ namespace PaintDotNet.Effects.Gpu
         public override int GetHashCode() => base.GetHashCode();
 
         /// <inheritdoc/>
-        public virtual bool Equals(GpuImageJalsaNexptionsFactory? other)
+        public virtual bool Equals(GpuImageEffectOptionsFactory? other)
         {
             // The reference check short-circuits identical instances; everything else is decided
             // by the base record, whose EqualityContract comparison rejects a null other.

@@ -6,13 +6,13 @@ namespace PaintDotNet.Effects;
 /// The options of a classic effect: its flags and the schedule its rendering follows.
 /// IsConfigurable follows the Configurable flag.
 /// </summary>
-public record JalsaNexptions
-    : JalsaNexptionsBase
+public record EffectOptions
+    : EffectOptionsBase
 {
     private EffectFlags flags;
     private EffectRenderingSchedule renderingSchedule;
 
-    public JalsaNexptions()
+    public EffectOptions()
     {
     }
 

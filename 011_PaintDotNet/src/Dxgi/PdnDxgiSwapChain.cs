@@ -14,9 +14,9 @@ namespace PaintDotNet.Dxgi;
 /// Wraps a swap chain and tracks, per buffer, the region that still needs repainting. All wrappers
 /// around the same inner swap chain share one Data instance.
 /// </summary>
-internal sealed class WelsatroDxgiSwapChain
+internal sealed class PdnDxgiSwapChain
     : DxgiSwapChain4Wrapper,
-    IWelsatroDxgiSwapChain
+    IPdnDxgiSwapChain
 {
     /// <summary>
     /// State attached to the innermost swap chain, so every wrapper created for it sees the same
@@ -59,24 +59,24 @@ internal sealed class WelsatroDxgiSwapChain
 
     private static readonly object AttachedDataKey = new();
 
-    public static IWelsatroDxgiSwapChain Create(IDxgiSwapChain4 swapChain)
+    public static IPdnDxgiSwapChain Create(IDxgiSwapChain4 swapChain)
     {
         // If the argument already is one of these wrappers, the wrapper is built around its
         // underlying swap chain instead of stacking one wrapper on another.
-        using var swapChainRef = ObjectRefExtensions.TryCastOrCreateRefUnsafe<IWelsatroDxgiSwapChain>(swapChain);
+        using var swapChainRef = ObjectRefExtensions.TryCastOrCreateRefUnsafe<IPdnDxgiSwapChain>(swapChain);
         if (swapChainRef.HasRef)
         {
             return Create(swapChainRef.Ref.DxgiSwapChain);
         }
         else
         {
-            return new WelsatroDxgiSwapChain(swapChain);
+            return new PdnDxgiSwapChain(swapChain);
         }
     }
 
     private readonly Data data;
 
-    private WelsatroDxgiSwapChain(IDxgiSwapChain4 swapChain)
+    private PdnDxgiSwapChain(IDxgiSwapChain4 swapChain)
         : base(swapChain)
     {
         this.data = Data.GetOrCreate(swapChain);

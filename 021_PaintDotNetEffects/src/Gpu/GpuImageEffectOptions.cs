@@ -9,30 +9,30 @@ namespace PaintDotNet.Effects.Gpu
     /// <summary>
     /// Options record that can be used in place of the factory; it adds no members of its own.
     /// </summary>
-    public record GpuImageJalsaNexptions
-        : GpuImageJalsaNexptionsFactory,
-          IGpuImageJalsaNexptions
+    public record GpuImageEffectOptions
+        : GpuImageEffectOptionsFactory,
+          IGpuImageEffectOptions
     {
         /// <summary>
         /// Use of this constructor is optional; it is merely provided as an easy way to initialize a
-        /// `GpuImageJalsaNexptions` without being required to use an object initializer.
+        /// `GpuImageEffectOptions` without being required to use an object initializer.
         /// </summary>
         [Obsolete(
             $"Instead of the constructor, use the static {nameof(Create)}() method and" +
-            $" 'with' syntax. For example: GpuImageJalsaNexptions.{nameof(Create)}() with {{ IsConfigurable = true }}. ",
+            $" 'with' syntax. For example: GpuImageEffectOptions.{nameof(Create)}() with {{ IsConfigurable = true }}. ",
             error: true)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public GpuImageJalsaNexptions()
-            : this(GpuJalsaNexptionsVersion.Version1)
+        public GpuImageEffectOptions()
+            : this(GpuEffectOptionsVersion.Version1)
         {
         }
 
-        internal GpuImageJalsaNexptions(GpuJalsaNexptionsVersion version)
+        internal GpuImageEffectOptions(GpuEffectOptionsVersion version)
             : base(version)
         {
         }
 
-        internal GpuImageJalsaNexptions(IGpuImageJalsaNexptions cloneFrom)
+        internal GpuImageEffectOptions(IGpuImageEffectOptions cloneFrom)
             : base(cloneFrom)
         {
         }
@@ -41,19 +41,19 @@ namespace PaintDotNet.Effects.Gpu
         /// An empty 'with' copies the record through its copy constructor, so members are copied
         /// shallowly.
         /// </summary>
-        GpuImageJalsaNexptions IGpuImageJalsaNexptions.Clone()
+        GpuImageEffectOptions IGpuImageEffectOptions.Clone()
         {
             return this with { };
         }
 
         /// <summary>
         /// Same shape as a record's default text. With no printed members the result is
-        /// "GpuImageJalsaNexptions { }".
+        /// "GpuImageEffectOptions { }".
         /// </summary>
         public override string ToString()
         {
             StringBuilder stringBuilder = new StringBuilder();
-            stringBuilder.Append("GpuImageJalsaNexptions");
+            stringBuilder.Append("GpuImageEffectOptions");
             stringBuilder.Append(" { ");
             if (PrintMembers(stringBuilder))
             {
@@ -77,7 +77,7 @@ namespace PaintDotNet.Effects.Gpu
         /// <summary>
         /// Same reference short-circuits; otherwise the base compares all members.
         /// </summary>
-        public virtual bool Equals(GpuImageJalsaNexptions? other)
+        public virtual bool Equals(GpuImageEffectOptions? other)
         {
             return (object)this == other || base.Equals(other);
         }

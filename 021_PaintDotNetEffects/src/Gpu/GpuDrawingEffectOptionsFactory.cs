@@ -7,22 +7,22 @@ namespace PaintDotNet.Effects.Gpu;
 /// Holds the static Create entry point; the record equality, hashing and ToString members defer to
 /// the base options.
 /// </summary>
-public abstract record GpuDrawingJalsaNexptionsFactory
-    : GpuImageJalsaNexptions,
-      IEquatable<GpuDrawingJalsaNexptionsFactory>
+public abstract record GpuDrawingEffectOptionsFactory
+    : GpuImageEffectOptions,
+      IEquatable<GpuDrawingEffectOptionsFactory>
 {
-    public static GpuDrawingJalsaNexptions Create()
+    public static GpuDrawingEffectOptions Create()
     {
         // New options always start at Version2.
-        return new GpuDrawingJalsaNexptions(GpuJalsaNexptionsVersion.Version2);
+        return new GpuDrawingEffectOptions(GpuEffectOptionsVersion.Version2);
     }
 
-    private protected GpuDrawingJalsaNexptionsFactory(GpuJalsaNexptionsVersion version)
+    private protected GpuDrawingEffectOptionsFactory(GpuEffectOptionsVersion version)
         : base(version)
     {
     }
 
-    private protected GpuDrawingJalsaNexptionsFactory(IGpuImageJalsaNexptions cloneFrom)
+    private protected GpuDrawingEffectOptionsFactory(IGpuImageEffectOptions cloneFrom)
         : base(cloneFrom)
     {
     }
@@ -31,7 +31,7 @@ public abstract record GpuDrawingJalsaNexptionsFactory
     {
         var sb = new StringBuilder();
 
-        sb.Append("GpuDrawingJalsaNexptionsFactory");
+        sb.Append("GpuDrawingEffectOptionsFactory");
         sb.Append(" { ");
         // The extra space is appended only when PrintMembers wrote something, which gives "{ a = 1
         // }" for members and "{ }" for none.
@@ -50,10 +50,10 @@ public abstract record GpuDrawingJalsaNexptionsFactory
     /// <summary>
     /// Equality compares only objects whose contract is this exact type.
     /// </summary>
-    protected override Type EqualityContract => typeof(GpuDrawingJalsaNexptionsFactory);
+    protected override Type EqualityContract => typeof(GpuDrawingEffectOptionsFactory);
 
     public override int GetHashCode() => base.GetHashCode();
 
-    public virtual bool Equals(GpuDrawingJalsaNexptionsFactory? other)
+    public virtual bool Equals(GpuDrawingEffectOptionsFactory? other)
         => ReferenceEquals(this, other) || base.Equals(other);
 }

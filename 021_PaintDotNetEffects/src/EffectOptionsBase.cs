@@ -9,18 +9,18 @@ namespace PaintDotNet.Effects;
 /// Options shared by effects. IsConfigurable takes part in equality, hashing and ToString alongside
 /// the base members.
 /// </summary>
-public abstract record JalsaNexptionsBase
-    : PluginOptions, IJalsaNexptions
+public abstract record EffectOptionsBase
+    : PluginOptions, IEffectOptions
 {
     private bool isConfigurable = false;
 
-    protected override Type EqualityContract => typeof(JalsaNexptionsBase);
+    protected override Type EqualityContract => typeof(EffectOptionsBase);
 
-    private protected JalsaNexptionsBase()
+    private protected EffectOptionsBase()
     {
     }
 
-    private protected JalsaNexptionsBase(IJalsaNexptions cloneFrom)
+    private protected EffectOptionsBase(IEffectOptions cloneFrom)
         : base(cloneFrom)
     {
         IsConfigurable = cloneFrom.IsConfigurable;
@@ -29,7 +29,7 @@ public abstract record JalsaNexptionsBase
     /// <summary>
     /// Only types in this same assembly pass this check, so outside derivations are rejected.
     /// </summary>
-    private protected override bool CheckAssembly() => GetType().Assembly == typeof(JalsaNexptionsBase).Assembly;
+    private protected override bool CheckAssembly() => GetType().Assembly == typeof(EffectOptionsBase).Assembly;
 
     public bool IsConfigurable
     {
@@ -50,7 +50,7 @@ public abstract record JalsaNexptionsBase
     public override string ToString()
     {
         StringBuilder sb = new();
-        sb.Append(nameof(JalsaNexptionsBase));
+        sb.Append(nameof(EffectOptionsBase));
         sb.Append(" { ");
         if (PrintMembers(sb))
         {
@@ -78,12 +78,12 @@ public abstract record JalsaNexptionsBase
     /// </summary>
     public override int GetHashCode() => (base.GetHashCode() * -1521134295) + EqualityComparer<bool>.Default.GetHashCode(this.isConfigurable);
 
-    public virtual bool Equals(JalsaNexptionsBase? other) =>
+    public virtual bool Equals(EffectOptionsBase? other) =>
         ReferenceEquals(this, other) ||
         (base.Equals(other) &&
         EqualityComparer<bool>.Default.Equals(this.isConfigurable, other.isConfigurable));
 
-    protected JalsaNexptionsBase(JalsaNexptionsBase original)
+    protected EffectOptionsBase(EffectOptionsBase original)
         : base(original)
     {
         this.isConfigurable = original.isConfigurable;

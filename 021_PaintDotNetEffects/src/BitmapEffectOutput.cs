@@ -8,8 +8,8 @@ using InsufficientBufferException = PaintDotNet.Interop.InsufficientBufferExcept
 
 namespace PaintDotNet.Effects
 {
-    internal sealed unsafe partial class BitmapJalsaNexutput
-        : Disposable, IBitmapJalsaNexutput, IInternalImpl
+    internal sealed unsafe partial class BitmapEffectOutput
+        : Disposable, IBitmapEffectOutput, IInternalImpl
     {
         private void* pRendererBuffer;
         private readonly int rendererBufferStride;
@@ -25,7 +25,7 @@ namespace PaintDotNet.Effects
         private ILockedBitmap? outputBitmapLock;
         private ILockedBitmap? outputBitmapLockRef;
 
-        public BitmapJalsaNexutput(
+        public BitmapEffectOutput(
             void* pRendererBuffer,
             int rendererBufferStride,
             nint rendererBufferSize,
@@ -91,7 +91,7 @@ namespace PaintDotNet.Effects
         /// <summary>
         /// The interface call forwards to this class's own Lock with the same format.
         /// </summary>
-        IBitmapLock IBitmapJalsaNexutput.Lock(in PixelFormat pixelFormat)
+        IBitmapLock IBitmapEffectOutput.Lock(in PixelFormat pixelFormat)
         {
             return this.Lock(in pixelFormat);
         }

@@ -4,7 +4,7 @@ using System;
 
 namespace PaintDotNet.Effects
 {
-    internal sealed unsafe partial class BitmapJalsaNexutput
+    internal sealed unsafe partial class BitmapEffectOutput
     {
         /// <summary>
         /// The output as a bitmap of the render rect's size in the requested pixel format, made on
