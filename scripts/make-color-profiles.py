@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Writes the ICC colour profiles that the program embeds (003_PaintDotNet/resources/ColorProfiles).
+"""Writes the ICC colour profiles that the program embeds (resources/ColorProfiles).
 
 Matrix/TRC profiles for the RGB spaces (ICC v4, scRGB also as v2) and a small lut-based CMYK
 profile, computed from each space's published primaries, white point and transfer curve.
@@ -7,7 +7,7 @@ Run from the repository's root: python3 scripts/make-color-profiles.py
 """
 import math, os, struct
 
-OUT = "003_PaintDotNet/resources/ColorProfiles"
+OUT = "resources/ColorProfiles"
 D50 = (0.9642, 1.0, 0.8249)
 D65 = (0.3127, 0.3290)
 SRGB = ((0.64, 0.33), (0.30, 0.60), (0.15, 0.06))

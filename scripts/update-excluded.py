@@ -1,34 +1,30 @@
 #!/usr/bin/env python3
 """Brings every excluded file back into the build, then leaves out again those with errors until the build is clean.
 
-Each part has two lists of the files it leaves out, one a line with the reason behind it:
+The program has two lists of the files it leaves out, one a line with the reason behind it:
 left-out.props, written by hand and kept, and excluded.props, which this script makes anew on each
 run from the first error that the compiler gives for each file.
 Run from the repository's root: python3 scripts/update-excluded.py
 """
-import glob, os, re, subprocess, sys
+import os, re, subprocess, sys
 from xml.sax.saxutils import escape
 
 root = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 ERROR = re.compile(r"^(/[^(]+\.cs)\(\d+,\d+\): error (CS\d+): (.*?)(?: \[[^\]]*\])?$")
 
 
-def write(part, entries):
-    lines = ["<Project>", "  <!-- Files of this part that do not compile yet, each with its first error;",
+def write(entries):
+    lines = ["<Project>", "  <!-- Files that do not compile yet, each with its first error;",
              "       made by scripts/update-excluded.py -->", "  <ItemGroup>"]
     for path in sorted(entries):
         lines.append(f'    <Compile Remove="{path}" /> <!-- {entries[path]} -->')
     lines += ["  </ItemGroup>", "</Project>", ""]
-    with open(os.path.join(root, part, "excluded.props"), "w", encoding="utf-8") as f:
+    with open(os.path.join(root, "excluded.props"), "w", encoding="utf-8") as f:
         f.write("\n".join(lines))
 
 
-parts = sorted(os.path.basename(p) for p in glob.glob(os.path.join(root, "0*_*"))
-               if os.path.isdir(p) and not os.path.basename(p).startswith("030_"))  # 030: a program of its own
-
-
-def read(part):
-    path = os.path.join(root, part, "excluded.props")
+def read():
+    path = os.path.join(root, "excluded.props")
     entries = {}
     if os.path.exists(path):
         with open(path, encoding="utf-8") as f:
@@ -57,12 +53,10 @@ def encode(reason):
 # one fails, the brought-back file that broke it (the other declaration of an ambiguous name, or a
 # fragment of the same class) goes out again instead, or, where none is found, all that are still
 # being tried. (The compiler reports some errors only once others are gone, hence the rounds.)
-auto = {part: read(part) for part in parts}
-saved = {path: reason for part in parts for path, reason in auto[part].items()}
+saved = read()
+auto = {}
 trying = set(saved)
-for part in parts:
-    auto[part] = {}
-    write(part, {})
+write({})
 
 subprocess.run(["dotnet", "restore", "Editor.csproj", "-v:q"], cwd=root, check=True, capture_output=True)
 for round in range(1, 100):
@@ -88,11 +82,10 @@ for round in range(1, 100):
             print("other files fail:\n" + "\n".join(f"{rel}: {found[rel]}" for rel in broken))
             culprits = set(trying)
         for rel in culprits:
-            auto[rel.split("/")[0]][rel] = saved[rel]
+            auto[rel] = saved[rel]
         trying -= culprits
     for rel in failed:
-        auto[rel.split("/")[0]][rel] = encode(found[rel])
+        auto[rel] = encode(found[rel])
         trying.discard(rel)
-    for part in parts:
-        write(part, auto[part])
+    write(auto)
 print(f"build clean; {len(trying)} files brought back")
