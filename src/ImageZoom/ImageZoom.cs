@@ -491,7 +491,7 @@ namespace ImageZoom
 			this.btPrint.FlatAppearance.MouseDownBackColor = System.Drawing.Color.PapayaWhip;
 			this.btPrint.FlatAppearance.MouseOverBackColor = System.Drawing.Color.LightSkyBlue;
 			this.btPrint.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.btPrint.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.btPrint.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 			this.btPrint.Location = new System.Drawing.Point(225, 0);
 			this.btPrint.Margin = new System.Windows.Forms.Padding(0);
 			this.btPrint.Name = "btPrint";
@@ -538,7 +538,7 @@ namespace ImageZoom
 			this.btZoomInfinite.FlatAppearance.MouseDownBackColor = System.Drawing.Color.PapayaWhip;
 			this.btZoomInfinite.FlatAppearance.MouseOverBackColor = System.Drawing.Color.LightSkyBlue;
 			this.btZoomInfinite.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.btZoomInfinite.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.btZoomInfinite.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 			this.btZoomInfinite.Location = new System.Drawing.Point(200, 0);
 			this.btZoomInfinite.Margin = new System.Windows.Forms.Padding(0);
 			this.btZoomInfinite.Name = "btZoomInfinite";
@@ -555,7 +555,7 @@ namespace ImageZoom
 			this.btZoom11.FlatAppearance.MouseDownBackColor = System.Drawing.Color.PapayaWhip;
 			this.btZoom11.FlatAppearance.MouseOverBackColor = System.Drawing.Color.LightSkyBlue;
 			this.btZoom11.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.btZoom11.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.btZoom11.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
 			this.btZoom11.Location = new System.Drawing.Point(175, 0);
 			this.btZoom11.Margin = new System.Windows.Forms.Padding(0);
 			this.btZoom11.Name = "btZoom11";
@@ -571,7 +571,7 @@ namespace ImageZoom
 			this.btReset.FlatAppearance.MouseDownBackColor = System.Drawing.Color.PapayaWhip;
 			this.btReset.FlatAppearance.MouseOverBackColor = System.Drawing.Color.LightSkyBlue;
 			this.btReset.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.btReset.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.btReset.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
 			this.btReset.Location = new System.Drawing.Point(150, 0);
 			this.btReset.Margin = new System.Windows.Forms.Padding(0);
 			this.btReset.Name = "btReset";
@@ -671,7 +671,7 @@ namespace ImageZoom
 			this.btPrintConfig.FlatAppearance.MouseDownBackColor = System.Drawing.Color.PapayaWhip;
 			this.btPrintConfig.FlatAppearance.MouseOverBackColor = System.Drawing.Color.LightSkyBlue;
 			this.btPrintConfig.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.btPrintConfig.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.btPrintConfig.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 			this.btPrintConfig.Location = new System.Drawing.Point(3, 0);
 			this.btPrintConfig.Margin = new System.Windows.Forms.Padding(0);
 			this.btPrintConfig.Name = "btPrintConfig";
@@ -689,7 +689,7 @@ namespace ImageZoom
 			this.btPrintCenter.FlatAppearance.MouseDownBackColor = System.Drawing.Color.PapayaWhip;
 			this.btPrintCenter.FlatAppearance.MouseOverBackColor = System.Drawing.Color.LightSkyBlue;
 			this.btPrintCenter.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.btPrintCenter.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.btPrintCenter.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 			this.btPrintCenter.Location = new System.Drawing.Point(3, 23);
 			this.btPrintCenter.Margin = new System.Windows.Forms.Padding(0);
 			this.btPrintCenter.Name = "btPrintCenter";
@@ -707,7 +707,7 @@ namespace ImageZoom
 			this.btPrintFit.FlatAppearance.MouseDownBackColor = System.Drawing.Color.PapayaWhip;
 			this.btPrintFit.FlatAppearance.MouseOverBackColor = System.Drawing.Color.LightSkyBlue;
 			this.btPrintFit.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.btPrintFit.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.btPrintFit.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 			this.btPrintFit.Location = new System.Drawing.Point(3, 46);
 			this.btPrintFit.Margin = new System.Windows.Forms.Padding(0);
 			this.btPrintFit.Name = "btPrintFit";
@@ -1165,10 +1165,10 @@ namespace ImageZoom
 
 				// A landscape page whose height still fits once scaled to the control width is
 				// fitted by width; every other page is fitted by height.
-				if (pages[page-1].targetImgWidth>pages[page-1].targetImgHeight && ((float)pages[page-1].targetImgHeight*(float)Width / (float) pages[page-1].targetImgWidth) <= (float) Height)
-					zoomInterval = (float)Width/(float)pages[page-1].targetImgWidth;
+				if (pages[page-1].targetImgWidth>pages[page-1].targetImgHeight && (pages[page - 1].targetImgHeight * (float)Width / pages[page - 1].targetImgWidth) <= Height)
+					zoomInterval = Width / (float)pages[page-1].targetImgWidth;
 				else
-					zoomInterval = (float)Height/(float)pages[page-1].targetImgHeight;
+					zoomInterval = Height / (float)pages[page-1].targetImgHeight;
 
 				zoomStart = zoomInterval;
 				// The fit zoom is stored in zoomStart, and zoomInterval becomes a tenth of it,
@@ -1336,7 +1336,7 @@ namespace ImageZoom
 				int targetImgWidth=1, targetImgHeight=1, linesQty=1, columnsQty=1;
 
 				//calculate columns and rows
-				linesQty = (int)Math.Sqrt((double)maxPages);
+				linesQty = (int)Math.Sqrt(maxPages);
 				if ((linesQty*linesQty) < maxPages)
 					linesQty++;
 
@@ -1380,10 +1380,10 @@ namespace ImageZoom
 
 						// The screen position is the control centre plus the canvas offset and the
 						// page centre, scaled by zoom, minus half the scaled size.
-						posX = this.Width/2 + (int)(canvasX * zoomFactor) - (int)(((float)targetImgWidth * zoomFactor) / 2)+(int)(pages[i].X * zoomFactor);
-						posY = this.Height/2 + (int)(canvasY * zoomFactor) - (int)(((float)targetImgHeight * zoomFactor)  / 2);
+						posX = this.Width/2 + (int)(canvasX * zoomFactor) - (int)((targetImgWidth * zoomFactor) / 2)+(int)(pages[i].X * zoomFactor);
+						posY = this.Height/2 + (int)(canvasY * zoomFactor) - (int)((targetImgHeight * zoomFactor)  / 2);
 
-						Rectangle destRect = new Rectangle(posX,  posY, (int)((float)targetImgWidth * zoomFactor),(int) ((float)targetImgHeight * zoomFactor));
+						Rectangle destRect = new Rectangle(posX,  posY, (int)(targetImgWidth * zoomFactor),(int) (targetImgHeight * zoomFactor));
 						pages[i].destRect = destRect;
 										
 						if (destRect.Width >= 1 && destRect.Height >= 1)
@@ -1449,10 +1449,10 @@ namespace ImageZoom
 			// layout size, and the view returns to exactly fit.
 			if (currentPage>0 && pages[currentPage-1].img!=null)
 			{
-				if (pages[currentPage-1].img.Width>pages[currentPage-1].img.Height && ((float)pages[currentPage-1].img.Height*(float)Width/(float) pages[currentPage-1].img.Width) <= (float) Height)
-					zoomInterval = (float)Width/(float)pages[currentPage-1].img.Width;
+				if (pages[currentPage-1].img.Width>pages[currentPage-1].img.Height && (pages[currentPage - 1].img.Height * (float)Width/ pages[currentPage - 1].img.Width) <= Height)
+					zoomInterval = Width / (float)pages[currentPage-1].img.Width;
 				else
-					zoomInterval = (float)Height/(float)pages[currentPage-1].img.Height;
+					zoomInterval = Height / (float)pages[currentPage-1].img.Height;
 
 				targetZoomFactor = zoomStart = zoomInterval;
 				zoomInterval = zoomInterval /10;					
@@ -1493,19 +1493,19 @@ namespace ImageZoom
 				{
 					Bitmap img = (Bitmap) pages[printCurrentPage-1].img;
                     
-					float width  = (float) img.Width;
-					float height = (float) img.Height;                    
+					float width  = img.Width;
+					float height = img.Height;                    
 					if (printFitPage)
 					{
 						//fit to page
 						if (width * e.MarginBounds.Height > height * e.MarginBounds.Width)
 						{
-							height = height * ((float)e.MarginBounds.Width / width);
+							height = height * (e.MarginBounds.Width / width);
 							width  = e.MarginBounds.Width;
 						}
 						else
 						{
-							width  = width  * ((float)e.MarginBounds.Height / height);
+							width  = width  * (e.MarginBounds.Height / height);
 							height = e.MarginBounds.Height;
 						}
 					}
@@ -1516,7 +1516,7 @@ namespace ImageZoom
 						{
 							if (width>e.MarginBounds.Width)
 							{
-								height = height * ((float)e.MarginBounds.Width / width);
+								height = height * (e.MarginBounds.Width / width);
 								width  = e.MarginBounds.Width;
 							}
 						}
@@ -1524,7 +1524,7 @@ namespace ImageZoom
 						{
 							if (height>e.MarginBounds.Height)
 							{
-								width  = width  * ((float)e.MarginBounds.Height / height);
+								width  = width  * (e.MarginBounds.Height / height);
 								height = e.MarginBounds.Height;
 							}
 						}
@@ -1535,7 +1535,7 @@ namespace ImageZoom
 					float y = e.MarginBounds.Y + e.MarginBounds.Height/2 - height/2.0F ;
 
 					RectangleF targetRect = new RectangleF(x, y, width, height);
-					RectangleF imgRect = new RectangleF(0.0F, 0.0F, (float) img.Width, (float) img.Height);
+					RectangleF imgRect = new RectangleF(0.0F, 0.0F, img.Width, img.Height);
 	                        
 					e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
 					e.Graphics.DrawImage(img,targetRect,imgRect,GraphicsUnit.Pixel);

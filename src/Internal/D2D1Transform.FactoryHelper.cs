@@ -32,7 +32,7 @@ namespace Internal
         /// </summary>
         public sealed override unsafe IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, void* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
         {
-            return (IObjectRefProxy?)PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
+            return PaintDotNet.Direct2D1.D2D1DrawTransform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions) ?? PaintDotNet.Direct2D1.D2D1Transform.TryCreateProxy(innerRef, (IUnknown*)pUnknown, proxyOptions);
         }
     }
 }

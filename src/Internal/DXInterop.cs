@@ -28,7 +28,7 @@ internal sealed class PaintDotNet_DirectComposition_ICompositionVisual2_Factory
     public sealed override unsafe IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, void* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
     {
         return DCompositionVisual3.TryCreateProxy(innerRef, (TerraFX.Interop.Windows.IUnknown*)pUnknown, proxyOptions)
-            ?? (IObjectRefProxy?)DCompositionVisualDebug.TryCreateProxy(innerRef, (TerraFX.Interop.Windows.IUnknown*)pUnknown, proxyOptions)
+            ?? DCompositionVisualDebug.TryCreateProxy(innerRef, (TerraFX.Interop.Windows.IUnknown*)pUnknown, proxyOptions)
             ?? DCompositionVisual2.TryCreateProxy(innerRef, (TerraFX.Interop.Windows.IUnknown*)pUnknown, proxyOptions);
     }
 }
@@ -61,7 +61,7 @@ internal sealed class PaintDotNet_DirectComposition_ICompositionVisualDebug_Fact
     public sealed override unsafe IObjectRefProxy? TryCreateProxy(IObjectRef innerRef, void* pUnknown, Type interfaceType, ObjectRefProxyOptions proxyOptions)
     {
         return DCompositionVisual3.TryCreateProxy(innerRef, (TerraFX.Interop.Windows.IUnknown*)pUnknown, proxyOptions)
-            ?? (IObjectRefProxy?)DCompositionVisualDebug.TryCreateProxy(innerRef, (TerraFX.Interop.Windows.IUnknown*)pUnknown, proxyOptions);
+            ?? DCompositionVisualDebug.TryCreateProxy(innerRef, (TerraFX.Interop.Windows.IUnknown*)pUnknown, proxyOptions);
     }
 }
 

@@ -61,7 +61,7 @@ public static unsafe class BufferUtil
         byte* p = (byte*)dst;
         while (byteCount > 0)
         {
-            uint chunk = (uint)Math.Min(byteCount, (ulong)uint.MaxValue);
+            uint chunk = (uint)Math.Min(byteCount, uint.MaxValue);
             Unsafe.InitBlockUnaligned(p, 0, chunk);
             p += chunk;
             byteCount -= chunk;
@@ -78,7 +78,7 @@ public static unsafe class BufferUtil
     {
         while (count > 0)
         {
-            int chunk = (int)Math.Min(count, (ulong)int.MaxValue);
+            int chunk = (int)Math.Min(count, int.MaxValue);
             new Span<T>(dst, chunk).Fill(value);
             dst += chunk;
             count -= (ulong)chunk;
@@ -98,7 +98,7 @@ public static unsafe class BufferUtil
         byte* p2 = (byte*)buffer2;
         while (byteCount > 0)
         {
-            int chunk = (int)Math.Min(byteCount, (ulong)int.MaxValue);
+            int chunk = (int)Math.Min(byteCount, int.MaxValue);
             if (!new ReadOnlySpan<byte>(p1, chunk).SequenceEqual(new ReadOnlySpan<byte>(p2, chunk)))
             {
                 return false;

@@ -16,7 +16,7 @@ namespace PaintDotNet
             // Reading Handle forces the handle to be created if it does not exist yet.
             TerraFX.Interop.Windows.Windows.SendMessageW(
                 (HWND)comboBox.Handle,
-                (uint)CB.CB_SHOWDROPDOWN,
+                CB.CB_SHOWDROPDOWN,
                 (WPARAM)(show ? 1u : 0u),
                 0);
 

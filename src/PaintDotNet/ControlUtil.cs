@@ -50,7 +50,7 @@ namespace PaintDotNet
             {
                 TerraFX.Interop.Windows.Windows.SendMessageW(
                     (HWND)control.Handle,
-                    (uint)WM.WM_SETREDRAW,
+                    WM.WM_SETREDRAW,
                     (WPARAM)(BOOL)enabled,
                     0);
                 GC.KeepAlive(control);
@@ -178,7 +178,7 @@ namespace PaintDotNet
 
         public static void AddCompositedExStyleToCreateParams(CreateParams cp)
         {
-            cp.ExStyle |= unchecked((int)WS.WS_EX_COMPOSITED);
+            cp.ExStyle |= unchecked(WS.WS_EX_COMPOSITED);
         }
 
         public static bool IsCompositedExStyleActive(Control control)
@@ -216,7 +216,7 @@ namespace PaintDotNet
             // Non-critical failures reading the style count as not composited.
             try
             {
-                return (TerraFX.Interop.Windows.Windows.GetWindowLongPtrW((HWND)hwnd, GWL.GWL_EXSTYLE) & WS.WS_EX_COMPOSITED) == WS.WS_EX_COMPOSITED;
+                return (TerraFX.Interop.Windows.Windows.GetWindowLongPtrW(hwnd, GWL.GWL_EXSTYLE) & WS.WS_EX_COMPOSITED) == WS.WS_EX_COMPOSITED;
             }
             catch (Exception ex)
             {
@@ -244,7 +244,7 @@ namespace PaintDotNet
             }
 
             // EnableMenuItem returns the previous state, not success, so its result is ignored.
-            _ = TerraFX.Interop.Windows.Windows.EnableMenuItem(systemMenu, SC.SC_CLOSE, (uint)MF.MF_BYCOMMAND | (uint)(enabled ? MF.MF_ENABLED : MF.MF_GRAYED));
+            _ = TerraFX.Interop.Windows.Windows.EnableMenuItem(systemMenu, SC.SC_CLOSE, MF.MF_BYCOMMAND | (uint)(enabled ? MF.MF_ENABLED : MF.MF_GRAYED));
 
             BOOL success = TerraFX.Interop.Windows.Windows.DrawMenuBar(hwnd);
 

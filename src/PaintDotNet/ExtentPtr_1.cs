@@ -185,7 +185,7 @@ public readonly unsafe partial struct ExtentPtr<T>
 
     /// <summary>Sets every element to <paramref name="value"/>, bit for bit.</summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void Fill(T value) => BufferUtil.BitwiseFill(this.ptr, value, (long)this.length);
+    public void Fill(T value) => BufferUtil.BitwiseFill(this.ptr, value, length);
 
     public void CopyTo(ExtentPtr<T> destination) => AsSpan().CopyTo(destination.AsSpan());
 

@@ -529,10 +529,10 @@ internal sealed partial class FormEx
             HWND hwnd = (HWND)this.formSite.Container.Handle;
             HMENU sysMenu = GetSystemMenu(hwnd, FALSE);
 
-            uint trackFlags = (uint)(
+            uint trackFlags =
                    TPM_RIGHTBUTTON |
                    TPM_RETURNCMD
-               );
+               ;
 
             // With TPM_RETURNCMD the selected command is returned rather than sent, and zero means
             // the menu was dismissed.
@@ -603,7 +603,7 @@ internal sealed partial class FormEx
         if (lparamhwnd == -1)
         {
             // Just forced repaint
-            Message ncPaint = Message.Create(form.Handle, WM_NCACTIVATE, activate ? (nint)1 : nint.Zero, (nint)0);
+            Message ncPaint = Message.Create(form.Handle, WM_NCACTIVATE, activate ? 1 : nint.Zero, 0);
             realParentWndProc(ref ncPaint);
             lResult = ncPaint.Result;
             formNcActiveState = activate;
@@ -636,7 +636,7 @@ internal sealed partial class FormEx
             // via NCACTIVATE messages, etc.  So, it is important that the system gets
             // the activation message, especially when the DefWindowProc state is not the
             // same as the NCACTIVATE message state (i.e. when the destination is not the main window)
-            Message ncPaint = Message.Create(form.Handle, WM_NCACTIVATE, activate ? (nint)1 : nint.Zero, lParam);
+            Message ncPaint = Message.Create(form.Handle, WM_NCACTIVATE, activate ? 1 : nint.Zero, lParam);
             realParentWndProc(ref ncPaint);
             lResult = ncPaint.Result;
 

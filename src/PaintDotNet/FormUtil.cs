@@ -100,7 +100,7 @@ internal static partial class FormUtil
 
         // Walks up from the control under the point to see whether this form's handle is its own
         // or an ancestor's.
-        HWND hwndTest = (HWND)WindowFromPoint((POINT)(CastOperators.__cast(point)));
+        HWND hwndTest = WindowFromPoint((POINT)(CastOperators.__cast(point)));
         Control? ctrl = Control.FromChildHandle((nint)hwndTest);
 
         while (ctrl is not null)

@@ -73,7 +73,7 @@ namespace PaintDotNet
 
         /// <summary>A span that has no owner to give it back to.</summary>
         public ReadOnlySpanHandle(ReadOnlySpan<T> span)
-            : this((IReadOnlySpannable<T>?)null, span)
+            : this(null, span)
         {
         }
 

@@ -10,7 +10,7 @@ internal static partial class Int32Util
     {
         for (int i = 0; i < count; ++i)
         {
-            pDst[i] = (float)pSrc[i];
+            pDst[i] = pSrc[i];
         }
     }
 }

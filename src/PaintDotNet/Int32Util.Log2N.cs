@@ -20,7 +20,7 @@ internal static partial class Int32Util
     /// </summary>
     public static int DivLog2RoundUp(int value, int divisorLog2)
     {
-        return (int)(((long)value + (1L << divisorLog2) - 1) >> divisorLog2);
+        return (int)((value + (1L << divisorLog2) - 1) >> divisorLog2);
     }
 
     /// <summary>
@@ -39,6 +39,6 @@ internal static partial class Int32Util
     public static int RoundUpLog2N(int value, int log2N)
     {
         int mask = (1 << log2N) - 1;
-        return (int)(((long)value + mask) & ~(long)mask);
+        return (int)(((long)value + mask) & ~mask);
     }
 }

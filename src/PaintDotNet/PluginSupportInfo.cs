@@ -173,7 +173,7 @@ public sealed partial class PluginSupportInfo
             {
                 // Calls the cached overload so an alternate or cached entry on the wrapped object is
                 // honored before its own interfaces are examined.
-                return GetPluginSupportInfo((object)delegateOref);
+                return GetPluginSupportInfo(delegateOref);
             }
         }
 

@@ -227,7 +227,7 @@ namespace PaintDotNet
             // The last row contributes only its used bytes, not a full stride. Example: height 3,
             // stride 48 and 10 four-byte elements give 48 * 2 + 40 = 136 bytes.
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => ((nint)this.stride * (Height - 1)) + ((nint)Width * (nint)sizeof(T));
+            get => ((nint)this.stride * (Height - 1)) + (Width * (nint)sizeof(T));
         }
 
         /// <summary>
@@ -349,7 +349,7 @@ namespace PaintDotNet
                 // dropping any remainder. Example: 10 four-byte elements are 40 bytes, which gives
                 // width 40 for a 1-byte U or 2 for a 16-byte U. checked turns a result above
                 // int.MaxValue into OverflowException.
-                int newWidth = checked((int)(((long)size.Width * (long)sizeof(T)) / sizeof(U)));
+                int newWidth = checked((int)((size.Width * (long)sizeof(T)) / sizeof(U)));
                 // Passing the uint stride selects the private constructor, which does not
                 // validate. Height, owner and the stride in bytes carry over unchanged.
                 return new RegionPtr<U>(owner, (U*)ptr, new SizeInt32(newWidth, size.Height), stride);
@@ -387,7 +387,7 @@ namespace PaintDotNet
                 BufferUtil.Clear(p, rowBytes);
                 // Steps by the stride in bytes, so the Margin bytes after each row are never
                 // written.
-                p = UnsafePtr.AddByteOffset(p, (nuint)byteStride);
+                p = UnsafePtr.AddByteOffset(p, byteStride);
             }
         }
 
@@ -424,8 +424,8 @@ namespace PaintDotNet
             for (uint y = 0; y < h; ++y)
             {
                 BufferUtil.Copy(dstPtr, src, rowBytes);
-                src = UnsafePtr.AddByteOffset(src, (nuint)sByteStride);
-                dstPtr = UnsafePtr.AddByteOffset(dstPtr, (nuint)dByteStride);
+                src = UnsafePtr.AddByteOffset(src, sByteStride);
+                dstPtr = UnsafePtr.AddByteOffset(dstPtr, dByteStride);
             }
         }
 
@@ -478,7 +478,7 @@ namespace PaintDotNet
             {
                 // The count passed here is in elements, whereas ClearByRows passes a byte count.
                 BufferUtil.BitwiseFill(p, value, w);
-                p = UnsafePtr.AddByteOffset(p, (nuint)byteStride);
+                p = UnsafePtr.AddByteOffset(p, byteStride);
             }
         }
 
@@ -610,7 +610,7 @@ namespace PaintDotNet
 
             // The byte offset is applied once, to row 0. Later rows follow from the unchanged
             // stride.
-            U* p = (U*)((nint)this.ptr + (nint)row0ByteOffset);
+            U* p = (U*)((nint)this.ptr + row0ByteOffset);
             // Height is kept, and width is counted in U elements.
             return new(owner, p, new SizeInt32(width, this.Height), this.stride);
         }

@@ -35,10 +35,10 @@ namespace PaintDotNet
 
             // Each pointer starts one of its own strides before its row 0. The first MoveNext then
             // puts both pointers on row 0, with y at 0.
-            this.pRowCurrent1 = UnsafePtr.SubtractByteOffset(pRow0_1, (nint)stride1);
+            this.pRowCurrent1 = UnsafePtr.SubtractByteOffset(pRow0_1, stride1);
             this.stride1 = stride1;
 
-            this.pRowCurrent2 = UnsafePtr.SubtractByteOffset(pRow0_2, (nint)stride2);
+            this.pRowCurrent2 = UnsafePtr.SubtractByteOffset(pRow0_2, stride2);
             this.stride2 = stride2;
         }
 
@@ -104,8 +104,8 @@ namespace PaintDotNet
             {
                 this.y = y2;
                 // Both pointers must advance on every step, or one would fall out of step with y.
-                this.pRowCurrent1 = UnsafePtr.AddByteOffset(this.pRowCurrent1, (nint)this.stride1);
-                this.pRowCurrent2 = UnsafePtr.AddByteOffset(this.pRowCurrent2, (nint)this.stride2);
+                this.pRowCurrent1 = UnsafePtr.AddByteOffset(this.pRowCurrent1, stride1);
+                this.pRowCurrent2 = UnsafePtr.AddByteOffset(this.pRowCurrent2, stride2);
                 return true;
             }
 

@@ -41,13 +41,13 @@ namespace PaintDotNet
             // Each pointer starts one of its own strides before its row 0. The first MoveNext then
             // puts all three on row 0, with y at 0; reading them earlier gives those earlier
             // addresses with y at -1.
-            this.pRowCurrent1 = UnsafePtr.SubtractByteOffset(pRow0_1, (nint)stride1);
+            this.pRowCurrent1 = UnsafePtr.SubtractByteOffset(pRow0_1, stride1);
             this.stride1 = stride1;
 
-            this.pRowCurrent2 = UnsafePtr.SubtractByteOffset(pRow0_2, (nint)stride2);
+            this.pRowCurrent2 = UnsafePtr.SubtractByteOffset(pRow0_2, stride2);
             this.stride2 = stride2;
 
-            this.pRowCurrent3 = UnsafePtr.SubtractByteOffset(pRow0_3, (nint)stride3);
+            this.pRowCurrent3 = UnsafePtr.SubtractByteOffset(pRow0_3, stride3);
             this.stride3 = stride3;
         }
 
@@ -132,9 +132,9 @@ namespace PaintDotNet
                 this.y = y2;
                 // All three pointers must advance on every step, or one would fall out of step
                 // with y.
-                this.pRowCurrent1 = UnsafePtr.AddByteOffset(this.pRowCurrent1, (nint)this.stride1);
-                this.pRowCurrent2 = UnsafePtr.AddByteOffset(this.pRowCurrent2, (nint)this.stride2);
-                this.pRowCurrent3 = UnsafePtr.AddByteOffset(this.pRowCurrent3, (nint)this.stride3);
+                this.pRowCurrent1 = UnsafePtr.AddByteOffset(this.pRowCurrent1, stride1);
+                this.pRowCurrent2 = UnsafePtr.AddByteOffset(this.pRowCurrent2, stride2);
+                this.pRowCurrent3 = UnsafePtr.AddByteOffset(this.pRowCurrent3, stride3);
                 return true;
             }
 

@@ -47,16 +47,16 @@ namespace PaintDotNet
             // Each pointer starts one of its own strides before its row 0. The first MoveNext then
             // puts all four on row 0, with y at 0; reading them earlier gives those earlier
             // addresses with y at -1.
-            this.pRowCurrent1 = UnsafePtr.SubtractByteOffset(pRow0_1, (nint)stride1);
+            this.pRowCurrent1 = UnsafePtr.SubtractByteOffset(pRow0_1, stride1);
             this.stride1 = stride1;
 
-            this.pRowCurrent2 = UnsafePtr.SubtractByteOffset(pRow0_2, (nint)stride2);
+            this.pRowCurrent2 = UnsafePtr.SubtractByteOffset(pRow0_2, stride2);
             this.stride2 = stride2;
 
-            this.pRowCurrent3 = UnsafePtr.SubtractByteOffset(pRow0_3, (nint)stride3);
+            this.pRowCurrent3 = UnsafePtr.SubtractByteOffset(pRow0_3, stride3);
             this.stride3 = stride3;
 
-            this.pRowCurrent4 = UnsafePtr.SubtractByteOffset(pRow0_4, (nint)stride4);
+            this.pRowCurrent4 = UnsafePtr.SubtractByteOffset(pRow0_4, stride4);
             this.stride4 = stride4;
         }
 
@@ -159,10 +159,10 @@ namespace PaintDotNet
                 this.y = y2;
                 // All four pointers must advance on every step, or one would fall out of step with
                 // y.
-                this.pRowCurrent1 = UnsafePtr.AddByteOffset(this.pRowCurrent1, (nint)this.stride1);
-                this.pRowCurrent2 = UnsafePtr.AddByteOffset(this.pRowCurrent2, (nint)this.stride2);
-                this.pRowCurrent3 = UnsafePtr.AddByteOffset(this.pRowCurrent3, (nint)this.stride3);
-                this.pRowCurrent4 = UnsafePtr.AddByteOffset(this.pRowCurrent4, (nint)this.stride4);
+                this.pRowCurrent1 = UnsafePtr.AddByteOffset(this.pRowCurrent1, stride1);
+                this.pRowCurrent2 = UnsafePtr.AddByteOffset(this.pRowCurrent2, stride2);
+                this.pRowCurrent3 = UnsafePtr.AddByteOffset(this.pRowCurrent3, stride3);
+                this.pRowCurrent4 = UnsafePtr.AddByteOffset(this.pRowCurrent4, stride4);
                 return true;
             }
 

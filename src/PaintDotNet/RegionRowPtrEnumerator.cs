@@ -22,7 +22,7 @@ namespace PaintDotNet
             // Starting one stride before row 0 with y at -1 lets the first MoveNext land on row 0.
             // If Current is read before that first call, it returns this earlier address with y
             // set to -1.
-            this.pRowCurrent = UnsafePtr.SubtractByteOffset(pRow0, (nint)stride);
+            this.pRowCurrent = UnsafePtr.SubtractByteOffset(pRow0, stride);
             this.y = -1;
             this.width = width;
             this.height = height;
@@ -69,7 +69,7 @@ namespace PaintDotNet
             if (y2 < this.height)
             {
                 this.y = y2;
-                this.pRowCurrent = UnsafePtr.AddByteOffset(this.pRowCurrent, (nint)this.stride);
+                this.pRowCurrent = UnsafePtr.AddByteOffset(this.pRowCurrent, stride);
                 return true;
             }
 

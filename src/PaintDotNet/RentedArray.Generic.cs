@@ -131,7 +131,7 @@ internal partial struct RentedArray<T>
     public readonly RentedArray<T> ToRentedArray()
     {
         // Makes an independent rented copy; disposing either one does not affect the other.
-        return ((ReadOnlySpan<T>)this.Span).ToRentedArray(true);
+        return Span.ToRentedArray(true);
     }
 
     public readonly T[] ToArray()

@@ -83,12 +83,12 @@ internal static partial class RentedArray
 
     private static RentedArray<T> CreateImpl<T>(T[] array, bool zeroFill)
     {
-        return CreateImpl<T>((ReadOnlySpan<T>)array.AsSpan(), zeroFill);
+        return CreateImpl<T>(array.AsSpan(), zeroFill);
     }
 
     private static RentedArray<T> CreateImpl<T>(ArraySegment<T> segment, bool zeroFill)
     {
-        return CreateImpl<T>((ReadOnlySpan<T>)segment.AsSpan(), zeroFill);
+        return CreateImpl<T>(segment.AsSpan(), zeroFill);
     }
 
     private static RentedArray<T> CreateImpl<T>(ImmutableArray<T> immutableArray, bool zeroFill)
@@ -98,7 +98,7 @@ internal static partial class RentedArray
 
     private static RentedArray<T> CreateImpl<T>(List<T> list, bool zeroFill)
     {
-        return CreateImpl<T>((ReadOnlySpan<T>)list.AsSpan(), zeroFill);
+        return CreateImpl<T>(list.AsSpan(), zeroFill);
     }
 
     private static RentedArray<T> CreateImpl<T>(ReadOnlySpan<T> span, bool zeroFill)

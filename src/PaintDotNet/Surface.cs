@@ -642,7 +642,7 @@ namespace PaintDotNet
 
         internal IBitmapSource<ColorBgra32> AsBitmapSource()
         {
-            return ((IObjectRef)this).CreateRef<IBitmapSource<ColorBgra32>>();
+            return this.CreateRef<IBitmapSource<ColorBgra32>>();
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ public static class UInt16Util
     /// value (x * 32897 &gt;&gt; 23 equals x / 255 for 0 &lt;= x &lt;= 65535).
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static int FastDivideBy255(ushort value) => (int)(((uint)value * 32897u) >> 23);
+    public static int FastDivideBy255(ushort value) => (int)((value * 32897u) >> 23);
 
     /// <summary><paramref name="numerator"/> / <paramref name="denominator"/>, rounded down; the denominator must not be 0.</summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -298,7 +298,7 @@ public readonly unsafe partial struct PtrPtr<T>
         [Span.xxxA]
         PtrPtr<T> ptr
     )
-        => (void*)ptr.p;
+        => ptr.p;
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static explicit operator void**(
         [Group.VoidP]

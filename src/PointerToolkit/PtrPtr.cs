@@ -100,13 +100,13 @@ public readonly unsafe struct PtrPtr : IEquatable<PtrPtr>, IComparable<PtrPtr>, 
     /// Offsets count elements, not bytes: on 64-bit, ptr + 3 moves 3 * 8 = 24 bytes forward.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static PtrPtr operator +(PtrPtr ptr, int count) => (void**)ptr.p + count;
+    public static PtrPtr operator +(PtrPtr ptr, int count) => ptr.p + count;
     /// <summary>
     /// The product is taken in nint. On 32-bit it wraps for counts beyond about 2^29, while the
     /// long overloads widen first.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static PtrPtr operator +(int count, PtrPtr ptr) => (void**)((nint)count * (nint)sizeof(void*) + (nint)ptr.p);
+    public static PtrPtr operator +(int count, PtrPtr ptr) => (void**)(count * (nint)sizeof(void*) + (nint)ptr.p);
     /// <summary>
     /// count * sizeof(void*) is a long product that is then narrowed to nint, so on 32-bit the high
     /// bits are dropped.
@@ -123,9 +123,9 @@ public readonly unsafe struct PtrPtr : IEquatable<PtrPtr>, IComparable<PtrPtr>, 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static PtrPtr operator +(nint count, PtrPtr ptr) => (void**)(((long)count * sizeof(void*)) + (nint)ptr.p);
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static PtrPtr operator +(PtrPtr ptr, uint count) => (void**)((nint)ptr.p + ((long)count * sizeof(void*)));
+    public static PtrPtr operator +(PtrPtr ptr, uint count) => (void**)((nint)ptr.p + (count * sizeof(void*)));
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static PtrPtr operator +(uint count, PtrPtr ptr) => (void**)(((long)count * sizeof(void*)) + (nint)ptr.p);
+    public static PtrPtr operator +(uint count, PtrPtr ptr) => (void**)((count * sizeof(void*)) + (nint)ptr.p);
     /// <summary>
     /// Computed in nuint, so the result wraps modulo the address-space size instead of going
     /// negative. For example, a ulong count above long.MaxValue / 8 overflows the long product
@@ -146,13 +146,13 @@ public readonly unsafe struct PtrPtr : IEquatable<PtrPtr>, IComparable<PtrPtr>, 
     /// sizeof(void*) automatically.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static PtrPtr operator -(PtrPtr ptr, int count) => (void**)ptr.p - count;
+    public static PtrPtr operator -(PtrPtr ptr, int count) => ptr.p - count;
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static PtrPtr operator -(PtrPtr ptr, long count) => (void**)((nint)ptr.p - (nint)(count * sizeof(void*)));
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static PtrPtr operator -(PtrPtr ptr, nint count) => (void**)((nint)ptr.p - ((long)count * sizeof(void*)));
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static PtrPtr operator -(PtrPtr ptr, uint count) => (void**)((nint)ptr.p - ((long)count * sizeof(void*)));
+    public static PtrPtr operator -(PtrPtr ptr, uint count) => (void**)((nint)ptr.p - (count * sizeof(void*)));
     /// <summary>
     /// Unsigned subtraction: if the offset exceeds the address, the result wraps around to a high
     /// address.

@@ -254,13 +254,13 @@ namespace PointerToolkit
         {
             // Widening to long before multiplying keeps uint.MaxValue * 8 from wrapping in 32
             // bits. The later cast to nint still truncates on a 32-bit process.
-            return (PtrPtrPtr)((nint)ptr.p + (nint)(count * (long)sizeof(void**)));
+            return (PtrPtrPtr)((nint)ptr.p + (nint)(count * sizeof(void**)));
         }
         /// <summary>Provides pointer arithmetic for <see cref="PtrPtrPtr" /></summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static PtrPtrPtr operator +(uint count, PtrPtrPtr ptr)
         {
-            return (PtrPtrPtr)((nint)(count * (long)sizeof(void**)) + (nint)ptr.p);
+            return (PtrPtrPtr)((nint)(count * sizeof(void**)) + (nint)ptr.p);
         }
         /// <summary>Provides pointer arithmetic for <see cref="PtrPtrPtr" /></summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -316,7 +316,7 @@ namespace PointerToolkit
         {
             // The count is widened to long before scaling, for the same reason as the uint
             // addition, and is then subtracted as a signed native offset.
-            return (PtrPtrPtr)((nint)ptr.p - (nint)(count * (long)sizeof(void**)));
+            return (PtrPtrPtr)((nint)ptr.p - (nint)(count * sizeof(void**)));
         }
         /// <summary>Provides pointer arithmetic for <see cref="PtrPtrPtr" /></summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -55,7 +55,7 @@ public readonly unsafe struct PtrPtrPtr<T> : IEquatable<PtrPtrPtr<T>>, IComparab
     public static implicit operator void*(PtrPtrPtr<T> ptr) => ptr.p;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static implicit operator Ptr(PtrPtrPtr<T> ptr) => (void*)ptr.p;
+    public static implicit operator Ptr(PtrPtrPtr<T> ptr) => ptr.p;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool operator ==(PtrPtrPtr<T> ptr1, PtrPtrPtr<T> ptr2) => (nint)ptr1.p == (nint)ptr2.p;

@@ -55,7 +55,7 @@ public readonly unsafe struct Ptr<T> : IEquatable<Ptr<T>>, IComparable<Ptr<T>>, 
     public static implicit operator void*(Ptr<T> ptr) => ptr.p;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static implicit operator Ptr(Ptr<T> ptr) => (void*)ptr.p;
+    public static implicit operator Ptr(Ptr<T> ptr) => ptr.p;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool operator ==(Ptr<T> ptr1, Ptr<T> ptr2) => (nint)ptr1.p == (nint)ptr2.p;

@@ -235,13 +235,13 @@ namespace PaintDotNet.Animation
         [global::System.Runtime.InteropServices.UnmanagedCallersOnlyAttribute(CallConvs = new global::System.Type[] {typeof(global::System.Runtime.CompilerServices.CallConvMemberFunction)})]
         private static unsafe global::System.UInt32 AddRef(global::PaintDotNet.Animation.CUIAnimationStoryboardEventHandlerCcw* pThis)
         {
-            return (global::System.UInt32)(*pThis).AddRef();
+            return (*pThis).AddRef();
         }
         
         [global::System.Runtime.InteropServices.UnmanagedCallersOnlyAttribute(CallConvs = new global::System.Type[] {typeof(global::System.Runtime.CompilerServices.CallConvMemberFunction)})]
         private static unsafe global::System.UInt32 Release(global::PaintDotNet.Animation.CUIAnimationStoryboardEventHandlerCcw* pThis)
         {
-            return (global::System.UInt32)(*pThis).Release();
+            return (*pThis).Release();
         }
         
         [global::System.Runtime.InteropServices.UnmanagedCallersOnlyAttribute(CallConvs = new global::System.Type[] {typeof(global::System.Runtime.CompilerServices.CallConvMemberFunction)})]
@@ -291,13 +291,13 @@ namespace PaintDotNet.Animation
         [global::System.Runtime.InteropServices.UnmanagedCallersOnlyAttribute(CallConvs = new global::System.Type[] {typeof(global::System.Runtime.CompilerServices.CallConvMemberFunction)})]
         private static unsafe global::System.UInt32 InternalAddRef(global::PaintDotNet.Animation.CUIAnimationStoryboardEventHandlerCcw* pInternalIUnknownThis)
         {
-            return (global::System.UInt32)(*global::PaintDotNet.Animation.CUIAnimationStoryboardEventHandlerCcw.GetThisFromInternalIUnknownThis(pInternalIUnknownThis)).InternalAddRef();
+            return (*global::PaintDotNet.Animation.CUIAnimationStoryboardEventHandlerCcw.GetThisFromInternalIUnknownThis(pInternalIUnknownThis)).InternalAddRef();
         }
         
         [global::System.Runtime.InteropServices.UnmanagedCallersOnlyAttribute(CallConvs = new global::System.Type[] {typeof(global::System.Runtime.CompilerServices.CallConvMemberFunction)})]
         private static unsafe global::System.UInt32 InternalRelease(global::PaintDotNet.Animation.CUIAnimationStoryboardEventHandlerCcw* pInternalIUnknownThis)
         {
-            return (global::System.UInt32)(*global::PaintDotNet.Animation.CUIAnimationStoryboardEventHandlerCcw.GetThisFromInternalIUnknownThis(pInternalIUnknownThis)).InternalRelease();
+            return (*global::PaintDotNet.Animation.CUIAnimationStoryboardEventHandlerCcw.GetThisFromInternalIUnknownThis(pInternalIUnknownThis)).InternalRelease();
         }
     }
 }

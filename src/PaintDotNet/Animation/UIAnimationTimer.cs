@@ -113,7 +113,7 @@ internal class UIAnimationTimer
         using var spTyped = default(ComPtr<IUIAnimationTimer>);
 
         return pUnknown->QueryInterface(__uuidof<IUIAnimationTimer>(), (void**)spTyped.GetAddressOf()).SUCCEEDED
-            ? CreateProxy(innerRef, (IUIAnimationTimer*)spTyped.Get(), proxyOptions)
+            ? CreateProxy(innerRef, spTyped.Get(), proxyOptions)
             : null;
     }
 }

@@ -145,7 +145,7 @@ internal class UIAnimationTransition
         using var spTyped = default(ComPtr<IUIAnimationTransition>);
 
         return pUnknown->QueryInterface(__uuidof<IUIAnimationTransition>(), (void**)spTyped.GetAddressOf()).SUCCEEDED
-            ? CreateProxy(innerRef, (IUIAnimationTransition*)spTyped.Get(), proxyOptions)
+            ? CreateProxy(innerRef, spTyped.Get(), proxyOptions)
             : null;
     }
 }

@@ -102,7 +102,7 @@ internal unsafe class UIAnimationTransitionFactory
         using var spTyped = default(ComPtr<IUIAnimationTransitionFactory>);
 
         return pUnknown->QueryInterface(__uuidof<IUIAnimationTransitionFactory>(), (void**)spTyped.GetAddressOf()).SUCCEEDED
-            ? CreateProxy(innerRef, (IUIAnimationTransitionFactory*)spTyped.Get(), proxyOptions)
+            ? CreateProxy(innerRef, spTyped.Get(), proxyOptions)
             : null;
     }
 }

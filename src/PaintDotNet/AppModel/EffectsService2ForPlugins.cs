@@ -76,7 +76,7 @@ namespace PaintDotNet.AppModel
             /// </summary>
             public override bool Equals(object? obj) => this.info.Equals(obj);
 
-            public bool Equals(IEffectInfo2? other) => ((IEquatable<IEffectInfo2>)this.info).Equals(other);
+            public bool Equals(IEffectInfo2? other) => info.Equals(other);
 
             bool IEquatable<IPluginInfo>.Equals(IPluginInfo? other)
             {
@@ -87,7 +87,7 @@ namespace PaintDotNet.AppModel
 
                 // Another plugin info is equal only if it can be viewed as IEffectInfo2. The
                 // temporary ref is disposed on return.
-                using var otherInfo = ((IObjectRef)other).TryCastOrCreateRefUnsafe<IEffectInfo2>();
+                using var otherInfo = other.TryCastOrCreateRefUnsafe<IEffectInfo2>();
                 return otherInfo.HasRef && Equals(otherInfo.Ref);
             }
 

@@ -19,8 +19,8 @@ internal abstract partial class GetPluginInputBitmapCacheBase<TIInputBitmap>
         IColorProfile colorProfileLinear)
     {
         this.bitmap = bitmap.CreateRef();
-        this.colorProfile = (IColorProfile?)colorProfile?.CreateRef();
-        this.colorProfileLinear = (IColorProfile)colorProfileLinear.CreateRef();
+        this.colorProfile = (colorProfile?.CreateRef());
+        this.colorProfileLinear = colorProfileLinear.CreateRef();
     }
 
     /// <summary>

@@ -153,7 +153,7 @@ internal sealed class DeviceBitmapPool
 
         foreach (DeviceBitmapPoolBucket cachedBucket in buckets.Values)
         {
-            if (((IDeviceBitmapPool)cachedBucket).WasAllocatedBy(bitmap))
+            if (cachedBucket.WasAllocatedBy(bitmap))
             {
                 return true;
             }

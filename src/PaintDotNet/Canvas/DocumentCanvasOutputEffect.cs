@@ -68,10 +68,10 @@ namespace PaintDotNet.Canvas
             {
                 // Defaults are null color contexts, premultiplied alpha on both sides and no
                 // clamp, which together produce the passthrough graph.
-                this.Properties.InputColorContext.SetValue((IDeviceColorContext?)null);
+                this.Properties.InputColorContext.SetValue(null);
                 this.Properties.InputAlphaMode.SetValue(ColorManagementAlphaMode.Premultiplied);
 
-                this.Properties.OutputColorContext.SetValue((IDeviceColorContext?)null);
+                this.Properties.OutputColorContext.SetValue(null);
                 this.Properties.OutputAlphaMode.SetValue(ColorManagementAlphaMode.Premultiplied);
 
                 this.Properties.ClampOutput.SetValue(false);

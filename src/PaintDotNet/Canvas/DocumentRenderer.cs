@@ -166,7 +166,7 @@ internal sealed partial class DocumentRenderer
     {
         // Local copy on the stack avoiding any threading inconsistencies.
         LazyResult<ICompositeBitmapSource<ColorRgba128Float>> lazy = Volatile.Read(in this.cachedDocumentSourceLazy);
-        return ((Result<ICompositeBitmapSource<ColorRgba128Float>>)lazy).Value;
+        return lazy.Value;
     }
 
     private ICompositeBitmapSource<ColorRgba128Float> CreateDocumentSource()
@@ -192,7 +192,7 @@ internal sealed partial class DocumentRenderer
     {
         // Local copy on the stack avoiding any threading inconsistencies.
         LazyResult<ICompositeBitmapSource<ColorRgba128Float>> lazy = Volatile.Read(in this.cachedOverlaysSourceLazy);
-        return ((Result<ICompositeBitmapSource<ColorRgba128Float>>)lazy).Value;
+        return lazy.Value;
     }
 
     private ICompositeBitmapSource<ColorRgba128Float> CreateOverlaysSource()

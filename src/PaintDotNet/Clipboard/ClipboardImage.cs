@@ -24,17 +24,17 @@ internal sealed partial class ClipboardImage<TPixel>
         base.Dispose(disposing);
     }
 
-    public IColorContext ColorContext => ((IIccBitmapSource)iccBitmap!).ColorContext;
+    public IColorContext ColorContext => iccBitmap!.ColorContext;
 
-    public IColorProfile ColorProfile => ((IIccBitmapSource)iccBitmap!).ColorProfile;
+    public IColorProfile ColorProfile => iccBitmap!.ColorProfile;
 
     unsafe TPixel* IBitmapLock<TPixel>.Buffer => bitmapLock!.Buffer;
 
     unsafe void* IBitmapLock.Buffer => ((IBitmapLock)bitmapLock!).Buffer;
 
-    int IBitmapLock.BufferStride => ((IBitmapLock)bitmapLock!).BufferStride;
+    int IBitmapLock.BufferStride => bitmapLock!.BufferStride;
 
-    nuint IBitmapLock.BufferSize => ((IBitmapLock)bitmapLock!).BufferSize;
+    nuint IBitmapLock.BufferSize => bitmapLock!.BufferSize;
 
     public new IBitmapLock<TPixel> Lock() => this.CreateRef<IBitmapLock<TPixel>>();
 

@@ -44,7 +44,7 @@ internal sealed class ClipboardTextMarshaler
                 (uint)NativeDataFormats.CF_UNICODETEXT,
                 data =>
                 {
-                    ReadOnlySpan<char> chars = new ReadOnlySpan<char>(data.Ptr, checked((int)(data.Length / sizeof(char))));
+                    ReadOnlySpan<char> chars = new ReadOnlySpan<char>(data.Ptr, checked(data.Length / sizeof(char)));
                     int nul = chars.IndexOf('\0');
                     text = new string(nul >= 0 ? chars[..nul] : chars);
                 });

@@ -160,7 +160,7 @@ internal sealed class ClipboardTransaction
                   format != 0;
                   format = EnumClipboardFormats(format))
         {
-            formats.Add((uint)format);
+            formats.Add(format);
         }
 
         return formats;
@@ -283,7 +283,7 @@ internal sealed class ClipboardTransaction
         return
             this.TryGetNativeData(
                 formatID,
-                data => readDataCallback((byte*)data.Ptr, (long)data.Length)
+                data => readDataCallback(data.Ptr, data.Length)
             );
     }
 
@@ -319,7 +319,7 @@ internal sealed class ClipboardTransaction
             {
                 // The allocation is zero-filled, so bytes the callback does not write read back as
                 // zero. A zero length is allowed and is passed straight to GlobalAlloc.
-                hGlobal = GlobalAlloc((uint)(GMEM_MOVEABLE | GMEM_ZEROINIT), checked((nuint)dataLength));
+                hGlobal = GlobalAlloc(GMEM_MOVEABLE | GMEM_ZEROINIT, checked((nuint)dataLength));
             }
 
             if (hGlobal == HGLOBAL.NULL)
@@ -452,7 +452,7 @@ internal sealed class ClipboardTransaction
         this.AddNativeData(
             formatID,
             checked((nint)dataLength),
-            data => writeDataCallback((byte*)data.Ptr, (long)data.Length)
+            data => writeDataCallback(data.Ptr, data.Length)
         );
     }
 

@@ -504,7 +504,7 @@ public static class ClipboardTransactionExtensions
                         {
                             // Unicode
 
-                            ushort* pFileNames = (ushort*)((nint)dropFiles + (nint)fileOffset);
+                            ushort* pFileNames = (ushort*)((nint)dropFiles + fileOffset);
                             // Rounds the remaining byte count down to an even number, so a
                             // trailing odd byte is never read as half a UTF-16 unit. For example,
                             // with 21 bytes after the offset, 20 bytes (10 chars) are scanned.
@@ -542,8 +542,8 @@ public static class ClipboardTransactionExtensions
                         {
                             // ANSI
 
-                            byte* pEnd = (byte*)((nint)dropFiles + (nint)data.Length);
-                            byte* pFileNames = (byte*)((nint)dropFiles + (nint)fileOffset);
+                            byte* pEnd = (byte*)((nint)dropFiles + data.Length);
+                            byte* pFileNames = (byte*)((nint)dropFiles + fileOffset);
                             byte* pStringStart = pFileNames;
                             byte* p = pFileNames;
 

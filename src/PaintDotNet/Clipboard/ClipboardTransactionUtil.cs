@@ -255,7 +255,7 @@ namespace PaintDotNet.Clipboard
         {
             int stride = GetDibStride(width, bytesPerPixel);
             // Widened to long so large images do not overflow before the uint.MaxValue check.
-            return ((long)height) * ((long)stride);
+            return height * ((long)stride);
         }
     }
 }

@@ -89,12 +89,12 @@ where TValue : notnull
 
     IEnumerator<KeyValuePair<TKey, TValue>> IEnumerable<KeyValuePair<TKey, TValue>>.GetEnumerator()
     {
-        return ((IEnumerable<KeyValuePair<TKey, TValue>>)this.GetSnapshot()).GetEnumerator();
+        return this.GetSnapshot().GetEnumerator();
     }
 
     IEnumerator IEnumerable.GetEnumerator()
     {
-        return ((IEnumerable<KeyValuePair<TKey, TValue>>)this.GetSnapshot()).GetEnumerator();
+        return this.GetSnapshot().GetEnumerator();
     }
 
     public TValue GetOrAdd(TKey key, TValue value)
@@ -463,7 +463,7 @@ where TValue : notnull
 
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
         {
-            return ((IEnumerable<KeyValuePair<TKey, TValue>>)view).GetEnumerator();
+            return view.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()

@@ -534,7 +534,7 @@ internal sealed class AsyncMutableObjectRegion<T>
 
         public IEnumerator<KeyValuePair<Point2Int32, T>> GetEnumerator()
         {
-            return ((IEnumerable<KeyValuePair<Point2Int32, T>>)this.view).GetEnumerator();
+            return view.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()

@@ -127,7 +127,7 @@ namespace PaintDotNet.Collections
         IEnumerator IEnumerable.GetEnumerator()
         {
             var snapshot = this.GetSnapshot();
-            return ((IEnumerable<TItem>)snapshot).GetEnumerator();
+            return snapshot.GetEnumerator();
         }
 
         public ISetView<TItem> GetSnapshot()

@@ -9,5 +9,5 @@ internal static class DictionaryView
     /// <summary>An empty view whose keys compare by <paramref name="keyComparer"/>.</summary>
     public static IDictionaryView<TKey, TValue> Create<TKey, TValue>(IEqualityComparer<TKey> keyComparer)
         where TKey : notnull
-        => ((IReadOnlyDictionary<TKey, TValue>)ImmutableDictionary.Create<TKey, TValue>(keyComparer)).ToDictionaryView(keyComparer);
+        => ImmutableDictionary.Create<TKey, TValue>(keyComparer).ToDictionaryView(keyComparer);
 }

@@ -8,5 +8,5 @@ internal static class DictionaryView<TKey, TValue>
     /// The cast picks the IReadOnlyDictionary overload of ToDictionaryView for the shared empty
     /// instance.
     /// </summary>
-    public static IDictionaryView<TKey, TValue> Empty { get; } = ((IReadOnlyDictionary<TKey, TValue>)ImmutableDictionary<TKey, TValue>.Empty).ToDictionaryView();
+    public static IDictionaryView<TKey, TValue> Empty { get; } = ImmutableDictionary<TKey, TValue>.Empty.ToDictionaryView();
 }

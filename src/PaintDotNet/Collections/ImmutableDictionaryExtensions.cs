@@ -27,7 +27,7 @@ namespace PaintDotNet.Collections
         {
             // The dictionary's own key comparer is passed so the view matches keys the same way
             // the dictionary does.
-            return ((IReadOnlyDictionary<TKey, TValue>)dictionary).KeysView(dictionary.KeyComparer);
+            return dictionary.KeysView(dictionary.KeyComparer);
         }
     }
 }

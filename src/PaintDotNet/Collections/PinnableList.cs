@@ -146,7 +146,7 @@ internal static class PinnableList
             using var pinnedTicket = GCHandlePool.Shared.UseRental(this.array, GCHandleType.Pinned);
             // Element address = base + index × element size; e.g. index 3 of an int array is base
             // + 12 bytes.
-            void* instancePointer = (void*)((nint)pinnedTicket.Handle.AddrOfPinnedObject() + ((nint)elementIndex * (nint)Unsafe.SizeOf<T>()));
+            void* instancePointer = (void*)(pinnedTicket.Handle.AddrOfPinnedObject() + (elementIndex * (nint)Unsafe.SizeOf<T>()));
             return new MemoryHandle(instancePointer, pinnedTicket.Detach(), this);
         }
 

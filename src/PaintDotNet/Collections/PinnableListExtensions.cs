@@ -38,7 +38,7 @@ internal static class PinnableListExtensions
         else if (list is T[] array)
         {
             // Cast needed because FromArray is typed as IArrayList<T>.
-            return RefHandle.Create<IPinnableReadOnlyList<T>>((IPinnableReadOnlyList<T>)PinnableList.FromArray(array), false);
+            return RefHandle.Create<IPinnableReadOnlyList<T>>(PinnableList.FromArray(array), false);
         }
         else
         {

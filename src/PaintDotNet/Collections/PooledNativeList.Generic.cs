@@ -353,7 +353,7 @@ internal sealed unsafe partial class PooledNativeList<T>
 
             case PooledNativeList<T> nativeList:
                 // Adding a list to itself reads the old elements only, so it doubles the list.
-                AddRange((ReadOnlySpan<T>)nativeList.AsSpan());
+                AddRange(nativeList.AsSpan());
                 break;
 
             case ICollection<T> collection:

@@ -63,7 +63,7 @@ namespace PaintDotNet.Collections
 
         public bool Contains(T item)
         {
-            return ((ISet<T>)snapshot).Contains(item);
+            return snapshot.Contains(item);
         }
 
         public void CopyTo(T[] array, int arrayIndex)

@@ -157,7 +157,7 @@ internal sealed class SnapshottableList<T>
             // empty list shares the empty array instead of taking a pooled list.
             IReadOnlyList<T> items = this.Count == 0
                 ? Array.Empty<T>()
-                : PooledList<T>.Get((IReadOnlyList<T>)list);
+                : PooledList<T>.Get(list);
 
             this.snapshot = new Snapshot(this, version, items);
         }

@@ -49,10 +49,10 @@ namespace PaintDotNet.ComponentModel
         public IComObjectRef<IStream> GetComObjectRef() => Stream.CreateRefT();
 
         int IComObject.QueryInterface(in Guid iid, void** ppvObject) =>
-            ((IComObject)Stream).QueryInterface(in iid, ppvObject);
+            Stream.QueryInterface(in iid, ppvObject);
 
         int IComObject<IStream>.AddRef(IStream** ppObject) =>
-            ((IComObject<IStream>)Stream).AddRef(ppObject);
+            Stream.AddRef(ppObject);
 
         /// <summary>
         /// After disposal this is false instead of throwing, as Stream's Can* members are expected
@@ -93,8 +93,8 @@ namespace PaintDotNet.ComponentModel
                 // The low two bits of grfMode give the access mode: STGM_READ allows only reading,
                 // STGM_WRITE allows only writing, anything else allows both.
                 uint accessMode = sessionStat.grfMode & 3u;
-                bool rd = accessMode != (uint)STGM.STGM_WRITE;
-                bool wr = accessMode != (uint)STGM.STGM_READ;
+                bool rd = accessMode != STGM.STGM_WRITE;
+                bool wr = accessMode != STGM.STGM_READ;
 
                 return (rd, wr);
             }

@@ -144,12 +144,12 @@ internal static partial class CompositionObjectRefExtensionsInternal
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static ICompositorDesktopInterop CreateRef (this ICompositorDesktopInterop objectRef)
     {
-        return (ICompositorDesktopInterop)((IObjectRef)objectRef).CreateRef (typeof (ICompositorDesktopInterop));
+        return (ICompositorDesktopInterop)objectRef.CreateRef (typeof (ICompositorDesktopInterop));
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public static ICompositorInterop CreateRef (this ICompositorInterop objectRef)
     {
-        return (ICompositorInterop)((IObjectRef)objectRef).CreateRef (typeof (ICompositorInterop));
+        return (ICompositorInterop)objectRef.CreateRef (typeof (ICompositorInterop));
     }
 }

@@ -172,7 +172,7 @@ internal abstract class AdvancedDirect2DControl
         {
             // Drops the effect's reference to the input image so buffer memory can be released
             // while the effect itself is kept for reuse.
-            this.outputEffect.Properties.Input.Set((IDeviceImage)null, true);
+            this.outputEffect.Properties.Input.Set(null, true);
         }
 
         DisposableUtil.Free(ref this.bufferDeviceContext);

@@ -605,8 +605,8 @@ public abstract class Direct2DControl
     }
 
     System.Type IDirect2DControl.GetControlType() => GetType();
-    T? IDirect2DControl.FindUIService<T>() where T : class => ((Control)this).FindUIService<T>();
-    bool IDirect2DControl.IsCompositedExStyleActive() => ControlUtil.IsCompositedExStyleActive((Control)this);
+    T? IDirect2DControl.FindUIService<T>() where T : class => this.FindUIService<T>();
+    bool IDirect2DControl.IsCompositedExStyleActive() => ControlUtil.IsCompositedExStyleActive(this);
     bool IDirect2DControl.IsDisposed => base.IsDisposed;
     bool IDirect2DControl.IsHandleCreated => base.IsHandleCreated;
     string IDirect2DControl.Name => base.Name;

@@ -144,7 +144,7 @@ namespace PaintDotNet.Controls
             }
 
             Size clientSize = ClientSize;
-            var clientRect = new RectFloat(0.0f, 0.0f, (float)clientSize.Width, (float)clientSize.Height);
+            var clientRect = new RectFloat(0.0f, 0.0f, clientSize.Width, clientSize.Height);
 
             if (this.bannerLogoImage is null)
             {
@@ -173,7 +173,7 @@ namespace PaintDotNet.Controls
             
             // The blur radius falls as opacity rises: opacity 0 gives radius 100, 0.25 gives 75,
             // and 1 gives 0, which leaves the logo sharp.
-            double blurIntensity = (1.0 - this.bannerLogoOpacity.Value) * (double)100;
+            double blurIntensity = (1.0 - this.bannerLogoOpacity.Value) * 100;
             this.blurEffect.Properties.StandardDeviation.SetValue((float)StandardDeviation.FromRadius(blurIntensity));
 
             if (this.transformEffect is null)

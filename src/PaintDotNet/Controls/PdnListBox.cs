@@ -364,7 +364,7 @@ namespace PaintDotNet.Controls
             double x = e.ContentBounds.Left;
             // Centers the text vertically in the content rectangle. For example, a 13-pixel-high
             // rectangle with a 9-pixel-high layout gives y = Top + 2.
-            float y = (float)e.ContentBounds.Top + ((float)e.ContentBounds.Height - drawingTextLayout.Metrics.Height) / 2;
+            float y = e.ContentBounds.Top + (e.ContentBounds.Height - drawingTextLayout.Metrics.Height) / 2;
 
             e.DrawingContext.DrawTextLayout(
                 originX: x,

@@ -56,7 +56,7 @@ internal static class ExifBlobDecoder
                         // checked turns a count too large for a long into an OverflowException
                         // instead of a wrapped size; entries of size 0 or over int.MaxValue are
                         // dropped before any read.
-                        long byteSize = checked((long)entry.Count * entry.Type.GetSizeInBytes());
+                        long byteSize = checked(entry.Count * entry.Type.GetSizeInBytes());
 
                         if (byteSize is 0 or > int.MaxValue)
                         {

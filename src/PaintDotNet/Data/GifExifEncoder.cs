@@ -16,7 +16,7 @@ internal sealed class GifExifEncoder
         this.target = target.CreateRef();
         this.frame0 = frame0.CreateRef();
         // Holds its own factory reference for making comment writers and releases it on dispose.
-        this.factory = ((IObjectRef)ImagingFactory.Instance).CreateRef<IImagingComponentFactory>();
+        this.factory = ImagingFactory.Instance.CreateRef<IImagingComponentFactory>();
     }
 
     protected override void Dispose(bool disposing)
@@ -49,7 +49,7 @@ internal sealed class GifExifEncoder
 
             // GIF only has one extension block per frame, so always add the metadata comment to the Metadata root reader.
             // If we place the comment under /Comment, then GIF will treat it as a separate item and add a new comment block every time we save.
-            using var blockWriter = ((IObjectRef)this.frame0).CreateRef<IMetadataBlockWriter>();
+            using var blockWriter = frame0.CreateRef<IMetadataBlockWriter>();
             using var metadataWriter = this.factory.CreateMetadataWriter(MetadataFormats.GifComment, VendorIDs.MicrosoftBuiltIn);
             // Each call adds a new comment block, so duplicate UserComment items give duplicate
             // comments.

@@ -31,7 +31,7 @@ namespace PaintDotNet.Data
 
             foreach (var c in text)
             {
-                int icc = (int)c;
+                int icc = c;
 
                 // null is not allowed
                 if (icc == 0)

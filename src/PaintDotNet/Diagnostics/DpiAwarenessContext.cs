@@ -31,11 +31,11 @@ namespace PaintDotNet.Diagnostics
         /// Each predefined Windows constant is cast to the handle type so it can be compared and
         /// passed like any other context.
         /// </summary>
-        public static readonly DpiAwarenessContext Unaware = new((DPI_AWARENESS_CONTEXT)Windows.DPI_AWARENESS_CONTEXT_UNAWARE);
-        public static readonly DpiAwarenessContext SystemAware = new((DPI_AWARENESS_CONTEXT)Windows.DPI_AWARENESS_CONTEXT_SYSTEM_AWARE);
-        public static readonly DpiAwarenessContext PerMonitorAware = new((DPI_AWARENESS_CONTEXT)Windows.DPI_AWARENESS_CONTEXT_PER_MONITOR_AWARE);
-        public static readonly DpiAwarenessContext PerMonitorAwareV2 = new((DPI_AWARENESS_CONTEXT)Windows.DPI_AWARENESS_CONTEXT_PER_MONITOR_AWARE_V2);
-        public static readonly DpiAwarenessContext UnawareGdiScaled = new((DPI_AWARENESS_CONTEXT)Windows.DPI_AWARENESS_CONTEXT_UNAWARE_GDISCALED);
+        public static readonly DpiAwarenessContext Unaware = new(Windows.DPI_AWARENESS_CONTEXT_UNAWARE);
+        public static readonly DpiAwarenessContext SystemAware = new(Windows.DPI_AWARENESS_CONTEXT_SYSTEM_AWARE);
+        public static readonly DpiAwarenessContext PerMonitorAware = new(Windows.DPI_AWARENESS_CONTEXT_PER_MONITOR_AWARE);
+        public static readonly DpiAwarenessContext PerMonitorAwareV2 = new(Windows.DPI_AWARENESS_CONTEXT_PER_MONITOR_AWARE_V2);
+        public static readonly DpiAwarenessContext UnawareGdiScaled = new(Windows.DPI_AWARENESS_CONTEXT_UNAWARE_GDISCALED);
 
         public static bool operator ==(DpiAwarenessContext a, DpiAwarenessContext b) => a.value == b.value;
         public static bool operator !=(DpiAwarenessContext a, DpiAwarenessContext b) => !(a == b);

@@ -173,7 +173,7 @@ namespace PaintDotNet.Direct2D1
 
         unsafe TerraFX.Interop.Windows.HRESULT IFactoryProperty.GetFactory(ID2D1Factory7** ppFactory)
         {
-            return ((IFactoryProperty)this.image).GetFactory(ppFactory);
+            return image.GetFactory(ppFactory);
         }
 
         void IInternalImpl.InternalImplementationOnly()

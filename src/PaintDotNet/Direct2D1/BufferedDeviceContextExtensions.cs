@@ -25,7 +25,7 @@ namespace PaintDotNet.Direct2D1
         {
             // The cast to ICancellationToken picks the token-taking Render overload; without it a
             // bare null would not select one.
-            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2), (ICancellationToken)null);
+            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2), null);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace PaintDotNet.Direct2D1
             where TPixel : unmanaged, INaturalPixelInfo
             where TCancellationToken : ICancellationToken
         {
-            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2), (ICancellationToken)cancelToken);
+            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2), cancelToken);
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace PaintDotNet.Direct2D1
             TDrawArg3 drawArg3)
             where TPixel : unmanaged, INaturalPixelInfo
         {
-            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2, drawArg3), (ICancellationToken)null);
+            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2, drawArg3), null);
         }
 
         public static void Render<TPixel, TDrawArg1, TDrawArg2, TDrawArg3, TCancellationToken>(
@@ -74,7 +74,7 @@ namespace PaintDotNet.Direct2D1
             where TPixel : unmanaged, INaturalPixelInfo
             where TCancellationToken : ICancellationToken
         {
-            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2, drawArg3), (ICancellationToken)cancelToken);
+            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2, drawArg3), cancelToken);
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace PaintDotNet.Direct2D1
             TDrawArg4 drawArg4)
             where TPixel : unmanaged, INaturalPixelInfo
         {
-            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2, drawArg3, drawArg4), (ICancellationToken)null);
+            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2, drawArg3, drawArg4), null);
         }
 
         public static void Render<TPixel, TDrawArg1, TDrawArg2, TDrawArg3, TDrawArg4, TCancellationToken>(
@@ -108,7 +108,7 @@ namespace PaintDotNet.Direct2D1
             where TPixel : unmanaged, INaturalPixelInfo
             where TCancellationToken : ICancellationToken
         {
-            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2, drawArg3, drawArg4), (ICancellationToken)cancelToken);
+            bdc.Render(dst, renderOffset, drawer, (drawArg1, drawArg2, drawArg3, drawArg4), cancelToken);
         }
     }
 }

@@ -208,7 +208,7 @@ internal unsafe partial struct CD2D1AnalysisTransformCcw
         CD2D1AnalysisTransformCcw dummy = default;
         // Measured on a stack instance; the offset is the same for every instance, e.g. 8 on a
         // 64-bit process when it follows one pointer.
-        return (long)((nint)(&dummy.generatedFields.vtblInternalIUnknown) - (nint)(&dummy));
+        return (nint)(&dummy.generatedFields.vtblInternalIUnknown) - (nint)(&dummy);
     }
 
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]

@@ -166,7 +166,7 @@ internal partial struct CD2D1BitmapBrush1Ccw
             // The local reference is released when the method ends; the pointer written to the
             // caller carries its own reference from GetIUnknown.
             using var deviceBitmap = this.GetObject().GetBitmap();
-            ((HRESULT)ComObject.GetIUnknown<ID2D1Bitmap>(deviceBitmap, bitmap)).ThrowOnError();
+            ComObject.GetIUnknown<ID2D1Bitmap>(deviceBitmap, bitmap).ThrowOnError();
         }
         catch (Exception ex)
         {

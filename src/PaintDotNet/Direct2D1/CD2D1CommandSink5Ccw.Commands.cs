@@ -80,8 +80,8 @@ unsafe partial struct CD2D1CommandSink5Ccw
         try
         {
             Validate.Begin()
-                .IsNotNull((void*)gdiMetafile, nameof(gdiMetafile))
-                .IsNotNull((void*)destinationRectangle, nameof(destinationRectangle))
+                .IsNotNull(gdiMetafile, nameof(gdiMetafile))
+                .IsNotNull(destinationRectangle, nameof(destinationRectangle))
                 .Check();
             using IGdiMetafile metafile = ComObjectRef.CreateRef<IGdiMetafile>(gdiMetafile).NotNull();
             GetObject().DrawGdiMetafile(metafile, (RectFloat)CastOperators.__cast(in *destinationRectangle), ToRectFloatOrNull(sourceRectangle));
@@ -99,8 +99,8 @@ unsafe partial struct CD2D1CommandSink5Ccw
         try
         {
             Validate.Begin()
-                .IsNotNull((void*)rect, nameof(rect))
-                .IsNotNull((void*)brush, nameof(brush))
+                .IsNotNull(rect, nameof(rect))
+                .IsNotNull(brush, nameof(brush))
                 .Check();
             using IDeviceBrush brushRef = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();
             using IStrokeStyle strokeStyleRef = ComObjectRef.CreateRef<IStrokeStyle>(strokeStyle);
@@ -119,8 +119,8 @@ unsafe partial struct CD2D1CommandSink5Ccw
         try
         {
             Validate.Begin()
-                .IsNotNull((void*)rect, nameof(rect))
-                .IsNotNull((void*)brush, nameof(brush))
+                .IsNotNull(rect, nameof(rect))
+                .IsNotNull(brush, nameof(brush))
                 .Check();
             using IDeviceBrush brushRef = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();
             GetObject().FillRectangle((RectFloat)CastOperators.__cast(in *rect), brushRef);
@@ -138,8 +138,8 @@ unsafe partial struct CD2D1CommandSink5Ccw
         try
         {
             Validate.Begin()
-                .IsNotNull((void*)opacityMask, nameof(opacityMask))
-                .IsNotNull((void*)brush, nameof(brush))
+                .IsNotNull(opacityMask, nameof(opacityMask))
+                .IsNotNull(brush, nameof(brush))
                 .Check();
             using IDeviceBitmap opacityMaskRef = ComObjectRef.CreateRef<IDeviceBitmap>(opacityMask).NotNull();
             using IDeviceBrush brushRef = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();

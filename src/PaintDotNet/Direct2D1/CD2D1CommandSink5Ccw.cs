@@ -78,8 +78,8 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
             // unchecked, and the resulting reference goes to the handler without NotNull, so the
             // handler must allow a null stroke style.
             Validate.Begin()
-                .IsNotNull((void*)geometry, nameof(geometry))
-                .IsNotNull((void*)brush, nameof(brush))
+                .IsNotNull(geometry, nameof(geometry))
+                .IsNotNull(brush, nameof(brush))
                 .Check();
             using IGeometry geometryRef = ComObjectRef.CreateRef<IGeometry>(geometry).NotNull();
             using IDeviceBrush brushRef = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();
@@ -99,8 +99,8 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
         try
         {
             Validate.Begin()
-                .IsNotNull((void*)pGlyphRun, nameof(pGlyphRun))
-                .IsNotNull((void*)foregroundBrush, nameof(foregroundBrush))
+                .IsNotNull(pGlyphRun, nameof(pGlyphRun))
+                .IsNotNull(foregroundBrush, nameof(foregroundBrush))
                 .Check();
             using IDeviceBrush brushRef = ComObjectRef.CreateRef<IDeviceBrush>(foregroundBrush).NotNull();
             using IFontFace fontFace = ComObjectRef.CreateRef<IFontFace>(pGlyphRun->fontFace).NotNull();
@@ -180,8 +180,8 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
         {
             // The ink style is optional; only the ink and brush are validated.
             Validate.Begin()
-                .IsNotNull((void*)ink, nameof(ink))
-                .IsNotNull((void*)brush, nameof(brush))
+                .IsNotNull(ink, nameof(ink))
+                .IsNotNull(brush, nameof(brush))
                 .Check();
             using IDeviceInk inkRef = ComObjectRef.CreateRef<IDeviceInk>(ink).NotNull();
             using IDeviceBrush brushRef = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();
@@ -218,8 +218,8 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
         try
         {
             Validate.Begin()
-                .IsNotNull((void*)spriteBatch, nameof(spriteBatch))
-                .IsNotNull((void*)bitmap, nameof(bitmap))
+                .IsNotNull(spriteBatch, nameof(spriteBatch))
+                .IsNotNull(bitmap, nameof(bitmap))
                 .Check();
             using ISpriteBatch spriteBatchRef = ComObjectRef.CreateRef<ISpriteBatch>(spriteBatch).NotNull();
             using IDeviceBitmap bitmapRef = ComObjectRef.CreateRef<IDeviceBitmap>(bitmap).NotNull();
@@ -256,8 +256,8 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
             // The opacity brush is optional and, unlike the required brush, is not wrapped in
             // NotNull.
             Validate.Begin()
-                .IsNotNull((void*)geometry, nameof(geometry))
-                .IsNotNull((void*)brush, nameof(brush))
+                .IsNotNull(geometry, nameof(geometry))
+                .IsNotNull(brush, nameof(brush))
                 .Check();
             using IGeometry geometryRef = ComObjectRef.CreateRef<IGeometry>(geometry).NotNull();
             using IDeviceBrush brushRef = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();
@@ -277,8 +277,8 @@ internal unsafe partial struct CD2D1CommandSink5Ccw
         try
         {
             Validate.Begin()
-                .IsNotNull((void*)mesh, nameof(mesh))
-                .IsNotNull((void*)brush, nameof(brush))
+                .IsNotNull(mesh, nameof(mesh))
+                .IsNotNull(brush, nameof(brush))
                 .Check();
             using IDeviceMesh meshRef = ComObjectRef.CreateRef<IDeviceMesh>(mesh).NotNull();
             using IDeviceBrush brushRef = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();

@@ -616,8 +616,8 @@ namespace PaintDotNet.Direct2D1
                 // Both pointers are checked in one Validate chain, so a single exception reports
                 // every null argument together.
                 Validate.Begin()
-                    .IsNotNull((void*)bitmapProperties, nameof(bitmapProperties))
-                    .IsNotNull((void*)bitmap, nameof(bitmap))
+                    .IsNotNull(bitmapProperties, nameof(bitmapProperties))
+                    .IsNotNull(bitmap, nameof(bitmap))
                     .Check();
 
                 *bitmap = null;
@@ -625,7 +625,7 @@ namespace PaintDotNet.Direct2D1
                 // Unlike the WIC and DXGI overloads, this one requires bitmapProperties, because
                 // colorContext is read from it without a null check. Its colorContext field is
                 // handed to CreateRef as is, and the wrapped result may be null.
-                using var colorContext = ComObjectRef.CreateRef<IDeviceColorContext>((void*)bitmapProperties->colorContext);
+                using var colorContext = ComObjectRef.CreateRef<IDeviceColorContext>(bitmapProperties->colorContext);
                 var deviceContext = GetObject();
 
                 // BitCast reinterprets the two unsigned dimensions as signed ints without a range
@@ -669,17 +669,17 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 Validate.Begin()
-                    .IsNotNull((void*)wicBitmapSource, nameof(wicBitmapSource))
-                    .IsNotNull((void*)bitmap, nameof(bitmap))
+                    .IsNotNull(wicBitmapSource, nameof(wicBitmapSource))
+                    .IsNotNull(bitmap, nameof(bitmap))
                     .Check();
 
                 *bitmap = null;
 
-                using var bitmapSource = ComObjectRef.CreateRef<IBitmapSource>((void*)wicBitmapSource).NotNull();
+                using var bitmapSource = ComObjectRef.CreateRef<IBitmapSource>(wicBitmapSource).NotNull();
                 // bitmapProperties is optional here. When it is null, no color context is wrapped
                 // and null is passed on as the converted properties.
                 using var colorContext = bitmapProperties is not null
-                    ? ComObjectRef.CreateRef<IDeviceColorContext>((void*)bitmapProperties->colorContext)
+                    ? ComObjectRef.CreateRef<IDeviceColorContext>(bitmapProperties->colorContext)
                     : null;
 
                 // The conversion runs only while colorContext is still alive, because the
@@ -712,7 +712,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)colorContext, nameof(colorContext));
+                Validate.IsNotNull(colorContext, nameof(colorContext));
                 *colorContext = null;
 
                 IDeviceColorContext result;
@@ -727,14 +727,14 @@ namespace PaintDotNet.Direct2D1
 
                     // profileSize goes through a checked cast to int, so a size above int.MaxValue
                     // throws before any span is built over the native memory.
-                    result = ((IDeviceColorContextFactory)GetObject()).CreateColorContext(
+                    result = GetObject().CreateColorContext(
                         new ReadOnlySpan<byte>(profile, checked((int)profileSize)));
                 }
                 else
                 {
                     // Every color space other than custom ignores profile and profileSize
                     // completely.
-                    result = ((IDeviceColorContextFactory)GetObject()).CreateColorContext((DeviceColorSpace)space);
+                    result = GetObject().CreateColorContext((DeviceColorSpace)space);
                 }
 
                 // The local managed reference is disposed whether or not the hand-off succeeds.
@@ -778,14 +778,14 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 Validate.Begin()
-                    .IsNotNull((void*)wicColorContext, nameof(wicColorContext))
-                    .IsNotNull((void*)colorContext, nameof(colorContext))
+                    .IsNotNull(wicColorContext, nameof(wicColorContext))
+                    .IsNotNull(colorContext, nameof(colorContext))
                     .Check();
 
                 *colorContext = null;
 
-                using var imagingColorContext = ComObjectRef.CreateRef<PaintDotNet.Imaging.IColorContext>((void*)wicColorContext).NotNull();
-                using var colorContextPassedBack = ((IDeviceColorContextFactory)GetObject()).CreateColorContext(imagingColorContext);
+                using var imagingColorContext = ComObjectRef.CreateRef<PaintDotNet.Imaging.IColorContext>(wicColorContext).NotNull();
+                using var colorContextPassedBack = GetObject().CreateColorContext(imagingColorContext);
 
                 ComObject
                     .GetIUnknown(colorContextPassedBack, colorContext)
@@ -808,15 +808,15 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 Validate.Begin()
-                    .IsNotNull((void*)surface, nameof(surface))
-                    .IsNotNull((void*)bitmap, nameof(bitmap))
+                    .IsNotNull(surface, nameof(surface))
+                    .IsNotNull(bitmap, nameof(bitmap))
                     .Check();
 
                 *bitmap = null;
 
-                using var dxgiSurface = ComObjectRef.CreateRef<IDxgiSurface>((void*)surface).NotNull();
+                using var dxgiSurface = ComObjectRef.CreateRef<IDxgiSurface>(surface).NotNull();
                 using var colorContext = bitmapProperties is not null
-                    ? ComObjectRef.CreateRef<IDeviceColorContext>((void*)bitmapProperties->colorContext)
+                    ? ComObjectRef.CreateRef<IDeviceColorContext>(bitmapProperties->colorContext)
                     : null;
 
                 BitmapProperties? convertedProperties = bitmapProperties is not null
@@ -850,7 +850,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)gradientStopCollection1, nameof(gradientStopCollection1));
+                Validate.IsNotNull(gradientStopCollection1, nameof(gradientStopCollection1));
                 *gradientStopCollection1 = null;
 
                 // A zero stop count allows a null stops pointer. A nonzero count requires the
@@ -892,13 +892,13 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 Validate.Begin()
-                    .IsNotNull((void*)imageBrushProperties, nameof(imageBrushProperties))
-                    .IsNotNull((void*)imageBrush, nameof(imageBrush))
+                    .IsNotNull(imageBrushProperties, nameof(imageBrushProperties))
+                    .IsNotNull(imageBrush, nameof(imageBrush))
                     .Check();
 
                 *imageBrush = null;
 
-                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>((void*)image);
+                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>(image);
 
                 // The source rectangle and both extend modes are converted by direct cast, so the
                 // native and managed enum values must match one to one.
@@ -934,13 +934,13 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)bitmapBrush, nameof(bitmapBrush));
+                Validate.IsNotNull(bitmapBrush, nameof(bitmapBrush));
                 *bitmapBrush = null;
 
                 // The bitmap pointer may be null, and whatever CreateRef gives back is passed on.
                 // The bitmap-brush and brush properties may also be null and are handled by the
                 // shared converters.
-                using var deviceBitmap = ComObjectRef.CreateRef<IDeviceBitmap>((void*)bitmap);
+                using var deviceBitmap = ComObjectRef.CreateRef<IDeviceBitmap>(bitmap);
 
                 using var bitmapBrushResult = GetObject().CreateBitmapBrush(
                     deviceBitmap,
@@ -964,7 +964,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)commandList, nameof(commandList));
+                Validate.IsNotNull(commandList, nameof(commandList));
                 *commandList = null;
 
                 using var result = GetObject().CreateCommandList();
@@ -1021,7 +1021,7 @@ namespace PaintDotNet.Direct2D1
                 Validate.IsNotNull(localBounds, nameof(localBounds));
 
                 // The image is required. A null image throws before any bounds are written.
-                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>((void*)image).NotNull();
+                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>(image).NotNull();
 
                 *localBounds = (D2D_RECT_F)CastOperators.__cast(GetObject().GetImageLocalBounds(deviceImage));
                 return HRESULT.S_OK;
@@ -1041,7 +1041,7 @@ namespace PaintDotNet.Direct2D1
             {
                 Validate.IsNotNull(worldBounds, nameof(worldBounds));
 
-                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>((void*)image).NotNull();
+                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>(image).NotNull();
 
                 *worldBounds = (D2D_RECT_F)CastOperators.__cast(GetObject().GetImageWorldBounds(deviceImage));
                 return HRESULT.S_OK;
@@ -1062,13 +1062,13 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 Validate.Begin()
-                    .IsNotNull((void*)glyphRun, nameof(glyphRun))
-                    .IsNotNull((void*)bounds, nameof(bounds))
+                    .IsNotNull(glyphRun, nameof(glyphRun))
+                    .IsNotNull(bounds, nameof(bounds))
                     .Check();
 
                 // The glyph run must have a font face. NotNull throws otherwise, before the run is
                 // converted.
-                using var fontFace = ComObjectRef.CreateRef<IFontFace>((void*)glyphRun->fontFace).NotNull();
+                using var fontFace = ComObjectRef.CreateRef<IFontFace>(glyphRun->fontFace).NotNull();
                 *bounds = (D2D_RECT_F)CastOperators.__cast(GetObject().GetGlyphRunWorldBounds(
                     Unsafe.BitCast<D2D_POINT_2F, Point2Float>(baselineOrigin),
                     CD2D1RenderTargetCcw.ConvertGlyphRun(glyphRun, fontFace),
@@ -1091,7 +1091,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)device, nameof(device));
+                Validate.IsNotNull(device, nameof(device));
 
                 *device = null;
 
@@ -1113,7 +1113,7 @@ namespace PaintDotNet.Direct2D1
             {
                 // A null image is not rejected here, unlike in DrawImage. CreateRef's result is
                 // passed straight to SetTarget.
-                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>((void*)image);
+                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>(image);
                 GetObject().SetTarget(deviceImage);
             }
             catch (Exception e)
@@ -1127,7 +1127,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)image, nameof(image));
+                Validate.IsNotNull(image, nameof(image));
 
                 *image = null;
 
@@ -1271,7 +1271,7 @@ namespace PaintDotNet.Direct2D1
             {
                 // The image is required here, but the offset and rectangle pointers may be null.
                 // They are converted by ConvertPoint and ConvertRect.
-                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>((void*)image).NotNull();
+                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>(image).NotNull();
                 GetObject().DrawImage(
                     deviceImage,
                     CD2D1RenderTargetCcw.ConvertPoint(targetOffset),
@@ -1291,7 +1291,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                using var gdiMetafileChecked = ComObjectRef.CreateRef<IGdiMetafile>((void*)gdiMetafile).NotNull();
+                using var gdiMetafileChecked = ComObjectRef.CreateRef<IGdiMetafile>(gdiMetafile).NotNull();
 
                 GetObject().DrawGdiMetafile(
                     gdiMetafileChecked,
@@ -1357,7 +1357,7 @@ namespace PaintDotNet.Direct2D1
                 Validate.IsNotNull(rectangleCount, nameof(rectangleCount));
                 *rectangleCount = 0;
 
-                using var polyImage = ComObjectRef.CreateRef<IDeviceEffect>((void*)effect).NotNull();
+                using var polyImage = ComObjectRef.CreateRef<IDeviceEffect>(effect).NotNull();
 
                 *rectangleCount = checked((uint)GetObject().GetEffectInvalidRectangles(polyImage).Count);
                 return HRESULT.S_OK;
@@ -1383,7 +1383,7 @@ namespace PaintDotNet.Direct2D1
                     Validate.IsNotNull(rectangles, nameof(rectangles));
                 }
 
-                using var polyImage = ComObjectRef.CreateRef<IDeviceEffect>((void*)effect).NotNull();
+                using var polyImage = ComObjectRef.CreateRef<IDeviceEffect>(effect).NotNull();
 
                 var invalidRects = GetObject().GetEffectInvalidRectangles(polyImage);
                 // The caller's buffer is filled up to rectanglesCount, not up to the number of
@@ -1429,10 +1429,10 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)geometryRealization, nameof(geometryRealization));
+                Validate.IsNotNull(geometryRealization, nameof(geometryRealization));
                 *geometryRealization = null;
 
-                using var geometryChecked = ComObjectRef.CreateRef<IGeometry>((void*)geometry).NotNull();
+                using var geometryChecked = ComObjectRef.CreateRef<IGeometry>(geometry).NotNull();
 
                 using var realization = GetObject().CreateFilledGeometryRealization(geometryChecked, flatteningTolerance);
 
@@ -1458,12 +1458,12 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)geometryRealization, nameof(geometryRealization));
+                Validate.IsNotNull(geometryRealization, nameof(geometryRealization));
                 *geometryRealization = null;
 
-                using var geometryChecked = ComObjectRef.CreateRef<IGeometry>((void*)geometry).NotNull();
+                using var geometryChecked = ComObjectRef.CreateRef<IGeometry>(geometry).NotNull();
                 // The stroke style is optional, while the geometry is required.
-                using var strokeStyleObject = ComObjectRef.CreateRef<IStrokeStyle>((void*)strokeStyle);
+                using var strokeStyleObject = ComObjectRef.CreateRef<IStrokeStyle>(strokeStyle);
 
                 // The managed method takes strokeWidth before flatteningTolerance, which is the
                 // reverse of the native parameter order.
@@ -1492,8 +1492,8 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                using var geometryRealizationChecked = ComObjectRef.CreateRef<IGeometryRealization>((void*)geometryRealization).NotNull();
-                using var brushChecked = ComObjectRef.CreateRef<IDeviceBrush>((void*)brush).NotNull();
+                using var geometryRealizationChecked = ComObjectRef.CreateRef<IGeometryRealization>(geometryRealization).NotNull();
+                using var brushChecked = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();
 
                 GetObject().DrawGeometryRealization(geometryRealizationChecked, brushChecked);
             }
@@ -1510,8 +1510,8 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 Validate.Begin()
-                    .IsNotNull((void*)startPoint, nameof(startPoint))
-                    .IsNotNull((void*)ink, nameof(ink))
+                    .IsNotNull(startPoint, nameof(startPoint))
+                    .IsNotNull(ink, nameof(ink))
                     .Check();
 
                 *ink = null;
@@ -1538,7 +1538,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)inkStyle, nameof(inkStyle));
+                Validate.IsNotNull(inkStyle, nameof(inkStyle));
                 *inkStyle = null;
 
                 // A null properties pointer is forwarded as null. Otherwise the native structure
@@ -1569,7 +1569,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)gradientMesh, nameof(gradientMesh));
+                Validate.IsNotNull(gradientMesh, nameof(gradientMesh));
                 *gradientMesh = null;
 
                 // Zero patches may come with a null pointer, which produces an empty span.
@@ -1622,9 +1622,9 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 Validate.Begin()
-                    .IsNotNull((void*)extents, nameof(extents))
-                    .IsNotNull((void*)strides, nameof(strides))
-                    .IsNotNull((void*)lookupTable, nameof(lookupTable))
+                    .IsNotNull(extents, nameof(extents))
+                    .IsNotNull(strides, nameof(strides))
+                    .IsNotNull(lookupTable, nameof(lookupTable))
                     .Check();
 
                 *lookupTable = null;
@@ -1639,7 +1639,7 @@ namespace PaintDotNet.Direct2D1
                 // Three entries are read from extents and two from strides, with no length check.
                 // The caller must pass arrays at least that long. Each extent goes through a
                 // checked cast to int, so a value above int.MaxValue throws instead of wrapping.
-                using var lookupTablePassedBack = ((ILookupTable3DFactory)GetObject()).CreateLookupTable3D(
+                using var lookupTablePassedBack = GetObject().CreateLookupTable3D(
                     (BufferPrecision)precision,
                     checked((int)extents[0]),
                     checked((int)extents[1]),
@@ -1686,7 +1686,7 @@ namespace PaintDotNet.Direct2D1
             {
                 Validate.IsNotNull(pBounds, nameof(pBounds));
 
-                using var gradientMeshChecked = ComObjectRef.CreateRef<IGradientMesh>((void*)gradientMesh).NotNull();
+                using var gradientMeshChecked = ComObjectRef.CreateRef<IGradientMesh>(gradientMesh).NotNull();
                 *pBounds = (D2D_RECT_F)CastOperators.__cast(GetObject().GetGradientMeshWorldBounds(gradientMeshChecked));
 
                 return HRESULT.S_OK;
@@ -1705,10 +1705,10 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                using var inkChecked = ComObjectRef.CreateRef<IDeviceInk>((void*)ink).NotNull();
-                using var brushChecked = ComObjectRef.CreateRef<IDeviceBrush>((void*)brush).NotNull();
+                using var inkChecked = ComObjectRef.CreateRef<IDeviceInk>(ink).NotNull();
+                using var brushChecked = ComObjectRef.CreateRef<IDeviceBrush>(brush).NotNull();
                 // The ink style is optional, while the ink and brush are required.
-                using var inkStyleChecked = ComObjectRef.CreateRef<IDeviceInkStyle>((void*)inkStyle);
+                using var inkStyleChecked = ComObjectRef.CreateRef<IDeviceInkStyle>(inkStyle);
 
                 GetObject().DrawInk(inkChecked, brushChecked, inkStyleChecked);
             }
@@ -1723,7 +1723,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                using var gradientMeshChecked = ComObjectRef.CreateRef<IGradientMesh>((void*)gradientMesh).NotNull();
+                using var gradientMeshChecked = ComObjectRef.CreateRef<IGradientMesh>(gradientMesh).NotNull();
 
                 GetObject().DrawGradientMesh(gradientMeshChecked);
             }
@@ -1752,7 +1752,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)spriteBatch, nameof(spriteBatch));
+                Validate.IsNotNull(spriteBatch, nameof(spriteBatch));
                 *spriteBatch = null;
 
                 using var spriteBatchPassedBack = GetObject().CreateSpriteBatch();
@@ -1781,8 +1781,8 @@ namespace PaintDotNet.Direct2D1
             {
                 // Both the sprite batch and the bitmap are required. NotNull throws for either, so
                 // nothing is drawn.
-                using var spriteBatchChecked = ComObjectRef.CreateRef<ISpriteBatch>((void*)spriteBatch).NotNull();
-                using var bitmapChecked = ComObjectRef.CreateRef<IDeviceBitmap>((void*)bitmap).NotNull();
+                using var spriteBatchChecked = ComObjectRef.CreateRef<ISpriteBatch>(spriteBatch).NotNull();
+                using var bitmapChecked = ComObjectRef.CreateRef<IDeviceBitmap>(bitmap).NotNull();
 
                 // The checked block makes a startIndex or spriteCount above int.MaxValue throw
                 // OverflowException instead of wrapping to a negative index. The exception is then
@@ -1808,7 +1808,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)svgGlyphStyle, nameof(svgGlyphStyle));
+                Validate.IsNotNull(svgGlyphStyle, nameof(svgGlyphStyle));
                 *svgGlyphStyle = null;
 
                 using var result = GetObject().CreateSvgGlyphStyle();
@@ -1836,11 +1836,11 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                using var textLayoutChecked = ComObjectRef.CreateRef<ITextLayout>((void*)textLayout).NotNull();
+                using var textLayoutChecked = ComObjectRef.CreateRef<ITextLayout>(textLayout).NotNull();
                 // Only the text layout is required. A null fill brush or a null SVG glyph style is
                 // passed through as null.
-                using var defaultFillBrushChecked = ComObjectRef.CreateRef<IDeviceBrush>((void*)defaultFillBrush);
-                using var svgGlyphStyleChecked = ComObjectRef.CreateRef<ISvgGlyphStyle>((void*)svgGlyphStyle);
+                using var defaultFillBrushChecked = ComObjectRef.CreateRef<IDeviceBrush>(defaultFillBrush);
+                using var svgGlyphStyleChecked = ComObjectRef.CreateRef<ISvgGlyphStyle>(svgGlyphStyle);
 
                 GetObject().DrawTextLayout(
                     Unsafe.BitCast<D2D_POINT_2F, Point2Float>(origin),
@@ -1869,7 +1869,7 @@ namespace PaintDotNet.Direct2D1
 
                 // The color glyph path has the same rule: the glyph run and its font face are both
                 // required.
-                using var fontFace = ComObjectRef.CreateRef<IFontFace>((void*)glyphRun->fontFace).NotNull();
+                using var fontFace = ComObjectRef.CreateRef<IFontFace>(glyphRun->fontFace).NotNull();
 
                 GetObject().DrawColorBitmapGlyphRun(
                     (GlyphImageFormats)glyphImageFormat,
@@ -1898,9 +1898,9 @@ namespace PaintDotNet.Direct2D1
 
                 // Here the font face is required, but the fill brush and the SVG glyph style are
                 // optional and may be null.
-                using var fontFace = ComObjectRef.CreateRef<IFontFace>((void*)glyphRun->fontFace).NotNull();
-                using var defaultFillBrushChecked = ComObjectRef.CreateRef<IDeviceBrush>((void*)defaultFillBrush);
-                using var svgGlyphStyleChecked = ComObjectRef.CreateRef<ISvgGlyphStyle>((void*)svgGlyphStyle);
+                using var fontFace = ComObjectRef.CreateRef<IFontFace>(glyphRun->fontFace).NotNull();
+                using var defaultFillBrushChecked = ComObjectRef.CreateRef<IDeviceBrush>(defaultFillBrush);
+                using var svgGlyphStyleChecked = ComObjectRef.CreateRef<ISvgGlyphStyle>(svgGlyphStyle);
 
                 GetObject().DrawSvgGlyphRun(
                     Unsafe.BitCast<D2D_POINT_2F, Point2Float>(baselineOrigin),
@@ -1923,7 +1923,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)svgDocument, nameof(svgDocument));
+                Validate.IsNotNull(svgDocument, nameof(svgDocument));
                 *svgDocument = null;
 
                 // The native stream is wrapped only when one is given. A null stream is passed on
@@ -1952,7 +1952,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                using var svgDocumentChecked = ComObjectRef.CreateRef<ISvgDocument>((void*)svgDocument).NotNull();
+                using var svgDocumentChecked = ComObjectRef.CreateRef<ISvgDocument>(svgDocument).NotNull();
                 GetObject().DrawSvgDocument(svgDocumentChecked);
             }
             catch (Exception e)
@@ -1967,10 +1967,10 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                Validate.IsNotNull((void*)colorContext, nameof(colorContext));
+                Validate.IsNotNull(colorContext, nameof(colorContext));
                 *colorContext = null;
 
-                using var colorContextPassedBack = ((IDeviceColorContextFactory)GetObject()).CreateColorContext((DxgiColorSpace)colorSpace);
+                using var colorContextPassedBack = GetObject().CreateColorContext((DxgiColorSpace)colorSpace);
 
                 ComObject
                     .GetIUnknown(colorContextPassedBack, colorContext)
@@ -1992,15 +1992,15 @@ namespace PaintDotNet.Direct2D1
             try
             {
                 Validate.Begin()
-                    .IsNotNull((void*)simpleProfile, nameof(simpleProfile))
-                    .IsNotNull((void*)colorContext, nameof(colorContext))
+                    .IsNotNull(simpleProfile, nameof(simpleProfile))
+                    .IsNotNull(colorContext, nameof(colorContext))
                     .Check();
 
                 *colorContext = null;
 
                 // SimpleColorProfile is read straight from the native pointer, so its layout must
                 // match the native simple color profile structure exactly.
-                using var colorContextPassedBack = ((IDeviceColorContextFactory)GetObject()).CreateColorContext(*(SimpleColorProfile*)simpleProfile);
+                using var colorContextPassedBack = GetObject().CreateColorContext(*(SimpleColorProfile*)simpleProfile);
 
                 ComObject
                     .GetIUnknown(colorContextPassedBack, colorContext)
@@ -2024,7 +2024,7 @@ namespace PaintDotNet.Direct2D1
         {
             try
             {
-                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>((void*)image).NotNull();
+                using var deviceImage = ComObjectRef.CreateRef<IDeviceImage>(image).NotNull();
 
                 GetObject().BlendImage(
                     deviceImage,

@@ -126,7 +126,7 @@ internal unsafe partial struct CD2D1DrawTransformCcw
             {
                 if (GetObject() is not null)
                 {
-                    ((IDisposable)GetObject()).Dispose();
+                    GetObject().Dispose();
                 }
             }
             catch (Exception e)

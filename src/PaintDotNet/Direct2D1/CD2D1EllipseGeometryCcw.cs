@@ -147,7 +147,7 @@ internal unsafe partial struct CD2D1EllipseGeometryCcw
     {
         // Throws if the handle has already been returned, so this must not be called after
         // FinalRelease has run.
-        return (IEllipseGeometry)generatedFields.objectHandle.Target!;
+        return generatedFields.objectHandle.Target!;
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public HRESULT QueryInterface(Guid* riid, void** ppvObject)

@@ -184,7 +184,7 @@ namespace PaintDotNet.Direct2D1
         [UnmanagedCallersOnly(CallConvs = new Type[] { typeof(CallConvMemberFunction) })]
         private static uint GetSegmentCount(CD2D1InkCcw* @this)
         {
-            return (uint)@this->GetSegmentCount();
+            return @this->GetSegmentCount();
         }
 
         public uint GetSegmentCount()
@@ -259,7 +259,7 @@ namespace PaintDotNet.Direct2D1
                 GetObject().StreamAsGeometry(
                     geometrySinkObj,
                     inkStyleObj,
-                    worldTransform != null ? *(Matrix3x2Float*)worldTransform : (Matrix3x2Float?)null,
+                    worldTransform != null ? *(Matrix3x2Float*)worldTransform : null,
                     flatteningTolerance);
 
                 return HRESULT.S_OK;
@@ -289,7 +289,7 @@ namespace PaintDotNet.Direct2D1
 
                 var result = GetObject().GetBounds(
                     inkStyleObj,
-                    worldTransform != null ? *(Matrix3x2Float*)worldTransform : (Matrix3x2Float?)null);
+                    worldTransform != null ? *(Matrix3x2Float*)worldTransform : null);
 
                 *bounds = (D2D_RECT_F)CastOperators.__cast(in result);
 

@@ -303,7 +303,7 @@ internal unsafe partial struct CD2D1PropertiesCcw
     {
         try
         {
-            Validate.IsNotNull((void*)subProperties, nameof(subProperties));
+            Validate.IsNotNull(subProperties, nameof(subProperties));
             *subProperties = null;
 
             if (!self.GetObject().TryGetSubProperties((int)index, out IDeviceEffectProperties? subObject))

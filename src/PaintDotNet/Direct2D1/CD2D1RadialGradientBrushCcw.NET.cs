@@ -151,12 +151,12 @@ internal unsafe partial struct CD2D1RadialGradientBrushCcw
         {
             // A null out-pointer is turned into an exception, which is tunneled like any other
             // failure rather than dereferenced.
-            Validate.IsNotNull((void*)gradientStopCollection, nameof(gradientStopCollection));
+            Validate.IsNotNull(gradientStopCollection, nameof(gradientStopCollection));
             *gradientStopCollection = default;
             // The stop collection lives on the gradient-brush base interface, so the object is
             // cast to it. A failing result code is raised as an exception so it is reported
             // through the same tunnel.
-            ComObject.GetIUnknown<ID2D1GradientStopCollection>(((IGradientBrush)GetObject()).GradientStopCollection, gradientStopCollection).ThrowOnError();
+            ComObject.GetIUnknown<ID2D1GradientStopCollection>(GetObject().GradientStopCollection, gradientStopCollection).ThrowOnError();
         }
         catch (Exception ex)
         {

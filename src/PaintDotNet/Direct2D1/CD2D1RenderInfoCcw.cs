@@ -67,7 +67,7 @@ internal unsafe partial struct CD2D1RenderInfoCcw
         // Byte distance from the start of the struct to the second vtable slot. It is computed
         // once on a default instance and used to step back from an internal IUnknown pointer to
         // the whole wrapper.
-        return (Int64)((Byte*)(&cD2D1RenderInfoCcw.generatedFields.vtblInternalIUnknown) - (Byte*)(&cD2D1RenderInfoCcw)) / 1L;
+        return ((Byte*)(&cD2D1RenderInfoCcw.generatedFields.vtblInternalIUnknown) - (Byte*)(&cD2D1RenderInfoCcw)) / 1L;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -76,7 +76,7 @@ internal unsafe partial struct CD2D1RenderInfoCcw
         // Native callers of the internal IUnknown pass a pointer to vtblInternalIUnknown, not to
         // the struct start. Subtracting the cached offset recovers the real wrapper address, and
         // without it every field read would be shifted.
-        return (CD2D1RenderInfoCcw*)((Byte*)pInternalIUnknownThis - (Int64)CD2D1RenderInfoCcw.offsetof_vtblInternalIUnknown);
+        return (CD2D1RenderInfoCcw*)((Byte*)pInternalIUnknownThis - offsetof_vtblInternalIUnknown);
     }
 
     public HRESULT Initialize(IUnknown* pUnkOuter, PaintDotNet.Direct2D1.IRenderInfo @object, Boolean disposeObject)

@@ -30,7 +30,7 @@ internal unsafe partial struct CD2D1ResourceCcw
             Validate.IsNotNull(factory);
             (*factory) = default;
 
-            ComObject.GetIUnknown(((IFactoryProperty)self.GetObject()).Factory, factory).ThrowOnError();
+            ComObject.GetIUnknown(self.GetObject().Factory, factory).ThrowOnError();
         }
         catch (Exception ex)
         {

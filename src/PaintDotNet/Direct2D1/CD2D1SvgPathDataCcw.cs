@@ -198,7 +198,7 @@ namespace PaintDotNet.Direct2D1
             {
                 // The out parameter is cleared before any further work, so every failure path
                 // leaves it null.
-                Validate.IsNotNull((void*)pathGeometry, "pathGeometry");
+                Validate.IsNotNull(pathGeometry, "pathGeometry");
                 *pathGeometry = null;
 
                 // The local wrapper is disposed when the method exits. GetIUnknown writes a

@@ -50,7 +50,7 @@ internal unsafe class D2D1ComputeInfo
         {
             using (EnterFactoryLock())
             {
-                HRESULT result = (HRESULT)selfHandle.pD2D1ComputeInfo->SetComputeShaderConstantBuffer(
+                HRESULT result = selfHandle.pD2D1ComputeInfo->SetComputeShaderConstantBuffer(
                     pBuffer,
                     (uint)buffer.Length);
 

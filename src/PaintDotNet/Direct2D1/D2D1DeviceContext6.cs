@@ -54,9 +54,9 @@ internal partial class D2D1DeviceContext6
             base.Dispose(disposing);
         }
 
-        public PixelFormat PixelFormat => ((IBitmapSource)bitmap!).PixelFormat;
+        public PixelFormat PixelFormat => bitmap!.PixelFormat;
 
-        public SizeInt32 Size => ((IBitmapSource)bitmap!).Size;
+        public SizeInt32 Size => bitmap!.Size;
 
         public Vector2Double Resolution => bitmap!.Resolution;
 
@@ -66,10 +66,10 @@ internal partial class D2D1DeviceContext6
             uint bufferSize,
             in RectInt32? srcRect)
         {
-            ((IBitmapSource)bitmap!).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            bitmap!.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
 
-        public IPalette GetPalette() => ((IBitmapSource)bitmap!).GetPalette();
+        public IPalette GetPalette() => bitmap!.GetPalette();
     }
 
     public unsafe D2D1DeviceContext6(TerraFX.Interop.DirectX.ID2D1DeviceContext6* pObject)
@@ -615,7 +615,7 @@ internal partial class D2D1DeviceContext6
 
         var d2dLayerParameters = new D2D1_LAYER_PARAMETERS1
         {
-            contentBounds = (D2D_RECT_F)(RectFloat)layerParameters.ContentBounds,
+            contentBounds = (D2D_RECT_F)layerParameters.ContentBounds,
             geometricMask = (ID2D1Geometry*)spGeometricMask,
             maskAntialiasMode = (D2D1_ANTIALIAS_MODE)layerParameters.MaskAntialiasMode,
             maskTransform = Safe.As<Matrix3x2Float, D2D_MATRIX_3X2_F>(layerParameters.MaskTransform),
@@ -1528,7 +1528,7 @@ internal partial class D2D1DeviceContext6
             image: (ID2D1Image*)spImage,
             blendMode: (D2D1_BLEND_MODE)blendMode,
             targetOffset: (D2D_POINT_2F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref targetOffset),
-            imageRectangle: (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dImageRect),
+            imageRectangle: d2dImageRect.DangerousGetAddressOfValueOrNull(),
             interpolationMode: (D2D1_INTERPOLATION_MODE)interpolationMode);
     }
 
@@ -1561,10 +1561,10 @@ internal partial class D2D1DeviceContext6
         {
             self.pD2D1DeviceContext6->DrawBitmap(
                 d2dBitmap,
-                (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dDstRect),
+                d2dDstRect.DangerousGetAddressOfValueOrNull(),
                 opacity,
                 (D2D1_INTERPOLATION_MODE)interpolationMode,
-                (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dSrcRect),
+                d2dSrcRect.DangerousGetAddressOfValueOrNull(),
                 (D2D_MATRIX_4X4_F*)pPerspectiveTransform);
         }
     }
@@ -1699,7 +1699,7 @@ internal partial class D2D1DeviceContext6
         self.pD2D1DeviceContext6->DrawGdiMetafile(
             spGdiMetafile,
             &d2dDestinationRectangle,
-            (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dSourceRectangle));
+            d2dSourceRectangle.DangerousGetAddressOfValueOrNull());
     }
 
     /// <inheritdoc cref="IDeviceContext.DrawGlyphRun(Point2Float, in GlyphRun, in GlyphRunDescription, IDeviceBrush, TextMeasuringMode)"/>
@@ -1860,7 +1860,7 @@ internal partial class D2D1DeviceContext6
         self.pD2D1DeviceContext6->DrawImage(
             image: (ID2D1Image*)spImage,
             targetOffset: (D2D_POINT_2F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref targetOffset),
-            imageRectangle: (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dImageRect),
+            imageRectangle: d2dImageRect.DangerousGetAddressOfValueOrNull(),
             interpolationMode: (D2D1_INTERPOLATION_MODE)interpolationMode,
             compositeMode: (D2D1_COMPOSITE_MODE)compositeMode);
     }
@@ -2218,8 +2218,8 @@ internal partial class D2D1DeviceContext6
         self.pD2D1DeviceContext6->FillOpacityMask(
             opacityMask: d2dOpacityMask,
             brush: spD2dBrush,
-            destinationRectangle: (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dDstRect),
-            sourceRectangle: (D2D_RECT_F*)NullableExtensions.DangerousGetAddressOfValueOrNull(ref d2dSrcRect));
+            destinationRectangle: d2dDstRect.DangerousGetAddressOfValueOrNull(),
+            sourceRectangle: d2dSrcRect.DangerousGetAddressOfValueOrNull());
     }
 
     ///<inheritdoc />

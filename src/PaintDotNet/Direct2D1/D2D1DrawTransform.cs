@@ -53,10 +53,10 @@ namespace PaintDotNet.Direct2D1
 
             // Copies the rects to zero-initialised native RECT arrays. For example, 3 input rects
             // give 3 RECTs in each array.
-            using var inputRectsArr = NativeAlloc.New<RECT>((nint)inputRects.Length, initMemory: true);
+            using var inputRectsArr = NativeAlloc.New<RECT>(inputRects.Length, initMemory: true);
             WindowsUtil.ConvertToRECTs(inputRects, inputRectsArr);
 
-            using var inputOpaqueSubRectsArr = NativeAlloc.New<RECT>((nint)inputOpaqueSubRects.Length, initMemory: true);
+            using var inputOpaqueSubRectsArr = NativeAlloc.New<RECT>(inputOpaqueSubRects.Length, initMemory: true);
             WindowsUtil.ConvertToRECTs(inputOpaqueSubRects, inputOpaqueSubRectsArr);
 
             RECT outputRectRECT;
@@ -119,7 +119,7 @@ namespace PaintDotNet.Direct2D1
 
                 // Converts the RECTs written into the buffer back to RectInt32 in place, and only
                 // after the call has succeeded.
-                WindowsUtil.ConvertToRectInt32s(pRECTs, pRectInt32s, (nint)inputRects.Length);
+                WindowsUtil.ConvertToRectInt32s(pRECTs, pRectInt32s, inputRects.Length);
             }
         }
 

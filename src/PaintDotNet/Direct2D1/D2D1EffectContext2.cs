@@ -219,7 +219,7 @@ namespace PaintDotNet.Direct2D1
 
             try
             {
-                ComObject.GetIUnknown<IWICColorContext>((object)colorContext, &spWicColorContext)
+                ComObject.GetIUnknown<IWICColorContext>(colorContext, &spWicColorContext)
                          .ThrowOnError();
 
                 using ComPtr<ID2D1ColorContext> spD2DColorContext = default;
@@ -503,7 +503,7 @@ namespace PaintDotNet.Direct2D1
 
             try
             {
-                ComObject.GetIUnknown<ID2D1Effect>((object)effect, &spD2D1Effect)
+                ComObject.GetIUnknown<ID2D1Effect>(effect, &spD2D1Effect)
                          .ThrowOnError();
 
                 using ComPtr<ID2D1TransformNode> spTransformNode = default;

@@ -80,7 +80,7 @@ namespace PaintDotNet.Direct2D1
                 using (ExceptionTunnel tunnel = new ExceptionTunnel())
                 {
                     hr = self.pD2D1GdiMetafile1->Stream(
-                        (ID2D1GdiMetafileSink*)sink2.Get());
+                        sink2.Get());
 
                     tunnel.ThrowOnError(hr);
                 }

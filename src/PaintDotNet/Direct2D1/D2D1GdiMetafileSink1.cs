@@ -38,7 +38,7 @@ namespace PaintDotNet.Direct2D1
                         (uint)recordType,
                         pRecordData,
                         (uint)recordData.Length,
-                        (uint)flags);
+                        flags);
 
                     tunnel.ThrowOnError(hr);
                 }

@@ -102,7 +102,7 @@ namespace PaintDotNet.Direct2D1
         {
             // The base clone comes back as a general reference, which is cast to or moved into the
             // narrower interface.
-            return ((IObjectRef)base.Clone()).CastOrTransferRef<ISvgPaint>();
+            return base.Clone().CastOrTransferRef<ISvgPaint>();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

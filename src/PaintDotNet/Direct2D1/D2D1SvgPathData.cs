@@ -131,7 +131,7 @@ namespace PaintDotNet.Direct2D1
 
         public new ISvgPathData Clone()
         {
-            return ((IObjectRef)base.Clone()).CastOrTransferRef<ISvgPathData>();
+            return base.Clone().CastOrTransferRef<ISvgPathData>();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -85,7 +85,7 @@ namespace PaintDotNet.Direct2D1
         public new ISvgPointCollection Clone()
         {
             // The base clone is cast to or moved into the point-collection interface.
-            return ((IObjectRef)base.Clone()).CastOrTransferRef<ISvgPointCollection>();
+            return base.Clone().CastOrTransferRef<ISvgPointCollection>();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

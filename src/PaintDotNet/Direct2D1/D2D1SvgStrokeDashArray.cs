@@ -79,7 +79,7 @@ namespace PaintDotNet.Direct2D1
         /// <summary>
         /// Narrows the base clone to the stroke dash array interface.
         /// </summary>
-        public new ISvgStrokeDashArray Clone() => ((IObjectRef)base.Clone()).CastOrTransferRef<ISvgStrokeDashArray>();
+        public new ISvgStrokeDashArray Clone() => base.Clone().CastOrTransferRef<ISvgStrokeDashArray>();
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         protected new SelfHandle AcquireSelfHandle()

@@ -154,14 +154,14 @@ namespace PaintDotNet.Direct2D1
         {
             using var selfHandle = AcquireSelfHandle();
 
-            ((IIsDisposed)factory).VerifyNotDisposed();
+            factory.VerifyNotDisposed();
 
             TerraFX.Interop.Windows.ComPtr<TWD.ID2D1Factory7> factory7 = default;
 
             try
             {
                 // The factory must expose ID2D1Factory7, otherwise the failing HRESULT is thrown.
-                ComObject.GetIUnknown((object)factory, &factory7).ThrowOnError();
+                ComObject.GetIUnknown(factory, &factory7).ThrowOnError();
                 BindToFactory(factory7.Get()).ThrowOnError();
             }
             finally
@@ -199,7 +199,7 @@ namespace PaintDotNet.Direct2D1
         {
             using var selfHandle = AcquireSelfHandle();
 
-            ((IIsDisposed)factory).VerifyNotDisposed();
+            factory.VerifyNotDisposed();
 
             using (var entry = new CriticalSectionLockScope(this.pLock.Get()))
             {
@@ -234,16 +234,16 @@ namespace PaintDotNet.Direct2D1
 
         internal static void EnsureBoundToFactory(IObjectRef target, IDirect2DFactory factory)
         {
-            ((IIsDisposed)target).VerifyNotDisposed();
-            ((IIsDisposed)factory).VerifyNotDisposed();
+            target.VerifyNotDisposed();
+            factory.VerifyNotDisposed();
 
             ((D2D1ThreadUnsafeObject)target.GetInnermostRef()).EnsureBoundToFactory(factory);
         }
 
         internal static void EnsureBoundToStapledFactory(IObjectRef target, IObjectRef source)
         {
-            ((IIsDisposed)target).VerifyNotDisposed();
-            ((IIsDisposed)source).VerifyNotDisposed();
+            target.VerifyNotDisposed();
+            source.VerifyNotDisposed();
 
             using var factory7 = default(TerraFX.Interop.Windows.ComPtr<TWD.ID2D1Factory7>);
 
@@ -261,8 +261,8 @@ namespace PaintDotNet.Direct2D1
 
         internal static void EnsureBoundToEffectContext(IObjectRef target, IDeviceEffectContext effectContext)
         {
-            ((IIsDisposed)target).VerifyNotDisposed();
-            ((IIsDisposed)effectContext).VerifyNotDisposed();
+            target.VerifyNotDisposed();
+            effectContext.VerifyNotDisposed();
 
             ((D2D1ThreadUnsafeObject)target.GetInnermostRef()).EnsureBoundToEffectContext(effectContext);
         }
@@ -271,7 +271,7 @@ namespace PaintDotNet.Direct2D1
         {
             using var selfHandle = AcquireSelfHandle();
 
-            ((IIsDisposed)effectContext).VerifyNotDisposed();
+            effectContext.VerifyNotDisposed();
 
             using var effectContextRef = effectContext.CastOrCreateRef<IComObjectRef>();
 

@@ -53,7 +53,7 @@ namespace PaintDotNet.Direct2D1
 
             using (var multithread = EnterFactoryLock())
             {
-                selfHandle.pD2D1TransformGraph->AddNode((ID2D1TransformNode*)spNode.Get()).ThrowOnError();
+                selfHandle.pD2D1TransformGraph->AddNode(spNode.Get()).ThrowOnError();
             }
         }
 
@@ -88,8 +88,8 @@ namespace PaintDotNet.Direct2D1
                 // The input index is checked, so a negative value throws instead of wrapping to a
                 // large unsigned index.
                 selfHandle.pD2D1TransformGraph->ConnectNode(
-                    (ID2D1TransformNode*)spFromNode.Get(),
-                    (ID2D1TransformNode*)spToNode.Get(),
+                    spFromNode.Get(),
+                    spToNode.Get(),
                     checked((uint)toNodeInputIndex)).ThrowOnError();
             }
         }
@@ -110,7 +110,7 @@ namespace PaintDotNet.Direct2D1
                 // OverflowException before the native call.
                 checked(selfHandle.pD2D1TransformGraph->ConnectToEffectInput(
                     (uint)toEffectInputIndex,
-                    (ID2D1TransformNode*)spNode.Get(),
+                    spNode.Get(),
                     (uint)toNodeInputIndex)).ThrowOnError();
             }
         }
@@ -126,7 +126,7 @@ namespace PaintDotNet.Direct2D1
 
             using (var multithread = EnterFactoryLock())
             {
-                selfHandle.pD2D1TransformGraph->RemoveNode((ID2D1TransformNode*)spNode.Get()).ThrowOnError();
+                selfHandle.pD2D1TransformGraph->RemoveNode(spNode.Get()).ThrowOnError();
             }
         }
 
@@ -141,7 +141,7 @@ namespace PaintDotNet.Direct2D1
 
             using (var multithread = EnterFactoryLock())
             {
-                selfHandle.pD2D1TransformGraph->SetOutputNode((ID2D1TransformNode*)spNode.Get()).ThrowOnError();
+                selfHandle.pD2D1TransformGraph->SetOutputNode(spNode.Get()).ThrowOnError();
             }
         }
 
@@ -169,7 +169,7 @@ namespace PaintDotNet.Direct2D1
 
             using (var multithread = EnterFactoryLock())
             {
-                selfHandle.pD2D1TransformGraph->SetSingleTransformNode((ID2D1TransformNode*)spNode.Get()).ThrowOnError();
+                selfHandle.pD2D1TransformGraph->SetSingleTransformNode(spNode.Get()).ThrowOnError();
             }
         }
 

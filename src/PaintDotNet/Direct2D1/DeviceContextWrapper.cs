@@ -36,7 +36,7 @@ namespace PaintDotNet.Direct2D1
         {
             // Taken as its own ref, so this wrapper must free it on dispose, independently of the
             // wrapped context.
-            this.resourceCacheHolder = ((IObjectRef)deviceContext).CreateRef<IResourceCacheHolder>();
+            this.resourceCacheHolder = deviceContext.CreateRef<IResourceCacheHolder>();
         }
 
         protected override void Dispose(bool disposing)
@@ -131,11 +131,11 @@ namespace PaintDotNet.Direct2D1
         /// Factory access goes through a separate interface on the wrapped context rather than
         /// through IDeviceContext.
         /// </summary>
-        public virtual IDirect2DFactory Factory => ((IFactoryProperty)base.InnerRef).Factory;
+        public virtual IDirect2DFactory Factory => InnerRef.Factory;
 
         public virtual unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory)
         {
-            return ((IFactoryProperty)base.InnerRef).GetFactory(ppFactory);
+            return InnerRef.GetFactory(ppFactory);
         }
 
         public virtual bool IsDrawing => base.InnerRef.IsDrawing;
@@ -197,27 +197,27 @@ namespace PaintDotNet.Direct2D1
         /// </summary>
         public virtual IDeviceColorContext CreateColorContext(DeviceColorSpace space)
         {
-            return ((IDeviceColorContextFactory)base.InnerRef).CreateColorContext(space);
+            return InnerRef.CreateColorContext(space);
         }
 
         public virtual IDeviceColorContext CreateColorContext(ReadOnlySpan<byte> customProfile)
         {
-            return ((IDeviceColorContextFactory)base.InnerRef).CreateColorContext(customProfile);
+            return InnerRef.CreateColorContext(customProfile);
         }
 
         public virtual IDeviceColorContext CreateColorContext(IColorContext colorContext)
         {
-            return ((IDeviceColorContextFactory)base.InnerRef).CreateColorContext(colorContext);
+            return InnerRef.CreateColorContext(colorContext);
         }
 
         public virtual IDeviceColorContext CreateColorContext(DxgiColorSpace colorSpace)
         {
-            return ((IDeviceColorContextFactory)base.InnerRef).CreateColorContext(colorSpace);
+            return InnerRef.CreateColorContext(colorSpace);
         }
 
         public virtual IDeviceColorContext CreateColorContext(SimpleColorProfile simpleProfile)
         {
-            return ((IDeviceColorContextFactory)base.InnerRef).CreateColorContext(simpleProfile);
+            return InnerRef.CreateColorContext(simpleProfile);
         }
 
         public virtual ICommandList CreateCommandList()
@@ -244,7 +244,7 @@ namespace PaintDotNet.Direct2D1
         /// </summary>
         public virtual IDeviceEffect CreateEffect(in DeviceEffectID effectID)
         {
-            return ((IDeviceEffectFactory)base.InnerRef).CreateEffect(effectID);
+            return InnerRef.CreateEffect(effectID);
         }
 
         public virtual IGeometryRealization CreateFilledGeometryRealization(
@@ -331,7 +331,7 @@ namespace PaintDotNet.Direct2D1
             uint planeStride)
         {
             // Also reached through a cast, to the lookup-table factory interface.
-            return ((ILookupTable3DFactory)base.InnerRef).CreateLookupTable3D(
+            return InnerRef.CreateLookupTable3D(
                 precision,
                 extentX,
                 extentY,

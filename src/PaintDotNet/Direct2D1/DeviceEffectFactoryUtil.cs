@@ -34,7 +34,7 @@ internal static class DeviceEffectFactoryUtil
         using var direct2DResourceRef = innermostEffectFactory.TryCastOrCreateRefUnsafe<IDirect2DResource>();
         if (direct2DResourceRef.HasRef)
         {
-            var direct2DResource = (IDirect2DResource)direct2DResourceRef.Ref;
+            var direct2DResource = direct2DResourceRef.Ref;
             return new(direct2DResource.Factory);
         }
 
@@ -62,7 +62,7 @@ internal static class DeviceEffectFactoryUtil
             exTunnel.ThrowOnError(hr);
             using (floodEffect)
             {
-                var factoryRef = (IDirect2DFactory)floodEffect.Factory.CreateRef();
+                var factoryRef = floodEffect.Factory.CreateRef();
                 // The flag marks that the handle owns this new reference, which outlives the
                 // disposed effect.
                 return new(factoryRef, true);

@@ -170,7 +170,7 @@ public static class DeviceEffectPropertiesExtensions
 
         return properties.TryGetPropertyIndex(name, out var result)
             ? result
-            : (int?)null;
+            : null;
     }
 
     public static TIndex? TryGetPropertyIndex<TIndex>(
@@ -181,7 +181,7 @@ public static class DeviceEffectPropertiesExtensions
         // The plain int overload is called first, and its int result is then converted to TIndex.
         return TryGetPropertyIndex(properties, name, out int result)
             ? AsTIndex<TIndex>(result)
-            : (TIndex?)null;
+            : null;
     }
 
     public static int GetPropertyIndex(

@@ -133,7 +133,7 @@ namespace PaintDotNet.Direct2D1
             WpfGeometry wpfGeometry = Convert(transformedGeometry.SourceGeometry);
             // Assigning Transform replaces any transform already on the converted child; the
             // source geometry's own coordinates are kept.
-            wpfGeometry.Transform = new WpfMatrixTransform((Matrix3x2Double)(Matrix3x2Float)transformedGeometry.Transform);
+            wpfGeometry.Transform = new WpfMatrixTransform((Matrix3x2Double)transformedGeometry.Transform);
             return wpfGeometry;
         }
     }

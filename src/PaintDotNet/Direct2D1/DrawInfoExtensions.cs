@@ -18,7 +18,7 @@ namespace PaintDotNet.Direct2D1
         {
             // buffer is a by-value copy on the stack, so its address stays valid for the whole
             // call.
-            drawInfo.SetPixelShaderConstantBuffer((void*)&buffer, sizeof(T));
+            drawInfo.SetPixelShaderConstantBuffer(&buffer, sizeof(T));
         }
 
         public static unsafe void SetPixelShaderConstantBuffer(

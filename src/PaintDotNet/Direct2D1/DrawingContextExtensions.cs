@@ -122,7 +122,7 @@ namespace PaintDotNet.Direct2D1
             // image rectangle by reference, and a cast expression cannot be passed by ref.
             Point2Float? targetOffsetFloat = (Point2Float?)targetOffset;
             RectFloat? imageRectFloat = (RectFloat?)imageRect;
-            ((IDeviceContext)dc).DrawImage(
+            dc.DrawImage(
                 imageRaw,
                 targetOffsetFloat, ref imageRectFloat, interpolationMode, compositeMode);
         }
@@ -320,7 +320,7 @@ namespace PaintDotNet.Direct2D1
             // device's default source and destination regions.
             RectFloat? dstRectFloat = (RectFloat?)dstRect;
             RectFloat? srcRectFloat = (RectFloat?)srcRect;
-            ((IDeviceContext)dc).FillOpacityMask(
+            dc.FillOpacityMask(
                 opacityMaskRaw, brushRaw,
                 ref dstRectFloat, ref srcRectFloat);
         }

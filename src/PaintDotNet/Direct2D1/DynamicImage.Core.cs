@@ -132,7 +132,7 @@ namespace PaintDotNet.Direct2D1
 
         HRESULT IFactoryProperty.GetFactory(ID2D1Factory7** ppFactory7)
         {
-            return ((IFactoryProperty)Implementation.DeviceContext).GetFactory(ppFactory7);
+            return Implementation.DeviceContext.GetFactory(ppFactory7);
         }
 
         IDeviceImage ICustomImage.CreateInnerImageRef() => Implementation.CreateOutputRef();

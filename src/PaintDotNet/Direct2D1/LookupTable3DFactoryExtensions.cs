@@ -75,6 +75,6 @@ public static class LookupTable3DFactoryExtensions
         where T : unmanaged
     {
         // A null array yields an empty span rather than throwing here.
-        return factory.CreateLookupTable3D(precision, extentX, extentY, extentZ, (ReadOnlySpan<T>)data.AsSpan());
+        return factory.CreateLookupTable3D(precision, extentX, extentY, extentZ, data.AsSpan());
     }
 }

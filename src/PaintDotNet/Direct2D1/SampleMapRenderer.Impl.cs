@@ -55,9 +55,9 @@ public sealed partial class SampleMapRenderer
             // Child effects are freed before the pooled lists that hold them are returned.
             if (disposing)
             {
-                ((IReadOnlyList<CropEffect?>)inputTiles).FreeItems();
-                ((IReadOnlyList<SampleMapBorderEffect?>)borderedSampleMaps).FreeItems();
-                ((IReadOnlyList<MultisampleInputEffect?>)multisampleInputEffects).FreeItems();
+                inputTiles.FreeItems();
+                borderedSampleMaps.FreeItems();
+                multisampleInputEffects.FreeItems();
             }
 
             DisposableUtil.Free(ref inputPadded, disposing);
@@ -336,7 +336,7 @@ public sealed partial class SampleMapRenderer
 
             // This averages the maps. For example, 4 maps scale the sum by 0.25. The ratio is
             // computed in double, then narrowed to float.
-            return new HlslBinaryOperatorEffect(DeviceContext, result, HlslBinaryOperator.Multiply, new Vector4Float((float)((double)1 / (double)sampleMapCount)));
+            return new HlslBinaryOperatorEffect(DeviceContext, result, HlslBinaryOperator.Multiply, new Vector4Float((float)(1 / (double)sampleMapCount)));
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace PaintDotNet.Direct2D1
             var node = new EffectTransform<TEffect>(effect, takeOwnershipOfEffect);
             // The cast makes this resolve to the IEffectTransform overload rather than recursing
             // into this generic method.
-            graph.AddNode((IEffectTransform)node);
+            graph.AddNode(node);
             // The wrapper is returned so callers can connect it or set it as output later.
             return node;
         }

@@ -22,7 +22,7 @@ internal static class D3D11DeviceContextExtensions
     {
         // The product is taken in long so large sizes cannot overflow; for example, 70000 x 70000
         // stays positive.
-        if (sourceWidth < 0 || sourceHeight < 0 || ((long)sourceWidth * (long)sourceHeight) > sourceData.Length)
+        if (sourceWidth < 0 || sourceHeight < 0 || (sourceWidth * (long)sourceHeight) > sourceData.Length)
         {
             throw new ArgumentException($"{sourceWidth}x{sourceHeight} elements do not fit in a source of {sourceData.Length}", nameof(sourceData));
         }
@@ -66,13 +66,13 @@ internal static class D3D11DeviceContextExtensions
         {
             long boxLeft = box.Left;
             long boxTop = box.Top;
-            boxWidth = (long)box.Right - (long)box.Left;
-            boxHeight = (long)box.Bottom - (long)box.Top;
+            boxWidth = box.Right - (long)box.Left;
+            boxHeight = box.Bottom - (long)box.Top;
 
             // Compared as ulong so Back below Front also fails, not just a depth other than 1.
             if ((ulong)box.Back - (ulong)box.Front != 1)
             {
-                throw new ArgumentException($"the destination box spans {(long)box.Back - (long)box.Front} slices, but a 2-D texture has one", nameof(destinationBox));
+                throw new ArgumentException($"the destination box spans {box.Back - (long)box.Front} slices, but a 2-D texture has one", nameof(destinationBox));
             }
 
             // Done in long so Left + width cannot wrap around int.

@@ -117,7 +117,7 @@ namespace PaintDotNet.DirectComposition
             // address.
             var rectDC = (D2D_RECT_F)__cast(in rect);
 
-            selfHandle.pDCompositionVisual->SetClip((D2D_RECT_F*)&rectDC).ThrowOnError();
+            selfHandle.pDCompositionVisual->SetClip(&rectDC).ThrowOnError();
         }
 
         public unsafe void SetCompositeMode(CompositionCompositeMode compositeMode)

@@ -62,7 +62,7 @@ internal partial class DWriteColorGlyphRunEnumerator1
     /// </summary>
     private unsafe IFontFace GetOrCreateFontFace(IDWriteFontFace* pDWFontFace)
     {
-        using UnsafeObjectRef thisRef = ((IObjectRef)this).CreateUnsafeRef();
+        using UnsafeObjectRef thisRef = this.CreateUnsafeRef();
 
         using (sync.EnterScope())
         {

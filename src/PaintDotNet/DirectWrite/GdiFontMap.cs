@@ -241,12 +241,12 @@ internal sealed partial class GdiFontMap
                 context.FontInfoList.Add((fontName, fontType));
             }
 
-            return (int)TRUE;
+            return TRUE;
         }
         catch (Exception ex)
         {
             context.Error = ExceptionDispatchInfo.Capture(ex);
-            return (int)FALSE; // tell Windows there's an error, so it'll stop enumerating
+            return FALSE; // tell Windows there's an error, so it'll stop enumerating
         }
     }
 }

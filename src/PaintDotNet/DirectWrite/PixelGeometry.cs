@@ -5,8 +5,8 @@ namespace PaintDotNet.DirectWrite;
 /// </summary>
 public enum PixelGeometry
 {
-    Flat = (int)TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_FLAT,
-    Rgb = (int)TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_RGB,
-    Bgr = (int)TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_BGR,
+    Flat = TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_FLAT,
+    Rgb = TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_RGB,
+    Bgr = TerraFX.Interop.DirectX.DWRITE_PIXEL_GEOMETRY.DWRITE_PIXEL_GEOMETRY_BGR,
     RGB = Rgb,
 }

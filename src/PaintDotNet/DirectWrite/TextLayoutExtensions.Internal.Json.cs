@@ -113,7 +113,7 @@ internal static partial class TextLayoutExtensionsInternal
             jsonWriter,
             "FontCollection",
             textLength,
-            ((ITextFormat)textLayout).FontCollection,
+            textLayout.FontCollection,
             textLayout.GetFontCollection,
             (x, y) => ObjectRefExtensions.InnermostRefEquals(x, y),
             (writer, value) => WriteObjectRefTypeName(writer, value));
@@ -122,7 +122,7 @@ internal static partial class TextLayoutExtensionsInternal
             jsonWriter,
             "FontFamilyName",
             textLength,
-            ((ITextFormat)textLayout).FontFamilyName,
+            textLayout.FontFamilyName,
             textLayout.GetFontFamilyName,
             (x, y) => x == y,
             (writer, value) => writer.WriteValue(value));
@@ -131,7 +131,7 @@ internal static partial class TextLayoutExtensionsInternal
             jsonWriter,
             "FontSize",
             textLength,
-            ((ITextFormat)textLayout).FontSize,
+            textLayout.FontSize,
             textLayout.GetFontSize,
             (x, y) => x == y,
             (writer, value) => writer.WriteValue(value));
@@ -140,7 +140,7 @@ internal static partial class TextLayoutExtensionsInternal
             jsonWriter,
             "FontStretch",
             textLength,
-            ((ITextFormat)textLayout).FontStretch,
+            textLayout.FontStretch,
             textLayout.GetFontStretch,
             (x, y) => x == y,
             (writer, value) => writer.WriteValue(value.ToString()));
@@ -149,7 +149,7 @@ internal static partial class TextLayoutExtensionsInternal
             jsonWriter,
             "FontStyle",
             textLength,
-            ((ITextFormat)textLayout).FontStyle,
+            textLayout.FontStyle,
             textLayout.GetFontStyle,
             (x, y) => x == y,
             (writer, value) => writer.WriteValue(value.ToString()));
@@ -158,7 +158,7 @@ internal static partial class TextLayoutExtensionsInternal
             jsonWriter,
             "FontWeight",
             textLength,
-            ((ITextFormat)textLayout).FontWeight,
+            textLayout.FontWeight,
             textLayout.GetFontWeight,
             (x, y) => x == y,
             (writer, value) => writer.WriteValue(value.ToString()));
@@ -176,7 +176,7 @@ internal static partial class TextLayoutExtensionsInternal
             jsonWriter,
             "LocaleName",
             textLength,
-            ((ITextFormat)textLayout).LocaleName,
+            textLayout.LocaleName,
             textLayout.GetLocaleName,
             (x, y) => x == y,
             (writer, value) => writer.WriteValue(value));
@@ -250,7 +250,7 @@ internal static partial class TextLayoutExtensionsInternal
             // The range end is computed in long so that a start plus a large unsigned length
             // cannot overflow int. It is clamped to textLength, so a range running past the text
             // yields a run that stops at the text end.
-            var newEnd = Math.Min(textRange.StartPosition + (uint)textRange.Length, (long)textLength);
+            var newEnd = Math.Min(textRange.StartPosition + (uint)textRange.Length, textLength);
 
             // A range that ends at or before the current position would never advance the loop, so
             // scanning stops here. Any runs still pending are flushed after the loop.

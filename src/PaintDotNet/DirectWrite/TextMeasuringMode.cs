@@ -6,7 +6,7 @@ namespace PaintDotNet.DirectWrite;
 /// </summary>
 public enum TextMeasuringMode
 {
-    Natural = (int)TerraFX.Interop.DirectX.DWRITE_MEASURING_MODE.DWRITE_MEASURING_MODE_NATURAL,
-    GdiClassic = (int)TerraFX.Interop.DirectX.DWRITE_MEASURING_MODE.DWRITE_MEASURING_MODE_GDI_CLASSIC,
-    GdiNatural = (int)TerraFX.Interop.DirectX.DWRITE_MEASURING_MODE.DWRITE_MEASURING_MODE_GDI_NATURAL,
+    Natural = TerraFX.Interop.DirectX.DWRITE_MEASURING_MODE.DWRITE_MEASURING_MODE_NATURAL,
+    GdiClassic = TerraFX.Interop.DirectX.DWRITE_MEASURING_MODE.DWRITE_MEASURING_MODE_GDI_CLASSIC,
+    GdiNatural = TerraFX.Interop.DirectX.DWRITE_MEASURING_MODE.DWRITE_MEASURING_MODE_GDI_NATURAL,
 }

@@ -108,7 +108,7 @@ namespace PaintDotNet.Drawing
             long rowByteCount = BitmapUtil.GetBufferSizeChecked(actualSrcRect.Width, 1, bufferStride, bitsPerPixel);
             long bufferByteCount = BitmapUtil.GetBufferSizeChecked(actualSrcRect.Width, actualSrcRect.Height, bufferStride, bitsPerPixel);
 
-            if ((ulong)bufferSize < (ulong)bufferByteCount)
+            if (bufferSize < (ulong)bufferByteCount)
             {
                 throw new InsufficientBufferException();
             }
@@ -126,8 +126,8 @@ namespace PaintDotNet.Drawing
                 {
                     // The offsets are computed in long so that y * stride does not overflow int on
                     // large images.
-                    byte* pSrcRow = pSrcBuffer + ((long)y * (long)srcBufferStride);
-                    byte* pDstRow = pDstBuffer + ((long)y * (long)bufferStride);
+                    byte* pSrcRow = pSrcBuffer + (y * (long)srcBufferStride);
+                    byte* pDstRow = pDstBuffer + (y * (long)bufferStride);
                     BufferUtil.Copy(pDstRow, pSrcRow, rowByteCount);
                 }
             }

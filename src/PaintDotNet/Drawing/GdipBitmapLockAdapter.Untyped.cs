@@ -27,7 +27,7 @@ namespace PaintDotNet.Drawing
 
             // Holds a reference to the owner for as long as the lock exists. It is released in
             // Dispose.
-            this.ownerRef = ((IBitmap)owner).CreateRef();
+            this.ownerRef = owner.CreateRef();
 
             this.gdipBitmap = gdipBitmap;
             this.gdipBitmapData = gdipBitmapData;

@@ -1236,7 +1236,7 @@ internal static partial class SafeGraphicsExtensions
                 g));
         // The result is handed back only as an IDisposable. Callers should wrap it in a using
         // block so the saved clip is restored on every exit path, including early returns.
-        return (IDisposable)result;
+        return result;
     }
 
     /// <summary>
@@ -1277,7 +1277,7 @@ internal static partial class SafeGraphicsExtensions
         // Dispose the handle in the reverse order of acquisition when nesting several clip
         // handles. Each handle restores the clip it captured, so disposing out of order leaves an
         // earlier region in place.
-        return (IDisposable)result;
+        return result;
     }
 
     /// <summary>
@@ -1311,7 +1311,7 @@ internal static partial class SafeGraphicsExtensions
                 rect));
         // The same cast to IDisposable as the other TryUseClip overloads applies here. Keep the
         // handle alive for as long as the temporary clip should hold.
-        return (IDisposable)result;
+        return result;
     }
 
     /// <summary>
@@ -1350,7 +1350,7 @@ internal static partial class SafeGraphicsExtensions
                 combineMode));
         // Returned without inspecting success. Disposing the handle is the only step that undoes
         // the clip change.
-        return (IDisposable)result;
+        return result;
     }
 
     /// <summary>

@@ -8,5 +8,5 @@ namespace PaintDotNet.Dxgi;
 /// </summary>
 internal enum DxgiFeature
 {
-    PresentAllowTearing = (int)DXGI_FEATURE_PRESENT_ALLOW_TEARING
+    PresentAllowTearing = DXGI_FEATURE_PRESENT_ALLOW_TEARING
 };

@@ -24,9 +24,9 @@ internal enum DxgiCreateFactoryFlags
 internal enum DxgiHardwareCompositionSupportFlags
 {
     None = 0,
-    Fullscreen = (int)DXGI_HARDWARE_COMPOSITION_SUPPORT_FLAG_FULLSCREEN,
-    Windowed = (int)DXGI_HARDWARE_COMPOSITION_SUPPORT_FLAG_WINDOWED,
-    CursorStretched = (int)DXGI_HARDWARE_COMPOSITION_SUPPORT_FLAG_CURSOR_STRETCHED
+    Fullscreen = DXGI_HARDWARE_COMPOSITION_SUPPORT_FLAG_FULLSCREEN,
+    Windowed = DXGI_HARDWARE_COMPOSITION_SUPPORT_FLAG_WINDOWED,
+    CursorStretched = DXGI_HARDWARE_COMPOSITION_SUPPORT_FLAG_CURSOR_STRETCHED
 };
 
 /// <summary>
@@ -46,8 +46,8 @@ internal enum DxgiMakeWindowAssociationFlags
 internal enum DxgiOverlaySupportFlags 
 {
     None = 0,
-    Direct = (int)DXGI_OVERLAY_SUPPORT_FLAG_DIRECT,
-    Scaling = (int)DXGI_OVERLAY_SUPPORT_FLAG_SCALING,
+    Direct = DXGI_OVERLAY_SUPPORT_FLAG_DIRECT,
+    Scaling = DXGI_OVERLAY_SUPPORT_FLAG_SCALING,
 };
 
 [Flags]
@@ -64,7 +64,7 @@ internal enum DxgiOutputDuplicationFlags
 internal enum DxgiOverlayColorSpaceSupportFlags
 {
     None = 0,
-    Present = (int)DXGI_OVERLAY_COLOR_SPACE_SUPPORT_FLAG_PRESENT
+    Present = DXGI_OVERLAY_COLOR_SPACE_SUPPORT_FLAG_PRESENT
 };
 
 /// <summary>
@@ -94,27 +94,27 @@ internal enum DxgiPresent
 internal enum DxgiSwapChainColorSpaceSupportFlags
 {
     None = 0,
-    Present = (int)DXGI_SWAP_CHAIN_COLOR_SPACE_SUPPORT_FLAG_PRESENT,
-    OverlayPresent = (int)DXGI_SWAP_CHAIN_COLOR_SPACE_SUPPORT_FLAG_OVERLAY_PRESENT
+    Present = DXGI_SWAP_CHAIN_COLOR_SPACE_SUPPORT_FLAG_PRESENT,
+    OverlayPresent = DXGI_SWAP_CHAIN_COLOR_SPACE_SUPPORT_FLAG_OVERLAY_PRESENT
 };
 
 [Flags]
 internal enum DxgiSwapChainFlags
 {
     None = 0,
-    NonPrerotated = (int)DXGI_SWAP_CHAIN_FLAG_NONPREROTATED,
-    AllowModeSwitch = (int)DXGI_SWAP_CHAIN_FLAG_ALLOW_MODE_SWITCH,
-    GdiCompatible = (int)DXGI_SWAP_CHAIN_FLAG_GDI_COMPATIBLE,
-    RestrictedContent = (int)DXGI_SWAP_CHAIN_FLAG_RESTRICTED_CONTENT,
-    RestrictSharedResourceDriver = (int)DXGI_SWAP_CHAIN_FLAG_RESTRICT_SHARED_RESOURCE_DRIVER,
-    DisplayOnly = (int)DXGI_SWAP_CHAIN_FLAG_DISPLAY_ONLY,
-    FrameLatencyWaitableObject = (int)DXGI_SWAP_CHAIN_FLAG_FRAME_LATENCY_WAITABLE_OBJECT,
-    ForegroundLayer = (int)DXGI_SWAP_CHAIN_FLAG_FOREGROUND_LAYER,
-    FullscreenVideo = (int)DXGI_SWAP_CHAIN_FLAG_FULLSCREEN_VIDEO,
-    YuvVideo = (int)DXGI_SWAP_CHAIN_FLAG_YUV_VIDEO,
-    HWProtected = (int)DXGI_SWAP_CHAIN_FLAG_HW_PROTECTED,
-    AllowTearing = (int)DXGI_SWAP_CHAIN_FLAG_ALLOW_TEARING,
-    RestrictedToAllHolographicDisplays = (int)DXGI_SWAP_CHAIN_FLAG_RESTRICTED_TO_ALL_HOLOGRAPHIC_DISPLAYS
+    NonPrerotated = DXGI_SWAP_CHAIN_FLAG_NONPREROTATED,
+    AllowModeSwitch = DXGI_SWAP_CHAIN_FLAG_ALLOW_MODE_SWITCH,
+    GdiCompatible = DXGI_SWAP_CHAIN_FLAG_GDI_COMPATIBLE,
+    RestrictedContent = DXGI_SWAP_CHAIN_FLAG_RESTRICTED_CONTENT,
+    RestrictSharedResourceDriver = DXGI_SWAP_CHAIN_FLAG_RESTRICT_SHARED_RESOURCE_DRIVER,
+    DisplayOnly = DXGI_SWAP_CHAIN_FLAG_DISPLAY_ONLY,
+    FrameLatencyWaitableObject = DXGI_SWAP_CHAIN_FLAG_FRAME_LATENCY_WAITABLE_OBJECT,
+    ForegroundLayer = DXGI_SWAP_CHAIN_FLAG_FOREGROUND_LAYER,
+    FullscreenVideo = DXGI_SWAP_CHAIN_FLAG_FULLSCREEN_VIDEO,
+    YuvVideo = DXGI_SWAP_CHAIN_FLAG_YUV_VIDEO,
+    HWProtected = DXGI_SWAP_CHAIN_FLAG_HW_PROTECTED,
+    AllowTearing = DXGI_SWAP_CHAIN_FLAG_ALLOW_TEARING,
+    RestrictedToAllHolographicDisplays = DXGI_SWAP_CHAIN_FLAG_RESTRICTED_TO_ALL_HOLOGRAPHIC_DISPLAYS
 };
 
 /// <summary>

@@ -8,8 +8,8 @@ namespace PaintDotNet.Dxgi;
 /// </summary>
 public enum DxgiGpuPreference
 {
-    Unspecified = (int)DXGI_GPU_PREFERENCE_UNSPECIFIED,
-    MinimumPower = (int)DXGI_GPU_PREFERENCE_MINIMUM_POWER,
-    HighPerformance = (int)DXGI_GPU_PREFERENCE_HIGH_PERFORMANCE,
+    Unspecified = DXGI_GPU_PREFERENCE_UNSPECIFIED,
+    MinimumPower = DXGI_GPU_PREFERENCE_MINIMUM_POWER,
+    HighPerformance = DXGI_GPU_PREFERENCE_HIGH_PERFORMANCE,
     UnspecifiedGpu = Unspecified,
 };

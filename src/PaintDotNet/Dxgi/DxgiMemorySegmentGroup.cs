@@ -7,6 +7,6 @@ namespace PaintDotNet.Dxgi;
 /// </summary>
 internal enum DxgiMemorySegmentGroup
 {
-    Local = (int)DXGI_MEMORY_SEGMENT_GROUP_LOCAL,
-    NonLocal = (int)DXGI_MEMORY_SEGMENT_GROUP_NON_LOCAL
+    Local = DXGI_MEMORY_SEGMENT_GROUP_LOCAL,
+    NonLocal = DXGI_MEMORY_SEGMENT_GROUP_NON_LOCAL
 };

@@ -11,24 +11,24 @@ namespace PaintDotNet.Dxgi;
 /// </summary>
 internal enum DxgiModeRotation
 {
-    Unspecified = (int)DXGI_MODE_ROTATION_UNSPECIFIED,
-    Identity = (int)DXGI_MODE_ROTATION_IDENTITY,
-    Rotate90 = (int)DXGI_MODE_ROTATION_ROTATE90,
-    Rotate180 = (int)DXGI_MODE_ROTATION_ROTATE180,
-    Rotate270 = (int)DXGI_MODE_ROTATION_ROTATE270
+    Unspecified = DXGI_MODE_ROTATION_UNSPECIFIED,
+    Identity = DXGI_MODE_ROTATION_IDENTITY,
+    Rotate90 = DXGI_MODE_ROTATION_ROTATE90,
+    Rotate180 = DXGI_MODE_ROTATION_ROTATE180,
+    Rotate270 = DXGI_MODE_ROTATION_ROTATE270
 };
 
 internal enum DxgiModeScaling
 {
-    Unspecified = (int)DXGI_MODE_SCALING_UNSPECIFIED,
-    Centered = (int)DXGI_MODE_SCALING_CENTERED,
-    Stretched = (int)DXGI_MODE_SCALING_STRETCHED
+    Unspecified = DXGI_MODE_SCALING_UNSPECIFIED,
+    Centered = DXGI_MODE_SCALING_CENTERED,
+    Stretched = DXGI_MODE_SCALING_STRETCHED
 };
 
 internal enum DxgiModeScanlineOrder
 {
-    Unspecified = (int)DXGI_MODE_SCANLINE_ORDER_UNSPECIFIED,
-    Progressive = (int)DXGI_MODE_SCANLINE_ORDER_PROGRESSIVE,
-    UpperFieldFirst = (int)DXGI_MODE_SCANLINE_ORDER_UPPER_FIELD_FIRST,
-    LowerFieldFirst = (int)DXGI_MODE_SCANLINE_ORDER_LOWER_FIELD_FIRST
+    Unspecified = DXGI_MODE_SCANLINE_ORDER_UNSPECIFIED,
+    Progressive = DXGI_MODE_SCANLINE_ORDER_PROGRESSIVE,
+    UpperFieldFirst = DXGI_MODE_SCANLINE_ORDER_UPPER_FIELD_FIRST,
+    LowerFieldFirst = DXGI_MODE_SCANLINE_ORDER_LOWER_FIELD_FIRST
 };

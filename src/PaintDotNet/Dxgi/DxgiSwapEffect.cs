@@ -7,8 +7,8 @@ namespace PaintDotNet.Dxgi;
 /// </summary>
 internal enum DxgiSwapEffect
 {
-    Discard = (int)DXGI_SWAP_EFFECT_DISCARD,
-    Sequential = (int)DXGI_SWAP_EFFECT_SEQUENTIAL,
-    FlipSequential = (int)DXGI_SWAP_EFFECT_FLIP_SEQUENTIAL,
-    FlipDiscard = (int)DXGI_SWAP_EFFECT_FLIP_DISCARD
+    Discard = DXGI_SWAP_EFFECT_DISCARD,
+    Sequential = DXGI_SWAP_EFFECT_SEQUENTIAL,
+    FlipSequential = DXGI_SWAP_EFFECT_FLIP_SEQUENTIAL,
+    FlipDiscard = DXGI_SWAP_EFFECT_FLIP_DISCARD
 };

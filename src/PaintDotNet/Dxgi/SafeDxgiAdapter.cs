@@ -37,7 +37,7 @@ public sealed class SafeDxgiAdapter : SafeComObject
         using ComPtr<IDXGIAdapter4> spDxgiAdapter = default;
         GetObject<IDXGIAdapter4>(spDxgiAdapter.GetAddressOf()).ThrowOnError();
 
-        using IDxgiAdapter4 adapter = ComObjectRef.CreateRef<IDxgiAdapter4>((void*)spDxgiAdapter.Get()).NotNull("ComObjectRef.CreateRef<IDxgiAdapter4>(spDxgiAdapter)");
+        using IDxgiAdapter4 adapter = ComObjectRef.CreateRef<IDxgiAdapter4>(spDxgiAdapter.Get()).NotNull("ComObjectRef.CreateRef<IDxgiAdapter4>(spDxgiAdapter)");
 
         // The loop normally ends either by a match or by running out of adapters.
         for (int adapterIndex = 0; adapterIndex < int.MaxValue; ++adapterIndex)

@@ -35,7 +35,7 @@ namespace PaintDotNet.Effects
         {
             // Null is rejected only for configurable effects. A non-configurable effect can
             // receive a null token, and it passes through the cast as null.
-            if (((IEffectOptions)this.Options).IsConfigurable)
+            if (Options.IsConfigurable)
             {
                 Validate.IsNotNull(newToken);
             }

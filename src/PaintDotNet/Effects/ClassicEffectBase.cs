@@ -260,7 +260,7 @@ namespace PaintDotNet.Effects
                     {
                         if (this.effectInfo == null)
                         {
-                            this.effectInfo = ((IEffectInfo2)effectInfo).CreateRef();
+                            this.effectInfo = effectInfo.CreateRef();
                         }
                     }
                 }

@@ -156,7 +156,7 @@ namespace PaintDotNet.Effects
 
         private protected virtual EffectServiceProvider CreateServiceProvider(IServiceProvider servicesBase)
         {
-            return new EffectServiceProvider(servicesBase, ((IEffectEnvironment)this.Environment).Document.ColorContext);
+            return new EffectServiceProvider(servicesBase, Environment.Document.ColorContext);
         }
 
         IServiceProvider IEffect.Services => this.Services;
@@ -223,7 +223,7 @@ namespace PaintDotNet.Effects
                         {
                             if (this.effectInfo is null)
                             {
-                                this.effectInfo = ((IEffectInfo2)effectInfo).CreateRef();
+                                this.effectInfo = effectInfo.CreateRef();
                             }
                         }
                     }

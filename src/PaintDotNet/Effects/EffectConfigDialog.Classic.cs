@@ -123,7 +123,7 @@ namespace PaintDotNet.Effects
             {
                 PaintDotNet.Diagnostics.Validate.IsNotNull(value, nameof(value));
 
-                IEffect newRef = ((IEffect)value).CreateRef();
+                IEffect newRef = value.CreateRef();
                 DisposableUtil.Free(ref this.effectRef);
                 this.effectRef = newRef;
                 this.effect = value;
@@ -175,7 +175,7 @@ namespace PaintDotNet.Effects
         /// <summary>
         /// The caller receives its own ref and disposes it.
         /// </summary>
-        IEffect IEffectConfigForm.GetEffect() => ((IEffect)this.Effect).CreateRef();
+        IEffect IEffectConfigForm.GetEffect() => Effect.CreateRef();
 
         /// <summary>
         /// The host passes a ref (or proxy); the dialog keeps the effect object behind it.
@@ -189,7 +189,7 @@ namespace PaintDotNet.Effects
                 throw new AlreadyInitializedException("The effect may only be set once");
             }
 
-            this.Effect = (Effect)((IObjectRef)effect).GetInnermostRef();
+            this.Effect = (Effect)effect.GetInnermostRef();
         }
 
         void IEffectConfigForm.BeginInvoke(Action action)

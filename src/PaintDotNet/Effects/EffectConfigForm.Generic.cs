@@ -15,7 +15,7 @@ namespace PaintDotNet.Effects
         /// context.
         /// </summary>
         protected EffectConfigForm2()
-            : base((object)null, false)
+            : base(null, false)
         {
         }
 

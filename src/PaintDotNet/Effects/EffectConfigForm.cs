@@ -160,7 +160,7 @@ namespace PaintDotNet.Effects
             }
 
             // Stores the innermost object; the ref created below keeps it alive until Dispose.
-            this.effect = (IEffect)((IObjectRef)effect).GetInnermostRef();
+            this.effect = (IEffect)effect.GetInnermostRef();
 
             IEffect effectRef = this.effect.CreateRef();
 

@@ -69,9 +69,9 @@ namespace PaintDotNet.Effects
             // Each argument gets a new reference; the caller keeps ownership of the ones it passed
             // in.
             this.metadata = metadata.CreateRef();
-            this.colorProfile = (IColorProfile)colorProfile.CreateRef();
+            this.colorProfile = colorProfile.CreateRef();
             this.colorContext = colorProfile.GetColorContext();
-            this.colorProfileLinear = (IColorProfile)colorProfileLinear.CreateRef();
+            this.colorProfileLinear = colorProfileLinear.CreateRef();
             this.colorContextLinear = colorProfileLinear.GetColorContext();
 
             // If the composite is a wrapper around an inner object, the inner bitmap is referenced

@@ -65,7 +65,7 @@ namespace PaintDotNet.Effects
             // The wrapper owns its own references to source and profile, released in Dispose, so
             // callers may dispose theirs right after construction.
             this.source = source.CreateRefT();
-            this.colorProfile = (IColorProfile?)colorProfile?.CreateRef();
+            this.colorProfile = (colorProfile?.CreateRef());
         }
 
         protected override void Dispose(bool disposing)

@@ -39,9 +39,9 @@ namespace PaintDotNet.Effects
             this.Visible = visible;
             this.Opacity = opacity;
             this.BlendMode = blendMode;
-            this.bitmap = (IBitmapSource)bitmap.CreateRef();
-            this.colorProfile = (IColorProfile)colorProfile.CreateRef();
-            this.colorProfileLinear = (IColorProfile)colorProfileLinear.CreateRef();
+            this.bitmap = bitmap.CreateRef();
+            this.colorProfile = colorProfile.CreateRef();
+            this.colorProfileLinear = colorProfileLinear.CreateRef();
             this.getEffectInputBitmapCache = new(this.bitmap, this.colorProfile, this.colorProfileLinear);
 
             GC.SuppressFinalize(this);

@@ -79,7 +79,7 @@ internal sealed class FileTypeBitmapSink<TPixel>
         using var sharedBitmapLock = new SharedBitmapLock<TPixel>(
             owner: this,
             subRegion.Size,
-            (void*)subRegion.Ptr,
+            subRegion.Ptr,
             subRegion.Stride,
             checked((nuint)subRegion.BufferSize));
         return new FileTypeBitmapLock<TPixel>(this, sharedBitmapLock);

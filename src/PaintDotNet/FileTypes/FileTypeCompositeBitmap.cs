@@ -40,12 +40,12 @@ internal static class FileTypeCompositeBitmap
         var colorProfile = source.ColorProfile;
         if (colorProfile is null)
         {
-            var pixelFormat = ((IBitmapSource)source).PixelFormat;
+            var pixelFormat = source.PixelFormat;
             // The NoAddRef default is passed on without being released here, since this method
             // takes no reference of its own.
             colorProfile = pixelFormat.GetDefaultColorProfileNoAddRef();
         }
-        return FileTypeCompositeBitmap.Create((IBitmapSource)iccSource, colorProfile);
+        return FileTypeCompositeBitmap.Create(iccSource, colorProfile);
     }
 
     public static IFileTypeCompositeBitmap<TPixel> Create<TPixel>(
@@ -63,10 +63,10 @@ internal static class FileTypeCompositeBitmap
         // Same fallback as the non-generic overload, but the typed source keeps the pixel type
         // known at compile time.
         var rgbaSource = source;
-        var colorProfile = ((IIccBitmapSource)source).ColorProfile;
+        var colorProfile = source.ColorProfile;
         if (colorProfile is null)
         {
-            var pixelFormat = ((IBitmapSource)source).PixelFormat;
+            var pixelFormat = source.PixelFormat;
             colorProfile = pixelFormat.GetDefaultColorProfileNoAddRef();
         }
         return new FileTypeCompositeBitmap<TPixel>(rgbaSource, colorProfile);

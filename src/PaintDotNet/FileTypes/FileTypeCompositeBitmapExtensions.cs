@@ -8,8 +8,8 @@ namespace PaintDotNet.FileTypes;
 internal static class FileTypeCompositeBitmapExtensions
 {
     public static IIccBitmapSource AsIccBitmapSource(this IFileTypeCompositeBitmap source)
-        => IccBitmapSource.Create((IBitmapSource)source, source.ColorProfile);
+        => IccBitmapSource.Create(source, source.ColorProfile);
     public static IIccBitmapSource<TPixel> AsIccBitmapSource<TPixel>(this IFileTypeCompositeBitmap<TPixel> source)
         where TPixel : unmanaged, INaturalPixelInfo
-        => IccBitmapSource.Create<TPixel>((IBitmapSource<TPixel>)source, ((IFileTypeCompositeBitmap)source).ColorProfile);
+        => IccBitmapSource.Create<TPixel>(source, source.ColorProfile);
 }

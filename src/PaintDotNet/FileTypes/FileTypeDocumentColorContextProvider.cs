@@ -52,7 +52,7 @@ internal sealed class FileTypeDocumentColorContextProvider
 
         this.metadataChangedHandler = metadataChangedHandler;
 
-        ((IReadOnlyFileTypeMetadata)this.metadata).Changed += this.metadataChangedHandler;
+        this.metadata.Changed += this.metadataChangedHandler;
     }
 
     protected override void Dispose(bool disposing)
@@ -60,7 +60,7 @@ internal sealed class FileTypeDocumentColorContextProvider
         if (disposing)
         {
             // unsubscribe from value change event
-            ((IReadOnlyFileTypeMetadata)metadata).Changed -= metadataChangedHandler;
+            metadata.Changed -= metadataChangedHandler;
         }
 
         // Cleared on both paths; during finalization the metadata may already be gone, so the

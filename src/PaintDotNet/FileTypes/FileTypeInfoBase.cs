@@ -57,7 +57,7 @@ internal abstract class FileTypeInfoBase<TSelf>
 
         // The other plugin info may be a wrapper; it only counts as equal if it can be viewed as a
         // file type info.
-        using var fileTypeInfoOther = ((IObjectRef)other).TryCastOrCreateRef<IFileTypeInfo>();
+        using var fileTypeInfoOther = other.TryCastOrCreateRef<IFileTypeInfo>();
         if (!fileTypeInfoOther.HasRef)
         {
             return false;
@@ -70,7 +70,7 @@ internal abstract class FileTypeInfoBase<TSelf>
     {
         // Unwraps to the innermost object so a wrapped reference still compares equal to the plain
         // object it wraps.
-        return other is not null && ((IObjectRef)other).GetInnermostRef() is TSelf z && this.Equals(z);
+        return other is not null && other.GetInnermostRef() is TSelf z && this.Equals(z);
     }
 
     /// <summary>

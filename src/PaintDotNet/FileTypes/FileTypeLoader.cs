@@ -38,7 +38,7 @@ namespace PaintDotNet.FileTypes
         /// <summary>
         /// Assumes the host implements IFileTypeHost1; any other host makes this cast throw.
         /// </summary>
-        protected IFileTypeServiceProvider Services => ((IFileTypeHost1)this.FileType.Host).Services;
+        protected IFileTypeServiceProvider Services => FileType.Host.Services;
 
         [return: NotNull]
         public IFileTypeDocument Load(Stream input)

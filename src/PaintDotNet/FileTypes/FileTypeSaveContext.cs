@@ -68,7 +68,7 @@ internal abstract class FileTypeSaveContext<TSaveOptions>
 
     public TSaveOptions Options { get; }
 
-    IFileTypeSaveOptions IFileTypeSaveContext.Options => (IFileTypeSaveOptions)this.Options;
+    IFileTypeSaveOptions IFileTypeSaveContext.Options => Options;
 
     public ProgressEventHandler ProgressCallback { get; }
 }

@@ -63,7 +63,7 @@ internal sealed class FileTypeXmpMetadata
         {
             this.owner = owner;
             // Holds the owner alive for as long as the transaction exists.
-            this.ownerRef = ((IFileTypeXmpMetadata)owner).CreateRef();
+            this.ownerRef = owner.CreateRef();
         }
 
         protected override void Dispose(bool disposing)

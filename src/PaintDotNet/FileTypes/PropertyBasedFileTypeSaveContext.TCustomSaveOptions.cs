@@ -26,7 +26,7 @@ internal sealed class PropertyBasedFileTypeSaveContext<TCustomSaveOptions>
     {
         get
         {
-            return (IPropertyBasedFileTypeSaveOptions)this.Options;
+            return Options;
         }
     }
 }

@@ -47,7 +47,7 @@ internal class PropertyBasedFileTypeSaveOptionsControl
 
     protected override void OnOptionsChanged()
     {
-        PropertyBasedFileTypeSaveOptions? options = base.Options as PropertyBasedFileTypeSaveOptions;
+        PropertyBasedFileTypeSaveOptions? options = Options;
 
         if (options is not null)
         {

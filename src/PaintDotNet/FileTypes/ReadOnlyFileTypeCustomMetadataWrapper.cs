@@ -17,19 +17,19 @@ internal sealed class ReadOnlyFileTypeCustomMetadataWrapper(IReadOnlyFileTypeCus
     /// The inner reference is cast to each base interface explicitly so that the call binds to one
     /// definite interface member.
     /// </summary>
-    public int Count => ((IReadOnlyCollection<KeyValuePair<string, string>>)InnerRef).Count;
+    public int Count => InnerRef.Count;
     public IEnumerable<CustomPropertyItem> Items => InnerRef.Items;
-    public IEnumerable<string> Keys => ((IReadOnlyDictionary<string, string>)InnerRef).Keys;
-    public IEnumerable<string> Values => ((IReadOnlyDictionary<string, string>)InnerRef).Values;
+    public IEnumerable<string> Keys => InnerRef.Keys;
+    public IEnumerable<string> Values => InnerRef.Values;
     public string this[string key] => ((IReadOnlyDictionary<string, string>)InnerRef)[key];
-    public bool ContainsKey(string key) => ((IReadOnlyDictionary<string, string>)InnerRef).ContainsKey(key);
-    public bool TryGetValue(string key, [MaybeNullWhen(false)] out string value) => ((IReadOnlyDictionary<string, string>)InnerRef).TryGetValue(key, out value);
-    public ImmutableDictionary<string, string> GetSnapshot() => ((IReadOnlyFileTypePropertyBag)InnerRef).GetSnapshot();
+    public bool ContainsKey(string key) => InnerRef.ContainsKey(key);
+    public bool TryGetValue(string key, [MaybeNullWhen(false)] out string value) => InnerRef.TryGetValue(key, out value);
+    public ImmutableDictionary<string, string> GetSnapshot() => InnerRef.GetSnapshot();
     /// <summary>
     /// Clone returns the inner section's own mutable copy, not another wrapper, so the caller may
     /// edit the copy freely.
     /// </summary>
     public override IFileTypeCustomMetadata Clone() => InnerRef.Clone();
-    public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => ((IEnumerable<KeyValuePair<string, string>>)InnerRef).GetEnumerator();
+    public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => InnerRef.GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 }

@@ -83,8 +83,8 @@ internal sealed class ReadOnlyFileTypeDocumentWrapper<TPixel>(
     /// Takes its own reference, so the caller may dispose the document it passed in without
     /// invalidating this wrapper.
     /// </summary>
-    private IReadOnlyFileTypeDocument document = ((IReadOnlyFileTypeDocument)document).CreateRef();
-    private ReadOnlyFileTypeDocumentMetadataWrapper metadata = new(((IReadOnlyFileTypeDocument)document).Metadata);
+    private IReadOnlyFileTypeDocument document = document.CreateRef();
+    private ReadOnlyFileTypeDocumentMetadataWrapper metadata = new(document.Metadata);
     private ReadOnlyFileTypeLayerListWrapper<TPixel> layers = new(document.Layers);
 
     protected override void Dispose(bool disposing)

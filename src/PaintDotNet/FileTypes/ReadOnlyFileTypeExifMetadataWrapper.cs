@@ -20,6 +20,6 @@ internal sealed class ReadOnlyFileTypeExifMetadataWrapper(IReadOnlyFileTypeExifM
     /// Clone yields the inner section's mutable copy.
     /// </summary>
     public override IFileTypeExifMetadata Clone() => InnerRef.Clone();
-    public IEnumerator<KeyValuePair<ExifPropertyPath, IEnumerable<ExifValue>>> GetEnumerator() => ((IEnumerable<KeyValuePair<ExifPropertyPath, IEnumerable<ExifValue>>>)InnerRef).GetEnumerator();
+    public IEnumerator<KeyValuePair<ExifPropertyPath, IEnumerable<ExifValue>>> GetEnumerator() => InnerRef.GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 }

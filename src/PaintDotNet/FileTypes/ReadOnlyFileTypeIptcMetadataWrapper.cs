@@ -20,6 +20,6 @@ internal sealed class ReadOnlyFileTypeIptcMetadataWrapper(IReadOnlyFileTypeIptcM
     /// Clone yields the inner section's mutable copy.
     /// </summary>
     public override IFileTypeIptcMetadata Clone() => InnerRef.Clone();
-    public IEnumerator<KeyValuePair<IptcPropertyKey, IEnumerable<IptcValue>>> GetEnumerator() => ((IEnumerable<KeyValuePair<IptcPropertyKey, IEnumerable<IptcValue>>>)InnerRef).GetEnumerator();
+    public IEnumerator<KeyValuePair<IptcPropertyKey, IEnumerable<IptcValue>>> GetEnumerator() => InnerRef.GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 }

@@ -36,7 +36,7 @@ namespace PaintDotNet.FileTypes
 
         public string Name => this.layer.Name;
 
-        string IReadOnlyFileTypeLayer.NameRaw => ((IReadOnlyFileTypeLayer)this.layer).NameRaw;
+        string IReadOnlyFileTypeLayer.NameRaw => layer.NameRaw;
 
         public PaintDotNet.Imaging.PixelFormat PixelFormat => this.layer.PixelFormat;
 

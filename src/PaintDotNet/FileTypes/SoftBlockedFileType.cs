@@ -48,7 +48,7 @@ internal sealed class SoftBlockedFileType(
     public PaintDotNet.IPluginSupportInfo GetPluginSupportInfo()
     {
         // The alternate info, when given, takes the place of the blocked type's own.
-        return this.alternateSupportInfo ?? PluginSupportInfo.GetPluginSupportInfo((object?)this.blockedFileType);
+        return this.alternateSupportInfo ?? PluginSupportInfo.GetPluginSupportInfo(blockedFileType);
     }
 
     /// <summary>

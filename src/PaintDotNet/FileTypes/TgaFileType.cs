@@ -296,7 +296,7 @@ internal sealed class TgaFileType
             header[2] = (byte)ImageType.RleTrueColor;
             BinaryPrimitives.WriteUInt16LittleEndian(header[12..], (ushort)size.Width);
             BinaryPrimitives.WriteUInt16LittleEndian(header[14..], (ushort)size.Height);
-            header[16] = (byte)(pixelBytes * 8);
+            header[16] = pixelBytes * 8;
             // Top row first, 8 bits of alpha.
             header[17] = 0x20 | 8;
             output.Write(header);

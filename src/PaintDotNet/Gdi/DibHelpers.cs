@@ -272,7 +272,7 @@ internal static class DibHelpers
                 return false;
             }
 
-            byte* pBitmapData = (byte*)srcBitmapV5Data.Ptr + bitmapDataOffset;
+            byte* pBitmapData = srcBitmapV5Data.Ptr + bitmapDataOffset;
 
             // 32-bit rows need no padding, so the stride is width times 4.
             int stride = (int)(width * (long)pBitmapV5->bV5BitCount / 8);

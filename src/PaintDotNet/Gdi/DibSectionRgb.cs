@@ -147,7 +147,7 @@ namespace PaintDotNet.Gdi
                 RegionPtr<TPixel> subRegion = this.Region.Slice(rect);
                 // A partial lock points into this bitmap's memory, so writes through it change
                 // this bitmap.
-                return new SharedBitmapLock<TPixel>(this, subRegion.Size, (void*)subRegion.Ptr, subRegion.Stride, (nuint)checked((uint)subRegion.BufferSize));
+                return new SharedBitmapLock<TPixel>(this, subRegion.Size, subRegion.Ptr, subRegion.Stride, checked((uint)subRegion.BufferSize));
             }
         }
 

@@ -68,7 +68,7 @@ internal static partial class DibV5Helpers
         nint dataSize = checked((nint)(sizeof(BITMAPV5HEADER) + pixelsSize));
 
         addData(
-            (uint)CF_DIBV5,
+            CF_DIBV5,
             dataSize,
             data =>
             {

@@ -216,7 +216,7 @@ internal static partial class DibV5Helpers
                 source = null;
                 return false;
             }
-            ExtentPtr<byte> pPalette = pBitmapV5Header.Slice((nuint)bitmapHeader.bV5Size);
+            ExtentPtr<byte> pPalette = pBitmapV5Header.Slice(bitmapHeader.bV5Size);
             ExtentPtr<ColorBgra32> pPaletteColors = pPalette.Cast<ColorBgra32>();
             ExtentPtr<ColorBgra32> pPaletteColorsSlice = pPaletteColors.Slice(0, paletteCount);
             using var rentedPaletteColors = pPaletteColorsSlice.ToRentedArray(true);

@@ -111,7 +111,7 @@ internal sealed partial class GdiBufferedAnimationHandler<TOwnerControl>
         try
         {
             hgdiobj = Windows.SelectObject(hdcMemory, hCachedBitmap);
-            Windows.BitBlt(hdcTarget, rect.X, rect.Y, rect.Width, rect.Height, hdcMemory, 0, 0, (uint)Windows.SRCCOPY);
+            Windows.BitBlt(hdcTarget, rect.X, rect.Y, rect.Width, rect.Height, hdcMemory, 0, 0, Windows.SRCCOPY);
         }
         finally
         {

@@ -16,7 +16,7 @@ namespace PaintDotNet.Gdi
             uint dpiX = 0;
             uint dpiY = 0;
 
-            var hr = (HRESULT)Windows.GetDpiForMonitor((HMONITOR)monitor, (MONITOR_DPI_TYPE)dpiType, &dpiX, &dpiY);
+            var hr = Windows.GetDpiForMonitor((HMONITOR)monitor, (MONITOR_DPI_TYPE)dpiType, &dpiX, &dpiY);
             hr.Assert();
 
             if (!hr.SUCCEEDED)

@@ -23,7 +23,7 @@ namespace PaintDotNet.HighDpi
         /// <summary>
         /// 96 DPI is scale 1.0, so a screen at 144 DPI gives 1.5.
         /// </summary>
-        private static readonly float uiScale = (float)logPixels / 96.0f;
+        private static readonly float uiScale = logPixels / 96.0f;
 
         /// <summary>
         /// Queries the screen each call instead of using the cached uiScale, so it reflects the
@@ -31,7 +31,7 @@ namespace PaintDotNet.HighDpi
         /// </summary>
         public static float GetUIScaleFactor()
         {
-            return (float)GetDeviceCaps(LOGPIXELSX) / 96.0f;
+            return GetDeviceCaps(LOGPIXELSX) / 96.0f;
         }
 
         private static int GetDeviceCaps(int nIndex)

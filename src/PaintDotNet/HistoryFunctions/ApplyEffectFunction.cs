@@ -40,8 +40,8 @@ internal sealed class ApplyEffectFunction
         IReadOnlyList<RectInt32> scans = selection.RenderScans;
 
         using Surface rendered = layer.Surface.Clone();
-        using (ILockedBitmap<ColorBgra32> dstBitmap = ((IObjectRef)rendered).CreateRef<ILockedBitmap<ColorBgra32>>())
-        using (ILockedBitmap<ColorBgra32> srcBitmap = ((IObjectRef)layer.Surface).CreateRef<ILockedBitmap<ColorBgra32>>())
+        using (ILockedBitmap<ColorBgra32> dstBitmap = rendered.CreateRef<ILockedBitmap<ColorBgra32>>())
+        using (ILockedBitmap<ColorBgra32> srcBitmap = layer.Surface.CreateRef<ILockedBitmap<ColorBgra32>>())
         {
             if (this.effect is GpuEffect gpuEffect)
             {

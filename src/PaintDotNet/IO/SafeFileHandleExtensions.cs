@@ -81,7 +81,7 @@ internal static unsafe class SafeFileHandleExtensions
 
             // The mask limits the change to the protect-from-close flag, leaving other handle
             // flags such as inheritance untouched.
-            return Windows.SetHandleInformation((HANDLE)hValue.Value, (uint)Windows.HANDLE_FLAG_PROTECT_FROM_CLOSE, protectFromClose ? (uint)Windows.HANDLE_FLAG_PROTECT_FROM_CLOSE : 0);
+            return Windows.SetHandleInformation((HANDLE)hValue.Value, Windows.HANDLE_FLAG_PROTECT_FROM_CLOSE, protectFromClose ? (uint)Windows.HANDLE_FLAG_PROTECT_FROM_CLOSE : 0);
         }
     }
 }

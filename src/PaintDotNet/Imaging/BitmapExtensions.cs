@@ -228,7 +228,7 @@ namespace PaintDotNet.Imaging
             using SharedBitmap<TPixel> sourceWrapper = new SharedBitmap<TPixel>(sourceRegion, 96, 96);
             // The wrapper shares the region's memory without copying, so it must stay alive only
             // for this write. The 96 DPI values are not used by the copy.
-            dst.WriteSource(dstOffset, (IBitmapSource<TPixel>)sourceWrapper);
+            dst.WriteSource(dstOffset, sourceWrapper);
         }
 
         /// <summary>
@@ -326,7 +326,7 @@ namespace PaintDotNet.Imaging
         public static void WriteSource<TPixel>(this IBitmap<TPixel> dst, IBitmapSource<TPixel> source)
             where TPixel : unmanaged, INaturalPixelInfo
         {
-            ((IBitmap)dst).WriteSource((IBitmapSource)source);
+            dst.WriteSource((IBitmapSource)source);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ public abstract class BitmapSourceBase
             in pixelFormat,
             size,
             new Vector2Double(96, 96),
-            (IPalette?)null)
+            null)
     {
     }
 
@@ -38,7 +38,7 @@ public abstract class BitmapSourceBase
             in pixelFormat,
             size,
             resolution,
-            (IPalette?)null)
+            null)
     {
     }
 

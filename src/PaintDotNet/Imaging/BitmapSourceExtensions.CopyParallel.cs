@@ -197,7 +197,7 @@ namespace PaintDotNet.Imaging
         {
             // This is a bit offset, not a byte offset. The name refers to the byte division that
             // comes next.
-            long roundDownTileStart = (long)tileRect.X * (long)bitsPerPixel;
+            long roundDownTileStart = tileRect.X * (long)bitsPerPixel;
 
             // Ensure that the tile can be specified using a byte offset directly.
             // That is, it starts on a byte boundary, and not "in the middle" of a byte.

@@ -71,7 +71,7 @@ internal static partial class BitmapSourceExtensions
         IColorProfile? dstProfile)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return ImagingFactory.Instance.CreateColorTransformedBitmap<TPixel>((IBitmapSource)source, sourceProfile, dstProfile);
+        return ImagingFactory.Instance.CreateColorTransformedBitmap<TPixel>(source, sourceProfile, dstProfile);
     }
 
     /// <summary>

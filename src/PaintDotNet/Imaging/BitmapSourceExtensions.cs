@@ -304,7 +304,7 @@ internal static partial class BitmapSourceExtensions
         // The extent is copied as a single row of dst.Length pixels, and its buffer size is used
         // as the stride. The checked context makes the long-to-int casts throw on overflow. The
         // region is given no owner.
-        source.CopyPixels(checked(new RegionPtr<TPixel>(null, dst.Ptr, new SizeInt32((int)dst.Length, 1), (int)dst.BufferSize)), srcOffset);
+        source.CopyPixels(checked(new RegionPtr<TPixel>(null, dst.Ptr, new SizeInt32(dst.Length, 1), (int)dst.BufferSize)), srcOffset);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -324,7 +324,7 @@ internal static partial class BitmapSourceExtensions
         where TPixel : unmanaged, INaturalPixelInfo
     {
         PixelFormat dstFormat = dst.PixelFormat;
-        PixelFormat srcFormat = ((IBitmapSource)source).PixelFormat;
+        PixelFormat srcFormat = source.PixelFormat;
         // Raw bytes are copied with no conversion, so the lock and the source must share a pixel
         // format. A mismatch throws UnsupportedPixelFormatException.
         VerifyMatchingPixelFormats(dstFormat, srcFormat);
@@ -641,7 +641,7 @@ internal static partial class BitmapSourceExtensions
         Point2Int32 offset)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        SizeInt32 size = ((IBitmapSource)source).Size;
+        SizeInt32 size = source.Size;
 
         // This is the same corner-to-edge clip as the untyped overload, using the source's size.
         return source.CreateClipper(
@@ -919,8 +919,8 @@ internal static partial class BitmapSourceExtensions
 
         // This copies the whole source into a bitmap of the same size. Here the pixels are copied
         // before the palette, which is the reverse of the order in the untyped ToBitmap.
-        ILockedBitmap<TPixel> dstBitmap = BitmapAllocator.Allocate<TPixel>(((IBitmapSource)source).Size, allocOptions);
-        dstBitmap.Resolution = ((IBitmapSource)source).Resolution;
+        ILockedBitmap<TPixel> dstBitmap = BitmapAllocator.Allocate<TPixel>(source.Size, allocOptions);
+        dstBitmap.Resolution = source.Resolution;
         source.CopyPixels(dstBitmap.AsRegionPtr());
         source.CopyPaletteTo(dstBitmap);
         return dstBitmap;
@@ -946,7 +946,7 @@ internal static partial class BitmapSourceExtensions
 
         // Only rect is copied. Its top-left becomes (0,0) in the new bitmap.
         ILockedBitmap<TPixel> dstBitmap = BitmapAllocator.Allocate<TPixel>(rect.Size, allocOptions);
-        dstBitmap.Resolution = ((IBitmapSource)source).Resolution;
+        dstBitmap.Resolution = source.Resolution;
         source.CopyPixels(dstBitmap.AsRegionPtr(), rect.Location);
         source.CopyPaletteTo(dstBitmap);
         return dstBitmap;

@@ -37,7 +37,7 @@ namespace PaintDotNet.Imaging
                     .IsPositive((long)bufferSize, nameof(bufferSize))
                     .Check();
 
-            SizeInt32 srcBitmapSize = ((IBitmapSource)srcBitmap).Size;
+            SizeInt32 srcBitmapSize = srcBitmap.Size;
             RectInt32 srcRect2 = srcRect ?? new RectInt32(Point2Int32.Zero, srcBitmapSize);
 
             // Empty or negative-size rectangles are rejected before any buffer math.
@@ -46,7 +46,7 @@ namespace PaintDotNet.Imaging
                 PaintDotNet.ExceptionUtil.ThrowArgumentOutOfRangeException(nameof(srcRect));
             }
 
-            PixelFormat srcPixelFormat = ((IBitmapSource)srcBitmap).PixelFormat;
+            PixelFormat srcPixelFormat = srcBitmap.PixelFormat;
             if (!srcPixelFormat.TryGetBitsPerPixel(out int bitsPerPixel))
             {
                 throw new UnsupportedPixelFormatException();
@@ -74,7 +74,7 @@ namespace PaintDotNet.Imaging
                 PaintDotNet.ExceptionUtil.ThrowArgumentOutOfRangeException(nameof(bufferSize));
             }
 
-            using IBitmapLock srcLock = ((IBitmap)srcBitmap).Lock(srcRect2, BitmapLockOptions.Read);
+            using IBitmapLock srcLock = srcBitmap.Lock(srcRect2, BitmapLockOptions.Read);
 
             int srcStride = srcLock.BufferStride;
             int dstStride = bufferStride;

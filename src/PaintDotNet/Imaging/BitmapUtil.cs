@@ -312,7 +312,7 @@ namespace PaintDotNet.Imaging
             int tightStride = GetMinStrideChecked<T>(width);
             // If the buffer is exactly height tight rows, no padding can fit, so the tight stride
             // is the only choice.
-            if ((nint)bufferSize == (nint)height * (nint)tightStride)
+            if ((nint)bufferSize == height * (nint)tightStride)
             {
                 return tightStride;
             }
@@ -336,7 +336,7 @@ namespace PaintDotNet.Imaging
                 // 4-byte elements give n0 = 1000 and a byte width of 4000.
                 var n0 = UInt32Util.Sqrt((uint)numElements);
 
-                if ((long)n0 >= width && (long)n0 >= height)
+                if (n0 >= width && n0 >= height)
                 {
                     int byteWidth = GetAlignedByteCountInt32(checked((int)n0 * sizeof(T)), alignment);
                     nuint actualBufferSize = (nuint)byteWidth * n0;

@@ -274,7 +274,7 @@ namespace PaintDotNet.Imaging
                 // out by GetIUnknown must therefore hold its own reference for the object to
                 // outlive this call.
                 using (IBitmapDecoder instance = GetObject().CreateInstance())
-                    return ComObject.GetIUnknown<IWICBitmapDecoder>((object)instance, ppIBitmapDecoder);
+                    return ComObject.GetIUnknown<IWICBitmapDecoder>(instance, ppIBitmapDecoder);
             }
             catch (Exception ex)
             {
@@ -306,7 +306,7 @@ namespace PaintDotNet.Imaging
             Unsafe.SkipInit(out CWICBitmapDecoderInfoCcw obj);
             // This is the byte offset of the second vtable pointer within the struct, found from
             // an uninitialised local. Only addresses are taken; no field is read.
-            return (long)((byte*)&obj.generatedFields.vtblInternalIUnknown - (byte*)&obj) / 1L;
+            return ((byte*)&obj.generatedFields.vtblInternalIUnknown - (byte*)&obj) / 1L;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

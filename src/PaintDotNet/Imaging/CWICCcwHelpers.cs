@@ -140,7 +140,7 @@ internal static unsafe class CWICCcwHelpers
                     return pDst->InitializeFromMemory(srcProfileBytes, (uint)srcProfileBytesMemory.Length);
                 }
             case ColorContextType.ExifColorSpace:
-                return pDst->InitializeFromExifColorSpace((uint)(ushort)colorContext.ExifColorSpace);
+                return pDst->InitializeFromExifColorSpace((ushort)colorContext.ExifColorSpace);
             default:
                 // Color context types other than Profile and ExifColorSpace cannot be expressed
                 // and are reported as an error.

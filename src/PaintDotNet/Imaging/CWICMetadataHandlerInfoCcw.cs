@@ -353,19 +353,19 @@ internal unsafe partial struct CWICMetadataHandlerInfoCcw
         // IUnknown calls on the main vtbl always go through pUnkOuter. When not aggregated,
         // pUnkOuter points at this object's own inner IUnknown, so the count still lands in
         // refCount.
-        return (HRESULT)(*generatedFields.pUnkOuter).QueryInterface(riid, ppvObject);
+        return (*generatedFields.pUnkOuter).QueryInterface(riid, ppvObject);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint AddRef()
     {
-        return (uint)(*generatedFields.pUnkOuter).AddRef();
+        return (*generatedFields.pUnkOuter).AddRef();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public uint Release()
     {
-        return (uint)(*generatedFields.pUnkOuter).Release();
+        return (*generatedFields.pUnkOuter).Release();
     }
 
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
@@ -377,13 +377,13 @@ internal unsafe partial struct CWICMetadataHandlerInfoCcw
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
     private static uint AddRef(CWICMetadataHandlerInfoCcw* pThis)
     {
-        return (uint)(pThis->AddRef());
+        return pThis->AddRef();
     }
 
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
     private static uint Release(CWICMetadataHandlerInfoCcw* pThis)
     {
-        return (uint)(pThis->Release());
+        return pThis->Release();
     }
 
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
@@ -507,13 +507,13 @@ internal unsafe partial struct CWICMetadataHandlerInfoCcw
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
     private static uint InternalAddRef(CWICMetadataHandlerInfoCcw* pInternalIUnknownThis)
     {
-        return (uint)(GetThisFromInternalIUnknownThis(pInternalIUnknownThis)->InternalAddRef());
+        return GetThisFromInternalIUnknownThis(pInternalIUnknownThis)->InternalAddRef();
     }
 
     [UnmanagedCallersOnly(CallConvs = [typeof(CallConvMemberFunction)])]
     private static uint InternalRelease(CWICMetadataHandlerInfoCcw* pInternalIUnknownThis)
     {
-        return (uint)(GetThisFromInternalIUnknownThis(pInternalIUnknownThis)->InternalRelease());
+        return GetThisFromInternalIUnknownThis(pInternalIUnknownThis)->InternalRelease();
     }
 
     /// <summary>

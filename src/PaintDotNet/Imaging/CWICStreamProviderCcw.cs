@@ -30,7 +30,7 @@ internal partial struct CWICStreamProviderCcw
         {
             // A null out pointer throws and is reported as that exception's HRESULT; the out value
             // is cleared first so callers never see a stale pointer on failure.
-            Validate.IsNotNull((void*)ppIStream);
+            Validate.IsNotNull(ppIStream);
             *ppIStream = null;
             // GetIUnknown hands back an IStream reference owned by the caller, who must release
             // it.

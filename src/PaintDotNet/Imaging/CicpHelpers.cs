@@ -399,7 +399,7 @@ internal static partial class CicpHelpers
 
         using RefHandle<IColorProfile> linearColorProfile = GetLinearColorProfile(sourceCicpColorSpace.ColorPrimaries);
 
-        IBitmapSource<ColorRgba128Float> decodeSource = narrowRangeToFullRangeSource ?? (IBitmapSource<ColorRgba128Float>)scRgbSource;
+        IBitmapSource<ColorRgba128Float> decodeSource = narrowRangeToFullRangeSource ?? scRgbSource;
 
         kernel = transferCharacteristics switch
         {

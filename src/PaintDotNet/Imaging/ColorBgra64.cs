@@ -320,9 +320,9 @@ namespace PaintDotNet.Imaging
         public readonly ColorPbgra64 ToPremultiplied()
         {
             return ColorPbgra64.FromBgra(
-                (ushort)UInt32Util.FastDivideBy65535((uint)B * (uint)A),
-                (ushort)UInt32Util.FastDivideBy65535((uint)G * (uint)A),
-                (ushort)UInt32Util.FastDivideBy65535((uint)R * (uint)A),
+                (ushort)UInt32Util.FastDivideBy65535(B * (uint)A),
+                (ushort)UInt32Util.FastDivideBy65535(G * (uint)A),
+                (ushort)UInt32Util.FastDivideBy65535(R * (uint)A),
                 A);
         }
 
@@ -462,7 +462,7 @@ namespace PaintDotNet.Imaging
                 return false;
             }
 
-            TokenizerHelper th = new(s, (IFormatProvider?)null);
+            TokenizerHelper th = new(s, null);
             if (th.TryParseNextToken<ushort>(null, out ushort b)
                 && th.TryParseNextToken<ushort>(null, out ushort g)
                 && th.TryParseNextToken<ushort>(null, out ushort r)

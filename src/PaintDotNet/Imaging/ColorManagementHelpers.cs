@@ -211,7 +211,7 @@ internal static partial class ColorManagementHelpers
     /// </summary>
     public static IIccBitmapSource<TPixelTarget> CreateColorTransformer<TPixelTarget>(IIccBitmapSource iccSource)
         where TPixelTarget : unmanaged, INaturalPixelInfo =>
-        CreateColorTransformer<TPixelTarget>((IBitmapSource)iccSource, iccSource.ColorContext);
+        CreateColorTransformer<TPixelTarget>(iccSource, iccSource.ColorContext);
 
     /// <summary>
     /// The derived profile is used both to build the transform and to tag the result. Both usings
@@ -248,7 +248,7 @@ internal static partial class ColorManagementHelpers
         in PixelFormat targetFormat)
     {
         return CreateColorTransformer(
-            (IBitmapSource)iccSource,
+            iccSource,
             iccSource.ColorContext,
             in targetFormat);
     }

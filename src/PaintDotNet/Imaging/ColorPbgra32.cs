@@ -119,7 +119,7 @@ public partial struct ColorPbgra32
         // The shifts place b in bits 0-7 and a in bits 24-31. This matches what the Bgra getter
         // reads back on little-endian hardware, so FromBgra(0x12, 0x34, 0x56, 0x78).Bgra is
         // 0x78563412.
-        return new ColorPbgra32() { Bgra = (uint)b | ((uint)g << 8) | ((uint)r << 16) | ((uint)a << 24) };
+        return new ColorPbgra32() { Bgra = b | ((uint)g << 8) | ((uint)r << 16) | ((uint)a << 24) };
     }
 
     /// <summary>

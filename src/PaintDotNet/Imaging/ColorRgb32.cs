@@ -60,7 +60,7 @@ namespace PaintDotNet.Imaging
         /// </summary>
         public uint Rgbx
         {
-            [MethodImpl(MethodImplOptions.AggressiveInlining)] readonly get => (uint)this.rgbx;
+            [MethodImpl(MethodImplOptions.AggressiveInlining)] readonly get => rgbx;
             [MethodImpl(MethodImplOptions.AggressiveInlining)] set => this.rgbx = value;
         }
 

@@ -521,7 +521,7 @@ namespace PaintDotNet.Imaging
                 return false;
             }
 
-            TokenizerHelper tokenizer = new(s, (IFormatProvider?)null);
+            TokenizerHelper tokenizer = new(s, null);
 
             // The three reads are chained with &&, so parsing stops at the first token that fails
             // and the method returns false. Only three values are read, and nothing here looks at

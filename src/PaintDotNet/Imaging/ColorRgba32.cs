@@ -27,7 +27,7 @@ public struct ColorRgba32
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         readonly get
         {
-            return (byte)ColorComponentUtil.GetComponent0(rgba);
+            return rgba.GetComponent0();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -43,7 +43,7 @@ public struct ColorRgba32
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         readonly get
         {
-            return (byte)ColorComponentUtil.GetComponent1(rgba);
+            return rgba.GetComponent1();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -59,7 +59,7 @@ public struct ColorRgba32
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         readonly get
         {
-            return (byte)ColorComponentUtil.GetComponent2(rgba);
+            return rgba.GetComponent2();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -75,7 +75,7 @@ public struct ColorRgba32
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         readonly get
         {
-            return (byte)ColorComponentUtil.GetComponent3(rgba);
+            return rgba.GetComponent3();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -364,11 +364,11 @@ public struct ColorRgba32
 
             // The last hex pair lands in the low byte, so the variable named rb holds blue and bb
             // holds red. That is why they are passed as (bb, gb, rb) below.
-            byte rb = (byte)ColorComponentUtil.GetComponent0(argb);
-            byte gb = (byte)ColorComponentUtil.GetComponent1(argb);
-            byte bb = (byte)ColorComponentUtil.GetComponent2(argb);
+            byte rb = argb.GetComponent0();
+            byte gb = argb.GetComponent1();
+            byte bb = argb.GetComponent2();
             // The 7-character form carries no alpha and is read as fully opaque.
-            byte ab = s.Length == 7 ? (byte)0xff : (byte)ColorComponentUtil.GetComponent3(argb);
+            byte ab = s.Length == 7 ? (byte)0xff : argb.GetComponent3();
 
             result = ColorRgba32.FromRgba(bb, gb, rb, ab);
         }

@@ -127,7 +127,7 @@ internal partial struct CopyPixelsBufferingSource<TPixelSource>
         ITileCachedBitmapSource<TPixelSource> source,
         RectInt32 bounds)
     {
-        SizeInt32 sourceSize = ((IBitmapSource)source).Size;
+        SizeInt32 sourceSize = source.Size;
         int tileEdgeLog2 = source.TileEdgeLog2;
 
         int tileX = bounds.X >> tileEdgeLog2;

@@ -57,7 +57,7 @@ namespace PaintDotNet.Imaging
                         else
                         {
                             // The offset points to a value, so let's actually get the value out.
-                            var valueSize = checked((long)ifdEntry.Count * ExifValueTypeUtil.GetSizeInBytes(ifdEntry.Type));
+                            var valueSize = checked(ifdEntry.Count * ExifValueTypeUtil.GetSizeInBytes(ifdEntry.Type));
                             // Zero-size values and ones too large for ReadBytes' int length are
                             // dropped. Count 0xFFFFFFFF times 8 bytes is about 3.4e10, which still
                             // fits in a long.
@@ -70,7 +70,7 @@ namespace PaintDotNet.Imaging
 
                             // uint plus a size capped at int.MaxValue cannot overflow a long;
                             // entries pointing past the end are skipped silently.
-                            var isWithinStream = checked((long)valueOffset + valueSize) <= reader.Length;
+                            var isWithinStream = checked(valueOffset + valueSize) <= reader.Length;
 
                             if (!isWithinStream)
                             {
@@ -167,7 +167,7 @@ namespace PaintDotNet.Imaging
 
                 entriesList.EnsureCapacity(entriesList.Count + directoryEntryCount);
 
-                for (int i = 0; i < (int)directoryEntryCount; ++i)
+                for (int i = 0; i < directoryEntryCount; ++i)
                 {
                     // Each entry construction reads one entry and advances the reader.
                     var ifdEntry = new TiffIfdEntry(reader);

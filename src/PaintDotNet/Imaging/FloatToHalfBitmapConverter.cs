@@ -16,7 +16,7 @@ internal sealed partial class FloatToHalfBitmapConverter<TPixelFloat, TPixelHalf
     {
         // Wrapper references are unwrapped so the check below can see whether the source is a
         // straight-to-premultiplied float conversion.
-        var asRef1 = ((IObjectRef)source).GetInnermostRef();
+        var asRef1 = source.GetInnermostRef();
 
         // For the premultiplied float-to-half case, the premultiply step is folded into this
         // converter, reading the straight-alpha source directly and premultiplying in its own

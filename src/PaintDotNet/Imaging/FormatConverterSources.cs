@@ -78,7 +78,7 @@ internal sealed partial class Bgra32SrgbToPrgba128FScRgbColorTransformer
     /// </summary>
     private static unsafe void ConvertSrgbUI8ToScRgbF32Unchecked(ExtentPtr<ColorPrgba128Float> dstF32, ExtentPtr<ColorBgra32> srcUI8)
     {
-        float* pTable = (float*)Unsafe.AsPointer(ref srgbUI8ToF32AndDivA255Table[(nint)0]);
+        float* pTable = (float*)Unsafe.AsPointer(ref srgbUI8ToF32AndDivA255Table[0]);
         ColorPrgba128Float* pDst = dstF32.Ptr;
         ColorBgra32* pSrc = srcUI8.Ptr;
         ColorBgra32* pSrcEnd = srcUI8.EndPtr;

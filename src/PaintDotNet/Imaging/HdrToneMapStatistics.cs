@@ -122,7 +122,7 @@ public readonly struct HdrToneMapStatistics
             ? (float)(targetCount - countBeforeBin) / binStart
             : 1.0f;
 
-        var logPeak = HistogramMinLog2 + ((float)binIndex + fractionInBin) / HistogramBinsPerLog2;
+        var logPeak = HistogramMinLog2 + (binIndex + fractionInBin) / HistogramBinsPerLog2;
         // Clamps to the observed maximum, because bin interpolation can overshoot the brightest
         // real pixel.
         var peakNormalized = Math.Min(MathF.Pow(2.0f, logPeak), absoluteMax);

@@ -56,7 +56,7 @@ internal sealed class HeifExifMetadataDecoder
         if (colorContexts.Count == 0)
         {
             // Fall back to the default color context for the source's pixel format.
-            colorContexts.Add(((IBitmapSource)frame0).PixelFormat.CreateDefaultColorContext());
+            colorContexts.Add(frame0.PixelFormat.CreateDefaultColorContext());
         }
 
         foreach (var cc in colorContexts)

@@ -78,9 +78,9 @@ internal sealed partial class IccBitmap<TPixel>
         }
     }
 
-    public PixelFormat PixelFormat => ((IBitmapSource)this.bitmap).PixelFormat;
+    public PixelFormat PixelFormat => bitmap.PixelFormat;
 
-    public SizeInt32 Size => ((IBitmapSource)this.bitmap).Size;
+    public SizeInt32 Size => bitmap.Size;
 
     /// <summary>
     /// The setter writes through to the wrapped bitmap, so a resolution change is visible to every
@@ -88,8 +88,8 @@ internal sealed partial class IccBitmap<TPixel>
     /// </summary>
     Vector2Double IBitmap.Resolution
     {
-        get => ((IBitmap)this.bitmap).Resolution;
-        set => ((IBitmap)this.bitmap).Resolution = value;
+        get => bitmap.Resolution;
+        set => bitmap.Resolution = value;
     }
 
     Vector2Double IBitmapSource.Resolution => ((IBitmapSource)this.bitmap).Resolution;
@@ -99,9 +99,9 @@ internal sealed partial class IccBitmap<TPixel>
 
     unsafe void* IBitmapLock.Buffer => ((IBitmapLock)this.bitmapLock).Buffer;
 
-    public int BufferStride => ((IBitmapLock)this.bitmapLock).BufferStride;
+    public int BufferStride => bitmapLock.BufferStride;
 
-    public nuint BufferSize => ((IBitmapLock)this.bitmapLock).BufferSize;
+    public nuint BufferSize => bitmapLock.BufferSize;
 
     public IBitmapLock<TPixel> Lock(RectInt32 rect, BitmapLockOptions lockOptions)
     {
@@ -115,17 +115,17 @@ internal sealed partial class IccBitmap<TPixel>
 
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
-        ((IBitmapSource)this.bitmap).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        bitmap.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     public IPalette GetPalette()
     {
-        return ((IBitmapSource)this.bitmap).GetPalette();
+        return bitmap.GetPalette();
     }
 
     public void SetPalette(IPalette palette)
     {
-        ((IBitmap)this.bitmap).SetPalette(palette);
+        bitmap.SetPalette(palette);
     }
 
     /// <summary>

@@ -101,7 +101,7 @@ internal sealed class IccBitmap
         BitmapAllocationOptions allocOptions = BitmapAllocationOptions.Default)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return Copy((IBitmapSource<TPixel>)iccSource, iccSource.ColorProfile, allocOptions);
+        return Copy(iccSource, iccSource.ColorProfile, allocOptions);
     }
 
     public static IIccBitmap Wrap(IBitmap bitmap, IColorProfile colorProfile)

@@ -57,22 +57,22 @@ internal sealed partial class IccBitmapSource<TPixel>
     /// These members cast to IBitmapSource so they resolve to the non-generic interface members of
     /// the wrapped source.
     /// </summary>
-    public SizeInt32 Size => ((IBitmapSource)this.source).Size;
+    public SizeInt32 Size => source.Size;
 
-    public Vector2Double Resolution => ((IBitmapSource)this.source).Resolution;
+    public Vector2Double Resolution => source.Resolution;
 
-    public PixelFormat PixelFormat => ((IBitmapSource)this.source).PixelFormat;
+    public PixelFormat PixelFormat => source.PixelFormat;
 
     public IBitmapSource<TPixel> Source => this.source;
 
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
-        ((IBitmapSource)this.source).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        source.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     public IPalette GetPalette()
     {
-        return ((IBitmapSource)this.source).GetPalette();
+        return source.GetPalette();
     }
 
     unsafe void IBitmapSource.CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)

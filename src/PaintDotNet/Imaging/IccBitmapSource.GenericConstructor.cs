@@ -10,6 +10,6 @@ internal sealed partial class IccBitmapSource<TPixel>
     {
         this.source = source.CreateRefT();
         this.colorProfile = colorProfile?.CreateRef()
-            ?? ((IBitmapSource)source).PixelFormat.TryCreateDefaultColorProfile();
+            ?? source.PixelFormat.TryCreateDefaultColorProfile();
     }
 }

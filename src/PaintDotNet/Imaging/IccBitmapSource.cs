@@ -103,7 +103,7 @@ internal sealed class IccBitmapSource
         using var iccBitmapSourceRef = source.TryCastOrCreateRefUnsafe<IIccBitmapSource<TPixel>>();
 
         if (iccBitmapSourceRef.HasRef
-            && Object.Equals(((IIccBitmapSource)iccBitmapSourceRef.Ref).ColorProfile, colorProfile))
+            && Object.Equals(iccBitmapSourceRef.Ref.ColorProfile, colorProfile))
         {
             return iccBitmapSourceRef.CreateRef();
         }

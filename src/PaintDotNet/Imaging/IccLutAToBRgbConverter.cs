@@ -409,9 +409,9 @@ internal sealed partial class IccLutAToBRgbConverter
         var iz = Math.Clamp((int)MathF.Floor(z), 0, gridZ - 2);
 
         // Compute the distances to the floor, which we use as the various interpolation factors
-        var fx = x - (float)ix;
-        var fy = y - (float)iy;
-        var fz = z - (float)iz;
+        var fx = x - ix;
+        var fy = y - iy;
+        var fz = z - iz;
         
         // We're going to perform trilinear interpolation, meaning that we take each of the eight nearest
         // points in the CLUT cube, interpolate the R channels, interpolate the G channels, and interpolate the B

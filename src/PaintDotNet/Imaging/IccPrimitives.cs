@@ -13,7 +13,7 @@ internal static class IccPrimitives
         ((uint) fourCC[0] << 24) |
         ((uint) fourCC[1] << 16) |
         ((uint) fourCC[2] <<  8) |
-        (uint) fourCC[3];
+         fourCC[3];
 
     public static double ReadS15Fixed16(ReadOnlySpan<byte> span) =>
         BinaryPrimitives.ReadInt32BigEndian(span) / 65536.0;

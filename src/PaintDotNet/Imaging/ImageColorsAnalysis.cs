@@ -110,7 +110,7 @@ internal sealed class ImageColorsAnalysis
                     pRow += Vector512<uint>.Count;
                 }
 
-                var alphaMaskV512 = Vector512.Create(unchecked((uint)0xff000000));
+                var alphaMaskV512 = Vector512.Create(unchecked(0xff000000));
                 foundTransparent |= (accumV512 & alphaMaskV512) != alphaMaskV512;
             }
 
@@ -125,7 +125,7 @@ internal sealed class ImageColorsAnalysis
                     pRow += Vector256<uint>.Count;
                 }
 
-                var alphaMaskV256 = Vector256.Create(unchecked((uint)0xff000000));
+                var alphaMaskV256 = Vector256.Create(unchecked(0xff000000));
                 foundTransparent |= (accumV256 & alphaMaskV256) != alphaMaskV256;
             }
 
@@ -140,7 +140,7 @@ internal sealed class ImageColorsAnalysis
                     pRow += Vector128<uint>.Count;
                 }
 
-                var alphaMaskV128 = Vector128.Create(unchecked((uint)0xff000000));
+                var alphaMaskV128 = Vector128.Create(unchecked(0xff000000));
                 foundTransparent |= (accumV128 & alphaMaskV128) != alphaMaskV128;
             }
 

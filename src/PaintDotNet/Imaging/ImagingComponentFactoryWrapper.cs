@@ -27,12 +27,12 @@ internal class ImagingComponentFactoryWrapper
     {
         // The explicit cast picks the IImagingFactory member on the same object. If InnerRef did
         // not implement that interface, the cast would throw InvalidCastException.
-        return ((IImagingFactory)InnerRef).CreateBitmap(width, height, pixelFormat);
+        return InnerRef.CreateBitmap(width, height, pixelFormat);
     }
 
     public virtual IBitmap CreateBitmap(int width, int height, in PixelFormat pixelFormat, BitmapAllocationOptions options)
     {
-        return ((IImagingFactory)InnerRef).CreateBitmap(width, height, pixelFormat, options);
+        return InnerRef.CreateBitmap(width, height, pixelFormat, options);
     }
 
     /// <summary>
@@ -41,52 +41,52 @@ internal class ImagingComponentFactoryWrapper
     /// </summary>
     public virtual unsafe IBitmap CreateBitmap(int width, int height, in PixelFormat pixelFormat, void* pBuffer, int bufferStride, nuint bufferSize)
     {
-        return ((IImagingFactory)InnerRef).CreateBitmap(width, height, pixelFormat, pBuffer, bufferStride, bufferSize);
+        return InnerRef.CreateBitmap(width, height, pixelFormat, pBuffer, bufferStride, bufferSize);
     }
 
     public virtual unsafe IBitmap CreateBitmap(int width, int height, in PixelFormat pixelFormat, void* pBuffer, int bufferStride, nuint bufferSize, BitmapAllocationOptions options)
     {
-        return ((IImagingFactory)InnerRef).CreateBitmap(width, height, pixelFormat, pBuffer, bufferStride, bufferSize, options);
+        return InnerRef.CreateBitmap(width, height, pixelFormat, pBuffer, bufferStride, bufferSize, options);
     }
 
     public virtual IBitmapSource CreateBitmapClipper(IBitmapSource source, RectInt32 rect)
     {
-        return ((IImagingFactory)InnerRef).CreateBitmapClipper(source, rect);
+        return InnerRef.CreateBitmapClipper(source, rect);
     }
 
     public virtual IBitmapSource CreateBitmapFlipRotator(IBitmapSource source, BitmapTransformOptions options)
     {
-        return ((IImagingFactory)InnerRef).CreateBitmapFlipRotator(source, options);
+        return InnerRef.CreateBitmapFlipRotator(source, options);
     }
 
     public virtual IBitmap CreateBitmapFromHBitmap(nint hBitmap, nint hPalette, BitmapAlphaChannelOption option)
     {
-        return ((IImagingFactory)InnerRef).CreateBitmapFromHBitmap(hBitmap, hPalette, option);
+        return InnerRef.CreateBitmapFromHBitmap(hBitmap, hPalette, option);
     }
 
     public virtual IBitmap CreateBitmapFromHIcon(nint hIcon)
     {
-        return ((IImagingFactory)InnerRef).CreateBitmapFromHIcon(hIcon);
+        return InnerRef.CreateBitmapFromHIcon(hIcon);
     }
 
     public virtual IBitmapSource CreateBitmapScaler(IBitmapSource source, int dstWidth, int dstHeight, BitmapInterpolationMode mode)
     {
-        return ((IImagingFactory)InnerRef).CreateBitmapScaler(source, dstWidth, dstHeight, mode);
+        return InnerRef.CreateBitmapScaler(source, dstWidth, dstHeight, mode);
     }
 
     public virtual IColorContext CreateColorContext()
     {
-        return ((IImagingFactory)InnerRef).CreateColorContext();
+        return InnerRef.CreateColorContext();
     }
 
     public virtual IColorContext CreateColorContext(ExifColorSpace exifColorSpace)
     {
-        return ((IImagingFactory)InnerRef).CreateColorContext(exifColorSpace);
+        return InnerRef.CreateColorContext(exifColorSpace);
     }
 
     public virtual IColorContext CreateColorContext(ReadOnlySpan<byte> profileBytes)
     {
-        return ((IImagingFactory)InnerRef).CreateColorContext(profileBytes);
+        return InnerRef.CreateColorContext(profileBytes);
     }
 
     public virtual IBitmapSource CreateColorTransformedBitmap(
@@ -95,7 +95,7 @@ internal class ImagingComponentFactoryWrapper
         IColorContext dstContext,
         in PixelFormat dstPixelFormat)
     {
-        return ((IImagingFactory)InnerRef).CreateColorTransformedBitmap(source, sourceContext, dstContext, dstPixelFormat);
+        return InnerRef.CreateColorTransformedBitmap(source, sourceContext, dstContext, dstPixelFormat);
     }
 
     /// <summary>
@@ -105,12 +105,12 @@ internal class ImagingComponentFactoryWrapper
     /// </summary>
     public virtual IEnumerable<IImagingComponentInfo> CreateComponentEnumerator(ImagingComponentType componentTypes, ImagingComponentEnumerateOptions options = ImagingComponentEnumerateOptions.BuiltInOnly)
     {
-        return ((IImagingFactory)InnerRef).CreateComponentEnumerator(componentTypes, options);
+        return InnerRef.CreateComponentEnumerator(componentTypes, options);
     }
 
     public virtual IImagingComponentInfo CreateComponentInfo(in ImagingComponentID componentID)
     {
-        return ((IImagingFactory)InnerRef).CreateComponentInfo(in componentID);
+        return InnerRef.CreateComponentInfo(in componentID);
     }
 
     /// <summary>
@@ -119,42 +119,42 @@ internal class ImagingComponentFactoryWrapper
     /// </summary>
     public virtual IBitmapDecoder CreateDecoder(Stream stream, BitmapDecodeOptions metadataOptions = BitmapDecodeOptions.MetadataCacheOnDemand, in ContainerFormat? containerFormat = default, in VendorID? preferredVendor = default)
     {
-        return ((IImagingFactory)InnerRef).CreateDecoder(stream, metadataOptions, in containerFormat, in preferredVendor);
+        return InnerRef.CreateDecoder(stream, metadataOptions, in containerFormat, in preferredVendor);
     }
 
     public virtual IBitmapDecoder CreateDecoder(in ContainerFormat containerFormat, in VendorID? preferredVendor = null)
     {
-        return ((IImagingFactory)InnerRef).CreateDecoder(in containerFormat, in preferredVendor);
+        return InnerRef.CreateDecoder(in containerFormat, in preferredVendor);
     }
 
     public virtual IBitmapDecoderInfo CreateDecoderInfo(in ContainerFormat containerFormat, in VendorID? preferredVendor = null)
     {
-        return ((IImagingFactory)InnerRef).CreateDecoderInfo(in containerFormat, in preferredVendor);
+        return InnerRef.CreateDecoderInfo(in containerFormat, in preferredVendor);
     }
 
     public virtual IBitmapEncoder CreateEncoder(Stream stream, in ContainerFormat containerFormat, in VendorID? preferredVendor = null)
     {
-        return ((IImagingFactory)InnerRef).CreateEncoder(stream, in containerFormat, in preferredVendor);
+        return InnerRef.CreateEncoder(stream, in containerFormat, in preferredVendor);
     }
 
     public virtual IBitmapEncoder CreateEncoder(in ContainerFormat containerFormat, in VendorID? preferredVendor = null)
     {
-        return ((IImagingFactory)InnerRef).CreateEncoder(in containerFormat, in preferredVendor);
+        return InnerRef.CreateEncoder(in containerFormat, in preferredVendor);
     }
 
     public virtual IBitmapEncoderInfo CreateEncoderInfo(in ContainerFormat containerFormat, in VendorID? preferredVendor = null)
     {
-        return ((IImagingFactory)InnerRef).CreateEncoderInfo(in containerFormat, in preferredVendor);
+        return InnerRef.CreateEncoderInfo(in containerFormat, in preferredVendor);
     }
 
     public virtual IFastMetadataEncoder CreateFastMetadataEncoderFromDecoder(IBitmapDecoder decoder)
     {
-        return ((IImagingFactory)InnerRef).CreateFastMetadataEncoderFromDecoder(decoder);
+        return InnerRef.CreateFastMetadataEncoderFromDecoder(decoder);
     }
 
     public virtual IFastMetadataEncoder CreateFastMetadataEncoderFromFrameDecode(IBitmapFrameDecode frameDecode)
     {
-        return ((IImagingFactory)InnerRef).CreateFastMetadataEncoderFromFrameDecode(frameDecode);
+        return InnerRef.CreateFastMetadataEncoderFromFrameDecode(frameDecode);
     }
 
     public virtual IBitmapSource CreateFormatConvertedBitmap(
@@ -167,7 +167,7 @@ internal class ImagingComponentFactoryWrapper
     {
         // The arguments are passed in declaration order, and alphaThresholdPercent goes through
         // without any range check here.
-        return ((IImagingFactory)InnerRef).CreateFormatConvertedBitmap(
+        return InnerRef.CreateFormatConvertedBitmap(
             source,
             dstFormat,
             dither,
@@ -178,29 +178,29 @@ internal class ImagingComponentFactoryWrapper
 
     public virtual IImageEncoder CreateImageEncoder(IDevice device)
     {
-        return ((IImagingFactory)InnerRef).CreateImageEncoder(device);
+        return InnerRef.CreateImageEncoder(device);
     }
 
     public virtual IPalette ClonePalette(IPalette palette)
     {
-        return ((IImagingFactory)InnerRef).ClonePalette(palette);
+        return InnerRef.ClonePalette(palette);
     }
 
     public virtual IPalette CreatePalette()
     {
-        return ((IImagingFactory)InnerRef).CreatePalette();
+        return InnerRef.CreatePalette();
     }
 
     public virtual IPalette CreatePalette(
         BitmapPaletteType paletteType,
         bool addTransparentColor)
     {
-        return ((IImagingFactory)InnerRef).CreatePalette(paletteType, addTransparentColor);
+        return InnerRef.CreatePalette(paletteType, addTransparentColor);
     }
 
     public virtual IPalette CreatePalette(ReadOnlySpan<ColorBgra32> colors)
     {
-        return ((IImagingFactory)InnerRef).CreatePalette(colors);
+        return InnerRef.CreatePalette(colors);
     }
 
     public virtual IPalette CreatePaletteFromBitmap(
@@ -208,19 +208,19 @@ internal class ImagingComponentFactoryWrapper
         int colorCount,
         bool addTransparentColor)
     {
-        return ((IImagingFactory)InnerRef).CreatePaletteFromBitmap(bitmap, colorCount, addTransparentColor);
+        return InnerRef.CreatePaletteFromBitmap(bitmap, colorCount, addTransparentColor);
     }
 
     public virtual IMetadataQueryWriter CreateQueryWriter(in MetadataFormat metadataFormat, in VendorID? preferredVendor = null)
     {
         // The in arguments are passed without the in modifier. This still binds to the in
         // parameters, and C# passes them by reference when it can.
-        return ((IImagingFactory)InnerRef).CreateQueryWriter(metadataFormat, preferredVendor);
+        return InnerRef.CreateQueryWriter(metadataFormat, preferredVendor);
     }
 
     public virtual IMetadataQueryWriter CreateQueryWriterFromReader(IMetadataQueryReader queryReader, in VendorID? preferredVendor = null)
     {
-        return ((IImagingFactory)InnerRef).CreateQueryWriterFromReader(queryReader, preferredVendor);
+        return InnerRef.CreateQueryWriterFromReader(queryReader, preferredVendor);
     }
 
     /// <summary>

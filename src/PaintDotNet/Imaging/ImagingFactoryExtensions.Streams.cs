@@ -63,7 +63,7 @@ namespace PaintDotNet.Imaging
             using IBitmap bitmap = WIC.ImagingFactory.CreateBitmap(1, 1, PixelFormats.Pbgra32);
             using var d2dFactory = D2D1.CreateFactory7(FactoryType.SingleThreaded, new FactoryOptions(DebugLevel.None));
             using var deviceContext = d2dFactory.CreateBitmapDeviceContext(bitmap);
-            using IObjectRef resource = ((IResourceProvider)provider).CreateResource(new DeviceColorContextFactoryServices(deviceContext));
+            using IObjectRef resource = provider.CreateResource(new DeviceColorContextFactoryServices(deviceContext));
             using IDeviceColorContext deviceColorContext = resource.CreateRef<IDeviceColorContext>();
             return factory.CreateColorContext(deviceColorContext);
         }

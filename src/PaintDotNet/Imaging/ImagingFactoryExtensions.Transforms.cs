@@ -850,7 +850,7 @@ public static partial class ImagingFactoryExtensions
         // A source without a profile is assumed to use its pixel format's default profile, which
         // is borrowed.
         IColorProfile sourceProfile = source.ColorProfile ?? source.PixelFormat.GetDefaultColorProfileNoAddRef();
-        var transformed = CreateColorTransformedBitmap(factory, (IBitmapSource)source, sourceProfile, dstProfile, in dstPixelFormat);
+        var transformed = CreateColorTransformedBitmap(factory, source, sourceProfile, dstProfile, in dstPixelFormat);
 
         // If the transform already carries ICC information, it is returned directly with the
         // reference moved into the result.

@@ -844,7 +844,7 @@ public static partial class ImagingFactoryExtensions
         // The factory fallback returns an untyped source, and the cast moves its reference into
         // the typed result.
         return sourceClipper.Ref?.CreateClipper(rect)
-            ?? factory.CreateBitmapClipper((IBitmapSource)source, rect).CastOrTransferRef<IBitmapSource<TPixel>>();
+            ?? factory.CreateBitmapClipper(source, rect).CastOrTransferRef<IBitmapSource<TPixel>>();
     }
 
     /// <summary>
@@ -948,7 +948,7 @@ public static partial class ImagingFactoryExtensions
 
         // The untyped result is cast back to the typed interface, and its reference is moved into
         // the result.
-        return factory.CreateBitmapFlipRotator((IBitmapSource)source, options).CastOrTransferRef<IBitmapSource<TPixel>>();
+        return factory.CreateBitmapFlipRotator(source, options).CastOrTransferRef<IBitmapSource<TPixel>>();
     }
 
     internal static IBitmapSource<TPixel> CreateBufferedBitmap<TPixel>(
@@ -1359,7 +1359,7 @@ public static partial class ImagingFactoryExtensions
                 // own the buffer.
                 ILockedBitmap sourceLocked = SharedBitmap.Create(
                     default(RefHandle<object>),
-                    (void*)pSourceColors,
+                    pSourceColors,
                     new(width, 1),
                     sourceColors.Length,
                     sourcePixelFormat,
@@ -1372,7 +1372,7 @@ public static partial class ImagingFactoryExtensions
                 {
                     ILockedBitmap destinationLocked = SharedBitmap.Create(
                         default(RefHandle<object>),
-                        (void*)pDestinationColors,
+                        pDestinationColors,
                         new(width, 1),
                         destinationColors.Length,
                         dstPixelFormat,

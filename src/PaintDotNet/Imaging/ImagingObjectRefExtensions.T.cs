@@ -14,20 +14,20 @@ public static partial class ImagingObjectRefExtensions
     public static IBitmapSource<TPixel> CreateRefT<TPixel>(this IBitmapSource<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (IBitmapSource<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(IBitmapSource<TPixel>));
+        return (IBitmapSource<TPixel>)objectRef.CreateRef(typeof(IBitmapSource<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBitmap<TPixel> CreateRefT<TPixel>(this IBitmap<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (IBitmap<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(IBitmap<TPixel>));
+        return (IBitmap<TPixel>)objectRef.CreateRef(typeof(IBitmap<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBitmapLock<TPixel> CreateRefT<TPixel>(this IBitmapLock<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (IBitmapLock<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(IBitmapLock<TPixel>));
+        return (IBitmapLock<TPixel>)objectRef.CreateRef(typeof(IBitmapLock<TPixel>));
     }
 }

@@ -16,7 +16,7 @@ internal static partial class ImagingObjectRefExtensionsInternal
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBitmapCreateWindow CreateRef(this IBitmapCreateWindow objectRef)
     {
-        return (IBitmapCreateWindow)((IObjectRef)objectRef).CreateRef(typeof(IBitmapCreateWindow));
+        return (IBitmapCreateWindow)objectRef.CreateRef(typeof(IBitmapCreateWindow));
     }
 
     /// <summary>
@@ -28,39 +28,39 @@ internal static partial class ImagingObjectRefExtensionsInternal
     public static IBitmapCreateWindow<TPixel> CreateRefT<TPixel>(this IBitmapCreateWindow<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (IBitmapCreateWindow<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(IBitmapCreateWindow<TPixel>));
+        return (IBitmapCreateWindow<TPixel>)objectRef.CreateRef(typeof(IBitmapCreateWindow<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBitmapSourceCreateClipper CreateRef(this IBitmapSourceCreateClipper objectRef)
     {
-        return (IBitmapSourceCreateClipper)((IObjectRef)objectRef).CreateRef(typeof(IBitmapSourceCreateClipper));
+        return (IBitmapSourceCreateClipper)objectRef.CreateRef(typeof(IBitmapSourceCreateClipper));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBitmapSourceCreateClipper<TPixel> CreateRefT<TPixel>(this IBitmapSourceCreateClipper<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (IBitmapSourceCreateClipper<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(IBitmapSourceCreateClipper<TPixel>));
+        return (IBitmapSourceCreateClipper<TPixel>)objectRef.CreateRef(typeof(IBitmapSourceCreateClipper<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBitmapSourceMetadataOnlyTransform CreateRef(this IBitmapSourceMetadataOnlyTransform objectRef)
     {
-        return (IBitmapSourceMetadataOnlyTransform)((IObjectRef)objectRef).CreateRef(typeof(IBitmapSourceMetadataOnlyTransform));
+        return (IBitmapSourceMetadataOnlyTransform)objectRef.CreateRef(typeof(IBitmapSourceMetadataOnlyTransform));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBitmapSourceMetadataOnlyTransform<TPixel> CreateRefT<TPixel>(this IBitmapSourceMetadataOnlyTransform<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (IBitmapSourceMetadataOnlyTransform<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(IBitmapSourceMetadataOnlyTransform<TPixel>));
+        return (IBitmapSourceMetadataOnlyTransform<TPixel>)objectRef.CreateRef(typeof(IBitmapSourceMetadataOnlyTransform<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IBitmapSourceTransform CreateRef(this IBitmapSourceTransform objectRef)
     {
-        return (IBitmapSourceTransform)((IObjectRef)objectRef).CreateRef(typeof(IBitmapSourceTransform));
+        return (IBitmapSourceTransform)objectRef.CreateRef(typeof(IBitmapSourceTransform));
     }
 
     /// <summary>
@@ -71,13 +71,13 @@ internal static partial class ImagingObjectRefExtensionsInternal
     public static IBitmapSourceTransform<TPixelSource> CreateRefT<TPixelSource>(this IBitmapSourceTransform<TPixelSource> objectRef)
         where TPixelSource : unmanaged, INaturalPixelInfo
     {
-        return (IBitmapSourceTransform<TPixelSource>)((IObjectRef)objectRef).CreateRef(typeof(IBitmapSourceTransform<TPixelSource>));
+        return (IBitmapSourceTransform<TPixelSource>)objectRef.CreateRef(typeof(IBitmapSourceTransform<TPixelSource>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IColorMatrixBitmapTransform CreateRef(this IColorMatrixBitmapTransform objectRef)
     {
-        return (IColorMatrixBitmapTransform)((IObjectRef)objectRef).CreateRef(typeof(IColorMatrixBitmapTransform));
+        return (IColorMatrixBitmapTransform)objectRef.CreateRef(typeof(IColorMatrixBitmapTransform));
     }
 
     /// <summary>
@@ -89,19 +89,19 @@ internal static partial class ImagingObjectRefExtensionsInternal
         where TPixelIn : unmanaged, INaturalPixelInfo
         where TPixelOut : unmanaged, INaturalPixelInfo
     {
-        return (IColorMatrixBitmapTransform<TPixelIn, TPixelOut>)((IObjectRef)objectRef).CreateRef(typeof(IColorMatrixBitmapTransform<TPixelIn, TPixelOut>));
+        return (IColorMatrixBitmapTransform<TPixelIn, TPixelOut>)objectRef.CreateRef(typeof(IColorMatrixBitmapTransform<TPixelIn, TPixelOut>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IColorProfile CreateRef(this IColorProfile objectRef)
     {
-        return (IColorProfile)((IObjectRef)objectRef).CreateRef(typeof(IColorProfile));
+        return (IColorProfile)objectRef.CreateRef(typeof(IColorProfile));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IGammaConversionBitmapTransform CreateRef(this IGammaConversionBitmapTransform objectRef)
     {
-        return (IGammaConversionBitmapTransform)((IObjectRef)objectRef).CreateRef(typeof(IGammaConversionBitmapTransform));
+        return (IGammaConversionBitmapTransform)objectRef.CreateRef(typeof(IGammaConversionBitmapTransform));
     }
 
     /// <summary>
@@ -113,72 +113,72 @@ internal static partial class ImagingObjectRefExtensionsInternal
         where TPixelSource : unmanaged, INaturalPixelInfo
         where TPixelDst : unmanaged, INaturalPixelInfo
     {
-        return (IGammaConversionBitmapTransform<TPixelSource, TPixelDst>)((IObjectRef)objectRef).CreateRef(typeof(IGammaConversionBitmapTransform<TPixelSource, TPixelDst>));
+        return (IGammaConversionBitmapTransform<TPixelSource, TPixelDst>)objectRef.CreateRef(typeof(IGammaConversionBitmapTransform<TPixelSource, TPixelDst>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IIccBitmap CreateRef(this IIccBitmap objectRef)
     {
-        return (IIccBitmap)((IObjectRef)objectRef).CreateRef(typeof(IIccBitmap));
+        return (IIccBitmap)objectRef.CreateRef(typeof(IIccBitmap));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IIccBitmapSource CreateRef(this IIccBitmapSource objectRef)
     {
-        return (IIccBitmapSource)((IObjectRef)objectRef).CreateRef(typeof(IIccBitmapSource));
+        return (IIccBitmapSource)objectRef.CreateRef(typeof(IIccBitmapSource));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IIccBitmapSource<TPixel> CreateRefT<TPixel>(this IIccBitmapSource<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (IIccBitmapSource<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(IIccBitmapSource<TPixel>));
+        return (IIccBitmapSource<TPixel>)objectRef.CreateRef(typeof(IIccBitmapSource<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static IIccBitmap<TPixel> CreateRefT<TPixel>(this IIccBitmap<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (IIccBitmap<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(IIccBitmap<TPixel>));
+        return (IIccBitmap<TPixel>)objectRef.CreateRef(typeof(IIccBitmap<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static ILockedBitmap CreateRef(this ILockedBitmap objectRef)
     {
-        return (ILockedBitmap)((IObjectRef)objectRef).CreateRef(typeof(ILockedBitmap));
+        return (ILockedBitmap)objectRef.CreateRef(typeof(ILockedBitmap));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static ILockedBitmap<TPixel> CreateRefT<TPixel>(this ILockedBitmap<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (ILockedBitmap<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(ILockedBitmap<TPixel>));
+        return (ILockedBitmap<TPixel>)objectRef.CreateRef(typeof(ILockedBitmap<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static ISolidColorBitmap CreateRef(this ISolidColorBitmap objectRef)
     {
-        return (ISolidColorBitmap)((IObjectRef)objectRef).CreateRef(typeof(ISolidColorBitmap));
+        return (ISolidColorBitmap)objectRef.CreateRef(typeof(ISolidColorBitmap));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static ISolidColorBitmapSource CreateRef(this ISolidColorBitmapSource objectRef)
     {
-        return (ISolidColorBitmapSource)((IObjectRef)objectRef).CreateRef(typeof(ISolidColorBitmapSource));
+        return (ISolidColorBitmapSource)objectRef.CreateRef(typeof(ISolidColorBitmapSource));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static ISolidColorBitmapSource<TPixel> CreateRefT<TPixel>(this ISolidColorBitmapSource<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (ISolidColorBitmapSource<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(ISolidColorBitmapSource<TPixel>));
+        return (ISolidColorBitmapSource<TPixel>)objectRef.CreateRef(typeof(ISolidColorBitmapSource<TPixel>));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static ISolidColorBitmap<TPixel> CreateRefT<TPixel>(this ISolidColorBitmap<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (ISolidColorBitmap<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(ISolidColorBitmap<TPixel>));
+        return (ISolidColorBitmap<TPixel>)objectRef.CreateRef(typeof(ISolidColorBitmap<TPixel>));
     }
 
     /// <summary>
@@ -188,6 +188,6 @@ internal static partial class ImagingObjectRefExtensionsInternal
     public static ITileCachedBitmapSource<TPixel> CreateRefT<TPixel>(this ITileCachedBitmapSource<TPixel> objectRef)
         where TPixel : unmanaged, INaturalPixelInfo
     {
-        return (ITileCachedBitmapSource<TPixel>)((IObjectRef)objectRef).CreateRef(typeof(ITileCachedBitmapSource<TPixel>));
+        return (ITileCachedBitmapSource<TPixel>)objectRef.CreateRef(typeof(ITileCachedBitmapSource<TPixel>));
     }
 }

@@ -190,7 +190,7 @@ namespace PaintDotNet.Imaging
             // profile entry is always present when conversion succeeds.
             if (colorContexts.Count == 0)
             {
-                colorContexts.Add(((IBitmapSource)frame0).PixelFormat.CreateDefaultColorContext());
+                colorContexts.Add(frame0.PixelFormat.CreateDefaultColorContext());
             }
 
             foreach (var cc in colorContexts)

@@ -62,7 +62,7 @@ namespace PaintDotNet.Imaging
                 {
                     ReadOnlySpan<byte> chunkData = chunk.Data.AsSpan();
                     if (chunk.TotalLength != totalLength
-                        || (long)chunk.ChunkOffset + chunkData.Length > totalLength)
+                        || chunk.ChunkOffset + chunkData.Length > totalLength)
                     {
                         return null;
                     }

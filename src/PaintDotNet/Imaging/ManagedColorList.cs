@@ -80,7 +80,7 @@ namespace PaintDotNet.Imaging
         private IReadOnlyList<ColorRgba128Float> ConvertColors(IColorProfile dstColorProfile)
         {
             var imagingFactory = ImagingFactory.Instance;
-            var result = imagingFactory.ConvertColors((IReadOnlyList<ColorRgba128Float>)this.colors, this.colorProfile, dstColorProfile);
+            var result = imagingFactory.ConvertColors(colors, this.colorProfile, dstColorProfile);
             return result;
         }
 

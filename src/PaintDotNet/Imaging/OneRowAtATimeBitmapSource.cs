@@ -25,7 +25,7 @@ namespace PaintDotNet.Imaging
             ArgumentOutOfRangeException.ThrowIfLessThan(bufferStride, checked((int)srcStride), nameof(bufferStride));
 
             nuint pixelBufferSize = BitmapUtil.GetBufferSize(srcRect.Width, srcRect.Height, bufferStride, bitsPerPixel);
-            ArgumentOutOfRangeException.ThrowIfLessThan((nuint)bufferSize, pixelBufferSize, "(nuint)" + nameof(bufferSize));
+            ArgumentOutOfRangeException.ThrowIfLessThan(bufferSize, pixelBufferSize, "(nuint)" + nameof(bufferSize));
 
             byte* pLine = (byte*)buffer;
             int srcY = srcRect.Top;

@@ -40,8 +40,8 @@ internal sealed class PaddedBitmapSource<TPixel>
         int padRight,
         int padBottom)
         : base(new SizeInt32(
-            checked(((IBitmapSource)source).Size.Width + padLeft + padRight),
-            checked(((IBitmapSource)source).Size.Height + padTop + padBottom)))
+            checked(source.Size.Width + padLeft + padRight),
+            checked(source.Size.Height + padTop + padBottom)))
     {
         if (extendMode != BitmapExtendMode.Clamp && extendMode != BitmapExtendMode.Zero)
         {
@@ -67,7 +67,7 @@ internal sealed class PaddedBitmapSource<TPixel>
 
     protected override unsafe void OnCopyPixels(RegionPtr<TPixel> dst, Point2Int32 srcOffset)
     {
-        SizeInt32 sourceSize = ((IBitmapSource)this.source).Size;
+        SizeInt32 sourceSize = source.Size;
         bool clamp = this.extendMode == BitmapExtendMode.Clamp;
 
         // The destination columns [x0, x1) lie over the source; the rest is border.

@@ -1226,11 +1226,11 @@ namespace PaintDotNet.Imaging
             public IMetadataQueryReader Metadata => InnerRef.Metadata;
             public IBitmapSource Thumbnail => InnerRef.Thumbnail;
 
-            public SizeInt32 Size => ((IBitmapSource)InnerRef).Size;
-            public Vector2Double Resolution => ((IBitmapSource)InnerRef).Resolution;
-            public PixelFormat PixelFormat => ((IBitmapSource)InnerRef).PixelFormat;
-            public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect) => ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, srcRect);
-            public IPalette? GetPalette() => ((IBitmapSource)InnerRef).GetPalette();
+            public SizeInt32 Size => InnerRef.Size;
+            public Vector2Double Resolution => InnerRef.Resolution;
+            public PixelFormat PixelFormat => InnerRef.PixelFormat;
+            public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect) => InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, srcRect);
+            public IPalette? GetPalette() => InnerRef.GetPalette();
             unsafe void IBitmapSource.CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect) => CopyPixels(pBuffer, bufferStride, bufferSize, srcRect);
         }
 
@@ -1688,7 +1688,7 @@ namespace PaintDotNet.Imaging
                 get
                 {
                     VerifyNotDisposed();
-                    return ((IMetadataBlockReader)blockWriter).ContainerFormat;
+                    return blockWriter.ContainerFormat;
                 }
             }
 
@@ -1697,14 +1697,14 @@ namespace PaintDotNet.Imaging
                 get
                 {
                     VerifyNotDisposed();
-                    return ((IMetadataBlockReader)blockWriter).Count;
+                    return blockWriter.Count;
                 }
             }
 
             public IMetadataReader GetReaderByIndex(int index)
             {
                 VerifyNotDisposed();
-                return ((IMetadataBlockReader)blockWriter).GetReaderByIndex(index);
+                return blockWriter.GetReaderByIndex(index);
             }
 
             public void AddWriter(IMetadataWriter writer)

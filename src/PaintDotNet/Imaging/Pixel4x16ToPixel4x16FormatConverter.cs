@@ -18,7 +18,7 @@ namespace PaintDotNet.Imaging
         /// source.
         /// </summary>
         protected Pixel4x16ToPixel4x16FormatConverter(IBitmapSource<TPixel4x16In> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             this.source = new CopyPixelsBufferingSource<TPixel4x16In>(source);
         }

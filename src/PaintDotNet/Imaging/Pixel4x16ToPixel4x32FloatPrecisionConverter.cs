@@ -26,7 +26,7 @@ namespace PaintDotNet.Imaging
         }
 
         public Pixel4x16ToPixel4x32FloatPrecisionConverter(IBitmapSource<TPixel4x16> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             // Pixels are read through the buffering wrapper, and its Source property hands back
             // the wrapped source.

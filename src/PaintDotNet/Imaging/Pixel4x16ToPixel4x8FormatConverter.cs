@@ -17,7 +17,7 @@ namespace PaintDotNet.Imaging
         /// layout and precision changing.
         /// </summary>
         protected Pixel4x16ToPixel4x8FormatConverter(IBitmapSource<TPixel4x16> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             this.source = new CopyPixelsBufferingSource<TPixel4x16>(source);
         }

@@ -26,7 +26,7 @@ namespace PaintDotNet.Imaging
         }
 
         protected Pixel4x32FloatToPixel4x32FloatFormatConverter(IBitmapSource<TPixel4x32FloatIn> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             // The source is buffered, so the conversion reads from the wrapper and never from the
             // raw source.

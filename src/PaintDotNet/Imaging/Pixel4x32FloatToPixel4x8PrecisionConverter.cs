@@ -32,7 +32,7 @@ namespace PaintDotNet.Imaging
         }
 
         protected Pixel4x32FloatToPixel4x8PrecisionConverter(IBitmapSource<TPixel4x32Float> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             // The 32-bit float source is buffered before it is narrowed to 8 bits per channel.
             this.source = new CopyPixelsBufferingSource<TPixel4x32Float>(source);

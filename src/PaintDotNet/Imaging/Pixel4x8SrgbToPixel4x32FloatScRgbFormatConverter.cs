@@ -19,7 +19,7 @@ namespace PaintDotNet.Imaging
         where TPolicy : ISwizzlePremultiplyPolicy<TPolicy>
     {
         protected Pixel4x8SrgbToPixel4x32FloatScRgbFormatConverter(IBitmapSource<TPixel4x8> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             this.source = new CopyPixelsBufferingSource<TPixel4x8>(source);
             GC.SuppressFinalize(this);

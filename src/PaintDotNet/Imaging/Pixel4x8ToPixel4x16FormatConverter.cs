@@ -16,7 +16,7 @@ namespace PaintDotNet.Imaging
         /// Buffers the 8-bit source, and the output size equals the source size.
         /// </summary>
         protected Pixel4x8ToPixel4x16FormatConverter(IBitmapSource<TPixel4x8> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             this.source = new CopyPixelsBufferingSource<TPixel4x8>(source);
         }

@@ -31,7 +31,7 @@ namespace PaintDotNet.Imaging
         }
 
         protected Pixel4x8ToPixel4x32FloatPrecisionConverter(IBitmapSource<TPixel4x8> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             // The 8-bit source is buffered ahead of widening it to 32-bit float.
             this.source = new CopyPixelsBufferingSource<TPixel4x8>(source);

@@ -25,7 +25,7 @@ namespace PaintDotNet.Imaging
         }
 
         public Pixel4x8ToPixel4x8FormatConverter(IBitmapSource<TPixel4x8In> source)
-            : base(((IBitmapSource)source).Size)
+            : base(source.Size)
         {
             // Reads go through the buffering wrapper around the 8-bit source.
             this.source = new CopyPixelsBufferingSource<TPixel4x8In>(source);

@@ -37,9 +37,9 @@ internal static class PixelProcessorExtensions
         {
             processor.Process(
                 (byte*)input.Ptr,
-                (nint)input.BufferSize,
+                input.BufferSize,
                 (byte*)output.Ptr,
-                (nint)output.BufferSize);
+                output.BufferSize);
         }
     }
 }

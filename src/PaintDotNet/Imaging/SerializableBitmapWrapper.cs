@@ -39,29 +39,29 @@ internal sealed class SerializableBitmapWrapper<TPixel>
 
     public Vector2Double Resolution
     {
-        get => ((IBitmap)this.InnerRef).Resolution;
-        set => ((IBitmap)this.InnerRef).Resolution = value;
+        get => InnerRef.Resolution;
+        set => InnerRef.Resolution = value;
     }
 
     Vector2Double IBitmapSource.Resolution => ((IBitmapSource)this.InnerRef).Resolution;
 
-    public PixelFormat PixelFormat => ((IBitmapSource)this.InnerRef).PixelFormat;
+    public PixelFormat PixelFormat => InnerRef.PixelFormat;
 
-    public SizeInt32 Size => ((IBitmapSource)this.InnerRef).Size;
+    public SizeInt32 Size => InnerRef.Size;
 
     public void SetPalette(IPalette palette)
     {
-        ((IBitmap)this.InnerRef).SetPalette(palette);
+        InnerRef.SetPalette(palette);
     }
 
     public IPalette GetPalette()
     {
-        return ((IBitmapSource)this.InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
-        ((IBitmapSource)this.InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     private static unsafe IBitmap<TPixel> Deserialize(SerializationInfo info)
@@ -93,14 +93,14 @@ internal sealed class SerializableBitmapWrapper<TPixel>
     private protected override unsafe void GetObjectData(SerializationInfo info, StreamingContext context)
     {
         IBitmap<TPixel> bitmap = this.InnerRef;
-        SizeInt32 size = ((IBitmapSource)bitmap).Size;
+        SizeInt32 size = bitmap.Size;
         Vector2Double resolution = ((IBitmapSource)bitmap).Resolution;
 
         int stride = checked(size.Width * sizeof(TPixel));
         byte[] pixels = new byte[checked(stride * size.Height)];
         fixed (byte* pPixels = pixels)
         {
-            ((IBitmapSource)bitmap).CopyPixels(pPixels, stride, checked((uint)pixels.Length), null);
+            bitmap.CopyPixels(pPixels, stride, checked((uint)pixels.Length), null);
         }
 
         info.AddValue("width", size.Width);

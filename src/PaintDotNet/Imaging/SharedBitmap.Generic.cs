@@ -77,7 +77,7 @@ namespace PaintDotNet.Imaging
 
             if (rect == bounds)
             {
-                return ((IObjectRef)this).CreateRef<IBitmapLock<TPixel>>();
+                return this.CreateRef<IBitmapLock<TPixel>>();
             }
 
             if (!bounds.Contains(rect))
@@ -109,7 +109,7 @@ namespace PaintDotNet.Imaging
         {
             if (rect == new RectInt32(Point2Int32.Zero, this.Size))
             {
-                return ((IObjectRef)this).CreateRef<IBitmap<TPixel>>();
+                return this.CreateRef<IBitmap<TPixel>>();
             }
             else
             {

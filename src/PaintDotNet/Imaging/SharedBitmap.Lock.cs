@@ -13,7 +13,7 @@ internal sealed partial class SharedBitmap
         RectInt32 bounds = new RectInt32(Point2Int32.Zero, this.Size);
         if (rect == bounds)
         {
-            return ((IObjectRef)this).CreateRef<IBitmapLock>();
+            return this.CreateRef<IBitmapLock>();
         }
 
         if (!bounds.Contains(rect))

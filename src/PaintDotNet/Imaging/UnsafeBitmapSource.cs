@@ -119,10 +119,10 @@ namespace PaintDotNet.Imaging
                 // Copy at a bit level. It's always assumed that the pDstBuffer has adequate trailing padding, so
                 // we won't write bits that we aren't supposed to. They should just get overwritten anyway by the
                 // render code.
-                long copyWidthBits = (long)srcRect.Width * (long)bitsPerPixel;
+                long copyWidthBits = srcRect.Width * (long)bitsPerPixel;
                 // Destination bytes per row; e.g. 5 pixels at 4 bpp is 20 bits, so 3 bytes.
                 int copyWidthBytes = checked((int)((copyWidthBits + 7) >> 3));
-                long srcXBits = (long)srcRect.X * (long)bitsPerPixel;
+                long srcXBits = srcRect.X * (long)bitsPerPixel;
                 int srcXBytesOffset = checked((int)(srcXBits >> 3));
                 // Bit position of srcRect.X within its first source byte; e.g. X = 3 at 2 bpp
                 // gives bit 6, offset 0 byte.

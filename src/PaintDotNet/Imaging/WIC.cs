@@ -134,7 +134,7 @@ internal static partial class WIC
         try
         {
             // widthBytes = uiWidth * cbPixel, but must check for overflow
-            ulong widthBytes = checked((ulong)uiWidth * (ulong)cbPixel);
+            ulong widthBytes = checked(uiWidth * (ulong)cbPixel);
 
             // Cannot have cbStride less than widthBytes
             if (cbStride < widthBytes)

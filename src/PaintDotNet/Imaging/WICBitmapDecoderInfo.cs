@@ -87,7 +87,7 @@ internal class WICBitmapDecoderInfo
                 {
                     // The buffer is sized in bytes, not by struct count, because the pattern and
                     // mask data are stored after the structs in the same block.
-                    using var patternsBuffer = NativeAlloc<WICBitmapPattern>.AllocFromMinByteSize((nuint)cbPatterns, true);
+                    using var patternsBuffer = NativeAlloc<WICBitmapPattern>.AllocFromMinByteSize(cbPatterns, true);
 
                     uint actualPatternCount;
                     uint actualCbPatterns;

@@ -149,7 +149,7 @@ internal unsafe class WICBitmapSource
 
                 // A single row with a buffer shorter than the stride: retry with the stride shrunk
                 // to the buffer size, so the source sees one row that exactly fills it.
-                if (rect.Height == 1 && (long)bufferSize < bufferStride)
+                if (rect.Height == 1 && bufferSize < bufferStride)
                 {
                     //
                     // If it's only one scanline, don't bother subdividing the job.
@@ -164,8 +164,8 @@ internal unsafe class WICBitmapSource
                     CopyPixels(firstLineBuffer, firstLineBufferStride, firstLineBufferSize, firstLineRect);
                 }
                 else if (rect.Height > 1
-                    && (long)bufferSize < entireLength
-                    && (long)bufferSize > lastLineStart)
+                    && bufferSize < entireLength
+                    && bufferSize > lastLineStart)
                 {
                     //
                     // Divide the work into two: the first part is (height-1) scanlines high.

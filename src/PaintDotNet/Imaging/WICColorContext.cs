@@ -75,7 +75,7 @@ internal class WICColorContext
         {
             // Casting through ushort keeps only the low 16 bits of the enum value before it is
             // widened to uint.
-            selfHandle.pWICColorContext->InitializeFromExifColorSpace((uint)(ushort)exifColorSpace).ThrowOnError();
+            selfHandle.pWICColorContext->InitializeFromExifColorSpace((ushort)exifColorSpace).ThrowOnError();
             ClearCachedProfile();
         }
     }

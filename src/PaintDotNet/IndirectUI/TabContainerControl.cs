@@ -93,7 +93,7 @@ namespace PaintDotNet.IndirectUI
 
             for (int i = 0; i < this.tabPages.Count; ++i)
             {
-                Control tabPage = (Control)this.tabPages[i];
+                Control tabPage = this.tabPages[i];
                 // Width is set before measuring, so each preferred height is computed at the
                 // control's current width.
                 tabPage.Width = minWidth;

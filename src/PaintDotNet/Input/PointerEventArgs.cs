@@ -38,7 +38,7 @@ namespace PaintDotNet.Input
 
             pointsHistory.Add(point);
 
-            return Get(pointerID, pointerType, (IReadOnlyList<PointerPoint>)pointsHistory, modifierKeys, wheelDirection, wheelDelta);
+            return Get(pointerID, pointerType, pointsHistory, modifierKeys, wheelDirection, wheelDelta);
         }
 
         public static PointerEventArgs Get(int pointerID, PointerType pointerType, IReadOnlyList<PointerPoint> pointsHistory, PointerModifierKeys modifierKeys, PointerWheelDirection wheelDirection, int wheelDelta) => Get(false, pointerID, pointerType, pointsHistory, modifierKeys, wheelDirection, wheelDelta);

@@ -47,19 +47,19 @@ namespace PaintDotNet.Input
     [Flags]
     internal enum RawPointerMessageFlags : uint
     {
-        None = (uint)RawPointerFlags.None,
-        New = (uint)RawPointerFlags.New,
-        InRange = (uint)RawPointerFlags.InRange,
-        InContact = (uint)RawPointerFlags.InContact,
-        FirstButton = (uint)RawPointerFlags.FirstButton,
-        SecondButton = (uint)RawPointerFlags.SecondButton,
-        ThirdButton = (uint)RawPointerFlags.ThirdButton,
-        FourthButton = (uint)RawPointerFlags.FourthButton,
-        FifthButton = (uint)RawPointerFlags.FifthButton,
-        ButtonsMask = (uint)RawPointerFlags.ButtonsMask,
-        Primary = (uint)RawPointerFlags.Primary,
-        Confidence = (uint)RawPointerFlags.Confidence,
-        Canceled = (uint)RawPointerFlags.Canceled,
+        None = RawPointerFlags.None,
+        New = RawPointerFlags.New,
+        InRange = RawPointerFlags.InRange,
+        InContact = RawPointerFlags.InContact,
+        FirstButton = RawPointerFlags.FirstButton,
+        SecondButton = RawPointerFlags.SecondButton,
+        ThirdButton = RawPointerFlags.ThirdButton,
+        FourthButton = RawPointerFlags.FourthButton,
+        FifthButton = RawPointerFlags.FifthButton,
+        ButtonsMask = RawPointerFlags.ButtonsMask,
+        Primary = RawPointerFlags.Primary,
+        Confidence = RawPointerFlags.Confidence,
+        Canceled = RawPointerFlags.Canceled,
     }
 
     internal static class RawPointerPressure

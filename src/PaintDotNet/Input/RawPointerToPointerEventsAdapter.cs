@@ -283,7 +283,7 @@ namespace PaintDotNet.Input
             }
 
             bool handled;
-            using (var pea = PointerEventArgs.Get(pointerID, pointerType, (IReadOnlyList<PointerPoint>)movePoints, modifierKeys))
+            using (var pea = PointerEventArgs.Get(pointerID, pointerType, movePoints, modifierKeys))
             {
                 this.sink.OnPointerMoved(this, pea);
                 handled = pea.Handled;

@@ -50,7 +50,7 @@ namespace PaintDotNet.Internal
 
         public IAsync Receive(Action<Result> handler)
         {
-            Result result = Func.Try(handler, (Result)this.result);
+            Result result = Func.Try(handler, this.result);
             return new AsyncConst(result);
         }
 

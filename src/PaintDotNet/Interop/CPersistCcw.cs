@@ -73,7 +73,7 @@ internal unsafe partial struct CPersistCcw
         // has no effect on the result.
         Unsafe.SkipInit<CPersistCcw>(out var tag);
         
-        return (long)((byte*)&tag.generatedFields.vtblInternalIUnknown - (byte*)&tag);
+        return (byte*)&tag.generatedFields.vtblInternalIUnknown - (byte*)&tag;
     }
     
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

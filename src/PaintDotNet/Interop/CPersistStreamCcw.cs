@@ -157,7 +157,7 @@ internal unsafe partial struct CPersistStreamCcw
     {
         Unsafe.SkipInit<CPersistStreamCcw>(out var tag);
         
-        return (long)((byte*)&tag.generatedFields.vtblInternalIUnknown - (byte*)&tag);
+        return (byte*)&tag.generatedFields.vtblInternalIUnknown - (byte*)&tag;
     }
     
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -228,7 +228,7 @@ internal static partial class ComObject
 
             if (refCom.HasRef)
             {
-                HRESULT hr = ((IComObject)refCom.Ref).QueryInterface(in iid, ppvObject);
+                HRESULT hr = refCom.Ref.QueryInterface(in iid, ppvObject);
 
                 if (hr != E.E_NOINTERFACE)
                     return hr;

@@ -93,7 +93,7 @@ internal static class ComObjectExtensions
             {
                 // This releases our QueryInterface reference in finally, so TryCreateRef must take
                 // its own reference if it keeps the pointer.
-                objectRef = ComObjectRef.TryCreateRef<T>((void*)res.Get());
+                objectRef = ComObjectRef.TryCreateRef<T>(res.Get());
                 return objectRef is not null;
             }
         }

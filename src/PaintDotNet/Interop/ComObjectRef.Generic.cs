@@ -15,7 +15,7 @@ internal class ComObjectRef<T>
 
     public unsafe int AddRef(T** ppObject)
     {
-        return ((IComObject)this).QueryInterface(ppObject);
+        return this.QueryInterface(ppObject);
     }
 
     unsafe int IComObject.QueryInterface(in Guid iid, void** ppvObject)

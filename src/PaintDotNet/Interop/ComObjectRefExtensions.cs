@@ -15,9 +15,9 @@ internal static class ComObjectRefExtensions
         IComObjectRef comObjectRef2)
     {
         using ComPtr<IUnknown> pObject1 = default;
-        ((HRESULT)((IComObject)comObjectRef1).QueryInterface(&pObject1)).ThrowOnError();
+        ((HRESULT)comObjectRef1.QueryInterface(&pObject1)).ThrowOnError();
         using ComPtr<IUnknown> pObject2 = default;
-        ((HRESULT)((IComObject)comObjectRef2).QueryInterface(&pObject2)).ThrowOnError();
+        ((HRESULT)comObjectRef2.QueryInterface(&pObject2)).ThrowOnError();
 
         return pObject1.Get() == pObject2.Get();
     }
@@ -27,7 +27,7 @@ internal static class ComObjectRefExtensions
         Guid iid,
         void** ppvObject)
     {
-        ((HRESULT)((IComObject)comObjectRef).QueryInterface(in iid, ppvObject)).ThrowOnError();
+        ((HRESULT)comObjectRef.QueryInterface(in iid, ppvObject)).ThrowOnError();
     }
 
     public static unsafe void GetInterface<T>(
@@ -35,7 +35,7 @@ internal static class ComObjectRefExtensions
         T** ppObject)
         where T : unmanaged, IUnknown.Interface
     {
-        ((HRESULT)((IComObject)comObjectRef).QueryInterface(ppObject)).ThrowOnError();
+        ((HRESULT)comObjectRef.QueryInterface(ppObject)).ThrowOnError();
     }
 
     public static unsafe bool TryGetInterface<T>(
@@ -43,7 +43,7 @@ internal static class ComObjectRefExtensions
         T** ppObject)
         where T : unmanaged, IUnknown.Interface
     {
-        return ((HRESULT)((IComObject)comObjectRef).QueryInterface(ppObject)).SUCCEEDED;
+        return ((HRESULT)comObjectRef.QueryInterface(ppObject)).SUCCEEDED;
     }
 
     public static unsafe void GetInterface<T>(
@@ -51,7 +51,7 @@ internal static class ComObjectRefExtensions
         ComPtr<T>* ppObject)
         where T : unmanaged, IUnknown.Interface
     {
-        ((HRESULT)((IComObject)comObjectRef).QueryInterface(ppObject)).ThrowOnError();
+        ((HRESULT)comObjectRef.QueryInterface(ppObject)).ThrowOnError();
     }
 
     public static unsafe bool TryGetInterface<T>(
@@ -59,7 +59,7 @@ internal static class ComObjectRefExtensions
         ComPtr<T>* ppObject)
         where T : unmanaged, IUnknown.Interface
     {
-        return ((HRESULT)((IComObject)comObjectRef).QueryInterface(ppObject)).SUCCEEDED;
+        return ((HRESULT)comObjectRef.QueryInterface(ppObject)).SUCCEEDED;
     }
 
     public static unsafe uint GetRefCount(

@@ -65,7 +65,7 @@ internal class ComObjectRefWrapper<TInterface>
     {
         if (comObjectRef is not null)
         {
-            return (HRESULT)((IComObject)comObjectRef).QueryInterface(in iid, ppvObject);
+            return (HRESULT)comObjectRef.QueryInterface(in iid, ppvObject);
         }
         else if (ppvObject == null)
         {

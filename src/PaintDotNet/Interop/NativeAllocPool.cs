@@ -97,7 +97,7 @@ internal sealed class NativeAllocPool
 
         int minIndex = bufferSizeLog2 - minBufferSizeLog2;
         // ReSharper disable once RedundantCast
-        index = Math.Max((int)0, minIndex);
+        index = Math.Max(0, minIndex);
         return true;
     }
 
@@ -169,7 +169,7 @@ internal sealed class NativeAllocPool
         {
             if (zeroFill)
             {
-                BufferUtil.Clear((void*)buffer.Get(), buffer.Size.ToUInt64());
+                BufferUtil.Clear(buffer.Get(), buffer.Size.ToUInt64());
             }
 
             return buffer;

@@ -41,7 +41,7 @@ internal readonly ref struct RefCreator<T>
         }
         else
         {
-            return ComObjectRef.CreateRef<T>((void*)this.pComObject);
+            return ComObjectRef.CreateRef<T>(pComObject);
         }
     }
 }

@@ -67,7 +67,7 @@ internal abstract class WeakComObjectMap : ITrimmable
         }
 
         using var unkPtr = default(ComPtr<IUnknown>);
-        ((IUnknown*)pObject)->QueryInterface(TerraFX.Interop.Windows.Windows.__uuidof<IUnknown>(), (void**)unkPtr.GetAddressOf());
+        pObject->QueryInterface(TerraFX.Interop.Windows.Windows.__uuidof<IUnknown>(), (void**)unkPtr.GetAddressOf());
 
         while (true)
         {

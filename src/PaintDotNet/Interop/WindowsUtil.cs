@@ -138,7 +138,7 @@ namespace PaintDotNet.Interop
             // The 64-bit product cannot overflow. The denominator is widened so that negating
             // int.MinValue below stays representable.
             long signed_quotient = (long)number * numerator;
-            long signed_denominator = (long)denominator;
+            long signed_denominator = denominator;
 
             // Making the denominator positive moves the sign onto the quotient, so one rounding
             // rule covers every case.

@@ -26,7 +26,7 @@ internal sealed unsafe class HeapBuffer
         Validate.Begin().IsNotNull(heap, nameof(heap)).IsPositive(size, nameof(size)).Check();
 
         // Keeps the allocator referenced until this buffer is disposed.
-        ownerRef = ((IAllocator)heap).CreateRef();
+        ownerRef = heap.CreateRef();
         this.hHeap = heap.Handle;
 
         uint dwFlags = 0;

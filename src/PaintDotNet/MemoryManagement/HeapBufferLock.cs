@@ -21,7 +21,7 @@ internal sealed unsafe class HeapBufferLock
 
     public HeapBufferLock(HeapBuffer buffer, void* pBuffer, long startOffset, long length)
     {
-        this.ownerRef = ((IBuffer)buffer).CreateRef();
+        this.ownerRef = buffer.CreateRef();
         pLockBegin = (void*)((nint)pBuffer + startOffset);
         this.size = length;
     }

@@ -28,7 +28,7 @@ internal sealed unsafe class VirtualMemoryLock
         this.buffer = buffer;
         // Raising the lock count blocks DisregardContents until Dispose lowers it again.
         this.buffer.IncrementLockCount();
-        this.bufferRef = ((IVirtualMemory)this.buffer).CreateRef();
+        this.bufferRef = this.buffer.CreateRef();
 
         pLockBegin = (void*)((nint)pBuffer + startOffset);
         this.size = length;

@@ -62,7 +62,7 @@ namespace PaintDotNet.Native
             // message is optional.
             nint ptr = this.getLastError(structPtr);
 
-            string? message = ptr != (nint)0
+            string? message = ptr != 0
                 ? Marshal.PtrToStringAnsi(ptr)
                 : null;
 

@@ -26,7 +26,7 @@ namespace PaintDotNet.Numerics
         {
             while (length > 0)
             {
-                int chunk = (int)Math.Min(length, (nint)MaxChunkLength);
+                int chunk = (int)Math.Min(length, MaxChunkLength);
                 TOperator.Invoke(pOutput, pInput, chunk);
                 pOutput += chunk;
                 pInput += chunk;
@@ -77,7 +77,7 @@ namespace PaintDotNet.Numerics
         {
             while (length > 0)
             {
-                int chunk = (int)Math.Min(length, (nint)MaxChunkLength);
+                int chunk = (int)Math.Min(length, MaxChunkLength);
                 TOperator.Invoke(pOutput, pInput1, pInput2, chunk);
                 pOutput += chunk;
                 pInput1 += chunk;
@@ -133,7 +133,7 @@ namespace PaintDotNet.Numerics
         {
             while (length > 0)
             {
-                int chunk = (int)Math.Min(length, (nint)MaxChunkLength);
+                int chunk = (int)Math.Min(length, MaxChunkLength);
                 TOperator.Invoke(pOutput, pInput1, input2, chunk);
                 pOutput += chunk;
                 pInput1 += chunk;
@@ -187,7 +187,7 @@ namespace PaintDotNet.Numerics
         {
             while (length > 0)
             {
-                int chunk = (int)Math.Min(length, (nint)MaxChunkLength);
+                int chunk = (int)Math.Min(length, MaxChunkLength);
                 TOperator.Invoke(pOutput, pInput1, pInput2, pInput3, chunk);
                 pOutput += chunk;
                 pInput1 += chunk;

@@ -535,7 +535,7 @@ namespace PaintDotNet.Numerics
 
                 // The ushort is widened to ulong before the shift, so it cannot spill into another
                 // channel. The OR below only fills bits that the mask has already cleared.
-                ulong shiftedChannelInput = (ulong)channelValue << (int)xyzwByteShift16;
+                ulong shiftedChannelInput = (ulong)channelValue << xyzwByteShift16;
 
                 return maskedOutput | shiftedChannelInput;
             }
@@ -568,8 +568,8 @@ namespace PaintDotNet.Numerics
                 /// field.
                 /// </summary>
                 public static int Channel => 0;
-                public static int Xyzw32ChannelShift => unchecked((int)0);
-                public static uint Xyzw32OtherChannelsMask => unchecked((uint)0xFFFFFF00);
+                public static int Xyzw32ChannelShift => unchecked(0);
+                public static uint Xyzw32OtherChannelsMask => unchecked(0xFFFFFF00);
                 /// <summary>
                 /// These are built from the scalar mask on each access. They are expression-bodied
                 /// properties, not cached fields.
@@ -577,8 +577,8 @@ namespace PaintDotNet.Numerics
                 public static Vector128<uint> Xyzw32OtherChannelsMaskVector128 => Vector128.Create(Xyzw32OtherChannelsMask);
                 public static Vector256<uint> Xyzw32OtherChannelsMaskVector256 => Vector256.Create(Xyzw32OtherChannelsMask);
                 public static Vector512<uint> Xyzw32OtherChannelsMaskVector512 => Vector512.Create(Xyzw32OtherChannelsMask);
-                public static int Xyzw64ChannelShift => unchecked((int)0);
-                public static ulong Xyzw64OtherChannelsMask => unchecked((ulong)0xFFFFFFFFFFFF0000);
+                public static int Xyzw64ChannelShift => unchecked(0);
+                public static ulong Xyzw64OtherChannelsMask => unchecked(0xFFFFFFFFFFFF0000);
                 public static Vector128<ulong> Xyzw64OtherChannelsMaskVector128 => Vector128.Create(Xyzw64OtherChannelsMask);
                 public static Vector256<ulong> Xyzw64OtherChannelsMaskVector256 => Vector256.Create(Xyzw64OtherChannelsMask);
             }

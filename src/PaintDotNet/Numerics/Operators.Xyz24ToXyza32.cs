@@ -88,7 +88,7 @@ internal static partial class Operators
                 // Gathers 4 packed 3-byte pixels into 4 uints. Index 255 is out of range, so
                 // Shuffle writes 0 into that byte, and the OR below then fills it with alpha.
                 var shuffleVec = Vector128.Create(
-                            (byte)0, 1, 2, 255,
+                            0, 1, 2, 255,
                             3, 4, 5, 255,
                             6, 7, 8, 255,
                             9, 10, 11, 255).AsByte();
@@ -143,7 +143,7 @@ internal static partial class Operators
                 var pInputByte = (byte*)pInput;
 
                 var shuffleVec = Vector128.Create(
-                        (byte)0, 1, 2, 255,
+                        0, 1, 2, 255,
                         3, 4, 5, 255,
                         6, 7, 8, 255,
                         9, 10, 11, 255).AsByte();

@@ -55,7 +55,7 @@ internal static partial class Operators
                 // Expands 2 packed 6-byte pixels into 2 ulongs. Index 255 produces zero bytes,
                 // which the alpha OR then sets.
                 var shuffleVec = Vector128.Create(
-                            (byte)0, 1, 2, 3, 4, 5, 255, 255,
+                            0, 1, 2, 3, 4, 5, 255, 255,
                             6, 7, 8, 9, 10, 11, 255, 255);
 
                 var alphaMask = Vector128.Create(0xFFFF_0000_0000_0000UL);

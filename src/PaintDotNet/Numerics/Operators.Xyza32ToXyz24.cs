@@ -64,10 +64,10 @@ internal partial class Operators
                 // Vector128.Shuffle yields 0 for out-of-range indices, so 255 zero-fills the last
                 // four bytes.
                 Vector128<byte> mask = Vector128.Create(
-                    (byte)0, (byte)1, (byte)2,   // bytes 0 - 2
-                    (byte)4, (byte)5, (byte)6,   // bytes 4 - 6
-                    (byte)8, (byte)9, (byte)10,  // bytes 8 - 10
-                    (byte)12, (byte)13, (byte)14, // bytes 12 - 14
+                    0, 1, 2,   // bytes 0 - 2
+                    4, 5, 6,   // bytes 4 - 6
+                    8, 9, 10,  // bytes 8 - 10
+                    12, 13, 14, // bytes 12 - 14
                     255, 255, 255, 255); // bytes 12 - 15 will be 0
 
                 // Each pass reads 4 pixels (16 bytes) but stores 16 bytes while only 12 are valid.

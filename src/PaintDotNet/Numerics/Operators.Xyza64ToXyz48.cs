@@ -63,10 +63,10 @@ internal partial class Operators
                 byte* pOutputBytes = (byte*)pOutput;
 
                 Vector128<byte> mask = Vector128.Create(
-                    (byte)0, (byte)1, (byte)2, (byte)3, // Low 64-bits: R (bytes 0,1), G (bytes 2,3)
-                    (byte)4, (byte)5,                  // Low 64-bits: B (bytes 4,5)
-                    (byte)8, (byte)9, (byte)10, (byte)11, // High 64-bits: R (bytes 8,9), G (bytes 10,11)
-                    (byte)12, (byte)13,                // High 64-bits: B (bytes 12,13)
+                    0, 1, 2, 3, // Low 64-bits: R (bytes 0,1), G (bytes 2,3)
+                    4, 5,                  // Low 64-bits: B (bytes 4,5)
+                    8, 9, 10, 11, // High 64-bits: R (bytes 8,9), G (bytes 10,11)
+                    12, 13,                // High 64-bits: B (bytes 12,13)
                     255, 255, 255, 255);              // Zero out remaining bytes (A and padding)
    
                 // Each pass loads 2 pixels (16 bytes) and stores 16 bytes, of which 12 are valid.

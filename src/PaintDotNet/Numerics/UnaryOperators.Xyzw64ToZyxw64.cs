@@ -43,14 +43,14 @@ internal static partial class Operators
                         vector = Vector512.Shuffle(
                             vector,
                             Vector512.Create(
-                                (ushort)2, (ushort)1, (ushort)0, (ushort)3,
-                                (ushort)6, (ushort)5, (ushort)4, (ushort)7,
-                                (ushort)10, (ushort)9, (ushort)8, (ushort)11,
-                                (ushort)14, (ushort)13, (ushort)12, (ushort)15,
-                                (ushort)18, (ushort)17, (ushort)16, (ushort)19,
-                                (ushort)22, (ushort)21, (ushort)20, (ushort)23,
-                                (ushort)26, (ushort)25, (ushort)24, (ushort)27,
-                                (ushort)30, (ushort)29, (ushort)28, (ushort)31));
+                                2, 1, 0, 3,
+                                6, 5, 4, 7,
+                                10, 9, 8, 11,
+                                14, 13, 12, 15,
+                                18, 17, 16, 19,
+                                22, 21, 20, 23,
+                                26, 25, 24, 27,
+                                30, 29, 28, (ushort)31));
                         Vector512.Store(vector, (ushort*)pOutput);
 
                         pOutput += Vector512<ulong>.Count;
@@ -66,10 +66,10 @@ internal static partial class Operators
                         vector = Vector256.Shuffle(
                             vector,
                             Vector256.Create(
-                                (ushort)2, (ushort)1, (ushort)0, (ushort)3,
-                                (ushort)6, (ushort)5, (ushort)4, (ushort)7,
-                                (ushort)10, (ushort)9, (ushort)8, (ushort)11,
-                                (ushort)14, (ushort)13, (ushort)12, (ushort)15));
+                                2, 1, 0, 3,
+                                6, 5, 4, 7,
+                                10, 9, 8, 11,
+                                14, 13, 12, (ushort)15));
                         Vector256.Store(vector, (ushort*)pOutput);
 
                         pOutput += Vector256<ulong>.Count;
@@ -85,8 +85,8 @@ internal static partial class Operators
                     vector = Vector128.Shuffle(
                         vector,
                         Vector128.Create(
-                            (ushort)2, (ushort)1, (ushort)0, (ushort)3,
-                            (ushort)6, (ushort)5, (ushort)4, (ushort)7));
+                            2, 1, 0, 3,
+                            6, 5, 4, (ushort)7));
                     Vector128.Store(vector, (ushort*)pOutput);
 
                     pOutput += Vector128<ulong>.Count;
@@ -101,8 +101,8 @@ internal static partial class Operators
                     temp = Vector128.Shuffle(
                         temp,
                         Vector128.Create(
-                            (ushort)2, (ushort)1, (ushort)0, (ushort)3,
-                            (ushort)6, (ushort)5, (ushort)4, (ushort)7));
+                            2, 1, 0, 3,
+                            6, 5, 4, (ushort)7));
                     ulong result = Vector128.ToScalar(Vector128.AsUInt64(temp));
                     *pOutput = result;
 

@@ -462,13 +462,13 @@ internal static class VectorUtil
 
         // In Vector128.Shuffle an out-of-range index such as -1 yields zero. That zero is what
         // lets the two halves be merged with ConditionalSelect.
-        var h1_1 = Vector128.Shuffle(vector1, Vector128.Create((short)0, 2, 4, 6, -1, -1, -1, -1));
-        var h2_1 = Vector128.Shuffle(vector1, Vector128.Create((short)1, 3, 5, 7, -1, -1, -1, -1));
-        var h1_2 = Vector128.Shuffle(vector2, Vector128.Create((short)-1, -1, -1, -1, 0, 2, 4, 6));
-        var h2_2 = Vector128.Shuffle(vector2, Vector128.Create((short)-1, -1, -1, -1, 1, 3, 5, 7));
+        var h1_1 = Vector128.Shuffle(vector1, Vector128.Create(0, 2, 4, 6, -1, -1, -1, -1));
+        var h2_1 = Vector128.Shuffle(vector1, Vector128.Create(1, 3, 5, 7, -1, -1, -1, -1));
+        var h1_2 = Vector128.Shuffle(vector2, Vector128.Create(-1, -1, -1, -1, 0, 2, 4, 6));
+        var h2_2 = Vector128.Shuffle(vector2, Vector128.Create(-1, -1, -1, -1, 1, 3, 5, 7));
         // The mask takes lanes 0..3 from vector1's shuffles and lanes 4..7 from vector2's.
-        var h1 = Vector128.ConditionalSelect(Vector128.Create((short)-1, -1, -1, -1, 0, 0, 0, 0), h1_1, h1_2);
-        var h2 = Vector128.ConditionalSelect(Vector128.Create((short)-1, -1, -1, -1, 0, 0, 0, 0), h2_1, h2_2);
+        var h1 = Vector128.ConditionalSelect(Vector128.Create(-1, -1, -1, -1, 0, 0, 0, 0), h1_1, h1_2);
+        var h2 = Vector128.ConditionalSelect(Vector128.Create(-1, -1, -1, -1, 0, 0, 0, 0), h2_1, h2_2);
 
         return h1 + h2;
     }
@@ -485,8 +485,8 @@ internal static class VectorUtil
             return Ssse3.HorizontalAdd(vector, Vector128<short>.Zero);
         }
 
-        var h2 = Vector128.Shuffle(vector, Vector128.Create((short)0, 2, 4, 6, -1, -1, -1, -1));
-        var h1 = Vector128.Shuffle(vector, Vector128.Create((short)1, 3, 5, 7, -1, -1, -1, -1));
+        var h2 = Vector128.Shuffle(vector, Vector128.Create(0, 2, 4, 6, -1, -1, -1, -1));
+        var h1 = Vector128.Shuffle(vector, Vector128.Create(1, 3, 5, 7, -1, -1, -1, -1));
 
         return h2 + h1;
     }
@@ -504,12 +504,12 @@ internal static class VectorUtil
             return Avx2.HorizontalAdd(vector1, vector2);
         }
 
-        var h1_1 = Vector256.Shuffle(vector1, Vector256.Create((short)0, 2, 4, 6, -1, -1, -1, -1, 8, 10, 12, 14, -1, -1, -1, -1));
-        var h2_1 = Vector256.Shuffle(vector1, Vector256.Create((short)1, 3, 5, 7, -1, -1, -1, -1, 9, 11, 13, 15, -1, -1, -1, -1));
-        var h1_2 = Vector256.Shuffle(vector2, Vector256.Create((short)-1, -1, -1, -1, 0, 2, 4, 6, -1, -1, -1, -1, 8, 10, 12, 14));
-        var h2_2 = Vector256.Shuffle(vector2, Vector256.Create((short)-1, -1, -1, -1, 1, 3, 5, 7, -1, -1, -1, -1, 9, 11, 13, 15));
-        var h1 = Vector256.ConditionalSelect(Vector256.Create((short)-1, -1, -1, -1, 0, 0, 0, 0, -1, -1, -1, -1, 0, 0, 0, 0), h1_1, h1_2);
-        var h2 = Vector256.ConditionalSelect(Vector256.Create((short)-1, -1, -1, -1, 0, 0, 0, 0, -1, -1, -1, -1, 0, 0, 0, 0), h2_1, h2_2);
+        var h1_1 = Vector256.Shuffle(vector1, Vector256.Create(0, 2, 4, 6, -1, -1, -1, -1, 8, 10, 12, 14, -1, -1, -1, -1));
+        var h2_1 = Vector256.Shuffle(vector1, Vector256.Create(1, 3, 5, 7, -1, -1, -1, -1, 9, 11, 13, 15, -1, -1, -1, -1));
+        var h1_2 = Vector256.Shuffle(vector2, Vector256.Create(-1, -1, -1, -1, 0, 2, 4, 6, -1, -1, -1, -1, 8, 10, 12, 14));
+        var h2_2 = Vector256.Shuffle(vector2, Vector256.Create(-1, -1, -1, -1, 1, 3, 5, 7, -1, -1, -1, -1, 9, 11, 13, 15));
+        var h1 = Vector256.ConditionalSelect(Vector256.Create(-1, -1, -1, -1, 0, 0, 0, 0, -1, -1, -1, -1, 0, 0, 0, 0), h1_1, h1_2);
+        var h2 = Vector256.ConditionalSelect(Vector256.Create(-1, -1, -1, -1, 0, 0, 0, 0, -1, -1, -1, -1, 0, 0, 0, 0), h2_1, h2_2);
 
         return h1 + h2;
     }
@@ -522,8 +522,8 @@ internal static class VectorUtil
             return Avx2.HorizontalAdd(vector, Vector256<short>.Zero);
         }
 
-        var h2 = Vector256.Shuffle(vector, Vector256.Create((short)0, 2, 4, 6, -1, -1, -1, -1, 8, 10, 12, 14, -1, -1, -1, -1));
-        var h1 = Vector256.Shuffle(vector, Vector256.Create((short)1, 3, 5, 7, -1, -1, -1, -1, 9, 11, 13, 15, -1, -1, -1, -1));
+        var h2 = Vector256.Shuffle(vector, Vector256.Create(0, 2, 4, 6, -1, -1, -1, -1, 8, 10, 12, 14, -1, -1, -1, -1));
+        var h1 = Vector256.Shuffle(vector, Vector256.Create(1, 3, 5, 7, -1, -1, -1, -1, 9, 11, 13, 15, -1, -1, -1, -1));
 
         return h2 + h1;
     }
@@ -535,8 +535,8 @@ internal static class VectorUtil
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static Vector512<short> HorizontalAddWithin128BitLanes(Vector512<short> vector)
     {
-        var h2 = Vector512.Shuffle(vector, Vector512.Create((short)0, 2, 4, 6, -1, -1, -1, -1, 8, 10, 12, 14, -1, -1, -1, -1, 16, 18, 20, 22, -1, -1, -1, -1, 24, 26, 28, 30, -1, -1, -1, -1));
-        var h1 = Vector512.Shuffle(vector, Vector512.Create((short)1, 3, 5, 7, -1, -1, -1, -1, 9, 11, 13, 15, -1, -1, -1, -1, 17, 19, 21, 23, -1, -1, -1, -1, 25, 27, 29, 31, -1, -1, -1, -1));
+        var h2 = Vector512.Shuffle(vector, Vector512.Create(0, 2, 4, 6, -1, -1, -1, -1, 8, 10, 12, 14, -1, -1, -1, -1, 16, 18, 20, 22, -1, -1, -1, -1, 24, 26, 28, 30, -1, -1, -1, -1));
+        var h1 = Vector512.Shuffle(vector, Vector512.Create(1, 3, 5, 7, -1, -1, -1, -1, 9, 11, 13, 15, -1, -1, -1, -1, 17, 19, 21, 23, -1, -1, -1, -1, 25, 27, 29, 31, -1, -1, -1, -1));
 
         return h2 + h1;
     }

@@ -252,7 +252,7 @@ namespace PaintDotNet.ObjectModel
                 {
                     // An item that is not a Freezable can be shared across threads only if it has
                     // no dispatcher.
-                    canFreeze &= ((DispatcherObject)item).Dispatcher is null;
+                    canFreeze &= item.Dispatcher is null;
                 }
             }
 

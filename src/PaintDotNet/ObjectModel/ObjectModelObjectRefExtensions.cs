@@ -19,7 +19,7 @@ namespace PaintDotNet.ObjectModel
         {
             // The interface type is passed so the created reference is typed as
             // IResourceCacheController and the cast back holds.
-            return (IResourceCacheController)ObjectRefExtensions.CreateRef((IObjectRef)objectRef, typeof(IResourceCacheController));
+            return (IResourceCacheController)ObjectRefExtensions.CreateRef(objectRef, typeof(IResourceCacheController));
         }
     }
 }

@@ -172,7 +172,7 @@ namespace PaintDotNet.Rendering
                 {
                     // Writes segments only, never the stride padding, matching the read size in
                     // FinishDeserialization.
-                    output.Write((byte*)rowValuesPtr, (long)(rowRawSegments.Length * 4));
+                    output.Write((byte*)rowValuesPtr, rowRawSegments.Length * 4);
                 }
             }
         }
@@ -345,7 +345,7 @@ namespace PaintDotNet.Rendering
                 {
                     // Fills bits rect.x through rect.x + rect.Width - 1 of this row; the bounds
                     // were checked above.
-                    BitSpan.FromUInt32Span(new Span<uint>((void*)pRow, superWidth)).FillUnchecked(rect.x, rect.Width, newValue);
+                    BitSpan.FromUInt32Span(new Span<uint>(pRow, superWidth)).FillUnchecked(rect.x, rect.Width, newValue);
                     pRow = (uint*)(((byte*)pRow) + thisStride); // pRow += stride;
                 }
             }
@@ -418,7 +418,7 @@ namespace PaintDotNet.Rendering
         {
             // The span covers ui32Width segments and points into this surface's buffer, so it is
             // valid only until the surface is disposed.
-            return new Span<uint>((void*)BitmapUtil.GetRowPointer<uint>(this.pScan0, this.stride, y), this.ui32Width);
+            return new Span<uint>(BitmapUtil.GetRowPointer<uint>(this.pScan0, this.stride, y), this.ui32Width);
         }
 
         /// <summary>
@@ -478,7 +478,7 @@ namespace PaintDotNet.Rendering
                 uint* pRow = BitmapUtil.GetRowPointer<uint>(this.pScan0, this.stride, 0);
                 for (int y = 0; y < height; ++y)
                 {
-                    BitSpan.FromUInt32Span(new Span<uint>((void*)pRow, superWidth)).Invert();
+                    BitSpan.FromUInt32Span(new Span<uint>(pRow, superWidth)).Invert();
                     pRow = (uint*)((byte*)pRow + thisStride); // pRow += stride;
                 }
             }
@@ -525,8 +525,8 @@ namespace PaintDotNet.Rendering
 
                 for (int y = 0; y < height; ++y)
                 {
-                    BitSpan thisBits = BitSpan.FromUInt32Span(new Span<uint>((void*)pRowThis, width));
-                    BitSpan otherBits = BitSpan.FromUInt32Span(new Span<uint>((void*)pRowOther, width));
+                    BitSpan thisBits = BitSpan.FromUInt32Span(new Span<uint>(pRowThis, width));
+                    BitSpan otherBits = BitSpan.FromUInt32Span(new Span<uint>(pRowOther, width));
                     thisBits.And(otherBits);
 
                     pRowThis = (uint*)((byte*)pRowThis + thisStride); // pRowThis += stride;
@@ -569,8 +569,8 @@ namespace PaintDotNet.Rendering
                 pRowOther = BitmapUtil.GetRowPointer<uint>(pRowOther, otherStride, 0);
                 for (int y = 0; y < height; ++y)
                 {
-                    BitSpan thisBits = BitSpan.FromUInt32Span(new Span<uint>((void*)pRowThis, width));
-                    BitSpan otherBits = BitSpan.FromUInt32Span(new Span<uint>((void*)pRowOther, width));
+                    BitSpan thisBits = BitSpan.FromUInt32Span(new Span<uint>(pRowThis, width));
+                    BitSpan otherBits = BitSpan.FromUInt32Span(new Span<uint>(pRowOther, width));
                     thisBits.Or(otherBits);
 
                     pRowThis = (uint*)((byte*)pRowThis + thisStride); // pRowThis += stride;
@@ -613,8 +613,8 @@ namespace PaintDotNet.Rendering
                 pRowOther = BitmapUtil.GetRowPointer<uint>(pRowOther, otherStride, 0);
                 for (int y = 0; y < height; ++y)
                 {
-                    BitSpan thisBits = BitSpan.FromUInt32Span(new Span<uint>((void*)pRowThis, width));
-                    BitSpan otherBits = BitSpan.FromUInt32Span(new Span<uint>((void*)pRowOther, width));
+                    BitSpan thisBits = BitSpan.FromUInt32Span(new Span<uint>(pRowThis, width));
+                    BitSpan otherBits = BitSpan.FromUInt32Span(new Span<uint>(pRowOther, width));
                     thisBits.Xor(otherBits);
 
                     pRowThis = (uint*)((byte*)pRowThis + thisStride); // pRowThis += stride;

@@ -66,8 +66,8 @@ internal sealed unsafe class BitSurfaceToAlpha8Renderer<TBitSurface>
                     // can test one bit of its copied byte.
                     Vector128<byte> v1 = Vector128.Shuffle(v0, Vector128.Create((byte)0, 0, 0, 0, 0, 0, 0, 0, 1, 1, 1, 1, 1, 1, 1, 1));
                     Vector128<byte> v2 = Vector128.Shuffle(v0, Vector128.Create((byte)2, 2, 2, 2, 2, 2, 2, 2, 3, 3, 3, 3, 3, 3, 3, 3));
-                    Vector128<byte> w1 = Vector128.BitwiseAnd(v1, Vector128.Create((byte)1, 2, 4, 8, 16, 32, 64, 128, 1, 2, 4, 8, 16, 32, 64, 128));
-                    Vector128<byte> w2 = Vector128.BitwiseAnd(v2, Vector128.Create((byte)1, 2, 4, 8, 16, 32, 64, 128, 1, 2, 4, 8, 16, 32, 64, 128));
+                    Vector128<byte> w1 = Vector128.BitwiseAnd(v1, Vector128.Create(1, 2, 4, 8, 16, 32, 64, 128, 1, 2, 4, 8, 16, 32, 64, 128));
+                    Vector128<byte> w2 = Vector128.BitwiseAnd(v2, Vector128.Create(1, 2, 4, 8, 16, 32, 64, 128, 1, 2, 4, 8, 16, 32, 64, 128));
                     // IsZero sets a lane to all ones where its bit is clear, so the complement
                     // gives 255 for a set bit and 0 for a clear one, the same as the scalar path.
                     var lo = ~Vector128.IsZero(w1);

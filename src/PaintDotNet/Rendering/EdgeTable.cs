@@ -35,7 +35,7 @@ namespace PaintDotNet.Rendering
         public void GetScans<TListScans>(ref TListScans scansOutput)
             where TListScans : IList<RectInt32>
         {
-            ((ICollection<RectInt32>)scansOutput).AddRange(EnumerateScans());
+            scansOutput.AddRange(EnumerateScans());
         }
     }
 }

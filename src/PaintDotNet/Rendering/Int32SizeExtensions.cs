@@ -17,7 +17,7 @@ namespace PaintDotNet.Rendering
         public static long Area(this Int32Size size)
         {
             // Multiplies as long: 65536 x 65536 = 4294967296 would overflow int.
-            return (long)size.Width * (long)size.Height;
+            return size.Width * (long)size.Height;
         }
 
         public static System.Drawing.Size ToGdipSize(this Int32Size size)

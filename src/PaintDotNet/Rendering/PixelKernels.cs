@@ -179,7 +179,7 @@ namespace PaintDotNet.Rendering
             if (stride1 == stride2 && rowByteCount == stride1)
             {
                 // The product is taken in long so that large images do not overflow int.
-                long length = (long)rowByteCount * (long)size.height;
+                long length = rowByteCount * (long)size.height;
                 return BufferUtil.BitwiseEquals(pScan0_1, pScan0_2, length);
             }
             else
@@ -223,7 +223,7 @@ namespace PaintDotNet.Rendering
 
             if (stride == rowByteCount)
             {
-                long totalElements = (long)size.width * (long)size.height;
+                long totalElements = size.width * (long)size.height;
 
                 if (!BufferUtil.BitwiseIsHomogenous(pBuffer, totalElements))
                 {
@@ -628,14 +628,14 @@ namespace PaintDotNet.Rendering
                     2155905027U, 2155905031U, 2155905035U, 2155905039U));
 
                 var rearrangeKsVec = Vector256.AsByte(Vector256.Create(
-                    (sbyte)0, (sbyte)4, (sbyte)8, (sbyte)12,
-                    (sbyte)1, (sbyte)5, (sbyte)9, (sbyte)13,
-                    (sbyte)2, (sbyte)6, (sbyte)10, (sbyte)14,
-                    (sbyte)3, (sbyte)7, (sbyte)11, (sbyte)15,
-                    (sbyte)0, (sbyte)4, (sbyte)8, (sbyte)12,
-                    (sbyte)1, (sbyte)5, (sbyte)9, (sbyte)13,
-                    (sbyte)2, (sbyte)6, (sbyte)10, (sbyte)14,
-                    (sbyte)3, (sbyte)7, (sbyte)11, (sbyte)15));
+                    0, 4, 8, 12,
+                    1, 5, 9, 13,
+                    2, 6, 10, 14,
+                    3, 7, 11, 15,
+                    0, 4, 8, 12,
+                    1, 5, 9, 13,
+                    2, 6, 10, 14,
+                    3, 7, 11, 15));
 
                 var rgbxVec255 = Vector256.Create(16711935f);
 
@@ -698,10 +698,10 @@ namespace PaintDotNet.Rendering
                     2155905027U, 2155905031U, 2155905035U, 2155905039U));
 
                 var rearrangeKsVec = Vector128.AsByte(Vector128.Create(
-                    (sbyte)0, (sbyte)4, (sbyte)8, (sbyte)12,
-                    (sbyte)1, (sbyte)5, (sbyte)9, (sbyte)13,
-                    (sbyte)2, (sbyte)6, (sbyte)10, (sbyte)14,
-                    (sbyte)3, (sbyte)7, (sbyte)11, (sbyte)15));
+                    0, 4, 8, 12,
+                    1, 5, 9, 13,
+                    2, 6, 10, 14,
+                    3, 7, 11, 15));
 
                 var rgbxVec255 = Vector128.Create(16711935f);
 
@@ -742,9 +742,9 @@ namespace PaintDotNet.Rendering
                 var g = ByteUtil.FastUnscale(ref unscaleLookup, pCurr[1], a);
                 var r = ByteUtil.FastUnscale(ref unscaleLookup, pCurr[2], a);
 
-                *pCurr = unchecked((byte)b);
-                pCurr[1] = unchecked((byte)g);
-                pCurr[2] = unchecked((byte)r);
+                *pCurr = unchecked(b);
+                pCurr[1] = unchecked(g);
+                pCurr[2] = unchecked(r);
                 // [3] doesn't need to be converted
 
                 pCurr += sizeof(ColorBgra32);
@@ -865,7 +865,7 @@ namespace PaintDotNet.Rendering
             RegionPtr.VerifyEqualSizes(dst, src);
 
             // The unsigned cast also rejects negative channels with the same single comparison.
-            if ((uint)channel >= (uint)4)
+            if ((uint)channel >= 4)
             {
                 ExceptionUtil.ThrowArgumentOutOfRangeException();
             }
@@ -902,7 +902,7 @@ namespace PaintDotNet.Rendering
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal static unsafe void ExtractChannelXyzw32(byte* pDstScan0, uint* pSrcScan0, nint length, int channel)
         {
-            if ((uint)channel >= (uint)4)
+            if ((uint)channel >= 4)
             {
                 ExceptionUtil.ThrowArgumentOutOfRangeException();
             }
@@ -937,14 +937,14 @@ namespace PaintDotNet.Rendering
             static uint VectorToUInt32(Vector128<uint> result)
             {
                 return BitConverter.IsLittleEndian
-                    ? ((uint)result[3] << 24 |
-                       (uint)result[2] << 16 |
-                       (uint)result[1] << 8 |
-                       (uint)result[0] << 0)
-                    : ((uint)result[0] << 24 |
-                       (uint)result[1] << 16 |
-                       (uint)result[2] << 8 |
-                       (uint)result[3] << 0);
+                    ? (result[3] << 24 |
+                       result[2] << 16 |
+                       result[1] << 8 |
+                       result[0] << 0)
+                    : (result[0] << 24 |
+                       result[1] << 16 |
+                       result[2] << 8 |
+                       result[3] << 0);
             }
 
             var pCurrDst = pDstScan0;
@@ -1045,7 +1045,7 @@ namespace PaintDotNet.Rendering
                 // 32+shiftCount, so shifting by 24+shiftCount moves it to bits 8..15. For example,
                 // channel 1 (shift 8) takes bits 40..47 down to 8..15.
                 int shiftCountB = 24 + shiftCount;
-                var fullMask = (ulong)channelMask | ((ulong)channelMask << 32);
+                var fullMask = channelMask | ((ulong)channelMask << 32);
 
                 do
                 {
@@ -1094,7 +1094,7 @@ namespace PaintDotNet.Rendering
             // and the whole region can be scaled as one run.
             if (targetStride == size.width && targetStride == maskStride)
             {
-                nint length = (nint)size.width * (nint)size.height;
+                nint length = size.width * (nint)size.height;
                 ByteUtil.FastScale((byte*)pTargetScan0, (byte*)pMaskScan0, length);
             }
             else
@@ -1138,7 +1138,7 @@ namespace PaintDotNet.Rendering
                 {
                     if (stride == size.width)
                     {
-                        ByteUtil.FastScaleByConst((byte*)pScan0, (nint)size.width * (nint)size.height, alpha);
+                        ByteUtil.FastScaleByConst((byte*)pScan0, size.width * (nint)size.height, alpha);
                     }
                     else
                     {
@@ -1173,7 +1173,7 @@ namespace PaintDotNet.Rendering
             if (stride == checked(size.width * sizeof(ColorBgra32)) &&
                 maskStride == checked(size.width * sizeof(ColorAlpha8)))
             {
-                long length = (long)size.width * (long)size.height;
+                long length = size.width * (long)size.height;
                 MultiplyBgra32ByAlpha8Extent(pScan0, pMaskScan0, length);
             }
             else
@@ -1321,7 +1321,7 @@ namespace PaintDotNet.Rendering
         {
             if (stride == checked(size.width * sizeof(ColorBgra32)))
             {
-                long length = (long)size.width * (long)size.height;
+                long length = size.width * (long)size.height;
                 MultiplyBgra32ByConstAlpha8Extent(pScan0, alpha, length);
             }
             else

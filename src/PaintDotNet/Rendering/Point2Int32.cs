@@ -86,8 +86,8 @@ public partial struct Point2Int32
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static implicit operator PointF(Point2Int32 point) => new PointF(
-        (float)point.x,
-        (float)point.y);
+        point.x,
+        point.y);
 
     // -- ToPoint
 
@@ -210,8 +210,8 @@ public partial struct Point2Int32
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static explicit operator System.Numerics.Vector2(Point2Int32 pt) => new System.Numerics.Vector2(
-        (float)pt.x,
-        (float)pt.y);
+        pt.x,
+        pt.y);
 
     /// <summary>
     /// Fractions truncate toward zero, as with the Point2Float cast.

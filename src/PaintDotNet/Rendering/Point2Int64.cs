@@ -96,8 +96,8 @@ public partial struct Point2Int64
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static implicit operator PointF(Point2Int64 point) => new PointF(
-        (float)point.x,
-        (float)point.y);
+        point.x,
+        point.y);
 
     // -- ToPoint
 
@@ -217,8 +217,8 @@ public partial struct Point2Int64
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static explicit operator System.Numerics.Vector2(Point2Int64 pt) => new System.Numerics.Vector2(
-        (float)pt.x,
-        (float)pt.y);
+        pt.x,
+        pt.y);
 
     /// <summary>
     /// Point plus vector gives a point. In an unchecked context a coordinate past long.MaxValue

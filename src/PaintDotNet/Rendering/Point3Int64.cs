@@ -39,7 +39,7 @@ namespace PaintDotNet.Rendering
             // This getter falls back to boxing a fresh default only if it runs before the static
             // field has been assigned during type initialization.
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => boxedZero ?? (object)default(Point3Int64);
+            get => boxedZero ?? default(Point3Int64);
         }
 
         /// <summary>

@@ -480,13 +480,13 @@ internal static class ResizeBoxFilterKernels
         public static Vector128<uint> StaticInvoke(Vector128<uint> xmm_bgra_bgra_bgra_bgra)
         {
             Vector128<byte> gu_ExtractAlphaShuffleVector = Vector128.Create(
-                (byte)3, (byte)3, (byte)3, (byte)3, (byte)7, (byte)7, (byte)7, (byte)7,
-                (byte)11, (byte)11, (byte)11, (byte)11, (byte)15, (byte)15, (byte)15, (byte)15);
+                3, 3, 3, 3, 7, 7, 7, 7,
+                11, 11, 11, 11, 15, 15, 15, (byte)15);
 
             // Setting the alpha byte of the factor to 255 leaves alpha unchanged after scaling,
             // because FastScale(a, 255) == a for every byte a. The colour bytes are scaled by the
             // pixel's own alpha.
-            Vector128<uint> gu_MMXOpaqueMask = Vector128.Create((uint)0xFF000000);
+            Vector128<uint> gu_MMXOpaqueMask = Vector128.Create(0xFF000000);
 
             return Sse2.Or(Vector128.AsUInt32(Ssse3.Shuffle(Vector128.AsByte(xmm_bgra_bgra_bgra_bgra), gu_ExtractAlphaShuffleVector)), gu_MMXOpaqueMask);
         }
@@ -501,14 +501,14 @@ internal static class ResizeBoxFilterKernels
         public static Vector256<uint> StaticInvoke(Vector256<uint> xmm_bgra_bgra_bgra_bgra)
         {
             Vector256<byte> gu_ExtractAlphaShuffleVector = Vector256.Create(
-                (byte)3, (byte)3, (byte)3, (byte)3, (byte)7, (byte)7, (byte)7, (byte)7,
-                (byte)11, (byte)11, (byte)11, (byte)11, (byte)15, (byte)15, (byte)15, (byte)15,
-                (byte)3, (byte)3, (byte)3, (byte)3, (byte)7, (byte)7, (byte)7, (byte)7,
-                (byte)11, (byte)11, (byte)11, (byte)11, (byte)15, (byte)15, (byte)15, (byte)15);
+                3, 3, 3, 3, 7, 7, 7, 7,
+                11, 11, 11, 11, 15, 15, 15, 15,
+                3, 3, 3, 3, 7, 7, 7, 7,
+                11, 11, 11, 11, 15, 15, 15, (byte)15);
 
             // Same as the SSSE3 version. The shuffle runs separately on each 128-bit half, which
             // is why the pattern is repeated for the upper half.
-            Vector256<uint> gu_MMXOpaqueMask = Vector256.Create((uint)0xFF000000);
+            Vector256<uint> gu_MMXOpaqueMask = Vector256.Create(0xFF000000);
 
             return Avx2.Or(Vector256.AsUInt32(Avx2.Shuffle(Vector256.AsByte(xmm_bgra_bgra_bgra_bgra), gu_ExtractAlphaShuffleVector)), gu_MMXOpaqueMask);
         }

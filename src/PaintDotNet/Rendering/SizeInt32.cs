@@ -98,7 +98,7 @@ public partial struct SizeInt32
     {
         // Sides above 16777216 may lose precision as float, for example 16777217 becomes 16777216.
         // Empty is not mapped.
-        return new((float)size.width, (float)size.height);
+        return new(size.width, size.height);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -219,7 +219,7 @@ public partial struct SizeInt32
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static explicit operator Vector2(SizeInt32 size)
     {
-        return new((float)size.width, (float)size.height);
+        return new(size.width, size.height);
     }
 
     /// <summary>
@@ -293,7 +293,7 @@ public partial struct SizeInt32
         // Both factors are widened to long before multiplying, so int.MaxValue by int.MaxValue
         // gives about 4.6e18 instead of overflowing int. A zero or negative side gives 0.
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => HasArea ? (long)width * (long)height : 0;
+        get => HasArea ? width * (long)height : 0;
     }
 
     public readonly bool HasArea

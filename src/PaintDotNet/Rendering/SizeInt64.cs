@@ -85,7 +85,7 @@ public struct SizeInt64
     {
         // Sides above 16777216 may lose precision as float. Empty is not mapped and becomes two
         // large negative floats.
-        return new((float)size.width, (float)size.height);
+        return new(size.width, size.height);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -195,7 +195,7 @@ public struct SizeInt64
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static explicit operator Vector2(SizeInt64 size)
     {
-        return new((float)size.width, (float)size.height);
+        return new(size.width, size.height);
     }
 
     /// <summary>

@@ -33,14 +33,14 @@ namespace PaintDotNet.Rendering
             int dstWidth = dst.Width;
             int dstHeight = dst.Height;
             int dstStride = dst.Stride;
-            ColorBgra* dstData = (ColorBgra*)dst.Scan0;
+            ColorBgra* dstData = dst.Scan0;
 
             // Rows are contiguous only when the stride is exactly width times 4 bytes; e.g. width
             // 100 needs stride 400.
             if (dstStride == dstWidth * sizeof(ColorBgra))
             {
                 // Optimization when it is all contiguous data
-                long totalLength = (long)dstWidth * (long)dstHeight;
+                long totalLength = dstWidth * (long)dstHeight;
                 BufferUtil.BitwiseFill<ColorBgra>(dstData, this.color, (ulong)totalLength);
             }
             else

@@ -36,12 +36,12 @@ namespace PaintDotNet.Rendering
             int firstStride = first.Stride;
             int secondStride = second.Stride;
 
-            var pFirst = (ColorBgra*)first.Scan0;
-            var pSecond = (ColorBgra*)second.Scan0;
+            var pFirst = first.Scan0;
+            var pSecond = second.Scan0;
 
             for (int y = 0; y < height; ++y)
             {
-                if (!EquatableUtil.Equals((void*)pFirst, (void*)pSecond, bytesWide))
+                if (!EquatableUtil.Equals(pFirst, pSecond, bytesWide))
                 {
                     return false;
                 }

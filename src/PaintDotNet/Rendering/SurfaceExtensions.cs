@@ -80,7 +80,7 @@ namespace PaintDotNet.Rendering
             // single call; the count is widened to long so width times height cannot overflow int.
             if (stride == stride1)
             {
-                long pixelCount = (long)width * (long)height;
+                long pixelCount = width * (long)height;
                 BufferUtil.BitwiseFill(spScan0, color, pixelCount);
             }
             else

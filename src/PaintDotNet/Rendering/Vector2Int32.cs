@@ -213,7 +213,7 @@ public struct Vector2Int32
     {
         // This conversion is implicit even though float holds only 24 significant bits. Components
         // above 16777216 in magnitude can change; for example, 16777217 becomes 16777216.
-        return new System.Numerics.Vector2((float)vec.x, (float)vec.y);
+        return new System.Numerics.Vector2(vec.x, vec.y);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -349,7 +349,7 @@ public struct Vector2Int32
         // For example, x = 50000 squares to 2,500,000,000, which exceeds Int32.MaxValue but fits
         // in Int64.
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => (Int64)x * (Int64)x + (Int64)y * (Int64)y;
+        get => x * (Int64)x + y * (Int64)y;
     }
 
     /// <summary>

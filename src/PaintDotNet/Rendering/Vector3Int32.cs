@@ -350,7 +350,7 @@ namespace PaintDotNet.Rendering
                 // Each component is widened to long before squaring, so large components do not
                 // wrap in int. For example, 50000 squared is 2,500,000,000, which exceeds
                 // int.MaxValue. The vector (3, 4, 12) gives 9 + 16 + 144 = 169.
-                return ((long)this.x * (long)this.x) + ((long)this.y * (long)this.y) + ((long)this.z * (long)this.z);
+                return (x * (long)this.x) + (y * (long)this.y) + (z * (long)this.z);
             }
         }
 

@@ -561,7 +561,7 @@ public struct Vector4Int32
         // Each component is widened to long before squaring, because one int square can exceed the
         // int range: 46341 * 46341 = 2147488281.
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => (long)x * (long)x + (long)y * (long)y + (long)z * (long)z + (long)w * (long)w;
+        get => x * (long)x + y * (long)y + z * (long)z + w * (long)w;
     }
 
     /// <summary>

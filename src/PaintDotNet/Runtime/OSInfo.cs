@@ -168,7 +168,7 @@ namespace PaintDotNet.Runtime
         {
             // Clamps into the short range before narrowing, so that for example 40000 becomes
             // 32767 and -1 becomes 0, instead of wrapping.
-            short servicePackLevel2 = (short)int.Clamp(servicePackLevel, 0, (int)short.MaxValue);
+            short servicePackLevel2 = (short)int.Clamp(servicePackLevel, 0, short.MaxValue);
             bool result = CheckWindowsVersion(major, minor, build, servicePackLevel2);
             return result;
         }

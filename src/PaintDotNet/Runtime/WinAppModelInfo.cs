@@ -126,10 +126,10 @@ internal static class WinAppModelInfo
 
         WinAppModelPackageID packageID = new WinAppModelPackageID(
             new Version(
-                (int)pkgIdPtr->version.Major,
-                (int)pkgIdPtr->version.Minor,
-                (int)pkgIdPtr->version.Build,
-                (int)pkgIdPtr->version.Revision),
+                pkgIdPtr->version.Major,
+                pkgIdPtr->version.Minor,
+                pkgIdPtr->version.Build,
+                pkgIdPtr->version.Revision),
             new string(pkgIdPtr->name),
             pkgIdPtr->publisher == null ? null : new string(pkgIdPtr->publisher),
             pkgIdPtr->resourceId == null ? null : new string(pkgIdPtr->resourceId),

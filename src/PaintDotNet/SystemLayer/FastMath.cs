@@ -169,7 +169,7 @@ internal static class FastMath
                 gpcSubject.num_contours = subjectPolyCount;
                 // checked makes an oversized count throw instead of wrapping into a too-small
                 // allocation.
-                gpcSubject.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * (ulong)sizeof(int)), zeroFill: true);
+                gpcSubject.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * sizeof(int)), zeroFill: true);
                 *gpcSubject.prgIsHole = TerraFX.Interop.Windows.BOOL.TRUE;
                 gpcSubject.prgContour = (NativeStructs.gpc_vertex_list*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * (ulong)sizeof(NativeStructs.gpc_vertex_list)), zeroFill: true);
 
@@ -190,7 +190,7 @@ internal static class FastMath
                 int clipPolyCounter = 0;
 
                 gpcClip.num_contours = clipPolyCount;
-                gpcClip.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * (ulong)sizeof(int)), zeroFill: true);
+                gpcClip.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * sizeof(int)), zeroFill: true);
                 *gpcClip.prgIsHole = TerraFX.Interop.Windows.BOOL.TRUE;
                 gpcClip.prgContour = (NativeStructs.gpc_vertex_list*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * (ulong)sizeof(NativeStructs.gpc_vertex_list)), zeroFill: true);
 

@@ -815,7 +815,7 @@ namespace PaintDotNet.SystemLayer
             }
 
             // EnableMenuItem returns the previous state of the menu item
-            int ignored = (int)EnableMenuItem(hmenu, SC_CLOSE, (uint)MF_BYCOMMAND | (uint)(enabled ? 0 : MF_GRAYED));
+            int ignored = (int)EnableMenuItem(hmenu, SC_CLOSE, MF_BYCOMMAND | (uint)(enabled ? 0 : MF_GRAYED));
 
             BOOL success = DrawMenuBar(hwnd);
 
@@ -1664,7 +1664,7 @@ namespace PaintDotNet.SystemLayer
                 (HWND)form.Handle,
                 (uint)DWMWINDOWATTRIBUTE.DWMWA_SYSTEMBACKDROP_TYPE,
                 &type,
-                (uint)sizeof(SystemBackdropType));
+                sizeof(SystemBackdropType));
 
             GC.KeepAlive(form);
             return hr.SUCCEEDED;
@@ -1850,7 +1850,7 @@ namespace PaintDotNet.SystemLayer
         private static unsafe HICON GetStockIconImpl(StockIcon stockIcon, StockIconFlags flags)
         {
             SHSTOCKICONID siid = (SHSTOCKICONID)stockIcon;
-            uint uFlags = (uint)SHGSI_ICON | (uint)flags;
+            uint uFlags = SHGSI_ICON | (uint)flags;
 
             SHSTOCKICONINFO sii = default;
             sii.cbSize = (uint)sizeof(SHSTOCKICONINFO);
@@ -2136,7 +2136,7 @@ namespace PaintDotNet.SystemLayer
                 (HWND)hwnd,
                 (uint)DWMWINDOWATTRIBUTE.DWMWA_WINDOW_CORNER_PREFERENCE,
                 &cornerPreferenceU32,
-                (uint)sizeof(uint));
+                sizeof(uint));
         }
     }
 }

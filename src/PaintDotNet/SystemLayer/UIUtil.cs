@@ -18,7 +18,7 @@ namespace PaintDotNet.SystemLayer
             {
                 // The high word tells what is in the queue now; the low word, what came since the
                 // last look.
-                uint status = TerraFX.Interop.Windows.Windows.GetQueueStatus((uint)TerraFX.Interop.Windows.Windows.QS_INPUT);
+                uint status = TerraFX.Interop.Windows.Windows.GetQueueStatus(TerraFX.Interop.Windows.Windows.QS_INPUT);
                 return (status >> 16) != 0;
             }
         }

@@ -100,7 +100,7 @@ namespace PaintDotNet.SystemLayer
             // end of the scope.
             using var buffer = NativeAlloc.New<byte>(len, true);
             var currentLen = len;
-            error = TerraFX.Interop.Windows.Windows.GetCurrentPackageId(&currentLen, (byte*)buffer.Get());
+            error = TerraFX.Interop.Windows.Windows.GetCurrentPackageId(&currentLen, buffer.Get());
             var packageID = (PACKAGE_ID*)buffer.Get();
 
             // Only the name is assumed non-null; the other string fields may be null pointers and

@@ -10,7 +10,7 @@ namespace PaintDotNet.Taskbar
         {
             // Produces a new reference to the same object, typed as ITaskbarList, so the caller
             // holds a reference separate from the original.
-            return (ITaskbarList)((IObjectRef)objectRef).CreateRef(typeof(ITaskbarList));
+            return (ITaskbarList)objectRef.CreateRef(typeof(ITaskbarList));
         }
     }
 }

@@ -32,7 +32,7 @@ namespace PaintDotNet.UI
         /// Compares by reference identity, so two different but equal-valued event args count as
         /// different events.
         /// </summary>
-        public bool Equals(ActiveEventInfo other) => (object)this.target == (object)other.target && (object)this.eventArgs == (object)other.eventArgs;
+        public bool Equals(ActiveEventInfo other) => target == other.target && eventArgs == other.eventArgs;
         public static bool operator ==(ActiveEventInfo x, ActiveEventInfo y) => x.Equals(y);
         public static bool operator !=(ActiveEventInfo x, ActiveEventInfo y) => !(x == y);
         public override int GetHashCode() => HashCodeUtil.CombineHashCodes(this.target.GetHashCode(), this.eventArgs.GetHashCode());

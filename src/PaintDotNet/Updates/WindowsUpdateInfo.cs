@@ -210,7 +210,7 @@ namespace PaintDotNet.Updates
                 }
 
                 const int MaxSubKeyNameLengthChars = 64;
-                uint subKeyNamesBufferLengthChars = (uint)MaxSubKeyNameLengthChars;
+                uint subKeyNamesBufferLengthChars = MaxSubKeyNameLengthChars;
                 // 64 chars at 2 bytes each is 128 bytes, which fits a name of up to 63 chars plus
                 // its terminator.
                 subKeyNamesBuffer = (char*)Marshal.AllocHGlobal((int)subKeyNamesBufferLengthChars * sizeof(char));

@@ -108,6 +108,6 @@ internal static class CheckerboardUtil
         }
 
         (SrgbColor color1, SrgbColor color2) = GetColors();
-        Render(baseCheckerSize * multiplier, color1, color2, (ColorBgr32*)region.Ptr, region.Width, region.Height, region.Stride, offset.X, offset.Y);
+        Render(baseCheckerSize * multiplier, color1, color2, region.Ptr, region.Width, region.Height, region.Stride, offset.X, offset.Y);
     }
 }

@@ -227,7 +227,7 @@ namespace PaintDotNet.VisualStyling
                 (HWND)form.Handle,
                 (uint)DWMWINDOWATTRIBUTE.DWMWA_SYSTEMBACKDROP_TYPE,
                 &type,
-                (uint)sizeof(SystemBackdropType));
+                sizeof(SystemBackdropType));
             GC.KeepAlive(form);
             return hr.SUCCEEDED;
         }

@@ -126,7 +126,7 @@ internal sealed class IAnimatedValueProxy<T>
             VerifyNotDisposed();
             // The raw members, Tag, AnimateRawValue and StopAnimation are reached through the
             // non-generic IAnimatedValue. Their raw values are doubles whatever T is.
-            return ((IAnimatedValue)InnerRef).IsAnimating;
+            return InnerRef.IsAnimating;
         }
     }
 
@@ -136,7 +136,7 @@ internal sealed class IAnimatedValueProxy<T>
         get
         {
             VerifyNotDisposed();
-            return ((IAnimatedValue)InnerRef).RawFinalValue;
+            return InnerRef.RawFinalValue;
         }
     }
 
@@ -146,7 +146,7 @@ internal sealed class IAnimatedValueProxy<T>
         get
         {
             VerifyNotDisposed();
-            return ((IAnimatedValue)InnerRef).RawPreviousValue;
+            return InnerRef.RawPreviousValue;
         }
     }
 
@@ -156,14 +156,14 @@ internal sealed class IAnimatedValueProxy<T>
         get
         {
             VerifyNotDisposed();
-            return ((IAnimatedValue)InnerRef).RawValue;
+            return InnerRef.RawValue;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IAnimatedValue)InnerRef).RawValue = value;
+            InnerRef.RawValue = value;
         }
     }
 
@@ -173,14 +173,14 @@ internal sealed class IAnimatedValueProxy<T>
         get
         {
             VerifyNotDisposed();
-            return ((IAnimatedValue)InnerRef).Tag;
+            return InnerRef.Tag;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IAnimatedValue)InnerRef).Tag = value;
+            InnerRef.Tag = value;
         }
     }
 
@@ -204,7 +204,7 @@ internal sealed class IAnimatedValueProxy<T>
                 value,
                 valueForwarder,
                 removeRawValueChangedHandler);
-            ((IAnimatedValue)InnerRef).RawValueChanged += valueForwarder;
+            InnerRef.RawValueChanged += valueForwarder;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -226,14 +226,14 @@ internal sealed class IAnimatedValueProxy<T>
     public void AnimateRawValue(Action<IAnimationStoryboard, IAnimationVariable>? storyboardInitAsync, double? rawFinalValue = null)
     {
         VerifyNotDisposed();
-        ((IAnimatedValue)InnerRef).AnimateRawValue(storyboardInitAsync, rawFinalValue);
+        InnerRef.AnimateRawValue(storyboardInitAsync, rawFinalValue);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void StopAnimation()
     {
         VerifyNotDisposed();
-        ((IAnimatedValue)InnerRef).StopAnimation();
+        InnerRef.StopAnimation();
     }
 
     public IDispatcher Dispatcher
@@ -242,7 +242,7 @@ internal sealed class IAnimatedValueProxy<T>
         get
         {
             VerifyNotDisposed();
-            return ((IDispatcherObject)InnerRef).Dispatcher;
+            return InnerRef.Dispatcher;
         }
     }
 
@@ -264,7 +264,7 @@ internal sealed class IAnimatedValueProxy<T>
                 (s, e) => value(this, e));
 
             AddEventHandler(value, valueForwarder, removePropertyChangedHandler);
-            ((System.ComponentModel.INotifyPropertyChanged)InnerRef).PropertyChanged += valueForwarder;
+            InnerRef.PropertyChanged += valueForwarder;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

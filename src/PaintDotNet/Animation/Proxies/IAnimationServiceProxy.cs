@@ -84,7 +84,7 @@ internal sealed class IAnimationServiceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IAnimationManager)InnerRef).InitialServiceMode;
+            return InnerRef.InitialServiceMode;
         }
     }
 
@@ -94,7 +94,7 @@ internal sealed class IAnimationServiceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IAnimationManager)InnerRef).Status;
+            return InnerRef.Status;
         }
     }
 
@@ -106,7 +106,7 @@ internal sealed class IAnimationServiceProxy
     public void SetManagerEventHandler(IAnimationManagerEventHandler handler)
     {
         VerifyNotDisposed();
-        ((IAnimationManager)InnerRef).SetManagerEventHandler(handler);
+        InnerRef.SetManagerEventHandler(handler);
     }
 
     /// <summary>
@@ -117,7 +117,7 @@ internal sealed class IAnimationServiceProxy
     public InteropErrorInfo TryAbandonAllStoryboards()
     {
         VerifyNotDisposed();
-        return ((IAnimationManager)InnerRef).TryAbandonAllStoryboards();
+        return InnerRef.TryAbandonAllStoryboards();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -126,35 +126,35 @@ internal sealed class IAnimationServiceProxy
         VerifyNotDisposed();
         // The out value is set by the inner manager and is returned unwrapped, just as the inner
         // object created it.
-        return ((IAnimationManager)InnerRef).TryCreateAnimationVariable(initialValue, out variable);
+        return InnerRef.TryCreateAnimationVariable(initialValue, out variable);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public InteropErrorInfo TryCreateStoryboard(out IAnimationStoryboard storyboard)
     {
         VerifyNotDisposed();
-        return ((IAnimationManager)InnerRef).TryCreateStoryboard(out storyboard);
+        return InnerRef.TryCreateStoryboard(out storyboard);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public InteropErrorInfo TryFinishAllStoryboards(AnimationSeconds completionDeadline)
     {
         VerifyNotDisposed();
-        return ((IAnimationManager)InnerRef).TryFinishAllStoryboards(completionDeadline);
+        return InnerRef.TryFinishAllStoryboards(completionDeadline);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public InteropErrorInfo TryPause()
     {
         VerifyNotDisposed();
-        return ((IAnimationManager)InnerRef).TryPause();
+        return InnerRef.TryPause();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public InteropErrorInfo TryResume()
     {
         VerifyNotDisposed();
-        return ((IAnimationManager)InnerRef).TryResume();
+        return InnerRef.TryResume();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -163,28 +163,28 @@ internal sealed class IAnimationServiceProxy
         VerifyNotDisposed();
         // timeNow is passed through as given; the proxy does not substitute the service's own
         // Time.
-        return ((IAnimationManager)InnerRef).TryScheduleTransition(variable, transition, timeNow);
+        return InnerRef.TryScheduleTransition(variable, transition, timeNow);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public InteropErrorInfo TrySetAnimationMode(AnimationMode mode)
     {
         VerifyNotDisposed();
-        return ((IAnimationManager)InnerRef).TrySetAnimationMode(mode);
+        return InnerRef.TrySetAnimationMode(mode);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public InteropErrorInfo TryShutdown()
     {
         VerifyNotDisposed();
-        return ((IAnimationManager)InnerRef).TryShutdown();
+        return InnerRef.TryShutdown();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public InteropErrorInfo TryUpdate(AnimationSeconds timeNow, out AnimationUpdateResult result)
     {
         VerifyNotDisposed();
-        return ((IAnimationManager)InnerRef).TryUpdate(timeNow, out result);
+        return InnerRef.TryUpdate(timeNow, out result);
     }
 
     public bool IsEnabled
@@ -195,14 +195,14 @@ internal sealed class IAnimationServiceProxy
             VerifyNotDisposed();
             // IsEnabled and Time come from the service's IAnimationTimer side. Setting IsEnabled
             // changes the inner timer directly.
-            return ((IAnimationTimer)InnerRef).IsEnabled;
+            return InnerRef.IsEnabled;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IAnimationTimer)InnerRef).IsEnabled = value;
+            InnerRef.IsEnabled = value;
         }
     }
 
@@ -212,7 +212,7 @@ internal sealed class IAnimationServiceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IAnimationTimer)InnerRef).Time;
+            return InnerRef.Time;
         }
     }
 
@@ -222,90 +222,90 @@ internal sealed class IAnimationServiceProxy
         VerifyNotDisposed();
         // Arguments are not checked here, so any limits on durations, ratios or values are those
         // of the inner object. Returned transitions are not wrapped.
-        return ((IAnimationTransitionFactory)InnerRef).CreateTransition(interpolator);
+        return InnerRef.CreateTransition(interpolator);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateAccelerateDecelerateTransition(AnimationSeconds duration, double finalValue, double accelerationRatio, double decelerationRatio)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateAccelerateDecelerateTransition(duration, finalValue, accelerationRatio, decelerationRatio);
+        return InnerRef.CreateAccelerateDecelerateTransition(duration, finalValue, accelerationRatio, decelerationRatio);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateConstantTransition(AnimationSeconds duration)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateConstantTransition(duration);
+        return InnerRef.CreateConstantTransition(duration);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateCubicTransition(AnimationSeconds duration, double finalValue, double finalVelocity)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateCubicTransition(duration, finalValue, finalVelocity);
+        return InnerRef.CreateCubicTransition(duration, finalValue, finalVelocity);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateDiscreteTransition(AnimationSeconds delay, double finalValue, AnimationSeconds hold)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateDiscreteTransition(delay, finalValue, hold);
+        return InnerRef.CreateDiscreteTransition(delay, finalValue, hold);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateInstantaneousTransition(double finalValue)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateInstantaneousTransition(finalValue);
+        return InnerRef.CreateInstantaneousTransition(finalValue);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateLinearTransition(AnimationSeconds duration, double finalValue)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateLinearTransition(duration, finalValue);
+        return InnerRef.CreateLinearTransition(duration, finalValue);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateLinearTransitionFromSpeed(double speed, double finalValue)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateLinearTransitionFromSpeed(speed, finalValue);
+        return InnerRef.CreateLinearTransitionFromSpeed(speed, finalValue);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateParabolicTransitionFromAcceleration(double finalValue, double finalVelocity, double acceleration)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateParabolicTransitionFromAcceleration(finalValue, finalVelocity, acceleration);
+        return InnerRef.CreateParabolicTransitionFromAcceleration(finalValue, finalVelocity, acceleration);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateReversalTransition(AnimationSeconds duration)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateReversalTransition(duration);
+        return InnerRef.CreateReversalTransition(duration);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateSinusoidalTransitionFromRange(AnimationSeconds duration, double minimumValue, double maximumValue, AnimationSeconds period, AnimationSlope slope)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateSinusoidalTransitionFromRange(duration, minimumValue, maximumValue, period, slope);
+        return InnerRef.CreateSinusoidalTransitionFromRange(duration, minimumValue, maximumValue, period, slope);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateSinusoidalTransitionFromVelocity(AnimationSeconds duration, AnimationSeconds period)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateSinusoidalTransitionFromVelocity(duration, period);
+        return InnerRef.CreateSinusoidalTransitionFromVelocity(duration, period);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IAnimationTransition CreateSmoothStopTransition(AnimationSeconds maximumDuration, double finalValue)
     {
         VerifyNotDisposed();
-        return ((IAnimationTransitionLibrary)InnerRef).CreateSmoothStopTransition(maximumDuration, finalValue);
+        return InnerRef.CreateSmoothStopTransition(maximumDuration, finalValue);
     }
 }

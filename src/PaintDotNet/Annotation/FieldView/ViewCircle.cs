@@ -201,16 +201,16 @@ namespace PaintDotNet.Annotation.FieldView
                 // The opposite point, four places away, stays put; the new center is halfway to
                 // the dragged point. Dragging the right point to X=30 with the left at 10 gives
                 // center 20, radius 10.
-                _centerx = ((float)point.X + this.Points[(i + 4) % 8].X) / 2;
-                _radius = Math.Abs((float)point.X - this.Points[(i + 4) % 8].X) / 2;
+                _centerx = (point.X + this.Points[(i + 4) % 8].X) / 2;
+                _radius = Math.Abs(point.X - this.Points[(i + 4) % 8].X) / 2;
             }
             else
             {
 
                 i -= 1;
                 _centerx = this.Points[1].X;
-                _centery = ((float)point.Y + this.Points[(i + 4) % 8].Y) / 2;
-                _radius = Math.Abs((float)point.Y - this.Points[(i + 4) % 8].Y) / 2;
+                _centery = (point.Y + this.Points[(i + 4) % 8].Y) / 2;
+                _radius = Math.Abs(point.Y - this.Points[(i + 4) % 8].Y) / 2;
             }
             this.Points = CalculateCirclePoints();
         }

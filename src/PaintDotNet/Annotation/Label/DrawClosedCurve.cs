@@ -198,7 +198,7 @@ namespace PaintDotNet.Annotation.Label
             else
             {
                 AreaPath.AddLines(pointArray.ToArray());
-                AreaPen = new Pen(Color.Black, (float)labelClosedCurveStyleModel.lineWidth);
+                AreaPen = new Pen(Color.Black, labelClosedCurveStyleModel.lineWidth);
                 AreaPath.Widen(AreaPen);
             }
             AreaPath.CloseFigure();

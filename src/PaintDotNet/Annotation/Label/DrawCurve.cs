@@ -188,7 +188,7 @@ namespace PaintDotNet.Annotation.Label
             else
             {
                 AreaPath.AddLines(pointArray.ToArray());
-                AreaPen = new Pen(Color.Black, (float)labelCurveModelStyleModel.lineWidth);
+                AreaPen = new Pen(Color.Black, labelCurveModelStyleModel.lineWidth);
                 AreaPath.Widen(AreaPen);
             }
             AreaPath.CloseFigure();
@@ -310,7 +310,7 @@ namespace PaintDotNet.Annotation.Label
                 }
             }
 
-            r = new RectangleF((float)x1, (float)y1, (float)(x2 - x1), (float)(y2 - y1));
+            r = new RectangleF(x1, y1, x2 - x1, y2 - y1);
             return r;
         }
 

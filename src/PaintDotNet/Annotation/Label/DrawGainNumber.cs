@@ -86,12 +86,12 @@ namespace PaintDotNet.Annotation.Label
             //訊息(動態更改)
             stringMsg = PdnResources.GetString("Menu.ImageOverlays.line.Takepictures.text") + ":" + ISurfaceBox.GetMic_Rulers().ToString() + "X";
 
-            Font font = new Font(labelGainNumberStyleModel.font, (float)labelGainNumberStyleModel.fontSize);
+            Font font = new Font(labelGainNumberStyleModel.font, labelGainNumberStyleModel.fontSize);
 
             Brush fontBrush = new SolidBrush(Color.FromArgb(labelGainNumberStyleModel.textColor));
 
             Color backgroundBoxColor = Color.FromArgb(labelGainNumberStyleModel.backgroundBoxColor);
-            Pen pen = new Pen(backgroundBoxColor, (float)labelGainNumberStyleModel.lineWidth);
+            Pen pen = new Pen(backgroundBoxColor, labelGainNumberStyleModel.lineWidth);
 
             Color backgroundColor = Color.FromArgb(labelGainNumberStyleModel.backgroundColor);
             SolidBrush brush = new SolidBrush(backgroundColor);

@@ -133,7 +133,7 @@ namespace PaintDotNet.Annotation.Label
             // truncated to an int, for example 2.7 becomes 2.
             Pen pen = new Pen(color, PenWidth);
 
-            int width = (int)polygonStyle.lineWidth;
+            int width = polygonStyle.lineWidth;
             // lineStyle is used directly as a DashStyle value, so 0 is Solid, 1 is Dash, 2 is Dot,
             // and so on.
             pen.DashStyle = (System.Drawing.Drawing2D.DashStyle)this.polygonStyle.lineStyle;
@@ -178,7 +178,7 @@ namespace PaintDotNet.Annotation.Label
 
             if (handleNumber > pointArray.Count) handleNumber = pointArray.Count;
 
-            PointF point = (PointF)(pointArray[handleNumber - 1]);
+            PointF point = pointArray[handleNumber - 1];
 
             return point;
         }
@@ -209,7 +209,7 @@ namespace PaintDotNet.Annotation.Label
             // needs ISurfaceBox to be set.
             for (int n = 0; n < count; n++)
             {
-                point = new PointF((float)((PointF)pointArray[n]).X + this.ISurfaceBox.UnscaleScalar(deltaX), (float)((PointF)pointArray[n]).Y + this.ISurfaceBox.UnscaleScalar(deltaY));
+                point = new PointF((float)pointArray[n].X + this.ISurfaceBox.UnscaleScalar(deltaX), (float)pointArray[n].Y + this.ISurfaceBox.UnscaleScalar(deltaY));
                
                 pointArray[n] = point;
             }
@@ -320,15 +320,15 @@ namespace PaintDotNet.Annotation.Label
             {
                 if (i == 0)
                 {
-                    left = right = ((PointF)pointArray[i]).X;
-                    top = bottom = ((PointF)pointArray[i]).Y;
+                    left = right = pointArray[i].X;
+                    top = bottom = pointArray[i].Y;
                 }
                 else
                 {
-                    if (((PointF)pointArray[i]).X > right) right = ((PointF)pointArray[i]).X;
-                    if (((PointF)pointArray[i]).X < left) left = ((PointF)pointArray[i]).X;
-                    if (((PointF)pointArray[i]).Y > bottom) bottom = ((PointF)pointArray[i]).Y;
-                    if (((PointF)pointArray[i]).Y < top) top = ((PointF)pointArray[i]).Y;
+                    if (pointArray[i].X > right) right = pointArray[i].X;
+                    if (pointArray[i].X < left) left = pointArray[i].X;
+                    if (pointArray[i].Y > bottom) bottom = pointArray[i].Y;
+                    if (pointArray[i].Y < top) top = pointArray[i].Y;
                 }
             }
             rectF = new RectangleF(left, top,

@@ -144,8 +144,8 @@ namespace PaintDotNet.Annotation.Label
 
             Color color = Color.FromArgb(this.labelPolylineStyleModel.lineColor);
             // The line width is truncated to an int, for example 1.5 draws as 1.
-            int width = (int)this.labelPolylineStyleModel.lineWidth;
-            Pen pen = new Pen(color, (float)width);
+            int width = labelPolylineStyleModel.lineWidth;
+            Pen pen = new Pen(color, width);
             pen.DashStyle=(System.Drawing.Drawing2D.DashStyle)this.labelPolylineStyleModel.lineStyle;
             g.DrawLines(pen, pointArray.ToArray());
 
@@ -172,7 +172,7 @@ namespace PaintDotNet.Annotation.Label
 
             if (handleNumber > pointArray.Count) handleNumber = pointArray.Count;
 
-            PointF point = (PointF)(pointArray[handleNumber - 1]);
+            PointF point = pointArray[handleNumber - 1];
 
             return point;
         }
@@ -227,7 +227,7 @@ namespace PaintDotNet.Annotation.Label
             else
             {
                 AreaPath.AddLines(pointArray.ToArray());
-                AreaPen = new Pen(Color.Black, (float)labelPolylineStyleModel.lineWidth);
+                AreaPen = new Pen(Color.Black, labelPolylineStyleModel.lineWidth);
                 AreaPath.Widen(AreaPen);
             }
             AreaPath.CloseFigure();
@@ -333,15 +333,15 @@ namespace PaintDotNet.Annotation.Label
             {
                 if (i == 0)
                 {
-                    left = right = ((PointF)pointArray[i]).X;
-                    top = bottom = ((PointF)pointArray[i]).Y;
+                    left = right = pointArray[i].X;
+                    top = bottom = pointArray[i].Y;
                 }
                 else
                 {
-                    if (((PointF)pointArray[i]).X > right) right = ((PointF)pointArray[i]).X;
-                    if (((PointF)pointArray[i]).X < left) left = ((PointF)pointArray[i]).X;
-                    if (((PointF)pointArray[i]).Y > bottom) bottom = ((PointF)pointArray[i]).Y;
-                    if (((PointF)pointArray[i]).Y < top) top = ((PointF)pointArray[i]).Y;
+                    if (pointArray[i].X > right) right = pointArray[i].X;
+                    if (pointArray[i].X < left) left = pointArray[i].X;
+                    if (pointArray[i].Y > bottom) bottom = pointArray[i].Y;
+                    if (pointArray[i].Y < top) top = pointArray[i].Y;
                 }
             }
             rectF = new RectangleF(left, top,

@@ -447,12 +447,12 @@ namespace PaintDotNet.Annotation.Measure
                     pointChangeObject.TryGetValue(drawToolType, out SavePointChange);
                     //线条颜色
                     Color color = Color.FromArgb(measureCenterCenterSize.lineColor);
-                    Pen pen = new Pen(color, (float)PenWidth);
+                    Pen pen = new Pen(color, PenWidth);
                   
                     //线条宽度
                     int w = measureCenterCenterSize.lineWidth;
                     pen.DashStyle = (DashStyle)measureCenterCenterSize.lineStyle;
-                    pen.Width = (float)w;
+                    pen.Width = w;
                     Font font = new Font(measureCenterCenterSize.font, measureCenterCenterSize.fontSize);
                     Brush brush = new SolidBrush(Color.FromArgb(measureCenterCenterSize.textColor));
                     // Separate pen used only for the two-point guide line. The circles and centre
@@ -1801,39 +1801,39 @@ namespace PaintDotNet.Annotation.Measure
                 // frame the rectangles are stored in.
                 point = SetOffsetAfterRotation(point, rotationPoint, angle);
                 if (moveKb == 1)
-                    rectangleF1.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF1.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 2)
-                    rectangleF2.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF2.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 3)
-                    rectangleF3.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF3.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 4)
-                    rectangleF4.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF4.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 5)
-                    rectangleF5.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF5.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 6)
-                    rectangleF6.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF6.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 7)
-                    rectangleF7.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF7.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 8)
-                    rectangleF8.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF8.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 9)
-                    rectangleF9.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF9.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 10)
-                    rectangleF10.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF10.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 11)
-                    rectangleF11.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF11.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 12)
-                    rectangleF12.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF12.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 13)
-                    rectangleF13.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF13.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 14)
-                    rectangleF14.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF14.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 15)
-                    rectangleF15.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF15.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 16)
-                    rectangleF16.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF16.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 else if (moveKb == 17)
-                    rectangleF17.Offset((float)(point.X - pointL.X), (float)(point.Y - pointL.Y));
+                    rectangleF17.Offset(point.X - pointL.X, point.Y - pointL.Y);
                 // The anchor advances each step, so the next move applies only the new delta.
                 // Moving 5 px right twice offsets the label by 5 and then 5.
                 pointL = point;
@@ -2046,7 +2046,7 @@ namespace PaintDotNet.Annotation.Measure
 
         public override ParentStyleModel GetStyle()
         {
-            return (ParentStyleModel)measureCenterCenterSize;
+            return measureCenterCenterSize;
         }
     }
 }

@@ -296,9 +296,9 @@ namespace PaintDotNet.Annotation.Measure
 
                 SizeF sizeF = new SizeF();
                 g.SmoothingMode = SmoothingMode.AntiAlias;
-                Font font = new Font(measureStyleModel.font, (float)measureStyleModel.fontSize);
-                Brush brush = new SolidBrush(Color.FromArgb((int)measureStyleModel.textColor));
-                Pen pen = new Pen(Color.FromArgb((int)measureStyleModel.lineColor), (float)(measureStyleModel.lineWidth));//线宽
+                Font font = new Font(measureStyleModel.font, measureStyleModel.fontSize);
+                Brush brush = new SolidBrush(Color.FromArgb(measureStyleModel.textColor));
+                Pen pen = new Pen(Color.FromArgb(measureStyleModel.lineColor), measureStyleModel.lineWidth);//线宽
                 pen.DashStyle = (DashStyle)measureStyleModel.lineStyle;//线的形状
 
                 // Label positions are recomputed only after a point change, a mouse-up, or an
@@ -564,7 +564,7 @@ namespace PaintDotNet.Annotation.Measure
             {
                 // There is one handle per point plus one extra handle that stands for the label
                 // being dragged.
-                return ((int)(pointArray.Count) + 1);
+                return (pointArray.Count + 1);
             }
         }
 
@@ -575,11 +575,11 @@ namespace PaintDotNet.Annotation.Measure
             // Out-of-range numbers are clamped to the last point, except N+1, which selects the
             // label handle.
             if (handleNumber > (pointArray.Count) && handleNumber != pointArray.Count + 1)
-                handleNumber = ((int)(pointArray.Count));
+                handleNumber = pointArray.Count;
             if (handleNumber == pointArray.Count + 1)
                 return pointL;
 
-            return pointArray[(int)(handleNumber - 1)];
+            return pointArray[handleNumber - 1];
         }
 
         public override Cursor GetHandleCursor(int handleNumber)
@@ -592,7 +592,7 @@ namespace PaintDotNet.Annotation.Measure
             if (handleNumber < 1)
                 handleNumber = 1;
             if (handleNumber > (pointArray.Count) && handleNumber != pointArray.Count + 1)
-                handleNumber = ((int)(pointArray.Count));
+                handleNumber = pointArray.Count;
             if (handleNumber == pointArray.Count + 1)
             {
                 // The mouse point is mapped into the rotated label frame so the label offset
@@ -636,7 +636,7 @@ namespace PaintDotNet.Annotation.Measure
                     rectangleF9.Offset(point.X - rotationPoint.X, point.Y - rotationPoint.Y);
                 }
 
-                pointArray[(int)(handleNumber - 1)] = point;
+                pointArray[handleNumber - 1] = point;
             }
             // startPoint is kept equal to the first vertex because GetData and the labels report
             // it.
@@ -690,7 +690,7 @@ namespace PaintDotNet.Annotation.Measure
             else
             {
                 AreaPath.AddLines(pointArray.ToArray());
-                AreaPen = new Pen(Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPen = new Pen(Color.Black, measureStyleModel.lineWidth);
                 AreaPath.Widen(AreaPen);
             }
             AreaPath.CloseFigure();

@@ -474,10 +474,10 @@ namespace PaintDotNet.Annotation.Measure
 
                     // rectangle is the circle's axis-aligned bounds. Handles 3 to 6 and
                     // PointInObject read it.
-                    rectangle.X = (float)Convert.ToInt32(x0 - radius);
-                    rectangle.Y = (float)Convert.ToInt32(y0 - radius);
-                    rectangle.Width = (float)Convert.ToInt32(radius * 2);
-                    rectangle.Height = (float)Convert.ToInt32(radius * 2);
+                    rectangle.X = Convert.ToInt32(x0 - radius);
+                    rectangle.Y = Convert.ToInt32(y0 - radius);
+                    rectangle.Width = Convert.ToInt32(radius * 2);
+                    rectangle.Height = Convert.ToInt32(radius * 2);
 
                     // Used only to size messageBox, which is not drawn in this method.
                     string message1 =
@@ -496,15 +496,15 @@ namespace PaintDotNet.Annotation.Measure
                         {
                             messagePoint = new Point(Convert.ToInt32((pointArray[0].X + x0) / 2), Convert.ToInt32((pointArray[0].Y + y0) / 2));
                         }
-                        messageBox.X = (float)messagePoint.X;
-                        messageBox.Y = (float)messagePoint.Y;
+                        messageBox.X = messagePoint.X;
+                        messageBox.Y = messagePoint.Y;
                         g.DrawEllipse(plineColor, rectangle);
                         g.DrawLine(pen, pointArray[0].X, pointArray[0].Y, pointArray[1].X, pointArray[1].Y);
                     }
                     else
                     {
-                        messageBox.X = (float)messagePoint.X;
-                        messageBox.Y = (float)messagePoint.Y;
+                        messageBox.X = messagePoint.X;
+                        messageBox.Y = messagePoint.Y;
 
                         // g.Transform returns a copy, so this saves the original to restore
                         // afterwards. Only the ellipse is rotated, because the diameter line's

@@ -308,7 +308,7 @@ namespace PaintDotNet.Annotation.Measure
             // method.
             this.pointChangeObject.TryGetValue(this.drawToolType, out this.SavePointChange);
             //this.drawingPropertiesList的来源，如果是新建的无。如果为配置文件有（即PropertyTool传来的值）
-            Font ft = new Font(measureStyleModel.font, (float)measureStyleModel.fontSize);
+            Font ft = new Font(measureStyleModel.font, measureStyleModel.fontSize);
             Brush brush = new SolidBrush(Color.FromArgb(measureStyleModel.textColor));
             SizeF fontSize;
             g.SmoothingMode = SmoothingMode.AntiAlias;

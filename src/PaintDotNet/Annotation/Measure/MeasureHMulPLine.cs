@@ -949,15 +949,15 @@ namespace PaintDotNet.Annotation.Measure
                     // HitTest used for pointL, so the delta is in label coordinates.
                     point = SetOffsetAfterRotation(point, rotationPoint, angleRotationL);
                     if (moveKb == 1)
-                        rectangleF1.Offset((int)(point.X - pointL.X), ((int)point.Y - pointL.Y));
+                        rectangleF1.Offset(point.X - pointL.X, (point.Y - pointL.Y));
                     else if (moveKb == 2)
-                        rectangleF2.Offset((int)(point.X - pointL.X), ((int)point.Y - pointL.Y));
+                        rectangleF2.Offset(point.X - pointL.X, (point.Y - pointL.Y));
                     else if (moveKb == 3)
-                        rectangleF3.Offset((int)(point.X - pointL.X), ((int)point.Y - pointL.Y));
+                        rectangleF3.Offset(point.X - pointL.X, (point.Y - pointL.Y));
                     else if (moveKb == 4)
-                        rectangleF4.Offset((int)(point.X - pointL.X), ((int)point.Y - pointL.Y));
+                        rectangleF4.Offset(point.X - pointL.X, (point.Y - pointL.Y));
                     else if (moveKb == 5)
-                        rectangleF5.Offset((int)(point.X - pointL.X), ((int)point.Y - pointL.Y));
+                        rectangleF5.Offset(point.X - pointL.X, (point.Y - pointL.Y));
                     #endregion
                 }
                 else
@@ -998,7 +998,7 @@ namespace PaintDotNet.Annotation.Measure
                             if (moveKb == -i)
                             {
                                 point = SetOffsetAfterRotation(point, rotationPoint1, angleRotationP);
-                                rectangle.Offset((int)(point.X - pointL.X), ((int)point.Y - pointL.Y));
+                                rectangle.Offset(point.X - pointL.X, (point.Y - pointL.Y));
                                 RectangleFList[i] = rectangle;
                                 break;
                             }
@@ -1022,7 +1022,7 @@ namespace PaintDotNet.Annotation.Measure
                     this.rectangleF4.Offset(pointArray[0].X - pointArray[0].X, point.Y - pointArray[0].Y);
                     this.rectangleF5.Offset(pointArray[0].X - pointArray[0].X, point.Y - pointArray[0].Y);
                     // X stays fixed, so the baseline can only slide vertically.
-                    this.pointArray[handleNumber - 1] = new PointF((float)pointArray[0].X, (int)point.Y);
+                    this.pointArray[handleNumber - 1] = new PointF((float)pointArray[0].X, point.Y);
                 }
 
                 else if (handleNumber == 2)
@@ -1059,7 +1059,7 @@ namespace PaintDotNet.Annotation.Measure
                         }
                     }
                     // X of the second baseline point stays fixed, and only Y follows the mouse.
-                    this.pointArray[handleNumber - 1] = new PointF((float)pointArray[1].X, (int)point.Y);
+                    this.pointArray[handleNumber - 1] = new PointF((float)pointArray[1].X, point.Y);
                 }
 
                 else
@@ -1126,7 +1126,7 @@ namespace PaintDotNet.Annotation.Measure
             for (int z = 0; z < this.RectangleFList.Count; z++)
             {
                 RectangleF rectangleF = this.RectangleFList[z];
-                rectangleF.Offset((int)x, (int)y);
+                rectangleF.Offset(x, y);
                 this.RectangleFList[z] = rectangleF;
             }
             Invalidate();
@@ -1148,7 +1148,7 @@ namespace PaintDotNet.Annotation.Measure
             else
             {
                 AreaPath.AddLines(pointArray.ToArray());
-                AreaPen = new Pen(Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPen = new Pen(Color.Black, measureStyleModel.lineWidth);
                 AreaPath.Widen(AreaPen);
             }
             AreaPath.CloseFigure();//关闭当前路径/

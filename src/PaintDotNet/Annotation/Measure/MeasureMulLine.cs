@@ -993,7 +993,7 @@ namespace PaintDotNet.Annotation.Measure
             }
             else
             {
-                k = (float)(pt2.Y - pt1.Y) / (float)(pt2.X - pt1.X);
+                k = (pt2.Y - pt1.Y) / (float)(pt2.X - pt1.X);
                 float b = pt1.Y - k * pt1.X;
 
                 float insectPtX = (insectPtY - b) / k;
@@ -1340,7 +1340,7 @@ namespace PaintDotNet.Annotation.Measure
             else
             {
                 AreaPath.AddLines(pointArray.ToArray());
-                AreaPen = new Pen(Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPen = new Pen(Color.Black, measureStyleModel.lineWidth);
                 AreaPath.Widen(AreaPen);
             }
             AreaPath.CloseFigure();

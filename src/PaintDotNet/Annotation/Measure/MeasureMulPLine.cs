@@ -1148,7 +1148,7 @@ namespace PaintDotNet.Annotation.Measure
             else
             {
                 AreaPath.AddLines(pointArray.ToArray());
-                AreaPen = new Pen(Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPen = new Pen(Color.Black, measureStyleModel.lineWidth);
                 AreaPath.Widen(AreaPen);
             }
             AreaPath.CloseFigure();

@@ -1161,7 +1161,7 @@ namespace PaintDotNet.Annotation.Measure
             else
             {
                 AreaPath.AddLines(pointArray.ToArray());
-                AreaPen = new System.Drawing.Pen(System.Drawing.Color.Black, (float)measureStyleModel.lineWidth);
+                AreaPen = new System.Drawing.Pen(System.Drawing.Color.Black, measureStyleModel.lineWidth);
                 AreaPath.Widen(AreaPen);
             }
             AreaPath.CloseFigure();
@@ -1211,7 +1211,7 @@ namespace PaintDotNet.Annotation.Measure
             {
                 // The last handle is the label handle, so it is filled transparent and stays
                 // invisible while remaining hittable.
-                if (i == (int)this.HandleCount)
+                if (i == HandleCount)
                     brush = new SolidBrush(Color.Transparent);
                 g.FillRectangle(brush, this.GetHandleRectangle(i));
             }

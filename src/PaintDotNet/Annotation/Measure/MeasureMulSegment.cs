@@ -157,10 +157,10 @@ namespace PaintDotNet.Annotation.Measure
             else data.Add(MeasureAttributes.MeasureUnitCN, unitString);
             if (data.ContainsKey(MeasureAttributes.MeasureUnitEN)) data[MeasureAttributes.MeasureUnitEN] = (unit);
             else data.Add(MeasureAttributes.MeasureUnitEN, unit);
-            if (data.ContainsKey(MeasureAttributes.PixelStartX)) data[MeasureAttributes.PixelStartX] = ((float)(startPoint.X));
-            else data.Add(MeasureAttributes.PixelStartX, (float)(startPoint.X));
-            if (data.ContainsKey(MeasureAttributes.PixelStartY)) data[MeasureAttributes.PixelStartY] = ((float)(startPoint.Y));
-            else data.Add(MeasureAttributes.PixelStartY, (float)(startPoint.Y));
+            if (data.ContainsKey(MeasureAttributes.PixelStartX)) data[MeasureAttributes.PixelStartX] = startPoint.X;
+            else data.Add(MeasureAttributes.PixelStartX, startPoint.X);
+            if (data.ContainsKey(MeasureAttributes.PixelStartY)) data[MeasureAttributes.PixelStartY] = startPoint.Y;
+            else data.Add(MeasureAttributes.PixelStartY, startPoint.Y);
             if (data.ContainsKey(MeasureAttributes.PhysicalStartX)) data[MeasureAttributes.PhysicalStartX] = (Math.Round(startPoint.X * unitLength, decimalPlaces));
             else data.Add(MeasureAttributes.PhysicalStartX, Math.Round(startPoint.X * unitLength, decimalPlaces));
             if (data.ContainsKey(MeasureAttributes.PhysicalStartY)) data[MeasureAttributes.PhysicalStartY] = (Math.Round(startPoint.Y * unitLength, decimalPlaces));
@@ -865,7 +865,7 @@ namespace PaintDotNet.Annotation.Measure
                 this.AreaPath.AddRectangle(boundingBox);
             else {
                 this.AreaPath.AddLines(this.pointArray.ToArray());
-                this.AreaPen = new Pen(Color.Black, (float)this.measureStyleModel.lineWidth);
+                this.AreaPen = new Pen(Color.Black, measureStyleModel.lineWidth);
                 this.AreaPath.Widen(this.AreaPen);
             }
             this.AreaPath.CloseFigure();

@@ -464,8 +464,8 @@ namespace PaintDotNet.Annotation.Measure
             drawingProperties.TryGetValue(this.drawToolType, out drawingPropertiesList);
             pointChangeObject.TryGetValue(this.drawToolType, out SavePointChange);
             Color c = System.Drawing.Color.FromArgb(measurePointCenterSize.lineColor);
-            Pen pen = new Pen(c, (float)PenWidth);
-            int nLineWidth = (int)this.measurePointCenterSize.lineWidth;
+            Pen pen = new Pen(c, PenWidth);
+            int nLineWidth = measurePointCenterSize.lineWidth;
             pen.DashStyle = (DashStyle)this.measurePointCenterSize.lineStyle;
             pen.Width = nLineWidth;
             Font font = new System.Drawing.Font(this.measurePointCenterSize.font, this.measurePointCenterSize.fontSize);

@@ -227,7 +227,7 @@ namespace PaintDotNet.Annotation.Measure
         {
             // Rebuilds through the loading constructor on another surface, which also recomputes
             // bounds and units for that surface.
-            MeasureRandSquare clone = new MeasureRandSquare(surfaceBox, this.GetPoints(), (ParentStyleModel)this.measureRandSquare, null);
+            MeasureRandSquare clone = new MeasureRandSquare(surfaceBox, this.GetPoints(), measureRandSquare, null);
             if (this.drawingPropertiesList != null) clone.drawingPropertiesListClone = this.drawingPropertiesList;
             clone.moved = true;
             base.FillDrawObjectFields(clone);

@@ -1030,7 +1030,7 @@ namespace PaintDotNet.Annotation.Measure
 
         public override ParentStyleModel GetStyle()
         {
-            return (ParentStyleModel)measureStyleModel;
+            return measureStyleModel;
         }
     }
 }

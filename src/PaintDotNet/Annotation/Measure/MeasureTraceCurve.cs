@@ -168,7 +168,7 @@ namespace PaintDotNet.Annotation.Measure {
         public override DrawObject Clone(ISurfaceBox surfaceBox) {
             // This passes the live point list. The loading constructor deep-copies it, so the new
             // object does not share points with this one.
-            MeasureTraceCurve newObejct = new MeasureTraceCurve(surfaceBox, GetPoints(), (ParentStyleModel)measureTraceCurve, null);
+            MeasureTraceCurve newObejct = new MeasureTraceCurve(surfaceBox, GetPoints(), measureTraceCurve, null);
             if (drawingPropertiesList != null)
                 newObejct.drawingPropertiesListClone = drawingPropertiesList;
             newObejct.moved = true;

@@ -68,8 +68,8 @@ namespace PaintDotNet.Annotation.Measure
 
             pointArray = new List<PointF>();
 
-            startPoint.X = (float)x1;
-            startPoint.Y = (float)y1;
+            startPoint.X = x1;
+            startPoint.Y = y1;
 
             if (clone)
             {

@@ -19,9 +19,9 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
     /// </summary>
     public class DrawMulLineA : DrawObject
     {
-        private GraphicsPath areaPath = (GraphicsPath)null;
-        private Pen areaPen = (Pen)null;
-        private Region areaRegion = (Region)null;
+        private GraphicsPath areaPath = null;
+        private Pen areaPen = null;
+        private Region areaRegion = null;
         public List<PointF> pointArray;
         private const string entryLength = "Length";
         private const string entryPoint = "Point";
@@ -47,8 +47,8 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
             this.drawToolType = DrawToolType.DrawMulLineA;
             this.labelCircleStyleModel = surfaceBox.AnalysisStyleModel;
             this.pointArray = new List<PointF>();
-            this.startPoint.X = (float)x1;
-            this.startPoint.Y = (float)y1;
+            this.startPoint.X = x1;
+            this.startPoint.Y = y1;
             this.pointArray.Add(new Point(x1, y1));
             Initialize();
         }
@@ -79,8 +79,8 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
             drawMulLineA.pointArray.Clear();
             foreach (PointF p in pointArray)
                 drawMulLineA.pointArray.Add(p);
-            FillDrawObjectFields((DrawObject)drawMulLineA);
-            return (DrawObject)drawMulLineA;
+            FillDrawObjectFields(drawMulLineA);
+            return drawMulLineA;
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
             {
                 // A new pen is made for every segment from the current style, so style changes
                 // show on the next paint.
-                Pen pen = new Pen(Color.FromArgb(this.labelCircleStyleModel.lineColor), (float)this.labelCircleStyleModel.lineWidth);
+                Pen pen = new Pen(Color.FromArgb(this.labelCircleStyleModel.lineColor), labelCircleStyleModel.lineWidth);
                 pen.DashStyle = (DashStyle)this.labelCircleStyleModel.lineStyle;
                 g.SmoothingMode = SmoothingMode.AntiAlias;
                 num3 = BasicCalculationHelper.GetDistance(this.pointArray[index - 1], this.pointArray[index], 10) / distanceScale;
@@ -144,7 +144,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
                 handleNumber = this.pointArray.Count;
             if (handleNumber == this.pointArray.Count + 1)
                 return this.pointL;
-            return (PointF)this.pointArray[handleNumber - 1];
+            return this.pointArray[handleNumber - 1];
         }
 
         public override Cursor GetHandleCursor(int handleNumber)
@@ -337,37 +337,37 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
         /// </summary>
         public override void SaveToStream(SerializationInfo info, int orderNumber)
         {
-            info.AddValue(string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}{1}", new object[2]
+            info.AddValue(string.Format(CultureInfo.InvariantCulture, "{0}{1}", new object[2]
             {
-        (object) "Length",
-        (object) orderNumber
+         "Length",
+         orderNumber
             }), this.pointArray.Count);
             int num = 0;
             foreach (PointF point in this.pointArray)
-                info.AddValue(string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}{1}-{2}", new object[3]
+                info.AddValue(string.Format(CultureInfo.InvariantCulture, "{0}{1}-{2}", new object[3]
                 {
-          (object) "Point",
-          (object) orderNumber,
-          (object) num++
-                }), (object)point);
+           "Point",
+           orderNumber,
+           num++
+                }), point);
             base.SaveToStream(info, orderNumber);
         }
 
         public override void LoadFromStream(SerializationInfo info, int orderNumber)
         {
-            int int32 = info.GetInt32(string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}{1}", new object[2]
+            int int32 = info.GetInt32(string.Format(CultureInfo.InvariantCulture, "{0}{1}", new object[2]
             {
-        (object) "Length",
-        (object) orderNumber
+         "Length",
+         orderNumber
             }));
             for (int index = 0; index < int32; ++index)
             {
                 // Points are read back as PointF, the type SaveToStream writes.
-                PointF point = (PointF)info.GetValue(string.Format((IFormatProvider)CultureInfo.InvariantCulture, "{0}{1}-{2}", new object[3]
+                PointF point = (PointF)info.GetValue(string.Format(CultureInfo.InvariantCulture, "{0}{1}-{2}", new object[3]
                 {
-          (object) "Point",
-          (object) orderNumber,
-          (object) index
+           "Point",
+           orderNumber,
+           index
                 }), typeof(PointF));
                 this.pointArray.Add(point);
             }
@@ -390,7 +390,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
             else
             {
                 this.AreaPath.AddLines(this.pointArray.ToArray());
-                this.AreaPen = new Pen(Color.Black, (float)this.labelCircleStyleModel.lineWidth);
+                this.AreaPen = new Pen(Color.Black, labelCircleStyleModel.lineWidth);
                 this.AreaPath.Widen(this.AreaPen);
             }
             this.AreaPath.CloseFigure();
@@ -402,17 +402,17 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
             if (this.AreaPath != null)
             {
                 this.AreaPath.Dispose();
-                this.AreaPath = (GraphicsPath)null;
+                this.AreaPath = null;
             }
             if (this.AreaPen != null)
             {
                 this.AreaPen.Dispose();
-                this.AreaPen = (Pen)null;
+                this.AreaPen = null;
             }
             if (this.AreaRegion == null)
                 return;
             this.AreaRegion.Dispose();
-            this.AreaRegion = (Region)null;
+            this.AreaRegion = null;
         }
 
         protected GraphicsPath AreaPath
@@ -463,7 +463,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
                 // disposed after the loop.
                 if (handleNumber == this.HandleCount)
                     solidBrush = new SolidBrush(Color.Transparent);
-                g.FillRectangle((Brush)solidBrush, this.GetHandleRectangle(handleNumber));
+                g.FillRectangle(solidBrush, this.GetHandleRectangle(handleNumber));
             }
             solidBrush.Dispose();
             RectangleF boundingBox = this.GetBoundingBox();
@@ -528,13 +528,13 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
                 }
                 else
                 {
-                    if ((double)this.pointArray[index].X > (double)num2)
+                    if ((double)this.pointArray[index].X > num2)
                         num2 = (int)this.pointArray[index].X;
-                    if ((double)this.pointArray[index].X < (double)num1)
+                    if ((double)this.pointArray[index].X < num1)
                         num1 = (int)this.pointArray[index].X;
-                    if ((double)this.pointArray[index].Y > (double)num4)
+                    if ((double)this.pointArray[index].Y > num4)
                         num4 = (int)this.pointArray[index].Y;
-                    if ((double)this.pointArray[index].Y < (double)num3)
+                    if ((double)this.pointArray[index].Y < num3)
                         num3 = (int)this.pointArray[index].Y;
                 }
             }

@@ -36,32 +36,32 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
             switch (handleNumber)
             {
                 case 1:
-                    x = (float)point.X;
-                    num1 = (float)point.Y;
+                    x = point.X;
+                    num1 = point.Y;
                     break;
                 case 2:
-                    num1 = (float)point.Y;
+                    num1 = point.Y;
                     break;
                 case 3:
-                    num2 = (float)point.X;
-                    num1 = (float)point.Y;
+                    num2 = point.X;
+                    num1 = point.Y;
                     break;
                 case 4:
-                    num2 = (float)point.X;
+                    num2 = point.X;
                     break;
                 case 5:
-                    num2 = (float)point.X;
-                    num3 = (float)point.Y;
+                    num2 = point.X;
+                    num3 = point.Y;
                     break;
                 case 6:
-                    num3 = (float)point.Y;
+                    num3 = point.Y;
                     break;
                 case 7:
-                    x = (float)point.X;
-                    num3 = (float)point.Y;
+                    x = point.X;
+                    num3 = point.Y;
                     break;
                 case 8:
-                    x = (float)point.X;
+                    x = point.X;
                     break;
             }
             this.SetRectangle(x, num1, num2 - x, num3 - num1);

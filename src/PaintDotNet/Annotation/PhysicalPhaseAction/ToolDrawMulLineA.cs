@@ -24,7 +24,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
                 {
                     newMulLine = new DrawMulLineA(drawArea, p.X, p.Y);
                     newMulLine.ISurfaceBox = drawArea;
-                    AddNewObject(drawArea, (DrawObject)newMulLine);
+                    AddNewObject(drawArea, newMulLine);
                     // Six empty label rectangles for handle 2, so MoveHandleTo can offset
                     // RectangleFList[0..5].
                     for (int index = 0; index < 6; ++index)
@@ -39,7 +39,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
                 if (newMulLine != null)
                     newMulLine.pointChange = false;
                 clickCount = 0;
-                newMulLine = (DrawMulLineA)null;
+                newMulLine = null;
                 if (!drawArea.ContinuousDrawingMeasure())
                     drawArea.ActiveTool = DrawToolType.Pointer;
             }
@@ -87,7 +87,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
 
         public static void beginWithNewObject()
         {
-            newMulLine = (DrawMulLineA)null;
+            newMulLine = null;
             clickCount = 0;
         }
     }

@@ -85,7 +85,7 @@ namespace PaintDotNet.AppModel.Proxies
             this.VerifyNotDisposed();
             // Compares through the inner object's own equality, so a proxy and its wrapped object
             // give the same answer for the same argument.
-            return ((IEquatable<IPluginInfo>)this.InnerRef).Equals(other);
+            return InnerRef.Equals(other);
         }
 
         /// <summary>

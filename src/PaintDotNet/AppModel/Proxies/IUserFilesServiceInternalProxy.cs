@@ -39,7 +39,7 @@ namespace PaintDotNet.AppModel.Proxies
                 this.VerifyNotDisposed();
                 // Reads through the IUserFilesService view of the inner object, because this
                 // member comes from that base interface.
-                return ((IUserFilesService)this.InnerRef).UserFilesPath;
+                return InnerRef.UserFilesPath;
             }
         }
 
@@ -49,7 +49,7 @@ namespace PaintDotNet.AppModel.Proxies
             this.VerifyNotDisposed();
             // Same disposal check as the other members, then forwards to the base interface's
             // method.
-            return ((IUserFilesService)this.InnerRef).TryGetUserFilesPath();
+            return InnerRef.TryGetUserFilesPath();
         }
 
         [Obsolete("", true)]

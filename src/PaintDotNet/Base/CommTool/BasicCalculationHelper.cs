@@ -280,12 +280,12 @@ namespace PaintDotNet.Base.CommTool
 
             // If first lies on an axis through cen, quadrant stays 0 and the plain angle between
             // the two vectors is returned.
-            double x = (double)(first.X - cen.X);
-            double y = (double)(first.Y - cen.Y);
+            double x = first.X - cen.X;
+            double y = first.Y - cen.Y;
 
 
-            double x1 = (double)(second.X - cen.X);
-            double y1 = (double)(second.Y - cen.Y);
+            double x1 = second.X - cen.X;
+            double y1 = second.Y - cen.Y;
             double xy = x * x1 + y * y1;
             double sqrt_x_y = Math.Sqrt(x * x + y * y);
             double sqrt_x1_y1 = Math.Sqrt(x1 * x1 + y1 * y1);
@@ -836,8 +836,8 @@ namespace PaintDotNet.Base.CommTool
             {
                 // A slanted segment moves X by 10 past each end and recomputes Y on the line,
                 // truncated to int. So its length grows by more than 10 pixels when it is steep.
-                double k = (double)(a1.Y - b1.Y) / (double)(a1.X - b1.X);
-                double b = (double)a1.Y - k * (double)a1.X;
+                double k = (a1.Y - b1.Y) / (double)(a1.X - b1.X);
+                double b = a1.Y - k * a1.X;
 
                 int x1 = 0;
                 int x2 = 0;
@@ -852,8 +852,8 @@ namespace PaintDotNet.Base.CommTool
                     x1 = a1.X + 10;
                     x2 = b1.X - 10;
                 }
-                psarr.Add(new System.Drawing.Point(x1, (int)(k * (double)x1 + b)));
-                psarr.Add(new System.Drawing.Point(x2, (int)(k * (double)x2 + b)));
+                psarr.Add(new System.Drawing.Point(x1, (int)(k * x1 + b)));
+                psarr.Add(new System.Drawing.Point(x2, (int)(k * x2 + b)));
 
             }
             return psarr;

@@ -35,7 +35,7 @@ namespace PaintDotNet.Base.CommTool
             // and a drawn line 200 long.
             PointF startLine = new PointF(center.X - lineLength / 2, center.Y);
             PointF endLine = new PointF(center.X + lineLength / 2, center.Y);
-            rulerPen.Width = (float)(int)rulerModel.lineWidth;
+            rulerPen.Width = (int)rulerModel.lineWidth;
             // Half the line width minus one, in whole pixels: a width of 5 gives 2 - 1 = 1, and a
             // width of 1 gives -1, which moves the text down by one pixel.
             int offset = (int)rulerModel.lineWidth / 2 - 1;
@@ -90,7 +90,7 @@ namespace PaintDotNet.Base.CommTool
             float borderPenWidth = startVline2.X - startVline.X + (int)(backgroundSize * 2) + (int)(rulerPen.Width * 2);
             float borderPenHeight = endVline.Y - verticalTextLocationY + (int)(backgroundSize * 2) + offset + 2;
             RectangleF borderPenRect = new RectangleF(borderPenX, borderPenY, borderPenWidth, borderPenHeight);
-            borderPen.Width = (float)(int)rulerModel.borderWidth;
+            borderPen.Width = (int)rulerModel.borderWidth;
             // The border rectangle is pushed outward by half the border width minus 2. A width of
             // 10 gives 3. A width of 2 gives -1, so the border sits one pixel inside the filled
             // area. A width of 0 gives no shift.
@@ -347,28 +347,28 @@ namespace PaintDotNet.Base.CommTool
                 case ThumbnailMode.UsrWidth: // 指定宽，高按比例
                     // Multiplying before dividing keeps precision in integer math: 800 x 600
                     // scaled to a width of 400 gives a height of 300.
-                    toheight = (int)(originalImage.Height * width / originalImage.Width);
+                    toheight = originalImage.Height * width / originalImage.Width;
                     break;
                 case ThumbnailMode.UsrWidthBound: // 指定宽，高按比例（大于宽则以宽生成图片,小于宽就按本身大小生成）
                     if (originalImage.Width <= width)
                     {
                         return originalImage;
                     }
-                    toheight = (int)(originalImage.Height * width / originalImage.Width);
+                    toheight = originalImage.Height * width / originalImage.Width;
                     break;
                 case ThumbnailMode.UsrHeight:  // 指定高，宽按比例
-                    towidth = (int)(originalImage.Width * height / originalImage.Height);
+                    towidth = originalImage.Width * height / originalImage.Height;
                     break;
                 case ThumbnailMode.UsrHeightBound:  // 指定高，宽按比例（大于高则以高生成图片,小于高就按本身大小生成）
                     if (originalImage.Height <= height)
                     {
                         return originalImage;
                     }
-                    towidth = (int)(originalImage.Width * height / originalImage.Height);
+                    towidth = originalImage.Width * height / originalImage.Height;
                     break;
                 case ThumbnailMode.Cut: // 指定高宽裁减（不变形）
-                    double pictureRatio = (double)originalImage.Width / (double)originalImage.Height;
-                    double setRatio = (double)towidth / (double)toheight;
+                    double pictureRatio = originalImage.Width / (double)originalImage.Height;
+                    double setRatio = towidth / (double)toheight;
                     // Ratios that differ by at most 0.001, with the image the same or slightly
                     // wider, count as equal and keep the whole image.
                     if ((pictureRatio - setRatio) >= 0 && (pictureRatio - setRatio) <= 0.001)
@@ -383,7 +383,7 @@ namespace PaintDotNet.Base.CommTool
                         // A source that is too wide keeps its full height and takes a centred
                         // strip. Cutting 1000 x 500 to 200 x 200 takes a width of 500 starting at
                         // x = 250.
-                        ow = (int)(originalImage.Height * towidth / toheight);
+                        ow = originalImage.Height * towidth / toheight;
                         oh = originalImage.Height;
                         x = (originalImage.Width - ow) / 2;
                         y = 0;
@@ -391,7 +391,7 @@ namespace PaintDotNet.Base.CommTool
                     else
                     {
                         ow = originalImage.Width;
-                        oh = (int)(originalImage.Width * height / towidth);
+                        oh = originalImage.Width * height / towidth;
                         x = 0;
                         // A source that is too tall keeps its full width and takes a vertically
                         // centred band.
@@ -502,7 +502,7 @@ namespace PaintDotNet.Base.CommTool
             T t = new T();
             XmlSerializer serializer = new XmlSerializer(t.GetType());
             t = (T)serializer.Deserialize(tr);
-            return t == null ? default(T) : (T)t;
+            return t == null ? default(T) : t;
         }
 
         #endregion

@@ -1083,7 +1083,7 @@ namespace PaintDotNet.Base.CommTool
                 int result = 0;
                 char[] chars = cell_X.ToUpper().ToCharArray();
                 for (int i = 0; i < chars.Length; i++)
-                    result += ((int)chars[i] - (int)'A' + 1) * (int)Math.Pow(26, chars.Length - i - 1);
+                    result += (chars[i] - 'A' + 1) * (int)Math.Pow(26, chars.Length - i - 1);
                 return new Point(result, Convert.ToInt32(cell_Y));
             }
         }

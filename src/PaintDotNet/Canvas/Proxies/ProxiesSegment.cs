@@ -218,7 +218,7 @@ sealed class IDocumentBitmapLayerOverlayProxy
             // The cast to IDocumentLayerOverlay picks that interface's member.
             // IDocumentBitmapLayerOverlay inherits several interfaces whose members share names,
             // so a call without the cast could bind ambiguously.
-            var retVal = ((IDocumentLayerOverlay)InnerRef).AffectedBounds;
+            var retVal = InnerRef.AffectedBounds;
             return retVal;
         }
     }
@@ -230,7 +230,7 @@ sealed class IDocumentBitmapLayerOverlayProxy
             VerifyNotDisposed();
             // Reads the overlay's ColorProfile, not IIccBitmapSource's. Keep the two casts
             // distinct, or one interface would silently return the other's value.
-            var retVal = ((IDocumentLayerOverlay)InnerRef).ColorProfile;
+            var retVal = InnerRef.ColorProfile;
             return retVal;
         }
     }
@@ -255,7 +255,7 @@ sealed class IDocumentBitmapLayerOverlayProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IIccBitmapSource)InnerRef).ColorContext;
+            var retVal = InnerRef.ColorContext;
             return retVal;
         }
     }
@@ -280,7 +280,7 @@ sealed class IDocumentBitmapLayerOverlayProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).PixelFormat;
+            var retVal = InnerRef.PixelFormat;
             return retVal;
         }
     }
@@ -290,7 +290,7 @@ sealed class IDocumentBitmapLayerOverlayProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).Resolution;
+            var retVal = InnerRef.Resolution;
             return retVal;
         }
     }
@@ -300,7 +300,7 @@ sealed class IDocumentBitmapLayerOverlayProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).Size;
+            var retVal = InnerRef.Size;
             return retVal;
         }
     }
@@ -308,20 +308,20 @@ sealed class IDocumentBitmapLayerOverlayProxy
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        var retVal = ((IBitmapSource)InnerRef).GetPalette();
+        var retVal = InnerRef.GetPalette();
         return retVal;
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in global::System.Nullable<PaintDotNet.Rendering.RectInt32> srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Cancel()
     {
         VerifyNotDisposed();
-        ((ICancellable)InnerRef).Cancel();
+        InnerRef.Cancel();
     }
     public bool IsCancellationRequested
     {
@@ -392,7 +392,7 @@ sealed class IDocumentLayerOverlayProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IIccBitmapSource)InnerRef).ColorContext;
+            var retVal = InnerRef.ColorContext;
             return retVal;
         }
     }
@@ -416,7 +416,7 @@ sealed class IDocumentLayerOverlayProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).PixelFormat;
+            var retVal = InnerRef.PixelFormat;
             return retVal;
         }
     }
@@ -426,7 +426,7 @@ sealed class IDocumentLayerOverlayProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).Resolution;
+            var retVal = InnerRef.Resolution;
             return retVal;
         }
     }
@@ -436,7 +436,7 @@ sealed class IDocumentLayerOverlayProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).Size;
+            var retVal = InnerRef.Size;
             return retVal;
         }
     }
@@ -444,20 +444,20 @@ sealed class IDocumentLayerOverlayProxy
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        var retVal = ((IBitmapSource)InnerRef).GetPalette();
+        var retVal = InnerRef.GetPalette();
         return retVal;
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in global::System.Nullable<PaintDotNet.Rendering.RectInt32> srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Cancel()
     {
         VerifyNotDisposed();
-        ((ICancellable)InnerRef).Cancel();
+        InnerRef.Cancel();
     }
     public bool IsCancellationRequested
     {
@@ -507,7 +507,7 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IDocumentLayerOverlay)InnerRef).AffectedBounds;
+            var retVal = InnerRef.AffectedBounds;
             return retVal;
         }
     }
@@ -517,7 +517,7 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IDocumentLayerOverlay)InnerRef).ColorProfile;
+            var retVal = InnerRef.ColorProfile;
             return retVal;
         }
     }
@@ -527,7 +527,7 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IDocumentLayerOverlay)InnerRef).Layer;
+            var retVal = InnerRef.Layer;
             return retVal;
         }
     }
@@ -535,7 +535,7 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
     public void Cancel()
     {
         VerifyNotDisposed();
-        ((ICancellable)InnerRef).Cancel();
+        InnerRef.Cancel();
     }
     public bool IsCancellationRequested
     {
@@ -553,7 +553,7 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IIccBitmapSource)InnerRef).ColorContext;
+            var retVal = InnerRef.ColorContext;
             return retVal;
         }
     }
@@ -577,7 +577,7 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).PixelFormat;
+            var retVal = InnerRef.PixelFormat;
             return retVal;
         }
     }
@@ -587,7 +587,7 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).Resolution;
+            var retVal = InnerRef.Resolution;
             return retVal;
         }
     }
@@ -597,7 +597,7 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).Size;
+            var retVal = InnerRef.Size;
             return retVal;
         }
     }
@@ -605,14 +605,14 @@ sealed class IDocumentLayerOverlayProxy<TPixel>
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        var retVal = ((IBitmapSource)InnerRef).GetPalette();
+        var retVal = InnerRef.GetPalette();
         return retVal;
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in global::System.Nullable<PaintDotNet.Rendering.RectInt32> srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 }
 sealed class IDocumentRendererProxyFactory
@@ -656,7 +656,7 @@ sealed class IDocumentRendererProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).PixelFormat;
+            var retVal = InnerRef.PixelFormat;
             return retVal;
         }
     }
@@ -666,7 +666,7 @@ sealed class IDocumentRendererProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).Resolution;
+            var retVal = InnerRef.Resolution;
             return retVal;
         }
     }
@@ -676,7 +676,7 @@ sealed class IDocumentRendererProxy
         get
         {
             VerifyNotDisposed();
-            var retVal = ((IBitmapSource)InnerRef).Size;
+            var retVal = InnerRef.Size;
             return retVal;
         }
     }
@@ -684,13 +684,13 @@ sealed class IDocumentRendererProxy
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in global::System.Nullable<PaintDotNet.Rendering.RectInt32> srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        var retVal = ((IBitmapSource)InnerRef).GetPalette();
+        var retVal = InnerRef.GetPalette();
         return retVal;
     }
 }

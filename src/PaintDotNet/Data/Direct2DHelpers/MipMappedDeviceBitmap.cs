@@ -46,8 +46,8 @@ namespace PaintDotNet.Data.Direct2DHelpers
             }
 
             SizeDouble exactResult = new SizeDouble(
-                (double)size.Width / (double)(1 << mipLevel),
-                (double)size.Height / (double)(1 << mipLevel));
+                size.Width / (double)(1 << mipLevel),
+                size.Height / (double)(1 << mipLevel));
 
             SizeInt32 ceilingResult = new SizeInt32(
                 (int)Math.Ceiling(exactResult.Width),

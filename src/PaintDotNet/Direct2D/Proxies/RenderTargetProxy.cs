@@ -104,31 +104,31 @@ namespace PaintDotNet.Direct2D.Proxies
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Clear(global::PaintDotNet.Imaging.ColorRgba128Float? clearColor)
-            => ((IDrawingContext)this.innerRefT).Clear(clearColor);
+            => innerRefT.Clear(clearColor);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawBitmap(IDeviceBitmap? bitmap, RectFloat? dstRect, float opacity, BitmapInterpolationMode interpolationMode, RectFloat? srcRect)
-            => ((IDrawingContext)this.innerRefT).DrawBitmap(bitmap, dstRect, opacity, interpolationMode, srcRect);
+            => innerRefT.DrawBitmap(bitmap, dstRect, opacity, interpolationMode, srcRect);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawEllipse(EllipseFloat ellipse, IBrush? brush, float strokeWidth, IStrokeStyle? strokeStyle)
-            => ((IDrawingContext)this.innerRefT).DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
+            => innerRefT.DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGeometry(IGeometry? geometry, IBrush? brush, float strokeWidth, IStrokeStyle? strokeStyle)
-            => ((IDrawingContext)this.innerRefT).DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
+            => innerRefT.DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawLine(Point2Float point0, Point2Float point1, IBrush? brush, float strokeWidth, IStrokeStyle? strokeStyle)
-            => ((IDrawingContext)this.innerRefT).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
+            => innerRefT.DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawRectangle(RectFloat rect, IBrush? brush, float strokeWidth, IStrokeStyle? strokeStyle)
-            => ((IDrawingContext)this.innerRefT).DrawRectangle(rect, brush, strokeWidth, strokeStyle);
+            => innerRefT.DrawRectangle(rect, brush, strokeWidth, strokeStyle);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawRoundedRectangle(RoundedRectFloat roundedRect, IBrush? brush, float strokeWidth, IStrokeStyle? strokeStyle)
-            => ((IDrawingContext)this.innerRefT).DrawRoundedRectangle(roundedRect, brush, strokeWidth, strokeStyle);
+            => innerRefT.DrawRoundedRectangle(roundedRect, brush, strokeWidth, strokeStyle);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawText(string? text, PaintDotNet.DirectWrite.ITextFormat? textFormat, RectFloat layoutRect, IBrush? defaultForegroundBrush, DrawTextOptions options, PaintDotNet.DirectWrite.TextMeasuringMode measuringMode)
@@ -136,7 +136,7 @@ namespace PaintDotNet.Direct2D.Proxies
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawTextLayout(Point2Float origin, PaintDotNet.DirectWrite.ITextLayout? textLayout, IBrush? defaultForegroundBrush, DrawTextOptions options)
-            => ((IDrawingContext)this.innerRefT).DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
+            => innerRefT.DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillEllipse(EllipseFloat ellipse, IBrush? brush)
@@ -144,7 +144,7 @@ namespace PaintDotNet.Direct2D.Proxies
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillGeometry(IGeometry? geometry, IBrush? brush, IBrush? opacityBrush)
-            => ((IDrawingContext)this.innerRefT).FillGeometry(geometry, brush, opacityBrush);
+            => innerRefT.FillGeometry(geometry, brush, opacityBrush);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillMesh(IMesh? mesh, IBrush? brush)
@@ -152,7 +152,7 @@ namespace PaintDotNet.Direct2D.Proxies
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillOpacityMask(IDeviceBitmap? opacityMask, IBrush? brush, OpacityMaskContent content, RectFloat? dstRect, RectFloat? srcRect)
-            => ((IDrawingContext)this.innerRefT).FillOpacityMask(opacityMask, brush, content, dstRect, srcRect);
+            => innerRefT.FillOpacityMask(opacityMask, brush, content, dstRect, srcRect);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillRectangle(RectFloat rect, IBrush? brush)
@@ -208,31 +208,31 @@ namespace PaintDotNet.Direct2D.Proxies
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapBrush CreateBitmapBrush(IDeviceBitmap? bitmap, BitmapBrushProperties? bitmapBrushProperties, BrushProperties? brushProperties)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateBitmapBrush(bitmap, bitmapBrushProperties, brushProperties);
+            => innerRefT.CreateBitmapBrush(bitmap, bitmapBrushProperties, brushProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmapRenderTarget CreateCompatibleRenderTarget(SizeFloat? desiredSize, SizeInt32? desiredPixelSize, Direct2DPixelFormat? desiredPixelFormat, CompatibleRenderTargetOptions options)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateCompatibleRenderTarget(desiredSize, desiredPixelSize, desiredPixelFormat, options);
+            => innerRefT.CreateCompatibleRenderTarget(desiredSize, desiredPixelSize, desiredPixelFormat, options);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateDeviceBitmap(SizeInt32 size, nint srcData, int stride, BitmapProperties bitmapProperties)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateDeviceBitmap(size, srcData, stride, bitmapProperties);
+            => innerRefT.CreateDeviceBitmap(size, srcData, stride, bitmapProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateDeviceBitmapFromBitmap(IBitmapSource? bitmapSource, BitmapProperties? bitmapProperties)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateDeviceBitmapFromBitmap(bitmapSource, bitmapProperties);
+            => innerRefT.CreateDeviceBitmapFromBitmap(bitmapSource, bitmapProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGradientStopCollection CreateGradientStopCollection(IReadOnlyList<GradientStopFloat>? gradientStops, int startIndex, int length, Gamma? colorInterpolationGamma, ExtendMode? extendMode)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateGradientStopCollection(gradientStops, startIndex, length, colorInterpolationGamma, extendMode);
+            => innerRefT.CreateGradientStopCollection(gradientStops, startIndex, length, colorInterpolationGamma, extendMode);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ILayer CreateLayer(System.Nullable<global::PaintDotNet.Rendering.SizeFloat> size)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateLayer(size);
+            => innerRefT.CreateLayer(size);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ILinearGradientBrush CreateLinearGradientBrush(LinearGradientBrushProperties linearGradientBrushProperties, BrushProperties? brushProperties, IGradientStopCollection? gradientStopCollection)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateLinearGradientBrush(linearGradientBrushProperties, brushProperties, gradientStopCollection);
+            => innerRefT.CreateLinearGradientBrush(linearGradientBrushProperties, brushProperties, gradientStopCollection);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IMesh CreateMesh()
@@ -240,19 +240,19 @@ namespace PaintDotNet.Direct2D.Proxies
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IRadialGradientBrush CreateRadialGradientBrush(RadialGradientBrushProperties radialGradientBrushProperties, BrushProperties? brushProperties, IGradientStopCollection? gradientStopCollection)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateRadialGradientBrush(radialGradientBrushProperties, brushProperties, gradientStopCollection);
+            => innerRefT.CreateRadialGradientBrush(radialGradientBrushProperties, brushProperties, gradientStopCollection);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateSharedBitmap(IDeviceBitmap? bitmap, BitmapProperties? bitmapProperties)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateSharedBitmap(bitmap, bitmapProperties);
+            => innerRefT.CreateSharedBitmap(bitmap, bitmapProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateSharedBitmap(IBitmapLock? bitmapLock, BitmapProperties? bitmapProperties)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateSharedBitmap(bitmapLock, bitmapProperties);
+            => innerRefT.CreateSharedBitmap(bitmapLock, bitmapProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ISolidColorBrush CreateSolidColorBrush(global::PaintDotNet.Imaging.ColorRgba128Float color, BrushProperties? brushProperties)
-            => ((IDeviceResourceFactory)this.innerRefT).CreateSolidColorBrush(color, brushProperties);
+            => innerRefT.CreateSolidColorBrush(color, brushProperties);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsSupported(RenderTargetProperties renderTargetProperties)

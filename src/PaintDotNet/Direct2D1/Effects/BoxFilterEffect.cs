@@ -124,8 +124,8 @@ namespace PaintDotNet.Direct2D1.Effects
                 // vertical pass, matching the connection made above.
                 this.TransformGraph.ConnectToEffectInput(0, hnode, 0);
                 this.TransformGraph.SetOutputNode(vnode);
-                ((IDisposable)hnode).Dispose();
-                ((IDisposable)vnode).Dispose();
+                hnode.Dispose();
+                vnode.Dispose();
 
                 base.OnPrepareForRender(changeType);
             }

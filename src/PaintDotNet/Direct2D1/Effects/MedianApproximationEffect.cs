@@ -213,7 +213,7 @@ internal sealed partial class MedianApproximationEffect
                     for (int dx = -r; dx <= r; dx += this.step)
                     {
                         bool inPlus = plus && (Hlsl.Abs(dx) + Hlsl.Abs(dy) <= 1);
-                        if (!inPlus && (float)(dx * dx + dy * dy) <= radiusSquared && !(dx == 0 && dy == 0))
+                        if (!inPlus && dx * dx + dy * dy <= radiusSquared && !(dx == 0 && dy == 0))
                         {
                             Float4 x = D2D.SampleInputAtPosition(0, position + new Float2(dx, dy));
                             Insert(x, this.percentile, count, ref q0, ref q1, ref q2, ref q3, ref q4, ref n1, ref n2, ref n3, ref n4);

@@ -49,21 +49,21 @@ namespace PaintDotNet.Direct2D1.Effects
 
             private static readonly EffectPropertyValueSpec radiusSpec =
                 new EffectPropertyValueSpec(
-                    (float)10.0f,
-                    (float)0.0f,
+                    10.0f,
+                    0.0f,
                     (float)MaxRadius);
 
             private static readonly EffectPropertyValueSpec percentileSpec =
                 new EffectPropertyValueSpec(
-                    (float)0.5f,
-                    (float)0.0f,
-                    (float)1.0f);
+                    0.5f,
+                    0.0f,
+                    1.0f);
 
             private static readonly EffectPropertyValueSpec precisionBitsSpec =
                 new EffectPropertyValueSpec(
-                    (int)DefaultPrecisionBits,
-                    (int)1,
-                    (int)MaxPrecisionBits);
+                    DefaultPrecisionBits,
+                    1,
+                    MaxPrecisionBits);
 
             private static readonly EffectPropertyValueSpec dynamicRangeSpec =
                 new EffectPropertyValueSpec(
@@ -207,7 +207,7 @@ namespace PaintDotNet.Direct2D1.Effects
                         // 2) / 4 = 2 in integer division, so all 9 cells of the 3x3 square are
                         // kept; for r = 2 it is (25 + 2) / 4 = 6, which drops the four corners
                         // (distance² 8) and keeps 21 offsets.
-                        int areaLimit = (int)((((rInt * 2) + 1) * ((rInt * 2) + 1) + 2) / 4);
+                        int areaLimit = (((rInt * 2) + 1) * ((rInt * 2) + 1) + 2) / 4;
 
                         for (int y = -rInt; y <= rInt; ++y)
                         {

@@ -27,7 +27,7 @@ internal sealed partial class MedianSamplerEffect
                 DisposableUtil.Free(ref this.transform);
                 this.transform = newTransform;
 
-                this.constants = new ShaderConstants(checked((int)samplingOffsetsRle.Length));
+                this.constants = new ShaderConstants(checked(samplingOffsetsRle.Length));
 
                 // The compute info is handed over when the transform is added to the graph, so it
                 // is there by the time the effect prepares; the bound texture is kept by Direct2D.
@@ -78,7 +78,7 @@ internal sealed partial class MedianSamplerEffect
                 DisposableUtil.Free(ref this.transform);
                 this.transform = newTransform;
 
-                this.constants = new ShaderConstants(targetArea, iterations, checked((int)samplingOffsetsRle.Length), samplingRect);
+                this.constants = new ShaderConstants(targetArea, iterations, checked(samplingOffsetsRle.Length), samplingRect);
 
                 // The compute info is handed over when the transform is added to the graph, so it
                 // is there by the time the effect prepares; the bound texture is kept by Direct2D.

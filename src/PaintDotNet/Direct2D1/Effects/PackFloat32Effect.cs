@@ -118,13 +118,13 @@ public sealed class PackFloat32Effect : CustomEffect<PackFloat32Effect.Props>
             {
                 PackFloat32Mode.Floor => modeHigh switch
                 {
-                    PackFloat32Mode.Floor => (ITransformNode)new PixelShaderTransform<FloorFloorShader>(EffectContext),
-                    PackFloat32Mode.Ceiling => (ITransformNode)new PixelShaderTransform<FloorCeilingShader>(EffectContext),
+                    PackFloat32Mode.Floor => new PixelShaderTransform<FloorFloorShader>(EffectContext),
+                    PackFloat32Mode.Ceiling => new PixelShaderTransform<FloorCeilingShader>(EffectContext),
                     _ => throw ExceptionUtil.InvalidEnumArgumentException(modeHigh, nameof(modeHigh))
                 },
                 PackFloat32Mode.Ceiling => modeHigh switch
                 {
-                    PackFloat32Mode.Floor => (ITransformNode)new PixelShaderTransform<CeilingFloorShader>(EffectContext),
+                    PackFloat32Mode.Floor => new PixelShaderTransform<CeilingFloorShader>(EffectContext),
                     PackFloat32Mode.Ceiling => (ITransformNode)new PixelShaderTransform<CeilingCeilingShader>(EffectContext),
                     _ => throw ExceptionUtil.InvalidEnumArgumentException(modeHigh, nameof(modeHigh))
                 },

@@ -67,7 +67,7 @@ internal sealed unsafe class PixelShaderResourceTexture1D : PixelShaderResourceT
         : base(
             1,
             new(
-                checked((int)data.Length),
+                checked(data.Length),
                 BufferPrecision.Bits8UInt,
                 ChannelDepth.One,
                 filter,
@@ -90,7 +90,7 @@ internal sealed unsafe class PixelShaderResourceTexture1D : PixelShaderResourceT
         : base(
             1,
             new(
-                checked((int)data.Length),
+                checked(data.Length),
                 BufferPrecision.Bits16UIntNormalized,
                 ChannelDepth.One,
                 filter,
@@ -109,7 +109,7 @@ internal sealed unsafe class PixelShaderResourceTexture1D : PixelShaderResourceT
         : base(
             1,
             new(
-                checked((int)data.Length),
+                checked(data.Length),
                 BufferPrecision.Bits16Float,
                 ChannelDepth.One,
                 filter,
@@ -128,7 +128,7 @@ internal sealed unsafe class PixelShaderResourceTexture1D : PixelShaderResourceT
         : base(
             1,
             new(
-                checked((int)data.Length),
+                checked(data.Length),
                 BufferPrecision.Bits32Float,
                 ChannelDepth.One,
                 filter,
@@ -151,7 +151,7 @@ internal sealed unsafe class PixelShaderResourceTexture1D : PixelShaderResourceT
         : base(
             1,
             new(
-                checked((int)data.Length),
+                checked(data.Length),
                 BufferPrecision.Bits32Float,
                 ChannelDepth.Four,
                 filter,

@@ -7,7 +7,7 @@ namespace PaintDotNet.Direct2D1.Effects
     {
         [ComputeSharp.D2D1.D2DInputCountAttribute(1)]
 		[ComputeSharp.D2D1.D2DInputSimpleAttribute(0)]
-		[ComputeSharp.D2D1.D2DInputDescriptionAttribute(0, (ComputeSharp.D2D1.D2D1Filter)0)]
+		[ComputeSharp.D2D1.D2DInputDescriptionAttribute(0, 0)]
 		[ComputeSharp.D2D1.D2DPixelOptionsAttribute((ComputeSharp.D2D1.D2D1PixelOptions)1)]
 		[ComputeSharp.D2D1.D2DGeneratedPixelShaderDescriptorAttribute]
 		internal readonly partial struct SwizzleXZZZShader : IPixelShader<SwizzleXZZZShader>

@@ -19,7 +19,7 @@ namespace PaintDotNet.Direct2D1.Managed
         {
             // The second argument tells the shared helper which interface the new reference must
             // expose, so callers get an IManagedDirect2DObject back rather than a bare IObjectRef.
-            return (IManagedDirect2DObject)ObjectRefExtensions.CreateRef((IObjectRef)objectRef, typeof(IManagedDirect2DObject));
+            return (IManagedDirect2DObject)ObjectRefExtensions.CreateRef(objectRef, typeof(IManagedDirect2DObject));
         }
     }
 }

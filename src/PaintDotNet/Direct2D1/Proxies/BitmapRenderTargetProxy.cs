@@ -190,7 +190,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             int stride,
             BitmapProperties bitmapProperties)
         {
-            return ((IRenderTarget)this.InnerRef).CreateBitmap(
+            return InnerRef.CreateBitmap(
                 size,
                 pSrcData,
                 stride,
@@ -206,7 +206,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             IBitmapSource bitmapSource,
             BitmapProperties? bitmapProperties = null)
         {
-            return ((IRenderTarget)this.InnerRef).CreateBitmap(
+            return InnerRef.CreateBitmap(
                 bitmapSource,
                 bitmapProperties);
         }
@@ -217,7 +217,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             BitmapBrushProperties? bitmapBrushProperties = null,
             BrushProperties? brushProperties = null)
         {
-            return ((IRenderTarget)this.InnerRef).CreateBitmapBrush(
+            return InnerRef.CreateBitmapBrush(
                 bitmap,
                 bitmapBrushProperties,
                 brushProperties);
@@ -234,7 +234,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             DevicePixelFormat? desiredPixelFormat = null,
             CompatibleRenderTargetOptions options = CompatibleRenderTargetOptions.None)
         {
-            return ((IRenderTarget)this.InnerRef).CreateCompatibleRenderTarget(
+            return InnerRef.CreateCompatibleRenderTarget(
                 desiredSize,
                 desiredPixelSize,
                 desiredPixelFormat,
@@ -253,7 +253,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             Gamma colorInterpolationGamma = Gamma.StandardRgb,
             ExtendMode extendMode = ExtendMode.Clamp)
         {
-            return ((IRenderTarget)this.InnerRef).CreateGradientStopCollection(
+            return InnerRef.CreateGradientStopCollection(
                 gradientStops,
                 startIndex,
                 length,
@@ -267,7 +267,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ILayer CreateLayer(SizeFloat? size = null)
         {
-            return ((IRenderTarget)this.InnerRef).CreateLayer(size);
+            return InnerRef.CreateLayer(size);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -276,7 +276,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             BrushProperties? brushProperties,
             IGradientStopCollection gradientStopCollection)
         {
-            return ((IRenderTarget)this.InnerRef).CreateLinearGradientBrush(
+            return InnerRef.CreateLinearGradientBrush(
                 linearGradientBrushProperties,
                 brushProperties,
                 gradientStopCollection);
@@ -294,7 +294,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             BrushProperties? brushProperties,
             IGradientStopCollection gradientStopCollection)
         {
-            return ((IRenderTarget)this.InnerRef).CreateRadialGradientBrush(
+            return InnerRef.CreateRadialGradientBrush(
                 radialGradientBrushProperties,
                 brushProperties,
                 gradientStopCollection);
@@ -309,7 +309,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             IBitmapLock bitmapLock,
             BitmapProperties? bitmapProperties = null)
         {
-            return ((IRenderTarget)this.InnerRef).CreateSharedBitmap(
+            return InnerRef.CreateSharedBitmap(
                 bitmapLock,
                 bitmapProperties);
         }
@@ -319,7 +319,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             IDeviceBitmap bitmap,
             BitmapProperties? bitmapProperties = null)
         {
-            return ((IRenderTarget)this.InnerRef).CreateSharedBitmap(
+            return InnerRef.CreateSharedBitmap(
                 bitmap,
                 bitmapProperties);
         }
@@ -329,7 +329,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             IDxgiSurface surface,
             BitmapProperties? bitmapProperties = null)
         {
-            return ((IRenderTarget)this.InnerRef).CreateSharedBitmap(
+            return InnerRef.CreateSharedBitmap(
                 surface,
                 bitmapProperties);
         }
@@ -339,7 +339,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             ColorRgba128Float color,
             BrushProperties? brushProperties = null)
         {
-            return ((IRenderTarget)this.InnerRef).CreateSolidColorBrush(
+            return InnerRef.CreateSolidColorBrush(
                 color,
                 brushProperties);
         }
@@ -356,7 +356,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             InterpolationMode interpolationMode = InterpolationMode.Linear,
             RectFloat? srcRect = null)
         {
-            ((IRenderTarget)this.InnerRef).DrawBitmap(
+            InnerRef.DrawBitmap(
                 bitmap,
                 dstRect,
                 opacity,
@@ -371,7 +371,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float strokeWidth = 1.0f,
             IStrokeStyle? strokeStyle = null)
         {
-            ((IRenderTarget)this.InnerRef).DrawEllipse(
+            InnerRef.DrawEllipse(
                 ellipse,
                 brush,
                 strokeWidth,
@@ -385,7 +385,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float strokeWidth = 1.0f,
             IStrokeStyle? strokeStyle = null)
         {
-            ((IRenderTarget)this.InnerRef).DrawGeometry(
+            InnerRef.DrawGeometry(
                 geometry,
                 brush,
                 strokeWidth,
@@ -400,7 +400,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float strokeWidth = 1.0f,
             IStrokeStyle? strokeStyle = null)
         {
-            ((IRenderTarget)this.InnerRef).DrawLine(
+            InnerRef.DrawLine(
                 point0,
                 point1,
                 brush,
@@ -415,7 +415,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float strokeWidth = 1.0f,
             IStrokeStyle? strokeStyle = null)
         {
-            ((IRenderTarget)this.InnerRef).DrawRectangle(
+            InnerRef.DrawRectangle(
                 rect,
                 brush,
                 strokeWidth,
@@ -429,7 +429,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float strokeWidth = 1.0f,
             IStrokeStyle? strokeStyle = null)
         {
-            ((IRenderTarget)this.InnerRef).DrawRoundedRectangle(
+            InnerRef.DrawRoundedRectangle(
                 roundedRect,
                 brush,
                 strokeWidth,
@@ -468,7 +468,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             IBrush defaultForegroundBrush,
             DrawTextOptions options = DrawTextOptions.EnableColorFont)
         {
-            ((IRenderTarget)this.InnerRef).DrawTextLayout(
+            InnerRef.DrawTextLayout(
                 origin,
                 textLayout,
                 defaultForegroundBrush,
@@ -509,7 +509,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             IBrush brush,
             IBrush? opacityBrush = null)
         {
-            ((IRenderTarget)this.InnerRef).FillGeometry(
+            InnerRef.FillGeometry(
                 geometry,
                 brush,
                 opacityBrush);
@@ -533,7 +533,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             RectFloat? dstRect = null,
             RectFloat? srcRect = null)
         {
-            ((IRenderTarget)this.InnerRef).FillOpacityMask(
+            InnerRef.FillOpacityMask(
                 opacityMask,
                 brush,
                 content,

@@ -195,7 +195,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // Cast to IRenderTarget to pick that interface's overload explicitly. The pointer and
             // stride are passed unread, so they must describe at least size.Height rows of stride
             // bytes valid for this call.
-            return ((IRenderTarget)InnerRef).CreateBitmap(size, pSrcData, stride, bitmapProperties);
+            return InnerRef.CreateBitmap(size, pSrcData, stride, bitmapProperties);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateBitmap(IBitmapSource, BitmapProperties?)"/>
@@ -204,14 +204,14 @@ namespace PaintDotNet.Direct2D1.Proxies
         {
             // A null bitmapProperties is forwarded as null rather than replaced with a default
             // here.
-            return ((IRenderTarget)InnerRef).CreateBitmap(bitmapSource, bitmapProperties);
+            return InnerRef.CreateBitmap(bitmapSource, bitmapProperties);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateBitmapBrush(IDeviceBitmap, BitmapBrushProperties?, BrushProperties?)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public IBitmapBrush CreateBitmapBrush(IDeviceBitmap bitmap, BitmapBrushProperties? bitmapBrushProperties = default, BrushProperties? brushProperties = default)
         {
-            return ((IRenderTarget)InnerRef).CreateBitmapBrush(bitmap, bitmapBrushProperties, brushProperties);
+            return InnerRef.CreateBitmapBrush(bitmap, bitmapBrushProperties, brushProperties);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateCompatibleRenderTarget(SizeFloat?, SizeInt32?, DevicePixelFormat?, CompatibleRenderTargetOptions)"/>
@@ -220,7 +220,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         {
             // Every optional argument goes through as given, including nulls, so the wrapped
             // target picks the defaults.
-            return ((IRenderTarget)InnerRef).CreateCompatibleRenderTarget(desiredSize, desiredPixelSize, desiredPixelFormat, options);
+            return InnerRef.CreateCompatibleRenderTarget(desiredSize, desiredPixelSize, desiredPixelFormat, options);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateGradientStopCollection(IReadOnlyList{GradientStopFloat}, int, int, Gamma, ExtendMode)"/>
@@ -229,21 +229,21 @@ namespace PaintDotNet.Direct2D1.Proxies
         {
             // startIndex and length are not range-checked here; a range such as 2 and 3 needs at
             // least 5 stops in the list, checked, if at all, by the wrapped target.
-            return ((IRenderTarget)InnerRef).CreateGradientStopCollection(gradientStops, startIndex, length, colorInterpolationGamma, extendMode);
+            return InnerRef.CreateGradientStopCollection(gradientStops, startIndex, length, colorInterpolationGamma, extendMode);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateLayer(SizeFloat?)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public ILayer CreateLayer(SizeFloat? size = default)
         {
-            return ((IRenderTarget)InnerRef).CreateLayer(size);
+            return InnerRef.CreateLayer(size);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateLinearGradientBrush(LinearGradientBrushProperties, BrushProperties?, IGradientStopCollection)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public ILinearGradientBrush CreateLinearGradientBrush(LinearGradientBrushProperties linearGradientBrushProperties, BrushProperties? brushProperties, IGradientStopCollection gradientStopCollection)
         {
-            return ((IRenderTarget)InnerRef).CreateLinearGradientBrush(linearGradientBrushProperties, brushProperties, gradientStopCollection);
+            return InnerRef.CreateLinearGradientBrush(linearGradientBrushProperties, brushProperties, gradientStopCollection);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateMesh"/>
@@ -259,7 +259,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public IRadialGradientBrush CreateRadialGradientBrush(RadialGradientBrushProperties radialGradientBrushProperties, BrushProperties? brushProperties, IGradientStopCollection gradientStopCollection)
         {
-            return ((IRenderTarget)InnerRef).CreateRadialGradientBrush(radialGradientBrushProperties, brushProperties, gradientStopCollection);
+            return InnerRef.CreateRadialGradientBrush(radialGradientBrushProperties, brushProperties, gradientStopCollection);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateSharedBitmap(IBitmapLock, BitmapProperties?)"/>
@@ -268,70 +268,70 @@ namespace PaintDotNet.Direct2D1.Proxies
         {
             // The three CreateSharedBitmap overloads differ only in source type, and each is
             // forwarded through the same IRenderTarget cast.
-            return ((IRenderTarget)InnerRef).CreateSharedBitmap(bitmapLock, bitmapProperties);
+            return InnerRef.CreateSharedBitmap(bitmapLock, bitmapProperties);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateSharedBitmap(IDeviceBitmap, BitmapProperties?)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateSharedBitmap(IDeviceBitmap bitmap, BitmapProperties? bitmapProperties = default)
         {
-            return ((IRenderTarget)InnerRef).CreateSharedBitmap(bitmap, bitmapProperties);
+            return InnerRef.CreateSharedBitmap(bitmap, bitmapProperties);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateSharedBitmap(IDxgiSurface, BitmapProperties?)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateSharedBitmap(PaintDotNet.Dxgi.IDxgiSurface surface, BitmapProperties? bitmapProperties = default)
         {
-            return ((IRenderTarget)InnerRef).CreateSharedBitmap(surface, bitmapProperties);
+            return InnerRef.CreateSharedBitmap(surface, bitmapProperties);
         }
 
         /// <inheritdoc cref="IRenderTarget.CreateSolidColorBrush(ColorRgba128Float, BrushProperties?)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public ISolidColorBrush CreateSolidColorBrush(ColorRgba128Float color, BrushProperties? brushProperties = default)
         {
-            return ((IRenderTarget)InnerRef).CreateSolidColorBrush(color, brushProperties);
+            return InnerRef.CreateSolidColorBrush(color, brushProperties);
         }
 
         /// <inheritdoc cref="IRenderTarget.DrawBitmap(IDeviceBitmap, RectFloat?, float, InterpolationMode, RectFloat?)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DrawBitmap(IDeviceBitmap bitmap, RectFloat? dstRect = default, float opacity = 1, InterpolationMode interpolationMode = InterpolationMode.Linear, RectFloat? srcRect = default)
         {
-            ((IRenderTarget)InnerRef).DrawBitmap(bitmap, dstRect, opacity, interpolationMode, srcRect);
+            InnerRef.DrawBitmap(bitmap, dstRect, opacity, interpolationMode, srcRect);
         }
 
         /// <inheritdoc cref="IRenderTarget.DrawEllipse(EllipseFloat, IBrush, float, IStrokeStyle)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DrawEllipse(EllipseFloat ellipse, IBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = null)
         {
-            ((IRenderTarget)InnerRef).DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
         }
 
         /// <inheritdoc cref="IRenderTarget.DrawGeometry(IGeometry, IBrush, float, IStrokeStyle)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DrawGeometry(IGeometry geometry, IBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = null)
         {
-            ((IRenderTarget)InnerRef).DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
         }
 
         /// <inheritdoc cref="IRenderTarget.DrawLine(Point2Float, Point2Float, IBrush, float, IStrokeStyle)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DrawLine(Point2Float point0, Point2Float point1, IBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = null)
         {
-            ((IRenderTarget)InnerRef).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
         }
 
         /// <inheritdoc cref="IRenderTarget.DrawRectangle(RectFloat, IBrush, float, IStrokeStyle)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DrawRectangle(RectFloat rect, IBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = null)
         {
-            ((IRenderTarget)InnerRef).DrawRectangle(rect, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawRectangle(rect, brush, strokeWidth, strokeStyle);
         }
 
         /// <inheritdoc cref="IRenderTarget.DrawRoundedRectangle(RoundedRectFloat, IBrush, float, IStrokeStyle)"/>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DrawRoundedRectangle(RoundedRectFloat roundedRect, IBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = null)
         {
-            ((IRenderTarget)InnerRef).DrawRoundedRectangle(roundedRect, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawRoundedRectangle(roundedRect, brush, strokeWidth, strokeStyle);
         }
 
         /// <inheritdoc cref="IRenderTarget.DrawText(string, PaintDotNet.DirectWrite.ITextFormat, RectFloat, IBrush, DrawTextOptions, PaintDotNet.DirectWrite.TextMeasuringMode)"/>
@@ -347,7 +347,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DrawTextLayout(Point2Float origin, PaintDotNet.DirectWrite.ITextLayout textLayout, IBrush defaultForegroundBrush, DrawTextOptions options = DrawTextOptions.EnableColorFont)
         {
-            ((IRenderTarget)InnerRef).DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
+            InnerRef.DrawTextLayout(origin, textLayout, defaultForegroundBrush, options);
         }
 
         /// <inheritdoc cref="IRenderTarget.EndDraw"/>
@@ -379,7 +379,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void FillGeometry(IGeometry geometry, IBrush brush, IBrush opacityBrush = null)
         {
-            ((IRenderTarget)InnerRef).FillGeometry(geometry, brush, opacityBrush);
+            InnerRef.FillGeometry(geometry, brush, opacityBrush);
         }
 
         /// <inheritdoc cref="IRenderTarget.FillMesh(IMesh, IBrush)"/>
@@ -393,7 +393,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void FillOpacityMask(IDeviceBitmap opacityMask, IBrush brush, OpacityMaskContent content, RectFloat? dstRect = default, RectFloat? srcRect = default)
         {
-            ((IRenderTarget)InnerRef).FillOpacityMask(opacityMask, brush, content, dstRect, srcRect);
+            InnerRef.FillOpacityMask(opacityMask, brush, content, dstRect, srcRect);
         }
 
         /// <inheritdoc cref="IRenderTarget.FillRectangle(RectFloat, IBrush)"/>

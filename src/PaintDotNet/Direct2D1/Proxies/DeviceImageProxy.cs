@@ -42,7 +42,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         IDirect2DFactory IFactoryProperty.Factory
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => ((IFactoryProperty)InnerRef).Factory;
+            get => InnerRef.Factory;
         }
     }
 }

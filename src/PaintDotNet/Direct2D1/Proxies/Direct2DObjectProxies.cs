@@ -123,13 +123,13 @@ namespace PaintDotNet.Direct2D1.Proxies
                 VerifyNotDisposed();
                 // Opacity belongs to IDeviceBrush, so the cast selects that interface's member on
                 // the inner brush.
-                return ((IDeviceBrush)InnerRef).Opacity;
+                return InnerRef.Opacity;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceBrush)InnerRef).Opacity = value;
+                InnerRef.Opacity = value;
             }
         }
 
@@ -139,13 +139,13 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceBrush)InnerRef).Transform;
+                return InnerRef.Transform;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceBrush)InnerRef).Transform = value;
+                InnerRef.Transform = value;
             }
         }
 
@@ -157,7 +157,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 VerifyNotDisposed();
                 // Factory is reached through IFactoryProperty; the cast throws if the inner object
                 // does not implement it.
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -169,7 +169,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe TerraFX.Interop.Windows.HRESULT GetFactory(TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 VerifyNotDisposed();
                 // The stop collection is read only through IGradientBrush and is returned without
                 // a proxy around it.
-                return ((IGradientBrush)InnerRef).GradientStopCollection;
+                return InnerRef.GradientStopCollection;
             }
         }
 
@@ -261,13 +261,13 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceBrush)InnerRef).Opacity;
+                return InnerRef.Opacity;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceBrush)InnerRef).Opacity = value;
+                InnerRef.Opacity = value;
             }
         }
 
@@ -277,13 +277,13 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceBrush)InnerRef).Transform;
+                return InnerRef.Transform;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceBrush)InnerRef).Transform = value;
+                InnerRef.Transform = value;
             }
         }
 
@@ -293,7 +293,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -302,7 +302,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         {
             VerifyNotDisposed();
             // The HRESULT is passed back unchanged, so the caller must check it for failure.
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         /// <summary>
@@ -347,7 +347,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -355,7 +355,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe TerraFX.Interop.Windows.HRESULT GetFactory(TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         [Obsolete("", true)]
@@ -458,7 +458,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             {
                 VerifyNotDisposed();
                 // InputCount is defined on ITransformNode, so the cast selects that member.
-                return ((ITransformNode)InnerRef).InputCount;
+                return InnerRef.InputCount;
             }
         }
 

@@ -21,5 +21,5 @@ public class GeometryRealizationProxy
 
     public IDirect2DFactory1 Factory => (IDirect2DFactory1)InnerRef.Factory;
 
-    IDirect2DFactory IFactoryProperty.Factory => ((IFactoryProperty)InnerRef).Factory;
+    IDirect2DFactory IFactoryProperty.Factory => InnerRef.Factory;
 }

@@ -42,5 +42,5 @@ public class GradientBrushProxy
     /// <summary>
     /// Explicit because the public Factory has type IDirect2DFactory1, not IDirect2DFactory.
     /// </summary>
-    IDirect2DFactory IFactoryProperty.Factory => ((IFactoryProperty)InnerRef).Factory;
+    IDirect2DFactory IFactoryProperty.Factory => InnerRef.Factory;
 }

@@ -61,7 +61,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
             // The cast binds the call to the IDeviceContext member rather than any member of the
             // same name on ICompatibleDeviceContext. The other forwarding members cast the same
             // way.
-            return ((IDeviceContext)InnerRef).AntialiasMode;
+            return InnerRef.AntialiasMode;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -70,7 +70,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
             // The check comes before the assignment, so a disposed proxy throws and the inner
             // antialias state is left unchanged. Every setter below follows this order.
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).AntialiasMode = value;
+            InnerRef.AntialiasMode = value;
         }
     }
 
@@ -82,7 +82,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
             // The device object is returned as the inner context gives it, without a proxy around
             // it.
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).Device;
+            return InnerRef.Device;
         }
     }
 
@@ -92,7 +92,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).Dpi;
+            return InnerRef.Dpi;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -101,7 +101,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
             // A new DPI is only applied after the check passes; a failed check leaves the inner
             // DPI as it was.
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).Dpi = value;
+            InnerRef.Dpi = value;
         }
     }
 
@@ -111,7 +111,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).EffectBufferPrecision;
+            return InnerRef.EffectBufferPrecision;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -119,7 +119,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         {
             // Precision changes reach the inner context only while this proxy is live.
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).EffectBufferPrecision = value;
+            InnerRef.EffectBufferPrecision = value;
         }
     }
 
@@ -129,7 +129,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).EffectTileSize;
+            return InnerRef.EffectTileSize;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -138,7 +138,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
             // The tile size is forwarded without any validation here; the inner context decides
             // what it accepts.
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).EffectTileSize = value;
+            InnerRef.EffectTileSize = value;
         }
     }
 
@@ -150,7 +150,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
             // IsDrawing reports the inner context's own state, so it stays accurate even when
             // BeginDraw or EndDraw was called on the inner object directly.
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).IsDrawing;
+            return InnerRef.IsDrawing;
         }
     }
 
@@ -161,7 +161,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         {
             // The limit comes from the inner context each time it is read; it is not cached here.
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).MaximumBitmapSize;
+            return InnerRef.MaximumBitmapSize;
         }
     }
 
@@ -172,7 +172,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         {
             // The check runs on every read, so the format is never read from a released context.
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -182,7 +182,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).PixelSize;
+            return InnerRef.PixelSize;
         }
     }
 
@@ -192,7 +192,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).PrimitiveBlend;
+            return InnerRef.PrimitiveBlend;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -200,7 +200,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         {
             // Primitive blend is changed only after the liveness check succeeds.
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PrimitiveBlend = value;
+            InnerRef.PrimitiveBlend = value;
         }
     }
 
@@ -210,7 +210,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -220,7 +220,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).TextAntialiasMode;
+            return InnerRef.TextAntialiasMode;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -229,7 +229,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
             // The text antialias mode is forwarded unchanged; any check between it and
             // AntialiasMode is left to the inner context.
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).TextAntialiasMode = value;
+            InnerRef.TextAntialiasMode = value;
         }
     }
 
@@ -239,7 +239,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).Transform;
+            return InnerRef.Transform;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -248,7 +248,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
             // The transform is applied only while the proxy is live, so a failed check leaves the
             // inner transform untouched.
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).Transform = value;
+            InnerRef.Transform = value;
         }
     }
 
@@ -258,7 +258,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).UnitMode;
+            return InnerRef.UnitMode;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -266,7 +266,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         {
             // The unit mode is forwarded as given, and only after the liveness check.
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).UnitMode = value;
+            InnerRef.UnitMode = value;
         }
     }
 
@@ -276,7 +276,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // If the proxy is disposed, this throws before BeginDraw reaches the inner context, so no
         // drawing session is opened.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).BeginDraw();
+        InnerRef.BeginDraw();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -290,7 +290,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The optional rectangle is passed by in-reference, unchanged, so null still means the
         // inner default is used.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).BlendImage(image, blendMode, targetOffset, in imageRect, interpolationMode);
+        InnerRef.BlendImage(image, blendMode, targetOffset, in imageRect, interpolationMode);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -298,7 +298,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A null color is forwarded as null; this proxy supplies no default color.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).Clear(in clearColor);
+        InnerRef.Clear(in clearColor);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -311,7 +311,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // pSrcData and stride go to the inner call as they are; this proxy does not read the
         // memory they point to or check it against the size.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateBitmap(size, pSrcData, stride, in bitmapProperties);
+        return InnerRef.CreateBitmap(size, pSrcData, stride, in bitmapProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -321,7 +321,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The returned bitmap comes straight from the inner context and is not wrapped in a proxy.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateBitmap(bitmapSource, in bitmapProperties);
+        return InnerRef.CreateBitmap(bitmapSource, in bitmapProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -333,7 +333,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The bitmap argument is forwarded as given; only this proxy's own liveness is checked,
         // not the bitmap's.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateBitmapBrush(bitmap, in bitmapBrushProperties, in brushProperties);
+        return InnerRef.CreateBitmapBrush(bitmap, in bitmapBrushProperties, in brushProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -344,7 +344,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The surface is handed on unchanged; a null property set leaves the choice of properties
         // to the inner context.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateBitmapFromDxgiSurface(surface, in bitmapProperties);
+        return InnerRef.CreateBitmapFromDxgiSurface(surface, in bitmapProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -352,7 +352,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The command list is created by the inner context and returned without a wrapper.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateCommandList();
+        return InnerRef.CreateCommandList();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -365,7 +365,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // All four optional arguments pass through as given, null included, so the inner context
         // decides the defaults. The new context is returned unwrapped.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateCompatibleDeviceContext(desiredSize, desiredPixelSize, desiredPixelFormat, options);
+        return InnerRef.CreateCompatibleDeviceContext(desiredSize, desiredPixelSize, desiredPixelFormat, options);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -375,7 +375,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A null tolerance is forwarded as null rather than replaced here.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateFilledGeometryRealization(geometry, flatteningTolerance);
+        return InnerRef.CreateFilledGeometryRealization(geometry, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -385,7 +385,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The span of patches is forwarded as is; an empty span is left for the inner context to
         // handle.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateGradientMesh(patches);
+        return InnerRef.CreateGradientMesh(patches);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -397,7 +397,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // This overload and the next both forward straight to the inner context; this proxy adds
         // no choice between them.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateGradientStopCollection(
+        return InnerRef.CreateGradientStopCollection(
             gradientStops,
             colorInterpolationGamma,
             extendMode);
@@ -415,7 +415,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The straight-alpha stops and the two color spaces are forwarded in the same order they
         // are received.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateGradientStopCollection(
+        return InnerRef.CreateGradientStopCollection(
             straightAlphaGradientStops,
             preInterpolationSpace,
             postInterpolationSpace,
@@ -432,7 +432,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The image brush properties are required here; only brushProperties may be null.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateImageBrush(image, in imageBrushProperties, in brushProperties);
+        return InnerRef.CreateImageBrush(image, in imageBrushProperties, in brushProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -441,7 +441,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The start point is forwarded by value.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateInk(startPoint);
+        return InnerRef.CreateInk(startPoint);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -450,7 +450,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A null style is forwarded as null.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateInkStyle(in inkStyleProperties);
+        return InnerRef.CreateInkStyle(in inkStyleProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -459,7 +459,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A null size is forwarded, leaving the layer size to the inner context.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateLayer(size);
+        return InnerRef.CreateLayer(size);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -470,7 +470,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The argument order matches the inner method exactly; the gradient stops come last.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateLinearGradientBrush(
+        return InnerRef.CreateLinearGradientBrush(
             in linearGradientBrushProperties,
             in brushProperties,
             gradientStopCollection);
@@ -481,7 +481,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The mesh is created by the inner context and returned without a wrapper.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateMesh();
+        return InnerRef.CreateMesh();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -493,7 +493,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // Same forwarding as the linear gradient brush, with radial properties in place of linear
         // ones.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateRadialGradientBrush(
+        return InnerRef.CreateRadialGradientBrush(
             in radialGradientBrushProperties,
             in brushProperties,
             gradientStopCollection);
@@ -506,7 +506,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Shares a locked bitmap through the inner context. The lock is not checked here.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSharedBitmap(bitmapLock, in bitmapProperties);
+        return InnerRef.CreateSharedBitmap(bitmapLock, in bitmapProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -516,7 +516,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // This overload shares an existing device bitmap instead of a lock.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSharedBitmap(bitmap, in bitmapProperties);
+        return InnerRef.CreateSharedBitmap(bitmap, in bitmapProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -527,7 +527,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The color is passed by value; brush properties are passed by in-reference, and null is
         // allowed.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSolidColorBrush(color, in brushProperties);
+        return InnerRef.CreateSolidColorBrush(color, in brushProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -535,7 +535,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The sprite batch is returned as the inner context creates it.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSpriteBatch();
+        return InnerRef.CreateSpriteBatch();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -548,7 +548,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // A stroke width of 1 and a null style are the defaults here and are forwarded as they
         // are.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateStrokedGeometryRealization(
+        return InnerRef.CreateStrokedGeometryRealization(
             geometry,
             strokeWidth,
             strokeStyle,
@@ -560,7 +560,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The stream is handed over without being read, rewound or disposed here.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSvgDocument(inputXmlStream, viewportSize);
+        return InnerRef.CreateSvgDocument(inputXmlStream, viewportSize);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -568,7 +568,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The glyph style is created by the inner context and returned without a wrapper.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSvgGlyphStyle();
+        return InnerRef.CreateSvgGlyphStyle();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -583,7 +583,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // Every optional argument, the nulls included, is forwarded so the inner context applies
         // its own defaults.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawBitmap(
+        InnerRef.DrawBitmap(
             bitmap,
             in dstRect,
             opacity,
@@ -602,7 +602,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The glyph run is passed by in-reference, unchanged.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawColorBitmapGlyphRun(
+        InnerRef.DrawColorBitmapGlyphRun(
             glyphImageFormats,
             baselineOrigin,
             in glyphRun,
@@ -619,7 +619,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A stroke width of 1 is the default; zero or negative widths are not filtered here.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
+        InnerRef.DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -630,7 +630,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // This overload places the metafile at an optional offset; the next one maps it into a
         // rectangle.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGdiMetafile(gdiMetafile, targetOffset);
+        InnerRef.DrawGdiMetafile(gdiMetafile, targetOffset);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -641,7 +641,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A null source rectangle is forwarded as null.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGdiMetafile(gdiMetafile, destinationRectangle, in sourceRectangle);
+        InnerRef.DrawGdiMetafile(gdiMetafile, destinationRectangle, in sourceRectangle);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -653,7 +653,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The geometry and brush are forwarded without any liveness check of their own.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
+        InnerRef.DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -664,7 +664,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // Draws a realization made earlier by CreateFilledGeometryRealization or
         // CreateStrokedGeometryRealization.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGeometryRealization(geometryRealization, brush);
+        InnerRef.DrawGeometryRealization(geometryRealization, brush);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -677,7 +677,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Both the run and its description are passed by in-reference.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGlyphRun(
+        InnerRef.DrawGlyphRun(
             baselineOrigin,
             in glyphRun,
             in glyphRunDescription,
@@ -690,7 +690,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The mesh is forwarded as given.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGradientMesh(gradientMesh);
+        InnerRef.DrawGradientMesh(gradientMesh);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -703,7 +703,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // SourceOver is the default composite mode and is passed through explicitly.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawImage(image, targetOffset, in imageRect, interpolationMode, compositeMode);
+        InnerRef.DrawImage(image, targetOffset, in imageRect, interpolationMode, compositeMode);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -714,7 +714,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The ink, brush and style are forwarded in the same order they are received.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawInk(ink, brush, inkStyle);
+        InnerRef.DrawInk(ink, brush, inkStyle);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -727,7 +727,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The points, brush, width and style are forwarded in the same order.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
+        InnerRef.DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -739,7 +739,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The stroke width and style are forwarded unchanged.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawRectangle(rect, brush, strokeWidth, strokeStyle);
+        InnerRef.DrawRectangle(rect, brush, strokeWidth, strokeStyle);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -751,7 +751,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The rounded rectangle is passed by in-reference.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawRoundedRectangle(in roundedRect, brush, strokeWidth, strokeStyle);
+        InnerRef.DrawRoundedRectangle(in roundedRect, brush, strokeWidth, strokeStyle);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -766,7 +766,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // startIndex and spriteCount are not range-checked here; the inner context checks them
         // against the batch.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawSpriteBatch(spriteBatch, startIndex, spriteCount, bitmap, interpolationMode, spriteOptions);
+        InnerRef.DrawSpriteBatch(spriteBatch, startIndex, spriteCount, bitmap, interpolationMode, spriteOptions);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -774,7 +774,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The SVG document is forwarded as given.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawSvgDocument(svgDocument);
+        InnerRef.DrawSvgDocument(svgDocument);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -788,7 +788,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // colorPaletteIndex defaults to 0 and is forwarded as it is.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawSvgGlyphRun(
+        InnerRef.DrawSvgGlyphRun(
             baselineOrigin,
             in glyphRun,
             defaultFillBrush,
@@ -809,7 +809,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // EnableColorFont is on by default. Passing any other options value replaces that default
         // rather than adding to it.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawText(
+        InnerRef.DrawText(
             text,
             textFormat,
             layoutRect,
@@ -832,7 +832,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // This overload adds an SVG glyph style and a palette index; the inner context decides how
         // they are used.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawText(
+        InnerRef.DrawText(
             text,
             textFormat,
             layoutRect,
@@ -852,7 +852,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The layout is drawn at origin and is not changed by this proxy.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawTextLayout(
+        InnerRef.DrawTextLayout(
             origin,
             textLayout,
             defaultFillBrush,
@@ -871,7 +871,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The SVG glyph style variant of DrawTextLayout; it forwards the same way as the plain
         // overload.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawTextLayout(
+        InnerRef.DrawTextLayout(
             origin,
             textLayout,
             defaultFillBrush,
@@ -886,7 +886,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // If the proxy was disposed after BeginDraw, this throws and the inner EndDraw never runs,
         // so the inner drawing session stays open.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).EndDraw();
+        InnerRef.EndDraw();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -896,7 +896,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Fills rather than strokes the ellipse, so this takes no stroke arguments.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillEllipse(ellipse, brush);
+        InnerRef.FillEllipse(ellipse, brush);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -907,7 +907,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A null opacity brush means no opacity mask is applied, and it is forwarded as null.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillGeometry(geometry, brush, opacityBrush);
+        InnerRef.FillGeometry(geometry, brush, opacityBrush);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -917,7 +917,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The mesh and brush are forwarded as given.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillMesh(mesh, brush);
+        InnerRef.FillMesh(mesh, brush);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -929,7 +929,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Both rectangles may be null and are forwarded as they are.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillOpacityMask(opacityMask, brush, in dstRect, in srcRect);
+        InnerRef.FillOpacityMask(opacityMask, brush, in dstRect, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -939,7 +939,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The rectangle is passed by value.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillRectangle(rect, brush);
+        InnerRef.FillRectangle(rect, brush);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -949,7 +949,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The rounded rectangle is passed by in-reference.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillRoundedRectangle(in roundedRect, brush);
+        InnerRef.FillRoundedRectangle(in roundedRect, brush);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -957,7 +957,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Flush does not end the drawing session; only EndDraw does.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).Flush();
+        InnerRef.Flush();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -975,7 +975,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // glyphTransform is set only if the inner call returns. If the check throws first, the
         // caller's variable is left unassigned.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetColorBitmapGlyphImage(
+        return InnerRef.GetColorBitmapGlyphImage(
             glyphImageFormat,
             glyphOrigin,
             fontFace,
@@ -992,7 +992,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         VerifyNotDisposed();
         // The returned list comes straight from the inner context, with no copy made here.
-        return ((IDeviceContext)InnerRef).GetEffectInvalidRectangles(effect);
+        return InnerRef.GetEffectInvalidRectangles(effect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1003,7 +1003,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The span of input descriptions is forwarded unchanged.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetEffectRequiredInputRectangles(
+        return InnerRef.GetEffectRequiredInputRectangles(
             renderEffect,
             in renderImageRectangle,
             inputDescriptions);
@@ -1017,7 +1017,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         VerifyNotDisposed();
         // Bounds are computed by the inner context using its current transform.
-        return ((IDeviceContext)InnerRef).GetGlyphRunWorldBounds(baselineOrigin, in glyphRun, measuringMode);
+        return InnerRef.GetGlyphRunWorldBounds(baselineOrigin, in glyphRun, measuringMode);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1025,7 +1025,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         VerifyNotDisposed();
         // Forwarded unchanged.
-        return ((IDeviceContext)InnerRef).GetGradientMeshWorldBounds(gradientMesh);
+        return InnerRef.GetGradientMeshWorldBounds(gradientMesh);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1033,7 +1033,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         VerifyNotDisposed();
         // Local bounds ignore the current transform; the world bounds below include it.
-        return ((IDeviceContext)InnerRef).GetImageLocalBounds(image);
+        return InnerRef.GetImageLocalBounds(image);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1041,7 +1041,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         VerifyNotDisposed();
         // World bounds include the current transform of the inner context.
-        return ((IDeviceContext)InnerRef).GetImageWorldBounds(image);
+        return InnerRef.GetImageWorldBounds(image);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1060,7 +1060,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // As with GetColorBitmapGlyphImage, glyphTransform is assigned only when the inner call is
         // reached and returns.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetSvgGlyphImage(
+        return InnerRef.GetSvgGlyphImage(
             glyphOrigin,
             fontFace,
             fontEmSize,
@@ -1079,7 +1079,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The target is returned without a wrapper; it can be whatever SetTarget last set on the
         // inner context.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetTarget();
+        return InnerRef.GetTarget();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1087,7 +1087,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The parameters object is returned unwrapped.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetTextRenderingParameters();
+        return InnerRef.GetTextRenderingParameters();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1095,7 +1095,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // input is an index into the effect's inputs and is not range-checked here.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).InvalidateEffectInputRectangle(effect, input, inputRect);
+        InnerRef.InvalidateEffectInputRectangle(effect, input, inputRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1103,7 +1103,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The answer comes from the inner context on every call.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).IsBufferPrecisionSupported(bufferPrecision);
+        return InnerRef.IsBufferPrecisionSupported(bufferPrecision);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1111,7 +1111,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The format support query goes to the inner context each time.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).IsDxgiFormatSupported(format);
+        return InnerRef.IsDxgiFormatSupported(format);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1119,7 +1119,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The properties are passed by in-reference and left unchanged.
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).IsSupported(in deviceContextProperties);
+        return InnerRef.IsSupported(in deviceContextProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1128,7 +1128,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // Each pop must match an earlier PushAxisAlignedClip. This proxy does not track the clip
         // stack.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).PopAxisAlignedClip();
+        InnerRef.PopAxisAlignedClip();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1136,7 +1136,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Each pop must match an earlier PushLayer; the layer stack belongs to the inner context.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).PopLayer();
+        InnerRef.PopLayer();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1146,7 +1146,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The clip rectangle and its antialias mode are forwarded as given.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).PushAxisAlignedClip(clipRect, antialiasMode);
+        InnerRef.PushAxisAlignedClip(clipRect, antialiasMode);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1156,7 +1156,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A null layer is forwarded as null.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).PushLayer(in layerParameters, layer);
+        InnerRef.PushLayer(in layerParameters, layer);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1164,7 +1164,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Restores state that an earlier SaveDrawingState wrote into the block.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).RestoreDrawingState(drawingStateBlock);
+        InnerRef.RestoreDrawingState(drawingStateBlock);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1172,7 +1172,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Writes the current state into the given block, which the caller owns.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).SaveDrawingState(drawingStateBlock);
+        InnerRef.SaveDrawingState(drawingStateBlock);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1180,7 +1180,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // A null target is forwarded as null.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).SetTarget(target);
+        InnerRef.SetTarget(target);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1188,7 +1188,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The parameters object is forwarded as given.
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).SetTextRenderingParameters(parameters);
+        InnerRef.SetTextRenderingParameters(parameters);
     }
 
     public IDirect2DFactory Factory
@@ -1198,7 +1198,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         {
             // Factory comes from the IFactoryProperty side of the inner object.
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -1208,7 +1208,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The HRESULT from the inner call is returned as it is; this proxy adds no exception for a
         // failed HRESULT. Only the disposal check can throw here.
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1217,7 +1217,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Effect creation goes through the IDeviceEffectFactory side of the inner object.
         VerifyNotDisposed();
-        return ((IDeviceEffectFactory)InnerRef).CreateEffect(in effectID);
+        return InnerRef.CreateEffect(in effectID);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1226,7 +1226,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The five CreateColorContext overloads all forward through IDeviceColorContextFactory.
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(space);
+        return InnerRef.CreateColorContext(space);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1235,7 +1235,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // The profile bytes are forwarded without being parsed or checked here.
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(customProfile);
+        return InnerRef.CreateColorContext(customProfile);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1244,7 +1244,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Builds a device color context from an existing color context.
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorContext);
+        return InnerRef.CreateColorContext(colorContext);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1253,7 +1253,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Builds a device color context from a DXGI color space.
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorSpace);
+        return InnerRef.CreateColorContext(colorSpace);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1262,7 +1262,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
     {
         // Builds a device color context from a simple profile.
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(simpleProfile);
+        return InnerRef.CreateColorContext(simpleProfile);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1278,7 +1278,7 @@ internal sealed unsafe partial class ICompatibleDeviceContextProxy
         // The extents, data and strides are forwarded without any check that they agree with each
         // other.
         VerifyNotDisposed();
-        return ((ILookupTable3DFactory)InnerRef).CreateLookupTable3D(
+        return InnerRef.CreateLookupTable3D(
             precision,
             extentX,
             extentY,

@@ -40,7 +40,7 @@ internal sealed class IComputeTransformProxy
         this.VerifyNotDisposed();
         // The cast picks the IComputeTransform member explicitly, so the call binds to that
         // interface's method.
-        return ((IComputeTransform)this.InnerRef).CalculateThreadgroups(outputRect);
+        return InnerRef.CalculateThreadgroups(outputRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -61,7 +61,7 @@ internal sealed class IComputeTransformProxy
         // The rectangle mapping members come from ITransform, so the wrapped object is cast to
         // that interface before forwarding.
         this.VerifyNotDisposed();
-        ((ITransform)this.InnerRef).MapInputRectsToOutputRect(inputRects, inputOpaqueSubRects, out outputRect, out outputOpaqueSubRect);
+        InnerRef.MapInputRectsToOutputRect(inputRects, inputOpaqueSubRects, out outputRect, out outputOpaqueSubRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -71,7 +71,7 @@ internal sealed class IComputeTransformProxy
         out RectInt32 invalidOutputRect)
     {
         this.VerifyNotDisposed();
-        ((ITransform)this.InnerRef).MapInvalidRect(inputIndex, invalidInputRect, out invalidOutputRect);
+        InnerRef.MapInvalidRect(inputIndex, invalidInputRect, out invalidOutputRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -82,6 +82,6 @@ internal sealed class IComputeTransformProxy
         // The caller's span is passed as is; the wrapped transform fills it with the input
         // rectangles.
         this.VerifyNotDisposed();
-        ((ITransform)this.InnerRef).MapOutputRectToInputRects(outputRect, inputRects);
+        InnerRef.MapOutputRectToInputRects(outputRect, inputRects);
     }
 }

@@ -74,14 +74,14 @@ namespace PaintDotNet.Direct2D1.Proxies
                 // other forwarded member is bound to the interface that declares it. This keeps
                 // each forward unambiguous when several implemented interfaces expose a member
                 // with the same name.
-                return ((IDeviceContext)InnerRef).AntialiasMode;
+                return InnerRef.AntialiasMode;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).AntialiasMode = value;
+                InnerRef.AntialiasMode = value;
             }
         }
 
@@ -91,7 +91,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).Device;
+                return InnerRef.Device;
             }
         }
 
@@ -106,14 +106,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).Dpi;
+                return InnerRef.Dpi;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).Dpi = value;
+                InnerRef.Dpi = value;
             }
         }
 
@@ -123,14 +123,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).EffectBufferPrecision;
+                return InnerRef.EffectBufferPrecision;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).EffectBufferPrecision = value;
+                InnerRef.EffectBufferPrecision = value;
             }
         }
 
@@ -140,14 +140,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).EffectTileSize;
+                return InnerRef.EffectTileSize;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).EffectTileSize = value;
+                InnerRef.EffectTileSize = value;
             }
         }
 
@@ -157,7 +157,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).IsDrawing;
+                return InnerRef.IsDrawing;
             }
         }
 
@@ -167,7 +167,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).MaximumBitmapSize;
+                return InnerRef.MaximumBitmapSize;
             }
         }
 
@@ -177,7 +177,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -187,7 +187,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).PixelSize;
+                return InnerRef.PixelSize;
             }
         }
 
@@ -197,14 +197,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).PrimitiveBlend;
+                return InnerRef.PrimitiveBlend;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).PrimitiveBlend = value;
+                InnerRef.PrimitiveBlend = value;
             }
         }
 
@@ -214,7 +214,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -224,14 +224,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).TextAntialiasMode;
+                return InnerRef.TextAntialiasMode;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).TextAntialiasMode = value;
+                InnerRef.TextAntialiasMode = value;
             }
         }
 
@@ -241,14 +241,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).Transform;
+                return InnerRef.Transform;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).Transform = value;
+                InnerRef.Transform = value;
             }
         }
 
@@ -258,14 +258,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).UnitMode;
+                return InnerRef.UnitMode;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).UnitMode = value;
+                InnerRef.UnitMode = value;
             }
         }
 
@@ -277,21 +277,21 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void BeginDraw()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).BeginDraw();
+            InnerRef.BeginDraw();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void BlendImage(IDeviceImage image, BlendMode blendMode, Point2Float? targetOffset = default, in RectFloat? imageRect = default, InterpolationMode interpolationMode = InterpolationMode.Linear)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).BlendImage(image, blendMode, targetOffset, in imageRect, interpolationMode);
+            InnerRef.BlendImage(image, blendMode, targetOffset, in imageRect, interpolationMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Clear(in ColorRgba128Float? clearColor = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).Clear(in clearColor);
+            InnerRef.Clear(in clearColor);
         }
 
         /// <summary>
@@ -303,315 +303,315 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe IDeviceBitmap CreateBitmap(SizeInt32 size, void* pSrcData, int stride, in BitmapProperties bitmapProperties)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateBitmap(size, pSrcData, stride, in bitmapProperties);
+            return InnerRef.CreateBitmap(size, pSrcData, stride, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateBitmap(IBitmapSource bitmapSource, in BitmapProperties? bitmapProperties = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateBitmap(bitmapSource, in bitmapProperties);
+            return InnerRef.CreateBitmap(bitmapSource, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapBrush CreateBitmapBrush(IDeviceBitmap bitmap, in BitmapBrushProperties? bitmapBrushProperties = default, in BrushProperties? brushProperties = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateBitmapBrush(bitmap, in bitmapBrushProperties, in brushProperties);
+            return InnerRef.CreateBitmapBrush(bitmap, in bitmapBrushProperties, in brushProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateBitmapFromDxgiSurface(IDxgiSurface surface, in BitmapProperties? bitmapProperties)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateBitmapFromDxgiSurface(surface, in bitmapProperties);
+            return InnerRef.CreateBitmapFromDxgiSurface(surface, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ICommandList CreateCommandList()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateCommandList();
+            return InnerRef.CreateCommandList();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ICompatibleDeviceContext CreateCompatibleDeviceContext(SizeFloat? desiredSize = default, SizeInt32? desiredPixelSize = default, DevicePixelFormat? desiredPixelFormat = default, CompatibleDeviceContextOptions options = CompatibleDeviceContextOptions.None)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateCompatibleDeviceContext(desiredSize, desiredPixelSize, desiredPixelFormat, options);
+            return InnerRef.CreateCompatibleDeviceContext(desiredSize, desiredPixelSize, desiredPixelFormat, options);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGeometryRealization CreateFilledGeometryRealization(IGeometry geometry, float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateFilledGeometryRealization(geometry, flatteningTolerance);
+            return InnerRef.CreateFilledGeometryRealization(geometry, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGradientMesh CreateGradientMesh(ReadOnlySpan<GradientMeshPatch> patches)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateGradientMesh(patches);
+            return InnerRef.CreateGradientMesh(patches);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGradientStopCollection CreateGradientStopCollection(ReadOnlySpan<GradientStop> gradientStops, GradientStopGamma colorInterpolationGamma = GradientStopGamma.Srgb, ExtendMode extendMode = ExtendMode.Clamp)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateGradientStopCollection(gradientStops, colorInterpolationGamma, extendMode);
+            return InnerRef.CreateGradientStopCollection(gradientStops, colorInterpolationGamma, extendMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGradientStopCollection CreateGradientStopCollection(ReadOnlySpan<GradientStop> straightAlphaGradientStops, DeviceColorSpace preInterpolationSpace, DeviceColorSpace postInterpolationSpace, BufferPrecision bufferPrecision = BufferPrecision.Float32, ExtendMode extendMode = ExtendMode.Clamp, ColorInterpolationMode colorInterpolationMode = ColorInterpolationMode.Premultiplied)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateGradientStopCollection(straightAlphaGradientStops, preInterpolationSpace, postInterpolationSpace, bufferPrecision, extendMode, colorInterpolationMode);
+            return InnerRef.CreateGradientStopCollection(straightAlphaGradientStops, preInterpolationSpace, postInterpolationSpace, bufferPrecision, extendMode, colorInterpolationMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IImageBrush CreateImageBrush(IDeviceImage image, in ImageBrushProperties imageBrushProperties, in BrushProperties? brushProperties = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateImageBrush(image, in imageBrushProperties, in brushProperties);
+            return InnerRef.CreateImageBrush(image, in imageBrushProperties, in brushProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceInk CreateInk(InkPoint startPoint)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateInk(startPoint);
+            return InnerRef.CreateInk(startPoint);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceInkStyle CreateInkStyle(in InkStyleProperties? inkStyleProperties)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateInkStyle(in inkStyleProperties);
+            return InnerRef.CreateInkStyle(in inkStyleProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceLayer CreateLayer(System.Nullable<SizeFloat> size = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateLayer(size);
+            return InnerRef.CreateLayer(size);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ILinearGradientBrush CreateLinearGradientBrush(in LinearGradientBrushProperties linearGradientBrushProperties, in BrushProperties? brushProperties, IGradientStopCollection gradientStopCollection)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateLinearGradientBrush(in linearGradientBrushProperties, in brushProperties, gradientStopCollection);
+            return InnerRef.CreateLinearGradientBrush(in linearGradientBrushProperties, in brushProperties, gradientStopCollection);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceMesh CreateMesh()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateMesh();
+            return InnerRef.CreateMesh();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IRadialGradientBrush CreateRadialGradientBrush(in RadialGradientBrushProperties radialGradientBrushProperties, in BrushProperties? brushProperties, IGradientStopCollection gradientStopCollection)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateRadialGradientBrush(in radialGradientBrushProperties, in brushProperties, gradientStopCollection);
+            return InnerRef.CreateRadialGradientBrush(in radialGradientBrushProperties, in brushProperties, gradientStopCollection);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateSharedBitmap(IBitmapLock bitmapLock, in SharedBitmapProperties? bitmapProperties = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSharedBitmap(bitmapLock, in bitmapProperties);
+            return InnerRef.CreateSharedBitmap(bitmapLock, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateSharedBitmap(IDeviceBitmap bitmap, in SharedBitmapProperties? bitmapProperties = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSharedBitmap(bitmap, in bitmapProperties);
+            return InnerRef.CreateSharedBitmap(bitmap, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ISolidColorBrush CreateSolidColorBrush(ColorRgba128Float color, in BrushProperties? brushProperties = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSolidColorBrush(color, in brushProperties);
+            return InnerRef.CreateSolidColorBrush(color, in brushProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ISpriteBatch CreateSpriteBatch()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSpriteBatch();
+            return InnerRef.CreateSpriteBatch();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGeometryRealization CreateStrokedGeometryRealization(IGeometry geometry, float strokeWidth = 1, IStrokeStyle strokeStyle = default, float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateStrokedGeometryRealization(geometry, strokeWidth, strokeStyle, flatteningTolerance);
+            return InnerRef.CreateStrokedGeometryRealization(geometry, strokeWidth, strokeStyle, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ISvgDocument CreateSvgDocument(Stream inputXmlStream, SizeFloat viewportSize)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSvgDocument(inputXmlStream, viewportSize);
+            return InnerRef.CreateSvgDocument(inputXmlStream, viewportSize);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ISvgGlyphStyle CreateSvgGlyphStyle()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSvgGlyphStyle();
+            return InnerRef.CreateSvgGlyphStyle();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawBitmap(IDeviceBitmap bitmap, in RectFloat? dstRect = default, float opacity = 1, InterpolationMode interpolationMode = InterpolationMode.Linear, in RectFloat? srcRect = default, in Matrix4x4Float? perspectiveTransform = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawBitmap(bitmap, in dstRect, opacity, interpolationMode, in srcRect, in perspectiveTransform);
+            InnerRef.DrawBitmap(bitmap, in dstRect, opacity, interpolationMode, in srcRect, in perspectiveTransform);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawColorBitmapGlyphRun(GlyphImageFormats glyphImageFormats, Point2Float baselineOrigin, in GlyphRun glyphRun, TextMeasuringMode measuringMode = TextMeasuringMode.Natural, ColorBitmapGlyphSnapOption bitmapSnapOption = ColorBitmapGlyphSnapOption.Default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawColorBitmapGlyphRun(glyphImageFormats, baselineOrigin, in glyphRun, measuringMode, bitmapSnapOption);
+            InnerRef.DrawColorBitmapGlyphRun(glyphImageFormats, baselineOrigin, in glyphRun, measuringMode, bitmapSnapOption);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawEllipse(Ellipse ellipse, IDeviceBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGdiMetafile(IGdiMetafile gdiMetafile, System.Nullable<Point2Float> targetOffset = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGdiMetafile(gdiMetafile, targetOffset);
+            InnerRef.DrawGdiMetafile(gdiMetafile, targetOffset);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGdiMetafile(IGdiMetafile gdiMetafile, RectFloat destinationRectangle, in RectFloat? sourceRectangle = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGdiMetafile(gdiMetafile, destinationRectangle, in sourceRectangle);
+            InnerRef.DrawGdiMetafile(gdiMetafile, destinationRectangle, in sourceRectangle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGeometry(IGeometry geometry, IDeviceBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGeometryRealization(IGeometryRealization geometryRealization, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGeometryRealization(geometryRealization, brush);
+            InnerRef.DrawGeometryRealization(geometryRealization, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGlyphRun(Point2Float baselineOrigin, in GlyphRun glyphRun, in GlyphRunDescription glyphRunDescription, IDeviceBrush foregroundBrush, TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGlyphRun(baselineOrigin, in glyphRun, in glyphRunDescription, foregroundBrush, measuringMode);
+            InnerRef.DrawGlyphRun(baselineOrigin, in glyphRun, in glyphRunDescription, foregroundBrush, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGradientMesh(IGradientMesh gradientMesh)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGradientMesh(gradientMesh);
+            InnerRef.DrawGradientMesh(gradientMesh);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawImage(IDeviceImage image, System.Nullable<Point2Float> targetOffset = default, in RectFloat? imageRect = default, InterpolationMode interpolationMode = InterpolationMode.Linear, CompositeMode compositeMode = CompositeMode.SourceOver)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawImage(image, targetOffset, in imageRect, interpolationMode, compositeMode);
+            InnerRef.DrawImage(image, targetOffset, in imageRect, interpolationMode, compositeMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawInk(IDeviceInk ink, IDeviceBrush brush, IDeviceInkStyle inkStyle)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawInk(ink, brush, inkStyle);
+            InnerRef.DrawInk(ink, brush, inkStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawLine(Point2Float point0, Point2Float point1, IDeviceBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawRectangle(RectFloat rect, IDeviceBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawRectangle(rect, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawRectangle(rect, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawRoundedRectangle(in RoundedRect roundedRect, IDeviceBrush brush, float strokeWidth = 1, IStrokeStyle strokeStyle = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawRoundedRectangle(in roundedRect, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawRoundedRectangle(in roundedRect, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawSpriteBatch(ISpriteBatch spriteBatch, int startIndex, int spriteCount, IDeviceBitmap bitmap, InterpolationMode interpolationMode, SpriteOptions spriteOptions)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawSpriteBatch(spriteBatch, startIndex, spriteCount, bitmap, interpolationMode, spriteOptions);
+            InnerRef.DrawSpriteBatch(spriteBatch, startIndex, spriteCount, bitmap, interpolationMode, spriteOptions);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawSvgDocument(ISvgDocument svgDocument)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawSvgDocument(svgDocument);
+            InnerRef.DrawSvgDocument(svgDocument);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawSvgGlyphRun(Point2Float baselineOrigin, in GlyphRun glyphRun, IDeviceBrush defaultFillBrush = default, ISvgGlyphStyle svgGlyphStyle = default, int colorPaletteIndex = default, TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawSvgGlyphRun(baselineOrigin, in glyphRun, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, measuringMode);
+            InnerRef.DrawSvgGlyphRun(baselineOrigin, in glyphRun, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawText(string text, ITextFormat textFormat, RectFloat layoutRect, IDeviceBrush defaultFillBrush, DrawTextOptions options = DrawTextOptions.EnableColorFont, TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawText(text, textFormat, layoutRect, defaultFillBrush, options, measuringMode);
+            InnerRef.DrawText(text, textFormat, layoutRect, defaultFillBrush, options, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawText(string text, ITextFormat textFormat, RectFloat layoutRect, IDeviceBrush defaultFillBrush, ISvgGlyphStyle svgGlyphStyle, int colorPaletteIndex = default, DrawTextOptions options = DrawTextOptions.EnableColorFont, TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawText(text, textFormat, layoutRect, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, options, measuringMode);
+            InnerRef.DrawText(text, textFormat, layoutRect, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, options, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawTextLayout(Point2Float origin, ITextLayout textLayout, IDeviceBrush defaultFillBrush, DrawTextOptions options = DrawTextOptions.EnableColorFont)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawTextLayout(origin, textLayout, defaultFillBrush, options);
+            InnerRef.DrawTextLayout(origin, textLayout, defaultFillBrush, options);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawTextLayout(Point2Float origin, ITextLayout textLayout, IDeviceBrush defaultFillBrush, ISvgGlyphStyle svgGlyphStyle, int colorPaletteIndex = default, DrawTextOptions options = DrawTextOptions.EnableColorFont)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawTextLayout(origin, textLayout, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, options);
+            InnerRef.DrawTextLayout(origin, textLayout, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, options);
         }
 
         /// <summary>
@@ -622,63 +622,63 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void EndDraw()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).EndDraw();
+            InnerRef.EndDraw();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillEllipse(Ellipse ellipse, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillEllipse(ellipse, brush);
+            InnerRef.FillEllipse(ellipse, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillGeometry(IGeometry geometry, IDeviceBrush brush, IDeviceBrush opacityBrush = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillGeometry(geometry, brush, opacityBrush);
+            InnerRef.FillGeometry(geometry, brush, opacityBrush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillMesh(IDeviceMesh mesh, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillMesh(mesh, brush);
+            InnerRef.FillMesh(mesh, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillOpacityMask(IDeviceBitmap opacityMask, IDeviceBrush brush, in RectFloat? dstRect = default, in RectFloat? srcRect = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillOpacityMask(opacityMask, brush, in dstRect, in srcRect);
+            InnerRef.FillOpacityMask(opacityMask, brush, in dstRect, in srcRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillRectangle(RectFloat rect, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillRectangle(rect, brush);
+            InnerRef.FillRectangle(rect, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillRoundedRectangle(in RoundedRect roundedRect, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillRoundedRectangle(in roundedRect, brush);
+            InnerRef.FillRoundedRectangle(in roundedRect, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Flush()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).Flush();
+            InnerRef.Flush();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceImage GetColorBitmapGlyphImage(GlyphImageFormats glyphImageFormat, Point2Float glyphOrigin, IFontFace fontFace, float fontEmSize, ushort glyphIndex, bool isSideways, in Matrix3x2Float? worldTransform, Vector2Float dpi, out Matrix3x2Float glyphTransform)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetColorBitmapGlyphImage(glyphImageFormat, glyphOrigin, fontFace, fontEmSize, glyphIndex, isSideways, in worldTransform, dpi, out glyphTransform);
+            return InnerRef.GetColorBitmapGlyphImage(glyphImageFormat, glyphOrigin, fontFace, fontEmSize, glyphIndex, isSideways, in worldTransform, dpi, out glyphTransform);
         }
 
         /// <summary>
@@ -689,91 +689,91 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IReadOnlyList<RectFloat> GetEffectInvalidRectangles(IDeviceEffect effect)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetEffectInvalidRectangles(effect);
+            return InnerRef.GetEffectInvalidRectangles(effect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IReadOnlyList<RectFloat> GetEffectRequiredInputRectangles(IDeviceEffect renderEffect, in RectFloat? renderImageRectangle, ReadOnlySpan<EffectInputDescription> inputDescriptions)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetEffectRequiredInputRectangles(renderEffect, in renderImageRectangle, inputDescriptions);
+            return InnerRef.GetEffectRequiredInputRectangles(renderEffect, in renderImageRectangle, inputDescriptions);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetGlyphRunWorldBounds(Point2Float baselineOrigin, in GlyphRun glyphRun, TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetGlyphRunWorldBounds(baselineOrigin, in glyphRun, measuringMode);
+            return InnerRef.GetGlyphRunWorldBounds(baselineOrigin, in glyphRun, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetGradientMeshWorldBounds(IGradientMesh gradientMesh)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetGradientMeshWorldBounds(gradientMesh);
+            return InnerRef.GetGradientMeshWorldBounds(gradientMesh);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetImageLocalBounds(IDeviceImage image)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetImageLocalBounds(image);
+            return InnerRef.GetImageLocalBounds(image);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetImageWorldBounds(IDeviceImage image)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetImageWorldBounds(image);
+            return InnerRef.GetImageWorldBounds(image);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ICommandList GetSvgGlyphImage(Point2Float glyphOrigin, IFontFace fontFace, float fontEmSize, ushort glyphIndex, bool isSideways, in Matrix3x2Float? worldTransform, IDeviceBrush defaultFillBrush, ISvgGlyphStyle svgGlyphStyle, int colorPaletteIndex, out Matrix3x2Float glyphTransform)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetSvgGlyphImage(glyphOrigin, fontFace, fontEmSize, glyphIndex, isSideways, in worldTransform, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, out glyphTransform);
+            return InnerRef.GetSvgGlyphImage(glyphOrigin, fontFace, fontEmSize, glyphIndex, isSideways, in worldTransform, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, out glyphTransform);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceImage GetTarget()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetTarget();
+            return InnerRef.GetTarget();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ITextRenderingParameters GetTextRenderingParameters()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetTextRenderingParameters();
+            return InnerRef.GetTextRenderingParameters();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void InvalidateEffectInputRectangle(IDeviceEffect effect, int input, RectFloat inputRect)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).InvalidateEffectInputRectangle(effect, input, inputRect);
+            InnerRef.InvalidateEffectInputRectangle(effect, input, inputRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsBufferPrecisionSupported(BufferPrecision bufferPrecision)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).IsBufferPrecisionSupported(bufferPrecision);
+            return InnerRef.IsBufferPrecisionSupported(bufferPrecision);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsDxgiFormatSupported(DxgiFormat format)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).IsDxgiFormatSupported(format);
+            return InnerRef.IsDxgiFormatSupported(format);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsSupported(in DeviceContextProperties deviceContextProperties)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).IsSupported(in deviceContextProperties);
+            return InnerRef.IsSupported(in deviceContextProperties);
         }
 
         /// <summary>
@@ -784,28 +784,28 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void PopAxisAlignedClip()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PopAxisAlignedClip();
+            InnerRef.PopAxisAlignedClip();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void PopLayer()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PopLayer();
+            InnerRef.PopLayer();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void PushAxisAlignedClip(RectFloat clipRect, AntialiasMode antialiasMode)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PushAxisAlignedClip(clipRect, antialiasMode);
+            InnerRef.PushAxisAlignedClip(clipRect, antialiasMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void PushLayer(in LayerParameters layerParameters, IDeviceLayer layer = default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PushLayer(in layerParameters, layer);
+            InnerRef.PushLayer(in layerParameters, layer);
         }
 
         /// <summary>
@@ -816,28 +816,28 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void RestoreDrawingState(IDrawingStateBlock drawingStateBlock)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).RestoreDrawingState(drawingStateBlock);
+            InnerRef.RestoreDrawingState(drawingStateBlock);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SaveDrawingState(IDrawingStateBlock drawingStateBlock)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).SaveDrawingState(drawingStateBlock);
+            InnerRef.SaveDrawingState(drawingStateBlock);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetTarget(IDeviceImage target)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).SetTarget(target);
+            InnerRef.SetTarget(target);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetTextRenderingParameters(ITextRenderingParameters parameters)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).SetTextRenderingParameters(parameters);
+            InnerRef.SetTextRenderingParameters(parameters);
         }
 
         /// <summary>
@@ -850,7 +850,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -863,14 +863,14 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceEffect CreateEffect(in DeviceEffectID effectID)
         {
             VerifyNotDisposed();
-            return ((IDeviceEffectFactory)InnerRef).CreateEffect(in effectID);
+            return InnerRef.CreateEffect(in effectID);
         }
 
         /// <summary>
@@ -882,35 +882,35 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IDeviceColorContext CreateColorContext(DeviceColorSpace space)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(space);
+            return InnerRef.CreateColorContext(space);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceColorContext CreateColorContext(ReadOnlySpan<byte> customProfile)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(customProfile);
+            return InnerRef.CreateColorContext(customProfile);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceColorContext CreateColorContext(IColorContext colorContext)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorContext);
+            return InnerRef.CreateColorContext(colorContext);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceColorContext CreateColorContext(DxgiColorSpace colorSpace)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorSpace);
+            return InnerRef.CreateColorContext(colorSpace);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceColorContext CreateColorContext(SimpleColorProfile simpleProfile)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(simpleProfile);
+            return InnerRef.CreateColorContext(simpleProfile);
         }
 
         /// <summary>
@@ -921,7 +921,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public ILookupTable3D CreateLookupTable3D(BufferPrecision precision, int extentX, int extentY, int extentZ, ExtentPtr<byte> data, uint rowStride, uint planeStride)
         {
             VerifyNotDisposed();
-            return ((ILookupTable3DFactory)InnerRef).CreateLookupTable3D(precision, extentX, extentY, extentZ, data, rowStride, planeStride);
+            return InnerRef.CreateLookupTable3D(precision, extentX, extentY, extentZ, data, rowStride, planeStride);
         }
 
         /// <summary>

@@ -143,14 +143,14 @@ internal sealed class IDeviceBitmapProxy
         {
             VerifyNotDisposed();
             // The wrapped bitmap must also implement IFactoryProperty for this cast to succeed.
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
     [MethodImpl(Opts.AggressiveInlining)]
     public unsafe HRESULT GetFactory(TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
     [Obsolete("", true)]
     void IInternalImpl.InternalImplementationOnly()

@@ -71,14 +71,14 @@ internal sealed class IDeviceBrushProxy
         {
             VerifyNotDisposed();
             // Factory comes from IFactoryProperty, which the wrapped brush must also implement.
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
     [MethodImpl(Opts.AggressiveInlining)]
     public unsafe HRESULT GetFactory(TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
     /// <summary>
     /// This member cannot be called from code; it satisfies IInternalImpl and forwards after the

@@ -96,14 +96,14 @@ internal sealed class IDeviceColorContextProxy
         {
             VerifyNotDisposed();
             // The wrapped context must also implement IFactoryProperty for this cast to succeed.
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
     [MethodImpl(Opts.AggressiveInlining)]
     public unsafe HRESULT GetFactory(TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
     /// <summary>
     /// This member cannot be called from code; it satisfies IInternalImpl and forwards after the

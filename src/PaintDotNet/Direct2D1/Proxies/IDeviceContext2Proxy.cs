@@ -83,13 +83,13 @@ internal sealed unsafe class IDeviceContext2Proxy
             // From here on, members are called through a cast to IDeviceContext, which binds each
             // call to that interface's declaration. The members above this point are called on
             // InnerRef with no cast.
-            return ((IDeviceContext)InnerRef).AntialiasMode;
+            return InnerRef.AntialiasMode;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).AntialiasMode = value;
+            InnerRef.AntialiasMode = value;
         }
     }
 
@@ -99,7 +99,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).Device;
+            return InnerRef.Device;
         }
     }
 
@@ -109,13 +109,13 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).Dpi;
+            return InnerRef.Dpi;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).Dpi = value;
+            InnerRef.Dpi = value;
         }
     }
 
@@ -125,13 +125,13 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).EffectBufferPrecision;
+            return InnerRef.EffectBufferPrecision;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).EffectBufferPrecision = value;
+            InnerRef.EffectBufferPrecision = value;
         }
     }
 
@@ -141,13 +141,13 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).EffectTileSize;
+            return InnerRef.EffectTileSize;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).EffectTileSize = value;
+            InnerRef.EffectTileSize = value;
         }
     }
 
@@ -157,7 +157,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).IsDrawing;
+            return InnerRef.IsDrawing;
         }
     }
 
@@ -167,7 +167,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).MaximumBitmapSize;
+            return InnerRef.MaximumBitmapSize;
         }
     }
 
@@ -177,7 +177,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -187,7 +187,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).PixelSize;
+            return InnerRef.PixelSize;
         }
     }
 
@@ -197,13 +197,13 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).PrimitiveBlend;
+            return InnerRef.PrimitiveBlend;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PrimitiveBlend = value;
+            InnerRef.PrimitiveBlend = value;
         }
     }
 
@@ -213,7 +213,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -223,13 +223,13 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).TextAntialiasMode;
+            return InnerRef.TextAntialiasMode;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).TextAntialiasMode = value;
+            InnerRef.TextAntialiasMode = value;
         }
     }
 
@@ -239,13 +239,13 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).Transform;
+            return InnerRef.Transform;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).Transform = value;
+            InnerRef.Transform = value;
         }
     }
 
@@ -255,13 +255,13 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).UnitMode;
+            return InnerRef.UnitMode;
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).UnitMode = value;
+            InnerRef.UnitMode = value;
         }
     }
 
@@ -273,7 +273,7 @@ internal sealed unsafe class IDeviceContext2Proxy
     public void BeginDraw()
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).BeginDraw();
+        InnerRef.BeginDraw();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -285,7 +285,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         InterpolationMode interpolationMode = InterpolationMode.Linear)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).BlendImage(
+        InnerRef.BlendImage(
             image,
             blendMode,
             targetOffset,
@@ -298,7 +298,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in ColorRgba128Float? clearColor = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).Clear(
+        InnerRef.Clear(
             in clearColor);
     }
 
@@ -315,7 +315,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in BitmapProperties bitmapProperties)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateBitmap(
+        return InnerRef.CreateBitmap(
             size,
             pSrcData,
             stride,
@@ -328,7 +328,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in BitmapProperties? bitmapProperties = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateBitmap(
+        return InnerRef.CreateBitmap(
             bitmapSource,
             in bitmapProperties);
     }
@@ -340,7 +340,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in BrushProperties? brushProperties = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateBitmapBrush(
+        return InnerRef.CreateBitmapBrush(
             bitmap,
             in bitmapBrushProperties,
             in brushProperties);
@@ -352,7 +352,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in BitmapProperties? bitmapProperties)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateBitmapFromDxgiSurface(
+        return InnerRef.CreateBitmapFromDxgiSurface(
             surface,
             in bitmapProperties);
     }
@@ -365,7 +365,7 @@ internal sealed unsafe class IDeviceContext2Proxy
     public ICommandList CreateCommandList()
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateCommandList();
+        return InnerRef.CreateCommandList();
     }
 
     /// <summary>
@@ -380,7 +380,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         CompatibleDeviceContextOptions options = CompatibleDeviceContextOptions.None)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateCompatibleDeviceContext(
+        return InnerRef.CreateCompatibleDeviceContext(
             desiredSize,
             desiredPixelSize,
             desiredPixelFormat,
@@ -393,7 +393,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateFilledGeometryRealization(
+        return InnerRef.CreateFilledGeometryRealization(
             geometry,
             flatteningTolerance);
     }
@@ -406,7 +406,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ReadOnlySpan<GradientMeshPatch> patches)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateGradientMesh(
+        return InnerRef.CreateGradientMesh(
             patches);
     }
 
@@ -422,7 +422,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ExtendMode extendMode = ExtendMode.Clamp)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateGradientStopCollection(
+        return InnerRef.CreateGradientStopCollection(
             gradientStops,
             colorInterpolationGamma,
             extendMode);
@@ -443,7 +443,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ColorInterpolationMode colorInterpolationMode = ColorInterpolationMode.Premultiplied)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateGradientStopCollection(
+        return InnerRef.CreateGradientStopCollection(
             straightAlphaGradientStops,
             preInterpolationSpace,
             postInterpolationSpace,
@@ -459,7 +459,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in BrushProperties? brushProperties = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateImageBrush(
+        return InnerRef.CreateImageBrush(
             image,
             in imageBrushProperties,
             in brushProperties);
@@ -470,7 +470,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         InkPoint startPoint)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateInk(
+        return InnerRef.CreateInk(
             startPoint);
     }
 
@@ -479,7 +479,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in InkStyleProperties? inkStyleProperties)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateInkStyle(
+        return InnerRef.CreateInkStyle(
             in inkStyleProperties);
     }
 
@@ -488,7 +488,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         SizeFloat? size = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateLayer(
+        return InnerRef.CreateLayer(
             size);
     }
 
@@ -499,7 +499,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IGradientStopCollection gradientStopCollection)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateLinearGradientBrush(
+        return InnerRef.CreateLinearGradientBrush(
             in linearGradientBrushProperties,
             in brushProperties,
             gradientStopCollection);
@@ -509,7 +509,7 @@ internal sealed unsafe class IDeviceContext2Proxy
     public IDeviceMesh CreateMesh()
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateMesh();
+        return InnerRef.CreateMesh();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -519,7 +519,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IGradientStopCollection gradientStopCollection)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateRadialGradientBrush(
+        return InnerRef.CreateRadialGradientBrush(
             in radialGradientBrushProperties,
             in brushProperties,
             gradientStopCollection);
@@ -531,7 +531,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in SharedBitmapProperties? bitmapProperties = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSharedBitmap(
+        return InnerRef.CreateSharedBitmap(
             bitmapLock,
             in bitmapProperties);
     }
@@ -542,7 +542,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in SharedBitmapProperties? bitmapProperties = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSharedBitmap(
+        return InnerRef.CreateSharedBitmap(
             bitmap,
             in bitmapProperties);
     }
@@ -553,7 +553,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in BrushProperties? brushProperties = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSolidColorBrush(
+        return InnerRef.CreateSolidColorBrush(
             color,
             in brushProperties);
     }
@@ -562,7 +562,7 @@ internal sealed unsafe class IDeviceContext2Proxy
     public ISpriteBatch CreateSpriteBatch()
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSpriteBatch();
+        return InnerRef.CreateSpriteBatch();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -573,7 +573,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateStrokedGeometryRealization(
+        return InnerRef.CreateStrokedGeometryRealization(
             geometry,
             strokeWidth,
             strokeStyle,
@@ -590,7 +590,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         SizeFloat viewportSize)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSvgDocument(
+        return InnerRef.CreateSvgDocument(
             inputXmlStream,
             viewportSize);
     }
@@ -599,7 +599,7 @@ internal sealed unsafe class IDeviceContext2Proxy
     public ISvgGlyphStyle CreateSvgGlyphStyle()
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).CreateSvgGlyphStyle();
+        return InnerRef.CreateSvgGlyphStyle();
     }
 
     /// <summary>
@@ -616,7 +616,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in Matrix4x4Float? perspectiveTransform = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawBitmap(
+        InnerRef.DrawBitmap(
             bitmap,
             in dstRect,
             opacity,
@@ -634,7 +634,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ColorBitmapGlyphSnapOption bitmapSnapOption = ColorBitmapGlyphSnapOption.Default)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawColorBitmapGlyphRun(
+        InnerRef.DrawColorBitmapGlyphRun(
             glyphImageFormats,
             baselineOrigin,
             in glyphRun,
@@ -650,7 +650,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IStrokeStyle? strokeStyle = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawEllipse(
+        InnerRef.DrawEllipse(
             ellipse,
             brush,
             strokeWidth,
@@ -663,7 +663,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         Point2Float? targetOffset = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGdiMetafile(
+        InnerRef.DrawGdiMetafile(
             gdiMetafile,
             targetOffset);
     }
@@ -675,7 +675,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in RectFloat? sourceRectangle = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGdiMetafile(
+        InnerRef.DrawGdiMetafile(
             gdiMetafile,
             destinationRectangle,
             in sourceRectangle);
@@ -689,7 +689,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IStrokeStyle? strokeStyle = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGeometry(
+        InnerRef.DrawGeometry(
             geometry,
             brush,
             strokeWidth,
@@ -702,7 +702,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceBrush brush)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGeometryRealization(
+        InnerRef.DrawGeometryRealization(
             geometryRealization,
             brush);
     }
@@ -716,7 +716,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGlyphRun(
+        InnerRef.DrawGlyphRun(
             baselineOrigin,
             in glyphRun,
             in glyphRunDescription,
@@ -729,7 +729,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IGradientMesh gradientMesh)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawGradientMesh(
+        InnerRef.DrawGradientMesh(
             gradientMesh);
     }
 
@@ -742,7 +742,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         CompositeMode compositeMode = CompositeMode.SourceOver)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawImage(
+        InnerRef.DrawImage(
             image,
             targetOffset,
             in imageRect,
@@ -757,7 +757,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceInkStyle inkStyle)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawInk(
+        InnerRef.DrawInk(
             ink,
             brush,
             inkStyle);
@@ -772,7 +772,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IStrokeStyle? strokeStyle = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawLine(
+        InnerRef.DrawLine(
             point0,
             point1,
             brush,
@@ -788,7 +788,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IStrokeStyle? strokeStyle = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawRectangle(
+        InnerRef.DrawRectangle(
             rect,
             brush,
             strokeWidth,
@@ -803,7 +803,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IStrokeStyle? strokeStyle = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawRoundedRectangle(
+        InnerRef.DrawRoundedRectangle(
             roundedRect,
             brush,
             strokeWidth,
@@ -823,7 +823,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         SpriteOptions spriteOptions)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawSpriteBatch(
+        InnerRef.DrawSpriteBatch(
             spriteBatch,
             startIndex,
             spriteCount,
@@ -837,7 +837,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ISvgDocument svgDocument)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawSvgDocument(
+        InnerRef.DrawSvgDocument(
             svgDocument);
     }
 
@@ -855,7 +855,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawSvgGlyphRun(
+        InnerRef.DrawSvgGlyphRun(
             baselineOrigin,
             in glyphRun,
             defaultFillBrush,
@@ -878,7 +878,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawText(
+        InnerRef.DrawText(
             text,
             textFormat,
             layoutRect,
@@ -899,7 +899,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawText(
+        InnerRef.DrawText(
             text,
             textFormat,
             layoutRect,
@@ -918,7 +918,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         DrawTextOptions options = DrawTextOptions.EnableColorFont)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawTextLayout(
+        InnerRef.DrawTextLayout(
             origin,
             textLayout,
             defaultFillBrush,
@@ -935,7 +935,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         DrawTextOptions options = DrawTextOptions.EnableColorFont)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).DrawTextLayout(
+        InnerRef.DrawTextLayout(
             origin,
             textLayout,
             defaultFillBrush,
@@ -952,7 +952,7 @@ internal sealed unsafe class IDeviceContext2Proxy
     public void EndDraw()
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).EndDraw();
+        InnerRef.EndDraw();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -961,7 +961,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceBrush brush)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillEllipse(
+        InnerRef.FillEllipse(
             ellipse,
             brush);
     }
@@ -973,7 +973,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceBrush? opacityBrush = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillGeometry(
+        InnerRef.FillGeometry(
             geometry,
             brush,
             opacityBrush);
@@ -985,7 +985,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceBrush brush)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillMesh(
+        InnerRef.FillMesh(
             mesh,
             brush);
     }
@@ -1002,7 +1002,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in RectFloat? srcRect = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillOpacityMask(
+        InnerRef.FillOpacityMask(
             opacityMask,
             brush,
             in dstRect,
@@ -1015,7 +1015,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceBrush brush)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillRectangle(
+        InnerRef.FillRectangle(
             rect,
             brush);
     }
@@ -1026,7 +1026,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceBrush brush)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).FillRoundedRectangle(
+        InnerRef.FillRoundedRectangle(
             roundedRect,
             brush);
     }
@@ -1035,7 +1035,7 @@ internal sealed unsafe class IDeviceContext2Proxy
     public void Flush()
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).Flush();
+        InnerRef.Flush();
     }
 
     /// <summary>
@@ -1055,7 +1055,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         out Matrix3x2Float glyphTransform)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetColorBitmapGlyphImage(
+        return InnerRef.GetColorBitmapGlyphImage(
             glyphImageFormat,
             glyphOrigin,
             fontFace,
@@ -1075,7 +1075,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceEffect effect)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetEffectInvalidRectangles(
+        return InnerRef.GetEffectInvalidRectangles(
             effect);
     }
 
@@ -1090,7 +1090,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ReadOnlySpan<EffectInputDescription> inputDescriptions)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetEffectRequiredInputRectangles(
+        return InnerRef.GetEffectRequiredInputRectangles(
             renderEffect,
             in renderImageRectangle,
             inputDescriptions);
@@ -1103,7 +1103,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetGlyphRunWorldBounds(
+        return InnerRef.GetGlyphRunWorldBounds(
             baselineOrigin,
             in glyphRun,
             measuringMode);
@@ -1114,7 +1114,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IGradientMesh gradientMesh)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetGradientMeshWorldBounds(
+        return InnerRef.GetGradientMeshWorldBounds(
             gradientMesh);
     }
 
@@ -1123,7 +1123,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceImage image)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetImageLocalBounds(
+        return InnerRef.GetImageLocalBounds(
             image);
     }
 
@@ -1132,7 +1132,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceImage image)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetImageWorldBounds(
+        return InnerRef.GetImageWorldBounds(
             image);
     }
 
@@ -1154,7 +1154,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         out Matrix3x2Float glyphTransform)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetSvgGlyphImage(
+        return InnerRef.GetSvgGlyphImage(
             glyphOrigin,
             fontFace,
             fontEmSize,
@@ -1175,14 +1175,14 @@ internal sealed unsafe class IDeviceContext2Proxy
     public IDeviceImage GetTarget()
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetTarget();
+        return InnerRef.GetTarget();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public ITextRenderingParameters GetTextRenderingParameters()
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).GetTextRenderingParameters();
+        return InnerRef.GetTextRenderingParameters();
     }
 
     /// <summary>
@@ -1196,7 +1196,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         RectFloat inputRect)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).InvalidateEffectInputRectangle(
+        InnerRef.InvalidateEffectInputRectangle(
             effect,
             input,
             inputRect);
@@ -1207,7 +1207,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         BufferPrecision bufferPrecision)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).IsBufferPrecisionSupported(
+        return InnerRef.IsBufferPrecisionSupported(
             bufferPrecision);
     }
 
@@ -1216,7 +1216,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         DxgiFormat format)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).IsDxgiFormatSupported(
+        return InnerRef.IsDxgiFormatSupported(
             format);
     }
 
@@ -1225,7 +1225,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in DeviceContextProperties deviceContextProperties)
     {
         VerifyNotDisposed();
-        return ((IDeviceContext)InnerRef).IsSupported(
+        return InnerRef.IsSupported(
             in deviceContextProperties);
     }
 
@@ -1237,14 +1237,14 @@ internal sealed unsafe class IDeviceContext2Proxy
     public void PopAxisAlignedClip()
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).PopAxisAlignedClip();
+        InnerRef.PopAxisAlignedClip();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void PopLayer()
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).PopLayer();
+        InnerRef.PopLayer();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1253,7 +1253,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         AntialiasMode antialiasMode)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).PushAxisAlignedClip(
+        InnerRef.PushAxisAlignedClip(
             clipRect,
             antialiasMode);
     }
@@ -1268,7 +1268,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceLayer? layer = null)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).PushLayer(
+        InnerRef.PushLayer(
             in layerParameters,
             layer);
     }
@@ -1282,7 +1282,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDrawingStateBlock drawingStateBlock)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).RestoreDrawingState(
+        InnerRef.RestoreDrawingState(
             drawingStateBlock);
     }
 
@@ -1291,7 +1291,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDrawingStateBlock drawingStateBlock)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).SaveDrawingState(
+        InnerRef.SaveDrawingState(
             drawingStateBlock);
     }
 
@@ -1304,7 +1304,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IDeviceImage target)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).SetTarget(
+        InnerRef.SetTarget(
             target);
     }
 
@@ -1313,7 +1313,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ITextRenderingParameters parameters)
     {
         VerifyNotDisposed();
-        ((IDeviceContext)InnerRef).SetTextRenderingParameters(
+        InnerRef.SetTextRenderingParameters(
             parameters);
     }
 
@@ -1327,7 +1327,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -1340,7 +1340,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(
+        return InnerRef.GetFactory(
             ppFactory7);
     }
 
@@ -1353,7 +1353,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         in DeviceEffectID effectID)
     {
         VerifyNotDisposed();
-        return ((IDeviceEffectFactory)InnerRef).CreateEffect(
+        return InnerRef.CreateEffect(
             in effectID);
     }
 
@@ -1366,7 +1366,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         DeviceColorSpace space)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(
+        return InnerRef.CreateColorContext(
             space);
     }
 
@@ -1379,7 +1379,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         ReadOnlySpan<byte> customProfile)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(
+        return InnerRef.CreateColorContext(
             customProfile);
     }
 
@@ -1388,7 +1388,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         IColorContext colorContext)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(
+        return InnerRef.CreateColorContext(
             colorContext);
     }
 
@@ -1397,7 +1397,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         DxgiColorSpace colorSpace)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(
+        return InnerRef.CreateColorContext(
             colorSpace);
     }
 
@@ -1406,7 +1406,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         SimpleColorProfile simpleProfile)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(
+        return InnerRef.CreateColorContext(
             simpleProfile);
     }
 
@@ -1425,7 +1425,7 @@ internal sealed unsafe class IDeviceContext2Proxy
         uint planeStride)
     {
         VerifyNotDisposed();
-        return ((ILookupTable3DFactory)InnerRef).CreateLookupTable3D(
+        return InnerRef.CreateLookupTable3D(
             precision,
             extentX,
             extentY,

@@ -154,7 +154,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 // These getters go through IDeviceContextParameters because the handler may
                 // implement members explicitly. PreferredHardwareAdapter, for one, exists only in
                 // that form.
-                return ((IDeviceContextParameters)InnerRef).CreateDeviceFlag;
+                return InnerRef.CreateDeviceFlag;
             }
         }
 
@@ -164,7 +164,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContextParameters)InnerRef).DeviceContextOptions;
+                return InnerRef.DeviceContextOptions;
             }
         }
 
@@ -174,7 +174,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContextParameters)InnerRef).MinFeatureLevel;
+                return InnerRef.MinFeatureLevel;
             }
         }
 
@@ -184,7 +184,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContextParameters)InnerRef).PreferredHardwareAdapter;
+                return InnerRef.PreferredHardwareAdapter;
             }
         }
 
@@ -194,7 +194,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContextParameters)InnerRef).RequiredBufferPrecisions;
+                return InnerRef.RequiredBufferPrecisions;
             }
         }
 
@@ -204,7 +204,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContextParameters)InnerRef).RequiredDeviceFeatures;
+                return InnerRef.RequiredDeviceFeatures;
             }
         }
 
@@ -214,7 +214,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContextParameters)InnerRef).RequiredDxgiFormats;
+                return InnerRef.RequiredDxgiFormats;
             }
         }
 
@@ -224,7 +224,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContextParameters)InnerRef).TargetPixelFormat;
+                return InnerRef.TargetPixelFormat;
             }
         }
 
@@ -236,7 +236,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 VerifyNotDisposed();
                 // Passes on the handler's factory without adding a reference. The caller must not
                 // dispose it.
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -247,7 +247,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // The handler implements GetFactory only as an explicit IFactoryProperty member, so
             // the cast is required. The HRESULT comes back unchanged, and an unsupported factory
             // still throws.
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         /// <summary>

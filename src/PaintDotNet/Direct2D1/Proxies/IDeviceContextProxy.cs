@@ -943,7 +943,7 @@ internal sealed unsafe class IDeviceContextProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -955,7 +955,7 @@ internal sealed unsafe class IDeviceContextProxy
     public HResult GetFactory(ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     /// <summary>
@@ -966,7 +966,7 @@ internal sealed unsafe class IDeviceContextProxy
     public IDeviceEffect CreateEffect(in DeviceEffectID effectID)
     {
         VerifyNotDisposed();
-        return ((IDeviceEffectFactory)InnerRef).CreateEffect(in effectID);
+        return InnerRef.CreateEffect(in effectID);
     }
 
     /// <summary>
@@ -977,7 +977,7 @@ internal sealed unsafe class IDeviceContextProxy
     public IDeviceColorContext CreateColorContext(DeviceColorSpace space)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(space);
+        return InnerRef.CreateColorContext(space);
     }
 
     /// <summary>
@@ -988,28 +988,28 @@ internal sealed unsafe class IDeviceContextProxy
     public IDeviceColorContext CreateColorContext(ReadOnlySpan<byte> customProfile)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(customProfile);
+        return InnerRef.CreateColorContext(customProfile);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDeviceColorContext CreateColorContext(IColorContext colorContext)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorContext);
+        return InnerRef.CreateColorContext(colorContext);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDeviceColorContext CreateColorContext(DxgiColorSpace colorSpace)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorSpace);
+        return InnerRef.CreateColorContext(colorSpace);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDeviceColorContext CreateColorContext(SimpleColorProfile simpleProfile)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(simpleProfile);
+        return InnerRef.CreateColorContext(simpleProfile);
     }
 
     /// <summary>
@@ -1027,7 +1027,7 @@ internal sealed unsafe class IDeviceContextProxy
         uint planeStride)
     {
         VerifyNotDisposed();
-        return ((ILookupTable3DFactory)InnerRef).CreateLookupTable3D(precision, extentX, extentY, extentZ, data, rowStride, planeStride);
+        return InnerRef.CreateLookupTable3D(precision, extentX, extentY, extentZ, data, rowStride, planeStride);
     }
 
     /// <summary>

@@ -146,42 +146,42 @@ internal sealed class IDeviceEffectContextProxy
         // CreateEffect and the color context and lookup table members cast InnerRef to their own
         // factory interfaces, and each cast throws InvalidCastException if the wrapped context
         // does not implement that interface.
-        return ((IDeviceEffectFactory)InnerRef).CreateEffect(in effectID);
+        return InnerRef.CreateEffect(in effectID);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDeviceColorContext CreateColorContext(DeviceColorSpace space)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(space);
+        return InnerRef.CreateColorContext(space);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDeviceColorContext CreateColorContext(ReadOnlySpan<byte> customProfile)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(customProfile);
+        return InnerRef.CreateColorContext(customProfile);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDeviceColorContext CreateColorContext(Imaging.IColorContext colorContext)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorContext);
+        return InnerRef.CreateColorContext(colorContext);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDeviceColorContext CreateColorContext(Dxgi.DxgiColorSpace colorSpace)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorSpace);
+        return InnerRef.CreateColorContext(colorSpace);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDeviceColorContext CreateColorContext(SimpleColorProfile simpleProfile)
     {
         VerifyNotDisposed();
-        return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(simpleProfile);
+        return InnerRef.CreateColorContext(simpleProfile);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -190,7 +190,7 @@ internal sealed class IDeviceEffectContextProxy
         VerifyNotDisposed();
         // The extents, strides and data pointer are forwarded unchanged; their consistency is
         // checked only by the wrapped object, if at all.
-        return ((ILookupTable3DFactory)InnerRef).CreateLookupTable3D(precision, extentX, extentY, extentZ, data, rowStride, planeStride);
+        return InnerRef.CreateLookupTable3D(precision, extentX, extentY, extentZ, data, rowStride, planeStride);
     }
 
     [Obsolete("", true)]

@@ -87,7 +87,7 @@ internal sealed class IDeviceEffectProxy
             VerifyNotDisposed();
             // IDeviceEffect is not declared to include IFactoryProperty, so the cast relies on the
             // wrapped object implementing it and throws InvalidCastException if it does not.
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -97,7 +97,7 @@ internal sealed class IDeviceEffectProxy
         VerifyNotDisposed();
         // The raw overload hands the native pointer straight through and returns the HRESULT
         // without turning a failure into an exception.
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     public int PropertyCount
@@ -108,7 +108,7 @@ internal sealed class IDeviceEffectProxy
             VerifyNotDisposed();
             // The property members cast InnerRef to IDeviceEffectProperties because
             // ObjectRefProxy<IDeviceEffect> types InnerRef as IDeviceEffect alone.
-            return ((IDeviceEffectProperties)InnerRef).PropertyCount;
+            return InnerRef.PropertyCount;
         }
     }
 
@@ -116,21 +116,21 @@ internal sealed class IDeviceEffectProxy
     public void GetValue(int index, DeviceEffectPropertyType type, Span<byte> data)
     {
         VerifyNotDisposed();
-        ((IDeviceEffectProperties)InnerRef).GetValue(index, type, data);
+        InnerRef.GetValue(index, type, data);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void GetValueByName(string name, DeviceEffectPropertyType type, Span<byte> data)
     {
         VerifyNotDisposed();
-        ((IDeviceEffectProperties)InnerRef).GetValueByName(name, type, data);
+        InnerRef.GetValueByName(name, type, data);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public ComponentModel.IObjectRef GetValueRef(int index, DeviceEffectPropertyType type, Type interfaceType)
     {
         VerifyNotDisposed();
-        return ((IDeviceEffectProperties)InnerRef).GetValueRef(index, type, interfaceType);
+        return InnerRef.GetValueRef(index, type, interfaceType);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -139,42 +139,42 @@ internal sealed class IDeviceEffectProxy
         VerifyNotDisposed();
         // The returned HRESULT is passed back unchanged, so the caller must check it and owns
         // whatever is written to ppValueRef.
-        return ((IDeviceEffectProperties)InnerRef).GetValueRef(index, type, iid, ppValueRef);
+        return InnerRef.GetValueRef(index, type, iid, ppValueRef);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public ComponentModel.IObjectRef GetValueRefByName(string name, DeviceEffectPropertyType type, Type interfaceType)
     {
         VerifyNotDisposed();
-        return ((IDeviceEffectProperties)InnerRef).GetValueRefByName(name, type, interfaceType);
+        return InnerRef.GetValueRefByName(name, type, interfaceType);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetValue(int index, DeviceEffectPropertyType type, ReadOnlySpan<byte> data)
     {
         VerifyNotDisposed();
-        ((IDeviceEffectProperties)InnerRef).SetValue(index, type, data);
+        InnerRef.SetValue(index, type, data);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetValueByName(string name, DeviceEffectPropertyType type, ReadOnlySpan<byte> data)
     {
         VerifyNotDisposed();
-        ((IDeviceEffectProperties)InnerRef).SetValueByName(name, type, data);
+        InnerRef.SetValueByName(name, type, data);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetValueRef(int index, DeviceEffectPropertyType type, ComponentModel.IObjectRef valueRef)
     {
         VerifyNotDisposed();
-        ((IDeviceEffectProperties)InnerRef).SetValueRef(index, type, valueRef);
+        InnerRef.SetValueRef(index, type, valueRef);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetValueRefByName(string name, DeviceEffectPropertyType type, ComponentModel.IObjectRef valueRef)
     {
         VerifyNotDisposed();
-        ((IDeviceEffectProperties)InnerRef).SetValueRefByName(name, type, valueRef);
+        InnerRef.SetValueRefByName(name, type, valueRef);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -183,35 +183,35 @@ internal sealed class IDeviceEffectProxy
         VerifyNotDisposed();
         // The Try members return the wrapped object's result and out value as they are; a false
         // result is not turned into an exception.
-        return ((IDeviceEffectProperties)InnerRef).TryGetPropertyIndex(name, out index);
+        return InnerRef.TryGetPropertyIndex(name, out index);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetPropertyName(int index, [System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out string? name)
     {
         VerifyNotDisposed();
-        return ((IDeviceEffectProperties)InnerRef).TryGetPropertyName(index, out name);
+        return InnerRef.TryGetPropertyName(index, out name);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetPropertyType(int index, out DeviceEffectPropertyType type)
     {
         VerifyNotDisposed();
-        return ((IDeviceEffectProperties)InnerRef).TryGetPropertyType(index, out type);
+        return InnerRef.TryGetPropertyType(index, out type);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetSubProperties(int index, [System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out IDeviceEffectProperties? subProperties)
     {
         VerifyNotDisposed();
-        return ((IDeviceEffectProperties)InnerRef).TryGetSubProperties(index, out subProperties);
+        return InnerRef.TryGetSubProperties(index, out subProperties);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetValueSize(int index, out int size)
     {
         VerifyNotDisposed();
-        return ((IDeviceEffectProperties)InnerRef).TryGetValueSize(index, out size);
+        return InnerRef.TryGetValueSize(index, out size);
     }
 
     /// <summary>

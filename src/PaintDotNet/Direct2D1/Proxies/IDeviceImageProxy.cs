@@ -44,7 +44,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             VerifyNotDisposed();
             // The cast is needed because GetFactory is reached through IFactoryProperty, not
             // through IDeviceImage itself.
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         public IDirect2DFactory Factory
@@ -53,7 +53,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 

@@ -81,7 +81,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             VerifyNotDisposed();
             // Reached through IFactoryProperty because GetFactory is not declared on
             // IDeviceInkStyle.
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         public IDirect2DFactory Factory
@@ -90,7 +90,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 

@@ -98,7 +98,7 @@ internal sealed class IDeviceProxy
             VerifyNotDisposed();
             // Factory is not on IDevice itself, so the wrapped object must also implement
             // IFactoryProperty or this cast throws.
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
     /// <summary>
@@ -109,7 +109,7 @@ internal sealed class IDeviceProxy
     public unsafe HRESULT GetFactory(TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
     /// <summary>
     /// This member can never be called from code, so it exists only to satisfy IInternalImpl and

@@ -66,7 +66,7 @@ internal sealed unsafe class IDirect2DFactoryStapleeProxy
             VerifyNotDisposed();
             // Factory is reached through IFactoryProperty, so the cast must stay valid for any
             // object this wrapper holds.
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -74,7 +74,7 @@ internal sealed unsafe class IDirect2DFactoryStapleeProxy
     public HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     /// <summary>

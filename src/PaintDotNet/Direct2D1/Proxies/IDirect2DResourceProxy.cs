@@ -26,7 +26,7 @@ internal sealed class IDirect2DResourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -37,7 +37,7 @@ internal sealed class IDirect2DResourceProxy
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     [Obsolete("", error: true)]

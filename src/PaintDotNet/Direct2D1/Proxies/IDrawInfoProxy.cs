@@ -56,28 +56,28 @@ internal sealed class IDrawInfoProxy
     public void SetCached(bool isCached)
     {
         VerifyNotDisposed();
-        ((IRenderInfo)InnerRef).SetCached(isCached);
+        InnerRef.SetCached(isCached);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetInputDescription(int inputIndex, InputDescription description)
     {
         VerifyNotDisposed();
-        ((IRenderInfo)InnerRef).SetInputDescription(inputIndex, description);
+        InnerRef.SetInputDescription(inputIndex, description);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetInstructionCountHint(int instructionCount)
     {
         VerifyNotDisposed();
-        ((IRenderInfo)InnerRef).SetInstructionCountHint(instructionCount);
+        InnerRef.SetInstructionCountHint(instructionCount);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetOutputBuffer(BufferPrecision bufferPrecision, ChannelDepth channelDepth)
     {
         VerifyNotDisposed();
-        ((IRenderInfo)InnerRef).SetOutputBuffer(bufferPrecision, channelDepth);
+        InnerRef.SetOutputBuffer(bufferPrecision, channelDepth);
     }
 
     [Obsolete("", error: true)]

@@ -39,14 +39,14 @@ internal sealed class IDrawTransformProxy
         out RectInt32 outputOpaqueSubRect)
     {
         VerifyNotDisposed();
-        ((ITransform)InnerRef).MapInputRectsToOutputRect(inputRects, inputOpaqueSubRects, out outputRect, out outputOpaqueSubRect);
+        InnerRef.MapInputRectsToOutputRect(inputRects, inputOpaqueSubRects, out outputRect, out outputOpaqueSubRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void MapInvalidRect(int inputIndex, RectInt32 invalidInputRect, out RectInt32 invalidOutputRect)
     {
         VerifyNotDisposed();
-        ((ITransform)InnerRef).MapInvalidRect(inputIndex, invalidInputRect, out invalidOutputRect);
+        InnerRef.MapInvalidRect(inputIndex, invalidInputRect, out invalidOutputRect);
     }
 
     /// <summary>
@@ -56,7 +56,7 @@ internal sealed class IDrawTransformProxy
     public void MapOutputRectToInputRects(RectInt32 outputRect, Span<RectInt32> inputRects)
     {
         VerifyNotDisposed();
-        ((ITransform)InnerRef).MapOutputRectToInputRects(outputRect, inputRects);
+        InnerRef.MapOutputRectToInputRects(outputRect, inputRects);
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ internal sealed class IDrawTransformProxy
         get
         {
             VerifyNotDisposed();
-            return ((ITransformNode)InnerRef).InputCount;
+            return InnerRef.InputCount;
         }
     }
 }

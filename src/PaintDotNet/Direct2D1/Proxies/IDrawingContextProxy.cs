@@ -60,7 +60,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 // if another inherited interface declares one with the same name. Every
                 // IDeviceContext member below uses the same cast. A cast to a different interface
                 // would select a different member.
-                return ((IDeviceContext)InnerRef).AntialiasMode;
+                return InnerRef.AntialiasMode;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -69,7 +69,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 // Setters are checked too, so a disposed proxy rejects state changes as well as
                 // reads. The value is passed on with no range check at this layer.
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).AntialiasMode = value;
+                InnerRef.AntialiasMode = value;
             }
         }
 
@@ -79,7 +79,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).Device;
+                return InnerRef.Device;
             }
         }
 
@@ -89,14 +89,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).Dpi;
+                return InnerRef.Dpi;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).Dpi = value;
+                InnerRef.Dpi = value;
             }
         }
 
@@ -106,14 +106,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).EffectBufferPrecision;
+                return InnerRef.EffectBufferPrecision;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).EffectBufferPrecision = value;
+                InnerRef.EffectBufferPrecision = value;
             }
         }
 
@@ -123,14 +123,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).EffectTileSize;
+                return InnerRef.EffectTileSize;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).EffectTileSize = value;
+                InnerRef.EffectTileSize = value;
             }
         }
 
@@ -144,7 +144,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).IsDrawing;
+                return InnerRef.IsDrawing;
             }
         }
 
@@ -154,7 +154,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).MaximumBitmapSize;
+                return InnerRef.MaximumBitmapSize;
             }
         }
 
@@ -164,7 +164,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -174,7 +174,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).PixelSize;
+                return InnerRef.PixelSize;
             }
         }
 
@@ -184,14 +184,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).PrimitiveBlend;
+                return InnerRef.PrimitiveBlend;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).PrimitiveBlend = value;
+                InnerRef.PrimitiveBlend = value;
             }
         }
 
@@ -201,7 +201,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -211,14 +211,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).TextAntialiasMode;
+                return InnerRef.TextAntialiasMode;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).TextAntialiasMode = value;
+                InnerRef.TextAntialiasMode = value;
             }
         }
 
@@ -228,14 +228,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).Transform;
+                return InnerRef.Transform;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).Transform = value;
+                InnerRef.Transform = value;
             }
         }
 
@@ -245,14 +245,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceContext)InnerRef).UnitMode;
+                return InnerRef.UnitMode;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceContext)InnerRef).UnitMode = value;
+                InnerRef.UnitMode = value;
             }
         }
 
@@ -266,7 +266,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void BeginDraw()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).BeginDraw();
+            InnerRef.BeginDraw();
         }
 
         /// <summary>
@@ -283,7 +283,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             InterpolationMode interpolationMode = InterpolationMode.Linear)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).BlendImage(image, blendMode, targetOffset, in imageRect, interpolationMode);
+            InnerRef.BlendImage(image, blendMode, targetOffset, in imageRect, interpolationMode);
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void Clear(in ColorRgba128Float? clearColor = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).Clear(in clearColor);
+            InnerRef.Clear(in clearColor);
         }
 
         /// <summary>
@@ -306,35 +306,35 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe IDeviceBitmap CreateBitmap(SizeInt32 size, void* pSrcData, int stride, in BitmapProperties bitmapProperties)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateBitmap(size, pSrcData, stride, in bitmapProperties);
+            return InnerRef.CreateBitmap(size, pSrcData, stride, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateBitmap(IBitmapSource bitmapSource, in BitmapProperties? bitmapProperties = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateBitmap(bitmapSource, in bitmapProperties);
+            return InnerRef.CreateBitmap(bitmapSource, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapBrush CreateBitmapBrush(IDeviceBitmap bitmap, in BitmapBrushProperties? bitmapBrushProperties = null, in BrushProperties? brushProperties = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateBitmapBrush(bitmap, in bitmapBrushProperties, in brushProperties);
+            return InnerRef.CreateBitmapBrush(bitmap, in bitmapBrushProperties, in brushProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateBitmapFromDxgiSurface(IDxgiSurface surface, in BitmapProperties? bitmapProperties)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateBitmapFromDxgiSurface(surface, in bitmapProperties);
+            return InnerRef.CreateBitmapFromDxgiSurface(surface, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ICommandList CreateCommandList()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateCommandList();
+            return InnerRef.CreateCommandList();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -345,21 +345,21 @@ namespace PaintDotNet.Direct2D1.Proxies
             CompatibleDeviceContextOptions options = CompatibleDeviceContextOptions.None)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateCompatibleDeviceContext(desiredSize, desiredPixelSize, desiredPixelFormat, options);
+            return InnerRef.CreateCompatibleDeviceContext(desiredSize, desiredPixelSize, desiredPixelFormat, options);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGeometryRealization CreateFilledGeometryRealization(IGeometry geometry, float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateFilledGeometryRealization(geometry, flatteningTolerance);
+            return InnerRef.CreateFilledGeometryRealization(geometry, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGradientMesh CreateGradientMesh(ReadOnlySpan<GradientMeshPatch> patches)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateGradientMesh(patches);
+            return InnerRef.CreateGradientMesh(patches);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -369,7 +369,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             ExtendMode extendMode = ExtendMode.Clamp)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateGradientStopCollection(gradientStops, colorInterpolationGamma, extendMode);
+            return InnerRef.CreateGradientStopCollection(gradientStops, colorInterpolationGamma, extendMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -382,91 +382,91 @@ namespace PaintDotNet.Direct2D1.Proxies
             ColorInterpolationMode colorInterpolationMode = ColorInterpolationMode.Premultiplied)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateGradientStopCollection(straightAlphaGradientStops, preInterpolationSpace, postInterpolationSpace, bufferPrecision, extendMode, colorInterpolationMode);
+            return InnerRef.CreateGradientStopCollection(straightAlphaGradientStops, preInterpolationSpace, postInterpolationSpace, bufferPrecision, extendMode, colorInterpolationMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IImageBrush CreateImageBrush(IDeviceImage image, in ImageBrushProperties imageBrushProperties, in BrushProperties? brushProperties = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateImageBrush(image, in imageBrushProperties, in brushProperties);
+            return InnerRef.CreateImageBrush(image, in imageBrushProperties, in brushProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceInk CreateInk(InkPoint startPoint)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateInk(startPoint);
+            return InnerRef.CreateInk(startPoint);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceInkStyle CreateInkStyle(in InkStyleProperties? inkStyleProperties)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateInkStyle(in inkStyleProperties);
+            return InnerRef.CreateInkStyle(in inkStyleProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceLayer CreateLayer(SizeFloat? size = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateLayer(size);
+            return InnerRef.CreateLayer(size);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ILinearGradientBrush CreateLinearGradientBrush(in LinearGradientBrushProperties linearGradientBrushProperties, in BrushProperties? brushProperties, IGradientStopCollection gradientStopCollection)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateLinearGradientBrush(in linearGradientBrushProperties, in brushProperties, gradientStopCollection);
+            return InnerRef.CreateLinearGradientBrush(in linearGradientBrushProperties, in brushProperties, gradientStopCollection);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceMesh CreateMesh()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateMesh();
+            return InnerRef.CreateMesh();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IRadialGradientBrush CreateRadialGradientBrush(in RadialGradientBrushProperties radialGradientBrushProperties, in BrushProperties? brushProperties, IGradientStopCollection gradientStopCollection)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateRadialGradientBrush(in radialGradientBrushProperties, in brushProperties, gradientStopCollection);
+            return InnerRef.CreateRadialGradientBrush(in radialGradientBrushProperties, in brushProperties, gradientStopCollection);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateSharedBitmap(IBitmapLock bitmapLock, in SharedBitmapProperties? bitmapProperties = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSharedBitmap(bitmapLock, in bitmapProperties);
+            return InnerRef.CreateSharedBitmap(bitmapLock, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceBitmap CreateSharedBitmap(IDeviceBitmap bitmap, in SharedBitmapProperties? bitmapProperties = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSharedBitmap(bitmap, in bitmapProperties);
+            return InnerRef.CreateSharedBitmap(bitmap, in bitmapProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ISolidColorBrush CreateSolidColorBrush(ColorRgba128Float color, in BrushProperties? brushProperties = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSolidColorBrush(color, in brushProperties);
+            return InnerRef.CreateSolidColorBrush(color, in brushProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ISpriteBatch CreateSpriteBatch()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSpriteBatch();
+            return InnerRef.CreateSpriteBatch();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IGeometryRealization CreateStrokedGeometryRealization(IGeometry geometry, float strokeWidth = 1.0f, IStrokeStyle strokeStyle = null, float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateStrokedGeometryRealization(geometry, strokeWidth, strokeStyle, flatteningTolerance);
+            return InnerRef.CreateStrokedGeometryRealization(geometry, strokeWidth, strokeStyle, flatteningTolerance);
         }
 
         /// <summary>
@@ -477,14 +477,14 @@ namespace PaintDotNet.Direct2D1.Proxies
         public ISvgDocument CreateSvgDocument(Stream inputXmlStream, SizeFloat viewportSize)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSvgDocument(inputXmlStream, viewportSize);
+            return InnerRef.CreateSvgDocument(inputXmlStream, viewportSize);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ISvgGlyphStyle CreateSvgGlyphStyle()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).CreateSvgGlyphStyle();
+            return InnerRef.CreateSvgGlyphStyle();
         }
 
         /// <summary>
@@ -501,7 +501,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             in Matrix4x4Float? perspectiveTransform = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawBitmap(bitmap, in dstRect, opacity, interpolationMode, in srcRect, in perspectiveTransform);
+            InnerRef.DrawBitmap(bitmap, in dstRect, opacity, interpolationMode, in srcRect, in perspectiveTransform);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -513,42 +513,42 @@ namespace PaintDotNet.Direct2D1.Proxies
             ColorBitmapGlyphSnapOption bitmapSnapOption = ColorBitmapGlyphSnapOption.Default)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawColorBitmapGlyphRun(glyphImageFormats, baselineOrigin, in glyphRun, measuringMode, bitmapSnapOption);
+            InnerRef.DrawColorBitmapGlyphRun(glyphImageFormats, baselineOrigin, in glyphRun, measuringMode, bitmapSnapOption);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawEllipse(Ellipse ellipse, IDeviceBrush brush, float strokeWidth = 1.0f, IStrokeStyle strokeStyle = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawEllipse(ellipse, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGdiMetafile(IGdiMetafile gdiMetafile, Point2Float? targetOffset = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGdiMetafile(gdiMetafile, targetOffset);
+            InnerRef.DrawGdiMetafile(gdiMetafile, targetOffset);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGdiMetafile(IGdiMetafile gdiMetafile, RectFloat destinationRectangle, in RectFloat? sourceRectangle = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGdiMetafile(gdiMetafile, destinationRectangle, in sourceRectangle);
+            InnerRef.DrawGdiMetafile(gdiMetafile, destinationRectangle, in sourceRectangle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGeometry(IGeometry geometry, IDeviceBrush brush, float strokeWidth = 1.0f, IStrokeStyle strokeStyle = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawGeometry(geometry, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGeometryRealization(IGeometryRealization geometryRealization, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGeometryRealization(geometryRealization, brush);
+            InnerRef.DrawGeometryRealization(geometryRealization, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -560,14 +560,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGlyphRun(baselineOrigin, in glyphRun, in glyphRunDescription, foregroundBrush, measuringMode);
+            InnerRef.DrawGlyphRun(baselineOrigin, in glyphRun, in glyphRunDescription, foregroundBrush, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawGradientMesh(IGradientMesh gradientMesh)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawGradientMesh(gradientMesh);
+            InnerRef.DrawGradientMesh(gradientMesh);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -579,35 +579,35 @@ namespace PaintDotNet.Direct2D1.Proxies
             CompositeMode compositeMode = CompositeMode.SourceOver)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawImage(image, targetOffset, in imageRect, interpolationMode, compositeMode);
+            InnerRef.DrawImage(image, targetOffset, in imageRect, interpolationMode, compositeMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawInk(IDeviceInk ink, IDeviceBrush brush, IDeviceInkStyle inkStyle)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawInk(ink, brush, inkStyle);
+            InnerRef.DrawInk(ink, brush, inkStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawLine(Point2Float point0, Point2Float point1, IDeviceBrush brush, float strokeWidth = 1.0f, IStrokeStyle strokeStyle = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawLine(point0, point1, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawRectangle(RectFloat rect, IDeviceBrush brush, float strokeWidth = 1.0f, IStrokeStyle strokeStyle = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawRectangle(rect, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawRectangle(rect, brush, strokeWidth, strokeStyle);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawRoundedRectangle(in RoundedRect roundedRect, IDeviceBrush brush, float strokeWidth = 1.0f, IStrokeStyle strokeStyle = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawRoundedRectangle(in roundedRect, brush, strokeWidth, strokeStyle);
+            InnerRef.DrawRoundedRectangle(in roundedRect, brush, strokeWidth, strokeStyle);
         }
 
         /// <summary>
@@ -618,14 +618,14 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void DrawSpriteBatch(ISpriteBatch spriteBatch, int startIndex, int spriteCount, IDeviceBitmap bitmap, InterpolationMode interpolationMode, SpriteOptions spriteOptions)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawSpriteBatch(spriteBatch, startIndex, spriteCount, bitmap, interpolationMode, spriteOptions);
+            InnerRef.DrawSpriteBatch(spriteBatch, startIndex, spriteCount, bitmap, interpolationMode, spriteOptions);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawSvgDocument(ISvgDocument svgDocument)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawSvgDocument(svgDocument);
+            InnerRef.DrawSvgDocument(svgDocument);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -638,7 +638,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawSvgGlyphRun(baselineOrigin, in glyphRun, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, measuringMode);
+            InnerRef.DrawSvgGlyphRun(baselineOrigin, in glyphRun, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, measuringMode);
         }
 
         /// <summary>
@@ -655,7 +655,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawText(text, textFormat, layoutRect, defaultFillBrush, options, measuringMode);
+            InnerRef.DrawText(text, textFormat, layoutRect, defaultFillBrush, options, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -670,14 +670,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawText(text, textFormat, layoutRect, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, options, measuringMode);
+            InnerRef.DrawText(text, textFormat, layoutRect, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, options, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DrawTextLayout(Point2Float origin, ITextLayout textLayout, IDeviceBrush defaultFillBrush, DrawTextOptions options = DrawTextOptions.EnableColorFont)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawTextLayout(origin, textLayout, defaultFillBrush, options);
+            InnerRef.DrawTextLayout(origin, textLayout, defaultFillBrush, options);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -690,35 +690,35 @@ namespace PaintDotNet.Direct2D1.Proxies
             DrawTextOptions options = DrawTextOptions.EnableColorFont)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).DrawTextLayout(origin, textLayout, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, options);
+            InnerRef.DrawTextLayout(origin, textLayout, defaultFillBrush, svgGlyphStyle, colorPaletteIndex, options);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void EndDraw()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).EndDraw();
+            InnerRef.EndDraw();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillEllipse(Ellipse ellipse, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillEllipse(ellipse, brush);
+            InnerRef.FillEllipse(ellipse, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillGeometry(IGeometry geometry, IDeviceBrush brush, IDeviceBrush opacityBrush = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillGeometry(geometry, brush, opacityBrush);
+            InnerRef.FillGeometry(geometry, brush, opacityBrush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillMesh(IDeviceMesh mesh, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillMesh(mesh, brush);
+            InnerRef.FillMesh(mesh, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -729,28 +729,28 @@ namespace PaintDotNet.Direct2D1.Proxies
             in RectFloat? srcRect = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillOpacityMask(opacityMask, brush, in dstRect, in srcRect);
+            InnerRef.FillOpacityMask(opacityMask, brush, in dstRect, in srcRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillRectangle(RectFloat rect, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillRectangle(rect, brush);
+            InnerRef.FillRectangle(rect, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void FillRoundedRectangle(in RoundedRect roundedRect, IDeviceBrush brush)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).FillRoundedRectangle(in roundedRect, brush);
+            InnerRef.FillRoundedRectangle(in roundedRect, brush);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Flush()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).Flush();
+            InnerRef.Flush();
         }
 
         /// <summary>
@@ -770,7 +770,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             out Matrix3x2Float glyphTransform)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetColorBitmapGlyphImage(
+            return InnerRef.GetColorBitmapGlyphImage(
                 glyphImageFormat,
                 glyphOrigin,
                 fontFace,
@@ -790,7 +790,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IReadOnlyList<RectFloat> GetEffectInvalidRectangles(IDeviceEffect effect)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetEffectInvalidRectangles(effect);
+            return InnerRef.GetEffectInvalidRectangles(effect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -800,35 +800,35 @@ namespace PaintDotNet.Direct2D1.Proxies
             ReadOnlySpan<EffectInputDescription> inputDescriptions)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetEffectRequiredInputRectangles(renderEffect, in renderImageRectangle, inputDescriptions);
+            return InnerRef.GetEffectRequiredInputRectangles(renderEffect, in renderImageRectangle, inputDescriptions);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetGlyphRunWorldBounds(Point2Float baselineOrigin, in GlyphRun glyphRun, TextMeasuringMode measuringMode = TextMeasuringMode.Natural)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetGlyphRunWorldBounds(baselineOrigin, in glyphRun, measuringMode);
+            return InnerRef.GetGlyphRunWorldBounds(baselineOrigin, in glyphRun, measuringMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetGradientMeshWorldBounds(IGradientMesh gradientMesh)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetGradientMeshWorldBounds(gradientMesh);
+            return InnerRef.GetGradientMeshWorldBounds(gradientMesh);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetImageLocalBounds(IDeviceImage image)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetImageLocalBounds(image);
+            return InnerRef.GetImageLocalBounds(image);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetImageWorldBounds(IDeviceImage image)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetImageWorldBounds(image);
+            return InnerRef.GetImageWorldBounds(image);
         }
 
         /// <summary>
@@ -849,7 +849,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             out Matrix3x2Float glyphTransform)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetSvgGlyphImage(
+            return InnerRef.GetSvgGlyphImage(
                 glyphOrigin,
                 fontFace,
                 fontEmSize,
@@ -866,21 +866,21 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IDeviceImage GetTarget()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetTarget();
+            return InnerRef.GetTarget();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ITextRenderingParameters GetTextRenderingParameters()
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).GetTextRenderingParameters();
+            return InnerRef.GetTextRenderingParameters();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void InvalidateEffectInputRectangle(IDeviceEffect effect, int input, RectFloat inputRect)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).InvalidateEffectInputRectangle(effect, input, inputRect);
+            InnerRef.InvalidateEffectInputRectangle(effect, input, inputRect);
         }
 
         /// <summary>
@@ -891,35 +891,35 @@ namespace PaintDotNet.Direct2D1.Proxies
         public bool IsBufferPrecisionSupported(BufferPrecision bufferPrecision)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).IsBufferPrecisionSupported(bufferPrecision);
+            return InnerRef.IsBufferPrecisionSupported(bufferPrecision);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsDxgiFormatSupported(DxgiFormat format)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).IsDxgiFormatSupported(format);
+            return InnerRef.IsDxgiFormatSupported(format);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsSupported(in DeviceContextProperties deviceContextProperties)
         {
             VerifyNotDisposed();
-            return ((IDeviceContext)InnerRef).IsSupported(in deviceContextProperties);
+            return InnerRef.IsSupported(in deviceContextProperties);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void PopAxisAlignedClip()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PopAxisAlignedClip();
+            InnerRef.PopAxisAlignedClip();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void PopLayer()
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PopLayer();
+            InnerRef.PopLayer();
         }
 
         /// <summary>
@@ -931,7 +931,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void PushAxisAlignedClip(RectFloat clipRect, AntialiasMode antialiasMode)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PushAxisAlignedClip(clipRect, antialiasMode);
+            InnerRef.PushAxisAlignedClip(clipRect, antialiasMode);
         }
 
         /// <summary>
@@ -942,7 +942,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void PushLayer(in LayerParameters layerParameters, IDeviceLayer layer = null)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).PushLayer(in layerParameters, layer);
+            InnerRef.PushLayer(in layerParameters, layer);
         }
 
         /// <summary>
@@ -953,14 +953,14 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void RestoreDrawingState(IDrawingStateBlock drawingStateBlock)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).RestoreDrawingState(drawingStateBlock);
+            InnerRef.RestoreDrawingState(drawingStateBlock);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SaveDrawingState(IDrawingStateBlock drawingStateBlock)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).SaveDrawingState(drawingStateBlock);
+            InnerRef.SaveDrawingState(drawingStateBlock);
         }
 
         /// <summary>
@@ -971,14 +971,14 @@ namespace PaintDotNet.Direct2D1.Proxies
         public void SetTarget(IDeviceImage target)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).SetTarget(target);
+            InnerRef.SetTarget(target);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetTextRenderingParameters(ITextRenderingParameters parameters)
         {
             VerifyNotDisposed();
-            ((IDeviceContext)InnerRef).SetTextRenderingParameters(parameters);
+            InnerRef.SetTextRenderingParameters(parameters);
         }
 
         public IDirect2DFactory Factory
@@ -989,7 +989,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 VerifyNotDisposed();
                 // Factory members are declared on IFactoryProperty, which is why this cast differs
                 // from the IDeviceContext members above.
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -1002,7 +1002,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         /// <summary>
@@ -1013,7 +1013,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IDeviceEffect CreateEffect(in DeviceEffectID effectID)
         {
             VerifyNotDisposed();
-            return ((IDeviceEffectFactory)InnerRef).CreateEffect(in effectID);
+            return InnerRef.CreateEffect(in effectID);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -1022,7 +1022,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             VerifyNotDisposed();
             // All overloads go to IDeviceColorContextFactory. Each argument kind is forwarded
             // unchanged, and the proxy does no conversion between them.
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(space);
+            return InnerRef.CreateColorContext(space);
         }
 
         /// <summary>
@@ -1033,28 +1033,28 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IDeviceColorContext CreateColorContext(ReadOnlySpan<byte> customProfile)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(customProfile);
+            return InnerRef.CreateColorContext(customProfile);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceColorContext CreateColorContext(IColorContext colorContext)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorContext);
+            return InnerRef.CreateColorContext(colorContext);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceColorContext CreateColorContext(DxgiColorSpace colorSpace)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(colorSpace);
+            return InnerRef.CreateColorContext(colorSpace);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IDeviceColorContext CreateColorContext(SimpleColorProfile simpleProfile)
         {
             VerifyNotDisposed();
-            return ((IDeviceColorContextFactory)InnerRef).CreateColorContext(simpleProfile);
+            return InnerRef.CreateColorContext(simpleProfile);
         }
 
         /// <summary>
@@ -1066,7 +1066,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public ILookupTable3D CreateLookupTable3D(BufferPrecision precision, int extentX, int extentY, int extentZ, ExtentPtr<byte> data, uint rowStride, uint planeStride)
         {
             VerifyNotDisposed();
-            return ((ILookupTable3DFactory)InnerRef).CreateLookupTable3D(precision, extentX, extentY, extentZ, data, rowStride, planeStride);
+            return InnerRef.CreateLookupTable3D(precision, extentX, extentY, extentZ, data, rowStride, planeStride);
         }
 
         /// <summary>
@@ -1089,14 +1089,14 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IObjectRef CreateResource(IResourceProvider resourceProvider)
         {
             VerifyNotDisposed();
-            return ((IResourceCache)InnerRef).CreateResource(resourceProvider);
+            return InnerRef.CreateResource(resourceProvider);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IObjectRef GetCachedOrCreateResource(IResourceProvider resourceProvider, Type interfaceType)
         {
             VerifyNotDisposed();
-            return ((IResourceCache)InnerRef).GetCachedOrCreateResource(resourceProvider, interfaceType);
+            return InnerRef.GetCachedOrCreateResource(resourceProvider, interfaceType);
         }
 
         /// <summary>
@@ -1106,7 +1106,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public IObjectRef TryGetCachedResource(IResourceProvider resourceProvider, Type interfaceType)
         {
             VerifyNotDisposed();
-            return ((IResourceCache)InnerRef).TryGetCachedResource(resourceProvider, interfaceType);
+            return InnerRef.TryGetCachedResource(resourceProvider, interfaceType);
         }
 
         /// <summary>

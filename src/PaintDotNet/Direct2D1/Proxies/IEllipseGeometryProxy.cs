@@ -38,7 +38,7 @@ internal sealed class IEllipseGeometryProxy : ObjectRefProxy<IEllipseGeometry>, 
         // Disposal is checked before the cast, so a disposed proxy reports disposal rather than
         // failing on the inner call.
         VerifyNotDisposed();
-        ((IGeometry)this.InnerRef).CombineWithGeometry(geometrySink, inputGeometry, combineMode, inputGeometryTransform, flatteningTolerance);
+        InnerRef.CombineWithGeometry(geometrySink, inputGeometry, combineMode, inputGeometryTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -47,21 +47,21 @@ internal sealed class IEllipseGeometryProxy : ObjectRefProxy<IEllipseGeometry>, 
         VerifyNotDisposed();
         // The cast to IGeometry picks the base interface member explicitly, so the call cannot
         // resolve back to this proxy's own public overload.
-        return ((IGeometry)this.InnerRef).CompareWithGeometry(inputGeometry, inputGeometryTransform, flatteningTolerance);
+        return InnerRef.CompareWithGeometry(inputGeometry, inputGeometryTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public float ComputeArea(in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        return ((IGeometry)this.InnerRef).ComputeArea(worldTransform, flatteningTolerance);
+        return InnerRef.ComputeArea(worldTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public float ComputeLength(in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        return ((IGeometry)this.InnerRef).ComputeLength(worldTransform, flatteningTolerance);
+        return InnerRef.ComputeLength(worldTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -70,63 +70,63 @@ internal sealed class IEllipseGeometryProxy : ObjectRefProxy<IEllipseGeometry>, 
         VerifyNotDisposed();
         // The tangent comes back through the out parameter exactly as the wrapped geometry writes
         // it; the proxy does not touch it.
-        return ((IGeometry)this.InnerRef).ComputePointAtLength(length, worldTransform, flatteningTolerance, out unitTangentVector);
+        return InnerRef.ComputePointAtLength(length, worldTransform, flatteningTolerance, out unitTangentVector);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool FillContainsPoint(Point2Float point, in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        return ((IGeometry)this.InnerRef).FillContainsPoint(point, worldTransform, flatteningTolerance);
+        return InnerRef.FillContainsPoint(point, worldTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public RectFloat GetBounds(in Matrix3x2Float? worldTransform = null)
     {
         VerifyNotDisposed();
-        return ((IGeometry)this.InnerRef).GetBounds(worldTransform);
+        return InnerRef.GetBounds(worldTransform);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public RectFloat GetWidenedBounds(float strokeWidth, IStrokeStyle? strokeStyle = null, in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        return ((IGeometry)this.InnerRef).GetWidenedBounds(strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+        return InnerRef.GetWidenedBounds(strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Outline(ISimplifiedGeometrySink geometrySink, in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        ((IGeometry)this.InnerRef).Outline(geometrySink, worldTransform, flatteningTolerance);
+        InnerRef.Outline(geometrySink, worldTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Simplify(ISimplifiedGeometrySink geometrySink, GeometrySimplificationOption simplificationOption = GeometrySimplificationOption.Lines, in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        ((IGeometry)this.InnerRef).Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
+        InnerRef.Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool StrokeContainsPoint(Point2Float point, float strokeWidth, IStrokeStyle? strokeStyle = null, in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        return ((IGeometry)this.InnerRef).StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+        return InnerRef.StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Tessellate(ITessellationSink tessellationSink, in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        ((IGeometry)this.InnerRef).Tessellate(tessellationSink, worldTransform, flatteningTolerance);
+        InnerRef.Tessellate(tessellationSink, worldTransform, flatteningTolerance);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Widen(ISimplifiedGeometrySink geometrySink, float strokeWidth, IStrokeStyle? strokeStyle = null, in Matrix3x2Float? worldTransform = null, float? flatteningTolerance = null)
     {
         VerifyNotDisposed();
-        ((IGeometry)this.InnerRef).Widen(geometrySink, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+        InnerRef.Widen(geometrySink, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
     }
 
     /// <summary>
@@ -151,13 +151,13 @@ internal sealed class IEllipseGeometryProxy : ObjectRefProxy<IEllipseGeometry>, 
     /// The factory comes from the wrapped object through IFactoryProperty; the proxy keeps no
     /// factory of its own.
     /// </summary>
-    public IDirect2DFactory Factory { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((IFactoryProperty)this.InnerRef).Factory; } }
+    public IDirect2DFactory Factory { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Factory; } }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)this.InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     /// <summary>

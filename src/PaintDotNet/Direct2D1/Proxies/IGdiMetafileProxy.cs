@@ -37,13 +37,13 @@ internal sealed class IGdiMetafileProxy : ObjectRefProxy<IGdiMetafile>, IGdiMeta
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Stream(IGdiMetafileSink sink) { VerifyNotDisposed(); this.InnerRef.Stream(sink); }
 
-    public IDirect2DFactory Factory { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((IFactoryProperty)this.InnerRef).Factory; } }
+    public IDirect2DFactory Factory { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Factory; } }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)this.InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     [Obsolete("", true)]

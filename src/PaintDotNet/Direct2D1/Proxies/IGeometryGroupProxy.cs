@@ -81,7 +81,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // Throws before the sink or the input geometry is passed on, so a disposed group never
             // writes to the sink.
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).CombineWithGeometry(geometrySink, inputGeometry, combineMode, in inputGeometryTransform, flatteningTolerance);
+            InnerRef.CombineWithGeometry(geometrySink, inputGeometry, combineMode, in inputGeometryTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -91,7 +91,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).CompareWithGeometry(inputGeometry, in inputGeometryTransform, flatteningTolerance);
+            return InnerRef.CompareWithGeometry(inputGeometry, in inputGeometryTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -100,7 +100,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputeArea(in worldTransform, flatteningTolerance);
+            return InnerRef.ComputeArea(in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -109,7 +109,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputeLength(in worldTransform, flatteningTolerance);
+            return InnerRef.ComputeLength(in worldTransform, flatteningTolerance);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             out Vector2Float unitTangentVector)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputePointAtLength(length, in worldTransform, flatteningTolerance, out unitTangentVector);
+            return InnerRef.ComputePointAtLength(length, in worldTransform, flatteningTolerance, out unitTangentVector);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -134,14 +134,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).FillContainsPoint(point, in worldTransform, flatteningTolerance);
+            return InnerRef.FillContainsPoint(point, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetBounds(in Matrix3x2Float? worldTransform = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).GetBounds(in worldTransform);
+            return InnerRef.GetBounds(in worldTransform);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -152,7 +152,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).GetWidenedBounds(strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
+            return InnerRef.GetWidenedBounds(strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -162,7 +162,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Outline(geometrySink, in worldTransform, flatteningTolerance);
+            InnerRef.Outline(geometrySink, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -173,7 +173,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Simplify(geometrySink, simplificationOption, in worldTransform, flatteningTolerance);
+            InnerRef.Simplify(geometrySink, simplificationOption, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -185,7 +185,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).StrokeContainsPoint(point, strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
+            return InnerRef.StrokeContainsPoint(point, strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -195,7 +195,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Tessellate(tessellationSink, in worldTransform, flatteningTolerance);
+            InnerRef.Tessellate(tessellationSink, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -207,7 +207,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Widen(geometrySink, strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
+            InnerRef.Widen(geometrySink, strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -232,7 +232,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         /// <summary>

@@ -186,7 +186,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -199,7 +199,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         /// <summary>

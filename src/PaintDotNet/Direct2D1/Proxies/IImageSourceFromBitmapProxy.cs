@@ -55,14 +55,14 @@ internal sealed class IImageSourceFromBitmapProxy
     public void OfferResources()
     {
         this.VerifyNotDisposed();
-        ((IImageSource)this.InnerRef).OfferResources();
+        InnerRef.OfferResources();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryReclaimResources()
     {
         this.VerifyNotDisposed();
-        return ((IImageSource)this.InnerRef).TryReclaimResources();
+        return InnerRef.TryReclaimResources();
     }
 
     public IDirect2DFactory Factory
@@ -71,7 +71,7 @@ internal sealed class IImageSourceFromBitmapProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IFactoryProperty)this.InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -79,7 +79,7 @@ internal sealed class IImageSourceFromBitmapProxy
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         this.VerifyNotDisposed();
-        return ((IFactoryProperty)this.InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     [Obsolete("", true)]

@@ -44,7 +44,7 @@ internal sealed class IImageSourceProxy
         {
             this.VerifyNotDisposed();
             // The inner reference must also implement IFactoryProperty, or the cast throws.
-            return ((IFactoryProperty)this.InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -52,7 +52,7 @@ internal sealed class IImageSourceProxy
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         this.VerifyNotDisposed();
-        return ((IFactoryProperty)this.InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     [Obsolete("", true)]

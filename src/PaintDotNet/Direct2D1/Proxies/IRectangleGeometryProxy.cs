@@ -52,7 +52,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // The cast to IGeometry picks that interface's member on the wrapped object; the
             // geometry methods below all go through this cast.
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).CombineWithGeometry(geometrySink, inputGeometry, combineMode, in inputGeometryTransform, flatteningTolerance);
+            InnerRef.CombineWithGeometry(geometrySink, inputGeometry, combineMode, in inputGeometryTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -62,7 +62,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).CompareWithGeometry(inputGeometry, in inputGeometryTransform, flatteningTolerance);
+            return InnerRef.CompareWithGeometry(inputGeometry, in inputGeometryTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -71,7 +71,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputeArea(in worldTransform, flatteningTolerance);
+            return InnerRef.ComputeArea(in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -80,7 +80,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputeLength(in worldTransform, flatteningTolerance);
+            return InnerRef.ComputeLength(in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -91,7 +91,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             out Vector2Float unitTangentVector)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputePointAtLength(length, in worldTransform, flatteningTolerance, out unitTangentVector);
+            return InnerRef.ComputePointAtLength(length, in worldTransform, flatteningTolerance, out unitTangentVector);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -101,7 +101,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).FillContainsPoint(point, in worldTransform, flatteningTolerance);
+            return InnerRef.FillContainsPoint(point, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -109,7 +109,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             in Matrix3x2Float? worldTransform = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).GetBounds(in worldTransform);
+            return InnerRef.GetBounds(in worldTransform);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -120,7 +120,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).GetWidenedBounds(strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
+            return InnerRef.GetWidenedBounds(strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -130,7 +130,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Outline(geometrySink, in worldTransform, flatteningTolerance);
+            InnerRef.Outline(geometrySink, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -141,7 +141,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Simplify(geometrySink, simplificationOption, in worldTransform, flatteningTolerance);
+            InnerRef.Simplify(geometrySink, simplificationOption, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -153,7 +153,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).StrokeContainsPoint(point, strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
+            return InnerRef.StrokeContainsPoint(point, strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -163,7 +163,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Tessellate(tessellationSink, in worldTransform, flatteningTolerance);
+            InnerRef.Tessellate(tessellationSink, in worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -175,7 +175,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = default)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Widen(geometrySink, strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
+            InnerRef.Widen(geometrySink, strokeWidth, strokeStyle, in worldTransform, flatteningTolerance);
         }
 
         public IDirect2DFactory Factory
@@ -186,7 +186,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 VerifyNotDisposed();
                 // Factory and GetFactory come from IFactoryProperty, a separate interface from
                 // IGeometry, so they need their own cast.
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -198,7 +198,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         /// <summary>

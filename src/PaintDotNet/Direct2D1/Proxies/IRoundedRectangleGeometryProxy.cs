@@ -50,7 +50,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // Null transform and tolerance arguments are passed through unchanged. The inner
             // geometry decides what a null means.
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).CombineWithGeometry(geometrySink, inputGeometry, combineMode, inputGeometryTransform, flatteningTolerance);
+            InnerRef.CombineWithGeometry(geometrySink, inputGeometry, combineMode, inputGeometryTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -60,7 +60,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).CompareWithGeometry(inputGeometry, inputGeometryTransform, flatteningTolerance);
+            return InnerRef.CompareWithGeometry(inputGeometry, inputGeometryTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -69,7 +69,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputeArea(worldTransform, flatteningTolerance);
+            return InnerRef.ComputeArea(worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -78,7 +78,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputeLength(worldTransform, flatteningTolerance);
+            return InnerRef.ComputeLength(worldTransform, flatteningTolerance);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             out Vector2Float unitTangentVector)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputePointAtLength(length, worldTransform, flatteningTolerance, out unitTangentVector);
+            return InnerRef.ComputePointAtLength(length, worldTransform, flatteningTolerance, out unitTangentVector);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -103,14 +103,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).FillContainsPoint(point, worldTransform, flatteningTolerance);
+            return InnerRef.FillContainsPoint(point, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetBounds(in Matrix3x2Float? worldTransform = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).GetBounds(worldTransform);
+            return InnerRef.GetBounds(worldTransform);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -121,7 +121,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).GetWidenedBounds(strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+            return InnerRef.GetWidenedBounds(strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -131,7 +131,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Outline(geometrySink, worldTransform, flatteningTolerance);
+            InnerRef.Outline(geometrySink, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -142,7 +142,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
+            InnerRef.Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -154,7 +154,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+            return InnerRef.StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -164,7 +164,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Tessellate(tessellationSink, worldTransform, flatteningTolerance);
+            InnerRef.Tessellate(tessellationSink, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -176,7 +176,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Widen(geometrySink, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+            InnerRef.Widen(geometrySink, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
         }
 
         public IDirect2DFactory Factory
@@ -185,7 +185,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -197,7 +197,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe TerraFX.Interop.Windows.HRESULT GetFactory(TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         /// <summary>

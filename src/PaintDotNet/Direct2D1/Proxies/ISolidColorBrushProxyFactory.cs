@@ -64,14 +64,14 @@ namespace PaintDotNet.Direct2D1.Proxies
                 VerifyNotDisposed();
                 // Opacity and Transform belong to IDeviceBrush, so they are reached through that
                 // interface rather than through ISolidColorBrush.
-                return ((IDeviceBrush)InnerRef).Opacity;
+                return InnerRef.Opacity;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceBrush)InnerRef).Opacity = value;
+                InnerRef.Opacity = value;
             }
         }
 
@@ -81,14 +81,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDeviceBrush)InnerRef).Transform;
+                return InnerRef.Transform;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IDeviceBrush)InnerRef).Transform = value;
+                InnerRef.Transform = value;
             }
         }
 
@@ -98,7 +98,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -109,7 +109,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe TerraFX.Interop.Windows.HRESULT GetFactory(TerraFX.Interop.DirectX.ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         [Obsolete("", true)]

@@ -60,7 +60,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // Both spans are forwarded as given. Their lengths are not compared with each other or
             // with InputCount here.
             VerifyNotDisposed();
-            ((ITransform)InnerRef).MapInputRectsToOutputRect(inputRects, inputOpaqueSubRects, out outputRect, out outputOpaqueSubRect);
+            InnerRef.MapInputRectsToOutputRect(inputRects, inputOpaqueSubRects, out outputRect, out outputOpaqueSubRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -70,7 +70,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             out RectInt32 invalidOutputRect)
         {
             VerifyNotDisposed();
-            ((ITransform)InnerRef).MapInvalidRect(inputIndex, invalidInputRect, out invalidOutputRect);
+            InnerRef.MapInvalidRect(inputIndex, invalidInputRect, out invalidOutputRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -81,7 +81,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // The caller's span is forwarded without a length check, so any sizing rule is
             // enforced by the inner transform.
             VerifyNotDisposed();
-            ((ITransform)InnerRef).MapOutputRectToInputRects(outputRect, inputRects);
+            InnerRef.MapOutputRectToInputRects(outputRect, inputRects);
         }
 
         public int InputCount
@@ -92,7 +92,7 @@ namespace PaintDotNet.Direct2D1.Proxies
                 // InputCount is read through ITransformNode and checked on every read, so a
                 // released proxy is not consulted.
                 VerifyNotDisposed();
-                return ((ITransformNode)InnerRef).InputCount;
+                return InnerRef.InputCount;
             }
         }
     }

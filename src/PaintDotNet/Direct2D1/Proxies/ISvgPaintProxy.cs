@@ -103,7 +103,7 @@ internal sealed class ISvgPaintProxy
     public ISvgElement GetElement()
     {
         VerifyNotDisposed();
-        return ((ISvgAttribute)InnerRef).GetElement();
+        return InnerRef.GetElement();
     }
 
     /// <inheritdoc/>
@@ -115,7 +115,7 @@ internal sealed class ISvgPaintProxy
             VerifyNotDisposed();
             // Factory and GetFactory come through IFactoryProperty, so the wrapped object must
             // implement that interface or the cast throws.
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -126,7 +126,7 @@ internal sealed class ISvgPaintProxy
         // The HRESULT from the wrapped object is passed back unchanged, and the out pointer is
         // filled only by the wrapped call.
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     /// <inheritdoc/>

@@ -133,7 +133,7 @@ internal sealed class ISvgPathDataProxy
     public ISvgElement GetElement()
     {
         VerifyNotDisposed();
-        return ((ISvgAttribute)InnerRef).GetElement();
+        return InnerRef.GetElement();
     }
 
     /// <inheritdoc/>
@@ -143,7 +143,7 @@ internal sealed class ISvgPathDataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -152,7 +152,7 @@ internal sealed class ISvgPathDataProxy
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     /// <inheritdoc/>

@@ -84,7 +84,7 @@ internal sealed class ISvgPointCollectionProxy
     public ISvgElement GetElement()
     {
         VerifyNotDisposed();
-        return ((ISvgAttribute)InnerRef).GetElement();
+        return InnerRef.GetElement();
     }
 
     /// <inheritdoc/>
@@ -94,7 +94,7 @@ internal sealed class ISvgPointCollectionProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -103,7 +103,7 @@ internal sealed class ISvgPointCollectionProxy
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     /// <inheritdoc/>

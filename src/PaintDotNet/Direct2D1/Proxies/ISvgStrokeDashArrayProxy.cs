@@ -99,7 +99,7 @@ internal sealed class ISvgStrokeDashArrayProxy
     public ISvgElement GetElement()
     {
         VerifyNotDisposed();
-        return ((ISvgAttribute)InnerRef).GetElement();
+        return InnerRef.GetElement();
     }
 
     /// <inheritdoc/>
@@ -109,7 +109,7 @@ internal sealed class ISvgStrokeDashArrayProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -118,7 +118,7 @@ internal sealed class ISvgStrokeDashArrayProxy
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         VerifyNotDisposed();
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     /// <inheritdoc/>

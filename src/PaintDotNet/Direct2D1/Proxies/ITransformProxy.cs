@@ -77,7 +77,7 @@ internal sealed class ITransformProxy
             VerifyNotDisposed();
             // InputCount comes through ITransformNode, so the wrapped transform must implement
             // that interface or the cast throws.
-            return ((ITransformNode)InnerRef).InputCount;
+            return InnerRef.InputCount;
         }
     }
 }

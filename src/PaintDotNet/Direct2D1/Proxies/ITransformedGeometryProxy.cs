@@ -58,7 +58,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // The cast to IGeometry routes the call through the wrapped object's interface member,
             // including any explicit implementation it has.
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).CombineWithGeometry(geometrySink, inputGeometry, combineMode, inputGeometryTransform, flatteningTolerance);
+            InnerRef.CombineWithGeometry(geometrySink, inputGeometry, combineMode, inputGeometryTransform, flatteningTolerance);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).CompareWithGeometry(inputGeometry, inputGeometryTransform, flatteningTolerance);
+            return InnerRef.CompareWithGeometry(inputGeometry, inputGeometryTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -81,7 +81,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputeArea(worldTransform, flatteningTolerance);
+            return InnerRef.ComputeArea(worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -90,7 +90,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputeLength(worldTransform, flatteningTolerance);
+            return InnerRef.ComputeLength(worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -103,7 +103,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             // This overload has no defaults, so callers must pass the transform and tolerance,
             // even as null; unitTangentVector comes straight from the wrapped call.
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).ComputePointAtLength(length, worldTransform, flatteningTolerance, out unitTangentVector);
+            return InnerRef.ComputePointAtLength(length, worldTransform, flatteningTolerance, out unitTangentVector);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -113,14 +113,14 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).FillContainsPoint(point, worldTransform, flatteningTolerance);
+            return InnerRef.FillContainsPoint(point, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public RectFloat GetBounds(in Matrix3x2Float? worldTransform = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).GetBounds(worldTransform);
+            return InnerRef.GetBounds(worldTransform);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -131,7 +131,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).GetWidenedBounds(strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+            return InnerRef.GetWidenedBounds(strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -141,7 +141,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Outline(geometrySink, worldTransform, flatteningTolerance);
+            InnerRef.Outline(geometrySink, worldTransform, flatteningTolerance);
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
+            InnerRef.Simplify(geometrySink, simplificationOption, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -168,7 +168,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            return ((IGeometry)InnerRef).StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+            return InnerRef.StrokeContainsPoint(point, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -178,7 +178,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Tessellate(tessellationSink, worldTransform, flatteningTolerance);
+            InnerRef.Tessellate(tessellationSink, worldTransform, flatteningTolerance);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -190,7 +190,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             float? flatteningTolerance = null)
         {
             VerifyNotDisposed();
-            ((IGeometry)InnerRef).Widen(geometrySink, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
+            InnerRef.Widen(geometrySink, strokeWidth, strokeStyle, worldTransform, flatteningTolerance);
         }
 
         // IFactoryProperty
@@ -200,7 +200,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFactoryProperty)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -212,7 +212,7 @@ namespace PaintDotNet.Direct2D1.Proxies
         public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
         {
             VerifyNotDisposed();
-            return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+            return InnerRef.GetFactory(ppFactory7);
         }
 
         // IInternalImpl

@@ -52,7 +52,7 @@ internal sealed class ITransformedImageSourceProxy
             this.VerifyNotDisposed();
             // Relies on the inner reference also implementing IFactoryProperty; otherwise the cast
             // throws.
-            return ((IFactoryProperty)this.InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -60,7 +60,7 @@ internal sealed class ITransformedImageSourceProxy
     public unsafe HRESULT GetFactory(ID2D1Factory7** ppFactory7)
     {
         this.VerifyNotDisposed();
-        return ((IFactoryProperty)this.InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
 
     [Obsolete("", true)]

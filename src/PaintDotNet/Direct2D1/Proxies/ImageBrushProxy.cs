@@ -136,7 +136,7 @@ public class ImageBrushProxy
         // object that implements this member explicitly answers here rather than through its
         // public Factory.
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => ((IFactoryProperty)this.InnerRef).Factory;
+        get => InnerRef.Factory;
     }
     #endregion
 }

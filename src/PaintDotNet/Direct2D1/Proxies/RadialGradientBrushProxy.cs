@@ -158,7 +158,7 @@ namespace PaintDotNet.Direct2D1.Proxies
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
             {
-                return ((IFactoryProperty)this.InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
     }

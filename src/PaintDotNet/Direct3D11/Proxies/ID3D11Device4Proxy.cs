@@ -63,7 +63,7 @@ internal sealed class ID3D11Device4Proxy
             VerifyNotDisposed();
             // ImmediateContext1 is declared on ID3D11Device1, so InnerRef is cast up to that
             // interface to reach it.
-            var result = ((ID3D11Device1)InnerRef).ImmediateContext1;
+            var result = InnerRef.ImmediateContext1;
             return result;
         }
     }

@@ -40,7 +40,7 @@ internal sealed class ID3D11Device5Proxy
         VerifyNotDisposed();
         // RegisterDeviceRemovedEvent is declared on ID3D11Device4, not on ID3D11Device5, which is
         // why InnerRef is cast up to reach it.
-        var result = ((ID3D11Device4)InnerRef).RegisterDeviceRemovedEvent(handle);
+        var result = InnerRef.RegisterDeviceRemovedEvent(handle);
         return result;
     }
 
@@ -48,7 +48,7 @@ internal sealed class ID3D11Device5Proxy
     public void UnregisterDeviceRemovedEvent(uint cookie)
     {
         VerifyNotDisposed();
-        ((ID3D11Device4)InnerRef).UnregisterDeviceRemovedEvent(cookie);
+        InnerRef.UnregisterDeviceRemovedEvent(cookie);
     }
 
     public ID3D11DeviceContext1 ImmediateContext1
@@ -59,7 +59,7 @@ internal sealed class ID3D11Device5Proxy
             VerifyNotDisposed();
             // ImmediateContext1 is declared on ID3D11Device1, so InnerRef is cast up to that
             // interface.
-            var result = ((ID3D11Device1)InnerRef).ImmediateContext1;
+            var result = InnerRef.ImmediateContext1;
             return result;
         }
     }

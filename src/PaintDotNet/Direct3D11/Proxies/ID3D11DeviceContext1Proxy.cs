@@ -42,7 +42,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).ClearDepthStencilView(depthStencilView, clearFlags, depth, stencil);
+        InnerRef.ClearDepthStencilView(depthStencilView, clearFlags, depth, stencil);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -50,7 +50,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).ClearRenderTargetView(renderTargetView, color);
+        InnerRef.ClearRenderTargetView(renderTargetView, color);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -58,7 +58,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).ClearState();
+        InnerRef.ClearState();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -66,7 +66,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).CopyResource(dstResource, srcResource);
+        InnerRef.CopyResource(dstResource, srcResource);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -74,7 +74,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).CopySubresourceRegion(destinationResource, destinationSubresource, destinationX, destinationY, destinationZ, sourceResource, sourceSubresource, in sourceBox);
+        InnerRef.CopySubresourceRegion(destinationResource, destinationSubresource, destinationX, destinationY, destinationZ, sourceResource, sourceSubresource, in sourceBox);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -82,7 +82,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).CSSetConstantBuffers(startSlot, constantBuffers);
+        InnerRef.CSSetConstantBuffers(startSlot, constantBuffers);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -90,7 +90,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).CSSetSamplers(startSlot, samplers);
+        InnerRef.CSSetSamplers(startSlot, samplers);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -98,7 +98,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).CSSetShader(computeShader);
+        InnerRef.CSSetShader(computeShader);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -106,7 +106,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).CSSetShaderResources(startSlot, shaderResourceViews);
+        InnerRef.CSSetShaderResources(startSlot, shaderResourceViews);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -114,7 +114,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).CSSetUnorderedAccessViews(startSlot, unorderedAccessViews, uavInitialCounts);
+        InnerRef.CSSetUnorderedAccessViews(startSlot, unorderedAccessViews, uavInitialCounts);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -122,7 +122,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).Dispatch(threadGroupCountX, threadGroupCountY, threadGroupCountZ);
+        InnerRef.Dispatch(threadGroupCountX, threadGroupCountY, threadGroupCountZ);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -130,7 +130,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).Draw(vertexCount, startVertexLocation);
+        InnerRef.Draw(vertexCount, startVertexLocation);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -138,7 +138,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).Flush();
+        InnerRef.Flush();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -146,7 +146,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).IASetInputLayout(inputLayout);
+        InnerRef.IASetInputLayout(inputLayout);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -154,7 +154,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).IASetPrimitiveTopology(topology);
+        InnerRef.IASetPrimitiveTopology(topology);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -162,7 +162,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).IASetVertexBuffers(startSlot, vertexBuffers, strides, offsets);
+        InnerRef.IASetVertexBuffers(startSlot, vertexBuffers, strides, offsets);
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        return ((ID3D11DeviceContext)InnerRef).Map(resource, subresource, mapType, mapFlags);
+        return InnerRef.Map(resource, subresource, mapType, mapFlags);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -182,7 +182,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).OMSetBlendState(blendState, blendFactor, sampleMask);
+        InnerRef.OMSetBlendState(blendState, blendFactor, sampleMask);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -190,7 +190,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).OMSetDepthStencilState(depthStencilState, stencilRef);
+        InnerRef.OMSetDepthStencilState(depthStencilState, stencilRef);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -198,7 +198,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).OMSetRenderTargets(renderTargetViews, depthStencilView);
+        InnerRef.OMSetRenderTargets(renderTargetViews, depthStencilView);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -206,7 +206,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).PSSetConstantBuffers(startSlot, constantBuffers);
+        InnerRef.PSSetConstantBuffers(startSlot, constantBuffers);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -214,7 +214,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).PSSetSamplers(startSlot, samplers);
+        InnerRef.PSSetSamplers(startSlot, samplers);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -222,7 +222,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).PSSetShader(pixelShader);
+        InnerRef.PSSetShader(pixelShader);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -230,7 +230,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).PSSetShaderResources(startSlot, shaderResourceViews);
+        InnerRef.PSSetShaderResources(startSlot, shaderResourceViews);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -238,7 +238,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).ResolveSubresource(destinationResource, destinationSubresource, sourceResource, sourceSubresource, format);
+        InnerRef.ResolveSubresource(destinationResource, destinationSubresource, sourceResource, sourceSubresource, format);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -246,7 +246,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).RSSetScissorRects(scissorRects);
+        InnerRef.RSSetScissorRects(scissorRects);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -254,7 +254,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).RSSetState(rasterizerState);
+        InnerRef.RSSetState(rasterizerState);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -262,7 +262,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).RSSetViewports(viewports);
+        InnerRef.RSSetViewports(viewports);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -270,7 +270,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).Unmap(resource, subresource);
+        InnerRef.Unmap(resource, subresource);
     }
 
     /// <summary>
@@ -281,7 +281,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).UpdateSubresource(destinationResource, destinationSubresource, in destinationBox, sourceData, sourceRowPitch, sourceDepthPitch);
+        InnerRef.UpdateSubresource(destinationResource, destinationSubresource, in destinationBox, sourceData, sourceRowPitch, sourceDepthPitch);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -289,7 +289,7 @@ internal sealed class ID3D11DeviceContext1Proxy
     {
         VerifyNotDisposed();
 
-        ((ID3D11DeviceContext)InnerRef).VSSetShader(vertexShader);
+        InnerRef.VSSetShader(vertexShader);
     }
 
     /// <summary>

@@ -42,13 +42,13 @@ internal sealed class ID3D11DeviceContext2Proxy
         // Every method checks first and forwards second; reversing that order, or dropping the
         // check, would let a call reach the wrapped context after this proxy has been disposed.
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext1)this.InnerRef).CopySubresourceRegion1(dstResource, dstSubresource, dstX, dstY, dstZ, srcResource, srcSubresource, in srcBox, copyFlags);
+        InnerRef.CopySubresourceRegion1(dstResource, dstSubresource, dstX, dstY, dstZ, srcResource, srcSubresource, in srcBox, copyFlags);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ClearDepthStencilView(ID3D11DepthStencilView depthStencilView, D3D11ClearFlags clearFlags, float depth, byte stencil)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).ClearDepthStencilView(depthStencilView, clearFlags, depth, stencil);
+        InnerRef.ClearDepthStencilView(depthStencilView, clearFlags, depth, stencil);
     }
     /// <summary>
     /// The color span is forwarded as given; the proxy neither checks its length nor copies it.
@@ -57,49 +57,49 @@ internal sealed class ID3D11DeviceContext2Proxy
     public void ClearRenderTargetView(ID3D11RenderTargetView renderTargetView, ReadOnlySpan<float> color)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).ClearRenderTargetView(renderTargetView, color);
+        InnerRef.ClearRenderTargetView(renderTargetView, color);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ClearState()
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).ClearState();
+        InnerRef.ClearState();
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CopyResource(ID3D11Resource dstResource, ID3D11Resource srcResource)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).CopyResource(dstResource, srcResource);
+        InnerRef.CopyResource(dstResource, srcResource);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CopySubresourceRegion(ID3D11Resource destinationResource, int destinationSubresource, int destinationX, int destinationY, int destinationZ, ID3D11Resource sourceResource, int sourceSubresource, ref readonly D3D11Box? sourceBox)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).CopySubresourceRegion(destinationResource, destinationSubresource, destinationX, destinationY, destinationZ, sourceResource, sourceSubresource, in sourceBox);
+        InnerRef.CopySubresourceRegion(destinationResource, destinationSubresource, destinationX, destinationY, destinationZ, sourceResource, sourceSubresource, in sourceBox);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CSSetConstantBuffers(int startSlot, ReadOnlySpan<ID3D11Buffer> constantBuffers)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).CSSetConstantBuffers(startSlot, constantBuffers);
+        InnerRef.CSSetConstantBuffers(startSlot, constantBuffers);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CSSetSamplers(int startSlot, ReadOnlySpan<ID3D11SamplerState> samplers)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).CSSetSamplers(startSlot, samplers);
+        InnerRef.CSSetSamplers(startSlot, samplers);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CSSetShader(ID3D11ComputeShader? computeShader)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).CSSetShader(computeShader);
+        InnerRef.CSSetShader(computeShader);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CSSetShaderResources(int startSlot, ReadOnlySpan<ID3D11ShaderResourceView> shaderResourceViews)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).CSSetShaderResources(startSlot, shaderResourceViews);
+        InnerRef.CSSetShaderResources(startSlot, shaderResourceViews);
     }
     /// <summary>
     /// The initial counts span is forwarded beside the view span without any check in the proxy
@@ -109,37 +109,37 @@ internal sealed class ID3D11DeviceContext2Proxy
     public void CSSetUnorderedAccessViews(int startSlot, ReadOnlySpan<ID3D11UnorderedAccessView> unorderedAccessViews, ReadOnlySpan<uint> uavInitialCounts)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).CSSetUnorderedAccessViews(startSlot, unorderedAccessViews, uavInitialCounts);
+        InnerRef.CSSetUnorderedAccessViews(startSlot, unorderedAccessViews, uavInitialCounts);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Dispatch(int threadGroupCountX, int threadGroupCountY, int threadGroupCountZ)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).Dispatch(threadGroupCountX, threadGroupCountY, threadGroupCountZ);
+        InnerRef.Dispatch(threadGroupCountX, threadGroupCountY, threadGroupCountZ);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Draw(int vertexCount, int startVertexLocation)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).Draw(vertexCount, startVertexLocation);
+        InnerRef.Draw(vertexCount, startVertexLocation);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Flush()
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).Flush();
+        InnerRef.Flush();
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void IASetInputLayout(ID3D11InputLayout inputLayout)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).IASetInputLayout(inputLayout);
+        InnerRef.IASetInputLayout(inputLayout);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void IASetPrimitiveTopology(D3DPrimitiveTopology topology)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).IASetPrimitiveTopology(topology);
+        InnerRef.IASetPrimitiveTopology(topology);
     }
     /// <summary>
     /// The buffer, stride and offset spans are forwarded separately; the proxy does not check that
@@ -149,7 +149,7 @@ internal sealed class ID3D11DeviceContext2Proxy
     public void IASetVertexBuffers(int startSlot, ReadOnlySpan<ID3D11Buffer> vertexBuffers, ReadOnlySpan<uint> strides, ReadOnlySpan<uint> offsets)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).IASetVertexBuffers(startSlot, vertexBuffers, strides, offsets);
+        InnerRef.IASetVertexBuffers(startSlot, vertexBuffers, strides, offsets);
     }
     /// <summary>
     /// The mapping result comes straight from the wrapped context; Unmap on this proxy goes through
@@ -161,7 +161,7 @@ internal sealed class ID3D11DeviceContext2Proxy
     {
         // The check comes before mapping so no mapping is started through a disposed proxy.
         this.VerifyNotDisposed();
-        return ((ID3D11DeviceContext)this.InnerRef).Map(resource, subresource, mapType, mapFlags);
+        return InnerRef.Map(resource, subresource, mapType, mapFlags);
     }
     /// <summary>
     /// A null blend state is accepted and forwarded unchanged, as the parameter type allows.
@@ -170,73 +170,73 @@ internal sealed class ID3D11DeviceContext2Proxy
     public void OMSetBlendState(ID3D11BlendState? blendState, ReadOnlySpan<float> blendFactor, uint sampleMask)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).OMSetBlendState(blendState, blendFactor, sampleMask);
+        InnerRef.OMSetBlendState(blendState, blendFactor, sampleMask);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void OMSetDepthStencilState(ID3D11DepthStencilState depthStencilState, uint stencilRef)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).OMSetDepthStencilState(depthStencilState, stencilRef);
+        InnerRef.OMSetDepthStencilState(depthStencilState, stencilRef);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void OMSetRenderTargets(ReadOnlySpan<ID3D11RenderTargetView> renderTargetViews, ID3D11DepthStencilView? depthStencilView)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).OMSetRenderTargets(renderTargetViews, depthStencilView);
+        InnerRef.OMSetRenderTargets(renderTargetViews, depthStencilView);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void PSSetConstantBuffers(int startSlot, ReadOnlySpan<ID3D11Buffer> constantBuffers)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).PSSetConstantBuffers(startSlot, constantBuffers);
+        InnerRef.PSSetConstantBuffers(startSlot, constantBuffers);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void PSSetSamplers(int startSlot, ReadOnlySpan<ID3D11SamplerState> samplers)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).PSSetSamplers(startSlot, samplers);
+        InnerRef.PSSetSamplers(startSlot, samplers);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void PSSetShader(ID3D11PixelShader? pixelShader)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).PSSetShader(pixelShader);
+        InnerRef.PSSetShader(pixelShader);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void PSSetShaderResources(int startSlot, ReadOnlySpan<ID3D11ShaderResourceView> shaderResourceViews)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).PSSetShaderResources(startSlot, shaderResourceViews);
+        InnerRef.PSSetShaderResources(startSlot, shaderResourceViews);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ResolveSubresource(ID3D11Resource destinationResource, int destinationSubresource, ID3D11Resource sourceResource, int sourceSubresource, DxgiFormat format)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).ResolveSubresource(destinationResource, destinationSubresource, sourceResource, sourceSubresource, format);
+        InnerRef.ResolveSubresource(destinationResource, destinationSubresource, sourceResource, sourceSubresource, format);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void RSSetScissorRects(ReadOnlySpan<RectInt32> scissorRects)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).RSSetScissorRects(scissorRects);
+        InnerRef.RSSetScissorRects(scissorRects);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void RSSetState(ID3D11RasterizerState? rasterizerState)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).RSSetState(rasterizerState);
+        InnerRef.RSSetState(rasterizerState);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void RSSetViewports(ReadOnlySpan<D3D11Viewport> viewports)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).RSSetViewports(viewports);
+        InnerRef.RSSetViewports(viewports);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Unmap(ID3D11Resource resource, int subresource)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).Unmap(resource, subresource);
+        InnerRef.Unmap(resource, subresource);
     }
     /// <summary>
     /// The source is a raw native address; the proxy forwards it and both pitches without reading
@@ -246,13 +246,13 @@ internal sealed class ID3D11DeviceContext2Proxy
     public void UpdateSubresource(ID3D11Resource destinationResource, int destinationSubresource, ref readonly D3D11Box? destinationBox, nint sourceData, int sourceRowPitch, int sourceDepthPitch)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).UpdateSubresource(destinationResource, destinationSubresource, in destinationBox, sourceData, sourceRowPitch, sourceDepthPitch);
+        InnerRef.UpdateSubresource(destinationResource, destinationSubresource, in destinationBox, sourceData, sourceRowPitch, sourceDepthPitch);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void VSSetShader(ID3D11VertexShader vertexShader)
     {
         this.VerifyNotDisposed();
-        ((ID3D11DeviceContext)this.InnerRef).VSSetShader(vertexShader);
+        InnerRef.VSSetShader(vertexShader);
     }
 
 #pragma warning disable CS0618, CA1816 // Type or member is obsolete

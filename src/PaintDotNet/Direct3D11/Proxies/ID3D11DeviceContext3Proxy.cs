@@ -72,7 +72,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         D3D11CopyFlags copyFlags)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext1)InnerRef).CopySubresourceRegion1(dstResource, dstSubresource, dstX, dstY, dstZ, srcResource, srcSubresource, in srcBox, copyFlags);
+        InnerRef.CopySubresourceRegion1(dstResource, dstSubresource, dstX, dstY, dstZ, srcResource, srcSubresource, in srcBox, copyFlags);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -83,7 +83,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         byte stencil)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).ClearDepthStencilView(depthStencilView, clearFlags, depth, stencil);
+        InnerRef.ClearDepthStencilView(depthStencilView, clearFlags, depth, stencil);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -92,14 +92,14 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<float> color)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).ClearRenderTargetView(renderTargetView, color);
+        InnerRef.ClearRenderTargetView(renderTargetView, color);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ClearState()
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).ClearState();
+        InnerRef.ClearState();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -108,7 +108,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ID3D11Resource srcResource)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).CopyResource(dstResource, srcResource);
+        InnerRef.CopyResource(dstResource, srcResource);
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         in D3D11Box? sourceBox)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).CopySubresourceRegion(destinationResource, destinationSubresource, destinationX, destinationY, destinationZ, sourceResource, sourceSubresource, in sourceBox);
+        InnerRef.CopySubresourceRegion(destinationResource, destinationSubresource, destinationX, destinationY, destinationZ, sourceResource, sourceSubresource, in sourceBox);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -150,7 +150,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<ID3D11Buffer> constantBuffers)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).CSSetConstantBuffers(startSlot, constantBuffers);
+        InnerRef.CSSetConstantBuffers(startSlot, constantBuffers);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -159,7 +159,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<ID3D11SamplerState> samplers)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).CSSetSamplers(startSlot, samplers);
+        InnerRef.CSSetSamplers(startSlot, samplers);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -167,7 +167,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ID3D11ComputeShader computeShader)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).CSSetShader(computeShader);
+        InnerRef.CSSetShader(computeShader);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -176,7 +176,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<ID3D11ShaderResourceView> shaderResourceViews)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).CSSetShaderResources(startSlot, shaderResourceViews);
+        InnerRef.CSSetShaderResources(startSlot, shaderResourceViews);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -188,7 +188,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         // The view span and the initial counts span are forwarded together without any length
         // check; how they relate is left to the inner context.
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).CSSetUnorderedAccessViews(startSlot, unorderedAccessViews, uavInitialCounts);
+        InnerRef.CSSetUnorderedAccessViews(startSlot, unorderedAccessViews, uavInitialCounts);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -200,7 +200,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         // Thread group counts are passed through as they are; zero or negative counts are not
         // filtered here.
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).Dispatch(threadGroupCountX, threadGroupCountY, threadGroupCountZ);
+        InnerRef.Dispatch(threadGroupCountX, threadGroupCountY, threadGroupCountZ);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -209,14 +209,14 @@ internal sealed class ID3D11DeviceContext3Proxy
         int startVertexLocation)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).Draw(vertexCount, startVertexLocation);
+        InnerRef.Draw(vertexCount, startVertexLocation);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Flush()
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).Flush();
+        InnerRef.Flush();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -224,7 +224,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ID3D11InputLayout inputLayout)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).IASetInputLayout(inputLayout);
+        InnerRef.IASetInputLayout(inputLayout);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -232,7 +232,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         D3DPrimitiveTopology topology)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).IASetPrimitiveTopology(topology);
+        InnerRef.IASetPrimitiveTopology(topology);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -245,7 +245,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         // The buffer, stride and offset spans are forwarded without any check that their lengths
         // match.
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).IASetVertexBuffers(startSlot, vertexBuffers, strides, offsets);
+        InnerRef.IASetVertexBuffers(startSlot, vertexBuffers, strides, offsets);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -258,7 +258,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         VerifyNotDisposed();
         // The mapped extent is returned straight from the inner context. This wrapper does not
         // track it, so pairing each Map with an Unmap is up to the caller.
-        return ((ID3D11DeviceContext)InnerRef).Map(resource, subresource, mapType, mapFlags);
+        return InnerRef.Map(resource, subresource, mapType, mapFlags);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -268,7 +268,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         uint sampleMask)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).OMSetBlendState(blendState, blendFactor, sampleMask);
+        InnerRef.OMSetBlendState(blendState, blendFactor, sampleMask);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -277,7 +277,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         uint stencilRef)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).OMSetDepthStencilState(depthStencilState, stencilRef);
+        InnerRef.OMSetDepthStencilState(depthStencilState, stencilRef);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -286,7 +286,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ID3D11DepthStencilView depthStencilView)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).OMSetRenderTargets(renderTargetViews, depthStencilView);
+        InnerRef.OMSetRenderTargets(renderTargetViews, depthStencilView);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -295,7 +295,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<ID3D11Buffer> constantBuffers)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).PSSetConstantBuffers(startSlot, constantBuffers);
+        InnerRef.PSSetConstantBuffers(startSlot, constantBuffers);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -304,7 +304,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<ID3D11SamplerState> samplers)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).PSSetSamplers(startSlot, samplers);
+        InnerRef.PSSetSamplers(startSlot, samplers);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -312,7 +312,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ID3D11PixelShader pixelShader)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).PSSetShader(pixelShader);
+        InnerRef.PSSetShader(pixelShader);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -321,7 +321,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<ID3D11ShaderResourceView> shaderResourceViews)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).PSSetShaderResources(startSlot, shaderResourceViews);
+        InnerRef.PSSetShaderResources(startSlot, shaderResourceViews);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -333,7 +333,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         DxgiFormat format)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).ResolveSubresource(destinationResource, destinationSubresource, sourceResource, sourceSubresource, format);
+        InnerRef.ResolveSubresource(destinationResource, destinationSubresource, sourceResource, sourceSubresource, format);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -341,7 +341,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<RectInt32> scissorRects)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).RSSetScissorRects(scissorRects);
+        InnerRef.RSSetScissorRects(scissorRects);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -349,7 +349,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ID3D11RasterizerState rasterizerState)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).RSSetState(rasterizerState);
+        InnerRef.RSSetState(rasterizerState);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -357,7 +357,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ReadOnlySpan<D3D11Viewport> viewports)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).RSSetViewports(viewports);
+        InnerRef.RSSetViewports(viewports);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -368,7 +368,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         // If this wrapper is disposed between Map and Unmap, this check throws and the Unmap never
         // reaches the inner context.
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).Unmap(resource, subresource);
+        InnerRef.Unmap(resource, subresource);
     }
 
     /// <summary>
@@ -398,7 +398,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         int sourceDepthPitch)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).UpdateSubresource(destinationResource, destinationSubresource, in destinationBox, sourceData, sourceRowPitch, sourceDepthPitch);
+        InnerRef.UpdateSubresource(destinationResource, destinationSubresource, in destinationBox, sourceData, sourceRowPitch, sourceDepthPitch);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -406,7 +406,7 @@ internal sealed class ID3D11DeviceContext3Proxy
         ID3D11VertexShader vertexShader)
     {
         VerifyNotDisposed();
-        ((ID3D11DeviceContext)InnerRef).VSSetShader(vertexShader);
+        InnerRef.VSSetShader(vertexShader);
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ internal sealed class ICompositionDesktopDeviceProxy
         // Commit is reached through an ICompositionDevice2 cast, so the wrapped desktop device
         // must also implement ICompositionDevice2, or the cast throws InvalidCastException.
         this.VerifyNotDisposed();
-        ((ICompositionDevice2)InnerRef).Commit();
+        InnerRef.Commit();
     }
 
     ///<inheritdoc/>
@@ -56,7 +56,7 @@ internal sealed class ICompositionDesktopDeviceProxy
         // Every creation call below goes through the same ICompositionDevice2 cast, so all of them
         // share the rule that the wrapped object must implement that interface.
         this.VerifyNotDisposed();
-        return ((ICompositionDevice2)InnerRef).CreateRectangleClip();
+        return InnerRef.CreateRectangleClip();
     }
 
     ///<inheritdoc/>
@@ -66,7 +66,7 @@ internal sealed class ICompositionDesktopDeviceProxy
         // Width, height, format and alpha mode are passed through unchanged; this proxy does no
         // range checking of its own.
         this.VerifyNotDisposed();
-        return ((ICompositionDevice2)InnerRef).CreateSurface(width, height, pixelFormat, alphaMode);
+        return InnerRef.CreateSurface(width, height, pixelFormat, alphaMode);
     }
 
     ///<inheritdoc/>
@@ -80,7 +80,7 @@ internal sealed class ICompositionDesktopDeviceProxy
         // The initial size is passed through unchanged; whatever limits apply are enforced by the
         // wrapped device, not by this proxy.
         this.VerifyNotDisposed();
-        return ((ICompositionDevice2)InnerRef).CreateVirtualSurface(initialWidth, initialHeight, pixelFormat, alphaMode);
+        return InnerRef.CreateVirtualSurface(initialWidth, initialHeight, pixelFormat, alphaMode);
     }
 
     ///<inheritdoc/>
@@ -88,7 +88,7 @@ internal sealed class ICompositionDesktopDeviceProxy
     public ICompositionVisual2 CreateVisual()
     {
         this.VerifyNotDisposed();
-        return ((ICompositionDevice2)InnerRef).CreateVisual();
+        return InnerRef.CreateVisual();
     }
 
     ///<inheritdoc/>
@@ -98,6 +98,6 @@ internal sealed class ICompositionDesktopDeviceProxy
         // The disposed check happens before blocking, so a disposed proxy throws at once instead
         // of waiting.
         this.VerifyNotDisposed();
-        ((ICompositionDevice2)InnerRef).WaitForCommitCompletion();
+        InnerRef.WaitForCommitCompletion();
     }
 }

@@ -27,7 +27,7 @@ internal sealed class ICompositionDevice3Proxy
         // Commit is reached through an ICompositionDevice2 cast, so the wrapped
         // ICompositionDevice3 must also implement ICompositionDevice2, or the cast throws.
         this.VerifyNotDisposed();
-        ((ICompositionDevice2)InnerRef).Commit();
+        InnerRef.Commit();
     }
 
     ///<inheritdoc/>
@@ -37,7 +37,7 @@ internal sealed class ICompositionDevice3Proxy
         // The same ICompositionDevice2 cast is used for every call in this class, after the
         // disposed check.
         this.VerifyNotDisposed();
-        return ((ICompositionDevice2)InnerRef).CreateRectangleClip();
+        return InnerRef.CreateRectangleClip();
     }
 
     ///<inheritdoc/>
@@ -46,7 +46,7 @@ internal sealed class ICompositionDevice3Proxy
     {
         // The arguments are forwarded unchanged; this proxy does no validation of size or format.
         this.VerifyNotDisposed();
-        return ((ICompositionDevice2)InnerRef).CreateSurface(width, height, pixelFormat, alphaMode);
+        return InnerRef.CreateSurface(width, height, pixelFormat, alphaMode);
     }
 
     ///<inheritdoc/>
@@ -59,7 +59,7 @@ internal sealed class ICompositionDevice3Proxy
     {
         // The initial size is forwarded unchanged to the wrapped device.
         this.VerifyNotDisposed();
-        return ((ICompositionDevice2)InnerRef).CreateVirtualSurface(initialWidth, initialHeight, pixelFormat, alphaMode);
+        return InnerRef.CreateVirtualSurface(initialWidth, initialHeight, pixelFormat, alphaMode);
     }
 
     ///<inheritdoc/>
@@ -67,7 +67,7 @@ internal sealed class ICompositionDevice3Proxy
     public ICompositionVisual2 CreateVisual()
     {
         this.VerifyNotDisposed();
-        return ((ICompositionDevice2)InnerRef).CreateVisual();
+        return InnerRef.CreateVisual();
     }
 
     ///<inheritdoc/>
@@ -76,6 +76,6 @@ internal sealed class ICompositionDevice3Proxy
     {
         // The disposed check comes before the blocking wait.
         this.VerifyNotDisposed();
-        ((ICompositionDevice2)InnerRef).WaitForCommitCompletion();
+        InnerRef.WaitForCommitCompletion();
     }
 }

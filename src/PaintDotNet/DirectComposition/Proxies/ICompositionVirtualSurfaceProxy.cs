@@ -68,7 +68,7 @@ namespace PaintDotNet.DirectComposition.Proxies
 
             // BeginDraw is declared on ICompositionSurface, so the wrapped reference is cast to
             // that interface to reach it.
-            return ((ICompositionSurface)this.InnerRef).BeginDraw<TUpdateObject>(in updateRect, out updateOffset);
+            return InnerRef.BeginDraw<TUpdateObject>(in updateRect, out updateOffset);
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // surface.
             this.VerifyNotDisposed();
 
-            ((ICompositionSurface)this.InnerRef).EndDraw();
+            InnerRef.EndDraw();
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // surface.
             this.VerifyNotDisposed();
 
-            ((ICompositionSurface)this.InnerRef).ResumeDraw();
+            InnerRef.ResumeDraw();
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The rectangles and offsets are passed on without validation.
             this.VerifyNotDisposed();
 
-            ((ICompositionSurface)this.InnerRef).Scroll(scrollRect, in clipRect, offsetX, offsetY);
+            InnerRef.Scroll(scrollRect, in clipRect, offsetX, offsetY);
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // wrapped surface.
             this.VerifyNotDisposed();
 
-            ((ICompositionSurface)this.InnerRef).SuspendDraw();
+            InnerRef.SuspendDraw();
         }
         /// <summary>
         /// Routes interface calls through the public BeginDraw so they get the same released-proxy

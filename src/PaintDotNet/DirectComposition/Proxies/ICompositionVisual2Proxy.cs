@@ -64,7 +64,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // interface that declares them.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).AddVisual(visual, insertAbove, referenceVisual);
+            InnerRef.AddVisual(visual, insertAbove, referenceVisual);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // Checks that the proxy has not been released before all child visuals are removed.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).RemoveAllVisuals();
+            InnerRef.RemoveAllVisuals();
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // Checks that the proxy has not been released before the child visual is removed.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).RemoveVisual(visual);
+            InnerRef.RemoveVisual(visual);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // Checks that the proxy has not been released before the interpolation mode is set.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetBitmapInterpolationMode(interpolationMode);
+            InnerRef.SetBitmapInterpolationMode(interpolationMode);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // Checks that the proxy has not been released before the border mode is set.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetBorderMode(borderMode);
+            InnerRef.SetBorderMode(borderMode);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The clip-object overload; the rectangle overload follows.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetClip(clip);
+            InnerRef.SetClip(clip);
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The rectangle overload; it is checked the same way as the clip-object overload.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetClip(rect);
+            InnerRef.SetClip(rect);
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // Checks that the proxy has not been released before the composite mode is set.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetCompositeMode(compositeMode);
+            InnerRef.SetCompositeMode(compositeMode);
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // Content is typed as IObjectRef, so the wrapped visual decides what it accepts.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetContent(content);
+            InnerRef.SetContent(content);
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // Checks that the proxy has not been released before the effect is set.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetEffect(effect);
+            InnerRef.SetEffect(effect);
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The animated overload for the X offset.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetOffsetX(animation);
+            InnerRef.SetOffsetX(animation);
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The fixed overload for the X offset; the float is passed on unchecked.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetOffsetX(offsetX);
+            InnerRef.SetOffsetX(offsetX);
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The animated overload for the Y offset.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetOffsetY(animation);
+            InnerRef.SetOffsetY(animation);
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The fixed overload for the Y offset; the float is passed on unchecked.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetOffsetY(offsetY);
+            InnerRef.SetOffsetY(offsetY);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The transform-object overload.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetTransform(transform);
+            InnerRef.SetTransform(transform);
         }
 
         /// <summary>
@@ -244,7 +244,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // The matrix is passed by reference both into and out of this method.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetTransform(in matrix);
+            InnerRef.SetTransform(in matrix);
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace PaintDotNet.DirectComposition.Proxies
             // Checks that the proxy has not been released before the transform parent is set.
             this.VerifyNotDisposed();
 
-            ((ICompositionVisual)this.InnerRef).SetTransformParent(visual);
+            InnerRef.SetTransformParent(visual);
         }
         /// <summary>
         /// Calls through ICompositionVisual land on the public overload and its released-proxy

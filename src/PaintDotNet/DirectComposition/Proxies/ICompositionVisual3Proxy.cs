@@ -93,28 +93,28 @@ namespace PaintDotNet.DirectComposition.Proxies
         public void DisableHeatMap()
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisualDebug)InnerRef).DisableHeatMap();
+            InnerRef.DisableHeatMap();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void DisableRedrawRegions()
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisualDebug)InnerRef).DisableRedrawRegions();
+            InnerRef.DisableRedrawRegions();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void EnableHeatMap(ColorRgba128Float color)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisualDebug)InnerRef).EnableHeatMap(color);
+            InnerRef.EnableHeatMap(color);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void EnableRedrawRegions()
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisualDebug)InnerRef).EnableRedrawRegions();
+            InnerRef.EnableRedrawRegions();
         }
 
         /// <summary>
@@ -124,14 +124,14 @@ namespace PaintDotNet.DirectComposition.Proxies
         public void SetBackFaceVisibility(CompositionBackFaceVisibility visibility)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual2)InnerRef).SetBackFaceVisibility(visibility);
+            InnerRef.SetBackFaceVisibility(visibility);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetOpacityMode(CompositionOpacityMode mode)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual2)InnerRef).SetOpacityMode(mode);
+            InnerRef.SetOpacityMode(mode);
         }
 
         /// <summary>
@@ -142,98 +142,98 @@ namespace PaintDotNet.DirectComposition.Proxies
         public void AddVisual(ICompositionVisual visual, bool insertAbove, ICompositionVisual referenceVisual)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).AddVisual(visual, insertAbove, referenceVisual);
+            InnerRef.AddVisual(visual, insertAbove, referenceVisual);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void RemoveAllVisuals()
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).RemoveAllVisuals();
+            InnerRef.RemoveAllVisuals();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void RemoveVisual(ICompositionVisual visual)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).RemoveVisual(visual);
+            InnerRef.RemoveVisual(visual);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetBitmapInterpolationMode(CompositionBitmapInterpolationMode interpolationMode)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetBitmapInterpolationMode(interpolationMode);
+            InnerRef.SetBitmapInterpolationMode(interpolationMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetBorderMode(CompositionBorderMode borderMode)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetBorderMode(borderMode);
+            InnerRef.SetBorderMode(borderMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetClip(ICompositionClip clip)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetClip(clip);
+            InnerRef.SetClip(clip);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetClip(RectFloat rect)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetClip(rect);
+            InnerRef.SetClip(rect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetCompositeMode(CompositionCompositeMode compositeMode)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetCompositeMode(compositeMode);
+            InnerRef.SetCompositeMode(compositeMode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetContent(IObjectRef content)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetContent(content);
+            InnerRef.SetContent(content);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetEffect(ICompositionEffect effect)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetEffect(effect);
+            InnerRef.SetEffect(effect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetOffsetX(ICompositionAnimation animation)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetOffsetX(animation);
+            InnerRef.SetOffsetX(animation);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetOffsetX(float offsetX)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetOffsetX(offsetX);
+            InnerRef.SetOffsetX(offsetX);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetOffsetY(ICompositionAnimation animation)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetOffsetY(animation);
+            InnerRef.SetOffsetY(animation);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetOffsetY(float offsetY)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetOffsetY(offsetY);
+            InnerRef.SetOffsetY(offsetY);
         }
 
         /// <summary>
@@ -251,14 +251,14 @@ namespace PaintDotNet.DirectComposition.Proxies
         public void SetTransform(in Matrix3x2Float matrix)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetTransform(in matrix);
+            InnerRef.SetTransform(in matrix);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void SetTransformParent(ICompositionVisual visual)
         {
             IsDisposedExtensions.VerifyNotDisposed(this);
-            ((ICompositionVisual)InnerRef).SetTransformParent(visual);
+            InnerRef.SetTransformParent(visual);
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public FontProperties TryGetFontProperties(string name)
         {
-            return ((PaintDotNet.DirectWrite.IFontMap)InnerRef).TryGetFontProperties(name);
+            return InnerRef.TryGetFontProperties(name);
         }
 
         #region ICollection
@@ -84,43 +84,43 @@ namespace PaintDotNet.DirectWrite.Proxies
         public int Count
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => ((ICollection<string>)InnerRef).Count;
+            get => InnerRef.Count;
         }
 
         public bool IsReadOnly
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => ((ICollection<string>)InnerRef).IsReadOnly;
+            get => InnerRef.IsReadOnly;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Add(string item)
         {
-            ((ICollection<string>)InnerRef).Add(item);
+            InnerRef.Add(item);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Clear()
         {
-            ((ICollection<string>)InnerRef).Clear();
+            InnerRef.Clear();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool Contains(string item)
         {
-            return ((ICollection<string>)InnerRef).Contains(item);
+            return InnerRef.Contains(item);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void CopyTo(string[] array, int arrayIndex)
         {
-            ((ICollection<string>)InnerRef).CopyTo(array, arrayIndex);
+            InnerRef.CopyTo(array, arrayIndex);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool Remove(string item)
         {
-            return ((ICollection<string>)InnerRef).Remove(item);
+            return InnerRef.Remove(item);
         }
         #endregion
 
@@ -128,7 +128,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IEnumerator<string> GetEnumerator()
         {
-            return ((IEnumerable<string>)InnerRef).GetEnumerator();
+            return InnerRef.GetEnumerator();
         }
         #endregion
 

@@ -39,7 +39,7 @@ namespace PaintDotNet.DirectWrite.Proxies
                 VerifyNotDisposed();
                 // The typed value is read through IEnumerator<ColorGlyphRun>. The non-generic
                 // Current below forwards on its own to IEnumerator.Current.
-                return ((IEnumerator<ColorGlyphRun>)InnerRef).Current;
+                return InnerRef.Current;
             }
         }
 
@@ -57,14 +57,14 @@ namespace PaintDotNet.DirectWrite.Proxies
         public bool MoveNext()
         {
             VerifyNotDisposed();
-            return ((IEnumerator)InnerRef).MoveNext();
+            return InnerRef.MoveNext();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Reset()
         {
             VerifyNotDisposed();
-            ((IEnumerator)InnerRef).Reset();
+            InnerRef.Reset();
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace PaintDotNet.DirectWrite.Proxies
                 VerifyNotDisposed();
                 // The cast to IFontFace binds the call to the IFontFace member, regardless of what
                 // IFontFace6 itself declares under the same name.
-                return ((IFontFace)InnerRef).ColorPaletteCount;
+                return InnerRef.ColorPaletteCount;
             }
         }
 
@@ -44,7 +44,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFontFace)InnerRef).FamilyNames;
+                return InnerRef.FamilyNames;
             }
         }
 
@@ -54,7 +54,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFontFace)InnerRef).IsColorFont;
+                return InnerRef.IsColorFont;
             }
         }
 
@@ -64,7 +64,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFontFace)InnerRef).Metrics;
+                return InnerRef.Metrics;
             }
         }
 
@@ -74,7 +74,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFontFace)InnerRef).PaletteEntryCount;
+                return InnerRef.PaletteEntryCount;
             }
         }
 
@@ -89,14 +89,14 @@ namespace PaintDotNet.DirectWrite.Proxies
             GlyphImageFormats glyphImageFormat)
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetGlyphImageData(glyphId, pixelsPerEm, glyphImageFormat);
+            return InnerRef.GetGlyphImageData(glyphId, pixelsPerEm, glyphImageFormat);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public GlyphImageFormats GetGlyphImageFormats()
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetGlyphImageFormats();
+            return InnerRef.GetGlyphImageFormats();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -106,7 +106,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             uint pixelsPerEmLast)
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetGlyphImageFormats(glyphId, pixelsPerEmFirst, pixelsPerEmLast);
+            return InnerRef.GetGlyphImageFormats(glyphId, pixelsPerEmFirst, pixelsPerEmLast);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             ISimplifiedGeometrySink geometrySink)
         {
             VerifyNotDisposed();
-            ((IFontFace)InnerRef).GetGlyphRunOutline(
+            InnerRef.GetGlyphRunOutline(
                 emSize,
                 glyphIndices,
                 glyphAdvances,
@@ -144,7 +144,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             Span<ColorRgba128Float> paletteEntries)
         {
             VerifyNotDisposed();
-            ((IFontFace)InnerRef).GetPaletteEntries(
+            InnerRef.GetPaletteEntries(
                 colorPaletteIndex,
                 firstEntryIndex,
                 paletteEntries);
@@ -158,7 +158,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             ITextRenderingParameters renderingParameters)
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetRecommendedRenderingMode(
+            return InnerRef.GetRecommendedRenderingMode(
                 emSize,
                 pixelsPerDip,
                 measuringMode,
@@ -180,7 +180,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             ITextRenderingParameters renderingParameters)
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetRecommendedRenderingMode(
+            return InnerRef.GetRecommendedRenderingMode(
                 emSize,
                 dpi,
                 in transform,
@@ -198,7 +198,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         public void ReleaseGlyphImageData(in GlyphImageData glyphImageData)
         {
             VerifyNotDisposed();
-            ((IFontFace)InnerRef).ReleaseGlyphImageData(in glyphImageData);
+            InnerRef.ReleaseGlyphImageData(in glyphImageData);
         }
 
         [Obsolete("", error:true)]

@@ -57,7 +57,7 @@ namespace PaintDotNet.DirectWrite.Proxies
                 VerifyNotDisposed();
                 // Casting to IFontFace binds the call to the IFontFace member, whatever IFontFace7
                 // declares under the same name.
-                return ((IFontFace)InnerRef).ColorPaletteCount;
+                return InnerRef.ColorPaletteCount;
             }
         }
 
@@ -67,7 +67,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFontFace)InnerRef).FamilyNames;
+                return InnerRef.FamilyNames;
             }
         }
 
@@ -77,7 +77,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFontFace)InnerRef).IsColorFont;
+                return InnerRef.IsColorFont;
             }
         }
 
@@ -87,7 +87,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFontFace)InnerRef).Metrics;
+                return InnerRef.Metrics;
             }
         }
 
@@ -97,7 +97,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFontFace)InnerRef).PaletteEntryCount;
+                return InnerRef.PaletteEntryCount;
             }
         }
 
@@ -111,14 +111,14 @@ namespace PaintDotNet.DirectWrite.Proxies
             GlyphImageFormats glyphImageFormat)
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetGlyphImageData(glyphId, pixelsPerEm, glyphImageFormat);
+            return InnerRef.GetGlyphImageData(glyphId, pixelsPerEm, glyphImageFormat);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public GlyphImageFormats GetGlyphImageFormats()
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetGlyphImageFormats();
+            return InnerRef.GetGlyphImageFormats();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -128,7 +128,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             uint pixelsPerEmLast)
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetGlyphImageFormats(glyphId, pixelsPerEmFirst, pixelsPerEmLast);
+            return InnerRef.GetGlyphImageFormats(glyphId, pixelsPerEmFirst, pixelsPerEmLast);
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             ISimplifiedGeometrySink geometrySink)
         {
             VerifyNotDisposed();
-            ((IFontFace)InnerRef).GetGlyphRunOutline(
+            InnerRef.GetGlyphRunOutline(
                 emSize,
                 glyphIndices,
                 glyphAdvances,
@@ -166,7 +166,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             Span<ColorRgba128Float> paletteEntries)
         {
             VerifyNotDisposed();
-            ((IFontFace)InnerRef).GetPaletteEntries(
+            InnerRef.GetPaletteEntries(
                 colorPaletteIndex,
                 firstEntryIndex,
                 paletteEntries);
@@ -180,7 +180,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             ITextRenderingParameters renderingParameters)
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetRecommendedRenderingMode(
+            return InnerRef.GetRecommendedRenderingMode(
                 emSize,
                 pixelsPerDip,
                 measuringMode,
@@ -202,7 +202,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             ITextRenderingParameters renderingParameters)
         {
             VerifyNotDisposed();
-            return ((IFontFace)InnerRef).GetRecommendedRenderingMode(
+            return InnerRef.GetRecommendedRenderingMode(
                 emSize,
                 dpi,
                 in transform,
@@ -220,7 +220,7 @@ namespace PaintDotNet.DirectWrite.Proxies
         public void ReleaseGlyphImageData(in GlyphImageData glyphImageData)
         {
             VerifyNotDisposed();
-            ((IFontFace)InnerRef).ReleaseGlyphImageData(in glyphImageData);
+            InnerRef.ReleaseGlyphImageData(in glyphImageData);
         }
 
         [Obsolete("", error:true)]

@@ -38,7 +38,7 @@ namespace PaintDotNet.DirectWrite.Proxies
                 // The call goes through the ICollection view of the wrapped object, so whatever
                 // that object does for these members (including mutation or throwing) passes
                 // straight through.
-                return ((ICollection<string>)this.InnerRef).Count;
+                return InnerRef.Count;
             }
         }
 
@@ -48,7 +48,7 @@ namespace PaintDotNet.DirectWrite.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((ICollection<string>)this.InnerRef).IsReadOnly;
+                return InnerRef.IsReadOnly;
             }
         }
 
@@ -56,42 +56,42 @@ namespace PaintDotNet.DirectWrite.Proxies
         public void Add(string item)
         {
             VerifyNotDisposed();
-            ((ICollection<string>)this.InnerRef).Add(item);
+            InnerRef.Add(item);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Clear()
         {
             VerifyNotDisposed();
-            ((ICollection<string>)this.InnerRef).Clear();
+            InnerRef.Clear();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool Contains(string item)
         {
             VerifyNotDisposed();
-            return ((ICollection<string>)this.InnerRef).Contains(item);
+            return InnerRef.Contains(item);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void CopyTo(string[] array, int arrayIndex)
         {
             VerifyNotDisposed();
-            ((ICollection<string>)this.InnerRef).CopyTo(array, arrayIndex);
+            InnerRef.CopyTo(array, arrayIndex);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool Remove(string item)
         {
             VerifyNotDisposed();
-            return ((ICollection<string>)this.InnerRef).Remove(item);
+            return InnerRef.Remove(item);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IEnumerator<string> GetEnumerator()
         {
             VerifyNotDisposed();
-            return ((IEnumerable<string>)this.InnerRef).GetEnumerator();
+            return InnerRef.GetEnumerator();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

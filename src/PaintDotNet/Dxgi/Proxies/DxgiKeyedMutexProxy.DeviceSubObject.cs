@@ -12,13 +12,13 @@ namespace PaintDotNet.Dxgi.Proxies
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         IObjectRef IDxgiDeviceSubObject.GetDevice()
         {
-            return ((IDxgiDeviceSubObject)this.InnerRef).GetDevice();
+            return InnerRef.GetDevice();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         IObjectRef IDxgiObject.GetParent()
         {
-            return ((IDxgiObject)this.InnerRef).GetParent();
+            return InnerRef.GetParent();
         }
     }
 }

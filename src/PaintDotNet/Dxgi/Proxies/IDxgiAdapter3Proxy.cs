@@ -45,7 +45,7 @@ internal sealed class IDxgiAdapter3Proxy
 
             // The public Description takes the IDxgiAdapter2 form. The older description types are
             // reachable only through the explicit interface members below.
-            return ((IDxgiAdapter2)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -80,7 +80,7 @@ internal sealed class IDxgiAdapter3Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiAdapter)InnerRef).CheckInterfaceSupport(
+        return InnerRef.CheckInterfaceSupport(
             in interfaceName);
     }
 
@@ -89,7 +89,7 @@ internal sealed class IDxgiAdapter3Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiAdapter)InnerRef).GetOutput(outputIndex);
+        return InnerRef.GetOutput(outputIndex);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -97,7 +97,7 @@ internal sealed class IDxgiAdapter3Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     /// <summary>

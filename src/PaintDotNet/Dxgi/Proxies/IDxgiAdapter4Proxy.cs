@@ -59,7 +59,7 @@ internal sealed class IDxgiAdapter4Proxy
         VerifyNotDisposed();
 
         // QueryVideoMemoryInfo is declared on IDxgiAdapter3, so the cast picks that level.
-        return ((IDxgiAdapter3)InnerRef).QueryVideoMemoryInfo(
+        return InnerRef.QueryVideoMemoryInfo(
             nodeIndex,
             memorySegmentGroup);
     }
@@ -106,7 +106,7 @@ internal sealed class IDxgiAdapter4Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiAdapter)InnerRef).CheckInterfaceSupport(
+        return InnerRef.CheckInterfaceSupport(
             in interfaceName);
     }
 
@@ -115,7 +115,7 @@ internal sealed class IDxgiAdapter4Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiAdapter)InnerRef).GetOutput(outputIndex);
+        return InnerRef.GetOutput(outputIndex);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -123,7 +123,7 @@ internal sealed class IDxgiAdapter4Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     /// <summary>

@@ -76,7 +76,7 @@ internal sealed class IDxgiDebug1Proxy
     {
         VerifyNotDisposed();
 
-        ((IDxgiDebug)InnerRef).ReportLiveObjects(apiid, flags);
+        InnerRef.ReportLiveObjects(apiid, flags);
     }
 
     [Obsolete("", true)]

@@ -43,7 +43,7 @@ internal sealed class IDxgiDevice1Proxy
             VerifyNotDisposed();
 
             // Adapter is declared on IDxgiDevice, so the cast picks that level.
-            return ((IDxgiDevice)InnerRef).Adapter;
+            return InnerRef.Adapter;
         }
     }
 
@@ -54,7 +54,7 @@ internal sealed class IDxgiDevice1Proxy
         {
             VerifyNotDisposed();
 
-            return ((IDxgiDevice)InnerRef).GpuThreadPriority;
+            return InnerRef.GpuThreadPriority;
         }
 
         // Priority values are passed through without validation.
@@ -63,7 +63,7 @@ internal sealed class IDxgiDevice1Proxy
         {
             VerifyNotDisposed();
 
-            ((IDxgiDevice)InnerRef).GpuThreadPriority = value;
+            InnerRef.GpuThreadPriority = value;
         }
     }
 
@@ -72,7 +72,7 @@ internal sealed class IDxgiDevice1Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", true)]

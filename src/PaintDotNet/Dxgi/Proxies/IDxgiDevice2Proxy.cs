@@ -43,7 +43,7 @@ internal sealed class IDxgiDevice2Proxy
             VerifyNotDisposed();
 
             // Adapter comes from IDxgiDevice, so the cast to the base is needed.
-            return ((IDxgiDevice)InnerRef).Adapter;
+            return InnerRef.Adapter;
         }
     }
 
@@ -54,7 +54,7 @@ internal sealed class IDxgiDevice2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IDxgiDevice)InnerRef).GpuThreadPriority;
+            return InnerRef.GpuThreadPriority;
         }
 
         // Passes the value on unchanged. Only the wrapped device may reject it.
@@ -63,7 +63,7 @@ internal sealed class IDxgiDevice2Proxy
         {
             VerifyNotDisposed();
 
-            ((IDxgiDevice)InnerRef).GpuThreadPriority = value;
+            InnerRef.GpuThreadPriority = value;
         }
     }
 
@@ -72,7 +72,7 @@ internal sealed class IDxgiDevice2Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", true)]

@@ -54,7 +54,7 @@ internal sealed class IDxgiDevice3Proxy
             VerifyNotDisposed();
 
             // Adapter is declared on IDxgiDevice.
-            return ((IDxgiDevice)InnerRef).Adapter;
+            return InnerRef.Adapter;
         }
     }
 
@@ -65,7 +65,7 @@ internal sealed class IDxgiDevice3Proxy
         {
             VerifyNotDisposed();
 
-            return ((IDxgiDevice)InnerRef).GpuThreadPriority;
+            return InnerRef.GpuThreadPriority;
         }
 
         // Passes the value on unchecked, so any range is enforced only by the wrapped device.
@@ -74,7 +74,7 @@ internal sealed class IDxgiDevice3Proxy
         {
             VerifyNotDisposed();
 
-            ((IDxgiDevice)InnerRef).GpuThreadPriority = value;
+            InnerRef.GpuThreadPriority = value;
         }
     }
 
@@ -83,7 +83,7 @@ internal sealed class IDxgiDevice3Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", true)]

@@ -43,7 +43,7 @@ internal sealed class IDxgiDevice4Proxy
     {
         VerifyNotDisposed();
 
-        ((IDxgiDevice3)InnerRef).Trim();
+        InnerRef.Trim();
     }
 
     public IDxgiAdapter Adapter
@@ -54,7 +54,7 @@ internal sealed class IDxgiDevice4Proxy
             VerifyNotDisposed();
 
             // Adapter is declared on IDxgiDevice.
-            return ((IDxgiDevice)InnerRef).Adapter;
+            return InnerRef.Adapter;
         }
     }
 
@@ -65,7 +65,7 @@ internal sealed class IDxgiDevice4Proxy
         {
             VerifyNotDisposed();
 
-            return ((IDxgiDevice)InnerRef).GpuThreadPriority;
+            return InnerRef.GpuThreadPriority;
         }
 
         // The value is passed on unchecked, so only the wrapped device can reject it.
@@ -74,7 +74,7 @@ internal sealed class IDxgiDevice4Proxy
         {
             VerifyNotDisposed();
 
-            ((IDxgiDevice)InnerRef).GpuThreadPriority = value;
+            InnerRef.GpuThreadPriority = value;
         }
     }
 
@@ -83,7 +83,7 @@ internal sealed class IDxgiDevice4Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", true)]

@@ -73,7 +73,7 @@ internal sealed class IDxgiDeviceProxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", true)]

@@ -53,7 +53,7 @@ internal sealed class IDxgiDeviceSubObjectProxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", true)]

@@ -63,7 +63,7 @@ namespace PaintDotNet.Dxgi.Proxies
             VerifyNotDisposed();
             // The cast selects the IDxgiFactory member, since IDxgiFactory1 inherits it rather
             // than declaring it.
-            return ((IDxgiFactory)this.InnerRef).CreateSwapChain(
+            return InnerRef.CreateSwapChain(
                 device,
                 in description);
         }
@@ -74,7 +74,7 @@ namespace PaintDotNet.Dxgi.Proxies
             DxgiMakeWindowAssociationFlags flags)
         {
             VerifyNotDisposed();
-            ((IDxgiFactory)this.InnerRef).MakeWindowAssociation(
+            InnerRef.MakeWindowAssociation(
                 windowHandle,
                 flags);
         }
@@ -83,7 +83,7 @@ namespace PaintDotNet.Dxgi.Proxies
         public IObjectRef GetParent()
         {
             VerifyNotDisposed();
-            return ((IDxgiObject)this.InnerRef).GetParent();
+            return InnerRef.GetParent();
         }
 
         [Obsolete("", true)]

@@ -76,7 +76,7 @@ namespace PaintDotNet.Dxgi.Proxies
                 VerifyNotDisposed();
                 // IsCurrent is declared on IDxgiFactory1, so the wrapped object is cast to that
                 // interface to reach it.
-                return ((IDxgiFactory1)this.InnerRef).IsCurrent;
+                return InnerRef.IsCurrent;
             }
         }
 
@@ -84,7 +84,7 @@ namespace PaintDotNet.Dxgi.Proxies
         public IDxgiAdapter1 GetAdapter(int adapter)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory1)this.InnerRef).GetAdapter(
+            return InnerRef.GetAdapter(
                 adapter);
         }
 
@@ -94,7 +94,7 @@ namespace PaintDotNet.Dxgi.Proxies
             in DxgiSwapChainDescription description)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory)this.InnerRef).CreateSwapChain(
+            return InnerRef.CreateSwapChain(
                 device,
                 in description);
         }
@@ -105,7 +105,7 @@ namespace PaintDotNet.Dxgi.Proxies
             DxgiMakeWindowAssociationFlags flags)
         {
             VerifyNotDisposed();
-            ((IDxgiFactory)this.InnerRef).MakeWindowAssociation(
+            InnerRef.MakeWindowAssociation(
                 windowHandle,
                 flags);
         }
@@ -114,7 +114,7 @@ namespace PaintDotNet.Dxgi.Proxies
         public IObjectRef GetParent()
         {
             VerifyNotDisposed();
-            return ((IDxgiObject)this.InnerRef).GetParent();
+            return InnerRef.GetParent();
         }
 
         [Obsolete("", true)]

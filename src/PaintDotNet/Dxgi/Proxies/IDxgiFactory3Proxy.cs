@@ -43,7 +43,7 @@ namespace PaintDotNet.Dxgi.Proxies
             VerifyNotDisposed();
             // CreateSwapChainForComposition is declared on IDxgiFactory2, so the wrapped object is
             // cast to that interface to reach it.
-            return ((IDxgiFactory2)this.InnerRef).CreateSwapChainForComposition(
+            return InnerRef.CreateSwapChainForComposition(
                 device,
                 in description,
                 restrictToOutput);
@@ -60,7 +60,7 @@ namespace PaintDotNet.Dxgi.Proxies
         {
             VerifyNotDisposed();
             // All optional arguments, nulls included, are passed through untouched.
-            return ((IDxgiFactory2)this.InnerRef).CreateSwapChainForHwnd(
+            return InnerRef.CreateSwapChainForHwnd(
                 device,
                 hwnd,
                 in description,
@@ -75,7 +75,7 @@ namespace PaintDotNet.Dxgi.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDxgiFactory1)this.InnerRef).IsCurrent;
+                return InnerRef.IsCurrent;
             }
         }
 
@@ -83,7 +83,7 @@ namespace PaintDotNet.Dxgi.Proxies
         public IDxgiAdapter1 GetAdapter(int adapter)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory1)this.InnerRef).GetAdapter(
+            return InnerRef.GetAdapter(
                 adapter);
         }
 
@@ -93,7 +93,7 @@ namespace PaintDotNet.Dxgi.Proxies
             in DxgiSwapChainDescription description)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory)this.InnerRef).CreateSwapChain(
+            return InnerRef.CreateSwapChain(
                 device,
                 in description);
         }
@@ -104,7 +104,7 @@ namespace PaintDotNet.Dxgi.Proxies
             DxgiMakeWindowAssociationFlags flags)
         {
             VerifyNotDisposed();
-            ((IDxgiFactory)this.InnerRef).MakeWindowAssociation(
+            InnerRef.MakeWindowAssociation(
                 windowHandle,
                 flags);
         }
@@ -113,7 +113,7 @@ namespace PaintDotNet.Dxgi.Proxies
         public IObjectRef GetParent()
         {
             VerifyNotDisposed();
-            return ((IDxgiObject)this.InnerRef).GetParent();
+            return InnerRef.GetParent();
         }
 
         [Obsolete("", true)]

@@ -50,7 +50,7 @@ namespace PaintDotNet.Dxgi.Proxies
             IDxgiOutput? restrictToOutput = null)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory2)this.InnerRef).CreateSwapChainForComposition(
+            return InnerRef.CreateSwapChainForComposition(
                 device,
                 in description,
                 restrictToOutput);
@@ -68,7 +68,7 @@ namespace PaintDotNet.Dxgi.Proxies
             VerifyNotDisposed();
             // CreateSwapChainForHwnd is declared on IDxgiFactory2, so the wrapped object is cast
             // to that interface; optional arguments are forwarded unchanged.
-            return ((IDxgiFactory2)this.InnerRef).CreateSwapChainForHwnd(
+            return InnerRef.CreateSwapChainForHwnd(
                 device,
                 hwnd,
                 in description,
@@ -83,7 +83,7 @@ namespace PaintDotNet.Dxgi.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IDxgiFactory1)this.InnerRef).IsCurrent;
+                return InnerRef.IsCurrent;
             }
         }
 
@@ -92,7 +92,7 @@ namespace PaintDotNet.Dxgi.Proxies
         {
             VerifyNotDisposed();
             // GetAdapter is declared on IDxgiFactory1; the index is not validated here.
-            return ((IDxgiFactory1)this.InnerRef).GetAdapter(
+            return InnerRef.GetAdapter(
                 adapter);
         }
 
@@ -102,7 +102,7 @@ namespace PaintDotNet.Dxgi.Proxies
             in DxgiSwapChainDescription description)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory)this.InnerRef).CreateSwapChain(
+            return InnerRef.CreateSwapChain(
                 device,
                 in description);
         }
@@ -113,7 +113,7 @@ namespace PaintDotNet.Dxgi.Proxies
             DxgiMakeWindowAssociationFlags flags)
         {
             VerifyNotDisposed();
-            ((IDxgiFactory)this.InnerRef).MakeWindowAssociation(
+            InnerRef.MakeWindowAssociation(
                 windowHandle,
                 flags);
         }
@@ -122,7 +122,7 @@ namespace PaintDotNet.Dxgi.Proxies
         public IObjectRef GetParent()
         {
             VerifyNotDisposed();
-            return ((IDxgiObject)this.InnerRef).GetParent();
+            return InnerRef.GetParent();
         }
 
         [Obsolete("", true)]

@@ -51,7 +51,7 @@ namespace PaintDotNet.Dxgi.Proxies
             VerifyNotDisposed();
             // GetWarpAdapter is declared on IDxgiFactory4, so the wrapped object is cast to that
             // interface to reach it.
-            return ((IDxgiFactory4)this.InnerRef).GetWarpAdapter();
+            return InnerRef.GetWarpAdapter();
         }
 
         /// <inheritdoc/>
@@ -62,7 +62,7 @@ namespace PaintDotNet.Dxgi.Proxies
             IDxgiOutput? restrictToOutput = null)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory2)this.InnerRef).CreateSwapChainForComposition(
+            return InnerRef.CreateSwapChainForComposition(
                 device,
                 in description,
                 restrictToOutput);
@@ -79,7 +79,7 @@ namespace PaintDotNet.Dxgi.Proxies
         {
             VerifyNotDisposed();
             // All arguments, including null optional ones, are forwarded unchanged.
-            return ((IDxgiFactory2)this.InnerRef).CreateSwapChainForHwnd(
+            return InnerRef.CreateSwapChainForHwnd(
                 device,
                 hwnd,
                 in description,
@@ -95,7 +95,7 @@ namespace PaintDotNet.Dxgi.Proxies
             {
                 VerifyNotDisposed();
                 // Checked on every read so a disposed proxy throws rather than answering.
-                return ((IDxgiFactory1)this.InnerRef).IsCurrent;
+                return InnerRef.IsCurrent;
             }
         }
 
@@ -103,7 +103,7 @@ namespace PaintDotNet.Dxgi.Proxies
         public IDxgiAdapter1 GetAdapter(int adapter)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory1)this.InnerRef).GetAdapter(
+            return InnerRef.GetAdapter(
                 adapter);
         }
 
@@ -113,7 +113,7 @@ namespace PaintDotNet.Dxgi.Proxies
             in DxgiSwapChainDescription description)
         {
             VerifyNotDisposed();
-            return ((IDxgiFactory)this.InnerRef).CreateSwapChain(
+            return InnerRef.CreateSwapChain(
                 device,
                 in description);
         }
@@ -124,7 +124,7 @@ namespace PaintDotNet.Dxgi.Proxies
             DxgiMakeWindowAssociationFlags flags)
         {
             VerifyNotDisposed();
-            ((IDxgiFactory)this.InnerRef).MakeWindowAssociation(
+            InnerRef.MakeWindowAssociation(
                 windowHandle,
                 flags);
         }
@@ -133,7 +133,7 @@ namespace PaintDotNet.Dxgi.Proxies
         public IObjectRef GetParent()
         {
             VerifyNotDisposed();
-            return ((IDxgiObject)this.InnerRef).GetParent();
+            return InnerRef.GetParent();
         }
 
         [Obsolete("", true)]

@@ -39,7 +39,7 @@ internal sealed class IDxgiFactory6Proxy
         // CheckFeatureSupport belongs to the version-5 interface, so the cast picks that member.
         // The caller's span must be sized for the feature being queried.
         VerifyNotDisposed();
-        ((Inner5)InnerRef).CheckFeatureSupport(feature, data);
+        InnerRef.CheckFeatureSupport(feature, data);
     }
 
 
@@ -49,21 +49,21 @@ internal sealed class IDxgiFactory6Proxy
         VerifyNotDisposed();
         // Members from older interface versions are reached through casts to those versions. These
         // casts cannot fail, because Inner derives from each of them.
-        return ((Inner4)InnerRef).GetWarpAdapter();
+        return InnerRef.GetWarpAdapter();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDxgiSwapChain1 CreateSwapChainForComposition(IObjectRef device, in DxgiSwapChainDescription1 description, IDxgiOutput restrictToOutput = null)
     {
         VerifyNotDisposed();
-        return ((Inner2)InnerRef).CreateSwapChainForComposition(device, in description, restrictToOutput);
+        return InnerRef.CreateSwapChainForComposition(device, in description, restrictToOutput);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDxgiSwapChain1 CreateSwapChainForHwnd(IObjectRef device, nint hwnd, in DxgiSwapChainDescription1 description, in DxgiSwapChainFullscreenDescription? fullscreenDescription = null, IDxgiOutput restrictToOutput = null)
     {
         VerifyNotDisposed();
-        return ((Inner2)InnerRef).CreateSwapChainForHwnd(device, hwnd, in description, in fullscreenDescription, restrictToOutput);
+        return InnerRef.CreateSwapChainForHwnd(device, hwnd, in description, in fullscreenDescription, restrictToOutput);
     }
 
     public bool IsCurrent
@@ -72,7 +72,7 @@ internal sealed class IDxgiFactory6Proxy
         get
         {
             VerifyNotDisposed();
-            return ((Inner1)InnerRef).IsCurrent;
+            return InnerRef.IsCurrent;
         }
     }
 
@@ -80,28 +80,28 @@ internal sealed class IDxgiFactory6Proxy
     public IDxgiAdapter1 GetAdapter(int adapter)
     {
         VerifyNotDisposed();
-        return ((Inner1)InnerRef).GetAdapter(adapter);
+        return InnerRef.GetAdapter(adapter);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDxgiSwapChain CreateSwapChain(IObjectRef device, in DxgiSwapChainDescription description)
     {
         VerifyNotDisposed();
-        return ((Inner0)InnerRef).CreateSwapChain(device, in description);
+        return InnerRef.CreateSwapChain(device, in description);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void MakeWindowAssociation(nint windowHandle, DxgiMakeWindowAssociationFlags flags)
     {
         VerifyNotDisposed();
-        ((Inner0)InnerRef).MakeWindowAssociation(windowHandle, flags);
+        InnerRef.MakeWindowAssociation(windowHandle, flags);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IObjectRef GetParent()
     {
         VerifyNotDisposed();
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     /// <summary>

@@ -32,14 +32,14 @@ internal sealed class IDxgiFactory7Proxy
         VerifyNotDisposed();
         // Version 6 is now a base interface, so this member is reached through a cast instead of
         // directly on InnerRef.
-        return ((Inner6)InnerRef).GetAdapterByGpuPreference(index, gpuPreference);
+        return InnerRef.GetAdapterByGpuPreference(index, gpuPreference);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CheckFeatureSupport(DxgiFeature feature, Span<byte> data)
     {
         VerifyNotDisposed();
-        ((Inner5)InnerRef).CheckFeatureSupport(feature, data);
+        InnerRef.CheckFeatureSupport(feature, data);
     }
 
 
@@ -47,21 +47,21 @@ internal sealed class IDxgiFactory7Proxy
     public IDxgiAdapter GetWarpAdapter()
     {
         VerifyNotDisposed();
-        return ((Inner4)InnerRef).GetWarpAdapter();
+        return InnerRef.GetWarpAdapter();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDxgiSwapChain1 CreateSwapChainForComposition(IObjectRef device, in DxgiSwapChainDescription1 description, IDxgiOutput restrictToOutput = null)
     {
         VerifyNotDisposed();
-        return ((Inner2)InnerRef).CreateSwapChainForComposition(device, in description, restrictToOutput);
+        return InnerRef.CreateSwapChainForComposition(device, in description, restrictToOutput);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDxgiSwapChain1 CreateSwapChainForHwnd(IObjectRef device, nint hwnd, in DxgiSwapChainDescription1 description, in DxgiSwapChainFullscreenDescription? fullscreenDescription = null, IDxgiOutput restrictToOutput = null)
     {
         VerifyNotDisposed();
-        return ((Inner2)InnerRef).CreateSwapChainForHwnd(device, hwnd, in description, in fullscreenDescription, restrictToOutput);
+        return InnerRef.CreateSwapChainForHwnd(device, hwnd, in description, in fullscreenDescription, restrictToOutput);
     }
 
     public bool IsCurrent
@@ -70,7 +70,7 @@ internal sealed class IDxgiFactory7Proxy
         get
         {
             VerifyNotDisposed();
-            return ((Inner1)InnerRef).IsCurrent;
+            return InnerRef.IsCurrent;
         }
     }
 
@@ -78,28 +78,28 @@ internal sealed class IDxgiFactory7Proxy
     public IDxgiAdapter1 GetAdapter(int adapter)
     {
         VerifyNotDisposed();
-        return ((Inner1)InnerRef).GetAdapter(adapter);
+        return InnerRef.GetAdapter(adapter);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IDxgiSwapChain CreateSwapChain(IObjectRef device, in DxgiSwapChainDescription description)
     {
         VerifyNotDisposed();
-        return ((Inner0)InnerRef).CreateSwapChain(device, in description);
+        return InnerRef.CreateSwapChain(device, in description);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void MakeWindowAssociation(nint windowHandle, DxgiMakeWindowAssociationFlags flags)
     {
         VerifyNotDisposed();
-        ((Inner0)InnerRef).MakeWindowAssociation(windowHandle, flags);
+        InnerRef.MakeWindowAssociation(windowHandle, flags);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IObjectRef GetParent()
     {
         VerifyNotDisposed();
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     /// <summary>

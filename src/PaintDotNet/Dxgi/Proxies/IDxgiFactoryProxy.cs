@@ -49,7 +49,7 @@ namespace PaintDotNet.Dxgi.Proxies
             VerifyNotDisposed();
             // The cast to IDxgiObject picks the base-interface member that the factory interface
             // inherits.
-            return ((IDxgiObject)this.InnerRef).GetParent();
+            return InnerRef.GetParent();
         }
 
         /// <summary>

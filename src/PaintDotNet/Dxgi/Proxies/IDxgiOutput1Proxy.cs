@@ -28,7 +28,7 @@ internal sealed class IDxgiOutput1Proxy
             VerifyNotDisposed();
             // Description is declared on IDxgiOutput, so the cast reaches it through the base
             // interface.
-            return ((Inner0)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -36,7 +36,7 @@ internal sealed class IDxgiOutput1Proxy
     public IObjectRef GetParent()
     {
         VerifyNotDisposed();
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", error: true)]

@@ -38,7 +38,7 @@ internal sealed class IDxgiOutput2Proxy
         {
             VerifyNotDisposed();
             // Inherited from IDxgiOutput, reached by cast.
-            return ((Inner0)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -46,7 +46,7 @@ internal sealed class IDxgiOutput2Proxy
     public IObjectRef GetParent()
     {
         VerifyNotDisposed();
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", error: true)]

@@ -38,7 +38,7 @@ internal sealed class IDxgiOutput3Proxy
         {
             VerifyNotDisposed();
             // SupportsOverlays belongs to version 2, so a cast is needed here.
-            return ((Inner2)InnerRef).SupportsOverlays;
+            return InnerRef.SupportsOverlays;
         }
     }
 
@@ -48,7 +48,7 @@ internal sealed class IDxgiOutput3Proxy
         get
         {
             VerifyNotDisposed();
-            return ((Inner0)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -56,7 +56,7 @@ internal sealed class IDxgiOutput3Proxy
     public IObjectRef GetParent()
     {
         VerifyNotDisposed();
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", error: true)]

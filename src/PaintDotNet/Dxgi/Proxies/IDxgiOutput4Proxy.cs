@@ -37,7 +37,7 @@ internal sealed class IDxgiOutput4Proxy
     {
         VerifyNotDisposed();
         // CheckOverlaySupport is declared on version 3, so the call goes through a cast.
-        return ((Inner3)InnerRef).CheckOverlaySupport(format, concernedDevice);
+        return InnerRef.CheckOverlaySupport(format, concernedDevice);
     }
 
     public bool SupportsOverlays
@@ -47,7 +47,7 @@ internal sealed class IDxgiOutput4Proxy
         {
             VerifyNotDisposed();
             // Version 2 member, reached by cast.
-            return ((Inner2)InnerRef).SupportsOverlays;
+            return InnerRef.SupportsOverlays;
         }
     }
 
@@ -57,7 +57,7 @@ internal sealed class IDxgiOutput4Proxy
         get
         {
             VerifyNotDisposed();
-            return ((Inner0)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -65,7 +65,7 @@ internal sealed class IDxgiOutput4Proxy
     public IObjectRef GetParent()
     {
         VerifyNotDisposed();
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", error: true)]

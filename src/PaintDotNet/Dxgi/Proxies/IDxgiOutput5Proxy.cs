@@ -44,7 +44,7 @@ internal sealed class IDxgiOutput5Proxy
 
         // The cast picks the IDxgiOutput4 member by name, so the call stays correct even if a
         // later interface adds a member with the same name.
-        return ((IDxgiOutput4)InnerRef).CheckOverlayColorSpaceSupport(format, colorSpace, concernedDevice);
+        return InnerRef.CheckOverlayColorSpaceSupport(format, colorSpace, concernedDevice);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -52,7 +52,7 @@ internal sealed class IDxgiOutput5Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiOutput3)InnerRef).CheckOverlaySupport(format, concernedDevice);
+        return InnerRef.CheckOverlaySupport(format, concernedDevice);
     }
 
     public bool SupportsOverlays
@@ -62,7 +62,7 @@ internal sealed class IDxgiOutput5Proxy
         {
             VerifyNotDisposed();
 
-            return ((IDxgiOutput2)InnerRef).SupportsOverlays;
+            return InnerRef.SupportsOverlays;
         }
     }
     
@@ -74,7 +74,7 @@ internal sealed class IDxgiOutput5Proxy
             VerifyNotDisposed();
 
             // The base IDxgiOutput description is returned as the inner object reports it.
-            return ((IDxgiOutput)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -83,7 +83,7 @@ internal sealed class IDxgiOutput5Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     /// <summary>

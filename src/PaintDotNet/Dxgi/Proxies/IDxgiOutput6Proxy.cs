@@ -58,7 +58,7 @@ internal sealed class IDxgiOutput6Proxy
 
         // Cast to IDxgiOutput5 because that interface declares DuplicateOutput1; the cast also
         // keeps the call from binding to this proxy again.
-        return ((IDxgiOutput5)InnerRef).DuplicateOutput1(device, flags, supportedFormats);
+        return InnerRef.DuplicateOutput1(device, flags, supportedFormats);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -66,7 +66,7 @@ internal sealed class IDxgiOutput6Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiOutput4)InnerRef).CheckOverlayColorSpaceSupport(format, colorSpace, concernedDevice);
+        return InnerRef.CheckOverlayColorSpaceSupport(format, colorSpace, concernedDevice);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -74,7 +74,7 @@ internal sealed class IDxgiOutput6Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiOutput3)InnerRef).CheckOverlaySupport(format, concernedDevice);
+        return InnerRef.CheckOverlaySupport(format, concernedDevice);
     }
 
     public bool SupportsOverlays
@@ -84,7 +84,7 @@ internal sealed class IDxgiOutput6Proxy
         {
             VerifyNotDisposed();
 
-            return ((IDxgiOutput2)InnerRef).SupportsOverlays;
+            return InnerRef.SupportsOverlays;
         }
     }
 
@@ -110,7 +110,7 @@ internal sealed class IDxgiOutput6Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete(Constants.InternalImplOnlyMsg, error: true)]

@@ -44,7 +44,7 @@ internal sealed class IDxgiOutputDuplicationProxy
 
         // The parent object comes back as the inner object returns it; this proxy adds no wrapper
         // around it.
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete(Constants.InternalImplOnlyMsg, error: true)]

@@ -36,7 +36,7 @@ internal sealed class IDxgiOutputProxy
     {
         VerifyNotDisposed();
         // GetParent comes from IDxgiObject, so the cast selects that interface's member.
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete("", error: true)]

@@ -30,7 +30,7 @@ internal sealed class IDxgiResource1Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiDeviceSubObject)InnerRef).GetDevice();
+        return InnerRef.GetDevice();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -38,7 +38,7 @@ internal sealed class IDxgiResource1Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete(Constants.InternalImplOnlyMsg, error: true)]

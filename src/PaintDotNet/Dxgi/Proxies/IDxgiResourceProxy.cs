@@ -31,7 +31,7 @@ internal sealed class IDxgiResourceProxy
         VerifyNotDisposed();
 
         // The returned device is not wrapped again here; it is passed on unchanged.
-        return ((IDxgiDeviceSubObject)InnerRef).GetDevice();
+        return InnerRef.GetDevice();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -39,7 +39,7 @@ internal sealed class IDxgiResourceProxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete(Constants.InternalImplOnlyMsg, error: true)]

@@ -26,13 +26,13 @@ internal sealed partial class IDxgiSurface2Proxy
     public nint GetDC(bool discard)
     {
         VerifyNotDisposed();
-        return ((IDxgiSurface1)InnerRef).GetDC(discard);
+        return InnerRef.GetDC(discard);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ReleaseDC(RectInt32? dirtyRect = null)
     {
         VerifyNotDisposed();
-        ((IDxgiSurface1)InnerRef).ReleaseDC(dirtyRect);
+        InnerRef.ReleaseDC(dirtyRect);
     }
 }

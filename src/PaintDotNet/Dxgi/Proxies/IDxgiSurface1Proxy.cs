@@ -34,7 +34,7 @@ internal sealed partial class IDxgiSurface1Proxy
 
             // Description is declared on IDxgiSurface, so the call is routed through that
             // interface.
-            return ((IDxgiSurface)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -43,7 +43,7 @@ internal sealed partial class IDxgiSurface1Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiDeviceSubObject)InnerRef).GetDevice();
+        return InnerRef.GetDevice();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -51,7 +51,7 @@ internal sealed partial class IDxgiSurface1Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete(Constants.InternalImplOnlyMsg, error: true)]

@@ -32,7 +32,7 @@ internal sealed partial class IDxgiSurface2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IDxgiSurface)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -41,7 +41,7 @@ internal sealed partial class IDxgiSurface2Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiDeviceSubObject)InnerRef).GetDevice();
+        return InnerRef.GetDevice();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -49,7 +49,7 @@ internal sealed partial class IDxgiSurface2Proxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete(Constants.InternalImplOnlyMsg, error: true)]

@@ -42,7 +42,7 @@ internal sealed class IDxgiSurfaceProxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiDeviceSubObject)InnerRef).GetDevice();
+        return InnerRef.GetDevice();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -50,7 +50,7 @@ internal sealed class IDxgiSurfaceProxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete(Constants.InternalImplOnlyMsg, error: true)]

@@ -71,7 +71,7 @@ internal sealed class IDxgiSwapChainProxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiDeviceSubObject)InnerRef).GetDevice();
+        return InnerRef.GetDevice();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -79,7 +79,7 @@ internal sealed class IDxgiSwapChainProxy
     {
         VerifyNotDisposed();
 
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     [Obsolete(Constants.InternalImplOnlyMsg, error: true)]

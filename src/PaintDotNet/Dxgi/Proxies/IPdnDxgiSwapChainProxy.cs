@@ -99,7 +99,7 @@ internal class IPdnDxgiSwapChainProxy
             // The inner reference is cast to the older swap chain interfaces here and below; this
             // relies on the wrapped object implementing IDxgiSwapChain3, 2, 1 and the base
             // interfaces as well.
-            return ((IDxgiSwapChain3)InnerRef).CurrentBackBufferIndex;
+            return InnerRef.CurrentBackBufferIndex;
         }
     }
 
@@ -107,14 +107,14 @@ internal class IPdnDxgiSwapChainProxy
     public DxgiSwapChainColorSpaceSupportFlags CheckColorSpaceSupport(DxgiColorSpace colorSpace)
     {
         VerifyNotDisposed();
-        return ((IDxgiSwapChain3)InnerRef).CheckColorSpaceSupport(colorSpace);
+        return InnerRef.CheckColorSpaceSupport(colorSpace);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetColorSpace(DxgiColorSpace colorSpace)
     {
         VerifyNotDisposed();
-        ((IDxgiSwapChain3)InnerRef).SetColorSpace(colorSpace);
+        InnerRef.SetColorSpace(colorSpace);
     }
 
     public int MaximumFrameLatency
@@ -123,14 +123,14 @@ internal class IPdnDxgiSwapChainProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDxgiSwapChain2)InnerRef).MaximumFrameLatency;
+            return InnerRef.MaximumFrameLatency;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDxgiSwapChain2)InnerRef).MaximumFrameLatency = value;
+            InnerRef.MaximumFrameLatency = value;
         }
     }
 
@@ -140,14 +140,14 @@ internal class IPdnDxgiSwapChainProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDxgiSwapChain2)InnerRef).SourceSize;
+            return InnerRef.SourceSize;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDxgiSwapChain2)InnerRef).SourceSize = value;
+            InnerRef.SourceSize = value;
         }
     }
 
@@ -155,7 +155,7 @@ internal class IPdnDxgiSwapChainProxy
     public WaitHandle TryGetFrameLatencyWaitableObject()
     {
         VerifyNotDisposed();
-        return ((IDxgiSwapChain2)InnerRef).TryGetFrameLatencyWaitableObject();
+        return InnerRef.TryGetFrameLatencyWaitableObject();
     }
 
     public ColorRgba128Float BackgroundColor
@@ -164,14 +164,14 @@ internal class IPdnDxgiSwapChainProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDxgiSwapChain1)InnerRef).BackgroundColor;
+            return InnerRef.BackgroundColor;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IDxgiSwapChain1)InnerRef).BackgroundColor = value;
+            InnerRef.BackgroundColor = value;
         }
     }
 
@@ -181,7 +181,7 @@ internal class IPdnDxgiSwapChainProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDxgiSwapChain1)InnerRef).Description1;
+            return InnerRef.Description1;
         }
     }
 
@@ -191,7 +191,7 @@ internal class IPdnDxgiSwapChainProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDxgiSwapChain1)InnerRef).Hwnd;
+            return InnerRef.Hwnd;
         }
     }
 
@@ -199,7 +199,7 @@ internal class IPdnDxgiSwapChainProxy
     public void Present1(int syncInterval, DxgiPresent presentFlags, in DxgiPresentParameters presentParameters)
     {
         VerifyNotDisposed();
-        ((IDxgiSwapChain1)InnerRef).Present1(syncInterval, presentFlags, presentParameters);
+        InnerRef.Present1(syncInterval, presentFlags, presentParameters);
     }
 
     public DxgiSwapChainDescription Description
@@ -208,7 +208,7 @@ internal class IPdnDxgiSwapChainProxy
         get
         {
             VerifyNotDisposed();
-            return ((IDxgiSwapChain)InnerRef).Description;
+            return InnerRef.Description;
         }
     }
 
@@ -216,35 +216,35 @@ internal class IPdnDxgiSwapChainProxy
     public IObjectRef GetBuffer(int buffer, Type interfaceType)
     {
         VerifyNotDisposed();
-        return ((IDxgiSwapChain)InnerRef).GetBuffer(buffer, interfaceType);
+        return InnerRef.GetBuffer(buffer, interfaceType);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Present(int syncInterval, DxgiPresent flags)
     {
         VerifyNotDisposed();
-        ((IDxgiSwapChain)InnerRef).Present(syncInterval, flags);
+        InnerRef.Present(syncInterval, flags);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ResizeBuffers(int bufferCount, int width, int height, DxgiFormat newFormat, DxgiSwapChainFlags swapChainFlags)
     {
         VerifyNotDisposed();
-        ((IDxgiSwapChain)InnerRef).ResizeBuffers(bufferCount, width, height, newFormat, swapChainFlags);
+        InnerRef.ResizeBuffers(bufferCount, width, height, newFormat, swapChainFlags);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IObjectRef GetDevice()
     {
         VerifyNotDisposed();
-        return ((IDxgiDeviceSubObject)InnerRef).GetDevice();
+        return InnerRef.GetDevice();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IObjectRef GetParent()
     {
         VerifyNotDisposed();
-        return ((IDxgiObject)InnerRef).GetParent();
+        return InnerRef.GetParent();
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ namespace PaintDotNet.Effects.Gpu
             if (deviceContext is not null)
             {
                 // Keeps its own reference, released by the next call or on disposal.
-                this.deviceContext = (IDeviceContext)deviceContext.CreateRef();
+                this.deviceContext = deviceContext.CreateRef();
             }
         }
 

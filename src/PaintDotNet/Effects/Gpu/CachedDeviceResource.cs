@@ -49,7 +49,7 @@ internal sealed class CachedDeviceResource<TResource>(
         {
             // A reference of our own is kept, so the caller's context can be released
             // independently; passing null leaves no context.
-            this.deviceContext = (IDeviceContext)deviceContext.CreateRef();
+            this.deviceContext = deviceContext.CreateRef();
         }
     }
 

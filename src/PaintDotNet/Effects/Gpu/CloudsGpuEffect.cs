@@ -25,7 +25,7 @@ namespace PaintDotNet.Effects.Gpu
             object[] mixModes = MixModeUtil.GetUserMixModes().Cast<object>().ToArray();
             // IndexOf compares boxed values with Equals, so Normal is found by value; if it were
             // not among the user modes this would be -1.
-            int defaultMixModeIndex = Array.IndexOf(mixModes, (object)MixMode.Normal);
+            int defaultMixModeIndex = Array.IndexOf(mixModes, MixMode.Normal);
 
             List<Property> props =
             [
@@ -182,7 +182,7 @@ namespace PaintDotNet.Effects.Gpu
             cloudsEffect!.Properties.Size.SetValue(Environment.Document.Size);
             cloudsEffect!.Properties.Color1.SetValue(color1RGBA);
             cloudsEffect!.Properties.Color2.SetValue(color2RGBA);
-            cloudsEffect!.Properties.Scale.SetValue((float)scale);
+            cloudsEffect!.Properties.Scale.SetValue(scale);
             cloudsEffect!.Properties.Power.SetValue((float)power);
             cloudsEffect!.Properties.Seed.SetValue(seed);
             mixEffect!.Properties.Mode.SetValue(MixModeUtil.ToDirect2D(mixMode));

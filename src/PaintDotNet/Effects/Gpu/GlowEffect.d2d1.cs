@@ -24,14 +24,14 @@ namespace PaintDotNet.Effects.Gpu
             /// Default 6 within 1 to 20; OnPrepareForRender clamps to the same range, so both
             /// places must change together.
             /// </summary>
-            private static readonly EffectPropertyValueSpec glowSpec = new((object)6f, 1f, 20f);
+            private static readonly EffectPropertyValueSpec glowSpec = new(6f, 1f, 20f);
             /// <summary>
             /// Brightness and contrast share the range -1 to 1, which OnPrepareForRender also
             /// clamps to.
             /// </summary>
-            private static readonly EffectPropertyValueSpec brightnessSpec = new((object)0.1f, -1f, 1f);
-            private static readonly EffectPropertyValueSpec contrastSpec = new((object)0.1f, -1f, 1f);
-            private static readonly EffectPropertyValueSpec alphaModeSpec = new((object)PdnGlowAlphaMode.Premultiplied);
+            private static readonly EffectPropertyValueSpec brightnessSpec = new(0.1f, -1f, 1f);
+            private static readonly EffectPropertyValueSpec contrastSpec = new(0.1f, -1f, 1f);
+            private static readonly EffectPropertyValueSpec alphaModeSpec = new(PdnGlowAlphaMode.Premultiplied);
 
             protected override CustomEffectImpl CreateImpl()
             {

@@ -38,7 +38,7 @@ namespace PaintDotNet.Effects.Gpu
         {
             // A null token is rejected only when the effect is configurable; otherwise null passes
             // through to both hooks.
-            if (((IEffectOptions)Options).IsConfigurable)
+            if (Options.IsConfigurable)
             {
                 Validate.IsNotNull(newToken, nameof(newToken));
             }

@@ -57,7 +57,7 @@ namespace PaintDotNet.Effects.Gpu
         {
             // A null token is rejected only when the options say the effect is configurable; a
             // non-configurable effect may receive null and passes it through.
-            if (((IEffectOptions)this.Options).IsConfigurable)
+            if (Options.IsConfigurable)
             {
                 Validate.IsNotNull(newToken);
             }

@@ -22,7 +22,7 @@ namespace PaintDotNet.Effects.Gpu
             : base(image)
         {
             // The extra reference taken here is released in Dispose.
-            this.image = (IBitmapImage)image.CreateRef();
+            this.image = image.CreateRef();
         }
 
         protected override void Dispose(bool disposing)
@@ -37,15 +37,15 @@ namespace PaintDotNet.Effects.Gpu
         /// These members dereference image without a null check, so they are only valid before
         /// Dispose.
         /// </summary>
-        public IDirect2DFactory Factory => ((IFactoryProperty)this.image!).Factory;
+        public IDirect2DFactory Factory => this.image!.Factory;
 
-        unsafe HRESULT IFactoryProperty.GetFactory(ID2D1Factory7** ppFactory7) => ((IFactoryProperty)this.image!).GetFactory(ppFactory7);
+        unsafe HRESULT IFactoryProperty.GetFactory(ID2D1Factory7** ppFactory7) => this.image!.GetFactory(ppFactory7);
 
         public IDeviceColorContext ColorContext => ((IDeviceImageFormatInfo)this.image!).ColorContext;
 
         public AlphaMode AlphaMode => ((IDeviceImageFormatInfo)this.image!).AlphaMode;
 
-        IDeviceImage ICustomImage.CreateInnerImageRef() => (IDeviceImage)this.image!.CreateRef();
+        IDeviceImage ICustomImage.CreateInnerImageRef() => this.image!.CreateRef();
 
         void IInternalImpl.InternalImplementationOnly()
         {

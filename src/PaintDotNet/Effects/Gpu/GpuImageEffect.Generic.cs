@@ -63,7 +63,7 @@ namespace PaintDotNet.Effects.Gpu
         {
             // A null token is allowed only for effects that are not configurable; for configurable
             // ones a missing token is a contract violation and is caught here before the cast.
-            if (((IEffectOptions)this.Options).IsConfigurable)
+            if (Options.IsConfigurable)
             {
                 // Throws when newToken is null, so the typed override below never sees null on a
                 // configurable effect.

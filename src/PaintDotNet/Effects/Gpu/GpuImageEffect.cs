@@ -135,7 +135,7 @@ namespace PaintDotNet.Effects.Gpu
         {
             return new GpuImageEffectRenderInfo
             {
-                ColorContext = ((IGpuEffectOptions)this.Options).DefaultColorContext
+                ColorContext = Options.DefaultColorContext
             };
         }
 

@@ -68,8 +68,8 @@ namespace PaintDotNet.Effects.Gpu
         protected override void OnUpdateOutput(IDeviceContext deviceContext)
         {
             var props = this.juliaEffect!.Properties;
-            props.Factor.SetValue((float)Token.GetProperty<Int32Property>(PropertyNames.Factor).Value);
-            props.Zoom.SetValue((float)Token.GetProperty<Int32Property>(PropertyNames.Zoom).Value);
+            props.Factor.SetValue(Token.GetProperty<Int32Property>(PropertyNames.Factor).Value);
+            props.Zoom.SetValue(Token.GetProperty<Int32Property>(PropertyNames.Zoom).Value);
             props.Angle.SetValue((float)Token.GetProperty<DoubleProperty>(PropertyNames.Angle).Value);
             props.Quality.SetValue(Token.GetProperty<Int32Property>(PropertyNames.Quality).Value);
             base.OnUpdateOutput(deviceContext);

@@ -595,7 +595,7 @@ public sealed partial class PdnOilPaintingEffect
             // patterns, and any interpolation would corrupt them.
             using var samplingOffsetsTexture = EffectContext.CreateResourceTexture1D(
                 null,
-                checked((int)samplingOffsetsRle.Length),
+                checked(samplingOffsetsRle.Length),
                 bufferPrecision: BufferPrecision.Float32,
                 channelDepth: ChannelDepth.Four,
                 filter: TextureFilter.Nearest,

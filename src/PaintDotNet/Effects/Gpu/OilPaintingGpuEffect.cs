@@ -135,7 +135,7 @@ namespace PaintDotNet.Effects.Gpu
             var kernelShape = (PdnOilPaintingKernelShape)Token.GetProperty(PropertyNames.KernelShape).Value!;
 
             // The integer brush size is passed on as a float, unchanged in value.
-            oilPaintingEffect!.Properties.BrushSize.SetValue((float)brushSize);
+            oilPaintingEffect!.Properties.BrushSize.SetValue(brushSize);
             // Granularity becomes an integer on a 256 scale, truncated: 0.2 gives 51, 0.01 gives 2
             // and 1 gives 256.
             oilPaintingEffect!.Properties.Granularity.SetValue((int)(granularity * 256));

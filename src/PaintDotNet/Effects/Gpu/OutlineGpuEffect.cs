@@ -89,10 +89,10 @@ namespace PaintDotNet.Effects.Gpu
             int precision = Token.GetProperty<Int32Property>(PropertyNames.Quality).Value;
 
             // Thickness becomes the outline radius in pixels, from 1 to 70 as the property allows.
-            outlineEffect!.Properties.Radius.SetValue((float)thickness);
+            outlineEffect!.Properties.Radius.SetValue(thickness);
             // Intensity is stored as a whole percent from 0 to 100 and mapped to a 0..1 fraction,
             // so the default of 50 becomes 0.5.
-            outlineEffect.Properties.Intensity.SetValue((float)intensity/100f);
+            outlineEffect.Properties.Intensity.SetValue(intensity / 100f);
             outlineEffect.Properties.PrecisionBits.SetValue(precision);
 
             base.OnUpdateOutput(deviceContext);

@@ -131,7 +131,7 @@ public sealed partial class PdnCrystalizeEffect
             {
                 for (int x = -1; x <= 1; ++x)
                 {
-                    float2 other = cell + new float2((float)x, (float)y);
+                    float2 other = cell + new float2(x, y);
                     uint state = HlslRandom.PcgInitializedSeed(seed, other);
                     float2 point = other + new float2(HlslRandom.PcgNextFloat(ref state), HlslRandom.PcgNextFloat(ref state));
                     float distance = Hlsl.Dot(point - position, point - position);
@@ -150,13 +150,13 @@ public sealed partial class PdnCrystalizeEffect
         {
             float2 position = D2D.GetScenePosition().XY - new float2(0.5f, 0.5f);
             float4 sum = float4.Zero;
-            float step = 1f / (float)this.quality;
+            float step = 1f / quality;
 
             for (int y = 0; y < this.quality; ++y)
             {
                 for (int x = 0; x < this.quality; ++x)
                 {
-                    float2 sample = position + (new float2((float)x + 0.5f, (float)y + 0.5f) * step);
+                    float2 sample = position + (new float2(x + 0.5f, y + 0.5f) * step);
                     float2 point = GetNearestPoint(this.seed, sample / this.cellSize) * this.cellSize;
                     sum += D2D.SampleInputAtPosition(0, point);
                 }

@@ -177,13 +177,13 @@ public sealed partial class PdnDentsEffect
         {
             float2 position = D2D.GetScenePosition().XY - new float2(0.5f, 0.5f);
             float4 sum = float4.Zero;
-            float step = 1f / (float)this.quality;
+            float step = 1f / quality;
 
             for (int y = 0; y < this.quality; ++y)
             {
                 for (int x = 0; x < this.quality; ++x)
                 {
-                    float2 sample = position + (new float2((float)x + 0.5f, (float)y + 0.5f) * step);
+                    float2 sample = position + (new float2(x + 0.5f, y + 0.5f) * step);
                     float2 d = sample - this.center;
                     float2 q = new float2(d.X * this.cosSin.X + d.Y * this.cosSin.Y, -d.X * this.cosSin.Y + d.Y * this.cosSin.X) * this.invCellSize;
 

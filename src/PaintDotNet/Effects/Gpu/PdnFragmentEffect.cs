@@ -100,7 +100,7 @@ public sealed partial class PdnFragmentEffect
             this.convertInputAlpha!.Effect.Properties.Mode.SetValue(straight ? ConvertAlphaMode.StraightToPremultiplied : ConvertAlphaMode.Passthrough);
             this.convertOutputAlpha!.Effect.Properties.Mode.SetValue(straight ? ConvertAlphaMode.PremultipliedToStraight : ConvertAlphaMode.Passthrough);
 
-            this.shader!.Effect.Properties.Constants.SetValue(new Shader(fragments, (float)distance, angle));
+            this.shader!.Effect.Properties.Constants.SetValue(new Shader(fragments, distance, angle));
 
             base.OnPrepareForRender(changeType);
         }
@@ -134,16 +134,16 @@ public sealed partial class PdnFragmentEffect
         {
             float2 position = D2D.GetScenePosition().XY;
             float4 sum = float4.Zero;
-            float step = 6.2831853f / (float)this.fragments;
+            float step = 6.2831853f / fragments;
 
             for (int i = 0; i < this.fragments; ++i)
             {
-                float a = this.angle + (step * (float)i);
+                float a = this.angle + (step * i);
                 // Scene y grows downwards, so a counter-clockwise angle has a negative y.
                 sum += D2D.SampleInputAtPosition(0, position + (new float2(Hlsl.Cos(a), -Hlsl.Sin(a)) * this.distance));
             }
 
-            return sum / (float)this.fragments;
+            return sum / fragments;
         }
     }
 }

@@ -161,7 +161,7 @@ public sealed partial class PdnFrostedGlassEffect
                 sum += D2D.SampleInputAtPosition(0, position + (new float2(Hlsl.Cos(angle), Hlsl.Sin(angle)) * distance));
             }
 
-            return sum / (float)this.sampleCount;
+            return sum / sampleCount;
         }
     }
 }

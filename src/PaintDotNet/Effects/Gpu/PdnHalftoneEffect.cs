@@ -269,14 +269,14 @@ public sealed partial class PdnHalftoneEffect
         {
             float2 position = D2D.GetScenePosition().XY;
             float2 corner = position - new float2(0.5f, 0.5f);
-            float step = 1f / (float)this.quality;
+            float step = 1f / quality;
             float3 sum = float3.Zero;
 
             for (int y = 0; y < this.quality; ++y)
             {
                 for (int x = 0; x < this.quality; ++x)
                 {
-                    float2 p = corner + (new float2((float)x + 0.5f, (float)y + 0.5f) * step);
+                    float2 p = corner + (new float2(x + 0.5f, y + 0.5f) * step);
 
                     // The customary screen angles: cyan 15°, magenta 75°, yellow 0°, black 45°.
                     float k = GetCoverage(p, this.angle + 0.78539816f, 3);

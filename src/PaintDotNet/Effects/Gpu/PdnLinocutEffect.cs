@@ -127,8 +127,8 @@ public sealed partial class PdnLinocutEffect : CustomEffect<PdnLinocutEffect.Pro
                 // exceeds jitterPixels. With roughness 0.2 and spacing 8 that is 0.2 * 0.35 * 8 =
                 // 0.56 px.
                 Float2 wander = new(
-                    LatticeNoise(pixel, (uint)0),
-                    LatticeNoise(pixel, (uint)1));
+                    LatticeNoise(pixel, 0),
+                    LatticeNoise(pixel, 1));
 
                 carvedFrom += wander * jitterPixels;
             }

@@ -360,7 +360,7 @@ namespace PaintDotNet.Effects.Gpu
                     // whole count. For example, with c = 12 and |z|² = 1e6 the result is 12 −
                     // ln(1e6)/ln(1e5) = 12 − 1.2 = 10.8. If the loop ends on the iteration cap
                     // with |z| near 0, the log becomes very negative and m jumps up.
-                    return (float)c - Hlsl.Log(y * y + x * x) * invLogMax;
+                    return c - Hlsl.Log(y * y + x * x) * invLogMax;
                 }
 
                 [UnmanagedCallersOnly(CallConvs = [typeof(CallConvStdcall)])]

@@ -184,7 +184,7 @@ namespace PaintDotNet.Effects.Gpu
             {
                 // Inflating in 64-bit avoids overflow near the int range. The result is then
                 // clamped back to the logically infinite rect.
-                RectInt64 inflated = RectInt64.Inflate((RectInt64)invalidInputRect, (long)this.maxSampleOffset, (long)this.maxSampleOffset);
+                RectInt64 inflated = RectInt64.Inflate((RectInt64)invalidInputRect, maxSampleOffset, maxSampleOffset);
 
                 invalidOutputRect = (RectInt32)RectInt64.Intersect(inflated, (RectInt64)RectInt32.LogicallyInfinite);
             }
@@ -223,7 +223,7 @@ namespace PaintDotNet.Effects.Gpu
 
             public void MapInvalidRect(int inputIndex, RectInt32 invalidInputRect, out RectInt32 invalidOutputRect)
             {
-                RectInt64 inflated = RectInt64.Inflate((RectInt64)invalidInputRect, (long)this.maxSampleOffset, (long)this.maxSampleOffset);
+                RectInt64 inflated = RectInt64.Inflate((RectInt64)invalidInputRect, maxSampleOffset, maxSampleOffset);
 
                 invalidOutputRect = (RectInt32)RectInt64.Intersect(inflated, (RectInt64)RectInt32.LogicallyInfinite);
             }

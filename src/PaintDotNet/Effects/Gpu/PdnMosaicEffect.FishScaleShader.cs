@@ -52,7 +52,7 @@ public sealed partial class PdnMosaicEffect
                 // Taps inside the radius get weight 1, and the outermost tap gets the fractional
                 // part. The weights are not normalised here.
                 double weight = 1.0 - (absX - Math.Min(absX, radius));
-                kernel.Add(new KernelSample((double)x * direction, weight));
+                kernel.Add(new KernelSample(x * direction, weight));
             }
 
             blurPasses[passIndex].Effect.Properties.Kernel.SetValue(kernel);

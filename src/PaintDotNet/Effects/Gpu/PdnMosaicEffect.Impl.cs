@@ -173,7 +173,7 @@ public sealed partial class PdnMosaicEffect : CustomEffect<PdnMosaicEffect.Props
             this.Properties.TileColorMode.SetValue(PdnMosaicTileColorMode.Average);
             this.Properties.Center.SetValue(Point2Float.Zero);
             this.Properties.Seed.SetValue(0u);
-            this.Properties.InputColorContext.SetValue((IDeviceColorContext?)null);
+            this.Properties.InputColorContext.SetValue(null);
             this.Properties.AlphaMode.SetValue(PdnMosaicAlphaMode.Premultiplied);
 
             // Created here rather than at construction because EffectContext is only available

@@ -171,9 +171,9 @@ public sealed partial class PdnMotionBlurEffect
             float weights = 0f;
             for (int i = 0; i < this.count; ++i)
             {
-                float t = this.count > 1 ? (float)i / (float)(this.count - 1) : this.peak;
+                float t = this.count > 1 ? i / (float)(this.count - 1) : this.peak;
                 float weight = GetWeight(t, this.gaussian, this.peak);
-                sum += weight * D2D.SampleInputAtPosition(0, position + this.start + (this.step * (float)i));
+                sum += weight * D2D.SampleInputAtPosition(0, position + this.start + (this.step * i));
                 weights += weight;
             }
 

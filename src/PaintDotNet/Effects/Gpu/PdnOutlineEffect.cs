@@ -165,7 +165,7 @@ public sealed partial class PdnOutlineEffect
         {
             // Inputs are clamped again at render time, so values that bypass the specs still reach
             // the blurs within these ranges.
-            float radius = Math.Clamp(this.Properties.Radius.GetValue(), 0f, (float)MaxRadius);
+            float radius = Math.Clamp(this.Properties.Radius.GetValue(), 0f, MaxRadius);
             float intensity = Math.Clamp(this.Properties.Intensity.GetValue(), 0f, 1f);
             int precisionBits = Math.Clamp(this.Properties.PrecisionBits.GetValue(), 1, 32);
             PdnOutlineEdgeMode edgeMode = this.Properties.EdgeMode.GetValue();

@@ -207,7 +207,7 @@ public sealed partial class PdnPointillismEffect
             {
                 for (int x = -1; x <= 1; ++x)
                 {
-                    float2 other = cell + new float2((float)x, (float)y);
+                    float2 other = cell + new float2(x, y);
                     uint state = HlslRandom.PcgInitializedSeed(this.seed, other);
                     float2 offset = new float2(HlslRandom.PcgNextFloat(ref state), HlslRandom.PcgNextFloat(ref state)) - new float2(0.5f, 0.5f);
                     float2 dot = other + new float2(0.5f, 0.5f) + (offset * this.jitter);

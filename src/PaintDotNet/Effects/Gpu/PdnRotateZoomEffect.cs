@@ -280,13 +280,13 @@ public sealed partial class PdnRotateZoomEffect
         {
             float2 position = D2D.GetScenePosition().XY - new float2(0.5f, 0.5f);
             float4 sum = float4.Zero;
-            float step = 1f / (float)this.quality;
+            float step = 1f / quality;
 
             for (int y = 0; y < this.quality; ++y)
             {
                 for (int x = 0; x < this.quality; ++x)
                 {
-                    float2 sample = position + (new float2((float)x + 0.5f, (float)y + 0.5f) * step);
+                    float2 sample = position + (new float2(x + 0.5f, y + 0.5f) * step);
                     float3 offset = GetSourceOffset(sample - this.target, this.turnCosSin, this.axisCosSin, this.tiltCosSin, this.eyeDistance, this.zoom);
                     if (offset.Z == 0f)
                     {

@@ -232,20 +232,20 @@ namespace PaintDotNet.Effects.Gpu
                         using var samplingDxLenColorTexture = new PixelShaderResourceTexture1D(
                             samplingDxLenColorExtent.Extent);
 
-                        ((PixelShaderEffect<Shader>)this.shader!.Effect!).Properties.ResourceTexture(1).SetValue(samplingDxLenColorTexture);
+                        this.shader!.Effect!.Properties.ResourceTexture(1).SetValue(samplingDxLenColorTexture);
 
-                        ((PixelShaderEffect<Shader>)this.shader!.Effect!).Properties.Constants.SetValue(
+                        this.shader!.Effect!.Properties.Constants.SetValue(
                             new Shader(
                                 weightSlope,
                                 Unsafe.BitCast<RectInt32, Int4>(radiusBounds)));
                     }
 
-                    ((ConvertAlphaEffect)this.convertInputAlpha!.Effect!).Properties.Mode.SetValue(
+                    this.convertInputAlpha!.Effect!.Properties.Mode.SetValue(
                         (alphaMode == PdnSurfaceBlurAlphaMode.Straight) ? ConvertAlphaMode.StraightToStraight : ConvertAlphaMode.PremultipliedToStraight);
 
-                    ((BorderEffect2)this.border!.Effect!).Properties.EdgeMode.SetValue((BorderEdgeMode2)edgeMode);
+                    this.border!.Effect!.Properties.EdgeMode.SetValue((BorderEdgeMode2)edgeMode);
 
-                    ((ConvertAlphaEffect)this.convertOutputAlpha!.Effect!).Properties.Mode.SetValue(
+                    this.convertOutputAlpha!.Effect!.Properties.Mode.SetValue(
                         (alphaMode == PdnSurfaceBlurAlphaMode.Straight) ? ConvertAlphaMode.StraightToStraight : ConvertAlphaMode.StraightToPremultiplied);
 
                     // This is needed on every positive-radius pass, since the zero-radius branch

@@ -195,13 +195,13 @@ public sealed partial class PdnZoomBlurEffect
             float2 position = D2D.GetScenePosition().XY;
             float2 towardsCenter = (this.center - position) * this.scale;
             float length = Hlsl.Length(towardsCenter);
-            int count = (int)Hlsl.Clamp(Hlsl.Ceil(length * this.samplesPerPixel), 1f, (float)maxSamples);
+            int count = (int)Hlsl.Clamp(Hlsl.Ceil(length * this.samplesPerPixel), 1f, maxSamples);
 
             float4 sum = float4.Zero;
             float weights = 0f;
             for (int i = 0; i < count; ++i)
             {
-                float t = count > 1 ? (float)i / (float)(count - 1) : 0f;
+                float t = count > 1 ? i / (float)(count - 1) : 0f;
                 float weight = GetWeight(t, this.alphaExponent);
                 sum += weight * D2D.SampleInputAtPosition(0, position + (towardsCenter * t));
                 weights += weight;

@@ -126,7 +126,7 @@ internal sealed class PointillismGpuEffect
         // exceed one, and ToneResponse, PlacementJitter and ColorJitter map 0..100 onto 0.0..1.0.
         pointillismEffect!.Properties.CellFill.SetValue(cellFill / 100.0f);
         pointillismEffect.Properties.ToneResponse.SetValue(toneResponse / 100.0f);
-        pointillismEffect.Properties.CellSize.SetValue((float)cellSize);
+        pointillismEffect.Properties.CellSize.SetValue(cellSize);
         pointillismEffect.Properties.Center.SetValue(center);
         pointillismEffect.Properties.PlacementJitter.SetValue(placementJitter / 100.0f);
         pointillismEffect.Properties.ColorJitter.SetValue(colorJitter / 100.0f);

@@ -17,7 +17,7 @@ namespace PaintDotNet.Effects.Gpu
         }
 
         public ReadOnlyGpuImageEffectRenderInfo(IReadOnlyGpuImageEffectRenderInfo original)
-            : base((IReadOnlyGpuEffectRenderInfo)original)
+            : base(original)
         {
         }
 

@@ -90,7 +90,7 @@ namespace PaintDotNet.Effects.Gpu
 
             // The radius is an integer slider but the inner effect takes a float, so it is widened
             // here; 0 to 50 converts exactly.
-            this.reduceNoiseEffect.Properties.Radius.SetValue((float)radius);
+            this.reduceNoiseEffect.Properties.Radius.SetValue(radius);
             this.reduceNoiseEffect.Properties.Strength.SetValue((float)strength);
             base.OnUpdateOutput(deviceContext);
         }

@@ -59,7 +59,7 @@ namespace PaintDotNet.Effects.Gpu
             object[] mixModes = MixModeUtil.GetUserMixModes().Cast<object>().ToArray();
             // Over is the default; if it ever left the user list, IndexOf would return -1 as the
             // default index.
-            int mixModeDefaultIndex = Array.IndexOf(mixModes, (object)MixMode.Normal);
+            int mixModeDefaultIndex = Array.IndexOf(mixModes, MixMode.Normal);
             properties.Add(new StaticListChoiceProperty(PropertyNames.MixMode, mixModes, mixModeDefaultIndex));
 
             return new PropertyCollection(properties);

@@ -258,9 +258,9 @@ namespace PaintDotNet.Effects.Gpu
             // OnInvalidateDeviceResources. This method has no check of its own.
             this.wavesEffect!.Properties.Pattern.SetValue(pattern);
             this.wavesEffect!.Properties.Waveform.SetValue(waveform);
-            this.wavesEffect!.Properties.Lobes.SetValue((float)lobes);
-            this.wavesEffect!.Properties.Bounds.SetValue((RectFloat)selection);
-            this.wavesEffect!.Properties.Center.SetValue((Point2Float)selectionCenter);
+            this.wavesEffect!.Properties.Lobes.SetValue(lobes);
+            this.wavesEffect!.Properties.Bounds.SetValue(selection);
+            this.wavesEffect!.Properties.Center.SetValue(selectionCenter);
             this.wavesEffect!.Properties.Amplitude.SetValue((float)(scale * amplitudePercent / 100));
             this.wavesEffect!.Properties.WaveLength.SetValue((float)(scale * waveLengthPercent / 100));
             // Damping, angle and phase go through unscaled. Only amplitude and wavelength depend
@@ -269,7 +269,7 @@ namespace PaintDotNet.Effects.Gpu
             this.wavesEffect!.Properties.Angle.SetValue((float)angleDegrees);
             this.wavesEffect!.Properties.Phase.SetValue((float)phaseDegrees);
             this.wavesEffect!.Properties.EdgeMode.SetValue(edgeMode);
-            this.wavesEffect!.Properties.Quality.SetValue((int)quality);
+            this.wavesEffect!.Properties.Quality.SetValue(quality);
 
             base.OnUpdateOutput(deviceContext);
         }

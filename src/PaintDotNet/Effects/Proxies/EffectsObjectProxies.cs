@@ -72,7 +72,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffect)InnerRef).EffectInfo;
+                return InnerRef.EffectInfo;
             }
         }
 
@@ -107,7 +107,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffect)InnerRef).Services;
+                return InnerRef.Services;
             }
         }
 
@@ -115,7 +115,7 @@ namespace PaintDotNet.Effects.Proxies
         public IEffectConfigForm CreateConfigForm()
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).CreateConfigForm();
+            return InnerRef.CreateConfigForm();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -123,7 +123,7 @@ namespace PaintDotNet.Effects.Proxies
             Type interfaceType)
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).CreateRenderer(interfaceType);
+            return InnerRef.CreateRenderer(interfaceType);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -131,7 +131,7 @@ namespace PaintDotNet.Effects.Proxies
             where TRenderer : class, IEffectRenderer
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).CreateRenderer<TRenderer>();
+            return InnerRef.CreateRenderer<TRenderer>();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -140,7 +140,7 @@ namespace PaintDotNet.Effects.Proxies
             IEffectEnvironment2 environment)
         {
             VerifyNotDisposed();
-            ((IEffect)InnerRef).Initialize(services, environment);
+            InnerRef.Initialize(services, environment);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -148,7 +148,7 @@ namespace PaintDotNet.Effects.Proxies
             Type interfaceType)
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).IsRendererAvailable(interfaceType);
+            return InnerRef.IsRendererAvailable(interfaceType);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -156,7 +156,7 @@ namespace PaintDotNet.Effects.Proxies
             where TRenderer : class, IEffectRenderer
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).IsRendererAvailable<TRenderer>();
+            return InnerRef.IsRendererAvailable<TRenderer>();
         }
     }
 
@@ -208,7 +208,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectDocumentInfo)InnerRef).ColorContext;
+                return InnerRef.ColorContext;
             }
         }
 
@@ -218,7 +218,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectDocumentInfo)InnerRef).ColorContextLinear;
+                return InnerRef.ColorContextLinear;
             }
         }
 
@@ -228,7 +228,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectDocumentInfo)InnerRef).ColorProfile;
+                return InnerRef.ColorProfile;
             }
         }
 
@@ -238,7 +238,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectDocumentInfo)InnerRef).ColorProfileLinear;
+                return InnerRef.ColorProfileLinear;
             }
         }
 
@@ -262,7 +262,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectDocumentInfo)InnerRef).Metadata;
+                return InnerRef.Metadata;
             }
         }
 
@@ -272,7 +272,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectDocumentInfo)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -282,7 +282,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectDocumentInfo)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -292,7 +292,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectDocumentInfo)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -305,7 +305,7 @@ namespace PaintDotNet.Effects.Proxies
             in PixelFormat pixelFormat)
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).GetBitmap(in pixelFormat);
+            return InnerRef.GetBitmap(in pixelFormat);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -313,7 +313,7 @@ namespace PaintDotNet.Effects.Proxies
             in PixelFormat pixelFormat)
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).GetCompositeBitmap(in pixelFormat);
+            return InnerRef.GetCompositeBitmap(in pixelFormat);
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace PaintDotNet.Effects.Proxies
         public IBitmapSource GetCompositeBitmapInternalNoAddRef()
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).GetCompositeBitmapInternalNoAddRef();
+            return InnerRef.GetCompositeBitmapInternalNoAddRef();
         }
 
         [Obsolete("", true)]
@@ -419,7 +419,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectEnvironment2)InnerRef).PrimaryColor;
+                return InnerRef.PrimaryColor;
             }
         }
 
@@ -429,7 +429,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectEnvironment2)InnerRef).SecondaryColor;
+                return InnerRef.SecondaryColor;
             }
         }
 
@@ -439,7 +439,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectEnvironment)InnerRef).BrushSize;
+                return InnerRef.BrushSize;
             }
         }
 
@@ -495,7 +495,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectEnvironment)InnerRef).SourceLayerIndex;
+                return InnerRef.SourceLayerIndex;
             }
         }
 
@@ -545,7 +545,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectLayerInfo)InnerRef).BlendMode;
+                return InnerRef.BlendMode;
             }
         }
 
@@ -555,7 +555,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectLayerInfo)InnerRef).ColorProfile;
+                return InnerRef.ColorProfile;
             }
         }
 
@@ -565,7 +565,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectLayerInfo)InnerRef).ColorProfileLinear;
+                return InnerRef.ColorProfileLinear;
             }
         }
 
@@ -575,7 +575,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectLayerInfo)InnerRef).Name;
+                return InnerRef.Name;
             }
         }
 
@@ -585,7 +585,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectLayerInfo)InnerRef).Opacity;
+                return InnerRef.Opacity;
             }
         }
 
@@ -595,7 +595,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectLayerInfo)InnerRef).Visible;
+                return InnerRef.Visible;
             }
         }
 
@@ -611,7 +611,7 @@ namespace PaintDotNet.Effects.Proxies
         public IBitmapSource GetBitmapInternalNoAddRef()
         {
             VerifyNotDisposed();
-            return ((IEffectLayerInfo)InnerRef).GetBitmapInternalNoAddRef();
+            return InnerRef.GetBitmapInternalNoAddRef();
         }
 
         [Obsolete("", true)]

@@ -76,7 +76,7 @@ internal sealed class IBitmapEffectRendererProxy
             this.VerifyNotDisposed();
             // These members come from the base IEffectRenderer interface, so the inner reference
             // is cast to reach them.
-            return ((IEffectRenderer)this.InnerRef).CancellationToken;
+            return InnerRef.CancellationToken;
         }
     }
 
@@ -86,7 +86,7 @@ internal sealed class IBitmapEffectRendererProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectRenderer)this.InnerRef).Effect;
+            return InnerRef.Effect;
         }
     }
 
@@ -96,7 +96,7 @@ internal sealed class IBitmapEffectRendererProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectRenderer)this.InnerRef).IsCancelRequested;
+            return InnerRef.IsCancelRequested;
         }
     }
 
@@ -104,7 +104,7 @@ internal sealed class IBitmapEffectRendererProxy
     public void CancelRendering()
     {
         this.VerifyNotDisposed();
-        ((IEffectRenderer)this.InnerRef).CancelRendering();
+        InnerRef.CancelRendering();
     }
 
     /// <summary>
@@ -115,7 +115,7 @@ internal sealed class IBitmapEffectRendererProxy
     public PooledArrayList<PooledNativeList<RectInt32>> GetRenderingSchedule(IReadOnlyList<RectInt32> renderScans)
     {
         this.VerifyNotDisposed();
-        return ((IEffectRenderer)this.InnerRef).GetRenderingSchedule(renderScans);
+        return InnerRef.GetRenderingSchedule(renderScans);
     }
 
     /// <summary>

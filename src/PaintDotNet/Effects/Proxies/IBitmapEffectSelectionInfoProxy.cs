@@ -47,7 +47,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
             this.VerifyNotDisposed();
             // Everything except Geometry is declared on IEffectSelectionInfo, so the inner
             // reference is cast to that interface first.
-            return ((IEffectSelectionInfo)this.InnerRef).GeometryList;
+            return InnerRef.GeometryList;
         }
     }
 
@@ -59,7 +59,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
             this.VerifyNotDisposed();
             // The lazy Result values are returned as the wrapped object gives them; the proxy does
             // not evaluate them.
-            return ((IEffectSelectionInfo)this.InnerRef).GeometryListLazy;
+            return InnerRef.GeometryListLazy;
         }
     }
 
@@ -69,7 +69,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).MaskBitmap;
+            return InnerRef.MaskBitmap;
         }
     }
 
@@ -79,7 +79,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).MaskBitmapAliased;
+            return InnerRef.MaskBitmapAliased;
         }
     }
 
@@ -89,7 +89,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).MaskBitmapAliasedLazyInternal;
+            return InnerRef.MaskBitmapAliasedLazyInternal;
         }
     }
 
@@ -99,7 +99,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).MaskBitmapHQAA;
+            return InnerRef.MaskBitmapHQAA;
         }
     }
 
@@ -109,7 +109,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).MaskBitmapHQAALazyInternal;
+            return InnerRef.MaskBitmapHQAALazyInternal;
         }
     }
 
@@ -119,7 +119,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).MaskBitmapLazyInternal;
+            return InnerRef.MaskBitmapLazyInternal;
         }
     }
 
@@ -129,7 +129,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).RenderBounds;
+            return InnerRef.RenderBounds;
         }
     }
 
@@ -139,7 +139,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).RenderScans;
+            return InnerRef.RenderScans;
         }
     }
 
@@ -149,7 +149,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).RenderScansAliasedLazy;
+            return InnerRef.RenderScansAliasedLazy;
         }
     }
 
@@ -159,7 +159,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectSelectionInfo)this.InnerRef).RenderScansHQAALazy;
+            return InnerRef.RenderScansHQAALazy;
         }
     }
 
@@ -170,7 +170,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
     public void InitializeAntialiasing(bool useHQAA)
     {
         this.VerifyNotDisposed();
-        ((IEffectSelectionInfo)this.InnerRef).InitializeAntialiasing(useHQAA);
+        InnerRef.InitializeAntialiasing(useHQAA);
     }
 
     /// <summary>
@@ -180,7 +180,7 @@ internal sealed class IBitmapEffectSelectionInfoProxy
     public bool TryInitializeAntialiasing(bool useHQAA)
     {
         this.VerifyNotDisposed();
-        return ((IEffectSelectionInfo)this.InnerRef).TryInitializeAntialiasing(useHQAA);
+        return InnerRef.TryInitializeAntialiasing(useHQAA);
     }
 
     /// <summary>

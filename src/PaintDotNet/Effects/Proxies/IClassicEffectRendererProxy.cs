@@ -59,7 +59,7 @@ internal sealed class IClassicEffectRendererProxy
             this.VerifyNotDisposed();
             // Base-interface members are reached by casting the inner reference to
             // IEffectRenderer.
-            return ((IEffectRenderer)this.InnerRef).CancellationToken;
+            return InnerRef.CancellationToken;
         }
     }
 
@@ -69,7 +69,7 @@ internal sealed class IClassicEffectRendererProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectRenderer)this.InnerRef).Effect;
+            return InnerRef.Effect;
         }
     }
 
@@ -79,7 +79,7 @@ internal sealed class IClassicEffectRendererProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IEffectRenderer)this.InnerRef).IsCancelRequested;
+            return InnerRef.IsCancelRequested;
         }
     }
 
@@ -87,7 +87,7 @@ internal sealed class IClassicEffectRendererProxy
     public void CancelRendering()
     {
         this.VerifyNotDisposed();
-        ((IEffectRenderer)this.InnerRef).CancelRendering();
+        InnerRef.CancelRendering();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -95,7 +95,7 @@ internal sealed class IClassicEffectRendererProxy
     GetRenderingSchedule(IReadOnlyList<RectInt32> renderScans)
     {
         this.VerifyNotDisposed();
-        return ((IEffectRenderer)this.InnerRef).GetRenderingSchedule(renderScans);
+        return InnerRef.GetRenderingSchedule(renderScans);
     }
 
     /// <summary>

@@ -29,9 +29,9 @@ namespace PaintDotNet.Effects.Proxies
         /// The cast to IEffectEnvironment chooses the inherited member, so this forwards to the
         /// same value the older interface exposes.
         /// </summary>
-        public float BrushSize { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((IEffectEnvironment)this.InnerRef).BrushSize; } }
+        public float BrushSize { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.BrushSize; } }
 
-        public IEffectDocumentInfo Document { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((IEffectEnvironment)this.InnerRef).Document; } }
+        public IEffectDocumentInfo Document { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Document; } }
 
         /// <summary>
         /// Explicit implementation keeps the older ColorBgra32 colour apart from the public
@@ -43,9 +43,9 @@ namespace PaintDotNet.Effects.Proxies
         [Obsolete("", true)]
         ColorBgra32 IEffectEnvironment.SecondaryColor { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((IEffectEnvironment)this.InnerRef).SecondaryColor; } }
 
-        public IEffectSelectionInfo Selection { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((IEffectEnvironment)this.InnerRef).Selection; } }
+        public IEffectSelectionInfo Selection { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Selection; } }
 
-        public int SourceLayerIndex { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((IEffectEnvironment)this.InnerRef).SourceLayerIndex; } }
+        public int SourceLayerIndex { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.SourceLayerIndex; } }
 
         /// <summary>
         /// Still checks disposal before forwarding, like every other member.

@@ -85,7 +85,7 @@ namespace PaintDotNet.Effects.Proxies
 
         string PaintDotNet.AppModel.IPluginInfo.Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.AppModel.IPluginInfo)this.InnerRef).Name; } }
 
-        public PaintDotNet.AppModel.PluginType PluginType { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.AppModel.IPluginInfo)this.InnerRef).PluginType; } }
+        public PaintDotNet.AppModel.PluginType PluginType { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.PluginType; } }
 
         IPluginSupportInfo PaintDotNet.AppModel.IPluginInfo.SupportInfo { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.AppModel.IPluginInfo)this.InnerRef).SupportInfo; } }
 
@@ -99,7 +99,7 @@ namespace PaintDotNet.Effects.Proxies
         public bool Equals(PaintDotNet.AppModel.IPluginInfo other)
         {
             VerifyNotDisposed();
-            return ((IEquatable<PaintDotNet.AppModel.IPluginInfo>)this.InnerRef).Equals(other);
+            return InnerRef.Equals(other);
         }
 
         [Obsolete("", true)]
@@ -116,7 +116,7 @@ namespace PaintDotNet.Effects.Proxies
         public bool Equals(Effects.IEffectInfo2 other)
         {
             VerifyNotDisposed();
-            return ((IEquatable<Effects.IEffectInfo2>)this.InnerRef).Equals(other);
+            return InnerRef.Equals(other);
         }
     }
 }

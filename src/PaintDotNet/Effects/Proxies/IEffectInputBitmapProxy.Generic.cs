@@ -38,7 +38,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectInputBitmap)InnerRef).ColorContext;
+                return InnerRef.ColorContext;
             }
         }
 
@@ -66,7 +66,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -76,7 +76,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -86,7 +86,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -97,14 +97,14 @@ namespace PaintDotNet.Effects.Proxies
         public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         /// <summary>

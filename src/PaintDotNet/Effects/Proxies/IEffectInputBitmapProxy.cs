@@ -47,7 +47,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -57,7 +57,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -67,7 +67,7 @@ namespace PaintDotNet.Effects.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -79,14 +79,14 @@ namespace PaintDotNet.Effects.Proxies
         public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ internal sealed class IEffectProxy<TToken>
         get
         {
             this.VerifyNotDisposed ();
-            return ((IEffect)this.InnerRef).EffectInfo;
+            return InnerRef.EffectInfo;
         }
     }
 
@@ -52,7 +52,7 @@ internal sealed class IEffectProxy<TToken>
         get
         {
             this.VerifyNotDisposed ();
-            return ((IEffect)this.InnerRef).Environment;
+            return InnerRef.Environment;
         }
     }
 
@@ -62,7 +62,7 @@ internal sealed class IEffectProxy<TToken>
         get
         {
             this.VerifyNotDisposed ();
-            return ((IEffect)this.InnerRef).Options;
+            return InnerRef.Options;
         }
     }
 
@@ -72,7 +72,7 @@ internal sealed class IEffectProxy<TToken>
         get
         {
             this.VerifyNotDisposed ();
-            return ((IEffect)this.InnerRef).Services;
+            return InnerRef.Services;
         }
     }
 
@@ -80,14 +80,14 @@ internal sealed class IEffectProxy<TToken>
     public IEffectConfigForm CreateConfigForm ()
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).CreateConfigForm ();
+        return InnerRef.CreateConfigForm ();
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public IEffectRenderer CreateRenderer (Type interfaceType)
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).CreateRenderer (interfaceType);
+        return InnerRef.CreateRenderer (interfaceType);
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
@@ -95,7 +95,7 @@ internal sealed class IEffectProxy<TToken>
         where TRenderer : class, IEffectRenderer
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).CreateRenderer<TRenderer> ();
+        return InnerRef.CreateRenderer<TRenderer> ();
     }
 
     /// <summary>
@@ -105,14 +105,14 @@ internal sealed class IEffectProxy<TToken>
     public void Initialize (IServiceProvider services, IEffectEnvironment2 environment)
     {
         this.VerifyNotDisposed ();
-        ((IEffect)this.InnerRef).Initialize (services, environment);
+        InnerRef.Initialize (services, environment);
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public bool IsRendererAvailable (Type interfaceType)
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).IsRendererAvailable (interfaceType);
+        return InnerRef.IsRendererAvailable (interfaceType);
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
@@ -120,6 +120,6 @@ internal sealed class IEffectProxy<TToken>
         where TRenderer : class, IEffectRenderer
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).IsRendererAvailable<TRenderer> ();
+        return InnerRef.IsRendererAvailable<TRenderer> ();
     }
 }

@@ -152,7 +152,7 @@ internal sealed class ISupportBitmapEffectRendererProxy
         get
         {
             this.VerifyNotDisposed ();
-            return ((IEffect)this.InnerRef).EffectInfo;
+            return InnerRef.EffectInfo;
         }
     }
 
@@ -162,7 +162,7 @@ internal sealed class ISupportBitmapEffectRendererProxy
         get
         {
             this.VerifyNotDisposed ();
-            return ((IEffect)this.InnerRef).Environment;
+            return InnerRef.Environment;
         }
     }
 
@@ -172,7 +172,7 @@ internal sealed class ISupportBitmapEffectRendererProxy
         get
         {
             this.VerifyNotDisposed ();
-            return ((IEffect)this.InnerRef).Options;
+            return InnerRef.Options;
         }
     }
 
@@ -182,7 +182,7 @@ internal sealed class ISupportBitmapEffectRendererProxy
         get
         {
             this.VerifyNotDisposed ();
-            return ((IEffect)this.InnerRef).Services;
+            return InnerRef.Services;
         }
     }
 
@@ -190,14 +190,14 @@ internal sealed class ISupportBitmapEffectRendererProxy
     public IEffectConfigForm CreateConfigForm ()
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).CreateConfigForm ();
+        return InnerRef.CreateConfigForm ();
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public IEffectRenderer CreateRenderer (Type interfaceType)
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).CreateRenderer (interfaceType);
+        return InnerRef.CreateRenderer (interfaceType);
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
@@ -205,21 +205,21 @@ internal sealed class ISupportBitmapEffectRendererProxy
         where TRenderer : class, IEffectRenderer
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).CreateRenderer<TRenderer> ();
+        return InnerRef.CreateRenderer<TRenderer> ();
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public void Initialize (IServiceProvider services, IEffectEnvironment2 environment)
     {
         this.VerifyNotDisposed ();
-        ((IEffect)this.InnerRef).Initialize (services, environment);
+        InnerRef.Initialize (services, environment);
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public bool IsRendererAvailable (Type interfaceType)
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).IsRendererAvailable (interfaceType);
+        return InnerRef.IsRendererAvailable (interfaceType);
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
@@ -227,7 +227,7 @@ internal sealed class ISupportBitmapEffectRendererProxy
         where TRenderer : class, IEffectRenderer
     {
         this.VerifyNotDisposed ();
-        return ((IEffect)this.InnerRef).IsRendererAvailable<TRenderer> ();
+        return InnerRef.IsRendererAvailable<TRenderer> ();
     }
 
     /// <summary>

@@ -76,7 +76,7 @@ namespace PaintDotNet.FileTypes.Classic
         {
             // Equality and the hash both come from the wrapped info, so the two stay consistent
             // with each other.
-            var result = ((IEquatable<IFileTypeInfo>)this.infoModern).Equals(other.infoModern);
+            var result = infoModern.Equals(other.infoModern);
             return result;
         }
 

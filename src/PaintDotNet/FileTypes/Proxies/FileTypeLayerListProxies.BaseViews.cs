@@ -46,37 +46,37 @@ internal sealed partial class IFileTypeLayerListProxy<TPixel>
     int IList<IFileTypeLayer>.IndexOf(IFileTypeLayer item)
     {
         VerifyNotDisposed();
-        return ((IList<IFileTypeLayer>)InnerRef).IndexOf(item);
+        return InnerRef.IndexOf(item);
     }
 
     void IList<IFileTypeLayer>.Insert(int index, IFileTypeLayer item)
     {
         VerifyNotDisposed();
-        ((IList<IFileTypeLayer>)InnerRef).Insert(index, item);
+        InnerRef.Insert(index, item);
     }
 
     void ICollection<IFileTypeLayer>.Add(IFileTypeLayer item)
     {
         VerifyNotDisposed();
-        ((ICollection<IFileTypeLayer>)InnerRef).Add(item);
+        InnerRef.Add(item);
     }
 
     bool ICollection<IFileTypeLayer>.Contains(IFileTypeLayer item)
     {
         VerifyNotDisposed();
-        return ((ICollection<IFileTypeLayer>)InnerRef).Contains(item);
+        return InnerRef.Contains(item);
     }
 
     void ICollection<IFileTypeLayer>.CopyTo(IFileTypeLayer[] array, int arrayIndex)
     {
         VerifyNotDisposed();
-        ((ICollection<IFileTypeLayer>)InnerRef).CopyTo(array, arrayIndex);
+        InnerRef.CopyTo(array, arrayIndex);
     }
 
     bool ICollection<IFileTypeLayer>.Remove(IFileTypeLayer item)
     {
         VerifyNotDisposed();
-        return ((ICollection<IFileTypeLayer>)InnerRef).Remove(item);
+        return InnerRef.Remove(item);
     }
 
     IEnumerator<IFileTypeLayer> IEnumerable<IFileTypeLayer>.GetEnumerator()

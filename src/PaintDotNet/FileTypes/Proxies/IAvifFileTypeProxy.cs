@@ -42,7 +42,7 @@ internal sealed class IAvifFileTypeProxy
         {
             VerifyNotDisposed();
             // The cast to IFileType selects the base interface member explicitly.
-            return ((IFileType)InnerRef).Host;
+            return InnerRef.Host;
         }
     }
 
@@ -52,7 +52,7 @@ internal sealed class IAvifFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).Info;
+            return InnerRef.Info;
         }
     }
 
@@ -62,7 +62,7 @@ internal sealed class IAvifFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).IsBuiltIn;
+            return InnerRef.IsBuiltIn;
         }
     }
 
@@ -71,7 +71,7 @@ internal sealed class IAvifFileTypeProxy
     {
         VerifyNotDisposed();
 
-        return ((IFileType)InnerRef).CreateLoader();
+        return InnerRef.CreateLoader();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -79,7 +79,7 @@ internal sealed class IAvifFileTypeProxy
     {
         VerifyNotDisposed();
 
-        return ((IFileType)InnerRef).CreateSaver();
+        return InnerRef.CreateSaver();
     }
 
     /// <summary>

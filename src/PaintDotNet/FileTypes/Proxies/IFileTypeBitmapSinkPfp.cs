@@ -155,7 +155,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IBitmapSource)this.InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -177,7 +177,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IBitmapSource)this.InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -194,7 +194,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             this.VerifyNotDisposed();
 
-            ((IBitmapSource)this.InnerRef).CopyPixels(
+            InnerRef.CopyPixels(
                 pBuffer,
                 bufferStride,
                 bufferSize,
@@ -294,7 +294,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IFileTypeBitmapSink)this.InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -302,7 +302,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                ((IFileTypeBitmapSink)this.InnerRef).Resolution = value;
+                InnerRef.Resolution = value;
             }
         }
 
@@ -311,7 +311,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             this.VerifyNotDisposed();
 
-            return ((IFileTypeBitmapSink)this.InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             this.VerifyNotDisposed();
 
-            ((IFileTypeBitmapSink)this.InnerRef).SetPalette(palette);
+            InnerRef.SetPalette(palette);
         }
 
         [Obsolete("", true)]
@@ -403,7 +403,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IBitmapSource)this.InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -425,7 +425,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IBitmapSource)this.InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -438,7 +438,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             this.VerifyNotDisposed();
 
-            ((IBitmapSource)this.InnerRef).CopyPixels(
+            InnerRef.CopyPixels(
                 pBuffer,
                 bufferStride,
                 bufferSize,

@@ -118,7 +118,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IBitmapSource)this.InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -140,7 +140,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IBitmapSource)this.InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -153,7 +153,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             this.VerifyNotDisposed();
 
-            ((IBitmapSource)this.InnerRef).CopyPixels(
+            InnerRef.CopyPixels(
                 pBuffer,
                 bufferStride,
                 bufferSize,
@@ -242,7 +242,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IFileTypeBitmapSource)this.InnerRef).ColorContext;
+                return InnerRef.ColorContext;
             }
         }
 
@@ -253,7 +253,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IFileTypeBitmapSource)this.InnerRef).ColorProfile;
+                return InnerRef.ColorProfile;
             }
         }
 
@@ -267,7 +267,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IFileTypeBitmapSource)this.InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -276,7 +276,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             this.VerifyNotDisposed();
 
-            return ((IFileTypeBitmapSource)this.InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IBitmapSource)this.InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -329,7 +329,7 @@ namespace PaintDotNet.FileTypes.Proxies
             {
                 this.VerifyNotDisposed();
 
-                return ((IBitmapSource)this.InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -342,7 +342,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             this.VerifyNotDisposed();
 
-            ((IBitmapSource)this.InnerRef).CopyPixels(
+            InnerRef.CopyPixels(
                 pBuffer,
                 bufferStride,
                 bufferSize,

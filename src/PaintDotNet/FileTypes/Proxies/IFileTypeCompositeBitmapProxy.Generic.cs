@@ -39,12 +39,12 @@ namespace PaintDotNet.FileTypes.Proxies
         public IColorProfile ColorProfile
         {
             [MethodImpl (MethodImplOptions.AggressiveInlining)]
-            get { this.VerifyNotDisposed(); return ((IFileTypeCompositeBitmap)this.InnerRef).ColorProfile; }
+            get { this.VerifyNotDisposed(); return InnerRef.ColorProfile; }
         }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
-        public IFileTypeBitmapLock<TPixel> Lock() { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource<TPixel>)this.InnerRef).Lock(); }
-        public IColorContext? ColorContext { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).ColorContext; } }
+        public IFileTypeBitmapLock<TPixel> Lock() { this.VerifyNotDisposed(); return InnerRef.Lock(); }
+        public IColorContext? ColorContext { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.ColorContext; } }
         IColorProfile IFileTypeBitmapSource.ColorProfile { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).ColorProfile; } }
 
         /// <summary>
@@ -52,10 +52,10 @@ namespace PaintDotNet.FileTypes.Proxies
         /// compile error, while calls through IBitmapSource use the explicit property below.
         /// </summary>
         [Obsolete ("", true)]
-        public Vector2Double Resolution { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).Resolution; } }
+        public Vector2Double Resolution { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Resolution; } }
 
         [Obsolete ("", true)]
-        public IPalette? GetPalette() { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).GetPalette(); }
+        public IPalette? GetPalette() { this.VerifyNotDisposed(); return InnerRef.GetPalette(); }
 
         /// <summary>
         /// Explicit form for callers that hold only the untyped source; it forwards to the wrapped
@@ -67,9 +67,9 @@ namespace PaintDotNet.FileTypes.Proxies
         [Obsolete ("", true)]
         void IInternalImpl.InternalImplementationOnly() { this.VerifyNotDisposed(); ((IInternalImpl)this.InnerRef).InternalImplementationOnly(); }
 
-        public PixelFormat PixelFormat { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IBitmapSource)this.InnerRef).PixelFormat; } }
+        public PixelFormat PixelFormat { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.PixelFormat; } }
         Vector2Double IBitmapSource.Resolution { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IBitmapSource)this.InnerRef).Resolution; } }
-        public SizeInt32 Size { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IBitmapSource)this.InnerRef).Size; } }
+        public SizeInt32 Size { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Size; } }
 
         /// <summary>
         /// Explicit and public CopyPixels forward identically; both check disposal before the
@@ -77,13 +77,13 @@ namespace PaintDotNet.FileTypes.Proxies
         /// </summary>
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         unsafe void IBitmapSource.CopyPixels(void* pBuffer, Int32 bufferStride, UInt32 bufferSize, in RectInt32? srcRect)
-        { this.VerifyNotDisposed(); ((IBitmapSource)this.InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, srcRect); }
+        { this.VerifyNotDisposed(); InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, srcRect); }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         IPalette? IBitmapSource.GetPalette() { this.VerifyNotDisposed(); return ((IBitmapSource)this.InnerRef).GetPalette(); }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         public unsafe void CopyPixels(void* pBuffer, Int32 bufferStride, UInt32 bufferSize, in RectInt32? srcRect)
-        { this.VerifyNotDisposed(); ((IBitmapSource)this.InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, srcRect); }
+        { this.VerifyNotDisposed(); InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, srcRect); }
     }
 }

@@ -29,7 +29,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get { this.VerifyNotDisposed(); return this.InnerRef.ColorProfile; }
         }
 
-        public IColorContext? ColorContext { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).ColorContext; } }
+        public IColorContext? ColorContext { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.ColorContext; } }
         IColorProfile IFileTypeBitmapSource.ColorProfile { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).ColorProfile; } }
 
         /// <summary>
@@ -37,25 +37,25 @@ namespace PaintDotNet.FileTypes.Proxies
         /// through IBitmapSource.Resolution.
         /// </summary>
         [Obsolete ("", true)]
-        public Vector2Double Resolution { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).Resolution; } }
+        public Vector2Double Resolution { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Resolution; } }
 
         [Obsolete ("", true)]
-        public IPalette? GetPalette() { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).GetPalette(); }
+        public IPalette? GetPalette() { this.VerifyNotDisposed(); return InnerRef.GetPalette(); }
 
         /// <summary>
         /// The only Lock here; it returns the untyped lock because this proxy carries no pixel
         /// type.
         /// </summary>
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
-        public IFileTypeBitmapLock Lock() { this.VerifyNotDisposed(); return ((IFileTypeBitmapSource)this.InnerRef).Lock(); }
+        public IFileTypeBitmapLock Lock() { this.VerifyNotDisposed(); return InnerRef.Lock(); }
 
-        public PixelFormat PixelFormat { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IBitmapSource)this.InnerRef).PixelFormat; } }
+        public PixelFormat PixelFormat { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.PixelFormat; } }
         Vector2Double IBitmapSource.Resolution { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IBitmapSource)this.InnerRef).Resolution; } }
-        public SizeInt32 Size { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IBitmapSource)this.InnerRef).Size; } }
+        public SizeInt32 Size { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Size; } }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         public unsafe void CopyPixels(void* pBuffer, Int32 bufferStride, UInt32 bufferSize, in RectInt32? srcRect)
-        { this.VerifyNotDisposed(); ((IBitmapSource)this.InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, srcRect); }
+        { this.VerifyNotDisposed(); InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, srcRect); }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         IPalette? IBitmapSource.GetPalette() { this.VerifyNotDisposed(); return ((IBitmapSource)this.InnerRef).GetPalette(); }

@@ -37,12 +37,12 @@ namespace PaintDotNet.FileTypes.Proxies
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         IFileTypeMetadataSectionTransaction IFileTypeMetadataSection.CreateTransaction() { this.VerifyNotDisposed(); return ((IFileTypeMetadataSection)this.InnerRef).CreateTransaction(); }
 
-        public IEnumerable<CustomPropertyItem> Items { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IReadOnlyFileTypeCustomMetadata)this.InnerRef).Items; } }
+        public IEnumerable<CustomPropertyItem> Items { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Items; } }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
-        public IFileTypeCustomMetadata Clone() { this.VerifyNotDisposed(); return ((IReadOnlyFileTypeCustomMetadata)this.InnerRef).Clone(); }
+        public IFileTypeCustomMetadata Clone() { this.VerifyNotDisposed(); return InnerRef.Clone(); }
 
-        public FileTypeMetadataSectionKind Kind { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Kind; } }
+        public FileTypeMetadataSectionKind Kind { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Kind; } }
 
         /// <summary>
         /// Static so that every subscription shares one delegate; it unhooks a wrapper handler from
@@ -65,7 +65,7 @@ namespace PaintDotNet.FileTypes.Proxies
                     // Records the subscriber-to-wrapper pairing before hooking the wrapped event,
                     // so the later remove can find the wrapper by the subscriber's delegate.
                     this.AddEventHandler(value, handler, removeChangedHandler);
-                    ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Changed += handler;
+                    InnerRef.Changed += handler;
                 }
             }
 
@@ -77,27 +77,27 @@ namespace PaintDotNet.FileTypes.Proxies
         object ICloneable.Clone() { this.VerifyNotDisposed(); return ((ICloneable)((IReadOnlyFileTypeCustomMetadata)this.InnerRef)).Clone(); }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
-        public ImmutableDictionary<string, string> GetSnapshot() { this.VerifyNotDisposed(); return ((IReadOnlyFileTypePropertyBag)this.InnerRef).GetSnapshot(); }
+        public ImmutableDictionary<string, string> GetSnapshot() { this.VerifyNotDisposed(); return InnerRef.GetSnapshot(); }
 
-        public IEnumerable<string> Keys { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IReadOnlyDictionary<string, string>)this.InnerRef).Keys; } }
+        public IEnumerable<string> Keys { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Keys; } }
 
         /// <summary>
         /// Indexing follows the wrapped dictionary's rules; a missing key is not caught here.
         /// </summary>
         public string this[string key] { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IReadOnlyDictionary<string, string>)this.InnerRef)[key]; } }
 
-        public IEnumerable<string> Values { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IReadOnlyDictionary<string, string>)this.InnerRef).Values; } }
+        public IEnumerable<string> Values { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Values; } }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
-        public bool ContainsKey(string key) { this.VerifyNotDisposed(); return ((IReadOnlyDictionary<string, string>)this.InnerRef).ContainsKey(key); }
+        public bool ContainsKey(string key) { this.VerifyNotDisposed(); return InnerRef.ContainsKey(key); }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
-        public bool TryGetValue(string key, [MaybeNullWhen(false)] out string value) { this.VerifyNotDisposed(); return ((IReadOnlyDictionary<string, string>)this.InnerRef).TryGetValue(key, out value); }
+        public bool TryGetValue(string key, [MaybeNullWhen(false)] out string value) { this.VerifyNotDisposed(); return InnerRef.TryGetValue(key, out value); }
 
-        public int Count { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return ((IReadOnlyCollection<KeyValuePair<string, string>>)this.InnerRef).Count; } }
+        public int Count { [MethodImpl (MethodImplOptions.AggressiveInlining)] get { this.VerifyNotDisposed(); return InnerRef.Count; } }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { this.VerifyNotDisposed(); return ((IEnumerable<KeyValuePair<string, string>>)this.InnerRef).GetEnumerator(); }
+        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { this.VerifyNotDisposed(); return InnerRef.GetEnumerator(); }
 
         [MethodImpl (MethodImplOptions.AggressiveInlining)]
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { this.VerifyNotDisposed(); return ((System.Collections.IEnumerable)this.InnerRef).GetEnumerator(); }

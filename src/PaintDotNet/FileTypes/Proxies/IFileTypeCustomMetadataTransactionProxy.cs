@@ -64,7 +64,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public void ReplaceFrom(IReadOnlyFileTypeMetadataSection source)
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataSectionTransaction)InnerRef).ReplaceFrom(source);
+            InnerRef.ReplaceFrom(source);
         }
 
         /// <summary>
@@ -75,14 +75,14 @@ namespace PaintDotNet.FileTypes.Proxies
         public void Cancel()
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataTransaction)InnerRef).Cancel();
+            InnerRef.Cancel();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Commit()
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataTransaction)InnerRef).Commit();
+            InnerRef.Commit();
         }
 
         public int Count
@@ -94,7 +94,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 // The Count, Keys, Values and indexer members each appear several times because
                 // the property bag, IReadOnlyDictionary, IDictionary and ICollection each declare
                 // their own. All of them forward to the same wrapped object, so they should agree.
-                return ((IFileTypePropertyBag)InnerRef).Count;
+                return InnerRef.Count;
             }
         }
 
@@ -106,7 +106,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // Keys and Values are returned straight from the wrapped object, so the wrapper
                 // does not check later use of the returned collections.
-                return ((IFileTypePropertyBag)InnerRef).Keys;
+                return InnerRef.Keys;
             }
         }
 
@@ -135,7 +135,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFileTypePropertyBag)InnerRef).Values;
+                return InnerRef.Values;
             }
         }
 
@@ -145,7 +145,7 @@ namespace PaintDotNet.FileTypes.Proxies
             )
         {
             VerifyNotDisposed();
-            return ((IFileTypePropertyBag)InnerRef).ContainsKey(key);
+            return InnerRef.ContainsKey(key);
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public void SetSnapshot(System.Collections.Immutable.ImmutableDictionary<string, string> snapshot)
         {
             VerifyNotDisposed();
-            ((IFileTypePropertyBag)InnerRef).SetSnapshot(snapshot);
+            InnerRef.SetSnapshot(snapshot);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -166,7 +166,7 @@ namespace PaintDotNet.FileTypes.Proxies
             out string? value)
         {
             VerifyNotDisposed();
-            return ((IFileTypePropertyBag)InnerRef).TryGetValue(key, out value);
+            return InnerRef.TryGetValue(key, out value);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -175,7 +175,7 @@ namespace PaintDotNet.FileTypes.Proxies
             VerifyNotDisposed();
             // The snapshot is read through the read-only bag interface, which is the interface
             // that declares GetSnapshot.
-            return ((IReadOnlyFileTypePropertyBag)InnerRef).GetSnapshot();
+            return InnerRef.GetSnapshot();
         }
 
         System.Collections.Generic.IEnumerable<string> System.Collections.Generic.IReadOnlyDictionary<string, string>.Keys
@@ -296,7 +296,7 @@ namespace PaintDotNet.FileTypes.Proxies
             // Duplicate or null keys are left to the wrapped dictionary to reject; the wrapper
             // adds no checks of its own.
             VerifyNotDisposed();
-            ((System.Collections.Generic.IDictionary<string, string>)InnerRef).Add(key, value);
+            InnerRef.Add(key, value);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -314,7 +314,7 @@ namespace PaintDotNet.FileTypes.Proxies
             )
         {
             VerifyNotDisposed();
-            return ((System.Collections.Generic.IDictionary<string, string>)InnerRef).Remove(key);
+            return InnerRef.Remove(key);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -343,7 +343,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, string>>)InnerRef).IsReadOnly;
+                return InnerRef.IsReadOnly;
             }
         }
 
@@ -351,7 +351,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public void Add(System.Collections.Generic.KeyValuePair<string, string> item)
         {
             VerifyNotDisposed();
-            ((System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, string>>)InnerRef).Add(item);
+            InnerRef.Add(item);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -365,21 +365,21 @@ namespace PaintDotNet.FileTypes.Proxies
         public bool Contains(System.Collections.Generic.KeyValuePair<string, string> item)
         {
             VerifyNotDisposed();
-            return ((System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, string>>)InnerRef).Contains(item);
+            return InnerRef.Contains(item);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void CopyTo(System.Collections.Generic.KeyValuePair<string, string>[] array, int arrayIndex)
         {
             VerifyNotDisposed();
-            ((System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, string>>)InnerRef).CopyTo(array, arrayIndex);
+            InnerRef.CopyTo(array, arrayIndex);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool Remove(System.Collections.Generic.KeyValuePair<string, string> item)
         {
             VerifyNotDisposed();
-            return ((System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, string>>)InnerRef).Remove(item);
+            return InnerRef.Remove(item);
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string, string>> GetEnumerator()
         {
             VerifyNotDisposed();
-            return ((System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, string>>)InnerRef).GetEnumerator();
+            return InnerRef.GetEnumerator();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -35,7 +35,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public PaintDotNet.Imaging.IColorContext GetColorContext()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocumentColorContextProvider)InnerRef).GetColorContext();
+            return InnerRef.GetColorContext();
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public PaintDotNet.Imaging.IColorProfile? TryGetColorProfile()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocumentColorContextProvider)InnerRef).TryGetColorProfile();
+            return InnerRef.TryGetColorProfile();
         }
     }
 }

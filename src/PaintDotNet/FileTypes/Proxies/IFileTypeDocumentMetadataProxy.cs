@@ -29,7 +29,7 @@ internal sealed class IFileTypeDocumentMetadataProxy
         ObjectRefProxyOptions proxyOptions)
         : base(objectRef, proxyOptions)
     {
-        ((IIsDisposed)objectRef).VerifyNotDisposed();
+        objectRef.VerifyNotDisposed();
     }
 
     public IFileTypeCustomMetadata Custom
@@ -150,7 +150,7 @@ internal sealed class IFileTypeDocumentMetadataProxy
     public IFileTypeDocumentMetadata Clone()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeDocumentMetadata)InnerRef).Clone();
+        return InnerRef.Clone();
     }
 
     /// <summary>
@@ -161,7 +161,7 @@ internal sealed class IFileTypeDocumentMetadataProxy
     public void ReplaceFrom(IReadOnlyFileTypeMetadata source)
     {
         VerifyNotDisposed();
-        ((IFileTypeMetadata)InnerRef).ReplaceFrom(source);
+        InnerRef.ReplaceFrom(source);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -170,7 +170,7 @@ internal sealed class IFileTypeDocumentMetadataProxy
         [NotNullWhen(true)] out IFileTypeMetadataSection? section)
     {
         VerifyNotDisposed();
-        return ((IFileTypeMetadata)InnerRef).TryGetSection(sectionKind, out section);
+        return InnerRef.TryGetSection(sectionKind, out section);
     }
 
     public IReadOnlyList<FileTypeMetadataSectionKind> SectionKinds
@@ -179,7 +179,7 @@ internal sealed class IFileTypeDocumentMetadataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadata)InnerRef).SectionKinds;
+            return InnerRef.SectionKinds;
         }
     }
 
@@ -203,7 +203,7 @@ internal sealed class IFileTypeDocumentMetadataProxy
                 EventHandler handler = (_eventSender, args) => value(this, args);
                 // The wrapper is registered before it is attached to the inner event.
                 AddEventHandler(value, handler, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadata)InnerRef).Changed += handler;
+                InnerRef.Changed += handler;
             }
         }
 
@@ -230,7 +230,7 @@ internal sealed class IFileTypeDocumentMetadataProxy
         [NotNullWhen(true)] out IReadOnlyFileTypeMetadataSection? section)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeMetadata)InnerRef).TryGetSection(sectionKind, out section);
+        return InnerRef.TryGetSection(sectionKind, out section);
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
         ObjectRefProxyOptions proxyOptions)
         : base(objectRef, proxyOptions)
     {
-        ((IIsDisposed)objectRef).VerifyNotDisposed();
+        objectRef.VerifyNotDisposed();
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IFileTypeDocument)InnerRef).Metadata;
+            return InnerRef.Metadata;
         }
     }
 
@@ -81,7 +81,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IFileTypeDocument)InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
 
         // The setter is checked for disposal as well, so a disposed proxy cannot change the inner
@@ -90,7 +90,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
         set
         {
             VerifyNotDisposed();
-            ((IFileTypeDocument)InnerRef).Resolution = value;
+            InnerRef.Resolution = value;
         }
     }
     
@@ -105,7 +105,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
     public void SetColorContext(IColorContext colorContext)
     {
         VerifyNotDisposed();
-        ((IFileTypeDocument)InnerRef).SetColorContext(colorContext);
+        InnerRef.SetColorContext(colorContext);
     }
 
     IReadOnlyFileTypeLayerList<TPixel> IReadOnlyFileTypeDocument<TPixel>.Layers
@@ -124,7 +124,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -154,7 +154,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -174,7 +174,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -182,7 +182,7 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
     public IColorContext GetColorContext()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeDocument)InnerRef).GetColorContext();
+        return InnerRef.GetColorContext();
     }
 
     /// <summary>
@@ -196,14 +196,14 @@ internal sealed class IFileTypeDocumentProxy<TPixel>
     public IFileTypeCompositeBitmap GetCompositeBitmap(in PixelFormat pixelFormat)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeDocument)InnerRef).GetCompositeBitmap(in pixelFormat);
+        return InnerRef.GetCompositeBitmap(in pixelFormat);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IColorProfile? TryGetColorProfile()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeDocument)InnerRef).TryGetColorProfile();
+        return InnerRef.TryGetColorProfile();
     }
     
     /// <summary>

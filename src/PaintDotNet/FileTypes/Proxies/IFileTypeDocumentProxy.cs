@@ -56,7 +56,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeDocument)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -100,7 +100,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeDocument)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -132,7 +132,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public PaintDotNet.Imaging.IColorContext GetColorContext()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).GetColorContext();
+            return InnerRef.GetColorContext();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -141,7 +141,7 @@ namespace PaintDotNet.FileTypes.Proxies
             )
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).GetCompositeBitmap(in pixelFormat);
+            return InnerRef.GetCompositeBitmap(in pixelFormat);
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public PaintDotNet.Imaging.IColorProfile? TryGetColorProfile()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).TryGetColorProfile();
+            return InnerRef.TryGetColorProfile();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -179,7 +179,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeDocument)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 

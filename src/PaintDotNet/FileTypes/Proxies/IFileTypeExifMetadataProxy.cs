@@ -26,7 +26,7 @@ internal sealed class IFileTypeExifMetadataProxy
         ObjectRefProxyOptions proxyOptions)
         : base(objectRef, proxyOptions)
     {
-        ((IIsDisposed)objectRef).VerifyNotDisposed();
+        objectRef.VerifyNotDisposed();
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ internal sealed class IFileTypeExifMetadataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeExifMetadata)InnerRef).Items;
+            return InnerRef.Items;
         }
     }
 
@@ -62,7 +62,7 @@ internal sealed class IFileTypeExifMetadataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeExifMetadata)InnerRef).Paths;
+            return InnerRef.Paths;
         }
     }
 
@@ -70,14 +70,14 @@ internal sealed class IFileTypeExifMetadataProxy
     public IFileTypeExifMetadata Clone()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeExifMetadata)InnerRef).Clone();
+        return InnerRef.Clone();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool ContainsPath(ExifPropertyPath path)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeExifMetadata)InnerRef).ContainsPath(path);
+        return InnerRef.ContainsPath(path);
     }
 
     /// <summary>
@@ -88,14 +88,14 @@ internal sealed class IFileTypeExifMetadataProxy
     public ImmutableDictionary<ExifPropertyPath, ImmutableHashSet<ExifValue>> GetSnapshot()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeExifMetadata)InnerRef).GetSnapshot();
+        return InnerRef.GetSnapshot();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetItems(ExifPropertyPath path, out IEnumerable<ExifPropertyItem>? items)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeExifMetadata)InnerRef).TryGetItems(path, out items);
+        return InnerRef.TryGetItems(path, out items);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -104,7 +104,7 @@ internal sealed class IFileTypeExifMetadataProxy
         out IEnumerable<ExifValue>? values)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeExifMetadata)InnerRef).TryGetValues(path, out values);
+        return InnerRef.TryGetValues(path, out values);
     }
 
     public FileTypeMetadataSectionKind Kind
@@ -113,7 +113,7 @@ internal sealed class IFileTypeExifMetadataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -133,7 +133,7 @@ internal sealed class IFileTypeExifMetadataProxy
                 // delegate, so that removing the same delegate detaches that wrapper.
                 EventHandler handler = (_eventSender, args) => value(this, args);
                 AddEventHandler(value, handler, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += handler;
+                InnerRef.Changed += handler;
             }
         }
 
@@ -169,7 +169,7 @@ internal sealed class IFileTypeExifMetadataProxy
     public IEnumerator<KeyValuePair<ExifPropertyPath, IEnumerable<ExifValue>>> GetEnumerator()
     {
         VerifyNotDisposed();
-        return ((IEnumerable<KeyValuePair<ExifPropertyPath, IEnumerable<ExifValue>>>)InnerRef).GetEnumerator();
+        return InnerRef.GetEnumerator();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -102,7 +102,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public void Clear()
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataSectionTransaction)this.InnerRef).Clear();
+            InnerRef.Clear();
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public void ReplaceFrom(IReadOnlyFileTypeMetadataSection source)
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataSectionTransaction)this.InnerRef).ReplaceFrom(source);
+            InnerRef.ReplaceFrom(source);
         }
 
         /// <summary>
@@ -124,14 +124,14 @@ namespace PaintDotNet.FileTypes.Proxies
         public void Cancel()
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataTransaction)this.InnerRef).Cancel();
+            InnerRef.Cancel();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Commit()
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataTransaction)this.InnerRef).Commit();
+            InnerRef.Commit();
         }
 
         public IEnumerable<ExifPropertyItem> Items
@@ -140,7 +140,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeExifMetadata)this.InnerRef).Items;
+                return InnerRef.Items;
             }
         }
 
@@ -150,7 +150,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeExifMetadata)this.InnerRef).Paths;
+                return InnerRef.Paths;
             }
         }
 
@@ -161,35 +161,35 @@ namespace PaintDotNet.FileTypes.Proxies
         public IFileTypeExifMetadata Clone()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeExifMetadata)this.InnerRef).Clone();
+            return InnerRef.Clone();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool ContainsPath(ExifPropertyPath path)
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeExifMetadata)this.InnerRef).ContainsPath(path);
+            return InnerRef.ContainsPath(path);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public System.Collections.Immutable.ImmutableDictionary<ExifPropertyPath, System.Collections.Immutable.ImmutableHashSet<ExifValue>> GetSnapshot()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeExifMetadata)this.InnerRef).GetSnapshot();
+            return InnerRef.GetSnapshot();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool TryGetItems(ExifPropertyPath path, out IEnumerable<ExifPropertyItem> items)
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeExifMetadata)this.InnerRef).TryGetItems(path, out items);
+            return InnerRef.TryGetItems(path, out items);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool TryGetValues(ExifPropertyPath path, out IEnumerable<ExifValue> values)
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeExifMetadata)this.InnerRef).TryGetValues(path, out values);
+            return InnerRef.TryGetValues(path, out values);
         }
 
         public FileTypeMetadataSectionKind Kind
@@ -198,7 +198,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Kind;
+                return InnerRef.Kind;
             }
         }
 
@@ -226,7 +226,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 // The mapping is recorded before the inner event is hooked, so a removal made
                 // later can always find the wrapper.
                 AddEventHandler(value, proxiedHandler, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Changed += proxiedHandler;
+                InnerRef.Changed += proxiedHandler;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -265,7 +265,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public IEnumerator<KeyValuePair<ExifPropertyPath, IEnumerable<ExifValue>>> GetEnumerator()
         {
             VerifyNotDisposed();
-            return ((IEnumerable<KeyValuePair<ExifPropertyPath, IEnumerable<ExifValue>>>)this.InnerRef).GetEnumerator();
+            return InnerRef.GetEnumerator();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

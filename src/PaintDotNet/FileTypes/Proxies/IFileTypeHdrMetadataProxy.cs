@@ -51,7 +51,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeHdrMetadata)this.InnerRef).ContentMaxLuminanceNits;
+                return InnerRef.ContentMaxLuminanceNits;
             }
         }
 
@@ -61,7 +61,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeHdrMetadata)this.InnerRef).IsHdrDocument;
+                return InnerRef.IsHdrDocument;
             }
         }
 
@@ -71,7 +71,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeHdrMetadata)this.InnerRef).SceneReferredSdrWhiteLevelNits;
+                return InnerRef.SceneReferredSdrWhiteLevelNits;
             }
         }
 
@@ -79,14 +79,14 @@ namespace PaintDotNet.FileTypes.Proxies
         public IFileTypeHdrMetadata Clone()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeHdrMetadata)this.InnerRef).Clone();
+            return InnerRef.Clone();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public FileTypeHdrMetadataSnapshot GetSnapshot()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeHdrMetadata)this.InnerRef).GetSnapshot();
+            return InnerRef.GetSnapshot();
         }
 
         public FileTypeMetadataSectionKind Kind
@@ -95,7 +95,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Kind;
+                return InnerRef.Kind;
             }
         }
 
@@ -116,7 +116,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 // The mapping is stored before subscribing, so a later remove can find the wrapper
                 // delegate.
                 AddEventHandler(value, proxiedHandler, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Changed += proxiedHandler;
+                InnerRef.Changed += proxiedHandler;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -95,14 +95,14 @@ namespace PaintDotNet.FileTypes.Proxies
         public void Clear()
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataSectionTransaction)this.InnerRef).Clear();
+            InnerRef.Clear();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void ReplaceFrom(IReadOnlyFileTypeMetadataSection source)
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataSectionTransaction)this.InnerRef).ReplaceFrom(source);
+            InnerRef.ReplaceFrom(source);
         }
 
         /// <summary>
@@ -113,14 +113,14 @@ namespace PaintDotNet.FileTypes.Proxies
         public void Cancel()
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataTransaction)this.InnerRef).Cancel();
+            InnerRef.Cancel();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Commit()
         {
             VerifyNotDisposed();
-            ((IFileTypeMetadataTransaction)this.InnerRef).Commit();
+            InnerRef.Commit();
         }
 
         /// <summary>
@@ -161,14 +161,14 @@ namespace PaintDotNet.FileTypes.Proxies
         public IFileTypeHdrMetadata Clone()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeHdrMetadata)this.InnerRef).Clone();
+            return InnerRef.Clone();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public FileTypeHdrMetadataSnapshot GetSnapshot()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeHdrMetadata)this.InnerRef).GetSnapshot();
+            return InnerRef.GetSnapshot();
         }
 
         public FileTypeMetadataSectionKind Kind
@@ -177,7 +177,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Kind;
+                return InnerRef.Kind;
             }
         }
 
@@ -197,7 +197,7 @@ namespace PaintDotNet.FileTypes.Proxies
 
                 // The handler mapping is recorded before the inner subscription.
                 AddEventHandler(value, proxiedHandler, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Changed += proxiedHandler;
+                InnerRef.Changed += proxiedHandler;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]

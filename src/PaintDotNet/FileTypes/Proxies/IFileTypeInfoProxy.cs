@@ -44,7 +44,7 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IPluginInfo)InnerRef).AssemblyLocation;
+            return InnerRef.AssemblyLocation;
         }
     }
     public bool IsBuiltIn
@@ -52,7 +52,7 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IPluginInfo)InnerRef).IsBuiltIn;
+            return InnerRef.IsBuiltIn;
         }
     }
     public string Name
@@ -60,7 +60,7 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IPluginInfo)InnerRef).Name;
+            return InnerRef.Name;
         }
     }
     public PluginType PluginType
@@ -68,7 +68,7 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IPluginInfo)InnerRef).PluginType;
+            return InnerRef.PluginType;
         }
     }
     public IPluginSupportInfo SupportInfo
@@ -76,7 +76,7 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IPluginInfo)InnerRef).SupportInfo;
+            return InnerRef.SupportInfo;
         }
     }
     public Type Type
@@ -84,14 +84,14 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IPluginInfo)InnerRef).Type;
+            return InnerRef.Type;
         }
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool Equals(IPluginInfo other)
     {
         VerifyNotDisposed();
-        return ((IEquatable<IPluginInfo>)InnerRef).Equals(other);
+        return InnerRef.Equals(other);
     }
     [Obsolete("", true)]
     void IInternalImpl.InternalImplementationOnly()
@@ -103,14 +103,14 @@ internal sealed class IFileTypeInfoProxy
     public IFileType CreateInstance()
     {
         VerifyNotDisposed();
-        return ((IFileTypeInfo1)InnerRef).CreateInstance();
+        return InnerRef.CreateInstance();
     }
     public bool IsSavingConfigurable
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IFileTypeInfoOptionsCommon1)InnerRef).IsSavingConfigurable;
+            return InnerRef.IsSavingConfigurable;
         }
     }
     public IReadOnlyList<string> LoadExtensions
@@ -118,7 +118,7 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IFileTypeInfoOptionsCommon1)InnerRef).LoadExtensions;
+            return InnerRef.LoadExtensions;
         }
     }
     public IReadOnlyList<string> SaveExtensions
@@ -126,7 +126,7 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IFileTypeInfoOptionsCommon1)InnerRef).SaveExtensions;
+            return InnerRef.SaveExtensions;
         }
     }
     public bool SupportsCancellationExceptions
@@ -134,7 +134,7 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IFileTypeInfoOptionsCommon1)InnerRef).SupportsCancellationExceptions;
+            return InnerRef.SupportsCancellationExceptions;
         }
     }
     public bool SupportsSavingLayers
@@ -142,13 +142,13 @@ internal sealed class IFileTypeInfoProxy
         [MethodImpl(MethodImplOptions.AggressiveInlining)] get
         {
             VerifyNotDisposed();
-            return ((IFileTypeInfoOptionsCommon1)InnerRef).SupportsSavingLayers;
+            return InnerRef.SupportsSavingLayers;
         }
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool Equals(IFileTypeInfo other)
     {
         VerifyNotDisposed();
-        return ((IEquatable<IFileTypeInfo>)InnerRef).Equals(other);
+        return InnerRef.Equals(other);
     }
 }

@@ -50,7 +50,7 @@ internal sealed class IFileTypeIptcMetadataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeIptcMetadata)InnerRef).Items;
+            return InnerRef.Items;
         }
     }
 
@@ -60,7 +60,7 @@ internal sealed class IFileTypeIptcMetadataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeIptcMetadata)InnerRef).Keys;
+            return InnerRef.Keys;
         }
     }
 
@@ -68,35 +68,35 @@ internal sealed class IFileTypeIptcMetadataProxy
     public IFileTypeIptcMetadata Clone()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).Clone();
+        return InnerRef.Clone();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool ContainsKey(IptcPropertyKey key)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).ContainsKey(key);
+        return InnerRef.ContainsKey(key);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public ImmutableDictionary<IptcPropertyKey, ImmutableHashSet<IptcValue>> GetSnapshot()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).GetSnapshot();
+        return InnerRef.GetSnapshot();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetItems(IptcPropertyKey key, out IEnumerable<IptcPropertyItem> items)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).TryGetItems(key, out items);
+        return InnerRef.TryGetItems(key, out items);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetValues(IptcPropertyKey key, out IEnumerable<IptcValue> values)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).TryGetValues(key, out values);
+        return InnerRef.TryGetValues(key, out values);
     }
 
     public FileTypeMetadataSectionKind Kind
@@ -105,7 +105,7 @@ internal sealed class IFileTypeIptcMetadataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -123,7 +123,7 @@ internal sealed class IFileTypeIptcMetadataProxy
 
             var innerRefHandler = new EventHandler(Changed_ObjectRefProxy);
             AddEventHandler(value, innerRefHandler, removeChangedHandler);
-            ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += innerRefHandler;
+            InnerRef.Changed += innerRefHandler;
 
             void Changed_ObjectRefProxy(object? s, EventArgs e)
             {
@@ -154,7 +154,7 @@ internal sealed class IFileTypeIptcMetadataProxy
     public IEnumerator<KeyValuePair<IptcPropertyKey, IEnumerable<IptcValue>>> GetEnumerator()
     {
         VerifyNotDisposed();
-        return ((IEnumerable<KeyValuePair<IptcPropertyKey, IEnumerable<IptcValue>>>)InnerRef).GetEnumerator();
+        return InnerRef.GetEnumerator();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

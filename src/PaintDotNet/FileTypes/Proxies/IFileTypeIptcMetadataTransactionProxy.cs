@@ -98,28 +98,28 @@ internal sealed class IFileTypeIptcMetadataTransactionProxy
     public void Clear()
     {
         VerifyNotDisposed();
-        ((IFileTypeMetadataSectionTransaction)InnerRef).Clear();
+        InnerRef.Clear();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ReplaceFrom(IReadOnlyFileTypeMetadataSection source)
     {
         VerifyNotDisposed();
-        ((IFileTypeMetadataSectionTransaction)InnerRef).ReplaceFrom(source);
+        InnerRef.ReplaceFrom(source);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Cancel()
     {
         VerifyNotDisposed();
-        ((IFileTypeMetadataTransaction)InnerRef).Cancel();
+        InnerRef.Cancel();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Commit()
     {
         VerifyNotDisposed();
-        ((IFileTypeMetadataTransaction)InnerRef).Commit();
+        InnerRef.Commit();
     }
     public IEnumerable<IptcPropertyItem> Items
     {
@@ -127,7 +127,7 @@ internal sealed class IFileTypeIptcMetadataTransactionProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeIptcMetadata)InnerRef).Items;
+            return InnerRef.Items;
         }
     }
 
@@ -137,7 +137,7 @@ internal sealed class IFileTypeIptcMetadataTransactionProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeIptcMetadata)InnerRef).Keys;
+            return InnerRef.Keys;
         }
     }
 
@@ -145,35 +145,35 @@ internal sealed class IFileTypeIptcMetadataTransactionProxy
     public IFileTypeIptcMetadata Clone()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).Clone();
+        return InnerRef.Clone();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool ContainsKey(IptcPropertyKey key)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).ContainsKey(key);
+        return InnerRef.ContainsKey(key);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public ImmutableDictionary<IptcPropertyKey, ImmutableHashSet<IptcValue>> GetSnapshot()
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).GetSnapshot();
+        return InnerRef.GetSnapshot();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetItems(IptcPropertyKey key, out IEnumerable<IptcPropertyItem> items)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).TryGetItems(key, out items);
+        return InnerRef.TryGetItems(key, out items);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryGetValues(IptcPropertyKey key, out IEnumerable<IptcValue> values)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeIptcMetadata)InnerRef).TryGetValues(key, out values);
+        return InnerRef.TryGetValues(key, out values);
     }
 
     public FileTypeMetadataSectionKind Kind
@@ -182,7 +182,7 @@ internal sealed class IFileTypeIptcMetadataTransactionProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -200,7 +200,7 @@ internal sealed class IFileTypeIptcMetadataTransactionProxy
 
             var innerRefHandler = new EventHandler(Changed_ObjectRefProxy);
             AddEventHandler(value, innerRefHandler, removeChangedHandler);
-            ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += innerRefHandler;
+            InnerRef.Changed += innerRefHandler;
 
             void Changed_ObjectRefProxy(object? s, EventArgs e)
             {
@@ -231,7 +231,7 @@ internal sealed class IFileTypeIptcMetadataTransactionProxy
     public IEnumerator<KeyValuePair<IptcPropertyKey, IEnumerable<IptcValue>>> GetEnumerator()
     {
         VerifyNotDisposed();
-        return ((IEnumerable<KeyValuePair<IptcPropertyKey, IEnumerable<IptcValue>>>)InnerRef).GetEnumerator();
+        return InnerRef.GetEnumerator();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -67,7 +67,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             VerifyNotDisposed();
             // The clone comes from the wrapped object and is not wrapped in a proxy here.
-            return ((IReadOnlyFileTypeLayerMetadata)InnerRef).Clone();
+            return InnerRef.Clone();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -76,14 +76,14 @@ namespace PaintDotNet.FileTypes.Proxies
             // This overload takes whole-file metadata, unlike the layer-metadata overload above,
             // and forwards through the IFileTypeMetadata interface.
             VerifyNotDisposed();
-            ((IFileTypeMetadata)InnerRef).ReplaceFrom(source);
+            InnerRef.ReplaceFrom(source);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool TryGetSection(FileTypeMetadataSectionKind sectionKind, [NotNullWhen(true)] out IFileTypeMetadataSection? section)
         {
             VerifyNotDisposed();
-            return ((IFileTypeMetadata)InnerRef).TryGetSection(sectionKind, out section);
+            return InnerRef.TryGetSection(sectionKind, out section);
         }
 
         public IReadOnlyList<FileTypeMetadataSectionKind> SectionKinds
@@ -92,7 +92,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeMetadata)InnerRef).SectionKinds;
+                return InnerRef.SectionKinds;
             }
         }
 
@@ -152,7 +152,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public bool TryGetSection(FileTypeMetadataSectionKind sectionKind, [NotNullWhen(true)] out IReadOnlyFileTypeMetadataSection? section)
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadata)InnerRef).TryGetSection(sectionKind, out section);
+            return InnerRef.TryGetSection(sectionKind, out section);
         }
 
         [Obsolete("", true)]

@@ -36,14 +36,14 @@ internal sealed class IFileTypeLayerProxy<
             VerifyNotDisposed();
             // The cast picks the non-generic layer interface's member, so the call goes to the
             // wrapped object and not back into this property.
-            return ((IFileTypeLayer)InnerRef).BlendMode;
+            return InnerRef.BlendMode;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IFileTypeLayer)InnerRef).BlendMode = value;
+            InnerRef.BlendMode = value;
         }
     }
 
@@ -53,7 +53,7 @@ internal sealed class IFileTypeLayerProxy<
         get
         {
             VerifyNotDisposed();
-            return ((IFileTypeLayer)InnerRef).Metadata;
+            return InnerRef.Metadata;
         }
     }
 
@@ -63,14 +63,14 @@ internal sealed class IFileTypeLayerProxy<
         get
         {
             VerifyNotDisposed();
-            return ((IFileTypeLayer)InnerRef).Name;
+            return InnerRef.Name;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IFileTypeLayer)InnerRef).Name = value;
+            InnerRef.Name = value;
         }
     }
 
@@ -80,14 +80,14 @@ internal sealed class IFileTypeLayerProxy<
         get
         {
             VerifyNotDisposed();
-            return ((IFileTypeLayer)InnerRef).Opacity;
+            return InnerRef.Opacity;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IFileTypeLayer)InnerRef).Opacity = value;
+            InnerRef.Opacity = value;
         }
     }
 
@@ -97,14 +97,14 @@ internal sealed class IFileTypeLayerProxy<
         get
         {
             VerifyNotDisposed();
-            return ((IFileTypeLayer)InnerRef).Visible;
+            return InnerRef.Visible;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         set
         {
             VerifyNotDisposed();
-            ((IFileTypeLayer)InnerRef).Visible = value;
+            InnerRef.Visible = value;
         }
     }
 
@@ -114,7 +114,7 @@ internal sealed class IFileTypeLayerProxy<
         VerifyNotDisposed();
         // Returns the typed bitmap source for TPixel; the read-only interface's GetBitmap below
         // returns the untyped source instead.
-        return ((IReadOnlyFileTypeLayer<TPixel>)InnerRef).GetBitmap();
+        return InnerRef.GetBitmap();
     }
 
     //---- IReadOnlyFileTypeLayer implementation
@@ -158,7 +158,7 @@ internal sealed class IFileTypeLayerProxy<
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)InnerRef).NameRaw;
+            return InnerRef.NameRaw;
         }
     }
 
@@ -178,7 +178,7 @@ internal sealed class IFileTypeLayerProxy<
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -188,7 +188,7 @@ internal sealed class IFileTypeLayerProxy<
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 

@@ -151,7 +151,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeLayer)InnerRef).NameRaw;
+                return InnerRef.NameRaw;
             }
         }
 
@@ -171,7 +171,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeLayer)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -181,7 +181,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeLayer)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -203,7 +203,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public IFileTypeBitmapSource GetBitmap()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)InnerRef).GetBitmap();
+            return InnerRef.GetBitmap();
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ internal sealed class IFileTypeMetadataProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadata)InnerRef).SectionKinds;
+            return InnerRef.SectionKinds;
         }
     }
 
@@ -76,7 +76,7 @@ internal sealed class IFileTypeMetadataProxy
             // Records which forwarder belongs to the caller's handler before hooking the wrapped
             // event, so remove can later find and detach it.
             AddEventHandler(value, eventHandler, removeChangedHandler);
-            ((IReadOnlyFileTypeMetadata)InnerRef).Changed += eventHandler;
+            InnerRef.Changed += eventHandler;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -95,7 +95,7 @@ internal sealed class IFileTypeMetadataProxy
         VerifyNotDisposed();
         // Forwarded as is; the result comes straight from the wrapped object and is not wrapped
         // here.
-        return ((IReadOnlyFileTypeMetadata)InnerRef).Clone();
+        return InnerRef.Clone();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -104,7 +104,7 @@ internal sealed class IFileTypeMetadataProxy
         [NotNullWhen(true)] out IReadOnlyFileTypeMetadataSection? section)
     {
         VerifyNotDisposed();
-        return ((IReadOnlyFileTypeMetadata)InnerRef).TryGetSection(sectionKind, out section);
+        return InnerRef.TryGetSection(sectionKind, out section);
     }
 
     //---- IInternalImpl

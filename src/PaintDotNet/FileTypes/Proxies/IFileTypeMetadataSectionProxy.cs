@@ -35,7 +35,7 @@ internal sealed class IFileTypeMetadataSectionProxy
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -62,7 +62,7 @@ internal sealed class IFileTypeMetadataSectionProxy
             // The pairing must be stored before subscribing, so that remove can always find the
             // forwarder.
             AddEventHandler(value, eventHandler, removeChangedHandler);
-            ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += eventHandler;
+            InnerRef.Changed += eventHandler;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -88,6 +88,6 @@ internal sealed class IFileTypeMetadataSectionProxy
     public object Clone()
     {
         VerifyNotDisposed();
-        return ((ICloneable)InnerRef).Clone();
+        return InnerRef.Clone();
     }
 }

@@ -43,14 +43,14 @@ internal sealed class IFileTypeMetadataSectionTransactionProxy
         // Cancel and Commit come from the base transaction interface, so they are called through
         // that cast.
         VerifyNotDisposed();
-        ((IFileTypeMetadataTransaction)InnerRef).Cancel();
+        InnerRef.Cancel();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Commit()
     {
         VerifyNotDisposed();
-        ((IFileTypeMetadataTransaction)InnerRef).Commit();
+        InnerRef.Commit();
     }
 
     [Obsolete("", error: true)]

@@ -105,17 +105,17 @@ internal sealed class IFileTypeBitmapLayerProxy
     /// Setters check disposal before assigning, so a write to a released layer throws and never
     /// changes the wrapped object.
     /// </summary>
-    public PaintDotNet.LayerBlendMode BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode = value; } }
-    public PaintDotNet.FileTypes.IFileTypeLayerMetadata Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Metadata; } }
-    public string Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Name; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Name = value; } }
-    public float Opacity { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Opacity; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Opacity = value; } }
-    public bool Visible { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Visible; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Visible = value; } }
+    public PaintDotNet.LayerBlendMode BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.BlendMode; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); InnerRef.BlendMode = value; } }
+    public PaintDotNet.FileTypes.IFileTypeLayerMetadata Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Metadata; } }
+    public string Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Name; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); InnerRef.Name = value; } }
+    public float Opacity { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Opacity; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); InnerRef.Opacity = value; } }
+    public bool Visible { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Visible; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); InnerRef.Visible = value; } }
     #endregion
 
     #region Methods
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public PaintDotNet.Imaging.IBitmap GetBitmapInternal() { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeBitmapLayer)InnerRef).GetBitmapInternal(); }
+    public PaintDotNet.Imaging.IBitmap GetBitmapInternal() { VerifyNotDisposed(); return InnerRef.GetBitmapInternal(); }
     #endregion
     /// <summary>
     /// Explicit read-only implementations. Their names clash with the writable properties above, so
@@ -124,10 +124,10 @@ internal sealed class IFileTypeBitmapLayerProxy
     PaintDotNet.LayerBlendMode PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).BlendMode; } }
     PaintDotNet.FileTypes.IReadOnlyFileTypeLayerMetadata PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Metadata; } }
     string PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Name; } }
-    public string NameRaw { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).NameRaw; } }
+    public string NameRaw { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.NameRaw; } }
     float PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Opacity { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Opacity; } }
-    public PaintDotNet.Imaging.PixelFormat PixelFormat { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).PixelFormat; } }
-    public PaintDotNet.Rendering.SizeInt32 Size { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Size; } }
+    public PaintDotNet.Imaging.PixelFormat PixelFormat { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.PixelFormat; } }
+    public PaintDotNet.Rendering.SizeInt32 Size { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Size; } }
     bool PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Visible { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Visible; } }
     /// <summary>
     /// Read-only GetBitmap returns a source rather than the sink returned by the public GetBitmap.
@@ -174,17 +174,17 @@ internal sealed class IFileTypeBitmapLayerProxy<TPixel>
     PaintDotNet.FileTypes.IFileTypeBitmapSink PaintDotNet.FileTypes.IFileTypeBitmapLayer.GetBitmap() { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeBitmapLayer)InnerRef).GetBitmap(); }
 
     #region Properties
-    public PaintDotNet.LayerBlendMode BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).BlendMode = value; } }
-    public PaintDotNet.FileTypes.IFileTypeLayerMetadata Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Metadata; } }
-    public string Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Name; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Name = value; } }
-    public float Opacity { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Opacity; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Opacity = value; } }
-    public bool Visible { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Visible; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); ((PaintDotNet.FileTypes.IFileTypeLayer)InnerRef).Visible = value; } }
+    public PaintDotNet.LayerBlendMode BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.BlendMode; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); InnerRef.BlendMode = value; } }
+    public PaintDotNet.FileTypes.IFileTypeLayerMetadata Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Metadata; } }
+    public string Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Name; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); InnerRef.Name = value; } }
+    public float Opacity { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Opacity; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); InnerRef.Opacity = value; } }
+    public bool Visible { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Visible; } [MethodImpl(MethodImplOptions.AggressiveInlining)] set { VerifyNotDisposed(); InnerRef.Visible = value; } }
     #endregion
 
     #region Methods
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public PaintDotNet.Imaging.IBitmap<TPixel> GetBitmapInternal() { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeBitmapLayer<TPixel>)InnerRef).GetBitmapInternal(); }
+    public PaintDotNet.Imaging.IBitmap<TPixel> GetBitmapInternal() { VerifyNotDisposed(); return InnerRef.GetBitmapInternal(); }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     PaintDotNet.FileTypes.IFileTypeBitmapSource<TPixel> PaintDotNet.FileTypes.IReadOnlyFileTypeLayer<TPixel>.GetBitmap() { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer<TPixel>)InnerRef).GetBitmap(); }
     /// <summary>
@@ -197,10 +197,10 @@ internal sealed class IFileTypeBitmapLayerProxy<TPixel>
     PaintDotNet.LayerBlendMode PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.BlendMode { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).BlendMode; } }
     PaintDotNet.FileTypes.IReadOnlyFileTypeLayerMetadata PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Metadata { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Metadata; } }
     string PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Name { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Name; } }
-    public string NameRaw { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).NameRaw; } }
+    public string NameRaw { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.NameRaw; } }
     float PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Opacity { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Opacity; } }
-    public PaintDotNet.Imaging.PixelFormat PixelFormat { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).PixelFormat; } }
-    public PaintDotNet.Rendering.SizeInt32 Size { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Size; } }
+    public PaintDotNet.Imaging.PixelFormat PixelFormat { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.PixelFormat; } }
+    public PaintDotNet.Rendering.SizeInt32 Size { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Size; } }
     bool PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.Visible { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).Visible; } }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     PaintDotNet.FileTypes.IFileTypeBitmapSource PaintDotNet.FileTypes.IReadOnlyFileTypeLayer.GetBitmap() { VerifyNotDisposed(); return ((PaintDotNet.FileTypes.IReadOnlyFileTypeLayer)InnerRef).GetBitmap(); }
@@ -236,11 +236,11 @@ internal sealed class IFileTypeBitmapLockProxy
     /// Reads through IBitmapLock, where the buffer members are declared. BufferSize is a byte count
     /// and BufferStride is the byte distance between rows.
     /// </summary>
-    public unsafe void* Buffer { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).Buffer; } }
-    public nuint BufferSize { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).BufferSize; } }
-    public int BufferStride { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).BufferStride; } }
-    public PaintDotNet.Imaging.PixelFormat PixelFormat { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).PixelFormat; } }
-    public PaintDotNet.Rendering.SizeInt32 Size { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).Size; } }
+    public unsafe void* Buffer { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Buffer; } }
+    public nuint BufferSize { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.BufferSize; } }
+    public int BufferStride { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.BufferStride; } }
+    public PaintDotNet.Imaging.PixelFormat PixelFormat { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.PixelFormat; } }
+    public PaintDotNet.Rendering.SizeInt32 Size { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Size; } }
     #endregion
     // IInternalImpl
     [Obsolete("", error: true)]
@@ -271,16 +271,16 @@ internal sealed class IFileTypeBitmapLockProxy<TPixel>
     }
 
     #region Properties
-    public unsafe TPixel* Buffer { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock<TPixel>)InnerRef).Buffer; } }
+    public unsafe TPixel* Buffer { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Buffer; } }
     /// <summary>
     /// Explicit void* buffer required by the non-generic IBitmapLock, because the public Buffer
     /// returns TPixel*.
     /// </summary>
     unsafe void* PaintDotNet.Imaging.IBitmapLock.Buffer { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).Buffer; } }
-    public nuint BufferSize { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).BufferSize; } }
-    public int BufferStride { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).BufferStride; } }
-    public PaintDotNet.Imaging.PixelFormat PixelFormat { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).PixelFormat; } }
-    public PaintDotNet.Rendering.SizeInt32 Size { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return ((PaintDotNet.Imaging.IBitmapLock)InnerRef).Size; } }
+    public nuint BufferSize { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.BufferSize; } }
+    public int BufferStride { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.BufferStride; } }
+    public PaintDotNet.Imaging.PixelFormat PixelFormat { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.PixelFormat; } }
+    public PaintDotNet.Rendering.SizeInt32 Size { [MethodImpl(MethodImplOptions.AggressiveInlining)] get { VerifyNotDisposed(); return InnerRef.Size; } }
     #endregion
     // IInternalImpl
     [Obsolete("", error: true)]

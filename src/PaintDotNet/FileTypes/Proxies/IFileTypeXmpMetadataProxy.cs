@@ -54,7 +54,7 @@ internal sealed class IFileTypeXmpMetadataProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeXmpMetadata)this.InnerRef).XmpPacket;
+            return InnerRef.XmpPacket;
         }
     }
 
@@ -62,7 +62,7 @@ internal sealed class IFileTypeXmpMetadataProxy
     public IFileTypeXmpMetadata Clone ()
     {
         VerifyNotDisposed ();
-        return ((IReadOnlyFileTypeXmpMetadata)this.InnerRef).Clone ();
+        return InnerRef.Clone ();
     }
 
     public FileTypeMetadataSectionKind Kind
@@ -71,7 +71,7 @@ internal sealed class IFileTypeXmpMetadataProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -101,7 +101,7 @@ internal sealed class IFileTypeXmpMetadataProxy
                 // that was attached.
                 AddEventHandler (value, proxyValue, removeChangedHandler);
 
-                ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Changed += proxyValue;
+                InnerRef.Changed += proxyValue;
             }
         }
 

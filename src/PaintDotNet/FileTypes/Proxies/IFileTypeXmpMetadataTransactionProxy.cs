@@ -66,14 +66,14 @@ internal sealed class IFileTypeXmpMetadataTransactionProxy
     public void Clear ()
     {
         VerifyNotDisposed ();
-        ((IFileTypeMetadataSectionTransaction)this.InnerRef).Clear ();
+        InnerRef.Clear ();
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public void ReplaceFrom (IReadOnlyFileTypeMetadataSection source)
     {
         VerifyNotDisposed ();
-        ((IFileTypeMetadataSectionTransaction)this.InnerRef).ReplaceFrom (source);
+        InnerRef.ReplaceFrom (source);
     }
 
     /// <summary>
@@ -84,14 +84,14 @@ internal sealed class IFileTypeXmpMetadataTransactionProxy
     public void Cancel ()
     {
         VerifyNotDisposed ();
-        ((IFileTypeMetadataTransaction)this.InnerRef).Cancel ();
+        InnerRef.Cancel ();
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public void Commit ()
     {
         VerifyNotDisposed ();
-        ((IFileTypeMetadataTransaction)this.InnerRef).Commit ();
+        InnerRef.Commit ();
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ internal sealed class IFileTypeXmpMetadataTransactionProxy
     public IFileTypeXmpMetadata Clone ()
     {
         VerifyNotDisposed ();
-        return ((IReadOnlyFileTypeXmpMetadata)this.InnerRef).Clone ();
+        return InnerRef.Clone ();
     }
 
     public FileTypeMetadataSectionKind Kind
@@ -121,7 +121,7 @@ internal sealed class IFileTypeXmpMetadataTransactionProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -144,7 +144,7 @@ internal sealed class IFileTypeXmpMetadataTransactionProxy
                 // detach this exact wrapper.
                 AddEventHandler (value, proxyValue, removeChangedHandler);
 
-                ((IReadOnlyFileTypeMetadataSection)this.InnerRef).Changed += proxyValue;
+                InnerRef.Changed += proxyValue;
             }
         }
 

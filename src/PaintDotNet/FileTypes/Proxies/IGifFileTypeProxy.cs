@@ -38,7 +38,7 @@ internal sealed class IGifFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).Host;
+            return InnerRef.Host;
         }
     }
 
@@ -48,7 +48,7 @@ internal sealed class IGifFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).Info;
+            return InnerRef.Info;
         }
     }
 
@@ -58,7 +58,7 @@ internal sealed class IGifFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).IsBuiltIn;
+            return InnerRef.IsBuiltIn;
         }
     }
 
@@ -67,7 +67,7 @@ internal sealed class IGifFileTypeProxy
     {
         VerifyNotDisposed();
 
-        return ((IFileType)InnerRef).CreateLoader();
+        return InnerRef.CreateLoader();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -75,7 +75,7 @@ internal sealed class IGifFileTypeProxy
     {
         VerifyNotDisposed();
 
-        return ((IFileType)InnerRef).CreateSaver();
+        return InnerRef.CreateSaver();
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ internal sealed class IJpegFileTypeLoaderProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IFileTypeLoader)this.InnerRef).FileType;
+            return InnerRef.FileType;
         }
     }
 
@@ -48,7 +48,7 @@ internal sealed class IJpegFileTypeLoaderProxy
     public IFileTypeDocument Load (Stream input)
     {
         VerifyNotDisposed ();
-        return ((IFileTypeLoader)this.InnerRef).Load (input);
+        return InnerRef.Load (input);
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ internal sealed class IJpegFileTypeLoaderProxy
     public IFileTypeDocument Load (IFileTypeLoadContext context)
     {
         VerifyNotDisposed ();
-        return ((IFileTypeLoader)this.InnerRef).Load (context);
+        return InnerRef.Load (context);
     }
 
     [Obsolete ("", true)]

@@ -53,7 +53,7 @@ internal sealed class IJpegFileTypeProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IFileType)this.InnerRef).Host;
+            return InnerRef.Host;
         }
     }
 
@@ -63,7 +63,7 @@ internal sealed class IJpegFileTypeProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IFileType)this.InnerRef).Info;
+            return InnerRef.Info;
         }
     }
 
@@ -73,7 +73,7 @@ internal sealed class IJpegFileTypeProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IFileType)this.InnerRef).IsBuiltIn;
+            return InnerRef.IsBuiltIn;
         }
     }
 

@@ -54,7 +54,7 @@ internal sealed class IJpegFileTypeSaverProxy
     public void Save (IFileTypeSaveContext context)
     {
         VerifyNotDisposed ();
-        ((IFileTypeSaver)this.InnerRef).Save (context);
+        InnerRef.Save (context);
     }
 
     public IFileType FileType
@@ -63,7 +63,7 @@ internal sealed class IJpegFileTypeSaverProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IFileTypeSaver)this.InnerRef).FileType;
+            return InnerRef.FileType;
         }
     }
 
@@ -82,7 +82,7 @@ internal sealed class IJpegFileTypeSaverProxy
     public IFileTypeSaveOptionsControl CreateSaveOptionsControl ()
     {
         VerifyNotDisposed ();
-        return ((IFileTypeSaver)this.InnerRef).CreateSaveOptionsControl ();
+        return InnerRef.CreateSaveOptionsControl ();
     }
 
     /// <summary>
@@ -93,21 +93,21 @@ internal sealed class IJpegFileTypeSaverProxy
     public IFileTypeSaveOptions CreateSaveOptionsForDocument (IReadOnlyFileTypeDocument document, IFileTypeSaveOptions proposedOptions, IReadOnlyFileTypePropertyBag? metadataFromLoad)
     {
         VerifyNotDisposed ();
-        return ((IFileTypeSaver)this.InnerRef).CreateSaveOptionsForDocument (document, proposedOptions, metadataFromLoad);
+        return InnerRef.CreateSaveOptionsForDocument (document, proposedOptions, metadataFromLoad);
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public IFileTypeSaveOptions CreateSaveOptionsForDocument (ICreateSaveOptionsForDocumentContext context)
     {
         VerifyNotDisposed ();
-        return ((IFileTypeSaver)this.InnerRef).CreateSaveOptionsForDocument (context);
+        return InnerRef.CreateSaveOptionsForDocument (context);
     }
 
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
     public void Save (Stream output, IReadOnlyFileTypeDocument document, IFileTypeSaveOptions options, ProgressEventHandler? progressCallback = null)
     {
         VerifyNotDisposed ();
-        ((IFileTypeSaver)this.InnerRef).Save (output, document, options, progressCallback);
+        InnerRef.Save (output, document, options, progressCallback);
     }
 
     [Obsolete ("", true)]

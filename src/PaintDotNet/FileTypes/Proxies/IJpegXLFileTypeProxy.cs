@@ -39,7 +39,7 @@ internal sealed class IJpegXLFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).Host;
+            return InnerRef.Host;
         }
     }
 
@@ -49,7 +49,7 @@ internal sealed class IJpegXLFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).Info;
+            return InnerRef.Info;
         }
     }
 
@@ -59,7 +59,7 @@ internal sealed class IJpegXLFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).IsBuiltIn;
+            return InnerRef.IsBuiltIn;
         }
     }
 
@@ -68,7 +68,7 @@ internal sealed class IJpegXLFileTypeProxy
     {
         VerifyNotDisposed();
 
-        return ((IFileType)InnerRef).CreateLoader();
+        return InnerRef.CreateLoader();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -76,7 +76,7 @@ internal sealed class IJpegXLFileTypeProxy
     {
         VerifyNotDisposed();
 
-        return ((IFileType)InnerRef).CreateSaver();
+        return InnerRef.CreateSaver();
     }
 
     /// <summary>

@@ -32,7 +32,7 @@ internal sealed class INativeFileTypeDocumentProxy<TPixel>
         this.VerifyNotDisposed();
         // This goes through the non-generic INativeFileTypeDocument view of the target, not
         // through the generic interface this class implements.
-        return ((INativeFileTypeDocument)this.InnerRef).GetColorProfile();
+        return InnerRef.GetColorProfile();
     }
     
     /// <summary>
@@ -48,7 +48,7 @@ internal sealed class INativeFileTypeDocumentProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument<TPixel>)this.InnerRef).Layers;
+            return InnerRef.Layers;
         }
     }
 
@@ -58,7 +58,7 @@ internal sealed class INativeFileTypeDocumentProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -82,7 +82,7 @@ internal sealed class INativeFileTypeDocumentProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Metadata;
+            return InnerRef.Metadata;
         }
     }
 
@@ -92,7 +92,7 @@ internal sealed class INativeFileTypeDocumentProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -102,7 +102,7 @@ internal sealed class INativeFileTypeDocumentProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -112,7 +112,7 @@ internal sealed class INativeFileTypeDocumentProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -120,21 +120,21 @@ internal sealed class INativeFileTypeDocumentProxy<TPixel>
     public IColorContext? GetColorContext()
     {
         this.VerifyNotDisposed();
-        return ((IReadOnlyFileTypeDocument)this.InnerRef).GetColorContext();
+        return InnerRef.GetColorContext();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IFileTypeCompositeBitmap GetCompositeBitmap(in PixelFormat pixelFormat)
     {
         this.VerifyNotDisposed();
-        return ((IReadOnlyFileTypeDocument)this.InnerRef).GetCompositeBitmap(in pixelFormat);
+        return InnerRef.GetCompositeBitmap(in pixelFormat);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IColorProfile? TryGetColorProfile()
     {
         this.VerifyNotDisposed();
-        return ((IReadOnlyFileTypeDocument)this.InnerRef).TryGetColorProfile();
+        return InnerRef.TryGetColorProfile();
     }
 
     /// <summary>

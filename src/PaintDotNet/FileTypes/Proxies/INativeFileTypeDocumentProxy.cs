@@ -48,7 +48,7 @@ internal sealed class INativeFileTypeDocumentProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
 
@@ -58,7 +58,7 @@ internal sealed class INativeFileTypeDocumentProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Layers;
+            return InnerRef.Layers;
         }
     }
 
@@ -68,7 +68,7 @@ internal sealed class INativeFileTypeDocumentProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Metadata;
+            return InnerRef.Metadata;
         }
     }
 
@@ -78,7 +78,7 @@ internal sealed class INativeFileTypeDocumentProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -88,7 +88,7 @@ internal sealed class INativeFileTypeDocumentProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -102,7 +102,7 @@ internal sealed class INativeFileTypeDocumentProxy
         get
         {
             VerifyNotDisposed ();
-            return ((IReadOnlyFileTypeDocument)this.InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -110,7 +110,7 @@ internal sealed class INativeFileTypeDocumentProxy
     public IColorContext GetColorContext ()
     {
         VerifyNotDisposed ();
-        return ((IReadOnlyFileTypeDocument)this.InnerRef).GetColorContext ();
+        return InnerRef.GetColorContext ();
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ internal sealed class INativeFileTypeDocumentProxy
     public IFileTypeCompositeBitmap GetCompositeBitmap (in PixelFormat pixelFormat)
     {
         VerifyNotDisposed ();
-        return ((IReadOnlyFileTypeDocument)this.InnerRef).GetCompositeBitmap (in pixelFormat);
+        return InnerRef.GetCompositeBitmap (in pixelFormat);
     }
 
     /// <summary>
@@ -134,7 +134,7 @@ internal sealed class INativeFileTypeDocumentProxy
     public IColorProfile? TryGetColorProfile ()
     {
         VerifyNotDisposed ();
-        return ((IReadOnlyFileTypeDocument)this.InnerRef).TryGetColorProfile ();
+        return InnerRef.TryGetColorProfile ();
     }
 
     [Obsolete ("", true)]

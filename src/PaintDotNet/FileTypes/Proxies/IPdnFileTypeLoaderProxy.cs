@@ -31,7 +31,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // The cast picks the interface that declares FileType, so the call binds to that
                 // interface's member and not to a same-named one elsewhere.
-                return ((IFileTypeLoader)InnerRef).FileType;
+                return InnerRef.FileType;
             }
         }
 
@@ -40,7 +40,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public IFileTypeDocument Load(Stream input)
         {
             VerifyNotDisposed();
-            return ((IFileTypeLoader)InnerRef).Load(input);
+            return InnerRef.Load(input);
         }
 
         /// <inheritdoc/>
@@ -48,7 +48,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public IFileTypeDocument Load(IFileTypeLoadContext context)
         {
             VerifyNotDisposed();
-            return ((IFileTypeLoader)InnerRef).Load(context);
+            return InnerRef.Load(context);
         }
 
         /// <inheritdoc/>
@@ -66,7 +66,7 @@ namespace PaintDotNet.FileTypes.Proxies
             VerifyNotDisposed();
             // Thumbnail loading lives on a separate interface, so the wrapped object must also
             // implement IFileTypeThumbnailLoader or this cast throws.
-            return ((IFileTypeThumbnailLoader)InnerRef).TryLoadThumbnail(stream);
+            return InnerRef.TryLoadThumbnail(stream);
         }
     }
 }

@@ -50,7 +50,7 @@ internal sealed class IPdnFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).Host;
+            return InnerRef.Host;
         }
     }
 
@@ -60,7 +60,7 @@ internal sealed class IPdnFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).Info;
+            return InnerRef.Info;
         }
     }
 
@@ -70,7 +70,7 @@ internal sealed class IPdnFileTypeProxy
         get
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).IsBuiltIn;
+            return InnerRef.IsBuiltIn;
         }
     }
 
@@ -91,7 +91,7 @@ internal sealed class IPdnFileTypeProxy
     {
         VerifyNotDisposed();
 
-        return ((IFileType)InnerRef).CreateSaver();
+        return InnerRef.CreateSaver();
     }
 
     [Obsolete("", error: true)]

@@ -38,7 +38,7 @@ internal sealed class IPngFileTypeLoaderProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IFileTypeLoader)this.InnerRef).FileType;
+            return InnerRef.FileType;
         }
     }
 
@@ -46,14 +46,14 @@ internal sealed class IPngFileTypeLoaderProxy
     public IFileTypeDocument Load(Stream input)
     {
         this.VerifyNotDisposed();
-        return ((IFileTypeLoader)this.InnerRef).Load(input);
+        return InnerRef.Load(input);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IFileTypeDocument Load(IFileTypeLoadContext context)
     {
         this.VerifyNotDisposed();
-        return ((IFileTypeLoader)this.InnerRef).Load(context);
+        return InnerRef.Load(context);
     }
 
     [Obsolete("", true)]

@@ -70,7 +70,7 @@ internal sealed class IPngFileTypeProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IFileType)this.InnerRef).Host;
+            return InnerRef.Host;
         }
     }
 
@@ -80,7 +80,7 @@ internal sealed class IPngFileTypeProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IFileType)this.InnerRef).Info;
+            return InnerRef.Info;
         }
     }
 
@@ -90,7 +90,7 @@ internal sealed class IPngFileTypeProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IFileType)this.InnerRef).IsBuiltIn;
+            return InnerRef.IsBuiltIn;
         }
     }
 

@@ -50,7 +50,7 @@ internal sealed class IPngFileTypeSaverProxy
     public IFileTypeSaveOptionsControl CreateSaveOptionsControl()
     {
         this.VerifyNotDisposed();
-        return ((IFileTypeSaver)this.InnerRef).CreateSaveOptionsControl();
+        return InnerRef.CreateSaveOptionsControl();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -60,14 +60,14 @@ internal sealed class IPngFileTypeSaverProxy
         IReadOnlyFileTypePropertyBag metadataFromLoad)
     {
         this.VerifyNotDisposed();
-        return ((IFileTypeSaver)this.InnerRef).CreateSaveOptionsForDocument(document, proposedOptions, metadataFromLoad);
+        return InnerRef.CreateSaveOptionsForDocument(document, proposedOptions, metadataFromLoad);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IFileTypeSaveOptions CreateSaveOptionsForDocument(ICreateSaveOptionsForDocumentContext context)
     {
         this.VerifyNotDisposed();
-        return ((IFileTypeSaver)this.InnerRef).CreateSaveOptionsForDocument(context);
+        return InnerRef.CreateSaveOptionsForDocument(context);
     }
 
     /// <summary>
@@ -92,14 +92,14 @@ internal sealed class IPngFileTypeSaverProxy
         ProgressEventHandler? progressCallback = null)
     {
         this.VerifyNotDisposed();
-        ((IFileTypeSaver)this.InnerRef).Save(output, document, options, progressCallback);
+        InnerRef.Save(output, document, options, progressCallback);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Save(IFileTypeSaveContext context)
     {
         this.VerifyNotDisposed();
-        ((IFileTypeSaver)this.InnerRef).Save(context);
+        InnerRef.Save(context);
     }
 
     public IFileType FileType
@@ -108,7 +108,7 @@ internal sealed class IPngFileTypeSaverProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IFileTypeSaver)this.InnerRef).FileType;
+            return InnerRef.FileType;
         }
     }
 

@@ -50,7 +50,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).BlendMode;
+            return InnerRef.BlendMode;
         }
     }
 
@@ -60,7 +60,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Metadata;
+            return InnerRef.Metadata;
         }
     }
 
@@ -70,7 +70,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Name;
+            return InnerRef.Name;
         }
     }
 
@@ -80,7 +80,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).NameRaw;
+            return InnerRef.NameRaw;
         }
     }
 
@@ -90,7 +90,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Opacity;
+            return InnerRef.Opacity;
         }
     }
 
@@ -100,7 +100,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -110,7 +110,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -120,7 +120,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Visible;
+            return InnerRef.Visible;
         }
     }
 
@@ -128,7 +128,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy
     public IFileTypeBitmapSource GetBitmap()
     {
         this.VerifyNotDisposed();
-        return ((IReadOnlyFileTypeLayer)this.InnerRef).GetBitmap();
+        return InnerRef.GetBitmap();
     }
 
     [Obsolete("", true)]
@@ -182,7 +182,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
     public IFileTypeBitmapSource<TPixel> GetBitmap()
     {
         this.VerifyNotDisposed();
-        return ((IReadOnlyFileTypeLayer<TPixel>)this.InnerRef).GetBitmap();
+        return InnerRef.GetBitmap();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -198,7 +198,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).BlendMode;
+            return InnerRef.BlendMode;
         }
     }
 
@@ -208,7 +208,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Metadata;
+            return InnerRef.Metadata;
         }
     }
 
@@ -218,7 +218,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Name;
+            return InnerRef.Name;
         }
     }
 
@@ -228,7 +228,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).NameRaw;
+            return InnerRef.NameRaw;
         }
     }
 
@@ -238,7 +238,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Opacity;
+            return InnerRef.Opacity;
         }
     }
 
@@ -248,7 +248,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -258,7 +258,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -268,7 +268,7 @@ internal sealed class IReadOnlyFileTypeBitmapLayerProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IReadOnlyFileTypeLayer)this.InnerRef).Visible;
+            return InnerRef.Visible;
         }
     }
 

@@ -51,7 +51,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // Kind and Changed belong to the metadata section interface, so the inner
                 // reference is cast to reach those members.
-                return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+                return InnerRef.Kind;
             }
         }
 
@@ -77,7 +77,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 // Records the pair with the base class before subscribing on the inner object, so
                 // the base can unhook the inner handler later through removeChangedHandler.
                 AddEventHandler(value, innerHandler, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += innerHandler;
+                InnerRef.Changed += innerHandler;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -103,7 +103,7 @@ namespace PaintDotNet.FileTypes.Proxies
             VerifyNotDisposed();
             // The snapshot comes from the property bag interface; the dictionary members below are
             // reached by casting in the same way.
-            return ((IReadOnlyFileTypePropertyBag)InnerRef).GetSnapshot();
+            return InnerRef.GetSnapshot();
         }
 
         public IEnumerable<string> Keys
@@ -112,7 +112,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyDictionary<string, string>)InnerRef).Keys;
+                return InnerRef.Keys;
             }
         }
 
@@ -132,7 +132,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyDictionary<string, string>)InnerRef).Values;
+                return InnerRef.Values;
             }
         }
 
@@ -140,14 +140,14 @@ namespace PaintDotNet.FileTypes.Proxies
         public bool ContainsKey(string key)
         {
             VerifyNotDisposed();
-            return ((IReadOnlyDictionary<string, string>)InnerRef).ContainsKey(key);
+            return InnerRef.ContainsKey(key);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool TryGetValue(string key, [MaybeNullWhen(false)] out string value)
         {
             VerifyNotDisposed();
-            return ((IReadOnlyDictionary<string, string>)InnerRef).TryGetValue(key, out value);
+            return InnerRef.TryGetValue(key, out value);
         }
 
         public int Count
@@ -156,7 +156,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyCollection<KeyValuePair<string, string>>)InnerRef).Count;
+                return InnerRef.Count;
             }
         }
 
@@ -164,7 +164,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
         {
             VerifyNotDisposed();
-            return ((IEnumerable<KeyValuePair<string, string>>)InnerRef).GetEnumerator();
+            return InnerRef.GetEnumerator();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -105,7 +105,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // SectionKinds, Changed and TryGetSection are declared on the base metadata
                 // interface, hence the cast.
-                return ((IReadOnlyFileTypeMetadata)InnerRef).SectionKinds;
+                return InnerRef.SectionKinds;
             }
         }
 
@@ -131,7 +131,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 // Registers the pair with the base class before hooking the inner event, so the
                 // base can detach the inner handler through removeChangedHandler.
                 AddEventHandler(value, innerHandler, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadata)InnerRef).Changed += innerHandler;
+                InnerRef.Changed += innerHandler;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -162,7 +162,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             VerifyNotDisposed();
             // When the result is false the section is null, matching the NotNullWhen contract.
-            return ((IReadOnlyFileTypeMetadata)InnerRef).TryGetSection(sectionKind, out section);
+            return InnerRef.TryGetSection(sectionKind, out section);
         }
 
         [Obsolete("", true)]

@@ -59,7 +59,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // Members declared only on the non-generic interface are reached by casting the
                 // inner reference.
-                return ((IReadOnlyFileTypeDocument)InnerRef).Factory;
+                return InnerRef.Factory;
             }
         }
 
@@ -79,7 +79,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeDocument)InnerRef).Metadata;
+                return InnerRef.Metadata;
             }
         }
 
@@ -89,7 +89,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeDocument)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -99,7 +99,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeDocument)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -109,7 +109,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeDocument)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -117,21 +117,21 @@ namespace PaintDotNet.FileTypes.Proxies
         public IColorContext GetColorContext()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).GetColorContext();
+            return InnerRef.GetColorContext();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IFileTypeCompositeBitmap GetCompositeBitmap(in PixelFormat pixelFormat)
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).GetCompositeBitmap(in pixelFormat);
+            return InnerRef.GetCompositeBitmap(in pixelFormat);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IColorProfile? TryGetColorProfile()
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeDocument)InnerRef).TryGetColorProfile();
+            return InnerRef.TryGetColorProfile();
         }
 
         /// <summary>

@@ -99,7 +99,7 @@ internal sealed class IReadOnlyFileTypeExifMetadataProxy :
             VerifyNotDisposed();
             // Kind is read through the base section interface because it is declared there, not on
             // the EXIF interface.
-            return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -127,7 +127,7 @@ internal sealed class IReadOnlyFileTypeExifMetadataProxy :
             // registered pairing to find the wrapping delegate, because the inner event holds that
             // delegate and not the caller's handler.
             AddEventHandler(value, proxyHandler, removeChangedHandler);
-            ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += proxyHandler;
+            InnerRef.Changed += proxyHandler;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -167,7 +167,7 @@ internal sealed class IReadOnlyFileTypeExifMetadataProxy :
         VerifyNotDisposed();
         // The cast picks the key/value enumerator that the inner interface declares. The
         // enumerator is returned unwrapped.
-        return ((IEnumerable<KeyValuePair<ExifPropertyPath, IEnumerable<ExifValue>>>)InnerRef).GetEnumerator();
+        return InnerRef.GetEnumerator();
     }
 
     // IEnumerable

@@ -81,7 +81,7 @@ internal sealed class IReadOnlyFileTypeHdrMetadataProxy :
         get
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -107,7 +107,7 @@ internal sealed class IReadOnlyFileTypeHdrMetadataProxy :
             // Registered before subscribing to the inner event, so a later removal can find the
             // wrapping delegate.
             AddEventHandler(value, proxyHandler, removeChangedHandler);
-            ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += proxyHandler;
+            InnerRef.Changed += proxyHandler;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

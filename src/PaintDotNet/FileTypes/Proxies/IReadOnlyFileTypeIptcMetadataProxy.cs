@@ -98,7 +98,7 @@ internal sealed class IReadOnlyFileTypeIptcMetadataProxy :
             VerifyNotDisposed();
             // Kind is declared on the base section interface, so the call goes through that
             // interface.
-            return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+            return InnerRef.Kind;
         }
     }
 
@@ -124,7 +124,7 @@ internal sealed class IReadOnlyFileTypeIptcMetadataProxy :
             // The pairing is recorded first so that removal can find the wrapping delegate the
             // inner event holds.
             AddEventHandler(value, proxyHandler, removeChangedHandler);
-            ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += proxyHandler;
+            InnerRef.Changed += proxyHandler;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -162,7 +162,7 @@ internal sealed class IReadOnlyFileTypeIptcMetadataProxy :
     {
         VerifyNotDisposed();
         // The cast selects the key/value enumerator declared on the inner interface.
-        return ((IEnumerable<KeyValuePair<IptcPropertyKey, IEnumerable<IptcValue>>>)InnerRef).GetEnumerator();
+        return InnerRef.GetEnumerator();
     }
 
     // IEnumerable

@@ -65,7 +65,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // SectionKinds comes from the base metadata interface, so the call goes through
                 // that interface explicitly.
-                return ((IReadOnlyFileTypeMetadata)InnerRef).SectionKinds;
+                return InnerRef.SectionKinds;
             }
         }
 
@@ -95,7 +95,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 // and detach the same converter later. Record it before subscribing to the inner
                 // event.
                 AddEventHandler(value, converter, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadata)InnerRef).Changed += converter;
+                InnerRef.Changed += converter;
             }
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             remove
@@ -120,7 +120,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public bool TryGetSection(FileTypeMetadataSectionKind sectionKind, [NotNullWhen(true)] out IReadOnlyFileTypeMetadataSection? section)
         {
             VerifyNotDisposed();
-            return ((IReadOnlyFileTypeMetadata)InnerRef).TryGetSection(sectionKind, out section);
+            return InnerRef.TryGetSection(sectionKind, out section);
         }
 
         // IInternalImpl

@@ -59,7 +59,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // The non-generic members are reached through IReadOnlyFileTypeLayer, because the
                 // generic interface only inherits them.
-                return((IReadOnlyFileTypeLayer)InnerRef).BlendMode;
+                return InnerRef.BlendMode;
             }
         }
 
@@ -72,7 +72,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // The metadata object is returned as the wrapped layer gives it and is not wrapped
                 // again here.
-                return((IReadOnlyFileTypeLayer)InnerRef).Metadata;
+                return InnerRef.Metadata;
             }
         }
 
@@ -83,7 +83,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return((IReadOnlyFileTypeLayer)InnerRef).Name;
+                return InnerRef.Name;
             }
         }
 
@@ -96,7 +96,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 VerifyNotDisposed();
                 // NameRaw and Name are separate members of the layer and each is forwarded on its
                 // own.
-                return((IReadOnlyFileTypeLayer)InnerRef).NameRaw;
+                return InnerRef.NameRaw;
             }
         }
 
@@ -107,7 +107,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return((IReadOnlyFileTypeLayer)InnerRef).Opacity;
+                return InnerRef.Opacity;
             }
         }
 
@@ -118,7 +118,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return((IReadOnlyFileTypeLayer)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -129,7 +129,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return((IReadOnlyFileTypeLayer)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -140,7 +140,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return((IReadOnlyFileTypeLayer)InnerRef).Visible;
+                return InnerRef.Visible;
             }
         }
 

@@ -66,7 +66,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IReadOnlyFileTypeMetadataSection)InnerRef).Kind;
+                return InnerRef.Kind;
             }
         }
 
@@ -92,7 +92,7 @@ namespace PaintDotNet.FileTypes.Proxies
                 // The converter is stored before the inner subscription so that remove can detach
                 // it later.
                 AddEventHandler(value, converter, removeChangedHandler);
-                ((IReadOnlyFileTypeMetadataSection)InnerRef).Changed += converter;
+                InnerRef.Changed += converter;
             }
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             remove

@@ -41,7 +41,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFileType)InnerRef).Host;
+                return InnerRef.Host;
             }
         }
 
@@ -52,7 +52,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFileType)InnerRef).Info;
+                return InnerRef.Info;
             }
         }
 
@@ -63,7 +63,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFileType)InnerRef).IsBuiltIn;
+                return InnerRef.IsBuiltIn;
             }
         }
 
@@ -74,7 +74,7 @@ namespace PaintDotNet.FileTypes.Proxies
             VerifyNotDisposed();
             // The loader comes straight from the wrapped object and is not wrapped again, so the
             // caller owns and disposes it.
-            return ((IFileType)InnerRef).CreateLoader();
+            return InnerRef.CreateLoader();
         }
 
         /// <inheritdoc/>
@@ -82,7 +82,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public IFileTypeSaver CreateSaver()
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).CreateSaver();
+            return InnerRef.CreateSaver();
         }
 
         /// <inheritdoc/>

@@ -39,7 +39,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFileType)InnerRef).Host;
+                return InnerRef.Host;
             }
         }
 
@@ -50,7 +50,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFileType)InnerRef).Info;
+                return InnerRef.Info;
             }
         }
 
@@ -61,7 +61,7 @@ namespace PaintDotNet.FileTypes.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IFileType)InnerRef).IsBuiltIn;
+                return InnerRef.IsBuiltIn;
             }
         }
 
@@ -71,7 +71,7 @@ namespace PaintDotNet.FileTypes.Proxies
         {
             VerifyNotDisposed();
             // The returned loader is not proxied, so its lifetime belongs to the caller.
-            return ((IFileType)InnerRef).CreateLoader();
+            return InnerRef.CreateLoader();
         }
 
         /// <inheritdoc/>
@@ -79,7 +79,7 @@ namespace PaintDotNet.FileTypes.Proxies
         public IFileTypeSaver CreateSaver()
         {
             VerifyNotDisposed();
-            return ((IFileType)InnerRef).CreateSaver();
+            return InnerRef.CreateSaver();
         }
 
         /// <inheritdoc/>

@@ -26,7 +26,7 @@ internal sealed class PngRawMetadataEncoder
     private static readonly bool deleteNonCicp = false;
 
     private const int ChunkOverhead = 4 + 4 + 4 /* length, type, CRC */;
-    private static ReadOnlySpan<byte> PngSignature => [(byte)137, (byte)80, (byte)78, (byte)71, (byte)13, (byte)10, (byte)26, (byte)10];
+    private static ReadOnlySpan<byte> PngSignature => [137, 80, 78, 71, 13, 10, 26, 10];
 
     public PngRawMetadataEncoder(Stream stream) => this.stream = stream;
     public void AddExifPropertyItem(ExifPropertyItem propertyItem) { }
@@ -68,7 +68,7 @@ internal sealed class PngRawMetadataEncoder
 
         // IHDR's end is 8 signature bytes plus 12 overhead plus its length; with the usual 13-byte
         // IHDR that is 33.
-        long insertPosition = checked(PngSignature.Length + ChunkOverhead + (long)ihdrLength);
+        long insertPosition = checked(PngSignature.Length + ChunkOverhead + ihdrLength);
         long scanPosition = insertPosition;
         long pixelPosition;
         long preexistingCicpPosition = -1;
@@ -101,7 +101,7 @@ internal sealed class PngRawMetadataEncoder
                 foundNonCicpToDelete = true;
             }
 
-            scanPosition = checked(scanPosition + ChunkOverhead + (long)chunkLength);
+            scanPosition = checked(scanPosition + ChunkOverhead + chunkLength);
         }
 
         // A cICP already at the insert position needs no move.

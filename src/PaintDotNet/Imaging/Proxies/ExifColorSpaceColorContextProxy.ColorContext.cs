@@ -13,7 +13,7 @@ public partial class ExifColorSpaceColorContextProxy
     ColorProfileBigHash? IColorContext.ProfileBytesBigHash { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => InnerRef.ProfileBytesBigHash; }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    ReadOnlyMemory<byte> IColorContext.GetProfileBytes() => ((IColorContext)InnerRef).GetProfileBytes();
+    ReadOnlyMemory<byte> IColorContext.GetProfileBytes() => InnerRef.GetProfileBytes();
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void InitializeFromExifColorSpace(ExifColorSpace exifColorSpace) => InnerRef.InitializeFromExifColorSpace(exifColorSpace);
@@ -25,7 +25,7 @@ public partial class ExifColorSpaceColorContextProxy
     public void InitializeFromMemory(ReadOnlySpan<byte> profileBytes) => InnerRef.InitializeFromMemory(profileBytes);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool Equals(IColorContext? other) => ((IEquatable<IColorContext>)InnerRef).Equals(other);
+    public bool Equals(IColorContext? other) => InnerRef.Equals(other);
 
     [Obsolete("", true)]
     void IInternalImpl.InternalImplementationOnly() => ((IInternalImpl)InnerRef).InternalImplementationOnly();

@@ -56,13 +56,13 @@ namespace PaintDotNet.Imaging.Proxies
                 // The cast to IBitmap picks that interface's Resolution, which has a setter.
                 // ILockedBitmap may expose the same member name through more than one base
                 // interface.
-                return ((IBitmap)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IBitmap)InnerRef).Resolution = value;
+                InnerRef.Resolution = value;
             }
         }
         // Methods
@@ -73,7 +73,7 @@ namespace PaintDotNet.Imaging.Proxies
             VerifyNotDisposed();
             // The lock comes back from the inner bitmap unwrapped, so its lifetime is managed on
             // its own and not through this proxy's disposed check.
-            return ((IBitmap)InnerRef).Lock(rect, lockOptions);
+            return InnerRef.Lock(rect, lockOptions);
         }
         /// <inheritdoc />
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -82,7 +82,7 @@ namespace PaintDotNet.Imaging.Proxies
             // The palette reference is handed straight to the inner bitmap; this proxy keeps no
             // copy of it.
             VerifyNotDisposed();
-            ((IBitmap)InnerRef).SetPalette(palette);
+            InnerRef.SetPalette(palette);
         }
     }
 }
@@ -133,7 +133,7 @@ namespace PaintDotNet.Imaging.Proxies
             // Parameters pass through untouched, including a null srcRect. Buffer size and stride
             // checks are left to the inner object.
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
         /// <inheritdoc />
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -142,7 +142,7 @@ namespace PaintDotNet.Imaging.Proxies
             VerifyNotDisposed();
             // The returned palette is not wrapped, so it is not tied to this proxy's disposed
             // state.
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
     }
 }
@@ -161,7 +161,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // Only the read of the pointer is guarded. Once returned, using the pointer after
                 // this proxy is disposed is not checked here.
-                return ((IBitmapLock)InnerRef).Buffer;
+                return InnerRef.Buffer;
             }
         }
         /// <inheritdoc />
@@ -173,7 +173,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // BufferSize is a nuint, so it can exceed uint range on 64-bit. Narrowing it for
                 // the uint bufferSize parameter of CopyPixels must check range first.
-                return ((IBitmapLock)InnerRef).BufferSize;
+                return InnerRef.BufferSize;
             }
         }
         /// <inheritdoc />
@@ -183,7 +183,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).BufferStride;
+                return InnerRef.BufferStride;
             }
         }
         /// <inheritdoc />
@@ -242,7 +242,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // Going through ILockedBitmap resolves the PixelFormat that is shared by the
                 // generic and non-generic interfaces.
-                return ((ILockedBitmap)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
         /// <inheritdoc />
@@ -252,7 +252,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((ILockedBitmap)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
         // Methods
@@ -263,7 +263,7 @@ namespace PaintDotNet.Imaging.Proxies
             VerifyNotDisposed();
             // This typed Lock returns IBitmapLock<TPixel>. The explicit IBitmap.Lock below serves
             // callers that only see the untyped interface.
-            return ((IBitmap<TPixel>)InnerRef).Lock(rect, lockOptions);
+            return InnerRef.Lock(rect, lockOptions);
         }
         // Proxy for more-derived property with a possibly unsafe-to-use interface
         /// <inheritdoc />
@@ -273,13 +273,13 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmap)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IBitmap)InnerRef).Resolution = value;
+                InnerRef.Resolution = value;
             }
         }
         // Proxy for more-derived method with a possibly unsafe-to-use interface
@@ -299,7 +299,7 @@ namespace PaintDotNet.Imaging.Proxies
             // SetPalette exists only on IBitmap, so the cast is needed to reach it from the
             // generic interface.
             VerifyNotDisposed();
-            ((IBitmap)InnerRef).SetPalette(palette);
+            InnerRef.SetPalette(palette);
         }
         // Proxies for anonymous interface implementations
         /// <inheritdoc />
@@ -339,14 +339,14 @@ namespace PaintDotNet.Imaging.Proxies
             // As in the non-generic proxy, the arguments are forwarded as given and the explicit
             // IBitmapSource.CopyPixels routes through here.
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
         /// <inheritdoc />
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
     }
 }
@@ -382,7 +382,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // The typed pointer steps in whole pixels. For a 4-byte TPixel, Buffer + 1 lands 4
                 // bytes further on, while the void* form needs byte offsets.
-                return ((IBitmapLock<TPixel>)InnerRef).Buffer;
+                return InnerRef.Buffer;
             }
         }
         // Proxy for property with a more-derived type in a base interface
@@ -407,7 +407,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // BufferSize and BufferStride come from the untyped IBitmapLock, so the generic
                 // lock reports them exactly as the non-generic lock does.
-                return ((IBitmapLock)InnerRef).BufferSize;
+                return InnerRef.BufferSize;
             }
         }
         /// <inheritdoc />
@@ -417,7 +417,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).BufferStride;
+                return InnerRef.BufferStride;
             }
         }
         /// <inheritdoc />
@@ -481,7 +481,7 @@ namespace PaintDotNet.Imaging.Proxies
             // GetColor is declared on ISolidColorBitmapSource, so the cast reaches it. The span is
             // passed through unchanged, and its length is left to the inner object to check.
             VerifyNotDisposed();
-            ((ISolidColorBitmapSource)InnerRef).GetColor(buffer);
+            InnerRef.GetColor(buffer);
         }
         // Properties
         /// <inheritdoc />
@@ -491,7 +491,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((ILockedBitmap)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
         /// <inheritdoc />
@@ -501,7 +501,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((ILockedBitmap)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
         // Proxy for more-derived property with a possibly unsafe-to-use interface
@@ -514,13 +514,13 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // The setter below writes through to the wrapped bitmap, so a resolution change is
                 // seen by every holder of the inner object.
-                return ((IBitmap)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IBitmap)InnerRef).Resolution = value;
+                InnerRef.Resolution = value;
             }
         }
         // Proxy for more-derived method with a possibly unsafe-to-use interface
@@ -530,7 +530,7 @@ namespace PaintDotNet.Imaging.Proxies
         {
             VerifyNotDisposed();
             // The returned lock is the inner object's own and is not wrapped by a proxy.
-            return ((IBitmap)InnerRef).Lock(rect, lockOptions);
+            return InnerRef.Lock(rect, lockOptions);
         }
         // Proxy for less-derived method with a possibly unsafe-to-use interface
         /// <inheritdoc />
@@ -538,7 +538,7 @@ namespace PaintDotNet.Imaging.Proxies
         public void SetPalette(IPalette palette)
         {
             VerifyNotDisposed();
-            ((IBitmap)InnerRef).SetPalette(palette);
+            InnerRef.SetPalette(palette);
         }
         // Proxies for anonymous interface implementations
         /// <inheritdoc />
@@ -578,14 +578,14 @@ namespace PaintDotNet.Imaging.Proxies
             // The public CopyPixels is the single guarded path. The explicit
             // IBitmapSource.CopyPixels at the end of this class calls into it.
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
         /// <inheritdoc />
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
         // Proxies for anonymous interface implementations
         /// <inheritdoc />
@@ -595,7 +595,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).Buffer;
+                return InnerRef.Buffer;
             }
         }
         /// <inheritdoc />
@@ -605,7 +605,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).BufferSize;
+                return InnerRef.BufferSize;
             }
         }
         /// <inheritdoc />
@@ -615,7 +615,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).BufferStride;
+                return InnerRef.BufferStride;
             }
         }
         /// <inheritdoc />
@@ -686,7 +686,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // The IBitmapSource members are reached through a cast because the solid-color
                 // interface inherits them.
-                return ((IBitmapSource)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
         /// <inheritdoc />
@@ -696,7 +696,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
         /// <inheritdoc />
@@ -706,7 +706,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
         // Methods
@@ -716,14 +716,14 @@ namespace PaintDotNet.Imaging.Proxies
         {
             // Arguments, including a null srcRect, are forwarded exactly as given.
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
         /// <inheritdoc />
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
         // Proxies for anonymous interface implementations
         /// <inheritdoc />
@@ -781,7 +781,7 @@ namespace PaintDotNet.Imaging.Proxies
             // The untyped GetColor is reached through the non-generic interface, so callers that
             // only know the byte layout still work on the generic source.
             VerifyNotDisposed();
-            ((ISolidColorBitmapSource)InnerRef).GetColor(buffer);
+            InnerRef.GetColor(buffer);
         }
         // Proxy for more-derived property with a possibly unsafe-to-use interface
         /// <inheritdoc />
@@ -791,7 +791,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
         // Proxy for more-derived property with a possibly unsafe-to-use interface
@@ -802,7 +802,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
         // Proxy for more-derived property with a possibly unsafe-to-use interface
@@ -813,7 +813,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
         // Proxy for more-derived method with a possibly unsafe-to-use interface
@@ -824,7 +824,7 @@ namespace PaintDotNet.Imaging.Proxies
             // Pixel copies from the generic source use the same untyped IBitmapSource path as the
             // non-generic proxy.
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
         // Proxy for more-derived method with a possibly unsafe-to-use interface
         /// <inheritdoc />
@@ -832,7 +832,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
         // Proxies for anonymous interface implementations
         /// <inheritdoc />

@@ -62,7 +62,7 @@ namespace PaintDotNet.Imaging.Proxies
 
             // The cast is needed because IBitmapCreateWindow<TPixel> has CreateClipper overloads
             // from both clipper interfaces, and the call has to go to the typed one.
-            var clipper = ((IBitmapSourceCreateClipper<TPixel>)InnerRef).CreateClipper(rect);
+            var clipper = InnerRef.CreateClipper(rect);
             return clipper;
         }
 

@@ -76,7 +76,7 @@ internal sealed class IBitmapDecoderInfoProxy
             VerifyNotDisposed();
             // Each codec-level property reads through an IBitmapCodecInfo cast. That cast throws
             // InvalidCastException if the wrapped object lacks the interface.
-            return ((IBitmapCodecInfo)InnerRef).ColorManagementVersion;
+            return InnerRef.ColorManagementVersion;
         }
     }
 
@@ -86,7 +86,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).ContainerFormat;
+            return InnerRef.ContainerFormat;
         }
     }
 
@@ -96,7 +96,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).DeviceManufacturer;
+            return InnerRef.DeviceManufacturer;
         }
     }
 
@@ -110,7 +110,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).DeviceModels;
+            return InnerRef.DeviceModels;
         }
     }
 
@@ -120,7 +120,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).FileExtensions;
+            return InnerRef.FileExtensions;
         }
     }
 
@@ -130,7 +130,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).MimeTypes;
+            return InnerRef.MimeTypes;
         }
     }
 
@@ -140,7 +140,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).PixelFormats;
+            return InnerRef.PixelFormats;
         }
     }
 
@@ -150,7 +150,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).SupportsAnimation;
+            return InnerRef.SupportsAnimation;
         }
     }
 
@@ -160,7 +160,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).SupportsChromaKey;
+            return InnerRef.SupportsChromaKey;
         }
     }
 
@@ -170,7 +170,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).SupportsLossless;
+            return InnerRef.SupportsLossless;
         }
     }
 
@@ -180,7 +180,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).SupportsMultiframe;
+            return InnerRef.SupportsMultiframe;
         }
     }
 
@@ -192,7 +192,7 @@ internal sealed class IBitmapDecoderInfoProxy
     public bool MatchesMimeType(string mimeType)
     {
         VerifyNotDisposed();
-        return ((IBitmapCodecInfo)InnerRef).MatchesMimeType(mimeType);
+        return InnerRef.MatchesMimeType(mimeType);
     }
 
     public string Author
@@ -203,7 +203,7 @@ internal sealed class IBitmapDecoderInfoProxy
             VerifyNotDisposed();
             // The component-level properties from here on read through IImagingComponentInfo in
             // the same way.
-            return ((IImagingComponentInfo)InnerRef).Author;
+            return InnerRef.Author;
         }
     }
 
@@ -213,7 +213,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentID;
+            return InnerRef.ComponentID;
         }
     }
 
@@ -223,7 +223,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentType;
+            return InnerRef.ComponentType;
         }
     }
 
@@ -233,7 +233,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).FriendlyName;
+            return InnerRef.FriendlyName;
         }
     }
 
@@ -243,7 +243,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SigningStatus;
+            return InnerRef.SigningStatus;
         }
     }
 
@@ -253,7 +253,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SpecificationVersion;
+            return InnerRef.SpecificationVersion;
         }
     }
 
@@ -263,7 +263,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Vendor;
+            return InnerRef.Vendor;
         }
     }
 
@@ -273,7 +273,7 @@ internal sealed class IBitmapDecoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Version;
+            return InnerRef.Version;
         }
     }
 

@@ -55,7 +55,7 @@ internal sealed class IBitmapEncoderInfoProxy
             VerifyNotDisposed();
             // Each codec-level property reads through an IBitmapCodecInfo cast. That cast throws
             // InvalidCastException if the wrapped object lacks the interface.
-            return ((IBitmapCodecInfo)InnerRef).ColorManagementVersion;
+            return InnerRef.ColorManagementVersion;
         }
     }
 
@@ -65,7 +65,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).ContainerFormat;
+            return InnerRef.ContainerFormat;
         }
     }
 
@@ -75,7 +75,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).DeviceManufacturer;
+            return InnerRef.DeviceManufacturer;
         }
     }
 
@@ -89,7 +89,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).DeviceModels;
+            return InnerRef.DeviceModels;
         }
     }
 
@@ -99,7 +99,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).FileExtensions;
+            return InnerRef.FileExtensions;
         }
     }
 
@@ -109,7 +109,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).MimeTypes;
+            return InnerRef.MimeTypes;
         }
     }
 
@@ -119,7 +119,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).PixelFormats;
+            return InnerRef.PixelFormats;
         }
     }
 
@@ -129,7 +129,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).SupportsAnimation;
+            return InnerRef.SupportsAnimation;
         }
     }
 
@@ -139,7 +139,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).SupportsChromaKey;
+            return InnerRef.SupportsChromaKey;
         }
     }
 
@@ -149,7 +149,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).SupportsLossless;
+            return InnerRef.SupportsLossless;
         }
     }
 
@@ -159,7 +159,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapCodecInfo)InnerRef).SupportsMultiframe;
+            return InnerRef.SupportsMultiframe;
         }
     }
 
@@ -171,7 +171,7 @@ internal sealed class IBitmapEncoderInfoProxy
     public bool MatchesMimeType(string mimeType)
     {
         VerifyNotDisposed();
-        return ((IBitmapCodecInfo)InnerRef).MatchesMimeType(mimeType);
+        return InnerRef.MatchesMimeType(mimeType);
     }
 
     public string Author
@@ -182,7 +182,7 @@ internal sealed class IBitmapEncoderInfoProxy
             VerifyNotDisposed();
             // The component-level properties from here on read through IImagingComponentInfo in
             // the same way.
-            return ((IImagingComponentInfo)InnerRef).Author;
+            return InnerRef.Author;
         }
     }
 
@@ -192,7 +192,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentID;
+            return InnerRef.ComponentID;
         }
     }
 
@@ -202,7 +202,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentType;
+            return InnerRef.ComponentType;
         }
     }
 
@@ -212,7 +212,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).FriendlyName;
+            return InnerRef.FriendlyName;
         }
     }
 
@@ -222,7 +222,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SigningStatus;
+            return InnerRef.SigningStatus;
         }
     }
 
@@ -232,7 +232,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SpecificationVersion;
+            return InnerRef.SpecificationVersion;
         }
     }
 
@@ -242,7 +242,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Vendor;
+            return InnerRef.Vendor;
         }
     }
 
@@ -252,7 +252,7 @@ internal sealed class IBitmapEncoderInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Version;
+            return InnerRef.Version;
         }
     }
 

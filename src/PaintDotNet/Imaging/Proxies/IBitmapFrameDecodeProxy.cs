@@ -85,7 +85,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // The cast to IBitmapSource picks the base interface's member by name, so the call
                 // resolves even if the derived interface redeclares the same member.
-                return ((IBitmapSource)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -96,7 +96,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -107,7 +107,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -120,7 +120,7 @@ namespace PaintDotNet.Imaging.Proxies
             in RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
 
         /// <inheritdoc/>
@@ -128,7 +128,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         /// <summary>

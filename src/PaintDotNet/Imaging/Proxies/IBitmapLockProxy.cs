@@ -173,7 +173,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).BufferSize;
+                return InnerRef.BufferSize;
             }
         }
 
@@ -184,7 +184,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).BufferStride;
+                return InnerRef.BufferStride;
             }
         }
 
@@ -195,7 +195,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -206,7 +206,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
     }

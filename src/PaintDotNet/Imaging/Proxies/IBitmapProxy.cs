@@ -54,7 +54,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmap)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
 
             // The setter is guarded too, so writing the resolution of a disposed bitmap fails the
@@ -63,7 +63,7 @@ namespace PaintDotNet.Imaging.Proxies
             set
             {
                 VerifyNotDisposed();
-                ((IBitmap)InnerRef).Resolution = value;
+                InnerRef.Resolution = value;
             }
         }
 
@@ -82,7 +82,7 @@ namespace PaintDotNet.Imaging.Proxies
         public void SetPalette(IPalette palette)
         {
             VerifyNotDisposed();
-            ((IBitmap)InnerRef).SetPalette(palette);
+            InnerRef.SetPalette(palette);
         }
 
         /// <inheritdoc />
@@ -92,7 +92,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -116,7 +116,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -129,7 +129,7 @@ namespace PaintDotNet.Imaging.Proxies
             in RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
 
         /// <inheritdoc/>
@@ -137,7 +137,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
     }
 }

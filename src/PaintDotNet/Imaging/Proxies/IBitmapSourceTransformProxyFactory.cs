@@ -87,7 +87,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -97,7 +97,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -107,7 +107,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -126,7 +126,7 @@ namespace PaintDotNet.Imaging.Proxies
             in Rendering.RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)this.InnerRef).CopyPixels(
+            InnerRef.CopyPixels(
                 pBuffer,
                 bufferStride,
                 bufferSize,
@@ -150,7 +150,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)this.InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         #endregion

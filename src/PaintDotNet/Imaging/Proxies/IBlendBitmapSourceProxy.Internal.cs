@@ -58,7 +58,7 @@ internal sealed class IBlendBitmapSourceProxy
             VerifyNotDisposed();
             // Casting to IBitmapSource picks the base interface member. This holds even if a
             // derived interface declares a member with the same name.
-            return ((IBitmapSource)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -68,7 +68,7 @@ internal sealed class IBlendBitmapSourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -78,7 +78,7 @@ internal sealed class IBlendBitmapSourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -90,14 +90,14 @@ internal sealed class IBlendBitmapSourceProxy
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        return ((IBitmapSource)InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

@@ -86,7 +86,7 @@ internal sealed class IBlendBitmapSourceProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -96,7 +96,7 @@ internal sealed class IBlendBitmapSourceProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -106,7 +106,7 @@ internal sealed class IBlendBitmapSourceProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -114,14 +114,14 @@ internal sealed class IBlendBitmapSourceProxy<TPixel>
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        return ((IBitmapSource)InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

@@ -91,7 +91,7 @@ namespace PaintDotNet.Imaging.Proxies
             // The explicit cast calls the wrapped object's IEquatable implementation, not
             // object.Equals. other is passed exactly as given, so the comparison rules are the
             // wrapped object's.
-            return ((IEquatable<IColorContext>)InnerRef).Equals(other);
+            return InnerRef.Equals(other);
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSourceTransform)this.InnerRef).Source;
+                return InnerRef.Source;
             }
         }
 
@@ -84,7 +84,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -94,7 +94,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -104,7 +104,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -119,7 +119,7 @@ namespace PaintDotNet.Imaging.Proxies
             in Rendering.RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)this.InnerRef).CopyPixels(
+            InnerRef.CopyPixels(
                 pBuffer,
                 bufferStride,
                 bufferSize,
@@ -142,7 +142,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)this.InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         #endregion

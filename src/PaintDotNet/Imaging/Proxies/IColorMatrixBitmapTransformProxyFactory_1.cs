@@ -56,7 +56,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // Matrix is read through the non-generic interface, because the generic interface
                 // reaches it from there.
-                return ((IColorMatrixBitmapTransform)this.InnerRef).Matrix;
+                return InnerRef.Matrix;
             }
         }
 
@@ -73,7 +73,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSourceTransform<TPixelIn>)this.InnerRef).Source;
+                return InnerRef.Source;
             }
         }
 
@@ -113,7 +113,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -123,7 +123,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -133,7 +133,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -148,7 +148,7 @@ namespace PaintDotNet.Imaging.Proxies
             in Rendering.RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)this.InnerRef).CopyPixels(
+            InnerRef.CopyPixels(
                 pBuffer,
                 bufferStride,
                 bufferSize,
@@ -171,7 +171,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)this.InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         #endregion

@@ -240,7 +240,7 @@ namespace PaintDotNet.Imaging.Proxies
         public bool Equals(IColorProfile? other)
         {
             VerifyNotDisposed();
-            return ((IEquatable<IColorProfile>)this.InnerRef).Equals(other);
+            return InnerRef.Equals(other);
         }
 
         #endregion
@@ -261,7 +261,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((PaintDotNet.ObjectModel.IResourceProvider)this.InnerRef).ResourceID;
+                return InnerRef.ResourceID;
             }
         }
 
@@ -271,7 +271,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((PaintDotNet.ObjectModel.IResourceProvider)this.InnerRef).ResourceVersion;
+                return InnerRef.ResourceVersion;
             }
         }
 
@@ -285,21 +285,21 @@ namespace PaintDotNet.Imaging.Proxies
         public bool CanUpdateResource(ComponentModel.IObjectRef resource, long oldVersion)
         {
             VerifyNotDisposed();
-            return ((PaintDotNet.ObjectModel.IResourceProvider)this.InnerRef).CanUpdateResource(resource, oldVersion);
+            return InnerRef.CanUpdateResource(resource, oldVersion);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ComponentModel.IObjectRef CreateResource(IServiceProvider services)
         {
             VerifyNotDisposed();
-            return ((PaintDotNet.ObjectModel.IResourceProvider)this.InnerRef).CreateResource(services);
+            return InnerRef.CreateResource(services);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void UpdateResource(IServiceProvider services, ComponentModel.IObjectRef resource, long oldVersion)
         {
             VerifyNotDisposed();
-            ((PaintDotNet.ObjectModel.IResourceProvider)this.InnerRef).UpdateResource(services, resource, oldVersion);
+            InnerRef.UpdateResource(services, resource, oldVersion);
         }
 
         #endregion

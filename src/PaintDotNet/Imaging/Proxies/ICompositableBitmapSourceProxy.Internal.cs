@@ -41,7 +41,7 @@ internal sealed class ICompositableBitmapSourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -51,7 +51,7 @@ internal sealed class ICompositableBitmapSourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -61,7 +61,7 @@ internal sealed class ICompositableBitmapSourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -69,14 +69,14 @@ internal sealed class ICompositableBitmapSourceProxy
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        return ((IBitmapSource)InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ internal sealed class ICompositeBitmapSourceProxy
             VerifyNotDisposed();
             // ColorContext is declared on IIccBitmapSource, so InnerRef is cast to that interface
             // to reach it.
-            return ((IIccBitmapSource)InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
 
@@ -72,7 +72,7 @@ internal sealed class ICompositeBitmapSourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -82,7 +82,7 @@ internal sealed class ICompositeBitmapSourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -92,7 +92,7 @@ internal sealed class ICompositeBitmapSourceProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -100,14 +100,14 @@ internal sealed class ICompositeBitmapSourceProxy
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        return ((IBitmapSource)InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

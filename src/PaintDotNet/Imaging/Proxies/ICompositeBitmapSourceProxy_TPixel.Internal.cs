@@ -38,7 +38,7 @@ internal sealed class ICompositeBitmapSourceProxy<TPixel>
         {
             VerifyNotDisposed();
             // Reads the profile through the non-generic ICompositeBitmapSource view of InnerRef.
-            return ((ICompositeBitmapSource)InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
 
@@ -48,7 +48,7 @@ internal sealed class ICompositeBitmapSourceProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((ICompositeBitmapSource)InnerRef).CompositingColorProfile;
+            return InnerRef.CompositingColorProfile;
         }
     }
 
@@ -58,7 +58,7 @@ internal sealed class ICompositeBitmapSourceProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IIccBitmapSource)InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
 
@@ -82,7 +82,7 @@ internal sealed class ICompositeBitmapSourceProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -92,7 +92,7 @@ internal sealed class ICompositeBitmapSourceProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -102,7 +102,7 @@ internal sealed class ICompositeBitmapSourceProxy<TPixel>
         get
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -110,14 +110,14 @@ internal sealed class ICompositeBitmapSourceProxy<TPixel>
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
         VerifyNotDisposed();
-        ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         VerifyNotDisposed();
-        return ((IBitmapSource)InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

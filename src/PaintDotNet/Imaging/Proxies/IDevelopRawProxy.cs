@@ -320,7 +320,7 @@ namespace PaintDotNet.Imaging.Proxies
                 // The explicit cast reaches the IBitmapFrameDecode member even when the wrapped
                 // object implements it explicitly. It throws InvalidCastException if that
                 // interface is not implemented.
-                return ((IBitmapFrameDecode)InnerRef).ColorContexts;
+                return InnerRef.ColorContexts;
             }
         }
 
@@ -330,7 +330,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapFrameDecode)InnerRef).Metadata;
+                return InnerRef.Metadata;
             }
         }
 
@@ -340,7 +340,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapFrameDecode)InnerRef).Thumbnail;
+                return InnerRef.Thumbnail;
             }
         }
 
@@ -350,7 +350,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -360,7 +360,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -370,7 +370,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -390,14 +390,14 @@ namespace PaintDotNet.Imaging.Proxies
             // pBuffer, bufferStride, bufferSize and srcRect are not checked against one another
             // here. srcRect is passed by read-only reference.
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ internal sealed class IFormatConverterInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Author;
+            return InnerRef.Author;
         }
     }
 
@@ -63,7 +63,7 @@ internal sealed class IFormatConverterInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentID;
+            return InnerRef.ComponentID;
         }
     }
 
@@ -73,7 +73,7 @@ internal sealed class IFormatConverterInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentType;
+            return InnerRef.ComponentType;
         }
     }
 
@@ -83,7 +83,7 @@ internal sealed class IFormatConverterInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).FriendlyName;
+            return InnerRef.FriendlyName;
         }
     }
 
@@ -93,7 +93,7 @@ internal sealed class IFormatConverterInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SigningStatus;
+            return InnerRef.SigningStatus;
         }
     }
 
@@ -103,7 +103,7 @@ internal sealed class IFormatConverterInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SpecificationVersion;
+            return InnerRef.SpecificationVersion;
         }
     }
 
@@ -113,7 +113,7 @@ internal sealed class IFormatConverterInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Vendor;
+            return InnerRef.Vendor;
         }
     }
 
@@ -123,7 +123,7 @@ internal sealed class IFormatConverterInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Version;
+            return InnerRef.Version;
         }
     }
 

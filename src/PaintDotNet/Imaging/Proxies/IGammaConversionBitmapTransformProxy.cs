@@ -31,7 +31,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
             this.VerifyNotDisposed();
             // The inner reference is cast to the non-generic interface so the call resolves to
             // that interface's member rather than to any same-named member on another interface.
-            return ((IGammaConversionBitmapTransform) InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
 
@@ -41,7 +41,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
         get
         {
             this.VerifyNotDisposed();
-            return ((IGammaConversionBitmapTransform) InnerRef).SourceColorProfile;
+            return InnerRef.SourceColorProfile;
         }
     }
 
@@ -51,7 +51,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
         get
         {
             this.VerifyNotDisposed();
-            return ((IGammaConversionBitmapTransform) InnerRef).SwizzleInputRgbToBgr;
+            return InnerRef.SwizzleInputRgbToBgr;
         }
     }
 
@@ -61,7 +61,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
         get
         {
             this.VerifyNotDisposed();
-            return ((IGammaConversionBitmapTransform) InnerRef).SwizzleOutputBgrToRgb;
+            return InnerRef.SwizzleOutputBgrToRgb;
         }
     }
 
@@ -73,7 +73,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
             this.VerifyNotDisposed();
             // This is the typed source. The explicit non-generic Source below forwards separately,
             // so the two are resolved independently on the inner object.
-            return ((IBitmapSourceTransform<TPixelSource>) InnerRef).Source;
+            return InnerRef.Source;
         }
     }
 
@@ -95,7 +95,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
             this.VerifyNotDisposed();
             // The ColorContext comes from the ICC source interface, which the transform also
             // implements.
-            return ((IIccBitmapSource) InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
 
@@ -117,7 +117,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -127,7 +127,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -137,7 +137,7 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -147,14 +147,14 @@ internal sealed class IGammaConversionBitmapTransformProxy<TPixelSource, TPixelD
         // The disposal check must come before the raw pointer write, so that a disposed wrapper
         // never forwards the buffer.
         this.VerifyNotDisposed();
-        ((IBitmapSource) InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         this.VerifyNotDisposed();
-        return ((IBitmapSource) InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

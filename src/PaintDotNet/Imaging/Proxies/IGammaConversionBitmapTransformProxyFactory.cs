@@ -101,7 +101,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSourceTransform)this.InnerRef).Source;
+                return InnerRef.Source;
             }
         }
 
@@ -119,7 +119,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IIccBitmapSource)this.InnerRef).ColorContext;
+                return InnerRef.ColorContext;
             }
         }
 
@@ -151,7 +151,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -161,7 +161,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -171,7 +171,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)this.InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -186,7 +186,7 @@ namespace PaintDotNet.Imaging.Proxies
             in Rendering.RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)this.InnerRef).CopyPixels(
+            InnerRef.CopyPixels(
                 pBuffer,
                 bufferStride,
                 bufferSize,
@@ -210,7 +210,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)this.InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         #endregion

@@ -26,7 +26,7 @@ internal sealed class IIccBitmapProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IIccBitmapSource) InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
 
@@ -36,7 +36,7 @@ internal sealed class IIccBitmapProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IIccBitmapSource) InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
 
@@ -46,7 +46,7 @@ internal sealed class IIccBitmapProxy<TPixel>
         this.VerifyNotDisposed();
         // The typed lock is forwarded through IBitmap of TPixel, so callers get the pixel-typed
         // lock returned by the inner bitmap.
-        return ((IBitmap<TPixel>) InnerRef).Lock(rect, lockOptions);
+        return InnerRef.Lock(rect, lockOptions);
     }
 
     public Vector2Double Resolution
@@ -55,7 +55,7 @@ internal sealed class IIccBitmapProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmap) InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -64,7 +64,7 @@ internal sealed class IIccBitmapProxy<TPixel>
             // The check runs before the write, so a disposed wrapper cannot change the inner
             // bitmap.
             this.VerifyNotDisposed();
-            ((IBitmap) InnerRef).Resolution = value;
+            InnerRef.Resolution = value;
         }
     }
 
@@ -81,7 +81,7 @@ internal sealed class IIccBitmapProxy<TPixel>
     public void SetPalette(IPalette palette)
     {
         this.VerifyNotDisposed();
-        ((IBitmap) InnerRef).SetPalette(palette);
+        InnerRef.SetPalette(palette);
     }
 
     public PixelFormat PixelFormat
@@ -90,7 +90,7 @@ internal sealed class IIccBitmapProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -111,7 +111,7 @@ internal sealed class IIccBitmapProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -119,14 +119,14 @@ internal sealed class IIccBitmapProxy<TPixel>
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
         this.VerifyNotDisposed();
-        ((IBitmapSource) InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         this.VerifyNotDisposed();
-        return ((IBitmapSource) InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ internal sealed class IIccBitmapProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IIccBitmapSource) InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
 
@@ -35,7 +35,7 @@ internal sealed class IIccBitmapProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IIccBitmapSource) InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
 
@@ -47,7 +47,7 @@ internal sealed class IIccBitmapProxy
             this.VerifyNotDisposed();
             // The read uses IBitmap.Resolution so that it pairs with the setter below.
             // IBitmapSource.Resolution is forwarded separately further down.
-            return ((IBitmap) InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -56,7 +56,7 @@ internal sealed class IIccBitmapProxy
             // The check runs before the write, so a disposed wrapper cannot change the inner
             // bitmap's resolution.
             this.VerifyNotDisposed();
-            ((IBitmap) InnerRef).Resolution = value;
+            InnerRef.Resolution = value;
         }
     }
 
@@ -65,14 +65,14 @@ internal sealed class IIccBitmapProxy
     {
         this.VerifyNotDisposed();
         // The lock object is returned as-is from the inner bitmap and is not wrapped.
-        return ((IBitmap) InnerRef).Lock(rect, lockOptions);
+        return InnerRef.Lock(rect, lockOptions);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetPalette(IPalette palette)
     {
         this.VerifyNotDisposed();
-        ((IBitmap) InnerRef).SetPalette(palette);
+        InnerRef.SetPalette(palette);
     }
 
     public PixelFormat PixelFormat
@@ -81,7 +81,7 @@ internal sealed class IIccBitmapProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -103,7 +103,7 @@ internal sealed class IIccBitmapProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -111,14 +111,14 @@ internal sealed class IIccBitmapProxy
     public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
     {
         this.VerifyNotDisposed();
-        ((IBitmapSource) InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         this.VerifyNotDisposed();
-        return ((IBitmapSource) InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

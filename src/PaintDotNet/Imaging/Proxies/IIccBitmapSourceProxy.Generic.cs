@@ -27,7 +27,7 @@ internal sealed class IIccBitmapSourceProxy<TPixel>
         {
             this.VerifyNotDisposed();
             // The cast picks the non-generic ICC interface member explicitly.
-            return ((IIccBitmapSource) InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
 
@@ -37,7 +37,7 @@ internal sealed class IIccBitmapSourceProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IIccBitmapSource) InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
 
@@ -47,7 +47,7 @@ internal sealed class IIccBitmapSourceProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -57,7 +57,7 @@ internal sealed class IIccBitmapSourceProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -67,7 +67,7 @@ internal sealed class IIccBitmapSourceProxy<TPixel>
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -76,14 +76,14 @@ internal sealed class IIccBitmapSourceProxy<TPixel>
     {
         // The disposal check must come before the pointer is handed on.
         this.VerifyNotDisposed();
-        ((IBitmapSource) InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         this.VerifyNotDisposed();
-        return ((IBitmapSource) InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ internal sealed class IIccBitmapSourceProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -56,7 +56,7 @@ internal sealed class IIccBitmapSourceProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -66,7 +66,7 @@ internal sealed class IIccBitmapSourceProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IBitmapSource) InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -76,14 +76,14 @@ internal sealed class IIccBitmapSourceProxy
         // The check comes before the pointer copy, so a disposed wrapper never writes into the
         // caller's buffer.
         this.VerifyNotDisposed();
-        ((IBitmapSource) InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+        InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IPalette GetPalette()
     {
         this.VerifyNotDisposed();
-        return ((IBitmapSource) InnerRef).GetPalette();
+        return InnerRef.GetPalette();
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ internal sealed class IImagingComponentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Author;
+            return InnerRef.Author;
         }
     }
 
@@ -33,7 +33,7 @@ internal sealed class IImagingComponentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentID;
+            return InnerRef.ComponentID;
         }
     }
 
@@ -43,7 +43,7 @@ internal sealed class IImagingComponentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentType;
+            return InnerRef.ComponentType;
         }
     }
 
@@ -53,7 +53,7 @@ internal sealed class IImagingComponentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).FriendlyName;
+            return InnerRef.FriendlyName;
         }
     }
 
@@ -63,7 +63,7 @@ internal sealed class IImagingComponentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SigningStatus;
+            return InnerRef.SigningStatus;
         }
     }
 
@@ -73,7 +73,7 @@ internal sealed class IImagingComponentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SpecificationVersion;
+            return InnerRef.SpecificationVersion;
         }
     }
 
@@ -83,7 +83,7 @@ internal sealed class IImagingComponentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Vendor;
+            return InnerRef.Vendor;
         }
     }
 
@@ -93,7 +93,7 @@ internal sealed class IImagingComponentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Version;
+            return InnerRef.Version;
         }
     }
 

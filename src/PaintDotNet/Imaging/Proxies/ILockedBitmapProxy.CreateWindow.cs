@@ -15,7 +15,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IBitmap<TPixel>? CreateWindow(RectInt32 rect)
         {
             VerifyNotDisposed();
-            return ((IBitmapCreateWindow<TPixel>)InnerRef).CreateWindow(rect);
+            return InnerRef.CreateWindow(rect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -30,7 +30,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IBitmapSource<TPixel>? CreateClipper(RectInt32 rect)
         {
             VerifyNotDisposed();
-            return ((IBitmapSourceCreateClipper<TPixel>)InnerRef).CreateClipper(rect);
+            return InnerRef.CreateClipper(rect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

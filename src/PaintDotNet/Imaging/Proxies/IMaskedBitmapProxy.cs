@@ -56,7 +56,7 @@ internal sealed class IMaskedBitmapProxy<TContent, TMask>
         // The cast selects the source interface's CopyPixels explicitly, so the call binds to that
         // member on the inner object.
         VerifyNotDisposed();
-        ((IMaskedBitmapSource<TContent, TMask>)InnerRef).CopyPixels(dstContent, dstMask, sourceOffset);
+        InnerRef.CopyPixels(dstContent, dstMask, sourceOffset);
     }
 
     public PixelFormat ContentPixelFormat

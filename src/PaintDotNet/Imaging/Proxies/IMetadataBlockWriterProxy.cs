@@ -71,7 +71,7 @@ internal sealed class IMetadataBlockWriterProxy
             this.VerifyNotDisposed();
             // The explicit cast picks the reader member on the wrapped object, which keeps the
             // call unambiguous if the writer interface declares the same member.
-            return ((IMetadataBlockReader)InnerRef).ContainerFormat;
+            return InnerRef.ContainerFormat;
         }
     }
 
@@ -81,7 +81,7 @@ internal sealed class IMetadataBlockWriterProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IMetadataBlockReader)InnerRef).Count;
+            return InnerRef.Count;
         }
     }
 
@@ -89,7 +89,7 @@ internal sealed class IMetadataBlockWriterProxy
     public IMetadataReader GetReaderByIndex(int index)
     {
         this.VerifyNotDisposed();
-        return ((IMetadataBlockReader)InnerRef).GetReaderByIndex(index);
+        return InnerRef.GetReaderByIndex(index);
     }
 
     [Obsolete("", true)]

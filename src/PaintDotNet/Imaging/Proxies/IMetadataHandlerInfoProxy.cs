@@ -108,7 +108,7 @@ namespace PaintDotNet.Imaging.Proxies
                 // The shared component members are reached through an explicit cast to
                 // IImagingComponentInfo, because the inner reference is typed as
                 // IMetadataHandlerInfo.
-                return ((IImagingComponentInfo)InnerRef).Author;
+                return InnerRef.Author;
             }
         }
 
@@ -118,7 +118,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).ComponentID;
+                return InnerRef.ComponentID;
             }
         }
 
@@ -128,7 +128,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).ComponentType;
+                return InnerRef.ComponentType;
             }
         }
 
@@ -138,7 +138,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).FriendlyName;
+                return InnerRef.FriendlyName;
             }
         }
 
@@ -148,7 +148,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).SigningStatus;
+                return InnerRef.SigningStatus;
             }
         }
 
@@ -158,7 +158,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).SpecificationVersion;
+                return InnerRef.SpecificationVersion;
             }
         }
 
@@ -168,7 +168,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).Vendor;
+                return InnerRef.Vendor;
             }
         }
 
@@ -178,7 +178,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).Version;
+                return InnerRef.Version;
             }
         }
 

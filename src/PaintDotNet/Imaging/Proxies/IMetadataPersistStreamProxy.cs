@@ -59,7 +59,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // IsDirty, GetSizeMax, Load and Save are reached through a cast to IPersistStream,
                 // and ClassID through a cast to IPersist.
-                return ((IPersistStream)InnerRef).IsDirty;
+                return InnerRef.IsDirty;
             }
         }
 
@@ -67,21 +67,21 @@ namespace PaintDotNet.Imaging.Proxies
         public long GetSizeMax()
         {
             VerifyNotDisposed();
-            return ((IPersistStream)InnerRef).GetSizeMax();
+            return InnerRef.GetSizeMax();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Load(Stream stream)
         {
             VerifyNotDisposed();
-            ((IPersistStream)InnerRef).Load(stream);
+            InnerRef.Load(stream);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void Save(Stream stream, bool clearDirty)
         {
             VerifyNotDisposed();
-            ((IPersistStream)InnerRef).Save(stream, clearDirty);
+            InnerRef.Save(stream, clearDirty);
         }
 
         public Guid ClassID
@@ -90,7 +90,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IPersist)InnerRef).ClassID;
+                return InnerRef.ClassID;
             }
         }
 

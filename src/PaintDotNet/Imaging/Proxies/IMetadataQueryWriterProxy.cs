@@ -61,7 +61,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // The cast picks the reader member explicitly, because the inner reference is
                 // typed as the writer interface.
-                return ((IMetadataQueryReader)InnerRef).Location;
+                return InnerRef.Location;
             }
         }
 
@@ -71,7 +71,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IMetadataQueryReader)InnerRef).MetadataFormat;
+                return InnerRef.MetadataFormat;
             }
         }
 
@@ -79,14 +79,14 @@ namespace PaintDotNet.Imaging.Proxies
         public IEnumerator<string> GetNamesEnumerator()
         {
             VerifyNotDisposed();
-            return ((IMetadataQueryReader)InnerRef).GetNamesEnumerator();
+            return InnerRef.GetNamesEnumerator();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool TryGetMetadataByName(string name, out object value)
         {
             VerifyNotDisposed();
-            return ((IMetadataQueryReader)InnerRef).TryGetMetadataByName(name, out value);
+            return InnerRef.TryGetMetadataByName(name, out value);
         }
 
         [Obsolete("", true)]

@@ -69,7 +69,7 @@ namespace PaintDotNet.Imaging.Proxies
             {
                 VerifyNotDisposed();
                 // The explicit cast selects the handler-description member on the inner reference.
-                return ((IMetadataHandlerInfo)InnerRef).ContainerFormats;
+                return InnerRef.ContainerFormats;
             }
         }
 
@@ -79,7 +79,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IMetadataHandlerInfo)InnerRef).DeviceManufacturer;
+                return InnerRef.DeviceManufacturer;
             }
         }
 
@@ -89,7 +89,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IMetadataHandlerInfo)InnerRef).MetadataFormat;
+                return InnerRef.MetadataFormat;
             }
         }
 
@@ -99,7 +99,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IMetadataHandlerInfo)InnerRef).RequiresFixedSize;
+                return InnerRef.RequiresFixedSize;
             }
         }
 
@@ -109,7 +109,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IMetadataHandlerInfo)InnerRef).RequiresFullStream;
+                return InnerRef.RequiresFullStream;
             }
         }
 
@@ -119,7 +119,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IMetadataHandlerInfo)InnerRef).SupportsPadding;
+                return InnerRef.SupportsPadding;
             }
         }
 
@@ -131,7 +131,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // Component identity members are read through IImagingComponentInfo, just as in
                 // the handler description proxy.
-                return ((IImagingComponentInfo)InnerRef).Author;
+                return InnerRef.Author;
             }
         }
 
@@ -141,7 +141,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).ComponentID;
+                return InnerRef.ComponentID;
             }
         }
 
@@ -151,7 +151,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).ComponentType;
+                return InnerRef.ComponentType;
             }
         }
 
@@ -161,7 +161,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).FriendlyName;
+                return InnerRef.FriendlyName;
             }
         }
 
@@ -171,7 +171,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).SigningStatus;
+                return InnerRef.SigningStatus;
             }
         }
 
@@ -181,7 +181,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).SpecificationVersion;
+                return InnerRef.SpecificationVersion;
             }
         }
 
@@ -191,7 +191,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).Vendor;
+                return InnerRef.Vendor;
             }
         }
 
@@ -201,7 +201,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IImagingComponentInfo)InnerRef).Version;
+                return InnerRef.Version;
             }
         }
 

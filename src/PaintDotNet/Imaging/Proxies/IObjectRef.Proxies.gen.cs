@@ -98,7 +98,7 @@ namespace PaintDotNet.Imaging.Proxies
             VerifyNotDisposed();
             // IImagingFactory declares this member, so the call is bound through that interface.
             // The IImagingComponentFactory members above are called on InnerRef directly.
-            return ((IImagingFactory)InnerRef).ClonePalette(palette);
+            return InnerRef.ClonePalette(palette);
         }
 
         /// <summary>
@@ -109,14 +109,14 @@ namespace PaintDotNet.Imaging.Proxies
         public IBitmap CreateBitmap(int width, int height, in PixelFormat pixelFormat)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmap(width, height, in pixelFormat);
+            return InnerRef.CreateBitmap(width, height, in pixelFormat);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmap CreateBitmap(int width, int height, in PixelFormat pixelFormat, BitmapAllocationOptions options)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmap(width, height, in pixelFormat, options);
+            return InnerRef.CreateBitmap(width, height, in pixelFormat, options);
         }
 
         /// <summary>
@@ -128,28 +128,28 @@ namespace PaintDotNet.Imaging.Proxies
         public   unsafe IBitmap CreateBitmap(int width, int height, in PixelFormat pixelFormat, void* pBuffer, int bufferStride, nuint bufferSize)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmap(width, height, in pixelFormat, pBuffer, bufferStride, bufferSize);
+            return InnerRef.CreateBitmap(width, height, in pixelFormat, pBuffer, bufferStride, bufferSize);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public   unsafe IBitmap CreateBitmap(int width, int height, in PixelFormat pixelFormat, void* pBuffer, int bufferStride, nuint bufferSize, BitmapAllocationOptions options)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmap(width, height, in pixelFormat, pBuffer, bufferStride, bufferSize, options);
+            return InnerRef.CreateBitmap(width, height, in pixelFormat, pBuffer, bufferStride, bufferSize, options);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapSource CreateBitmapClipper(IBitmapSource source, RectInt32 rect)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmapClipper(source, rect);
+            return InnerRef.CreateBitmapClipper(source, rect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapSource CreateBitmapFlipRotator(IBitmapSource source, BitmapTransformOptions options)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmapFlipRotator(source, options);
+            return InnerRef.CreateBitmapFlipRotator(source, options);
         }
 
         /// <summary>
@@ -160,14 +160,14 @@ namespace PaintDotNet.Imaging.Proxies
         public IBitmap CreateBitmapFromHBitmap(nint hBitmap, nint hPalette, BitmapAlphaChannelOption option)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmapFromHBitmap(hBitmap, hPalette, option);
+            return InnerRef.CreateBitmapFromHBitmap(hBitmap, hPalette, option);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmap CreateBitmapFromHIcon(nint hIcon)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmapFromHIcon(hIcon);
+            return InnerRef.CreateBitmapFromHIcon(hIcon);
         }
 
         /// <summary>
@@ -178,21 +178,21 @@ namespace PaintDotNet.Imaging.Proxies
         public IBitmapSource CreateBitmapScaler(IBitmapSource source, int dstWidth, int dstHeight, BitmapInterpolationMode mode)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateBitmapScaler(source, dstWidth, dstHeight, mode);
+            return InnerRef.CreateBitmapScaler(source, dstWidth, dstHeight, mode);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IColorContext CreateColorContext()
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateColorContext();
+            return InnerRef.CreateColorContext();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IColorContext CreateColorContext(ExifColorSpace exifColorSpace)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateColorContext(exifColorSpace);
+            return InnerRef.CreateColorContext(exifColorSpace);
         }
 
         /// <summary>
@@ -202,14 +202,14 @@ namespace PaintDotNet.Imaging.Proxies
         public IColorContext CreateColorContext(ReadOnlySpan<byte> profileBytes)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateColorContext(profileBytes);
+            return InnerRef.CreateColorContext(profileBytes);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapSource CreateColorTransformedBitmap(IBitmapSource source, IColorContext? sourceContext, IColorContext dstContext, in PixelFormat dstPixelFormat)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateColorTransformedBitmap(source, sourceContext, dstContext, in dstPixelFormat);
+            return InnerRef.CreateColorTransformedBitmap(source, sourceContext, dstContext, in dstPixelFormat);
         }
 
         /// <summary>
@@ -220,14 +220,14 @@ namespace PaintDotNet.Imaging.Proxies
         public IEnumerable<IImagingComponentInfo> CreateComponentEnumerator(ImagingComponentType componentTypes, ImagingComponentEnumerateOptions options = ImagingComponentEnumerateOptions.BuiltInOnly)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateComponentEnumerator(componentTypes, options);
+            return InnerRef.CreateComponentEnumerator(componentTypes, options);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IImagingComponentInfo CreateComponentInfo(in ImagingComponentID componentID)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateComponentInfo(in componentID);
+            return InnerRef.CreateComponentInfo(in componentID);
         }
 
         /// <summary>
@@ -240,56 +240,56 @@ namespace PaintDotNet.Imaging.Proxies
         public IBitmapDecoder CreateDecoder(System.IO.Stream stream, BitmapDecodeOptions metadataOptions = BitmapDecodeOptions.MetadataCacheOnDemand, in ContainerFormat? containerFormat = default, in VendorID? preferredVendor = default)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateDecoder(stream, metadataOptions, in containerFormat, in preferredVendor);
+            return InnerRef.CreateDecoder(stream, metadataOptions, in containerFormat, in preferredVendor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapDecoder CreateDecoder(in ContainerFormat containerFormat, in VendorID? preferredVendor = default)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateDecoder(in containerFormat, in preferredVendor);
+            return InnerRef.CreateDecoder(in containerFormat, in preferredVendor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapDecoderInfo CreateDecoderInfo(in ContainerFormat containerFormat, in VendorID? preferredVendor = default)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateDecoderInfo(in containerFormat, in preferredVendor);
+            return InnerRef.CreateDecoderInfo(in containerFormat, in preferredVendor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapEncoder CreateEncoder(System.IO.Stream stream, in ContainerFormat containerFormat, in VendorID? preferredVendor = default)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateEncoder(stream, in containerFormat, in preferredVendor);
+            return InnerRef.CreateEncoder(stream, in containerFormat, in preferredVendor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapEncoder CreateEncoder(in ContainerFormat containerFormat, in VendorID? preferredVendor = default)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateEncoder(in containerFormat, in preferredVendor);
+            return InnerRef.CreateEncoder(in containerFormat, in preferredVendor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IBitmapEncoderInfo CreateEncoderInfo(in ContainerFormat containerFormat, in VendorID? preferredVendor = default)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateEncoderInfo(in containerFormat, in preferredVendor);
+            return InnerRef.CreateEncoderInfo(in containerFormat, in preferredVendor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IFastMetadataEncoder CreateFastMetadataEncoderFromDecoder(IBitmapDecoder decoder)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateFastMetadataEncoderFromDecoder(decoder);
+            return InnerRef.CreateFastMetadataEncoderFromDecoder(decoder);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IFastMetadataEncoder CreateFastMetadataEncoderFromFrameDecode(IBitmapFrameDecode frameDecode)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateFastMetadataEncoderFromFrameDecode(frameDecode);
+            return InnerRef.CreateFastMetadataEncoderFromFrameDecode(frameDecode);
         }
 
         /// <summary>
@@ -300,56 +300,56 @@ namespace PaintDotNet.Imaging.Proxies
         public IBitmapSource CreateFormatConvertedBitmap(IBitmapSource source, in PixelFormat dstFormat, BitmapDitherType dither, IPalette? palette, double alphaThresholdPercent, BitmapPaletteType paletteTranslate)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateFormatConvertedBitmap(source, in dstFormat, dither, palette, alphaThresholdPercent, paletteTranslate);
+            return InnerRef.CreateFormatConvertedBitmap(source, in dstFormat, dither, palette, alphaThresholdPercent, paletteTranslate);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IImageEncoder CreateImageEncoder(PaintDotNet.Direct2D1.IDevice device)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateImageEncoder(device);
+            return InnerRef.CreateImageEncoder(device);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette CreatePalette()
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreatePalette();
+            return InnerRef.CreatePalette();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette CreatePalette(BitmapPaletteType paletteType, bool addTransparentColor)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreatePalette(paletteType, addTransparentColor);
+            return InnerRef.CreatePalette(paletteType, addTransparentColor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette CreatePalette(ReadOnlySpan<ColorBgra32> colors)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreatePalette(colors);
+            return InnerRef.CreatePalette(colors);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette CreatePaletteFromBitmap(IBitmapSource bitmap, int colorCount, bool addTransparentColor)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreatePaletteFromBitmap(bitmap, colorCount, addTransparentColor);
+            return InnerRef.CreatePaletteFromBitmap(bitmap, colorCount, addTransparentColor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IMetadataQueryWriter CreateQueryWriter(in MetadataFormat metadataFormat, in VendorID? preferredVendor = default)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateQueryWriter(in metadataFormat, in preferredVendor);
+            return InnerRef.CreateQueryWriter(in metadataFormat, in preferredVendor);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IMetadataQueryWriter CreateQueryWriterFromReader(IMetadataQueryReader queryReader, in VendorID? preferredVendor = default)
         {
             VerifyNotDisposed();
-            return ((IImagingFactory)InnerRef).CreateQueryWriterFromReader(queryReader, in preferredVendor);
+            return InnerRef.CreateQueryWriterFromReader(queryReader, in preferredVendor);
         }
 
         #pragma warning disable 0809

@@ -93,7 +93,7 @@ internal sealed class IPixelFormatInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Author;
+            return InnerRef.Author;
         }
     }
 
@@ -103,7 +103,7 @@ internal sealed class IPixelFormatInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentID;
+            return InnerRef.ComponentID;
         }
     }
 
@@ -113,7 +113,7 @@ internal sealed class IPixelFormatInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).ComponentType;
+            return InnerRef.ComponentType;
         }
     }
 
@@ -123,7 +123,7 @@ internal sealed class IPixelFormatInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).FriendlyName;
+            return InnerRef.FriendlyName;
         }
     }
 
@@ -133,7 +133,7 @@ internal sealed class IPixelFormatInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SigningStatus;
+            return InnerRef.SigningStatus;
         }
     }
 
@@ -143,7 +143,7 @@ internal sealed class IPixelFormatInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).SpecificationVersion;
+            return InnerRef.SpecificationVersion;
         }
     }
 
@@ -153,7 +153,7 @@ internal sealed class IPixelFormatInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Vendor;
+            return InnerRef.Vendor;
         }
     }
 
@@ -163,7 +163,7 @@ internal sealed class IPixelFormatInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IImagingComponentInfo)InnerRef).Version;
+            return InnerRef.Version;
         }
     }
 

@@ -62,7 +62,7 @@ internal sealed class ITileCachedMaskedBitmapSourceProxy<TContent, TMask>
         get
         {
             VerifyNotDisposed();
-            return ((ITileCachedMaskedBitmapSource)InnerRef).TileEdgeLog2;
+            return InnerRef.TileEdgeLog2;
         }
     }
 
@@ -70,7 +70,7 @@ internal sealed class ITileCachedMaskedBitmapSourceProxy<TContent, TMask>
     public void CopyPixels(RegionPtr<TContent> dstContent, RegionPtr<TMask>? dstMask, Point2Int32 sourceOffset)
     {
         VerifyNotDisposed();
-        ((IMaskedBitmapSource<TContent, TMask>)InnerRef).CopyPixels(dstContent, dstMask, sourceOffset);
+        InnerRef.CopyPixels(dstContent, dstMask, sourceOffset);
     }
 
     public PixelFormat ContentPixelFormat
@@ -79,7 +79,7 @@ internal sealed class ITileCachedMaskedBitmapSourceProxy<TContent, TMask>
         get
         {
             VerifyNotDisposed();
-            return ((ITileCachedMaskedBitmapSource)InnerRef).ContentPixelFormat;
+            return InnerRef.ContentPixelFormat;
         }
     }
 
@@ -89,7 +89,7 @@ internal sealed class ITileCachedMaskedBitmapSourceProxy<TContent, TMask>
         get
         {
             VerifyNotDisposed();
-            return ((ITileCachedMaskedBitmapSource)InnerRef).HasContentMask;
+            return InnerRef.HasContentMask;
         }
     }
 
@@ -99,7 +99,7 @@ internal sealed class ITileCachedMaskedBitmapSourceProxy<TContent, TMask>
         get
         {
             VerifyNotDisposed();
-            return ((ITileCachedMaskedBitmapSource)InnerRef).MaskPixelFormat;
+            return InnerRef.MaskPixelFormat;
         }
     }
 
@@ -109,7 +109,7 @@ internal sealed class ITileCachedMaskedBitmapSourceProxy<TContent, TMask>
         get
         {
             VerifyNotDisposed();
-            return ((ITileCachedMaskedBitmapSource)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 }

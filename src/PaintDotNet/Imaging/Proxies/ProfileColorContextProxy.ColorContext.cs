@@ -27,7 +27,7 @@ public partial class ProfileColorContextProxy
     public void InitializeFromMemory(ReadOnlySpan<byte> profileBytes) => InnerRef.InitializeFromMemory(profileBytes);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool Equals(IColorContext? other) => ((IEquatable<IColorContext>)InnerRef).Equals(other);
+    public bool Equals(IColorContext? other) => InnerRef.Equals(other);
 
     [Obsolete("", true)]
     void IInternalImpl.InternalImplementationOnly() => ((IInternalImpl)InnerRef).InternalImplementationOnly();

@@ -49,7 +49,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // The cast selects the ILockedBitmap member, where several inherited interfaces
                 // declare a property with the same name.
-                return ((ILockedBitmap)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -59,7 +59,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((ILockedBitmap)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -67,7 +67,7 @@ namespace PaintDotNet.Imaging.Proxies
         public IBitmapLock<TPixel> Lock(RectInt32 rect, BitmapLockOptions lockOptions)
         {
             VerifyNotDisposed();
-            return ((IBitmap<TPixel>)InnerRef).Lock(rect, lockOptions);
+            return InnerRef.Lock(rect, lockOptions);
         }
 
         public Vector2Double Resolution
@@ -76,14 +76,14 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmap)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             set
             {
                 VerifyNotDisposed();
-                ((IBitmap)InnerRef).Resolution = value;
+                InnerRef.Resolution = value;
             }
         }
 
@@ -98,7 +98,7 @@ namespace PaintDotNet.Imaging.Proxies
         public void SetPalette(IPalette palette)
         {
             VerifyNotDisposed();
-            ((IBitmap)InnerRef).SetPalette(palette);
+            InnerRef.SetPalette(palette);
         }
 
         PixelFormat IBitmapSource.PixelFormat
@@ -135,14 +135,14 @@ namespace PaintDotNet.Imaging.Proxies
         public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         public unsafe TPixel* Buffer
@@ -153,7 +153,7 @@ namespace PaintDotNet.Imaging.Proxies
                 VerifyNotDisposed();
                 // Returns the inner object's raw pointer. The pointer is not tied to the proxy, so
                 // it stays unguarded after the proxy is disposed.
-                return ((IBitmapLock<TPixel>)InnerRef).Buffer;
+                return InnerRef.Buffer;
             }
         }
 
@@ -173,7 +173,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).BufferSize;
+                return InnerRef.BufferSize;
             }
         }
 
@@ -183,7 +183,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapLock)InnerRef).BufferStride;
+                return InnerRef.BufferStride;
             }
         }
 

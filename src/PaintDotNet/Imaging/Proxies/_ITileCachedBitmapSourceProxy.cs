@@ -62,7 +62,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).PixelFormat;
+                return InnerRef.PixelFormat;
             }
         }
 
@@ -72,7 +72,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Resolution;
+                return InnerRef.Resolution;
             }
         }
 
@@ -82,7 +82,7 @@ namespace PaintDotNet.Imaging.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IBitmapSource)InnerRef).Size;
+                return InnerRef.Size;
             }
         }
 
@@ -90,14 +90,14 @@ namespace PaintDotNet.Imaging.Proxies
         public unsafe void CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)
         {
             VerifyNotDisposed();
-            ((IBitmapSource)InnerRef).CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
+            InnerRef.CopyPixels(pBuffer, bufferStride, bufferSize, in srcRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IPalette GetPalette()
         {
             VerifyNotDisposed();
-            return ((IBitmapSource)InnerRef).GetPalette();
+            return InnerRef.GetPalette();
         }
 
         unsafe void IBitmapSource.CopyPixels(void* pBuffer, int bufferStride, uint bufferSize, in RectInt32? srcRect)

@@ -51,7 +51,7 @@ internal static class ColorHistogram
     {
         ArgumentNullException.ThrowIfNull(source);
 
-        SizeInt32 size = ((IBitmapSource)source).Size;
+        SizeInt32 size = source.Size;
         Dictionary<ColorBgr24, long> counts = new();
         ColorBgra32[] row = new ColorBgra32[Math.Max(size.Width, 1)];
 

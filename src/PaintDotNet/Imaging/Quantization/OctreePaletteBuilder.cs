@@ -132,9 +132,9 @@ internal sealed class OctreePaletteBuilder
                 ++this.LeafCount;
             }
 
-            node.B += (long)color.B * count;
-            node.G += (long)color.G * count;
-            node.R += (long)color.R * count;
+            node.B += color.B * count;
+            node.G += color.G * count;
+            node.R += color.R * count;
             node.Count += count;
         }
 

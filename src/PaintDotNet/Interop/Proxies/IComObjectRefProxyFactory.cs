@@ -52,7 +52,7 @@ namespace PaintDotNet.Interop.Proxies
         {
             VerifyNotDisposed();
 
-            return ((IComObject)InnerRef).QueryInterface(iid, ppvObject);
+            return InnerRef.QueryInterface(iid, ppvObject);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace PaintDotNet.Interop.Proxies
             VerifyNotDisposed();
 
             // IComObjectRef<T> is used through its non-generic IComObjectRef view for this call.
-            return ((IComObjectRef)InnerRef).TryCreateProxyForComObject(newInnerRef, interfaceType, proxyOptions);
+            return InnerRef.TryCreateProxyForComObject(newInnerRef, interfaceType, proxyOptions);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -110,7 +110,7 @@ namespace PaintDotNet.Interop.Proxies
             VerifyNotDisposed();
 
             // AddRef writes a new reference into ppObject, and the caller must release it.
-            return ((IComObject<T>)InnerRef).AddRef(ppObject);
+            return InnerRef.AddRef(ppObject);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -118,7 +118,7 @@ namespace PaintDotNet.Interop.Proxies
         {
             VerifyNotDisposed();
 
-            return ((IComObject)InnerRef).QueryInterface(iid, ppvObject);
+            return InnerRef.QueryInterface(iid, ppvObject);
         }
 
         unsafe int IComObject.QueryInterface(in Guid iid, void** ppvObject)
@@ -236,7 +236,7 @@ namespace PaintDotNet.Interop.Proxies
                 VerifyNotDisposed();
 
                 // ClassID comes from IPersist, so it is reached through that interface.
-                return ((IPersist)InnerRef).ClassID;
+                return InnerRef.ClassID;
             }
         }
     }

@@ -47,7 +47,7 @@ internal sealed class IBufferProxy
             VerifyNotDisposed();
             // Size and CopyData come from the IBufferSource base interface, so they are reached
             // through an explicit cast.
-            return ((IBufferSource)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -55,6 +55,6 @@ internal sealed class IBufferProxy
     public unsafe void CopyData(void* pDstBuffer, long startOffset, long length)
     {
         VerifyNotDisposed();
-        ((IBufferSource)InnerRef).CopyData(pDstBuffer, startOffset, length);
+        InnerRef.CopyData(pDstBuffer, startOffset, length);
     }
 }

@@ -66,7 +66,7 @@ internal sealed class IVirtualMemoryProxy
             VerifyNotDisposed();
             // Members inherited from base interfaces are reached by casting the inner reference to
             // that interface.
-            return ((IBuffer)InnerRef).Access;
+            return InnerRef.Access;
         }
     }
 
@@ -74,7 +74,7 @@ internal sealed class IVirtualMemoryProxy
     public IBufferLock Lock(long startOffset, long length, BufferAccess requestedAccess)
     {
         VerifyNotDisposed();
-        return ((IBuffer)InnerRef).Lock(startOffset, length, requestedAccess);
+        return InnerRef.Lock(startOffset, length, requestedAccess);
     }
 
     public long Size
@@ -83,7 +83,7 @@ internal sealed class IVirtualMemoryProxy
         get
         {
             VerifyNotDisposed();
-            return ((IBufferSource)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -91,6 +91,6 @@ internal sealed class IVirtualMemoryProxy
     public unsafe void CopyData(void* pDstBuffer, long startOffset, long length)
     {
         VerifyNotDisposed();
-        ((IBufferSource)InnerRef).CopyData(pDstBuffer, startOffset, length);
+        InnerRef.CopyData(pDstBuffer, startOffset, length);
     }
 }

@@ -44,21 +44,21 @@ namespace PaintDotNet.ObjectModel.Proxies
         {
             VerifyNotDisposed();
             // Calls go through IResourceCache explicitly; the inner controller implements it.
-            return ((IResourceCache)InnerRef).CreateResource(resourceProvider);
+            return InnerRef.CreateResource(resourceProvider);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IObjectRef GetCachedOrCreateResource(IResourceProvider resourceProvider, Type interfaceType)
         {
             VerifyNotDisposed();
-            return ((IResourceCache)InnerRef).GetCachedOrCreateResource(resourceProvider, interfaceType);
+            return InnerRef.GetCachedOrCreateResource(resourceProvider, interfaceType);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IObjectRef TryGetCachedResource(IResourceProvider resourceProvider, Type interfaceType)
         {
             VerifyNotDisposed();
-            return ((IResourceCache)InnerRef).TryGetCachedResource(resourceProvider, interfaceType);
+            return InnerRef.TryGetCachedResource(resourceProvider, interfaceType);
         }
 
 

@@ -73,7 +73,7 @@ namespace PaintDotNet.Settings.UI
             {
                 using (adapter)
                 {
-                    foreach (IDxgiOutput output in ((IDxgiAdapter)adapter).EnumerateOutputs())
+                    foreach (IDxgiOutput output in adapter.EnumerateOutputs())
                     {
                         using (output)
                         {

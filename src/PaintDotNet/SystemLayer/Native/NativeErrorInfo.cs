@@ -27,7 +27,7 @@ namespace PaintDotNet.SystemLayer.Native
         internal static unsafe InteropErrorInfo Create(int hr, sbyte* szHr, IUnknown* pFxErrorInfo)
         {
             int errorHr = (hr < 0) ? hr : E_FAIL_HR;
-            IntPtr pErrorInfo = (IntPtr)(-1); // -1: ignore the thread's current error object
+            IntPtr pErrorInfo = -1; // -1: ignore the thread's current error object
             if (pFxErrorInfo != null)
             {
                 Marshal.QueryInterface((IntPtr)pFxErrorInfo, in IID_IErrorInfo, out pErrorInfo);
@@ -40,7 +40,7 @@ namespace PaintDotNet.SystemLayer.Native
             }
             finally
             {
-                if (pErrorInfo != (IntPtr)(-1) && pErrorInfo != IntPtr.Zero)
+                if (pErrorInfo != -1 && pErrorInfo != IntPtr.Zero)
                 {
                     Marshal.Release(pErrorInfo);
                 }

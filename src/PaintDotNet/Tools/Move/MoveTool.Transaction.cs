@@ -63,8 +63,8 @@ partial class MoveTool
             MoveToolChanges changes = new(
                 this.DrawingSettingsValues,
                 MoveToolPixelSource.Layer,
-                (IBitmap<ColorBgra32>?)null,
-                (IColorProfile?)null,
+                null,
+                null,
                 false,
                 GetSelectionBaseBounds(baseTransform),
                 baseTransform,

@@ -99,7 +99,7 @@ namespace PaintDotNet.Tools.Move
 
                 if (device.DxgiDevice is not null)
                 {
-                    const nuint TextureMemoryDivisor = unchecked((nuint)2);
+                    const nuint TextureMemoryDivisor = unchecked(2);
 
                     nuint dedicatedVideoMemory = device.DxgiDevice.Adapter.Description.DedicatedVideoMemory;
                     nuint maxTextureBytes = dedicatedVideoMemory / TextureMemoryDivisor;

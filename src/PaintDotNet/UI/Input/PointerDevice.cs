@@ -164,7 +164,7 @@ namespace PaintDotNet.UI.Input
                 nameof(Captured),
                 typeof(UIElement),
                 typeof(PointerDevice),
-                new BasicPropertyMetadata((UIElement?)null));
+                new BasicPropertyMetadata(null));
 
         public static readonly DependencyProperty CapturedProperty = CapturedPropertyKey.DependencyProperty;
 
@@ -179,7 +179,7 @@ namespace PaintDotNet.UI.Input
                 nameof(Target),
                 typeof(UIElement),
                 typeof(PointerDevice),
-                new BasicPropertyMetadata((UIElement?)null));
+                new BasicPropertyMetadata(null));
 
         public static readonly DependencyProperty TargetProperty = TargetPropertyKey.DependencyProperty;
 

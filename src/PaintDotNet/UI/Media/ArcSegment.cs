@@ -34,7 +34,7 @@ namespace PaintDotNet.UI.Media
         public Point2Double Point
         {
             get => (Point2Double)this.GetValue(PointProperty).NotNull();
-            set => this.SetValue(PointProperty, (object)value);
+            set => this.SetValue(PointProperty, value);
         }
 
         public static readonly DependencyProperty RotationAngleProperty =
@@ -60,7 +60,7 @@ namespace PaintDotNet.UI.Media
         public SizeDouble Size
         {
             get => (SizeDouble)this.GetValue(SizeProperty).NotNull();
-            set => this.SetValue(SizeProperty, (object)value);
+            set => this.SetValue(SizeProperty, value);
         }
 
         public static readonly DependencyProperty SweepDirectionProperty =

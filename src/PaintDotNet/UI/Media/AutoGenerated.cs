@@ -114,7 +114,7 @@ public sealed class OutlinedGeometry : Geometry
         }
         finally
         {
-            ((IDisposable)geometrySink).Dispose();
+            geometrySink.Dispose();
         }
 
         return pathGeometry;
@@ -559,7 +559,7 @@ public sealed partial class PathGeometry : Geometry
         }
         finally
         {
-            ((IDisposable)geometrySink).Dispose();
+            geometrySink.Dispose();
         }
 
         return pathGeometry;
@@ -823,7 +823,7 @@ public sealed class PointCollection : ValueCollection<Point2Double>
         using (RentedArray<double> rentedArray = new RentedArray<double>(points.Length * 2, false))
         {
             Operators.FloatToDouble.Invoke((Span<double>)rentedArray, points.Cast<Point2Float, float>());
-            base.AddRange((ReadOnlySpan<Point2Double>)rentedArray.Span.Cast<double, Point2Double>());
+            base.AddRange(rentedArray.Span.Cast<double, Point2Double>());
         }
     }
 
@@ -919,7 +919,7 @@ public sealed class PolyBezierSegment : PathSegment
                             // Converts all 3*N points in one pass as a flat run of doubles: each
                             // point is two components, so for 7 points N is 2, 6 points are
                             // converted as 12 doubles, and the seventh point is ignored.
-                            Operators.DoubleToFloat.Invoke(ExtentPtr.Create<float>((float*)ptr2, (nint)num3), ExtentPtr.Create<double>((double*)ptr, (nint)num3));
+                            Operators.DoubleToFloat.Invoke(ExtentPtr.Create<float>((float*)ptr2, num3), ExtentPtr.Create<double>((double*)ptr, num3));
                             // Reinterprets each run of three consecutive points as one Direct2D
                             // Bézier segment, which relies on the segment being laid out as
                             // exactly three Point2Float values.

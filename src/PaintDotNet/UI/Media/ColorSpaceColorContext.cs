@@ -56,7 +56,7 @@ namespace PaintDotNet.UI.Media
             var colorSpace = ColorSpace;
             // The device context has to implement IDeviceColorContextFactory; the cast throws when
             // it does not.
-            var deviceColorContext = ((IDeviceColorContextFactory)deviceContext).CreateColorContext(colorSpace);
+            var deviceColorContext = deviceContext.CreateColorContext(colorSpace);
 
             return deviceColorContext;
         }

@@ -71,7 +71,7 @@ namespace PaintDotNet.UI.Media
         {
             get => Offset == 0 &&
                    (Dashes is null ||
-                    ((ValueCollection<double>)Dashes).Count == 0);
+                    Dashes.Count == 0);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace PaintDotNet.UI.Media
             nameof(FlatteningTolerance),
             typeof(double),
             typeof(GeometryRealization),
-            new PropertyMetadata((double)Geometry.StandardFlatteningTolerance));
+            new PropertyMetadata(Geometry.StandardFlatteningTolerance));
 
         protected abstract IGeometryRealization CreateDirect2DResource(IServiceProvider services);
 

@@ -81,7 +81,7 @@ internal sealed class GradientStopCollection : DependencyCollection<GradientStop
     {
         // Reuse is allowed only when gamma, extend mode and the stop list all match; any
         // difference means a new resource must be created.
-        return (GradientStopGamma)gradientStopCollection1.ColorInterpolationGamma == ToGamma(colorInterpolationSpace2)
+        return gradientStopCollection1.ColorInterpolationGamma == ToGamma(colorInterpolationSpace2)
             && gradientStopCollection1.ExtendMode == ToExtendMode(gradientSpreadMethod2)
             && object.Equals(gradientStopCollection1.GradientStops, gradientStopCollection2);
     }

@@ -120,7 +120,7 @@ internal sealed class HatchBrush : Brush
     internal ILockedBitmap<ColorBgra32> CreateHatchBitmapBgra32()
     {
         // Plain cast; relies on HatchStyle sharing GDI+'s numeric values.
-        var gdipHatchStyle = (System.Drawing.Drawing2D.HatchStyle)this.HatchStyle;
+        var gdipHatchStyle = HatchStyle;
 
         System.Drawing.Color gdipForeColor = ColorRgba128FloatExtensions.ToGdipColor(this.ForegroundColor, MidpointRounding.AwayFromZero);
         System.Drawing.Color gdipBackColor = ColorRgba128FloatExtensions.ToGdipColor(this.BackgroundColor, MidpointRounding.AwayFromZero);

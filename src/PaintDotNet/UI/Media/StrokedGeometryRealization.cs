@@ -65,10 +65,10 @@ namespace PaintDotNet.UI.Media
 
             // Geometry must implement IResourceProvider<IGeometry>; any other value fails this
             // cast.
-            IGeometry geometry = resourceCache.GetCachedOrCreateResource<IGeometry>((IResourceProvider<IGeometry>)Geometry);
+            IGeometry geometry = resourceCache.GetCachedOrCreateResource<IGeometry>(Geometry);
             // The Safe variant is used because StrokeStyle may be null and then yields a null
             // stroke style.
-            IStrokeStyle? strokeStyle = resourceCache.SafeGetCachedOrCreateResource<IStrokeStyle>((IResourceProvider<IStrokeStyle>)StrokeStyle);
+            IStrokeStyle? strokeStyle = resourceCache.SafeGetCachedOrCreateResource<IStrokeStyle>(StrokeStyle);
 
             double thickness = Thickness;
             // The tolerance is raised to Geometry.MinFlatteningTolerance, so a zero or tiny

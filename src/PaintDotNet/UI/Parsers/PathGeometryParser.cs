@@ -708,7 +708,7 @@ namespace PaintDotNet.UI.Parsers
                         startIndex++;
                     }
 
-                    return ((double)(value * sign));
+                    return value * sign;
                 }
                 else
                 {

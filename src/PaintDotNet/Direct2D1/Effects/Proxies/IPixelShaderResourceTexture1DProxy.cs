@@ -69,7 +69,7 @@ internal sealed class IPixelShaderResourceTexture1DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).BufferPrecision;
+            return InnerRef.BufferPrecision;
         }
     }
 
@@ -79,7 +79,7 @@ internal sealed class IPixelShaderResourceTexture1DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).ChannelDepth;
+            return InnerRef.ChannelDepth;
         }
     }
 
@@ -89,7 +89,7 @@ internal sealed class IPixelShaderResourceTexture1DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).Dimensions;
+            return InnerRef.Dimensions;
         }
     }
 
@@ -99,7 +99,7 @@ internal sealed class IPixelShaderResourceTexture1DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).Filter;
+            return InnerRef.Filter;
         }
     }
 
@@ -109,7 +109,7 @@ internal sealed class IPixelShaderResourceTexture1DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).ResourceID;
+            return InnerRef.ResourceID;
         }
     }
 
@@ -120,13 +120,13 @@ internal sealed class IPixelShaderResourceTexture1DProxy
     public ExtendMode GetExtendMode(int dimension)
     {
         this.VerifyNotDisposed();
-        return ((IPixelShaderResourceTexture)InnerRef).GetExtendMode(dimension);
+        return InnerRef.GetExtendMode(dimension);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public int GetExtent(int dimension)
     {
         this.VerifyNotDisposed();
-        return ((IPixelShaderResourceTexture)InnerRef).GetExtent(dimension);
+        return InnerRef.GetExtent(dimension);
     }
 }

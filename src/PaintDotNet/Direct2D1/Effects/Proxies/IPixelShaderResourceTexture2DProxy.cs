@@ -107,7 +107,7 @@ internal sealed class IPixelShaderResourceTexture2DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).BufferPrecision;
+            return InnerRef.BufferPrecision;
         }
     }
 
@@ -117,7 +117,7 @@ internal sealed class IPixelShaderResourceTexture2DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).ChannelDepth;
+            return InnerRef.ChannelDepth;
         }
     }
 
@@ -127,7 +127,7 @@ internal sealed class IPixelShaderResourceTexture2DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).Dimensions;
+            return InnerRef.Dimensions;
         }
     }
 
@@ -137,7 +137,7 @@ internal sealed class IPixelShaderResourceTexture2DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).Filter;
+            return InnerRef.Filter;
         }
     }
 
@@ -147,7 +147,7 @@ internal sealed class IPixelShaderResourceTexture2DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).ResourceID;
+            return InnerRef.ResourceID;
         }
     }
 
@@ -155,13 +155,13 @@ internal sealed class IPixelShaderResourceTexture2DProxy
     public ExtendMode GetExtendMode(int dimension)
     {
         this.VerifyNotDisposed();
-        return ((IPixelShaderResourceTexture)InnerRef).GetExtendMode(dimension);
+        return InnerRef.GetExtendMode(dimension);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public int GetExtent(int dimension)
     {
         this.VerifyNotDisposed();
-        return ((IPixelShaderResourceTexture)InnerRef).GetExtent(dimension);
+        return InnerRef.GetExtent(dimension);
     }
 }

@@ -131,7 +131,7 @@ internal sealed class IPixelShaderResourceTexture3DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).BufferPrecision;
+            return InnerRef.BufferPrecision;
         }
     }
 
@@ -141,7 +141,7 @@ internal sealed class IPixelShaderResourceTexture3DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).ChannelDepth;
+            return InnerRef.ChannelDepth;
         }
     }
 
@@ -151,7 +151,7 @@ internal sealed class IPixelShaderResourceTexture3DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).Dimensions;
+            return InnerRef.Dimensions;
         }
     }
 
@@ -161,7 +161,7 @@ internal sealed class IPixelShaderResourceTexture3DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).Filter;
+            return InnerRef.Filter;
         }
     }
 
@@ -171,7 +171,7 @@ internal sealed class IPixelShaderResourceTexture3DProxy
         get
         {
             this.VerifyNotDisposed();
-            return ((IPixelShaderResourceTexture)InnerRef).ResourceID;
+            return InnerRef.ResourceID;
         }
     }
 
@@ -179,13 +179,13 @@ internal sealed class IPixelShaderResourceTexture3DProxy
     public ExtendMode GetExtendMode(int dimension)
     {
         this.VerifyNotDisposed();
-        return ((IPixelShaderResourceTexture)InnerRef).GetExtendMode(dimension);
+        return InnerRef.GetExtendMode(dimension);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public int GetExtent(int dimension)
     {
         this.VerifyNotDisposed();
-        return ((IPixelShaderResourceTexture)InnerRef).GetExtent(dimension);
+        return InnerRef.GetExtent(dimension);
     }
 }

@@ -109,7 +109,7 @@ namespace PaintDotNet.Direct2D1.Effects.Proxies
             // The cast calls through the IDrawTransform interface the inner object must also
             // implement, with the dispose check still done first.
             VerifyNotDisposed();
-            ((IDrawTransform)InnerRef).SetDrawInfo(drawInfo);
+            InnerRef.SetDrawInfo(drawInfo);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -123,7 +123,7 @@ namespace PaintDotNet.Direct2D1.Effects.Proxies
             // Called through ITransform; the inner object must implement that interface too, or
             // the cast throws.
             VerifyNotDisposed();
-            ((ITransform)InnerRef).MapInputRectsToOutputRect(inputRects, inputOpaqueSubRects, out outputRect, out outputOpaqueSubRect);
+            InnerRef.MapInputRectsToOutputRect(inputRects, inputOpaqueSubRects, out outputRect, out outputOpaqueSubRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -134,7 +134,7 @@ namespace PaintDotNet.Direct2D1.Effects.Proxies
             out RectInt32 invalidOutputRect)
         {
             VerifyNotDisposed();
-            ((ITransform)InnerRef).MapInvalidRect(inputIndex, invalidInputRect, out invalidOutputRect);
+            InnerRef.MapInvalidRect(inputIndex, invalidInputRect, out invalidOutputRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -146,7 +146,7 @@ namespace PaintDotNet.Direct2D1.Effects.Proxies
             // The inputRects span is filled by the inner object, so the caller sizes it,
             // presumably to InputCount.
             VerifyNotDisposed();
-            ((ITransform)InnerRef).MapOutputRectToInputRects(outputRect, inputRects);
+            InnerRef.MapOutputRectToInputRects(outputRect, inputRects);
         }
 
         public int
@@ -157,7 +157,7 @@ namespace PaintDotNet.Direct2D1.Effects.Proxies
             {
                 VerifyNotDisposed();
                 // Read through ITransformNode, which the inner object must implement as well.
-                return ((ITransformNode)InnerRef).InputCount;
+                return InnerRef.InputCount;
             }
         }
     }

@@ -81,7 +81,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
                 // Members inherited from IEffectSelectionInfo are reached through a cast, because
                 // several are internal interface members or are hidden by a same-named member
                 // further down the hierarchy.
-                return ((IEffectSelectionInfo)InnerRef).GeometryList;
+                return InnerRef.GeometryList;
             }
         }
 
@@ -91,7 +91,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).GeometryListLazy;
+                return InnerRef.GeometryListLazy;
             }
         }
 
@@ -101,7 +101,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).MaskBitmap;
+                return InnerRef.MaskBitmap;
             }
         }
 
@@ -111,7 +111,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).MaskBitmapAliased;
+                return InnerRef.MaskBitmapAliased;
             }
         }
 
@@ -121,7 +121,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).MaskBitmapAliasedLazyInternal;
+                return InnerRef.MaskBitmapAliasedLazyInternal;
             }
         }
 
@@ -131,7 +131,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).MaskBitmapHQAA;
+                return InnerRef.MaskBitmapHQAA;
             }
         }
 
@@ -141,7 +141,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).MaskBitmapHQAALazyInternal;
+                return InnerRef.MaskBitmapHQAALazyInternal;
             }
         }
 
@@ -151,7 +151,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).MaskBitmapLazyInternal;
+                return InnerRef.MaskBitmapLazyInternal;
             }
         }
 
@@ -161,7 +161,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).RenderBounds;
+                return InnerRef.RenderBounds;
             }
         }
 
@@ -171,7 +171,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).RenderScans;
+                return InnerRef.RenderScans;
             }
         }
 
@@ -181,7 +181,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).RenderScansAliasedLazy;
+                return InnerRef.RenderScansAliasedLazy;
             }
         }
 
@@ -191,7 +191,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffectSelectionInfo)InnerRef).RenderScansHQAALazy;
+                return InnerRef.RenderScansHQAALazy;
             }
         }
 
@@ -203,7 +203,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         public void InitializeAntialiasing(bool useHQAA)
         {
             VerifyNotDisposed();
-            ((IEffectSelectionInfo)InnerRef).InitializeAntialiasing(useHQAA);
+            InnerRef.InitializeAntialiasing(useHQAA);
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         public bool TryInitializeAntialiasing(bool useHQAA)
         {
             VerifyNotDisposed();
-            return ((IEffectSelectionInfo)InnerRef).TryInitializeAntialiasing(useHQAA);
+            return InnerRef.TryInitializeAntialiasing(useHQAA);
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffect)InnerRef).EffectInfo;
+                return InnerRef.EffectInfo;
             }
         }
 
@@ -335,7 +335,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 VerifyNotDisposed();
-                return ((IEffect)InnerRef).Services;
+                return InnerRef.Services;
             }
         }
 
@@ -350,7 +350,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         public IEffectRenderer CreateRenderer(Type interfaceType)
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).CreateRenderer(interfaceType);
+            return InnerRef.CreateRenderer(interfaceType);
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             where TRenderer : class, IEffectRenderer
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).CreateRenderer<TRenderer>();
+            return InnerRef.CreateRenderer<TRenderer>();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -376,7 +376,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         public bool IsRendererAvailable(Type interfaceType)
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).IsRendererAvailable(interfaceType);
+            return InnerRef.IsRendererAvailable(interfaceType);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -384,7 +384,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             where TRenderer : class, IEffectRenderer
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).IsRendererAvailable<TRenderer>();
+            return InnerRef.IsRendererAvailable<TRenderer>();
         }
 
     }

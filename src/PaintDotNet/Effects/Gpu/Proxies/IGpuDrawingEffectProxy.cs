@@ -31,7 +31,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         )
             : base(objectRef, proxyOptions)
         {
-            ((IGpuDrawingEffect)objectRef).VerifyNotDisposed();
+            objectRef.VerifyNotDisposed();
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
                 // This check must stay before the InnerRef access in every member; removing it
                 // lets calls through a disposed proxy reach the inner object.
                 this.VerifyNotDisposed();
-                return ((IGpuDrawingEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Options;
+                return this.InnerRef.Options;
             }
         }
 
@@ -60,7 +60,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IGpuImageEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Options;
+                return ((IGpuImageEffect)(this.InnerRef)).Options;
             }
         }
 
@@ -72,7 +72,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
                 this.VerifyNotDisposed();
                 // Casts through IGpuEffect2 so the IGpuEffectEnvironment2-typed member is chosen,
                 // not the IGpuEffect or IEffect one.
-                return ((IGpuEffect2)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Environment;
+                return this.InnerRef.Environment;
             }
         }
 
@@ -86,7 +86,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IGpuEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Environment;
+                return ((IGpuEffect)(this.InnerRef)).Environment;
             }
         }
 
@@ -96,7 +96,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IGpuEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Options;
+                return ((IGpuEffect)(this.InnerRef)).Options;
             }
         }
 
@@ -106,7 +106,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).EffectInfo;
+                return this.InnerRef.EffectInfo;
             }
         }
 
@@ -116,7 +116,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Environment;
+                return ((IEffect)(this.InnerRef)).Environment;
             }
         }
 
@@ -126,7 +126,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Options;
+                return ((IEffect)(this.InnerRef)).Options;
             }
         }
 
@@ -136,7 +136,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Services;
+                return this.InnerRef.Services;
             }
         }
 
@@ -144,14 +144,14 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         public IEffectConfigForm CreateConfigForm()
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).CreateConfigForm();
+            return this.InnerRef.CreateConfigForm();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IEffectRenderer CreateRenderer(Type interfaceType)
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).CreateRenderer(interfaceType);
+            return this.InnerRef.CreateRenderer(interfaceType);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             where TRenderer : class, IEffectRenderer
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).CreateRenderer<TRenderer>();
+            return this.InnerRef.CreateRenderer<TRenderer>();
         }
 
         /// <summary>
@@ -174,14 +174,14 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         public void Initialize(IServiceProvider services, IEffectEnvironment2 environment)
         {
             this.VerifyNotDisposed();
-            ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).Initialize(services, environment);
+            this.InnerRef.Initialize(services, environment);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsRendererAvailable(Type interfaceType)
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).IsRendererAvailable(interfaceType);
+            return this.InnerRef.IsRendererAvailable(interfaceType);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -189,7 +189,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             where TRenderer : class, IEffectRenderer
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuDrawingEffect>)this).InnerRef)).IsRendererAvailable<TRenderer>();
+            return this.InnerRef.IsRendererAvailable<TRenderer>();
         }
     }
 }

@@ -55,7 +55,7 @@ internal sealed class IGpuEffect2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IGpuEffect)InnerRef).Options;
+            return InnerRef.Options;
         }
     }
 
@@ -69,7 +69,7 @@ internal sealed class IGpuEffect2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).EffectInfo;
+            return InnerRef.EffectInfo;
         }
     }
 
@@ -103,7 +103,7 @@ internal sealed class IGpuEffect2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffect)InnerRef).Services;
+            return InnerRef.Services;
         }
     }
 
@@ -111,7 +111,7 @@ internal sealed class IGpuEffect2Proxy
     public IEffectConfigForm CreateConfigForm()
     {
         VerifyNotDisposed();
-        return ((IEffect)InnerRef).CreateConfigForm();
+        return InnerRef.CreateConfigForm();
     }
 
     /// <summary>
@@ -122,14 +122,14 @@ internal sealed class IGpuEffect2Proxy
     public IEffectRenderer CreateRenderer(Type interfaceType)
     {
         VerifyNotDisposed();
-        return ((IEffect)InnerRef).CreateRenderer(interfaceType);
+        return InnerRef.CreateRenderer(interfaceType);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public TRenderer CreateRenderer<TRenderer>() where TRenderer : class, IEffectRenderer
     {
         VerifyNotDisposed();
-        return ((IEffect)InnerRef).CreateRenderer<TRenderer>();
+        return InnerRef.CreateRenderer<TRenderer>();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -138,21 +138,21 @@ internal sealed class IGpuEffect2Proxy
         // Forwards initialization unchanged; any checks on services or environment are left to the
         // wrapped object.
         VerifyNotDisposed();
-        ((IEffect)InnerRef).Initialize(services, environment);
+        InnerRef.Initialize(services, environment);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool IsRendererAvailable(Type interfaceType)
     {
         VerifyNotDisposed();
-        return ((IEffect)InnerRef).IsRendererAvailable(interfaceType);
+        return InnerRef.IsRendererAvailable(interfaceType);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool IsRendererAvailable<TRenderer>() where TRenderer : class, IEffectRenderer
     {
         VerifyNotDisposed();
-        return ((IEffect)InnerRef).IsRendererAvailable<TRenderer>();
+        return InnerRef.IsRendererAvailable<TRenderer>();
     }
 
     #endregion

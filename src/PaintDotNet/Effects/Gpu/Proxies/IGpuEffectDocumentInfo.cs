@@ -84,7 +84,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
 
@@ -94,7 +94,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).ColorContextLinear;
+            return InnerRef.ColorContextLinear;
         }
     }
 
@@ -104,7 +104,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
 
@@ -114,7 +114,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).ColorProfileLinear;
+            return InnerRef.ColorProfileLinear;
         }
     }
 
@@ -138,7 +138,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).Metadata;
+            return InnerRef.Metadata;
         }
     }
 
@@ -148,7 +148,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -158,7 +158,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -168,7 +168,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -176,14 +176,14 @@ internal sealed class IGpuEffectDocumentInfoProxy
     public IEffectInputBitmap GetBitmap(in PixelFormat pixelFormat)
     {
         VerifyNotDisposed();
-        return ((IEffectDocumentInfo)InnerRef).GetBitmap(in pixelFormat);
+        return InnerRef.GetBitmap(in pixelFormat);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IEffectInputBitmap GetCompositeBitmap(in PixelFormat pixelFormat)
     {
         VerifyNotDisposed();
-        return ((IEffectDocumentInfo)InnerRef).GetCompositeBitmap(in pixelFormat);
+        return InnerRef.GetCompositeBitmap(in pixelFormat);
     }
 
     /// <summary>
@@ -194,7 +194,7 @@ internal sealed class IGpuEffectDocumentInfoProxy
     public IBitmapSource GetCompositeBitmapInternalNoAddRef()
     {
         VerifyNotDisposed();
-        return ((IEffectDocumentInfo)InnerRef).GetCompositeBitmapInternalNoAddRef();
+        return InnerRef.GetCompositeBitmapInternalNoAddRef();
     }
 
     /// <summary>

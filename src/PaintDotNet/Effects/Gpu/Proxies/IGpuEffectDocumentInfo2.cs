@@ -154,7 +154,7 @@ internal sealed class IGpuEffectDocumentInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).ColorContextLinear;
+            return InnerRef.ColorContextLinear;
         }
     }
 
@@ -164,7 +164,7 @@ internal sealed class IGpuEffectDocumentInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
 
@@ -174,7 +174,7 @@ internal sealed class IGpuEffectDocumentInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).ColorProfileLinear;
+            return InnerRef.ColorProfileLinear;
         }
     }
 
@@ -194,7 +194,7 @@ internal sealed class IGpuEffectDocumentInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).Metadata;
+            return InnerRef.Metadata;
         }
     }
 
@@ -204,7 +204,7 @@ internal sealed class IGpuEffectDocumentInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).PixelFormat;
+            return InnerRef.PixelFormat;
         }
     }
 
@@ -214,7 +214,7 @@ internal sealed class IGpuEffectDocumentInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).Resolution;
+            return InnerRef.Resolution;
         }
     }
 
@@ -224,7 +224,7 @@ internal sealed class IGpuEffectDocumentInfo2Proxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectDocumentInfo)InnerRef).Size;
+            return InnerRef.Size;
         }
     }
 
@@ -232,21 +232,21 @@ internal sealed class IGpuEffectDocumentInfo2Proxy
     public IEffectInputBitmap GetBitmap(in PixelFormat pixelFormat)
     {
         VerifyNotDisposed();
-        return ((IEffectDocumentInfo)InnerRef).GetBitmap(in pixelFormat);
+        return InnerRef.GetBitmap(in pixelFormat);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IEffectInputBitmap GetCompositeBitmap(in PixelFormat pixelFormat)
     {
         VerifyNotDisposed();
-        return ((IEffectDocumentInfo)InnerRef).GetCompositeBitmap(in pixelFormat);
+        return InnerRef.GetCompositeBitmap(in pixelFormat);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public IBitmapSource GetCompositeBitmapInternalNoAddRef()
     {
         VerifyNotDisposed();
-        return ((IEffectDocumentInfo)InnerRef).GetCompositeBitmapInternalNoAddRef();
+        return InnerRef.GetCompositeBitmapInternalNoAddRef();
     }
 
     /// <summary>

@@ -115,7 +115,7 @@ internal sealed class IGpuEffectEnvironmentProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectEnvironment2)InnerRef).PrimaryColor;
+            return InnerRef.PrimaryColor;
         }
     }
 
@@ -125,7 +125,7 @@ internal sealed class IGpuEffectEnvironmentProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectEnvironment2)InnerRef).SecondaryColor;
+            return InnerRef.SecondaryColor;
         }
     }
 
@@ -135,7 +135,7 @@ internal sealed class IGpuEffectEnvironmentProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectEnvironment)InnerRef).BrushSize;
+            return InnerRef.BrushSize;
         }
     }
 
@@ -194,7 +194,7 @@ internal sealed class IGpuEffectEnvironmentProxy
         get
         {
             VerifyNotDisposed();
-            return ((IEffectEnvironment)InnerRef).SourceLayerIndex;
+            return InnerRef.SourceLayerIndex;
         }
     }
 

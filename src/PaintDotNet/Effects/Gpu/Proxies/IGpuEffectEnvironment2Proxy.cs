@@ -70,7 +70,7 @@ internal sealed class IGpuEffectEnvironment2Proxy
 
             // The cast selects the base interface's member explicitly, so the forward stays
             // unambiguous when the derived interfaces declare a member with the same name.
-            return ((IGpuEffectEnvironment)InnerRef).Direct2DFactory;
+            return InnerRef.Direct2DFactory;
         }
     }
     public IDirectWriteFactory DirectWriteFactory
@@ -80,7 +80,7 @@ internal sealed class IGpuEffectEnvironment2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IGpuEffectEnvironment)InnerRef).DirectWriteFactory;
+            return InnerRef.DirectWriteFactory;
         }
     }
     /// <summary>
@@ -104,7 +104,7 @@ internal sealed class IGpuEffectEnvironment2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IGpuEffectEnvironment)InnerRef).ImagingFactory;
+            return InnerRef.ImagingFactory;
         }
     }
     IGpuEffectSelectionInfo IGpuEffectEnvironment.Selection
@@ -140,7 +140,7 @@ internal sealed class IGpuEffectEnvironment2Proxy
 
             // PrimaryColor comes from IEffectEnvironment2 as ManagedColor; the ColorBgra32 version
             // below belongs to the older interface.
-            return ((IEffectEnvironment2)InnerRef).PrimaryColor;
+            return InnerRef.PrimaryColor;
         }
     }
     public ManagedColor SecondaryColor
@@ -150,7 +150,7 @@ internal sealed class IGpuEffectEnvironment2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectEnvironment2)InnerRef).SecondaryColor;
+            return InnerRef.SecondaryColor;
         }
     }
     public float BrushSize
@@ -160,7 +160,7 @@ internal sealed class IGpuEffectEnvironment2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectEnvironment)InnerRef).BrushSize;
+            return InnerRef.BrushSize;
         }
     }
     IEffectDocumentInfo IEffectEnvironment.Document
@@ -216,7 +216,7 @@ internal sealed class IGpuEffectEnvironment2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectEnvironment)InnerRef).SourceLayerIndex;
+            return InnerRef.SourceLayerIndex;
         }
     }
     /// <summary>

@@ -53,7 +53,7 @@ internal sealed class IGpuEffectImageProxy
         {
             VerifyNotDisposed();
 
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -61,7 +61,7 @@ internal sealed class IGpuEffectImageProxy
     {
         VerifyNotDisposed();
 
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
     public AlphaMode AlphaMode
     {
@@ -70,7 +70,7 @@ internal sealed class IGpuEffectImageProxy
         {
             VerifyNotDisposed();
 
-            return ((IDeviceImageFormatInfo)InnerRef).AlphaMode;
+            return InnerRef.AlphaMode;
         }
     }
     public IDeviceColorContext ColorContext
@@ -80,7 +80,7 @@ internal sealed class IGpuEffectImageProxy
         {
             VerifyNotDisposed();
 
-            return ((IDeviceImageFormatInfo)InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
     [Obsolete("", true)]

@@ -49,7 +49,7 @@ internal sealed class IGpuEffectInputImageProxy
         {
             VerifyNotDisposed();
 
-            return ((IFactoryProperty)InnerRef).Factory;
+            return InnerRef.Factory;
         }
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -57,7 +57,7 @@ internal sealed class IGpuEffectInputImageProxy
     {
         VerifyNotDisposed();
 
-        return ((IFactoryProperty)InnerRef).GetFactory(ppFactory7);
+        return InnerRef.GetFactory(ppFactory7);
     }
     public AlphaMode AlphaMode
     {
@@ -66,7 +66,7 @@ internal sealed class IGpuEffectInputImageProxy
         {
             VerifyNotDisposed();
 
-            return ((IDeviceImageFormatInfo)InnerRef).AlphaMode;
+            return InnerRef.AlphaMode;
         }
     }
     public IDeviceColorContext ColorContext
@@ -76,7 +76,7 @@ internal sealed class IGpuEffectInputImageProxy
         {
             VerifyNotDisposed();
 
-            return ((IDeviceImageFormatInfo)InnerRef).ColorContext;
+            return InnerRef.ColorContext;
         }
     }
     [Obsolete("", true)]

@@ -72,7 +72,7 @@ internal sealed class IGpuEffectLayerInfo2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).BlendMode;
+            return InnerRef.BlendMode;
         }
     }
     public IColorProfile ColorProfile
@@ -82,7 +82,7 @@ internal sealed class IGpuEffectLayerInfo2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
     public IColorProfile ColorProfileLinear
@@ -92,7 +92,7 @@ internal sealed class IGpuEffectLayerInfo2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).ColorProfileLinear;
+            return InnerRef.ColorProfileLinear;
         }
     }
     public string Name
@@ -102,7 +102,7 @@ internal sealed class IGpuEffectLayerInfo2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).Name;
+            return InnerRef.Name;
         }
     }
     public float Opacity
@@ -112,7 +112,7 @@ internal sealed class IGpuEffectLayerInfo2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).Opacity;
+            return InnerRef.Opacity;
         }
     }
     public bool Visible
@@ -122,7 +122,7 @@ internal sealed class IGpuEffectLayerInfo2Proxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).Visible;
+            return InnerRef.Visible;
         }
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -130,7 +130,7 @@ internal sealed class IGpuEffectLayerInfo2Proxy
     {
         VerifyNotDisposed();
 
-        return ((IEffectLayerInfo)InnerRef).GetBitmap(in pixelFormat);
+        return InnerRef.GetBitmap(in pixelFormat);
     }
     /// <summary>
     /// No reference is added, so callers must not release the result; it stays valid only while the
@@ -141,7 +141,7 @@ internal sealed class IGpuEffectLayerInfo2Proxy
     {
         VerifyNotDisposed();
 
-        return ((IEffectLayerInfo)InnerRef).GetBitmapInternalNoAddRef();
+        return InnerRef.GetBitmapInternalNoAddRef();
     }
     [Obsolete("", true)]
     void IInternalImpl.InternalImplementationOnly()

@@ -57,7 +57,7 @@ internal sealed class IGpuEffectLayerInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).BlendMode;
+            return InnerRef.BlendMode;
         }
     }
     public IColorProfile ColorProfile
@@ -67,7 +67,7 @@ internal sealed class IGpuEffectLayerInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).ColorProfile;
+            return InnerRef.ColorProfile;
         }
     }
     public IColorProfile ColorProfileLinear
@@ -77,7 +77,7 @@ internal sealed class IGpuEffectLayerInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).ColorProfileLinear;
+            return InnerRef.ColorProfileLinear;
         }
     }
     public string Name
@@ -87,7 +87,7 @@ internal sealed class IGpuEffectLayerInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).Name;
+            return InnerRef.Name;
         }
     }
     public float Opacity
@@ -97,7 +97,7 @@ internal sealed class IGpuEffectLayerInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).Opacity;
+            return InnerRef.Opacity;
         }
     }
     public bool Visible
@@ -107,7 +107,7 @@ internal sealed class IGpuEffectLayerInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectLayerInfo)InnerRef).Visible;
+            return InnerRef.Visible;
         }
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -115,7 +115,7 @@ internal sealed class IGpuEffectLayerInfoProxy
     {
         VerifyNotDisposed();
 
-        return ((IEffectLayerInfo)InnerRef).GetBitmap(in pixelFormat);
+        return InnerRef.GetBitmap(in pixelFormat);
     }
     /// <summary>
     /// The name says no reference is added, so the caller must not release the result. Its lifetime
@@ -126,7 +126,7 @@ internal sealed class IGpuEffectLayerInfoProxy
     {
         VerifyNotDisposed();
 
-        return ((IEffectLayerInfo)InnerRef).GetBitmapInternalNoAddRef();
+        return InnerRef.GetBitmapInternalNoAddRef();
     }
     [Obsolete("", true)]
     void IInternalImpl.InternalImplementationOnly()

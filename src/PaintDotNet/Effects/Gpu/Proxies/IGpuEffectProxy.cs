@@ -27,7 +27,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         )
             : base(objectRef, proxyOptions)
         {
-            ((IGpuEffect)objectRef).VerifyNotDisposed();
+            objectRef.VerifyNotDisposed();
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             {
                 // Must come before the InnerRef access; the same pattern repeats in every member.
                 this.VerifyNotDisposed();
-                return ((IGpuEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).Environment;
+                return this.InnerRef.Environment;
             }
         }
 
@@ -51,7 +51,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IGpuEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).Options;
+                return this.InnerRef.Options;
             }
         }
 
@@ -62,7 +62,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).EffectInfo;
+                return this.InnerRef.EffectInfo;
             }
         }
 
@@ -76,7 +76,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).Environment;
+                return ((IEffect)(this.InnerRef)).Environment;
             }
         }
 
@@ -86,7 +86,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).Options;
+                return ((IEffect)(this.InnerRef)).Options;
             }
         }
 
@@ -96,7 +96,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).Services;
+                return this.InnerRef.Services;
             }
         }
 
@@ -104,14 +104,14 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         public IEffectConfigForm CreateConfigForm()
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).CreateConfigForm();
+            return this.InnerRef.CreateConfigForm();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IEffectRenderer CreateRenderer(Type interfaceType)
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).CreateRenderer(interfaceType);
+            return this.InnerRef.CreateRenderer(interfaceType);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -119,7 +119,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             where TRenderer : class, IEffectRenderer
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).CreateRenderer<TRenderer>();
+            return this.InnerRef.CreateRenderer<TRenderer>();
         }
 
         /// <summary>
@@ -130,14 +130,14 @@ namespace PaintDotNet.Effects.Gpu.Proxies
         public void Initialize(IServiceProvider services, IEffectEnvironment2 environment)
         {
             this.VerifyNotDisposed();
-            ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).Initialize(services, environment);
+            this.InnerRef.Initialize(services, environment);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool IsRendererAvailable(Type interfaceType)
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).IsRendererAvailable(interfaceType);
+            return this.InnerRef.IsRendererAvailable(interfaceType);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -145,7 +145,7 @@ namespace PaintDotNet.Effects.Gpu.Proxies
             where TRenderer : class, IEffectRenderer
         {
             this.VerifyNotDisposed();
-            return ((IEffect)(((ObjectRefProxy<IGpuEffect>)this).InnerRef)).IsRendererAvailable<TRenderer>();
+            return this.InnerRef.IsRendererAvailable<TRenderer>();
         }
     }
 }

@@ -65,7 +65,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).GeometryList;
+            return InnerRef.GeometryList;
         }
     }
     /// <summary>
@@ -79,7 +79,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).GeometryListLazy;
+            return InnerRef.GeometryListLazy;
         }
     }
     public IEffectInputBitmap<ColorAlpha8> MaskBitmap
@@ -89,7 +89,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).MaskBitmap;
+            return InnerRef.MaskBitmap;
         }
     }
     public IEffectInputBitmap<ColorAlpha8> MaskBitmapAliased
@@ -99,7 +99,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).MaskBitmapAliased;
+            return InnerRef.MaskBitmapAliased;
         }
     }
     /// <summary>
@@ -113,7 +113,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).MaskBitmapAliasedLazyInternal;
+            return InnerRef.MaskBitmapAliasedLazyInternal;
         }
     }
     public IEffectInputBitmap<ColorAlpha8> MaskBitmapHQAA
@@ -123,7 +123,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).MaskBitmapHQAA;
+            return InnerRef.MaskBitmapHQAA;
         }
     }
     public Result<IBitmapSource<ColorAlpha8>> MaskBitmapHQAALazyInternal
@@ -133,7 +133,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).MaskBitmapHQAALazyInternal;
+            return InnerRef.MaskBitmapHQAALazyInternal;
         }
     }
     public Result<IBitmapSource<ColorAlpha8>> MaskBitmapLazyInternal
@@ -143,7 +143,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).MaskBitmapLazyInternal;
+            return InnerRef.MaskBitmapLazyInternal;
         }
     }
     public RectInt32 RenderBounds
@@ -153,7 +153,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).RenderBounds;
+            return InnerRef.RenderBounds;
         }
     }
     public IReadOnlyList<RectInt32> RenderScans
@@ -163,7 +163,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).RenderScans;
+            return InnerRef.RenderScans;
         }
     }
     /// <summary>
@@ -177,7 +177,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).RenderScansAliasedLazy;
+            return InnerRef.RenderScansAliasedLazy;
         }
     }
     public Result<IReadOnlyList<RectInt32>> RenderScansHQAALazy
@@ -187,7 +187,7 @@ internal sealed class IGpuEffectSelectionInfoProxy
         {
             VerifyNotDisposed();
 
-            return ((IEffectSelectionInfo)InnerRef).RenderScansHQAALazy;
+            return InnerRef.RenderScansHQAALazy;
         }
     }
     /// <summary>
@@ -199,14 +199,14 @@ internal sealed class IGpuEffectSelectionInfoProxy
     {
         VerifyNotDisposed();
 
-        ((IEffectSelectionInfo)InnerRef).InitializeAntialiasing(useHQAA);
+        InnerRef.InitializeAntialiasing(useHQAA);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool TryInitializeAntialiasing(bool useHQAA)
     {
         VerifyNotDisposed();
 
-        return ((IEffectSelectionInfo)InnerRef).TryInitializeAntialiasing(useHQAA);
+        return InnerRef.TryInitializeAntialiasing(useHQAA);
     }
     /// <summary>
     /// Exists only to satisfy the interface; like every other member, it checks disposal before

@@ -49,7 +49,7 @@ namespace PaintDotNet.FileTypes.Classic.Proxies
                 this.VerifyNotDisposed();
                 // IFileType members are reached through a cast, because the factory interface is
                 // used as an IFileType here.
-                return ((IFileType)this.InnerRef).Host;
+                return InnerRef.Host;
             }
         }
         public IFileTypeInfo Info
@@ -58,7 +58,7 @@ namespace PaintDotNet.FileTypes.Classic.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IFileType)this.InnerRef).Info;
+                return InnerRef.Info;
             }
         }
         public bool IsBuiltIn
@@ -67,20 +67,20 @@ namespace PaintDotNet.FileTypes.Classic.Proxies
             get
             {
                 this.VerifyNotDisposed();
-                return ((IFileType)this.InnerRef).IsBuiltIn;
+                return InnerRef.IsBuiltIn;
             }
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IFileTypeLoader CreateLoader()
         {
             this.VerifyNotDisposed();
-            return ((IFileType)this.InnerRef).CreateLoader();
+            return InnerRef.CreateLoader();
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public IFileTypeSaver CreateSaver()
         {
             this.VerifyNotDisposed();
-            return ((IFileType)this.InnerRef).CreateSaver();
+            return InnerRef.CreateSaver();
         }
         /// <summary>
         /// Marked obsolete as an error so that no code can call this member.

@@ -90,7 +90,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45
                     var body = new List<string>();
                     var t = new FieldOfView();
                     t.name = "view" + (i + 1).ToString();
-                    t.rectangle = (RectangleF)rectangles[i];
+                    t.rectangle = rectangles[i];
                     resultBody.Add(t, body);
                     // Only inclusions passing this field's filter are rated; the thin and thick
                     // splits below all work on this subset.

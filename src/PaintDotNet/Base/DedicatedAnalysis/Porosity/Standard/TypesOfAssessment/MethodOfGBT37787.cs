@@ -302,7 +302,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                                 values.Add(aTotal.ToString());
                                 // Column three is the share of the field area; column four is the
                                 // share of the whole image's alpha area.
-                                values.Add(allTotal > 0 ? ((double)aTotal * 100 / (double)allTotal).ToString() : "0");
+                                values.Add(allTotal > 0 ? ((double)aTotal * 100 / allTotal).ToString() : "0");
                                 values.Add(picTotal > 0 ? ((double)aTotal * 100 / (double)picTotal).ToString() : "0");
                             }
                         }

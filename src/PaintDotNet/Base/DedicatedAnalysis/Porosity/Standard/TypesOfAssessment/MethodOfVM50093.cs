@@ -255,7 +255,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
 			{
 				return 0.0;
 			}
-			int num2 = (int)((num - (double)(int)num) * 10.0);
+			int num2 = (int)((num - (int)num) * 10.0);
 			if (num2 >= 0 && num2 <= 4)
 			{
 				num = (int)num;

@@ -23,7 +23,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ISO4967_1998.Ty
                 // With no fields drawn, the whole image counts as a single field so that every
                 // inclusion is still rated.
                 if (rectangles.Count == 0)
-                    rectangles.Add(new RectangleF(0, 0, (float)mat.Width, (float)mat.Height));
+                    rectangles.Add(new RectangleF(0, 0, mat.Width, mat.Height));
 
                 resultBody.Clear();
                 for (int i = 0; i < rectangles.Count; i++)

@@ -22,7 +22,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ISO4967_1998.Ty
             {
                 // With no fields drawn, the whole image is treated as a single field.
                 if (rectangles.Count == 0)
-                    rectangles.Add(new RectangleF(0, 0, (float)mat.Width, (float)mat.Height));
+                    rectangles.Add(new RectangleF(0, 0, mat.Width, mat.Height));
                 resultBody.Clear();
                 for (int i = 0; i < rectangles.Count; i++)
                 {
