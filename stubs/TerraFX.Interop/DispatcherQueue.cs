@@ -1,5 +1,5 @@
 // Stand-in for the TerraFX.Interop.Windows / TerraFX.Interop.WinRT packages, written by hand: the
-// dispatcher queue controller of DispatcherQueue.h and windows.system.h, which part 022's
+// dispatcher queue controller of DispatcherQueue.h and windows.system.h, which PaintDotNet.Threading's
 // DispatcherQueueHelpers creates for a thread; gen/gen.py reads no declarations inside the C++
 // ABI namespaces of the WinRT headers. Slot order and IID from windows.system.h.
 #pragma warning disable CS1591

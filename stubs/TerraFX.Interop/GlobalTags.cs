@@ -1,8 +1,9 @@
 // The C tag names of Windows header types in the global namespace, where the native layers'
-// code (parts 001, 028, 029: output of a C++/CLI build) names them: `struct HINSTANCE__` behind
-// the HINSTANCE handle (windef.h, DECLARE_HANDLE), `struct _LUID` behind LUID (winnt.h),
-// `struct tagRECT` behind RECT (windef.h) and the unnamed struct of UIAnimation.h whose pointer
-// is UI_ANIMATION_KEYFRAME. Plain declarations with the headers' layouts; no behaviour.
+// code (src/PaintDotNet/SystemLayer/Native/, src/Module1.*.cs and src/PinvokeStructs.cs: output
+// of a C++/CLI build) names them: `struct HINSTANCE__` behind the HINSTANCE handle (windef.h,
+// DECLARE_HANDLE), `struct _LUID` behind LUID (winnt.h), `struct tagRECT` behind RECT (windef.h)
+// and the unnamed struct of UIAnimation.h whose pointer is UI_ANIMATION_KEYFRAME. Plain
+// declarations with the headers' layouts; no behaviour.
 
 #pragma warning disable CS0169, CS0649
 
