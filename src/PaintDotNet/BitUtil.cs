@@ -46,8 +46,7 @@ internal static class BitUtil
         // The mask goes first so that b's bits survive exactly where the mask is zero.
         uint bBits = AndNot(selectorMask, Unsafe.BitCast<float, uint>(b));
         uint resultBits = aBits | bBits;
-        float result = Unsafe.BitCast<uint, float>(resultBits);
-        return result;
+        return Unsafe.BitCast<uint, float>(resultBits);
 	}
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -16,8 +16,7 @@ internal static class FontUtil2
     {
         try
         {
-            Font font = new(name, size, style, unit);
-            return font;
+            return new(name, size, style, unit);
         }
         catch (Exception ex)
         {
@@ -45,8 +44,7 @@ internal static class FontUtil2
     {
         try
         {
-            Font font = new(name, size, style);
-            return font;
+            return new(name, size, style);
         }
         catch (Exception ex)
         {

@@ -111,8 +111,7 @@ namespace PaintDotNet
             // null as empty.
             sb.Append("Outer stack trace: " + this.StackTrace + System.Environment.NewLine);
 
-            string str = sb.ToString();
-            return str;
+            return sb.ToString();
         }
 
         private MultiException(SerializationInfo info, StreamingContext context)

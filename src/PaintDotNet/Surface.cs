@@ -101,8 +101,7 @@ namespace PaintDotNet
 
                     // Shifting by 2 turns a byte column into a pixel column because each ColorBgra
                     // is 4 bytes.
-                    Point2Int32 windowOffset = new((int)(scan0Offset >> 2), (int)scan1);
-                    return windowOffset;
+                    return new((int)(scan0Offset >> 2), (int)scan1);
                 }
                 else
                 {

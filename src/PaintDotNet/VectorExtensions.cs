@@ -22,8 +22,7 @@ namespace PaintDotNet
             else
             {
                 (Vector128<long> vyx, Vector128<long> vwz) = Vector128.Widen(valueI32x4);
-                Vector256<long> vwzyx = Vector256.Create(vyx, vwz);
-                return vwzyx;
+                return Vector256.Create(vyx, vwz);
             }
         }
 

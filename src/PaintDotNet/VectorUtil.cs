@@ -22,8 +22,7 @@ namespace PaintDotNet
                 Vector128<uint> scalar128 = Vector128.CreateScalarUnsafe(*vector32);
                 Vector128<byte> lower128Bytes = scalar128.AsByte();
                 Vector128<ushort> lower128UInt16 = Vector128.WidenLower(lower128Bytes);
-                Vector128<uint> lower128UInt32 = Vector128.WidenLower(lower128UInt16);
-                return lower128UInt32;
+                return Vector128.WidenLower(lower128UInt16);
             }
         }
     }

@@ -223,8 +223,7 @@ namespace PaintDotNet.Animation
 
         public static AnimationUpdateResult UpdateTime()
         {
-            AnimationUpdateResult updateResult = Instance.Update(Time);
-            return updateResult;
+            return Instance.Update(Time);
         }
 
         public AnimationMode ServiceMode => serviceMode;

@@ -88,8 +88,7 @@ internal abstract class PluginLoader
     /// </summary>
     protected virtual bool CanUseSharedMetadataLoadContext(string pluginAssemblyPath)
     {
-        bool result = !AssemblyUtil.DoesAssemblyHaveDepsJson(pluginAssemblyPath);
-        return result;
+        return !AssemblyUtil.DoesAssemblyHaveDepsJson(pluginAssemblyPath);
     }
 
     private LoadContextBuilder CreateLoadContextBuilder(
@@ -135,13 +134,11 @@ internal abstract class PluginLoader
     {
         // The trace event spans the whole load, including any override of OnLoad.
         using var activity = Systrace.BeginEvent($"{GetType().Name}::{nameof(Load)}({pluginAssemblyPath})");
-        var result = OnLoad(loadContext, pluginAssemblyPath);
-        return result;
+        return OnLoad(loadContext, pluginAssemblyPath);
     }
 
     protected virtual Assembly OnLoad(ILoadContext loadContext, string pluginAssemblyPath)
     {
-        var result = loadContext.LoadFromAssemblyPath(pluginAssemblyPath);
-        return result;
+        return loadContext.LoadFromAssemblyPath(pluginAssemblyPath);
     }
 }

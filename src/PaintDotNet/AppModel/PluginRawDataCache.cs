@@ -37,8 +37,7 @@ internal sealed class PluginRawDataCache
 
     private static string GetCacheDir()
     {
-        var result = Path.Combine(FileSystemService.Instance.PerVersionAppCacheDir, "Plugins");
-        return result;
+        return Path.Combine(FileSystemService.Instance.PerVersionAppCacheDir, "Plugins");
     }
 
     public byte[] GetOrCreateRawData(
@@ -52,8 +51,7 @@ internal sealed class PluginRawDataCache
             filePath,
             filePath => LazyResult.New(() => GetOrCreateRawDataImpl(rawDataType, filePath, createRawDataFn)));
 
-        var rawData = lazyResult.Value;
-        return rawData;
+        return lazyResult.Value;
     }
 
     private byte[] GetOrCreateRawDataImpl(
@@ -64,8 +62,7 @@ internal sealed class PluginRawDataCache
         using var activity = Systrace.BeginEvent($"{nameof(PluginRawDataCache)}::{nameof(GetOrCreateRawData)}({filePath})");
         // Allows up to 3 passes, so corrupt entries can be deleted and rebuilt before the cache is
         // bypassed.
-        var rawData = GetRawDataFromDiskCacheOrCreate(rawDataType, filePath, createRawDataFn, 3);
-        return rawData;
+        return GetRawDataFromDiskCacheOrCreate(rawDataType, filePath, createRawDataFn, 3);
     }
 
     private byte[] GetRawDataFromDiskCacheOrCreate(

@@ -43,8 +43,7 @@ namespace PaintDotNet.AppModel
             if (this.allowedSettings.Contains(path))
             {
                 var setting = this.settings[path];
-                var wrapper = SettingWrapper.CreateWrapper(setting, true);
-                return wrapper;
+                return SettingWrapper.CreateWrapper(setting, true);
             }
             else
             {

@@ -49,8 +49,7 @@ namespace PaintDotNet.Canvas
                 Float4 topColor = w * this.shadowColor;
                 // Shadow colour is already premultiplied, so multiplying RGB by A again gives a
                 // quadratic fade; the output is always opaque.
-                Float4 outputColor = new Float4((topColor.RGB * topColor.A) + (this.backgroundColor.RGB * (1 - topColor.A)), 1);
-                return outputColor;
+                return new Float4((topColor.RGB * topColor.A) + (this.backgroundColor.RGB * (1 - topColor.A)), 1);
             }
 
             private static float DistanceSquared(Float4 rectLTRB, Float2 p)

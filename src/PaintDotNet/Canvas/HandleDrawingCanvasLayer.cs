@@ -91,15 +91,13 @@ internal sealed class HandleDrawingCanvasLayer
         RectDouble bounds = this.handleDrawing.Bounds;
         double hairWidth = canvasView.CanvasHairWidth;
         RectDouble boundsScaled = RectDouble.Scale(bounds, hairWidth);
-        RectDouble boundsCanvas = RectDouble.Offset(boundsScaled, this.canvasOffset);
-        return boundsCanvas;
+        return RectDouble.Offset(boundsScaled, this.canvasOffset);
     }
 
     public bool IsPointTouchingHandle(CanvasView canvasView, Point2Double canvasPt)
     {
         RectDouble rect = this.GetHandleDrawingCanvasBounds(canvasView);
-        bool result = rect.Contains(canvasPt);
-        return result;
+        return rect.Contains(canvasPt);
     }
 
     private void InvalidateHandleDrawing()
@@ -113,8 +111,7 @@ internal sealed class HandleDrawingCanvasLayer
         RectDouble handleDrawingCanvasBounds = this.GetHandleDrawingCanvasBounds(canvasView);
         // One unit of slack on each side covers antialiased edges that spill past the exact
         // bounds.
-        RectDouble result = RectDouble.Inflate(handleDrawingCanvasBounds, 1, 1);
-        return result;
+        return RectDouble.Inflate(handleDrawingCanvasBounds, 1, 1);
     }
 
     private void OnHandleDrawingChanged()

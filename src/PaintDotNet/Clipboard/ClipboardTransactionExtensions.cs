@@ -294,8 +294,7 @@ public static class ClipboardTransactionExtensions
         var readers = CreateIccBitmapClipboardReaders(transaction).ToArray();
 
         // The ! only silences the nullable warning; null entries are still passed on.
-        IClipboardReader<IIccBitmapSource> combinedReader = transaction.Clipboard.CreateCombinedReader(readers!);
-        return combinedReader;
+        return transaction.Clipboard.CreateCombinedReader(readers!);
     }
 
     internal static IEnumerable<IClipboardReader<IIccBitmapSource>?> CreateIccBitmapClipboardReaders(this IClipboardTransaction transaction)
@@ -328,8 +327,7 @@ public static class ClipboardTransactionExtensions
     {
         var readers = CreateMaskedBitmapClipboardReaders(transaction).ToArray();
 
-        IClipboardReader<IMaskedBitmap> combinedReader = transaction.Clipboard.CreateCombinedReader(readers!);
-        return combinedReader;
+        return transaction.Clipboard.CreateCombinedReader(readers!);
     }
 
     internal static IEnumerable<IClipboardReader<IMaskedBitmap>?> CreateMaskedBitmapClipboardReaders(this IClipboardTransaction transaction)
@@ -375,8 +373,7 @@ public static class ClipboardTransactionExtensions
     {
         // Not materialized, so the sequence is enumerated by the combined reader.
         var readers = transaction.CreateImageMetadataClipboardReaders();
-        IClipboardReader<ClipboardImageMetadata> combinedReader = transaction.Clipboard.CreateCombinedReader(readers!);
-        return combinedReader;
+        return transaction.Clipboard.CreateCombinedReader(readers!);
     }
 
     internal static IEnumerable<IClipboardReader?> CreateImageClipboardReaders(

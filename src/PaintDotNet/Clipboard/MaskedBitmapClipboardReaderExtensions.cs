@@ -29,8 +29,7 @@ namespace PaintDotNet.Clipboard
                     {
                         var bounds = maskedBitmap.MaskGeometry.Bounds;
                         var bounds32 = bounds.Int32Bound;
-                        var size32 = bounds32.Size;
-                        return size32;
+                        return bounds32.Size;
                     }
                 }
             }

@@ -37,15 +37,13 @@ namespace PaintDotNet.Clipboard
         {
             // Registering a name that is already registered returns the same ID, so calling this
             // on every access gives the same ID each time.
-            uint formatID = Transaction.RegisterNativeFormat(FormatName);
-            return formatID;
+            return Transaction.RegisterNativeFormat(FormatName);
         }
 
         protected override bool OnIsDataMaybeAvailable()
         {
             uint formatID = GetFormatID();
-            bool result = Transaction.IsNativeDataPresent(formatID);
-            return result;
+            return Transaction.IsNativeDataPresent(formatID);
         }
 
         protected override IIccBitmapSource? OnMaybeGetDataT()

@@ -38,8 +38,7 @@ namespace PaintDotNet.Clipboard
 
         private uint GetFormatID()
         {
-            uint formatID = Transaction.RegisterNativeFormat(formatName);
-            return formatID;
+            return Transaction.RegisterNativeFormat(formatName);
         }
 
         /// <summary>

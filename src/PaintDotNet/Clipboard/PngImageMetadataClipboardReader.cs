@@ -32,15 +32,13 @@ namespace PaintDotNet.Clipboard
 
         private uint GetFormatID()
         {
-            uint formatID = Transaction.RegisterNativeFormat(FormatName);
-            return formatID;
+            return Transaction.RegisterNativeFormat(FormatName);
         }
 
         protected override bool OnIsDataMaybeAvailable()
         {
             uint formatID = GetFormatID();
-            bool result = Transaction.IsNativeDataPresent(formatID);
-            return result;
+            return Transaction.IsNativeDataPresent(formatID);
         }
 
         protected override ClipboardImageMetadata? OnMaybeGetDataT()

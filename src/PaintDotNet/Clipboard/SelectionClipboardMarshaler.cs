@@ -308,8 +308,7 @@ namespace PaintDotNet.Clipboard
                     new JProperty(polygonListID, jArray)
                 );
 
-                var jsonText = jObj.ToString();
-                return jsonText;
+                return jObj.ToString();
             }
 
             private static string SerializePolygonToString(IReadOnlyList<Point2Double> polygon)

@@ -67,8 +67,7 @@ internal static class ObjectRegion
         var keyValuePairComparer = new KeyValuePairCompositeEqualityComparer<Point2Int32, T>(
             EqualityComparer<Point2Int32>.Default,
             ReferenceEqualityComparer<T>.Instance);
-        bool equal = pa.SequenceEqual(pb, keyValuePairComparer);
-        return equal;
+        return pa.SequenceEqual(pb, keyValuePairComparer);
     }
 
     private readonly struct Point2Int32Comparer : IComparer<Point2Int32>

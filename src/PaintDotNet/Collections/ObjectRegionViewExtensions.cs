@@ -91,8 +91,7 @@ internal static class ObjectRegionViewExtensions
         {
             // Views that cannot produce their own builder get one that layers changes on top of
             // the unchanged view.
-            IObjectRegionViewBuilder<T> builder = new ChainedViewBuilder<T>(regionView);
-            return builder;
+            return new ChainedViewBuilder<T>(regionView);
         }
     }
     #endregion

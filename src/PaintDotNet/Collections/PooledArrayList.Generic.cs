@@ -770,8 +770,7 @@ internal sealed partial class PooledArrayList<T>
             // The offset is elementIndex * size, e.g. 3 * 4 = 12 bytes. The MemoryHandle frees the
             // GCHandle it is given when it is disposed.
             var ptr = (void*)(((byte*)handle.Handle.AddrOfPinnedObject()) + (((nint)elementIndex) * Unsafe.SizeOf<T>()));
-            var retVal = new MemoryHandle(ptr, handle.Detach(), this);
-            return retVal;
+            return new MemoryHandle(ptr, handle.Detach(), this);
         }
     }
 

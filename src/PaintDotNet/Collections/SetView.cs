@@ -10,16 +10,14 @@ namespace PaintDotNet.Collections
             // Backed by an immutable empty set, so the resulting view is always empty and cannot
             // be changed.
             ISet<T> set = ImmutableHashSet.Create<T>();
-            var result = set.ToSetView();
-            return result;
+            return set.ToSetView();
         }
 
         public static ISetView<T> Create<T>(IEqualityComparer<T> comparer)
         {
             // This view is also empty, but its lookups use the given comparer.
             ISet<T> set = ImmutableHashSet.Create<T>(comparer);
-            var result = set.ToSetView();
-            return result;
+            return set.ToSetView();
         }
     }
 }

@@ -159,8 +159,7 @@ internal sealed class WetList<T>
         // showing the same items after later appends.
         var dryListSegment = new ReadOnlyListSegmentStruct<T>(this.dryList, start: 0, length: this.dryList.Count);
         var wetListSnapshot = this.wetList.GetSnapshot();
-        var snapshot = new Snapshot(this, this.version, dryListSegment, wetListSnapshot);
-        return snapshot;
+        return new Snapshot(this, this.version, dryListSegment, wetListSnapshot);
     }
     #endregion
 

@@ -81,8 +81,7 @@ namespace PaintDotNet.ComponentModel
             get
             {
                 VerifyCount();
-                var result = this.itemsOut!.Length;
-                return result;
+                return this.itemsOut!.Length;
             }
         }
 

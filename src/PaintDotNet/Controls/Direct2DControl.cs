@@ -336,8 +336,7 @@ public abstract class Direct2DControl
 
     private protected virtual bool OnIsHardwareDeviceContextSuitable(IDeviceContext deviceContext)
     {
-        bool isAdvancedEnough = deviceContext.IsAdvancedEnough();
-        return isAdvancedEnough;
+        return deviceContext.IsAdvancedEnough();
     }
 
     bool IDirect2DControl.OnIsHardwareDeviceContextSuitable(IDeviceContext deviceContext)

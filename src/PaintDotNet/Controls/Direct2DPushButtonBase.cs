@@ -136,8 +136,7 @@ namespace PaintDotNet.Controls
 
             // Compares with the state captured on entry so the caller learns whether a repaint was
             // triggered.
-            var stateChanged = oldState != this.state;
-            return stateChanged;
+            return oldState != this.state;
         }
 
         protected abstract void OnPaintPushButton(IDrawingContext dc, PdnPushButtonState buttonState, bool drawFocusCues, bool drawKeyboardCues);

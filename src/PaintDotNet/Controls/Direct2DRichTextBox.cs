@@ -744,8 +744,7 @@ internal sealed partial class Direct2DRichTextBox
                 dc =>
                 {
                     var newTextLayout = CreateTextLayout(dc, layoutWidth);
-                    var dwNewTextLayout = (ITextLayout)dc.CreateResource(newTextLayout);
-                    return dwNewTextLayout;
+                    return (ITextLayout)dc.CreateResource(newTextLayout);
                 });
 
             // A null result means creation failed inside DrawWithErrorHandling. cachedLayoutWidth

@@ -101,8 +101,7 @@ internal sealed class ImageStripCache
             return 0;
         }
 
-        var lastKey = this.renderSlotToItemMap.FirstKey;
-        return lastKey;
+        return this.renderSlotToItemMap.FirstKey;
     }
 
     public ImmutableHashSet<ImageStrip.ImageItem> EnumerateItemsWithoutImage() => this.itemsWithoutImage.GetSnapshot();

@@ -474,8 +474,7 @@ namespace PaintDotNet.Controls
                 try
                 {
                     var cbRenderer = VisualStyleRendererUtil.GetRenderer(vseReadOnly);
-                    var result = cbRenderer.GetBackgroundContentRectangle(g, clientRect);
-                    return result;
+                    return cbRenderer.GetBackgroundContentRectangle(g, clientRect);
                 }
                 catch (InvalidOperationException)
                 {

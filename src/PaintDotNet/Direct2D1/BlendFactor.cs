@@ -45,8 +45,7 @@ public struct BlendFactor
 
             // Steps from value0 to the requested field, which is only valid because the four
             // fields are sequential and the index was checked.
-            float result = Unsafe.Add(ref Unsafe.AsRef(in this.value0), index);
-            return result;
+            return Unsafe.Add(ref Unsafe.AsRef(in this.value0), index);
         }
 
         set

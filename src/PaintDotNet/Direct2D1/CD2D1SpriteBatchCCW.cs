@@ -275,8 +275,7 @@ internal unsafe partial struct CD2D1SpriteBatchCcw
         CD2D1SpriteBatchCcw tmp;
         Unsafe.SkipInit(out tmp);
 
-        long diff = (nint)(&tmp.generatedFields.vtblInternalIUnknown) - (nint)(&tmp);
-        return diff;
+        return (nint)(&tmp.generatedFields.vtblInternalIUnknown) - (nint)(&tmp);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

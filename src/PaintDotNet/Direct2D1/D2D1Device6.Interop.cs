@@ -15,8 +15,7 @@ namespace PaintDotNet.Direct2D1
         {
             // The wrapper takes the pointer as given; the caller decides whether the reference it
             // holds is handed over.
-            var objectRef = new D2D1Device6(pObject);
-            return objectRef;
+            return new D2D1Device6(pObject);
         }
 
         internal static D2D1Device6? TryCreate(IUnknown* pUnknown)

@@ -433,8 +433,7 @@ internal partial class D2D1DeviceContext6
         using ComPtr<IDWriteRenderingParams> renderingParams = default;
         self.pD2D1DeviceContext6->GetTextRenderingParams(renderingParams.GetAddressOf());
 
-        var renderingParams2 = ComObjectRef.CreateRef<ITextRenderingParameters>(renderingParams);
-        return renderingParams2;
+        return ComObjectRef.CreateRef<ITextRenderingParameters>(renderingParams);
     }
 
     public unsafe void SetTextRenderingParameters(ITextRenderingParameters parameters)
@@ -457,8 +456,7 @@ internal partial class D2D1DeviceContext6
 
         using ComPtr<ID2D1Image> spImage = default;
         self.pD2D1DeviceContext6->GetTarget(spImage.GetAddressOf());
-        var pResult = ComObjectRef.CreateRef<IDeviceImage>(spImage);
-        return pResult;
+        return ComObjectRef.CreateRef<IDeviceImage>(spImage);
     }
 
     public unsafe void SetTarget(IDeviceImage? target)

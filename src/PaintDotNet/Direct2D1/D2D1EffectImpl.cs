@@ -107,8 +107,7 @@ internal unsafe class D2D1EffectImpl : ComObjectRef, IDeviceEffectImpl
         using ComPtr<ID2D1EffectImpl> cp = default;
         var hr = pUnknown->QueryInterface(__uuidof<ID2D1EffectImpl>(), (void**)cp.GetAddressOf());
         HRESULT hr2 = hr;
-        D2D1EffectImpl? result = hr2.SUCCEEDED ? Create(cp.Get()) : default(D2D1EffectImpl);
-        return result;
+        return hr2.SUCCEEDED ? Create(cp.Get()) : default(D2D1EffectImpl);
     }
 
     internal static IObjectRefProxy CreateProxy(IObjectRef innerRef, ID2D1EffectImpl* pObject, ObjectRefProxyOptions proxyOptions)

@@ -54,8 +54,7 @@ internal unsafe class D2D1EllipseGeometry : D2D1Geometry, IEllipseGeometry
         using ComPtr<ID2D1EllipseGeometry> cp = default;
         var hr = pUnknown->QueryInterface(__uuidof<ID2D1EllipseGeometry>(), (void**)cp.GetAddressOf());
         HRESULT hr2 = hr;
-        D2D1EllipseGeometry? result = hr2.SUCCEEDED ? Create(cp.Get()) : default(D2D1EllipseGeometry);
-        return result;
+        return hr2.SUCCEEDED ? Create(cp.Get()) : default(D2D1EllipseGeometry);
     }
 
     internal static IObjectRefProxy CreateProxy(IObjectRef innerRef, ID2D1EllipseGeometry* pObject, ObjectRefProxyOptions proxyOptions)

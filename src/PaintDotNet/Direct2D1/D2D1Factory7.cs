@@ -50,8 +50,7 @@ internal unsafe partial class D2D1Factory7
         get
         {
             using var self = AcquireSelfHandle();
-            var result = this.pD2D1Multithread->GetMultithreadProtected();
-            return result;
+            return this.pD2D1Multithread->GetMultithreadProtected();
         }
     }
 

@@ -107,8 +107,7 @@ internal partial class D2D1ImageBrush
         using var self = AcquireSelfHandle();
         using ComPtr<ID2D1Image> image = default;
         self.pD2D1ImageBrush->GetImage(image.GetAddressOf());
-        var imageRef = ComObjectRef.CreateRef<IDeviceImage>(image.Get());
-        return imageRef;
+        return ComObjectRef.CreateRef<IDeviceImage>(image.Get());
     }
 
     public unsafe void SetImage(IDeviceImage image)

@@ -15,8 +15,7 @@ namespace PaintDotNet.Direct2D1
             // The colour profile must also be a resource provider of IDeviceColorContext or the
             // cast throws; the context is cached per device context.
             var colorContext = dc.SafeGetCachedOrCreateResource(bitmapColorProfile)!;
-            var image = dc.CreateImageFromBitmap(bitmap, colorContext, precision, options);
-            return image;
+            return dc.CreateImageFromBitmap(bitmap, colorContext, precision, options);
         }
     }
 }

@@ -49,8 +49,7 @@ namespace PaintDotNet.Direct2D1
         public object? GetValueObject(string propertyName)
         {
             int storageIndex = propertyCollection.GetObjectValueIndex(propertyName);
-            var value = objects[storageIndex];
-            return value;
+            return objects[storageIndex];
         }
 
         public void SetValueObject(string propertyName, object? newValue, bool isSettingDefaultValue = false)

@@ -149,8 +149,7 @@ namespace PaintDotNet.Direct2D1
                     DefaultTextRenderingMode,
                     defaultTextGridFitMode);
 
-            var textRenderingParams = cache.GetNoAddRef(in p);
-            return textRenderingParams;
+            return cache.GetNoAddRef(in p);
         }
 
         /// <summary>

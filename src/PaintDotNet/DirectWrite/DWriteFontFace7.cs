@@ -51,8 +51,7 @@ namespace PaintDotNet.DirectWrite
 
             // CreateRef takes its own reference to the reader. The using-scoped ComPtr drops the
             // reference the native call returned, so the count stays balanced.
-            var paintReaderRef = ComObjectRef.CreateRef<IPaintReader>(spPaintReader).NotNull("ComObjectRef.CreateRef<IPaintReader>(spPaintReader)");
-            return paintReaderRef;
+            return ComObjectRef.CreateRef<IPaintReader>(spPaintReader).NotNull("ComObjectRef.CreateRef<IPaintReader>(spPaintReader)");
         }
 
         #region IFontFace implementation partials

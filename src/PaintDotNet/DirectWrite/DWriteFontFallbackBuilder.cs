@@ -122,8 +122,7 @@ namespace PaintDotNet.DirectWrite
 
             // CreateRef holds its own reference, while the using-scoped ComPtr drops the one
             // returned by the native call.
-            var fontFallbackRef = ComObjectRef.CreateRef<IFontFallback>(spFontFallback).NotNull("ComObjectRef.CreateRef<IFontFallback>(spFontFallback)");
-            return fontFallbackRef;
+            return ComObjectRef.CreateRef<IFontFallback>(spFontFallback).NotNull("ComObjectRef.CreateRef<IFontFallback>(spFontFallback)");
         }
 
         // You can AcquireSelfRef this object for usage local to this function, while

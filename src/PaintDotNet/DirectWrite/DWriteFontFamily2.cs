@@ -63,8 +63,7 @@ namespace PaintDotNet.DirectWrite
                 spMatchingFont.GetAddressOf())
                 .ThrowOnError();
 
-            var matchingFontRef = ComObjectRef.CreateRef<IFont>(spMatchingFont).NotNull("ComObjectRef.CreateRef<IFont>(spMatchingFont)");
-            return matchingFontRef;
+            return ComObjectRef.CreateRef<IFont>(spMatchingFont).NotNull("ComObjectRef.CreateRef<IFont>(spMatchingFont)");
         }
 
         public IFontList GetMatchingFonts(FontWeight weight, FontStretch stretch, FontStyle style)
@@ -82,8 +81,7 @@ namespace PaintDotNet.DirectWrite
                 spMatchingFonts.GetAddressOf())
                 .ThrowOnError();
 
-            var matchingFontsRef = ComObjectRef.CreateRef<IFontList>(spMatchingFonts).NotNull("ComObjectRef.CreateRef<IFontList>(spMatchingFonts)");
-            return matchingFontsRef;
+            return ComObjectRef.CreateRef<IFontList>(spMatchingFonts).NotNull("ComObjectRef.CreateRef<IFontList>(spMatchingFonts)");
         }
 
         // You can AcquireSelfRef this object for usage local to this function, while

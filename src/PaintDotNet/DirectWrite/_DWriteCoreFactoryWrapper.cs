@@ -125,8 +125,7 @@ namespace PaintDotNet.DirectWrite
             fontSetBuilder.AddFontFile(fontFile);
 
             using var fontSet = fontSetBuilder.CreateFontSet();
-            var fontCollection = factory.CreateFontCollectionFromFontSet(fontSet);
-            return fontCollection;
+            return factory.CreateFontCollectionFromFontSet(fontSet);
         }
 
         private static IFontFallback CreateFontFallback(
@@ -153,8 +152,7 @@ namespace PaintDotNet.DirectWrite
             using var systemFontFallback = factory.GetSystemFontFallback();
             fontFallbackBuilder.AddMappings(systemFontFallback);
 
-            var result = fontFallbackBuilder.CreateFontFallback();
-            return result;
+            return fontFallbackBuilder.CreateFontFallback();
         }
     }
 }

@@ -23,8 +23,7 @@ namespace PaintDotNet.DirectWrite
             // The map is cached on the innermost object, so proxies and wrappers of the same
             // factory share it. The caller gets a new reference that it must dispose.
             var value = factory.GetInnermostRef().GetOrSetValue<IGdiFontMap>(key, () => new GdiFontMap(factory, hideInactiveFonts));
-            var result = value.CreateRef();
-            return result;
+            return value.CreateRef();
         }
 
         public static ISystemFonts GetSystemFonts(this IDirectWriteFactory factory, bool refresh = true)
@@ -38,8 +37,7 @@ namespace PaintDotNet.DirectWrite
                 value.Refresh();
             }
 
-            var result = value.CreateRef();
-            return result;
+            return value.CreateRef();
         }
 
         /// <summary>

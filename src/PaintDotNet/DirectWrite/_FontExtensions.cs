@@ -21,8 +21,7 @@ namespace PaintDotNet.DirectWrite
                 nameIndex = 0;
             }
 
-            var faceName = names.GetString(nameIndex);
-            return faceName;
+            return names.GetString(nameIndex);
         }
     }
 }

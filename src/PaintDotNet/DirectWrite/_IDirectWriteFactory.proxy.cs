@@ -137,8 +137,7 @@ namespace PaintDotNet.DirectWrite
                             ? null
                             : Path.GetFullPath(dwriteCoreFallbackFontFileName, AppContext.BaseDirectory);
 
-                    var result = new DWriteCoreFactoryWrapper(innerFactory, dwriteCoreFallbackFontFilePath, dwriteCoreFallbackFontFamilyName);
-                    return result;
+                    return new DWriteCoreFactoryWrapper(innerFactory, dwriteCoreFallbackFontFilePath, dwriteCoreFallbackFontFamilyName);
                 }
             }
             else

@@ -180,8 +180,7 @@ namespace PaintDotNet.Drawing
         public static IDisposable TryUseCompositingQuality(this Graphics graphics, CompositingQuality newValue)
         {
             // Enum-valued property, so the plain save-and-restore scope is used.
-            var useCompositingQualityScope = TryUsePropertyValue(default(CompositingQualityAccessor), graphics, newValue);
-            return useCompositingQualityScope;
+            return TryUsePropertyValue(default(CompositingQualityAccessor), graphics, newValue);
         }
 
         /// <inheritdoc cref="Graphics.InterpolationMode"/>
@@ -200,8 +199,7 @@ namespace PaintDotNet.Drawing
         public static IDisposable TryUseInterpolationMode(this Graphics graphics, InterpolationMode newValue)
         {
             // Enum-valued property, so the plain save-and-restore scope is used.
-            var useInterpolationModeScope = TryUsePropertyValue(default(InterpolationModeAccessor), graphics, newValue);
-            return useInterpolationModeScope;
+            return TryUsePropertyValue(default(InterpolationModeAccessor), graphics, newValue);
         }
 
 
@@ -223,8 +221,7 @@ namespace PaintDotNet.Drawing
             // A float is copied by value, so restoring writes back the saved number and nothing
             // needs disposing. Example: if the scale is 1 and this sets 2, disposing the scope
             // sets it back to 1.
-            var usePageScaleScope = TryUsePropertyValue(default(PageScaleAccessor), graphics, newValue);
-            return usePageScaleScope;
+            return TryUsePropertyValue(default(PageScaleAccessor), graphics, newValue);
         }
 
 
@@ -244,8 +241,7 @@ namespace PaintDotNet.Drawing
         public static IDisposable TryUsePageUnit(this Graphics graphics, GraphicsUnit newValue)
         {
             // Enum-valued property, so the plain save-and-restore scope is used.
-            var usePageUnitScope = TryUsePropertyValue(default(PageUnitAccessor), graphics, newValue);
-            return usePageUnitScope;
+            return TryUsePropertyValue(default(PageUnitAccessor), graphics, newValue);
         }
 
 
@@ -265,8 +261,7 @@ namespace PaintDotNet.Drawing
         public static IDisposable TryUsePixelOffsetMode(this Graphics graphics, PixelOffsetMode newValue)
         {
             // Enum-valued property, so the plain save-and-restore scope is used.
-            var usePixelOffsetModeScope = TryUsePropertyValue(default(PixelOffsetModeAccessor), graphics, newValue);
-            return usePixelOffsetModeScope;
+            return TryUsePropertyValue(default(PixelOffsetModeAccessor), graphics, newValue);
         }
 
 
@@ -286,8 +281,7 @@ namespace PaintDotNet.Drawing
         public static IDisposable TryUseRenderingOrigin(this Graphics graphics, Point newValue)
         {
             // Point is copied by value, so the plain scope can save it and write it back.
-            var useRenderingOriginScope = TryUsePropertyValue(default(RenderingOriginAccessor), graphics, newValue);
-            return useRenderingOriginScope;
+            return TryUsePropertyValue(default(RenderingOriginAccessor), graphics, newValue);
         }
 
 
@@ -307,8 +301,7 @@ namespace PaintDotNet.Drawing
         public static IDisposable TryUseSmoothingMode(this Graphics graphics, SmoothingMode newValue)
         {
             // Enum-valued property, so the plain save-and-restore scope is used.
-            var useSmoothingModeScope = TryUsePropertyValue(default(SmoothingModeAccessor), graphics, newValue);
-            return useSmoothingModeScope;
+            return TryUsePropertyValue(default(SmoothingModeAccessor), graphics, newValue);
         }
 
 
@@ -328,8 +321,7 @@ namespace PaintDotNet.Drawing
         public static IDisposable TryUseTextContrast(this Graphics graphics, int newValue)
         {
             // int is copied by value, so the plain scope is enough.
-            var useTextContrastScope = TryUsePropertyValue(default(TextContrastAccessor), graphics, newValue);
-            return useTextContrastScope;
+            return TryUsePropertyValue(default(TextContrastAccessor), graphics, newValue);
         }
 
 
@@ -349,8 +341,7 @@ namespace PaintDotNet.Drawing
         public static IDisposable TryUseTextRenderingHint(this Graphics graphics, TextRenderingHint newValue)
         {
             // Enum-valued property, so the plain save-and-restore scope is used.
-            var useTextRenderingHintScope = TryUsePropertyValue(default(TextRenderingHintAccessor), graphics, newValue);
-            return useTextRenderingHintScope;
+            return TryUsePropertyValue(default(TextRenderingHintAccessor), graphics, newValue);
         }
 
 
@@ -397,8 +388,7 @@ namespace PaintDotNet.Drawing
         {
             // Matrix3x2 is a value type, so this property can use the plain scope and has no
             // disposable to manage. This is the non-disposing counterpart of TryUseTransform.
-            var useTransformElementsScope = TryUsePropertyValue(default(TransformElementsAccessor), graphics, newValue);
-            return useTransformElementsScope;
+            return TryUsePropertyValue(default(TransformElementsAccessor), graphics, newValue);
         }
 
         /// <param name="graphics">The <see cref="Graphics"/> to operate on.</param>

@@ -295,8 +295,7 @@ namespace PaintDotNet.Drawing
             // The Bitmap shares surface memory at the top-left of bounds with the full surface
             // stride, so it must be disposed before the surface. For bounds (10,5,...) the first
             // pixel is row 5, column 10.
-            Bitmap bitmap = new(bounds.Width, bounds.Height, surface.Stride, pixelFormat, (nint)surface.GetPointPointer(bounds.X, bounds.Y));
-            return bitmap;
+            return new(bounds.Width, bounds.Height, surface.Stride, pixelFormat, (nint)surface.GetPointPointer(bounds.X, bounds.Y));
         }
 
         /// <summary>

@@ -95,8 +95,7 @@ namespace PaintDotNet.Drawing
             // Converts the GDI+ point size to device-independent pixels for DirectWrite.
             double dpiCorrectedEmPixelSize = FontPointSizeToDipSize(gdipFont.SizeInPoints);
 
-            var result = new SizedFontProperties(fontProperties, (float)dpiCorrectedEmPixelSize);
-            return result;
+            return new SizedFontProperties(fontProperties, (float)dpiCorrectedEmPixelSize);
         }
 
         private static CachedFontNameBox? lastSeenFontFamily;

@@ -22,8 +22,7 @@ namespace PaintDotNet.Dxgi
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         protected SelfHandle AcquireSelfHandle()
         {
-            var selfHandle = new SelfHandle(this);
-            return selfHandle;
+            return new SelfHandle(this);
         }
 
         /// <summary>
@@ -64,8 +63,7 @@ namespace PaintDotNet.Dxgi
 
         internal static DxgiAdapter1 Create(IDXGIAdapter1* pObject)
         {
-            var obj = new DxgiAdapter1(pObject);
-            return obj;
+            return new DxgiAdapter1(pObject);
         }
 
         // For COM objects that might not expose the native type (e.g. the caller does not know)
@@ -79,8 +77,7 @@ namespace PaintDotNet.Dxgi
                 return null;
             }
 
-            var result = Create(pNativeObject.Get());
-            return result;
+            return Create(pNativeObject.Get());
         }
 
         internal static IObjectRefProxy CreateProxy(IObjectRef innerRef, IDXGIAdapter1* pObject, ObjectRefProxyOptions proxyOptions)

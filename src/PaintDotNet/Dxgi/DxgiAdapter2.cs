@@ -22,8 +22,7 @@ namespace PaintDotNet.Dxgi
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         protected new SelfHandle AcquireSelfHandle()
         {
-            var selfHandle = new SelfHandle(this);
-            return selfHandle;
+            return new SelfHandle(this);
         }
 
         /// <summary>
@@ -59,8 +58,7 @@ namespace PaintDotNet.Dxgi
 
         internal static DxgiAdapter2 Create(IDXGIAdapter2* pObject)
         {
-            var obj = new DxgiAdapter2(pObject);
-            return obj;
+            return new DxgiAdapter2(pObject);
         }
 
         // For COM objects that might not expose the native type (e.g. the caller does not know)
@@ -74,8 +72,7 @@ namespace PaintDotNet.Dxgi
                 return null;
             }
 
-            var result = Create(pNativeObject.Get());
-            return result;
+            return Create(pNativeObject.Get());
         }
 
         internal static IObjectRefProxy CreateProxy(IObjectRef innerRef, IDXGIAdapter2* pObject, ObjectRefProxyOptions proxyOptions)

@@ -48,8 +48,7 @@ namespace PaintDotNet.Dxgi
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         protected new SelfHandle AcquireSelfHandle()
         {
-            var selfHandle = new SelfHandle(this);
-            return selfHandle;
+            return new SelfHandle(this);
         }
 
         protected new readonly ref struct SelfHandle
@@ -84,8 +83,7 @@ namespace PaintDotNet.Dxgi
 
         internal static DxgiAdapter3 Create(IDXGIAdapter3* pObject)
         {
-            var obj = new DxgiAdapter3(pObject);
-            return obj;
+            return new DxgiAdapter3(pObject);
         }
 
         // For COM objects that might not expose the native type (e.g. the caller does not know)
@@ -99,8 +97,7 @@ namespace PaintDotNet.Dxgi
                 return null;
             }
 
-            var result = Create(pNativeObject.Get());
-            return result;
+            return Create(pNativeObject.Get());
         }
 
         internal static IObjectRefProxy CreateProxy(IObjectRef innerRef, IDXGIAdapter3* pObject, ObjectRefProxyOptions proxyOptions)

@@ -40,8 +40,7 @@ namespace PaintDotNet.Dxgi
                 pDebug: (void**)spInstance.GetAddressOf()).ThrowOnError();
             // The ComPtr releases its own reference on scope exit, so CreateRef must take its own
             // reference for the wrapper to outlive this method.
-            var instance = ComObjectRef.CreateRef<TManaged>(spInstance).NotNull();
-            return instance;
+            return ComObjectRef.CreateRef<TManaged>(spInstance).NotNull();
         }
 
         public unsafe DxgiDebug(IDXGIDebug* pObject)
@@ -113,8 +112,7 @@ namespace PaintDotNet.Dxgi
 
             if (proxied)
             {
-                var result = Create(spDXGIDebug.Get());
-                return result;
+                return Create(spDXGIDebug.Get());
             }
             else
             {
@@ -179,8 +177,7 @@ namespace PaintDotNet.Dxgi
             {
                 using var self = this.AcquireSelfHandle();
 
-                var result = (bool)self.pDXGIDebug1->IsLeakTrackingEnabledForThread();
-                return result;
+                return (bool)self.pDXGIDebug1->IsLeakTrackingEnabledForThread();
             }
         }
 
@@ -241,8 +238,7 @@ namespace PaintDotNet.Dxgi
 
             if (proxied)
             {
-                var result = Create(spDXGIDebug1.Get());
-                return result;
+                return Create(spDXGIDebug1.Get());
             }
             else
             {

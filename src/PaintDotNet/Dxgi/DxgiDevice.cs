@@ -115,8 +115,7 @@ namespace PaintDotNet.Dxgi
 
             if (proxied)
             {
-                var result = Create(spDXGIDevice.Get());
-                return result;
+                return Create(spDXGIDevice.Get());
             }
             else
             {
@@ -189,8 +188,7 @@ namespace PaintDotNet.Dxgi
 
             if (proxied)
             {
-                var result = Create(spDXGIDevice1.Get());
-                return result;
+                return Create(spDXGIDevice1.Get());
             }
             else
             {
@@ -273,8 +271,7 @@ namespace PaintDotNet.Dxgi
 
             if (proxied)
             {
-                var result = Create(spDXGIDevice2.Get());
-                return result;
+                return Create(spDXGIDevice2.Get());
             }
             else
             {
@@ -372,8 +369,7 @@ namespace PaintDotNet.Dxgi
 
             if (proxied)
             {
-                var result = Create(spDXGIDevice3.Get());
-                return result;
+                return Create(spDXGIDevice3.Get());
             }
             else
             {

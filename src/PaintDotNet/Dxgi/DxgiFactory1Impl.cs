@@ -55,8 +55,7 @@ internal class DxgiFactory1Impl
         // Runs only after the not-found case has been handled, so that case never throws.
         hr.ThrowOnError();
 
-        var result = ComObjectRef.CreateRef<IDxgiAdapter1>(pAdapter);
-        return result;
+        return ComObjectRef.CreateRef<IDxgiAdapter1>(pAdapter);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -24,8 +24,7 @@ internal unsafe class DxgiFactory4Impl
         // reference, returned here as IDxgiAdapter.
         if (DxgiFactory7.UseAlternateWarpLookup)
         {
-            IDxgiAdapter spWarpAdapter = GetWarpAdapterAlternate();
-            return spWarpAdapter;
+            return GetWarpAdapterAlternate();
         }
         else
         {

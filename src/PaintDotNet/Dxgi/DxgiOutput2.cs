@@ -30,8 +30,7 @@ namespace PaintDotNet.Dxgi
             {
                 using SelfHandle s = AcquireSelfHandle();
 
-                var result = s.pDXGIOutput2->SupportsOverlays();
-                return result;
+                return s.pDXGIOutput2->SupportsOverlays();
             }
         }
 

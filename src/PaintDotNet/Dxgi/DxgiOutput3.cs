@@ -41,8 +41,7 @@ namespace PaintDotNet.Dxgi
                 uint* pOverlaySupportFlags = stackalloc uint[1] { 0 };
                 s.pDXGIOutput3->CheckOverlaySupport((TerraFX.Interop.DirectX.DXGI_FORMAT)format, spConcernedDevice, pOverlaySupportFlags).ThrowOnError();
 
-                DxgiOverlaySupportFlags result = (DxgiOverlaySupportFlags)pOverlaySupportFlags[0];
-                return result;
+                return (DxgiOverlaySupportFlags)pOverlaySupportFlags[0];
             }
             finally
             {

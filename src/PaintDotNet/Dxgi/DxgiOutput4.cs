@@ -43,8 +43,7 @@ namespace PaintDotNet.Dxgi
                 uint* pOverlaySupportFlags = stackalloc uint[1] { 0 };
                 s.pDXGIOutput4->CheckOverlayColorSpaceSupport((TerraFX.Interop.DirectX.DXGI_FORMAT)format, (TerraFX.Interop.DirectX.DXGI_COLOR_SPACE_TYPE)colorSpace, spConcernedDevice, pOverlaySupportFlags).ThrowOnError();
 
-                DxgiOverlayColorSpaceSupportFlags result = (DxgiOverlayColorSpaceSupportFlags)pOverlaySupportFlags[0];
-                return result;
+                return (DxgiOverlayColorSpaceSupportFlags)pOverlaySupportFlags[0];
             }
             finally
             {

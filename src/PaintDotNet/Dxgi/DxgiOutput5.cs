@@ -48,8 +48,7 @@ namespace PaintDotNet.Dxgi
 
                 // The new reference wraps the duplication object, and the local ComPtr releases
                 // its own reference on scope exit.
-                var result = ComObjectRef.CreateRef<IDxgiOutputDuplication>(spOutputDuplication).NotNull();
-                return result;
+                return ComObjectRef.CreateRef<IDxgiOutputDuplication>(spOutputDuplication).NotNull();
             }
             finally
             {

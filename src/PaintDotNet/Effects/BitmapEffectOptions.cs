@@ -105,8 +105,7 @@ public record BitmapEffectOptions
     protected override bool PrintMembers(StringBuilder builder)
     {
         // Version is not printed.
-        bool result = base.PrintMembers(builder);
-        return result;
+        return base.PrintMembers(builder);
     }
 
     /// <inheritdoc/>

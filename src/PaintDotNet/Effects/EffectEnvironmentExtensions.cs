@@ -32,8 +32,7 @@ namespace PaintDotNet.Effects
 
             // The bitmap always comes from the layer at SourceLayerIndex. An index outside Layers
             // fails in the Layers indexer, not here.
-            IEffectInputBitmap source = environment.Document.Layers[environment.SourceLayerIndex].GetBitmap(in pixelFormat);
-            return source;
+            return environment.Document.Layers[environment.SourceLayerIndex].GetBitmap(in pixelFormat);
         }
 
         /// <summary>
@@ -53,8 +52,7 @@ namespace PaintDotNet.Effects
         /// </summary>
         internal static IBitmapSource GetSourceBitmapInternalNoAddRef(this IEffectEnvironment environment)
         {
-            IBitmapSource source = environment.Document.Layers[environment.SourceLayerIndex].GetBitmapInternalNoAddRef();
-            return source;
+            return environment.Document.Layers[environment.SourceLayerIndex].GetBitmapInternalNoAddRef();
         }
 
 #pragma warning disable IDE0060 // Remove unused parameter

@@ -59,8 +59,7 @@ internal static partial class EffectRenderingScheduleUtil
     {
         int gpuTileEdgeLog2 = GetDefaultTileEdgeLog2ForGpuRendering(imageSize);
         int defaultTileEdgeLog2 = gpuTileEdgeLog2 - 1;
-        int result = Math.Clamp(defaultTileEdgeLog2, 7, 10);
-        return result;
+        return Math.Clamp(defaultTileEdgeLog2, 7, 10);
     }
 
     /// <summary>

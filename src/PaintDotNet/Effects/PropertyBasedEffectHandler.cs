@@ -32,8 +32,7 @@ namespace PaintDotNet.Effects
             {
                 ControlInfo configUI = this.host.OnCreateConfigUI(props2);
                 // Hands back a clone, so the caller does not hold the object the host built.
-                ControlInfo clone = configUI.Clone();
-                return clone;
+                return configUI.Clone();
             }
         }
     }

@@ -233,15 +233,13 @@ namespace PaintDotNet.FileTypes
             protected override IFileTypeSaveOptions OnCreateDefaultSaveOptions()
             {
                 SaveConfigToken classicToken = this.fileType.FileTypeClassic.CreateDefaultSaveConfigToken();
-                IFileTypeSaveOptions modernOptions = new SaveConfigTokenToSaveOptionsAdapter(classicToken);
-                return modernOptions;
+                return new SaveConfigTokenToSaveOptionsAdapter(classicToken);
             }
 
             protected override IFileTypeSaveOptionsControl OnCreateSaveOptionsControl()
             {
                 SaveConfigWidget classicWidget = this.fileType.FileTypeClassic.CreateSaveConfigWidget();
-                var modernControl = new SaveConfigWidgetToFileTypeSaveOptionsControlAdapter(classicWidget);
-                return modernControl;
+                return new SaveConfigWidgetToFileTypeSaveOptionsControlAdapter(classicWidget);
             }
 
             protected override void OnSave(IFileTypeSaveContext context)

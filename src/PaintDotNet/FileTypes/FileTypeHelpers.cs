@@ -25,8 +25,7 @@ namespace PaintDotNet.FileTypes
             }
 
             // Built in means declared in the same assembly as Program.
-            bool result = fileType.GetType().Assembly == typeof(Program).Assembly;
-            return result;
+            return fileType.GetType().Assembly == typeof(Program).Assembly;
         }
 
         public static IFileType TryCreateWithErrorReporting<T>(IServiceProvider services, Func<T> factoryFn)

@@ -131,8 +131,7 @@ internal abstract partial class FileTypesCollectionBase
     /// </summary>
     protected virtual IFileTypeHost GetFileTypeHost()
     {
-        var fileTypeHost = new FileTypeHost();
-        return fileTypeHost;
+        return new FileTypeHost();
     }
 
     protected override IEnumerable<IFileTypeInfo> EnumerateFinalPluginInfos(IReadOnlyList<IFileTypeInfo> pluginInfos)

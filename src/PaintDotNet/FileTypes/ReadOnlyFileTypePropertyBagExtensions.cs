@@ -15,16 +15,14 @@ namespace PaintDotNet.FileTypes
                 return bag;
             }
 
-            IReadOnlyFileTypePropertyBag result = new ReadOnlyFileTypePropertyBagWrapper(bag);
-            return result;
+            return new ReadOnlyFileTypePropertyBagWrapper(bag);
         }
 
         internal static IFileTypePropertyBag ToPropertyBag(this IReadOnlyFileTypePropertyBag bag)
         {
             // The new bag starts from a snapshot, so later changes to either bag do not show in
             // the other.
-            var newPropertyBag = new FileTypePropertyBag(bag.GetSnapshot());
-            return newPropertyBag;
+            return new FileTypePropertyBag(bag.GetSnapshot());
         }
 
         /// <summary>

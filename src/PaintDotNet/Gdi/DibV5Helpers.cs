@@ -318,8 +318,7 @@ internal static partial class DibV5Helpers
             // Bits per row round up to 32-bit units, four bytes each; for example width 5 at 24
             // bpp gives 120 bits, 128 after rounding, so 16 bytes. The cast back to int throws on
             // overflow.
-            int dwordAlignedStride = (int)((unchecked((long)width * bitsPerPixel) + 31) / 32 * 4);
-            return dwordAlignedStride;
+            return (int)((unchecked((long)width * bitsPerPixel) + 31) / 32 * 4);
         }
     }
 
@@ -327,7 +326,6 @@ internal static partial class DibV5Helpers
     {
         int dwordAlignedStride = GetDibStrideFromBitsPerPixel(width, bitsPerPixel);
         // The product is taken as long so tall images cannot overflow int.
-        long result = unchecked((long)height * dwordAlignedStride);
-        return result;
+        return unchecked((long)height * dwordAlignedStride);
     }
 }

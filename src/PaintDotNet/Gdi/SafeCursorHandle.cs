@@ -48,8 +48,7 @@ internal sealed class SafeCursorHandle
             // Hotspot values are cast to uint, so negative inputs wrap to large values.
             iconInfo.value.xHotspot = (uint)xHotSpot;
             iconInfo.value.yHotspot = (uint)yHotSpot;
-            SafeCursorHandle cursorHandle = CreateCursorIndirect(in iconInfo);
-            return cursorHandle;
+            return CreateCursorIndirect(in iconInfo);
         }
         finally
         {
@@ -64,8 +63,7 @@ internal sealed class SafeCursorHandle
     public static SafeCursorHandle CreateCursorIndirect(Bitmap bitmap, int xHotSpot, int yHotSpot)
     {
         using SafeIconHandle iconHandle = new(bitmap.GetHicon(), true);
-        SafeCursorHandle cursorHandle = CreateCursorIndirect(iconHandle, xHotSpot, yHotSpot);
-        return cursorHandle;
+        return CreateCursorIndirect(iconHandle, xHotSpot, yHotSpot);
     }
 
     public SafeCursorHandle()

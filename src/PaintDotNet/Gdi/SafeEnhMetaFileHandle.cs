@@ -28,8 +28,7 @@ internal sealed unsafe class SafeEnhMetaFileHandle
                 WindowsUtil.ThrowWin32Error($"{nameof(Windows.SetEnhMetaFileBits)}() returned {nameof(HENHMETAFILE.NULL)}", error);
             }
 
-            SafeEnhMetaFileHandle safeHandle = new(hEnhMetafile, ownsHandle: true);
-            return safeHandle;
+            return new(hEnhMetafile, ownsHandle: true);
         }
     }
 

@@ -73,8 +73,7 @@ internal sealed class SafeIconHandle
 
             // SafeICONINFO has only one field of type ICONINFO, so the bit cast keeps the same
             // layout.
-            var safeIconInfo = Unsafe.BitCast<ICONINFO, SafeICONINFO>(iconInfo);
-            return safeIconInfo;
+            return Unsafe.BitCast<ICONINFO, SafeICONINFO>(iconInfo);
         }
     }
 }

@@ -97,8 +97,7 @@ namespace PaintDotNet.Imaging
             int clampedCopyWidth = Math.Min(actualCopyWidth, dstSize.Width);
             int clampedCopyHeight = Math.Min(actualCopyHeight, dstSize.Height);
 
-            var clampedCopySize = new SizeInt32(clampedCopyWidth, clampedCopyHeight);
-            return clampedCopySize;
+            return new SizeInt32(clampedCopyWidth, clampedCopyHeight);
         }
 
         [DoesNotReturn]
@@ -208,8 +207,7 @@ namespace PaintDotNet.Imaging
             var pRow = (byte*)GetRowPointer(pScan0, stride, y);
             // The x * bytesPerPixel multiply is done in int, so x must stay small enough for that
             // product to fit.
-            var pPix = pRow + (x * bytesPerPixel);
-            return pPix;
+            return pRow + (x * bytesPerPixel);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -236,8 +234,7 @@ namespace PaintDotNet.Imaging
             int largeCopySize = 256 * 1024 * 1024;
             // Rows per 256 MB chunk, at least 1 so a single huge row still makes progress. stride
             // must be nonzero.
-            int largeCopyHeight = Math.Max(1, largeCopySize / stride);
-            return largeCopyHeight;
+            return Math.Max(1, largeCopySize / stride);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -261,8 +258,7 @@ namespace PaintDotNet.Imaging
             // width 5 at 24 bpp is 15 bytes, padded to a stride of 16.
             int t2 = checked((int)(((long)width * bitsPerPixel + 7L) >> 3));
             const int bufferAlignmentInt32 = 4;
-            int stride = GetAlignedByteCountInt32(t2, bufferAlignmentInt32);
-            return stride;
+            return GetAlignedByteCountInt32(t2, bufferAlignmentInt32);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -271,8 +267,7 @@ namespace PaintDotNet.Imaging
         {
             int t2 = checked(width * sizeof(T));
             const int bufferAlignmentInt32 = 4;
-            int stride = GetAlignedByteCountInt32(t2, bufferAlignmentInt32);
-            return stride;
+            return GetAlignedByteCountInt32(t2, bufferAlignmentInt32);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -290,8 +285,7 @@ namespace PaintDotNet.Imaging
         {
             // Pixels smaller than 4 bytes only get 4-byte alignment. Larger ones get the SIMD
             // alignment.
-            int align = sizeof(T) < 4 ? 4 : DefaultAlignment;
-            return align;
+            return sizeof(T) < 4 ? 4 : DefaultAlignment;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -371,16 +365,14 @@ namespace PaintDotNet.Imaging
             where T : unmanaged
         {
             // Height, the stride and the nuint product are all checked.
-            var result = checked((nuint)height * (nuint)GetMinStrideChecked<T>(width));
-            return result;
+            return checked((nuint)height * (nuint)GetMinStrideChecked<T>(width));
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal static nuint GetMinBufferSizeUnchecked<T>(int width, int height)
             where T : unmanaged
         {
-            var result = unchecked((nuint)height * (nuint)GetMinStrideUnchecked<T>(width));
-            return result;
+            return unchecked((nuint)height * (nuint)GetMinStrideUnchecked<T>(width));
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -391,8 +383,7 @@ namespace PaintDotNet.Imaging
             // The minimum 4-byte stride is re-padded to the allocation alignment, so every row
             // starts on that boundary when the base pointer does too.
             int stride = GetAlignedByteCountInt32(GetMinStrideChecked<T>(width), alignment);
-            var result = checked((nuint)height * (nuint)stride);
-            return result;
+            return checked((nuint)height * (nuint)stride);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -410,8 +401,7 @@ namespace PaintDotNet.Imaging
             // Height 0 makes height - 1 negative, and the checked conversion throws.
             var fullRowsSize = checked((ulong)(height - 1) * (uint)stride);
             var lastRowSize = checked(((ulong)width * (uint)bitsPerPixel + 7) >> 3);
-            var result = checked((nuint)(fullRowsSize + lastRowSize));
-            return result;
+            return checked((nuint)(fullRowsSize + lastRowSize));
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

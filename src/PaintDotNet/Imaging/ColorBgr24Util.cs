@@ -18,8 +18,7 @@ internal static class ColorBgr24Util
         int dG = a.G - b.G;
         int dR = a.R - b.R;
 
-        int distanceSquared = (dB * dB) + (dG * dG) + (dR * dR);
-        return distanceSquared;
+        return (dB * dB) + (dG * dG) + (dR * dR);
     }
 
     public static int GetMinDistanceSquared(ColorBgr24 color, ReadOnlySpan<ColorBgr24> palette)

@@ -508,8 +508,7 @@ internal static partial class ColorBlendOperators
                 int result = dstU8 ^ srcU8;
                 // The result is scaled back to 0..1. For example, 1.0 and 0.5 become 255 and 128,
                 // 255 ^ 128 = 127, and 127 / 255 is about 0.498.
-                float resultF32 = result / 255.0f;
-                return resultF32;
+                return result / 255.0f;
             }
         }
     }
@@ -768,8 +767,7 @@ internal static partial class ColorBlendOperators
         {
             Vector128<float> opacityX1 = CreateOpacityVector128(opacity);
             Vector128<float> opacityX4 = opacityX1 * Vector128<float>.One;
-            Vector128<float> result = x * opacityX4;
-            return result;
+            return x * opacityX4;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -777,8 +775,7 @@ internal static partial class ColorBlendOperators
         {
             Vector256<float> opacityX1 = CreateOpacityVector256(opacity);
             Vector256<float> opacityX4 = opacityX1 * Vector256<float>.One;
-            Vector256<float> result = x * opacityX4;
-            return result;
+            return x * opacityX4;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -786,8 +783,7 @@ internal static partial class ColorBlendOperators
         {
             Vector512<float> opacityX1 = CreateOpacityVector512(opacity);
             Vector512<float> opacityX4 = opacityX1 * Vector512<float>.One;
-            Vector512<float> result = x * opacityX4;
-            return result;
+            return x * opacityX4;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -15,8 +15,7 @@ namespace PaintDotNet.Imaging
             // Every mode whose underlying int is below this threshold counts as a composition op,
             // a negative value included.
             const int value = 16777216;
-            var result = (int)blendMode < value;
-            return result;
+            return (int)blendMode < value;
         }
 
         public static ColorBlendOperator CreateColorBlendOperator(
@@ -31,8 +30,7 @@ namespace PaintDotNet.Imaging
             // This cast relies on ContentBlendMode and ColorBlendMode sharing the same numeric
             // values for every composition mode.
             var colorBlendMode = (ColorBlendMode)blendMode;
-            var colorBlendOperator = colorBlendMode.CreateBlendOperator(opacity);
-            return colorBlendOperator;
+            return colorBlendMode.CreateBlendOperator(opacity);
         }
 
         public static CompositionOp CreateCompositionOp(this ContentBlendMode blendMode)

@@ -47,15 +47,13 @@ public readonly struct ExifPropertyPath
     public override int GetHashCode()
     {
         // The section is widened to int so two paths differing only in section hash differently.
-        int hashCode = HashCodeUtil.CombineHashCodes((int)Section, TagID);
-        return hashCode;
+        return HashCodeUtil.CombineHashCodes((int)Section, TagID);
     }
 
     public int CompareTo(ExifPropertyPath other)
     {
         // Orders by section first, then by tag ID; ties on both yield 0, matching Equals.
-        int sectionCompare = ((ushort)this.Section).CompareTo((ushort)other.Section).AsNullable() ?? ComparableUtil.AsNullable(this.TagID.CompareTo(other.TagID)) ?? 0;
-        return sectionCompare;
+        return ((ushort)this.Section).CompareTo((ushort)other.Section).AsNullable() ?? ComparableUtil.AsNullable(this.TagID.CompareTo(other.TagID)) ?? 0;
     }
 
     int IComparable.CompareTo(object? obj) => ComparableUtil.CompareTo(this, obj);

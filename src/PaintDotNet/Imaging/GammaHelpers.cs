@@ -464,13 +464,11 @@ internal static class GammaHelpers
             {
                 TFloat t1 = TFloat.Pow(linearF, _1over2pt4);
                 TFloat t2 = t1 * _1pt055;
-                TFloat t3 = t2 - _0pt055;
-                return t3;
+                return t2 - _0pt055;
             }
             else
             {
-                TFloat t1 = linearF * _12pt92;
-                return t1;
+                return linearF * _12pt92;
             }
         }
     }
@@ -506,16 +504,14 @@ internal static class GammaHelpers
             // the linear segment and keep their sign.
             if (srgbF <= _0pt04045)
             {
-                TFloat t1 = srgbF * _1over12pt92;
-                return t1;
+                return srgbF * _1over12pt92;
             }
             else
             {
                 TFloat t1 = srgbF + _0pt055;
                 // Equivalent to dividing by 1.055; the stored reciprocal is used instead.
                 TFloat t2 = t1 * _1over1pt055;
-                TFloat t3 = TFloat.Pow(t2, _2pt4);
-                return t3;
+                return TFloat.Pow(t2, _2pt4);
             }
         }
     }

@@ -780,8 +780,7 @@ public static partial class ImagingFactoryExtensions
         // The wrapper is not disposed, so no reference is released, which keeps the returned
         // profile valid.
         var pdnColorProfileRef = PixelFormatInfo.GetDefaultColorProfileRef(pixelFormat);
-        var pdnColorProfile = pdnColorProfileRef.Ref;
-        return pdnColorProfile;
+        return pdnColorProfileRef.Ref;
     }
 
     internal static bool TryGetDefaultColorProfileNoAddRef(

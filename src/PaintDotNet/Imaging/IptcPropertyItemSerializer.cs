@@ -105,8 +105,7 @@ public static class IptcPropertyItemSerializer
             throw new InvalidOperationException($"Unsupported {nameof(IptcValueType)} value: {valueType}");
         }
 
-        IptcPropertyItem propertyItem = new(key, value);
-        return propertyItem;
+        return new(key, value);
     }
 
     /// <summary>
@@ -206,7 +205,6 @@ public static class IptcPropertyItemSerializer
         // null.
         int keyStrStartIndex = blob.IndexOf(propertyNameTag, StringComparison.Ordinal) + propertyNameTag.Length;
         int keyStrEndIndex = blob.IndexOf('"', keyStrStartIndex);
-        string prop = blob.Substring(keyStrStartIndex, keyStrEndIndex - keyStrStartIndex);
-        return prop;
+        return blob.Substring(keyStrStartIndex, keyStrEndIndex - keyStrStartIndex);
     }
 }

@@ -157,14 +157,12 @@ internal sealed class LinearLowQualityScalerPrgba128Float
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private double RenderToSourceX(double x)
     {
-        double sourceX = x * sourceWidth / renderWidth;
-        return sourceX;
+        return x * sourceWidth / renderWidth;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private double RenderToSourceY(double y)
     {
-        double sourceY = y * sourceHeight / renderHeight;
-        return sourceY;
+        return y * sourceHeight / renderHeight;
     }
 }

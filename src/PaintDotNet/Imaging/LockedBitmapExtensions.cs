@@ -17,7 +17,6 @@ internal static class LockedBitmapExtensions
         var fullRegion = bitmap.AsRegionPtr();
         // Slice is expected to reject bounds outside the bitmap rather than clamp them.
         var region = fullRegion.Slice(bounds);
-        var sharedBitmap = new SharedBitmap<TPixel>(region, bitmap.Resolution.X, bitmap.Resolution.Y);
-        return sharedBitmap;
+        return new SharedBitmap<TPixel>(region, bitmap.Resolution.X, bitmap.Resolution.Y);
     }
 }

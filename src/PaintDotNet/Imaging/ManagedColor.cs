@@ -50,8 +50,7 @@ namespace PaintDotNet.Imaging
                 else
                 {
                     var imagingFactory = ImagingFactory.Instance;
-                    var result = imagingFactory.ConvertColor(in this.value, this.colorContext, dstColorContext);
-                    return result;
+                    return imagingFactory.ConvertColor(in this.value, this.colorContext, dstColorContext);
                 }
             }
         }
@@ -159,16 +158,14 @@ namespace PaintDotNet.Imaging
 
             var color128 = color.Get(dstColorContext);
             // Example: a channel of 0.5 scales to 127.5 and rounds away from zero to 128.
-            var result = ColorBgra32.Round(color128, MidpointRounding.AwayFromZero);
-            return result;
+            return ColorBgra32.Round(color128, MidpointRounding.AwayFromZero);
         }
 
         public static SrgbColorA GetSrgb(this ManagedColor color)
         {
             Validate.IsNotNull(color);
 
-            var result = (SrgbColorA)color.Get(ColorContexts.Srgb);
-            return result;
+            return (SrgbColorA)color.Get(ColorContexts.Srgb);
         }
 
         public static ColorRgba128Float Get(this ManagedColor color, IDeviceColorContext dstColorContext)
@@ -181,8 +178,7 @@ namespace PaintDotNet.Imaging
             // The temporary imaging context is disposed after use, so the returned value must not
             // depend on it.
             using var imagingCC = dstColorContext.ToColorContext();
-            var result = color.Get(imagingCC);
-            return result;
+            return color.Get(imagingCC);
         }
 
         public static ColorRgba128Float Get(this ManagedColor color, IDeviceContext deviceContext)

@@ -80,8 +80,7 @@ namespace PaintDotNet.Imaging
         private IReadOnlyList<ColorRgba128Float> ConvertColors(IColorProfile dstColorProfile)
         {
             var imagingFactory = ImagingFactory.Instance;
-            var result = imagingFactory.ConvertColors(colors, this.colorProfile, dstColorProfile);
-            return result;
+            return imagingFactory.ConvertColors(colors, this.colorProfile, dstColorProfile);
         }
 
         public IEnumerator<ManagedColor> GetEnumerator()
@@ -107,8 +106,7 @@ namespace PaintDotNet.Imaging
                 .Check();
 
             using var imagingCC = dstColorContext.ToColorContext();
-            var result = colors.GetColors(imagingCC);
-            return result;
+            return colors.GetColors(imagingCC);
         }
 
         public static IReadOnlyList<ColorRgba128Float> GetColors(

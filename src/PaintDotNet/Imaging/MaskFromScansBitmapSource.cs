@@ -80,8 +80,7 @@ internal sealed class MaskFromScansBitmapSource<TList>
     /// </summary>
     public (MaskFromScansAlphaMixture, int) PreCopyPixels(RectInt32 bounds)
     {
-        var ret = CopyPixels(null, null, bounds.Size, bounds.Location);
-        return ret;
+        return CopyPixels(null, null, bounds.Size, bounds.Location);
     }
 
     public MaskFromScansAlphaMixture CopyPixels(MaskFromScansAlphaMixture alphaMixture, int startIndex, RegionPtr<ColorAlpha8> dst, Point2Int32 renderOffset)
@@ -245,8 +244,7 @@ internal sealed class MaskFromScansBitmapSource<TList>
         /// </summary>
         protected override IBitmapSource<ColorAlpha8> OnCreateClipper(RectInt32 rect)
         {
-            var transform = new SolidColorTransformImpl(rect.Size, Color, this);
-            return transform;
+            return new SolidColorTransformImpl(rect.Size, Color, this);
         }
     }
 

@@ -387,8 +387,7 @@ namespace PaintDotNet.Imaging
         private static bool IsComponentOverridden(in ImagingComponentID componentID)
         {
             var componentProvider = GetComponentProvider(in componentID);
-            var isOverridden = componentProvider is not null;
-            return isOverridden;
+            return componentProvider is not null;
         }
 
         protected PdnImagingFactory(IImagingComponentFactory factory)
@@ -2360,8 +2359,7 @@ namespace PaintDotNet.Imaging
                 // Add a format conversion bitmap to ensure a WIC-compatible format
                 if (!IsWicColorTransformerCompatibleFormat(in sourcePixelFormat))
                 {
-                    var wicColorTxSource = source.CreateFormatConverter<ColorRgba64>();
-                    return wicColorTxSource;
+                    return source.CreateFormatConverter<ColorRgba64>();
                 }
                 else
                 {

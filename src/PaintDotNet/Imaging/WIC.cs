@@ -54,8 +54,7 @@ internal static partial class WIC
     {
         using ComPtr<IWICImagingFactory2> spImagingFactory = default;
         CreateImagingFactory(spImagingFactory.GetAddressOf()).ThrowOnError();
-        IImagingComponentFactory imagingFactory = ComObjectRef.CreateRef<IImagingComponentFactory>(spImagingFactory).NotNull();
-        return imagingFactory;
+        return ComObjectRef.CreateRef<IImagingComponentFactory>(spImagingFactory).NotNull();
     }
 
     public static unsafe HRESULT GetMetadataContentSize(in ContainerFormat containerFormat, IMetadataWriter writer, out long size)

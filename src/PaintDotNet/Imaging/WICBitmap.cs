@@ -68,8 +68,7 @@ internal unsafe partial class WICBitmap
 
         // The new lock takes its own reference, and spBitmapLock releases its reference when the
         // method returns.
-        IBitmapLock bitmapLock = ComObjectRef.CreateRef<IBitmapLock>(spBitmapLock).NotNull();
-        return bitmapLock;
+        return ComObjectRef.CreateRef<IBitmapLock>(spBitmapLock).NotNull();
     }
 
     public void SetPalette(IPalette palette)
@@ -103,8 +102,7 @@ internal unsafe partial class WICBitmap
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private static HRESULT GetPixelFormat(IWICBitmap* pObject, Guid* pPixelFormat)
     {
-        HRESULT hr = pObject->GetPixelFormat(pPixelFormat);
-        return hr;
+        return pObject->GetPixelFormat(pPixelFormat);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -122,8 +120,7 @@ internal unsafe partial class WICBitmap
 
     internal static WICBitmap Create(IWICBitmap* pObject)
     {
-        var result = new WICBitmap(pObject);
-        return result;
+        return new WICBitmap(pObject);
     }
 
     internal static WICBitmap? TryCreate(IUnknown* pUnknown)

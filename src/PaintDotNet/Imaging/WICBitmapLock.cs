@@ -95,8 +95,7 @@ internal class WICBitmapLock
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private static unsafe HRESULT GetPixelFormat(IWICBitmapLock* pObject, Guid* pPixelFormat)
     {
-        var hr = pObject->GetPixelFormat(pPixelFormat);
-        return hr;
+        return pObject->GetPixelFormat(pPixelFormat);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

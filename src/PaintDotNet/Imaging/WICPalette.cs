@@ -177,8 +177,7 @@ internal class WICPalette
             BOOL hasAlphaB;
             h.pWICPalette->HasAlpha(&hasAlphaB).ThrowOnError();
 
-            bool hasAlpha = hasAlphaB;
-            return hasAlpha;
+            return hasAlphaB;
         }
     }
 
@@ -191,8 +190,7 @@ internal class WICPalette
             BOOL isBlackWhiteB;
             h.pWICPalette->IsBlackWhite(&isBlackWhiteB).ThrowOnError();
 
-            bool isBlackWhite = isBlackWhiteB;
-            return isBlackWhite;
+            return isBlackWhiteB;
         }
     }
 
@@ -205,8 +203,7 @@ internal class WICPalette
             BOOL isGrayscaleB;
             h.pWICPalette->IsGrayscale(&isGrayscaleB).ThrowOnError();
 
-            bool isGrayscale = isGrayscaleB;
-            return isGrayscale;
+            return isGrayscaleB;
         }
     }
 

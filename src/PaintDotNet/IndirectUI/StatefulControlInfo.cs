@@ -161,8 +161,7 @@ namespace PaintDotNet.IndirectUI
             {
                 if (source.StateProperty is null)
                 {
-                    var enumerator = source.GetChildControlsCore().GetEnumerator();
-                    return enumerator;
+                    return source.GetChildControlsCore().GetEnumerator();
                 }
                 else
                 {

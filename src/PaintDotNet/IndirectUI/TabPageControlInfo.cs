@@ -54,8 +54,7 @@ namespace PaintDotNet.IndirectUI
 
         internal override TabPageControl CreateWinFormsControl()
         {
-            var twfc = new TabPageControl(this);
-            return twfc;
+            return new TabPageControl(this);
         }
     }
 }

@@ -13,8 +13,7 @@ namespace PaintDotNet.Input
         {
             // Reinterprets the Forms Message as Win32Message without copying, so any change the
             // processor makes is written back to m; this relies on the two having the same layout.
-            var result = processor.ProcessMessage(ref Unsafe.As<Message, Win32Message>(ref m));
-            return result;
+            return processor.ProcessMessage(ref Unsafe.As<Message, Win32Message>(ref m));
         }
     }
 }

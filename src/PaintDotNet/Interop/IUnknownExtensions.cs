@@ -19,8 +19,7 @@ namespace PaintDotNet.Interop
             where T : unmanaged, TerraFX.Interop.Windows.IUnknown.Interface
         {
             pObject.AddRef();
-            var refCount = pObject.Release();
-            return refCount;
+            return pObject.Release();
         }
 
         /// <summary>

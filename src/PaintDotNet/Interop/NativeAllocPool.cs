@@ -104,8 +104,7 @@ internal sealed class NativeAllocPool
     private nuint GetAllocSizeForPoolIndex(int index)
     {
         int bufferSizeLog2 = index + this.minBufferSizeLog2;
-        var eff = (nuint)1 << bufferSizeLog2;
-        return eff;
+        return (nuint)1 << bufferSizeLog2;
     }
 
     /// <summary>

@@ -51,8 +51,7 @@ internal class ReflectionBasedComObjectRefFactoryMap
     {
         var genericBaseName = interfaceType.IsGenericType ? interfaceType.GetGenericTypeDefinition().FullName! : interfaceType.FullName!;
         var underscoredBaseName = genericBaseName.Replace('.', '_').Replace("`", "__");
-        var assqtn = $"{this.factoriesNamespace}.{underscoredBaseName}_Factory, {this.assemblyFullName}";
-        return assqtn;
+        return $"{this.factoriesNamespace}.{underscoredBaseName}_Factory, {this.assemblyFullName}";
     }
 
     private sealed class TypeAssociateMapImpl

@@ -11,8 +11,7 @@ internal sealed class SafePowerSettingNotificationHandle
     {
         // Releasing the registration stops power setting notifications; the result reports whether
         // it succeeded.
-        bool released = UnregisterPowerSettingNotification(this.handle);
-        return released;
+        return UnregisterPowerSettingNotification(this.handle);
     }
 
     public SafePowerSettingNotificationHandle()

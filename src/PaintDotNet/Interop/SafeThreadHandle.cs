@@ -30,8 +30,7 @@ internal sealed class SafeThreadHandle
 
     protected override bool ReleaseHandle()
     {
-        bool closed = CloseHandle(this.handle);
-        return closed;
+        return CloseHandle(this.handle);
     }
 
     /// <summary>

@@ -282,8 +282,7 @@ namespace PaintDotNet.Interop
         {
             uint pid;
             // The thread ID is the return value; the process ID out value is not used.
-            uint tid = GetWindowThreadProcessId((HWND)hwnd, &pid);
-            return tid;
+            return GetWindowThreadProcessId((HWND)hwnd, &pid);
         }
 
         public static unsafe bool SetGestureConfig(

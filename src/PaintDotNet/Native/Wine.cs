@@ -102,8 +102,7 @@ namespace PaintDotNet.Native
                     return null;
                 }
 
-                string? result = Marshal.PtrToStringAnsi(nativeString);
-                return result;
+                return Marshal.PtrToStringAnsi(nativeString);
             }
 
             public (string? sysname, string? release) TryGetHostVersion()
@@ -169,8 +168,7 @@ namespace PaintDotNet.Native
             {
                 fixed (char* pLibFileName = libFileName)
                 {
-                    var hModule = TerraFX.Interop.Windows.Windows.LoadLibraryW(pLibFileName);
-                    return hModule;
+                    return TerraFX.Interop.Windows.Windows.LoadLibraryW(pLibFileName);
                 }
             }
         }

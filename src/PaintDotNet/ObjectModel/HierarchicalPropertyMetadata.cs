@@ -19,8 +19,7 @@ namespace PaintDotNet.ObjectModel
         /// </summary>
         private static BasicPropertyMetadataOptions GetBasicPropertyMetadataOptions(HierarchicalPropertyMetadataOptions flags)
         {
-            var basicFlags = (BasicPropertyMetadataOptions)((int)flags & 0);
-            return basicFlags;
+            return (BasicPropertyMetadataOptions)((int)flags & 0);
         }
 
         /// <summary>

@@ -216,8 +216,7 @@ namespace PaintDotNet.Rendering
 
             // Compares whole segments, so bits past Width in the last segment of a row also count
             // toward equality.
-            bool psSame = PixelKernels.ArePixelsEqual(this.bitmap.AsRegionPtr(), other.bitmap.AsRegionPtr());
-            return psSame;
+            return PixelKernels.ArePixelsEqual(this.bitmap.AsRegionPtr(), other.bitmap.AsRegionPtr());
         }
 
         public BitSurface Clone()
@@ -388,8 +387,7 @@ namespace PaintDotNet.Rendering
             uint segment = *segmentAddress;
 
             // x & 31 is the bit position inside the segment, e.g. x = 70 gives bit 6.
-            bool hasFlag = BitHelper.HasFlag(segment, x & 31);
-            return hasFlag;
+            return BitHelper.HasFlag(segment, x & 31);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -52,8 +52,7 @@ public static unsafe partial class CompositionOps
             // Layer opacity is applied by scaling only src alpha before the blend. For example,
             // src.A 200 at opacity 128 becomes about 100.
             src = ScaleAlpha(src, srcOpacity);
-            ColorBgra dst2 = Apply(dst, src);
-            return dst2;
+            return Apply(dst, src);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -314,8 +313,7 @@ public static unsafe partial class CompositionOps
 
                 // The packed uint is reinterpreted bit for bit, so XyzwToUInt32 has to use the
                 // same B, G, R, A byte order as ColorBgra.
-                ColorBgra result = (ColorBgra)Unsafe.BitCast<uint, Imaging.ColorBgra32>(x);
-                return result;
+                return (ColorBgra)Unsafe.BitCast<uint, Imaging.ColorBgra32>(x);
             }
         }
 

@@ -31,8 +31,7 @@ namespace PaintDotNet.Rendering
             // must dispose.
             if (polygonCount == 0)
             {
-                var emptyGeometry = factory.CreateGeometryGroup(fillMode, []);
-                return emptyGeometry;
+                return factory.CreateGeometryGroup(fillMode, []);
             }
 
             var childGeometryBuffer = ArrayPool<IGeometry>.Shared.Rent(polygonCount);
@@ -126,8 +125,7 @@ namespace PaintDotNet.Rendering
 
             if (polygonCount == 0)
             {
-                var emptyGeometry = factory.CreateGeometryGroup(fillMode, Array.Empty<IGeometry>(), 0, 0);
-                return emptyGeometry;
+                return factory.CreateGeometryGroup(fillMode, Array.Empty<IGeometry>(), 0, 0);
             }
 
             var childGeometryBuffer = new IGeometry[polygonCount];

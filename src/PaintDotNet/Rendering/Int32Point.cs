@@ -154,8 +154,7 @@ namespace PaintDotNet.Rendering
 
         public static bool Equals(Int32Point lhs, Int32Point rhs)
         {
-            bool equals = (lhs == rhs);
-            return equals;
+            return (lhs == rhs);
         }
 
         private int x;
@@ -207,8 +206,7 @@ namespace PaintDotNet.Rendering
         public override int GetHashCode()
         {
             // Hashes the same x and y that == compares.
-            int hashCode = HashCodeUtil.CombineHashCodes(this.x, this.y);
-            return hashCode;
+            return HashCodeUtil.CombineHashCodes(this.x, this.y);
         }
 
         public override string ToString()

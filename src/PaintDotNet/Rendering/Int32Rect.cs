@@ -319,8 +319,7 @@ namespace PaintDotNet.Rendering
             float volatileBottom = (float)Math.Ceiling(rectF.Bottom);
 
             RectangleF volatileRectF = RectangleF.FromLTRB(volatileLeft, volatileTop, volatileRight, volatileBottom);
-            Rectangle retRect = Rectangle.Truncate(volatileRectF);
-            return retRect;
+            return Rectangle.Truncate(volatileRectF);
         }
 
         [Obsolete("Use Int32Bound() instead", true)]

@@ -453,8 +453,7 @@ public partial struct Matrix4x4Double
         // Goes through Matrix4x4Float, so every element is narrowed from double to float.
         // Precision is lost and values beyond float range become infinity, which is why this
         // direction is explicit.
-        var matrixFloat = (Matrix4x4Float)matrix;
-        return matrixFloat;
+        return (Matrix4x4Float)matrix;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

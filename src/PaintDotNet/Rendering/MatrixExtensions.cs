@@ -94,8 +94,7 @@ namespace PaintDotNet.Rendering
         {
             var pts = new System.Windows.Vector(1, 0);
             var result = matrix.Transform(pts);
-            double rads = System.Math.Atan2(result.Y, result.X);
-            return rads;
+            return System.Math.Atan2(result.Y, result.X);
         }
 
         /// <summary>

@@ -38,8 +38,7 @@ namespace PaintDotNet.Rendering
             var result = instance.Get(key);
             // Each caller receives its own handle, which it must dispose to release its reference
             // to the shared surface.
-            var refResult = new RefHandle<ISurfaceRef<TPixel>>(result);
-            return refResult;
+            return new RefHandle<ISurfaceRef<TPixel>>(result);
         }
     }
 

@@ -92,8 +92,7 @@ namespace PaintDotNet.Rendering
             }
 
             // Passing true allows a non-public constructor of PooledSurfaceAllocator to be used.
-            object allocator = Activator.CreateInstance(typeof(PooledSurfaceAllocator<>).MakeGenericType(pixelType), true);
-            return allocator;
+            return Activator.CreateInstance(typeof(PooledSurfaceAllocator<>).MakeGenericType(pixelType), true);
         }
     }
 }

@@ -83,8 +83,7 @@ namespace PaintDotNet.Rendering
 #if DEBUG
             Contract.Ensures((x >= 0 && x < this.sourceWidth && y >= 0 && y < this.sourceHeight) == Contract.Result<bool>());
 #endif
-            bool result = x >= 0 && y >= 0 && x < this.sourceWidth && y < this.sourceHeight;
-            return result;
+            return x >= 0 && y >= 0 && x < this.sourceWidth && y < this.sourceHeight;
         }
 
         public void VerifySourcePoint(int x, int y)
@@ -103,8 +102,7 @@ namespace PaintDotNet.Rendering
 #if DEBUG
             Contract.Ensures(index >= 0 && index < this.TileCount == Contract.Result<bool>());
 #endif
-            bool result = index >= 0 && index < this.TileCount;
-            return result;
+            return index >= 0 && index < this.TileCount;
         }
 
         public void VerifyTileIndex(int index)
@@ -128,8 +126,7 @@ namespace PaintDotNet.Rendering
 #if DEBUG
             Contract.Ensures((column >= 0 && row >= 0 && column < this.tileColumns && row < this.tileRows) == Contract.Result<bool>());
 #endif
-            bool result = column >= 0 && row >= 0 && column < this.tileColumns && row < this.tileRows;
-            return result;
+            return column >= 0 && row >= 0 && column < this.tileColumns && row < this.tileRows;
         }
 
         public void VerifyTileOffset(Point2Int32 offset)
@@ -153,8 +150,7 @@ namespace PaintDotNet.Rendering
             get
             {
                 int wantedMipLevels = Int32Util.Log2(Math.Max(this.sourceWidth, this.sourceHeight)) - this.tileEdgeLog2 + 1;
-                int mipLevels = Math.Max(1, wantedMipLevels);
-                return mipLevels;
+                return Math.Max(1, wantedMipLevels);
             }
         }
 
@@ -177,8 +173,7 @@ namespace PaintDotNet.Rendering
 
             VerifyTileOffset(column, row);
 
-            int tileIndex = (row * this.tileColumns) + column;
-            return tileIndex;
+            return (row * this.tileColumns) + column;
         }
 
         public Point2Int32 ConvertTileIndexToTileOffset(int index)
@@ -192,15 +187,13 @@ namespace PaintDotNet.Rendering
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public int ConvertSourceXToTileColumn(int x)
         {
-            int column = x >> this.tileEdgeLog2;
-            return column;
+            return x >> this.tileEdgeLog2;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public int ConvertSourceYToTileRow(int y)
         {
-            int row = y >> this.tileEdgeLog2;
-            return row;
+            return y >> this.tileEdgeLog2;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -250,8 +243,7 @@ namespace PaintDotNet.Rendering
 
                 ScansHelpers.UnscaleNonNegativeRects(initialScans, 1 << tileEdgeIncreaseLog2, tileScans);
 
-                BooleanRegion minifiedRegion = BooleanRegion.CreateFromNonOverlappingSortedScans(tileScans);
-                return minifiedRegion;
+                return BooleanRegion.CreateFromNonOverlappingSortedScans(tileScans);
             }
         }
 
@@ -297,8 +289,7 @@ namespace PaintDotNet.Rendering
                 var newGeometry = new GeometryList(clonedPolygonList, true);
                 newGeometry.Freeze();
 
-                BooleanRegion tileRegion2 = BooleanRegion.Create(newGeometry);
-                return tileRegion2;
+                return BooleanRegion.Create(newGeometry);
             }
         }
 
@@ -344,8 +335,7 @@ namespace PaintDotNet.Rendering
                 1 << this.tileEdgeLog2,
                 1 << this.tileEdgeLog2);
 
-            RectInt32 rect = RectInt32.Intersect(this.sourceBounds, rectNoTrim);
-            return rect;
+            return RectInt32.Intersect(this.sourceBounds, rectNoTrim);
         }
 
         public RectInt32 GetSourceRectForTileRect(RectInt32 tileRect)
@@ -356,8 +346,7 @@ namespace PaintDotNet.Rendering
                 tileRect.Right << this.tileEdgeLog2,
                 tileRect.Bottom << this.tileEdgeLog2);
 
-            RectInt32 rect = RectInt32.Intersect(this.sourceBounds, rectNoTrim);
-            return rect;
+            return RectInt32.Intersect(this.sourceBounds, rectNoTrim);
         }
 
         public RectInt32 SnapSourceRectToTileEdges(RectInt32 sourceRect)
@@ -454,8 +443,7 @@ namespace PaintDotNet.Rendering
             }
 
             IEnumerable<RectInt32> tileRects = EnumerateTilesTouchingSourceRect(sourceRect);
-            IEnumerable<RectInt32> clippedTileRects = ClipTo(tileRects, sourceRect);
-            return clippedTileRects;
+            return ClipTo(tileRects, sourceRect);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -525,8 +513,7 @@ namespace PaintDotNet.Rendering
                     get
                     {
                         Point2Int32 sourcePt = tileRectEnumerator.Current.Location;
-                        Point2Int32 tileOffset = tileMathHelper.ConvertSourcePointToTileOffset(sourcePt);
-                        return tileOffset;
+                        return tileMathHelper.ConvertSourcePointToTileOffset(sourcePt);
                     }
                 }
 
@@ -596,8 +583,7 @@ namespace PaintDotNet.Rendering
             }
 
             IEnumerable<RectInt32> rowRects = EnumerateTileRowsTouchingSourceRect(sourceRect);
-            IEnumerable<RectInt32> clippedTileRects = ClipTo(rowRects, sourceRect);
-            return clippedTileRects;
+            return ClipTo(rowRects, sourceRect);
         }
 
         public IEnumerable<RectInt32> EnumerateTiles()

@@ -169,8 +169,7 @@ namespace PaintDotNet.Runtime
             // Clamps into the short range before narrowing, so that for example 40000 becomes
             // 32767 and -1 becomes 0, instead of wrapping.
             short servicePackLevel2 = (short)int.Clamp(servicePackLevel, 0, short.MaxValue);
-            bool result = CheckWindowsVersion(major, minor, build, servicePackLevel2);
-            return result;
+            return CheckWindowsVersion(major, minor, build, servicePackLevel2);
         }
 
         public static bool CanEmulateX64OnArm64 => osVersion >= new Version(10, 0, 21277, 0);

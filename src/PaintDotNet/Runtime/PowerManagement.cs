@@ -20,8 +20,7 @@ internal static class PowerManagement
             }
 
             // SystemStatusFlag is 1 when battery saver is on; any other value reads as off.
-            bool isEnabled = (aux.SystemStatusFlag == 1);
-            return isEnabled;
+            return (aux.SystemStatusFlag == 1);
         }
     }
 }

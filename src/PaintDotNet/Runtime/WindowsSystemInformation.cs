@@ -156,8 +156,7 @@ internal static class LogicalProcessorInfoExtensions
             mask |= core.ProcessorMask;
         }
 
-        int popCount = BitOperations.PopCount(mask);
-        return popCount;
+        return BitOperations.PopCount(mask);
     }
 }
 

@@ -12,13 +12,11 @@ internal static class CommonDialogs
 {
     public static IFileOpenDialog CreateFileOpenDialog()
     {
-        IFileOpenDialog result = new ClassicFileOpenDialog();
-        return result;
+        return new ClassicFileOpenDialog();
     }
 
     public static IFileSaveDialog CreateFileSaveDialog()
     {
-        IFileSaveDialog result = new ClassicFileSaveDialog();
-        return result;
+        return new ClassicFileSaveDialog();
     }
 }

@@ -77,8 +77,7 @@ namespace PaintDotNet.SystemLayer
                 processorMask |= coreInfo.ProcessorMask;
             }
 
-            int count = BitOperations.PopCount(processorMask);
-            return count;
+            return BitOperations.PopCount(processorMask);
         }
     }
 }

@@ -75,8 +75,7 @@ namespace PaintDotNet.SystemLayer
                 GCUtil.AddMemoryPressure((long)bytes);
             }
 
-            nint pAlloc = (nint)pBlock;
-            return pAlloc;
+            return (nint)pBlock;
         }
 
         /// <summary>

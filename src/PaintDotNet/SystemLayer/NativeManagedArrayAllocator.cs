@@ -54,8 +54,7 @@ namespace PaintDotNet.SystemLayer
                 // Clearing the local hands ownership to the handle list, so finally disposes the
                 // pin only if an Add threw.
                 handle = default;
-                nint pManagedArray = (nint)pData;
-                return pManagedArray;
+                return (nint)pData;
             }
             finally
             {

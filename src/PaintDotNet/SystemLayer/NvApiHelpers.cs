@@ -11,8 +11,7 @@ namespace PaintDotNet.SystemLayer
         public static NvAPI_Status EstablishApplicationProfile(string profileName, string appName, string userFriendlyName)
         {
             using BeginEventScope namedEvent = Systrace.BeginEvent($"{nameof(NvApiHelpers)}::EstablishApplicationProfile");
-            NvAPI_Status result = PdnNativeMethods.EstablishNvApiApplicationProfile(profileName, appName, userFriendlyName);
-            return result;
+            return PdnNativeMethods.EstablishNvApiApplicationProfile(profileName, appName, userFriendlyName);
         }
     }
 }

@@ -65,15 +65,13 @@ namespace PaintDotNet.SystemLayer
         internal static System.Drawing.Icon FromHandle(nint hIcon)
         {
             using System.Drawing.Icon temp = System.Drawing.Icon.FromHandle(hIcon);
-            System.Drawing.Icon icon = new(temp, temp.Size);
-            return icon;
+            return new(temp, temp.Size);
         }
 
         internal static System.Drawing.Icon FromHandle(SafeIconHandle hIcon)
         {
             using var pHandle = hIcon.UseHandleT();
-            System.Drawing.Icon icon = FromHandle((nint)pHandle);
-            return icon;
+            return FromHandle((nint)pHandle);
         }
     }
 }

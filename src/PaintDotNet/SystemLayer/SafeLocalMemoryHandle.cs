@@ -30,8 +30,7 @@ namespace PaintDotNet.SystemLayer
         /// </summary>
         protected override bool ReleaseHandle()
         {
-            bool success = LocalFree(this.handle) == HLOCAL.NULL;
-            return success;
+            return LocalFree(this.handle) == HLOCAL.NULL;
         }
     }
 }

@@ -47,8 +47,7 @@ namespace PaintDotNet.SystemLayer
         {
             // A negative timeout becomes a very large uint after the cast; for example -1 becomes
             // 0xFFFFFFFF, which is the INFINITE wait.
-            bool success = WaitForSingleObject(this.handle, (uint)timeout) == 0;
-            return success;
+            return WaitForSingleObject(this.handle, (uint)timeout) == 0;
         }
     }
 }

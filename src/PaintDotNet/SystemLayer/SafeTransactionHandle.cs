@@ -11,8 +11,7 @@ internal class SafeTransactionHandle : PaintDotNet.Interop.SafeHandleZeroOrMinus
 	/// </summary>
 	protected override bool ReleaseHandle()
 	{
-		bool success = (bool)Windows.CloseHandle(this.handle);
-        return success;
+		return (bool)Windows.CloseHandle(this.handle);
 	}
 
     public SafeTransactionHandle()

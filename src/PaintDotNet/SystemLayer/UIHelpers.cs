@@ -164,8 +164,7 @@ namespace PaintDotNet.SystemLayer
             // point was passed in.
             ReadOnlySpan<Point2Int32> pointsFrom = [pointFrom];
             IReadOnlyList<Point2Int32> results = MapWindowPoints2(hwndFrom, hwndTo, pointsFrom, dpiAwarenessContext);
-            Point2Int32 result = results[0];
-            return result;
+            return results[0];
         }
 
         internal static RectInt32 MapWindowRect2(
@@ -176,8 +175,7 @@ namespace PaintDotNet.SystemLayer
         {
             ReadOnlySpan<RectInt32> rectsFrom = [rectFrom];
             IReadOnlyList<RectInt32> results = MapWindowRects2(hwndFrom, hwndTo, rectsFrom, dpiAwarenessContext);
-            RectInt32 result = results[0];
-            return result;
+            return results[0];
         }
 
         /// <summary>
@@ -244,8 +242,7 @@ namespace PaintDotNet.SystemLayer
 
             ConvertBetweenHwndCoordinateSpaces(hwnd, conversion, points);
 
-            RectDouble result = RectDouble.FromCorners(points[0], points[1]);
-            return result;
+            return RectDouble.FromCorners(points[0], points[1]);
         }
 
         internal static bool IsAltGrKeyDown
@@ -255,16 +252,14 @@ namespace PaintDotNet.SystemLayer
                 bool leftReturn = IsVKeyDown(VK_LCONTROL);
                 bool rightReturn = IsVKeyDown(VK_RMENU);
 
-                bool ret = (leftReturn && rightReturn);
-                return ret;
+                return (leftReturn && rightReturn);
             }
         }
 
         private static bool IsVKeyDown(int nVirtKey)
         {
             short keyState = GetKeyState(nVirtKey);
-            bool isDown = IsVKeyStateDown(keyState);
-            return isDown;
+            return IsVKeyStateDown(keyState);
         }
 
         /// <summary>
@@ -281,8 +276,7 @@ namespace PaintDotNet.SystemLayer
         /// cref="Marshal.GetLastWin32Error()"/>.</returns>
         internal static bool TryEnableMouseInPointer(bool enable)
         {
-            bool result = EnableMouseInPointer(enable);
-            return result;
+            return EnableMouseInPointer(enable);
         }
 
         internal static MouseButtons AsyncMouseButtons
@@ -424,8 +418,7 @@ namespace PaintDotNet.SystemLayer
                     0);
 
                 // If the call fails, output is optimistically true.
-                bool ret = !getWindowAnimationProc || (enabled != false);
-                return ret;
+                return !getWindowAnimationProc || (enabled != false);
             }
         }
 
@@ -644,8 +637,7 @@ namespace PaintDotNet.SystemLayer
         {
             try
             {
-                VisualStyleCategory category = DetermineVisualStyleCategoryImpl();
-                return category;
+                return DetermineVisualStyleCategoryImpl();
             }
             catch (Exception ex)
             {
@@ -676,8 +668,7 @@ namespace PaintDotNet.SystemLayer
                     0).ThrowOnError("GetCurrentThemeName");
 
                 int currentThemeChars = WindowsUtil.GetStringLength(currentTheme, currentThemeMaxChars);
-                string themeFileName = new(Path.GetFileName(new ReadOnlySpan<char>(currentTheme, currentThemeChars)));
-                return themeFileName;
+                return new(Path.GetFileName(new ReadOnlySpan<char>(currentTheme, currentThemeChars)));
             }
         }
 
@@ -909,8 +900,7 @@ namespace PaintDotNet.SystemLayer
                         }
                         else
                         {
-                            FrameCursorType ft = this.cursorStack.Peek();
-                            return ft;
+                            return this.cursorStack.Peek();
                         }
                     }
                 }
@@ -1815,8 +1805,7 @@ namespace PaintDotNet.SystemLayer
         {
             try
             {
-                var retVal = GetStockIcon(stockIcon, flags);
-                return retVal;
+                return GetStockIcon(stockIcon, flags);
             }
             catch (Exception ex)
             {
@@ -1842,8 +1831,7 @@ namespace PaintDotNet.SystemLayer
                     stockIconCache.Add(key, hIcon);
                 }
 
-                var newIcon = Icon.FromHandle((nint)hIcon);
-                return newIcon;
+                return Icon.FromHandle((nint)hIcon);
             }
         }
 

@@ -73,8 +73,7 @@ internal static class TaskbarListExtensions
 
     public static bool TrySetProgressState(this ITaskbarList taskbarList, TaskbarProgressState state)
     {
-        var success = taskbarList.TrySetProgressState(GetMainWindowHwnd(), state);
-        return success;
+        return taskbarList.TrySetProgressState(GetMainWindowHwnd(), state);
     }
 
     public static bool TrySetProgressValue(this ITaskbarList taskbarList, nint hwnd, long completed, long total)
@@ -103,8 +102,7 @@ internal static class TaskbarListExtensions
 
     public static bool TrySetProgressValue(this ITaskbarList taskbarList, long completed, long total)
     {
-        var success = taskbarList.TrySetProgressValue(GetMainWindowHwnd(), completed, total);
-        return success;
+        return taskbarList.TrySetProgressValue(GetMainWindowHwnd(), completed, total);
     }
 
     /// <summary>

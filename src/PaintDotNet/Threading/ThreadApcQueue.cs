@@ -47,8 +47,7 @@ namespace PaintDotNet.Threading
             }
 
             // The safe handle owns the native handle and closes it when released.
-            SafeThreadHandle safeHandle = new(newHandle, ownsHandle: true);
-            return safeHandle;
+            return new(newHandle, ownsHandle: true);
         }
 
         /// <summary>

@@ -12,8 +12,7 @@ namespace PaintDotNet.Threading
         {
             // Built through Activator with a boxed flag so the tracking constructor is bound at
             // run time rather than named at compile time.
-            var threadLocal = (ThreadLocal<T>)Activator.CreateInstance(typeof(ThreadLocal<T>), valueFactory, BooleanUtil.GetBoxed(trackAllValues));
-            return threadLocal;
+            return (ThreadLocal<T>)Activator.CreateInstance(typeof(ThreadLocal<T>), valueFactory, BooleanUtil.GetBoxed(trackAllValues));
         }
     }
 }

@@ -55,8 +55,7 @@ namespace PaintDotNet.Tools
 
                 // SequenceEqual also fails when the counts differ, so one extra setting on either
                 // side makes the sets unequal.
-                bool sameNumSettings = orderedSettings1.SequenceEqual(orderedSettings2, DrawingSettingEqualityComparer.Instance);
-                return sameNumSettings;
+                return orderedSettings1.SequenceEqual(orderedSettings2, DrawingSettingEqualityComparer.Instance);
             }
         }
 

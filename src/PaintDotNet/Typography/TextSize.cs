@@ -144,8 +144,7 @@ namespace PaintDotNet.Typography
         {
             // Only width and height are hashed. This stays consistent with Equals, but values that
             // differ only in overhang share a hash.
-            int hashCode = HashCodeUtil.CombineHashCodes(this.width.GetHashCode(), this.height.GetHashCode());
-            return hashCode;
+            return HashCodeUtil.CombineHashCodes(this.width.GetHashCode(), this.height.GetHashCode());
         }
 
         public TextSize(double width, double height, double overhangLeft, double overhangTop, double overhangRight, double overhangBottom)

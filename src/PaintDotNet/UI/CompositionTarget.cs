@@ -199,8 +199,7 @@ namespace PaintDotNet.UI
 
             var visualToTargetTx = this.GetMatrixFromVisual(visual);
             var dynamicTargetClip = this.GetDynamicTargetClip(visual, visualToTargetTx);
-            var dynamicTargetClipBounds = dynamicTargetClip.Bounds;
-            return dynamicTargetClipBounds;
+            return dynamicTargetClip.Bounds;
         }
 
         /// <summary>
@@ -249,8 +248,7 @@ namespace PaintDotNet.UI
             }
 
             var visualInverse = rootVisual.GetMatrixToDescendant(visual);
-            var result = rootVisualInverse * visualInverse;
-            return result;
+            return rootVisualInverse * visualInverse;
         }
 
         /// <summary>
@@ -274,8 +272,7 @@ namespace PaintDotNet.UI
             }
 
             var visualTx = visual.GetMatrixToAncestor(rootVisual);
-            var result = visualTx * rootVisualTx;
-            return result;
+            return visualTx * rootVisualTx;
         }
     }
 }

@@ -134,8 +134,7 @@ namespace PaintDotNet.UI
                 }
                 else
                 {
-                    var matrix = transform.Value * translation;
-                    return matrix;
+                    return transform.Value * translation;
                 }
             }
         }

@@ -28,14 +28,12 @@ internal sealed class UpdateManifest
 
     private static Uri GetManifestDirUri()
     {
-        Uri manifestDirUri = new(new Uri("https://www.imaging-app.example"), manifestDir);
-        return manifestDirUri;
+        return new(new Uri("https://www.imaging-app.example"), manifestDir);
     }
 
     public static Uri GetTestManifestUri()
     {
-        Uri manifestUri = new(GetManifestDirUri(), testManifestFileName);
-        return manifestUri;
+        return new(GetManifestDirUri(), testManifestFileName);
     }
 
     public static Uri GetManifestJsonUri(
@@ -44,8 +42,7 @@ internal sealed class UpdateManifest
         string architectureName)
     {
         string manifestFileName = GetManifestFileName(osVersionMajor, osVersionMinor, architectureName);
-        Uri manifestUri = new(GetManifestDirUri(), manifestFileName);
-        return manifestUri;
+        return new(GetManifestDirUri(), manifestFileName);
     }
 
     private static string GetManifestFileName(
@@ -57,8 +54,7 @@ internal sealed class UpdateManifest
         // version of 100 or more would collide with the next major version.
         int osVersionNumber = (osVersionMajor * 100) + osVersionMinor;
         string osVersionNumberString = osVersionNumber.ToString(CultureInfo.InvariantCulture);
-        string fileName = $"manifest.os{osVersionNumberString}.{architectureName}.json";
-        return fileName;
+        return $"manifest.os{osVersionNumberString}.{architectureName}.json";
     }
 
     private UpdateManifest(

@@ -35,8 +35,7 @@ namespace PaintDotNet.VisualStyling
             // Adding 0.5 before the byte cast rounds to nearest; the clamp keeps the cast in
             // range.
             byte luma8 = (byte)Math.Clamp(0.5 + luma, 0, 255);
-            ColorBgra32 newColor = ColorBgra32.FromBgra(luma8, luma8, luma8, c.A);
-            return newColor;
+            return ColorBgra32.FromBgra(luma8, luma8, luma8, c.A);
         }
 
         public static unsafe void ConvertToDisabled(RegionPtr<ColorRgba128Float> region)

@@ -27,8 +27,7 @@ namespace PaintDotNet.VisualStyling
 
         public static VisualStyleRenderer GetRenderer(string className, int part, int state)
         {
-            VisualStyleRenderer renderer = visualStyleRendererCache.Get(((StringOrdinal)className, part, state));
-            return renderer;
+            return visualStyleRendererCache.Get(((StringOrdinal)className, part, state));
         }
 
         /// <summary>

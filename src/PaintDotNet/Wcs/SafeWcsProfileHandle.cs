@@ -65,7 +65,6 @@ internal sealed unsafe class SafeWcsProfileHandle
     /// </summary>
     protected override bool ReleaseHandle()
     {
-        var success = Windows.CloseColorProfile(handle);
-        return success;
+        return Windows.CloseColorProfile(handle);
     }
 }

@@ -26,8 +26,7 @@ internal static partial class SafeWcsProfileHandleExtensions
             WindowsUtil.ThrowWin32Error(nameof(Windows.WcsCreateIccProfile), error);
         }
 
-        var iccHandle = new SafeWcsProfileHandle(hIccProfile, true);
-        return iccHandle;
+        return new SafeWcsProfileHandle(hIccProfile, true);
     }
 
     public static IReadOnlyList<IccElementTag> GetColorProfileElementTags(this SafeWcsProfileHandle handle)

@@ -33,7 +33,6 @@ internal sealed class SafeWcsTransformHandle
     /// </summary>
     protected override bool ReleaseHandle()
     {
-        bool success = Windows.DeleteColorTransform(this.handle);
-        return success;
+        return Windows.DeleteColorTransform(this.handle);
     }
 }

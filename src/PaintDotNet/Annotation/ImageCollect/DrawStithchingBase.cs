@@ -61,8 +61,7 @@ namespace PaintDotNet.Annotation.ImageCollect
             ISurfaceBox.getMeasureInfo().TryGetValue(MeasurementUnit.Micron, out zoom);
             // Example: a 2000 × 1000 rectangle at zoom 0.5 gives 1000 × 500 = 500000, and 500000 /
             // 1000000 = 0.5.
-            double width = Math.Round((rectangleMax.Width * zoom * rectangleMax.Height * zoom) / 1000000,3);
-            return width;
+            return Math.Round((rectangleMax.Width * zoom * rectangleMax.Height * zoom) / 1000000,3);
         }
 
         /// <summary>

@@ -114,8 +114,7 @@ namespace PaintDotNet.Annotation.Label
         {
             List<DrawObject> AllObject=ISurfaceBox.GraphicsList.GetDrawToolTypeList(DrawToolType.DrawNumberMark);
             AllObject.Reverse();
-            int nowNumber= AllObject.IndexOf(this)+1;
-            return nowNumber;
+            return AllObject.IndexOf(this)+1;
         }
         #region "Handle Operations"
         public override int HandleCount

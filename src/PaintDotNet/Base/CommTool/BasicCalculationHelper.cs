@@ -576,8 +576,7 @@ namespace PaintDotNet.Base.CommTool
             double cos = xy / (sqrt_x_y * sqrt_x1_y1);
             // This gives an unsigned angle, 0..180 degrees. π is written out to 13 decimals rather
             // than using Math.PI.
-            var jiaodu = Math.Acos(cos) * 180 / 3.1415926535897;
-            return jiaodu;
+            return Math.Acos(cos) * 180 / 3.1415926535897;
         }
 
         /// <summary>

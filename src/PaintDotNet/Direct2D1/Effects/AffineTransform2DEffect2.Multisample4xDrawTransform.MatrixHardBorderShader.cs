@@ -42,8 +42,7 @@ internal sealed unsafe partial class AffineTransform2DEffect2
                 var sample3 = borderConstants.GetSample(samplePos3);
                 var sample4 = borderConstants.GetSample(samplePos4);
 
-                var color = multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4);
-                return color;
+                return multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4);
             }
 
             /// <summary>

@@ -52,8 +52,7 @@ internal sealed partial class AffineTransform2DEffect2
                 Float4 sample4 = borderConstants.GetSample(samplePos4);
                 // The input is declared with point filtering, so each sample reads a single texel
                 // and all smoothing comes from this average.
-                var sample = multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4);
-                return sample;
+                return multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4);
             }
         }
 
@@ -94,8 +93,7 @@ internal sealed partial class AffineTransform2DEffect2
                 Float4 sample2 = borderConstants.GetSample(samplePos2);
                 Float4 sample3 = borderConstants.GetSample(samplePos3);
                 Float4 sample4 = borderConstants.GetSample(samplePos4);
-                var sample = multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4);
-                return sample;
+                return multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4);
             }
         }
     }

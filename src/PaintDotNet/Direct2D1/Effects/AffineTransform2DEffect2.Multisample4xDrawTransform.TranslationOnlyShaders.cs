@@ -72,8 +72,7 @@ namespace PaintDotNet.Direct2D1.Effects
 
                     // Combines the four samples into one output color, giving the antialiased
                     // edge.
-                    Float4 finalSample = multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4);
-                    return finalSample;
+                    return multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4);
                 }
             }
         }

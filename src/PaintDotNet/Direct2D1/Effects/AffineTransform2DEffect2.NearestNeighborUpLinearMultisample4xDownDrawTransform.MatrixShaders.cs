@@ -58,8 +58,7 @@ namespace PaintDotNet.Direct2D1.Effects
                     // even though the sampled colour is interpolated.
                     bool inBounds = borderConstants.baseConstants.IsSamplePositionInBounds(linearDownConstants.GetNearestSamplePos(scaledUpPos));
                     Float2 linearSamplePos = linearDownConstants.GetLinearSamplePos(scaledUpPos);
-                    Float4 linearSample = borderConstants.baseConstants.GetHardSample(linearSamplePos, inBounds);
-                    return linearSample;
+                    return borderConstants.baseConstants.GetHardSample(linearSamplePos, inBounds);
                 }
 
                 /// <summary>
@@ -84,8 +83,7 @@ namespace PaintDotNet.Direct2D1.Effects
                     Float4 sample2 = GetSample(scaledUpPos2);
                     Float4 sample3 = GetSample(scaledUpPos3);
                     Float4 sample4 = GetSample(scaledUpPos4);
-                    Float4 Out = multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
-                    return Out;
+                    return multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
                 }
             }
         }

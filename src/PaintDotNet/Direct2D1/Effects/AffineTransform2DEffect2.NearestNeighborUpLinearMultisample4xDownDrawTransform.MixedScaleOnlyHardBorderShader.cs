@@ -61,8 +61,7 @@ internal sealed partial class AffineTransform2DEffect2
                 Float4 sample4 = this.GetSample(scaledUpPos4);
                 // All five samples are always taken, even where they land outside the input,
                 // because the border constants decide what is read there.
-                Float4 blendedSample = this.multisample4xConstants.CombineSamples(sample0, sample1, sample2, sample3, sample4);
-                return blendedSample;
+                return this.multisample4xConstants.CombineSamples(sample0, sample1, sample2, sample3, sample4);
             }
         }
 
@@ -106,8 +105,7 @@ internal sealed partial class AffineTransform2DEffect2
                 Float4 sample2 = this.GetSample(scaledUpPos2);
                 Float4 sample3 = this.GetSample(scaledUpPos3);
                 Float4 sample4 = this.GetSample(scaledUpPos4);
-                Float4 blendedSample = this.multisample4xConstants.CombineSamples(sample0, sample1, sample2, sample3, sample4);
-                return blendedSample;
+                return this.multisample4xConstants.CombineSamples(sample0, sample1, sample2, sample3, sample4);
             }
         }
     }

@@ -69,8 +69,7 @@ internal sealed partial class AffineTransform2DEffect2
                 Float4 sample3 = this.GetSample(scaledUpPos3);
                 Float4 sample4 = this.GetSample(scaledUpPos4);
 
-                Float4 outputColor = this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
-                return outputColor;
+                return this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
             }
         }
 

@@ -50,8 +50,7 @@ internal sealed partial class AffineTransform2DEffect2 : CustomEffect<AffineTran
                 var sample3 = this.borderConstants.GetSample(this.multisample4xConstants.GetLinearSamplePos3(texelPos, blockPos));
                 var sample4 = this.borderConstants.GetSample(this.multisample4xConstants.GetLinearSamplePos4(texelPos, blockPos));
 
-                var result = this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
-                return result;
+                return this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
             }
 
             /// <summary>
@@ -105,8 +104,7 @@ internal sealed partial class AffineTransform2DEffect2 : CustomEffect<AffineTran
                 var sample3 = this.borderConstants.GetSample(this.multisample4xConstants.GetLinearSamplePos3(texelPos, blockPos));
                 var sample4 = this.borderConstants.GetSample(this.multisample4xConstants.GetLinearSamplePos4(texelPos, blockPos));
 
-                var result = this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
-                return result;
+                return this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
             }
 
             [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]

@@ -47,8 +47,7 @@ namespace PaintDotNet.Direct2D1.Effects
 
                     // Keep the argument order: the first sample is the linear sample and the next
                     // four are the multisample taps.
-                    float4 result = this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
-                    return result;
+                    return this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
                 }
             }
 
@@ -97,8 +96,7 @@ namespace PaintDotNet.Direct2D1.Effects
                     float4 sample3 = this.borderConstants.GetSample(linearSamplePos3);
                     float4 sample4 = this.borderConstants.GetSample(linearSamplePos4);
 
-                    float4 result = this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
-                    return result;
+                    return this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
                 }
             }
         }

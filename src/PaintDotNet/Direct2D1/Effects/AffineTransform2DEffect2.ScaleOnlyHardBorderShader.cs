@@ -41,8 +41,7 @@ namespace PaintDotNet.Direct2D1.Effects
                     Float2 linearDownPos = this.linearDownConstants.GetLinearSamplePos(scaledUpPos);
                     // The soft border blends edge pixels instead of clamping them, so samples that
                     // fall outside inputRect fade at the edge.
-                    Float4 s = this.borderConstants.GetSample(linearDownPos);
-                    return s;
+                    return this.borderConstants.GetSample(linearDownPos);
                 }
 
                 // Executes the shader.
@@ -66,8 +65,7 @@ namespace PaintDotNet.Direct2D1.Effects
                     Float4 sample5 = GetSample(scaledUpPos5);
                     // The centre sample and the four offset samples are merged into one output
                     // pixel, which smooths the reduction.
-                    Float4 result = this.multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4, sample5);
-                    return result;
+                    return this.multisample4xConstants.CombineSamples(sample1, sample2, sample3, sample4, sample5);
                 }
             }
         }

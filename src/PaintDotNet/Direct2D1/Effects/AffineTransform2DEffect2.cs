@@ -359,8 +359,7 @@ namespace PaintDotNet.Direct2D1.Effects
                     var p = ComputeSharp.Hlsl.Floor(scaledUpPos);
                     var r = (p + (ComputeSharp.Float2)0.5f) * this.invScaleUp;
                     var rf = ComputeSharp.Hlsl.Floor(r);
-                    var tx = rf + (ComputeSharp.Float2)0.5f;
-                    return tx;
+                    return rf + (ComputeSharp.Float2)0.5f;
                 }
             }
 

@@ -15,8 +15,7 @@ namespace PaintDotNet.Direct2D1.Effects
 
         public override bool GetValue(IProperties storage, int index)
         {
-            bool boolValue = storage.GetValueBoolean(index);
-            return boolValue;
+            return storage.GetValueBoolean(index);
         }
 
         public override void SetValue(IProperties storage, int index, bool value)

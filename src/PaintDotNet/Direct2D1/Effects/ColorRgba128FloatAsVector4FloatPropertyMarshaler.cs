@@ -20,8 +20,7 @@ namespace PaintDotNet.Direct2D1.Effects
         public unsafe override ColorRgba128Float GetValue(IProperties storage, int index)
         {
             Vector4Float v4 = storage.GetValue<Vector4Float>(index, PropertyType.Vector4);
-            ColorRgba128Float color = *(ColorRgba128Float*)&v4;
-            return color;
+            return *(ColorRgba128Float*)&v4;
         }
 
         public unsafe override void SetValue(IProperties storage, int index, ColorRgba128Float value)

@@ -16,8 +16,7 @@ namespace PaintDotNet.Direct2D1.Effects
             where TShader : unmanaged, ID2D1PixelShader
         {
             Guid guid = typeof(TShader).GUID;
-            Direct2D1_ShaderID shaderId = (Direct2D1_ShaderID)guid;
-            return shaderId;
+            return (Direct2D1_ShaderID)guid;
         }
 
         public static ReadOnlyMemory<byte> GetConstantBuffer<TShader>(this TShader shader)

@@ -29,8 +29,7 @@ internal sealed partial class HlslBinaryFunctionTransform
         {
             // Abs keeps pow defined, since HLSL pow with a negative base is undefined. The sign is
             // lost: value1 -2 with input 3 gives 8, not -8.
-            Float4 result = Hlsl.Pow(Hlsl.Abs(value1), D2D.GetInput(0));
-            return result;
+            return Hlsl.Pow(Hlsl.Abs(value1), D2D.GetInput(0));
         }
 
         /// <summary>
@@ -70,8 +69,7 @@ internal sealed partial class HlslBinaryFunctionTransform
         public Float4 Execute()
         {
             // Both operands are constants, so every pixel gets the same value.
-            Float4 result = Hlsl.Pow(Hlsl.Abs(value1), value2);
-            return result;
+            return Hlsl.Pow(Hlsl.Abs(value1), value2);
         }
 
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]
@@ -100,8 +98,7 @@ internal sealed partial class HlslBinaryFunctionTransform
         {
             // Reflect computes i - 2*dot(i,n)*n on all four channels, alpha included, and expects
             // n to be unit length. For example, i=(1,-1,0,0) and n=(0,1,0,0) give (1,1,0,0).
-            Float4 result = Hlsl.Reflect(D2D.GetInput(0), D2D.GetInput(1));
-            return result;
+            return Hlsl.Reflect(D2D.GetInput(0), D2D.GetInput(1));
         }
 
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]

@@ -82,8 +82,7 @@ internal sealed partial class HlslBinaryFunctionTransform
             Float4 texel = D2D.GetInput(0);
             // Operands are reversed from StepInputValueShader: 1 where texel >= value. Example:
             // value 0.5, texel 0.3 gives 0; texel 0.5 gives 1.
-            Float4 result = Hlsl.Step(value, texel);
-            return result;
+            return Hlsl.Step(value, texel);
         }
 
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]

@@ -61,8 +61,7 @@ internal sealed partial class HlslBinaryOperatorTransform
         {
             // Multiplication is per component, so this gives the same result as
             // MultiplyInputValueShader. Only which operand is the constant differs.
-            var result = value1 * D2D.GetInput(0);
-            return result;
+            return value1 * D2D.GetInput(0);
         }
 
         [UnmanagedCallersOnly(CallConvs = new Type[] { typeof(CallConvStdcall) })]
@@ -101,8 +100,7 @@ internal sealed partial class HlslBinaryOperatorTransform
         public Float4 Execute()
         {
             // With no inputs, every output pixel receives the same product.
-            var result = value1 * value2;
-            return result;
+            return value1 * value2;
         }
     }
 }

@@ -263,8 +263,7 @@ internal sealed partial class HlslBinaryOperatorTransform
             Float4 color2 = D2D.GetInput(1);
             // This works per component, alpha included, and the shader does not clamp. For
             // example, (0.25, 0.5, 0, 1) + (0.5, 0.75, 0, 1) gives (0.75, 1.25, 0, 2).
-            Float4 result = color1 + color2;
-            return result;
+            return color1 + color2;
         }
 
         /// <summary>
@@ -317,8 +316,7 @@ internal sealed partial class HlslBinaryOperatorTransform
             Float4 color1 = D2D.GetInput(0);
             // The same Float4 is used for every pixel, so the output varies only with color1.
             Float4 color2 = value2;
-            Float4 result = color1 + color2;
-            return result;
+            return color1 + color2;
         }
     }
 }

@@ -56,8 +56,7 @@ internal sealed partial class HlslTernaryFunctionTransform
             var imageInput = D2D.GetInput(0);
             // The image sits in the middle argument, so each pixel's own colour decides whether
             // value1 is kept or negated.
-            var result = Hlsl.FaceForward(value1, imageInput, value3);
-            return result;
+            return Hlsl.FaceForward(value1, imageInput, value3);
         }
 
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]
@@ -91,8 +90,7 @@ internal sealed partial class HlslTernaryFunctionTransform
             var imageInput = D2D.GetInput(0);
             // The image sits in the last argument, dotted with the constant value2, so it picks
             // the sign of value1 per pixel.
-            var result = Hlsl.FaceForward(value1, value2, imageInput);
-            return result;
+            return Hlsl.FaceForward(value1, value2, imageInput);
         }
     }
 }

@@ -29,8 +29,7 @@ namespace PaintDotNet.Direct2D1.Effects
                 // GetInput(0) relies on the simple-input and trivial-sampling options above: each
                 // invocation reads only the pixel at its own position, so point filtering is
                 // enough.
-                var result = Hlsl.DerivativeOfDx(ComputeSharp.D2D1.D2D.GetInput(0));
-                return result;
+                return Hlsl.DerivativeOfDx(ComputeSharp.D2D1.D2D.GetInput(0));
             }
 
             /// <summary>
@@ -56,8 +55,7 @@ namespace PaintDotNet.Direct2D1.Effects
             public Float4 Execute()
             {
                 // The fine-precision variant of the derivative used by the shader above.
-                var result = Hlsl.DerivativeOfDxHighPrecision(ComputeSharp.D2D1.D2D.GetInput(0));
-                return result;
+                return Hlsl.DerivativeOfDxHighPrecision(ComputeSharp.D2D1.D2D.GetInput(0));
             }
 
             [UnmanagedCallersOnly(CallConvs = new Type[] { typeof(CallConvStdcall) })]
@@ -80,8 +78,7 @@ namespace PaintDotNet.Direct2D1.Effects
             {
                 // The coarse-precision variant; unlike the other two shaders, this one exposes no
                 // native effect entry point.
-                var result = Hlsl.DerivativeOfDxLowPrecision(ComputeSharp.D2D1.D2D.GetInput(0));
-                return result;
+                return Hlsl.DerivativeOfDxLowPrecision(ComputeSharp.D2D1.D2D.GetInput(0));
             }
         }
     }

@@ -26,8 +26,7 @@ namespace PaintDotNet.Direct2D1.Effects
                 // Length takes in all four channels, alpha included, and the scalar result is
                 // copied into every channel. For example, (0.6, 0.8, 0, 0) gives 1.0 in R, G, B
                 // and A.
-                Float4 result = Hlsl.Length(input);
-                return result;
+                return Hlsl.Length(input);
             }
 
             /// <summary>
@@ -58,8 +57,7 @@ namespace PaintDotNet.Direct2D1.Effects
                 Float4 input = D2D.GetInput(0);
                 // The mantissa has magnitude in [0.5, 1) and keeps the input's sign, with input =
                 // mantissa * 2^exp. For example, 8 gives 0.5 (exp 4). The exponent is discarded.
-                Float4 result = Hlsl.Frexp(input, out Float4 exp);
-                return result;
+                return Hlsl.Frexp(input, out Float4 exp);
             }
 
             [UnmanagedCallersOnly(CallConvs = [typeof(CallConvStdcall)])]

@@ -29,8 +29,7 @@ internal static partial class HlslUnaryFunctionTransform
         {
             // Every channel, alpha included, is transformed, so results can fall outside 0 to 1;
             // for example, sinh(1) is about 1.175.
-            Float4 result = Sinh(GetInput(0));
-            return result;
+            return Sinh(GetInput(0));
         }
 
         /// <summary>
@@ -60,8 +59,7 @@ internal static partial class HlslUnaryFunctionTransform
         public Float4 Execute()
         {
             // Negative channel values give NaN in HLSL, since nothing here clamps the input first.
-            Float4 result = Sqrt(GetInput(0));
-            return result;
+            return Sqrt(GetInput(0));
         }
 
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]
@@ -88,8 +86,7 @@ internal static partial class HlslUnaryFunctionTransform
         {
             // Tan grows without bound near pi/2 (about 1.571), so channel values close to it
             // produce very large outputs.
-            Float4 result = Tan(GetInput(0));
-            return result;
+            return Tan(GetInput(0));
         }
     }
 }

@@ -37,8 +37,7 @@ internal static partial class HlslUnaryFunctionTransform
         {
             // Applies to all four channels, alpha included, so every output lies in [-1, 1]; 0.5
             // becomes about 0.46.
-            var result = Hlsl.Tanh(D2D.GetInput(0));
-            return result;
+            return Hlsl.Tanh(D2D.GetInput(0));
         }
 
         [UnmanagedCallersOnly(CallConvs = new Type[] { typeof(CallConvStdcall) })]
@@ -61,8 +60,7 @@ internal static partial class HlslUnaryFunctionTransform
         {
             // Truncates all four channels, alpha included, toward zero: 0.7 becomes 0 and -1.5
             // becomes -1, so any value in [0, 1) ends up as 0.
-            var result = Hlsl.Trunc(D2D.GetInput(0));
-            return result;
+            return Hlsl.Trunc(D2D.GetInput(0));
         }
 
         [UnmanagedCallersOnly(CallConvs = new Type[] { typeof(CallConvStdcall) })]

@@ -43,8 +43,7 @@ internal static partial class HlslUnaryFunctionTransform
         {
             // Asin is applied to all four channels, alpha included. Inputs outside [-1, 1] have no
             // real result, and an input of 1 gives about 1.5708, so outputs can exceed 1.
-            Float4 result = Hlsl.Asin(D2D.GetInput(0));
-            return result;
+            return Hlsl.Asin(D2D.GetInput(0));
         }
 
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]
@@ -71,8 +70,7 @@ internal static partial class HlslUnaryFunctionTransform
         {
             // Atan also transforms alpha and maps any input into (-π/2, π/2); an input of 1 gives
             // about 0.7854.
-            Float4 result = Hlsl.Atan(D2D.GetInput(0));
-            return result;
+            return Hlsl.Atan(D2D.GetInput(0));
         }
 
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]

@@ -41,8 +41,7 @@ namespace PaintDotNet.Direct2D1.Effects
             /// <inheritdoc/>
             protected override CustomEffectImpl CreateImpl()
             {
-                var impl = new Impl();
-                return impl;
+                return new Impl();
             }
 
             /// <inheritdoc/>

@@ -47,8 +47,7 @@ internal sealed partial class AffineTransform2DEffect2
 
                 // All five samples go through the same border handling before CombineSamples
                 // blends them, so the output near the input's edges follows the border mode.
-                Float4 outputColor = multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
-                return outputColor;
+                return multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
             }
 
             #endregion
@@ -108,8 +107,7 @@ internal sealed partial class AffineTransform2DEffect2
                 Float4 sample3 = this.borderConstants.GetSample(samplePos3);
                 Float4 sample4 = this.borderConstants.GetSample(samplePos4);
 
-                Float4 outputColor = this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
-                return outputColor;
+                return this.multisample4xConstants.CombineSamples(linearSample, sample1, sample2, sample3, sample4);
             }
 
             #endregion

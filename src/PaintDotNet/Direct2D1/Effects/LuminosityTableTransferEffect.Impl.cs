@@ -157,8 +157,7 @@ namespace PaintDotNet.Direct2D1.Effects
                     float deltaL = newL - oldL;
                     Float3 outputRGB = ChangeLuminance(input.RGB, deltaL);
                     // Alpha passes through untouched; only colour is remapped.
-                    Float4 output = new(Hlsl.Saturate(outputRGB), input.A);
-                    return output;
+                    return new(Hlsl.Saturate(outputRGB), input.A);
                 }
 
                 /// <summary>

@@ -19,8 +19,7 @@ public static class MixModeExtensions
             throw ExceptionUtil.InvalidEnumArgumentException(mode, nameof(mode));
         }
 
-        BlendMode blendMode = (BlendMode)((int)mode - 1000);
-        return blendMode;
+        return (BlendMode)((int)mode - 1000);
     }
 
     public static bool IsBlendMode2(this MixMode mode)
@@ -37,8 +36,7 @@ public static class MixModeExtensions
             throw ExceptionUtil.InvalidEnumArgumentException(mode, nameof(mode));
         }
 
-        BlendMode2 blendMode2 = (BlendMode2)((int)mode - 2000);
-        return blendMode2;
+        return (BlendMode2)((int)mode - 2000);
     }
 
     public static bool IsCompositeMode(this MixMode mode)

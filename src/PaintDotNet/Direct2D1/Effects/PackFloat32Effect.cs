@@ -167,8 +167,7 @@ public sealed class PackFloat32Effect : CustomEffect<PackFloat32Effect.Props>
 
             // Input 0 (low) is the first argument and input 1 (high) the second. Swapping them
             // swaps which image each half holds.
-            var packed = Pack2xFloat16IntoFloat32(Float32ToFloat16Floor(valuesLow), Float32ToFloat16Floor(valuesHigh));
-            return packed;
+            return Pack2xFloat16IntoFloat32(Float32ToFloat16Floor(valuesLow), Float32ToFloat16Floor(valuesHigh));
         }
     }
 
@@ -195,8 +194,7 @@ public sealed class PackFloat32Effect : CustomEffect<PackFloat32Effect.Props>
             var valuesLow = D2D.GetInput(0);
             var valuesHigh = D2D.GetInput(1);
 
-            var packed = Pack2xFloat16IntoFloat32(Float32ToFloat16Floor(valuesLow), Float32ToFloat16Ceiling(valuesHigh));
-            return packed;
+            return Pack2xFloat16IntoFloat32(Float32ToFloat16Floor(valuesLow), Float32ToFloat16Ceiling(valuesHigh));
         }
     }
 
@@ -223,8 +221,7 @@ public sealed class PackFloat32Effect : CustomEffect<PackFloat32Effect.Props>
             var valuesLow = D2D.GetInput(0);
             var valuesHigh = D2D.GetInput(1);
 
-            var packed = Pack2xFloat16IntoFloat32(Float32ToFloat16Ceiling(valuesLow), Float32ToFloat16Floor(valuesHigh));
-            return packed;
+            return Pack2xFloat16IntoFloat32(Float32ToFloat16Ceiling(valuesLow), Float32ToFloat16Floor(valuesHigh));
         }
     }
 
@@ -251,8 +248,7 @@ public sealed class PackFloat32Effect : CustomEffect<PackFloat32Effect.Props>
             var valuesLow = D2D.GetInput(0);
             var valuesHigh = D2D.GetInput(1);
 
-            var packed = Pack2xFloat16IntoFloat32(Float32ToFloat16Ceiling(valuesLow), Float32ToFloat16Ceiling(valuesHigh));
-            return packed;
+            return Pack2xFloat16IntoFloat32(Float32ToFloat16Ceiling(valuesLow), Float32ToFloat16Ceiling(valuesHigh));
         }
     }
 

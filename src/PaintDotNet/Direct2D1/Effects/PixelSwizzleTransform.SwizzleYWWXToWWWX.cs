@@ -25,8 +25,7 @@ internal static partial class PixelSwizzleTransform
             Float4 input = D2D.GetInput(0);
             // Output x=y, y=w, z=w, w=x. For example, (0.1, 0.2, 0.3, 0.4) becomes (0.2, 0.4, 0.4,
             // 0.1), so the source alpha is written to two channels.
-            Float4 output = input.YWWX;
-            return output;
+            return input.YWWX;
         }
 
         /// <summary>
@@ -58,8 +57,7 @@ internal static partial class PixelSwizzleTransform
             Float4 input = D2D.GetInput(0);
             // Output is (z, w, w, x). For example, (0.1, 0.2, 0.3, 0.4) becomes (0.3, 0.4, 0.4,
             // 0.1).
-            Float4 output = input.ZWWX;
-            return output;
+            return input.ZWWX;
         }
 
         [UnmanagedCallersOnly(CallConvs = new[] { typeof(CallConvStdcall) })]
@@ -86,8 +84,7 @@ internal static partial class PixelSwizzleTransform
         {
             Float4 input = D2D.GetInput(0);
             // Output is (w, w, w, x), so the first three channels all hold the source alpha.
-            Float4 output = input.WWWX;
-            return output;
+            return input.WWWX;
         }
     }
 }

@@ -101,8 +101,7 @@ public sealed partial class UnpackFloat16Effect
             var inputAsUInt = Hlsl.AsUInt(input);
             // Keeps the low half. For example, 0x40003C00 becomes 0x3C00, which unpacks to 1.0.
             var outputRaw = inputAsUInt & 0x0000FFFFU;
-            var outputAsHalves = Hlsl.Float16ToFloat32(outputRaw);
-            return outputAsHalves;
+            return Hlsl.Float16ToFloat32(outputRaw);
         }
     }
 
@@ -122,8 +121,7 @@ public sealed partial class UnpackFloat16Effect
             // The unsigned shift fills with zeros, so no mask is needed. For example, 0x40003C00
             // becomes 0x4000, which unpacks to 2.0.
             var outputRaw = inputAsUInt >> 16U;
-            var outputAsHalves = Hlsl.Float16ToFloat32(outputRaw);
-            return outputAsHalves;
+            return Hlsl.Float16ToFloat32(outputRaw);
         }
     }
 

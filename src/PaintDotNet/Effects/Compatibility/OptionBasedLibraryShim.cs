@@ -22,7 +22,6 @@ internal sealed class OptionBasedLibraryShim
             return false;
         }
 
-        var canLoad = AppModel.Compatibility.OptionBasedLibraryAssemblyLoader.Instance.CanLoad(metadata.AssemblyName);
-        return canLoad;
+        return AppModel.Compatibility.OptionBasedLibraryAssemblyLoader.Instance.CanLoad(metadata.AssemblyName);
     }
 }

@@ -79,8 +79,7 @@ internal sealed class FrostedGlassGpuEffect
                     PropertyNames.MaxScatterRadius)
             ];
 
-        PropertyCollection propertyCollection = new PropertyCollection(props, rules);
-        return propertyCollection;
+        return new PropertyCollection(props, rules);
     }
 
     protected override ControlInfo OnCreateConfigUI(PropertyCollection props)

@@ -48,8 +48,7 @@ internal sealed class GaussianBlurGpuEffect
                     maxValue: 4),
             ];
 
-        PropertyCollection propertyCollection = new(props);
-        return propertyCollection;
+        return new(props);
     }
 
     protected override ControlInfo OnCreateConfigUI(PropertyCollection props)

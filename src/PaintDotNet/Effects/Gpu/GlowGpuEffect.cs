@@ -53,8 +53,7 @@ internal sealed class GlowGpuEffect
                     maxValue: +100)
             ];
 
-        PropertyCollection propertyCollection = new(props);
-        return propertyCollection;
+        return new(props);
     }
 
     protected override ControlInfo OnCreateConfigUI(PropertyCollection props)

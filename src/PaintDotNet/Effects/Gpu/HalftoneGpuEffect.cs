@@ -51,8 +51,7 @@ namespace PaintDotNet.Effects.Gpu
             // Black generation matters only in CMYK mode (see ColorMode below), so its control's
             // read-only state is tied to the Monochrome flag.
             rules.Add(new ReadOnlyBoundToBooleanRule(PropertyNames.BlackGeneration, PropertyNames.Monochrome, false));
-            var props = new PropertyCollection(properties, rules);
-            return props;
+            return new PropertyCollection(properties, rules);
         }
 
         protected override ControlInfo OnCreateConfigUI(PropertyCollection props)

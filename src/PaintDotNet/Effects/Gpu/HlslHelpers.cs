@@ -23,8 +23,7 @@ namespace PaintDotNet.Effects.Gpu
             const float cr = 0.299f;
             const float cg = 0.587f;
             const float cb = 0.114f;
-            var srgbLuma = Hlsl.Dot(srgbColor, new Float3(cr, cg, cb));
-            return srgbLuma;
+            return Hlsl.Dot(srgbColor, new Float3(cr, cg, cb));
         }
 
         /// <summary>
@@ -35,8 +34,7 @@ namespace PaintDotNet.Effects.Gpu
             const float csr = 0.2126f;
             const float csg = 0.7152f;
             const float csb = 0.0722f;
-            var linearLuminance = Hlsl.Dot(linearColor, new Float3(csr, csg, csb));
-            return linearLuminance;
+            return Hlsl.Dot(linearColor, new Float3(csr, csg, csb));
         }
 
         public static float LinearToSrgb(float linearLevel)
@@ -162,8 +160,7 @@ namespace PaintDotNet.Effects.Gpu
         {
             var f = CieLabF(luminance);
             var cieLstar = 116.0f * f - 16.0f;
-            var result = Hlsl.Saturate((cieLstar) * 0.01f);
-            return result;
+            return Hlsl.Saturate((cieLstar) * 0.01f);
         }
     }
 }

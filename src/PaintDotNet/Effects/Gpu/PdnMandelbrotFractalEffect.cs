@@ -338,8 +338,7 @@ namespace PaintDotNet.Effects.Gpu
                     float4 straight = Hlsl.Saturate(c - rgbaOffsets);
 
                     // Multiply Alpha
-                    float4 premultiplied = new(straight.RGB * straight.A, straight.A);
-                    return premultiplied;
+                    return new(straight.RGB * straight.A, straight.A);
                 }
 
                 private static float Mandelbrot(float r, float i, float factor)

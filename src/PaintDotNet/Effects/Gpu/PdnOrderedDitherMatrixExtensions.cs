@@ -183,8 +183,7 @@ internal static class PdnOrderedDitherMatrixExtensions
             }
         }
 
-        ReadOnlySpan<int> result = ranks[..(size * size)];
-        return result;
+        return ranks[..(size * size)];
     }
 
     private static int GetBayerValue(int x, int y, int bits)
@@ -231,8 +230,7 @@ internal static class PdnOrderedDitherMatrixExtensions
             (a, b) = (b, a);
         }
 
-        ReadOnlySpan<int> result = ranks[..count];
-        return result;
+        return ranks[..count];
     }
 
     private static uint MixSeed(uint seed)

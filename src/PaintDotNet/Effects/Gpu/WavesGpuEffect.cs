@@ -64,8 +64,7 @@ namespace PaintDotNet.Effects.Gpu
             AddCapabilityRule(rules, PropertyNames.Lobes, PdnWavesPatternCapabilities.Lobes);
             AddCapabilityRule(rules, PropertyNames.Damping, PdnWavesPatternCapabilities.Damping);
 
-            PropertyCollection pc = new(props, rules);
-            return pc;
+            return new(props, rules);
         }
 
         /// <summary>

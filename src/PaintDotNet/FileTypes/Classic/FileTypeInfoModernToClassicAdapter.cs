@@ -54,8 +54,7 @@ namespace PaintDotNet.FileTypes.Classic
                 return false;
             }
 
-            var result = Equals(otherRef.Ref);
-            return result;
+            return Equals(otherRef.Ref);
         }
 
         public bool Equals(PaintDotNet.IFileTypeInfo? other)
@@ -68,16 +67,14 @@ namespace PaintDotNet.FileTypes.Classic
                 return false;
             }
 
-            var isEqual = Equals(otherInfoModernToClassicAdapter);
-            return isEqual;
+            return Equals(otherInfoModernToClassicAdapter);
         }
 
         private bool Equals(FileTypeInfoModernToClassicAdapter other)
         {
             // Equality and the hash both come from the wrapped info, so the two stay consistent
             // with each other.
-            var result = infoModern.Equals(other.infoModern);
-            return result;
+            return infoModern.Equals(other.infoModern);
         }
 
         public override int GetHashCode()

@@ -40,8 +40,7 @@ namespace PaintDotNet.FileTypes.Classic
             // The document is converted to 32-bit BGRA because the older Document model holds only
             // that pixel format.
             using var modernDocumentBgra = modernDocument.ConvertToNative<ColorBgra32>(reuseAllocations: true);
-            var classicDocument = modernDocumentBgra.ConvertToClassic(preserveHistoryEvents: true);
-            return classicDocument;
+            return modernDocumentBgra.ConvertToClassic(preserveHistoryEvents: true);
         }
 
         protected override void OnSave(Document document, Stream output, SaveConfigToken token, Surface? scratchSurface, ProgressEventHandler? progressCallback)

@@ -33,8 +33,7 @@ namespace PaintDotNet.FileTypes.Classic
         {
             using var saver = jpegFileType.CreateSaver();
             var optionsModern = saver.CreateDefaultSaveOptions();
-            var saveToken = new JpegFileTypeSaveOptionsToJpegFileTypeSaveTokenAdapter(optionsModern);
-            return saveToken;
+            return new JpegFileTypeSaveOptionsToJpegFileTypeSaveTokenAdapter(optionsModern);
         }
 
         protected override SaveConfigToken OnCreateDefaultSaveConfigToken()
@@ -60,8 +59,7 @@ namespace PaintDotNet.FileTypes.Classic
             using var loader = jpegFileTypeRef.CreateLoader();
             using var documentModern = loader.Load(input);
             using var documentModernBgra = documentModern.ConvertToNative<ColorBgra32>(reuseAllocations: true);
-            var documentClassic = documentModernBgra.ConvertToClassic(preserveHistoryEvents: true);
-            return documentClassic;
+            return documentModernBgra.ConvertToClassic(preserveHistoryEvents: true);
         }
 
         private void OnSave(Document document, Stream output, JpegFileTypeSaveOptionsToJpegFileTypeSaveTokenAdapter token, ProgressEventHandler? progressCallback)

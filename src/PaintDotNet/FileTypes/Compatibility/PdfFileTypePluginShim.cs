@@ -39,8 +39,7 @@ namespace PaintDotNet.FileTypes.Compatibility
                 pluginAssemblyPath,
                 new FixPdnSynchronizationContextInstancePropertyTransform());
 
-            var assembly = loadContext.LoadFromRawAssembly(rawAssembly);
-            return assembly;
+            return loadContext.LoadFromRawAssembly(rawAssembly);
         }
     }
 }

@@ -18,8 +18,7 @@ namespace PaintDotNet.Imaging.Quantization
         public PaletteTable GeneratePalette(IBitmapSource source, int maxColorCount, bool addTransparentColor, ICancellationToken cancelToken)
         {
             using IPalette palette = ImagingFactory.Instance.CreatePaletteFromBitmap(source, maxColorCount, addTransparentColor);
-            PaletteTable newPaletteTable = new PaletteTable(palette.Colors);
-            return newPaletteTable;
+            return new PaletteTable(palette.Colors);
         }
 
         /// <summary>

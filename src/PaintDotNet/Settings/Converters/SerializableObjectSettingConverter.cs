@@ -20,8 +20,7 @@ namespace PaintDotNet.Settings.Converters
             using (MemoryStream stream = new MemoryStream(bytes))
             {
                 BinaryFormatter formatter = new BinaryFormatter();
-                object value = formatter.Deserialize(stream);
-                return value;
+                return formatter.Deserialize(stream);
             }
         }
 
@@ -33,8 +32,7 @@ namespace PaintDotNet.Settings.Converters
             {
                 formatter.Serialize(stream, value);
                 byte[] bytes = stream.ToArray();
-                string storageValue = Convert.ToBase64String(bytes);
-                return storageValue;
+                return Convert.ToBase64String(bytes);
             }
         }
     }

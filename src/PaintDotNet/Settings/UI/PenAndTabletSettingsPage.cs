@@ -94,8 +94,7 @@ internal sealed class PenAndTabletSettingsPage
         // Starts empty; UpdateNoDevicesDetectedText fills it once the handle exists.
         props.Add(new StringProperty(PropertyNames.NoDevicesDetected, string.Empty));
 
-        var collection = new PropertyCollection(props);
-        return collection;
+        return new PropertyCollection(props);
     }
 
     protected override ControlInfo OnCreateConfigUI(PropertyCollection properties)

@@ -168,7 +168,6 @@ internal sealed class GradientBitmapSource<TPixel>
     private float GetLerp(float x, float y)
     {
         var lerp = this.gradientShape.ComputeLerp(x, y);
-        var result = this.gradientRepeater.BoundLerp(lerp);
-        return result;
+        return this.gradientRepeater.BoundLerp(lerp);
     }
 }

@@ -54,8 +54,7 @@ namespace PaintDotNet.UI.Input
         private static Cursor CreateNoneCursor()
         {
             CustomCursor emptyCursor = CustomCursor.CreateEmpty();
-            Cursor c = Cursor.Create(emptyCursor.WinFormsCursor, nameof(None));
-            return c;
+            return Cursor.Create(emptyCursor.WinFormsCursor, nameof(None));
         }
 
         private static Cursor sizeAll;

@@ -53,16 +53,14 @@ namespace PaintDotNet.UI.Input
         {
             Validate.IsNotNull(element, nameof(element));
 
-            UIElement root = element.RootVisual() as UIElement;
-            return root;
+            return element.RootVisual() as UIElement;
         }
 
         internal static UIElement GetRootFocusScope(PresentationSource source)
         {
             Validate.IsNotNull(source, nameof(source));
 
-            UIElement root = source.RootVisual as UIElement;
-            return root;
+            return source.RootVisual as UIElement;
         }
 
         /// <summary>
@@ -91,8 +89,7 @@ namespace PaintDotNet.UI.Input
 
         public static UIElement GetFocusedElement(UIElement focusScope)
         {
-            UIElement element = (UIElement)focusScope.GetValue(FocusManager.FocusedElementProperty);
-            return element;
+            return (UIElement)focusScope.GetValue(FocusManager.FocusedElementProperty);
         }
 
         public static void SetFocusedElement(UIElement focusScope, UIElement value)

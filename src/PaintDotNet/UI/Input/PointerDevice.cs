@@ -104,8 +104,7 @@ namespace PaintDotNet.UI.Input
 
             Matrix3x2Double txToElement = this.PresentationSource.CompositionTarget.GetMatrixToVisual(relativeTo);
 
-            PointerPoint ret = this.point.Value.Transform(ref txToElement);
-            return ret;
+            return this.point.Value.Transform(ref txToElement);
         }
 
         public PointerPoint? TryGetPoint(UIElement relativeTo)
@@ -139,8 +138,7 @@ namespace PaintDotNet.UI.Input
 
             Matrix3x2Double txToElement = this.PresentationSource.CompositionTarget.GetMatrixToVisual(relativeTo);
 
-            IReadOnlyList<PointerPoint> ret = this.intermediatePoints.SelectRO(pt => pt.Transform(ref txToElement));
-            return ret;
+            return this.intermediatePoints.SelectRO(pt => pt.Transform(ref txToElement));
         }
 
         public IReadOnlyList<PointerPoint>? TryGetIntermediatePoints(UIElement relativeTo)

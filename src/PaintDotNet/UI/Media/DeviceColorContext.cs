@@ -44,8 +44,7 @@ internal abstract class DeviceColorContext
     bool IResourceProvider.CanUpdateResource(IObjectRef resource, long oldVersion)
     {
         // The cast assumes the cache only hands back resources this provider created.
-        bool canUpdateResource = this.CanUpdateDirect2DResource((IDeviceColorContext)resource, oldVersion);
-        return canUpdateResource;
+        return this.CanUpdateDirect2DResource((IDeviceColorContext)resource, oldVersion);
     }
 
     void IResourceProvider.UpdateResource(IServiceProvider services, IObjectRef resource, long oldVersion)

@@ -139,8 +139,7 @@ internal sealed class DrawingGroup
     /// </summary>
     private static bool GetIsTempForUnion(Geometry target)
     {
-        bool isTempForUnion = (bool)target.GetValue(IsTempForUnionProperty).NotNull();
-        return isTempForUnion;
+        return (bool)target.GetValue(IsTempForUnionProperty).NotNull();
     }
 
     private static void SetIsTempForUnion(Geometry target, bool value)

@@ -118,8 +118,7 @@ public sealed class EllipseGeometry
         // Narrowed to float for Direct2D, so very large or very precise values lose precision
         // here.
         Ellipse ellipse = new((Point2Float)center, (float)radiusX, (float)radiusY);
-        IGeometry pathGeometry = d2DFactory1.CreateEllipseGeometry(ellipse);
-        return pathGeometry;
+        return d2DFactory1.CreateEllipseGeometry(ellipse);
     }
 
     public override RectDouble Bounds

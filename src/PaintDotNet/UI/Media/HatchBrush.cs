@@ -113,8 +113,7 @@ internal sealed class HatchBrush : Brush
         using ILockedBitmap<ColorBgra32> hatchBitmapBgra32 = this.CreateHatchBitmapBgra32();
         // The device bitmap is built from this premultiplied copy; the straight-alpha tile is
         // disposed once converted.
-        IBitmap<ColorPbgra32> hatchBitmapPbgra32 = hatchBitmapBgra32.CreateFormatConverter<ColorPbgra32>().ToBitmap<ColorPbgra32>();
-        return hatchBitmapPbgra32;
+        return hatchBitmapBgra32.CreateFormatConverter<ColorPbgra32>().ToBitmap<ColorPbgra32>();
     }
 
     internal ILockedBitmap<ColorBgra32> CreateHatchBitmapBgra32()
@@ -125,8 +124,7 @@ internal sealed class HatchBrush : Brush
         System.Drawing.Color gdipForeColor = ColorRgba128FloatExtensions.ToGdipColor(this.ForegroundColor, MidpointRounding.AwayFromZero);
         System.Drawing.Color gdipBackColor = ColorRgba128FloatExtensions.ToGdipColor(this.BackgroundColor, MidpointRounding.AwayFromZero);
 
-        ILockedBitmap<ColorBgra32> hatchBitmap = CreateHatchBitmap(gdipHatchStyle, gdipForeColor, gdipBackColor);
-        return hatchBitmap;
+        return CreateHatchBitmap(gdipHatchStyle, gdipForeColor, gdipBackColor);
     }
 
     private static unsafe ILockedBitmap<ColorBgra32> CreateHatchBitmap(System.Drawing.Drawing2D.HatchStyle gdipHatchStyle, System.Drawing.Color foreColor, System.Drawing.Color backColor)

@@ -46,8 +46,7 @@ public sealed class InfiniteGeometry
     private protected override IGeometry CreateUntransformedDirect2DGeometry(IServiceProvider services)
     {
         IDirect2DFactory factory = services.GetRequiredService<IDirect2DFactory>();
-        IGeometry geometry = factory.CreateInfiniteGeometry();
-        return geometry;
+        return factory.CreateInfiniteGeometry();
     }
 
     public override RectDouble Bounds

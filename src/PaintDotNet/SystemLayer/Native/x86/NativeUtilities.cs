@@ -46,8 +46,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
             // Success with no error-info object yields a plain result with no extra detail.
             if ((hr >= 0) && (pFxErrorInfo == null))
             {
-                InteropErrorInfo errorInfo = new(hr, 0, null);
-                return errorInfo;
+                return new(hr, 0, null);
             }
             else
             {
@@ -59,8 +58,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         {
             if (hr >= 0)
             {
-                InteropErrorInfo errorInfo = new(hr, 0, null);
-                return errorInfo;
+                return new(hr, 0, null);
             }
             else
             {
@@ -72,8 +70,7 @@ namespace PaintDotNet.SystemLayer.Native.x86
         {
             if (hr >= 0)
             {
-                InteropErrorInfo errorInfo = new(hr, 0, null);
-                return errorInfo;
+                return new(hr, 0, null);
             }
             else
             {

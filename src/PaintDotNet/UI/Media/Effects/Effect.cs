@@ -69,8 +69,7 @@ namespace PaintDotNet.UI.Media.Effects
         protected virtual IEffect CreateDirect2DEffect(IServiceProvider services)
         {
             IDeviceContext? dc = services.GetService<IDeviceContext>();
-            IEffect d2dEffect = dc.CreateEffect(this.EffectID);
-            return d2dEffect;
+            return dc.CreateEffect(this.EffectID);
         }
 
         /// <summary>

@@ -24,8 +24,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.ComponentModel
             IUnknown* pUnknown,
             Type? interfaceType)
         {
-            IObjectRef? result = null;
-            return result;
+            return null;
         }
     }
 }

@@ -19,8 +19,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45
 
         public override AnalysisResult GetAnalysisResult()
         {
-            var result = new ASTME45MethodAResult();
-            return result;
+            return new ASTME45MethodAResult();
         }
 
         public override List<string> buildResultConclusion(List<AnalysisResult> analysisResults)

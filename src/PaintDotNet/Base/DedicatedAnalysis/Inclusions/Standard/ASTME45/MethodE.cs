@@ -29,8 +29,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.ASTME45
         /// </summary>
         public override AnalysisResult GetAnalysisResult()
         {
-            AnalysisResult result = new ASTME45MethodAResult();
-            return result;
+            return new ASTME45MethodAResult();
         }
 
         /// <summary>

@@ -27,8 +27,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
         /// </summary>
         public override MethodOfAssessment.AnalysisResult GetAnalysisResult()
         {
-            var a = new PV6093MethodAResult();
-            return a;
+            return new PV6093MethodAResult();
         }
         /// <summary>
         /// 构建结果判别

@@ -62,8 +62,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Inclusions.Standard.GBT10561_2005.T
                         sumPhysicalLength(inclusionsOfView.FindAll(
                          delegate (Inclusion inc)
                          {
-                             bool flag = (object.Equals(inc.type.type, "A") && inc.physicalWidth > 4);
-                             return flag;
+                             return (object.Equals(inc.type.type, "A") && inc.physicalWidth > 4);
                          }), sizeOfFieldOfView))
                         .ToString());
 
