@@ -313,7 +313,7 @@ namespace PaintDotNet
             protected override void WndProc(ref Message m)
             {
                 // DO NOT call base.WndProc with WM_PAINT! This breaks WM_PRINT handling, among other things.
-                if (m.Msg == 0x000F) // WM_PAINT
+                if (m.Msg == TerraFX.Interop.Windows.Windows.WM_PAINT)
                 {
                     OnWmPaint(ref m);
                     // A zero result marks WM_PAINT as handled.

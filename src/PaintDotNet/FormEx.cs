@@ -662,7 +662,7 @@ internal sealed partial class FormEx
                     {
                         BoundsSpecified interestingBounds = (BoundsSpecified)restoredWindowBoundsSpecifiedField.GetValue(mainForm)!;
                         // Clears the low four flag bits, leaving the higher ones intact.
-                        interestingBounds &= unchecked((BoundsSpecified)0xFFFFFFF0);
+                        interestingBounds &= ~BoundsSpecified.All;
                         restoredWindowBoundsSpecifiedField.SetValue(
                             mainForm,
                             interestingBounds);

@@ -438,7 +438,7 @@ internal sealed class ClipboardTransaction
                 var dataSize = GlobalSize(hGlobal);
                 // ERROR_BAD_LENGTH is reported so that callers never receive a Win32 error code of
                 // zero.
-                WindowsUtil.ThrowWin32Error($"{nameof(SetClipboardData)}() returned NULL, GetLastError() returned ERROR_SUCCESS, data size is {dataSize:N0} bytes", 24 /* ERROR_BAD_LENGTH */);
+                WindowsUtil.ThrowWin32Error($"{nameof(SetClipboardData)}() returned NULL, GetLastError() returned ERROR_SUCCESS, data size is {dataSize:N0} bytes", ERROR_BAD_LENGTH);
                 return;
             }
 

@@ -185,7 +185,7 @@ namespace PaintDotNet.ComponentModel
                 HRESULT hr = stream.Get()->Commit((uint)STGC.STGC_DANGEROUSLYCOMMITMERELYTODISKCACHE);
 
                 // E_NOTIMPL and STG_E_INVALIDFUNCTION are not errors here
-                if (hr == (HRESULT)unchecked((int)0x80004001) || hr == (HRESULT)unchecked((int)0x80030001))
+                if (hr == E.E_NOTIMPL || hr == (HRESULT)unchecked((int)0x80030001))
                 {
                     return;
                 }

@@ -51,7 +51,7 @@ namespace PaintDotNet.ComponentModel
         /// <summary>
         /// Default proxy options used when the cache wraps each created value.
         /// </summary>
-        protected const ObjectRefProxyOptions DefaultWrapperOptions = (ObjectRefProxyOptions)11;
+        protected const ObjectRefProxyOptions DefaultWrapperOptions = ObjectRefProxyOptions.DoNotCreateRef | ObjectRefProxyOptions.DisposeInnerRef | ObjectRefProxyOptions.IgnoreDispose;
 
         private readonly AsyncMutableDictionaryView<TKey, Entry> entries;
         private readonly Func<TKey, Entry> entryFactory;

@@ -86,7 +86,7 @@ internal unsafe partial struct CD2D1GeometryRealizationCcw : global::TerraFX.Int
             global::PaintDotNet.Interop.ExceptionTunnel.SetException(exception);
             return (HRESULT)exception.HResult;
         }
-        return (HRESULT)0;
+        return S.S_OK;
     }
     /// <summary>
     /// Runs once, when the internal count reaches zero. Any exception here is turned into a

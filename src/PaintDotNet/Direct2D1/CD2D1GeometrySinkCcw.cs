@@ -191,7 +191,7 @@ internal unsafe partial struct CD2D1GeometrySinkCcw : global::TerraFX.Interop.Di
             global::PaintDotNet.Interop.ExceptionTunnel.SetException(exception);
             return (HRESULT)exception.HResult;
         }
-        return (HRESULT)0;
+        return S.S_OK;
     }
     /// <summary>
     /// The captured exception is released first. Like the other release steps, any failure here

@@ -93,7 +93,7 @@ internal unsafe partial struct CD2D1PropertiesCcw
             // lookup must treat negative indexes as not found.
             if (!self.GetObject().TryGetPropertyName((int)index, out string propName))
             {
-                return (HRESULT)unchecked((int)0x88990029); // D2DERR_INVALID_PROPERTY
+                return (int)Direct2D1Error.InvalidProperty; // D2DERR_INVALID_PROPERTY
             }
 
             // nameCount counts characters including the terminator. For a 5-character name at
@@ -101,7 +101,7 @@ internal unsafe partial struct CD2D1PropertiesCcw
             // comes back.
             if (nameCount < propName.Length + 1)
             {
-                return (HRESULT)unchecked((int)0x8007007A); // HRESULT_FROM_WIN32(ERROR_INSUFFICIENT_BUFFER)
+                return E.E_NOT_SUFFICIENT_BUFFER; // HRESULT_FROM_WIN32(ERROR_INSUFFICIENT_BUFFER)
             }
 
             // The span covers only the name plus its terminator, not the whole nameCount buffer,
@@ -199,7 +199,7 @@ internal unsafe partial struct CD2D1PropertiesCcw
             IDeviceEffectProperties properties = self.GetObject();
             if (!properties.TryGetPropertyIndex(new string(name), out int index))
             {
-                return (HRESULT)unchecked((int)0x88990029); // D2DERR_INVALID_PROPERTY
+                return (int)Direct2D1Error.InvalidProperty; // D2DERR_INVALID_PROPERTY
             }
 
             return SetValueCore(properties, index, type, data, dataSize);
@@ -245,7 +245,7 @@ internal unsafe partial struct CD2D1PropertiesCcw
             IDeviceEffectProperties properties = self.GetObject();
             if (!properties.TryGetPropertyIndex(new string(name), out int index))
             {
-                return (HRESULT)unchecked((int)0x88990029); // D2DERR_INVALID_PROPERTY
+                return (int)Direct2D1Error.InvalidProperty; // D2DERR_INVALID_PROPERTY
             }
 
             return GetValueCore(properties, index, type, data, dataSize);
@@ -308,7 +308,7 @@ internal unsafe partial struct CD2D1PropertiesCcw
 
             if (!self.GetObject().TryGetSubProperties((int)index, out IDeviceEffectProperties? subObject))
             {
-                return (HRESULT)unchecked((int)0x8899002A); // D2DERR_NO_SUBPROPERTIES
+                return (int)Direct2D1Error.NoSubProperties; // D2DERR_NO_SUBPROPERTIES
             }
 
             // The managed sub-object is disposed after GetIUnknown has written the interface

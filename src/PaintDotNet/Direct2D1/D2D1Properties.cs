@@ -98,7 +98,7 @@ internal partial class D2D1Properties
         using (var __ = EnterFactoryLock())
         {
             var hr = recursionCount.pD2D1Properties->GetSubProperties((uint)index, spSubProperties.GetAddressOf());
-            if (hr == (HRESULT)unchecked((int)0x8899002A))
+            if (hr == (int)Direct2D1Error.NoSubProperties)
             {
                 subProperties = null;
                 return false;

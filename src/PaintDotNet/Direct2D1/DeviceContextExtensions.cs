@@ -2610,7 +2610,7 @@ namespace PaintDotNet.Direct2D1
 
             // The event name is built only while tracing is on. Otherwise an empty name is passed,
             // which avoids the string work.
-            using (Systrace.BeginEvent(Systrace.IsTracing ? "RunAnalysisEffect(\"" + analysisEffect.GetValueString(-2147483647) + "\")" : ""))
+            using (Systrace.BeginEvent(Systrace.IsTracing ? "RunAnalysisEffect(\"" + analysisEffect.GetValueString(DeviceEffectProperty.DisplayName) + "\")" : ""))
             {
                 // A 1×1 floating-point context acts as a throwaway target. The effect produces its
                 // results as a side effect of being drawn, so the target pixels are never read.

@@ -47,7 +47,7 @@ internal class DxgiFactory1Impl
         HRESULT hr = self.pDXGIFactory1->EnumAdapters1((uint)adapterIndex, pAdapter.GetAddressOf());
 
         // DXGI_ERROR_NOT_FOUND: there is no adapter at this index
-        if (hr.Value == -2005270526)
+        if (hr.Value == DXGI.DXGI_ERROR_NOT_FOUND)
         {
             return null;
         }

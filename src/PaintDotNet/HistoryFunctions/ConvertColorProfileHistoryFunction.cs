@@ -25,9 +25,9 @@ internal sealed partial class ConvertColorProfileHistoryFunction
         IColorProfile newColorProfile)
     {
         // HasFlag needs every bit of each mask to be set, not just any one of them.
-        const ColorProfileFlags requiredOldFlags = (ColorProfileFlags)222;
+        const ColorProfileFlags requiredOldFlags = ColorProfileFlags.CanColorTransformFrom;
 
-        const ColorProfileFlags requiredNewFlags = (ColorProfileFlags)366;
+        const ColorProfileFlags requiredNewFlags = ColorProfileFlags.CanColorTransformTo;
 
         if (!oldColorProfile.Flags.HasFlag(requiredOldFlags) ||
             !newColorProfile.Flags.HasFlag(requiredNewFlags))

@@ -94,8 +94,7 @@ internal partial struct CWICBitmapFrameDecodeCcw
             // instead of success with a null reader.
             if (result is null)
             {
-                // WINCODEC_ERR_UNSUPPORTEDOPERATION
-                return (HRESULT) unchecked((int) 0x88982F81);
+                return WINCODEC_ERR_UNSUPPORTEDOPERATION;
             }
 
             return ComObject.GetIUnknown(result, ppIMetadataQueryReader);
@@ -144,8 +143,7 @@ internal partial struct CWICBitmapFrameDecodeCcw
             // native decoders do.
             if (result is null)
             {
-                // WINCODEC_ERR_CODECNOTHUMBNAIL
-                return (HRESULT) unchecked((int) 0x88982F44);
+                return WINCODEC_ERR_CODECNOTHUMBNAIL;
             }
 
             return ComObject.GetIUnknown(result, ppIThumbnail);

@@ -67,7 +67,7 @@ internal unsafe partial struct CWICMetadataReaderCcw : global::TerraFX.Interop.W
         try
         {
             *pcCount = checked((uint)(self.GetObject().Count));
-            return (HRESULT)0;
+            return S.S_OK;
         }
         catch (Exception ex)
         {
@@ -101,7 +101,7 @@ internal unsafe partial struct CWICMetadataReaderCcw : global::TerraFX.Interop.W
             using (IMetadataItem item = self.GetObject().GetItemByIndex(index))
             {
                 ItemToNative(item, pvarSchema, pvarId, pvarValue);
-                return (HRESULT)0;
+                return S.S_OK;
             }
         }
         catch (Exception ex)
@@ -150,14 +150,13 @@ internal unsafe partial struct CWICMetadataReaderCcw : global::TerraFX.Interop.W
             DisposeValue(id);
             if (!found)
             {
-                // WINCODEC_ERR_PROPERTYNOTFOUND
-                return (HRESULT)unchecked((int)0x88982F40);
+                return WINCODEC_ERR.WINCODEC_ERR_PROPERTYNOTFOUND;
             }
             // The managed value is disposed only after it has been written into the output
             // variant. If conversion throws, the catch clears the output.
             ValueToNative(value, pvarValue);
             DisposeValue(value);
-            return (HRESULT)0;
+            return S.S_OK;
         }
         catch (Exception ex)
         {
@@ -307,7 +306,7 @@ internal unsafe partial struct CWICMetadataReaderCcw : global::TerraFX.Interop.W
             return (HRESULT)ex_Initialize.HResult;
         }
 
-        return (HRESULT)0;
+        return S.S_OK;
     }
 
     private unsafe void FinalRelease()

@@ -20,7 +20,7 @@ internal static partial class WIC
     {
         if (ppFactory == null)
         {
-            return unchecked((int)0x80004003); // E_POINTER
+            return E.E_POINTER;
         }
 
         *ppFactory = null;

@@ -12,11 +12,11 @@ internal static partial class WIC
     {
         if (ppFactory == null)
         {
-            return unchecked((int)0x80004003); // E_POINTER
+            return E.E_POINTER;
         }
 
         pImagingFactory->AddRef();
         *ppFactory = pImagingFactory;
-        return 0; // S_OK
+        return S.S_OK;
     }
 }

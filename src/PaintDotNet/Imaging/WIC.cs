@@ -125,7 +125,7 @@ internal static partial class WIC
         {
             // Returns E_INVALIDARG when any dimension or pixel size is zero, or when the stride
             // cannot hold even one pixel.
-            return unchecked((int)0x80070057);
+            return E_INVALIDARG;
         }
 
         // Arithmetic overflow throws OverflowException, which the catch turns into its HResult so
@@ -138,7 +138,7 @@ internal static partial class WIC
             // Cannot have cbStride less than widthBytes
             if (cbStride < widthBytes)
             {
-                return unchecked((int)0x80070057);
+                return E_INVALIDARG;
             }
 
             // heightBytes = (uiHeight-1)*cbStride, must check

@@ -105,7 +105,7 @@ internal unsafe class WICBitmapSource
         hr = selfHandle.pWICBitmapSource->CopyPalette(spPalette);
         // A source without a palette reports one of these results; that is returned as null rather
         // than thrown.
-        if (hr == (HRESULT)unchecked((int)0x88982F45)/*WINCODEC_ERR_PALETTEUNAVAILABLE*/
+        if (hr == WINCODEC_ERR_PALETTEUNAVAILABLE
             || hr == E_NOTIMPL)
         {
             // The tunnel is cleared so disposing it does not raise anything for the handled
@@ -136,8 +136,8 @@ internal unsafe class WICBitmapSource
             // touch; these three results are treated as that case and the copy is retried in
             // pieces.
             if (hr == E_INVALIDARG
-                || hr == (HRESULT)unchecked((int)0x88982F8C)/*WINCODEC_ERR_INSUFFICIENTBUFFER*/
-                || hr == HRESULT_FROM_WIN32(/*ERROR_INSUFFICIENT_BUFFER*/122))
+                || hr == WINCODEC_ERR_INSUFFICIENTBUFFER
+                || hr == HRESULT_FROM_WIN32(ERROR_INSUFFICIENT_BUFFER))
             {
                 // A null rectangle means the whole image, so the split arithmetic needs the full
                 // size.

@@ -134,7 +134,7 @@ internal partial class WICPixelFormatInfo
                 var hr = selfHandle.pWICPixelFormatInfo->GetColorContext(colorContext.GetAddressOf());
                 // This specific failure code means "no colour context" and returns null. Null is
                 // not cached, so each access asks the native object again.
-                if (hr.Value == unchecked((int)0x88982F81))
+                if (hr.Value == WINCODEC_ERR_UNSUPPORTEDOPERATION)
                 {
                     return null;
                 }

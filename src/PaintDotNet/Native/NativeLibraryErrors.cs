@@ -52,7 +52,7 @@ namespace PaintDotNet.Native
             // Only this one generic failure code is looked up in the library's last-error text.
             // Any other failure throws its HRESULT directly, and a success code here means the
             // caller broke the rule of calling this only on failure.
-            if (hr != (HRESULT)unchecked((int)0x80004005))
+            if (hr != E.E_FAIL)
             {
                 hr.ThrowOnError();
                 throw new UnreachableException($"{this.libraryName} error in {operation}: unexpected success code 0x{(int)hr:X8}");

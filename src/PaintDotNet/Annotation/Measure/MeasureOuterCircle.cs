@@ -607,10 +607,9 @@ namespace PaintDotNet.Annotation.Measure
 
                             if (drawingPropertiesList.Contains(MeasureAttributes.PixelCircumference.ToString()))
                             {
-                                // The literal is Math.PI written out, so these labels agree with
-                                // the values from GetData.
+                                // Math.PI, as in GetData, so these labels agree with its values.
                                 textSize = g.MeasureString(
-                                    Math.Round(3.141592653589793 * radius * 2, decimalPlaces).ToString() + "px",
+                                    Math.Round(Math.PI * radius * 2, decimalPlaces).ToString() + "px",
                                     fon);
                                 this.rectangleF6.Location = new Point((int)pointArray[0].X + width1 -
                                                                       (int)textSize.Width / 2,
@@ -621,7 +620,7 @@ namespace PaintDotNet.Annotation.Measure
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalCircumference.ToString())
                             )
                             {
-                                string str = Math.Round(3.141592653589793 * radius * 2 * unitLength,
+                                string str = Math.Round(Math.PI * radius * 2 * unitLength,
                                     decimalPlaces).ToString();
                                 if (str.IndexOf(".") == -1)
                                 {
@@ -655,7 +654,7 @@ namespace PaintDotNet.Annotation.Measure
                             if (drawingPropertiesList.Contains(MeasureAttributes.PixelArea.ToString()))
                             {
                                 textSize = g.MeasureString(
-                                    Math.Round(3.141592653589793 * radius * radius, decimalPlaces).ToString() +
+                                    Math.Round(Math.PI * radius * radius, decimalPlaces).ToString() +
                                     "px²", fon);
                                 this.rectangleF4.Location = new Point((int)pointArray[0].X + width1 -
                                                                       (int)textSize.Width / 2,
@@ -666,7 +665,7 @@ namespace PaintDotNet.Annotation.Measure
                             if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                             {
                                 string str = Math
-                                    .Round(3.141592653589793 * radius * radius * unitLength * unitLength, decimalPlaces)
+                                    .Round(Math.PI * radius * radius * unitLength * unitLength, decimalPlaces)
                                     .ToString();
                                 if (str.IndexOf(".") == -1)
                                 {
@@ -818,12 +817,12 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PixelArea.ToString()))
                         {
                             textSize = g.MeasureString(
-                                Math.Round(3.141592653589793 * radius * radius, decimalPlaces).ToString() + "px²",
+                                Math.Round(Math.PI * radius * radius, decimalPlaces).ToString() + "px²",
                                 fon);
                             this.rectangleF4.Width = textSize.Width;
                             this.rectangleF4.Height = textSize.Height;
                             g.DrawString(
-                                Math.Round(3.141592653589793 * radius * radius, decimalPlaces).ToString() + "px²",
+                                Math.Round(Math.PI * radius * radius, decimalPlaces).ToString() + "px²",
                                 fon, textBrush, rectangleF4);
                         }
                         else
@@ -834,7 +833,7 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalArea.ToString()))
                         {
                             string str = Math
-                                .Round(3.141592653589793 * radius * radius * unitLength * unitLength, decimalPlaces)
+                                .Round(Math.PI * radius * radius * unitLength * unitLength, decimalPlaces)
                                 .ToString();
                             if (str.IndexOf(".") == -1)
                             {
@@ -871,12 +870,12 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PixelCircumference.ToString()))
                         {
                             textSize = g.MeasureString(
-                                Math.Round(3.141592653589793 * radius * 2, decimalPlaces).ToString() + "px",
+                                Math.Round(Math.PI * radius * 2, decimalPlaces).ToString() + "px",
                                 fon);
                             this.rectangleF6.Width = textSize.Width;
                             this.rectangleF6.Height = textSize.Height;
                             g.DrawString(
-                                Math.Round(3.141592653589793 * radius * 2, decimalPlaces).ToString() + "px", fon,
+                                Math.Round(Math.PI * radius * 2, decimalPlaces).ToString() + "px", fon,
                                 textBrush, rectangleF6);
                         }
                         else
@@ -887,7 +886,7 @@ namespace PaintDotNet.Annotation.Measure
                         if (drawingPropertiesList.Contains(MeasureAttributes.PhysicalCircumference.ToString())
                         )
                         {
-                            string str = Math.Round(3.141592653589793 * radius * 2 * unitLength, decimalPlaces)
+                            string str = Math.Round(Math.PI * radius * 2 * unitLength, decimalPlaces)
                                 .ToString();
                             if (str.IndexOf(".") == -1)
                             {

@@ -47,7 +47,7 @@ public abstract class CustomEffect<TProperties>
 
         // An effect that is not registered is reported as ERROR_NOT_FOUND (0x80070490) or as
         // D2DERR_EFFECT_IS_NOT_REGISTERED (0x88990028); any other failure is passed on.
-        if (hr.Value != unchecked((int)0x80070490) && hr.Value != unchecked((int)0x88990028))
+        if (hr.Value != unchecked((int)0x80070490) && hr.Value != (int)Direct2D1Error.EffectIsNotRegistered)
         {
             hr.ThrowOnError();
         }
