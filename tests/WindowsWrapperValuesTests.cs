@@ -9,6 +9,13 @@ namespace Editor.Tests;
 
 public class WindowsWrapperValuesTests
 {
+    [Fact]
+    public void Win32ErrorIsTakenBackOutOfItsHResult()
+    {
+        // HRESULT_FROM_WIN32(ERROR_ACCESS_DENIED) is 0x80070005.
+        Assert.Equal(5, WindowsUtil.WIN32_FROM_HRESULT(unchecked((int)0x80070005)));
+    }
+
 #if WIC_COMPONENT_STRINGS_IN_BUILD
     [Fact]
     public unsafe void ImagingComponentStringsAreReadInTwoCallsAndListsSplitOnCommas()

@@ -100,9 +100,9 @@ namespace PaintDotNet.Interop
 
         public static int WIN32_FROM_HRESULT(HRESULT hr)
         {
-            // Values <= 0 are returned unchanged. A positive value keeps only its low 16 bits,
-            // e.g. 0x00070005 gives 5.
-            return hr <= 0 ? hr : (hr & 0xffff);
+            // The inverse of HRESULT_FROM_WIN32: a failure in the Win32 facility keeps only its low
+            // 16 bits, e.g. 0x80070005 gives 5; any other value is returned unchanged.
+            return (hr & unchecked((int)0xffff0000)) == unchecked((int)0x80070000) ? (hr & 0xffff) : hr;
         }
 
         /// <summary>
