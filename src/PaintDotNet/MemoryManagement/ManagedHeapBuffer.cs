@@ -38,9 +38,9 @@ namespace PaintDotNet.MemoryManagement
             // holds this buffer as a cleanup object, so the array stays alive as long as the lock.
             using (UnsafeObjectRef thisRef = this.UseUnsafeRef())
             {
-                // The lock always covers the whole array; startOffset, length and requestedAccess
-                // do not narrow it.
-                ManagedHeapBufferLock bufferLock = new ManagedHeapBufferLock(this.array!);
+                // The lock covers length bytes from startOffset; it is read-write whatever access
+                // was requested.
+                ManagedHeapBufferLock bufferLock = new ManagedHeapBufferLock(this.array!, startOffset, length);
                 bufferLock.AddCleanupObject(this);
                 return bufferLock;
             }

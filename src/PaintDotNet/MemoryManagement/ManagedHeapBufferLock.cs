@@ -24,11 +24,11 @@ namespace PaintDotNet.MemoryManagement
         public MemoryProtection Protection => MemoryProtection.ReadWrite;
         #endregion
 
-        public ManagedHeapBufferLock(byte[] array)
+        public ManagedHeapBufferLock(byte[] array, long startOffset, long length)
         {
             this.arrayGCHandle = SafeGCHandle.Alloc(array, GCHandleType.Pinned);
-            this.pArray = ((SafeGCHandle)this.arrayGCHandle).AddrOfPinnedObject();
-            this.size = array.Length;
+            this.pArray = ((SafeGCHandle)this.arrayGCHandle).AddrOfPinnedObject() + (nint)startOffset;
+            this.size = length;
         }
 
         protected override void Dispose(bool disposing)
