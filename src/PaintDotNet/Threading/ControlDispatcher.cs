@@ -1,6 +1,7 @@
 using PaintDotNet.Collections;
 using PaintDotNet.ComponentModel;
 using PaintDotNet.Concurrency;
+using PaintDotNet.Functional;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.ExceptionServices;
@@ -155,7 +156,7 @@ namespace PaintDotNet.Threading
 
                 // Each item goes into both queues. Whichever path drains first, running or
                 // cancelling, clears both queues.
-                this.runFnQ.Enqueue(() => f());
+                this.runFnQ.Enqueue(() => source.SetResult(Func.Try(f)));
                 this.throwFnQ.Enqueue(ex => source.Throw(ex));
 
                 try
