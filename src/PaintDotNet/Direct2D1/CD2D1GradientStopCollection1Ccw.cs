@@ -54,7 +54,7 @@ internal unsafe partial struct CD2D1GradientStopCollection1Ccw
 	{
 		try
 		{
-			CopyGradientStops(GetObject().GradientStops, gradientStops, gradientStopsCount);
+			CopyGradientStops(GetObject().GammaTransformedGradientStops, gradientStops, gradientStopsCount);
 		}
 		catch (Exception ex)
 		{
@@ -94,9 +94,9 @@ internal unsafe partial struct CD2D1GradientStopCollection1Ccw
 	{
 		try
 		{
-			// This version copies the gamma-transformed stops, while GetGradientStops copies the
-			// stops as they were given.
-			CopyGradientStops(GetObject().GammaTransformedGradientStops, gradientStops, gradientStopsCount);
+			// This version copies the stops as they were given, while GetGradientStops copies the
+			// gamma-transformed stops.
+			CopyGradientStops(GetObject().GradientStops, gradientStops, gradientStopsCount);
 		}
 		catch (Exception ex)
 		{

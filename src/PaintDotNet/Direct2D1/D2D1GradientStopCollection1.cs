@@ -117,7 +117,7 @@ namespace PaintDotNet.Direct2D1
                         // cast to be valid.
                         fixed (GradientStop* pGradientStops = gradientStops)
                         {
-                            _.pD2D1GradientStopCollection1->GetGradientStops((D2D1_GRADIENT_STOP*)pGradientStops, gradientStopCount);
+                            _.pD2D1GradientStopCollection1->GetGradientStops1((D2D1_GRADIENT_STOP*)pGradientStops, gradientStopCount);
                         }
                     }
 
@@ -138,15 +138,15 @@ namespace PaintDotNet.Direct2D1
                 if (this.gammaTransformedGradientStops is not { } gammaTransformedGradientStops)
                 {
                     var gradientStopCount = _.pD2D1GradientStopCollection1->GetGradientStopCount();
-                    // Same pattern as GradientStops, but GetGradientStops1 returns the stops as
-                    // given at creation, before any gamma conversion. The two caches are kept
-                    // separate so each property returns its own variant.
+                    // Same pattern as GradientStops, but GetGradientStops returns the stops after
+                    // gamma conversion, while GetGradientStops1 returns them as given at creation.
+                    // The two caches are kept separate so each property returns its own variant.
                     gammaTransformedGradientStops = gradientStopCount == 0u ? [] : new GradientStop[(int)gradientStopCount];
                     if (gradientStopCount > 0u)
                     {
                         fixed (GradientStop* pGammaTransformedGradientStops = gammaTransformedGradientStops)
                         {
-                            _.pD2D1GradientStopCollection1->GetGradientStops1((D2D1_GRADIENT_STOP*)pGammaTransformedGradientStops, gradientStopCount);
+                            _.pD2D1GradientStopCollection1->GetGradientStops((D2D1_GRADIENT_STOP*)pGammaTransformedGradientStops, gradientStopCount);
                         }
                     }
 
