@@ -80,4 +80,13 @@ public class D2DContractsTests
         Assert.Throws<ArgumentException>(() => (srgb with { WhitePointXZ = new Point2Float(0, 1.089f) }).Validate());
         Assert.Throws<ArgumentException>(() => (srgb with { Gamma = (SimpleColorProfileGamma)3 }).Validate());
     }
+
+    [Fact]
+    public void TranslateTransformHasAProxyFactory()
+    {
+        // Proxies are made by the factory found by name for each wrapper interface.
+        var factory = PaintDotNet.ComponentModel.ObjectRefProxyFactoryMap.Instance
+            .TryGetProxyFactory(typeof(PaintDotNet.DirectComposition.ICompositionTranslateTransform));
+        Assert.NotNull(factory);
+    }
 }

@@ -5,7 +5,6 @@ using PaintDotNet.Rendering;
 
 namespace PaintDotNet.DirectComposition.Proxies;
 
-#if ALLOW_DRAW_AND_COPY_DEVICE_CONTEXT
 internal sealed class ICompositionTranslateTransformProxyFactory : ObjectRefProxyFactory
 {
     [MethodImpl (MethodImplOptions.AggressiveInlining)]
@@ -14,4 +13,3 @@ internal sealed class ICompositionTranslateTransformProxyFactory : ObjectRefProx
         return new ICompositionTranslateTransformProxy((ICompositionTranslateTransform) objectRef, proxyOptions);
     }
 }
-#endif
