@@ -169,8 +169,8 @@ public sealed partial class TableTransferEffect2 : CustomEffect<TableTransferEff
             // the next render.
             convertInputAlpha.Effect.Properties.Mode.SetValue(
                 alphaMode == TableTransferAlphaMode2.Straight
-                    ? ConvertAlphaMode.Premultiply
-                    : ConvertAlphaMode.Straight);
+                    ? ConvertAlphaMode.Straight
+                    : ConvertAlphaMode.Unpremultiply);
 
             // Tables with fewer than two entries are replaced by the identity table. This
             // guarantees every length sent to the shader is at least 2.
@@ -198,8 +198,8 @@ public sealed partial class TableTransferEffect2 : CustomEffect<TableTransferEff
             clampOutput.Effect.Properties.Enabled.SetValue(clamp);
             convertOutputAlpha.Effect.Properties.Mode.SetValue(
                 alphaMode == TableTransferAlphaMode2.Straight
-                    ? ConvertAlphaMode.UnPremultiply
-                    : ConvertAlphaMode.Straight);
+                    ? ConvertAlphaMode.Straight
+                    : ConvertAlphaMode.Premultiply);
 
             base.OnPrepareForRender(changeType);
         }
