@@ -311,7 +311,7 @@ internal partial class Module1 {
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern int InitializeDirect2D();
+    internal static extern int InitializeDirectWriteSupport();
 
     [DllImport("", SetLastError = true, EntryPoint = "", CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]

@@ -8,7 +8,7 @@ namespace PaintDotNet.SystemLayer.Native.arm64.DirectWrite
         {
             // The HRESULT from initialization is stored rather than thrown, so the static
             // constructor does not fail.
-            s_hrInit = Module1.InitializeDirect2D();
+            s_hrInit = Module1.InitializeDirectWriteSupport();
         }
     }
 }
