@@ -125,7 +125,7 @@ namespace PaintDotNet.UI.Parsers
             /// 
             /// - Separator of each coordinate pair is a singe comma w/ optional space before and/or after
             ///
-            /// - Closing FigureCommands are optional except for the last FigureCommand
+            /// - Closing FigureCommands are optional; a figure with none stays open
             /// 
             /// Geometry data is stored as following format:
             /// - Any double value is a absolute value for the format even though that value is specified with relative command like "l".  
@@ -279,8 +279,7 @@ namespace PaintDotNet.UI.Parsers
 
                 // A new M closes the figure that is still open before it starts the next one. If
                 // the pen is not already at the figure's start, a line back to the start is added
-                // first. Without this step the open figure would never be added to the geometry,
-                // because only CloseFigure adds figures.
+                // first.
                 if (factory.IsFigureStarted)
                 {
                     if (lastPoint != previousStartPoint)
@@ -856,8 +855,8 @@ namespace PaintDotNet.UI.Parsers
         #region PathFigureFactory
 
         /// <summary>
-        /// Collects segments into a current figure and adds that figure to the geometry only when
-        /// it is closed.
+        /// Adds each figure to the geometry when it begins and collects segments into it until it
+        /// is closed.
         /// </summary>
         private sealed class PathFigureFactory
         {
@@ -893,14 +892,13 @@ namespace PaintDotNet.UI.Parsers
                 currentFigure.IsFilled = true;
                 currentFigure.IsClosed = false;
                 currentFigure.StartPoint = point;
+                geometry.Figures.Add(currentFigure);
             }
 
             internal void CloseFigure()
             {
+                // A figure is closed either by an explicit Z or by a later M.
                 currentFigure.IsClosed = true;
-                // Figures reach the geometry only through this call. A figure is added after it is
-                // closed, either by an explicit Z or by a later M.
-                geometry.Figures.Add(currentFigure);
                 currentFigure = null;
             }
 
