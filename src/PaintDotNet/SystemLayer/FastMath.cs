@@ -170,7 +170,7 @@ internal static class FastMath
                 // checked makes an oversized count throw instead of wrapping into a too-small
                 // allocation.
                 gpcSubject.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * sizeof(int)), zeroFill: true);
-                *gpcSubject.prgIsHole = TerraFX.Interop.Windows.BOOL.TRUE;
+                *gpcSubject.prgIsHole = TerraFX.Interop.Windows.BOOL.FALSE;
                 gpcSubject.prgContour = (NativeStructs.gpc_vertex_list*)MemoryUtil.Allocate(checked((ulong)subjectPolyCount * (ulong)sizeof(NativeStructs.gpc_vertex_list)), zeroFill: true);
 
                 for (int i = 0, n = subject.Count; i < n; ++i)
@@ -191,7 +191,7 @@ internal static class FastMath
 
                 gpcClip.num_contours = clipPolyCount;
                 gpcClip.prgIsHole = (TerraFX.Interop.Windows.BOOL*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * sizeof(int)), zeroFill: true);
-                *gpcClip.prgIsHole = TerraFX.Interop.Windows.BOOL.TRUE;
+                *gpcClip.prgIsHole = TerraFX.Interop.Windows.BOOL.FALSE;
                 gpcClip.prgContour = (NativeStructs.gpc_vertex_list*)MemoryUtil.Allocate(checked((ulong)clipPolyCount * (ulong)sizeof(NativeStructs.gpc_vertex_list)), zeroFill: true);
 
                 for (int i = 0, n = clip.Count; i < n; ++i)
