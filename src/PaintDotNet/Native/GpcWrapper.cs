@@ -230,7 +230,7 @@ namespace PaintDotNet.Native
                         // Zero-filled so every contour starts as not-a-hole, and so a partly built
                         // polygon holds nulls that the finally block can test.
                         gpcSubject.prgIsHole = (BOOL*)Interop.NativeAlloc.Alloc(gpcSubject.prgIsHoleAllocSize, fillWithZero: true);
-                        *gpcSubject.prgIsHole = BOOL.TRUE;
+                        *gpcSubject.prgIsHole = BOOL.FALSE;
                         gpcSubject.prgContour = (NativeStructs.gpc_vertex_list*)Interop.NativeAlloc.Alloc(gpcSubject.prgContourAllocSize, fillWithZero: true);
 
                         for (int i = 0, n = subject.Count; i < n; ++i)
@@ -253,7 +253,7 @@ namespace PaintDotNet.Native
 
                         gpcClip.num_contours = numContoursInClip;
                         gpcClip.prgIsHole = (BOOL*)Interop.NativeAlloc.Alloc(gpcClip.prgIsHoleAllocSize, fillWithZero: true);
-                        *gpcClip.prgIsHole = BOOL.TRUE;
+                        *gpcClip.prgIsHole = BOOL.FALSE;
                         gpcClip.prgContour = (NativeStructs.gpc_vertex_list*)Interop.NativeAlloc.Alloc(gpcClip.prgContourAllocSize, fillWithZero: true);
 
                         for (int i = 0, n = clip.Count; i < n; ++i)
