@@ -134,11 +134,9 @@ internal sealed partial class FormEx
 
                 RectInt32 rect = RectInt32.Round(originalFrameBoundsInClientCoordinates, MidpointRounding.AwayFromZero);
 
-                // Padding's constructor takes left, top, right, bottom, but here top is computed
-                // first and left second, so the first two values land in swapped slots.
                 result = new(
-                    visibleFrameBoundsInDips.Top - rect.Top,
                     visibleFrameBoundsInDips.Left - rect.Left,
+                    visibleFrameBoundsInDips.Top - rect.Top,
                     rect.Right - visibleFrameBoundsInDips.Right,
                     rect.Bottom - visibleFrameBoundsInDips.Bottom);
             }
