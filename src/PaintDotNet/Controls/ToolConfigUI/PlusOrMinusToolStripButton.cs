@@ -45,8 +45,8 @@ namespace PaintDotNet.Controls.ToolConfigUI
 
         protected override void Dispose(bool disposing)
         {
-            DisposableUtil.Free(ref this.repeatTimer, disposing);
             base.Dispose(disposing);
+            DisposableUtil.Free(ref this.repeatTimer, disposing);
         }
 
         private float delta;
