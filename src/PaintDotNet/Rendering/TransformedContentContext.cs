@@ -316,8 +316,7 @@ internal sealed partial class TransformedContentContext
                 {
                     cancelToken?.ThrowIfCancellationRequested();
 
-                    // The drawer is created lazily on first draw and bound to the first device
-                    // context it sees; later draws reuse it.
+                    // The drawer is created lazily on first draw; later draws reuse it.
                     if (this.drawer is null)
                     {
                         this.drawer = new (
@@ -326,10 +325,13 @@ internal sealed partial class TransformedContentContext
                             this.contentColorProfileLinear,
                             this.targetColorProfile,
                             this.targetColorProfileLinear);
-
-                        using var deviceContext = drawingContext.GetDeviceContext();
-                        this.drawer.SetDeviceContext(deviceContext);
                     }
+
+                    // Each Draw makes a new device context, so the drawer drops the resources it
+                    // made for the previous one and is bound to this one.
+                    this.drawer.InvalidateDeviceResources();
+                    using var deviceContext = drawingContext.GetDeviceContext();
+                    this.drawer.SetDeviceContext(deviceContext);
 
                     // Clears the target so pixels not covered by the transformed content come out
                     // as zero and leave nothing from an earlier tile.
