@@ -391,8 +391,7 @@ internal sealed partial class TransformedContentContext
                 {
                     cancelToken?.ThrowIfCancellationRequested();
 
-                    // The drawer is created on first use and bound to that first device context.
-                    // Later calls on this instance reuse it.
+                    // The drawer is created on first use. Later calls on this instance reuse it.
                     if (drawer is null)
                     {
                         drawer = new TransformedContentDrawer(
@@ -401,10 +400,13 @@ internal sealed partial class TransformedContentContext
                             contentColorProfileLinear,
                             targetColorProfile,
                             targetColorProfileLinear);
-
-                        using IDeviceContext deviceContext = drawingContext.GetDeviceContext();
-                        drawer.SetDeviceContext(deviceContext);
                     }
+
+                    // Each Draw makes a new device context, so the drawer drops the resources it
+                    // made for the previous one and is bound to this one.
+                    drawer.InvalidateDeviceResources();
+                    using IDeviceContext deviceContext = drawingContext.GetDeviceContext();
+                    drawer.SetDeviceContext(deviceContext);
 
                     // Cleared first so pixels the drawer does not cover are not left with earlier
                     // contents.
