@@ -80,11 +80,11 @@ internal abstract class IptcMetadataDecoder
         {
             // The reader found at this path is disposed after the search. Only the nested IPTC
             // reader is returned, and the caller owns it.
-            using (IMetadataReader? gpsMetadata = irbReader.FindReaders(m => m.Name == "/app/ifd/gps/{ushort=1073}").FirstOrDefault())
+            using (IMetadataReader? irb8bimMetadata = irbReader.FindReaders(m => m.Name == "/8bimiptc").FirstOrDefault())
             {
-                if (gpsMetadata is not null)
+                if (irb8bimMetadata is not null)
                 {
-                    iptcReader = gpsMetadata.FindReaders(m => m.Name == "/ifd/gps/iptc/{ushort=0}").FirstOrDefault();
+                    iptcReader = irb8bimMetadata.FindReaders(m => m.Name == "/iptc").FirstOrDefault();
                 }
             }
         }

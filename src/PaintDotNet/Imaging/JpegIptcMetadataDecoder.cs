@@ -55,7 +55,7 @@ internal sealed class JpegIptcMetadataDecoder(IBitmapDecoder source)
 
         if (app13Reader is not null)
         {
-            using IMetadataReader? irbReader = app13Reader.FindReaders(m => m.Name == "/app13/ifd").FirstOrDefault();
+            using IMetadataReader? irbReader = app13Reader.FindReaders(m => m.Name == "/irb").FirstOrDefault();
 
             iptcReader = TryGetIptcReaderFromIrb(irbReader);
         }

@@ -25,7 +25,7 @@ namespace PaintDotNet.Imaging
 
         protected override IIptcMetadataDecoder? TryCreateIptcMetadataDecoder()
         {
-            // IPTC needs the TIFF-specific decoder, which searches /app13 for /8bimiptc and then
+            // IPTC needs the TIFF-specific decoder, which searches /ifd for /iptc and then
             // /irb.
             return new TiffIptcMetadataDecoder(Source);
         }
