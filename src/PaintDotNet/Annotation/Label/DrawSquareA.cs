@@ -10,8 +10,8 @@ using System.Windows.Forms;
 namespace PaintDotNet.Annotation.Label
 {
     /// <summary>
-    /// A square marker drawn in the analysis style. Its side comes from the style's size, and it is
-    /// positioned around centerPoint.
+    /// A square marker drawn in the analysis style. It starts with the style's size around
+    /// centerPoint and is drawn from its rectangle.
     /// </summary>
     public class DrawSquareA : DrawObject
     {
@@ -21,8 +21,8 @@ namespace PaintDotNet.Annotation.Label
         private Point centerPoint;
 
         /// <summary>
-        /// centerPoint keeps its default (0,0) here. Draw positions the square from centerPoint and
-        /// the style size, not from the rectangle passed in.
+        /// centerPoint keeps its default (0,0) here. Draw positions the square from the rectangle
+        /// passed in.
         /// </summary>
         public DrawSquareA(ISurfaceBox surfaceBox,
                           int x, int y, int width, int height)
@@ -93,14 +93,14 @@ namespace PaintDotNet.Annotation.Label
             Color fillColor = Color.FromArgb(labelCircleStyleModel.fillColor);
             System.Drawing.SolidBrush bgBrush = new System.Drawing.SolidBrush(fillColor);
 
-            // Draw reads only centerPoint and the style size. Moving or resizing the rectangle
-            // does not change what appears. For example, centre (50,50) with size 10 gives a
-            // square from (45,45) with side 10.
-            float left = centerPoint.X - labelCircleStyleModel.size / 2;
-            float top = centerPoint.Y - labelCircleStyleModel.size / 2;
-            float right = centerPoint.X + labelCircleStyleModel.size / 2;
-            float bot = centerPoint.Y + labelCircleStyleModel.size / 2;
-            // The swaps keep left ≤ right and top ≤ bottom if size is negative. The side then
+            // The square is drawn from the rectangle, so moving or resizing it changes what
+            // appears. For example, the rectangle (45,45,10,10) gives a square from (45,45) with
+            // side 10.
+            float left = rectangle.Left;
+            float top = rectangle.Top;
+            float right = rectangle.Right;
+            float bot = rectangle.Bottom;
+            // The swaps keep left ≤ right and top ≤ bottom if a side is negative. The side then
             // takes the smaller of the two spans.
             if (right < left)
             {
