@@ -11,7 +11,7 @@ namespace PaintDotNet.Annotation.PhysicalPhaseAction
         private Pen pen = new Pen(Color.Blue, 2f);
         public DrawPPhaseRectangle(ISurfaceBox surfaceBox, int x, int y, int width, int height)
         {
-            this.objectType = DrawClass.Label;
+            this.objectType = DrawClass.PhaseExtraction;
             this.drawToolType = DrawToolType.PPhaseRectangle;
             this.rectangle.X = x;
             this.rectangle.Y = y;
