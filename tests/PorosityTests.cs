@@ -32,6 +32,27 @@ public class PorosityTests
     }
 
     [Fact]
+    public void AManualResultMeasuresEachPhaseOnItsOwnMask()
+    {
+        // A 10 x 10 field with two phases of 30 and 20 opaque pixels gives 50 of phase area, 50 %.
+        using var field = new Mat(10, 10, MatType.CV_8UC4, Scalar.All(255));
+        using var phaseA = new Mat(10, 10, MatType.CV_8UC4, Scalar.All(0));
+        using var phaseB = new Mat(10, 10, MatType.CV_8UC4, Scalar.All(0));
+        Cv2.Rectangle(phaseA, new Rect(0, 0, 3, 10), Scalar.All(255), -1);
+        Cv2.Rectangle(phaseB, new Rect(5, 0, 2, 10), Scalar.All(255), -1);
+        var result = new MethodOfGBT37787.GBT37787MethodAResult
+        {
+            isOne = true, oldMat = field, binaryMat = field,
+            phaseModels = [new() { name = "a", mat = phaseA }, new() { name = "b", mat = phaseB }],
+        };
+
+        List<string> conclusion = new MethodOfGBT37787(1.0).buildResultConclusion([result], null!);
+
+        Assert.Equal(50.0, Convert.ToDouble(conclusion[0]), 6);
+        Assert.Equal(50.0, Convert.ToDouble(conclusion[1]), 6);
+    }
+
+    [Fact]
     public void AnOvalFieldOf100By100PxMeasuresTheEllipseInsideIt()
     {
         // No pores and no rating settings: the oval field's area is π · 50 · 50 at 1 micron a pixel.

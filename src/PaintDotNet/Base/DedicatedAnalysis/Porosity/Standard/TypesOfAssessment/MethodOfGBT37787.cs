@@ -57,7 +57,7 @@ namespace PaintDotNet.Base.DedicatedAnalysis.Porosity.Standard.TypesOfAssessment
                         for (int i = 0; i < analysis.phaseModels.Count; i++)
                         {
                             PhaseModel phaseModel = analysis.phaseModels[i];
-                            Mat originalGray = analysis.binaryMat;
+                            Mat originalGray = phaseModel.mat;
                             Mat hierarchy1 = new Mat();
                             Mat grayMat = Mat.FromImageData(originalGray.ToBytes(".png"), ImreadModes.Grayscale);
                             //找到颗粒所有轮廓
