@@ -79,4 +79,28 @@ public class FileTypeTests
         Assert.Equal(FileShare.None, bag.GetValue("Missing", FileShare.None));
         Assert.Equal(FileShare.Write, ParsableEnum<FileShare>.Parse("2", null).Value);
     }
+
+    // A property bag over a dictionary, as the imaging factory's encoder options are.
+    private sealed class DictionaryPropertyBag : RefTrackedObject, IPropertyBag2
+    {
+        private readonly Dictionary<string, object?> values = new();
+
+        public int Count => values.Count;
+
+        public string? GetName(int index) => values.Keys.ElementAt(index);
+
+        public object? GetValue(string name) => values.GetValueOrDefault(name);
+
+        public void Set(string name, object? value) => values[name] = value;
+    }
+
+    [Fact]
+    public void AnEncoderOptionIsReadBackInItsOwnType()
+    {
+        // The PNG filter is kept in the bag as a byte.
+        IPropertyBag2 bag = new DictionaryPropertyBag();
+        bag.Set(PngEncoderOptions.FilterOption, PngFilterOption.Paeth);
+        Assert.Equal((byte)5, bag.GetValue(PngEncoderOptions.FilterOption.Name));
+        Assert.Equal(PngFilterOption.Paeth, bag.GetValue(PngEncoderOptions.FilterOption));
+    }
 }

@@ -54,8 +54,7 @@ internal static class PropertyBag2Extensions
 
     public static T GetValue<T>(this IPropertyBag2 propertyBag, PropertyBagKey<T> key)
     {
-        // No reverse conversion is done here. For converting keys, the stored native value must
-        // already be a T, or the cast throws.
-        return (T)propertyBag.GetValue(key.Name);
+        // The stored native value goes back through the key's conversion.
+        return key.FromNative(propertyBag.GetValue(key.Name));
     }
 }

@@ -124,10 +124,9 @@ namespace PaintDotNet.ComponentModel
                 .IsNotNull(key)
                 .Check();
 
-            // A direct cast of the stored value. A native form that differs from T, such as a
-            // converted enum, fails the cast. A null stored value with a value-type T throws on
-            // unboxing.
-            return (T)propertyBag.GetValue(key.Name)!;
+            // The stored native value goes back through the key's conversion, such as a converted
+            // enum from its byte. A null stored value with a value-type T throws on unboxing.
+            return key.FromNative(propertyBag.GetValue(key.Name));
         }
     }
 }

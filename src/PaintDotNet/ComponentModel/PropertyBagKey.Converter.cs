@@ -32,5 +32,11 @@ namespace PaintDotNet.ComponentModel
             // Passed by in to avoid copying the managed struct.
             return this.converter.ToNative(in managedValue);
         }
+
+        public override TManaged FromNative(object? nativeValue)
+        {
+            TNative native = (TNative)nativeValue!;
+            return this.converter.FromNative(in native);
+        }
     }
 }

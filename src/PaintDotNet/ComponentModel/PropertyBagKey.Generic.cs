@@ -19,6 +19,12 @@ namespace PaintDotNet.ComponentModel
         /// <returns>The new native value.</returns>
         public abstract object? ToNative(TManaged managedValue);
 
+        /// <summary>
+        /// Converts a native value read from an <see cref="IPropertyBag2"/> back into the managed
+        /// value.
+        /// </summary>
+        public abstract TManaged FromNative(object? nativeValue);
+
         internal PropertyBagKey(string name)
             : base(name)
         {

@@ -50,6 +50,8 @@ internal abstract class PropertyBagKey
         /// The value is stored as-is, boxed when T is a value type.
         /// </summary>
         public override object ToNative(T managedValue) => managedValue!;
+
+        public override T FromNative(object nativeValue) => (T)nativeValue;
     }
 }
 
@@ -67,6 +69,8 @@ internal abstract class PropertyBagKey<TManaged>
     public sealed override object ToNative(object managedValue) => ToNative((TManaged)managedValue);
 
     public abstract object ToNative(TManaged managedValue);
+
+    public abstract TManaged FromNative(object nativeValue);
 }
 
 internal sealed class PropertyBagKey<TManaged, TNative, TConverter>
@@ -88,5 +92,11 @@ internal sealed class PropertyBagKey<TManaged, TNative, TConverter>
         // The value is passed by ref as a local copy, so the converter cannot change the caller's
         // value.
         return this.converter.ToNative(ref managedValue);
+    }
+
+    public override TManaged FromNative(object nativeValue)
+    {
+        TNative native = (TNative)nativeValue;
+        return this.converter.FromNative(ref native);
     }
 }

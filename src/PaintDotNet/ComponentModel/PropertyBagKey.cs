@@ -75,6 +75,8 @@ namespace PaintDotNet.ComponentModel
             }
 
             public override object? ToNative(T managedValue) => managedValue;
+
+            public override T FromNative(object? nativeValue) => (T)nativeValue!;
         }
     }
 }
