@@ -277,19 +277,8 @@ namespace PaintDotNet.UI.Parsers
             {
                 lastPoint = ReadPoint(currentCmd, false);
 
-                // A new M closes the figure that is still open before it starts the next one. If
-                // the pen is not already at the figure's start, a line back to the start is added
-                // first.
-                if (factory.IsFigureStarted)
-                {
-                    if (lastPoint != previousStartPoint)
-                    {
-                        factory.LineTo(previousStartPoint);
-                    }
-
-                    factory.CloseFigure();
-                }
-
+                // A new M starts the next figure and leaves the one before it as it is, open
+                // unless a Z closed it.
                 factory.BeginFigure(lastPoint);
                 previousStartPoint = lastPoint;
 
@@ -856,7 +845,7 @@ namespace PaintDotNet.UI.Parsers
 
         /// <summary>
         /// Adds each figure to the geometry when it begins and collects segments into it until it
-        /// is closed.
+        /// is closed or the next one begins.
         /// </summary>
         private sealed class PathFigureFactory
         {
@@ -897,7 +886,7 @@ namespace PaintDotNet.UI.Parsers
 
             internal void CloseFigure()
             {
-                // A figure is closed either by an explicit Z or by a later M.
+                // A figure is closed only by an explicit Z.
                 currentFigure.IsClosed = true;
                 currentFigure = null;
             }
