@@ -738,6 +738,9 @@ namespace PaintDotNet.Annotation.Measure
                     rectangleF11.Offset(point.X - this.pointL.X, point.Y - this.pointL.Y);
                 this.pointL = point;
             }
+            // The start point follows the first corner, as in Move, so the start coordinates
+            // shown and exported stay correct.
+            startPoint = pointArray[0];
             Invalidate();
         }
 
