@@ -78,6 +78,22 @@ public class AnnotationTests
     }
 
     [Fact]
+    public void ResizedShapesReportTheirMovedStartAndCentre()
+    {
+        // Dragging the first corner of a measured rectangle moves its reported start.
+        var measured = (MeasureRectangle)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(MeasureRectangle));
+        measured.pointArray = new List<PointF> { new(10, 10), new(50, 40) };
+        measured.startPoint = new PointF(10, 10);
+        measured.MoveHandleTo(new Point(20, 15), 1);
+        Assert.Equal(new PointF(20, 15), measured.startPoint);
+
+        // A square of size 20 at (100, 100), widened by its bottom-right handle to 40.
+        var square = new DrawSquareA(null!, 100, 100, 0, 0, new LabelStyleModel.DrawAnalysisModel { size = 20 });
+        square.MoveHandleTo(new Point(130, 130), 5);
+        Assert.Equal(new PointF(110, 110), square.GetPoints()[0]);
+    }
+
+    [Fact]
     public void AreaLockedStitchingEdgeDragKeepsTheArea()
     {
         // The top edge of a 100 x 100 box dragged 25 up makes it 125 high, so it narrows to 80.

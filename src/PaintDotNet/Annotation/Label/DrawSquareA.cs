@@ -371,13 +371,13 @@ namespace PaintDotNet.Annotation.Label
         }
 
         /// <summary>
-        /// Returns a new list each call, holding the centre first and then the rectangle's
+        /// Returns a new list each call, holding the rectangle's centre first and then its
         /// bottom-right corner.
         /// </summary>
         public override List<PointF> GetPoints()
         {
             List<PointF> ret = new List<PointF>();
-            ret.Add(new PointF(centerPoint.X, centerPoint.Y));
+            ret.Add(new PointF(rectangle.X + rectangle.Width / 2f, rectangle.Y + rectangle.Height / 2f));
             ret.Add(new PointF(rectangle.Right, rectangle.Bottom));
             return ret;
         }
