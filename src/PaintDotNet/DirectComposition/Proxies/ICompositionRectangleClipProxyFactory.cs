@@ -3,6 +3,7 @@ using PaintDotNet.ComponentModel;
 
 namespace PaintDotNet.DirectComposition.Proxies;
 
+#if ALLOW_DRAW_AND_COPY_DEVICE_CONTEXT
 /// <inheritdoc cref="ICompositionRectangleClip"/>
 internal sealed class ICompositionRectangleClipProxyFactory : ObjectRefProxyFactory
 {
@@ -15,3 +16,4 @@ internal sealed class ICompositionRectangleClipProxyFactory : ObjectRefProxyFact
         return new ICompositionRectangleClipProxy((ICompositionRectangleClip)objectRef, proxyOptions);
     }
 }
+#endif
