@@ -4,7 +4,7 @@ namespace PaintDotNet.Direct2D1.Effects
     /// Typed accessors for the directional blur effect. The enum values are the effect's property
     /// indices.
     /// </summary>
-    public sealed class DirectionalBlurProperties
+    internal sealed class DirectionalBlurProperties
         : Direct2DEffectProperties
     {
         private enum PropertyIndex
