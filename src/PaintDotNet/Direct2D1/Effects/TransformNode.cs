@@ -9,6 +9,12 @@ namespace PaintDotNet.Direct2D1.Effects
     {
         private IEffectContext? effectContext;
 
+        protected TransformNode(IEffectContext effectContext)
+        {
+            // The node holds its own reference to the context and releases it when disposed.
+            this.effectContext = effectContext.CreateRef<IEffectContext>();
+        }
+
         public abstract int InputCount { get; }
 
         protected override void Dispose(bool disposing)
