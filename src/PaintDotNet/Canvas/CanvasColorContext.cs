@@ -23,7 +23,7 @@ internal sealed class CanvasColorContext
         this.colorContext = colorContext.CreateRef();
         // Only scRGB surfaces count as linear; every other color space is given sRGB-encoded
         // values.
-        this.isLinear = this.colorContext.ColorSpace == DeviceColorSpace.Scrgb;
+        this.isLinear = this.colorContext.ColorSpace == DeviceColorSpace.ScRgb;
         this.isAdvancedColorEnabled = isAdvancedColorEnabled;
     }
 

@@ -25,7 +25,6 @@ public enum DeviceColorSpace
     GammaSrgb = Srgb,
     CssSrgb = Srgb,
     ScRGB = ScRgb,
-    Scrgb = ScRgb,
     ScRgbLinear = ScRgb,
     Unknown = Custom,
     // PdnListBox: its highlight colours are used as given, with no conversion, which is
