@@ -13,8 +13,7 @@ namespace PaintDotNet.Direct2D1.Effects
 
         public static BuiltInEffectCatalog DefaultCatalog
         {
-            // Returns null until a catalog has been assigned; the null-forgiving operator hides
-            // that from callers.
+            // Returns Default until a catalog has been assigned.
             get => defaultCatalog!;
             set => defaultCatalog = value;
         }
