@@ -4,11 +4,11 @@ using System.Threading;
 namespace PaintDotNet.Imaging;
 
 /// <summary>
-/// Wraps a source so that only one CopyPixels call at a time reaches it. Size is taken from the
-/// source once, at construction.
+/// Wraps a source so that only one CopyPixels call at a time reaches it. Format and size are taken
+/// from the source once, at construction.
 /// </summary>
 internal sealed class SynchronizedBitmapSource(IBitmapSource source)
-    : BitmapSourceBase(source.Size), IBitmapSourceMetadataOnlyTransform
+    : BitmapSourceBase(source.PixelFormat, source.Size), IBitmapSourceMetadataOnlyTransform
 {
     /// <summary>
     /// A private lock, so outside code cannot take it and block or deadlock readers of this
